@@ -1,0 +1,9 @@
+namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Queries.RepeatabilitySection
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	public class ExternalScaleRepeatabilityTestQueryMediator
+	{
+	}
+}

@@ -1,0 +1,58 @@
+using PRIRONOR.Certificates.AWICC.Domain.CustomerData;
+using PRIRONOR.Certificates.Common.ArmService;
+using System;
+using System.Linq;
+
+#nullable enable
+
+namespace PRIRONOR.Certificates.AWICC.Domain.Factories
+{
+	/// <summary>
+	/// Builds a customer model from the customer attached to an asset device.
+	/// </summary>
+	public class CustomerFactory : ICustomerFactory
+	{
+		public CustomerModel Create(Device? armDevice)
+		{
+			if (armDevice == null)
+			{
+				throw new ArgumentNullException(nameof(armDevice));
+			}
+
+			// The device's Customer is used without a null check.
+			var customer = armDevice.Customer;
+
+			return new CustomerModel(
+				customerNumber: customer.CustomerId,
+				customerInfo: Array.AsReadOnly(ToArray(
+					customer.Name,
+					customer.Name2,
+					customer.Name3,
+					customer.Name4
+				)),
+				customerAddress: Array.AsReadOnly(ToArray(
+					customer.Address1,
+					customer.Address2,
+					customer.Address3,
+					customer.Address4,
+					customer.Address5
+				)),
+				customerCity: customer.City,
+				customerPostalCode: customer.PostalCode,
+				customerState: customer.StateProvince,
+				customerCountry: customer.Country)
+			{
+				CustomerContact =
+					new CustomerContactModel(
+						name: customer.Contact,
+						email: customer.Email,
+						phoneNumber: customer.Phone)
+			};
+		}
+
+		private static string[] ToArray(params string[] args)
+		{
+			return args.Where(x => x is object).ToArray();
+		}
+	}
+}

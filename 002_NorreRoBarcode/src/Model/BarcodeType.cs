@@ -1,0 +1,15 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Barcode.Model
+{
+    /// <summary>
+    /// Reader technology, kept nullable in reader snapshots.
+    /// </summary>
+    public enum BarcodeType
+    {
+        [StringValue("Camera")]
+        Camera,
+        [StringValue("Scanner")]
+        Scanner
+    }
+}

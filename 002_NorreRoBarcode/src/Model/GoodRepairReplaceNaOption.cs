@@ -1,0 +1,19 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Barcode.Model
+{
+    /// <summary>
+    /// Rating with a follow-up action; Na comes last.
+    /// </summary>
+    public enum GoodRepairReplaceNaOption
+    {
+        [StringValue("Good")]   
+        Good,
+        [StringValue("Repair")]
+        Repair,
+        [StringValue("Replace")]
+        Replace,
+        [StringValue("N/A")]
+        Na
+    }
+}

@@ -1,0 +1,18 @@
+namespace PRIRONOR.Certificates.TCC.Persistence.Models.Certificate
+{
+    /// <summary>
+    /// Defines the two different modes of the Titrator Certificate
+    /// </summary>
+    public enum TitratorCertificateModeDataModel
+    {
+        /// <summary>
+        /// Volumetric mode
+        /// </summary>
+        Volumetric,
+
+        /// <summary>
+        /// Coulometric mode
+        /// </summary>
+        Coulometric
+    }
+}

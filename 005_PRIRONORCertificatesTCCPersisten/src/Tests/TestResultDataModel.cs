@@ -1,0 +1,23 @@
+namespace PRIRONOR.Certificates.TCC.Persistence.Models.Tests
+{
+    /// <summary>
+    /// Defines the valid test results
+    /// </summary>
+    public enum TestResultDataModel
+    {
+        /// <summary>
+        /// Test not available
+        /// </summary>
+        NA,
+
+        /// <summary>
+        /// Test failed
+        /// </summary>
+        Failed,
+
+        /// <summary>
+        /// Test passed
+        /// </summary>
+        Passed
+    }
+}

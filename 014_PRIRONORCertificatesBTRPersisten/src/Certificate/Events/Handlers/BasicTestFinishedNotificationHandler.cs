@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using MediatR;
+using JetBrains.Annotations;
+using PRIRONOR.Certificates.BTR.Application.BasicTest.Events;
+using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
+using PRIRONOR.Certificates.BTR.Domain.Repositories;
+using PRIRONOR.Certificates.BTR.Persistence.Models.Device;
+using PRIRONOR.Certificates.Shared.Infrastructure;
+using Castle.Core.Logging;
+using NorreRo.Engine.Extensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.BTR.Persistence.Models.Certificate;
+using PRIRONOR.TypeMapping;
+
+namespace PRIRONOR.Certificates.BTR.Persistence.Certificate.Events.Handlers
+{
+	/// <summary>
+	/// Refreshes one device's entry in the stored certificate after its basic test finishes.
+	/// </summary>
+	public class BasicTestFinishedNotificationHandler : UpdateStorageNotificationHandler<BasicTestFinishedEvent>
+	{
+		private readonly ITypeMapper _typeMapper;
+		private readonly IDeviceTestsRepository _deviceTestsRepository;
+
+		private readonly ILogger _logger;
+		
+		public BasicTestFinishedNotificationHandler([NotNull] IStorageRegistry storageRegistry,
+		                                            [NotNull] ITypeMapper typeMapper,
+		                                            [NotNull] IDeviceTestsRepository deviceTestsRepository,
+		                                            [NotNull] ILogger logger)
+			: base(storageRegistry)
+		{
+            _typeMapper = typeMapper ?? throw new ArgumentNullException(nameof(typeMapper));
+            _deviceTestsRepository = deviceTestsRepository ?? throw new ArgumentNullException(nameof(deviceTestsRepository));
+            _logger = logger ?? throw new ArgumentNullException(nameof(logger));
+		}
+
+		private void LogValidatedResult(IValidationState validationState)
+		{
+			if(validationState is null) throw new ArgumentNullException(nameof(validationState));
+
+			_logger.LogValidatedResult(validationState.ToErrors());
+		}
+
+		protected override async Task DoUpdateStorage([NotNull] BasicTestFinishedEvent notification,
+		                                              [NotNull] IModelStorageResolver<BtrCertificateStorage> storageResolver,
+		                                              CancellationToken cancellationToken)
+		{
+			// Only the notification and resolver are checked; the constructor has already rejected
+			// null dependencies.
+			if(notification is null) throw new ArgumentNullException(nameof(notification));
+			if(storageResolver is null) throw new ArgumentNullException(nameof(storageResolver));
+
+			var certificate = await storageResolver
+			                        .Get(cancellationToken)
+			                        .ConfigureAwait(false);
+
+			(await _deviceTestsRepository.GetDeviceTest(notification.DeviceId, cancellationToken)
+			                             .ConfigureAwait(false))
+			.TapError(LogValidatedResult)
+			.Map(devTest =>
+			     {
+				     // Removing the old entry before adding keeps one entry per device;
+				     // SingleOrDefault throws if storage already holds two with this id.
+				     var d = certificate.Devices.SingleOrDefault(d => d.DeviceId == notification.DeviceId.Value);
+				     if(d is not null) certificate.Devices.Remove(d);
+				     certificate.Devices.Add(_typeMapper.Map<DeviceTestsAggregate, WeighingDeviceStorage>(devTest));
+				     return Unit.Value;
+			     });
+
+			// The certificate is written back even when the test lookup failed, leaving the device
+			// list unchanged in that case.
+			await storageResolver.Set(certificate, cancellationToken)
+			                     .ConfigureAwait(false);
+		}
+	}
+}

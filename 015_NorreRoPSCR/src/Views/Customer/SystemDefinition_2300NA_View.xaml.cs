@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace NorreRo.PSCR.Views.Customer
+{
+    /// <summary>
+    /// Interaction logic for SystemDefinition_2300NA_View.xaml
+    /// </summary>
+    public partial class SystemDefinition_2300NA_View : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML; the Border field b is null until this returns.
+        /// </summary>
+        public SystemDefinition_2300NA_View() => InitializeComponent();
+    }
+}

@@ -1,0 +1,35 @@
+using PRIRONOR.Certificates.Common.Diagnostics;
+using PRIRONOR.Certificates.Common.Models;
+using System.Diagnostics;
+
+namespace PRIRONOR.Certificates.PCC.Models.Calibration
+{
+    /// <summary>
+    /// One calibration point; the concentration and the detector measurements are stored as given.
+    /// </summary>
+    [System.Serializable]
+    [DebuggerDisplay("{DebuggerDisplay,nq}")]
+    public class PointChannelEntry
+    {
+        public PointChannelEntry()
+        {
+
+        }
+
+        [DebuggerHidden]
+        private string DebuggerDisplay => this.GetDebuggerDisplay();
+
+        /// <summary>
+        /// Defaults to zero; duplicate or out-of-order indices are not checked.
+        /// </summary>
+        public int Index { get; set; }
+
+        public DecimalNumberDisplay SourceConcentration { get; set; }
+
+        public DecimalNumberDisplay TransmittedDetectorMeasure { get; set; }
+
+        public DecimalNumberDisplay ReferenceDetectorMeasure { get; set; }
+
+        public DecimalNumberDisplay InstrumentReading { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Resources;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.CLV.Models
+{
+    /// <summary>
+    /// Single deck versus multi-axle weighing.
+    /// </summary>
+    public enum PlatformType {
+        [LocalizedDescription("PlatformType_SinglePlatform", typeof(LanguageResources))]
+        SinglePlatform,
+        [LocalizedDescription("PlatformType_MultiAxle", typeof(LanguageResources))]
+        MultiAxle
+    }
+}

@@ -1,0 +1,17 @@
+using CSharpFunctionalExtensions;
+using MediatR;
+using PRIRONOR.Certificates.BTR.Application.Common.Dto;
+using PRIRONOR.Certificates.BTR.Application.Common.Extensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.Shared.Application.Common.Extensions;
+using PRIRONOR.Certificates.Shared.Application.Contracts.Queries.Generic;
+using PRIRONOR.Certificates.Shared.Types;
+
+namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
+
+/// <summary>
+/// Gets one device's test setup. Failure comes back in the Result's IValidationState side rather
+/// than as a DTO.
+/// </summary>
+public record GetBasicTestSetupQuery(DeviceId DeviceId) :
+    IRequest<Result<BasicTestSetupDto, IValidationState>>;

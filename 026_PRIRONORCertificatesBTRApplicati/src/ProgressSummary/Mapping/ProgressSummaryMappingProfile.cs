@@ -1,0 +1,14 @@
+using AutoMapper;
+using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
+using PRIRONOR.Certificates.Shared;
+using PRIRONOR.Certificates.Shared.Application.DevicesProgress.Dto;
+
+namespace PRIRONOR.Certificates.BTR.Application.ProgressSummary.Mapping
+{
+  /// <summary>
+  /// Declares no maps, so registering it adds no type mappings.
+  /// </summary>
+  public class ProgressSummaryMappingProfile : Profile
+  {
+  }
+}

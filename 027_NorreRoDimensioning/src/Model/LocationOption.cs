@@ -1,0 +1,21 @@
+using System;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Dimensioning.Model
+{
+   /// <summary>
+   /// Serializable, and None is the first member, so it is the value of an unset field.
+   /// </summary>
+   [Serializable]
+   public enum LocationOption
+   {
+      [StringValue("None")]
+      None,
+      [StringValue("Left")]
+      Left,
+      [StringValue("Center")]
+      Center,
+      [StringValue("Right")]
+      Right,
+   }
+}

@@ -1,0 +1,15 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Dimensioning.Model
+{
+   public enum StaticDynamicOption
+   {
+      /// <summary>
+      /// Whether the system measures stationary or moving parcels.
+      /// </summary>
+      [StringValue("Static")]
+      Static,
+      [StringValue("Dynamic")]
+      Dynamic,
+   }
+}

@@ -1,0 +1,13 @@
+using NorreRo.Core.Common;
+
+namespace NorreRo.Dimensioning.View.Tests
+{
+    public partial class ClippingZoneView
+    {
+        public ClippingZoneView()
+        {
+            // Builds the XAML tree; named elements stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace NorreRo.SSTR.LookupFiles
+{
+    //do not change values
+    public enum SettingType
+    {
+        /// <summary>
+        /// Numeric values are persisted; keep them fixed.
+        /// </summary>
+        General = 0,
+        Screen = 1,
+    }
+}

@@ -1,0 +1,11 @@
+namespace NorreRo.Titrator.LookupFiles
+{
+    /// <summary>
+    /// Kinds of settings.
+    /// </summary>
+    public enum SettingType
+    {
+        General,
+        Screen
+    }
+}

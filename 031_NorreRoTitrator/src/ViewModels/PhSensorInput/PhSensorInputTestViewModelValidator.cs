@@ -1,0 +1,7 @@
+namespace NorreRo.Titrator.ViewModels.PhSensorInput
+{
+    public class PhSensorInputTestViewModelValidator
+        : TitratorTestValidator<PhSensorInputTestViewModel>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.Certificates.EP.Storage.Models.Common;
+
+/// <summary>
+/// Platform shape; None is the default.
+/// </summary>
+public enum PlatformShape {
+    None,
+    Rectangular,
+    Long,
+    Round,
+    Triangular,
+    Custom
+}

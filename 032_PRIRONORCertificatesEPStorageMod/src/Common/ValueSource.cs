@@ -1,0 +1,10 @@
+namespace PRIRONOR.Certificates.EP.Storage.Models.Common;
+
+/// <summary>
+/// Where a value came from.
+/// </summary>
+public enum ValueSource {
+    ManualInput,
+    DirectConn,
+    Import
+}

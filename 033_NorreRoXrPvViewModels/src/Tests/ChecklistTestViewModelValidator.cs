@@ -1,0 +1,26 @@
+#region
+
+using FluentValidation.Internal;
+using PRIRONOR.Certificates.XrPv.XrPvModels;
+using NorreRo.Core.Common;
+using NorreRo.Core.ViewModels;
+using PRIRONOR.Certificates.XrPv.XrPvModels.Contracts;
+
+#endregion
+
+
+
+namespace NorreRo.XrPv.ViewModels.Tests
+{
+    /// <summary>
+    /// Has no rules of its own and takes ProductSpecificationTestViewModel as its type argument,
+    /// not ChecklistTestViewModel.
+    /// </summary>
+    public class ChecklistTestViewModelValidator : MiraCalBaseTestValidator<ProductSpecificationTestViewModel, IXrPvCertificate>
+    {
+
+        public ChecklistTestViewModelValidator()
+		{
+		}
+    }
+}

@@ -1,0 +1,5 @@
+using PRIRONOR.Certificates.Shared.Domain.WeightSetData.WeightSets.Candidates;
+
+namespace NorreRo.AWICC.Screens.WeightSet
+{
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Globalization;
+using PRIRONOR.Translations;
+using PRIRONOR.WPF.MVVM.Converters;
+
+namespace NorreRo.AWICC.Screens.WorkSummary.View {
+    /// <summary>
+    /// Turns a bool into the stage label: true gives As Found, false gives As Left. A value that is
+    /// not a bool is returned unchanged.
+    /// </summary>
+    public class AsFoundAsLeftConverter : ValueConverter {
+        private WorkSummaryTranslations translation = new WorkSummaryTranslations();
+
+        public override object Convert(object value, System.Type targetType, object parameter, CultureInfo culture) {
+            if (value is bool b) {
+                if (!b) {
+                    return translation.AsLeft;
+                }
+                return translation.AsFound;
+            }
+
+            return value;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Threading;
+
+namespace NorreRo.Common.Domain.StateManager
+{
+    /// <summary>
+    /// Object whose current validatable state can be replaced through SetState.
+    /// </summary>
+    public interface IValidatableStatefulObject<TObject, TState> where TObject : IValidatableStatefulObject<TObject, TState>
+    {
+        TState CurrentState { get; }
+
+        void SetState(IValidatableState<TObject, TState> state, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,29 @@
+using NorreRo.Common.Domain.Titrators.Attributes;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Common.Domain.Titrators.Common.ValueObjects {
+    /// <summary>
+    /// The text attribute gives each member its display label; the order on StringOrderValue
+    /// entries ranks components that share a parent.
+    /// </summary>
+    public enum ComponentType {
+        [StringValue("Titrator")]
+        Titrator,
+        /// <summary>
+        /// Burette Drive and Sensor are ranked 1 and 2.
+        /// </summary>
+        [StringOrderValue("Burette Drive", 1)]
+        BuretteDrive,
+        [StringOrderValue("Sensor", 2)]
+        DSens,
+
+        [StringOrderValue("Burette", 1)]
+        Burette,
+
+        [StringValue("Reference Burette")]
+        ReferenceBurette,
+
+        [StringOrderValue("Coulometer Board", 1)]
+        CoulometerBoard
+    }
+}

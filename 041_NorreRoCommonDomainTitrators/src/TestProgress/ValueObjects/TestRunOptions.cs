@@ -1,0 +1,15 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
+
+/// <summary>
+/// None has no text value, unlike the stroke length options.
+/// </summary>
+public enum TestRunOptions {
+    None,
+
+    [StringValue("40000")]
+    StrokeLength40,
+    [StringValue("65000")]
+    StrokeLength65
+}

@@ -1,0 +1,16 @@
+using PRIRONOR.Translations;
+using PRIRONOR.ValueMap.Business;
+  
+namespace NorreRo.CommonUi.ScreenElements.WeightsThumbnail
+{
+    /// <summary>
+    /// Binds this class to the Common group and the WeightsThumbnail key.
+    /// </summary>
+    [Translation("Common", "WeightsThumbnail")]
+    public class WeightsThumbnailTranslations : Translation
+    {
+        protected override void Init()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace NorreRo.CommonUi.Screens.AttemptLimitationDialogs.View
+{
+    public partial class UpdateLimitExceededDialogView : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML markup; without this call the dialog shows nothing.
+        /// </summary>
+        public UpdateLimitExceededDialogView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+using System.Windows.Controls.Primitives;
+using NorreRo.Controls;
+using NorreRo.Controls.CustomWindow;
+
+namespace NorreRo.CommonUi.Screens.Customer.View
+{
+    /// <summary>
+    /// Interaction logic for CustomerView.xaml
+    /// </summary>
+    public partial class CustomerView : UserControl
+    {
+        public CustomerView()
+        {
+            // Builds the XAML layout and assigns its named fields; the screen stays blank without
+            // it.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.WeightSet;
+
+
+namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.SortComparers
+{
+	/// <summary>
+	/// Orders by the second description using the default string comparer; a null model compares
+	/// equal to anything.
+	/// </summary>
+	public class Description2SortComparer: IComparer<IWeightSetModel>
+	{
+		public static readonly Description2SortComparer Instance = new Description2SortComparer();
+
+		public int Compare(IWeightSetModel x, IWeightSetModel y)
+		{
+			if (x is null || y is null)
+			{
+				return 0;
+			}
+
+			return Comparer<string>.Default.Compare(x.Dto.Description2, y.Dto.Description2);
+		}
+	}
+}

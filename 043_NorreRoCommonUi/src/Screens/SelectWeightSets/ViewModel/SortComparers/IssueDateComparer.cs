@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.WeightSet;
+
+
+namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.SortComparers
+{
+	/// <summary>
+	/// Orders by issue date, earliest first; a null model compares equal to anything.
+	/// </summary>
+	public class IssueDateComparer: IComparer<IWeightSetModel>
+	{
+		public static readonly IssueDateComparer Instance = new IssueDateComparer();
+
+		public int Compare(IWeightSetModel x, IWeightSetModel y)
+		{
+			if (x is null || y is null)
+			{
+				return 0;
+			}
+
+			return Comparer<System.DateTime>.Default.Compare(x.Dto.IssueDate, y.Dto.IssueDate);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace NorreRo.Controls
+{
+    /// <summary>
+    /// Whether two areas are stacked vertically or placed side by side.
+    /// </summary>
+    public enum UberLayoutMode
+    {
+        TopBottom,
+        LeftRight
+    }
+}

@@ -1,0 +1,10 @@
+namespace NorreRo.Core.Common
+{
+    public interface IKeyboard
+    {
+        /// <summary>
+        /// Removes keyboard focus from the current control.
+        /// </summary>
+        void ClearFocus();
+    }
+}

@@ -1,0 +1,82 @@
+using System.Linq;
+using ISFS.WPF.Core.ViewModels;
+using NorreRo.Core.ViewModels;
+using FluentValidation;
+using FluentValidation.Results;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Core.Common
+{
+    /// <summary>
+    /// After every validation run, the messages on the view model are rebuilt from the result and
+    /// then pushed to its parents.
+    /// </summary>
+    public abstract class BaseValidator<T> : AbstractValidator<T>
+        where T : BaseValidatingViewModel
+    {
+        public override ValidationResult Validate(ValidationContext<T> context)
+        {
+            var result = base.Validate(context);
+
+			((BaseValidatingViewModel) context.InstanceToValidate).ClearValidationMessages();
+
+            // A single failure can land in more than one list if more than one severity filter
+            // accepts it.
+            if (result.Errors.Count > 0)
+            {
+                foreach (var error in result.Errors.Where(ISFS.WPF.Core.ViewModels.BaseViewModel.GetValidationResultErrors))
+                {
+					((BaseValidatingViewModel) context.InstanceToValidate).AddValidationError(error.ErrorMessage);
+                }
+
+                foreach (var warning in result.Errors.Where(ISFS.WPF.Core.ViewModels.BaseViewModel.GetValidationResultWarnings))
+                {
+					((BaseValidatingViewModel) context.InstanceToValidate).AddValidationWarning(warning.ErrorMessage);
+                }
+
+                foreach (var info in result.Errors.Where(ISFS.WPF.Core.ViewModels.BaseViewModel.GetValidationResultInfos))
+                {
+					((BaseValidatingViewModel) context.InstanceToValidate).AddValidationInfo(info.ErrorMessage);
+                }
+            }
+
+			((BaseValidatingViewModel)context.InstanceToValidate).UpdateParentErrors();
+			((BaseValidatingViewModel)context.InstanceToValidate).UpdateParentMessages();
+
+            return result;
+        }
+    }
+
+    public class MiraCalBaseValidator<T> : BaseValidator<T>
+        where T : MiraCalBaseViewModel
+    {
+    }
+
+    public class MiraCalBaseTestValidator<T, TC> : BaseValidator<T>
+    where T : BaseTestViewModel<TC>
+        where TC : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
+    {
+    }
+
+    public abstract class MiraCalBaseReadingValidator<T, TP, TC> : BaseValidator<T>
+    where T : BaseReadingViewModel<TP, TC>
+        where TP : BaseTestViewModel<TC>
+        where TC : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
+    {
+    }
+
+    public class MiraCalBaseEquipmentValidator<T> : BaseValidator<T>
+        where T : BaseEquipmentViewModel
+    {
+    }
+
+    public abstract class MiraCalBaseEquipmentDetailValidator<T> : BaseValidator<T>
+        where T : BaseDetailViewModel
+    {
+    }
+
+    public abstract class MiraCalBaseChildViewModelValidator<T> : BaseValidator<T>
+        where T : BaseValidatingViewModel
+    {
+    }
+}

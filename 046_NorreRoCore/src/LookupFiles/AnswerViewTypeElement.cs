@@ -1,0 +1,24 @@
+using System;
+using System.CodeDom.Compiler;
+
+namespace NorreRo.Core.LookupFiles
+{
+    /// <remarks/>
+    [Serializable]
+    [GeneratedCode("xsd", "4.6.1055.0")]
+    public enum AnswerViewTypeElement
+    {
+
+        /// <remarks/>
+        Button,
+
+        /// <remarks/>
+        ComboBox,
+
+        /// <remarks/>
+        TextBox,
+
+        /// <remarks/>
+        MultilineText,
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.CodeDom.Compiler;
+
+namespace NorreRo.Core.LookupFiles
+{
+    /// <remarks/>
+    [Serializable]
+    [GeneratedCode("xsd", "4.6.1055.0")]
+    public enum GroupViewTypeElement
+    {
+
+        /// <remarks/>
+        AccordionWithBubble,
+
+        /// <remarks/>
+        GroupBox,
+    }
+}

@@ -1,0 +1,11 @@
+namespace NorreRo.Core.Processes
+{
+    public interface IApplicationConfigurationProcess
+    {
+        /// <summary>
+        /// Service endpoints read from configuration.
+        /// </summary>
+        string ArmServiceUri { get; }
+        string UtilitiesServiceUri { get; }
+    }
+}

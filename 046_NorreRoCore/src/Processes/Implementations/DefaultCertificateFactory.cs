@@ -1,0 +1,31 @@
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
+using System;
+using System.Linq;
+using System.Xml;
+using Castle.MicroKernel.Registration;
+using MiracalServiceLocator;
+using MT.CastleWindsor.Extensions;
+
+namespace NorreRo.Core.Processes.Implementations
+{
+  public class DefaultCertificateFactory: ICertificateFactory
+  {
+    public ICertificate Deserialize(XmlDocument document, Type certificateType)
+    {
+      // If the document does not deserialize to an ICertificate, cert is null and the next lines
+      // throw.
+      var cert = document.Deserialize(certificateType) as ICertificate;
+      var windsorContainer = Bootstrap.WindsorContainer;
+      // Dependencies are filled in before registration so the registered instance is already
+      // complete.
+      windsorContainer.ResolveDependencies(cert);
+      var certType = cert.GetType();
+      // The instance is registered under every interface it implements and under its own type.
+      // OnlyNewServices skips services that already have a registration, and the name is fixed per
+      // type, so a second certificate of the same type may clash.
+      windsorContainer.Register(Component.For(certType.GetInterfaces().Concat(new[] {certType})).Instance(cert).Named(certType.FullName + "-DESERIALIZED").OnlyNewServices().IsDefault());
+      return cert;
+    }
+  }
+}

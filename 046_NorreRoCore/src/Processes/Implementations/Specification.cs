@@ -1,0 +1,11 @@
+namespace NorreRo.Core.Processes.Implementations
+{
+    /// <summary>
+    /// OIML is 0 and is the default value.
+    /// </summary>
+    public enum Specification
+    {
+        OIML = 0,
+        HandBook44 = 1,
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorreRo.Core.ViewModels
+{
+    /// <summary>
+    /// </summary>
+    public class GeneratorInterfaceTesterViewModelValidator : BaseTitratorEquipmentViewModelValidator<GeneratorInterfaceTesterViewModel>
+    {
+    }
+}

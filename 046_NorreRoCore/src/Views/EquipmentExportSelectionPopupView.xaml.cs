@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using NorreRo.Core.Common;
+
+namespace NorreRo.Core.Views
+{
+    public partial class EquipmentExportSelectionPopupView
+    {
+        public EquipmentExportSelectionPopupView()
+        {
+            // Only loads the layout defined in the matching XAML file.
+            InitializeComponent();
+        }
+    }
+}

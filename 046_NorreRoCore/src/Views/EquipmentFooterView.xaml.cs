@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using NorreRo.Core.Common;
+using ISFS.Core;
+
+namespace NorreRo.Core.Views
+{
+    public partial class EquipmentFooterView
+    {
+        public EquipmentFooterView()
+        {
+            // Only loads the layout defined in the matching XAML file.
+            InitializeComponent();
+        }
+    }
+}

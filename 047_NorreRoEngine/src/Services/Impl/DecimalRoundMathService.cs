@@ -1,0 +1,55 @@
+namespace NorreRo.Engine.Services.Impl
+{
+    using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+    using PRIRONOR.Certificates.Shared.Extensions;
+
+    using System;
+
+    public class DecimalRoundMathService : IRoundMathService<decimal>
+    {
+        /// <summary>
+        /// Half-way values go to the even neighbour unless AwayFromZero is passed; Floor throws,
+        /// and any other mode returns the value unchanged.
+        /// </summary>
+        public decimal Round(decimal value, int digits, RoundingMode mode = RoundingMode.ToEven) =>
+            mode switch
+            {
+                RoundingMode.AwayFromZero => Math.Round(value, digits, MidpointRounding.AwayFromZero),
+                RoundingMode.ToEven => Math.Round(value, digits, MidpointRounding.ToEven),
+                RoundingMode.Floor => throw new NotImplementedException(),
+                _ => value
+            };
+
+        public decimal RoundToReadability(
+            decimal value,
+            decimal readability,
+            RoundingMode mode = RoundingMode.ToEven)
+        {
+            var readabilityFraction = readability.GetFractionPart();
+            // A readability with no fraction part rounds to whole units, so the step size itself
+            // is not used.
+            if (readabilityFraction == 0M)
+            {
+                // Whole number readability.
+                return this.Round(value, 0, mode);
+            }
+
+            // Fraction number readability.
+            var valueFraction = value.GetFractionPart();
+            // Counts the value's fraction in readability steps; a fraction of 0.3 with readability
+            // 0.5 gives 0.6 steps.
+            var curValue = valueFraction / readabilityFraction;
+            var result = mode switch
+                {
+                    RoundingMode.AwayFromZero => Math.Round(curValue, MidpointRounding.AwayFromZero),
+                    RoundingMode.ToEven => Math.Round(curValue, MidpointRounding.ToEven),
+                    RoundingMode.Floor => throw new NotImplementedException(),
+                    _ => Math.Round(curValue)
+                };
+
+            // The rounded step count is scaled back and added to the whole part: 0.6 rounds to 1,
+            // so 2.3 gives 2 + 0.5 = 2.5.
+            return value.GetWholeNumber() + readabilityFraction * result;
+        }
+    }
+}

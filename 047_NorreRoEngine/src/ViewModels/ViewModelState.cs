@@ -1,0 +1,14 @@
+namespace NorreRo.Engine.ViewModels
+{
+    /// <summary>
+    /// Change tracking state of an edited item.
+    /// </summary>
+    public enum ViewModelState
+    {
+        Unchanged,
+        Created,
+        Modified,
+        Deleted,
+        Uncreated
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Castle.Core;
+using Castle.MicroKernel;
+using Castle.MicroKernel.ComponentActivator;
+using Castle.MicroKernel.Context;
+using NorreRo.Engine.WindsorStackLifecycle;
+
+namespace NorreRo.Engine.WindsorStackLifecycle
+{
+    /// <summary>
+    /// Lets Windsor build components through non-public instance constructors as well as public
+    /// ones.
+    /// </summary>
+    [Serializable]
+    public class NonPublicComponentActivator : DefaultComponentActivator
+    {
+        /// <summary>
+        /// Records which requested types already had their non-public constructors added, so each
+        /// type adds them to the model only once.
+        /// </summary>
+        private readonly List<Type> loadedTypes = new List<Type>();
+
+        public NonPublicComponentActivator(ComponentModel model, IKernelInternal kernel, ComponentInstanceDelegate onCreation, ComponentInstanceDelegate onDestruction) : base(model, kernel, onCreation, onDestruction)
+        {
+        }
+
+        protected override ConstructorCandidate SelectEligibleConstructor(CreationContext context)
+        {
+            if (context == null)
+            {
+                throw new ArgumentNullException(nameof(context));
+            }
+
+            // The lock keeps concurrent resolutions from adding the same constructors twice.
+            lock (loadedTypes)
+            {
+                if (!loadedTypes.Contains(context.RequestedType))
+                {
+                    loadedTypes.Add(context.RequestedType);
+
+                    foreach (var constructorInfo in context.RequestedType.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance))
+                    {
+                        Model.AddConstructor(
+                            new ConstructorCandidate(constructorInfo,
+                                constructorInfo.GetParameters()
+                                    .Select(pi => new ConstructorDependencyModel(pi))
+                                    .ToArray()));
+                    }
+                }
+            }
+
+            return base.SelectEligibleConstructor(context);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace NorreRo.PCC.ViewModels
+{
+	using NorreRo.Core.Common;
+	using NorreRo.Core.Validators;
+
+	/// <summary>
+	/// Empty rule set; only the base validator rules apply.
+	/// </summary>
+	public class GroupedRowSystemPartInfoBaseVMValidator : MiraCalBaseValidator<GroupedRowSystemPartInfoBaseVM>
+	{
+		public GroupedRowSystemPartInfoBaseVMValidator()
+		{
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace NorreRo.PCC.ViewModels
+{
+	using NorreRo.Core.Common;
+	using NorreRo.Core.Validators;
+
+	/// <summary>
+	/// Empty rule set; only the base validator rules apply.
+	/// </summary>
+	public class SystemPartInfoBaseVMValidator : MiraCalBaseValidator<SystemPartInfoBaseVM>
+	{
+		public SystemPartInfoBaseVMValidator()
+		{
+
+		}
+	}
+}

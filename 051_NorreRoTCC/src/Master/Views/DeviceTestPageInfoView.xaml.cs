@@ -1,0 +1,13 @@
+using NorreRo.Common.Application.Titrators.TitratorImpact.ViewModels;
+using NorreRo.Common.Domain;
+using System.Windows.Controls;
+using NorreRo.CommonUi.Titrators.TitratorImpact.Views;
+
+namespace NorreRo.TCC.Master.Views {
+    public partial class DeviceTestPageInfoView : UserControl {
+        public DeviceTestPageInfoView() {
+            // Builds the view from its XAML; constructor logic must come after.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using NorreRo.Common.Application.Titrators.TestProgress.Dtos;
+using NorreRo.TCC.Workflow.Tests; 
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.DDD.Core;
+using PRIRONOR.Certificates.DDD.Core.Application.Base; 
+using Castle.Core.Logging;
+using Cc = NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType;
+namespace NorreRo.TCC.Screens.ProgressScreen.ViewModels
+{
+    /// <summary>
+    /// The coulometer board test view model.
+    /// </summary>
+    public class CoulometerBoardTestViewModel : TestViewModel
+    {
+        /// <summary>
+        /// Derives from TestViewModel, unlike the burette drive and sensor board entries, which
+        /// derive from SystemDeviceTestViewModel.
+        /// </summary>
+        public CoulometerBoardTestViewModel(DeviceTestDto dto, IAnyEventSubscriptionManager eventSubscriptionManager, IRequestCourier courier, ITestWorkflowRunner testWorkflowRunner, ILogger logger, ProgressScreenTranslations translation)
+            : base(dto, eventSubscriptionManager, courier, testWorkflowRunner, logger, translation)
+        {
+        }
+
+        /// <summary>
+        /// Gets the name.
+        /// </summary>
+        public override string Name => Cc.Coulometer.GetStringValue();
+    }
+}

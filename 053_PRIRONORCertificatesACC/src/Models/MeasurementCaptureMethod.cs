@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ACC.Models
+{
+    /// <summary>
+    /// None means no capture method was chosen.
+    /// </summary>
+    public enum MeasurementCaptureMethod
+    {
+        None,
+        Manual,
+        LMDC
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace PRIRONOR.Certificates.ACC.Models
+{
+    /// <summary>
+    /// None is 1, not 0, so a value of 0 has no name. Test flags with HasFlag, not equality.
+    /// </summary>
+    [Flags]
+    public enum ToleranceType
+    {
+        None = 0x0001,
+        Verification = 0x0002,
+        Process = 0x0004,
+        Manufacturer = 0x0008,
+        Customer = 0x0010,
+        Scc = 0x0020,
+        Oiml = 0x0040,
+        Hb44 = 0x0080,
+        Gwp = 0x0100,
+        Usp = 0x0200,
+    }
+}

@@ -1,0 +1,5 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.ACC.Models
+{
+}

@@ -1,0 +1,9 @@
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Events;
+using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;
+
+/// <summary>
+/// Reuses the shared cancellation event's members and also marks it as an application event.
+/// </summary>
+public sealed record AwiccCertificateCancelledEvent : CertificateCanceledEvent, IApplicationEvent;

@@ -1,0 +1,16 @@
+using CSharpFunctionalExtensions;
+using MediatR;
+using PRIRONOR.Certificates.OBNEFEN.Domain.Context.CertificatesInitialization.Aggregates;
+using PRIRONOR.Certificates.OBNEFEN.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+
+namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesInitialization.Commands.ConfirmAsLeftStage
+{
+    /// <summary>
+    /// An empty request: MediatR routes it by its type alone, and the result holds only success or
+    /// a validation state.
+    /// </summary>
+    public record ConfirmAsLeftStageCommand : IRequest<Result<Unit, IValidationState>>
+    {
+    }
+}

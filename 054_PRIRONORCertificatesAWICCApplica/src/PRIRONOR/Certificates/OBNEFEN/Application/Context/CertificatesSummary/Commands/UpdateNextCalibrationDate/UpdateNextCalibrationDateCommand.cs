@@ -1,0 +1,14 @@
+using CSharpFunctionalExtensions;
+
+using MediatR;
+
+using PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesSummary.Queries.GetPerformedActionsDates;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+
+namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesSummary.Commands.UpdateNextCalibrationDate;
+
+/// <summary>
+/// Next calibration date comes from these performed-action dates; success returns only Unit,
+/// failure an IValidationState.
+/// </summary>
+public record UpdateNextCalibrationDateCommand(PerformedActionsDatesDto PerformedActionsDates) : IRequest<Result<Unit, IValidationState>>;

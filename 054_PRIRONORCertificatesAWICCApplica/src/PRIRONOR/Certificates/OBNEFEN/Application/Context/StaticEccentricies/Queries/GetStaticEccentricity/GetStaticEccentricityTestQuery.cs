@@ -1,0 +1,12 @@
+using MediatR;
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.OBNEFEN.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
+
+namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Queries.GetStaticEccentricity;
+
+/// <summary>
+/// Loads the test for the given progress state. The result is the test or a validation state.
+/// </summary>
+public record GetStaticEccentricityTestQuery(StaticTestProgressStateDto State) : IRequest<Result<StaticEccentricityDto, IValidationState>>;

@@ -1,0 +1,22 @@
+namespace PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos
+{
+    /// <summary>
+    /// Holds answers for the conveying parts, one string for each checklist item.
+    /// </summary>
+    public class ProductHandlingDto
+    {
+        public string ToothBelt { get; set; }
+        public string Motor { get; set; }
+        public string Sprockets { get; set; }
+        public string Bearings { get; set; }
+        public string Rollers { get; set; }
+        public string ConveyorBelts { get; set; }
+        public string GlidingPlate { get; set; }
+        public string TransferPlates { get; set; }
+        public string GuideRails { get; set; }
+        public string Encoder { get; set; }
+        public string InfeedTransition { get; set; }
+        public string OutfeedTransition { get; set; }
+        public string Comments { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using NorreRo.Common.Application;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Candidates;
+using PRIRONOR.Certificates.DDD.Core.Domain;
+using Dto = PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos.SensorsAlarmsDto;
+using PRIRONOR.TypeMapping;
+
+namespace PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Validators
+{
+    /// <summary>
+    /// Checks the sensors and alarms section by mapping the DTO to its domain candidate; all logic
+    /// lives in the base class.
+    /// </summary>
+    public class SensorsAlarmsValidator : DataValidator<Dto, SensorsAlarmsCandidate>
+    {
+        public SensorsAlarmsValidator(ISpecificationFactory specificationFactory, ITypeMapperFactory typeMapperFactory) : base(specificationFactory, typeMapperFactory) { }
+    }
+}

@@ -1,0 +1,17 @@
+using NorreRo.Common.Application;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Candidates;
+using PRIRONOR.Certificates.DDD.Core.Domain;
+using Dto = PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos.SoftwareDto;
+using PRIRONOR.TypeMapping;
+
+namespace PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Validators
+{
+    /// <summary>
+    /// Checks the software section by mapping the DTO to its domain candidate; all logic lives in
+    /// the base class.
+    /// </summary>
+    public class SoftwareValidator : DataValidator<Dto, SoftwareCandidate>
+    {
+        public SoftwareValidator(ISpecificationFactory specificationFactory, ITypeMapperFactory typeMapperFactory) : base(specificationFactory, typeMapperFactory) { }
+    }
+}

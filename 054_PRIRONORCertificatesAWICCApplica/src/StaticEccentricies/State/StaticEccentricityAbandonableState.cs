@@ -1,0 +1,21 @@
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
+
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticRepeatabilityTests.State;
+
+
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State
+{
+    /// <summary>
+    /// Allows abandoning but not restarting. The proceededWithAsLeft flag is passed to the base
+    /// state unchanged.
+    /// </summary>
+    public class StaticEccentricityAbandonableState : StaticEccentricityState
+    {
+        public StaticEccentricityAbandonableState(StaticEccentricityDto obj, bool proceededWithAsLeft)
+           : base(obj, proceededWithAsLeft)
+        {
+            Abandonable = true;
+            Restartable = false;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Events;
+
+namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Events;
+
+/// <summary>
+/// Raised once an article's test-load calibration has been removed. It carries only the article id.
+/// </summary>
+public record TestLoadCalibrationDeleted(string ArticleId) : IApplicationEvent;

@@ -1,0 +1,42 @@
+namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels
+{
+    /// <summary>
+    /// A flat, mutable projection with one prefixed property per candidate field. SystemControlType
+    /// is a plain string here, so nothing enforces a known type name.
+    /// </summary>
+    public class ElectricalComponentReadModel
+    {
+        public string IpcManufacturer { get; set; }
+        public string IpcModel { get; set; }
+        public string IpcOperatingSystem { get; set; }
+        public string IpcOperationSystemRevision { get; set; }
+        public string IpcAppSoftVersion { get; set; }
+        public string RtcVersion { get; set; }
+        /// <summary>
+        /// These flags default to false when a source leaves them unset.
+        /// </summary>
+        public bool RtcIoExtension { get; set; }
+        public bool RtcFimModule { get; set; }
+        public string RtcModel { get; set; }
+        public string RtcSerialNumber { get; set; }
+        public string LoadcellManufacturer { get; set; }
+        public string LoadcellModel { get; set; }
+        public string LoadcellType { get; set; }
+        public string LoadcellSerialNumber { get; set; }
+        public string LoadcellFirmwareVersion { get; set; }
+        public string MotorManufacturer { get; set; }
+        public string MotorModel { get; set; }
+        public string VFDManufacturer { get; set; }
+        public string VFDModel { get; set; }
+        /// <summary>
+        /// These names match the Terminal value object properties one for one.
+        /// </summary>
+        public string TerminalManufacturer { get; set; }
+        public string TerminalModel { get; set; }
+        public string TerminalSoftwareVersion { get; set; }
+        public string TerminalSerialNo { get; set; }
+        public string TerminalAssetNumber { get; set; }
+        public string SystemControlType { get; set; }
+        public string JunctionBoxType { get; set; }
+    }
+}

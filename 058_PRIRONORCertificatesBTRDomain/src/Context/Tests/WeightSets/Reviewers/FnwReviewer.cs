@@ -1,0 +1,25 @@
+using System;
+using PRIRONOR.Certificates.DDD.Core.Opinions;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
+using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightSets;
+
+namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
+{
+    /// <summary>
+    /// Rejects weight sets of the Fwnwsped type; every other type passes.
+    /// </summary>
+    public class FnwReviewer
+        : Reviewer<WeightSetEntity>
+    {
+        public override Opinion ExpressOpinion(WeightSetEntity context)
+        {
+            if (context == default) throw new ArgumentNullException(nameof(context));
+
+            if (context.Type != WeightSetType.Fwnwsped) return null;
+
+            return new FnwDisallowedOpinion();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PRIRONOR.Certificates.BurCalCert.Domain.Abstractions;
+
+/// <summary>
+/// Common base for aggregate roots; it adds nothing to the entity event handling.
+/// </summary>
+public abstract class BurCalCertAggregateRoot<TId> : BurCalCertEntity<TId>
+{
+    protected BurCalCertAggregateRoot()
+    { }
+}

@@ -1,0 +1,17 @@
+namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
+
+/// <summary>
+/// Represents a burette calibration type
+/// </summary>
+public enum BuretteCalibrationType
+{
+    /// <summary>
+    /// Reference burette
+    /// </summary>
+    RefBurette = 0,
+
+    /// <summary>
+    /// Series burette
+    /// </summary>
+    SeriesBurette = 1,
+}

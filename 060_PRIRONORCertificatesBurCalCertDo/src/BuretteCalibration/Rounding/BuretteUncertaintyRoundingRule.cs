@@ -1,0 +1,17 @@
+using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
+using PRIRONOR.Certificates.Shared.Types;
+
+#nullable enable
+
+namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Rounding;
+
+/// <summary>
+/// Rounding rule for the uncertainty figure; its arguments match the other burette rules.
+/// </summary>
+public sealed class BuretteUncertaintyRoundingRule : IRoundingRule
+{
+    public RangedNumeric RoundValue(decimal value)
+    {
+        return new RangedNumeric(value, 4, false, null);
+    }
+}

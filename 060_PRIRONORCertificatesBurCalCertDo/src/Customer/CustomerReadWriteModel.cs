@@ -1,0 +1,14 @@
+using PRIRONOR.Certificates.Shared.Domain.Customer;
+using PRIRONOR.DDD.Core.VEC;
+
+
+namespace PRIRONOR.Certificates.BurCalCert.Domain.Customer
+{
+    /// <summary>
+    /// Customers are equal only when Email, Name and Phone match exactly, including case.
+    /// </summary>
+    public record CustomerReadWriteModel(
+        string Email,
+        string Name,
+        string Phone);
+}

@@ -1,0 +1,35 @@
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.SubSystems.Configuration;
+using Castle.Windsor;
+using NorreRo.Common.Domain.Titrators.Config;
+using NorreRo.Common.Infrastructure.Installers;
+using PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Devices;
+using PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Certificate.SpecData;
+using System;
+namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Config
+{
+    public class DependencyInstaller : IWindsorInstaller
+    {
+        public void Install(IWindsorContainer container, IConfigurationStore store)
+        {
+            // Checked first because every install step below is an extension call on the
+            // container.
+            if(container == null)
+            {
+                throw new ArgumentNullException(nameof(container));
+            }
+            // Runs the module's installers in this order; type mappers and services are found by
+            // scanning this assembly, so classes like the device mapper and
+            // AvailableDevicesService are picked up without being listed here.
+            container.InstallCertificateStorage()
+                    .InstallSpecData<BurCalCertSpecData>()
+                    .InstallTemporaryStorage()
+                    .InstallCertificatesImport()
+                    .InstallRepositories()
+                    .InstallEquipment()
+                    .InstallDevices()
+                    .InstallTypeMappers(GetType().Assembly)
+                    .InstallServices(GetType().Assembly);
+        }
+    }
+}

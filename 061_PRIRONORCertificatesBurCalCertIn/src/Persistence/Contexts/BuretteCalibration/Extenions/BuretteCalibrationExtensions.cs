@@ -1,0 +1,57 @@
+using System;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
+using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.BuretteCalibration.Enums;
+
+namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.BuretteCalibration.Extenions
+{
+    /// <summary>
+    /// Converts domain enums to their stored counterparts member by member, so stored values do not
+    /// depend on domain enum numbering.
+    /// </summary>
+    public static class BuretteCalibrationExtensions
+    {
+        /// <summary>
+        /// Any value not listed, including a newly added category, throws instead of being stored
+        /// wrongly; a new member needs a case here.
+        /// </summary>
+        public static BuretteCalibrationCategoryDataModel ToDataModel(this BuretteCalibrationCategory value)
+        {
+            return value switch
+            {
+                BuretteCalibrationCategory.Ten => BuretteCalibrationCategoryDataModel.Ten,
+                BuretteCalibrationCategory.Fifty => BuretteCalibrationCategoryDataModel.Fifty,
+                BuretteCalibrationCategory.Hundred => BuretteCalibrationCategoryDataModel.Hundred,
+                _ => throw new ArgumentException($"Invalid burette calibration category: {value}")
+            };
+        }
+        
+        /// <summary>
+        /// Only gravimetric and volumetric map; any other value throws.
+        /// </summary>
+        public static BuretteCalibrationTypeDataModel ToDataModel(this BuretteCalibrationType value)
+        {
+            return value switch
+            {
+                BuretteCalibrationType.Gravimetric => BuretteCalibrationTypeDataModel.Gravimetric,
+                BuretteCalibrationType.Volumetric => BuretteCalibrationTypeDataModel.Volumetric,
+                _ => throw new ArgumentException($"Invalid burette calibration type: {value}")
+            };
+        }
+
+        /// <summary>
+        /// Each lab action state has its own case; an unlisted value throws.
+        /// </summary>
+        public static LarsActionStateDataModel ToDataModel(this LarsActionsState value)
+        {
+            return value switch
+            {
+                LarsActionsState.None => LarsActionStateDataModel.None,
+                LarsActionsState.Sent => LarsActionStateDataModel.Sent,
+                LarsActionsState.Complete => LarsActionStateDataModel.Complete,
+                LarsActionsState.APRErrorNok => LarsActionStateDataModel.APRErrorNok,
+                LarsActionsState.Misc => LarsActionStateDataModel.Misc,
+                _ => throw new ArgumentException($"Invalid lars action state: {value}")
+            };
+        }
+    }
+}

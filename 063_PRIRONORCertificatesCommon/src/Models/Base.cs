@@ -1,0 +1,503 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Net.Mime;
+using System.Xml;
+using System.Xml.Serialization;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Processes;
+using PRIRONOR.Certificates.Common.Utils;
+
+namespace PRIRONOR.Certificates.Common.Models
+{
+/// <summary>
+/// Tells whether calibration uses built-in weights or separate weight sets.
+/// </summary>
+public enum CalibrationWeightSetType
+{
+	Internal,
+	External
+}
+
+	/// <summary>
+	/// The numeric values are part of the contract, and StringValue holds the display text;
+	/// renumbering breaks stored data.
+	/// </summary>
+	public enum EquipmentType
+	{
+		[StringValue("None")] None = 0,
+		[StringValue("Weight Set")] WeightSet = 1,
+		[StringValue("Temperature Calibration Kit")] TemperatureCalibrationKit = 2,
+		[StringValue("Hygrometer")] Hygrometer = 3,
+		[StringValue("Barometer")] Barometer = 4,
+		[StringValue("Flow Meter")] FlowMeter = 5,
+		[StringValue("Tachometer")] Tachometer = 6,
+		[StringValue("Balance")] Balance = 7,
+		[StringValue("Reference Burette")] ReferenceBurette = 8,
+		[StringValue("Temperature Reference Resistor")] TemperatureReferenceResistor = 9,
+		[StringValue("Trimming Resistor")] TrimmingResistor = 10,
+		/// <summary>
+		/// The display text differs from the member name, so look-ups by text must use the
+		/// attribute.
+		/// </summary>
+		[StringValue("I/V Calibrator Resistor")] CalibrationResistor = 11,
+		[StringValue("Digital Voltmeter")] DigitalVoltmeter = 12,
+		[StringValue("Micrometer")] Micrometer = 13,
+		[StringValue("Electrode Tester")] ElectrodeTester = 14,
+		[StringValue("Digital Temperature Measuring System")] DigitalTemperatureMeasuringSystem = 15,
+		[StringValue("Tx Conductivity Calibration Kit")] TxConductivityCalibrationKit = 16,
+		[StringValue("Test Unit")] TestUnit = 17,
+		[StringValue("KF Resistor Unit")] KfResistorUnit = 18,
+		[StringValue("mV Sensor Resistor")] MvSensorResistor = 19,
+		[StringValue("Dimensioning Test Box")] DimensioningTestBox = 20,
+		[StringValue("Thermo Hygrometer")] ThermoHygrometer = 21,
+		[StringValue("Thermo Baro Hygrometer")] ThermoBaroHygrometer = 22,
+		[StringValue("Ambient Thermometer")] AmbientThermometer = 23,
+		[StringValue("Air Flow Meter")] AirFlowMeter = 24,
+		[StringValue("Temperature Sensor")] TemperatureSensor = 25,
+		[StringValue("Resistor Box")] ResistorBox = 26,
+		[StringValue("Digital Multimeter")] DigitalMultimeter = 27,
+		[StringValue("Generator Interface Tester")] GeneratorInterfaceTester = 28
+	}
+
+	/// <summary>
+	/// Per-project switches for accredited certificates; most are read-only so that a certificate
+	/// cannot change them.
+	/// </summary>
+	public interface IAccProjectSettings
+	{
+		string AccreditedFormNumber { get; }
+		string AccreditedWorkInstructionNumber { get; }
+		/// <summary>
+		/// Celsius and Fahrenheit limits are separate settable values, so changing one does not
+		/// update the other.
+		/// </summary>
+		double AllowedCelsiusTemperatureDeviation { get; set; }
+		double AllowedFarenheitTemperatureDeviation { get; set; }
+		string ApprovedSignatory { get; }
+		string ApprovedSignatoryImage { get; }
+		bool AtmosphericPressureEnabled { get; }
+		string CalibrationProcedure { get; }
+		string CtrFormNumber { get; }
+		string CtrWorkInstructionNumber { get; }
+		bool CustomAnnexEnabled { get; }
+		bool CustomAnnexEnableRepStdDeviationCalculation { get; }
+		bool DateOfCalibrationDisabled { get; }
+
+		bool DisableFixedAndOpenRemarks { get; }
+		bool DisablePerformDecreasingMeasurements { get; }
+		bool DisableSkipAsFoundRepeatabilityTestOption { get; }
+		bool DisableUsageOfCustomWeightSets { get; }
+		bool DisplayApprovedSignature { get; }
+		bool DisablePreTest { get; }
+		bool DisableSubstitutionOption { get; }
+		bool EnableCustomerSignature { get; }
+		bool EnforceCalibrationDueDateofTestEquipment { get; }
+		bool EnforceTheUsageOfCalibratedWeights { get; }
+		bool FinerLinearizationUncertaintyEquation { get; }
+		bool GwpAnnexEnabled { get; }
+		bool Hb44AnnexEnabled { get; }
+		bool HumidityEnabled { get; }
+		bool IndividualWeightUncertaintyReadonly { get; }
+		double KdFactor { get; }
+		bool ManufacturerAnnexEnabled { get; }
+		bool MinimumWeightAnnexEnabled { get; }
+		bool MoistureAnnexEnabled { get; }
+		string NonAccreditedFormNumber { get; }
+		string NonAccreditedWorkInstructionNumber { get; }
+		bool OimlAnnexEnabled { get; }
+		bool OimlAnnexEnableBothTolerances { get; }
+		bool RoundErrorOfIndicationToExpandedUncertaintyPrecision { get; }
+		bool SccAnnexEnabled { get; }
+		SecondZeroPoint SecondZeroPointReading { get; }
+		bool StartingEndingTemperatureWholeNumberReadability { get; }
+		int TemperatureDifferenceInKelvin { get; }
+		List<IUsersRepeatabilitySettings> UsersRepeatabilitySettingses { get; set; }
+		double ValidationOfTheApproximationBetaFactor { get; }
+		string ManualAccreditedRevisionNumber { get; }
+		string ManualAccreditedRevisionDate { get; }
+		bool DefaultFirstRepTestLoadAt50Percent { get; }
+		bool DisableE2WithOtherClassWeights { get; }
+		bool DisplayDigitGroupSeparators { get; }
+		bool UlrNumberEnabled { get; }
+		bool MeasurementCaptureMethodEnabled { get; }
+		/// <summary>
+		/// Selects repeatability settings by accreditation; the meaning of the second flag is set
+		/// by the implementation.
+		/// </summary>
+		IUsersRepeatabilitySettings GetUsersRepeatabilitySettings(bool isAccredited, bool isAcc);
+	}
+
+	/// <summary>
+	/// The optional temperature limits are nullable, so null means no value was configured.
+	/// </summary>
+	public interface IAwiccProjectSettings
+	{
+		bool IncludeResolutionZeroLoadUncertainty { get; }
+		decimal? AllowedCelsiusTemperatureDeviation { get; }
+		decimal? AllowedFahrenheitTemperatureDeviation { get; }
+		string WorkInstructionNumberCheckweighersNonAccredited { get; }
+		string WorkInstructionNumberCatchweighersNonAccredited { get; }
+		string FormNumberCheckweighersNonAccredited { get; }
+		string FormNumberCatchweighersNonAccredited { get; }
+		decimal? TemperatureDifferenceInKelvin { get; }
+		string CalibrationProcedureForStaticTest { get; }
+		string CalibrationProcedureForDynamicTest { get; }
+		bool DisableFixedAndOpenRemarks { get; }
+		bool AllowCertificateForAWITypeCatchweigher { get; }
+		bool AllowCertificateForAWITypeCheckweigher { get; }
+		decimal KdFactor { get; }
+		string MIDWorkInstruction { get; }
+	}
+
+	/// <summary>
+	/// Members shared by every certificate type; Settings is excluded from XML serialization.
+	/// </summary>
+	public interface IBaseCertificate
+	{
+		string DefaultServiceProvider { get; set; }
+		String Name { get; set; }
+		String Code { get; set; }
+		String ServiceOrderNumber { get; set; }
+		String StartCode { get; set; }
+		UniqueOption OptionsPerformed { get; set; }
+		String ServiceToolVersion { get; set; }
+		List<Screen> Screens { get; set; }
+		[XmlIgnore] Settings CertificateSettings { get; set; }
+		/// <summary>
+		/// The resumed flag separates a fresh start from restoring a saved certificate.
+		/// </summary>
+		void InitializeData(bool resumed);
+		void RegisterStartCode(string startCode, bool resumed);
+		void ResetAfterConfigurationChange();
+		/// <summary>
+		/// With overwriteCertificateData false, data already on the certificate is expected to be
+		/// kept.
+		/// </summary>
+		void LoadDsmDevice(Device device, bool overwriteCertificateData);
+	}
+
+	public interface IBtrProjectSettings
+	{
+		bool ItrFunctionalityEnabled { get; }
+	}
+
+	/// <summary>
+	/// Adds resume and restore support to a certificate.
+	/// </summary>
+	public interface ICertificate : IBaseCertificate
+	{
+		[XmlIgnore] bool IsResumed { get; set; }
+		bool RestoreTestFromWorksheet { get; }
+		/// <summary>
+		/// The source document of a restore is excluded from XML, so it does not round-trip.
+		/// </summary>
+		[XmlIgnore] XmlDocument RestoredFrom { get; set; }
+		void InitializeCmc(PRIRONOR.Certificates.Contracts.Common.ICmcDataProvider dataProvider);
+		bool ShouldResumeAtEnd();
+		bool DisableScreensOnResume();
+		void Resume();
+		IEnumerable<Screen> RestoreCertificate();
+		IEnumerable<Options> GetCurrentMappedOptions();
+	}
+
+public interface ICertificateCustomer
+{
+    string LocationNumber { get; set; }
+    string Name { get; set; }
+    string Address1 { get; set; }
+    string Address2 { get; set; }
+    string City { get; set; }
+    string State { get; set; }
+    string Country { get; set; }
+    string PostalCode { get; set; }
+    string PhoneNumber { get; set; }
+    string Contact { get; set; }
+    string Building { get; set; }
+    string Room { get; set; }
+    string Floor { get; set; }
+    string OrderNumber { get; set; }
+
+}
+
+public interface ICertificateDevice
+{
+	/// <summary>
+	/// The raw device object is excluded from XML; only the flat string fields are saved.
+	/// </summary>
+	[XmlIgnore]
+	Device StoredDevice { get; set; }
+    string Model { get; set; }
+    string Manufacturer { get; set; }
+    string SerialNumber { get; set; }
+    string TerminalAssetNumber { get; set; }
+    string TerminalModel { get; set; }
+    string TerminalSerialNumber { get; set; }
+    string AssetNumber { get; set; }
+    string AlternateModelName { get; set; }
+    string AlternateAssetID { get; set; }
+
+	void Initialize(Device device);
+}
+
+	/// <summary>
+	/// Weighing device with ranges; range look-ups take a load and an optional tare.
+	/// </summary>
+	public interface ICertificateWeighingDevice : ICertificateDevice
+	{
+		WeightSystem WeightSystem { get; }
+		/// <summary>
+		/// Filtering can hide ranges, so calls accept ignoreFiltering to see all of them.
+		/// </summary>
+		FilteredList<Range> Ranges { get; set; }
+		string UnitOfMeasure { get; set; }
+		string Class { get; set; }
+		RangeType InstrumentType { get; set; }
+		int NumberOfRanges { get; set; }
+		string PlatformShape { get; set; }
+		bool IsSingleCalibration { get; set; }
+		bool AsFoundAdjustmentsMade { get; set; }
+		bool AsLeftAdjustmentsMade { get; set; }
+		bool IsDryer { get; set; }
+		EccentricitySettings EccentricitySettings { get; set; }
+		SensitivitySettings SensitivitySettings { get; set; }
+		RepeatabilitySettings RepeatabilitySettings { get; set; }
+		TemperatureToleranceSettings TemperatureToleranceSettings { get; set; }
+		List<TemperatureSettings> Temperatures { get; set; }
+		LinearitySettings LinearitySettings { get; set; }
+		bool IsGodot { get; }
+		bool IsSmatCalDataAvailable { get; }
+		bool IsTemparatureDataAvailable { get; }
+		bool IsGodotMoistureAnalyzer { get; }
+		Range GetNextRange(Range range, bool ignoreFiltering = false);
+		double GetMaxCapacity(Range range, bool ignoreFiltering = false);
+		/// <summary>
+		/// Range is a zero-based index here, and it defaults to the first range.
+		/// </summary>
+		double GetMaxCapacity(int range = 0);
+		double GetMaxCapacity(RangeOption option);
+		double GetReadability(Range range);
+		double GetReadability(double load);
+		double GetReadability(double load, double tare);
+		double GetReadability(RangeOption option);
+		double GetVerification(double load, double tare);
+		double GetVerification(Range range);
+		double GetMinLoad(int number);
+		Range GetRange(double load, double tare, bool ignoreFiltering = false);
+		Range GetRange(RangeOption option);
+		Range GetRangeByLoad(double load);
+		Range GetBoundaryRangeByLoad(double load);
+	}
+
+	/// <summary>
+	/// The parameters are covariant so that a specialised certificate can be used as a general one.
+	/// </summary>
+	public interface ICertificate<out TC, out TD, out TSp> : IBaseCertificate, IHasSpecification
+		where TC : ICertificateCustomer
+		where TD : ICertificateDevice
+		where TSp : ISpecificationData
+	{
+		bool Complete { get; set; }
+		string DocumentTypeCode { get; set; }
+		string CertificateId { get; set; }
+    Options CurrentOption { get; set; }
+		TC Customer { get; }
+		TD Device { get; }
+		/// <summary>
+		/// Specification data and the watermark are excluded from XML.
+		/// </summary>
+		[XmlIgnore]
+		TSp Specification { get; }
+		[XmlIgnore]
+		string WaterMarkText { get; set; }
+		/// <summary>
+		/// The checksum is written as an XML attribute, not an element.
+		/// </summary>
+		[XmlAttribute]
+		string Checksum { get; set; }
+    [XmlIgnore]
+    string AlternateId { get; set; }
+
+		void StoreSpecificationData();
+		XmlDocument Serialize();
+		void SaveSummaryInformation(Options option);
+		void ResetTests();
+	}
+
+public interface IChangeComparerFactory
+{
+	IChangeComparer<TSource, TTarget> CreateComparer<TSource, TTarget>();
+	void ReleaseComparer<TSource, TTarget>(IChangeComparer<TSource, TTarget> comparer);
+}
+
+/// <summary>
+/// Returns null when the result cannot be decided, besides true or false.
+/// </summary>
+public interface IChangeComparer<TSource, TTarget>
+{
+	bool? Compare(TSource source, TTarget target);
+}
+
+	public interface IDimensioningProjectSettings
+	{
+		bool AdditionalTestingProceduresRequired { get; set; }
+		bool DimensionalAccuracyRequired { get; set; }
+		bool DimensionalPerformanceRequired { get; set; }
+		bool FieldOfViewClippingRequired { get; set; }
+		string FormNumber { get; set; }
+		string ProcedureStatement { get; set; }
+		bool ServiceRecommendationsRequired { get; set; }
+		bool SystemConditionRequired { get; set; }
+	}
+
+	public interface IFilterableItem
+	{
+		/// <summary>
+		/// A delegate rather than a flag, so the decision is made each time filtering runs; it is
+		/// not serialized.
+		/// </summary>
+		[XmlIgnore] Func<bool> IgnoreFiltering { get; set; }
+	}
+
+	public interface IFlvProjectSettings
+	{
+		bool InitialInspectionSetting { get; }
+		bool PeriodicInspectionSetting { get; }
+		bool RepairInspectionSetting { get; }
+	}
+
+public interface IHasSpecification
+{
+    void SaveSpecification();
+    void LoadSpecification();
+}
+
+public interface IPercentageRanges
+{
+	IEnumerable<double> GetPercentageValues(ICertificateWeighingDevice device);
+}
+
+	public interface IPharmaProjectSettings
+	{
+		string FormNumber { get; set; }
+		bool EditableSmallestNetWeight { get; set; }
+	}
+
+/// <summary>
+/// Version lets stored specifications be matched to the format that wrote them.
+/// </summary>
+public interface ISpecificationData
+{
+    string Version { get; }
+    bool ShouldUse { get; set; }
+    void Save();
+    void VerifyChanges(INotifyPropertyChanged viewModel);
+}
+
+	public interface ITitratorProjectSettings
+	{
+		string FormVersion { get; set; }
+		string CompactGuidelineNumber { get; set; }
+		string ExcellenceGuidelineNumber { get; set; }
+	}
+
+	public interface IUsersRepeatabilitySettings
+	{
+		string CertCode { get; set; }
+		int DefaultNumberOfTest { get; set; }
+		bool IsAccredited { get; set; }
+		bool SkipAsFoundRepeatability { get; set; }
+		bool SkipRepeatability { get; set; }
+		bool FixRepeatabilityTestPoints { get; set; }
+	}
+
+public interface IWeighingSpecificationData : ISpecificationData
+{
+	string DeviceClass { get; set; }
+	string DeviceUnitOfMeasure { get; set; }
+	List<RangeSpecification> DeviceRanges { get; set; }
+	RangeType DeviceRangeType { get; set; }
+	int NumberOfRanges { get; set; }
+	DeviceConfigurationWeighing DeviceConfigurationWeighing { get; set; }
+}
+
+/// <summary>
+/// Ordered from no result to failure.
+/// </summary>
+public enum IndicationResult
+{
+    Na,
+    Pass,
+    Warn,
+    Invalid,
+    Fail,
+}
+
+/// <summary>
+/// Flags, so AsFound | AsLeft (3) stands for both test passes.
+/// </summary>
+[Flags]
+	public enum Options
+	{
+		None = 0x0,
+		AsFound = 0x01, // 1
+		AsLeft = 0x02, // 2
+		/// <summary>
+		/// AsLeftOnly is a separate bit, not the same as AsLeft without AsFound.
+		/// </summary>
+		AsLeftOnly = 0x04 // 4
+	}
+
+	public enum RangeOption
+	{
+		FinestRange,
+		CoarsestRange
+	}
+
+	public enum RangeType
+	{
+		SingleRange = 0,
+		MultiRange = 1,
+		MultiInterval = 2
+	}
+
+	public enum ScreenValues
+	{
+		None,
+		Default,
+		Modified
+	}
+
+	/// <summary>
+	/// Not flags: AsFoundAndAsLeft is its own value 2, unlike Options where both are 3.
+	/// </summary>
+	public enum UniqueOption
+	{
+		AsFoundOnly = 0,
+		AsLeftOnly = 1,
+		AsFoundAndAsLeft = 2,
+		None = 3
+	}
+
+	/// <summary>
+	/// Numeric values are kept stable for stored data; StringValue holds the display name.
+	/// </summary>
+	public enum WeightSetType
+	{
+		[StringValue("OIML")] OIML = 0,
+		[StringValue("ASTM")] ASTM = 1,
+		[StringValue("NIST")] NIST = 2,
+		[StringValue("OIML Weight Basket")] OIML_WEIGHT_BASKET = 3,
+		[StringValue("FR National Weight")] FR_NATIONAL_WEIGHT = 4
+	}
+
+	/// <summary>
+	/// Flags, so Metric | Avoirdupois (3) marks a device with both unit systems.
+	/// </summary>
+	[Flags]
+	public enum WeightSystem
+	{
+		Metric = 0x01, // 1
+		Avoirdupois = 0x02 // 2
+	}
+}

@@ -1,0 +1,23 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.DIM.Models
+{
+    public enum AdditionalDeviceType
+    {
+        /// <summary>
+        /// The StringValue text is the display name, while the member name is what gets serialized.
+        /// </summary>
+        [StringValue("DIM Display")]
+        DimDisplay,
+        [StringValue("Scale Base")]
+        ScaleBase,
+        [StringValue("Scale Indicator")]
+        ScaleIndicator,
+        [StringValue("Computer")]
+        Computer,
+        [StringValue("Remote Display")]
+        RemoteDisplay,
+        [StringValue("Other")]
+        Other,
+    }
+}

@@ -1,0 +1,17 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.DIM.Models
+{
+    /// <summary>
+    /// Final decision on the certificate. Complete has integer value 1, not 0.
+    /// </summary>
+    public enum DecisionOption
+    {
+        [StringValue("Perform As Left")]
+        PerformAsLeft,
+        [StringValue("Complete")]
+        Complete,
+        [StringValue("Suspend")]
+        Suspend,
+    }
+}

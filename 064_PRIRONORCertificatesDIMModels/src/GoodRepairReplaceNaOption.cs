@@ -1,0 +1,19 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.DIM.Models
+{
+    /// <summary>
+    /// Rating that also records the remedy. Na has value 3.
+    /// </summary>
+    public enum GoodRepairReplaceNaOption
+    {
+        [StringValue("Good")]
+        Good,
+        [StringValue("Repair")]
+        Repair,
+        [StringValue("Replace")]
+        Replace,
+        [StringValue("N/A")]
+        Na,
+    }
+}

@@ -1,0 +1,19 @@
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.DIM.Models
+{
+    /// <summary>
+    /// Sensor location. None is the default value 0 for an unset field.
+    /// </summary>
+    public enum LocationOption
+    {
+        [StringValue("None")]
+        None,
+        [StringValue("Left")]
+        Left,
+        [StringValue("Center")]
+        Center,
+        [StringValue("Right")]
+        Right
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using MediatR;
+using NorreRo.Engine.Application.Commands;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.EP.Domain;
+using PRIRONOR.Certificates.Shared.Infrastructure;
+using PRIRONOR.Certificates.Shared.Repositories;
+
+namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
+{
+    /// <summary>
+    /// Restores a saved certificate and re-applies the memo from the device's last specification
+    /// data.
+    /// </summary>
+    public class LoadCertificateCommandHandler : IRequestHandler<LoadCertificateCommand, Result<Unit, IValidationState>>
+    {
+        private readonly ICertificateRestoreService<EpCertificateModel> _restoreService;
+        private readonly ISpecDataRepository<Models.Specification.EpSpecData> _specDataRepository;
+        
+        public LoadCertificateCommandHandler(ICertificateRestoreService<EpCertificateModel> restoreService, ISpecDataRepository<Models.Specification.EpSpecData> specDataRepository)
+        {
+            _restoreService = restoreService ?? throw new ArgumentNullException(nameof(restoreService));
+            _specDataRepository = specDataRepository ?? throw new ArgumentNullException(nameof(specDataRepository));
+        }
+        
+        public async Task<Result<Unit, IValidationState>> Handle(LoadCertificateCommand request, CancellationToken cancellationToken)
+        {
+            if (request == null)
+                throw new ArgumentNullException(nameof(request));
+
+            // Unlike creation, this path reads specData.Memo without a null check, so spec data is
+            // expected to exist for a certificate being resumed.
+            var specData = await _specDataRepository.LoadLastSpecificationData((int)request.ResumeCertificateData.ArmDevice.Id, request.ResumeCertificateData.CertificateCode, cancellationToken).ConfigureAwait(false);
+            var certificateModel = await _restoreService.Restore(cancellationToken).ConfigureAwait(false);
+            certificateModel.SetMemo(specData.Memo);
+
+            return ValidationStateBuilder.Pure();
+        }
+    }
+}

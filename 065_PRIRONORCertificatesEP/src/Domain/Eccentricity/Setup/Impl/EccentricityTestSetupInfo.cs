@@ -1,0 +1,18 @@
+using System;
+
+using PRIRONOR.Certificates.Shared.Enums;
+
+namespace PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup.Impl;
+
+/// <summary>
+/// Eccentricity setup whose type is fixed while its source varies.
+/// </summary>
+public class EccentricityTestSetupInfo: IEccentricityTestSetupInfo
+{
+    public Guid Id { get; }
+    public TestType Type => TestType.Eccentricity;
+    public TestSource Source { get; }
+    public IEccentricityTestSetupPointInfo Point { get; }
+    public Position LoadReceptor { get; }
+    public PlatformShape Shape { get; }
+}

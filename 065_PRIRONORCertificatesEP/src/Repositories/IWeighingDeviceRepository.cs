@@ -1,0 +1,14 @@
+using System.Threading;
+using System.Threading.Tasks;
+using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+
+namespace PRIRONOR.Certificates.EP.Repositories
+{
+    public interface IWeighingDeviceRepository
+    {
+        /// <summary>
+        /// Returns the device model of the current certificate.
+        /// </summary>
+        Task<WeighingDeviceModel> GetDeviceModel(CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRIRONOR.Certificates.FLV.Models {
+
+    /// <summary>
+    /// Voluntary is zero, the default of an unset field.
+    /// </summary>
+    public enum FLVTypeOfRepair { Voluntary, Prescribed }
+}

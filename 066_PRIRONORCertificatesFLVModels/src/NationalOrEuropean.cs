@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.FLV.Models
+{
+  
+    public enum NationalOrEuropean
+    {
+        /// <summary>
+        /// National is zero and is the default.
+        /// </summary>
+        National = 0,
+        European
+    }
+}

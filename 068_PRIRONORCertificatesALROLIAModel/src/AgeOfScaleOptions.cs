@@ -1,0 +1,13 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Age bands of the scale, in years.
+    /// </summary>
+    public enum AgeOfScaleOptions
+    {
+        LessThanFive,
+        FiveToTen,
+        TenToTwenty,
+        MoreThanTwenty
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Surface of the approach to the scale.
+    /// </summary>
+    public enum ApproachMaterials
+    {
+        Concrete,
+        Asphalt,
+        Aggregate,
+    }
+}

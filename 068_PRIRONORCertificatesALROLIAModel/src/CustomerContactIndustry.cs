@@ -1,0 +1,18 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Industry of the customer contact. Names are stored as they stand.
+    /// </summary>
+    public enum CustomerContactIndustry
+    {
+        Chemical,
+        Manufacturing,
+        FoodAndBeverage,
+        Components,
+        PharmaBioTech,
+        PulpPaperTexttile,
+        RawMaterials,
+        Retail,
+        Utilities,
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// How the scale sits relative to the ground.
+    /// </summary>
+    public enum FoundationTypes
+    {
+        AboveGround,
+        Pit,
+        PartialPit
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Condition of the load cell wiring.
+    /// </summary>
+    public enum LoadCellWiringConditionOptions
+    {
+        Good,
+        Frayed,
+        Corroded,
+        Cut
+    }
+}

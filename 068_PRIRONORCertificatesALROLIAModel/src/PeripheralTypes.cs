@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Devices attached to the scale.
+    /// </summary>
+    public enum PeripheralTypes
+    {
+        Scoreboard,
+        Printer,
+        Computer
+    }
+}

@@ -1,0 +1,11 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Single deck or several axles. This decides which Platform constructor is used.
+    /// </summary>
+    public enum PlatformType
+    {
+        SinglePlatform,
+        MultiAxle
+    }
+}

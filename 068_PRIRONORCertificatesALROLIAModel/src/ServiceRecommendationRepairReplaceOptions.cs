@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Recommended action for a part.
+    /// </summary>
+    public enum ServiceRecommendationRepairReplaceOptions
+    {
+        Repair,
+        Replace,
+        Na
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Substitution method. Its name forms the translation key prefix.
+    /// </summary>
+    public enum SubstitutionMethodOptions
+    {
+        A,
+        B,
+        Other
+    }
+}

@@ -1,0 +1,11 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Unit used for temperatures.
+    /// </summary>
+    public enum TemperatureUnitOfMeasures
+    {
+        Celsius,
+        Fahrenheit,
+    }
+}

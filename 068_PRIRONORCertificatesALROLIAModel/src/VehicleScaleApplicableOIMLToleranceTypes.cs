@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Which OIML tolerance level applies.
+    /// </summary>
+    public enum VehicleScaleApplicableOIMLToleranceTypes
+    {
+        InitialVerification,
+        InService,
+        CustomerSpecification
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.Certificates.ALROLIA.Models
+{
+    /// <summary>
+    /// Regulatory basis for the certificate.
+    /// </summary>
+    public enum VehicleScaleCertificateTypes
+    {
+        UnitedStates,
+        Canada,
+        Mexico,
+        OIML
+    }
+}

@@ -1,0 +1,8 @@
+namespace PRIRONOR.Certificates.GALRITIA.Models
+{
+    public enum ConditionReportType
+    {
+        Sensor,
+        Transmitter
+    }
+}

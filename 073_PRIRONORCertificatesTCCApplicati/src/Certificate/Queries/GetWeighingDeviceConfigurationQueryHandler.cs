@@ -1,0 +1,34 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MediatR;
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.TCC.Application.SystemInfo.Services;
+using PRIRONOR.Certificates.Shared.Application.LMDC.Models;
+
+namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
+{
+    /// <summary>
+    /// Supplies the weighing configuration for the certificate device; a failure from the service
+    /// passes through unchanged.
+    /// </summary>
+    public class GetWeighingDeviceConfigurationQueryHandler : IRequestHandler<GetWeighingDeviceConfigurationQuery, Result<WeighingDeviceConfiguration, IValidationState>>
+    {
+        private readonly IAvailableDevicesService _availableDevicesService;
+
+        public GetWeighingDeviceConfigurationQueryHandler(IAvailableDevicesService availableDevicesService)
+        {
+            _availableDevicesService = availableDevicesService ?? throw new ArgumentNullException(nameof(availableDevicesService));
+        }
+
+        /// <summary>
+        /// Only serial number and model come from the device; the last two configuration values are
+        /// always empty strings.
+        /// </summary>
+        public async Task<Result<WeighingDeviceConfiguration, IValidationState>> Handle(GetWeighingDeviceConfigurationQuery request, CancellationToken cancellationToken) =>
+                await _availableDevicesService.GetCertificateDevice(cancellationToken)
+                    .Map(dto => new WeighingDeviceConfiguration(dto.SerialNumber, dto.ModelName, string.Empty, string.Empty))
+                    .ConfigureAwait(false);
+    }
+}

@@ -1,0 +1,6 @@
+namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos;
+
+/// <summary>
+/// The multimeter is identified by its serial number alone.
+/// </summary>
+public sealed record DigitalMultimeterLarsConfig(string SerialNumber);

@@ -1,0 +1,14 @@
+using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
+using PRIRONOR.Certificates.Shared.Types;
+
+namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Roundings
+{
+	internal class BuretteDriveMeasurementRoundingRule: IRoundingRule
+	{
+		public RangedNumeric RoundValue(decimal value)
+		{
+			// Keeps the raw value and sets the precision to 3 decimals.
+			return new RangedNumeric(value: value, precision: 3, isDefaultRounded: false);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace PRIRONOR.Certificates.TCC.Domain.Config
+{
+    /// <summary>
+    /// Empty type used only to refer to this assembly, for example in scanning or registration.
+    /// </summary>
+    public class TccDomainAssemblyMarker
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
+using PRIRONOR.Certificates.Shared.Types;
+using System;
+
+namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.Roundings
+{
+    internal static class CoulometerBoardCalibrationRandomErrorRoundingRule
+    {
+        /// <summary>
+        /// Returns the decimal places for the standard deviation, mirroring the mean rule per
+        /// current set.
+        /// </summary>
+        public static int GetRounding(ElectricCurrentSet electricCurrentSet)
+        {
+            switch (electricCurrentSet)
+            {
+                case ElectricCurrentSet.ElectricCurrent000:
+                    return 7;
+                case ElectricCurrentSet.ElectricCurrent050:
+                case ElectricCurrentSet.ElectricCurrent100:
+                    return 5;
+                case ElectricCurrentSet.ElectricCurrent200:
+                case ElectricCurrentSet.ElectricCurrent300:
+                case ElectricCurrentSet.ElectricCurrent400:
+                    return 4;
+                // A new current set must also be added here, or calculating the random error
+                // throws.
+                default:
+                    throw new NotSupportedException($"Not supported electric current set {electricCurrentSet}");
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Diagnostics.CodeAnalysis;
+using CSharpFunctionalExtensions;
+
+namespace PRIRONOR.Certificates.TCC.Domain
+{
+    /// <inheritdoc />
+    [SuppressMessage ("ReSharper", "PublicConstructorInAbstractClass"), SuppressMessage ("ReSharper", "InconsistentNaming")]
+    public abstract class TccAggregateRoot<TId> : TccEntity<TId>
+    {
+        /// <inheritdoc />
+        protected TccAggregateRoot ()
+        {
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
+using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
+using PRIRONOR.Certificates.TCC.Domain.TestProgress.Entities;
+
+namespace PRIRONOR.Certificates.TCC.Domain.TestProgress.Services;
+
+/// <summary>
+/// Fixes the display and processing order of groups and tests; unknown enum values throw
+/// ArgumentException instead of sorting last.
+/// </summary>
+public static class TestProgressOrder
+{
+    /// <summary>
+    /// Stage first, then component type: as found Titrate, KE, Density come before any as left
+    /// group.
+    /// </summary>
+    public static IEnumerable<TestGroup> OrderTestGroups(
+        IEnumerable<TestGroup> groups) =>
+        groups
+            .OrderBy(test => GetTestStageOrder(test.Stage))
+            .ThenBy(test => GetComponentTypeOrder(test.ComponentType));
+    
+    /// <summary>
+    /// OrderBy is stable, so tests with the same run options keep their input order.
+    /// </summary>
+    public static IEnumerable<DeviceTestEntity> OrderTestsByRunOptions(
+        IEnumerable<DeviceTestEntity> tests) =>
+        tests
+            .OrderBy(test => GetTestRunOptionsOrder(test.RunOptions));
+    
+    static int GetTestStageOrder(TestStage testStage)
+    {
+        return testStage switch
+        {
+            TestStage.AsFound => 0,
+            TestStage.AsLeft => 1,
+            _ => throw new ArgumentException($"Invalid test stage {testStage}")
+        };
+    }
+
+    static int GetComponentTypeOrder(ComponentType componentType)
+    {
+        return componentType switch
+        {
+            ComponentType.Titrate => 0,
+            ComponentType.KE => 1,
+            ComponentType.Density =>2,
+            _ => throw new ArgumentException($"Invalid component type {componentType}")
+        };
+    }
+
+    static int GetTestRunOptionsOrder(TestRunOptions testRunOptions)
+    {
+        return testRunOptions switch
+        {
+            TestRunOptions.Blank => 0,
+            TestRunOptions.TrueBlank => 1,
+            TestRunOptions.Standard => 2,
+            _ => throw new ArgumentException($"Invalid run options {testRunOptions}")
+        };
+    }
+}

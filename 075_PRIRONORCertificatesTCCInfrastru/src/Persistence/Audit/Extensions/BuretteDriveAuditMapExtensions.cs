@@ -1,0 +1,21 @@
+using PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos;
+using PRIRONOR.Certificates.TCC.Persistence.Models.Audit.DSens;
+
+using System;
+
+namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Audit.Extensions
+{
+    public static class BuretteDriveAuditMapExtensions
+    {
+        /// <summary>
+        /// Only the two known measurement types are mapped. Any other value, such as an undefined
+        /// cast, throws NotSupportedException.
+        /// </summary>
+        public static DSensMeasurementTypeDataModel ToDataModel(this DSensMeasurementType measurementType) => measurementType switch
+        {
+            DSensMeasurementType.UnPolarized => DSensMeasurementTypeDataModel.UnPolarized,
+            DSensMeasurementType.Polarized => DSensMeasurementTypeDataModel.Polarized,
+            _ => throw new NotSupportedException($"MeasurementType: {measurementType} is not supported")
+        };
+    }
+}

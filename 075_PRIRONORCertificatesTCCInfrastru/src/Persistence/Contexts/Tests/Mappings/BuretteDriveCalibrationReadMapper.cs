@@ -1,0 +1,80 @@
+namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Mappings
+{
+    using System.Collections.ObjectModel;
+    using System.Diagnostics.CodeAnalysis;
+    using System.Linq;
+    using Castle.Core.Logging;
+    using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
+    using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
+    using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;
+    using global::PRIRONOR.Certificates.TCC.Domain.Equipment.Candidates;
+    using global::PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipment.Extensions;
+    using NorreRo.Common.Domain.Extensions;
+    using NorreRo.Common.Domain.Titrators.Extensions;
+    using NorreRo.Common.Infrastructure.Titrators.Persistence.Mappings;
+    using PRIRONOR.Certificates.TCC.Persistence.Models.Certificate;
+    using PRIRONOR.Certificates.TCC.Persistence.Models.Equipment;
+    using PRIRONOR.Certificates.TCC.Persistence.Models.Tests;
+    using PRIRONOR.Certificates.TCC.Persistence.Models.Tests.BuretteDrives;
+
+    /// <inheritdoc />
+    [ExcludeFromCodeCoverage]
+    public partial class BuretteDriveCalibrationReadMapper
+        : DataModelReader<CertificateDataModel, ReadOnlyCollection<BuretteDriveCalibrationAggregate>>
+    {
+        private readonly IBuretteDriveRoundingService _roundingService;
+        private readonly ILogger _logger;
+
+        public BuretteDriveCalibrationReadMapper(
+            IBuretteDriveRoundingService roundingService,
+            ILogger logger)
+        {
+            _roundingService = roundingService.ThrowIfNull(nameof(roundingService));
+            _logger = logger.ThrowIfNull(nameof(logger));
+        }
+
+        /// <summary>
+        /// Only tests in the Final state become aggregates, so burette drives whose tests are still
+        /// running contribute nothing, and a certificate without finished tests gives an empty
+        /// collection.
+        /// </summary>
+        public override ReadOnlyCollection<BuretteDriveCalibrationAggregate> Read(CertificateDataModel source)
+        {
+            // Each test is paired with its drive's component id before flattening, because the
+            // test itself does not carry the drive it belongs to.
+            return
+                source.Devices.BuretteDrives.SelectMany(device => device.Tests.Select(
+                        test => (device.ComponentId, test)))
+                    .Where(deviceTest => deviceTest.test.State == TestStateDataModel.Final)
+                    .Select(deviceTest => MapCalibration(deviceTest.ComponentId, deviceTest.test,
+                        source.Equipment.Micrometer)).ToReadOnlyCollection();
+        }
+
+        /// <summary>
+        /// Keeps only span of error, repeatability and resolution from the micrometer candidate,
+        /// which is all the calibration settings need.
+        /// </summary>
+        private static MicrometerSettingsCandidate Map(MicrometerDataModel micrometer)
+        {
+            micrometer.ThrowIfNull(nameof(micrometer));
+
+            MicrometerCandidate items = micrometer.ToCandidate();
+            return new MicrometerSettingsCandidate(items.SpanOfError, items.Repeatability, items.Resolution);
+        }
+
+        /// <summary>
+        /// Takes the original value instead of any rounded form, so the aggregate starts from the
+        /// raw reading along with its index, nominal value and creation time.
+        /// </summary>
+        private static BuretteDriveMeasurementCandidate Map(BuretteDriveMeasurementDataModel dataModel)
+        {
+            dataModel.ThrowIfNull(nameof(dataModel));
+
+            return new BuretteDriveMeasurementCandidate(
+                dataModel.Index,
+                dataModel.Value.OriginalValue,
+                dataModel.NominalValue,
+                dataModel.Created);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Threading;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.Shared.Infrastructure;
+using PRIRONOR.Certificates.TCC.Persistence.Models.Certificate;
+using NorreRo.Engine.Integration;
+
+namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Settings
+{
+    public class TccStateStoragePathProvider : IWorkflowStateStoragePathProvider
+    {
+        private readonly IDsmUtilitiesWrapper _dsmUtilitiesWrapper;
+        private readonly IStorageRegistry _storageRegistry;
+
+        public TccStateStoragePathProvider(IDsmUtilitiesWrapper dsmUtilitiesWrapper, IStorageRegistry storageRegistry)
+        {
+            _dsmUtilitiesWrapper =
+                dsmUtilitiesWrapper ?? throw new ArgumentNullException(nameof(dsmUtilitiesWrapper));
+            _storageRegistry = storageRegistry ?? throw new ArgumentNullException(nameof(storageRegistry));
+        }
+
+        /// <summary>
+        /// Builds the same report folder path as TccStoragePathProvider, but takes the certificate
+        /// code from the single registered resolver, and does not create the folder.
+        /// </summary>
+        public async Task<string> GetStoragePath(CancellationToken cancellationToken)
+        {
+            var resolvers = _storageRegistry.GetRegisteredResolvers<CertificateDataModel>();
+            // An empty registry fails here as well as one with several resolvers, since the path
+            // depends on one certificate code.
+            if (resolvers.Count != 1)
+            {
+                throw new NotSupportedException("State storage does not support multiple storage");
+            }
+
+            string localPath = _dsmUtilitiesWrapper.LocalUserAppDataPath;
+            string code = await resolvers.First().GetCertificateCode(cancellationToken).ConfigureAwait(false);
+            return Path.Combine(localPath, @"DSM\ServiceReports\" + code);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRIRONOR.Certificates.TCC.Infrastructure
+{
+    /// <summary>
+    /// Empty type used only to identify this assembly.
+    /// </summary>
+    public class TccInfrastructureAssemblyMarker
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace PRIRONOR.TypeMapping.AutoMapper
+{
+    using global::AutoMapper;
+
+    /// <summary>
+    /// Builds one configuration from all profiles at construction and shares its mapper.
+    /// </summary>
+    public class AutoMapperFactory:IAutoMapperFactory
+    {
+        private readonly IMapper _mapper;
+
+        public AutoMapperFactory(IEnumerable<Profile> profiles)
+        {
+            // Profiles are enumerated once here; later additions to the sequence are not seen.
+            var config = new MapperConfiguration(c =>
+            {
+                foreach (var profile in profiles)
+                    c.AddProfile(profile);
+            });
+            _mapper = config.CreateMapper();
+        }
+
+        public IMapper CreateMapper()
+        {
+            // Always the same instance, never a fresh one.
+            return _mapper;
+        }
+    }
+}

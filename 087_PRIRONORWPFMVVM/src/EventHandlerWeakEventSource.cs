@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+
+namespace PRIRONOR.WPF.MVVM
+{
+    /// <summary>
+    /// Holds EventHandler subscribers weakly, so subscribing does not keep them alive.
+    /// </summary>
+    public class EventHandlerWeakEventSource
+    {
+        private readonly List<EventWeakDelegate> _handlers;
+
+        public EventHandlerWeakEventSource()
+        {
+            _handlers = new List<EventWeakDelegate>();
+        }
+
+        public void Raise(object sender, EventArgs e)
+        {
+            lock (_handlers)
+            {
+                // Invoking and pruning happen in one pass. Invoke returns false for a collected
+                // target, and that entry is removed. Handlers run while the lock is held.
+                _handlers.RemoveAll(h => !h.Invoke(sender, e));
+            }
+        }
+
+        public void Subscribe(EventHandler handler)
+        {
+            // Each part of a multicast handler is held weakly on its own. The handler must not be
+            // null.
+            var handlers = handler.GetInvocationList().OfType<EventHandler>().Select(d => new EventWeakDelegate(d)).ToList();
+            lock (_handlers)
+            {
+                _handlers.AddRange(handlers);
+            }
+        }
+
+        public void Unsubscribe(EventHandler handler)
+        {
+            lock (_handlers)
+            {
+                // Only the first matching entry is removed.
+                var index = _handlers.FindIndex(h => h.IsMatch(handler));
+                if (index >= 0)
+                {
+                    _handlers.RemoveAt(index);
+                }
+            }
+        }
+
+        private class EventWeakDelegate
+        {
+            private delegate void OpenEventHandler(object target, object sender, EventArgs e);
+
+            /// <summary>
+            /// Compiled callers are cached per method and take the target as an argument, so the
+            /// target itself is only weakly referenced.
+            /// </summary>
+            private static readonly ConcurrentDictionary<MethodInfo, OpenEventHandler> OpenHandlerCache = new ConcurrentDictionary<MethodInfo, OpenEventHandler>();
+
+            private static OpenEventHandler CreateOpenHandler(MethodInfo method)
+            {
+                var targetParameter = Expression.Parameter(typeof(object), "target");
+                var senderParameter = Expression.Parameter(typeof(object), "sender");
+                var argsParameter = Expression.Parameter(typeof(EventArgs), "e");
+
+                if (method.IsStatic)
+                    return Expression.Lambda<OpenEventHandler>(Expression.Call(method, senderParameter, argsParameter), targetParameter, senderParameter, argsParameter).Compile();
+
+                if (method.DeclaringType == null)
+                    throw new InvalidOperationException();
+
+                // Casts the weakly held target back to the declaring type for the instance call.
+                return Expression.Lambda<OpenEventHandler>(Expression.Call(Expression.Convert(targetParameter, method.DeclaringType), method, senderParameter, argsParameter), targetParameter, senderParameter, argsParameter).Compile();
+            }
+
+
+            private readonly WeakReference _weakTarget;
+            private readonly MethodInfo _method;
+            private readonly OpenEventHandler _openHandler;
+
+            public EventWeakDelegate(EventHandler handler)
+            {
+                if (handler.Method.ReturnType != typeof(void))
+                    throw new NotSupportedException();
+
+                _weakTarget = handler.Target != null ? new WeakReference(handler.Target) : null;
+                _method = handler.GetMethodInfo();
+                _openHandler = OpenHandlerCache.GetOrAdd(_method, CreateOpenHandler);
+            }
+
+            public bool Invoke(object sender, EventArgs e)
+            {
+                object target = null;
+
+                if (_weakTarget != null)
+                {
+                    target = _weakTarget.Target;
+                    if (target == null) return false;
+                }
+
+                _openHandler(target, sender, e);
+                return true;
+            }
+
+            public bool IsMatch(EventHandler handler)
+            {
+                return handler.Target == _weakTarget?.Target && handler.GetMethodInfo().Equals(_method);
+            }
+        }
+    }
+}

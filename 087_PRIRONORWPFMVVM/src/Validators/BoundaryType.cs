@@ -1,0 +1,8 @@
+namespace PRIRONOR.WPF.MVVM.Validators
+{
+    public enum BoundaryType
+    {
+        Open,
+        Closed,
+    }
+}

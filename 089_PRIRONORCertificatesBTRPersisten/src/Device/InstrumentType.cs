@@ -1,0 +1,14 @@
+namespace PRIRONOR.Certificates.BTR.Persistence.Models.Device
+
+{
+    /// <summary>
+    /// Serialized by name, so members must keep their spelling.
+    /// </summary>
+    public enum InstrumentType
+    {
+        MultiInterval,
+        MultipleRange,
+        SingleRange,
+        WindowComparator
+    }
+}

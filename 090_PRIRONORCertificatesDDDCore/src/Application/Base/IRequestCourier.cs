@@ -1,0 +1,34 @@
+using CSharpFunctionalExtensions;
+
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+
+using System.Threading;
+using MediatR;
+
+
+using System.Threading.Tasks;
+
+namespace PRIRONOR.Certificates.DDD.Core.Application.Base
+{
+    /// <summary>
+    /// Sends requests and returns a validation failure as a Result value.
+    /// </summary>
+    public interface IRequestCourier
+    {
+        Task Publish<TNotification>(TNotification notification, CancellationToken cancellationToken = default)
+            where TNotification : INotification;
+
+        /// <summary>
+        /// Wraps a plain response in a Result.
+        /// </summary>
+        Task<Result<TResponse, IValidationState>> Send<TResponse>(IRequest<TResponse> request, CancellationToken cancellationToken = default);
+
+        /// <summary>
+        /// For handlers that already return a Result, this overload passes it through so it does
+        /// not become nested.
+        /// </summary>
+        Task<Result<TResponse, IValidationState>> Send<TResponse>(
+            IRequest<Result<TResponse, IValidationState>> request,
+            CancellationToken cancellationToken = default);
+    }
+}

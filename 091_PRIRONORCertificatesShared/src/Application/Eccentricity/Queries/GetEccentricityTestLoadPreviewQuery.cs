@@ -1,0 +1,22 @@
+using PRIRONOR.Certificates.DDD.Core.Domain.Repository;
+using PRIRONOR.Certificates.DDD.Core.Errors;
+using PRIRONOR.Certificates.DDD.Core.Errors.Interfaces;
+using PRIRONOR.Certificates.Shared.Application.Common.Queries;
+using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
+using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Repository;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.TD.Contracts.SingleRangeNumeric;
+using CSharpFunctionalExtensions;
+using Newtonsoft.Json;
+using AutoMapper;
+
+namespace PRIRONOR.Certificates.Shared.Application.Eccentricity.Queries
+{
+    /// <summary>
+    /// Adds no members to GetTestLoadPreviewQuery. Its distinct type selects the MediatR handler,
+    /// and it never compares equal to its base record.
+    /// </summary>
+    public record GetEccentricityTestLoadPreviewQuery : GetTestLoadPreviewQuery
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
+public record BalanceEquipmentDto : EquipmentDto
+{
+    /// <summary>
+    /// Always StandardBalance, whatever Type value CreateBase assigns through MapType.
+    /// </summary>
+    public override EquipmentType Type => EquipmentType.StandardBalance;
+
+    public string? ModelType { get; init; }
+}

@@ -1,0 +1,11 @@
+namespace PRIRONOR.Certificates.Shared.Application.Linearity.Events
+{
+    using PRIRONOR.Certificates.DDD.Core.Application.Base;
+    using PRIRONOR.Certificates.Shared.Types;
+
+    /// <summary>
+    /// Raised when a point's test setup is locked.
+    /// </summary>
+    public record LinearityPointTestSetupLockedEvent(TestPointId PointId) :
+        IApplicationEvent;
+}

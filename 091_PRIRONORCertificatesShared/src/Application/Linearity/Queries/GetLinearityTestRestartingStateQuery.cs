@@ -1,0 +1,12 @@
+using PRIRONOR.Certificates.Shared.Application.Common.Queries;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.DDD.Core.Application.Base;
+
+namespace PRIRONOR.Certificates.Shared.Application.Linearity.Queries;
+
+/// <summary>
+/// Represents linearity testing restarting state.
+/// </summary>
+public record GetLinearityTestRestartingStateQuery : GetTestRestartingStateQuery
+{
+}

@@ -1,0 +1,10 @@
+using PRIRONOR.Certificates.Shared.Application.Common.Commands;
+
+namespace PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+
+/// <summary>
+/// Adds no members; the distinct type routes the reading to the repeatability handler.
+/// </summary>
+public class SetRepeatabilityReadingCommand : SetReadingCommand
+{
+}

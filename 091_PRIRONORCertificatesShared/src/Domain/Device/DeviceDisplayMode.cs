@@ -1,0 +1,11 @@
+namespace PRIRONOR.Certificates.Shared.Domain.Device
+{
+    /// <summary>
+    /// Normal is zero and therefore the default when no mode has been set.
+    /// </summary>
+    public enum DeviceDisplayMode
+    {
+        Normal = 0,
+        HighResolution
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+
+namespace PRIRONOR.Certificates.Shared.Domain.Equipment.Dto;
+
+public record EquipmentDto : OpinionatedDto
+{
+    public long Id { get; init; }
+    public string EquipmentNumber { get; init; }
+    public string CertificateNumber { get; init; }
+    public string Supplier { get; init; }
+    /// <summary>
+    /// No ordering between issue and due date is enforced here.
+    /// </summary>
+    public DateTime? DateOfIssue { get; init; }
+    public DateTime? CalibrationDueDate { get; init; }
+    public string CalibrationLab { get; init; }
+    public string Description1 { get; init; }
+    public string Description2 { get; init; }
+    /// <summary>
+    /// Virtual so each subclass pins its type; on a plain EquipmentDto it holds the initialised
+    /// value, else the enum default.
+    /// </summary>
+    public virtual EquipmentType Type { get; init; }
+}

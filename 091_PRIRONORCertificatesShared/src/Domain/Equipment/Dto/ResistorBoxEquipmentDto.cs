@@ -1,0 +1,17 @@
+using System;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.Shared.Domain.Equipment.Dto
+{
+    public record ResistorBoxEquipmentDto : EquipmentDto
+    {
+        public override EquipmentType Type => EquipmentType.ResistorBox;
+
+        public decimal CertifiedValue { get; init; }
+
+        /// <summary>
+        /// Null means no uncertainty was recorded for this box.
+        /// </summary>
+        public decimal? Uncertainty { get; init; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRIRONOR.Certificates.Shared.Domain {
+	public interface ILockable {
+		void Lock();
+	}
+
+	public interface ILockableSetup {
+		void LockSetup();
+	}
+}

@@ -1,0 +1,10 @@
+using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.Linearity.Entities;
+
+namespace PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
+
+/// <summary>
+/// Candidate exclusively for assigning values to the entity of type <see cref="AuditableRestartTest"/>, 
+/// will not have any validation whatsoever, any validation should be done in the entity itself.
+/// </summary>
+public record AuditableRestartLinearityTestCandidate : AuditableRestartTestCandidate;

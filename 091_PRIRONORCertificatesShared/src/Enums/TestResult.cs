@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.Shared.Enums
+{
+    /// <summary>
+    /// NA is zero, so an unevaluated test reads as not applicable.
+    /// </summary>
+    public enum TestResult{
+        NA = 0,
+        Failed = 1,
+        Warning = 2,
+        Passed = 3
+    }
+}

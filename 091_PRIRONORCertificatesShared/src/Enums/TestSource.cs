@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.Shared.Enums
+{
+    /// <summary>
+    /// Origin of a test definition; Spec is the default.
+    /// </summary>
+    public enum TestSource{
+        Spec = 0,
+        Import = 1,
+        AsFound = 2,
+        Manual = 3
+    }
+}

@@ -1,0 +1,28 @@
+namespace PRIRONOR.Certificates.Shared.Enums
+{
+    public enum ValueChangeReason
+    {
+        Init = 0,
+        ReadingCopy,
+        EnvDisturbance,
+        IncorrectLoadLocation,
+        IncorrectWeight,
+        IncorrectLoad,
+        TareChanged,
+        ShapeChanged,
+        DeviceNotSettled,
+        ImproperlyTransposedReadingOrTypo,
+        CancelInterrupted,
+        CancelTechnicalSoftwareDeviceMalfunction,
+        CancelIncorrectTestSetupParams,
+        HandlingError,
+
+        /// <summary>
+        /// These pinned values continue from HandlingError, which is implicitly 13. Inserting a
+        /// member above would renumber the earlier members but not these.
+        /// </summary>
+        FailureRequiresTroubleshooting = 14,
+        DataPointUpdateLimitExceeded = 15,
+        IncorrectTestConfiguration = 16,
+    }
+}

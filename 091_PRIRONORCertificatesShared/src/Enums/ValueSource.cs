@@ -1,0 +1,11 @@
+namespace PRIRONOR.Certificates.Shared.Enums
+{
+    /// <summary>
+    /// How a value was entered; manual input is the default.
+    /// </summary>
+    public enum ValueSource{
+        ManualInput = 0,
+        DirectConn = 1,
+        Import = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRIRONOR.Certificates.Shared.System.Runtime.CompilerServices
+{
+	/// <summary>
+	/// Empty marker type that init-only property setters look for on older frameworks.
+	/// </summary>
+	public class IsExternalInit
+	{
+	}
+}

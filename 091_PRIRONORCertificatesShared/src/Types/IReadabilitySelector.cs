@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace PRIRONOR.Certificates.Shared.Types
+{
+    public interface IReadabilitySelector
+    {
+        /// <summary>
+        /// Picks a position in the interval and verification pairs that fits the given load.
+        /// </summary>
+        int GetReadabilityIndex(IEnumerable<(decimal fstScaleInterval, decimal verification)> collection, decimal load);
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
+{
+    /// <summary>
+    /// Ordered by rising gravity; Info is the default value zero.
+    /// </summary>
+    public enum ErrorSeverity
+    {
+        Info,
+        Warning,
+        Critical
+    }
+}
