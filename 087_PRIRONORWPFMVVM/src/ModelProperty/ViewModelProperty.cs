@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
+using PRIRONOR.WPF.MVVM.Validators;
 
 
 namespace PRIRONOR.WPF.MVVM.ModelProperty
@@ -502,7 +503,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                     // Stop only ends the loop when this validator added at least one new error. A
                     // validator whose errors were all duplicates or null does not stop later
                     // validators. Validators run in the order they were added.
-                    if (validator.OnErrorBehavior == OnErrorBehavior.Stop)
+                    if (validator.OnErrorBehavior == OnErrorBehavior.StopValidation)
                     {
                         break;
                     }
@@ -568,7 +569,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 {
                     valueErrors.ForEach(x => errors.Add(x));
 
-                    if (validator.OnErrorBehavior == OnErrorBehavior.Stop)
+                    if (validator.OnErrorBehavior == OnErrorBehavior.StopValidation)
                     {
                         break;
                     }

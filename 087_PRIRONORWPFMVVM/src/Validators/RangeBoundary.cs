@@ -84,6 +84,11 @@ namespace PRIRONOR.WPF.MVVM.Validators
         Opened,
 
         /// <summary>
+        /// The name most callers use for Opened
+        /// </summary>
+        Open = Opened,
+
+        /// <summary>
         /// Boundary is included in range and value matching is true
         /// </summary>
         Closed
