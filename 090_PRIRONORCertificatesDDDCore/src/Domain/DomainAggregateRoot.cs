@@ -7,6 +7,7 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain;
 
 /// <inheritdoc cref="IIdentifiable{T}" />
 public class DomainAggregateRoot<T> : Entity<T>, IIdentifiable<T>
+    where T : IComparable<T>
 {
     /// <summary>
     /// Events are only recorded here; publishing them and clearing the list are left to the caller.

@@ -51,7 +51,7 @@ namespace PRIRONOR.Certificates.DDD.Core.Opinions
                 var message = opinion.DebugMessage!;
                 // Starts from an empty validation state and appends a single error, giving a
                 // failed result with exactly one entry.
-                return ValidationStateBuilder.Zero().AppendError(ValidationError.Error(message: message));
+                return ValidationStateBuilder.Zero().AppendError(ValidationError.Error(null, message));
             }
             else
             {

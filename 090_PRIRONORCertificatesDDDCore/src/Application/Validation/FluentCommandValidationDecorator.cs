@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Application.Exceptions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
 {
@@ -31,7 +32,7 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
                 // error rather than only the first.
                 var errors = _commandValidators
                     .Select(v => v.Validate(request))
-                    .SelectMany(x => x)
+                    .SelectMany(x => x.IsFailure ? x.Error.ToErrors() : ValidationErrorCollection.Empty)
                     .ToArray();
 
                 if (errors.Any())

@@ -7,6 +7,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
     {
         Info,
         Warning,
-        Critical
+        Critical,
+
+        /// <summary>
+        /// The name callers use for <see cref="Critical"/>.
+        /// </summary>
+        Error = Critical
     }
 }

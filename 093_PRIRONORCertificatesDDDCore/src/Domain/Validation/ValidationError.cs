@@ -85,7 +85,7 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain.Validation
         public static ValidationError Error(
             string propertyName,
             string errorMessage,
-            string errorCode,
+            string errorCode = null,
             params object[] attributes
         )
         {
