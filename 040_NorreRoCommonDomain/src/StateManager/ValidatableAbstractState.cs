@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Castle.Core.Internal;
+using System.Linq;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace NorreRo.Common.Domain.StateManager
@@ -29,14 +29,14 @@ namespace NorreRo.Common.Domain.StateManager
             // Child evaluations are started but not awaited, so this returns before any
             // asynchronous child work finishes and their exceptions are not observed here. With no
             // registered states nothing runs.
-            _states?.ForEach(c => c.EvaluateValidState(cancellationToken));
+            _states?.ToList().ForEach(c => c.EvaluateValidState(cancellationToken));
 
             return Task.CompletedTask;
         }
 
         public virtual Task EvaluateInvalidState(ValidationErrorCollection validationErrors, CancellationToken cancellationToken)
         {
-            _states?.ForEach(c => c.EvaluateInvalidState(validationErrors, cancellationToken));
+            _states?.ToList().ForEach(c => c.EvaluateInvalidState(validationErrors, cancellationToken));
 
             return Task.CompletedTask;
         }
