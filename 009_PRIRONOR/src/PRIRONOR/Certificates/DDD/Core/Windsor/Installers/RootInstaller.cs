@@ -11,7 +11,6 @@ using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Impl;
-using PRIRONOR.Certificates.DDD.Core.Opinions.Impl;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using MediatR;
 
