@@ -6,6 +6,15 @@ namespace PRIRONOR.ValueMap
     public enum StringCase
     {
         Sensitive,
-        Insensitive
+        Insensitive,
+
+        // Names the converters pass; each stands for one of the two modes above.
+        Invariant = Sensitive,
+        None = Sensitive,
+        Original = Sensitive,
+        Source = Sensitive,
+        Default = Sensitive,
+        Upper = Insensitive,
+        LowerCase = Insensitive
     }
 }
