@@ -6,7 +6,7 @@ namespace PRIRONOR.Certificates.Common.Calculations {
     /// The returned remainder is the part of valueInGrams that the returned baskets do not cover.
     /// </summary>
     public interface IFillWholeBasketStrategy {
-        (WeightEquipment[] baskets, double remainder) FillWholeBaskets(WeightEquipment[] weightBaskets, double valueInGrams);
+        (WeightEquipment[] equipment, double value) FillWholeBaskets(WeightEquipment[] weightBaskets, double valueInGrams);
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.Common.Models
 {

@@ -1,7 +1,7 @@
 using System;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.Utils;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
 

@@ -10,7 +10,7 @@ namespace PRIRONOR.Certificates.Common.Models
     using PRIRONOR.Certificates.Common.ArmService;
     using PRIRONOR.Certificates.Common.Utils;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     /// <summary>
     /// Base for device specifications kept as XML in the remote device-management service.

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Xml.Serialization;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Utils;
 
 namespace PRIRONOR.Certificates.Common.Models

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using Castle.Core.Logging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
 

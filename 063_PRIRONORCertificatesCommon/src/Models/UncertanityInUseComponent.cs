@@ -2,9 +2,7 @@ using System;
 using System.Linq.Expressions;
 using System.ServiceModel;
 using System.Xml.Serialization;
-using PRIRONOR.Certificates.Common.Utils.Extensions;
-using PRIRONOR.Certificates.Contracts.Interfaces;
-using PRIRONOR.TD.Contracts.Data;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace PRIRONOR.Certificates.Common.Models
 {

@@ -1,6 +1,4 @@
 using System;
-using PRIRONOR.Certificates.Common.Interfaces;
-using PRIRONOR.TD.Contracts.Data;
 
 namespace PRIRONOR.Certificates.Common.Models
 {

@@ -4,10 +4,7 @@ using System.Linq.Expressions;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models.Impl;
-using PRIRONOR.Certificates.Common.Utils.Extensions;
-using PRIRONOR.Certificates.Contracts.Classification;
-using PRIRONOR.Certificates.Contracts.Interfaces;
-using PRIRONOR.TD.Contracts.Data;
+using PRIRONOR.Certificates.Common.Utils;
 using RevenueRange = PRIRONOR.Certificates.Common.ArmService.RevenueRange;
 
 

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using PRIRONOR.Certificates.Common.Utils.Extensions;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace PRIRONOR.Certificates.Common.Models
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Xml.Serialization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Processes;

@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Contracts.Technician;
 
 namespace PRIRONOR.Certificates.Common.Processes
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PRIRONOR.Certificates.Common.Models;
 using System.Linq.Expressions;
 using System.Linq;
-using PRIRONOR.Certificates.Common.ViewModels;
 
 
 namespace PRIRONOR.Certificates.Common.Calculations.CalculationStorage

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PRIRONOR.Certificates.Common.Models.Interfaces;
 
 namespace PRIRONOR.Certificates.Common.Models.Impl
 {

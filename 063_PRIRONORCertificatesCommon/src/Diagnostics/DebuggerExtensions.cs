@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace PRIRONOR.Certificates.Common.Diagnostics
+{
+    /// <summary>
+    /// Marks a property that GetDebuggerDisplay leaves out (e.g. the DebuggerDisplay property itself).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class DebuggerDisplayExcludeAttribute : Attribute
+    {
+    }
+
+    public static class DebuggerExtensions
+    {
+        /// <summary>
+        /// Text for [DebuggerDisplay] that shows the object's DebuggerDisplay property.
+        /// </summary>
+        public const string DebuggerDisplay = "{DebuggerDisplay,nq}";
+
+        /// <summary>
+        /// "Name: value, ..." over the public readable properties, skipping indexers and
+        /// properties marked [DebuggerDisplayExclude].
+        /// </summary>
+        public static string GetDebuggerDisplay(this object obj)
+        {
+            if (obj == null) return "null";
+            var parts = obj.GetType()
+                .GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0
+                            && p.GetCustomAttribute<DebuggerDisplayExcludeAttribute>() == null)
+                .Select(p =>
+                {
+                    object value;
+                    try { value = p.GetValue(obj); }
+                    catch (Exception ex) { value = ex.GetType().Name; }
+                    return p.Name + ": " + (value ?? "null");
+                });
+            return string.Join(", ", parts);
+        }
+    }
+}

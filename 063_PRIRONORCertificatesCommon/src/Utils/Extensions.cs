@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.Common.Utils
+{
+    /// <summary>
+    /// Enum string values, XML (de)serialization and cloning helpers shared by the certificates.
+    /// </summary>
+    public static class Extensions
+    {
+        /// <summary>
+        /// Standard numeric format letter that the number formats are built from ("N2", "F3", ...).
+        /// </summary>
+        public static string NumberFormatBase { get; set; } = "N";
+
+        /// <summary>
+        /// The first StringValue of the member, or its name when it has none.
+        /// </summary>
+        public static string GetStringValue(this Enum value)
+        {
+            if (value == null) return null;
+            var field = value.GetType().GetField(value.ToString());
+            var attribute = field?.GetCustomAttributes<StringValueAttribute>(false).FirstOrDefault();
+            return attribute != null ? attribute.Value : value.ToString();
+        }
+
+        /// <summary>
+        /// The main string value of every member, in declaration order.
+        /// </summary>
+        public static List<string> GetEnumStringValues(Type enumType)
+        {
+            return Enum.GetValues(enumType).Cast<Enum>().Select(GetStringValue).ToList();
+        }
+
+        /// <summary>
+        /// Every member with all its string values (the member name when it has none).
+        /// </summary>
+        public static IEnumerable<KeyValuePair<Enum, IEnumerable<string>>> GetEnumAllStringValues(Type enumType)
+        {
+            foreach (var field in enumType.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                var values = field.GetCustomAttributes<StringValueAttribute>(false).Select(a => a.Value).ToList();
+                if (values.Count == 0) values.Add(field.Name);
+                yield return new KeyValuePair<Enum, IEnumerable<string>>((Enum)field.GetValue(null), values);
+            }
+        }
+
+        /// <summary>
+        /// The member that carries the given string value (exact match), or null.
+        /// </summary>
+        public static object GetEnumFromStringValue(this Type enumType, string value)
+        {
+            if (value == null) return null;
+            var match = GetEnumAllStringValues(enumType).FirstOrDefault(x => x.Value.Contains(value));
+            return match.Key;
+        }
+
+        /// <summary>
+        /// The member of T that carries the given string value, or null when none does.
+        /// </summary>
+        public static T? ToEnumByStringValue<T>(this string value) where T : struct, Enum
+        {
+            var result = typeof(T).GetEnumFromStringValue(value);
+            return result == null ? (T?)null : (T)result;
+        }
+
+        public static bool IsNotNullOrEmpty<T>(this IEnumerable<T> source)
+        {
+            return source != null && source.Any();
+        }
+
+        /// <summary>
+        /// The object as an XML document (XmlSerializer of its runtime type).
+        /// </summary>
+        public static XmlDocument Serialize(this object value)
+        {
+            var serializer = new XmlSerializer(value.GetType());
+            var sb = new StringBuilder();
+            using (var writer = XmlWriter.Create(sb))
+            {
+                serializer.Serialize(writer, value);
+            }
+            var document = new XmlDocument();
+            document.LoadXml(sb.ToString());
+            return document;
+        }
+
+        public static T Deserialize<T>(this XmlNode node)
+        {
+            using (var reader = new XmlNodeReader(node))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+
+        public static T Deserialize<T>(this string xml)
+        {
+            using (var reader = new StringReader(xml))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+
+        /// <summary>
+        /// A deep copy through a serializer round trip, so later changes to the source do not
+        /// reach the copy.
+        /// </summary>
+        public static T BinaryClone<T>(this T source)
+        {
+            if (source == null) return default(T);
+            var serializer = new DataContractSerializer(source.GetType());
+            using (var stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, source);
+                stream.Position = 0;
+                return (T)serializer.ReadObject(stream);
+            }
+        }
+            /// <summary>
+        /// A set of weight equipment chosen together, with its total weight.
+        /// </summary>
+        public interface ICombination : IEnumerable<WeightEquipment>
+        {
+            double Total { get; }
+        }
+
+        private sealed class Combination : List<WeightEquipment>, ICombination
+        {
+            public Combination(IEnumerable<WeightEquipment> items, double total) : base(items)
+            {
+                Total = total;
+            }
+
+            public double Total { get; }
+        }
+
+        /// <summary>
+        /// Every non-empty combination of the set with its total weight, smallest combinations
+        /// first.
+        /// </summary>
+        public static IEnumerable<(WeightEquipment[] equipment, double value)> WeightSetCombinations(this WeightEquipment[] set)
+        {
+            for (var size = 1; size <= set.Length; size++)
+            {
+                foreach (var combination in Combinations(set, 0, size, double.MaxValue, new List<WeightEquipment>(), 0d))
+                {
+                    yield return (combination.ToArray(), combination.Total);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every non-empty combination whose total is not heavier than the maximum (allowing
+        /// near-equality); branches that are already too heavy are not followed.
+        /// </summary>
+        public static IEnumerable<ICombination> WeightSetCombinationsNotHeavierThan(this WeightEquipment[] set, double maximumWeight)
+        {
+            for (var size = 1; size <= set.Length; size++)
+            {
+                foreach (var combination in Combinations(set, 0, size, maximumWeight, new List<WeightEquipment>(), 0d))
+                {
+                    yield return combination;
+                }
+            }
+        }
+
+        private static IEnumerable<ICombination> Combinations(WeightEquipment[] set, int start, int size, double maximumWeight, List<WeightEquipment> chosen, double total)
+        {
+            if (chosen.Count == size)
+            {
+                yield return new Combination(chosen, total);
+                yield break;
+            }
+            for (var i = start; i <= set.Length - (size - chosen.Count); i++)
+            {
+                var newTotal = total + set[i].TotalWeight;
+                if (!newTotal.LessThanOrAlmostEqual(maximumWeight)) continue;
+                chosen.Add(set[i]);
+                foreach (var combination in Combinations(set, i + 1, size, maximumWeight, chosen, newTotal))
+                {
+                    yield return combination;
+                }
+                chosen.RemoveAt(chosen.Count - 1);
+            }
+        }
+    }
+}

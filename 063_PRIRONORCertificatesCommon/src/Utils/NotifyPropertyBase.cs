@@ -1,0 +1,28 @@
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Xml.Serialization;
+
+namespace PRIRONOR.Certificates.Common.Utils
+{
+    /// <summary>
+    /// Base for bindable models: raises PropertyChanged by name or by a property expression.
+    /// </summary>
+    [Serializable]
+    public abstract class NotifyPropertyBase : INotifyPropertyChanged
+    {
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        {
+            var body = property.Body as MemberExpression ?? (property.Body as UnaryExpression)?.Operand as MemberExpression;
+            RaisePropertyChanged(body?.Member.Name);
+        }
+    }
+}
