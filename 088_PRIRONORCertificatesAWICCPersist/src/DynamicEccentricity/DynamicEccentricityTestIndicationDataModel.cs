@@ -1,0 +1,21 @@
+using System;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
+
+namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicEccentricity
+{
+    public sealed class DynamicEccentricityTestIndicationDataModel
+    {
+        public Guid Id { get; set; }
+
+        public RangedNumericDataModel Indication { get; set; }
+
+        public NumericDataModel Error { get; set; }
+
+        [JsonConverter(typeof(StringEnumConverter))]
+        public TestResultDataModel Result { get; set; }
+
+        public bool Confirmed { get; set; }
+    }
+}
