@@ -307,7 +307,7 @@ namespace PRIRONOR.Certificates.Common.Models
 
       var otherActual = (decimal?)other.Actual;
       // Both sides are nullable, so a missing value only equals another missing value.
-      return Nullable.Equals(otherActual?.GetValueOrDefault(), this._actual?.GetValueOrDefault())
+      return Nullable.Equals(otherActual, this._actual)
              && object.Equals(other.Format, this._format)
              && object.Equals(other.Display, this.Display);
     }

@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.Common.Models
             get { return FormatForSerialization(StandardUncertaintyOfDiscreteValues); }
             // Reading from XML goes through SetUncertaintyComponentValue, so parsing of the text
             // into the nullable double happens there and not in this class.
-            set { this.SetUncertaintyComponentValue(x => x.StandardUncertaintyOfDiscreteValues, value); }
+            set { this.SetUncertaintyComponentValue<ExtendedUncertaintyAtCalibrationComponent>(x => x.StandardUncertaintyOfDiscreteValues, value); }
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.Common.Models
         public string KFactorString
         {
             get { return FormatForSerialization(KFactor); }
-            set { this.SetUncertaintyComponentValue(x => x.KFactor, value); }
+            set { this.SetUncertaintyComponentValue<ExtendedUncertaintyAtCalibrationComponent>(x => x.KFactor, value); }
         }
 
         [XmlIgnore()]
@@ -61,7 +61,7 @@ namespace PRIRONOR.Certificates.Common.Models
         public string ExpandedUncertaintyAtCalibrationString
         {
             get { return FormatForSerialization(ExpandedUncertaintyAtCalibration); }
-            set { this.SetUncertaintyComponentValue(x => x.ExpandedUncertaintyAtCalibration, value); }
+            set { this.SetUncertaintyComponentValue<ExtendedUncertaintyAtCalibrationComponent>(x => x.ExpandedUncertaintyAtCalibration, value); }
         }
 
         [XmlIgnore()]
@@ -74,7 +74,7 @@ namespace PRIRONOR.Certificates.Common.Models
         public string VeffString
         {
             get { return FormatForSerialization(Veff); }
-            set { this.SetUncertaintyComponentValue(x => x.Veff, value); }
+            set { this.SetUncertaintyComponentValue<ExtendedUncertaintyAtCalibrationComponent>(x => x.Veff, value); }
         }
 
         [XmlIgnore()]

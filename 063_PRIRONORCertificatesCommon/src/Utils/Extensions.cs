@@ -72,6 +72,25 @@ namespace PRIRONOR.Certificates.Common.Utils
             return result == null ? (T?)null : (T)result;
         }
 
+        /// <summary>
+        /// Custom number format with the given fraction digits: "0" places keep trailing zeros,
+        /// "#" places drop them; the integer part is grouped when asked.
+        /// </summary>
+        public static string GetFormatStringForDecimals(this int decimals, bool preserveLastZero, bool spaceGroupSeparator)
+        {
+            var integerPart = spaceGroupSeparator ? "#,##0" : "0";
+            return decimals > 0 ? integerPart + "." + new string(preserveLastZero ? '0' : '#', decimals) : integerPart;
+        }
+
+        /// <summary>
+        /// A percentage format from a number format: the value times 100 followed by "%", with no
+        /// space between.
+        /// </summary>
+        public static string ComposePercentageStringFormat(string numberFormat)
+        {
+            return numberFormat + "%";
+        }
+
         public static bool IsNotNullOrEmpty<T>(this IEnumerable<T> source)
         {
             return source != null && source.Any();

@@ -160,7 +160,7 @@ namespace PRIRONOR.Certificates.Common.Calculations.Impl
 
       // With useCmv, the conventional mass is used, with 0 when it is missing. Otherwise the
       // nominal mass is used. The sums are taken in decimal.
-      Func<WeightEquipment.Detail, bool, decimal> valFunc = (w, u) => (decimal)(u ? (w.Conventional ?? 0) : w.Nominal);
+      Func<WeightEquipment.Detail, bool, decimal> valFunc = (w, u) => (decimal)(double)(u ? (w.Conventional ?? 0) : w.Nominal);
 
       var valueInGrams = UnitConversionInstance.WeightConverter.Convert(value, uom, WeightUnit.Gram);
 
@@ -169,7 +169,7 @@ namespace PRIRONOR.Certificates.Common.Calculations.Impl
       result.Load = value;
       result.Cmv = UnitConversionInstance.WeightConverter.Convert((double)valueToDisplay.Sum(), WeightUnit.Gram, uom);
       // Valid only when the nominal masses of the chosen pieces add up to the requested load.
-      result.IsValid = valueInGrams.AlmostEqual((double)selectedWeightEquipment.Sum(x => (decimal)x.Nominal));
+      result.IsValid = valueInGrams.AlmostEqual((double)selectedWeightEquipment.Sum(x => (decimal)(double)x.Nominal));
 
       return result;
     }
