@@ -93,7 +93,7 @@ namespace PRIRONOR.UnitsOfMeasure
 
             var unit = MassUnits.Find(targetUnitSymbol);
 
-            return ConvertTo(value, unit);
+            return unit.ConvertTo(value, this);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PRIRONOR.UnitsOfMeasure.Resources;
 
 namespace PRIRONOR.UnitsOfMeasure
 {
@@ -19,11 +20,12 @@ namespace PRIRONOR.UnitsOfMeasure
         };
 
         /// <summary>
-        /// Returns the unit with this symbol (exact match), or null when there is none.
+        /// Returns the unit with this symbol (exact match); an unknown symbol throws.
         /// </summary>
         public static MassUnit Find(string symbol)
         {
-            return All.FirstOrDefault(u => string.Equals(u.Symbol, symbol, StringComparison.Ordinal));
+            return All.FirstOrDefault(u => string.Equals(u.Symbol, symbol, StringComparison.Ordinal))
+                   ?? throw new ArgumentException(Errors.IncorrectUnit, nameof(symbol));
         }
     }
 }
