@@ -9,7 +9,7 @@ namespace PRIRONOR.Certificates.Shared.Domain
     {
     }
 
-    public class AggregateRoot<T> : Entity<T>
+    public class AggregateRoot<T> : Entity<T> where T : System.IComparable<T>
     {
     }
 }

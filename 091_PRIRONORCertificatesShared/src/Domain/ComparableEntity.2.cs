@@ -9,7 +9,7 @@ namespace PRIRONOR.Certificates.Shared.Domain
     /// Equality, hashing and ordering all come from GetEqualityComponents; Equals also requires
     /// equal Id and the same unproxied type.
     /// </summary>
-    public abstract class ComparableEntity<T> : Entity<T>
+    public abstract class ComparableEntity<T> : Entity<T> where T : IComparable<T>
     {
         // Набор свойств, по которым считаем эквивалентность.
         protected abstract IEnumerable<object?> GetEqualityComponents();
