@@ -8,6 +8,18 @@ namespace PRIRONOR.Certificates.DDD.Core.Infrastructure
     {
         ThrowException = 0,
         Overwrite =1,
-        Use = 2
+        Use = 2,
+
+        /// <summary> Names the storage contexts use for the same three behaviours. </summary>
+        Throw = ThrowException,
+        Fail = ThrowException,
+        Delete = Overwrite,
+        Truncate = Overwrite,
+        Open = Use,
+        Override = Use,
+        UpdateExisting = Use,
+
+        /// <summary> Replaces the existing file and keeps a backup copy of it. </summary>
+        ReplaceAndBackupExisting = 3
     }
 }
