@@ -13,6 +13,11 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Certificate
         /// <summary>
         /// Coulometric mode
         /// </summary>
-        Coulometric
+        Coulometric,
+
+        /// <summary>
+        /// A full certificate
+        /// </summary>
+        Full
     }
 }

@@ -23,6 +23,21 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Devices
         /// <summary>
         /// A titrator
         /// </summary>
-        Titrator
+        Titrator,
+
+        /// <summary>
+        /// The stored name the infrastructure uses for a burette drive
+        /// </summary>
+        Buret = BuretteDrive,
+
+        /// <summary>
+        /// A PC
+        /// </summary>
+        Pc,
+
+        /// <summary>
+        /// A component of unknown type
+        /// </summary>
+        Unknown
     }
 }

@@ -18,6 +18,13 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Tests
         /// <summary>
         /// Test passed
         /// </summary>
-        Passed
+        Passed,
+
+        /// <summary>
+        /// The names the infrastructure uses for Failed and Passed
+        /// </summary>
+        Fail = Failed,
+
+        Pass = Passed
     }
 }

@@ -18,6 +18,15 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Tests
         /// <summary>
         /// 65 stroke length ml
         /// </summary>
-        StrokeLength65
+        StrokeLength65,
+
+        /// <summary>
+        /// The run options written by the infrastructure
+        /// </summary>
+        Auto,
+
+        FastResults,
+
+        Manual
     }
 }

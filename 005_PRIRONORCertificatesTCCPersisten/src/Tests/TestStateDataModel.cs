@@ -18,6 +18,22 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Tests
         /// <summary>
         /// The test has been finished, all test results have been logged
         /// </summary>
-        Finished
+        Finished,
+
+        /// <summary>
+        /// The names the infrastructure reads a finished test under
+        /// </summary>
+        Completed = Finished,
+
+        Final = Finished,
+
+        /// <summary>
+        /// The test progress states written by the infrastructure
+        /// </summary>
+        Failed,
+
+        OutOfPlan,
+
+        Passed
     }
 }

@@ -13,6 +13,13 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Audit.DSens
         /// <summary>
         /// A sensor measurement
         /// </summary>
-        Sensor
+        Sensor,
+
+        /// <summary>
+        /// The measurement types written by the audit
+        /// </summary>
+        UnPolarized,
+
+        Polarized
     }
 }
