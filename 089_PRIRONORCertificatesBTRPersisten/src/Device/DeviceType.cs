@@ -25,6 +25,62 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.Device
         Pro,
         Vision,
         Quantos,
-        UvVis
+        UvVis,
+
+        NotDefined,
+
+        AbovegroundStorageTank,
+
+        Balance,
+
+        Crane,
+
+        FLoorScale,
+
+        FillingMachine,
+
+        FlowMeter,
+
+        GasCylinders,
+
+        GranulesDosingMachine,
+
+        Hopperscale,
+
+        IncorrectTare,
+
+        MassMetre,
+
+        MechanicalScale,
+
+        MetrologicalScale,
+
+        RoadScale,
+
+        MicroVolumeMetering,
+
+        Monorail,
+
+        RailwayScale,
+
+        ScalesForPurity,
+
+        TankerTruck,
+
+        TorqueMeter,
+
+        UndergroundCryogenicTank,
+
+        UndergroundTanks,
+
+        VehicleScale,
+
+        VehicleScaleIncomplete,
+
+        VehicleScaleComplete,
+
+        WertheimerCylinder,
+
+        Fueling
     }
 }

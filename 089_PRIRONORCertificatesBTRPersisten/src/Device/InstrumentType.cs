@@ -9,6 +9,14 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.Device
         MultiInterval,
         MultipleRange,
         SingleRange,
-        WindowComparator
+        WindowComparator,
+
+        NotDefined,
+
+        Digital,
+
+        Analogue,
+
+        NonAutomatic
     }
 }

@@ -5,6 +5,20 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.WeightSets
     /// </summary>
     public enum MassUnitOfMeasure
     {
-        Gram, Kilogram, Pound, Microgram, Ounce, Carat, Milligram, Ton
+        Gram, Kilogram, Pound, Microgram, Ounce, Carat, Milligram, Ton,
+
+        kg,
+
+        NA,
+
+        Nm,
+
+        ntm,
+
+        t,
+
+        Welded_Tank_Body,
+
+        lbf_in
     }
 }

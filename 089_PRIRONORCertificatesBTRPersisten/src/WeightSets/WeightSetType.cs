@@ -8,6 +8,14 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.WeightSets
         /// <summary>
         /// Serialized by name; members must not be renamed.
         /// </summary>
-        Oiml, Astm, Nist, OimlWeightBasket
+        Oiml, Astm, Nist, OimlWeightBasket,
+
+        MassWeightSetType,
+
+        TorqueWeightSetType,
+
+        NoSetValue,
+
+        VolumeWeightSetType
     }
 }

@@ -5,6 +5,10 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.WeightSets
     /// </summary>
     public enum WeightSystem
     {
-        Metric, Avoirdupois
+        Metric, Avoirdupois,
+
+        LIML,
+
+        OIML
     }
 }
