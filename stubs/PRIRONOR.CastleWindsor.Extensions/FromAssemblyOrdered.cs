@@ -1,6 +1,6 @@
 // Stand-in for the PRIRONOR.CastleWindsor.Extensions library (not served by NuGet): like Windsor's
-// FromAssembly, but the installers of the assembly run in a set order (by full type name) instead
-// of the order reflection returns them.
+// FromAssembly, but the installers of the assembly run in a set order (entry installers first,
+// then by full type name) instead of the order reflection returns them.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -62,7 +62,8 @@ namespace PRIRONOR.CastleWindsor.Extensions
                     .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition
                                 && typeof(IWindsorInstaller).IsAssignableFrom(t)
                                 && t.GetConstructor(Type.EmptyTypes) != null)
-                    .OrderBy(t => t.FullName, StringComparer.Ordinal);
+                    .OrderBy(t => t.IsDefined(typeof(EntryInstallerAttribute), true) ? 0 : 1)
+                    .ThenBy(t => t.FullName, StringComparer.Ordinal);
 
                 foreach (var type in _factory.Select(types))
                 {

@@ -1,6 +1,7 @@
 // Stand-in for the PRIRONOR.CastleWindsor.Extensions library (not served by NuGet): container
 // helpers that fill the properties of an object the container did not create.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Castle.Core;
@@ -27,25 +28,25 @@ namespace PRIRONOR.CastleWindsor.Extensions
         }
 
         /// <summary>
-        /// Sets every writable, still empty property that the container has a component for;
-        /// properties marked DoNotWire are left alone, the others stay empty when nothing is
-        /// registered for them.
+        /// Sets every public, still empty property that the container has a component for, and
+        /// goes on into the values of properties marked WireDescendants. Properties marked
+        /// DoNotWire are not set; the others stay empty when nothing is registered for them.
         /// </summary>
         public static void ResolveDependencies(this IWindsorContainer container, object target)
         {
-            Wire(container, target, required: false);
+            Wire(container, target, false, new HashSet<object>(ReferenceEqualityComparer.Instance));
         }
 
         /// <summary>
-        /// Sets the still empty properties marked MustWire; one that the container cannot
-        /// resolve throws.
+        /// Sets the still empty properties marked MustWire (here and in WireDescendants values);
+        /// one that the container cannot resolve throws.
         /// </summary>
         public static void ResolveRequiredDependencies(this IWindsorContainer container, object target)
         {
-            Wire(container, target, required: true);
+            Wire(container, target, true, new HashSet<object>(ReferenceEqualityComparer.Instance));
         }
 
-        private static void Wire(IWindsorContainer container, object target, bool required)
+        private static void Wire(IWindsorContainer container, object target, bool required, HashSet<object> visited)
         {
             if (container == null)
             {
@@ -57,38 +58,53 @@ namespace PRIRONOR.CastleWindsor.Extensions
                 throw new ArgumentNullException(nameof(target));
             }
 
+            if (!visited.Add(target))
+            {
+                return;
+            }
+
             var properties = target.GetType()
                 .GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanWrite && p.SetMethod.IsPublic && p.CanRead
-                            && p.GetIndexParameters().Length == 0 && !p.PropertyType.IsValueType
-                            && !p.IsDefined(typeof(DoNotWireAttribute), true));
+                .Where(p => p.GetMethod != null && p.GetMethod.IsPublic && p.GetIndexParameters().Length == 0
+                            && !p.PropertyType.IsValueType);
 
             foreach (var property in properties)
             {
-                var mustWire = property.IsDefined(typeof(MustWireAttribute), true);
-                if (required && !mustWire)
+                var canSet = CanSet(property, required);
+                var descend = property.IsDefined(typeof(WireDescendantsAttribute), true);
+                if (!canSet && !descend)
                 {
                     continue;
                 }
 
-                if (property.GetValue(target) != null)
-                {
-                    continue;
-                }
+                var value = property.GetValue(target);
 
-                if (!container.Kernel.HasComponent(property.PropertyType))
+                if (value == null && canSet)
                 {
-                    if (required)
+                    if (container.Kernel.HasComponent(property.PropertyType))
+                    {
+                        value = container.Resolve(property.PropertyType);
+                        property.SetValue(target, value);
+                    }
+                    else if (required)
                     {
                         throw new ComponentNotFoundException(property.PropertyType,
                             $"Property {property.Name} of {target.GetType().FullName} is marked MustWire, but no component is registered for {property.PropertyType.FullName}.");
                     }
-
-                    continue;
                 }
 
-                property.SetValue(target, container.Resolve(property.PropertyType));
+                if (value != null && descend)
+                {
+                    Wire(container, value, required, visited);
+                }
             }
+        }
+
+        private static bool CanSet(PropertyInfo property, bool required)
+        {
+            return property.SetMethod != null && property.SetMethod.IsPublic
+                   && !property.IsDefined(typeof(DoNotWireAttribute), true)
+                   && (!required || property.IsDefined(typeof(MustWireAttribute), true));
         }
     }
 }
