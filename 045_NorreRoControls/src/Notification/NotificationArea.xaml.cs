@@ -193,9 +193,8 @@ namespace NorreRo.Controls.Notification
                                                        ? newValueCount != oldValueCount
                                                              ? newValueCount > 0
                                                              : newValueCount == oldValueCount && newValueCount > 0
-                                                                   ? newValueEnum.Select(n => n.GetHashCode()).CombineHashCodes() !=
-                                                                     oldValueEnum.Select(n => n.GetHashCode())
-                                                                         .CombineHashCodes()
+                                                                   ? HashCodeHelper.CombineHashCodes(newValueEnum.Select(n => n.GetHashCode())) !=
+                                                                     HashCodeHelper.CombineHashCodes(oldValueEnum.Select(n => n.GetHashCode()))
                                                                          ? true
                                                                          : repeatButton.IsChecked
                                                                    : repeatButton.IsChecked
