@@ -5,5 +5,9 @@ namespace PRIRONOR.Certificates.EP.Storage.Models;
 /// </summary>
 public enum AdjustmentType {
     BuiltIn,
-    External
+    External,
+
+    Linearity,
+
+    Standard
 }

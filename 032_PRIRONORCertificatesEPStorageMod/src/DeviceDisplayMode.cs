@@ -6,5 +6,15 @@ namespace PRIRONOR.Certificates.EP.Storage.Models;
 public enum DeviceDisplayMode {
     Normal,
     HighRes,
-    ChangeOver
+    ChangeOver,
+
+    Primary,
+
+    Secondary,
+
+    Static,
+
+    Update,
+
+    MultiInterval
 }

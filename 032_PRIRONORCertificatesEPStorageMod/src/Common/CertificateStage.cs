@@ -8,7 +8,15 @@ public enum CertificateStages {
     None = 0,
     AsFound = 1 << 0,
     AsLeft = 1 << 1,
-    Both = AsFound | AsLeft
+    Both = AsFound | AsLeft,
+
+    Internal = 1 << 2,
+
+    Official = 1 << 3,
+
+    Undefined = 1 << 4,
+
+    Working = 1 << 5
 }
 
 public enum CertificateStage {
@@ -18,5 +26,13 @@ public enum CertificateStage {
     /// <summary>
     /// Single value for a certificate whose as-found and as-left parts are joined.
     /// </summary>
-    JoinedAsFoundAsLeft
+    JoinedAsFoundAsLeft,
+
+    Internal,
+
+    Official,
+
+    Undefined,
+
+    Working
 }

@@ -23,5 +23,55 @@ public enum DeviceType {
     Pro,
     Vision,
     Quantos,
-    UvVis
+    UvVis,
+
+    Ep2,
+
+    Ep2SpecialTolerance,
+
+    Ep2X,
+
+    Ep2XSpecialTolerance,
+
+    Ep3,
+
+    Ep3AlternateUnits,
+
+    Ep3SpecialTolerance,
+
+    Ep2AlternateUnits,
+
+    Ph15,
+
+    Ph25,
+
+    Unsupported,
+
+    A,
+
+    M1,
+
+    M2,
+
+    M3,
+
+    F1,
+
+    F2,
+
+    Unknown,
+
+    ASpecialTolerance,
+
+    M1SpecialTolerance,
+
+    M2SpecialTolerance,
+
+    M3SpecialTolerance,
+
+    F1SpecialTolerance,
+
+    F2SpecialTolerance,
+
+    M3000
 }

@@ -8,5 +8,9 @@ public enum EquipmentTags {
     None = 0,
     Default = 1 << 0,
     Custom = 1 << 1,
-    Imported = 1 << 2
+    Imported = 1 << 2,
+
+    Rounded = 1 << 3,
+
+    Butkloss = 1 << 4
 }

@@ -7,5 +7,15 @@ public enum InstrumentType {
     MultiInterval,
     MultipleRange,
     SingleRange,
-    WindowComparator
+    WindowComparator,
+
+    Customer,
+
+    Substandard,
+
+    Standard,
+
+    Unknown,
+
+    Weighbridge
 }

@@ -11,5 +11,21 @@ public enum MassUnitOfMeasure {
     Ounce,
     Carat,
     Milligram,
-    Ton
+    Ton,
+
+    Unspecified,
+
+    PoundsHardRounding,
+
+    Unknown,
+
+    Grams,
+
+    Milligrams,
+
+    Kilograms,
+
+    Pounds,
+
+    Ounces
 }

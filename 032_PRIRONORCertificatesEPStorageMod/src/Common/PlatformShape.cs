@@ -9,5 +9,23 @@ public enum PlatformShape {
     Long,
     Round,
     Triangular,
-    Custom
+    Custom,
+
+    Circular,
+
+    Diamond,
+
+    Triangle,
+
+    Square,
+
+    Rectangle,
+
+    Octangle,
+
+    Circle,
+
+    Hexangle,
+
+    Freeform
 }

@@ -8,5 +8,9 @@ public enum Position {
     Front,
     Back,
     Left,
-    Right
+    Right,
+
+    Center,
+
+    Rear
 }

@@ -7,5 +7,13 @@ public enum TestResult {
     NA,
     Failed,
     Warning,
-    Passed
+    Passed,
+
+    Pass,
+
+    Fail,
+
+    Information,
+
+    Incomplete
 }

@@ -7,5 +7,13 @@ public enum TestSource {
     Spec,
     Import,
     AsFound,
-    Manual
+    Manual,
+
+    Eccentricity,
+
+    Repeatability,
+
+    Standard,
+
+    Unknown
 }

@@ -9,7 +9,11 @@ public enum TestTypes {
     Repeatability = 1 << 0,
     Eccentricity = 1 << 1,
     Linearity = 1 << 2,
-    Sensitivity = 1 << 3
+    Sensitivity = 1 << 3,
+
+    PreTest = 1 << 4,
+
+    StandardAndVar = 1 << 5
 }
 
 public enum TestType {

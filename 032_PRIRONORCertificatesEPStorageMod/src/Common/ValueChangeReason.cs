@@ -20,5 +20,31 @@ public enum ValueChangeReason {
     CancelTechnicalSoftwareDeviceMalfunction,
     CancelIncorrectTestSetupParams,
 
-    IncorrectTestConfiguration
+    IncorrectTestConfiguration,
+
+    Unexpected,
+
+    Undefined,
+
+    UserChange,
+
+    DeviceFault,
+
+    UserRepeat,
+
+    OutOfService,
+
+    DeviceChange,
+
+    UserResume,
+
+    AutoRepeat,
+
+    IpExceededMinimum,
+
+    IpExceededMaximum,
+
+    OverMaxSteady,
+
+    DeviceFaultMax
 }

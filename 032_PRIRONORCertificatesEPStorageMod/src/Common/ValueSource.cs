@@ -6,5 +6,21 @@ namespace PRIRONOR.Certificates.EP.Storage.Models.Common;
 public enum ValueSource {
     ManualInput,
     DirectConn,
-    Import
+    Import,
+
+    User,
+
+    Device,
+
+    Mixed,
+
+    Operator,
+
+    Meter,
+
+    Printer,
+
+    Edited,
+
+    Auto
 }

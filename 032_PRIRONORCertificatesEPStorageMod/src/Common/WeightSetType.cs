@@ -7,5 +7,13 @@ public enum WeightSetType {
     Oiml,
     Astm,
     Nist,
-    OimlWeightBasket
+    OimlWeightBasket,
+
+    Data,
+
+    Fill,
+
+    Standard,
+
+    Custom
 }

@@ -5,5 +5,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Models.Common;
 /// </summary>
 public enum WeightSystem {
     Metric,
-    Avoirdupois
+    Avoirdupois,
+
+    Uslc
 }

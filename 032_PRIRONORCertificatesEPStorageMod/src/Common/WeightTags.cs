@@ -8,5 +8,7 @@ using System;
 [Flags]
 public enum WeightTags {
     None = 0,
-    WeightBasket = 1 << 0
+    WeightBasket = 1 << 0,
+
+    Verification = 1 << 1
 }
