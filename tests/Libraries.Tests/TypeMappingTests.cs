@@ -60,5 +60,17 @@ namespace Libraries.Tests
             Assert.Equal("KG", byFacade.Name);
             Assert.Equal("LB", byName.Name);
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task Async_mapper_falls_back_to_the_sync_custom_mapper()
+        {
+            using var container = CreateContainer();
+            container.Register(Component.For<ITypeMapper<Source, Target>>().ImplementedBy<UpperMapper>());
+
+            var target = await container.Resolve<IAsyncTypeMapper>()
+                .MapAsync<Source, Target>(new Source { Name = "g" }, System.Threading.CancellationToken.None);
+
+            Assert.Equal("G", target.Name);
+        }
     }
 }
