@@ -10,18 +10,18 @@ namespace NorreRo.Common.Domain.Titrators.Extensions
         {
             // True gives a successful Unit result; false gives the empty validation state with no
             // errors appended.
-            return self ? ValidationStateBuilder.Pure() : ValidationStateBuilder.Zero();
+            return self ? PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder.Pure() : PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder.Zero();
         }
 
         public static Result<T, IValidationState> ToResult<T>(this T self)
         {
-            return ValidationStateBuilder.Pure(self);
+            return PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder.Pure(self);
         }
 
         public static IValidationState ToValidationState(this ValidationError error)
         {
             // Builds a state holding exactly this one error and returns its error side.
-            return ValidationStateBuilder.Zero().AppendError(error).Error;
+            return PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder.Zero().AppendError(error).Error;
         }
 
         public static Result<Maybe<T>, IValidationState> AsMaybe<T>(this Result<T, IValidationState> self)

@@ -10,7 +10,7 @@ namespace NorreRo.Common.Domain.Titrators.Equipment.ValueObjects;
 /// <summary>
 /// Identifier for equipment entities, compared by Value only.
 /// </summary>
-public class EquipmentId : ValueObject {
+public class EquipmentId : ValueObject, System.IComparable<EquipmentId> {
     public long Value { get; }
 
 
@@ -44,6 +44,8 @@ public class EquipmentId : ValueObject {
 
         return ValidationStateBuilder.Pure();
     }
+
+    public int CompareTo(EquipmentId other) => other is null ? 1 : Value.CompareTo(other.Value);
 
     protected override IEnumerable<object> GetEqualityComponents() {
         yield return Value;
