@@ -175,7 +175,11 @@ public enum ComponentTypeDataModel
 {
     Titrator = 0,
 
-    BuretteDrive = 1
+    BuretteDrive = 1,
+
+    Certificate,
+
+    ProductInformation
 }
 
 /// <summary>
@@ -187,5 +191,11 @@ public enum TestResultDataModel
 
     Failed,
 
-    Passed
+    Passed,
+
+    NotTested,
+
+    NotApplicable,
+
+    Tested
 }

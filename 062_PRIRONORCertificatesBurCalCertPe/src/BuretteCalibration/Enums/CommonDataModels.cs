@@ -14,7 +14,13 @@ public enum BuretteCalibrationCategoryDataModel
 
     WeightAt50,
 
-    WeightAt100
+    WeightAt100,
+
+    Ten,
+
+    Fifty,
+
+    Hundred
 }
 
 [JsonConverter(typeof(StringEnumConverter))]
@@ -22,7 +28,11 @@ public enum BuretteCalibrationTypeDataModel
 {
     RefBurette,
 
-    SeriesBurette
+    SeriesBurette,
+
+    Gravimetric,
+
+    Volumetric
 }
 
 /// <summary>
@@ -39,5 +49,15 @@ public enum LarsActionStateDataModel
 
     Succeeded = 3,
 
-    Failed = 4
+    Failed = 4,
+
+    None,
+
+    Sent,
+
+    Complete,
+
+    APRErrorNok,
+
+    Misc
 }
