@@ -3,7 +3,7 @@ using Castle.MicroKernel.Registration;
 using Castle.Windsor;
 using ISFS.Core;
 using ISFS.Core.Registry;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core.Installers;
 using MT.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.Common.IoC;

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Schema;
 using NorreRo.Core.LookupFiles;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Core.Common

@@ -12,7 +12,7 @@ using PRIRONOR.Certificates.Common.Result;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Common.Utils.Exceptions;
 using PRIRONOR.Certificates.Common.Utils.Reporting;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace NorreRo.Core.Common
 {

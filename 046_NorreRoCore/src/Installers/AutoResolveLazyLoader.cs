@@ -20,7 +20,7 @@ namespace NorreRo.Core.Installers
         /// <param name="service">The service.</param>
         /// <param name="arguments">The arguments.</param>
         /// <returns></returns>
-		public IRegistration Load(string name, Type service, IDictionary arguments)
+		public IRegistration Load(string name, Type service, Arguments arguments)
         {
             // Only concrete classes that are not delegates or collections, and that have at least
             // one constructor taking no value-type or string parameter, are registered. Returning

@@ -31,7 +31,7 @@ namespace NorreRo.Core.Installers
         /// <param name="service">The service type that component need to be loaded for</param>
         /// <param name="arguments">Component arguments</param>
         /// <returns>Returns loaded registered component or null if component was not resolved/avaliable in the container</returns>
-		public IRegistration Load(string name, Type service, IDictionary arguments)
+		public IRegistration Load(string name, Type service, Arguments arguments)
         {
             // Returning null lets Windsor try its other loaders or fail as usual.
             if (!Container.CanResolve(service))

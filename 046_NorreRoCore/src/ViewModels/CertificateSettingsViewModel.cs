@@ -9,7 +9,7 @@ using NorreRo.Core.ViewModels.CertificateSettings;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using ISFS.WPF.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Win32;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models.V2;

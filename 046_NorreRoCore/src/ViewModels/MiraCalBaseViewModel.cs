@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Castle.Core.Logging;
 using ISFS.WPF.Core.ViewModels;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.Presenters;

@@ -1,6 +1,6 @@
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Utils;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.UtilitiesService;
 using IArmService = PRIRONOR.Certificates.Common.ArmService.IArmService;
 using ArmServiceTools = PRIRONOR.Certificates.Common.ArmService.ServiceTools;

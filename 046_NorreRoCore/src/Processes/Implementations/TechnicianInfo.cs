@@ -2,7 +2,7 @@ using System;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Models;
 using NorreRo.Core.Models;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.UtilitiesService;
 using NorreRo.Core;
 

@@ -1,7 +1,7 @@
 using System.Linq.Expressions;
 using ISFS.WPF.Core.ViewModels;
 using NorreRo.Core.ViewModels.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Application.Setups;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.TD.Contracts.Clients.Counters;

@@ -1,0 +1,95 @@
+// Stand-in for the ISFS.WPF.Core library (not served by any registry): only the members this program calls.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using FluentValidation;
+using FluentValidation.Results;
+
+namespace ISFS.WPF.Core.ViewModels
+{
+    /// <summary>
+    /// Base of the view models: change notification and validation. Validate runs the validator
+    /// named after the view model's class or one of its base classes ("XViewModel" →
+    /// "XViewModelValidator", same namespace and assembly); a view model without one is valid.
+    /// </summary>
+    [Serializable]
+    public abstract class BaseViewModel : INotifyPropertyChanged
+    {
+        [NonSerialized]
+        private List<ValidationFailure> _failures = new List<ValidationFailure>();
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>Raised after each validation run of this view model or of a child that it listens to.</summary>
+        public event EventHandler IsValidUpdated;
+
+        public static bool GetValidationResultErrors(ValidationFailure failure) => failure.Severity == Severity.Error;
+
+        public static bool GetValidationResultWarnings(ValidationFailure failure) => failure.Severity == Severity.Warning;
+
+        public static bool GetValidationResultInfos(ValidationFailure failure) => failure.Severity == Severity.Info;
+
+        public virtual bool IsValid => !_failures.Any(GetValidationResultErrors);
+
+        public virtual bool HasWarnings => _failures.Any(GetValidationResultWarnings);
+
+        public void Validate()
+        {
+            var validator = FindValidator();
+            _failures = validator == null
+                ? new List<ValidationFailure>()
+                : validator.Validate(new ValidationContext<object>(this)).Errors.ToList();
+            NotifyIsValidUpdated(this, EventArgs.Empty);
+        }
+
+        /// <summary>Validation covers the whole view model, so a property's rules run with all the others.</summary>
+        public void ValidateProperty<T>(Expression<Func<T>> property)
+        {
+            Validate();
+        }
+
+        /// <summary>The parent is told each time this view model's validity is updated.</summary>
+        public void AddIsValidListener(BaseViewModel parent)
+        {
+            IsValidUpdated += parent.NotifyIsValidUpdated;
+        }
+
+        protected virtual void NotifyIsValidUpdated(object sender, EventArgs e)
+        {
+            RaisePropertyChanged(nameof(IsValid));
+            RaisePropertyChanged(nameof(HasWarnings));
+            IsValidUpdated?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual string TryTranslateMessage(string message) => message;
+
+        protected void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        {
+            var body = property.Body as MemberExpression
+                       ?? (MemberExpression)((UnaryExpression)property.Body).Operand;
+            RaisePropertyChanged(body.Member.Name);
+        }
+
+        private IValidator FindValidator()
+        {
+            for (var type = GetType(); type != null && type != typeof(BaseViewModel); type = type.BaseType)
+            {
+                var name = (type.IsGenericType ? type.FullName.Substring(0, type.FullName.IndexOf('`')) : type.FullName) + "Validator";
+                var validatorType = type.Assembly.GetType(name);
+                if (validatorType != null && !validatorType.IsAbstract && typeof(IValidator).IsAssignableFrom(validatorType))
+                {
+                    return (IValidator)Activator.CreateInstance(validatorType);
+                }
+            }
+
+            return null;
+        }
+    }
+}
