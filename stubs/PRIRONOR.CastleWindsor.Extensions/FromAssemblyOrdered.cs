@@ -35,7 +35,7 @@ namespace PRIRONOR.CastleWindsor.Extensions
             return Instance(assembly, null);
         }
 
-        public static IWindsorInstaller Instance(Assembly assembly, InstallerFactory installerFactory)
+        private static IWindsorInstaller Instance(Assembly assembly, InstallerFactory installerFactory)
         {
             if (assembly == null)
             {
