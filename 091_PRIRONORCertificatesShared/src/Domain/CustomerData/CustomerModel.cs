@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.String;
 
 namespace PRIRONOR.Certificates.Shared.Domain.CustomerData;
 

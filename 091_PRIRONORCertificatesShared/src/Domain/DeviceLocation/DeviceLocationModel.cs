@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.String;
 
 namespace PRIRONOR.Certificates.Shared.Domain.DeviceLocation
 {

@@ -1,6 +1,5 @@
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.String;
 
 namespace PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData;
 

@@ -8,9 +8,7 @@ using AutoMapper;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain;
-using PRIRONOR.Certificates.DDD.Core.Domain.Model;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.ContextualValidation;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.Shared.Application.Common.Queries

@@ -8,6 +8,8 @@ using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Application.Equipment.Mappings;
 
+using Common = PRIRONOR.Certificates.Common;
+
 /// <summary>
 /// Picks the typed DTO from the record's EquipmentType id. Kinds without a case here get only the
 /// common fields.

@@ -4,6 +4,8 @@ using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Application.Equipment.Mappings;
 
+using Common = PRIRONOR.Certificates.Common;
+
 /// <summary>
 /// Exposes only the tester mapping under its own ITypeMapper contract; no Details are parsed.
 /// </summary>

@@ -4,6 +4,8 @@ using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Application.Equipment.Mappings;
 
+using Common = PRIRONOR.Certificates.Common;
+
 /// <summary>
 /// Micrometer-only ITypeMapper. The record must carry Details XML or mapping throws
 /// ArgumentNullException.

@@ -4,6 +4,8 @@ using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Application.Equipment.Mappings;
 
+using Common = PRIRONOR.Certificates.Common;
+
 /// <summary>
 /// Burette-only ITypeMapper. Details must hold single items at fractions 0.1, 0.5 and 1.0 of
 /// volume.

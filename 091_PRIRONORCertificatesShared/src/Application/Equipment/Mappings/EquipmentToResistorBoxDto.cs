@@ -4,6 +4,8 @@ using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Application.Equipment.Mappings;
 
+using Common = PRIRONOR.Certificates.Common;
+
 /// <summary>
 /// Resistor-box-only ITypeMapper. Details XML is required; null or empty throws
 /// ArgumentNullException.
