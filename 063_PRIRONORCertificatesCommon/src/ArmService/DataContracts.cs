@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public string TerminalSerialNumber { get; set; }
         [DataMember] public string TerminalAssetNumber { get; set; }
         [DataMember] public string AlternateModelName { get; set; }
-        [DataMember] public string AlternateAssetID { get; set; }
+        [DataMember] public string AlternateAssetId { get; set; }
         [DataMember] public string SoftwareVersion { get; set; }
         [DataMember] public string Location { get; set; }
         [DataMember] public string Building { get; set; }
@@ -46,6 +46,17 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public string PostalCode { get; set; }
         [DataMember] public string PhoneNumber { get; set; }
         [DataMember] public string Contact { get; set; }
+        /// <summary>Changes to the customer data suggested on site, not yet accepted; null when none.</summary>
+        [DataMember] public CustomerChange ProposedChange { get; set; }
+    }
+
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class CustomerChange
+    {
+        [DataMember] public string Contact { get; set; }
+        [DataMember] public string Email { get; set; }
+        [DataMember] public string Phone { get; set; }
     }
 
     /// <summary>
@@ -244,6 +255,7 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public long DeviceId { get; set; }
         [DataMember] public string Certificate { get; set; }
         [DataMember] public string Data { get; set; }
+        [DataMember] public Device Device { get; set; }
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
+using System;
 using System.ServiceModel;
+using System.Threading.Tasks;
 
 namespace PRIRONOR.Certificates.Common.ArmService
 {
@@ -12,17 +14,31 @@ namespace PRIRONOR.Certificates.Common.ArmService
         /// <summary>The device with the customer changes suggested for it, or null when unknown.</summary>
         [OperationContract] Device GetDeviceByIdWithCustomerSugestedChanges(long deviceId);
         [OperationContract] Device GetDeviceById(long deviceId);
+        [OperationContract] Device[] GetDevicesByCustomerIdAndModelTypes(string customerLocationNumber, string[] modelTypes, bool loadConfiguration);
+        [OperationContract] Task<Device[]> GetDevicesByCustomerIdAsync(long customerId);
+        [OperationContract] Customer GetCustomerById(long customerId);
+        [OperationContract] Task<AssignmentContactData> ParseAssignmentContactDataAsync(string assignmentContactData);
         /// <summary>True when the token is valid for the given service tool.</summary>
         [OperationContract] bool IsTokenValid(ServiceTools serviceTool, string token);
         [OperationContract] bool IsServiceWorking();
         [OperationContract] ServiceDocumentQueue GetServiceDocumentQueue(int queueId);
+        [OperationContract] ServiceDocumentQueue[] GetServiceDocumentsByType(string serviceDocumentType, string customerLocationNumber, string deviceSerialNumber, DateTime date);
+        [OperationContract] ServiceDocumentType GetServiceDocumentType(string systemName);
+        [OperationContract] Task SaveServiceDocumentQueueWithAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, string alternateId, string serviceProvider);
+        [OperationContract] Task SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, long[] secondaryDeviceIds, string alternateId, string serviceProvider);
+        [OperationContract] void DeleteServiceDocumentQueue(string documentId);
         [OperationContract] ConfigurationWeighing[] GetModelWeighingConfigurations(string model, string manufacturer);
+        [OperationContract] ModelTypeTranslation[] GetModelTypeTranslations(string languageCode);
+        [OperationContract] DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode);
+        [OperationContract] UnitOfMeasure[] GetAllSpeedUnitsOfMeasure();
         [OperationContract] Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber);
+        [OperationContract] Specification[] GetAllSpecificationsForCertificateForCustomer(string certificate, string customerLocationNumber);
         [OperationContract] void SaveSpecification(Specification specification);
         [OperationContract] CertificateSpecData GetCertificateSpecData(string certificate);
         [OperationContract] void AddUpateCertificateSpecData(CertificateSpecData certificateSpecData);
         [OperationContract] void DeleteCertificateSpecData(string certificate);
         [OperationContract] Equipment[] GetAllEquipment();
+        [OperationContract] Task<Equipment[]> GetAllEquipmentAsync();
         [OperationContract] void SaveFavoriteEquipment(Equipment[] equipment);
         [OperationContract] CertificationCase[] GetAllCertificationCases(bool includeDeleted);
         [OperationContract] void SaveCertificationCases(CertificationCase[] certificationCases);

@@ -66,3 +66,40 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public string FileName { get; set; }
     }
 }
+
+namespace PRIRONOR.Certificates.Common.ArmService
+{
+    /// <summary>Contact data of an assignment, parsed by the service.</summary>
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class AssignmentContactData
+    {
+        [DataMember] public string Name { get; set; }
+        [DataMember] public string Email { get; set; }
+        [DataMember] public string Phone { get; set; }
+    }
+
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class ModelTypeTranslation
+    {
+        [DataMember] public string ModelTypeName { get; set; }
+        [DataMember] public string Translation { get; set; }
+    }
+
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class DimensionerTypeTranslation
+    {
+        [DataMember] public string TypeName { get; set; }
+        [DataMember] public string Translation { get; set; }
+    }
+
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class UnitOfMeasure
+    {
+        [DataMember] public long Id { get; set; }
+        [DataMember] public string Name { get; set; }
+    }
+}

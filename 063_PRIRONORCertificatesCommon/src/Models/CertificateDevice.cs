@@ -28,7 +28,7 @@ namespace PRIRONOR.Certificates.Common.Models
             TerminalSerialNumber = device.TerminalSerialNumber;
             TerminalAssetNumber = device.TerminalAssetNumber;
             AlternateModelName = device.AlternateModelName;
-            AlternateAssetID = device.AlternateAssetID;
+            AlternateAssetID = device.AlternateAssetId;
         }
 
         [XmlIgnore]
