@@ -153,6 +153,8 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.Common
         /// NA is last; a new result should be appended after it so persisted ordinals keep their
         /// meaning.
         /// </summary>
-        NA
+        NA,
+
+        Skipped
     }
 }

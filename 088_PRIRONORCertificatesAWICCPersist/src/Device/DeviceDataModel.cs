@@ -52,6 +52,8 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.Device
 
         public decimal? HighResolution { get; set; }
 
+        public bool HighResolutionByRange { get; set; }
+
         public DeviceLocationDataModel DeviceLocation { get; set; }
 
         /// <summary>
