@@ -1,0 +1,41 @@
+using System.Linq;
+using PRIRONOR.WPF.MVVM;
+using PRIRONOR.WPF.MVVM.ModelProperty;
+using PRIRONOR.WPF.MVVM.Validators;
+using Xunit;
+
+namespace Mvvm.Tests
+{
+    public class ViewModelPropertyTests
+    {
+        [Fact]
+        public void ReadOnlyProperty_FollowsItsSourceOnlyWhileRegistered()
+        {
+            // A header title follows the changeable string it was given, as the header models use it.
+            var source = new ViewModelProperty<string>("first");
+            var title = new ReadOnlyViewModelProperty<string>(() => source.Value);
+
+            title.RemoveRefreshAfterChangeOf((IChangeable)null);
+            title.RefreshAfterChangeOf(source);
+            source.Value = "second";
+            Assert.Equal("second", title.Value);
+
+            title.RemoveRefreshAfterChangeOf(source);
+            source.Value = "third";
+            Assert.Equal("second", title.Value);
+        }
+
+        [Theory]
+        [InlineData(OnErrorBehavior.StopValidation, 1)]
+        [InlineData(OnErrorBehavior.ContinueValidation, 2)]
+        public void FailingValidator_StopsOrContinuesTheChain(OnErrorBehavior behavior, int expectedErrors)
+        {
+            var property = new ViewModelProperty<int>(5);
+            property.AddValidator(new PredicateValidator<int>(v => v > 10, ChangeableString.Create("too small"), behavior));
+            property.AddValidator(new PredicateValidator<int>(v => v % 2 == 0, ChangeableString.Create("odd"), behavior));
+
+            Assert.False(property.Validate());
+            Assert.Equal(expectedErrors, property.Errors.Count());
+        }
+    }
+}
