@@ -19,7 +19,7 @@ namespace PRIRONOR.Certificates.Common.Models
         protected CertificateDevice(Device device)
         {
             if (device == null) throw new ArgumentNullException(nameof(device));
-            Initialize(device);
+            StoredDevice = device;
             Model = device.ModelName;
             Manufacturer = device.Manufacturer;
             SerialNumber = device.SerialNumber;

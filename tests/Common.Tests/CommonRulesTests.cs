@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Castle.DynamicProxy;
+using CommonServiceLocator;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Calculations.Polynomials.Linear;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Processes.Impl;
+using PRIRONOR.Certificates.Common.Utils;
+using Rationals;
+using Xunit;
+
+namespace Common.Tests
+{
+    public class CommonRulesTests
+    {
+        [Fact]
+        public void KFactor_is_the_student_t_quantile_for_the_effective_degrees_of_freedom()
+        {
+            var process = new DegreeOfFreedomKFactorProcess();
+
+            // EA-4/02 values for 95.45 % coverage
+            Assert.Equal(13.97, process.GetKFactor(1), 2);
+            Assert.Equal(2.28, process.GetKFactor(10), 2);
+            Assert.Equal(2.0, process.GetKFactor(double.PositiveInfinity), 6);
+        }
+
+        [Fact]
+        public void Weight_conversion_goes_through_grams_and_refuses_unknown_units()
+        {
+            var conversion = new WeightUnitConversion();
+
+            Assert.Equal(2000m, conversion.Convert(2m, "kg", "g"));
+            Assert.True(conversion.IsImperial("lb"));
+            Assert.Throws<NotImplementedException>(() => conversion.Convert(1m, "kg", "gr"));
+        }
+
+        [Fact]
+        public void Segments_cross_only_where_the_crossing_lies_on_both()
+        {
+            Point P(double x, double y) => new Point(Rational.Approximate(x), Rational.Approximate(y));
+
+            Assert.True(Calc.SegmentsCrossing(new LineSegment(P(0, 0), P(2, 2)), new LineSegment(P(0, 2), P(2, 0))));
+            // the lines meet at (1, 1), outside the second segment
+            Assert.False(Calc.SegmentsCrossing(new LineSegment(P(0, 0), P(1, 1)), new LineSegment(P(2, 0), P(3, -1))));
+            Assert.False(Calc.SegmentsCrossing(new LineSegment(P(0, 0), P(1, 1)), new LineSegment(P(0, 1), P(1, 2))));
+        }
+
+        [Fact]
+        public void Weighing_device_orders_ranges_by_capacity_and_adds_the_tare_in_multi_range()
+        {
+            using (Registry.Install(new ArmServiceAnswers()))
+            {
+                var device = new TestWeighingDevice(NewDevice(ranges: 2));
+
+                Assert.Equal(new[] { 600.0, 6000.0 }, device.Ranges.Select(r => (double)r.MaxCapacity));
+                Assert.Equal(new[] { 1, 2 }, device.Ranges.Select(r => r.Number));
+                Assert.Equal(1, device.GetRange(500, 0).Number);
+                Assert.Equal(2, device.GetRange(500, 200).Number);
+                // a configuration whose range count does not match its capacities is refused
+                var ex = Assert.Throws<Exception>(() => new TestWeighingDevice(NewDevice(ranges: 3)));
+                Assert.Equal("IncorrectWeighingDeviceSetup", ex.Message);
+            }
+        }
+
+        [Fact]
+        public void Saved_specification_is_used_only_while_the_device_configuration_is_unchanged()
+        {
+            var saved = new TestSpecification { DeviceClass = "III", DeviceConfigurationWeighing = NewDevice(2).DeviceConfigurationWeighingData };
+            var answers = new ArmServiceAnswers
+            {
+                Specification = new Specification { Id = 7, DeviceId = 1, Certificate = "ACC", Data = saved.Serialize().InnerXml }
+            };
+            using (Registry.Install(answers))
+            {
+                var unchanged = WeighingSpecificationData.Load<TestSpecification>(new TestWeighingDevice(NewDevice(2)), "ACC");
+                Assert.True(unchanged.ShouldUse);
+                Assert.Equal("III", unchanged.DeviceClass);
+
+                var changedDevice = NewDevice(2);
+                changedDevice.DeviceConfigurationWeighingData.Capacity1 = 3000m;
+                var changed = WeighingSpecificationData.Load<TestSpecification>(new TestWeighingDevice(changedDevice), "ACC");
+                Assert.False(changed.ShouldUse);
+                Assert.Null(changed.DeviceClass);
+            }
+        }
+
+        private static Device NewDevice(int ranges) => new Device
+        {
+            Id = 1,
+            ModelName = "Model",
+            Manufacturer = "Maker",
+            DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
+            {
+                Capacity1 = 6000m, D1 = 1m, Capacity2 = 600m, D2 = 0.1m,
+                Ranges = ranges, InstrumentType = "MR", UnitOfMeasure = "g", Class = "III"
+            }
+        };
+
+        public class TestWeighingDevice : CertificateWeighingDevice
+        {
+            public TestWeighingDevice(Device device) : base(device)
+            {
+            }
+        }
+
+        public class TestSpecification : WeighingSpecificationData
+        {
+            public override string Version => "1";
+
+            public override void VerifyChanges(INotifyPropertyChanged viewModel)
+            {
+            }
+        }
+
+        /// <summary>Answers of the registry service for these tests; other calls fail.</summary>
+        private sealed class ArmServiceAnswers : IInterceptor
+        {
+            public Specification Specification { get; set; }
+
+            public void Intercept(IInvocation invocation)
+            {
+                switch (invocation.Method.Name)
+                {
+                    case nameof(IArmService.GetModelWeighingConfigurations):
+                        invocation.ReturnValue = new ConfigurationWeighing[0];
+                        break;
+                    case nameof(IArmService.GetSpecification):
+                        invocation.ReturnValue = Specification;
+                        break;
+                    default:
+                        throw new NotSupportedException(invocation.Method.Name);
+                }
+            }
+        }
+
+        /// <summary>Points CommonServiceLocator at the given registry answers.</summary>
+        private sealed class Registry : ServiceLocatorImplBase, IDisposable
+        {
+            private readonly IArmService _armService;
+
+            private Registry(IArmService armService) => _armService = armService;
+
+            public static Registry Install(IInterceptor answers)
+            {
+                var registry = new Registry(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(answers));
+                ServiceLocator.SetLocatorProvider(() => registry);
+                return registry;
+            }
+
+            protected override object DoGetInstance(Type serviceType, string key) =>
+                serviceType == typeof(IArmService) ? _armService : throw new ActivationException(serviceType.Name);
+
+            protected override IEnumerable<object> DoGetAllInstances(Type serviceType) => new[] { DoGetInstance(serviceType, null) };
+
+            public void Dispose() => ServiceLocator.SetLocatorProvider(null);
+        }
+    }
+}
