@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using PRIRONOR.Certificates.Common.Models;

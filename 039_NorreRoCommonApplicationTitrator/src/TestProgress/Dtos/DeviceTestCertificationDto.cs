@@ -1,3 +1,4 @@
+using System;
 using PRIRONOR.Certificates.Shared.Types;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 

@@ -1,3 +1,4 @@
+using System;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;

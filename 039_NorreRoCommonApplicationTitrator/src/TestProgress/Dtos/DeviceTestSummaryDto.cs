@@ -1,3 +1,4 @@
+using System;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 
 namespace NorreRo.Common.Application.Titrators.TestProgress.Dtos;
