@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
-using PRIRONOR.Certificates.Shared.Domain.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using MediatR;

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain;
-using PRIRONOR.Certificates.DDD.Core.Domain.Repository;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using MediatR;
 

@@ -7,6 +7,6 @@ namespace PRIRONOR.Certificates.Shared.Types
         /// <summary>
         /// Picks a position in the interval and verification pairs that fits the given load.
         /// </summary>
-        int GetReadabilityIndex(IEnumerable<(decimal fstScaleInterval, decimal verification)> collection, decimal load);
+        int GetReadabilityIndex(IEnumerable<(decimal Capacity, decimal D)> collection, decimal load);
     }
 }

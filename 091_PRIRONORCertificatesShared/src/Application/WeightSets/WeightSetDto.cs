@@ -3,7 +3,6 @@ using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.Shared.Enums;
 using System.Collections.ObjectModel;
-using PRIRONOR.Certificates.Shared.ReadModels.Standards;
 
 namespace PRIRONOR.Certificates.Shared.Application.WeightSets;
 

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.Shared.Types;
 using System;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 

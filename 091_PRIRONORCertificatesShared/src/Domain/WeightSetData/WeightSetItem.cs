@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.Common.Common;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 

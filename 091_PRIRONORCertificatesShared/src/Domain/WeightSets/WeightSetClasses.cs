@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using PRIRONOR.Certificates.Common.Extensions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Enums;
 

@@ -7,11 +7,9 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using PRIRONOR.Certificates.Common.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Shared.Validation;
 
 namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
 {

@@ -11,7 +11,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Shared.Validation;
 
 namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
 {

@@ -11,6 +11,6 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets
         /// <param name="valueInGrams">Test load value in grams</param>
         /// <returns>Tuple or baskets contained load value and new value of test load (rest)</returns>
         /// </summary>
-        (WeightSetDto[], decimal) FillWholeBaskets(WeightSetDto[] weightBaskets, decimal valueInGrams);
+        (WeightSetDto[] wsCombination, decimal totalLoad) FillWholeBaskets(WeightSetDto[] weightBaskets, decimal valueInGrams);
     }
 }

@@ -1,5 +1,3 @@
-using PRIRONOR.Certificates.DDD.Core.Domain.Repositories;
-using PRIRONOR.Certificates.DDD.Core.Interfaces.Repositories;
 
 namespace PRIRONOR.Certificates.Shared.Repositories.Impl
 {

@@ -1,5 +1,4 @@
 using Castle.Core.Logging;
-using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Models;

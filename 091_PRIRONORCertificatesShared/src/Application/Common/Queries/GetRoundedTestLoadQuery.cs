@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.Shared.Types;
 using MediatR;
 
 namespace PRIRONOR.Certificates.Shared.Application.Common.Queries {

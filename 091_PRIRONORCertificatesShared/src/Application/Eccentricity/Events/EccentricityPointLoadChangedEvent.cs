@@ -1,8 +1,5 @@
-using PRIRONOR.Certificates.Extensions;
 using PRIRONOR.Certificates.Shared.Application.Common.Events;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Resolvers.Factories;
-using PRIRONOR.Certificates.DDD.Core.Errors.Interfaces;
 using PRIRONOR.Certificates.Shared.Domain.Common;
 
 namespace PRIRONOR.Certificates.Shared.Application.Eccentricity.Events

@@ -2,7 +2,6 @@ using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.Shared.Domain.Common;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Repository;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.Shared.Application.Eccentricity.Events

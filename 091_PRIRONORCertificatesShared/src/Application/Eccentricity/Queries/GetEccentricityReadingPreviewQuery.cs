@@ -1,8 +1,5 @@
-using PRIRONOR.Certificates.DDD.Core.Errors.Interfaces;
-using PRIRONOR.Certificates.Extensions;
 using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
 using PRIRONOR.Certificates.Shared.Types;
 using CSharpFunctionalExtensions;

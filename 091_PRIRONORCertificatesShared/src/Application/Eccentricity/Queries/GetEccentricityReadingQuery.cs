@@ -1,14 +1,8 @@
-using PRIRONOR.Certificates.DDD.Core.Domain.Repository;
-using PRIRONOR.Certificates.DDD.Core.Errors;
-using PRIRONOR.Certificates.DDD.Core.Errors.Interfaces;
 using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Repository;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.SingleRangeNumeric;
 using CSharpFunctionalExtensions;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Models;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Formulae;
 using Newtonsoft.Json;
 using AutoMapper;
 

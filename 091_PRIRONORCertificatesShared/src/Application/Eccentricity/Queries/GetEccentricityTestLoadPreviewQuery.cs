@@ -1,9 +1,5 @@
-using PRIRONOR.Certificates.DDD.Core.Domain.Repository;
-using PRIRONOR.Certificates.DDD.Core.Errors;
-using PRIRONOR.Certificates.DDD.Core.Errors.Interfaces;
 using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Repository;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.SingleRangeNumeric;
 using CSharpFunctionalExtensions;

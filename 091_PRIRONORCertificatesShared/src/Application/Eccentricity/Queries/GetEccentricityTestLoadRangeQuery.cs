@@ -1,11 +1,8 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.DDD.Core.Domain.Repository;
-using PRIRONOR.Certificates.DDD.Core.Errors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Repository;
 using PRIRONOR.Certificates.Shared.Domain.General;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.SingleRangeNumeric;

@@ -1,13 +1,6 @@
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.DDD.Core.Domain.Repository;
-using PRIRONOR.Certificates.DDD.Core.Errors;
-using PRIRONOR.Certificates.DDD.Core.Errors.Interfaces;
-using PRIRONOR.Certificates.Extensions;
-using PRIRONOR.Certificates.Shared.Domain.Equipment.Micrometers.Models;
 using Newtonsoft.Json;
 using System;
-using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.Extensions;
-using PRIRONOR.Certificates.Shared.Domain.Equipment.Micrometers;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos

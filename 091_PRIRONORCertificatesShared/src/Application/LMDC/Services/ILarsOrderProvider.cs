@@ -1,10 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.Shared.Application.LMDC.ViewModels;
 using PRIRONOR.LARS.Contracts.DataContracts.DirectConnect;
-using PRIRONOR.Certificates.Shared.Application.LMDC.Commands;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto;
-using PRIRONOR.Certificates.Shared.Application.LMDC.Lars;
 
 
 namespace PRIRONOR.Certificates.Shared.Application.LMDC.Services

@@ -1,9 +1,6 @@
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.DDD.Core.Application.Enums;
 using PRIRONOR.Certificates.Shared.Application.Common.Events;
 using PRIRONOR.Certificates.Shared.Application.Linearity.Dto;
-using PRIRONOR.Certificates.Shared.Domain.Common.Events;
-using PRIRONOR.Certificates.Shared.Domain.Linearity.Events;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 

@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.Shared.Application.Common.Events;
-using PRIRONOR.Certificates.Shared.Domain.Common.Events;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 

@@ -1,6 +1,4 @@
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.Shared.Domain.Common.Events;
-using PRIRONOR.Certificates.Shared.Domain.Linearity.Events;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 

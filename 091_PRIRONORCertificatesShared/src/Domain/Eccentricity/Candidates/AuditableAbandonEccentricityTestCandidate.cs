@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Entities;
 
 namespace PRIRONOR.Certificates.Shared.Domain.Eccentricity.Candidates;
 

@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Linearity.Entities;
 
 namespace PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
 
