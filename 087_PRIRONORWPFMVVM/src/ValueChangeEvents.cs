@@ -16,6 +16,11 @@ namespace PRIRONOR.WPF.MVVM
 
         ElementChange = 4,
 
-        All = 7
+        All = 7,
+
+        /// <summary>
+        /// The events a plain assignment of Value raises.
+        /// </summary>
+        Default = All
     }
 }

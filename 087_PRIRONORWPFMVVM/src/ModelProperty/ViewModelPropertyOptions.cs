@@ -10,5 +10,10 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
     {
         None = 0,
         TrackChanges = 1,
+
+        /// <summary>
+        /// The options a property gets when none are given.
+        /// </summary>
+        Default = TrackChanges,
     }
 }
