@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using Unit = MediatR.Unit;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
 {

@@ -1,0 +1,33 @@
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+
+namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
+{
+    /// <summary>
+    /// Mass unit of the device; found by its name or by its symbol (the display name).
+    /// </summary>
+    public sealed class MassUnitOfMeasure : EnumTypeValueObject<MassUnitOfMeasure>
+    {
+        public static readonly MassUnitOfMeasure Microgram = new(nameof(Microgram), "µg");
+        public static readonly MassUnitOfMeasure Milligram = new(nameof(Milligram), "mg");
+        public static readonly MassUnitOfMeasure Gram = new(nameof(Gram), "g");
+        public static readonly MassUnitOfMeasure Kilogram = new(nameof(Kilogram), "kg");
+        public static readonly MassUnitOfMeasure Carat = new(nameof(Carat), "ct");
+        public static readonly MassUnitOfMeasure Ounce = new(nameof(Ounce), "oz");
+        public static readonly MassUnitOfMeasure Pound = new(nameof(Pound), "lb");
+        public static readonly MassUnitOfMeasure Ton = new(nameof(Ton), "t");
+
+        private MassUnitOfMeasure()
+        {
+        }
+
+        private MassUnitOfMeasure(string name, string displayName) : base(name, displayName)
+        {
+        }
+
+        public static Result<string, IValidationState> Validate(string value) => ValidateName(value);
+
+        public static Result<MassUnitOfMeasure, IValidationState> Create(string value) =>
+            Validate(value).Map(GetValueFromNameOrDisplayName);
+    }
+}
