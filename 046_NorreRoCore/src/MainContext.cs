@@ -1,4 +1,3 @@
-using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Utils;

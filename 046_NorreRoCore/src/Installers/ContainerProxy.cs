@@ -2,6 +2,7 @@ namespace NorreRo.Core.Installers
 {
     using System;
     using ISFS.Core;
+    using IContainer = PRIRONOR.Certificates.Common.IoC.IContainer;
     using Castle.MicroKernel.Registration;
     using MT.CastleWindsor.Extensions;
     using PRIRONOR.Certificates.Common.IoC;

@@ -19,10 +19,11 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Common.Windsor;
 using PRIRONOR.Certificates.Common.Windsor.Installers;
 using PRIRONOR.Certificates.Contracts.Common;
-using PRIRONOR.Certificates.Contracts.LogViewer;
 using PRIRONOR.Certificates.DCSR.Interfaces;
 using PRIRONOR.Certificates.DCSR.Models;
 using PRIRONOR.Translations;
+using PRIRONOR.Translations.Windsor;
+using Translation = PRIRONOR.Translations.Translation;
 using PRIRONOR.TypeMapping.Windsor;
 using PRIRONOR.ValueMap.Windsor;
 using NorreRo.Core.Service.Processes;
@@ -46,6 +47,7 @@ namespace NorreRo.Core.Installers
 			container.EnableTypeMapping().Install(FromAssemblyOrdered.Containing<TypeMappingWindsorInstaller>());
 			container.Install(FromAssemblyOrdered.Containing<WindsorInstaller>());
 			container.Install(FromAssemblyOrdered.Containing<IApplicationConfigurationProcess>());
+			container.Install(new TranslationsInstaller());
 
 			// IsFallback makes LanguageInstance yield to any other ILanguageInstance registration,
 			// whatever the order. ITranslationManager always hands out the shared

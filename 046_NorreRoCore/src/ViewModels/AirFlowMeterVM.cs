@@ -1,4 +1,3 @@
-using ISFS.WPF.Core.DataModels;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using NorreRo.Core.Models;

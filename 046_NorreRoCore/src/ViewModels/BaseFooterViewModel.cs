@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Utils;
-using ISFS.Utilities;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common.Utils;
-using ISFS.Utilities;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -1,5 +1,4 @@
 using FluentValidation;
-using ISFS.WPF.Core.DataModels;
 using ISFS.WPF.Core.ViewModels;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;

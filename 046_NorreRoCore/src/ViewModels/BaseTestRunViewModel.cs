@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using ISFS.WPF.Core.ViewModels;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
-using ISFS.Utilities;
 
 namespace NorreRo.Core.ViewModels
 {

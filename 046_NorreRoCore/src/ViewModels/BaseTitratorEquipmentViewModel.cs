@@ -7,7 +7,6 @@ using ISFS.WPF.Core;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
-using ISFS.Utilities;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
-using ISFS.Core.Registry.Models;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;

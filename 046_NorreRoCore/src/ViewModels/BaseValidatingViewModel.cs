@@ -2,7 +2,6 @@ using CSharpFunctionalExtensions;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.Properties;
-using NorreRo.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

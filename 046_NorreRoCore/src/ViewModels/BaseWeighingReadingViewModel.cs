@@ -3,7 +3,6 @@ using FluentValidation;
 using ISFS.WPF.Core;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using ISFS.Utilities;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
 using FluentValidation;
-using ISFS.WPF.Core.DataModels;
 using iMessages = NorreRo.Core.Models.Message;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;

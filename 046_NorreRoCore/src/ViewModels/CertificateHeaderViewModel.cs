@@ -1,4 +1,3 @@
-using ISFS.WPF.Core.DataModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using ISFS.WPF.Core;
-using ISFS.WPF.Core.DataModels;
 using CommonServiceLocator;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;

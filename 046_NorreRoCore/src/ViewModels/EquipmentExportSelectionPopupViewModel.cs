@@ -8,7 +8,6 @@ using ISFS.WPF.Core;
 using CommonServiceLocator;
 using Microsoft.Win32;
 using NorreRo.Core.Common;
-using NorreRo.Core.Models.V2;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.UtilitiesService;

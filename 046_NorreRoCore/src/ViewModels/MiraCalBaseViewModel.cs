@@ -10,8 +10,6 @@ using ISFS.WPF.Core.ViewModels;
 using CommonServiceLocator;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
-using NorreRo.Core.Presenters;
-using NorreRo.Core.Utils;
 
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;

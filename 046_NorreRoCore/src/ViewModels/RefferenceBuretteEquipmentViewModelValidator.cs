@@ -1,5 +1,4 @@
 using FluentValidation;
-using NorreRo.Core.Services;
 
 namespace NorreRo.Core.ViewModels
 {

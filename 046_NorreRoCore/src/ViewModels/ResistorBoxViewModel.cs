@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FluentValidation;
-using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Extensions;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FluentValidation;
-using ISFS.WPF.Core.DataModels;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;

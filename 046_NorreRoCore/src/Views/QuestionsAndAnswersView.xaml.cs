@@ -1,4 +1,3 @@
-using NorreRo.Core.Redirector;
 using NorreRo.Core.ViewModels;
 using SnowFlakes;
 using SnowFlakes.Resources;

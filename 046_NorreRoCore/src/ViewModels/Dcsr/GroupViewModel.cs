@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Linq;
 using PRIRONOR.Certificates.DCSR.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using ISFS.WPF.Core.DataModels;
 
 namespace NorreRo.Core.ViewModels.Dcsr
 {

@@ -1,4 +1,3 @@
-using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DCSR.Models;

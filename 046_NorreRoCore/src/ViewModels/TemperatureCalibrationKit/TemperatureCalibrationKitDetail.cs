@@ -1,5 +1,4 @@
 using ISFS.WPF.Core;
-using ISFS.WPF.Core.DataModels;
 using ISFS.WPF.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models.ThermometerEquipment;
 using PRIRONOR.Certificates.Common.Utils;
