@@ -17,6 +17,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public string ModelName { get; set; }
         [DataMember] public string Manufacturer { get; set; }
         [DataMember] public string SerialNumber { get; set; }
+        /// <summary>A serial number suggested on site, not yet accepted; null when none.</summary>
+        [DataMember] public string ProposedSerialNumber { get; set; }
         [DataMember] public string AssetNumber { get; set; }
         [DataMember] public string TerminalModel { get; set; }
         [DataMember] public string TerminalSerialNumber { get; set; }
@@ -38,13 +40,22 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public long Id { get; set; }
         [DataMember] public string LocationNumber { get; set; }
         [DataMember] public string Name { get; set; }
+        [DataMember] public string Name2 { get; set; }
+        [DataMember] public string Name3 { get; set; }
+        [DataMember] public string Name4 { get; set; }
         [DataMember] public string Address1 { get; set; }
         [DataMember] public string Address2 { get; set; }
+        [DataMember] public string Address3 { get; set; }
+        [DataMember] public string Address4 { get; set; }
+        [DataMember] public string Address5 { get; set; }
         [DataMember] public string City { get; set; }
         [DataMember] public string State { get; set; }
+        [DataMember] public string StateProvince { get; set; }
         [DataMember] public string Country { get; set; }
         [DataMember] public string PostalCode { get; set; }
         [DataMember] public string PhoneNumber { get; set; }
+        [DataMember] public string Phone { get; set; }
+        [DataMember] public string Email { get; set; }
         [DataMember] public string Contact { get; set; }
         /// <summary>Changes to the customer data suggested on site, not yet accepted; null when none.</summary>
         [DataMember] public CustomerChange ProposedChange { get; set; }
@@ -54,6 +65,19 @@ namespace PRIRONOR.Certificates.Common.ArmService
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
     public class CustomerChange
     {
+        [DataMember] public string Name { get; set; }
+        [DataMember] public string Name2 { get; set; }
+        [DataMember] public string Name3 { get; set; }
+        [DataMember] public string Name4 { get; set; }
+        [DataMember] public string Address { get; set; }
+        [DataMember] public string Address2 { get; set; }
+        [DataMember] public string Address3 { get; set; }
+        [DataMember] public string Address4 { get; set; }
+        [DataMember] public string Address5 { get; set; }
+        [DataMember] public string City { get; set; }
+        [DataMember] public string StateProvince { get; set; }
+        [DataMember] public string PostalCode { get; set; }
+        [DataMember] public string Country { get; set; }
         [DataMember] public string Contact { get; set; }
         [DataMember] public string Email { get; set; }
         [DataMember] public string Phone { get; set; }
