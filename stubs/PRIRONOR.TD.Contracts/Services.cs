@@ -103,10 +103,15 @@ namespace PRIRONOR.TD.Contracts.Counters
         void SetValue(int value, string reason);
     }
 
-    public interface ICounterLease : IDisposable
+    /// <summary>A leased counter value; disposing without accepting gives the value back.</summary>
+    public interface ICounterValueLease : IDisposable
     {
         int Value { get; }
         void Accept();
+    }
+
+    public interface ICounterLease : ICounterValueLease
+    {
     }
 
     public class CounterRegisterRequest
@@ -116,5 +121,14 @@ namespace PRIRONOR.TD.Contracts.Counters
         public bool IsGlobal { get; set; }
         public int MinimumValue { get; set; }
         public int MaximumValue { get; set; }
+    }
+}
+
+namespace PRIRONOR.TD.Contracts.Devices.Faults
+{
+    /// <summary>Fault of the device service: the requested device does not exist.</summary>
+    public class DeviceNotFoundFault
+    {
+        public long DeviceId { get; set; }
     }
 }
