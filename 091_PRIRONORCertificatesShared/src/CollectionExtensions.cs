@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
+using PRIRONOR.Certificates.Shared.Extensions;
 
 namespace PRIRONOR.Certificates.Shared
 {

@@ -1,4 +1,4 @@
-using PRIRONOR.Certificates.Shared.Domain.WeightSetData;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 
 namespace PRIRONOR.Certificates.Shared.Extensions {
 	/// <summary>
@@ -7,6 +7,6 @@ namespace PRIRONOR.Certificates.Shared.Extensions {
 	public interface IWeightSetCombination {
 		decimal TotalNominalInGrams { get; }
 
-		WeightSet[] ToArray();
+		WeightSetDto[] ToArray();
 	}
 }

@@ -7,7 +7,7 @@ public record BalanceEquipmentDto : EquipmentDto
     /// <summary>
     /// Always StandardBalance, whatever Type value CreateBase assigns through MapType.
     /// </summary>
-    public override EquipmentType Type => EquipmentType.StandardBalance;
+    public override EquipmentType Type => EquipmentType.Balance;
 
     public string? ModelType { get; init; }
 }

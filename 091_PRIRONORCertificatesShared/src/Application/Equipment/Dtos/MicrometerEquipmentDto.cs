@@ -13,7 +13,7 @@ namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos
         /// <summary>
         /// Computed rather than stored: always MICROMETER, and no initializer can change it.
         /// </summary>
-        public override EquipmentType Type => EquipmentType.MICROMETER;
+        public override EquipmentType Type => EquipmentType.Micrometer;
         public string ModelType { get; init; }
         public decimal Tolerance { get; init; }
         public decimal Repeatability { get; init; }

@@ -1,6 +1,6 @@
 using PRIRONOR.Certificates.Common.Models;
 
-namespace PRIRONOR.Certificates.Shared.Domain.Equipment.Dto;
+namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 
 public record DigitalMultimeterEquipmentDto : EquipmentDto
 {

@@ -2,7 +2,7 @@ using System;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 
-namespace PRIRONOR.Certificates.Shared.Domain.Equipment.Dto;
+namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 
 public record EquipmentDto : OpinionatedDto
 {

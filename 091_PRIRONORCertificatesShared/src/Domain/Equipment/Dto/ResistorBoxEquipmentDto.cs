@@ -1,7 +1,7 @@
 using System;
 using PRIRONOR.Certificates.Common.Models;
 
-namespace PRIRONOR.Certificates.Shared.Domain.Equipment.Dto
+namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos
 {
     public record ResistorBoxEquipmentDto : EquipmentDto
     {

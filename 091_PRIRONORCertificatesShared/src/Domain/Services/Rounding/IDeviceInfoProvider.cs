@@ -4,10 +4,11 @@ using PRIRONOR.Certificates.Shared.Domain.Device;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
-using TD = PRIRONOR.TD.Contracts.Devices.Enums;
 
 namespace PRIRONOR.Certificates.Shared.Domain.Services.Rounding
 {
+    using TD = PRIRONOR.TD.Contracts.Devices.Enums;
+
     /// <summary>Provides information about features of an weighing instrument.</summary>
     public interface IDeviceInfoProvider
     {

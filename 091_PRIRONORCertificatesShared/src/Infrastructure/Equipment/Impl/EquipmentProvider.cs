@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Infrastructure.Equipment.Impl
