@@ -92,7 +92,7 @@ namespace NorreRo.Core.Service.Clients.Impl
         /// </summary>
         private void RegisterToken()
         {
-            var newTokenString = _utilitiesService.GenerateTokenFor(ServiceTools.Miracal.ToString());
+            var newTokenString = _utilitiesService.GenerateTokenFor(ServiceTools.MiraCal.ToString());
             _snapshot.Register(_tokenFactory.CreateToken(newTokenString));
         }
     }
