@@ -28,6 +28,19 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void Weight_mpe_follows_the_class_table_and_is_unavailable_outside_it()
+        {
+            var process = new WeightDetailsProcess();
+
+            Assert.Equal(0.005, process.GetClassAndWeightMpeInGrams("F1", 1000, "Metric"), 9);
+            Assert.Equal(0.0016 / 3, process.GetToleranceAndUncertaintyInGrams("E2", 1000, "Metric").Item2, 9);
+            // M1-2 is defined from 50 kg only, and no table applies to avoirdupois weights
+            Assert.False(process.IsWeightAvailable("M1-2", 20000, "Metric"));
+            Assert.Null(process.GetToleranceAndUncertaintyInGrams("F1", 1000, "Avoirdupois"));
+            Assert.Equal("mg", process.GetOneUnitOfMeasureFiner("g", false, 10));
+        }
+
+        [Fact]
         public void Weight_conversion_goes_through_grams_and_refuses_unknown_units()
         {
             var conversion = new WeightUnitConversion();
