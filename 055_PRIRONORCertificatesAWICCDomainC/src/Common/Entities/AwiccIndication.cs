@@ -151,6 +151,12 @@ public class AwiccIndication : DomainEntity<IndicationId>
             .Tap(() => ApplyValue(value, confirmValue)).AsUnit();
 
     /// <summary>
+    /// Applies an already rounded value (no range check) and by default confirms it.
+    /// </summary>
+    internal virtual Result<Unit, IValidationState> SetValue(RangedNumeric value, bool confirmValue = true) =>
+        ValidationStateBuilder.Pure().Tap(() => ApplyValue(value, confirmValue));
+
+    /// <summary>
     /// Skips validation, keeps the current range id, takes precision from the last significant
     /// fractional digit and always confirms.
     /// </summary>

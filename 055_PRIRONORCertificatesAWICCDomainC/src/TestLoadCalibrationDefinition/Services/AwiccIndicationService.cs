@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared;

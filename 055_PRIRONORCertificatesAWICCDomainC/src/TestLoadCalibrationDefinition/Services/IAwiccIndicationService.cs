@@ -4,7 +4,7 @@ using MediatR;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 

@@ -3,7 +3,7 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Events;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;

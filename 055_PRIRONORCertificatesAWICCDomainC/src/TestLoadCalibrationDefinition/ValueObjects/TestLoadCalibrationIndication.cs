@@ -1,7 +1,7 @@
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValidationErrors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

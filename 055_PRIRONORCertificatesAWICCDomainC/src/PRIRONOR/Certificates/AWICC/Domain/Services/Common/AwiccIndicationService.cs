@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.LoadCellReadability.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.WeighingAccuracyCalibration.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.DDD.Core.Domain;
