@@ -15,6 +15,9 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public Customer Customer { get; set; }
         [DataMember] public string ModelType { get; set; }
         [DataMember] public string ModelName { get; set; }
+        /// <summary>True when the model is a generic one rather than a catalogue model.</summary>
+        [DataMember] public bool IsGenericModel { get; set; }
+        [DataMember] public string SystemName { get; set; }
         [DataMember] public string Manufacturer { get; set; }
         [DataMember] public string SerialNumber { get; set; }
         /// <summary>A serial number suggested on site, not yet accepted; null when none.</summary>
