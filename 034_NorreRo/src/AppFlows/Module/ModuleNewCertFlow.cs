@@ -46,15 +46,15 @@ namespace NorreRo.AppFlows.Module
         /// </summary>
         public async Task<Window> Run(CancellationToken cancellationToken)
         {
-            // The resolver may return a manifest that matched only partly. A code-only match means
-            // the certificate is unknown; a partial match means the model type is wrong.
+            // The resolver may return a manifest that matched only partly. No match means
+            // the certificate is unknown; an incorrect device means the model type is wrong.
             var matchResult = _moduleManifest.Match(_args.CertificateCode,
                 _armDevice.ModelType,
                 _armDevice.ModelName);
             //Validate certificate code
-            if (matchResult == CertificateModuleMatchResult.CertificateCodeOnly)
+            if (matchResult == CertificateModuleMatchResult.NoMatch)
                 throw new DisplayableException("CertificateNotFound");
-            if (matchResult == CertificateModuleMatchResult.MatchedPartially)
+            if (matchResult == CertificateModuleMatchResult.IncorrectDevice)
                 throw new DisplayableException("ModelTypeInvalid");
 
             // Both checks run before the module is installed, so a rejected request never loads

@@ -39,7 +39,7 @@ namespace NorreRo.AppFlows.Module
         }
 
         /// <summary>
-        /// Unlike the new flow, a partial model match is not rejected here; only a code-only match
+        /// Unlike the new flow, an incorrect device is not rejected here; only a manifest that does not list the code
         /// fails.
         /// </summary>
         public async Task<Window> Run(CancellationToken cancellationToken)
@@ -48,7 +48,7 @@ namespace NorreRo.AppFlows.Module
                 _armDevice.ModelType,
                 _armDevice.ModelName);
             //Validate certificate code
-            if (matchResult == CertificateModuleMatchResult.CertificateCodeOnly)
+            if (matchResult == CertificateModuleMatchResult.NoMatch)
                 throw new DisplayableException("CertificateNotFound");
 
             var service = _moduleInstallerProxy.InstallAndResolve(_moduleManifest.FolderPath,

@@ -1,0 +1,124 @@
+// Stand-in for the device registry server behind IArmService (not available here): an in-process
+// service over the files of the data folder. devices.xml and customers.xml list the devices and
+// customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
+// service document types and the saved document queue. Calls the files cannot answer are refused.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using PRIRONOR.Certificates.Common.ArmService;
+
+namespace PRIRONOR.TD.Contracts.Clients.StandIns
+{
+    public class ArmServiceStandIn : IArmService
+    {
+        private readonly DataFolder _folder;
+
+        public ArmServiceStandIn() : this(DataFolder.FromSettings()) { }
+
+        public ArmServiceStandIn(DataFolder folder)
+        {
+            _folder = folder ?? throw new ArgumentNullException(nameof(folder));
+        }
+
+        private Device[] Devices() => _folder.ReadList<Device>("devices.xml", "Devices");
+        private Customer[] Customers() => _folder.ReadList<Customer>("customers.xml", "Customers");
+        private ServiceDocumentQueue[] Queue() => _folder.ReadList<ServiceDocumentQueue>("queue.xml", "ServiceDocumentQueues");
+        private ServiceDocumentType[] DocumentTypes() => _folder.ReadList<ServiceDocumentType>("documentTypes.xml", "ServiceDocumentTypes");
+
+        private Device WithCustomer(Device device)
+        {
+            if (device != null)
+                device.Customer = Customers().FirstOrDefault(c => c.Id == device.CustomerId);
+            return device;
+        }
+
+        public Device GetDeviceByIdWithCustomerSugestedChanges(long deviceId) => WithCustomer(Devices().FirstOrDefault(d => d.Id == deviceId));
+
+        public Device GetDeviceById(long deviceId)
+        {
+            var device = WithCustomer(Devices().FirstOrDefault(d => d.Id == deviceId));
+            if (device?.Customer != null) device.Customer.ProposedChange = null;
+            return device;
+        }
+
+        public Device[] GetDevicesByCustomerIdAndModelTypes(string customerLocationNumber, string[] modelTypes, bool loadConfiguration)
+        {
+            var customerIds = Customers().Where(c => c.LocationNumber == customerLocationNumber).Select(c => c.Id).ToArray();
+            return Devices().Where(d => customerIds.Contains(d.CustomerId) && (modelTypes == null || modelTypes.Contains(d.ModelType)))
+                .Select(d => { if (!loadConfiguration) d.DeviceConfigurationWeighingData = null; return WithCustomer(d); }).ToArray();
+        }
+
+        public Task<Device[]> GetDevicesByCustomerIdAsync(long customerId) =>
+            Task.FromResult(Devices().Where(d => d.CustomerId == customerId).Select(WithCustomer).ToArray());
+
+        public Customer GetCustomerById(long customerId) => Customers().FirstOrDefault(c => c.Id == customerId);
+
+        public bool IsTokenValid(ServiceTools serviceTool, string token)
+        {
+            var file = _folder.File("tokens.txt");
+            if (string.IsNullOrEmpty(token) || !File.Exists(file)) return false;
+            return File.ReadAllLines(file)
+                .Select(l => l.Split((char[]) null, StringSplitOptions.RemoveEmptyEntries))
+                .Any(p => p.Length == 2 && string.Equals(p[0], serviceTool.ToString(), StringComparison.OrdinalIgnoreCase) && p[1] == token);
+        }
+
+        public bool IsServiceWorking() => Directory.Exists(_folder.Path);
+
+        public ServiceDocumentQueue GetServiceDocumentQueue(int queueId) => Queue().FirstOrDefault(q => q.Id == queueId);
+
+        public ServiceDocumentQueue[] GetServiceDocumentsByType(string serviceDocumentType, string customerLocationNumber, string deviceSerialNumber, DateTime date)
+        {
+            var devices = Devices().Where(d => d.SerialNumber == deviceSerialNumber && Customers().Any(c => c.Id == d.CustomerId && c.LocationNumber == customerLocationNumber))
+                .Select(d => d.Id).ToArray();
+            return Queue().Where(q => q.ServiceDocumentType?.SystemName == serviceDocumentType && devices.Contains(q.DeviceId)).ToArray();
+        }
+
+        public ServiceDocumentType GetServiceDocumentType(string systemName) =>
+            DocumentTypes().FirstOrDefault(t => string.Equals(t.SystemName, systemName, StringComparison.OrdinalIgnoreCase));
+
+        public Task SaveServiceDocumentQueueWithAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, string alternateId, string serviceProvider)
+        {
+            var queue = Queue().Where(q => q.DocumentId != documentId).ToList();
+            queue.Add(new ServiceDocumentQueue
+            {
+                Id = Queue().FirstOrDefault(q => q.DocumentId == documentId)?.Id ?? (queue.Count == 0 ? 1 : queue.Max(q => q.Id) + 1),
+                DocumentId = documentId,
+                DeviceId = deviceId,
+                FilePath = filePath,
+                Status = completed ? "Completed" : suspended ? "Suspended" : "Open",
+                ServiceDocumentType = GetServiceDocumentType(serviceDocumentType) ?? new ServiceDocumentType { SystemName = serviceDocumentType }
+            });
+            _folder.WriteList("queue.xml", "ServiceDocumentQueues", queue.ToArray());
+            return Task.CompletedTask;
+        }
+
+        public Task SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, long[] secondaryDeviceIds, string alternateId, string serviceProvider) =>
+            SaveServiceDocumentQueueWithAlternateIdAsync(documentId, filePath, completed, suspended, serviceDocumentType, serviceTool, deviceId, alternateId, serviceProvider);
+
+        public void DeleteServiceDocumentQueue(string documentId) =>
+            _folder.WriteList("queue.xml", "ServiceDocumentQueues", Queue().Where(q => q.DocumentId != documentId).ToArray());
+
+        public Task<AssignmentContactData> ParseAssignmentContactDataAsync(string assignmentContactData) => throw NotServed();
+        public ConfigurationWeighing[] GetModelWeighingConfigurations(string model, string manufacturer) => throw NotServed();
+        public ModelTypeTranslation[] GetModelTypeTranslations(string languageCode) => throw NotServed();
+        public DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode) => throw NotServed();
+        public UnitOfMeasure[] GetAllSpeedUnitsOfMeasure() => throw NotServed();
+        public Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber) => throw NotServed();
+        public Specification[] GetAllSpecificationsForCertificateForCustomer(string certificate, string customerLocationNumber) => throw NotServed();
+        public void SaveSpecification(Specification specification) => throw NotServed();
+        public CertificateSpecData GetCertificateSpecData(string certificate) => throw NotServed();
+        public void AddUpateCertificateSpecData(CertificateSpecData certificateSpecData) => throw NotServed();
+        public void DeleteCertificateSpecData(string certificate) => throw NotServed();
+        public Equipment[] GetAllEquipment() => throw NotServed();
+        public Task<Equipment[]> GetAllEquipmentAsync() => throw NotServed();
+        public void SaveFavoriteEquipment(Equipment[] equipment) => throw NotServed();
+        public CertificationCase[] GetAllCertificationCases(bool includeDeleted) => throw NotServed();
+        public void SaveCertificationCases(CertificationCase[] certificationCases) => throw NotServed();
+        public void SaveReportElements(ReportElementModel[] reportElements) => throw NotServed();
+        public CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber) => throw NotServed();
+        public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) => throw NotServed();
+
+        private static NotSupportedException NotServed() => new NotSupportedException("The device registry stand-in keeps no data for this call.");
+    }
+}
