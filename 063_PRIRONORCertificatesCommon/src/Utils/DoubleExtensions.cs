@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.Common.Utils
     /// same relative tolerance of 1e-12, and the rounding and format helpers, computed through
     /// decimal where the decimal versions define the rule.
     /// </summary>
-    public static class DoubleExtensions
+    public static partial class Extensions
     {
         private const double DblEpsilon = 1e-12;
 

@@ -14,7 +14,7 @@ namespace PRIRONOR.Certificates.Common.Utils
     /// <summary>
     /// Enum string values, XML (de)serialization and cloning helpers shared by the certificates.
     /// </summary>
-    public static class Extensions
+    public static partial class Extensions
     {
         /// <summary>
         /// Standard numeric format letter that the number formats are built from ("N2", "F3", ...).
