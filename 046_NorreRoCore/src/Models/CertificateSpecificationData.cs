@@ -5,7 +5,7 @@ namespace NorreRo.Core.Models
     using System.Xml;
     using Castle.Core;
     using PRIRONOR.Certificates.Common.Utils;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using PRIRONOR.Certificates.Common.ArmService;
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace NorreRo.Core.Reporting
     using System;
     using System.Linq;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using NorreRo.Core.Common;
 

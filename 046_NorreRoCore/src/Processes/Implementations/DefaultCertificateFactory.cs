@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using System.Xml;
 using Castle.MicroKernel.Registration;
-using MiracalServiceLocator;
+using static NorreRo.Core.MiracalServiceLocator;
 using MT.CastleWindsor.Extensions;
 
 namespace NorreRo.Core.Processes.Implementations
