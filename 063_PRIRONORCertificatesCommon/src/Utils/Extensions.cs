@@ -33,11 +33,26 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         /// <summary>
-        /// The main string value of every member, in declaration order.
+        /// Every member with its main string value, in declaration order.
         /// </summary>
-        public static List<string> GetEnumStringValues(Type enumType)
+        public static IEnumerable<KeyValuePair<Enum, string>> GetEnumStringValues(Type enumType)
         {
-            return Enum.GetValues(enumType).Cast<Enum>().Select(GetStringValue).ToList();
+            return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<Enum, string>(e, GetStringValue(e))).ToList();
+        }
+
+        /// <summary>
+        /// Sets each item's text to the translation keyed by its member name; items without a
+        /// translation keep their text.
+        /// </summary>
+        public static void UpdateEnumListTranslations<T>(this IEnumerable<EnumListItem<T>> items, TranslationDictionary translations)
+        {
+            foreach (var item in items)
+            {
+                if (item.Value != null && translations.TryGetValue(item.Value.ToString(), out var translation))
+                {
+                    item.Translation = translation;
+                }
+            }
         }
 
         /// <summary>
