@@ -6,7 +6,7 @@ namespace NorreRo.Common.Domain.StateManager
     /// <summary>
     /// State bound to the object it belongs to, with an evaluation step.
     /// </summary>
-    public interface IState<TObject, TState> where TObject : IStatefulObject<TObject, TState>
+    public interface IState<out TObject, in TState> where TObject : IStatefulObject<TObject, TState>
     {
         TObject CurrentValue { get; }
 

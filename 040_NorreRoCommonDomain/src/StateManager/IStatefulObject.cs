@@ -5,7 +5,7 @@ namespace NorreRo.Common.Domain.StateManager
     /// <summary>
     /// Object whose current state can be replaced through SetState.
     /// </summary>
-    public interface IStatefulObject<TObject, TState> where TObject : IStatefulObject<TObject, TState>
+    public interface IStatefulObject<in TObject, out TState> where TObject : IStatefulObject<TObject, TState>
     {
         TState CurrentState { get; }
 

@@ -7,7 +7,7 @@ namespace NorreRo.Common.Domain.StateManager
     /// <summary>
     /// State evaluated separately for the valid case and for a set of validation errors.
     /// </summary>
-    public interface IValidatableState<TObject, TState> where TObject : IValidatableStatefulObject<TObject, TState>
+    public interface IValidatableState<out TObject, in TState> where TObject : IValidatableStatefulObject<TObject, TState>
     {
         TObject CurrentValue { get; }
 

@@ -5,7 +5,7 @@ namespace NorreRo.Common.Domain.StateManager
     /// <summary>
     /// Object whose current validatable state can be replaced through SetState.
     /// </summary>
-    public interface IValidatableStatefulObject<TObject, TState> where TObject : IValidatableStatefulObject<TObject, TState>
+    public interface IValidatableStatefulObject<in TObject, out TState> where TObject : IValidatableStatefulObject<TObject, TState>
     {
         TState CurrentState { get; }
 
