@@ -24,8 +24,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [OperationContract] ServiceDocumentQueue GetServiceDocumentQueue(int queueId);
         [OperationContract] ServiceDocumentQueue[] GetServiceDocumentsByType(string serviceDocumentType, string customerLocationNumber, string deviceSerialNumber, DateTime date);
         [OperationContract] ServiceDocumentType GetServiceDocumentType(string systemName);
-        [OperationContract] Task SaveServiceDocumentQueueWithAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, string alternateId, string serviceProvider);
-        [OperationContract] Task SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, long[] secondaryDeviceIds, string alternateId, string serviceProvider);
+        [OperationContract] Task SaveServiceDocumentQueueWithAlternateIdAsync(string documentId, string filePath, bool completed, bool canceled, string serviceDocumentType, ServiceTools serviceTool, long deviceId, string alternateId = null, string serviceProvider = null);
+        [OperationContract] Task SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(string documentId, string filePath, bool completed, bool canceled, string serviceDocumentType, ServiceTools serviceTool, long deviceId, long[] secondaryDeviceIds, string alternateId = null, string serviceProvider = null);
         [OperationContract] void DeleteServiceDocumentQueue(string documentId);
         [OperationContract] ConfigurationWeighing[] GetModelWeighingConfigurations(string model, string manufacturer);
         [OperationContract] ModelTypeTranslation[] GetModelTypeTranslations(string languageCode);

@@ -13,6 +13,14 @@ namespace PRIRONOR.Certificates.Common.ArmService
 		[System.Runtime.Serialization.EnumMember] RetailSuite = 7,
 		[System.Runtime.Serialization.EnumMember] DocGenerator = 8,
 		[System.Runtime.Serialization.EnumMember] GPSS = 9,
-		[System.Runtime.Serialization.EnumMember] Lars3 = 10
+		[System.Runtime.Serialization.EnumMember] Lars3 = 10,
+		// Tools the certificate modules and the settings name, numbered after the generated ones.
+		[System.Runtime.Serialization.EnumMember] DSM_PST = 11,
+		[System.Runtime.Serialization.EnumMember] AWICC = 12,
+		Awicc = AWICC,
+		[System.Runtime.Serialization.EnumMember] Titrator = 13,
+		[System.Runtime.Serialization.EnumMember] MtCertEP = 14,
+		[System.Runtime.Serialization.EnumMember] Btr = 15,
+		[System.Runtime.Serialization.EnumMember] LAB = 16
 	}
 }

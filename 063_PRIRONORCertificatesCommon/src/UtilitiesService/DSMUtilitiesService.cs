@@ -32,6 +32,12 @@ namespace PRIRONOR.Certificates.Common.UtilitiesService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lars3 = 10,
+        
+        // Names the core service and the settings use, after the generated ones.
+        Miracal = MiraCal,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DSM_PST = 11,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
