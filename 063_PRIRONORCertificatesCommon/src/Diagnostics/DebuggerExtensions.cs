@@ -20,15 +20,15 @@ namespace PRIRONOR.Certificates.Common.Diagnostics
         public const string DebuggerDisplay = "{DebuggerDisplay,nq}";
 
         /// <summary>
-        /// "Name: value, ..." over the public readable properties, skipping indexers and
-        /// properties marked [DebuggerDisplayExclude].
+        /// "Name: value, ..." over the public readable properties, skipping indexers, the
+        /// DebuggerDisplay property itself and properties marked [DebuggerDisplayExclude].
         /// </summary>
         public static string GetDebuggerDisplay(this object obj)
         {
             if (obj == null) return "null";
             var parts = obj.GetType()
                 .GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && p.Name != "DebuggerDisplay"
                             && p.GetCustomAttribute<DebuggerDisplayExcludeAttribute>() == null)
                 .Select(p =>
                 {
