@@ -76,7 +76,7 @@ namespace NorreRo.Core.Service.Clients
             var client = new ArmServiceClient(binding, address);
             // Every client carries the validation-token behavior, including clients given a
             // caller-supplied binding.
-            client.Endpoint.Behaviors.Add(new AddValidationTokenEndpointBehavior(TokenSnapshot));
+            client.Endpoint.EndpointBehaviors.Add(new AddValidationTokenEndpointBehavior(TokenSnapshot));
 
             return client;
         }

@@ -71,7 +71,7 @@ namespace NorreRo.Core.Service.Clients
 
             var client = new DeviceServiceClient(binding, address);
             // The token behavior is attached whichever binding was used.
-            client.Endpoint.Behaviors.Add(new AddValidationTokenEndpointBehavior(TokenSnapshot));
+            client.Endpoint.EndpointBehaviors.Add(new AddValidationTokenEndpointBehavior(TokenSnapshot));
 
             return client;
         }

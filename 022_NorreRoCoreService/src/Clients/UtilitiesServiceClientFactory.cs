@@ -76,7 +76,7 @@ namespace NorreRo.Core.Service.Clients
             var client = new UtilitiesServiceClient(binding, address);
             // Added after construction so it applies to the client's endpoint whichever binding
             // was chosen.
-            client.Endpoint.Behaviors.Add(new AddValidationTokenEndpointBehavior(TokenSnapshot));
+            client.Endpoint.EndpointBehaviors.Add(new AddValidationTokenEndpointBehavior(TokenSnapshot));
 
             return client;
         }
