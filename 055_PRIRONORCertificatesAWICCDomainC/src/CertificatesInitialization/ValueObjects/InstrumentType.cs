@@ -1,3 +1,4 @@
+using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects

@@ -30,6 +30,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages
         public const string HintAttribute = "Type.Hint";
 
         /// <summary>
+        /// Error code of an indication below the allowed minimum (zero).
+        /// </summary>
+        public const string IndicationMinimumValue = nameof(IndicationMinimumValue);
+
+        /// <summary>
         /// Applies extra attributed associated with current indication.
         /// Those attributes are intended to be used to indicate which indication
         /// associated with a validation error.
@@ -60,7 +65,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages
                 propertyName, string.Empty,
                 NotWithin5PercentTestLoadValueErrorCode,
                 default,
-                ErrorSeverity.Empty,
+                ErrorSeverity.Info,
                 indicationId, HintAttribute);
 
         /// <summary>

@@ -18,7 +18,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.En
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValidationErrors;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Common;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
