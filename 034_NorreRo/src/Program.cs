@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
+using Castle.Core.Resource;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel;
 using Castle.MicroKernel.Registration;
@@ -291,7 +293,8 @@ namespace NorreRo
         {
             // XmlInterpreter reads container configuration from the application config file, so
             // that file may already add facilities, which the check below allows for.
-            _container = new WindsorContainer(new XmlInterpreter());
+            _container = new WindsorContainer(new XmlInterpreter(new StaticContentResource(
+                ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("castle").SectionInformation.GetRawXml())));
 
             if (!_container.Kernel.GetFacilities().OfType<TypedFactoryFacility>().Any())
             {
