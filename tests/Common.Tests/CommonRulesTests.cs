@@ -1,14 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using Castle.DynamicProxy;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
 using CommonServiceLocator;
+using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Calculations.Polynomials.Linear;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Models.Impl;
 using PRIRONOR.Certificates.Common.Processes.Impl;
 using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.Common.Windsor.Installers;
 using Rationals;
 using Xunit;
 
@@ -16,6 +25,49 @@ namespace Common.Tests
 {
     public class CommonRulesTests
     {
+        [Fact]
+        public void Common_installer_gives_the_shared_services_with_their_dependencies()
+        {
+            // set up as the program's Bootstrap does
+            using (var container = new WindsorContainer())
+            {
+                container.AddFacility<TypedFactoryFacility>();
+                container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+                container.Register(Castle.MicroKernel.Registration.Component.For<IWindsorContainer>().Instance(container));
+                container.Install(FromAssemblyOrdered.Containing<WindsorInstaller>());
+
+                Assert.NotNull(container.Resolve<IWeightSelection>());
+                Assert.NotNull(container.Resolve<IPropertyResolverService>());
+
+                var serializer = container.Resolve<ISerializerFactory>().CreateSerializerFor<PercentageRange>();
+                var text = new StringWriter();
+                serializer.Serialize(text, new PercentageRange { Factor = 3, PercentageValues = new List<decimal> { 0.5m } });
+                var copy = serializer.Deserialize(new StringReader(text.ToString()));
+                Assert.Equal(3, copy.Factor);
+                Assert.Equal(new[] { 0.5m }, copy.PercentageValues);
+
+                // 6000 scale intervals: the points of the shipped table's plainest entry
+                using (Registry.Install(new ArmServiceAnswers()))
+                {
+                    var points = container.Resolve<IPercentageRanges>().GetPercentageValues(new TestWeighingDevice(NewDevice(2)));
+                    Assert.Equal(new[] { 0.01, 0.1, 0.25, 0.5, 1 }, points);
+                }
+            }
+        }
+
+        [Fact]
+        public void Convection_change_is_in_grams_grows_with_mass_and_difference_and_is_nil_without_difference()
+        {
+            var process = new ChangeInApparentMassProcess();
+
+            // about a tenth of a milligram for a 1 kg weight 1 K off the air temperature
+            Assert.InRange(process.GetChangeByDifferenceAndMass(1, 1000), 0.5e-4, 2e-4);
+            Assert.True(process.GetChangeByDifferenceAndMass(5, 1000) > process.GetChangeByDifferenceAndMass(1, 1000));
+            Assert.True(process.GetChangeByDifferenceAndMass(1, 20000) > process.GetChangeByDifferenceAndMass(1, 1000));
+            Assert.Equal(process.GetChangeByDifferenceAndMass(2, 500), process.GetChangeByDifferenceAndMass(-2, 500));
+            Assert.Equal(0, process.GetChangeByDifferenceAndMass(0, 1000));
+        }
+
         [Fact]
         public void KFactor_is_the_student_t_quantile_for_the_effective_degrees_of_freedom()
         {

@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.Common.Utils;
 namespace PRIRONOR.Certificates.Common.Calculations.Impl
 {
   [Serializable]
-  internal class GeneralCalculations : IGeneralCalculations
+  public class GeneralCalculations : IGeneralCalculations
   {
     /// <summary>
     ///   Calculates sample standard deviation for provided set of data
