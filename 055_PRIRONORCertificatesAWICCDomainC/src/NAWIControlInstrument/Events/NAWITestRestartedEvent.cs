@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Events;

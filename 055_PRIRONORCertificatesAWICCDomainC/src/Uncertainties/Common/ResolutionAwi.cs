@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
+using Range = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.Range;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
