@@ -2,7 +2,7 @@ namespace NorreRo.Engine.Services
 {
     using System;
 
-    using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+    using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
 
     public interface IRoundMathService<T>
         where T : struct, IComparable<T>

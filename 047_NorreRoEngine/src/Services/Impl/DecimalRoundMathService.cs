@@ -1,6 +1,6 @@
 namespace NorreRo.Engine.Services.Impl
 {
-    using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+    using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
     using PRIRONOR.Certificates.Shared.Extensions;
 
     using System;
