@@ -11,7 +11,7 @@ using PRIRONOR.Certificates.Common.Models.Reporting;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DIM.Models.Specification;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.DIM.Models
 {

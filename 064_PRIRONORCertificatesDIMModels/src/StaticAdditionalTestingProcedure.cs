@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Behaviors.Reporting;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Reporting;

@@ -13,7 +13,7 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models.Mapping;
 using PRIRONOR.Certificates.FLV.Specification;
 using PRIRONOR.CastleWindsor.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.FLV.Models
 {

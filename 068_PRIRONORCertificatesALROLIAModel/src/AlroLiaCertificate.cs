@@ -18,7 +18,7 @@ using PRIRONOR.Certificates.ALROLIA.Models.Eccentricity;
 using PRIRONOR.Certificates.ALROLIA.Models.WeighingPerformance;
 using PRIRONOR.Certificates.ALROLIA.Models.Repeatability;
 using Castle.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.IO;
 
 namespace PRIRONOR.Certificates.ALROLIA.Models

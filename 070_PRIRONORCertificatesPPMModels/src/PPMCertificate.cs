@@ -6,7 +6,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using Castle.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.Common.Diagnostics;
 using PRIRONOR.Certificates.Common.Models;

@@ -20,7 +20,7 @@ using System.Linq;
 using System.Text;
 using System.Xml; // XmlWriter
 using System.Xml.Serialization; // XmlAttribute
-using Microsoft.Practices.ServiceLocation; // ServiceLocator
+using CommonServiceLocator; // ServiceLocator
 
 namespace PRIRONOR.Certificates.PSCR.Models
 {

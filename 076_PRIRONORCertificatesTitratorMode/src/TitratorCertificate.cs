@@ -11,7 +11,7 @@ using PRIRONOR.CastleWindsor.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.Titrator.Models
 {

@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.USP.Models
         /// With ignoreOverride the base readability is used; otherwise the call goes through the
         /// overridable overload.
         /// </summary>
-        public double GetReadability(Range range, bool ignoreOverride)
+        public double GetReadability(Common.Models.Range range, bool ignoreOverride)
         {
             if (ignoreOverride)
                 return base.GetReadability(range);

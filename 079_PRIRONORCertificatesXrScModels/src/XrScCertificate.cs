@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.XrSc.Models
 
     using Castle.Core;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using PRIRONOR.Certificates.Common.ArmService;
     using PRIRONOR.Certificates.Common.Models;

@@ -12,7 +12,7 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.XrPv.XrPvModels.Contracts;
 using PRIRONOR.Certificates.XrPv.XrPvSpecification;
 using PRIRONOR.CastleWindsor.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.XrPv.XrPvModels
 {

@@ -8,7 +8,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Castle.Core;
 using Castle.Core.Logging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.ACC.Calculations;
 using PRIRONOR.Certificates.ACC.Calculations.CalibrationAndMeasurementCapabilities;

@@ -6,7 +6,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 	using System.Xml.Serialization;
 	using Common.ArmService.WeighingRawTestResults;
 	using Common.Models;
-	using Microsoft.Practices.ServiceLocation;
+	using CommonServiceLocator;
 
 	/// <summary>
 	/// A Class for AccSpecificationData.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.ALROLIA.Models.WeighingPerformance;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.ALROLIA.Models.Specification
 {

@@ -11,7 +11,7 @@ using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.TypeMapping;
 using PRIRONOR.Certificates.GALRITIA.Contracts;
 using System.Xml.Serialization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.GALRITIA.Models
 {

@@ -5,6 +5,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Diagnostics;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.GALRITIA.Contracts;
+using Castle.Core;
 using PRIRONOR.CastleWindsor.Extensions;
 
 namespace PRIRONOR.Certificates.GALRITIA.Models

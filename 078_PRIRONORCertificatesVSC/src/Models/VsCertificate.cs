@@ -16,7 +16,7 @@ using PRIRONOR.Certificates.VSC.Models.Repeatability;
 using PRIRONOR.Certificates.VSC.Models.StrainLoad;
 using PRIRONOR.Certificates.VSC.Processes;
 using PRIRONOR.CastleWindsor.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PRIRONOR.Certificates.VSC.Models
 {
