@@ -1,4 +1,5 @@
 using ISFS.WPF.Core;
+using DelegateCommand = VALTEMEX.WPF.Core.DelegateCommand;
 
 using NorreRo.Core.Common;
 using PRIRONOR.Certificates.Common.Models;
