@@ -13,6 +13,7 @@ using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Calculations.Polynomials.Linear;
+using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Impl;
 using PRIRONOR.Certificates.Common.Processes.Impl;
@@ -53,6 +54,20 @@ namespace Common.Tests
                     Assert.Equal(new[] { 0.01, 0.1, 0.25, 0.5, 1 }, points);
                 }
             }
+        }
+
+        [Fact]
+        public void Service_proxy_calls_the_service_and_reports_a_failed_call_before_throwing()
+        {
+            // a container that fails every resolve
+            var factory = new ProxyFactory(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<PRIRONOR.Certificates.Common.IoC.IContainer>());
+            Assert.Equal(2000m, factory.CreateProxy<IWeightUnitConversion>(new WeightUnitConversion()).Call(x => x.Convert(2m, "kg", "g")));
+
+            var proxy = factory.CreateProxy<IWeightUnitConversion>();
+            Exception reported = null;
+            proxy.ExceptionOccurred += (s, e) => reported = e.Value;
+            var thrown = Assert.ThrowsAny<Exception>(() => proxy.Call(x => x.Convert(2m, "kg", "g")));
+            Assert.Same(thrown, reported);
         }
 
         [Fact]
