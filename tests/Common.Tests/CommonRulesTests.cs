@@ -40,7 +40,9 @@ namespace Common.Tests
                 Assert.NotNull(container.Resolve<IWeightSelection>());
                 Assert.NotNull(container.Resolve<IPropertyResolverService>());
 
-                var serializer = container.Resolve<ISerializerFactory>().CreateSerializerFor<PercentageRange>();
+                var factory = container.Resolve<ISerializerFactory>();
+                Assert.Equal(typeof(PercentageRange), ((XmlDataSerializer)factory.CreateSerializer(typeof(PercentageRange))).SerializationType);
+                var serializer = factory.CreateSerializerFor<PercentageRange>();
                 var text = new StringWriter();
                 serializer.Serialize(text, new PercentageRange { Factor = 3, PercentageValues = new List<decimal> { 0.5m } });
                 var copy = serializer.Deserialize(new StringReader(text.ToString()));
