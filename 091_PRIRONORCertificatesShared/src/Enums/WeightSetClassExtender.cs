@@ -17,8 +17,8 @@ namespace PRIRONOR.Certificates.Shared.Enums
                 WeightSetType.OIML => WeightSetClasses.Oiml,
                 WeightSetType.ASTM => WeightSetClasses.Astm,
                 WeightSetType.NIST => WeightSetClasses.NistF,
-                WeightSetType.OIMLWeightBasket => WeightSetClasses.OimlWeightBasket,
-                WeightSetType.FrWeightSet => WeightSetClasses.FRNationalWeight,
+                WeightSetType.OIML_WEIGHT_BASKET => WeightSetClasses.OimlWeightBasket,
+                WeightSetType.FR_NATIONAL_WEIGHT => WeightSetClasses.FRNationalWeight,
                 _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
             };
 

@@ -17,8 +17,8 @@ namespace PRIRONOR.Certificates.Shared.Enums
                 [WeightSetType.OIML] = "OIML", 
                 [WeightSetType.ASTM] = "ASTM", 
                 [WeightSetType.NIST] = "NIST",
-                [WeightSetType.OIMLWeightBasket] = "OIML Weight Basket", 
-                [WeightSetType.FrWeightSet] = "FR National Weight",
+                [WeightSetType.OIML_WEIGHT_BASKET] = "OIML Weight Basket", 
+                [WeightSetType.FR_NATIONAL_WEIGHT] = "FR National Weight",
             });
         }
     }

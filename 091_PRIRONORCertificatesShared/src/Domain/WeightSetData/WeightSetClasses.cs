@@ -45,13 +45,13 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
         {
             switch (weightSetType)
             {
-                case WeightSetType.Oiml:
+                case WeightSetType.OIML:
                     return Oiml;
-                case WeightSetType.Astm:
+                case WeightSetType.ASTM:
                     return Astm;
-                case WeightSetType.NistF:
+                case WeightSetType.NIST:
                     return NistF;
-                case WeightSetType.OimlWeightBasket:
+                case WeightSetType.OIML_WEIGHT_BASKET:
                     return OimlWeightBasket;
                 default:
                     throw  new ArgumentOutOfRangeException(nameof(weightSetType), weightSetType, null);

@@ -13,12 +13,12 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
         {
             switch (type)
             {
-                case WeightSetType.Oiml:
+                case WeightSetType.OIML:
                     return system == WeightSystem.Metric;
-                case WeightSetType.OimlWeightBasket:
+                case WeightSetType.OIML_WEIGHT_BASKET:
                     return system == WeightSystem.Metric;
-                case WeightSetType.Astm:
-                case WeightSetType.NistF:
+                case WeightSetType.ASTM:
+                case WeightSetType.NIST:
                     return true;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);

@@ -118,11 +118,11 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
                     return Oiml;
                 case WeightSetType.ASTM:
                     return Astm;
-                case WeightSetType.NietF:
+                case WeightSetType.NIST:
                     return NistF;
-                case WeightSetType.OimlWeightBasket:
+                case WeightSetType.OIML_WEIGHT_BASKET:
                     return OimlWeightBasket;
-                case WeightSetType.FrenchNationalWeights:
+                case WeightSetType.FR_NATIONAL_WEIGHT:
                     return FRNationalWeight;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(weightSetType), weightSetType, null);

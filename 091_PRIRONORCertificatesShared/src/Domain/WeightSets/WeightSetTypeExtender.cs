@@ -16,11 +16,11 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
     /// <returns>true if the weight set type is valid for weight system otherwise false.</returns>
     public static bool IsValidForSystem(this WeightSetType type, WeightSystem system) => type switch
     {
-      WeightSetType.General => system == WeightSystem.Iphone,
-      WeightSetType.Special => system == WeightSystem.Iphone,
-      WeightSetType.Primary => true,
-      WeightSetType.Secondary => true,
-      WeightSetType.National => system == WeightSystem.Iphone,
+      WeightSetType.OIML => system == WeightSystem.Metric,
+      WeightSetType.OIML_WEIGHT_BASKET => system == WeightSystem.Metric,
+      WeightSetType.ASTM => true,
+      WeightSetType.NIST => true,
+      WeightSetType.FR_NATIONAL_WEIGHT => system == WeightSystem.Metric,
       _ => throw new ArgumentOutOfRangeException(nameof(type), type, default)
     };
   }

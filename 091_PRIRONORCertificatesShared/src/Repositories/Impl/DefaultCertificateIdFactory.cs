@@ -6,7 +6,6 @@ using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Counters;
-using PRIRONOR.TD.Contracts.Clients.Counters;
 
 namespace PRIRONOR.Certificates.Shared.Repositories.Impl
 {

@@ -4,21 +4,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using CSharpFunctionalExtensions;
 
 namespace PRIRONOR.Certificates.Shared.Services.CertsRepository {
-	public record CertificateRepoInfo {
-		public string CertificateId { get; init; }
-		public CertificateFilePaths FilePaths { get; init; }
-		public CertificateDevice Device { get; init; }
-		public CertificateCustomer Customer { get; init; }
-		public global::System.Collections.Generic.IReadOnlyCollection<CertificateDevice> SecondaryDevices { get; init; }
-		/// <summary>
-		/// The reader sets this when the report file path is non-empty, not from the repository's
-		/// print state.
-		/// </summary>
-		public bool Generated { get; init; }
-		public bool Finished { get; init; }
-		public global::System.DateTime TimestampUtc { get; init; }
-	}
-
 	public record CertificateFilePaths {
 		public string DataFilePath { get; init; }
 		public string TransformedDataFilePath { get; init; }
@@ -35,13 +20,6 @@ namespace PRIRONOR.Certificates.Shared.Services.CertsRepository {
 		public string SerialNumber { get; init; }
 		public string ModelName { get; init; }
 		public string ModelType { get; init; }
-	}
-
-	public interface IServiceDocumentsReader {
-		Task<Result<global::System.Collections.Generic.ICollection<CertificateRepoInfo>, IValidationState>> QueryCertificateRepository (
-			CertificateRepositoryQuery query,
-			global::System.Threading.CancellationToken cancellationToken
-		);
 	}
 
 	/// <summary>

@@ -64,7 +64,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.TestLoadData.Impl
             var argumentCheck = ValidationStateBuilder.Pure()
                 .AppendErrors(usedWeightIds
                 .AutoRequireArgument()
-                .NotNull());
+                .NotNull().Errors);
 
             if (argumentCheck.IsSuccess)
             {
@@ -150,7 +150,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.TestLoadData.Impl
             var fluentArgumentCheck = ValidationStateBuilder.Pure()
                 .AppendErrors(usedWeightIds
                 .AutoRequireArgument()
-                .NotNull());
+                .NotNull().Errors);
 
             if (fluentArgumentCheck.IsSuccess)
             {
@@ -335,7 +335,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.TestLoadData.Impl
             Task.FromResult(ValidationStateBuilder.Pure(testLoad)
                  .AppendErrors(testLoad
                 .AutoRequireArgument()
-                .NotNull())
+                .NotNull().Errors)
                 .Check((load) => TestLoadObject.Create(load.TestLoadValue, load.UsedWeightIds, load.Cmv, load.Filled)));
     }
 }

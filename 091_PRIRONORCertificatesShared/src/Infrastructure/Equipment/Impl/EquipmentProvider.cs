@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Equipment.Impl
 
             // An empty types array means all types. Equipment with an id outside EquipmentType
             // throws here, and this happens lazily when the result is enumerated.
-            return all.Where(x => types?.Length == 0 || types.Contains(GetEquipmentType(x.EquipmentType.Id)))
+            return all.Where(x => types?.Length == 0 || types.Contains(GetEquipmentType((int)x.EquipmentType.Id)))
                 .Select(x =>
                 {
                     try

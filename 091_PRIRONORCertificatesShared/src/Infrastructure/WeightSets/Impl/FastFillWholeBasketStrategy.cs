@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
+using PRIRONOR.Certificates.Shared.Extensions;
 
 namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl
 {

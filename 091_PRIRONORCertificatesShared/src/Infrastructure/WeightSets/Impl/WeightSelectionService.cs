@@ -65,7 +65,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl
 
             // weight sets to handle, sorted
             var weightSetsToHandle = arrayWeightSets
-                .Where(x => x.Type == WeightSetType.PartsOfSets)
+                .Where(x => x.Type == WeightSetType.OIML_WEIGHT_BASKET)
                 .OrderByDescending(x => x.IsPrimary)
                 .ThenBy(x => x.Order)
                 .ToArray();
@@ -124,7 +124,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl
 
             // last cases when after some weights remaining load is like 10^-13, which in fact should be 0
             var remainingWeights = arrayWeightSets
-                .Where(x => x.Type != WeightSetType.PartsOfSets)
+                .Where(x => x.Type != WeightSetType.OIML_WEIGHT_BASKET)
                 .SelectMany(ws => ws.Items.Select(w => new {WeightSet = ws, Weight = w}))
                 .Where(x => x.WeightSet.IsPrimary)
                 .OrderByDescending(x => x.Weight.NominalInGrams)
