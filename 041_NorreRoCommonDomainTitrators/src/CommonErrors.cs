@@ -11,7 +11,7 @@ namespace NorreRo.Common.Domain.Titrators
         public static ValidationError FieldRequiredError(string propertyName, params object[] attributes)
         {
             return ValidationError.Create(propertyName, $"{propertyName} is required", nameof(FieldRequiredError),
-                severity: ErrorSeverity.Error, attributes: attributes);
+                attemptedValue: null, severity: ErrorSeverity.Error, attributes: attributes);
         }
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace NorreRo.Common.Domain.Titrators
         {
             return ValidationError.Create(propertyName, $"{propertyName} must be shorter than {limit} chars",
                 nameof(MaxLengthError),
-                severity: ErrorSeverity.Error, attributes: attributes);
+                attemptedValue: null, severity: ErrorSeverity.Error, attributes: attributes);
         }
     }
 }

@@ -37,8 +37,8 @@ public class EquipmentId : ValueObject, System.IComparable<EquipmentId> {
     public static Result<Unit, IValidationState> Validate(long id) {
         if (id <= 0) {
             return ValidationStateBuilder.Zero()
-                .AppendError(ValidationError.Create(
-                    message: "Equipment id must be positive")
+                .AppendError(ValidationError.Error(
+                    propertyName: null, errorMessage: "Equipment id must be positive")
                 );
         }
 
