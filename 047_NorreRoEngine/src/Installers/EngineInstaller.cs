@@ -6,12 +6,16 @@ using Castle.Windsor;
 using NorreRo.Engine.Modules;
 using NorreRo.Engine.Modules.Manifest.Readers;
 using NorreRo.Engine.Modules.Manifest.Readers.V1;
+using NorreRo.Engine.Navigation;
+using NorreRo.Engine.Navigation.Navigator;
+using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
 
 namespace NorreRo.Engine.Installers
 {
     /// <summary>
     /// Registers the engine's module discovery and loading: manifest readers (picked by XML
-    /// namespace), the enumerator and resolver of module manifests, and the module installer proxy.
+    /// namespace), the enumerator and resolver of module manifests, the module installer proxy, and
+    /// the wizard's navigation hub with the navigation commands its modules create.
     /// </summary>
     public class EngineInstaller : IWindsorInstaller
     {
@@ -24,7 +28,14 @@ namespace NorreRo.Engine.Installers
                     .AsFactory(f => f.SelectedWith(new ManifestReaderByNamespaceSelector())),
                 Component.For<IModuleEnumerator>().ImplementedBy<ModuleEnumerator>().LifestyleSingleton(),
                 Component.For<IModuleResolver>().ImplementedBy<ModuleResolver>().LifestyleSingleton(),
-                Component.For<IModuleInstallerProxy>().ImplementedBy<CastleWindsorModuleInstallerProxy>().LifestyleSingleton()
+                Component.For<IModuleInstallerProxy>().ImplementedBy<CastleWindsorModuleInstallerProxy>().LifestyleSingleton(),
+                Component.For<IWizardNavigationHub>().ImplementedBy<WizardNavigationHub>().LifestyleSingleton(),
+                Component.For<ICommandsFactory>().AsFactory(),
+                Component.For<CancelWorkflowCommand>().LifestyleTransient(),
+                Component.For<FinishWorkflowCommand>().LifestyleTransient(),
+                Component.For<NextStepCommand>().LifestyleTransient(),
+                Component.For<PrevStepCommand>().LifestyleTransient(),
+                Component.For<SuspendWorkflowCommand>().LifestyleTransient()
             );
         }
 
