@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using PRIRONOR.Certificates.DDD.Core;
-using PRIRONOR.Certificates.Shared;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 
 namespace NorreRo.CommonUi

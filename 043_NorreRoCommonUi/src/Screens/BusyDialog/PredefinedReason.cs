@@ -10,5 +10,6 @@ namespace NorreRo.CommonUi.Screens.BusyDialog
 		/// </summary>
 		GeneralWaiting = 0,
 		WaitingForDirectConnectionResponse = 1,
+		WaitingForInstrumentResponse = 2,
 	}
 }

@@ -7,6 +7,6 @@ namespace NorreRo.CommonUi.Services.Screens
 	/// </summary>
 	public interface IReasonDescriptions<TReason, TDescription>
 	{
-		IEnumerable<(TReason, TDescription)> GetDescriptions();
+		IEnumerable<(TReason reason, TDescription description)> GetDescriptions();
 	}
 }

@@ -1,4 +1,3 @@
-using PRIRONOR.LARS.Contracts.Enums;
 using PRIRONOR.Translations;
 
 namespace NorreRo.CommonUi.Screens.AuditabilityDialog.V2
