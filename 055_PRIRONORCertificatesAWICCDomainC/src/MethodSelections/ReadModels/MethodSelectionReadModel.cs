@@ -1,0 +1,14 @@
+
+namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels
+{
+    /// <summary>
+    /// The method selection of the certificate as it is read for display and checks.
+    /// </summary>
+    public class MethodSelectionReadModel
+    {
+        public ServicesToPerformReadModel ServicesToPerform { get; set; }
+        public TolerancesToApplyReadModel TolerancesToApply { get; set; }
+        public TestMethodsReadModel TestMethods { get; set; }
+        public TestPlanMatrixReadModel TestPlanMatrix { get; set; }
+    }
+}
