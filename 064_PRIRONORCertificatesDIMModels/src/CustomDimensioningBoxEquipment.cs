@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIRONOR.Certificates.Common.ArmService;
+using Dimension = PRIRONOR.Certificates.Common.Models.Dimension;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 

@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.Common.ArmService;
+using Dimension = PRIRONOR.Certificates.Common.Models.Dimension;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DIM.Models.Specification;
 using PRIRONOR.Certificates.DIM.Models.Test;

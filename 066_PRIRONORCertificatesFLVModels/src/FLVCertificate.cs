@@ -6,8 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using Castle.Core;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Common.CertificateFramework;
-using PRIRONOR.Certificates.Common.Enums;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models.Mapping;

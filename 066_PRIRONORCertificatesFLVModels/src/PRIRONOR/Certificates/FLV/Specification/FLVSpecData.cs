@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Common.CertificateFramework;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
