@@ -5,7 +5,11 @@ using System.Threading.Tasks;
 using NorreRo.Common.Application;
 using NorreRo.Common.Domain.Common.ValidationErrors.Errors;
 using NorreRo.Common.Domain.Common.ValueObjects;
+using CSharpFunctionalExtensions;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
+using NorreRo.Common.Domain.Titrators.Equipment.Entities;
+using NorreRo.Common.Domain.Titrators.Equipment.ValueObjects;
+using PRIRONOR.TypeMapping;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using Xunit;
 
@@ -46,8 +50,37 @@ namespace CommonDomain.Tests
         }
     }
 
-    public class ComponentIdTests
+    public class Balance : EquipmentEntity
     {
+        public Balance(long id) { Id = EquipmentId.Create(id).Value; }
+    }
+
+    public class BalanceMapper : ITypeMapper<long, Result<Balance, IValidationState>>
+    {
+        public Result<Balance, IValidationState> Map(long source) => EquipmentId.Validate(source).Map(_ => new Balance(source));
+        public Result<Balance, IValidationState> Map(long source, Result<Balance, IValidationState> initial) => Map(source);
+    }
+
+    public class EquipmentHolder : EquipmentHolder<long, Balance>
+    {
+        public EquipmentHolder() : base(new BalanceMapper()) { }
+        public Balance Held => Item;
+    }
+
+    public class TitratorRuleTests
+    {
+        [Fact]
+        public void Equipment_that_fails_validation_leaves_the_held_equipment_in_place()
+        {
+            var holder = new EquipmentHolder();
+
+            Assert.True(holder.SetEquipment(7).IsSuccess);
+            Assert.True(holder.SetEquipment(0).IsFailure);
+
+            Assert.Equal(7, holder.Held.Id.Value);
+        }
+
+
         [Fact]
         public void Component_id_refuses_the_empty_guid()
         {
