@@ -1,14 +1,16 @@
 // Stand-in for the client installers of the PRIRONOR.TD.Contracts library (not served by any
 // registry). Each one registers, in place of the remote service's client, the in-process stand-in
 // server that works over the data folder named by the appSettings key "td:DataFolder".
-// The printing, document repository, direct-connect proxy and assignments installers register
-// nothing yet: the stand-in contract library holds no contract of those services so far.
+// The direct-connect proxy and assignments installers register nothing yet: the stand-in contract
+// library holds no contract of those services so far.
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
 using PRIRONOR.TD.Contracts.Counters;
 using PRIRONOR.TD.Contracts.Counters.Logging;
+using PRIRONOR.TD.Contracts.Documents;
 using PRIRONOR.TD.Contracts.EventLog;
+using PRIRONOR.TD.Contracts.Printing;
 using PRIRONOR.TD.Contracts.Tokens;
 
 namespace PRIRONOR.TD.Contracts.Windsor
@@ -28,9 +30,11 @@ namespace PRIRONOR.TD.Contracts.Windsor
         public static IWindsorContainer InstallEventLogClient(this IWindsorContainer container) =>
             container.Register(Component.For<IEventLogService>().ImplementedBy<EventLogStandIn>().Named("EventLogService").LifestyleSingleton());
 
-        public static IWindsorContainer InstallPrintingServiceClient(this IWindsorContainer container) => container;
+        public static IWindsorContainer InstallPrintingServiceClient(this IWindsorContainer container) =>
+            container.Register(Component.For<IPrintingService>().ImplementedBy<PrintingStandIn>().LifestyleSingleton());
 
-        public static IWindsorContainer InstallDocumentRepositoryServiceClient(this IWindsorContainer container) => container;
+        public static IWindsorContainer InstallDocumentRepositoryServiceClient(this IWindsorContainer container) =>
+            container.Register(Component.For<IServiceDocumentRepositoryService>().ImplementedBy<DocumentRepositoryStandIn>().LifestyleSingleton());
 
         public static IWindsorContainer InstallDirectConnectProxyServiceClient(this IWindsorContainer container) => container;
 
