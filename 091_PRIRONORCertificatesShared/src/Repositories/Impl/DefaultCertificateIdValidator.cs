@@ -36,7 +36,7 @@ public class DefaultCertificateIdValidator : ICertificateIdValidator
         // form, so "031524" passes and "31524" does not.
         var validationResult = ValidationStateBuilder.Pure()
             .AppendErrors(certificateId.AutoRequireArgument().NotNull().Errors)
-            .AppendErrors(tokens.RequireArgument(nameof(certificateId)).MustHaveExactlyElements(4)
+            .AppendErrors(tokens.RequireArgument(nameof(certificateId)).MustHaveExactlyElements<string[], string>(4)
                 .Must(tokens => string.Equals(tokens[0], technician, StringComparison.OrdinalIgnoreCase),
                     $"Incorrect technician id Certificate Id: {certificateId}")
                 .Must(tokens => tokens[1].Length == 3 && int.TryParse(tokens[1], out _),

@@ -76,7 +76,7 @@ namespace PRIRONOR.Certificates.Shared.Services.CertificateImport
 
             (await _opinionOvierview.ExpressSpecificOpinions(certSummary,
                 opinion => new CertImportSummaryOpinion(Int32.MinValue, opinion.Severity, opinion.DebugMessage), cancellationToken).ConfigureAwait(false))
-                .ForEach(certSummary.AddOpinion);
+                .ToList().ForEach(certSummary.AddOpinion);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.AWICC.TestData
 
         public TestIndicationModel(Guid id)
         {
-            Id = id.RequireArgument(nameof(Id), required: true)
+            Id = id.RequireArgument(nameof(Id), throwExceptions: true)
                 .NotEmpty();
         }
 

@@ -33,7 +33,7 @@ public class DefaultCertificateIdValidator : ICertificateIdValidator
             ValidationStateBuilder.Pure()
                 .AppendErrors(certificateId.AutoRequireArgument().NotNull().Errors)
                 .AppendErrors(tokens.RequireArgument(nameof(certificateId), false)
-                    .MustHaveExactlyElements(argsNumber)
+                    .MustHaveExactlyElements<string[], string>(argsNumber)
                     .Must(tokens => string.Equals(tokens[0], technician, StringComparison.OrdinalIgnoreCase), $"Incorrect technician id Certificate Id: {certificateId}")
                     .Must(tokens => (tokens[1].Length == 3) && int.TryParse(tokens[1], out _), $"Incorrect counter value Certificate Id: {certificateId}")
                     .Must(tokens => (tokens[2].Length == 6) && DateTime.TryParseExact(tokens[2], "MMddyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _), $"Incorrect date value Certificate Id: {certificateId}")
