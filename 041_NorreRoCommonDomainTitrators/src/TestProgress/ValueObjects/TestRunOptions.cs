@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 
