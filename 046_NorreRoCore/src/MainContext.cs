@@ -99,7 +99,7 @@ namespace NorreRo.Core
             if (Model == null)
                 return false;
 
-            return Model.CanMovePrevious();
+            return Model.CanMovePrevious(null);
         }
 
         private void MoveLeft()
@@ -107,7 +107,7 @@ namespace NorreRo.Core
             if (Model == null)
                 return;
 
-            Model.MovePrevious();
+            Model.MovePrevious(null);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace NorreRo.Core
             if (Model == null)
                 return true;
 
-            return Model.CanSaveAndClose();
+            return Model.CanSaveAndClose(null);
         }
 
         public void Save()
@@ -144,7 +144,7 @@ namespace NorreRo.Core
             // Save stops without saving when the user declines the acceptance prompt.
             if (!Model.GetUserAcceptance()) return;
 
-            Model.SaveAndClose();
+            Model.SaveAndClose(null);
         }
 
         #endregion

@@ -10,6 +10,7 @@ using ISFS.WPF.Core.ViewModels;
 using CommonServiceLocator;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
+using NorreRo.Core.Utils;
 
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
@@ -738,6 +739,19 @@ namespace NorreRo.Core.ViewModels
             // Set path
             var serialGuidFilePath = reportsPath + "/" + CurrentCertificate.CertificateId + ".xml";
             return serialGuidFilePath;
+        }
+
+        /// <summary>
+        /// Copies the device values into the certificate's specification; a complete certificate's
+        /// specification is saved as well.
+        /// </summary>
+        protected virtual void StoreSpecification(bool complete)
+        {
+            CurrentCertificate.StoreSpecificationData();
+            if (complete)
+            {
+                CurrentCertificate.SaveSpecification();
+            }
         }
 
         /// <summary>
