@@ -1,5 +1,4 @@
 using PRIRONOR.Translations;
-using PRIRONOR.ValueMap.Business;
   
 namespace NorreRo.CommonUi.ScreenElements.WeightsThumbnail
 {

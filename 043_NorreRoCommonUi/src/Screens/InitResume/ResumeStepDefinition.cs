@@ -1,6 +1,5 @@
 using System;
 using NorreRo.CommonUi.Screens.Start;
-using NorreRo.Engine.ViewModels.UserSelection;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Impl;

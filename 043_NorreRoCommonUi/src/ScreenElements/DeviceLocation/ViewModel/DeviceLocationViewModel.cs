@@ -10,7 +10,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.DeviceLocation.Commands;
 using PRIRONOR.Certificates.Shared.Application.DeviceLocation.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Device.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Device.Entities;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using Castle.Core.Logging;

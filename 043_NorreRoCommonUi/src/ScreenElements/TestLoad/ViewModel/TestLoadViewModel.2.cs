@@ -15,7 +15,6 @@ using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Application.Common.Commands;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.Common.Events;
-using PRIRONOR.Certificates.Shared.Application.Common.Helpers;
 using PRIRONOR.Certificates.Shared.Application.WeightSets;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.Shared.Enums;

@@ -2,7 +2,6 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
 {
     using Castle.Core.Logging;
     using MediatR;
-    using NorreRo.Engine.ScreenElements.Common.Application;
     using NorreRo.Engine.ViewModels;
     using NorreRo.Engine.Workflow.Screen;
     using PRIRONOR.Certificates.DDD.Core.Application.Base;

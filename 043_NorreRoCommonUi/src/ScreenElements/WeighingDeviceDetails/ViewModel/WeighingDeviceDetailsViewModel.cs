@@ -11,8 +11,6 @@ using NorreRo.Engine.Translations;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Queries;
-using PRIRONOR.Certificates.Shared.Application.Errors;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Commands;
 using PRIRONOR.Certificates.Shared.Domain.Device.Candidates;
 using PRIRONOR.Certificates.Shared.Types;

@@ -9,7 +9,6 @@ using MediatR;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.DDD.Core.Domain.Artifacts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Commands;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;

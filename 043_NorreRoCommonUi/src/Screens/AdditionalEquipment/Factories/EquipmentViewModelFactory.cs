@@ -1,7 +1,6 @@
 using System;
 using Castle.Core.Logging;
 using NorreRo.CommonUi.Screens.SelectEquipment.Abstractions;
-using PRIRONOR.ValueMap.Business;
 
 namespace NorreRo.CommonUi.Screens.AdditionalEquipment.Factories
 {

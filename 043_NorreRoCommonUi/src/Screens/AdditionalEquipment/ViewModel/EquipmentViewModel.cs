@@ -3,16 +3,11 @@ using NorreRo.CommonUi.ScreenElements.WeightsThumbnail;
 using NorreRo.CommonUi.ScreenElements.WeightsThumbnail.ViewModel;
 using NorreRo.CommonUi.Screens.SelectEquipment.Abstractions;
 using NorreRo.CommonUi.Screens.SelectEquipment.Options;
-using NorreRo.CommonUi.Screens.SelectEquipment.View;
 using NorreRo.Engine.ViewModels.Wizard;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
-using PRIRONOR.Certificates.Shared.Models;
-using MT.Ui.NorreRo.Engine.Controls.SelectEquipment.Options;
-using MT.Ui.NorreRo.Engine.Controls.SelectEquipment.View;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -21,10 +16,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Castle.Core.Logging;
-using NorreRo.Engine.Factories.UserMessage;
-using NorreRo.Engine.ViewModels.Transformers;
-using MT.Ui.NorreRo.Engine.Controls.SelectOption.Options;
-using MT.Ui.NorreRo.Styles.Controls.SelectOption.Options;
 using Unit = MediatR.Unit;
 
 namespace NorreRo.CommonUi.Screens.AdditionalEquipment.ViewModel

@@ -7,10 +7,8 @@ using System.Windows.Data;
 using System.ComponentModel;
 using System.Linq;
 using Castle.Core.Logging;
-using NorreRo.CommonUi.Controls.AdditionalEquipment.View;
 using NorreRo.Common.Application.AdditionalEquipment.Dtos;
 using NorreRo.CommonUi.Screens.SelectEquipment.Abstractions;
-using NorreRo.Engine.Services.Confirm;
 using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.CommonUi.Screens.AdditionalEquipment.ViewModel

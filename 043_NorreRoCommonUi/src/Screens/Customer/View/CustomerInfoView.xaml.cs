@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using NorreRo.CommonUi.Screens.Customer.ViewModel;
-using NorreRo.Controls.CustomWindow;
-using NorreRo.Core.Util.Customer;
-using NorreRo.Core.Util.Customer.State;
-using NorreRo.Styles;
 
 
 namespace NorreRo.CommonUi.Screens.Customer.View

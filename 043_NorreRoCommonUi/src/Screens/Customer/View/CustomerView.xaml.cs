@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interactivity;
 using System.Windows.Controls.Primitives;
 using NorreRo.Controls;
-using NorreRo.Controls.CustomWindow;
 
 namespace NorreRo.CommonUi.Screens.Customer.View
 {

@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using Castle.Core.Logging;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.CommonUi.Notifications;
-using NorreRo.CommonUi.Screens.CertificateHeader;
 using NorreRo.CommonUi.Screens.Start;
 using NorreRo.Engine.Application.Commands;
 using NorreRo.Engine.Integration;
@@ -13,8 +11,6 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Impl;
-using PRIRONOR.Certificates.Shared.Model.Certificates.Heading;
 using PRIRONOR.WPF.MVVM;
 
 namespace NorreRo.CommonUi.Screens.InitResume.ViewModel

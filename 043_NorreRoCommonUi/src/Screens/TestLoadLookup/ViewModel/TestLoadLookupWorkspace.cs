@@ -20,7 +20,6 @@ using PRIRONOR.TD.Contracts.Devices.Enums;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using PRIRONOR.WPF.MVVM.Validators;
-using NorreRo.CommonUi.Workspaces;
 using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels;
 

@@ -1,6 +1,5 @@
 using NorreRo.Common.Application.Titrators.Devices.Dtos;
 using NorreRo.CommonUi.Titrators.ScreenElements.Devices.ViewModels;
-using PRIRONOR.Certificates.Shared.Factories;
 
 namespace NorreRo.CommonUi.Titrators.ScreenElements.Devices.Factories
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.CompilerServices;
-using PRIRONOR.Certificates.Category.WeightSets.Queries;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.WPF.MVVM;
