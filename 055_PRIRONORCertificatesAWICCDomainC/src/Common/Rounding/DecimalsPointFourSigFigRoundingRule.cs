@@ -14,7 +14,7 @@ public sealed class DecimalsPointFourSigFigRoundingRule : IRoundingRule
     public RangedNumeric RoundValue(decimal value)
     {
         // Truncation after rounding drops any digits beyond the fourth decimal.
-        decimal significantPart = value.RoundTo(4).DecimalTruncate(4);
+        decimal significantPart = value.RoundTo(4).DecTruncate(4);
         return RangedNumeric.Create(
             new Numeric(value, significantPart, Math.Max(significantPart.GetLastSignificantNonZeroFractionalDigitPosition(), 1)));
     }

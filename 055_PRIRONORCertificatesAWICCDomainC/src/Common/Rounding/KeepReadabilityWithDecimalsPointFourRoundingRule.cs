@@ -16,8 +16,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Rounding
         {
             return RangedNumeric.Create(
                 new Numeric(value, Math.Max(value.GetLastSignificantNonZeroFractionalDigitPosition(), 1)),
-                D: 0.0001M,
-                E: 0.0001M);
+                incrementDeltaStep: 0.0001M,
+                decrementDeltaStep: 0.0001M);
         }
     }
 

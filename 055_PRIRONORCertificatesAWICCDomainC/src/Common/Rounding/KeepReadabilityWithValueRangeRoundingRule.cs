@@ -33,8 +33,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Rounding
                    var valueRange = ranges.GetValueRange(value);
                    return RangedNumeric.Create(value,
                        value,
-                       D: valueRange.D,
-                       E: valueRange.D);
+                       incrementDeltaStep: valueRange.D,
+                       decrementDeltaStep: valueRange.D);
                },
                err => RangedNumeric.Create(Numeric.Create(value)))
                .GetAwaiter().GetResult();

@@ -32,8 +32,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Rounding
                         // The rounding keeps the last repeatability digit of the range's D.
                         decimal roundedValue = value.RoundIncludeLastRepeatabilityDigit(valueRange.D);
                         return RangedNumeric.Create(value, roundedValue,
-                            D: valueRange.D,
-                            E: valueRange.D);
+                            incrementDeltaStep: valueRange.D,
+                            decrementDeltaStep: valueRange.D);
                     },
                     err => RangedNumeric.Create(Numeric.Create(value)))
                 .GetAwaiter().GetResult();

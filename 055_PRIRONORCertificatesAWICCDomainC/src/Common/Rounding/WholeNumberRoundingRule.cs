@@ -9,6 +9,6 @@ public sealed class WholeNumberRoundingRule : IRoundingRule
     public RangedNumeric RoundValue(decimal value)
     {
         // Rounds to zero decimals with a scale interval of 1, e.g. 12.6 becomes 13.
-        return RangedNumeric.Create(Numeric.Create(value.RoundTo(0)), D: 1M, E: 1M);
+        return RangedNumeric.Create(Numeric.Create(value.RoundTo(0)), incrementDeltaStep: 1M, decrementDeltaStep: 1M);
     }
 }

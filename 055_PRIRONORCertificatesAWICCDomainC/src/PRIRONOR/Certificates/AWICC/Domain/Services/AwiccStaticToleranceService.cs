@@ -188,7 +188,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
                     new Numeric(decimal.Zero, 1),
                     incrementDeltaStep:rangedNumeric.IncrementDeltaStep,
                     decrementDeltaStep:rangedNumeric.DecrementDeltaStep,
-                    placeHolder: true)
+                    isEmpty: true)
                 : rangedNumeric;
         }
 
