@@ -29,6 +29,6 @@ namespace PRIRONOR.Certificates.Shared.Application.WeightSets.Queries.Handlers
         /// on the captured context.
         /// </summary>
         public async Task<Result<WeightSetDto[], IValidationState>> Handle(GetAvailableWeightSetsQuery request, CancellationToken cancellationToken) =>
-            Result.Success<WeightSetDto[], IValidationState>(await _getAvailableWeightSetsService.GetAllWeightSets(cancellationToken).ConfigureAwait(true));
+            await _getAvailableWeightSetsService.GetAllWeightSets(cancellationToken).ConfigureAwait(true);
     }
 }
