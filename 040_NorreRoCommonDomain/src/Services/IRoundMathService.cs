@@ -1,6 +1,6 @@
 namespace NorreRo.Common.Domain.Services
 {
-    using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+    using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
 
     /// <summary>
     /// Rounding contract; the default mode everywhere is Significant, meaning banker's rounding.

@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 using System;
 
 namespace NorreRo.Common.Domain.Titrators.Attributes;

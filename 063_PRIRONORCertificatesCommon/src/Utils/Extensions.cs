@@ -112,6 +112,14 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         /// <summary>
+        /// Whether the list holds the value under the given comparison (model name lists).
+        /// </summary>
+        public static bool Contains(this IEnumerable<string> source, string value, StringComparison comparisonType)
+        {
+            return source.Any(s => string.Equals(s, value, comparisonType));
+        }
+
+        /// <summary>
         /// The object as an XML document (XmlSerializer of its runtime type).
         /// </summary>
         public static XmlDocument Serialize(this object value)

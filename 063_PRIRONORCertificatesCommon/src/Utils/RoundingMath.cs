@@ -39,7 +39,12 @@ namespace PRIRONOR.Certificates.Common.Utils
             /// Any fractional part rounds away from zero: with 1 digit, 1.21 gives 1.3 and -1.21
             /// gives -1.3.
             /// </summary>
-            ZeroOrRoundUp
+            ZeroOrRoundUp,
+            Scientific,
+            /// <summary>
+            /// The name that NorreRo.Common.Domain's rounding services give ToEven.
+            /// </summary>
+            Significant = ToEven
         }
 
 

@@ -7,7 +7,7 @@ namespace PRIRONOR.Certificates.Common.Utils
     /// main text, the others are accepted when parsing).
     /// </summary>
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class StringValueAttribute : Attribute
+    public class StringValueAttribute : Attribute
     {
         public StringValueAttribute(string value)
         {

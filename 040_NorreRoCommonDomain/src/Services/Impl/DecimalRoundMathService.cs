@@ -1,7 +1,7 @@
 namespace NorreRo.Common.Domain.Services.Impl
 {
     using System;
-    using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+    using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
     using PRIRONOR.Certificates.Shared;
 
     public class DecimalRoundMathService : IRoundMathService<decimal>

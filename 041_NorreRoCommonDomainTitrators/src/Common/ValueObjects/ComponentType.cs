@@ -1,5 +1,6 @@
 using NorreRo.Common.Domain.Titrators.Attributes;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Common.Domain.Titrators.Common.ValueObjects {
     /// <summary>

@@ -1,5 +1,5 @@
 using CSharpFunctionalExtensions;
-using PRIRONOR.Certificates.Common.Utils.Extensions;
+using static PRIRONOR.Certificates.Common.Utils.Extensions;
 using System;
 using System.Collections.Generic;
 

@@ -54,13 +54,13 @@ public class EquipmentDescriptor : CSharpFunctionalExtensions.ValueObject
     #region Частные методы
 
     /// <summary>
-    /// Every predefined descriptor goes through here, so an Unknown type would throw while the
+    /// Every predefined descriptor goes through here, so a None type would throw while the
     /// static fields initialise and make the whole class unusable.
     /// </summary>
     private static EquipmentDescriptor Create(EquipmentType type, params ComponentType[] componentTypes)
     {
-        if (type == EquipmentType.Unknown)
-            throw new ArgumentException($"Parameter {nameof(type)} cannot be {EquipmentType.Unknown}");
+        if (type == EquipmentType.None)
+            throw new ArgumentException($"Parameter {nameof(type)} cannot be {EquipmentType.None}");
         // The params array is stored as given, so the component types keep the order they were
         // listed in.
         return new EquipmentDescriptor {ComponentTypes = componentTypes, EquipmentType = type};
