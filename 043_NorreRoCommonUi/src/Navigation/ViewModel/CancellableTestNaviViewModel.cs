@@ -20,8 +20,8 @@ namespace NorreRo.CommonUi.Navigation.ViewModel
         /// </summary>
         private IWizardViewModel _wizardViewModel;
 
-        public ViewModelProperty<ICommand> AbandonTestCommand { get; } = new ViewModelProperty<ICommand>(ViewModelPropertyOptions.Enabled);
-        public ViewModelProperty<ICommand> RestartTestCommand { get; } = new ViewModelProperty<ICommand>(ViewModelPropertyOptions.Enabled);
+        public ViewModelProperty<ICommand> AbandonTestCommand { get; } = new ViewModelProperty<ICommand>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<ICommand> RestartTestCommand { get; } = new ViewModelProperty<ICommand>(ViewModelPropertyOptions.Default);
 
 
         public CancellableTestNaviViewModel(ICommandsFactory commandsFactory)

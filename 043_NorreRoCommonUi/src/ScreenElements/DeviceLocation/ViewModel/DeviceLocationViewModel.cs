@@ -42,11 +42,11 @@ namespace NorreRo.CommonUi.ScreenElements.DeviceLocation.ViewModel
             _courier = courier ?? throw new ArgumentNullException(nameof(courier));
             _dataValidator = dataValidator ?? throw new ArgumentNullException(nameof(dataValidator));
 
-            Building = new ViewModelPropertyEx<string>(nameof(Building), translation, ViewModelPropertyOptions.Enabled);
-            Floor = new ViewModelPropertyEx<string>(nameof(Floor), translation, ViewModelPropertyOptions.Enabled);
-            Room = new ViewModelPropertyEx<string>(nameof(Room), translation, ViewModelPropertyOptions.Enabled);
-            Notes = new ViewModelPropertyEx<string>(nameof(Notes), translation, ViewModelPropertyOptions.Enabled);
-            UseNotes = new ViewModelPropertyEx<bool>(nameof(UseNotes), translation, ViewModelPropertyOptions.Enabled);
+            Building = new ViewModelPropertyEx<string>(nameof(Building), translation, ViewModelPropertyOptions.Default);
+            Floor = new ViewModelPropertyEx<string>(nameof(Floor), translation, ViewModelPropertyOptions.Default);
+            Room = new ViewModelPropertyEx<string>(nameof(Room), translation, ViewModelPropertyOptions.Default);
+            Notes = new ViewModelPropertyEx<string>(nameof(Notes), translation, ViewModelPropertyOptions.Default);
+            UseNotes = new ViewModelPropertyEx<bool>(nameof(UseNotes), translation, ViewModelPropertyOptions.Default);
 
             // Registering the four text fields lets the base validation cover them; UseNotes is
             // left out because it only switches Notes on or off.

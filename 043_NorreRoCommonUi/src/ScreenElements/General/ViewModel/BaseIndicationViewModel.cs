@@ -137,7 +137,7 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
             // Only the minimum is clipped. A value above the maximum is kept and left for
             // validation to flag, not silently capped.
             Indication = new NumericViewModelPropertyEx<decimal>("Indication", translation,
-                ViewModelPropertyOptions.Editable)
+                ViewModelPropertyOptions.Default)
             {
                 ClipValueToMinMax = false,
                 ClipValueToMin = true,
@@ -187,12 +187,12 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
             }
         }
 
-        public ViewModelProperty<bool?> ManualEditEnabled { get; init; } = new(true, ViewModelPropertyOptions.Editable);
+        public ViewModelProperty<bool?> ManualEditEnabled { get; init; } = new(true, ViewModelPropertyOptions.Default);
 
-        public ViewModelProperty<bool> DirectConnectionEnabled { get; init; } = new(true, ViewModelPropertyOptions.Editable);
-        public ViewModelProperty<bool> DirectConnectionAvailable { get; init; } = new(true, ViewModelPropertyOptions.Editable);
+        public ViewModelProperty<bool> DirectConnectionEnabled { get; init; } = new(true, ViewModelPropertyOptions.Default);
+        public ViewModelProperty<bool> DirectConnectionAvailable { get; init; } = new(true, ViewModelPropertyOptions.Default);
 
-        public ViewModelProperty<bool> IsConfirmed { get; } = new(ViewModelPropertyOptions.Editable);
+        public ViewModelProperty<bool> IsConfirmed { get; } = new(ViewModelPropertyOptions.Default);
 
         public ICommand IncreaseRangeCommand
         {

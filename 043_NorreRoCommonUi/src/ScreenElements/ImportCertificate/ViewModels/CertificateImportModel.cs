@@ -69,7 +69,7 @@ namespace NorreRo.CommonUi.ScreenElements.ImportCertificate.ViewModels
 		public bool HasError => MessageSeverity == OpinionSeverity.Error;
 		
 		public ViewModelProperty<bool> IsSelected { get; } =
-			new ViewModelProperty<bool>(ViewModelPropertyOptions.ChangeOnValue);
+			new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
 
 		protected virtual void IsSelectedOnAfterChange(object sender, AfterChangeEventArgs e)
 		{

@@ -36,10 +36,10 @@ namespace NorreRo.CommonUi.ScreenElements.ImportCertificate.ViewModels
         public abstract IChangeableString CertificatesLabel { get; }
 
         /// <summary>The selected result.</summary>
-        public ViewModelProperty<CertificateImportModel> SelectedModel { get; } = new ViewModelProperty<CertificateImportModel>(ViewModelPropertyOptions.NotifyPropertyChanged);
+        public ViewModelProperty<CertificateImportModel> SelectedModel { get; } = new ViewModelProperty<CertificateImportModel>(ViewModelPropertyOptions.Default);
 
         /// <summary>Days from current date for filtering purposes.</summary>
-        public ViewModelProperty<int> FilterFromLastDays { get; } = new ViewModelProperty<int>(7, ViewModelPropertyOptions.NotifyPropertyChanged);
+        public ViewModelProperty<int> FilterFromLastDays { get; } = new ViewModelProperty<int>(7, ViewModelPropertyOptions.Default);
 
         protected ImportCertificateViewModel(IRequestCourier courier,
             ICertificateImportViewModelFactory vmFactory,

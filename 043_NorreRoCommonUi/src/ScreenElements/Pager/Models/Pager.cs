@@ -86,9 +86,9 @@ namespace NorreRo.CommonUi.ScreenElements.Pager.Models
 			get { return _maxDisplayablePages < TotalPages; }
 		}
 
-		public ViewModelProperty<int> CurrentPage { get; } = new ViewModelProperty<int>(1, ViewModelPropertyOptions.CancellableChange);
+		public ViewModelProperty<int> CurrentPage { get; } = new ViewModelProperty<int>(1, ViewModelPropertyOptions.Default);
 
-		public ViewModelProperty<int> PageSize { get; } = new ViewModelProperty<int>(10, ViewModelPropertyOptions.CancellableChange);
+		public ViewModelProperty<int> PageSize { get; } = new ViewModelProperty<int>(10, ViewModelPropertyOptions.Default);
 
 
 		public Pager()

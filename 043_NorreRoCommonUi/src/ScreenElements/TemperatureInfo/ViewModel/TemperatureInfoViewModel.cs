@@ -49,13 +49,13 @@ namespace NorreRo.CommonUi.ScreenElements.TemperatureInfo.ViewModel
             _dataValidator = dataValidator ?? throw new ArgumentNullException(nameof(dataValidator));
 
             TemperatureCoefficient =
-                new NumericViewModelPropertyEx<decimal>(nameof(TemperatureCoefficient), translation, ViewModelPropertyOptions.ValidateSanity);
+                new NumericViewModelPropertyEx<decimal>(nameof(TemperatureCoefficient), translation, ViewModelPropertyOptions.Default);
             TemperatureCoefficient.AfterChange += Property_AfterChange;
             TemperatureRangeOnSite =
-                new NumericViewModelPropertyEx<decimal>(nameof(TemperatureRangeOnSite), translation, ViewModelPropertyOptions.ValidateSanity);
+                new NumericViewModelPropertyEx<decimal>(nameof(TemperatureRangeOnSite), translation, ViewModelPropertyOptions.Default);
             TemperatureRangeOnSite.AfterChange += Property_AfterChange;
             UnitsOfMeasure =
-                new ViewModelPropertyEx<TemperatureUnitsOfMeasure>(nameof(UnitsOfMeasure), translation, ViewModelPropertyOptions.ValidateSanity);
+                new ViewModelPropertyEx<TemperatureUnitsOfMeasure>(nameof(UnitsOfMeasure), translation, ViewModelPropertyOptions.Default);
             UnitsOfMeasure.AfterChange += UnitsOfMeasureOnAfterChange;
             AvailableUnitsOfMeasure = new List<ChangeableOptionItem<TemperatureUnitsOfMeasure>>
             {

@@ -252,7 +252,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
 			if(evt.PointId != PointId)
 				return Task.CompletedTask;
 
-			InternalSetTestLoad(evt.TestLoad, ValueChangeEvents.BeforeAfterValue);
+			InternalSetTestLoad(evt.TestLoad, ValueChangeEvents.BeforeChange | ValueChangeEvents.AfterChange);
 			return Task.CompletedTask;
 		}
 

@@ -32,6 +32,7 @@ using PRIRONOR.TD.Contracts.Devices.Enums;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.Common.Application.TestLoad.Queries;
+using Translation = PRIRONOR.Translations.Translation;
 
 namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
 {

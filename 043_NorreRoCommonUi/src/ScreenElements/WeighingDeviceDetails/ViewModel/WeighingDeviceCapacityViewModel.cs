@@ -54,7 +54,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
             {
                 FormatString = range.DValue.Format
             };
-            Verification = new FormattedViewModelProperty<decimal?>(ViewModelPropertyOptions.RaiseChangedEvent)
+            Verification = new FormattedViewModelProperty<decimal?>(ViewModelPropertyOptions.Default)
             {
                 FormatString = range.EValue?.Format ?? string.Empty
             };

@@ -81,7 +81,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDisplayMode.ViewModel
 
       if (!this.HighResolutionValue.IsEnabled)
       {
-        this.HighResolutionValue.SetValue((decimal?)null, PRIRONOR.WPF.MVVM.ValueChangeEvents.SilentPopulate);
+        this.HighResolutionValue.SetValue((decimal?)null, PRIRONOR.WPF.MVVM.ValueChangeEvents.None);
       }
     }
 

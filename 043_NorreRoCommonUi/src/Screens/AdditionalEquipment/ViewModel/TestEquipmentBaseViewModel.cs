@@ -51,7 +51,7 @@ namespace NorreRo.CommonUi.Screens.AdditionalEquipment.ViewModel
                                              EquipmentTranslations translation) : base(logger, translation)
         {
             _courier = courier ?? throw new ArgumentNullException(nameof(courier));
-            StoreForNextCertificate        = new ViewModelProperty<bool>(ViewModelPropertyOptions.SkipValidation);
+            StoreForNextCertificate        = new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
             StoreForNextCertificateCommand = new RelayAsyncCommand(ExecuteStoreForNextCertificate);
         }
 

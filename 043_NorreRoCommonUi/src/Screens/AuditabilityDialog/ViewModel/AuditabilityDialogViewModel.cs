@@ -24,7 +24,7 @@ namespace NorreRo.CommonUi.Screens.AuditabilityDialog.ViewModel
         public IReadOnlyCollection<ValueChangeReasonViewModel> PossibleReasons { get; private set; }
 
         public ViewModelProperty<ValueChangeReasonViewModel> SelectedReason { get; set; } =
-            new ViewModelProperty<ValueChangeReasonViewModel>(ViewModelPropertyOptions.PublicGetter);
+            new ViewModelProperty<ValueChangeReasonViewModel>(ViewModelPropertyOptions.Default);
 
         public ICommand SaveCommand { get; }
 

@@ -83,7 +83,7 @@ namespace NorreRo.CommonUi.Screens.Customer.ViewModel
 
             // Initialized with notification so the UI shows the loaded memo without marking it as
             // a user change.
-            InternalMemo.RegisterValidatedResult(queryResult, ValueChangeEvents.Initialized | ValueChangeEvents.NotifyChanged);
+            InternalMemo.RegisterValidatedResult(queryResult, ValueChangeEvents.None);
             // Attached after loading so the initial value does not start a save.
             InternalMemo.AfterChange += InternalMemo_AfterChangeAsync;
 

@@ -120,11 +120,11 @@ public abstract class SelectEquipmentViewModel<TEquipmentDto> : Engine.ViewModel
 
     if (!this._options.MultiSelection)
     {
-      // In single mode, every other item is cleared with Internal change events, which keeps this
+      // In single mode, every other item is cleared without change events, which keeps this
       // handler from running again for each one.
       this.Equipment.Where(eq => eq != vm).ForEach(toBeUnselected =>
       {
-        toBeUnselected.IsSelected.SetValue(false, ValueChangeEvents.Internal);
+        toBeUnselected.IsSelected.SetValue(false, ValueChangeEvents.None);
       });
 
       this.RaisePropertyChanged(nameof(this.SelectedCount));

@@ -48,14 +48,14 @@ public class SelectEquipmentWorkspace : Engine.ViewModels.HubValidableWorkspaceM
   {
     try
     {
-      // Reset and Revert are passed so the busy flag changes without marking the workspace as
+      // No change events are raised, so the busy flag changes without marking the workspace as
       // edited; finally clears it even on failure or cancellation.
-      this.IsBusy.SetValue(true, PRIRONOR.WPF.MVVM.ValueChangeEvents.Reset | PRIRONOR.WPF.MVVM.ValueChangeEvents.Revert);
+      this.IsBusy.SetValue(true, PRIRONOR.WPF.MVVM.ValueChangeEvents.None);
       await this.EquipmentSelector.Initialize(cancellationToken).ConfigureAwait(true);
     }
     finally
     {
-      this.IsBusy.SetValue(false, PRIRONOR.WPF.MVVM.ValueChangeEvents.Reset | PRIRONOR.WPF.MVVM.ValueChangeEvents.Revert);
+      this.IsBusy.SetValue(false, PRIRONOR.WPF.MVVM.ValueChangeEvents.None);
     }
   }
 

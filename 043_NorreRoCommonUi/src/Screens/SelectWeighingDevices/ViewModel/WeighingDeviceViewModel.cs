@@ -27,8 +27,8 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 		public IEnumerable<OpinionMessage> Opinions => _opinions.OrderByDescending(x => x.Severity);
 		public bool HasError => MessageSeverity == OpinionSeverity.Error;
 
-		public ViewModelProperty<bool> Selected { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.TrueHistoryMode);
-		public ViewModelProperty<bool> Enabled { get; } = new ViewModelProperty<bool>(true, ViewModelPropertyOptions.TrueHistoryMode);
+		public ViewModelProperty<bool> Selected { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.TrackChanges);
+		public ViewModelProperty<bool> Enabled { get; } = new ViewModelProperty<bool>(true, ViewModelPropertyOptions.TrackChanges);
 
 		public WeighingDeviceViewModel(WeighingDeviceDto dto, IOpinionMapper opinionMapper)
 		{

@@ -18,16 +18,16 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
         private readonly SelectWeighingDevicesTranslations _translations;
         public IReadOnlyCollection<ChangeableOptionItem<DeviceType?>> DeviceTypes { get; private set; }
 
-        public ViewModelProperty<string> CustomerName { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> CustomerId { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<ChangeableOptionItem<DeviceType?>> DeviceTypeFilter { get; } = new ViewModelProperty<ChangeableOptionItem<DeviceType?>>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> SerialNumberFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> ManufacturerFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> ModelFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> DescriptionFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> BuildingFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> FloorFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
-        public ViewModelProperty<string> RoomFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Interactive);
+        public ViewModelProperty<string> CustomerName { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> CustomerId { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<ChangeableOptionItem<DeviceType?>> DeviceTypeFilter { get; } = new ViewModelProperty<ChangeableOptionItem<DeviceType?>>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> SerialNumberFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> ManufacturerFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> ModelFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> DescriptionFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> BuildingFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> FloorFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
+        public ViewModelProperty<string> RoomFilter { get; } = new ViewModelProperty<string>(ViewModelPropertyOptions.Default);
 
         public WeighingDevicesFilterModel(SelectWeighingDevicesTranslations translations)
         {

@@ -55,7 +55,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 			: base(logger, translations)
 		{
 			WeighingDevices = new ObservableCollection<WeighingDeviceViewModel>();
-			IsBusy = new ViewModelProperty<bool>(ViewModelPropertyOptions.TrueHistoryMode);
+			IsBusy = new ViewModelProperty<bool>(ViewModelPropertyOptions.TrackChanges);
 
 			_selectedDevices = new List<WeighingDeviceDto>();
 
@@ -79,12 +79,12 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 			try
 			{
 				// The finally block clears IsBusy even when loading throws or is cancelled.
-				IsBusy.SetValue(true, ValueChangeEvents.AllEvents);
+				IsBusy.SetValue(true, ValueChangeEvents.All);
 				await InitializeInternal(cancellationToken).ConfigureAwait(true);
 			}
 			finally
 			{
-				IsBusy.SetValue(false, ValueChangeEvents.AllEvents);
+				IsBusy.SetValue(false, ValueChangeEvents.All);
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 			{
 				foreach (var device in WeighingDevices)
 				{
-					device.Enabled.SetValue(device.Enabled.InitialValue, ValueChangeEvents.Data);
+					device.Enabled.SetValue(device.Enabled.InitialValue, ValueChangeEvents.Default);
 				}
 				return;
 			}
@@ -286,7 +286,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 					continue;
 				}
 
-				device.Enabled.SetValue(false, ValueChangeEvents.Data);
+				device.Enabled.SetValue(false, ValueChangeEvents.Default);
 			}
 		}
 

@@ -77,7 +77,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
         /// Gets whether to save the selected weight sets.
         /// </summary>
         public ViewModelProperty<bool> SaveSelectedWeightSets { get; } =
-            new ViewModelProperty<bool>(ViewModelPropertyOptions.Optional);
+            new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
 
         /// <summary>
         /// Initializes a new instance of <see cref="SelectWeightSetsViewModel"/>
@@ -104,7 +104,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
             _allWeightSetWorkspaceFactory = allWeightSetWorkspaceFactory ?? throw new ArgumentNullException(nameof(allWeightSetWorkspaceFactory));
             _visualizationService = visualizationService ?? throw new ArgumentNullException(nameof(visualizationService));
             _weightSetModelFactory = weightSetModelFactory ?? throw new ArgumentNullException(nameof(weightSetModelFactory));
-            UseCmv = new ViewModelPropertyEx<bool>(nameof(UseCmv), validationTranslations, ViewModelPropertyOptions.Optional);
+            UseCmv = new ViewModelPropertyEx<bool>(nameof(UseCmv), validationTranslations, ViewModelPropertyOptions.Default);
         }
 
         private bool _isEditable = true;

@@ -61,11 +61,11 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.ViewModel
 
         public WeightSetDto WeightSetDto { get; }
 
-        public ViewModelProperty<bool> IsSelected { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.DoNotBindForInit);
+        public ViewModelProperty<bool> IsSelected { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
 
-        public ViewModelProperty<bool> IsSelectable { get; } = new ViewModelProperty<bool>(true, ViewModelPropertyOptions.DoNotBindForInit);
+        public ViewModelProperty<bool> IsSelectable { get; } = new ViewModelProperty<bool>(true, ViewModelPropertyOptions.Default);
 
-        public ViewModelProperty<bool> IsEnabled { get; } = new ViewModelProperty<bool>(true, ViewModelPropertyOptions.DoNotBindForInit);
+        public ViewModelProperty<bool> IsEnabled { get; } = new ViewModelProperty<bool>(true, ViewModelPropertyOptions.Default);
 
         public WeightSetItemDto Dto { get; }
 
@@ -73,7 +73,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.ViewModel
 
         public decimal? ConventionalInLoadUom { get; }
 
-        public ViewModelProperty<bool> ShowCorrectOnly { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.DoNotBindForInit);
+        public ViewModelProperty<bool> ShowCorrectOnly { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
 
         /// <summary>
         /// A weak event source, so a subscriber is not kept alive just by subscribing to this

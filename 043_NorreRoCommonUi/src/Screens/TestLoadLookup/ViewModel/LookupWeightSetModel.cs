@@ -12,7 +12,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.ViewModel
     /// Groups the weight models of one set. It tracks whether any weight in the set can still be
     /// selected and pushes the set's show-correct-only filter down to each weight.
     /// </summary>
-    public class LookupWeightSetModel : ViewModel
+    public class LookupWeightSetModel : Engine.ViewModels.ViewModel
     {
         public LookupWeightSetModel(WeightSetDto weightSet, MassUnitOfMeasure testLoadUoM, ILookupWeightModelFactory weightModelFactory)
         {
@@ -43,7 +43,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.ViewModel
 
         public IReadOnlyCollection<LookupWeightModel> Weights { get; }
 
-        public ViewModelProperty<bool> ShowCorrectOnly { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.DoNotBindForInit);
+        public ViewModelProperty<bool> ShowCorrectOnly { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
 
         private void ShowCorrectOnlyOnAfterChange(object sender, EventArgs e)
         {

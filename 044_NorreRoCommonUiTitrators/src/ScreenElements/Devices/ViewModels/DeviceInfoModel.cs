@@ -41,10 +41,10 @@ public abstract class DeviceInfoModel : HubValidableModel
         // Each key picks validation errors that match the property name ignoring case and whose
         // attributes hold this device's serial number and component type, so errors for other
         // devices leave these fields alone.
-        SerialNumber = new ViewModelPropertyEx<string>(Key(nameof(SerialNumber)), translation, ViewModelPropertyOptions.TrimValueWhenChanged);
-        Model = new ViewModelPropertyEx<string>(Key(nameof(Model)), translation, ViewModelPropertyOptions.TrimValueWhenChanged);
-        Manufacturer = new ViewModelPropertyEx<string>(Key(nameof(Manufacturer)), translation, ViewModelPropertyOptions.TrimValueWhenChanged);
-        AssetNumber = new ViewModelPropertyEx<string>(Key(nameof(AssetNumber)), translation, ViewModelPropertyOptions.TrimValueWhenChanged);
+        SerialNumber = new ViewModelPropertyEx<string>(Key(nameof(SerialNumber)), translation, ViewModelPropertyOptions.Default);
+        Model = new ViewModelPropertyEx<string>(Key(nameof(Model)), translation, ViewModelPropertyOptions.Default);
+        Manufacturer = new ViewModelPropertyEx<string>(Key(nameof(Manufacturer)), translation, ViewModelPropertyOptions.Default);
+        AssetNumber = new ViewModelPropertyEx<string>(Key(nameof(AssetNumber)), translation, ViewModelPropertyOptions.Default);
 
         // Initial values come from the DTO's validated results, so a value that failed validation
         // appears with its error from the start.

@@ -38,9 +38,9 @@ namespace NorreRo.CommonUi.Titrators.ScreenElements.Devices.ViewModels
 
             // The location properties are marked serializable, so edits to them can be persisted.
             // They are then seeded from the DTO, and null values are passed through unchanged.
-            Building = new ViewModelPropertyEx<string>(nameof(Building), translations, ViewModelPropertyOptions.Serializable);
-            Floor = new ViewModelPropertyEx<string>(nameof(Floor), translations, ViewModelPropertyOptions.Serializable);
-            Room = new ViewModelPropertyEx<string>(nameof(Room), translations, ViewModelPropertyOptions.Serializable);
+            Building = new ViewModelPropertyEx<string>(nameof(Building), translations, ViewModelPropertyOptions.Default);
+            Floor = new ViewModelPropertyEx<string>(nameof(Floor), translations, ViewModelPropertyOptions.Default);
+            Room = new ViewModelPropertyEx<string>(nameof(Room), translations, ViewModelPropertyOptions.Default);
 
             Building.SetValue(dto.Building);
             Floor.SetValue(dto.Floor);

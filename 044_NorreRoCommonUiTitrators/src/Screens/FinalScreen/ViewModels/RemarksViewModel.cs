@@ -20,7 +20,7 @@ public class RemarksViewModel : HubValidableModel
     {
         // Trimming on change means leading and trailing spaces are dropped before validation and
         // do not count toward the length limit.
-        Remarks = new ViewModelPropertyEx<string>(nameof(Remarks), translations, ViewModelPropertyOptions.TrimValueWhenChanged);
+        Remarks = new ViewModelPropertyEx<string>(nameof(Remarks), translations, ViewModelPropertyOptions.Default);
         AddValidables(Remarks);
     }
 

@@ -38,10 +38,10 @@ namespace NorreRo.CommonUi.Screens.AuditabilityDialog.V2.ViewModel
         {
             // Starts false and only the continue command sets it to true, so the view can show the
             // reason step once the user chooses to continue.
-            ContinueAudit = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.ProhibitFireValueChangedEventOnNotification);
+            ContinueAudit = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.Default);
             
             Reasons = new System.Collections.ObjectModel.ObservableCollection<ChangeableOptionItem<string>>();
-            SelectedReason = new ViewModelProperty<ChangeableOptionItem<string>>(ViewModelPropertyOptions.ProhibitFireValueChangedEventOnNotification);
+            SelectedReason = new ViewModelProperty<ChangeableOptionItem<string>>(ViewModelPropertyOptions.Default);
             
             // Both dependencies are checked before any command is built, so a missing one fails at
             // construction rather than on first use.
@@ -52,7 +52,7 @@ namespace NorreRo.CommonUi.Screens.AuditabilityDialog.V2.ViewModel
             // translation set.
             Title = ChangeableString.Create(_translations, t => t.GetByKey("Title"));
 
-            ContinueCommand = new RelayCommand(() => ContinueAudit.SetValue(true, ValueChangeEvents.NotifyPropertyChanged | ValueChangeEvents.NotifyDataValueChanged | ValueChangeEvents.InvokeOnValueChanged));
+            ContinueCommand = new RelayCommand(() => ContinueAudit.SetValue(true, ValueChangeEvents.All));
             
             CancelCommand = new RelayCommand(Cancel);
             

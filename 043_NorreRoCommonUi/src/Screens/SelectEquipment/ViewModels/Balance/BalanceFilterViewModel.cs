@@ -13,16 +13,16 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels.Balance
     public class BalanceFilterViewModel : EquipmentFilterViewModel<BalanceEquipmentDto>
     {
         public ViewModelProperty<string> ModelTypeFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> EquipmentNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<DateTime?> DateOfIssueFilter { get; } =
-            new ViewModelProperty<DateTime?>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<DateTime?>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> CertificateNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         /// <summary>
         /// The nullable date must be yielded here like the text fields, or the base class does not

@@ -12,19 +12,19 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels.DigitalMultimeter
     public class DigitalMultimeterFilterViewModel : EquipmentFilterViewModel<DigitalMultimeterEquipmentDto>
     {
         public ViewModelProperty<string> EquipmentNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> CertificateNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> ModelTypeFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> SupplierFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> RangeFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         /// <summary>
         /// The order here differs from the order tested in IsMatch; the two lists can be kept in

@@ -13,10 +13,10 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels.GeneratorInterface
     public class GeneratorInterfaceTesterFilterViewModel : EquipmentFilterViewModel<GeneratorInterfaceTesterEquipmentDto>
     {
         public ViewModelProperty<string> EquipmentNumber { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> Supplier { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         /// <summary>
         /// Both properties must be yielded here for the base class to treat them as filter inputs.

@@ -13,16 +13,16 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels.Micrometer
     public class MicrometerFilterViewModel : EquipmentFilterViewModel<MicrometerEquipmentDto>
     {
         public ViewModelProperty<string> EquipmentNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> CertificateNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> SupplierFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> ToleranceFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         /// <summary>
         /// Each field yielded here counts as a filter input for the base class; a property left out

@@ -13,16 +13,16 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels.ReferenceBurette
     public class ReferenceBuretteFilterViewModel : EquipmentFilterViewModel<ReferenceBuretteEquipmentDto>
     {
         public ViewModelProperty<string> EquipmentNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> CertificateNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> BuretteTypeFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> VolumeFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         /// <summary>
         /// The base class only treats the fields yielded here as filter inputs, so each new filter

@@ -13,16 +13,16 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels.ResistorBox
     public class ResistorBoxFilterViewModel : EquipmentFilterViewModel<ResistorBoxEquipmentDto>
     {
         public ViewModelProperty<string> EquipmentNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> CertificateNumberFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> SupplierFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         public ViewModelProperty<string> CertifiedValueFilter { get; } =
-            new ViewModelProperty<string>(ViewModelPropertyOptions.SkipDirtyTracking);
+            new ViewModelProperty<string>(ViewModelPropertyOptions.None);
 
         /// <summary>
         /// The yielded fields are the ones the base class treats as filter inputs, so a new filter

@@ -26,7 +26,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets
         }
 
         private readonly WeakEventSource<EventArgs> _selectionChanged = new WeakEventSource<EventArgs>();
-        public ViewModelProperty<bool> Selected { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.Interactive);
+        public ViewModelProperty<bool> Selected { get; } = new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
         public bool IsEnabled { get; set; } = true;
 
         public WeightSetInfoModel(WeightSetDto dto, IOpinionMapper weightSetOpinionMapper)

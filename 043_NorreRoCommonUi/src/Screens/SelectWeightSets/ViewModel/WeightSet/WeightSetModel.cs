@@ -35,7 +35,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.WeightSet
 		private readonly WeakEventSource<EventArgs>
 			_deleteRequiredEventSource = new WeakEventSource<EventArgs>();
 
-		public ViewModelProperty<int> Order { get; } = new ViewModelProperty<int>(ViewModelPropertyOptions.SkipValidation);
+		public ViewModelProperty<int> Order { get; } = new ViewModelProperty<int>(ViewModelPropertyOptions.Default);
 
 		public bool IsEnabled { get; set; } = true;
 
