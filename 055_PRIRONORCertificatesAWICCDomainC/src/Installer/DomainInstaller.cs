@@ -40,6 +40,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Installer
                     .BasedOn<IRoundingRuleSet>()
                     .WithServiceBase()
                     .LifestyleTransient());
+
+            // The rounding service reads the rule sets of every installed module; it is
+            // registered once.
+            if (!container.Kernel.HasComponent(typeof(IRoundingService)))
+            {
+                container.Register(Component.For<IRoundingService>().ImplementedBy<RoundingService>().LifestyleSingleton());
+            }
         }
     }
 }
