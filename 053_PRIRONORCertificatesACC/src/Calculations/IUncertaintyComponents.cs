@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 
 namespace PRIRONOR.Certificates.ACC.Calculations
 {

@@ -5,6 +5,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 	using System.Xml.Serialization;
 	using Common.ArmService;
 	using Common.Models;
+	using Range = PRIRONOR.Certificates.Common.Models.Range;
 	using Common.Utils;
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using System.Xml.Serialization;
 
 namespace PRIRONOR.Certificates.ACC.Models

@@ -8,6 +8,7 @@ using PRIRONOR.Certificates.ACC.Calculations.Fields;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Calculations.CalculationStorage;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 

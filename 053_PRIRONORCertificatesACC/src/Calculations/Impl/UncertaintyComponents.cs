@@ -9,6 +9,7 @@ using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Calculations.Contracts.AllowableShift;
 using PRIRONOR.Certificates.Common.Exceptions;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Models.ServiceModels;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
