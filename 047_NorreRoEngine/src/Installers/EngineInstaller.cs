@@ -3,19 +3,26 @@ using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
+using NorreRo.Engine.Extensions;
+using NorreRo.Engine.Integration;
 using NorreRo.Engine.Modules;
 using NorreRo.Engine.Modules.Manifest.Readers;
 using NorreRo.Engine.Modules.Manifest.Readers.V1;
 using NorreRo.Engine.Navigation;
 using NorreRo.Engine.Navigation.Navigator;
+using NorreRo.Engine.Services;
+using NorreRo.Engine.Services.Impl;
 using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
+using NorreRo.Engine.Workflow;
+using NorreRo.Engine.Workflow.Impl.Runtime;
 
 namespace NorreRo.Engine.Installers
 {
     /// <summary>
     /// Registers the engine's module discovery and loading: manifest readers (picked by XML
-    /// namespace), the enumerator and resolver of module manifests, the module installer proxy, and
-    /// the wizard's navigation hub with the navigation commands its modules create.
+    /// namespace), the enumerator and resolver of module manifests, the module installer proxy, the
+    /// workflow runtime with its per-workflow state hook, and the wizard's navigation hub with the
+    /// navigation commands its modules create.
     /// </summary>
     public class EngineInstaller : IWindsorInstaller
     {
@@ -29,6 +36,11 @@ namespace NorreRo.Engine.Installers
                 Component.For<IModuleEnumerator>().ImplementedBy<ModuleEnumerator>().LifestyleSingleton(),
                 Component.For<IModuleResolver>().ImplementedBy<ModuleResolver>().LifestyleSingleton(),
                 Component.For<IModuleInstallerProxy>().ImplementedBy<CastleWindsorModuleInstallerProxy>().LifestyleSingleton(),
+                Component.For<IWorkflowStateHook>().ImplementedBy<WorkflowStateHook>().LifestylePerWorkflow(),
+                Component.For<IWorkflowStateHookResolver>().AsFactory(),
+                Component.For<IWorkflowScopeFactory>().ImplementedBy<WorkflowScopeFactory>().LifestyleSingleton(),
+                Component.For<IWorkflowResolver>().ImplementedBy<CastleWindsorBasedWorkflowResolver>().LifestyleSingleton(),
+                Component.For<IWorkflowRuntime>().ImplementedBy<WindsorBasedWorkflowRuntime>().LifestyleTransient(),
                 Component.For<IWizardNavigationHub>().ImplementedBy<WizardNavigationHub>().LifestyleSingleton(),
                 Component.For<ICommandsFactory>().AsFactory(),
                 Component.For<CancelWorkflowCommand>().LifestyleTransient(),
