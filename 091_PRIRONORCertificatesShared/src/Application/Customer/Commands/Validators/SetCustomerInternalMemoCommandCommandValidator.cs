@@ -1,3 +1,4 @@
+using FluentValidation;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 
 namespace PRIRONOR.Certificates.Shared.Application.Customer.Commands.Validators {
