@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.Common.Enums;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 using System;
