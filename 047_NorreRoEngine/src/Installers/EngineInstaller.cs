@@ -21,7 +21,7 @@ namespace NorreRo.Engine.Installers
     /// <summary>
     /// Registers the engine's module discovery and loading: manifest readers (picked by XML
     /// namespace), the enumerator and resolver of module manifests, the module installer proxy, the
-    /// workflow runtime with its per-workflow state hook, and the wizard's navigation hub with the
+    /// workflow runtime with its per-workflow state hook, the dialog contexts, and the wizard's navigation hub with the
     /// navigation commands its modules create.
     /// </summary>
     public class EngineInstaller : IWindsorInstaller
@@ -41,6 +41,9 @@ namespace NorreRo.Engine.Installers
                 Component.For<IWorkflowScopeFactory>().ImplementedBy<WorkflowScopeFactory>().LifestyleSingleton(),
                 Component.For<IWorkflowResolver>().ImplementedBy<CastleWindsorBasedWorkflowResolver>().LifestyleSingleton(),
                 Component.For<IWorkflowRuntime>().ImplementedBy<WindsorBasedWorkflowRuntime>().LifestyleTransient(),
+                Component.For<IDialogContextFactory>().ImplementedBy<DialogContextFactory>().LifestyleSingleton(),
+                Component.For<IDialogContextResolver>().AsFactory(),
+                Component.For(typeof(IDialogContext<>)).ImplementedBy(typeof(DialogContext<>)).LifestyleTransient(),
                 Component.For<IWizardNavigationHub>().ImplementedBy<WizardNavigationHub>().LifestyleSingleton(),
                 Component.For<ICommandsFactory>().AsFactory(),
                 Component.For<CancelWorkflowCommand>().LifestyleTransient(),
