@@ -53,10 +53,10 @@ namespace NorreRo.CommonUi.Screens.AuditabilityDialog
             _userInteractiveReasonNames =
                 new Dictionary<ValueChangeReason, IChangeableString>
                 {
-                    {ValueChangeReason.EnvironmentalDisturbance, ChangeableString.Create(_translations, x => x.EnvironmentalDisturbance)},
-                    {ValueChangeReason.DeviceWasNotSettled, ChangeableString.Create(_translations, x => x.DeviceWasNotSettled)},
-                    {ValueChangeReason.IncorrectTestLoadLocation, ChangeableString.Create(_translations, x => x.IncorrectTestLoadLocation)},
-                    {ValueChangeReason.IncorrectTestWeight, ChangeableString.Create(_translations, x => x.IncorrectTestWeight)},
+                    {ValueChangeReason.EnvDisturbance, ChangeableString.Create(_translations, x => x.EnvironmentalDisturbance)},
+                    {ValueChangeReason.DeviceNotSettled, ChangeableString.Create(_translations, x => x.DeviceWasNotSettled)},
+                    {ValueChangeReason.IncorrectLoadLocation, ChangeableString.Create(_translations, x => x.IncorrectTestLoadLocation)},
+                    {ValueChangeReason.IncorrectWeight, ChangeableString.Create(_translations, x => x.IncorrectTestWeight)},
                     {ValueChangeReason.ImproperlyTransposedReadingOrTypo, ChangeableString.Create(_translations, x => x.ImproperlyTransposedReadingOrTypo)},
                     {ValueChangeReason.IncorrectTestConfiguration, ChangeableString.Create(_translations, x => x.IncorrectTestConfiguration)}
                 };

@@ -29,12 +29,12 @@ namespace NorreRo.CommonUi.Titrators.Workflow.Restart
         public IReadOnlyCollection<ChangeableOptionItem<ValueChangeReason>> GetReasons() =>
             new Dictionary<ValueChangeReason, IChangeableString>
             {
-                { ValueChangeReason.TestInterrupted, ChangeableString.Create(_translations, t => t.TestInterrupted) },
-                { ValueChangeReason.TechnicalMalfunction, ChangeableString.Create(_translations, t => t.TechnicalMalfunction) },
-                { ValueChangeReason.IncorrectTestSetupParams, ChangeableString.Create(_translations, t => t.IncorrectTestSetupParams) },
-                { ValueChangeReason.EnvironmentalDisturbanceCausedAnIssueWithTheReadings, ChangeableString.Create(_translations, t => t.EnvironmentalDisturbanceCausedAnIssueWithTheReadings) },
+                { ValueChangeReason.CancelInterrupted, ChangeableString.Create(_translations, t => t.TestInterrupted) },
+                { ValueChangeReason.CancelTechnicalSoftwareDeviceMalfunction, ChangeableString.Create(_translations, t => t.TechnicalMalfunction) },
+                { ValueChangeReason.CancelIncorrectTestSetupParams, ChangeableString.Create(_translations, t => t.IncorrectTestSetupParams) },
+                { ValueChangeReason.EnvDisturbance, ChangeableString.Create(_translations, t => t.EnvironmentalDisturbanceCausedAnIssueWithTheReadings) },
                 { ValueChangeReason.HandlingError, ChangeableString.Create(_translations, t => t.HandlingError) },
-                { ValueChangeReason.FailureOfTestsRequiresTroubleShooting, ChangeableString.Create(_translations, t => t.FailureOfTestsRequiresTroubleShooting) },
+                { ValueChangeReason.FailureRequiresTroubleshooting, ChangeableString.Create(_translations, t => t.FailureOfTestsRequiresTroubleShooting) },
             }.Select(x => new ChangeableOptionItem<ValueChangeReason>(x.Key, x.Value)).ToList();
     }
 }

@@ -52,10 +52,10 @@ namespace NorreRo.CommonUi.Screens.AuditabilityDialog.ViewModel
             // null, so ?? falls back to this dialog's own translation.
             UserInteractiveReasonNames = new Dictionary<ValueChangeReason, IChangeableString>()
             {
-                {ValueChangeReason.EnvironmentalDisturbance, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.EnvironmentalDisturbance).description ?? ChangeableString.Create(_translations, x => x.EnvironmentalDisturbance)},
-                {ValueChangeReason.DeviceWasNotSettled, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.DeviceWasNotSettled).description ?? ChangeableString.Create(_translations, x => x.DeviceWasNotSettled)},
-                {ValueChangeReason.IncorrectTestLoadLocation, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.IncorrectTestLoadLocation).description ?? ChangeableString.Create(_translations, x => x.IncorrectTestLoadLocation)},
-                {ValueChangeReason.IncorrectTestWeight, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.IncorrectTestWeight).description ?? ChangeableString.Create(_translations, x => x.IncorrectTestWeight)},
+                {ValueChangeReason.EnvDisturbance, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.EnvDisturbance).description ?? ChangeableString.Create(_translations, x => x.EnvironmentalDisturbance)},
+                {ValueChangeReason.DeviceNotSettled, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.DeviceNotSettled).description ?? ChangeableString.Create(_translations, x => x.DeviceWasNotSettled)},
+                {ValueChangeReason.IncorrectLoadLocation, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.IncorrectLoadLocation).description ?? ChangeableString.Create(_translations, x => x.IncorrectTestLoadLocation)},
+                {ValueChangeReason.IncorrectWeight, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.IncorrectWeight).description ?? ChangeableString.Create(_translations, x => x.IncorrectTestWeight)},
                 {ValueChangeReason.IncorrectTestConfiguration, descriptions.FirstOrDefault(x => x.reason == ValueChangeReason.IncorrectTestConfiguration).description ?? ChangeableString.Create(_translations, x => x.IncorrectTestConfiguration)}
             };
             // Only for instruments other than NAWI is the typo reason offered; it is added last,

@@ -27,9 +27,9 @@ namespace NorreRo.CommonUi.Screens.CancelTestDialog.Providers
             // to pair keys with labels.
             return new Dictionary<ValueChangeReason, IChangeableString>
             {
-                [ValueChangeReason.TestInterrupted] = ChangeableString.Create(this._translations, t => t.TestInterrupted),
-                [ValueChangeReason.TechnicalMalfunction] = ChangeableString.Create(this._translations, t => t.TechnicalMalfunction),
-                [ValueChangeReason.IncorrectTestSetupParams] = ChangeableString.Create(this._translations, t => t.IncorrectTestSetupParams),
+                [ValueChangeReason.CancelInterrupted] = ChangeableString.Create(this._translations, t => t.TestInterrupted),
+                [ValueChangeReason.CancelTechnicalSoftwareDeviceMalfunction] = ChangeableString.Create(this._translations, t => t.TechnicalMalfunction),
+                [ValueChangeReason.CancelIncorrectTestSetupParams] = ChangeableString.Create(this._translations, t => t.IncorrectTestSetupParams),
             }.Select(x => new ChangeableOptionItem<ValueChangeReason>(x.Key, x.Value)).ToList();
         }
     }
