@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity;
 using PRIRONOR.Certificates.Shared.Domain.General;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.TD.Contracts.SingleRangeNumeric;
 using Newtonsoft.Json;
 using AutoMapper;
 

@@ -2,7 +2,6 @@ using MediatR;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.DDD.Core.Application.Base;
 
 namespace PRIRONOR.Certificates.Shared.Application.Linearity.Queries;
 

@@ -1,6 +1,5 @@
 using PRIRONOR.Certificates.Shared.Application.Common.Queries;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.DDD.Core.Application.Base;
 
 namespace PRIRONOR.Certificates.Shared.Application.Linearity.Queries;
 
