@@ -19,6 +19,8 @@ using PRIRONOR.ValueMap.EnumConverting;
 
 namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl
 {
+    using Equipment = PRIRONOR.Certificates.Common.ArmService.Equipment;
+
     /// <summary>
     /// Maps an equipment record to a weight-set entity. The record's Details field must hold XML
     /// whose root carries EquipmentAttribute elements (Name/Value pairs) and WeightDetail elements
