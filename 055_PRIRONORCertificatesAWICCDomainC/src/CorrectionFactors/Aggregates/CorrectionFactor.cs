@@ -10,7 +10,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValidationMes
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.Common.Domain.Context.Common.Validation;
 using PRIRONOR.Certificates.Common.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.DDD.Core.Domain.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared;

@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.DDD.Core.Abstractions;
 using System.Runtime;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels

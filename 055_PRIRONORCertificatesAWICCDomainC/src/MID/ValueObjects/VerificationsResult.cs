@@ -4,7 +4,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValueObjects
     using CSharpFunctionalExtensions;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-    using PRIRONOR.Certificates.DDD.Core.Extensions;
 
     /// <summary>
     /// Closed set of verification outcomes; Right and Wrong are the only instances.

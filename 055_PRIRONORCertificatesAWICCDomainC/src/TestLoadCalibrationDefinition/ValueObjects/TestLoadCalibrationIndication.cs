@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValidationErrors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.ActiveRecord;
 using PRIRONOR.Certificates.Shared.Types;
 using System;
 

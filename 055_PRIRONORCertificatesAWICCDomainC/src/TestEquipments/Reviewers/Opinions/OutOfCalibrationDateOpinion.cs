@@ -1,4 +1,3 @@
-using MiraCal;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Reviewers.Opinions;
