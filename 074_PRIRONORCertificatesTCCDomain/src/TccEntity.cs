@@ -16,6 +16,7 @@ namespace PRIRONOR.Certificates.TCC.Domain
     /// <inheritdoc cref="IEntity" />
     [SuppressMessage("ReSharper", "InconsistentNaming"), SuppressMessage("ReSharper", "PublicConstructorInAbstractClass")]
     public abstract class TccEntity<TId> : Entity<TId>, IEntity
+        where TId : IComparable<TId>
     {
         #region Fields (private)
 

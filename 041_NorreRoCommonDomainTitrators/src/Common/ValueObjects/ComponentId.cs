@@ -11,7 +11,7 @@ namespace NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 /// <summary>
 /// Component identifier wrapping a Guid; Guid.Empty is rejected.
 /// </summary>
-public sealed class ComponentId : ValueObject {
+public sealed class ComponentId : ValueObject, IComparable<ComponentId> {
     private ComponentId() {
     }
 
@@ -41,6 +41,8 @@ public sealed class ComponentId : ValueObject {
     public override string ToString() {
         return Value.ToString();
     }
+
+    public int CompareTo(ComponentId other) => other is null ? 1 : Value.CompareTo(other.Value);
 
     protected override IEnumerable<object> GetEqualityComponents() {
         yield return Value;
