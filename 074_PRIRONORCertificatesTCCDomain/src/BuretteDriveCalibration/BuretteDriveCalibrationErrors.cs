@@ -24,8 +24,9 @@ public static class BuretteDriveCalibrationErrors
     /// </summary>
     public static ValidationError StrokeLengthNotSpecified()
         => ValidationError.Error(
+            propertyName: null,
             errorMessage: "Stroke length not specified",
-            errorKey: nameof(StrokeLengthNotSpecified));
+            errorCode: nameof(StrokeLengthNotSpecified));
 
     /// <summary>
     /// The measurement index is less than 1.

@@ -5,6 +5,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.TCC.Domain.Extensions
 {

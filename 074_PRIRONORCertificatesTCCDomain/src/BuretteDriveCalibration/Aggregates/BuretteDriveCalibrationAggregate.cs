@@ -2,6 +2,7 @@ using MediatR;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;

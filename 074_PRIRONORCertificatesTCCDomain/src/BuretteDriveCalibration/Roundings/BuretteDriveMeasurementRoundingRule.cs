@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Roundings
 		public RangedNumeric RoundValue(decimal value)
 		{
 			// Keeps the raw value and sets the precision to 3 decimals.
-			return new RangedNumeric(value: value, precision: 3, isDefaultRounded: false);
+			return new RangedNumeric(originalValue: value, precision: 3);
 		}
 	}
 }

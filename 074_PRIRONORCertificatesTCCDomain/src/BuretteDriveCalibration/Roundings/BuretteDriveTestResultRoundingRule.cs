@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Roundings
 		public RangedNumeric RoundValue(decimal value)
 		{
 			// Keeps the raw value and sets the precision to 4 decimals.
-			return new RangedNumeric(value: value, precision: 4, isDefaultRounded: false);
+			return new RangedNumeric(originalValue: value, precision: 4);
 		}
 	}
 }

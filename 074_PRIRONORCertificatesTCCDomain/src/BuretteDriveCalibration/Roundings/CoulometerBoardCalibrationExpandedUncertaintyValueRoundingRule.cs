@@ -10,8 +10,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Roundings
 		{
 			// The precision is not fixed here but set by the truncation to significant digits.
 			var newValue = value.TruncateToSignificantDigitsWithRounding(out var precision);
-			// The unrounded value is kept as valueDefault next to the truncated one.
-			return new RangedNumeric(valueDefault: value, value: newValue, precision: precision, isDefaultRounded: false);
+			// The unrounded value is kept as the original value next to the truncated one.
+			return new RangedNumeric(originalValue: value, roundedValue: newValue, precision: precision);
 		}
 	}
 }

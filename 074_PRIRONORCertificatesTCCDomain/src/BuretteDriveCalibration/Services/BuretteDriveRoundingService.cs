@@ -23,17 +23,17 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services
 
 		public RangedNumeric RoundMeasurement(decimal value)
 		{
-			return _roundingService.RoundValue(value: value, roundingContext: "BuretteDrive-Measurement");
+			return _roundingService.RoundValue(value: value, ruleName: "BuretteDrive-Measurement");
 		}
 
 		public RangedNumeric RoundNominalValue(decimal value)
 		{
-			return _roundingService.RoundValue(value: value, roundingContext: "BuretteDrive-NominalValue");
+			return _roundingService.RoundValue(value: value, ruleName: "BuretteDrive-NominalValue");
 		}
 
 		public RangedNumeric RoundTestResult(decimal value)
 		{
-			return _roundingService.RoundValue(value: value, roundingContext: "BuretteDrive-Calculations");
+			return _roundingService.RoundValue(value: value, ruleName: "BuretteDrive-Calculations");
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services
 		/// </summary>
 		public RangedNumeric RoundUncertainty(decimal value)
 		{
-			return _roundingService.RoundValue(value: value, roundingContext: "CoulometerBoard-Calibration-Expanded-Uncertainty");
+			return _roundingService.RoundValue(value: value, ruleName: "CoulometerBoard-Calibration-Expanded-Uncertainty");
 		}
 	}
 }

@@ -50,7 +50,7 @@ public sealed class BuretteDriveCalculations : ValueObject
 
                     // Flatten merges the error states, so a failure in any stroke fails the whole
                     // result with the combined errors.
-                    return Combine(stroke10Result, stroke50Result, Flatten)
+                    return stroke10Result.Combine(stroke50Result, Flatten)
                         .Combine(stroke100Result, Flatten)
                         .Map((stroke10, stroke50, stroke100) => new BuretteDriveCalculations { Stroke10 = stroke10, Stroke50 = stroke50, Stroke100 = stroke100 });
                 }

@@ -4,6 +4,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;

@@ -6,6 +6,7 @@ using MediatR;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;

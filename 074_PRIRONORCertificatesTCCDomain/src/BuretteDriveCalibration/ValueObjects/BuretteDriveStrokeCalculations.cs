@@ -5,6 +5,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
@@ -61,8 +62,8 @@ public sealed class BuretteDriveStrokeCalculations : ValueObject
 			decimal systematicError = mean - intermediateValues.Items.Min((BuretteDriveIntermediateValue m) => m.NominalValue);
 			// A value equal to the limit counts as not conforming. Both comparisons use the
 			// unrounded values.
-			TestResult randomErrorResult = ((randomError >= testSetup.MaxRandomError) ? TestResult.NotConforming : TestResult.Conforming);
-			TestResult systematicErrorResult = ((systematicError >= testSetup.MaxSystematicError) ? TestResult.NotConforming : TestResult.Conforming);
+			TestResult randomErrorResult = ((randomError >= testSetup.MaxRandomError) ? TestResult.Failed : TestResult.Passed);
+			TestResult systematicErrorResult = ((systematicError >= testSetup.MaxSystematicError) ? TestResult.Failed : TestResult.Passed);
 			// The uncertainty is derived from the unrounded random error. Only the stored results
 			// are rounded, and the uncertainty uses its own rounding rule.
 			return BuretteDriveUncertaintyCalculations.Create(randomError, nominalStroke, testSetup).Map((BuretteDriveUncertaintyCalculations uncertaintyCalcs) => new BuretteDriveStrokeCalculations

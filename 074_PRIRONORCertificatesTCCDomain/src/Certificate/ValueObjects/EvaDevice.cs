@@ -2,6 +2,7 @@ using CSharpFunctionalExtensions;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;

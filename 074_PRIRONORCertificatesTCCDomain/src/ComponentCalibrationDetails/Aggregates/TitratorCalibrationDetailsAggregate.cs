@@ -8,6 +8,7 @@ using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Exceptions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Entities;

@@ -4,6 +4,7 @@ using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ErrorCodes;

@@ -4,6 +4,7 @@ using MediatR;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Services;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects.Calculations;

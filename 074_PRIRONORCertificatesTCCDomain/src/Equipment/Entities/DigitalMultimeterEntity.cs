@@ -7,6 +7,7 @@ using NorreRo.Common.Domain.Titrators.Equipment.Entities;
 using NorreRo.Common.Domain.Titrators.Equipment.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Equipment.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Candidates;
 using NorreRo.Common.Domain.Titrators.Extensions;

@@ -11,6 +11,7 @@ using MediatR;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.Shared.Domain;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Candidates;

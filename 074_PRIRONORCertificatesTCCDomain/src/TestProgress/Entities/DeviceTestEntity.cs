@@ -6,6 +6,7 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Domain.Titrators.TestProgress.Events;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Types;

@@ -6,6 +6,7 @@ using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.TCC.Domain.TestProgress.Candidates;

@@ -3,6 +3,7 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.TCC.Domain.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Services;
 
 namespace PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects.Calculations;
