@@ -8,8 +8,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
-using PRIRONOR.Certificates.Common.Domain.Context.Common.Validation;
-using PRIRONOR.Certificates.Common.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared;
