@@ -1,42 +1,56 @@
-using System;
-using Castle.MicroKernel.Handlers;
-using NorreRo;
+using System.Configuration;
+using Castle.Core.Resource;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel;
+using Castle.MicroKernel.Registration;
+using Castle.Windsor;
+using Castle.Windsor.Configuration.Interpreters;
 using NorreRo.AppFlows;
-using NorreRo.AppFlows.Module;
 using NorreRo.Args;
 using NorreRo.Core.Common;
+using NorreRo.Engine.Installers;
+using NorreRo.Engine.Settings;
+using MT.CastleWindsor.Extensions.Config;
 using Xunit;
 
 namespace Startup.Tests
 {
-    public class AppFlowFactoryTests : IDisposable
+    /// <summary>
+    /// The container is built as Bootstrap builds it (the castle section of the application config,
+    /// here the test host's, and the engine installer) with RootInstaller's flow registrations;
+    /// the flows themselves are WPF windows' hosts and are not registered, so the typed factory
+    /// reports which flow the factory asked for.
+    /// </summary>
+    public class AppFlowFactoryTests
     {
-        // The container as the program's start builds it, over the test data folder (testhost.dll.config).
-        private readonly Bootstrap _bootstrap = new Bootstrap();
+        private static IAppFlowFactory Factory()
+        {
+            var castle = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("castle").SectionInformation.GetRawXml();
+            var container = new WindsorContainer(new XmlInterpreter(new StaticContentResource(castle)));
+            container.AddFacility<TypedFactoryFacility>();
+            container.Register(Component.For<IEngineSettings>().FromAppSettings(),
+                               Component.For<IFlowResolver>().AsFactory(),
+                               Component.For<IAppFlowFactory>().ImplementedBy<AppFlowFactory>().LifestyleTransient());
+            container.Install(new EngineInstaller());
+            return container.Resolve<IAppFlowFactory>();
+        }
 
-        private NewCertificateArgs Request(long device, string code) =>
-            new NewCertificateArgs { AuthorizationToken = "unused", DeviceId = device, CertificateCode = code, ServiceProviderNumber = "SP" };
+        private static NewCertificateArgs Request(long device, string code) =>
+            new NewCertificateArgs { DeviceId = device, CertificateCode = code, ServiceProviderNumber = "SP" };
 
         [Fact]
-        public void ListedCodeGivesTheModuleFlowAnotherTheClassicFlow()
+        public void ListedCodeAsksForTheModuleFlowAnotherForTheClassicFlow()
         {
-            var factory = _bootstrap.Resolve<IAppFlowFactory>();
+            var factory = Factory();
 
-            Assert.IsType<ModuleNewCertFlow>(factory.NewCertificate(Request(1, "AWICC")));
-
-            // The classic flow needs the WPF resources that App.OnStartup registers; here its
-            // resolution stops there, which shows the classic flow was picked.
-            var classic = Assert.ThrowsAny<HandlerException>(() => factory.NewCertificate(Request(1, "DK")));
-            Assert.Contains("ClassicNewCertFlow", classic.Message);
+            Assert.Equal("ModuleNew", Assert.Throws<ComponentNotFoundException>(() => factory.NewCertificate(Request(1, "AWICC"))).Name);
+            Assert.Equal("ClassicNew", Assert.Throws<ComponentNotFoundException>(() => factory.NewCertificate(Request(1, "DK"))).Name);
         }
 
         [Fact]
         public void UnknownDeviceIsReported()
         {
-            var error = Assert.Throws<DisplayableException>(() => _bootstrap.Resolve<IAppFlowFactory>().NewCertificate(Request(99, "AWICC")));
-            Assert.Equal("DeviceDoesNotExist", error.Message);
+            Assert.Equal("DeviceDoesNotExist", Assert.Throws<DisplayableException>(() => Factory().NewCertificate(Request(99, "AWICC"))).Message);
         }
-
-        public void Dispose() => _bootstrap.Dispose();
     }
 }
