@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Diagnostics;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Utils.Extensions;
+using static PRIRONOR.Certificates.Common.Utils.Extensions;
 using PRIRONOR.Certificates.GALRITIA.Contracts;
 using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.TypeMapping;
