@@ -11,27 +11,27 @@ namespace PRIRONOR.Certificates.EP.Storage.Extensions {
     public static class StorageExtensions {
         public static ValueSource ToValueSource(this Shared.Enums.ValueSource mode) {
             switch (mode) {
-                case Shared.Enums.ValueSource.Operator:
-                    return ValueSource.Operator;
-                case Shared.Enums.ValueSource.Meter:
-                    return ValueSource.Meter;
-                case Shared.Enums.ValueSource.Printer:
-                    return ValueSource.Printer;
+                case Shared.Enums.ValueSource.ManualInput:
+                    return ValueSource.ManualInput;
+                case Shared.Enums.ValueSource.DirectConn:
+                    return ValueSource.DirectConn;
+                case Shared.Enums.ValueSource.Import:
+                    return ValueSource.Import;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(mode), $"Not expected {nameof(Shared.Enums.ValueSource)} value: {mode}");
             }
         }
 
         /// <summary>
-        /// Maps the shared display mode onto the stored one; any value other than Static or Update
-        /// throws rather than being stored silently.
+        /// Maps the shared display mode onto the stored one; any value other than Normal or
+        /// HighResolution throws rather than being stored silently.
         /// </summary>
         public static DeviceDisplayMode ToDisplayMode(this Shared.Domain.Device.DeviceDisplayMode mode) {
             switch (mode) {
-                case Shared.Domain.Device.DeviceDisplayMode.Static:
-                    return DeviceDisplayMode.Static;
-                case Shared.Domain.Device.DeviceDisplayMode.Update:
-                    return DeviceDisplayMode.Update;
+                case Shared.Domain.Device.DeviceDisplayMode.Normal:
+                    return DeviceDisplayMode.Normal;
+                case Shared.Domain.Device.DeviceDisplayMode.HighResolution:
+                    return DeviceDisplayMode.HighRes;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(mode), $"Not expected {nameof(Shared.Domain.Device.DeviceDisplayMode)} value: {mode}");
             }
@@ -87,7 +87,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Extensions {
         public static Indication ToIndication(this RangedNumeric numeric, int number) {
             var result = numeric.ToDisplay<Indication>();
             result.IndicationNumber = number;
-            result.RangeNo = numeric.RangeId?.Value;
+            result.RangeNo = numeric.RangeId?.RangeNo;
             return result;
         }
 

@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Installers {
                 Component.For<IStorageRegistry>().ImplementedBy<StorageRegistry>().LifestyleSingleton(),
                 Component.For<IModelStorageResolverFactory>().ImplementedBy<XmlModelStorageResolverFactory>().LifestyleSingleton(),
                 Classes.FromAssemblyContaining<StorageMappingProfile>().BasedOn<Profile>().WithServiceBase().LifestyleTransient(),
-                Classes.FromAssemblyContaining<CertificateCanceledNotificationHandler>().BasedOn(typeof(INotificationHandler<>)).WithServiceBase().LifestyleTransient(),
+                Classes.FromAssemblyContaining<CertificateCodesSetNotificationHandler>().BasedOn(typeof(INotificationHandler<>)).WithServiceBase().LifestyleTransient(),
                 Classes.FromAssemblyContaining<StorageMappingProfile>().BasedOn(typeof(ITypeMapper<,>)).WithServiceBase().LifestyleSingleton(),
                 Classes.FromAssemblyContaining<StorageMappingProfile>().BasedOn(typeof(IEnumMapper<,>)).WithServiceBase().LifestyleSingleton());
         }

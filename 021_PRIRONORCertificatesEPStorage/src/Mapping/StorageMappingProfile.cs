@@ -28,10 +28,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 .ForMember(x => x.CalibDueDate, opt => opt.MapFrom(src => src.CalibrationDueDate))
                 .ForMember(x => x.CalibLab, opt => opt.MapFrom(src => src.CalibrationLab))
                 .ForMember(x => x.CertNo, opt => opt.MapFrom(src => src.CertificateNumber))
-                .ForMember(x => x.Desc, opt => opt.ResolveUsing(src => new[] {src.Description1, src.Description2}))
+                .ForMember(x => x.Desc, opt => opt.MapFrom(src => new[] {src.Description1, src.Description2}))
                 .ForMember(x => x.IssueDate, opt => opt.MapFrom(src => src.IssueDate))
                 .ForMember(x => x.Order, opt => opt.MapFrom(src => src.Order))
-                .ForMember(x => x.Tags, opt => opt.ResolveUsing(src => (EquipmentTags) ((src.IsPrimary ? EquipmentTags.Primary : 0) | (src.IsImported ? EquipmentTags.Imported : 0))))
+                .ForMember(x => x.Tags, opt => opt.MapFrom(src => (EquipmentTags) ((src.IsPrimary ? EquipmentTags.Default : 0) | (src.IsImported ? EquipmentTags.Imported : 0))))
                 .ForMember(x => x.EquipNo, opt => opt.MapFrom(src => src.WeightSetNumber))
                 .ForMember(x => x.Weights, opt => opt.MapFrom(src => src.Items))
                 ;
@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 .ForMember(x => x.UoM, opt => opt.MapFrom(src => src.NominalUnitOfMeasure))
                 .ForMember(x => x.WeightNo, opt => opt.MapFrom(src => src.WeightId.WeightNo))
                 .ForMember(x => x.Nominal, opt => opt.MapFrom(src => src.WeightId.Nominal))
-                .ForMember(x => x.Tags, opt => opt.ResolveUsing(src => src.IsWeightBasket ? WeightTags.IsBasket : WeightTags.Undefined))
+                .ForMember(x => x.Tags, opt => opt.MapFrom(src => src.IsWeightBasket ? WeightTags.WeightBasket : WeightTags.None))
                 ;
             // A missing deviation is stored as the display of the default Numeric, not as null,
             // unlike Cmv in the test load map.
@@ -77,15 +77,15 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 .ForMember(x => x.Nominal, opt => opt.MapFrom(src => src.Nominal))
                 .ForMember(x => x.EquipNo, opt => opt.MapFrom(src => src.WeightSetNumber.Value))
                 ;
-            CreateMap<Shared.Application.Linearity.Dto.LinearityTestReadingDto, TestReading>()
+            CreateMap<Shared.Application.Linearity.Dto.LinearityTestReadingDto, Models.TestReading>()
                 .ForMember(x => x.Position, opt => opt.MapFrom(src => src.ReadingId.ReadingNo))
-                .ForMember(x => x.Indication, opt => opt.MapFrom(src => src.Indication))
+                .ForMember(x => x.Indication, opt => opt.MapFrom(src => src.Value.ToIndication(src.ReadingId.ReadingNo)))
                 ;
             // Unlike linearity readings, repeatability readings keep their value source and time
             // stamp on the stored indication.
-            CreateMap<RepeatabilityTestReadingDto, TestReading>()
+            CreateMap<RepeatabilityTestReadingDto, Models.TestReading>()
                 .ForMember(x => x.Position, opt => opt.MapFrom(src => src.ReadingId.ReadingNo))
-                .ForMember(x => x.Indication, opt => opt.ResolveUsing(src => {
+                .ForMember(x => x.Indication, opt => opt.MapFrom((src, _) => {
                     // ToIndication is given the reading number; source and time stamp are set
                     // after it returns, so they override whatever it set.
                     var indication = src.Indication.ToIndication(src.ReadingId.ReadingNo);
@@ -133,7 +133,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                                     TimeStamp = x.TimeStamp ?? DateTime.UtcNow,
                                     IndicationNumber = x.ReadingId.ReadingNo,
                                     Value = x.Indication.GetValueOrDefault().OriginalValue,
-                                    Source = src.Source == Shared.Enums.TestSource.TouchScreen ?
+                                    Source = src.Source == Shared.Enums.TestSource.Manual ?
                                         Models.Common.ValueSource.Edited : Models.Common.ValueSource.Auto,
                                     Display = x.Indication.GetValueOrDefault().ToDisplay().Display
                                 },

@@ -22,5 +22,17 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
         /// Bottom.
         /// </summary>
         Bottom = 8,
+        /// <summary>
+        /// Back.
+        /// </summary>
+        Back = 16,
+        /// <summary>
+        /// Front.
+        /// </summary>
+        Front = 32,
+        /// <summary>
+        /// Away from the technician.
+        /// </summary>
+        Away = 64,
     }
 }

@@ -29,5 +29,13 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
         /// Enum for the platter shape Custom
         /// </summary>
         Custom = 5,
+        /// <summary>
+        /// Enum for the platter shape Oval
+        /// </summary>
+        Oval = 6,
+        /// <summary>
+        /// Enum for a free-form platter shape
+        /// </summary>
+        Free = 7,
     }
 }

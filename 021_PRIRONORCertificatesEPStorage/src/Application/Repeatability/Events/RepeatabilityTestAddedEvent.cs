@@ -1,5 +1,4 @@
 using MediatR;
-using PRIRONOR.Certificates.DDD.Core.VEC.Events;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Dto;
 
 namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events

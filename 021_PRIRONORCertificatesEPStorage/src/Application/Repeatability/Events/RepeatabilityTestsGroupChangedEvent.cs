@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MediatR;
-using PRIRONOR.Certificates.DDD.Core.VEC.Events;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;

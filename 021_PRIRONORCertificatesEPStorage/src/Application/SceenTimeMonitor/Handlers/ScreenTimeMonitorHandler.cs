@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.DDD.Core.VEC.Events;
 using PRIRONOR.Certificates.EP.Storage.Models.Audit;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Infrastructure;
@@ -38,7 +37,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.SceenTimeMonitor.Handlers
             // Events are copied before the audit log is read, so the stored entry keeps its own
             // list.
             var eventsLogs = new Collection<ScreenTimeEventsLog>();
-            notification.Events.ForEach(c =>
+            notification.Events.ToList().ForEach(c =>
                 {
                     eventsLogs.Add(new ScreenTimeEventsLog
                     {

@@ -49,7 +49,7 @@ public class EccentricityPointLoadChangedNotificationHandler : UpdateStorageNoti
         Models.EpCertificate storage = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
         // Eccentricity itself is not null-checked, so an execution without an eccentricity test
         // throws here instead of being skipped.
-        var point = notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.Found
+        var point = notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.AsFound
             ? storage.Tests?.AsFound?.Eccentricity.Point : storage.Tests?.AsLeft?.Eccentricity.Point;
         if (point is not null)
         {
@@ -92,7 +92,7 @@ public class EccentricityPointLoadChangedNotificationHandler : UpdateStorageNoti
         }
 
         AuditLog log = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
-        if (notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.Found)
+        if (notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.AsFound)
         {
             // The test id is set only when the log is created. Later events for a different test
             // id keep the first id and overwrite the load.

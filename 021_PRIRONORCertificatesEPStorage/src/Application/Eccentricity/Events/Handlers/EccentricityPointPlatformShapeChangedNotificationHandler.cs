@@ -45,7 +45,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 			{
 				// Maps the shared enum onto the storage model enum; a value with no counterpart
 				// fails inside the mapper.
-				test.Shape = _enumMapper.Convert<PlatformShape, Common.PlatformShape>(notification.Shape);
+				test.Shape = _enumMapper.Convert<PlatformShape, Storage.Models.Common.PlatformShape>(notification.Shape);
 			}
 
 			await storageResolver.Set(certificate, cancellationToken).ConfigureAwait(false);

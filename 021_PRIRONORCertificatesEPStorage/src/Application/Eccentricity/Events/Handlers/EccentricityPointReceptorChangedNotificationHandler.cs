@@ -43,9 +43,9 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 
 			if (test != null)
 			{
-				// The storage model keeps the receptor as a Common.Position, so the shared enum is
+				// The storage model keeps the receptor as a Storage.Models.Common.Position, so the shared enum is
 				// mapped rather than cast.
-				test.LoadReceptor = _enumMapper.Convert<Position, Common.Position>(notification.Receptor);
+				test.LoadReceptor = _enumMapper.Convert<Position, Storage.Models.Common.Position>(notification.Receptor);
 			}
 
 			await storageResolver.Set(certificate, cancellationToken).ConfigureAwait(false);

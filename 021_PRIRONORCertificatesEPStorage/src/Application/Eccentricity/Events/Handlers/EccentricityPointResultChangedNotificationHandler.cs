@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 			{
 				// Maps the shared TestResult onto the storage enum so both enums can change their
 				// numbering independently.
-				point.PointResult = _enumMapper.Convert<TestResult, Common.TestResult>(notification.Result);
+				point.PointResult = _enumMapper.Convert<TestResult, Storage.Models.Common.TestResult>(notification.Result);
 			}
 
 			await storageResolver.Set(certificate, cancellationToken).ConfigureAwait(false);

@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 			// DateTimeOffset.MinValue marks a reading never given a time; readings that already
 			// have a time keep it.
 			eccentricityPoint.Readings.Where(reading => reading.Indication.TimeStamp.Equals(DateTimeOffset.MinValue))
-								      .ForEach(reading => reading.Indication.TimeStamp = _currentDateTime);
+								      .ToList().ForEach(reading => reading.Indication.TimeStamp = _currentDateTime);
 
 			await storageResolver.Set(certificate, cancellationToken).ConfigureAwait(false);
 		}

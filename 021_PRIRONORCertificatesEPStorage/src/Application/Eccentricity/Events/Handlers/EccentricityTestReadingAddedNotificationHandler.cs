@@ -53,12 +53,12 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 				point.Readings = new Collection<EccentricityReading>(point.Readings.Union(notification.Readings.Select(x => new EccentricityReading()
 				{
 					Deviation = x.Deviation.ToDisplay(),
-					Indication = new Common.Indication
+					Indication = new Storage.Models.Common.Indication
 					{
 						TimeStamp = x.TimeStamp.GetValueOrDefault(),
 						IndicationNumber = x.ReadingId.ReadingNo,
 						Value = x.Indication.GetValueOrDefault().OriginalValue,
-						Source = _enumMapper.Convert<ValueSource, Common.ValueSource>(x.ChangeSource),
+						Source = _enumMapper.Convert<ValueSource, Storage.Models.Common.ValueSource>(x.ChangeSource),
 						Display = x.Indication.GetValueOrDefault().ToDisplay().Display
 					},
 					PlatterLoc = x.ReadingId.ReadingNo,

@@ -10,6 +10,8 @@ using PlatformShape = PRIRONOR.Certificates.EP.Storage.Models.Common.PlatformSha
 using Position = PRIRONOR.Certificates.EP.Storage.Models.Common.Position;
 using PRIRONOR.Certificates.EP.Storage.Models.Common;
 
+using CertificateStage = PRIRONOR.Certificates.Shared.Enums.CertificateStage;
+
 namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handlers
 {
     /// <summary>

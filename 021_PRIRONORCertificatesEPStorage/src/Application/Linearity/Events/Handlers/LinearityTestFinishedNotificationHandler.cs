@@ -18,6 +18,8 @@ using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.TypeMapping;
 
+using CertificateStage = PRIRONOR.Certificates.Shared.Enums.CertificateStage;
+
 namespace PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events.Handlers
 {
     /// <summary>
@@ -50,7 +52,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events.Handlers
             LinearityTest test;
             // Any stage other than Found is treated as as-left, so a new stage value would land in
             // the as-left test.
-            if (notification.Test.TestId.Stage == CertificateStage.Found)
+            if (notification.Test.TestId.Stage == CertificateStage.AsFound)
             {
                 test = certificateModel.Tests?.AsFound?.Linearity;
             }
@@ -65,7 +67,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events.Handlers
                 // Only readings still holding DateTimeOffset.MinValue count as unstamped; readings
                 // that already have a time keep it.
                 test.Points.Where(point => point.Reading.Indication.TimeStamp.Equals(DateTimeOffset.MinValue))
-                    .ForEach(point =>
+                    .ToList().ForEach(point =>
                     {
                         point.Reading.Indication.TimeStamp = _currentDateTime;
                     });
@@ -82,7 +84,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events.Handlers
 
             var auditLog = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
 
-            if (notification.Test.TestId.Stage == CertificateStage.Found)
+            if (notification.Test.TestId.Stage == CertificateStage.AsFound)
             {
                 // The stage log is created on first use, with the test id taken from this event;
                 // an existing log keeps its original test id even if the event carries another.

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.Common.Application.EnumConverters;
 using PRIRONOR.Certificates.EP.Storage.Extensions;
-using PRIRONOR.Certificates.EP.Storage.Infrastructure;
 using PRIRONOR.Certificates.EP.Storage.Models;
 using PRIRONOR.Certificates.EP.Storage.Models.Audit;
 using PRIRONOR.Certificates.EP.Storage.Models.Common;
@@ -61,7 +60,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events.Handlers
                     Indication = new Indication
                     {
                         Value = notification.Indication.OriginalValue,
-                        Source = _enumMapper.Convert<Shared.Enums.ValueSource, Common.ValueSource>(notification.Source),
+                        Source = _enumMapper.Convert<Shared.Enums.ValueSource, Storage.Models.Common.ValueSource>(notification.Source),
                         TimeStamp = notification.Timestamp.GetValueOrDefault(),
                         IndicationNumber = notification.ReadingId.ReadingNo,
                         Display = notification.Indication.ToDisplay().Display,
@@ -160,21 +159,21 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events.Handlers
             // is never trimmed here.
             indicationLog.Tracking.Add(new HistoricalIndication
             {
-                Source = _enumMapper.Convert<Shared.Enums.ValueSource, Common.ValueSource>(notification.Source),
+                Source = _enumMapper.Convert<Shared.Enums.ValueSource, Storage.Models.Common.ValueSource>(notification.Source),
                 TimeStamp = notification.Timestamp.GetValueOrDefault(),
                 Display = notification.PreviousIndication.ToDisplay().Display,
                 IndicationNumber = notification.ReadingId.ReadingNo,
                 Value = notification.PreviousIndication.ToDisplay().Value,
-                Reason = _enumMapper.Convert<Shared.Enums.ValueChangeReason, Common.ValueChangeReason>(notification.ChangeReason),
+                Reason = _enumMapper.Convert<Shared.Enums.ValueChangeReason, Storage.Models.Common.ValueChangeReason>(notification.ChangeReason),
                 ReasonDescription = _valueChangeReasonDescription.GetDescription(notification.ChangeReason)
             });
 
             indicationLog.Source =
-                _enumMapper.Convert<Shared.Enums.ValueSource, Common.ValueSource>(notification.Source);
+                _enumMapper.Convert<Shared.Enums.ValueSource, Storage.Models.Common.ValueSource>(notification.Source);
             indicationLog.TimeStamp = notification.Timestamp.GetValueOrDefault();
             indicationLog.Display = notification.Indication.ToDisplay().Display;
             indicationLog.Value = notification.Indication.ToDisplay().Value;
-            indicationLog.Reason = _enumMapper.Convert<Shared.Enums.ValueChangeReason, Common.ValueChangeReason>(notification.ChangeReason);
+            indicationLog.Reason = _enumMapper.Convert<Shared.Enums.ValueChangeReason, Storage.Models.Common.ValueChangeReason>(notification.ChangeReason);
             indicationLog.ReasonDescription = _valueChangeReasonDescription.GetDescription(notification.ChangeReason);
         }
     }

@@ -58,12 +58,12 @@ public class LinearityTestSetNotificationHandler : UpdateStorageNotificationHand
 
         // Only the execution for the event's own stage is created. The other stage is left null
         // until its own event arrives.
-        if (notification.Test.TestId.Stage == CertificateStage.Found && storage.Tests.AsFound is null)
+        if (notification.Test.TestId.Stage == CertificateStage.AsFound && storage.Tests.AsFound is null)
         {
             storage.Tests.AsFound = new TestExecution();
         }
 
-        if (notification.Test.TestId.Stage == CertificateStage.Left && storage.Tests.AsLeft is null)
+        if (notification.Test.TestId.Stage == CertificateStage.AsLeft && storage.Tests.AsLeft is null)
         {
             storage.Tests.AsLeft = new TestExecution();
         }
@@ -83,7 +83,7 @@ public class LinearityTestSetNotificationHandler : UpdateStorageNotificationHand
         };
         // Any stage other than Found is written to AsLeft. AsLeft is only created when the stage
         // is Left, so another stage value would reach a null AsLeft here.
-        if (notification.Test.TestId.Stage == CertificateStage.Found)
+        if (notification.Test.TestId.Stage == CertificateStage.AsFound)
         {
             storage.Tests.AsFound.Linearity = test;
         }

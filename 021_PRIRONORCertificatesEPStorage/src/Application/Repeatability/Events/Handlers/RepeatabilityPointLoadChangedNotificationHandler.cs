@@ -12,6 +12,8 @@ using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.TypeMapping;
 
+using CertificateStage = PRIRONOR.Certificates.Shared.Enums.CertificateStage;
+
 namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Handlers
 {
   /// <summary>
@@ -55,7 +57,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Hand
 
       var auditCert = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
       // Any stage other than Found is logged under the as-left logs.
-      if (notification.PointId.TestId.Stage == CertificateStage.Found)
+      if (notification.PointId.TestId.Stage == CertificateStage.AsFound)
       {
         SetAuditTestLoad(notification, auditCert.RepeatabilityLogsAsFound);
       }

@@ -45,7 +45,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Hand
 
       var auditCert = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
       // Stages other than Found go to the as-left logs.
-      if (notification.PointId.TestId.Stage == CertificateStage.Found)
+      if (notification.PointId.TestId.Stage == CertificateStage.AsFound)
       {
         SetAuditTare(notification, auditCert.RepeatabilityLogsAsFound);
       }

@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Hand
 
       // The execution for the stage is created on first use, so the first test of a stage needs no
       // prior setup.
-      var execution = test.TestId.Stage == Shared.Enums.CertificateStage.Found
+      var execution = test.TestId.Stage == Shared.Enums.CertificateStage.AsFound
         ? testingCert.Tests.AsFound ??= new TestExecution()
         : testingCert.Tests.AsLeft ??= new TestExecution();
       // Adding does not check for an existing test with the same id, so a repeated event stores a

@@ -11,6 +11,8 @@ using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.TypeMapping;
 
+using CertificateStage = PRIRONOR.Certificates.Shared.Enums.CertificateStage;
+
 namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Handlers
 {
   /// <summary>
@@ -36,7 +38,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Hand
 
       // The audit record is saved even when the update below returns early on cancellation.
       var auditCert = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
-      if (notification.Test.TestId.Stage == CertificateStage.Found)
+      if (notification.Test.TestId.Stage == CertificateStage.AsFound)
       {
         UpdateAudit(notification, auditCert.RepeatabilityLogsAsFound, cancellationToken);
       }

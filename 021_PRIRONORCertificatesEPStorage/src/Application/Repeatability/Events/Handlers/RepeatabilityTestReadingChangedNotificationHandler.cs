@@ -1,6 +1,5 @@
 using NorreRo.Common.Application.EnumConverters;
 using PRIRONOR.Certificates.EP.Storage.Extensions;
-using PRIRONOR.Certificates.EP.Storage.Infrastructure;
 using PRIRONOR.Certificates.EP.Storage.Models;
 using PRIRONOR.Certificates.EP.Storage.Models.Audit;
 using PRIRONOR.Certificates.EP.Storage.Models.Common;
