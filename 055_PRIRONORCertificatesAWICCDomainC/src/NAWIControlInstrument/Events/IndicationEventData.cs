@@ -1,3 +1,4 @@
+using System;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Events;
