@@ -9,6 +9,7 @@ namespace PRIRONOR.Certificates.TCC.Domain
     /// <inheritdoc cref="IReadOnlyCollection{T}" />
     [SuppressMessage("ReSharper", "PublicConstructorInAbstractClass"), SuppressMessage("ReSharper", "InconsistentNaming"), SuppressMessage("ReSharper", "InconsistentNaming")]
     public abstract class TccEntityCollection<TId, TEntity> : TccEntity<TId>, IReadOnlyCollection<TEntity>
+        where TId : IComparable<TId>
     {
         /// <inheritdoc />
         protected abstract IReadOnlyCollection<TEntity> GetCollection ();

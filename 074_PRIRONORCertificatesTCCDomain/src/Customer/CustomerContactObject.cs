@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.Shared.Types;
 using System.Collections.Generic;
 using static CSharpFunctionalExtensions.ResultExtensions;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
-using static PRIRONOR.Certificates.DDD.Core.SpecificationExtensions;
+using static PRIRONOR.Certificates.DDD.Core.Domain.SpecificationExtensions;
 
 namespace PRIRONOR.Certificates.TCC.Domain.Customer
 {

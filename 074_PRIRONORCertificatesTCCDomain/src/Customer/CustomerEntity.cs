@@ -12,7 +12,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using static CSharpFunctionalExtensions.ResultExtensions;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
-using static PRIRONOR.Certificates.DDD.Core.SpecificationExtensions;
+using static PRIRONOR.Certificates.DDD.Core.Domain.SpecificationExtensions;
 
 namespace PRIRONOR.Certificates.TCC.Domain.Customer
 {

@@ -6,7 +6,6 @@ using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.DDD.Core.Extensions;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
 
 using System;

@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.DDD.Core.Domain.Result;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects;

@@ -1,4 +1,5 @@
 using CSharpFunctionalExtensions;
+using MediatR;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Extensions;

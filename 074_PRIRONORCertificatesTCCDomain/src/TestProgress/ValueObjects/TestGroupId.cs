@@ -12,7 +12,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress.ValueObjects;
 /// <summary>
 /// Identity of a test group; ComponentType is carried along but takes no part in equality.
 /// </summary>
-public sealed class TestGroupId : ValueObject
+public sealed class TestGroupId : ValueObject, System.IComparable<TestGroupId>
 {
     public required ComponentId ComponentId { get; init; }
     public required ComponentType ComponentType { get; init; }
@@ -44,6 +44,16 @@ public sealed class TestGroupId : ValueObject
     /// <summary>
     /// Two ids with the same component and stage are equal even if their component types differ.
     /// </summary>
+    /// <summary>
+    /// Orders by component, then stage, as equality compares them (entity ids must be comparable).
+    /// </summary>
+    public int CompareTo(TestGroupId other)
+    {
+        if (other is null) return 1;
+        var byComponent = ComponentId.CompareTo(other.ComponentId);
+        return byComponent != 0 ? byComponent : Stage.CompareTo(other.Stage);
+    }
+
     protected override IEnumerable<object> GetEqualityComponents()
     {
         yield return ComponentId;
