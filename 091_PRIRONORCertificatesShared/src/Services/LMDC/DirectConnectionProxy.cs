@@ -1,4 +1,5 @@
 using Castle.Core.Logging;
+using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Models;
