@@ -90,7 +90,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
 
             var value = candidate.TestLoad.TestLoad;
             var valueErrors = value.RoundedValue
-                .RequireArgument(nameof(TestLoad), false)
+                .RequireArgument("TestLoad", false)
                 .GreaterThan(decimal.Zero, TestLoadErrors.TestLoadMinimumValueErrorCode)
                 .LessThanOrEqualTo(maxCapacity, TestLoadErrors.TestLoadMaximumValueErrorCode)
                 .Errors;
@@ -98,12 +98,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
             return ValidationStateBuilder.Pure()
                 .AppendErrors(valueErrors)
                 .AppendErrorsIf(validateSuggestedRange, value.RoundedValue
-                    .RequireArgument(nameof(TestLoad), false)
+                    .RequireArgument("TestLoad", false)
                     .LessThanOrEqualTo(value.Maximum.GetValueOrDefault(), TestLoadErrors.TestLoadOutOfSuggestedRangeErrorCode)
                     .GreaterOrEqualTo(value.Minimum.GetValueOrDefault(), TestLoadErrors.TestLoadOutOfSuggestedRangeErrorCode)
                     .Errors)
                 .AppendErrorIf(validatePrecision && resolution > 0 && value.RoundedValue % resolution != 0,
-                    TestLoadErrors.TestLoadPrecisionFailure(value.RoundedValue, nameof(TestLoad)))
+                    TestLoadErrors.TestLoadPrecisionFailure(value.RoundedValue, "TestLoad"))
                 .Combine(baseResult, ValidationStateBuilder.Fst);
         }
 
