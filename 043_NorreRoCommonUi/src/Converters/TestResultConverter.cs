@@ -13,42 +13,42 @@ namespace NorreRo.CommonUi.Converters
 		/// <inheritdoc />
 		public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
 		{
-			// Null and any value that is not a TestResult show as Unknown rather than throwing.
+			// Null and any value that is not a TestResult show as NA rather than throwing.
 			if (!(value is TestResult testResult))
-				return UberResultType.Unknown;
+				return UberResultType.NA;
 
 			switch (testResult)
 			{
-				case TestResult.Forbidden:
+				case TestResult.Failed:
 					return UberResultType.Failed;
-				case TestResult.Permissible:
+				case TestResult.Warning:
 					return UberResultType.Warning;
-				case TestResult.Ok:
-					return UberResultType.Pass;
-				// Undefined and any value not mapped here also show as Unknown.
+				case TestResult.Passed:
+					return UberResultType.Passed;
+				// NA and any value not mapped here also show as NA.
 				default:
-					return UberResultType.Unknown;
+					return UberResultType.NA;
 			}
 		}
 
 		/// <inheritdoc />
 		public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
 		{
-			// Unknown and anything unmapped convert back to Undefined, so Undefined survives a
+			// NA and anything unmapped convert back to NA, so NA survives a
 			// round trip in both directions.
 			if (!(value is UberResultType resultType))
-				return TestResult.Undefined;
+				return TestResult.NA;
 
 			switch (resultType)
 			{
 				case UberResultType.Failed:
-					return TestResult.Forbidden;
+					return TestResult.Failed;
 				case UberResultType.Warning:
-					return TestResult.Permissible;
-				case UberResultType.Pass:
-					return TestResult.Ok;
+					return TestResult.Warning;
+				case UberResultType.Passed:
+					return TestResult.Passed;
 				default:
-					return TestResult.Undefined;
+					return TestResult.NA;
 			}
 		}
 	}

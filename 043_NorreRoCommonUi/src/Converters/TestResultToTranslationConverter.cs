@@ -34,7 +34,7 @@ namespace NorreRo.CommonUi.Converters
 		/// <inheritdoc />
 		public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
 		{
-			// Stays null for a non-TestResult value, for an unmapped result such as Undefined, or
+			// Stays null for a non-TestResult value, for an unmapped result such as NA, or
 			// when Translation is not set.
 			String result = null;
 
@@ -42,16 +42,16 @@ namespace NorreRo.CommonUi.Converters
 			{
 				switch (cancelReason)
 				{
-					case TestResult.Forbidden:
-						// Forbidden uses FailedKey, matching the Failed display used by
+					case TestResult.Failed:
+						// Failed uses FailedKey, matching the Failed display used by
 						// TestResultConverter.
 						result = Translation?.GetByKey(FailedKey);
 						break;
-					case TestResult.Ok:
+					case TestResult.Passed:
 						result = Translation?.GetByKey(PassKey);
 						break;
-					case TestResult.Permissible:
-						// Permissible is a warning rather than a failure, so it uses WarningKey.
+					case TestResult.Warning:
+						// Warning is a warning rather than a failure, so it uses WarningKey.
 						result = Translation?.GetByKey(WarningKey);
 						break;
 				}

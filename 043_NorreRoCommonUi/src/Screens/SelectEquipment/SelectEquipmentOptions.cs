@@ -14,9 +14,9 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment
         {
             // Undefined is rejected here, so any constructed options always carry a concrete
             // equipment type.
-            if (type == EquipmentType.Undefined)
+            if (type == EquipmentType.None)
             {
-                throw new ArgumentException($"Parameter {nameof(type)} cannot be {EquipmentType.Undefined}");
+                throw new ArgumentException($"Parameter {nameof(type)} cannot be {EquipmentType.None}");
             }
 
             Type = type;

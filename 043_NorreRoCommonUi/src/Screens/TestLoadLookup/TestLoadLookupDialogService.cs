@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Navigation;
@@ -43,7 +44,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup
                 if (workspace.Result && !_assosiatedTestLoad.IsReadonly)
                 {
                     // The required load keeps its original value; only the chosen weights change.
-                    await _assosiatedTestLoad.UpdateLoad(_assosiatedTestLoad.TestLoad.TestLoad.OriginalValue, workspace.SelectedWeights).ConfigureAwait(true);
+                    await _assosiatedTestLoad.UpdateLoad(_assosiatedTestLoad.TestLoad.TestLoad.OriginalValue, workspace.SelectedWeights, CancellationToken.None).ConfigureAwait(true);
                 }
             }
             finally
@@ -104,9 +105,9 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup
 
         private Task CloseCommandExecuted(object sender, WorkflowCommandExecutedEventArgs eventArgs)
         {
-            // NotExecuted means navigation was attempted but did not happen, so the dialog stays
+            // None means navigation was attempted but did not happen, so the dialog stays
             // open.
-            if (eventArgs.ExecutedCommand != WorkflowCommand.NotExecuted)
+            if (eventArgs.ExecutedCommand != WorkflowCommand.None)
             {
                 CloseDialog();
             }

@@ -472,7 +472,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
             // is used.
             var wIds = (weightIds ??
                                   _weightSelectionProvider.SelectWeights(_availableWeightSets,
-                                      _weightUnitConversion.Convert(load.Value, (MassUnitOfMeasure)UnitOfMeasure, MassUnitOfMeasure.g).RoundToMaxPrecision(_precisionProvider.WeightMaxPrecision), UseCmv).Item1).ToArray();
+                                      _weightUnitConversion.Convert(load.Value, (MassUnitOfMeasure)UnitOfMeasure, MassUnitOfMeasure.Gram).RoundToMaxPrecision(_precisionProvider.WeightMaxPrecision), UseCmv).Item1).ToArray();
 
             return (await RequestCourier.Send(new GetWeightsQuery { WeightIds = wIds }, cancellationToken).ConfigureAwait(true))
                 .TapError(RegisterNotifiedResult)
@@ -487,7 +487,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
                     // the selection input.
                     var temp = !UseCmv || !cmv.HasValue
                         ? default(Numeric)
-                        : Numeric.Create(_weightUnitConversion.Convert(cmv.Value, MassUnitOfMeasure.g, (MassUnitOfMeasure)UnitOfMeasure).RoundToMaxPrecision(_precisionProvider.WeightMaxPrecision));
+                        : Numeric.Create(_weightUnitConversion.Convert(cmv.Value, MassUnitOfMeasure.Gram, (MassUnitOfMeasure)UnitOfMeasure).RoundToMaxPrecision(_precisionProvider.WeightMaxPrecision));
 
                     // The range limits and delta steps are carried over from the current value, so
                     // only the number changes. This path passes false, while the zero-load path

@@ -16,9 +16,9 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.Options
         /// </summary>
         public SelectEquipmentOptions(EquipmentType equipmentType, IEnumerable<SelectedEquipmentKey> selectedEquipment, bool multiSelection = false)
         {
-            if (equipmentType == EquipmentType.Undefined)
+            if (equipmentType == EquipmentType.None)
             {
-                throw new ArgumentException($"Parameter {nameof(equipmentType)} cannot be {EquipmentType.Undefined}");
+                throw new ArgumentException($"Parameter {nameof(equipmentType)} cannot be {EquipmentType.None}");
             }
 
             this.EquipmentType = equipmentType;

@@ -9,7 +9,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.Extensions
     {
       // Rounds to 10 decimal places so converted nominal values sum reliably against the test
       // load.
-      return conversion.Convert(weightInGrams, MassUnitOfMeasure.g, uom).RoundTo(10);
+      return conversion.Convert(weightInGrams, MassUnitOfMeasure.Gram, uom).RoundTo(10);
     }
   }
 }

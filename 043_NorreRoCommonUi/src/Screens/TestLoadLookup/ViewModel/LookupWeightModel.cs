@@ -29,10 +29,10 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.ViewModel
 
             Dto = weight ?? throw new ArgumentNullException(nameof(weight));
 
-            NominalInLoadUom = weightUnitConversion.Convert(Dto.NominalInGrams, WeightUnit.Grams, testLoadUoM);
+            NominalInLoadUom = weightUnitConversion.Convert(Dto.NominalInGrams, WeightUnit.Gram, testLoadUoM);
             // The conventional mass is optional; when the weight has no CMV it stays null rather
             // than zero.
-            ConventionalInLoadUom = Dto.CmvInGrams.HasValue ? weightUnitConversion.Convert(Dto.CmvInGrams.Value, WeightUnit.Grams, testLoadUoM) : (decimal?) null;
+            ConventionalInLoadUom = Dto.CmvInGrams.HasValue ? weightUnitConversion.Convert(Dto.CmvInGrams.Value, WeightUnit.Gram, testLoadUoM) : (decimal?) null;
 
 
             // Values are rounded to the configured weight precision and trailing zeros are

@@ -70,7 +70,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets
 		/// <summary>
 		/// The null class means no class filter.
 		/// </summary>
-		public static readonly WeightSetClassInfo Empty = new WeightSetClassInfo(null, new NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets.AllWeightSetsTranslations().EmptyWeightSetClass);
+		public static readonly WeightSetClassInfo Empty = new WeightSetClassInfo(null, new NorreRo.CommonUi.Screens.SelectWeightSets.AllWeightSetsTranslations().EmptyWeightSetClass);
 
 		public static bool operator ==(WeightSetClassInfo left, WeightSetClassInfo right)
 		{
