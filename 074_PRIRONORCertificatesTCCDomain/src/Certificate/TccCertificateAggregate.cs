@@ -1,7 +1,6 @@
 using System;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.Common.Domain.Titrators.Common.Entities;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain;
@@ -11,7 +10,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Attributes;
 using PRIRONOR.Certificates.Shared.Domain;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Types;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;

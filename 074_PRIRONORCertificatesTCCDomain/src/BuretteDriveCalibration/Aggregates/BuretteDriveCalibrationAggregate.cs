@@ -9,6 +9,7 @@ using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.ValueObjects;
 using NorreRo.Common.Domain.Extensions;
+using CSharpFunctionalExtensions;
 using Result = CSharpFunctionalExtensions.Result;
 using static CSharpFunctionalExtensions.ResultExtensions;
 

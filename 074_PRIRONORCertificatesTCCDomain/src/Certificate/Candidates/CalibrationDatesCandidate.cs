@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using CSharpFunctionalExtensions;
-using NorreRo.Common.Domain.Device;
 
 namespace PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Extensions;
-using NorreRo.Common.Domain.Options;
 using NorreRo.Common.Domain.Titrators.Abstractions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;

@@ -8,8 +8,6 @@ using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Logic;
-using PRIRONOR.Certificates.Shared.Types.Certificates;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
 using static PRIRONOR.Certificates.Common.Errors.TestingErrors.TestingErrors;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationExtensions;

@@ -1,18 +1,12 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.Common.Domain.Engines;
 using NorreRo.Common.Domain.Hardware.Specifications;
-using NorreRo.Common.Domain.Titrators.Common.Entities;
-using NorreRo.Common.Domain.Titrators.Common.Services;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
-using NorreRo.Common.Domain.Titrators.Exceptions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Candidates;
-using PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Entities;
-using PRIRONOR.Certificates.TCC.Domain.Engines;
 
 namespace PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Aggregates
 {

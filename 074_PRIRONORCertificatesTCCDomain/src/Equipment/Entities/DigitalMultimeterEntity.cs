@@ -1,11 +1,8 @@
 using System;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.Common.Domain.Assertions;
-using NorreRo.Common.Domain.Providers;
 using NorreRo.Common.Domain.Titrators.Equipment.Entities;
 using NorreRo.Common.Domain.Titrators.Equipment.ValueObjects;
-using NorreRo.Common.Domain.Titrators.Equipment.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;

@@ -1,10 +1,7 @@
 using System;
 using CSharpFunctionalExtensions;
-using NorreRo.Common.Domain.Assertions;
-using NorreRo.Common.Domain.Providers;
 using NorreRo.Common.Domain.Titrators.Equipment.Entities;
 using NorreRo.Common.Domain.Titrators.Equipment.ValueObjects;
-using NorreRo.Common.Domain.Titrators.Equipment.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Candidates;
 

@@ -1,0 +1,10 @@
+using System;
+
+namespace PRIRONOR.Certificates.TCC.Domain.Certificate.Services
+{
+    /// <summary>Calculates when a titrator is next due for certification.</summary>
+    public interface INextCertificationDateCalculator
+    {
+        DateTimeOffset CalculateNextCertificationDate(DateTimeOffset performedCalibrationDate);
+    }
+}
