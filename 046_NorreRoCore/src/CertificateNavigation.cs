@@ -443,7 +443,7 @@ namespace NorreRo.Core
                 {
                     Name = popupName,
                     TimeSpentSpan = timeSpentSpan,
-                    Option = Options.NotApplicable
+                    Option = Options.None
                 });
             }
             else
@@ -456,6 +456,15 @@ namespace NorreRo.Core
         /// Logs the current screen once per name and option. It stores values only when they
         /// changed. If the screen changes the setup, later tests are dropped or restored.
         /// </summary>
+        public void StoreCurrentScreenInQueue(string filePath, bool complete, bool cancelled)
+        {
+            var certificate = (ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>)_certificate;
+            var armService = MiracalServiceLocator.Bootstrap.Resolve<IArmService>();
+            armService.SaveServiceDocumentQueueWithAlternateIdAsync(certificate.CertificateId, filePath, complete, cancelled,
+                certificate.DocumentTypeCode, ServiceTools.NorreRo, certificate.Device.StoredDevice.Id,
+                certificate.AlternateId, certificate.DefaultServiceProvider).GetAwaiter().GetResult();
+        }
+
         public void SaveCurrentScreen(ScreenValues? screenValue)
         {
             if (_currentScreen != null)
@@ -481,7 +490,7 @@ namespace NorreRo.Core
                     {
                         Name = _currentScreen.Value.Screen.Name,
                         TimeSpentSpan = DateTime.Now - _screenStart - _currentScreen.Value.Entity.PopupDurationTime,
-                        Option = _currentScreen.Value.Entity.StoredOption ?? Options.NotApplicable,
+                        Option = _currentScreen.Value.Entity.StoredOption ?? Options.None,
                         ScreenValue = screenValue
                     });
 

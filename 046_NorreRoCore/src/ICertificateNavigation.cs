@@ -28,6 +28,10 @@ namespace NorreRo.Core
         /// </summary>
         void SaveCurrentScreen(ScreenValues? screenValue);
         void SaveCurrentPopup(string popupName, TimeSpan timeSpentSpan);
+        /// <summary>
+        /// Enters the certificate file just written into the service document queue.
+        /// </summary>
+        void StoreCurrentScreenInQueue(string filePath, bool complete, bool cancelled);
         void ResumeCertificate();
         void StartCertificate();
         void ResetTestScreens();

@@ -46,7 +46,7 @@ namespace NorreRo.Core.Installers
 			// Type mapping must be enabled before its installers run.
 			container.EnableTypeMapping().Install(FromAssemblyOrdered.Containing<TypeMappingWindsorInstaller>());
 			container.Install(FromAssemblyOrdered.Containing<WindsorInstaller>());
-			container.Install(FromAssemblyOrdered.Containing<IApplicationConfigurationProcess>());
+			container.Install(FromAssemblyOrdered.Containing<NorreRo.Core.Service.Processes.IApplicationConfigurationProcess>());
 			container.Install(new TranslationsInstaller());
 
 			// IsFallback makes LanguageInstance yield to any other ILanguageInstance registration,

@@ -782,7 +782,7 @@ namespace NorreRo.Core.ViewModels
 
             // store to queue if file exists
             if (cert.Exists)
-                Retry.Do(() => Navigation.StoreCurrentScreenInQueue(), Retry.DefaultRetryInterval, 3);
+                Retry.Do(() => Navigation.StoreCurrentScreenInQueue(cp, complete, cancelled), Retry.DefaultRetryInterval, 3);
         }
 
         /// <summary>

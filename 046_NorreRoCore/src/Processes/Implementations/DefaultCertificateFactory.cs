@@ -15,7 +15,9 @@ namespace NorreRo.Core.Processes.Implementations
     {
       // If the document does not deserialize to an ICertificate, cert is null and the next lines
       // throw.
-      var cert = document.Deserialize(certificateType) as ICertificate;
+      ICertificate cert;
+      using (var reader = new XmlNodeReader(document))
+        cert = new System.Xml.Serialization.XmlSerializer(certificateType).Deserialize(reader) as ICertificate;
       var windsorContainer = Bootstrap.WindsorContainer;
       // Dependencies are filled in before registration so the registered instance is already
       // complete.
