@@ -29,6 +29,10 @@ namespace PRIRONOR.TypeMapping
     public interface ITypeMapper<in TSource, TResult>
     {
         TResult Map(TSource source);
-        TResult Map(TSource source, TResult initial);
+
+        /// <summary>
+        /// A mapper that only builds new results answers with Map(source); callers take the returned object.
+        /// </summary>
+        TResult Map(TSource source, TResult initial) => Map(source);
     }
 }

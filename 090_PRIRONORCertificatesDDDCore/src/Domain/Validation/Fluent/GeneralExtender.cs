@@ -105,6 +105,12 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent
         }
 
         [DebuggerHidden]
+        public static ValidationObject<T> In<T>(this ValidationObject<T> item, params T[] collection)
+        {
+            return item.In((string)null, collection);
+        }
+
+        [DebuggerHidden]
         public static ValidationObject<T> NotIn<T>(this ValidationObject<T> item, T[] collection, ValidationError error)
         {
             if (item == null) throw new ArgumentNullException(nameof(item));

@@ -34,7 +34,7 @@ public class EquipmentToEquipmentDtoMapper : ITypeMapper<Common.ArmService.Equip
         // source.EquipmentType must be set, because its Id drives both this switch and MapType.
         switch ((EquipmentType)source.EquipmentType.Id)
         {
-            case EquipmentType.StandardBalance:
+            case EquipmentType.Balance:
                 return MapBalance(source);
             case EquipmentType.ReferenceBurette:
                 return MapReferenceBurette(source);
@@ -142,7 +142,7 @@ public class EquipmentToEquipmentDtoMapper : ITypeMapper<Common.ArmService.Equip
 
         result = CreateBase<ResistorBoxEquipmentDto>(source) with
         {
-            Uncertainty = source.Uncertainty,
+            Uncertainty = (decimal?)source.Uncertainty,
             CertifiedValue = details.CertifiedValue,
             TemperatureCoefficient = details.TemperatureCoefficient
         };

@@ -23,4 +23,5 @@ public record EquipmentDto : OpinionatedDto
     /// value, else the enum default.
     /// </summary>
     public virtual EquipmentType Type { get; init; }
+    public double? Uncertainty { get; init; }
 }

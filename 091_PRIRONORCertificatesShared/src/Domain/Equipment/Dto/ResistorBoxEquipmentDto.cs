@@ -9,6 +9,8 @@ namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos
 
         public decimal CertifiedValue { get; init; }
 
+        public decimal TemperatureCoefficient { get; init; }
+
         /// <summary>
         /// Null means no uncertainty was recorded for this box.
         /// </summary>
