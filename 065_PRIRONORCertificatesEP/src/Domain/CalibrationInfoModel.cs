@@ -1,6 +1,5 @@
 using System;
 using PRIRONOR.Certificates.DDD.Core.Domain;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Errors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 

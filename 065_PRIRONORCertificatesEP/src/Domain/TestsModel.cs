@@ -20,7 +20,6 @@ using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events;
 using PRIRONOR.Certificates.EP.Storage.Application.Linearity.Events;
 using PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events;
-using PRIRONOR.Certificates.EP.Storage.Application.Repeatability.Events.Tests;
 using PRIRONOR.Certificates.EP.Storage.Application.Sensitivity.Events;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Enums;

@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;

@@ -15,7 +15,6 @@ using PRIRONOR.Certificates.EP.Domain.Services.Editing.Unlocking.Repeatability;
 using PRIRONOR.Certificates.EP.Domain.Services.Repeatability;
 using PRIRONOR.Certificates.EP.Domain.Setup;
 using PRIRONOR.Certificates.EP.Storage.Application.Repeatability;
-using PRIRONOR.Certificates.EP.Storage.Models.Test.Repeatability;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.Common.Events;

@@ -16,7 +16,6 @@ using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Shared.ValueObjects;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.EP.Domain.Sensitivity

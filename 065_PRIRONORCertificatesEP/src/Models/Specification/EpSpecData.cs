@@ -52,6 +52,10 @@ namespace PRIRONOR.Certificates.EP.Models.Specification
 
         public override string Version => CurrentVersion;
 
+        public override void VerifyChanges(System.ComponentModel.INotifyPropertyChanged viewModel)
+        {
+        }
+
         public EpSpecData()
         {
             Specification = new();

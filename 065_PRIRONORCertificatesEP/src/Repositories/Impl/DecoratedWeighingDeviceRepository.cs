@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
-using PRIRONOR.Certificates.Application.UseCases.WeighingDeviceDetails.DataReadingService;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure.Exceptions;
 using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared.Application.BLL.Test.ImportCertificateDetails.V2;

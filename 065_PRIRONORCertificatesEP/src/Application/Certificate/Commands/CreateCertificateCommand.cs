@@ -1,3 +1,5 @@
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using MediatR;
 using PRIRONOR.Certificates.Common.ArmService;
 
@@ -7,7 +9,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands
     /// Carries the data for creating a new certificate, including the device record from the ARM
     /// service.
     /// </summary>
-    public class CreateCertificateCommand : IRequest
+    public class CreateCertificateCommand : IRequest<Result<Unit, IValidationState>>
     {
         public string CertificateId { get; set; }
 
@@ -19,6 +21,6 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands
 
         public string ServiceOrder { get; set; }
 
-        public Device ArmDevice { get; set; }
+        public PRIRONOR.Certificates.Common.ArmService.Device ArmDevice { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using MediatR;
 
 namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands
@@ -6,7 +8,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands
     /// Carries the data for loading an existing certificate. Its init-only properties can be set
     /// only when the command is created.
     /// </summary>
-    public class LoadCertificateCommand : IRequest
+    public class LoadCertificateCommand : IRequest<Result<Unit, IValidationState>>
     {
         public int DeviceId { get; init; }
         public string CertificateId { get; init; }

@@ -1,5 +1,4 @@
 using MediatR;
-using PRIRONOR.Certificates.CodeRules.Verification;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Types;
 

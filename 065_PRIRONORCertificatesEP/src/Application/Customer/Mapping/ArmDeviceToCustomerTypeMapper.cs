@@ -10,8 +10,8 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Mapping {
     /// Builds a CustomerModel from a service device, preferring each field of a pending proposed
     /// change over the stored customer value.
     /// </summary>
-    public class ArmDeviceToCustomerTypeMapper : ITypeMapper<Device, CustomerModel> {
-        public CustomerModel Map(Device source) {
+    public class ArmDeviceToCustomerTypeMapper : ITypeMapper<PRIRONOR.Certificates.Common.ArmService.Device, CustomerModel> {
+        public CustomerModel Map(PRIRONOR.Certificates.Common.ArmService.Device source) {
             // A device with no customer yields null instead of an empty model.
             if(source?.Customer == null) {
                 return null;
@@ -62,7 +62,7 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Mapping {
         /// <summary>
         /// Mapping onto an existing model is not supported and always throws.
         /// </summary>
-        public CustomerModel Map(Device source, CustomerModel initial) {
+        public CustomerModel Map(PRIRONOR.Certificates.Common.ArmService.Device source, CustomerModel initial) {
             throw new NotImplementedException();
         }
     }

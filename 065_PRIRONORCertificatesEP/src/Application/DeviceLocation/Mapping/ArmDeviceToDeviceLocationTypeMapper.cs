@@ -5,16 +5,15 @@ using PRIRONOR.Certificates.EP.Domain.DeviceLocation;
 using PRIRONOR.Certificates.Shared.Application.DeviceLocation.Events;
 using PRIRONOR.Certificates.Shared.Domain.Device.Candidates;
 using PRIRONOR.TypeMapping;
-using PRIRONOR.ValueMap.Attributes;
 
 namespace PRIRONOR.Certificates.EP.Application.DeviceLocation.Mapping
 {
     /// <summary>
     /// Builds a location model from a Device, setting only building, floor and room.
     /// </summary>
-    public class ArmDeviceToDeviceLocationTypeMapper : ITypeMapper<Device, DeviceLocationModel>
+    public class ArmDeviceToDeviceLocationTypeMapper : ITypeMapper<PRIRONOR.Certificates.Common.ArmService.Device, DeviceLocationModel>
     {
-        public DeviceLocationModel Map(Device source)
+        public DeviceLocationModel Map(PRIRONOR.Certificates.Common.ArmService.Device source)
         {
             if (source == null)
                 return null;
@@ -26,7 +25,7 @@ namespace PRIRONOR.Certificates.EP.Application.DeviceLocation.Mapping
         /// <summary>
         /// Mapping onto an existing model is not offered; only fresh construction is available.
         /// </summary>
-        public DeviceLocationModel Map(Device source, DeviceLocationModel initial)
+        public DeviceLocationModel Map(PRIRONOR.Certificates.Common.ArmService.Device source, DeviceLocationModel initial)
         {
             throw new NotSupportedException();
         }

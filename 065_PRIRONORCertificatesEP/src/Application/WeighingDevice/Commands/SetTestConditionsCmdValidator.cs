@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Commands;
 using PRIRONOR.Certificates.Shared.Domain.Device.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Device.Specifications;
 
 namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Commands
 {

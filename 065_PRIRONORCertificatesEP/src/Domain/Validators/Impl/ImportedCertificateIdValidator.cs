@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
-using PRIRONOR.Certificates.Shared.Domain.UnitsData;
 
 namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 {

@@ -17,7 +17,6 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
     using PRIRONOR.Certificates.Shared.Services.CertificateImport;
     using PRIRONOR.Certificates.Shared.Domain.WeightSets;
     using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
-    using PRIRONOR.Certificates.Shared.Services.CertificateImport.Opinions.Data;
     using PRIRONOR.Certificates.Shared.Types;
     using PRIRONOR.TypeMapping;
     using PRIRONOR.Certificates.Common.Utils;

@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.EP.Domain;
 using PRIRONOR.Certificates.EP.Domain.CustomerData;
 using PRIRONOR.Certificates.EP.Domain.Factories;
 using PRIRONOR.Certificates.EP.Domain.Services;
-using PRIRONOR.Certificates.EP.Domain.Tests.Types;
 using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Models.Mapping;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;

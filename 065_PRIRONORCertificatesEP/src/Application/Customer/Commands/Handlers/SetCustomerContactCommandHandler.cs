@@ -6,7 +6,6 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.EP.Contracts.Customer;
 using PRIRONOR.Certificates.EP.Domain.CustomerData;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Application.Customer.Commands;

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
-using PRIRONOR.Certificates.EP.Application.Eccentricity.Entities;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Application.Eccentricity.Dto;
 using PRIRONOR.TypeMapping;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
-using PRIRONOR.Certificates.EP.Application.Linearity.Queries.Responses;
 using PRIRONOR.Certificates.EP.Domain;
 using PRIRONOR.Certificates.EP.Domain.Linearity;
 using PRIRONOR.Certificates.EP.Domain.Sensitivity;

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.EP.Application.Linearity.Queries.Responses;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers

@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -13,7 +13,6 @@ using PRIRONOR.Certificates.Shared.Extensions;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Dto;
-using PRIRONOR.Certificates.Shared.Application.Weighing.Dto;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -1,5 +1,4 @@
 using MediatR;
-using PRIRONOR.Certificates.EP.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.EP.Domain;
 using PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup;
 using PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup.Impl;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup.Impl;
