@@ -15,6 +15,9 @@ public class WeighingRangeId : ValueObject
 
     public int RangeNo { get; }
 
+    /// <summary>The range number, as the AWICC callers read it.</summary>
+    public int Value => this.RangeNo;
+
     public WeighingRangeId(int rangeNo)
     {
         this.RangeNo = rangeNo;
