@@ -24,7 +24,6 @@ using PRIRONOR.Certificates.EP.Storage.Application.Sensitivity.Events;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Storage.Application.Common;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.EP.Domain

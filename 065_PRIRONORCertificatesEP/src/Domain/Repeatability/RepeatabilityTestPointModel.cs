@@ -25,7 +25,6 @@ using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Shared.Types.WithValidationResults;
 using PRIRONOR.TypeMapping;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.ValidationExtensions;
 using TestWeightIds = PRIRONOR.Certificates.Shared.Application.Common.Dto.TestWeightIds;

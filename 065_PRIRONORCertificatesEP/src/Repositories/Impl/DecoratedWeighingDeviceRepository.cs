@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure.Exceptions;
 using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
-using PRIRONOR.Certificates.Shared.Application.BLL.Test.ImportCertificateDetails.V2;
 using PRIRONOR.Certificates.Shared.Repositories;
 
 namespace PRIRONOR.Certificates.EP.Repositories.Impl

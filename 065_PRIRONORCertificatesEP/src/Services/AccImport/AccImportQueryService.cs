@@ -6,8 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.EP.Repositories;
-using PRIRONOR.Certificates.Shared.Application.Customer.QueryHandler;
-using PRIRONOR.Certificates.Shared.Application.Device.QueryHandler;
 using PRIRONOR.Certificates.Shared.Services.CertificateImport;
 using PRIRONOR.Certificates.Shared.Services.CertsRepository;
 using PRIRONOR.TypeMapping;

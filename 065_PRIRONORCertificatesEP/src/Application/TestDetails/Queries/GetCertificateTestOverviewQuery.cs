@@ -1,5 +1,4 @@
 using MediatR;
-using PRIRONOR.Certificates.EP.Storage.Enums;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;

@@ -18,7 +18,6 @@ using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Models.Mapping;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.Shared.Infrastructure.Equipment;
-using PRIRONOR.Certificates.Shared.Models.Mapping;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TypeMapping;

@@ -3,9 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using PRIRONOR.Certificates.DDD.Core.Domain.ValueObjects;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Enums;
 using PRIRONOR.TypeMapping;
 
 // ReSharper disable InvalidValue
