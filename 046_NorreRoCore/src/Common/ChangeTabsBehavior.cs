@@ -67,7 +67,7 @@ namespace NorreRo.Core.Common
             if (!(bool)ele.GetValue(NextProperty))
                 return;
 
-            TabControl parentTabControl = ele.TryFindParent<TabControl>();
+            TabControl parentTabControl = ele.GetParent<TabControl>();
             // Going forward from the last tab wraps to the first. With 3 tabs, index 2 becomes 0.
             if (parentTabControl.SelectedIndex == parentTabControl.Items.Count - 1)
                 parentTabControl.SelectedIndex = 0;
@@ -139,7 +139,7 @@ namespace NorreRo.Core.Common
             if (!(bool)ele.GetValue(PreviousProperty))
                 return;
 
-            TabControl parentTabControl = ele.TryFindParent<TabControl>();
+            TabControl parentTabControl = ele.GetParent<TabControl>();
             // Going back from the first tab wraps to the last. With 3 tabs, index 0 becomes 2.
             if (parentTabControl.SelectedIndex == 0)
                 parentTabControl.SelectedIndex = parentTabControl.Items.Count - 1;

@@ -194,7 +194,7 @@ namespace NorreRo.Core.Common
         /// Probes the four corners in container coordinates. The first result is true when all four
         /// hit the element, the second when any of them does.
         /// </summary>
-        public static (bool AreCornersClickable, bool IsPartiallyClickable) IsElementClickable(UIElement container, UIElement element, Type elementType)
+        public static (bool AreCornersClickable, bool IsPartiallyClickable) IsElementClickable(this UIElement container, UIElement element, Type elementType)
         {
             if (elementType == null)
                 throw new ArgumentNullException(nameof(elementType));
