@@ -29,25 +29,25 @@ public static class DSensCalibrationErrors
     /// Raised when a repetition index is below 1; valid indexes run from 1 to 10.
     /// </summary>
     public static ValidationError RepetitionIndexCannotBeLessThanOne() =>
-        ValidationError.Create(
+        ValidationError.Error(
             null,
             "Repetition index cannot be less than 1",
             nameof(RepetitionIndexCannotBeLessThanOne));
 
     public static ValidationError AllMeasurementsRequired() =>
-        ValidationError.Create(
+        ValidationError.Error(
             null,
             "All measurements are required in order to complete calibration",
             nameof(AllMeasurementsRequired));
 
     public static ValidationError NotEnoughDataToCalculateCalibration() =>
-        ValidationError.Create(
+        ValidationError.Error(
             null,
             "Not enough data to calculate calibration",
             nameof(NotEnoughDataToCalculateCalibration));
 
     public static ValidationError PolarizationCalculationsAreRequired() =>
-        ValidationError.Create(
+        ValidationError.Error(
             null,
             "Polarization calculations are required in order to calculate uncertainty values",
             nameof(PolarizationCalculationsAreRequired));
@@ -57,13 +57,13 @@ public static class DSensCalibrationErrors
     /// expected value.
     /// </summary>
     public static ValidationError InvalidPolarizationValue(decimal polarizationValue) =>
-        ValidationError.Create(
+        ValidationError.Error(
             null,
             $"Invalid polarization value {polarizationValue}",
             nameof(InvalidPolarizationValue));
 
     public static ValidationError InvalidPolarizationValue(decimal polarizationValue, decimal expectedPolarizationValue) =>
-        ValidationError.Create(
+        ValidationError.Error(
             null,
             $"Invalid polarization value {polarizationValue}. Expected {expectedPolarizationValue}.",
             nameof(InvalidPolarizationValue));

@@ -11,9 +11,9 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment
             // method changes the code.
             return ValidationError.Create(
                 propertyName: null,
-                messageTemplate: "Micrometer must be selected",
+                errorMessage: "Micrometer must be selected",
                 errorCode: nameof(MicrometerMustBeSelected),
-                errorArgs: null,
+                attemptedValue: null,
                 severity: DDD.Core.Application.Validation.ErrorSeverity.Error);
         }
     }

@@ -19,24 +19,24 @@ public static class DeviceErrors
 
     public static ValidationError InvalidComponentType(ComponentType componentType)
     {
-        return ValidationError.Create(
-            message: $"Component type {componentType} is invalid",
+        return ValidationError.Error(null,
+            errorMessage: $"Component type {componentType} is invalid",
             errorCode: nameof( InvalidComponentType )
         );
     }
 
     public static ValidationError ModelNameIsInvalid(string modelName)
     {
-        return ValidationError.Create(
-            message: $"Model name {modelName} is invalid",
+        return ValidationError.Error(null,
+            errorMessage: $"Model name {modelName} is invalid",
             errorCode: nameof( ModelNameIsInvalid )
         );
     }
 
     public static ValidationError CouldNotLoadCustomerDevices()
     {
-        return ValidationError.Create(
-            message: "Could not load customer devices",
+        return ValidationError.Error(null,
+            errorMessage: "Could not load customer devices",
             errorCode: nameof( CouldNotLoadCustomerDevices )
         );
     }
@@ -46,24 +46,24 @@ public static class DeviceErrors
     /// </summary>
     public static ValidationError DeviceNotFound(long? deviceId)
     {
-        return ValidationError.Create(
-            message: $"Could not find device with id: '{deviceId ?? 0}'",
+        return ValidationError.Error(null,
+            errorMessage: $"Could not find device with id: '{deviceId ?? 0}'",
             errorCode: nameof( DeviceNotFound )
         );
     }
 
     public static ValidationError DeviceAlreadyAdded(long? deviceId)
     {
-        return ValidationError.Create(
-            message: $"Device '{deviceId ?? 0}' is already added",
+        return ValidationError.Error(null,
+            errorMessage: $"Device '{deviceId ?? 0}' is already added",
             errorCode: nameof( DeviceAlreadyAdded )
         );
     }
 
     public static ValidationError AtLeastOneDeviceIsRequired()
     {
-        return ValidationError.Create(
-            message: "At least one device is required",
+        return ValidationError.Error(null,
+            errorMessage: "At least one device is required",
             errorCode: AtLeastOneDeviceIsRequiredCode
         );
     }

@@ -135,13 +135,13 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
     {
       // Pass only if all six results pass, random and systematic at strokes 10, 50 and 100. Any
       // other value gives Failed.
-      TestResult = Calculations.Stroke10.RandomErrorResult == TestResult.Pass 
-                   && Calculations.Stroke10.SystematicErrorResult == TestResult.Pass 
-                   && Calculations.Stroke50.RandomErrorResult == TestResult.Pass 
-                   && Calculations.Stroke50.SystematicErrorResult == TestResult.Pass 
-                   && Calculations.Stroke100.RandomErrorResult == TestResult.Pass 
-                   && Calculations.Stroke100.SystematicErrorResult == TestResult.Pass 
-        ? TestResult.Pass 
+      TestResult = Calculations.Stroke10.RandomErrorResult == TestResult.Passed 
+                   && Calculations.Stroke10.SystematicErrorResult == TestResult.Passed 
+                   && Calculations.Stroke50.RandomErrorResult == TestResult.Passed 
+                   && Calculations.Stroke50.SystematicErrorResult == TestResult.Passed 
+                   && Calculations.Stroke100.RandomErrorResult == TestResult.Passed 
+                   && Calculations.Stroke100.SystematicErrorResult == TestResult.Passed 
+        ? TestResult.Passed 
         : TestResult.Failed;
       IsCalibrationCompleted = true;
     }

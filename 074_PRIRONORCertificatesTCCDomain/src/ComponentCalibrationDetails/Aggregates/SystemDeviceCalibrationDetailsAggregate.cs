@@ -2,6 +2,7 @@ using CSharpFunctionalExtensions;
 using EnumsNET;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Extensions;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Enums;

@@ -3,6 +3,7 @@ using MediatR;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators;
 using NorreRo.Common.Domain.Titrators.Extensions;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;

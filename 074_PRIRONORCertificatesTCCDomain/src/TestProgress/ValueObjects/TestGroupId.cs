@@ -2,6 +2,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Extensions;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;

@@ -1,5 +1,6 @@
 using CSharpFunctionalExtensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using MediatR;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators;
@@ -171,7 +172,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.ValueObjec
         /// </summary>
         private static TestResult CalculateTestResult(Numeric error, Numeric MPE)
             => Math.Abs(error.OriginalValue) <= MPE.OriginalValue
-                ? TestResult.Pass
-                : TestResult.Fail;
+                ? TestResult.Passed
+                : TestResult.Failed;
     }
 }

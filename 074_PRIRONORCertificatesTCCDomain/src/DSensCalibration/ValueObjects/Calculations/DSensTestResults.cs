@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects.Calcula
         /// Only the magnitude of the error is compared, and an error exactly equal to the limit
         /// passes.
         /// </summary>
-        private TestResult GetTestResult() => Math.Abs(Error) <= Limit ? TestResult.Pass : TestResult.Fail;
+        private TestResult GetTestResult() => Math.Abs(Error) <= Limit ? TestResult.Passed : TestResult.Failed;
     }
 
     public class DSensTestResults : ValueObject
