@@ -98,7 +98,7 @@ namespace NorreRo.CommonUi.Services
 		private async Task Run<T>(Func<CancellationToken, Task<DirectConnectionResultDto<T>>> request, Func<T, Task> onSuccess, Func<Task> onFailure,
 			CancellationToken cancellationToken)
 		{
-			using var requestCancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+			var requestCancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
 			var busyDialog = _busyDialogFactory.Create(PredefinedReason.WaitingForDirectConnectionResponse);
 			DirectConnectionResultDto<T> result = null;
 			Exception failure = null;
@@ -125,9 +125,12 @@ namespace NorreRo.CommonUi.Services
 			{
 				if (!completed || requestCancellation.IsCancellationRequested || failure is OperationCanceledException)
 				{
+					// The source is not disposed here: a request still running reads its token.
 					requestCancellation.Cancel();
 					return;
 				}
+
+				requestCancellation.Dispose();
 
 				if (failure != null)
 				{
