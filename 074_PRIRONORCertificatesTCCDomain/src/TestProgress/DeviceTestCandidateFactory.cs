@@ -48,12 +48,12 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress
             // The 40 option is added before 65, so tests keep this order in every group.
             if (source.UseStrokeLength40)
             {
-                list.Add (TestRunOptions.FirstSetFor40);
+                list.Add (TestRunOptions.StrokeLength40);
             }
 
             if (source.UseStrokeLength65)
             {
-                list.Add (TestRunOptions.SecondSetFor65);
+                list.Add (TestRunOptions.StrokeLength65);
             }
 
             var candidates = list.ToArray();
@@ -73,7 +73,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress
                 yield return CreateTestGroupCandidate (source, TestStage.AsFound, candidates);
             }
 
-            yield return CreateTestGroupCandidate (source, TestStage.Verification, candidates);
+            yield return CreateTestGroupCandidate (source, TestStage.AsLeft, candidates);
         }
 
         /// <summary>Возвращает список групп тестов по умолчанию.</summary>
@@ -91,7 +91,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress
                 yield return CreateTestGroupCandidate (source, TestStage.AsFound, default(TestRunOptions));
             }
 
-            yield return CreateTestGroupCandidate (source, TestStage.Verification, default(TestRunOptions));
+            yield return CreateTestGroupCandidate (source, TestStage.AsLeft, default(TestRunOptions));
         }
 
         /// <summary>Возвращает список групп тестов.</summary>

@@ -29,6 +29,9 @@ namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.ValueObjec
 
         public Numeric? Value { get; init; }
 
+        /// <summary>Whether the reading has been taken.</summary>
+        public bool HasValue => Value != null;
+
         public DateTimeOffset Created { get; init; }
 
         internal static Result<CoulometerBoardCalibrationMeasurementValue, IValidationState> Create(CoulometerBoardCalibrationMeasurementInternalCandidate candidate)

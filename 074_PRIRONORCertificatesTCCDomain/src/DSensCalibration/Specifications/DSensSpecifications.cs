@@ -1,4 +1,5 @@
 using System;
+using CSharpFunctionalExtensions;
 using System.Linq;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;

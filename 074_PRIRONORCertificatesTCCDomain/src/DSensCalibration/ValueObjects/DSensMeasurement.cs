@@ -19,6 +19,9 @@ public sealed class DSensMeasurement : ValueObject
 
     public Numeric? Value { get; init; }
 
+    /// <summary>Whether the reading has been taken.</summary>
+    public bool HasValue => Value != null;
+
     public DateTimeOffset Created { get; init; }
 
     internal static Result<DSensMeasurement, IValidationState> Create(

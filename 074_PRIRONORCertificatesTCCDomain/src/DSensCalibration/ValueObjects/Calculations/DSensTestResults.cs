@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects.Calcula
 
         internal static Result<DSensTestResult, IValidationState> Create(
             Numeric error, Numeric limit, Numeric combinedUncertainty) =>
-            Result.Success<DSensTestResult, IValidationState>(new DSensTestResult
+            CSharpFunctionalExtensions.Result.Success<DSensTestResult, IValidationState>(new DSensTestResult
             {
                 Error = error,
                 Limit = limit,
