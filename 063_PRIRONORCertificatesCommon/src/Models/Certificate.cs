@@ -1,61 +1,169 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Contracts.Common;
 
 namespace PRIRONOR.Certificates.Common.Models
 {
     /// <summary>
-    /// A certificate of a device for a customer, with its specification data. Concrete
-    /// certificates supply the data; StoreSpecificationData is the hook that copies device values
-    /// into the specification before it is saved.
+    /// The state every certificate shares: its code, screens, options, resume flags and the
+    /// stored document it was restored from. Certificates that hold their own customer, device
+    /// and specification derive from this directly.
     /// </summary>
     [Serializable]
-    public abstract class Certificate<TC, TD, TSp> : ICertificate<TC, TD, TSp>, ICertificate
+    public abstract class Certificate : ICertificate
+    {
+        private List<Screen> _screens = new List<Screen>();
+
+        public virtual string DefaultServiceProvider { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Code { get; set; }
+        public virtual string ServiceOrderNumber { get; set; }
+        public virtual string StartCode { get; set; }
+        public virtual UniqueOption OptionsPerformed { get; set; }
+        public virtual string ServiceToolVersion { get; set; }
+        public virtual List<Screen> Screens { get => _screens; set => _screens = value ?? new List<Screen>(); }
+        [XmlIgnore] public virtual Settings CertificateSettings { get; set; }
+        public virtual bool Complete { get; set; }
+        public virtual string DocumentTypeCode { get; set; }
+        public virtual string CertificateId { get; set; }
+        public virtual Options CurrentOption { get; set; }
+        [XmlIgnore] public virtual string WaterMarkText { get; set; }
+        [XmlAttribute] public virtual string Checksum { get; set; }
+        [XmlIgnore] public virtual string AlternateId { get; set; }
+        [XmlIgnore] public virtual bool IsResumed { get; set; }
+        public virtual bool RestoreTestFromWorksheet => false;
+        [XmlIgnore] public virtual XmlDocument RestoredFrom { get; set; }
+
+        /// <summary>
+        /// The model version written with the certificate: the version of the assembly that
+        /// holds the concrete certificate class.
+        /// </summary>
+        public string GetCertificateVersion()
+        {
+            return GetType().Assembly.GetName().Version?.ToString();
+        }
+
+        public virtual void InitializeData(bool resumed)
+        {
+        }
+
+        public virtual void RegisterStartCode(string startCode, bool resumed)
+        {
+            StartCode = startCode;
+        }
+
+        /// <summary>
+        /// A changed configuration invalidates the tests done so far and ends a resume.
+        /// </summary>
+        public virtual void ResetAfterConfigurationChange()
+        {
+            ResetTests();
+            IsResumed = false;
+        }
+
+        public abstract void LoadDsmDevice(Device device, bool overwriteCertificateData);
+
+        public virtual void InitializeCmc(ICmcDataProvider dataProvider)
+        {
+        }
+
+        public virtual bool ShouldResumeAtEnd() => false;
+
+        /// <summary>
+        /// True makes the screen controller disable the screens of a locked certificate and ask
+        /// before unlocking a resuming one.
+        /// </summary>
+        public virtual bool DisableScreensOnResume() => false;
+
+        /// <summary>
+        /// A resumed certificate becomes an addendum: it drops the watermark.
+        /// </summary>
+        public virtual void Resume()
+        {
+            IsResumed = true;
+            WaterMarkText = null;
+        }
+
+        /// <summary>
+        /// Takes out of Screens the screens that the stored certificate (RestoredFrom) does not
+        /// hold, matched on Name and Option, and returns them.
+        /// </summary>
+        public virtual IEnumerable<Screen> RestoreCertificate()
+        {
+            if (RestoredFrom?.DocumentElement == null)
+            {
+                return Enumerable.Empty<Screen>();
+            }
+
+            var stored = RestoredFrom.Deserialize(GetType()) as Certificate;
+            var storedScreens = stored?.Screens ?? new List<Screen>();
+            var missing = Screens
+                .Where(s => !storedScreens.Any(r => r.Name == s.Name && r.Option == s.Option))
+                .ToArray();
+            Screens.RemoveAll(s => missing.Any(r => string.Equals(r.Name, s.Name, StringComparison.InvariantCultureIgnoreCase)
+                                                   && r.Option == s.Option));
+            return missing;
+        }
+
+        public virtual IEnumerable<Options> GetCurrentMappedOptions()
+        {
+            return Enum.GetValues(typeof(Options)).Cast<Options>().ToList();
+        }
+
+        public abstract XmlDocument Serialize();
+
+        public virtual void SaveSummaryInformation(Options option)
+        {
+        }
+
+        public virtual void ResetTests()
+        {
+        }
+    }
+
+    /// <summary>
+    /// A certificate of a device for a customer, with its specification data. Concrete
+    /// certificates build the device and customer from the registry's device and load the
+    /// specification; StoreSpecificationData is the hook that copies device values into the
+    /// specification before it is saved.
+    /// </summary>
+    [Serializable]
+    public abstract class Certificate<TC, TD, TSp> : Certificate, ICertificate<TC, TD, TSp>
         where TC : ICertificateCustomer
         where TD : ICertificateDevice
         where TSp : ISpecificationData
     {
-        public abstract string DefaultServiceProvider { get; set; }
-        public abstract string Name { get; set; }
-        public abstract string Code { get; set; }
-        public abstract string ServiceOrderNumber { get; set; }
-        public abstract string StartCode { get; set; }
-        public abstract UniqueOption OptionsPerformed { get; set; }
-        public abstract string ServiceToolVersion { get; set; }
-        public abstract List<Screen> Screens { get; set; }
-        [XmlIgnore] public abstract Settings CertificateSettings { get; set; }
-        public abstract bool Complete { get; set; }
-        public abstract string DocumentTypeCode { get; set; }
-        public abstract string CertificateId { get; set; }
-        public abstract Options CurrentOption { get; set; }
-        public abstract TC Customer { get; }
-        public abstract TD Device { get; }
-        [XmlIgnore] public abstract TSp Specification { get; }
-        [XmlIgnore] public abstract string WaterMarkText { get; set; }
-        [XmlAttribute] public abstract string Checksum { get; set; }
-        [XmlIgnore] public abstract string AlternateId { get; set; }
-        [XmlIgnore] public abstract bool IsResumed { get; set; }
-        public abstract bool RestoreTestFromWorksheet { get; }
-        [XmlIgnore] public abstract XmlDocument RestoredFrom { get; set; }
+        public virtual TC Customer { get; set; }
+        public virtual TD Device { get; set; }
+        [XmlIgnore] public virtual TSp Specification { get; set; }
 
-        public abstract void InitializeData(bool resumed);
-        public abstract void RegisterStartCode(string startCode, bool resumed);
-        public abstract void ResetAfterConfigurationChange();
-        public abstract void LoadDsmDevice(Device device, bool overwriteCertificateData);
-        public abstract void InitializeCmc(ICmcDataProvider dataProvider);
-        public abstract bool ShouldResumeAtEnd();
-        public abstract bool DisableScreensOnResume();
-        public abstract void Resume();
-        public abstract IEnumerable<Screen> RestoreCertificate();
-        public abstract IEnumerable<Options> GetCurrentMappedOptions();
-        public abstract XmlDocument Serialize();
-        public abstract void SaveSummaryInformation(Options option);
-        public abstract void ResetTests();
-        public abstract void SaveSpecification();
+        protected abstract void InitializeDevice(Device device, bool overwriteCertificateData);
+
+        protected abstract void InitializeCustomer(Customer customer, Device device, bool overwriteCertificateData);
+
         public abstract void LoadSpecification();
+
+        /// <summary>
+        /// Device and customer come from the registry's device (rebuilt when overwriting, else
+        /// updated as each certificate decides); the specification is then loaded for them.
+        /// </summary>
+        public override void LoadDsmDevice(Device device, bool overwriteCertificateData)
+        {
+            InitializeDevice(device, overwriteCertificateData);
+            InitializeCustomer(device?.Customer, device, overwriteCertificateData);
+            LoadSpecification();
+        }
+
+        public virtual void SaveSpecification()
+        {
+            StoreSpecificationData();
+            Specification?.Save();
+        }
 
         public virtual void StoreSpecificationData()
         {

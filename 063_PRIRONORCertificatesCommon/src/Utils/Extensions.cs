@@ -135,6 +135,14 @@ namespace PRIRONOR.Certificates.Common.Utils
             return document;
         }
 
+        public static object Deserialize(this XmlNode node, Type type)
+        {
+            using (var reader = new XmlNodeReader(node))
+            {
+                return new XmlSerializer(type).Deserialize(reader);
+            }
+        }
+
         public static T Deserialize<T>(this XmlNode node)
         {
             using (var reader = new XmlNodeReader(node))
