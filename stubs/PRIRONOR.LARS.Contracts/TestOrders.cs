@@ -111,6 +111,8 @@ namespace PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.TCC
         [XmlAttribute] public string Value { get; set; }
         [XmlArray("Items"), XmlArrayItem("Item")]
         public List<Item> Items { get; set; }
+        /// <summary>The nested record of a record-typed parameter.</summary>
+        public Record Record { get; set; }
     }
 
     public class Item
