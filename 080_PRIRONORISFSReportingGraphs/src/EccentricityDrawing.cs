@@ -104,7 +104,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
             {
                 // ACC diagrams use the base pen width; others use CtrPenWidth, five thirds of it
                 // (3 gives 5).
-                var lightGrayPen = new Pen(this.DrawingConfiguration.Gray, certificateType == CertificateType.ACC ? this.DrawingConfiguration.PenWidth : this.DrawingConfiguration.CtrPenWidth);
+                var lightGrayPen = new Pen(this.DrawingConfiguration.Gray, certificateType == CertificateType.Acc ? this.DrawingConfiguration.PenWidth : this.DrawingConfiguration.CtrPenWidth);
                 // Radius is a tenth of the drawing width, or zero when hidden; with width 400 it
                 // is 40 pixels.
                 var centerCircleRadius = (hideCenterReading ? 0 : 1) * this.DrawingConfiguration.DrawingWidth / 10;
@@ -113,7 +113,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
                 // The background is filled white first because a new Bitmap starts transparent.
                 g.FillRectangle(whiteBrush, 0, 0, this.DrawingConfiguration.Width, this.DrawingConfiguration.Height);
 
-                if (certificateType == CertificateType.ACC)
+                if (certificateType == CertificateType.Acc)
                 {
                     this.DrawEccentricityForAcc(g, lightGrayPen, data, ignoreTolerance, centerCircleRadius);
                 }

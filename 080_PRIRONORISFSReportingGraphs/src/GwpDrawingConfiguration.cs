@@ -1,4 +1,3 @@
-using PRIRONOR.ISFS.Reporting.Core;
 using System;
 
 namespace PRIRONOR.ISFS.Reporting.Graphs
