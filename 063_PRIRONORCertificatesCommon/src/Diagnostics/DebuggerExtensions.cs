@@ -12,6 +12,16 @@ namespace PRIRONOR.Certificates.Common.Diagnostics
     {
     }
 
+    /// <summary>
+    /// Marks a property whose value GetDebuggerDisplay shows through the value's own member named
+    /// by Value (e.g. its DebuggerDisplay) instead of its ToString.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class DebuggerDisplayIncludeAttribute : Attribute
+    {
+        public string Value { get; set; }
+    }
+
     public static class DebuggerExtensions
     {
         /// <summary>
@@ -35,6 +45,13 @@ namespace PRIRONOR.Certificates.Common.Diagnostics
                     object value;
                     try { value = p.GetValue(obj); }
                     catch (Exception ex) { value = ex.GetType().Name; }
+                    var include = p.GetCustomAttribute<DebuggerDisplayIncludeAttribute>();
+                    if (value != null && !string.IsNullOrEmpty(include?.Value))
+                    {
+                        var member = value.GetType().GetProperty(include.Value,
+                            BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (member != null) value = member.GetValue(value);
+                    }
                     return p.Name + ": " + (value ?? "null");
                 });
             return string.Join(", ", parts);

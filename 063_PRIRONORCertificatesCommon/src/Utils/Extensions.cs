@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.Models;
 
@@ -132,6 +133,30 @@ namespace PRIRONOR.Certificates.Common.Utils
             }
             var document = new XmlDocument();
             document.LoadXml(sb.ToString());
+            return document;
+        }
+
+        /// <summary>
+        /// The object as XML, written as T where T is a class (an interface cannot be written by
+        /// XmlSerializer, so then as the object's own type).
+        /// </summary>
+        public static XDocument XmlSerialize<T>(this object source)
+        {
+            return source.XmlSerialize(typeof(T).IsInterface || typeof(T).IsAbstract ? source.GetType() : typeof(T));
+        }
+
+        public static XDocument XmlSerialize(this object source)
+        {
+            return source.XmlSerialize(source.GetType());
+        }
+
+        private static XDocument XmlSerialize(this object source, Type type)
+        {
+            var document = new XDocument();
+            using (var writer = document.CreateWriter())
+            {
+                new XmlSerializer(type).Serialize(writer, source);
+            }
             return document;
         }
 
