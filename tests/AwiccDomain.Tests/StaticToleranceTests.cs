@@ -1,9 +1,9 @@
-using Castle.MicroKernel.Registration;
+using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Resolvers.SpecializedResolvers;
 using Castle.Windsor;
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
-using PRIRONOR.Certificates.Shared.Domain.Services;
+using PRIRONOR.Certificates.Shared.Windsor.Installers;
 using Xunit;
 
 namespace AwiccDomain.Tests
@@ -16,11 +16,13 @@ namespace AwiccDomain.Tests
     {
         private static IAwiccStaticToleranceService Resolve()
         {
-            // As the program's start does: collections resolve to every registered component.
+            // As the program's start and the AWICC module installer do: typed factories and
+            // collections, the shared installer (its IDependencyProvider factory hands the rounding
+            // rule sets their dependencies), then the domain.
             var container = new WindsorContainer();
+            container.AddFacility<TypedFactoryFacility>();
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IDependencyProvider>().Instance(new ContainerProvider(container)));
-            container.Install(new DomainInstaller());
+            container.Install(new SharedInstaller(), new DomainInstaller());
             return container.Resolve<IAwiccStaticToleranceService>();
         }
 
@@ -44,15 +46,6 @@ namespace AwiccDomain.Tests
             Assert.Null(tolerances.GetTolerance("XI_0_1", "OimlInitial", 1000m, 0.1m, false, false));
             Assert.Null(tolerances.GetTolerance("XI_0_1", "NistAcceptance", 1000m, 0.1m, true, true));
             Assert.Null(tolerances.GetTolerance("XI_0_1", "OimlInitial", 1000m, null, true, true));
-        }
-
-        private sealed class ContainerProvider : IDependencyProvider
-        {
-            private readonly IWindsorContainer _container;
-
-            public ContainerProvider(IWindsorContainer container) => _container = container;
-
-            public T Resolve<T>() => _container.Resolve<T>();
         }
     }
 }
