@@ -1,0 +1,12 @@
+namespace PRIRONOR.Certificates.Common.Behaviors.Reporting
+{
+    using System;
+
+    /// <summary>
+    ///     Omits data collection down the branch of the marked property.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class OmitDataCollectionDrillAttribute : Attribute
+    {
+    }
+}
