@@ -9,8 +9,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
-using static PRIRONOR.Certificates.Common.Errors.TestingErrors.TestingErrors;
-using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationExtensions;
+using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.ValidationExtensions;
 
 namespace PRIRONOR.Certificates.TCC.Domain.Certificate.Specifications
 {
