@@ -8,6 +8,7 @@ using Castle.Core;
 using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.USP.Models.Eccentricity;
@@ -276,25 +277,25 @@ namespace PRIRONOR.Certificates.USP.Models
             {
                 // A side is filled unless only the other side was performed; e.g. AsFound-only
                 // leaves every AsLeft result as NotSet.
-                if (this.OptionsPerformed != UniqueOption.AsLeft)
+                if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
                     this.AccuracySummary.AsFoundEccentricityResult = this.Eccentricity.EccentricityTest.AsFoundDeviationResult;
-                if (this.OptionsPerformed != UniqueOption.AsFound)
+                if (this.OptionsPerformed != UniqueOption.AsFoundOnly)
                     this.AccuracySummary.AsLeftEccentricityResult = this.Eccentricity.EccentricityTest.AsLeftDeviationResult;
             }
 
             if (this.SelectedAccuracyTests.Contains(Test.ErrorOfIndication))
             {
-                if (this.OptionsPerformed != UniqueOption.AsLeft)
+                if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
                     this.AccuracySummary.AsFoundErrorOfIndicationResult = this.ErrorOfIndication.ErrorOfIndicationTest.AsFoundToleranceResult;
-                if (this.OptionsPerformed != UniqueOption.AsFound)
+                if (this.OptionsPerformed != UniqueOption.AsFoundOnly)
                     this.AccuracySummary.AsLeftErrorOfIndicationResult = this.ErrorOfIndication.ErrorOfIndicationTest.AsLeftToleranceResult;
             }
 
             if (this.SelectedAccuracyTests.Contains(Test.Sensitivity))
             {
-                if (this.OptionsPerformed != UniqueOption.AsLeft)
+                if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
                     this.AccuracySummary.AsFoundSensitivityResult = this.Sensitivity.SensitivityTest.AsFound.DeviationResult;
-                if (this.OptionsPerformed != UniqueOption.AsFound)
+                if (this.OptionsPerformed != UniqueOption.AsFoundOnly)
                     this.AccuracySummary.AsLeftSensitivityResult = this.Sensitivity.SensitivityTest.AsLeft.DeviationResult;
             }
             else
@@ -303,9 +304,9 @@ namespace PRIRONOR.Certificates.USP.Models
                 // result. That reading's AsFound/AsLeft point must exist for each side performed,
                 // and Readings must not be empty, or last - 1 is -1.
                 int last = this.ErrorOfIndication.ErrorOfIndicationTest.Readings.Count;
-                if (this.OptionsPerformed != UniqueOption.AsLeft)
+                if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
                     this.AccuracySummary.AsFoundSensitivityResult = this.ErrorOfIndication.ErrorOfIndicationTest.Readings[last - 1].AsFound.ToleranceResult;
-                if (this.OptionsPerformed != UniqueOption.AsFound)
+                if (this.OptionsPerformed != UniqueOption.AsFoundOnly)
                     this.AccuracySummary.AsLeftSensitivityResult = this.ErrorOfIndication.ErrorOfIndicationTest.Readings[last - 1].AsLeft.ToleranceResult;
             }
         }

@@ -91,7 +91,7 @@ namespace PRIRONOR.Certificates.USP.Models
         /// </summary>
         public override void VerifyChanges(System.ComponentModel.INotifyPropertyChanged viewModel)
         {
-            var changeComparerFactory = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Common.Models.IChangeComparerFactory>();
+            var changeComparerFactory = CommonServiceLocator.ServiceLocator.Current.GetInstance<Common.Models.IChangeComparerFactory>();
             var comparer = changeComparerFactory.CreateComparer<System.ComponentModel.INotifyPropertyChanged, UspSpecificationData>();
             if (comparer.Compare(viewModel, this) == true)
                 ShouldUse = false;

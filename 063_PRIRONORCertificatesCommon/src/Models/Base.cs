@@ -57,7 +57,11 @@ public enum CalibrationWeightSetType
 		[StringValue("Temperature Sensor")] TemperatureSensor = 25,
 		[StringValue("Resistor Box")] ResistorBox = 26,
 		[StringValue("Digital Multimeter")] DigitalMultimeter = 27,
-		[StringValue("Generator Interface Tester")] GeneratorInterfaceTester = 28
+		[StringValue("Generator Interface Tester")] GeneratorInterfaceTester = 28,
+		[StringValue("Riser")] Riser = 29,
+		[StringValue("Stacker")] Stacker = 30,
+		[StringValue("Lifting Kit")] LiftingKit = 31,
+		[StringValue("Other")] Other = 32
 	}
 
 	/// <summary>
@@ -431,6 +435,8 @@ public enum IndicationResult
     Warn,
     Invalid,
     Fail,
+    /// <summary>No result entered yet.</summary>
+    NotSet,
 }
 
 /// <summary>
@@ -451,7 +457,9 @@ public enum IndicationResult
 	public enum RangeOption
 	{
 		FinestRange,
-		CoarsestRange
+		CoarsestRange,
+		/// <summary>No range asked for: range look-ups fall back to the finest.</summary>
+		None
 	}
 
 	public enum RangeType

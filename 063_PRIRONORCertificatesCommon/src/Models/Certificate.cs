@@ -17,6 +17,9 @@ namespace PRIRONOR.Certificates.Common.Models
     [Serializable]
     public abstract class Certificate : ICertificate
     {
+        /// <summary>XML namespace of the attributes a certificate writes on its root (e.g. modelVersion).</summary>
+        public const string EmCertificateNameSpace = "http://www.vendor.example/em/certificate";
+
         private List<Screen> _screens = new List<Screen>();
 
         public virtual string DefaultServiceProvider { get; set; }

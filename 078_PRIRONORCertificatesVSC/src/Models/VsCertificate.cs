@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using Castle.Core;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.VSC.Calculations;
@@ -576,7 +577,7 @@ namespace PRIRONOR.Certificates.VSC.Models
                 Specification.SuspensionLinkCondition = ScaleConditionReport.SuspensionLinkCondition;
                 Specification.HydraulicLineCondition = ScaleConditionReport.HydraulicLineCondition;
                 Specification.MechanicalPivotCondition = ScaleConditionReport.MechanicalPivotCondition;
-                Specification.IndicatorCondition = ScaleConditionReport.IndicatorCondition;
+                Specification.IndicatorCondition = (OptionalGeneralConditionOptions?)ScaleConditionReport.IndicatorCondition;
             }
         }
 
