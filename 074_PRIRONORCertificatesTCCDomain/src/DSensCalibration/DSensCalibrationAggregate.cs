@@ -12,7 +12,6 @@ using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Extensions;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Services;
-using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Services.TestResultCalculationService.Calculators;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects.Calculations;
 using PRIRONOR.Certificates.TCC.Domain.Extensions;

@@ -7,7 +7,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Extensions;
-using PRIRONOR.Certificates.Shared.ValueObjects;
+using MediatR;
 using PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Candidates;
 using System.Diagnostics.CodeAnalysis;
 

@@ -1,6 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.Common.Domain.Hardware.Specifications;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -23,7 +23,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Aggregates
 
         public static readonly string UsedEquipmentName = "Generator Interface Calibration";
 
-        public static readonly ComponentType ComponentType = ComponentType.CoulometerElectrolytic;
+        public static readonly ComponentType ComponentType = ComponentType.CoulometerBoard;
 
         public CoulometerBoardTestSelection TestSelection { get; private set; }
 

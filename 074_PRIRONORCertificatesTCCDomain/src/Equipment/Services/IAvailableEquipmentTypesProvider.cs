@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Services
+{
+    /// <summary>Provides the kinds of test equipment a TCC certificate can use.</summary>
+    public interface IAvailableEquipmentTypesProvider
+    {
+        IEnumerable<EquipmentType> GetTypes();
+    }
+}
