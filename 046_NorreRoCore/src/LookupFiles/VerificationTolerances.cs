@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+using NorreRo.Core.Common;
+using NorreRo.Core.Processes.Implementations;
+using PRIRONOR.Certificates.Common.Models;
+
+namespace NorreRo.Core.LookupFiles
+{
+    /// <summary>
+    /// Maximum permissible error multipliers (in verification intervals e) by specification, device
+    /// class and load band (in e), read from LookupFiles\VerificationTolerances.xml.
+    /// </summary>
+    [XmlRoot("VerificationTolerances", Namespace = "", IsNullable = false)]
+    public class VerificationTolerances : LookupFilesDeserilizer<VerificationTolerances>
+    {
+        [XmlElement("Tolerance", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public List<VerificationTolerance> Tolerances { get; set; } = new List<VerificationTolerance>();
+
+        /// <summary>The multiplier of the band that holds m; throws when the file lists no such band.</summary>
+        public static double GetMultiplier(double m, string className, Specification specification) =>
+            Rows(className, specification)
+                .First(x => Match(x.LowerValueSpecified ? x.LowerValue : (double?)null, x.InclusiveLowerValue,
+                                  x.UpperValueSpecified ? x.UpperValue : (double?)null, x.InclusiveUpperValue, m))
+                .Multiplier;
+
+        public static double GetMultiplier(double m, string className, string specificationName) =>
+            GetMultiplier(m, className, (Specification)Enum.Parse(typeof(Specification), specificationName, true));
+
+        /// <summary>
+        /// The loads where the error limit of the device's class changes: each band's upper bound
+        /// (in e) times the device's e, ascending.
+        /// </summary>
+        public static IList<double> GetVerificationPoints(IWeighingCertificate<ICertificateCustomer, ICertificateWeighingDevice, IWeighingSpecificationData> certificate)
+        {
+            var e = certificate.Device.GetReadability(0d);
+            return Instance.Tolerances
+                .Where(x => string.Equals(x.Class, certificate.Device.Class, StringComparison.OrdinalIgnoreCase) && x.UpperValueSpecified)
+                .Select(x => x.UpperValue * e)
+                .Distinct()
+                .OrderBy(x => x)
+                .ToList();
+        }
+
+        private static IEnumerable<VerificationTolerance> Rows(string className, Specification specification) =>
+            Instance.Tolerances.Where(x => x.Specification == specification &&
+                                           string.Equals(x.Class, className, StringComparison.OrdinalIgnoreCase));
+    }
+
+    public class VerificationTolerance
+    {
+        [XmlAttribute]
+        public Specification Specification { get; set; }
+
+        [XmlAttribute]
+        public string Class { get; set; }
+
+        [XmlAttribute]
+        public double LowerValue { get; set; }
+
+        [XmlIgnore]
+        public bool LowerValueSpecified { get; set; }
+
+        [XmlAttribute]
+        public bool InclusiveLowerValue { get; set; }
+
+        [XmlAttribute]
+        public double UpperValue { get; set; }
+
+        [XmlIgnore]
+        public bool UpperValueSpecified { get; set; }
+
+        [XmlAttribute]
+        public bool InclusiveUpperValue { get; set; }
+
+        [XmlAttribute]
+        public double Multiplier { get; set; }
+    }
+}
