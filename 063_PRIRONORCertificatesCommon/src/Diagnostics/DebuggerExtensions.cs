@@ -33,6 +33,14 @@ namespace PRIRONOR.Certificates.Common.Diagnostics
         /// "Name: value, ..." over the public readable properties, skipping indexers, the
         /// DebuggerDisplay property itself and properties marked [DebuggerDisplayExclude].
         /// </summary>
+        /// <summary>
+        /// The display text of target, called on the object that shows it.
+        /// </summary>
+        public static string GetDebuggerDisplay(this object obj, object target)
+        {
+            return target.GetDebuggerDisplay();
+        }
+
         public static string GetDebuggerDisplay(this object obj)
         {
             if (obj == null) return "null";

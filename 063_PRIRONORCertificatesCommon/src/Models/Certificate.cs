@@ -22,6 +22,23 @@ namespace PRIRONOR.Certificates.Common.Models
 
         private List<Screen> _screens = new List<Screen>();
 
+        /// <summary>
+        /// The screen options shown for each performed option (see GetCurrentMappedOptions of
+        /// the certificates that use it); filled by InitializeUniqueOptionsToOptionsMapping.
+        /// </summary>
+        protected Dictionary<UniqueOption, IEnumerable<Options>> _uniqueOptionsToOptionsMapping;
+
+        protected void InitializeUniqueOptionsToOptionsMapping()
+        {
+            _uniqueOptionsToOptionsMapping = new Dictionary<UniqueOption, IEnumerable<Options>>
+            {
+                { UniqueOption.AsFoundOnly, new[] { Options.AsFound } },
+                { UniqueOption.AsLeftOnly, new[] { Options.AsLeft, Options.AsLeftOnly } },
+                { UniqueOption.AsFoundAndAsLeft, new[] { Options.AsFound, Options.AsLeft } },
+                { UniqueOption.None, new Options[0] }
+            };
+        }
+
         public virtual string DefaultServiceProvider { get; set; }
         public virtual string Name { get; set; }
         public virtual string Code { get; set; }
