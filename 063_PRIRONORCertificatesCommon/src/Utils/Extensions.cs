@@ -160,6 +160,21 @@ namespace PRIRONOR.Certificates.Common.Utils
             return document;
         }
 
+        /// <summary>
+        /// A deep copy through an XML round trip of the object's own type, so later changes to
+        /// the source do not reach the copy.
+        /// </summary>
+        public static object ObjectClone(this object source)
+        {
+            var serializer = new XmlSerializer(source.GetType());
+            using (var stream = new MemoryStream())
+            {
+                serializer.Serialize(stream, source);
+                stream.Position = 0;
+                return serializer.Deserialize(stream);
+            }
+        }
+
         public static object Deserialize(this XmlNode node, Type type)
         {
             using (var reader = new XmlNodeReader(node))
