@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Common.Interfaces;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
@@ -380,7 +379,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         {
             // Uncertainty always uses the readability of the first range, whatever loads were
             // tested.
-            var readability = Device.GetReadability(RangeOption.First);
+            var readability = Device.GetReadability(RangeOption.FinestRange);
             List<string> classifications;
 
             var eccentricityTest = Eccentricity.Test;
@@ -402,7 +401,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
 
             // As-left uncertainty is computed only on the second pass. On the first pass
             // UncertaintyAsLeft keeps any earlier value.
-            if (option == Options.Second)
+            if (option == Options.AsLeft)
             {
                 // as left
                 var eccentricityReadingsAsLeft = eccentricityTest.UseMidSpanPositions || eccentricityTest.UseSectionPositions
@@ -670,7 +669,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
                 // first pass and the as-left load on the second.
                 Specification.EccentricityTestPoints.Add(new TestLoadSpecificationData
                 {
-                    TestLoad = CurrentOption == Options.First ? rr.TestLoadAsFound : rr.TestLoadAsLeft,
+                    TestLoad = CurrentOption == Options.AsFound ? rr.TestLoadAsFound : rr.TestLoadAsLeft,
                     TestPoint = rr.Position,
                     Tolerance = rr.Tolerance,
                 });

@@ -78,14 +78,14 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.Eccentricity
             ReadingAsFound = new NumberDisplay();
             DeviationAsFound = new NumberDisplay();
             ToleranceAsFound = new NumberDisplay();
-            ResultAsFound = IndicationResult.NotDefined;
+            ResultAsFound = IndicationResult.NotSet;
             DeltaLAsLeft = new NumberDisplay();
             SubstitutionLoadAsLeft = new NumberDisplay();
             SubstitutionLoadRoundedAsLeft = new NumberDisplay();
             ReadingAsLeft = new NumberDisplay();
             DeviationAsLeft = new NumberDisplay();
             ToleranceAsLeft = new NumberDisplay();
-            ResultAsLeft = IndicationResult.NotDefined;
+            ResultAsLeft = IndicationResult.NotSet;
         }
         public int PointNumber { get; set; }                                           //test point number
         public bool IsSUBLoad { get; set; }                                           //Defines if we are using the above SUB weights

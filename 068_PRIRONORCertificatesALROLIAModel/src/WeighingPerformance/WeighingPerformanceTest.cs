@@ -23,8 +23,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.WeighingPerformance
                     TestPoints.All(
                         testpoint =>
                             (testpoint.AsLeft != null
-                                ? testpoint.AsLeft.Result != IndicationResult.Failed
-                                : testpoint.AsFound.Result != IndicationResult.Failed));
+                                ? testpoint.AsLeft.Result != IndicationResult.Fail
+                                : testpoint.AsFound.Result != IndicationResult.Fail));
             }
         }
 
