@@ -10,6 +10,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
+using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities
 {

@@ -6,6 +6,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration.Ser
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Shared.Types;
+using WeightSystem = PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ValueObjects.Enums.WeightSystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;
