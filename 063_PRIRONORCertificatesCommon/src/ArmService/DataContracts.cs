@@ -14,6 +14,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public long CustomerId { get; set; }
         [DataMember] public Customer Customer { get; set; }
         [DataMember] public string ModelType { get; set; }
+        /// <summary>The dimensioner's configured sizes and speed; null for other devices.</summary>
+        [DataMember] public DeviceDimensioningConfiguration DimensioningConfiguration { get; set; }
         [DataMember] public string ModelName { get; set; }
         /// <summary>True when the model is a generic one rather than a catalogue model.</summary>
         [DataMember] public bool IsGenericModel { get; set; }
@@ -262,6 +264,24 @@ namespace PRIRONOR.Certificates.Common.ArmService
     /// <summary>
     /// Box dimensions as the service stores them (the service spells the height "Heigth").
     /// </summary>
+    /// <summary>
+    /// The configuration a dimensioner is registered with: object size limits, readability and
+    /// tolerance per axis, and its conveyor speed.
+    /// </summary>
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class DeviceDimensioningConfiguration
+    {
+        [DataMember] public string Type { get; set; }
+        [DataMember] public Models.Dimension Tolerance { get; set; }
+        [DataMember] public Models.Dimension MinObjectSize { get; set; }
+        [DataMember] public Models.Dimension MaxObjectSize { get; set; }
+        [DataMember] public Models.Dimension Readability { get; set; }
+        [DataMember] public string UnitOfMeasure { get; set; }
+        [DataMember] public double? MaxConveyorSpeed { get; set; }
+        [DataMember] public string ConveyorSpeedUnitOfMeasure { get; set; }
+    }
+
     [Serializable]
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
     public class Dimension

@@ -437,6 +437,10 @@ public enum IndicationResult
     Fail,
     /// <summary>No result entered yet.</summary>
     NotSet,
+    /// <summary>A reading not taken yet / taken, before it is judged.</summary>
+    NotCollected,
+    Collected,
+    NotApplicable,
 }
 
 /// <summary>

@@ -1,4 +1,4 @@
-namespace PRIRONOR.Certificates.Common.Behaviors.Reporting
+namespace PRIRONOR.Certificates.Common.Models.Reporting
 {
     using System;
 
