@@ -31,8 +31,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate.Validators
             // are not reached.
             var tokens = certificateId?.Split('-') ?? Array.Empty<string>();
             return Task.FromResult(ValidationStateBuilder.Pure().
-                AppendErrors(certificateId.AutoRequireArgument(requestedPropertyPathString: "certificateId").NotNull().Errors).
-                AppendErrors(tokens.RequireArgument(requestedPropertyPathString: "certificateId").MustHaveExactlyElements(4)
+                AppendErrors(certificateId.AutoRequireArgument(argName: "certificateId").NotNull().Errors).
+                AppendErrors(tokens.RequireArgument(argName: "certificateId").MustHaveExactlyElements<string[], string>(4)
                     .Must(tokens => string.Equals(tokens[0], technician, StringComparison.OrdinalIgnoreCase),
                         $"Incorrect technician id Certificate Id: {certificateId}")
                     .Must(tokens => tokens[1].Length == 3 && int.TryParse(tokens[1], out _),

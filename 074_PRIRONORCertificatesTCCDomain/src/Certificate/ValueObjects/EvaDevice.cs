@@ -84,8 +84,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects
             // Empty model and serial errors are collected together, and the model name must also
             // appear in one of the two lists; a null model name fails both checks.
             return ValidationStateBuilder.Pure().
-                AppendErrors(candidate.ModelName.AutoRequireArgument(requestedPropertyPathString: "candidate.ModelName").NotNullOrEmpty().Errors).
-                AppendErrors(candidate.SerialNumber.AutoRequireArgument(requestedPropertyPathString: "candidate.SerialNumber").NotNullOrEmpty().Errors).
+                AppendErrors(candidate.ModelName.AutoRequireArgument(argName: "candidate.ModelName").NotNullOrEmpty().Errors).
+                AppendErrors(candidate.SerialNumber.AutoRequireArgument(argName: "candidate.SerialNumber").NotNullOrEmpty().Errors).
                 Ensure(VolumetricModelNames.Concat(CoulometricModelNames).Contains(candidate.ModelName), DeviceErrors.ModelNameIsInvalid(candidate.ModelName));
         }
 

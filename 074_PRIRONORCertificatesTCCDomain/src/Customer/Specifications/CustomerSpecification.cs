@@ -30,27 +30,27 @@ namespace PRIRONOR.Certificates.TCC.Domain.Customer.Specifications
                 .AppendErrors(CustomerId.Validate(candidate.CustomerId))
                 .AppendErrors(candidate.Names
                     .AutoRequireArgument()
-                    .MustHaveElementsInRange(min: 1, max: 4)
+                    .MustHaveElementsInRange<System.Collections.ObjectModel.ReadOnlyCollection<string>, string>(min: 1, max: 4)
                     .Errors)
                 .AppendErrors(candidate.Addresses
                     .AutoRequireArgument()
-                    .MustHaveElementsInRange(min: 1, max: 5)
+                    .MustHaveElementsInRange<System.Collections.ObjectModel.ReadOnlyCollection<string>, string>(min: 1, max: 5)
                     .Errors)
                 .AppendErrors(candidate.City
                     .AutoRequireArgument()
-                    .NotLongerThan(length: 50)
+                    .NotLongerThan(limit: 50)
                     .Errors)
                 .AppendErrors(candidate.PostalCode
                     .AutoRequireArgument()
-                    .NotLongerThan(length: 50)
+                    .NotLongerThan(limit: 50)
                     .Errors)
                 .AppendErrors(candidate.StateProvince
                     .AutoRequireArgument()
-                    .NotLongerThan(length: 50)
+                    .NotLongerThan(limit: 50)
                     .Errors)
                 .AppendErrors(candidate.Country
                     .AutoRequireArgument()
-                    .NotLongerThan(length: 50)
+                    .NotLongerThan(limit: 50)
                     .Errors);
 
             return validator;

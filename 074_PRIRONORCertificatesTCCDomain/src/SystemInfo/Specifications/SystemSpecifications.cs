@@ -62,7 +62,7 @@ public class SystemSpecifications : ISpecification<SystemDeviceCandidate>, ISpec
             .AppendErrorsIf(
                 candidate.BuretteDrives is not null, 
                 _ => candidate.BuretteDrives.AutoRequireArgument()
-                    .MustHaveUpToElements(
+                    .MustHaveUpToElements<IReadOnlyCollection<DeviceId>, DeviceId>(
                         limit: BuretteDriveSystemModel.Limit,
                         errorCode: DeviceErrors.BuretteDriveLimitCode
                     )
@@ -71,7 +71,7 @@ public class SystemSpecifications : ISpecification<SystemDeviceCandidate>, ISpec
             .AppendErrorsIf(
                 candidate.DSenses is not null, 
                 _ => candidate.DSenses.AutoRequireArgument()
-                    .MustHaveUpToElements(
+                    .MustHaveUpToElements<IReadOnlyCollection<DeviceId>, DeviceId>(
                         limit: DSensSystemModel.Limit,
                         errorCode: DeviceErrors.DSensLimitCode
                     )
@@ -81,7 +81,7 @@ public class SystemSpecifications : ISpecification<SystemDeviceCandidate>, ISpec
                 candidate.DSenses is not null
                 && candidate.BuretteDrives is not null, 
                 _ => candidate.BuretteDrives.Union( candidate.DSenses ).AutoRequireArgument()
-                        .MustHaveAtLeastElements(
+                        .MustHaveAtLeastElements<IEnumerable<DeviceId>, DeviceId>(
                             limit: 1,
                             errorCode: DeviceErrors.AtLeastOneDeviceIsRequiredCode
                         )
