@@ -4,6 +4,7 @@ using NorreRo.Core.Models;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -3,6 +3,7 @@ using FluentValidation;
 using ISFS.WPF.Core;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -6,6 +6,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using NorreRo.Core.Extensions;
 using NorreRo.Core.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels
 {

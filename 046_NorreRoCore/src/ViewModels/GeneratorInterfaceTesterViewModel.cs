@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -6,6 +6,7 @@ using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels
 {
@@ -27,7 +28,7 @@ namespace NorreRo.Core.ViewModels
                                          //if we change the nominal value or unit we need to treat as optional 
                                          if (i.NominalValue == 1 && 
                                              i.NominalUnitOfMeasure == 
-                                             ElectricResistanceUnit.kOhm.GetStringValue())
+                                             ElectricResistanceUnit.KiloOhm.GetStringValue())
                                          {
                                              i.IsOptional = true;
                                          }                                         
@@ -55,9 +56,9 @@ namespace NorreRo.Core.ViewModels
             Details = new ObservableCollection<CalibrationResistorItemViewModel>
                       {
                           new CalibrationResistorItemViewModel(this, 1, 9.09, ElectricResistanceUnit.Ohm, ElectricResistanceUnit.Ohm, false),
-                          new CalibrationResistorItemViewModel(this, 2, 1, ElectricResistanceUnit.kOhm, ElectricResistanceUnit.Ohm, true),
-                          new CalibrationResistorItemViewModel(this, 3, 10, ElectricResistanceUnit.kOhm, ElectricResistanceUnit.Ohm, false),
-                          new CalibrationResistorItemViewModel(this, 4, 100, ElectricResistanceUnit.kOhm, ElectricResistanceUnit.kOhm, false)
+                          new CalibrationResistorItemViewModel(this, 2, 1, ElectricResistanceUnit.KiloOhm, ElectricResistanceUnit.Ohm, true),
+                          new CalibrationResistorItemViewModel(this, 3, 10, ElectricResistanceUnit.KiloOhm, ElectricResistanceUnit.Ohm, false),
+                          new CalibrationResistorItemViewModel(this, 4, 100, ElectricResistanceUnit.KiloOhm, ElectricResistanceUnit.KiloOhm, false)
                       };
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels
 {

@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.Common.Exceptions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels
 {
@@ -40,9 +41,9 @@ namespace NorreRo.Core.ViewModels
             // A new kit starts with seven resistors, 150 kOhm down to 3 Ohm, ordered 1 to 7.
             Details = new ObservableCollection<CalibrationResistorItemViewModel>
                               {
-                                  new CalibrationResistorItemViewModel(this, 1, 150, ElectricResistanceUnit.kOhm, ElectricResistanceUnit.Ohm, false),
-                                  new CalibrationResistorItemViewModel(this, 2, 50, ElectricResistanceUnit.kOhm, ElectricResistanceUnit.Ohm, false),
-                                  new CalibrationResistorItemViewModel(this, 3, 5, ElectricResistanceUnit.kOhm, ElectricResistanceUnit.Ohm, false),
+                                  new CalibrationResistorItemViewModel(this, 1, 150, ElectricResistanceUnit.KiloOhm, ElectricResistanceUnit.Ohm, false),
+                                  new CalibrationResistorItemViewModel(this, 2, 50, ElectricResistanceUnit.KiloOhm, ElectricResistanceUnit.Ohm, false),
+                                  new CalibrationResistorItemViewModel(this, 3, 5, ElectricResistanceUnit.KiloOhm, ElectricResistanceUnit.Ohm, false),
                                   new CalibrationResistorItemViewModel(this, 4, 500, ElectricResistanceUnit.Ohm, ElectricResistanceUnit.Ohm, false),
                                   new CalibrationResistorItemViewModel(this, 5, 50, ElectricResistanceUnit.Ohm, ElectricResistanceUnit.Ohm, false),
                                   new CalibrationResistorItemViewModel(this, 6, 10, ElectricResistanceUnit.Ohm, ElectricResistanceUnit.Ohm, false),

@@ -23,7 +23,7 @@ namespace NorreRo.Core.ViewModels {
         public const int MinEqNumberLength = 1;
         public const int MaxEqNumberLength = 50;
 
-        public const WeightUnit StoredUnitOfMeasure = WeightUnit.Kg;
+        public const WeightUnit StoredUnitOfMeasure = WeightUnit.KilloGram;
 
         private readonly WeightEquipment _equipment;
         private Severity? _cmvValidationSeverity;
@@ -45,7 +45,7 @@ namespace NorreRo.Core.ViewModels {
             }
         }
 
-        public bool IsOIMLWeightBasket => WeightSetType == PRIRONOR.Certificates.Common.Models.WeightSetType.OIMLWeightBasket.GetStringValue();
+        public bool IsOIMLWeightBasket => WeightSetType == PRIRONOR.Certificates.Common.Models.WeightSetType.OIML_WEIGHT_BASKET.GetStringValue();
 
         private ObservableCollection<WeightSetDetailViewModel> m_details;
 
@@ -162,7 +162,7 @@ namespace NorreRo.Core.ViewModels {
             CertificateNumber = CertificateNumber.Left(MaxCertNumberLength);
             EquipmentNumber = EquipmentNumber.Left(MaxEqNumberLength);
             AvailableNominals = new ObservableCollection<NominalDisplayViewModel>();
-            EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType.Weight.GetStringValue();
+            EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType.WeightSet.GetStringValue();
             _equipment = new WeightEquipment(equipment);
             // Details are loaded on demand so the loop below always has a list to iterate.
             if (_equipment.Details == null)
@@ -204,7 +204,7 @@ namespace NorreRo.Core.ViewModels {
             PRIRONOR.Certificates.Common.ArmService.EquipmentType serviceEquipmentType,
             bool editingLocked
         ) : base(viewModel, serviceEquipmentType, !editingLocked) {
-            EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType.Weight.GetStringValue();
+            EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType.WeightSet.GetStringValue();
             IsCustom = isCustom;
             AvailableNominals = new ObservableCollection<NominalDisplayViewModel>();
             Details = new ObservableCollection<WeightSetDetailViewModel>();

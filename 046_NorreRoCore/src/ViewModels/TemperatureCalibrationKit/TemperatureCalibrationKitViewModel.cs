@@ -9,6 +9,7 @@ using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Common.ArmService;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
 
 namespace NorreRo.Core.ViewModels.TemperatureCalibrationKit
 {
