@@ -127,7 +127,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         /// A property that builds a new error on every read.
         /// </summary>
         public static ValidationError SpeedTypeCannotBeChanged
-            => ValidationError.Create(nameof(Shared.Domain.CertificateDevice.ConfiguredSpeedNotInSpeedUnits), null, SpeedTypeCannotBeChangedError, null, ErrorSeverity.Error);
+            => ValidationError.Create(nameof(ReadModels.DeviceReadModel.ConfiguredSpeedNotInSpeedUnits), null, SpeedTypeCannotBeChangedError, null, ErrorSeverity.Error);
     }
 
     static class DeviceErrorsExtensions
