@@ -19,7 +19,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain
         /// Starts at Left because the CertificateStages setter rejects any value without the Left
         /// flag.
         /// </summary>
-        private CertificateStages _certificateStages = CertificateStages.Left;
+        private CertificateStages _certificateStages = CertificateStages.AsLeft;
 
         private string _certificateCode;
 
@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain
             }
 
             CertificateId = certificateId;
-            State = CertificateState.Pending;
+            State = CertificateState.InProgress;
             Tests = tests ?? throw new ArgumentNullException(nameof(tests));
         }
 
@@ -103,7 +103,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain
 
                 // Left must always be included. For example, Left|Found is accepted, while Found
                 // alone throws.
-                if (!value.HasFlag(CertificateStages.Left))
+                if (!value.HasFlag(CertificateStages.AsLeft))
                 {
                     throw new DomainValidationException("As Left is required");
                 }
@@ -118,7 +118,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain
 
         public void Finish()
         {
-            State = CertificateState.Completed;
+            State = CertificateState.Finished;
         }
 
         public void Cancel()

@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.AWICC.SharedTypes
             return unchecked((((LaneNo * 397) ^ ConveyorNo) * 397) ^ RangeNo);
         }
 
-        public static explicit operator ConveyorId(RangeId range)
+        public static implicit operator ConveyorId(RangeId range)
         {
             // This goes through the ConveyorId constructor, so converting Empty throws
             // ArgumentOutOfRangeException.

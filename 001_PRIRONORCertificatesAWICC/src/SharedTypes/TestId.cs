@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.AWICC.SharedTypes
     /// A static test is a range plus a certificate stage. When compared with a RangeId, only the
     /// range counts and the stage is ignored.
     /// </summary>
-    public struct StaticTestId : IEquatable<StaticTestId>, IEquatable<RangeId>
+    public struct StaticTestId : IEquatable<StaticTestId>, IEquatable<RangeId>, IComparable<StaticTestId>
     {
         public static readonly StaticTestId Empty = new StaticTestId(RangeId.Empty,0);
 
@@ -43,12 +43,20 @@ namespace PRIRONOR.Certificates.AWICC.SharedTypes
             return false;
         }
 
+        public int CompareTo(StaticTestId other)
+        {
+            var result = RangeId.LaneNo.CompareTo(other.RangeId.LaneNo);
+            if (result == 0) result = RangeId.ConveyorNo.CompareTo(other.RangeId.ConveyorNo);
+            if (result == 0) result = RangeId.RangeNo.CompareTo(other.RangeId.RangeNo);
+            return result != 0 ? result : Stage.CompareTo(other.Stage);
+        }
+
         public override int GetHashCode()
         {
             return unchecked((RangeId.GetHashCode() * 397) ^ Stage.GetHashCode());
         }
 
-        public static explicit operator RangeId(StaticTestId test)
+        public static implicit operator RangeId(StaticTestId test)
         {
             return test.RangeId;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Castle.Core.Logging;
-using NorreRo.Engine.Exceptions;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.TD.Contracts.Clients;

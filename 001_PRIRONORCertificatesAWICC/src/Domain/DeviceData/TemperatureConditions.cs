@@ -16,12 +16,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
             // other unit leaves the range at 0.
             switch (units)
             {
-                case TemperatureUnitsOfMeasure.C:
+                case TemperatureUnitsOfMeasure.Celsius:
                     TemperatureRangeOnSite = temperatureRangeOnSite.RequireArgument(nameof(temperatureRangeOnSite))
                         .GreaterOrEqualTo(0)
                         .LessThanOrEqualTo(99);
                     break;
-                case TemperatureUnitsOfMeasure.F:
+                case TemperatureUnitsOfMeasure.Fahrenheit:
                     TemperatureRangeOnSite = temperatureRangeOnSite.RequireArgument(nameof(temperatureRangeOnSite))
                         .GreaterOrEqualTo(0)
                         .LessThanOrEqualTo(178);

@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
 
             switch (stage)
             {
-                    case CertificateStage.Undefined:
+                    case CertificateStage.None:
                         throw new ArgumentOutOfRangeException(nameof(stage));
 
                 case CertificateStage.AsFound:
@@ -86,7 +86,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
             ArticleDynamicTests articleDynamicTests;
             switch (stage)
             {
-                case CertificateStage.Undefined:
+                case CertificateStage.None:
                     throw new ArgumentOutOfRangeException(nameof(stage));
 
                 case CertificateStage.AsFound:

@@ -15,6 +15,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Certificate.Commands
         public string ServiceProvider { get; set; }
         public string ServiceOrder { get; set; } 
 
-        public Device ArmDevice { get; set; }
+        public PRIRONOR.Certificates.Common.ArmService.Device ArmDevice { get; set; }
     }
 }

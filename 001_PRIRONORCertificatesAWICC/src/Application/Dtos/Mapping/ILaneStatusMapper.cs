@@ -9,6 +9,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Dtos.Mapping
    /// </summary>
    public interface ILaneStatusMapper
    {
-      CombinedLaneTestsStatus Map(Tests source, int laneNo, CertificateStage stage);
+      CombinedLaneTestsStatus Map(Domain.TestsData.Tests source, int laneNo, CertificateStage stage);
    }
 }

@@ -4,14 +4,14 @@ using MediatR;
 namespace PRIRONOR.Certificates.AWICC.Application.ElectricalComponents.Queries
 {
     /// <summary>
-    /// Init-only properties, so a result can be set only while it is being created.
+    /// The IPC attribute values that the query handler fills in one by one.
     /// </summary>
     public class IpcAttributeValues
     {
-        public IReadOnlyCollection<string> Manufacturers { get; init; }
-        public IReadOnlyCollection<string> Models { get; init; }
-        public IReadOnlyCollection<string> OSes { get; init; }
-        public IReadOnlyCollection<string> OsRevisions { get; init; }
-        public IReadOnlyCollection<string> AppSoftVersions { get; init; }
+        public IReadOnlyCollection<string> Manufacturers { get; set; }
+        public IReadOnlyCollection<string> Models { get; set; }
+        public IReadOnlyCollection<string> OSes { get; set; }
+        public IReadOnlyCollection<string> OsRevisions { get; set; }
+        public IReadOnlyCollection<string> AppSoftVersions { get; set; }
     }
 }

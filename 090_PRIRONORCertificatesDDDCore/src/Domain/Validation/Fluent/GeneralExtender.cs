@@ -58,6 +58,14 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent
         }
 
         [DebuggerHidden]
+        public static ValidationObject<T> Must<T>(this ValidationObject<T> item, Predicate<T> predicate)
+        {
+            if (item == null) throw new ArgumentNullException(nameof(item));
+
+            return item.Must(predicate, ValidationError.Error(item.ArgName, $"{item.ArgName} is not valid", null));
+        }
+
+        [DebuggerHidden]
         public static ValidationObject<T> MustNot<T>(this ValidationObject<T> item, Predicate<T> predicate, ValidationError error)
         {
             if (item == null) throw new ArgumentNullException(nameof(item));

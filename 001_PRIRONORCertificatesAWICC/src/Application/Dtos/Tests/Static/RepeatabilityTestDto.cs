@@ -1,7 +1,6 @@
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Dto;
-using PRIRONOR.Certificates.Shared.Application.Repeatability.Extensions;
 using PRIRONOR.Certificates.Shared.Domain.Repeatability;
 using PRIRONOR.Certificates.Shared.Types;
 using System;

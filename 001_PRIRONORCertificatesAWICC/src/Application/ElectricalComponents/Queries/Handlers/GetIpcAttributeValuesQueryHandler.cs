@@ -33,7 +33,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.ElectricalComponents.Queries.H
             values.Models = await _ipcValuesProvider.GetModels(cancellationToken).ConfigureAwait(true);
             values.AppSoftVersions = await _ipcValuesProvider.GetApplicationSoftwareVersions(cancellationToken).ConfigureAwait(true);
             values.OSes = await _ipcValuesProvider.GetOperatingSystems(cancellationToken).ConfigureAwait(true);
-            values.OsRevisions = await _ipcValuesProvider.GetOperatingSystems(cancellationToken).ConfigureAwait(true);
+            values.OsRevisions = await _ipcValuesProvider.GetOperatingSystemsRevisions(cancellationToken).ConfigureAwait(true);
 
             return values;
         }

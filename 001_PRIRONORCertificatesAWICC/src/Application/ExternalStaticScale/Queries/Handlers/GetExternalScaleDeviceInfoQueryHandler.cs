@@ -1,6 +1,5 @@
 namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Queries.Handlers
 {
-    using Dtos.Features.ExternalScale;
     using Domain.TestsData.Static;
     using DDD.Core;
     using DDD.Core.Infrastructure;

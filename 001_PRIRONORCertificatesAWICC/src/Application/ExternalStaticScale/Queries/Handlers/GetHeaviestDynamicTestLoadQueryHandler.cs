@@ -1,7 +1,6 @@
 namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Queries.Handlers
 {
     using Application.Dtos.Tests.Dynamic;
-    using Dtos.Features.ExternalScale;
     using Domain.TestsData.Dynamic.Article;
     using DDD.Core.Infrastructure;
     using MediatR;

@@ -23,8 +23,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Dtos.Tests.Dynamic.Mapping
             // Any other target gives false.
             CreateMap<TestArticleCalibration, ArticleCalibrationDto>()
                 .ForMember(t => t.UseExternalScaleForCalibration,
-                           cfg => cfg.ResolveUsing(s => s.CalibrationTarget == TestArticleCalibrationTarget.ExternalScale))
-                .ForMember(x => x.TestLoad, cfg => cfg.ResolveUsing(s => weightItemsMapper.Map(s.TestLoad)));
+                           cfg => cfg.MapFrom(s => s.CalibrationTarget == TestArticleCalibrationTarget.ExternalScale))
+                .ForMember(x => x.TestLoad, cfg => cfg.MapFrom(s => weightItemsMapper.Map(s.TestLoad)));
         }
     }
 }

@@ -1,8 +1,6 @@
 using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Mapping;
 using PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Repeatability;
-using PRIRONOR.Certificates.Shared.Application.Repeatability.Extensions;
-using PRIRONOR.Certificates.Shared.TDContract.Common;
 using System;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Dtos.Tests.Static.Mapping

@@ -5,7 +5,7 @@ using PRIRONOR.Certificates.AWICC.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared;
 using NorreRo.Common.Domain.Services;
-using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
 using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.TD.Contracts;
@@ -47,7 +47,7 @@ public class GetRoundedArticleMassQueryHandler : IRequestHandler<GetRoundedArtic
         {
             Value = _roundMathService.RoundToReadability(request.ArticleMass,
                 finestRange.DValue,
-                RoundingMode.ToNearestTieToEven),
+                RoundingMode.ToEven),
             DecimalDigits = finestRange.DValue.GetLastSignificantFractionalDigitPosition()
         };
     }

@@ -1,6 +1,5 @@
 namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Queries.RepeatabilitySection.Handlers
 {
-    using Dtos.Features.ExternalScale;
     using Domain.TestsData.Static.Repeatability;
     using DDD.Core.Infrastructure;
     using MediatR;

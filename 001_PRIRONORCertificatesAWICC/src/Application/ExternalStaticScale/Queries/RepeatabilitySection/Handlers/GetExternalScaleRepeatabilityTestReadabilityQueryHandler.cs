@@ -1,6 +1,5 @@
 namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Queries.RepeatabilitySection.Handlers
 {
-    using Dtos.Features.ExternalScale;
     using DDD.Core.Infrastructure;
     using MediatR;
     using System;

@@ -4,13 +4,10 @@ using System.Threading.Tasks;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Mapping;
 using PRIRONOR.Certificates.AWICC.Domain.DeviceData;
-using PRIRONOR.Certificates.AWICC.Domain.Scales.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Repeatability;
-using PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Repeatability.Dtos;
 using PRIRONOR.Certificates.AWICC.Repositories;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
-using PRIRONOR.Certificates.DDD.Core.Model.Primitives;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
 

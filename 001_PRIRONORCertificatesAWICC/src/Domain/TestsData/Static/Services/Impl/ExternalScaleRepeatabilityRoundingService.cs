@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.Common.Domain.Services;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
-using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Services.Impl
             // The standard deviation keeps one decimal more than the readability. Example: a
             // readability of 0.01 gives 2 decimals, so the standard deviation is rounded to 3.
             var decimals = NumberExtensions.GetLastSignificantFractionalDigitPosition(externalScale.Readability) + 1;
-            var roundedValue = _roundMathService.Round(value, decimals, RoundingMode.HalfUp);
+            var roundedValue = _roundMathService.Round(value, decimals, RoundingMode.AwayFromZero);
             // Numeric keeps the raw value next to the rounded one and the number of decimals used.
             return new Numeric(value, roundedValue, (ushort)decimals);
         }
@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Services.Impl
             var externalScale = await _repository.GetFromRepository(cancellationToken).ConfigureAwait(true);
             // The range is rounded to the readability's own decimals. Example: 0.01 gives 2.
             var decimals = NumberExtensions.GetLastSignificantFractionalDigitPosition(externalScale.Readability);
-            var roundedValue = _roundMathService.Round(value, decimals, RoundingMode.HalfUp);
+            var roundedValue = _roundMathService.Round(value, decimals, RoundingMode.AwayFromZero);
             return new Numeric(value, roundedValue, (ushort)decimals);
         }
 
@@ -52,7 +52,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Services.Impl
             // Indications use the same decimals as the range, so they match what the scale can
             // display.
             var decimals = NumberExtensions.GetLastSignificantFractionalDigitPosition(externalScale.Readability);
-            var roundedValue = _roundMathService.Round(value, decimals, RoundingMode.HalfUp);
+            var roundedValue = _roundMathService.Round(value, decimals, RoundingMode.AwayFromZero);
             return new Numeric(value, roundedValue, (ushort)decimals);
         }
     }
