@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using NorreRo.Core.Reporting;
 
 namespace NorreRo.Core.Common
 {
