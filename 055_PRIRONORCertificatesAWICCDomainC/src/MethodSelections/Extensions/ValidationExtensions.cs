@@ -10,5 +10,5 @@ internal static class ValidationExtensions
     /// </summary>
     public static ValidationObject<bool> LegalVerificationLegalCertificationExclusive(
         this ValidationObject<bool> obj, bool other) =>
-        obj.MustNot(x => x && x == other);
+        obj.Must(x => !(x && x == other));
 }
