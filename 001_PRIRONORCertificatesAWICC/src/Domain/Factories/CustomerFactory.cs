@@ -23,30 +23,30 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Factories
 			var customer = armDevice.Customer;
 
 			return new CustomerModel(
-				customerNumber: customer.CustomerId,
-				customerInfo: Array.AsReadOnly(ToArray(
+				customerId: customer.Id.ToString(),
+				names: Array.AsReadOnly(ToArray(
 					customer.Name,
 					customer.Name2,
 					customer.Name3,
 					customer.Name4
 				)),
-				customerAddress: Array.AsReadOnly(ToArray(
+				addresses: Array.AsReadOnly(ToArray(
 					customer.Address1,
 					customer.Address2,
 					customer.Address3,
 					customer.Address4,
 					customer.Address5
 				)),
-				customerCity: customer.City,
-				customerPostalCode: customer.PostalCode,
-				customerState: customer.StateProvince,
-				customerCountry: customer.Country)
+				city: customer.City,
+				postalCode: customer.PostalCode,
+				stateProvince: customer.StateProvince,
+				country: customer.Country)
 			{
 				CustomerContact =
 					new CustomerContactModel(
 						name: customer.Contact,
 						email: customer.Email,
-						phoneNumber: customer.Phone)
+						phone: customer.Phone)
 			};
 		}
 

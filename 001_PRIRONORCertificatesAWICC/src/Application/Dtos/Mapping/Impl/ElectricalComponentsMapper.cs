@@ -97,7 +97,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Dtos.Mapping.Impl
             if (model == null)
             {
                 return new MotorElectricalComponents(manufacturer: dto.Manufacturer, model: dto.Model,
-                                                     serialNumber: dto.SerialNumber);
+                                                     serialNo: dto.SerialNumber);
             }
 
             model.Manufacturer = dto.Manufacturer;
@@ -121,7 +121,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Dtos.Mapping.Impl
             if (model == null)
             {
                 return new RtcElectricalComponents(manufacturer: dto.Manufacturer,
-                                                   version: dto.Version, serialNumber: dto.SerialNumber,
+                                                   version: dto.Version, serialNo: dto.SerialNumber,
                                                    ioExtension: dto.IoExtension, fimModule: dto.FimModule);
             }
 

@@ -53,7 +53,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.TemperatureInfo.Queries.Handle
                             {
                                 TemperatureUnitsOfMeasure.Fahrenheit => 99,
                                 TemperatureUnitsOfMeasure.Celsius => 178,
-                                TemperatureUnitsOfMeasure.Unknown => throw new NotSupportedException(),
                                 _ => throw new NotSupportedException()
                             },
                         }),

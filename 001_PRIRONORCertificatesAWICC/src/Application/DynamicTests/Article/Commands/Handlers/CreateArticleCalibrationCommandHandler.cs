@@ -48,7 +48,7 @@ public class CreateArticleCalibrationCommandHandler : AsyncRequestHandler<Create
         TestArticleCalibration calibration = await _testArticleCalibrationFactory.CreateArticleCalibration(article,
                 request.UseExternalScale
                     ? TestArticleCalibrationTarget.ExternalScale
-                    : TestArticleCalibrationTarget.InternalScale,
+                    : TestArticleCalibrationTarget.Device,
                 request.TargetConveyorId,
                 cancellationToken)
             .ConfigureAwait(true);
