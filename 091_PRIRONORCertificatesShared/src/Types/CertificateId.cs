@@ -7,7 +7,7 @@ using PRIRONOR.Certificates.Shared.Repositories;
 
 namespace PRIRONOR.Certificates.Shared.Types
 {
-	public class CertificateId: ValueObject
+	public class CertificateId: ValueObject, System.IComparable<CertificateId>
 	{
 		public string Value { get; }
 
@@ -33,6 +33,8 @@ namespace PRIRONOR.Certificates.Shared.Types
 			// synchronously.
 			return validator == null ? ValidationStateBuilder.Pure() : validator.Validate(id, CancellationToken.None).GetAwaiter().GetResult();
 		}
+
+		public int CompareTo(CertificateId other) => other is null ? 1 : string.CompareOrdinal(Value, other.Value);
 
 		protected override IEnumerable<object> GetEqualityComponents()
 		{

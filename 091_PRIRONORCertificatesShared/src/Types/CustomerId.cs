@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 
 namespace PRIRONOR.Certificates.Shared.Types
 {
-	public class CustomerId: ValueObject
+	public class CustomerId: ValueObject, System.IComparable<CustomerId>
 	{
 		public string Value { get; }
 
@@ -32,6 +32,8 @@ namespace PRIRONOR.Certificates.Shared.Types
 			// thrown.
 			return ValidationStateBuilder.Pure().AppendErrors(customerId.AutoRequireArgument().NotNullOrEmpty().Errors);
 		}
+
+		public int CompareTo(CustomerId other) => other is null ? 1 : string.CompareOrdinal(Value, other.Value);
 
 		protected override IEnumerable<object> GetEqualityComponents()
 		{
