@@ -83,7 +83,7 @@ public class ArmDeviceToWeighingDeviceDtoMapper(IEnumConverter<DeviceType> devic
     private static IEnumerable<RangeDto> GetRanges(DeviceConfigurationWeighing weighingConfiguration)
     {
         yield return new RangeDto(
-            Numeric.Create(weighingConfiguration.Capacity1),
+            Numeric.Create(weighingConfiguration.Capacity1.Value),
             Numeric.Create(weighingConfiguration.D1),
             weighingConfiguration.E1 != null ? Numeric.Create(weighingConfiguration.E1.Value) : null);
 
