@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Validations
             // matching neither case keeps the minimum at 0.
             switch (device.UnitsOfMeasure.Mass.System())
             {
-                case WeightSystem.Imperial:
+                case WeightSystem.Avoirdupois:
                 {
                     minIndication = 6;
                     break;

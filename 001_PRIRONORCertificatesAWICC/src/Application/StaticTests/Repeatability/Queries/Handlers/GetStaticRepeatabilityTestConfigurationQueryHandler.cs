@@ -112,7 +112,7 @@ public class GetStaticRepeatabilityTestConfigurationQueryHandler
                 }
 
             // Imperial devices always need six readings, whatever the d value or load.
-            case WeightSystem.Imperial:
+            case WeightSystem.Avoirdupois:
                 {
                 result.MinIndicationCount = 6;
                 break;
