@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 using CommonServiceLocator;
-using PRIRONOR.Certificates.Common.Behaviors.Reporting;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Reporting;
-using PRIRONOR.Certificates.DIM.Behaviors.Reporting.Templates;
 using PRIRONOR.Certificates.DIM.Models.Specification;
 using Exp = System.Linq.Expressions;
-using PRIRONOR.Certificates.DIM.Models.Workflow;
 using PRIRONOR.Certificates.DIM.Models.Test;
 
 namespace PRIRONOR.Certificates.DIM.Models

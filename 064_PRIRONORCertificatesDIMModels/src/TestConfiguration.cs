@@ -1,7 +1,6 @@
 using System;
-using PRIRONOR.Certificates.Common.Behaviors.Reporting;
-using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DIM.Models.Specification;
 using PRIRONOR.Certificates.DIM.Models.Test;
 

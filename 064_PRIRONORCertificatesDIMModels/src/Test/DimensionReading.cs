@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace PRIRONOR.Certificates.DIM.Models.Test
@@ -56,7 +57,22 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
         public ReadingStatus Length { get; set; }
 
         /// <inheritdoc />
-        public override Common.Models.IndicationResult StatusOfCollectedReadings { set { } }
+        /// <summary>
+        /// The three axes together: not collected while any axis is, failed when any axis failed,
+        /// else passed when all passed, else the first axis status that is not a pass.
+        /// </summary>
+        public override Common.Models.IndicationResult StatusOfCollectedReadings
+        {
+            get
+            {
+                var statuses = new[] { Width, Height, Length }
+                    .Select(r => r?.Status ?? Common.Models.IndicationResult.NotCollected).ToList();
+                if (statuses.Contains(Common.Models.IndicationResult.NotCollected)) return Common.Models.IndicationResult.NotCollected;
+                if (statuses.Contains(Common.Models.IndicationResult.Fail)) return Common.Models.IndicationResult.Fail;
+                return statuses.FirstOrDefault(s => s != Common.Models.IndicationResult.Pass);
+            }
+            set { }
+        }
 
         /// <summary>
         /// Gets or sets the width reading for the test.
