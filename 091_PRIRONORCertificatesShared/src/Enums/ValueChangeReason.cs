@@ -24,5 +24,11 @@ namespace PRIRONOR.Certificates.Shared.Enums
         FailureRequiresTroubleshooting = 14,
         DataPointUpdateLimitExceeded = 15,
         IncorrectTestConfiguration = 16,
+        RecordedDataChanged,
+        UpdatedBySetup,
+        UpdateLoadValue,
+        NewReadingAddition,
+        Rounding,
+        ReadingExportConfirmation,
     }
 }

@@ -6,6 +6,11 @@ namespace PRIRONOR.Certificates.Shared.Domain.Device
     public enum DeviceDisplayMode
     {
         Normal = 0,
-        HighResolution
+        HighResolution,
+
+        /// <summary>
+        /// Shows whole numbers in steps of the device's own integer resolution.
+        /// </summary>
+        Integer
     }
 }

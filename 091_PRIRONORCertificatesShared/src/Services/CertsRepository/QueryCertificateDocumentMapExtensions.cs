@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.Shared.Services.CertsRepository {
 				return new CertificateDevice ();
 			}
 			return new CertificateDevice {
-				Id = param.Id,
+				Id = (int)param.Id,
 				ModelName = param.ModelName,
 				ModelType = param.ModelType,
 				SerialNumber = param.SerialNumber
