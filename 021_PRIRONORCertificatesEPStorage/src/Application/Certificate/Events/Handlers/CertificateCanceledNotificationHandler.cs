@@ -6,7 +6,7 @@ using NorreRo.Engine.Integration;
 using NorreRo.Engine.Workflow;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.EP.Storage.Models;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 
 namespace PRIRONOR.Certificates.EP.Storage.Application.Certificate.Events.Handlers;

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using NorreRo.Core.Utils;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.EP.Storage.Models;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 
 namespace PRIRONOR.Certificates.EP.Storage.Application.Certificate.Events.Handlers
