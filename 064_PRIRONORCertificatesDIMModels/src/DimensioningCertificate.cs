@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.DIM.Models
         {
             Equipment = new List<DimensioningBoxEquipment>();
             TestProcedures = new DimensioningTestProcedureContainer();
-            CurrentOption = Options.DimensionerCertificate;
+            CurrentOption = Options.None;
             // The default as-found date is the local time at construction, including when
             // deserializing.
             DefaultAsFoundCalibrationDate = DateTime.Now;

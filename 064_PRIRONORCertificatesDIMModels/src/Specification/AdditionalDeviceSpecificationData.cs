@@ -30,7 +30,7 @@ namespace PRIRONOR.Certificates.DIM.Models.Specification
                 Manufacturer = device.Manufacturer,
                 Model = device.Model,
                 DeviceId = device.DeviceId,
-                DeviceType = device.Type.TranslationKey,
+                DeviceType = device.Type.Value,
                 OtherTypeDescription = device.OtherTypeDescription,
                 IsPeripheral = device.IsPeripheral,
                 AssetNumber = device.AssetNumber

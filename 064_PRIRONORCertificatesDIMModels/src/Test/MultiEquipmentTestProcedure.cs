@@ -73,7 +73,7 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
 
             // One group of test points is built for every LocationOption except Invalid, so adding
             // a value to the enum adds test points here without any other change.
-            var testPointLocationOptions = Enum.GetValues(typeof(LocationOption)).Cast<LocationOption>().Where(x => x != LocationOption.Invalid);
+            var testPointLocationOptions = Enum.GetValues(typeof(LocationOption)).Cast<LocationOption>().Where(x => x != LocationOption.None);
             // The tolerance uses the device readability per axis, so each axis keeps its own
             // display format.
             var formatString = deviceReadability.Height.GetFullFormatString();

@@ -99,7 +99,7 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
             if (unitOfMeasure == null || selectedEquipment == null || deviceReadability == null) return null;
 
             // Na is left out, so it never gets test points of its own.
-            var locationOptions = Enum.GetValues(typeof(LocationOption)).Cast<LocationOption>().Where(x => x != LocationOption.Na);
+            var locationOptions = Enum.GetValues(typeof(LocationOption)).Cast<LocationOption>().Where(x => x != LocationOption.None);
 
             string heightFullFormat = deviceReadability.Height.GetFullFormatString();
             string widthFullFormat = deviceReadability.Width.GetFullFormatString();
