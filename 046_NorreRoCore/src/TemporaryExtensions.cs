@@ -1,4 +1,4 @@
-using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
 using System;
 
 namespace NorreRo.Core

@@ -3,15 +3,10 @@ using PRIRONOR.Certificates.Common.ArmService;
 using System;
 using System.Windows.Threading;
 using PRIRONOR.Certificates.Common;
-using PRIRONOR.Certificates.Common.AuxiliaryComponentData;
-using PRIRONOR.Certificates.Common.Definitions;
-using PRIRONOR.Certificates.Common.Models.Archiving;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using NorreRo.Core.Reporting;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Result;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.Utils.Exceptions;
-using PRIRONOR.Certificates.Common.Utils.Reporting;
 using CommonServiceLocator;
 
 namespace NorreRo.Core.Common

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorreRo.Core.Common;
-using NorreRo.Core.LookupFiles.Dcsr;
 
 namespace NorreRo.Core.LookupFiles
 {

@@ -5,7 +5,6 @@ using FluentValidation;
 using ISFS.WPF.Core.ViewModels;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Navigation;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Processes;
 

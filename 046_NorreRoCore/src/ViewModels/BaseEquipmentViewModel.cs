@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorreRo.Core.Models;
-using NorreRo.Interface.Service;
 using ISFS.WPF.Core;
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.Models;

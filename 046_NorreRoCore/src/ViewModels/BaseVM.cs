@@ -6,7 +6,6 @@ using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
 using PRIRONOR.Certificates.Common;
-using PRIRONOR.Certificates.Common.ClientSettings;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;

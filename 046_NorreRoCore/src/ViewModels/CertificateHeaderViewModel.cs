@@ -5,12 +5,10 @@ using System.Windows;
 using iMessages = NorreRo.Core.Models.Message;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
-using PRIRONOR.Certificates.Common.Extensions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Services;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.ViewModels;
 using ISFS.WPF.Core.ViewModels;
 
 namespace NorreRo.Core.ViewModels

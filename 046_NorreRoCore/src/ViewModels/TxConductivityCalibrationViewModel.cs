@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Common.Exceptions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Models;

@@ -1,6 +1,6 @@
 using ISFS.WPF.Core;
 using ISFS.WPF.Core.ViewModels;
-using PRIRONOR.Certificates.Common.Models.ThermometerEquipment;
+using static PRIRONOR.Certificates.Common.Models.ThermometerEquipment;
 using PRIRONOR.Certificates.Common.Utils;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common.Models;

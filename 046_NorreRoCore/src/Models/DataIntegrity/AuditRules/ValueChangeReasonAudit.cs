@@ -7,7 +7,6 @@ using NorreRo.Core.Models.DataIntegrity.Options;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Enums;
-using PRIRONOR.TD.Contracts.Common;
 
 namespace NorreRo.Core.Models.DataIntegrity.AuditRules
 {

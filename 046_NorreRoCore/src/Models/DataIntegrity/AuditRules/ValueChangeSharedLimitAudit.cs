@@ -6,7 +6,6 @@ using ISFS.WPF.Core;
 using NorreRo.Core.Models.DataIntegrity.Options;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.TD.Contracts.Common;
 
 namespace NorreRo.Core.Models.DataIntegrity.AuditRules
 {
