@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.Shared.Application.Customer.Mapping {
 			});
 
 			var result = new CustomerModel(
-				source.CustomerId,
+				source.CustomerId.ToString(),
 				names,
 				addresses,
 				customer.ProposedChange?.City ?? customer.City,

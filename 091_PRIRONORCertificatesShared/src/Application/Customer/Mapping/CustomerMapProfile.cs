@@ -14,7 +14,7 @@ namespace PRIRONOR.Certificates.Shared.Application.Customer.Mapping {
 	public class CustomerMapProfile : Profile {
 		public CustomerMapProfile() {
 			CreateMap<Device, CustomerModel>()
-				.ConstructUsing(src => {
+				.ConstructUsing((src, ctx) => {
 					// Unlike the type mapper, there is no null check on the customer here.
 					var customer = src.Customer;
 					var names = new ReadOnlyCollection<string>(new[] {
@@ -33,7 +33,7 @@ namespace PRIRONOR.Certificates.Shared.Application.Customer.Mapping {
 					});
 
 					var result = new CustomerModel(
-						src.CustomerId,
+						src.CustomerId.ToString(),
 						names,
 						addresses,
 						customer.ProposedChange?.City ?? customer.City,
