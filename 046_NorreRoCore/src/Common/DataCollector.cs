@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PRIRONOR.Certificates.Common.Models.Reporting;
-using NorreRo.Core.Reporting;
+using IReportable = NorreRo.Core.Reporting.IReportable;
+using ReportingItemDefinition = NorreRo.Core.Reporting.ReportingItemDefinition;
 
 namespace NorreRo.Core.Common
 {
