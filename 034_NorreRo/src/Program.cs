@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
+using CommandLine;
 using Castle.Core.Resource;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel;
