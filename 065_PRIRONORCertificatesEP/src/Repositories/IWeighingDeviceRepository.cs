@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 
 namespace PRIRONOR.Certificates.EP.Repositories
 {

@@ -47,13 +47,13 @@ namespace PRIRONOR.Certificates.EP.Services
         public WeighingRangeDto GetRangeForValueIfExists(decimal value)
         {
             var range = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.TryFindRangeForValue(value);
-            return range != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(range) : null;
+            return range != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(range) : null;
         }
 
         public WeighingRangeDto GetRangeByReadabilityValueIfExists(decimal readabiilty)
         {
             var range = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.TryFindRangeByReadabilityValue(readabiilty);
-            return range != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(range) : null;
+            return range != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(range) : null;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace PRIRONOR.Certificates.EP.Services
             {
                 // A null range in the domain result is passed through as a null entry rather than
                 // skipped, so callers must expect null elements.
-                yield return range == null ? null : _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(range);
+                yield return range == null ? null : _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(range);
             }
         }
 
@@ -76,7 +76,7 @@ namespace PRIRONOR.Certificates.EP.Services
             if (range == null)
                 return null;
             var outRange = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.TryFindNextRange(range.RangeId);
-            return outRange != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
+            return outRange != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace PRIRONOR.Certificates.EP.Services
             if (range == null)
                 return null;
             var outRange = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.TryFindPreviousRange(range);
-            return outRange != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
+            return outRange != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
         }
 
         public WeighingRangeDto GetPreviousRangeIfExists(WeighingRangeDto range)
@@ -95,7 +95,7 @@ namespace PRIRONOR.Certificates.EP.Services
             if (range == null)
                 return null;
             var outRange = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.TryFindPreviousRange(range.RangeId);
-            return outRange != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
+            return outRange != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
         }
 
         public WeighingRangeDto GetRangeIfExists(WeighingRangeId range)
@@ -106,7 +106,7 @@ namespace PRIRONOR.Certificates.EP.Services
             // RangeExists is checked first so an unknown id produces null instead of whatever
             // FindRange does with a missing range.
             var outRange = cert.Device.RangeExists(range) ? cert.Device.FindRange(range) : null;
-            return outRange != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
+            return outRange != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
         }
 
         public WeighingRangeDto GetNextRangeIfExists(WeighingRangeId range)
@@ -114,7 +114,7 @@ namespace PRIRONOR.Certificates.EP.Services
             if (range == null)
                 return null;
             var outRange = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.TryFindNextRange(range);
-            return outRange != null ? _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
+            return outRange != null ? _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel, WeighingRangeDto>(outRange) : null;
         }
 
         public TD.Contracts.Devices.Enums.InstrumentType GetInstrumentType()
@@ -154,7 +154,7 @@ namespace PRIRONOR.Certificates.EP.Services
         public Task<WeighingDeviceDto> GetDeviceInfo(CancellationToken cancellationToken)
         {
             var cert = _certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device;
-            return Task.FromResult(_typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceModel, WeighingDeviceDto>(cert));
+            return Task.FromResult(_typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceModel, WeighingDeviceDto>(cert));
         }
 
         /// <summary>
@@ -167,13 +167,13 @@ namespace PRIRONOR.Certificates.EP.Services
         /// <summary>
         /// Each of these four properties reads the certificate anew on every access.
         /// </summary>
-        public WeighingRangeDto FinestRangeByReadability => _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
+        public WeighingRangeDto FinestRangeByReadability => _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
             WeighingRangeDto>(_certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.GetDeviceFinestRangeByReadability());
-        public WeighingRangeDto CoarsestRangeByReadability => _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
+        public WeighingRangeDto CoarsestRangeByReadability => _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
             WeighingRangeDto>(_certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.GetDeviceCoarsestRangeByReadability());
-        public WeighingRangeDto FinestRangeByCapacity => _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
+        public WeighingRangeDto FinestRangeByCapacity => _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
             WeighingRangeDto>(_certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.GetDeviceFinestRangeByCapacity());
-        public WeighingRangeDto CoarsestRangeByCapacity => _typeMapper.Map<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
+        public WeighingRangeDto CoarsestRangeByCapacity => _typeMapper.Map<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel,
             WeighingRangeDto>(_certificateRepository.GetFromRepository().GetAwaiter().GetResult().Device.GetDeviceCoarsestRangeByCapacity());
     }
 }

@@ -1,5 +1,5 @@
 using PRIRONOR.Certificates.DDD.Core.Opinions;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 
 namespace PRIRONOR.Certificates.EP.Opinions.WeightSets
 {

@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure.Exceptions;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared.Repositories;
 
 namespace PRIRONOR.Certificates.EP.Repositories.Impl

@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.EP.Repositories.Impl
             _certificateRepository = certificateRepository ?? throw new ArgumentNullException(nameof(certificateRepository));
         }
 
-        public async Task<Domain.WeighingDeviceDetailsData.WeighingDeviceModel> GetDeviceModel(CancellationToken cancellationToken)
+        public async Task<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceModel> GetDeviceModel(CancellationToken cancellationToken)
         {
             var certificateModel = await _certificateRepository.GetCertificateModel(cancellationToken).ConfigureAwait(false);
             return certificateModel.Device;

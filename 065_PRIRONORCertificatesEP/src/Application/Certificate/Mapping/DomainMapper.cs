@@ -10,7 +10,7 @@ using EpCertificateModel = PRIRONOR.Certificates.EP.Domain.EpCertificateModel;
 using EpCertificate = PRIRONOR.Certificates.EP.Storage.Models.EpCertificate;
 using DeviceDisplayMode = PRIRONOR.Certificates.EP.Storage.Models.DeviceDisplayMode;
 using DomainDeviceDisplayMode = PRIRONOR.Certificates.Shared.Domain.Device.DeviceDisplayMode;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Domain.Device;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;

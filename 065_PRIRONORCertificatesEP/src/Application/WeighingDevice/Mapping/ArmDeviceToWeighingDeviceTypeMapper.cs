@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.EP.Domain.DeviceLocation;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Converters;
 using PRIRONOR.Certificates.Shared.Types;

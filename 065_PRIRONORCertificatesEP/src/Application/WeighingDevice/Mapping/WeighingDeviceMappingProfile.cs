@@ -1,6 +1,6 @@
 using AutoMapper;
 using PRIRONOR.Certificates.EP.Domain.WeighingDeviceData;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Events;
 using PRIRONOR.TD.Contracts.Devices.Enums;

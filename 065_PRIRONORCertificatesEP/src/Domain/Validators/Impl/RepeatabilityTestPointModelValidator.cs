@@ -7,7 +7,7 @@ using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.EP.Domain.Repeatability;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;

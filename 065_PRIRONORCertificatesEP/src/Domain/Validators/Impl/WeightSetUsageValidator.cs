@@ -10,7 +10,7 @@ using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.Shared.Enums;

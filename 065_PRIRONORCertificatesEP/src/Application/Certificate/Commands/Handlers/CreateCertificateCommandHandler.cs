@@ -14,7 +14,7 @@ using PRIRONOR.Certificates.EP.Domain;
 using PRIRONOR.Certificates.EP.Domain.CustomerData;
 using PRIRONOR.Certificates.EP.Domain.Factories;
 using PRIRONOR.Certificates.EP.Domain.Services;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Models.Mapping;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.Shared.Infrastructure.Equipment;

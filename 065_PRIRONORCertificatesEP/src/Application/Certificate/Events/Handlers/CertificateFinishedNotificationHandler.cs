@@ -7,7 +7,7 @@ using NorreRo.Core.Utils;
 using PRIRONOR.Certificates.EP.Models.Mapping;
 using PRIRONOR.Certificates.EP.Models.Specification;
 using PRIRONOR.Certificates.EP.Repositories;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Repositories;
 
 namespace PRIRONOR.Certificates.EP.Application.Certificate.Events.Handlers

@@ -1,7 +1,7 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Application.Certificate.Queries;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;

@@ -32,7 +32,7 @@ using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.EP.Domain.Repeatability;
 
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
 
 

@@ -9,7 +9,7 @@ using PRIRONOR.TypeMapping;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.Device;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 
 namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Queries.Handlers
 {

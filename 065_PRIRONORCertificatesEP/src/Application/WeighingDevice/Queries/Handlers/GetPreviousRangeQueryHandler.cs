@@ -1,6 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;

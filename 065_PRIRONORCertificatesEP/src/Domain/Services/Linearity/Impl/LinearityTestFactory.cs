@@ -7,7 +7,7 @@ using PRIRONOR.Certificates.EP.Domain.Linearity;
 using PRIRONOR.Certificates.EP.Domain.Linearity.Setup;
 using PRIRONOR.Certificates.EP.Domain.Sensitivity;
 using PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;

@@ -44,7 +44,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
                 ).Max();
         }
 
-        private static decimal GetIndicationReadabilityByValueRange(Numeric indication, IIndexableReadOnlyCollection<Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel> ranges)
+        private static decimal GetIndicationReadabilityByValueRange(Numeric indication, IIndexableReadOnlyCollection<Shared.Domain.WeighingDeviceDetailsData.WeighingDeviceRangeModel> ranges)
         {
             // Ranges are passed as (capacity, readability) pairs so the collection picks the
             // readability for the indication's value.

@@ -1,6 +1,6 @@
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.TypeMapping;
 using System;
 using System.Collections.Generic;

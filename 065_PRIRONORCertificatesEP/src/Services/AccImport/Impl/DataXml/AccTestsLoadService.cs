@@ -9,7 +9,7 @@ using PRIRONOR.Certificates.EP.Domain.Scales;
 using PRIRONOR.Certificates.EP.Domain.Scales.RWApp.Services;
 using PRIRONOR.Certificates.EP.Domain.TestExecution;
 using PRIRONOR.Certificates.EP.Domain.WeightSets;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData.EditModel;
 using PRIRONOR.Certificates.EP.Domain.WeighingDeviceDetailsData.VerificationScaleModel;
 using PRIRONOR.Certificates.EP.ReportDocuments;
