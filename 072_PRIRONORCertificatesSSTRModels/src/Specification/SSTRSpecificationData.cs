@@ -6,6 +6,7 @@ using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Diagnostics;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.SSTR.Models.Factories;
 
