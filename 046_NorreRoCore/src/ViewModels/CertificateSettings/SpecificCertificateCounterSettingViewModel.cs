@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using ISFS.WPF.Core.ViewModels;
-using NorreRo.Core.ViewModels.Core;
 using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Application.Setups;
 using PRIRONOR.Certificates.Common.Models;
