@@ -52,7 +52,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
         /// </summary>
         private static IReadOnlyCollection<ValidationError> ValidateValue(RangedNumeric value) =>
             value.RoundedValue
-                 .RequireArgument(nameof(TestLoad), false)
+                 .RequireArgument(nameof(SEOITestLoadCandidate.TestLoad), false)
                  .LessThanOrEqualTo(value.Maximum.GetValueOrDefault(), "TestLoadOutOfSuggestedRangeError")
                  .GreaterOrEqualTo(value.Minimum.GetValueOrDefault(), "TestLoadOutOfSuggestedRangeError")
                  .Errors;
@@ -81,8 +81,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
                     // A minimum or maximum the load already has is kept, and only a missing limit
                     // is filled from the suggested range.
                     var value = RangedNumeric.Create(roundedValue,
-                                                     initialTestLoad.Minimum is not null ? initialTestLoad.Minimum.GetValueOrDefault() : suggestedValues.testLoadMinLimit,
-                                                     initialTestLoad.Maximum is not null ? initialTestLoad.Maximum.GetValueOrDefault() : suggestedValues.suggestedMaxValue,
+                                                     min: initialTestLoad.Minimum is not null ? initialTestLoad.Minimum.GetValueOrDefault() : suggestedValues.MinValue,
+                                                     initialTestLoad.Maximum is not null ? initialTestLoad.Maximum.GetValueOrDefault() : suggestedValues.MaxValue,
                                                      resolution,
                                                      resolution);
                     this.Value = value;

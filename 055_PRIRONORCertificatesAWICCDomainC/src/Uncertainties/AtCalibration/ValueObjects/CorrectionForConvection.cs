@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
         public Numeric Value { get; }
 
         public CorrectionForConvection(decimal value)
-            => Value = new Numeric(value);
+            => Value = Numeric.Create(value);
 
         protected override IEnumerable<object> GetEqualityComponents()
         {
@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
                     x.Item2 >= 10m &&
                     x.Item2 <= 50000m)
                 .Select(x => (double)changeInApparentMass.GetChangeByDifferenceAndMass(
-                    awiccProjectSettings.TemperatureDifferenceInKelvin.Value,
+                    (double)awiccProjectSettings.TemperatureDifferenceInKelvin.Value,
                     (double)x.Item2
                 ))
                 .Sum();

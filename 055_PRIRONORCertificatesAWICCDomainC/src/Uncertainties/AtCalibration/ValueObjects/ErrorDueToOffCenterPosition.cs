@@ -12,7 +12,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
         public Numeric Value { get; }
 
         private ErrorDueToOffCenterPosition(decimal value)
-            => Value = new Numeric(value);
+            => Value = Numeric.Create(value);
 
         protected override IEnumerable<object> GetEqualityComponents()
         {

@@ -11,7 +11,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
         public Numeric Value { get; }
 
         private ErrorDueToRepeatability(decimal value)
-            => Value = new Numeric(value);
+            => Value = Numeric.Create(value);
 
         protected override IEnumerable<object> GetEqualityComponents()
         {

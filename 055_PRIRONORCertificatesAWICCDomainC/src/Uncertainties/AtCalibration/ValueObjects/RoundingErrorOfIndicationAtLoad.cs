@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
 
         private RoundingErrorOfIndicationAtLoad(decimal value, decimal dValue)
         {
-            Value = new Numeric(value);
+            Value = Numeric.Create(value);
             DValue = dValue;
         }
 

@@ -19,7 +19,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
 
         private RoundingErrorOfNoLoadIndication(decimal value, decimal dValue)
         {
-            Value = new Numeric(value);
+            Value = Numeric.Create(value);
             DValue = dValue;
         }
 
