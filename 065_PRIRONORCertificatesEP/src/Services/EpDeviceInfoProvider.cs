@@ -124,7 +124,7 @@ namespace PRIRONOR.Certificates.EP.Services
         /// Both parts come from the tests section of the certificate, not from the device; the
         /// high-resolution value may be null.
         /// </summary>
-        public (DeviceDisplayMode mode, Numeric? highResolutionValue) GetDisplayMode()
+        public (DeviceDisplayMode, Numeric?) GetDisplayMode()
         {
             var cert = _certificateRepository.GetFromRepository().GetAwaiter().GetResult();
             return (cert.Tests.DisplayMode.Mode, cert.Tests.DisplayMode.HighResolutionValue);

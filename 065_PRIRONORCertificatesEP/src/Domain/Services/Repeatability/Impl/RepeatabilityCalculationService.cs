@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
             return new Numeric(RequirementFixedValue, RequirementFixedValue, RequirementFixedComparingPrecision, "P");
         }
 
-        public (Numeric? assessment, bool isStdDivLessThenMinimum) CalculateAssessment(Numeric stdDeviation, Numeric? smallestNetWeight, RangedNumeric[] indications)
+        public (Numeric? assessment, bool isAssessed) CalculateAssessment(Numeric stdDeviation, Numeric? smallestNetWeight, RangedNumeric[] indications)
         {
             if (indications == null)
                 throw new ArgumentNullException(nameof(indications));
