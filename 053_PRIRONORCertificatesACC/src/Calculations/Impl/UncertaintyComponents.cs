@@ -515,7 +515,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
 
             // u7 is summed in milligrams and converted to the device unit before the Kd factor and
             // the rectangular divisor sqrt(3) are applied.
-            var result = (TechnicianSettings.AccSettings.KdFactor * WeightUnitConversion.Convert(u7, WeightUnit.Milligram, certificate.Device.UnitOfMeasure) / Math.Sqrt(3));
+            var result = (TechnicianSettings.AccSettings.KdFactor * WeightUnitConversion.Convert(u7, WeightUnit.MilliGram, certificate.Device.UnitOfMeasure) / Math.Sqrt(3));
             return result;
         }
 
@@ -555,11 +555,11 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             }
 
             // Each weight's apparent mass change for the configured temperature difference is
-            // summed in milligrams, then converted to the device unit.
+            // summed in grams (as the process returns it), then converted to the device unit.
             var c = usedWeightSets.SelectMany(weightSet => weightSet.Details, (weightSet, weight) =>
                  ChangeInMassProcess.GetChangeByDifferenceAndMass(TechnicianSettings.AccSettings.TemperatureDifferenceInKelvin, weight.Nominal)).Sum();
 
-            c = WeightUnitConversion.Convert(c, WeightUnit.Milligram, certificate.Device.UnitOfMeasure);
+            c = WeightUnitConversion.Convert(c, WeightUnit.Gram, certificate.Device.UnitOfMeasure);
 
             return c / Math.Sqrt(3);
         }
