@@ -455,7 +455,14 @@ public enum IndicationResult
 		/// <summary>
 		/// AsLeftOnly is a separate bit, not the same as AsLeft without AsFound.
 		/// </summary>
-		AsLeftOnly = 0x04 // 4
+		AsLeftOnly = 0x04, // 4
+		/// <summary>Screens of a conductivity test read through relays or through channels.</summary>
+		RelayReading = 0x08,
+		ChannelReading = 0x10,
+		/// <summary>A value calculated rather than read.</summary>
+		Calculation = 0x20,
+		/// <summary>The as-found pass as performed (the result a procedure reports for it).</summary>
+		PerformedAsFound = 0x40
 	}
 
 	public enum RangeOption

@@ -78,6 +78,15 @@ namespace PRIRONOR.Certificates.Common.Processes
     public enum SecondZeroPoint {
         Display,
         Required,
-        Hide
+        Hide,
+        MoreThenUsl,
+        LessThenUsl,
+        HalfUsl,
+        AfterLoad,
+        AfterUnLoad,
+        Both,
+        None,
+        First,
+        Second
     }
 }
