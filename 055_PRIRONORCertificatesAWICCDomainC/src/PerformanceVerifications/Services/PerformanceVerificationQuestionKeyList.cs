@@ -162,7 +162,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.Se
         public static string Weihenstephan { get => "Weihenstephan"; }
         public static string ProdX { get => "ProdX"; }
         public static string GaReCo { get => "GaReCo"; }
-        public static string NovartisMESInterface { get => "NovartisMESInterface"; }
+        public static string DalrirexMESInterface { get => "DalrirexMESInterface"; }
         public static string EthernetWeighData { get => "EthernetWeighData"; }
         public static string SerialWeighData { get => "SerialWeighData"; }
         public static string FreeWeigh { get => "FreeWeigh"; }
