@@ -74,22 +74,22 @@ namespace NorreRo.AppFlows.Classic
 
                     languageInstance.Initialize(cert.Code);
 
-                    CertificateNavigation.Current = new CertificateNavigation(isTestRun: false,
-                                                                            certificateItem: cert,
-                                                                            certificateCode: _args.CertificateCode,
-                                                                            serviceProviderNumber: _args.ServiceProviderNumber,
+                    CertificateNavigation.Current = new CertificateNavigation(isResumed: false,
+                                                                            cert: cert,
+                                                                            certCode: _args.CertificateCode,
+                                                                            defaultServiceProvider: _args.ServiceProviderNumber,
                                                                             assignmentContactData: FromBase64(_args.AssignmentContactData),
                                                                             device: _armDevice,
-                                                                            productRecallContainer: null,
-                                                                            addResourceDictionary: _resourcesManager.AddRootAppResource,
-                                                                            navigateTo: vm =>
+                                                                            doc: null,
+                                                                            reset: _resourcesManager.AddRootAppResource,
+                                                                            updateContext: vm =>
                                                                                 {   
                                                                                     // Sets the model only when the window still uses
                                                                                     // MainContext as its data context.
                                                                                     if (hostWindow.DataContext is MainContext ctx)
                                                                                         ctx.Model = vm;
                                                                                 },
-                                                                            serviceOrder: _args.ServiceOrder,
+                                                                            serviceOrderNumber: _args.ServiceOrder,
                                                                             assignmentId: _args.AssignmentId,
                                                                             cmcDataProvider: _cmcDataProvider);
                     CertificateNavigation.Current.StartCertificate();
