@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Validat
         /// The field name is passed in so the error attaches to whichever property failed.
         /// </summary>
         public static ValidationError CalibrationDateOrNextCalibrationNotesRequired(string propertyName) =>
-                                        ValidationError.Create(propertyName,
+                                        ValidationError.Error(propertyName,
                                         "NextCalibrationDate or NextCalibrationNotes value is required",
                                         NextCalibrationDateOrNextCalibrationNotesRequired);
     }
