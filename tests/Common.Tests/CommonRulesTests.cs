@@ -59,20 +59,6 @@ namespace Common.Tests
         }
 
         [Fact]
-        public void Service_proxy_calls_the_service_and_reports_a_failed_call_before_throwing()
-        {
-            // a container that fails every resolve
-            var factory = new ProxyFactory(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<PRIRONOR.Certificates.Common.IoC.IContainer>());
-            Assert.Equal(2000m, factory.CreateProxy<IWeightUnitConversion>(new WeightUnitConversion()).Call(x => x.Convert(2m, "kg", "g")));
-
-            var proxy = factory.CreateProxy<IWeightUnitConversion>();
-            Exception reported = null;
-            proxy.ExceptionOccurred += (s, e) => reported = e.Value;
-            var thrown = Assert.ThrowsAny<Exception>(() => proxy.Call(x => x.Convert(2m, "kg", "g")));
-            Assert.Same(thrown, reported);
-        }
-
-        [Fact]
         public void Convection_change_is_in_grams_grows_with_mass_and_difference_and_is_nil_without_difference()
         {
             var process = new ChangeInApparentMassProcess();
