@@ -1,10 +1,12 @@
 // Stand-in for the client installers of the PRIRONOR.TD.Contracts library (not served by any
 // registry). Each one registers, in place of the remote service's client, the in-process stand-in
 // server that works over the data folder named by the appSettings key "td:DataFolder".
-// The direct-connect proxy and assignments installers register nothing yet: the stand-in contract
-// library holds no contract of those services so far.
+// The assignments installer registers nothing: the stand-in contract library holds no contract of
+// that service.
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
+using PRIRONOR.TD.Contracts.Clients;
+using PRIRONOR.TD.Contracts.Clients.DirectConnectProxy;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
 using PRIRONOR.TD.Contracts.Counters;
 using PRIRONOR.TD.Contracts.Counters.Logging;
@@ -36,7 +38,8 @@ namespace PRIRONOR.TD.Contracts.Windsor
         public static IWindsorContainer InstallDocumentRepositoryServiceClient(this IWindsorContainer container) =>
             container.Register(Component.For<IServiceDocumentRepositoryService>().ImplementedBy<DocumentRepositoryStandIn>().LifestyleSingleton());
 
-        public static IWindsorContainer InstallDirectConnectProxyServiceClient(this IWindsorContainer container) => container;
+        public static IWindsorContainer InstallDirectConnectProxyServiceClient(this IWindsorContainer container) =>
+            container.Register(Component.For<IServiceClientFactory<IDirectConnectProxyClient>>().ImplementedBy<DirectConnectProxyClientFactory>().LifestyleSingleton());
 
         public static IWindsorContainer InstallAssignmentsServiceClient(this IWindsorContainer container) => container;
     }
