@@ -1,15 +1,18 @@
 // Stand-in for the PRIRONOR.Translations library (not served by any registry): only the members this program calls.
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using PRIRONOR.WPF.MVVM;
 
 namespace PRIRONOR.Translations
 {
     /// <summary>
     /// Base of a screen's texts: each text property reads and writes its value under its own name.
-    /// Init sets the built-in texts; loaded translation files replace them.
+    /// Init sets the built-in texts; loaded translation files replace them. A changed text raises
+    /// AfterChange, so the changeable strings made from it follow.
     /// </summary>
-    public abstract class Translation : INotifyPropertyChanged
+    public abstract class Translation : INotifyPropertyChanged, IChangeable
     {
         private readonly Dictionary<string, string> _texts = new Dictionary<string, string>();
 
@@ -19,6 +22,10 @@ namespace PRIRONOR.Translations
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        public event EventHandler<AfterChangeEventArgs> AfterChange;
+
+        public event EventHandler<ElementChangedEventArgs> ElementChanged;
 
         protected virtual void Init()
         {
@@ -33,6 +40,17 @@ namespace PRIRONOR.Translations
         {
             _texts[key] = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(key));
+            AfterChange?.Invoke(this, AfterChangeEventArgs.EmptyAfterChange);
+            ElementChanged?.Invoke(this, new ElementChangedEventArgs(this));
+        }
+
+        /// <summary>
+        /// The text under the key as a changeable string that follows the translation; a key
+        /// without a text shows the key itself.
+        /// </summary>
+        public IChangeableString GetChangeable(string key)
+        {
+            return ChangeableString.Create(this, t => t.GetByKey(key) ?? key);
         }
 
         /// <summary>The text stored under the key, or null when there is none.</summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.Extensions;
 using System;
 
 namespace NorreRo.Engine.ViewModels

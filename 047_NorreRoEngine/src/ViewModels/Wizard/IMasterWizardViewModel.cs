@@ -4,7 +4,6 @@ using System.Windows;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.ExceptionManagement;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 
 namespace NorreRo.Engine.ViewModels.Wizard
