@@ -517,6 +517,7 @@ public enum IndicationResult
 	public enum WeightSystem
 	{
 		Metric = 0x01, // 1
-		Avoirdupois = 0x02 // 2
+		Avoirdupois = 0x02, // 2
+		Imperial = Avoirdupois
 	}
 }

@@ -42,6 +42,23 @@ namespace PRIRONOR.Certificates.Common.Utils {
         Ounce,
 
         [StringValue("lb")]
-        Pound
+        Pound,
+
+        /// <summary>
+        /// The short and long ton, under the unit texts of the device's mass units.
+        /// </summary>
+        [StringValue("ton")]
+        tsh,
+
+        [StringValue("LT")]
+        tlg,
+
+        // The unit symbols, as names of the same members.
+        mg = MilliGram,
+        g = Gram,
+        kg = KilloGram,
+        t = Ton,
+        oz = Ounce,
+        lb = Pound
     }
 }

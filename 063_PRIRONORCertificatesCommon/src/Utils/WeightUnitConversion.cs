@@ -21,6 +21,8 @@ namespace PRIRONOR.Certificates.Common.Utils
         public const decimal MilliGram = 1000m;
         public const decimal Ton = 0.000001m;
         public const decimal KilloGram = 0.001m;
+        public const decimal ShortTon = 0.00000110231131m;
+        public const decimal LongTon = 0.000000984206528m;
 
         /// <summary>
         /// Equal strings return the value untouched, even when neither string names a known unit.
@@ -164,6 +166,10 @@ namespace PRIRONOR.Certificates.Common.Utils
                         return NanoGram;
                     case WeightUnit.Gram:
                         return Gram;
+                    case WeightUnit.tsh:
+                        return ShortTon;
+                    case WeightUnit.tlg:
+                        return LongTon;
                 }
             }
             throw new NotImplementedException();

@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using PRIRONOR.TD.Contracts.Devices;
+using Range = PRIRONOR.TD.Contracts.Devices.Range;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -110,14 +110,15 @@ namespace PRIRONOR.TD.Contracts.Devices.Enums
     {
         None = 0,
         NotSet = None,
-        Unspecified = None,
         I,
         II,
         III,
         IIII,
         IIIII,
         IIIL,
-        IIIHD
+        IIIHD,
+        /// <summary>Stated as not applicable ("N/A"), unlike None (no class given).</summary>
+        Unspecified
     }
 
     public enum AutomaticWeighingType

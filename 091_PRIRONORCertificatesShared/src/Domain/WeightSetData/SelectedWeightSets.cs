@@ -7,7 +7,8 @@ using System.Threading.Tasks;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.Shared.Application.WeightSets;
-using PRIRONOR.Certificates.Shared.Application.WeightSets.Events;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Events;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData

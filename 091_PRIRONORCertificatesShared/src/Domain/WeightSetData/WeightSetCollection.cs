@@ -51,7 +51,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
         public bool TryFindWeight(WeightId weightId, out WeightSetItem item)
         {
             item = null;
-            if (!_weightSets.TryGetValue(weightId.WeightSetNumber, out var ws))
+            if (!_weightSets.TryGetValue(weightId.WeightSetNumber.Value, out var ws))
                 return false;
             item = ws.WeightSet.Elements.FirstOrDefault(x => x.WeightId == weightId);
             return item != null;

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
-using PRIRONOR.Certificates.Shared.Application.WeightSets.Events;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Events;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
         /// </summary>
         public bool TryFindWeight(WeightId weightId, out WeightSetItem weight)
         {
-            if (!TryFindWeightSet(weightId.WeightSetNumber, out var weightSet))
+            if (!TryFindWeightSet(weightId.WeightSetNumber.Value, out var weightSet))
             {
                 weight = null;
                 return false;
@@ -64,7 +64,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
                 return weight;
             // Message shows the weight as set number and weight number, e.g. "Weight 12/5 not
             // found".
-            throw new DomainModelException($"Weight {weightId.WeightSetNumber}/{weightId.WeightNumber} not found");
+            throw new DomainModelException($"Weight {weightId.WeightSetNumber}/{weightId.WeightNo} not found");
         }
 
         public abstract bool TryFindWeightSet(string weightSetNumber, out WeightSetUsage weightSetUsage);

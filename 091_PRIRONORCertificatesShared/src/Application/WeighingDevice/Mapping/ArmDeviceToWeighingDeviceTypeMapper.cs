@@ -74,7 +74,7 @@ namespace PRIRONOR.Certificates.Shared.Application.WeighingDevice.Mapping
 		{
 			// Range 1 is always produced, even when the other slots are empty. Its E is null when
 			// E1 has no value.
-			yield return new RangeDto(Numeric.Create(weighingConfiguration.Capacity1),
+			yield return new RangeDto(Numeric.Create(weighingConfiguration.Capacity1.Value),
 				Numeric.Create(weighingConfiguration.D1), weighingConfiguration.E1.HasValue ? Numeric.Create(weighingConfiguration.E1.Value) : null);
 
 			// Slots 2 to 4 need both a capacity and a D. If either is missing the whole range is
