@@ -5,10 +5,6 @@ using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.WPF.MVVM;
 using NorreRo.Engine.ViewModels;
-using static PRIRONOR.Certificates.DDD.Core.VEC.NumericRange;
-using PRIRONOR.Certificates.DDD.Core.VEC;
-using PRIRONOR.WPF.MVVM.ModelProperty.Base;
-using static PRIRONOR.Certificates.Shared.Utilities.StringHelpers;
 using MediatR;
 
 namespace NorreRo.Engine.Extensions

@@ -23,6 +23,11 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         private readonly ViewModelPropertyOptions _options;
 
         /// <summary>
+        /// Set while a validator with ValidateOwnAndHaltNotification has errors.
+        /// </summary>
+        private bool _notificationsHalted;
+
+        /// <summary>
         /// The current value.
         /// </summary>
         private T _value;
@@ -315,6 +320,11 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 // Rollback store regardless of both.
                 if (EqualityComparer<T>.Default.Equals(value, _value) || IsReadonly)
                 {
+                    if (_options.HasFlag(ViewModelPropertyOptions.NotifyOnTargetUpdated))
+                    {
+                        RaisePropertyChanged(nameof(Value));
+                    }
+
                     return;
                 }
 
@@ -481,6 +491,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             var oldErrors = _errors.ToArray();
 
             _errors.Clear();
+            _notificationsHalted = false;
 
 
             foreach (IValidator<T> validator in _validators)
@@ -499,6 +510,12 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 if (valueErrors.Any())
                 {
                     valueErrors.ForEach(x => _errors.Add(x));
+
+                    if (validator.OnErrorBehavior == OnErrorBehavior.ValidateOwnAndHaltNotification)
+                    {
+                        _notificationsHalted = true;
+                        break;
+                    }
 
                     // Stop only ends the loop when this validator added at least one new error. A
                     // validator whose errors were all duplicates or null does not stop later
@@ -569,7 +586,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 {
                     valueErrors.ForEach(x => errors.Add(x));
 
-                    if (validator.OnErrorBehavior == OnErrorBehavior.StopValidation)
+                    if (validator.OnErrorBehavior != OnErrorBehavior.ContinueValidation)
                     {
                         break;
                     }
@@ -641,7 +658,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         {
             _notifications.Clear();
 
-            foreach (var notifier in _notifiers)
+            foreach (var notifier in _notificationsHalted ? Enumerable.Empty<INotifier<T>>() : _notifiers)
             {
                 // A notifier returning null is skipped. Null notifications and those already
                 // collected from earlier notifiers are dropped.

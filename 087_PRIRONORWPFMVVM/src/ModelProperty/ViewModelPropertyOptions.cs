@@ -12,6 +12,12 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         TrackChanges = 1,
 
         /// <summary>
+        /// Change tracking, and the Value setter raises PropertyChanged for an equal value too, so
+        /// the view shows the stored value again (as a numeric field reformats an edit).
+        /// </summary>
+        NotifyOnTargetUpdated = 2 | TrackChanges,
+
+        /// <summary>
         /// The options a property gets when none are given.
         /// </summary>
         Default = TrackChanges,

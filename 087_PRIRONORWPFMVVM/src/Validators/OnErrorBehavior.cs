@@ -7,6 +7,12 @@ namespace PRIRONOR.WPF.MVVM.Validators
         /// </summary>
         StopValidation = 0,
 
-        ContinueValidation = 1
+        ContinueValidation = 1,
+
+        /// <summary>
+        /// Stops validation like StopValidation, and while the validator's errors stand the
+        /// property shows no notifications, so its own errors are not repeated as notices.
+        /// </summary>
+        ValidateOwnAndHaltNotification = 2
     }
 }
