@@ -103,6 +103,15 @@ namespace Common.Tests
             Assert.Equal(2000m, conversion.Convert(2m, "kg", "g"));
             Assert.True(conversion.IsImperial("lb"));
             Assert.Throws<NotImplementedException>(() => conversion.Convert(1m, "kg", "gr"));
+            Assert.Equal(1m, Math.Round(conversion.Convert(907184.74m, WeightUnit.Gram, WeightUnit.tsh), 6));
+        }
+
+        [Fact]
+        public void Round_up_mode_takes_any_fraction_away_from_zero()
+        {
+            Assert.Equal(1.3, RoundingMath.Round(1.21, 1, RoundingMath.RoundingMode.ZeroOrRoundUp), 10);
+            Assert.Equal(-1.3, RoundingMath.Round(-1.21, 1, RoundingMath.RoundingMode.ZeroOrRoundUp), 10);
+            Assert.Equal(1.2, RoundingMath.Round(1.2, 1, RoundingMath.RoundingMode.ZeroOrRoundUp), 10);
         }
 
         [Fact]

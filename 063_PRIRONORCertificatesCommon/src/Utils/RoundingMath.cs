@@ -24,7 +24,7 @@ namespace PRIRONOR.Certificates.Common.Utils
             // Entry i holds 10^-(i+1), used for negative digits from -1 to -15.
             roundMinusPower10Double = new decimal[] { new decimal(1, 0, 0, false, (byte)1), new decimal(1, 0, 0, false, (byte)2), new decimal(1, 0, 0, false, (byte)3), new decimal(1, 0, 0, false, (byte)4), new decimal(1, 0, 0, false, (byte)5), new decimal(1, 0, 0, false, (byte)6), new decimal(1, 0, 0, false, (byte)7), new decimal(1, 0, 0, false, (byte)8), new decimal(1, 0, 0, false, (byte)9), new decimal(1, 0, 0, false, (byte)10), new decimal(1, 0, 0, false, (byte)11), new decimal(1, 0, 0, false, (byte)12), new decimal(1, 0, 0, false, (byte)13), new decimal(1, 0, 0, false, (byte)14), new decimal(1, 0, 0, false, (byte)15) };
             // Binds a non-public framework method by name; it returns null on runtimes without it,
-            // and Round then throws on the custom mode.
+            // and Round then takes the fraction itself.
             SplitFractionDouble = typeof(System.Math).GetMethod("SplitFractionDouble", BindingFlags.Static | BindingFlags.NonPublic, Type.DefaultBinder, new Type[] { typeof(double*) }, (ParameterModifier[])null);
         }
 
@@ -41,10 +41,18 @@ namespace PRIRONOR.Certificates.Common.Utils
             /// </summary>
             ZeroOrRoundUp,
             Scientific,
+            Floor,
+            StatisticalRandom,
+            Round,
             /// <summary>
             /// The name that NorreRo.Common.Domain's rounding services give ToEven.
             /// </summary>
-            Significant = ToEven
+            Significant = ToEven,
+            // The names other parts give the two midpoint modes.
+            StatisticalManual = ToEven,
+            FiveRoundUp = AwayFromZero,
+            Official = AwayFromZero,
+            Normal = AwayFromZero
         }
 
 
@@ -69,7 +77,7 @@ namespace PRIRONOR.Certificates.Common.Utils
                 Double fraction = (Double)d;
 
                 Object boxedFraction = Pointer.Box(&fraction, typeof(Double*));
-                Double wholePart = (Double)SplitFractionDouble.Invoke(null, new Object[] { boxedFraction });
+                Double wholePart = SplitFractionDouble != null ? (Double)SplitFractionDouble.Invoke(null, new Object[] { boxedFraction }) : fraction - System.Math.Truncate(fraction);
                 // Cast to int truncates toward zero and throws when the scaled value is outside
                 // int range.
                 d = ((Decimal)((int)d));
