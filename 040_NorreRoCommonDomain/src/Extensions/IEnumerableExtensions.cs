@@ -27,5 +27,12 @@ namespace NorreRo.Common.Domain.Extensions
                 ToReadOnlyCollection(self);
         }
 
+        public static void ForEach<T>(this IEnumerable<T> self, System.Action<T> action)
+        {
+            self.ThrowIfNull(nameof(self));
+
+            foreach (var item in self) action(item);
+        }
+
     }
 }

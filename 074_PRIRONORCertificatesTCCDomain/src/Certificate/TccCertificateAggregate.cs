@@ -174,7 +174,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate
             CertificateState state = CertificateState.Unapproved)
         {
             var lState = ValidationStateBuilder.Pure()
-                .AppendErrors(State.AutoRequireArgument(nameof(State)).In(state));
+                .AppendErrors(State.AutoRequireArgument(nameof(State)).In(state).Errors);
 
             return lState;
         }
@@ -204,7 +204,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate
         {
             // The contact is stored on the customer entity, not on the certificate.
             return ValidateInvalidStateCertificateModification()
-                .AppendErrors(Customer.AutoRequireArgument(nameof(Customer)).NotNull())
+                .AppendErrors(Customer.AutoRequireArgument(nameof(Customer)).NotNull().Errors)
                 .AppendErrors(Customer == null ? ValidationStateBuilder.Pure() : Customer.SetContact(candidate));
         }
 
@@ -307,12 +307,12 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate
             // must be non-empty. SystemTag, ServiceOrder and AssignmentContactData are not
             // checked.
             var state = ValidationStateBuilder.Pure()
-                .AppendErrors(candidate.CertificateCode.RequireArgument(nameof(candidate.CertificateCode)).NotNull())
-                .AppendErrors(candidate.ServiceProvider.RequireArgument(nameof(candidate.ServiceProvider)).NotNull())
+                .AppendErrors(candidate.CertificateCode.RequireArgument(nameof(candidate.CertificateCode)).NotNull().Errors)
+                .AppendErrors(candidate.ServiceProvider.RequireArgument(nameof(candidate.ServiceProvider)).NotNull().Errors)
                 .AppendErrors(candidate.ServiceToolVersion.RequireArgument(nameof(candidate.ServiceToolVersion))
-                    .NotNullOrEmpty())
+                    .NotNullOrEmpty().Errors)
                 .AppendErrors(candidate.TechnicianFullName.RequireArgument(nameof(candidate.TechnicianFullName))
-                    .NotNullOrEmpty());
+                    .NotNullOrEmpty().Errors);
 
             return state;
         }

@@ -160,9 +160,9 @@ namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration
                 // and its systematic error check. A single failing check makes the whole result
                 // Error.
                 TestResult = Calculations.All(calculation =>
-                    calculation.RandomErrorTestResult == TestResult.Success && calculation.SystematicErrorTestResult == TestResult.Success)
-                    ? TestResult.Success
-                    : TestResult.Error;
+                    calculation.RandomErrorTestResult == TestResult.Passed && calculation.SystematicErrorTestResult == TestResult.Passed)
+                    ? TestResult.Passed
+                    : TestResult.Failed;
                 IsCalibrationCompleted = true;
             }
             else

@@ -137,24 +137,24 @@ public sealed class DSensCalibrationAggregate : TccAggregateRoot<DeviceTestId>
     }
 
     /// <summary>
-    /// Passes only when all four sub-results succeed; Unknown and incomplete while no results
+    /// Passes only when all four sub-results succeed; NA and incomplete while no results
     /// exist.
     /// </summary>
     private void SetIsSuccess()
     {
         if (TestResults is not null)
         {
-            TestResult = TestResults.PolarizationGainTestResult.Result == TestResult.Success
-                         && TestResults.PolarizationOffsetTestResult.Result == TestResult.Success
-                         && TestResults.MeasurementGainTestResult.Result == TestResult.Success
-                         && TestResults.MeasurementOffsetTestResult.Result == TestResult.Success
-                ? TestResult.Success
+            TestResult = TestResults.PolarizationGainTestResult.Result == TestResult.Passed
+                         && TestResults.PolarizationOffsetTestResult.Result == TestResult.Passed
+                         && TestResults.MeasurementGainTestResult.Result == TestResult.Passed
+                         && TestResults.MeasurementOffsetTestResult.Result == TestResult.Passed
+                ? TestResult.Passed
                 : TestResult.Failed;
             IsCalibrationCompleted = true;
             return;
         }
 
-        TestResult = TestResult.Unknown;
+        TestResult = TestResult.NA;
         IsCalibrationCompleted = false;
     }
 }

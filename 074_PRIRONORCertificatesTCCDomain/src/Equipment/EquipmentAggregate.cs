@@ -201,7 +201,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment
             // Aggregate combines the per-equipment results. Only holders marked available
             // contribute, so unavailable equipment never produces errors.
             return ValidationStateBuilder.Aggregate(GetAllEquipment())
-                .Map<IEnumerable<EquipmentValue>, ReadOnlyCollection<EquipmentValue>>(
+                .Map(
                     eq => eq.ToList().AsReadOnly())
                 ;
         }

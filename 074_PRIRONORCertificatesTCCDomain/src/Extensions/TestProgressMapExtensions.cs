@@ -22,11 +22,11 @@ namespace PRIRONOR.Certificates.TCC.Domain.Extensions
             // Both SystemModel and TestSelection must be non-null, or this throws
             // NullReferenceException.
             return new ComponentCandidate(
-                id: device.Id,
-                type: device.SystemModel.ComponentType,
-                skipAsFound: device.TestSelection.SkipAsFound,
-                useStrokeLength40: device.TestSelection.UseStrokeLength40,
-                useStrokeLength65: device.TestSelection.UseStrokeLength65);                
+                ComponentId: device.Id,
+                ComponentType: device.SystemModel.ComponentType,
+                SkipAsFound: device.TestSelection.SkipAsFound,
+                UseStrokeLength40: device.TestSelection.UseStrokeLength40,
+                UseStrokeLength65: device.TestSelection.UseStrokeLength65);                
         }
 
         /// <summary>

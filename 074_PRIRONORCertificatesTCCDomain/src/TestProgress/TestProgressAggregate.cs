@@ -278,15 +278,15 @@ public class TestProgressAggregate : TccAggregateRoot<CertificateId>
         var allTests = AllTests.ToArray();
         var areFinished = allTests.AreFinished();
 
-        // IsStarted is true only while progress is partial: at least one test finished and not all
+        // CanSuspendProgress is true only while progress is partial: at least one test finished and not all
         // of them. It is false before any test finishes and false again once every test is
         // finished.
         bool anyFinishedButNotAllFinishedYet = allTests.AnyFinished() && !areFinished;
 
         AddEvent(
             new ProgressStateChangedEvent(
-                IsFinished: areFinished,
-                IsStarted: anyFinishedButNotAllFinishedYet));
+                AreTestsFinished: areFinished,
+                CanSuspendProgress: anyFinishedButNotAllFinishedYet));
     }
 
     #endregion

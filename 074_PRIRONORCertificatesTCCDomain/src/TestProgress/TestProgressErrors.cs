@@ -13,6 +13,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress;
 /// </summary>
 public static class TestProgressErrors
 {
+    private static ValidationError Create(string message, string codeSingle) => Error(null, message, codeSingle);
+
     /// <summary>
     /// Identifies a test by component, stage and run options, so the message carries all three.
     /// </summary>

@@ -25,6 +25,12 @@ namespace NorreRo.Common.Domain.Titrators.Common.ValueObjects {
         ReferenceBurette,
 
         [StringOrderValue("Coulometer Board", 1)]
-        CoulometerBoard
+        CoulometerBoard,
+
+        /// <summary>
+        /// The certified EVA titrator device.
+        /// </summary>
+        [StringValue("Eva")]
+        Eva
     }
 }

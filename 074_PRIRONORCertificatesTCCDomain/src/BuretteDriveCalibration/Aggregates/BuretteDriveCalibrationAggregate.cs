@@ -59,8 +59,7 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
   {
     candidate.ThrowIfNull(nameof(candidate));
     
-    return ValidationStateBuilder
-      .Finally(ValidateCalibrationData(candidate)
+    return (ValidateCalibrationData(candidate)
         .Bind(_ => BuretteDriveTestSetup.Create(candidate.TestSetup)).Combine(settings => BuretteDriveMeasurements.Create(candidate.Measurements, RoundingService), ValidationStateBuilder.Flatten)
         .Tap(data =>
         {
@@ -92,7 +91,7 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
     candidate.ThrowIfNull(nameof(candidate));
 
     return ValidationStateBuilder.Pure()
-      .AppendErrors(candidate.TestId.AutoRequireArgument().NotNull())
+      .AppendErrors(candidate.TestId.AutoRequireArgument().NotNull().Errors)
       ;
   }
 
@@ -101,9 +100,9 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
     candidate.ThrowIfNull(nameof(candidate));
 
     return ValidationStateBuilder.Pure()
-      .AppendErrors(candidate.Measurements.AutoRequireArgument().NotNull())
-      .AppendErrors(candidate.Measurements?.Items.AutoRequireArgument(".Items").NotNull())
-      .AppendErrors(candidate.TestSetup.AutoRequireArgument().NotNull())
+      .AppendErrors(candidate.Measurements.AutoRequireArgument().NotNull().Errors)
+      .AppendErrors(candidate.Measurements?.Items.AutoRequireArgument(".Items").NotNull().Errors)
+      .AppendErrors(candidate.TestSetup.AutoRequireArgument().NotNull().Errors)
       ;  
   }
 
@@ -124,10 +123,10 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
   /// </summary>
   private static Result<BuretteDriveMeasurements, IValidationState> CreateDefaultMeasurements(IBuretteDriveRoundingService roundingService) =>
     BuretteDriveMeasurements.Create(
-      candidate: new BuretteDriveMeasurementsCandidate(items: Enumerable
+      candidate: new BuretteDriveMeasurementsCandidate(Items: Enumerable
         .Range(1, 50)
         .Select(index => new BuretteDriveMeasurementCandidate(index, null, null, DateTimeOffset.Now))
-        .ToReadOnlyCollection()), roundingService: roundingService);
+        .ToReadOnlyCollection()), buretteDriveRoundingService: roundingService);
 
   private void SetIsSuccess()
   {
@@ -147,8 +146,8 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
     }
     else
     {
-      // Without calculations the result is NotSet and the calibration counts as not completed.
-      TestResult = TestResult.NotSet;
+      // Without calculations the result is NA and the calibration counts as not completed.
+      TestResult = TestResult.NA;
       IsCalibrationCompleted = false;
     }
   }

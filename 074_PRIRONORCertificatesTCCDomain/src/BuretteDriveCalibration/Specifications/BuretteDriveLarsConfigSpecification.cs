@@ -27,12 +27,12 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Specification
 				throw new ArgumentNullException(nameof(candidate));
 			}
 
-			// Only ConfigureFirst and StartTestFirst are accepted; any other run option is
+			// Only the two stroke lengths are accepted; any other run option is
 			// reported under the "StrokeLengthNotSpecified" key.
 			return ValidationStateBuilder.Pure()
 				.AppendErrors(candidate.TestName.AutoRequireArgument().NotNullOrEmpty().Errors)
 				.AppendErrors(candidate.SerialNumber.AutoRequireArgument().NotNullOrEmpty().Errors)
-				.AppendErrors(candidate.RunOptions.AutoRequireArgument().Must(runOptions => runOptions == TestRunOptions.ConfigureFirst || runOptions == TestRunOptions.StartTestFirst, null, "StrokeLengthNotSpecified").Errors)
+				.AppendErrors(candidate.RunOptions.AutoRequireArgument().Must(runOptions => runOptions == TestRunOptions.StrokeLength40 || runOptions == TestRunOptions.StrokeLength65, null, "StrokeLengthNotSpecified").Errors)
 				.AppendErrors(candidate.Micrometer.AutoRequireArgument().NotNull("MicrometerNotSetInEquipment").Errors);
 		}
 	}

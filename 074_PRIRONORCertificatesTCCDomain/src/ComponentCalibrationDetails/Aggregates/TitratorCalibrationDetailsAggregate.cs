@@ -47,7 +47,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Aggregate
 
             // A null or empty software version fails.
             var state = ValidationStateBuilder.Pure()
-                .AppendErrors(candidate.SoftwareVersion.AutoRequireArgument("candidate.SoftwareVersion").NotNullOrEmpty())
+                .AppendErrors(candidate.SoftwareVersion.AutoRequireArgument("candidate.SoftwareVersion").NotNullOrEmpty().Errors)
                 ;
 
             return state;

@@ -5,6 +5,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Certificate;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.SpecData;
+using PRIRONOR.Certificates.TCC.Domain.Extensions;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -122,7 +123,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Factories.Impl
                 Addresses = addresses,
                 City = armDevice.Customer.ProposedChange?.City ?? armDevice.Customer.City,
                 Country = armDevice.Customer.ProposedChange?.Country ?? armDevice.Customer.Country,
-                CustomerId = armDevice.CustomerId,
+                CustomerId = armDevice.CustomerId.ToString(),
                 Names = names,
                 PostalCode = armDevice.Customer.ProposedChange?.PostalCode ?? armDevice.Customer.PostalCode,
                 StateProvince = armDevice.Customer.ProposedChange?.StateProvince ?? armDevice.Customer.StateProvince

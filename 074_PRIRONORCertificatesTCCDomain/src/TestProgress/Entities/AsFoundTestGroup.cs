@@ -36,10 +36,9 @@ public sealed class AsFoundTestGroup : TestGroup
     /// </summary>
     internal static Result<AsFoundTestGroup, IValidationState> Create(
         CreateTestGroupCandidate candidate, IMachineTimeProvider timeProvider) =>
-        ValidationStateBuilder
+        ValidateAsFound(candidate).Bind(_ => CreateGroupId(candidate))
             .Combine(
-                ValidateAsFound(candidate).Bind(_ => CreateGroupId(candidate)),
-                CreateOrderedTests(candidate, timeProvider))
+                CreateOrderedTests(candidate, timeProvider), ValidationStateBuilder.Flatten)
             .Map((TestGroupId id, IReadOnlyCollection<DeviceTestEntity> tests) =>
                 new AsFoundTestGroup(id, tests, candidate.ResumeDataCandidate.GetValueOrDefault()?.IsAsFoundCompleted ?? false));
 

@@ -27,10 +27,9 @@ public sealed class AsLeftTestGroup : TestGroup
     /// </summary>
     internal static Result<AsLeftTestGroup, IValidationState> Create(
         CreateTestGroupCandidate candidate, IMachineTimeProvider timeProvider) =>
-        ValidationStateBuilder
+        Validate(candidate).Bind(_ => CreateGroupId(candidate))
             .Combine(
-                Validate(candidate).Bind(_ => CreateGroupId(candidate)),
-                CreateOrderedTests(candidate, timeProvider))
+                CreateOrderedTests(candidate, timeProvider), ValidationStateBuilder.Flatten)
             .Map((TestGroupId id, IReadOnlyCollection<DeviceTestEntity> tests) =>
                 new AsLeftTestGroup(id, tests));
 }

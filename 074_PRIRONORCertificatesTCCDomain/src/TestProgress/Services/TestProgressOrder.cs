@@ -11,7 +11,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress.Services;
 public static class TestProgressOrder
 {
     /// <summary>
-    /// Stage first, then component type: as found Titrate, KE, Density come before any as left
+    /// Stage first, then component type: as found Titrator, burette drive, sensor come before any as left
     /// group.
     /// </summary>
     public static IEnumerable<TestGroup> OrderTestGroups(
@@ -24,7 +24,7 @@ public static class TestProgressOrder
     /// OrderBy is stable, so tests with the same run options keep their input order.
     /// </summary>
     public static IEnumerable<DeviceTestEntity> OrderTestsByRunOptions(
-        IEnumerable<DeviceTestEntity> tests) =>
+        this IEnumerable<DeviceTestEntity> tests) =>
         tests
             .OrderBy(test => GetTestRunOptionsOrder(test.RunOptions));
     
@@ -42,9 +42,10 @@ public static class TestProgressOrder
     {
         return componentType switch
         {
-            ComponentType.Titrate => 0,
-            ComponentType.KE => 1,
-            ComponentType.Density =>2,
+            ComponentType.Titrator => 0,
+            ComponentType.BuretteDrive => 1,
+            ComponentType.DSens =>2,
+            ComponentType.CoulometerBoard => 3,
             _ => throw new ArgumentException($"Invalid component type {componentType}")
         };
     }
@@ -53,9 +54,9 @@ public static class TestProgressOrder
     {
         return testRunOptions switch
         {
-            TestRunOptions.Blank => 0,
-            TestRunOptions.TrueBlank => 1,
-            TestRunOptions.Standard => 2,
+            TestRunOptions.None => 0,
+            TestRunOptions.StrokeLength40 => 1,
+            TestRunOptions.StrokeLength65 => 2,
             _ => throw new ArgumentException($"Invalid run options {testRunOptions}")
         };
     }
