@@ -15,7 +15,7 @@ using PRIRONOR.Certificates.EP.Domain.Services;
 using PRIRONOR.Certificates.EP.Domain.Setup;
 using PRIRONOR.Certificates.EP.Domain.Validators;
 using PRIRONOR.Certificates.EP.Domain.WeightSets;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData;
 using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Events;
 using PRIRONOR.Certificates.Shared;

@@ -4,7 +4,7 @@ using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 
 namespace PRIRONOR.Certificates.EP.Repositories
 {
-    public interface IWeighingDeviceRepository
+    public interface IWeighingDeviceRepository : Shared.Repositories.IWeighingDeviceRepository
     {
         /// <summary>
         /// Returns the device model of the current certificate.

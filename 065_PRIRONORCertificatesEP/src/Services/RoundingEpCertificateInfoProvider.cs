@@ -92,7 +92,7 @@ namespace PRIRONOR.Certificates.EP.Services
             return this._certificateRepository.GetFromRepository(default).GetAwaiter().GetResult().Device.InstrumentType;
         }
 
-        public (WeighingDeviceData.DeviceDisplayMode DeviceDisplayMode, Numeric? HighResolutionValue) GetDisplayMode()
+        public (Shared.Domain.WeighingDeviceData.DeviceDisplayMode, Numeric?) GetDisplayMode()
         {
             var certificateModel =  this._certificateRepository.GetFromRepository(default).GetAwaiter().GetResult();
 

@@ -37,6 +37,15 @@ public readonly struct EccentricityTestReadingValue: IEquatable<TestReadingId>, 
         TimeStamp = timestamp;
     }
 
+    internal EccentricityTestReadingValue(
+        TestReadingId readingId,
+        RangedNumeric? value,
+        Numeric? deviation,
+        DateTimeOffset? timestamp)
+        : this((readingId ?? throw new ArgumentNullException(nameof(readingId))).PointId, readingId.ReadingNo, value, deviation, timestamp)
+    {
+    }
+
     /// <summary>
     /// Lets a reading be matched directly against a bare id, for example when searching a set of
     /// readings.

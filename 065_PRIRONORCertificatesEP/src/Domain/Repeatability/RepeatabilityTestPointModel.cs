@@ -27,7 +27,6 @@ using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TypeMapping;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.ValidationExtensions;
-using TestWeightIds = PRIRONOR.Certificates.Shared.Application.Common.Dto.TestWeightIds;
 
 namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 {

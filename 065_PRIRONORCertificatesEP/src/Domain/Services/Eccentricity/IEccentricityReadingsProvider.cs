@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.EP.Domain.Eccentricity;
 using PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
 using PRIRONOR.Certificates.Shared.Enums;

@@ -6,10 +6,10 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets
 {
     public interface IServiceDocumentWeightSetReadService
     {
-        (IEnumerable<WeightSetEntity> weightsets, bool isempty) ImportWeightsetsFromDocument(Stream serviceDocumentDataStream);
+        (IEnumerable<WeightSetEntity> weightSets, bool useCmv) ImportWeightsetsFromDocument(Stream serviceDocumentDataStream);
 
-        (IEnumerable<WeightSetEntity> weightsets, bool isempty) ImportWeightsetsFromDocument(string serviceDocumentDataFilePath);
+        (IEnumerable<WeightSetEntity> weightSets, bool useCmv) ImportWeightsetsFromDocument(string serviceDocumentDataFilePath);
 
-        (IEnumerable<WeightSetEntity> weightsets, bool isempty) ImportWeightsetsNormalizedFromDocument(string serviceDocumentDataFilePath);
+        (IEnumerable<WeightSetEntity> weightSets, bool useCmv) ImportWeightsetsNormalizedFromDocument(string serviceDocumentDataFilePath);
     }
 }

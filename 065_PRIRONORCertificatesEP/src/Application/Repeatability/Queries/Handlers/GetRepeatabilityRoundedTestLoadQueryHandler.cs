@@ -3,6 +3,7 @@ using System.Threading;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
+using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
 {

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
+using IWeighingDeviceRepository = PRIRONOR.Certificates.EP.Repositories.IWeighingDeviceRepository;
 
 namespace PRIRONOR.Certificates.EP.Application.WeightSets.Queries.Handlers;
 

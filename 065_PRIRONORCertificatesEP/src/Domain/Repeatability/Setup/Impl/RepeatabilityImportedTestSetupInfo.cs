@@ -11,7 +11,6 @@ using DDD.Core.Domain.Exceptions;
 using DDD.Core.Domain.Validation.Fluent;
 using EP.Domain.Setup;
 using EP.Domain.Setup.Impl;
-using Infrastructure;
 using Repositories;
 using Validators;
 
