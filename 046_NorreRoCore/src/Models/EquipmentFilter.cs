@@ -19,6 +19,8 @@ namespace NorreRo.Core.Models
         private string _dateOfIssue;
         private string _calibrationDue;
         private string _description;
+        private string _description1;
+        private string _description2;
         private string _equipmentNumber;
         private string _modelType;
         private string _supplier;
@@ -39,6 +41,8 @@ namespace NorreRo.Core.Models
         public string DateOfIssue { get => _dateOfIssue; set => Set(ref _dateOfIssue, value); }
         public string CalibrationDue { get => _calibrationDue; set => Set(ref _calibrationDue, value); }
         public string Description { get => _description; set => Set(ref _description, value); }
+        public string Description1 { get => _description1; set => Set(ref _description1, value); }
+        public string Description2 { get => _description2; set => Set(ref _description2, value); }
         public string EquipmentNumber { get => _equipmentNumber; set => Set(ref _equipmentNumber, value); }
         public string ModelType { get => _modelType; set => Set(ref _modelType, value); }
         public string Supplier { get => _supplier; set => Set(ref _supplier, value); }
@@ -55,7 +59,7 @@ namespace NorreRo.Core.Models
         public void Clear()
         {
             EquipmentType = CalibrationLab = CertificateNumber = CertificationCaseNumber = Class = DateOfIssue =
-                CalibrationDue = Description = EquipmentNumber = ModelType = Supplier = UnitOfMeasure = WeightSystem = null;
+                CalibrationDue = Description = Description1 = Description2 = EquipmentNumber = ModelType = Supplier = UnitOfMeasure = WeightSystem = null;
             IsCertified = IsCustomSet = null;
             SearchForEmptyCalibrationDate = SearchForEmptyDateOfIssue = false;
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
@@ -21,5 +22,11 @@ namespace NorreRo.Core.ViewModels
         public abstract void Save();
 
         public override IEnumerable<Message> GetChildMessages() => Enumerable.Empty<Message>();
+
+        /// <summary>Validation runs again when the language changes, so messages use the new translations.</summary>
+        protected void TranslationsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Validate();
+        }
     }
 }

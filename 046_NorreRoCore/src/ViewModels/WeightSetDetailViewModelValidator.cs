@@ -1,6 +1,7 @@
 using FluentValidation;
 using NorreRo.Core.Common;
 using PRIRONOR.Certificates.Common.Utils;
+using Severity = PRIRONOR.Certificates.Common.Utils.Severity;
 
 namespace NorreRo.Core.ViewModels
 {

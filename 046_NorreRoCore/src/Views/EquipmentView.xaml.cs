@@ -1,5 +1,4 @@
 using NorreRo.Core.ViewModels;
-using PRIRONOR.Certificates.Contracts.MeasurementsInput;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -22,6 +22,9 @@ namespace ISFS.WPF.Core.ViewModels
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>True while a handler listens to PropertyChanged.</summary>
+        public bool IsPropertyChangedEventAssigned => PropertyChanged != null;
+
         /// <summary>Raised after each validation run of this view model or of a child that it listens to.</summary>
         public event EventHandler IsValidUpdated;
 
@@ -54,6 +57,11 @@ namespace ISFS.WPF.Core.ViewModels
         public void AddIsValidListener(BaseViewModel parent)
         {
             IsValidUpdated += parent.NotifyIsValidUpdated;
+        }
+
+        public void RemoveIsValidListener(BaseViewModel parent)
+        {
+            IsValidUpdated -= parent.NotifyIsValidUpdated;
         }
 
         protected virtual void NotifyIsValidUpdated(object sender, EventArgs e)

@@ -1,9 +1,7 @@
 using System.Linq.Expressions;
 using ISFS.WPF.Core.ViewModels;
 using CommonServiceLocator;
-using PRIRONOR.Certificates.Common.Application.Setups;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.TD.Contracts.Clients.Counters;
 using PRIRONOR.TD.Contracts.Counters;
 
 namespace NorreRo.Core.ViewModels.CertificateSettings

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using FluentValidation;
 using NorreRo.Core.Common;
 
 namespace NorreRo.Core.ViewModels.TemperatureCalibrationKit
