@@ -233,6 +233,30 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities
         /// <summary>
         /// Wraps a plain decimal with no range, step or precision information.
         /// </summary>
+        /// <summary>
+        /// A value read back from an LMDC file: not validated, the current range kept, the precision
+        /// taken from the value, and the reading confirmed.
+        /// </summary>
+        internal void SetLMDCValue(decimal value)
+        {
+            Value = new RangedNumeric(value, value.GetLastSignificantFractionalDigitPosition(), false, Value.RangeId);
+            Confirmed = true;
+            Timestamp = DateTimeOffset.Now;
+        }
+
+        /// <summary>
+        /// Confirms a reading left unconfirmed before the one being confirmed, with its value as it
+        /// is; a reading already confirmed keeps its timestamp.
+        /// </summary>
+        internal void ConfirmPreviousValue(DateTimeOffset timestamp)
+        {
+            if (Confirmed)
+                return;
+            InitialValue = Value;
+            Confirmed = true;
+            Timestamp = timestamp;
+        }
+
         protected internal static RangedNumeric NumericFromDecimal(decimal value) =>
         RangedNumeric.Create(Numeric.Create(value), null, null, null, null, false, null);
     }

@@ -24,7 +24,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
         /// <summary>
         /// Creates without checks; any combination of services, tolerance and flag is accepted.
         /// </summary>
-        public static MethodDescriptor Create(LegalServices services, AwiccTolerance tolerance, bool mid) => new MethodDescriptor(services, tolerance, mid);
+        public static MethodDescriptor Create(LegalServices services, AwiccTolerance tolerance, bool mid = false) => new MethodDescriptor(services, tolerance, mid);
 
         protected override IEnumerable<object> GetEqualityComponents()
         {
