@@ -10,6 +10,11 @@ namespace PRIRONOR.Certificates.Shared.Enums
         /// <summary>The certificate has been finished normally.</summary>
         Finished = 2,
         /// <summary>A user has canceled the testing.</summary>
-        Canceled = 3
+        Canceled = 3,
+        // The names the titrator modules give the same states.
+        Open = InProgress,
+        Unapproved = InProgress,
+        Completed = Finished,
+        Cancelled = Canceled
     }
 }
