@@ -1,5 +1,4 @@
 using NorreRo.Core.ViewModels;
-using SnowFlakes.Shared;
 using System.Windows.Controls;
 
 namespace NorreRo.Core.Views

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using NorreRo.Core;
-using SnowFlakes.Resources;
 using NorreRo.Core.ViewModels;
 using NorreRo.Core.Common;
 

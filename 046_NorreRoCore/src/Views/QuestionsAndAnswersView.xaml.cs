@@ -1,7 +1,4 @@
 using NorreRo.Core.ViewModels;
-using SnowFlakes;
-using SnowFlakes.Resources;
-using SnowFlakes.Shared;
 using System.Windows.Controls;
 
 namespace NorreRo.Core.Views
