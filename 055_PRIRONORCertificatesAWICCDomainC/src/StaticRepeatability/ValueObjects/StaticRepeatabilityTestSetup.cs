@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueOb
                 .ConfigureAwait(false);
             var resolution = highResolutionService.GetResolution(value, conveyorNumber, AwiccTestType.Static);
             var testLoad = AwiccTestLoad.Create(
-                RangedNumeric.Create(value, minimum, maximum, resolution, resolution), load.UsedWeights);
+                RangedNumeric.Create(value, (decimal?)minimum, maximum, resolution, resolution), load.UsedWeights);
 
             var setup = new StaticRepeatabilityTestSetup(testLoad, candidate.Mpe);
             if (!candidate.Mpe.HasValue)
