@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.EP.Domain
         {
             // Type None is rejected, so every instance carries an actual adjustment weight type.
             Type = type.RequireArgument(nameof(type), true)
-                .NotIn(AdjustmentWeightType.None);
+                .NotIn(AdjustmentWeightType.NoAdjustment);
 
             // A null note is allowed and leaves Note null; any other note is checked and limited
             // to 30 characters.

@@ -9,6 +9,6 @@ namespace PRIRONOR.Certificates.EP.Repositories
         /// <summary>
         /// Returns the device model of the current certificate.
         /// </summary>
-        Task<WeighingDeviceModel> GetDeviceModel(CancellationToken cancellationToken);
+        Task<WeighingDeviceModel> GetDeviceModel(CancellationToken cancellationToken = default);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;

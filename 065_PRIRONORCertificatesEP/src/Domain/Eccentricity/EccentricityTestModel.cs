@@ -269,7 +269,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
 
             var setupService = _unlockEvaluatingServiceFactory.CreateSetupService<EccentricityTestPointModel>();
 
-            Point.ResetReadings(ValueSource.User, context);
+            Point.ResetReadings(ValueSource.ManualInput, context);
 
             if (Point.Source != TestSource.AsFound)
             {

@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Mapping
                 .ForMember(d => d.TestId, o => { o.MapFrom(s => s.TestId); })
                 .ForMember(d => d.IsFinished, o => { o.MapFrom(s => s.IsFinished); })
                 .ForMember(d => d.Result, o => { o.MapFrom(s => s.Result); })
-                .ForMember(d => d.TestSource, o => { o.ResolveUsing((LinearityTestModel s) => s.Points?.Values?.First().Source); })
+                .ForMember(d => d.TestSource, o => { o.MapFrom((s, d) => s.Points?.Values?.First().Source); })
                 .ForMember(d => d.Points, o => { o.MapFrom(s => s.Points.Values); });
             // The lookup form has no point list; only the source taken from the first point
             // remains.
@@ -30,7 +30,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Mapping
                 .ForMember(d => d.TestId, o => { o.MapFrom(s => s.TestId); })
                 .ForMember(d => d.IsFinished, o => { o.MapFrom(s => s.IsFinished); })
                 .ForMember(d => d.Result, o => { o.MapFrom(s => s.Result); })
-                .ForMember(d => d.TestSource, o => { o.ResolveUsing((LinearityTestModel s) => s.Points?.Values?.First().Source); });
+                .ForMember(d => d.TestSource, o => { o.MapFrom((s, d) => s.Points?.Values?.First().Source); });
 
             CreateMap<LinearityTestPointModel, LinearityTestPointDto>()
                 .ForMember(d => d.PointId, o => { o.MapFrom(s => s.PointId); })

@@ -28,7 +28,7 @@ namespace PRIRONOR.Certificates.EP.Application.Sensitivity.Mapping
                 .ForMember(d => d.TestId, o => o.MapFrom(s => s.TestId))
                 .ForMember(d => d.IsFinished, o => o.MapFrom(s => s.IsFinished))
                 .ForMember(d => d.Result, o => o.MapFrom(s => s.Result))
-                .ForMember(d => d.TestSource, o => o.ResolveUsing(s => s.Point.Source));
+                .ForMember(d => d.TestSource, o => o.MapFrom(s => s.Point.Source));
         }
     }
 }

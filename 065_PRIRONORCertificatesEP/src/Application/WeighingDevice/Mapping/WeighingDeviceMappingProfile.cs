@@ -1,5 +1,5 @@
 using AutoMapper;
-using PRIRONOR.Certificates.EP.Domain.WeighingDeviceData;
+using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData;
 using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Events;

@@ -1,3 +1,4 @@
+using System;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using MediatR;

@@ -1,3 +1,4 @@
+using System;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.Shared.Domain.Device.Candidates;
 using MediatR;

@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 				.EqualTo(entity.TestLoad.TestLoadValue.RoundedValue * EccentricityToleranceMultiplier);
 
 			entity.Receptor.RequireArgument(nameof(entity.Receptor))
-				.NotIn(Position.NotSet);
+				.NotIn(Position.None);
 
 			entity.Shape.RequireArgument(nameof(entity.Shape))
 				.NotIn(PlatformShape.Unknown);

@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 			{
 				// A manual setup needs a set load receptor and as many readings as its shape
 				// requires.
-				return testSetup.LoadReceptor != Position.NotSet &&
+				return testSetup.LoadReceptor != Position.None &&
 				       testSetup.Point.Readings.Count == _readingsProvider.ProvideEccentricityReadingsCount(testSetup.Shape);
 			}
 			catch (Exception e)

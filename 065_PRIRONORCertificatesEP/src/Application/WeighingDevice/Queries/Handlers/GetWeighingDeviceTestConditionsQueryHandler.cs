@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Queries.Handlers
             {
                 ASensAdjPrioToAsFound = new Lockable<bool>(certificateModel.Tests.PriorAsFoundAdjustment != null, editable),
                 SkipAsFoundTesting = new Lockable<bool>(!(certificateModel.CertificateStages.HasFlag(CertificateStages.AsFound)), editable),
-                WeightType = new Lockable<Shared.Domain.Device.AdjustmentWeightType>(certificateModel.Tests.PriorAsFoundAdjustment?.Type ?? Shared.Domain.Device.AdjustmentWeightType.None, editable),
+                WeightType = new Lockable<Shared.Domain.Device.AdjustmentWeightType>(certificateModel.Tests.PriorAsFoundAdjustment?.Type ?? Shared.Domain.Device.AdjustmentWeightType.NoAdjustment, editable),
                 Note = new Lockable<string>(certificateModel.Tests.PriorAsFoundAdjustment != null ? certificateModel.Tests.PriorAsFoundAdjustment.Note : string.Empty, editable)
             };
         }

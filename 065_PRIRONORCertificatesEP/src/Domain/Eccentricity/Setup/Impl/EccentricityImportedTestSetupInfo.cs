@@ -12,7 +12,7 @@ public class EccentricityImportedTestSetupInfo: IEccentricityImportedTestSetupIn
 {
     public Guid Id { get; }
     public TestType Type => TestType.Eccentricity;
-    public TestSource Source => TestSource.Imported;
+    public TestSource Source => TestSource.Import;
     public IEccentricityTestSetupPointInfo Point { get; }
     public Position LoadReceptor { get; }
     public PlatformShape Shape { get; }

@@ -30,7 +30,7 @@ public class RepeatabilityImportedTestSetupInfo
     public TestType Type { get; } = TestType.Repeatability;
 
     /// <inheritdoc/>
-    public TestSource Source { get; } = TestSource.Imported;
+    public TestSource Source { get; } = TestSource.Import;
 
     /// <summary>
     /// Imported repeatability test point

@@ -18,7 +18,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup.Impl
 		public string CertificateId { get; }
 		public Guid Id { get; }
 		public TestType Type { get; }
-		public TestSource Source => TestSource.Imported;
+		public TestSource Source => TestSource.Import;
 		public ILinearityTestSetupPointInfo Point { get; }
 
 

@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Linearity.Impl
         {
             // The boundary counts as a pass: a deviation whose absolute value equals the tolerance
             // passes.
-            return Math.Abs(deviation.RoundedValue) <= tolerance.RoundedValue ? TestResult.Pass : TestResult.Fail;
+            return Math.Abs(deviation.RoundedValue) <= tolerance.RoundedValue ? TestResult.Passed : TestResult.Failed;
         }
     }
 }
