@@ -13,7 +13,6 @@ using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Shared.Validation.Service;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.TCC.Domain.Customer;
