@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 
 namespace PRIRONOR.Certificates.Shared.Types
 {
-	public class DeviceId: ValueObject
+	public class DeviceId: ValueObject, System.IComparable<DeviceId>
 	{
 		public int Value { get; }
 
@@ -33,6 +33,8 @@ namespace PRIRONOR.Certificates.Shared.Types
 			// Only positive ids pass; zero and negatives return errors instead of throwing.
 			return ValidationStateBuilder.Pure().AppendErrors(deviceId.AutoRequireArgument().GreaterThan(0).Errors);
 		}
+
+		public int CompareTo(DeviceId other) => other is null ? 1 : Value.CompareTo(other.Value);
 
 		protected override IEnumerable<object> GetEqualityComponents()
 		{

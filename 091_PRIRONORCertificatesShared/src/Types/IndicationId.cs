@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PRIRONOR.Certificates.Shared.Types
 {
-    public class IndicationId : ValueObject, IEquatable<IndicationId>
+    public class IndicationId : ValueObject, IEquatable<IndicationId>, IComparable<IndicationId>
     {
         public int IndicationNo { get; }
 
@@ -50,6 +50,13 @@ namespace PRIRONOR.Certificates.Shared.Types
             return ValidationStateBuilder.Pure()
                 .AppendErrors(id.AutoRequireArgument().MustNot(x => x == Guid.Empty, "Indication Id must not be empty").Errors)
                 .AppendErrors(readingNo.AutoRequireArgument().GreaterThan(0).Errors);
+        }
+
+        public int CompareTo(IndicationId other)
+        {
+            if (other is null) return 1;
+            var byId = Id.CompareTo(other.Id);
+            return byId != 0 ? byId : IndicationNo.CompareTo(other.IndicationNo);
         }
 
         /// <summary>

@@ -10,7 +10,8 @@ using PRIRONOR.Certificates.Shared.Enums;
 
 public class TestId : ValueObject,
     IEquatable<TestId>,
-    IEquatable<CertificateStage>
+    IEquatable<CertificateStage>,
+    IComparable<TestId>
 {
     public Guid Id { get; }
 
@@ -45,6 +46,13 @@ public class TestId : ValueObject,
     }
 
     #region ValueObject members
+
+    public int CompareTo(TestId other)
+    {
+        if (other is null) return 1;
+        var byId = this.Id.CompareTo(other.Id);
+        return byId != 0 ? byId : this.Stage.CompareTo(other.Stage);
+    }
 
     protected override IEnumerable<object> GetEqualityComponents()
     {

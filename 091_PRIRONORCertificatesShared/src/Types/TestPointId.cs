@@ -9,7 +9,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 /// <summary>
 /// A test point: the test it belongs to and its number (from 1) within that test.
 /// </summary>
-public class TestPointId : ValueObject
+public class TestPointId : ValueObject, System.IComparable<TestPointId>
 {
     public TestId TestId { get; }
 
@@ -34,6 +34,13 @@ public class TestPointId : ValueObject
         return ValidationStateBuilder.Pure()
             .AppendErrors(testId.AutoRequireArgument(nameof(testId)).NotNull().Errors)
             .AppendErrors(pointNo.AutoRequireArgument(nameof(pointNo)).GreaterThan(0).Errors);
+    }
+
+    public int CompareTo(TestPointId other)
+    {
+        if (other is null) return 1;
+        var byTest = this.TestId.CompareTo(other.TestId);
+        return byTest != 0 ? byTest : this.PointNo.CompareTo(other.PointNo);
     }
 
     protected override IEnumerable<object> GetEqualityComponents()

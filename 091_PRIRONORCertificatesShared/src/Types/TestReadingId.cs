@@ -9,7 +9,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 /// <summary>
 /// A reading of a test point: the point and the reading's number (from 1) at that point.
 /// </summary>
-public class TestReadingId : ValueObject
+public class TestReadingId : ValueObject, System.IComparable<TestReadingId>
 {
     public TestPointId PointId { get; }
 
@@ -34,6 +34,13 @@ public class TestReadingId : ValueObject
         return ValidationStateBuilder.Pure()
             .AppendErrors(pointId.AutoRequireArgument(nameof(pointId)).NotNull().Errors)
             .AppendErrors(readingNo.AutoRequireArgument(nameof(readingNo)).GreaterThan(0).Errors);
+    }
+
+    public int CompareTo(TestReadingId other)
+    {
+        if (other is null) return 1;
+        var byPoint = this.PointId.CompareTo(other.PointId);
+        return byPoint != 0 ? byPoint : this.ReadingNo.CompareTo(other.ReadingNo);
     }
 
     protected override IEnumerable<object> GetEqualityComponents()
