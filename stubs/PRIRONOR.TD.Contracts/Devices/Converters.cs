@@ -1,7 +1,9 @@
 // Stand-in for the PRIRONOR.TD.Contracts library (device data contracts), not served by any
 // registry: converters between the device unit enums and their unit texts, on the ValueMap
 // enum-converter base (part 085).
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using PRIRONOR.ValueMap;
 using PRIRONOR.ValueMap.EnumConverting;
@@ -27,6 +29,17 @@ namespace PRIRONOR.TD.Contracts.Devices.Converters
                 { MassUnitOfMeasure.Ton_Short, "ton" },
                 { MassUnitOfMeasure.Ton_Long, "LT" },
             });
+        }
+    }
+
+    /// <summary>The device registry's model type texts, which name the device types.</summary>
+    public sealed class DeviceTypeConverter : MapBasedEnumConverter<DeviceType>
+    {
+        public static readonly DeviceTypeConverter Instance = new DeviceTypeConverter();
+
+        public DeviceTypeConverter()
+        {
+            SetMap(StringCase.Insensitive, Enum.GetValues(typeof(DeviceType)).Cast<DeviceType>().ToDictionary(x => x, x => x.ToString()));
         }
     }
 

@@ -127,6 +127,8 @@ namespace PRIRONOR.TD.Contracts.Devices.Enums
         Catch,
         Check,
         Gfiller,
-        Wim
+        Wim,
+        /// <summary>An article weigher.</summary>
+        Article
     }
 }
