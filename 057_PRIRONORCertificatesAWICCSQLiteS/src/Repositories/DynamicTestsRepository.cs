@@ -26,9 +26,9 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories
         /// Always returns an already completed task with no entries. Cancellation is never
         /// observed.
         /// </summary>
-        public Task<IEnumerable<(DynamicTestId Id, bool RefTest)>> GetEccTestsIdAndStatus(CancellationToken cancellationToken)
+        public Task<IEnumerable<(DynamicTestId testId, bool useOnBothConveyors)>> GetEccTestsIdAndStatus(CancellationToken cancellationToken)
         {
-            return Task.FromResult(Enumerable.Empty<(DynamicTestId Id, bool RefTest)>());
+            return Task.FromResult(Enumerable.Empty<(DynamicTestId testId, bool useOnBothConveyors)>());
         }
 
         public Task<IEnumerable<DynamicTestId>> GetRepTestsIds(CancellationToken cancellationToken)

@@ -68,7 +68,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories
             var ctx = _ctxResolver.Get();
 
             var cert = ctx.CertificateSet.FirstOrDefault();
-            var precond = ValidationStateBuilder.AppendErrors(ValidationStateBuilder.Pure() ,GeneralExtender.NotNull(cert.AutoRequireArgument("certificate"), errorMessage: null).Errors);
+            var precond = ValidationStateBuilder.AppendErrors(ValidationStateBuilder.Pure() ,GeneralExtender.NotNull(cert.AutoRequireArgument("certificate"), errorCode: null).Errors);
 
             if (precond.IsSuccess)
             {

@@ -101,7 +101,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters.Impl
 
       var testLoad = new TestLoadDto
       {
-        TestLoad = RangedNumeric.Create(tl.Load),
+        TestLoad = RangedNumeric.Create(Numeric.Create(tl.Load)),
         Cmv = Numeric.Create(tl.Cmv),
         UsedWeights = tl.WeightUsage.Select(wu => WeightId.Create(wu.WSNumber, wu.Nominal, wu.WeightNumber).Value)
           .ToArray()
@@ -116,7 +116,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters.Impl
       
       // Resumes on the captured context. result.Value is read without checking whether the
       // operation succeeded.
-      var result = await _testLoadFactory.CreateTestLoadFromWeightSets(testLoadModel.TestLoad,testLoadModel.UsedWeights, cancellationToken: cancellationToken).ConfigureAwait(true);
+      var result = await _testLoadFactory.CreateTestLoadFromWeightSets(testLoadModel.TestLoad,testLoadModel.UsedWeights, null, true, cancellationToken).ConfigureAwait(true);
       return result.Value;
     }
   }

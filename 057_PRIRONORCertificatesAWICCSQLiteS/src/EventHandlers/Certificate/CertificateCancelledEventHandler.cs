@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.AWICC.Repositories;
 using PRIRONOR.Certificates.AWICC.SQLiteStorage.Api;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 
 namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.Certificate
 {

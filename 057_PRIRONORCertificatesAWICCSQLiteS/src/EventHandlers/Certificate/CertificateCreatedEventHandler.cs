@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.AWICC.SQLiteStorage.Models;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Converters;
-using PRIRONOR.Certificates.Shared.SharedTypes.ValueTypes;
 using PRIRONOR.ValueMap.EnumConverting;
 
 namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.Certificate

@@ -5,7 +5,7 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Repositories;
 using PRIRONOR.Certificates.AWICC.SQLiteStorage.Api;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 
 namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.Certificate
 {

@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
             INumericValueService nvs = _numericValueServiceFactory.CreateService(_ctxResolver);
 
             var dto = notification.RepeatabilityTest;
-            var testId = dto.Id.ToKey();
+            var testId = GuidKeyHelper.ToKey(dto.Id);
             RepeatabilityTest repTest = null;
             RepeatabilityIndication[] indications;
             // The repository decides whether a repeatability test for the external scale already
@@ -101,7 +101,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
             {
                 // Stored indications missing from the event are deleted together with their
                 // numeric value, so the stored set ends up matching the event.
-                if (!dto.Indications.Any(i => ind.Id == i.ReadingId.PointId.TestId.Id.ToKey()))
+                if (!dto.Indications.Any(i => ind.Id == GuidKeyHelper.ToKey(i.ReadingId.PointId.TestId.Id)))
                 {
                     nvs.DeleteNumericValue(ind.IndicationNumRefId);
                     ctx.RepeatabilityIndicationSet.Remove(ind);
@@ -109,7 +109,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
             }
             foreach (var indValue in dto.Indications)
             {
-                var key = indValue.ReadingId.PointId.TestId.Id.ToKey();
+                var key = GuidKeyHelper.ToKey(indValue.ReadingId.PointId.TestId.Id);
                 var actualInd = indications.FirstOrDefault(eInd => eInd.Id == key);
                 if (actualInd == null)
                 {

@@ -53,11 +53,11 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
             var tls = _testLoadServiceFactory.CreateService(_ctxResolver);
             var nvs = _numericValueServiceFactory.CreateService(_ctxResolver);
 
-            RepeatabilityTestDto dto = notification.RepeatabilityTest;
+            var dto = notification.RepeatabilityTest;
 
 
             StaticTestId staticTestId = dto.TestId;
-            string testId = dto.Id.ToKey();
+            string testId = GuidKeyHelper.ToKey(dto.Id);
             RepeatabilityTest entity = null;
             // The existence check goes through the repository by test id. Lookup of the stored row
             // below first tries the key and then the lane, conveyor, range and stage.
@@ -108,9 +108,9 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
             {
                 var indEntity = indicationsCopy[index];
                 bool containsInDto = dto.Indications.Any(i =>
-                                                             indEntity.Id == i.ReadingId.PointId
+                                                             indEntity.Id == GuidKeyHelper.ToKey(i.ReadingId.PointId
                                                                             .TestId
-                                                                            .Id.ToKey());
+                                                                            .Id));
                 // An indication the event no longer carries is deleted together with its numeric
                 // value, so that value row is not left orphaned.
                 if (!containsInDto)
@@ -125,7 +125,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
             {
                 // Indications are keyed by the test id of their reading point. Two readings with
                 // the same key would match the same entity, and the later one wins.
-                string key = readingDto.ReadingId.PointId.TestId.Id.ToKey();
+                string key = GuidKeyHelper.ToKey(readingDto.ReadingId.PointId.TestId.Id);
                 RepeatabilityIndication indication =
                     indicationsCopy.FirstOrDefault(eInd => eInd.Id == key);
                 // New indications are linked to the test through the key computed from dto.Id, not

@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.DynamicTests.A
             // numeric references start empty until a modify event.
             Models.Article entity = new Models.Article
                                     {
-                                        Id = notification.Id.ToKey(),
+                                        Id = GuidKeyHelper.ToKey(notification.Id),
                                         ArticleId = notification.CreatedArticle.ArticleId,
                                         Height = notification.CreatedArticle.Height,
                                         Length = notification.CreatedArticle.Length,

@@ -39,7 +39,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.DynamicTests.A
             // gets its own newly created value row.
             ArticleCalibration entity = new ArticleCalibration
                                         {
-                                            ArticleId = notification.ArticleId.ToKey(),
+                                            ArticleId = GuidKeyHelper.ToKey(notification.ArticleId),
                                             TargetConveyor = calibration.TargetConveyorId == ConveyorId.Empty
                                                                  ? (int?)null
                                                                  : calibration.TargetConveyorId.ConveyorNo,

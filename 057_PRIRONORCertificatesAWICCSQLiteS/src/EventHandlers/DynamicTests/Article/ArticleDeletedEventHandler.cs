@@ -26,7 +26,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.DynamicTests.A
             CancellationToken cancellationToken)
         {
             var ctx = _ctxResolver.Get();
-            var key = notification.ArticleId.ToKey();
+            var key = GuidKeyHelper.ToKey(notification.ArticleId);
             // Deleting an unknown article is a no-op, so repeated delete events do no harm.
             var existingArticle = ctx.ArticleSet.FirstOrDefault(x => x.Id == key);
             if (existingArticle != null)

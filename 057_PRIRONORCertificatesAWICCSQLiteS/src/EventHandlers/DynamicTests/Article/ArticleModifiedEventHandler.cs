@@ -30,7 +30,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.DynamicTests.A
         public Task Handle(ArticleModifiedEvent notification, CancellationToken cancellationToken)
         {
             var ctx = _ctxResolver.Get();
-            var key = notification.ModifiedArticleId.ToKey();
+            var key = GuidKeyHelper.ToKey(notification.ModifiedArticleId);
             // A modify event for an article not in the store is ignored.
             var articleInDb = ctx.ArticleSet.FirstOrDefault(x => x.Id == key);
             if (articleInDb == null)
@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.DynamicTests.A
             // The key can change: the row is looked up by ModifiedArticleId but rewritten with
             // ModifiedArticle.Id. Rows keyed by the old value, such as calibrations, would no
             // longer match.
-            articleInDb.Id = notification.ModifiedArticle.Id.ToKey();
+            articleInDb.Id = GuidKeyHelper.ToKey(notification.ModifiedArticle.Id);
             articleInDb.ArticleId = notification.ModifiedArticle.ArticleId;
             articleInDb.Height = notification.ModifiedArticle.Height;
             articleInDb.Length = notification.ModifiedArticle.Length;
