@@ -19,11 +19,11 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
 
         public AdjustmentMapper()
         {
-            // Only Linearity and Standard are paired.
+            // Only BuiltIn and External are paired.
             SetMap(new Dictionary<AdjustmentWeightType, Storage.Models.AdjustmentType>
             {
-                [AdjustmentWeightType.Linearity] = Storage.Models.AdjustmentType.Linearity,
-                [AdjustmentWeightType.Standard] = Storage.Models.AdjustmentType.Standard
+                [AdjustmentWeightType.BuiltIn] = Storage.Models.AdjustmentType.BuiltIn,
+                [AdjustmentWeightType.External] = Storage.Models.AdjustmentType.External
             });
         }
     }

@@ -21,10 +21,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<CertificateStage, Storage.Models.Common.CertificateStage>
             {
-                [CertificateStage.Internal] = Storage.Models.Common.CertificateStage.Internal,
-                [CertificateStage.Official] = Storage.Models.Common.CertificateStage.Official,
-                [CertificateStage.Undefined] = Storage.Models.Common.CertificateStage.Undefined,
-                [CertificateStage.Working] = Storage.Models.Common.CertificateStage.Working
+                [CertificateStage.None] = Storage.Models.Common.CertificateStage.None,
+                [CertificateStage.AsFound] = Storage.Models.Common.CertificateStage.AsFound,
+                [CertificateStage.AsLeft] = Storage.Models.Common.CertificateStage.AsLeft,
+                [CertificateStage.JoinedAsFoundAsLeft] = Storage.Models.Common.CertificateStage.JoinedAsFoundAsLeft
             });
         }
     }

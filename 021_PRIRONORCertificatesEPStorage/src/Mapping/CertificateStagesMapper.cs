@@ -19,10 +19,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<CertificateStages, Storage.Models.Common.CertificateStages>
             {
-                [CertificateStages.Internal] = Storage.Models.Common.CertificateStages.Internal,
-                [CertificateStages.Official] = Storage.Models.Common.CertificateStages.Official,
-                [CertificateStages.Undefined] = Storage.Models.Common.CertificateStages.Undefined,
-                [CertificateStages.Working] = Storage.Models.Common.CertificateStages.Working
+                [CertificateStages.None] = Storage.Models.Common.CertificateStages.None,
+                [CertificateStages.AsFound] = Storage.Models.Common.CertificateStages.AsFound,
+                [CertificateStages.AsLeft] = Storage.Models.Common.CertificateStages.AsLeft,
+                [CertificateStages.Both] = Storage.Models.Common.CertificateStages.Both
             });
         }
     }

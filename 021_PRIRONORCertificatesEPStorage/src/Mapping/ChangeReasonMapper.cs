@@ -22,19 +22,20 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
             // without error.
             SetMap(new Dictionary<ValueChangeReason, Storage.Models.Common.ValueChangeReason>
             {
-                [ValueChangeReason.Unexpected] = Storage.Models.Common.ValueChangeReason.Unexpected,
-                [ValueChangeReason.Undefined] = Storage.Models.Common.ValueChangeReason.Undefined,
-                [ValueChangeReason.UserChange] = Storage.Models.Common.ValueChangeReason.UserChange,
-                [ValueChangeReason.DeviceFault] = Storage.Models.Common.ValueChangeReason.DeviceFault,
-                [ValueChangeReason.UserRepeat] = Storage.Models.Common.ValueChangeReason.UserRepeat,
-                [ValueChangeReason.OutOfService] = Storage.Models.Common.ValueChangeReason.OutOfService,
-                [ValueChangeReason.DeviceChange] = Storage.Models.Common.ValueChangeReason.DeviceChange,
-                [ValueChangeReason.UserResume] = Storage.Models.Common.ValueChangeReason.UserResume,
-                [ValueChangeReason.AutoRepeat] = Storage.Models.Common.ValueChangeReason.AutoRepeat,
-                [ValueChangeReason.IpExceededMinimum] = Storage.Models.Common.ValueChangeReason.IpExceededMinimum,
-                [ValueChangeReason.IpExceededMaximum] = Storage.Models.Common.ValueChangeReason.IpExceededMaximum,
-                [ValueChangeReason.OverMaxSteady] = Storage.Models.Common.ValueChangeReason.OverMaxSteady,
-                [ValueChangeReason.DeviceFaultMax] = Storage.Models.Common.ValueChangeReason.DeviceFaultMax
+                [ValueChangeReason.Init] = Storage.Models.Common.ValueChangeReason.Init,
+                [ValueChangeReason.ReadingCopy] = Storage.Models.Common.ValueChangeReason.ReadingCopy,
+                [ValueChangeReason.EnvDisturbance] = Storage.Models.Common.ValueChangeReason.EnvDisturbance,
+                [ValueChangeReason.IncorrectLoadLocation] = Storage.Models.Common.ValueChangeReason.IncorrectLoadLocation,
+                [ValueChangeReason.IncorrectWeight] = Storage.Models.Common.ValueChangeReason.IncorrectWeight,
+                [ValueChangeReason.IncorrectLoad] = Storage.Models.Common.ValueChangeReason.IncorrectLoad,
+                [ValueChangeReason.TareChanged] = Storage.Models.Common.ValueChangeReason.TareChanged,
+                [ValueChangeReason.ShapeChanged] = Storage.Models.Common.ValueChangeReason.ShapeChanged,
+                [ValueChangeReason.DeviceNotSettled] = Storage.Models.Common.ValueChangeReason.DeviceNotSettled,
+                [ValueChangeReason.ImproperlyTransposedReadingOrTypo] = Storage.Models.Common.ValueChangeReason.ImproperlyTransposedReadingOrTypo,
+                [ValueChangeReason.CancelInterrupted] = Storage.Models.Common.ValueChangeReason.CancelInterrupted,
+                [ValueChangeReason.CancelTechnicalSoftwareDeviceMalfunction] = Storage.Models.Common.ValueChangeReason.CancelTechnicalSoftwareDeviceMalfunction,
+                [ValueChangeReason.CancelIncorrectTestSetupParams] = Storage.Models.Common.ValueChangeReason.CancelIncorrectTestSetupParams,
+                [ValueChangeReason.IncorrectTestConfiguration] = Storage.Models.Common.ValueChangeReason.IncorrectTestConfiguration
             });
         }
     }

@@ -17,11 +17,11 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
 
         public DisplayModeMapper()
         {
-            // Only Primary and Secondary are paired.
+            // Only Normal and HighResolution (stored as HighRes) are paired.
             SetMap(new Dictionary<DeviceDisplayMode, Storage.Models.DeviceDisplayMode>
             {
-                [DeviceDisplayMode.Primary] = Storage.Models.DeviceDisplayMode.Primary,
-                [DeviceDisplayMode.Secondary] = Storage.Models.DeviceDisplayMode.Secondary
+                [DeviceDisplayMode.Normal] = Storage.Models.DeviceDisplayMode.Normal,
+                [DeviceDisplayMode.HighResolution] = Storage.Models.DeviceDisplayMode.HighRes
             });
         }
     }

@@ -5,7 +5,7 @@ using PRIRONOR.ValueMap.EnumConverting;
 namespace PRIRONOR.Certificates.EP.Storage.Mapping
 {
     /// <summary>
-    /// Maps the five platform shapes one to one by matching name. The Storage prefix selects the
+    /// Maps the six platform shapes one to one by matching name. The Storage prefix selects the
     /// stored enum.
     /// </summary>
     public class PlatformShapeMapper :
@@ -20,11 +20,12 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<PlatformShape, Storage.Models.Common.PlatformShape>
             {
-                [PlatformShape.Circular] = Storage.Models.Common.PlatformShape.Circular,
-                [PlatformShape.Diamond] = Storage.Models.Common.PlatformShape.Diamond,
-                [PlatformShape.Triangle] = Storage.Models.Common.PlatformShape.Triangle,
-                [PlatformShape.Square] = Storage.Models.Common.PlatformShape.Square,
-                [PlatformShape.Rectangle] = Storage.Models.Common.PlatformShape.Rectangle
+                [PlatformShape.None] = Storage.Models.Common.PlatformShape.None,
+                [PlatformShape.Rectangular] = Storage.Models.Common.PlatformShape.Rectangular,
+                [PlatformShape.Long] = Storage.Models.Common.PlatformShape.Long,
+                [PlatformShape.Round] = Storage.Models.Common.PlatformShape.Round,
+                [PlatformShape.Triangular] = Storage.Models.Common.PlatformShape.Triangular,
+                [PlatformShape.Custom] = Storage.Models.Common.PlatformShape.Custom
             });
         }
     }

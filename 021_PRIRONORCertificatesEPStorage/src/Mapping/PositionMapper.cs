@@ -17,10 +17,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
             // A member added to either enum has no pair until it is listed here.
             SetMap(new Dictionary<Position, Storage.Models.Common.Position>
             {
-                [Position.Center] = Storage.Models.Common.Position.Center,
+                [Position.None] = Storage.Models.Common.Position.None,
                 [Position.Front] = Storage.Models.Common.Position.Front,
+                [Position.Back] = Storage.Models.Common.Position.Back,
                 [Position.Left] = Storage.Models.Common.Position.Left,
-                [Position.Rear] = Storage.Models.Common.Position.Rear,
                 [Position.Right] = Storage.Models.Common.Position.Right
             });
         }

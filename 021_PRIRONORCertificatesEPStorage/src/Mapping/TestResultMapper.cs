@@ -8,8 +8,7 @@ using PRIRONOR.Certificates.Shared.Domain.Device;
 namespace PRIRONOR.Certificates.EP.Storage.Mapping
 {
     /// <summary>
-    /// Pass and Fail keep their names. Informational is stored as Information and TestIncomplete as
-    /// Incomplete.
+    /// Maps the four test results one to one by matching name.
     /// </summary>
     public class TestResultMapper :
              MapBasedEnumMapper<TestResult, Storage.Models.Common.TestResult>
@@ -23,10 +22,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<TestResult, Storage.Models.Common.TestResult>
             {
-                [TestResult.Pass] = Storage.Models.Common.TestResult.Pass,
-                [TestResult.Fail] = Storage.Models.Common.TestResult.Fail,
-                [TestResult.Informational] = Storage.Models.Common.TestResult.Information,
-                [TestResult.TestIncomplete] = Storage.Models.Common.TestResult.Incomplete
+                [TestResult.NA] = Storage.Models.Common.TestResult.NA,
+                [TestResult.Failed] = Storage.Models.Common.TestResult.Failed,
+                [TestResult.Warning] = Storage.Models.Common.TestResult.Warning,
+                [TestResult.Passed] = Storage.Models.Common.TestResult.Passed
             });
         }
     }

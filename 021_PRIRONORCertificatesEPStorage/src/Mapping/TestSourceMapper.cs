@@ -8,8 +8,7 @@ using PRIRONOR.Certificates.Shared.Domain.Device;
 namespace PRIRONOR.Certificates.EP.Storage.Mapping
 {
     /// <summary>
-    /// Names differ on every entry but Unknown: Place is stored as Eccentricity, Rotate as
-    /// Repeatability and Weigh as Standard.
+    /// Maps the four test sources one to one by matching name.
     /// </summary>
     public class TestSourceMapper :
              MapBasedEnumMapper<TestSource, Storage.Models.Common.TestSource>
@@ -23,10 +22,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<TestSource, Storage.Models.Common.TestSource>
             {
-                [TestSource.Place] = Storage.Models.Common.TestSource.Eccentricity,
-                [TestSource.Rotate] = Storage.Models.Common.TestSource.Repeatability,
-                [TestSource.Weigh] = Storage.Models.Common.TestSource.Standard,
-                [TestSource.Unknown] = Storage.Models.Common.TestSource.Unknown
+                [TestSource.Spec] = Storage.Models.Common.TestSource.Spec,
+                [TestSource.Import] = Storage.Models.Common.TestSource.Import,
+                [TestSource.AsFound] = Storage.Models.Common.TestSource.AsFound,
+                [TestSource.Manual] = Storage.Models.Common.TestSource.Manual
             });
         }
     }

@@ -20,10 +20,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
             SetMap(new Dictionary<TestTypes, Storage.Models.Common.TestTypes>
             {
                 [TestTypes.None] = Storage.Models.Common.TestTypes.None,
-                [TestTypes.PreTest] = Storage.Models.Common.TestTypes.PreTest,
-                [TestTypes.StandardAndVar] = Storage.Models.Common.TestTypes.StandardAndVar,
                 [TestTypes.Repeatability] = Storage.Models.Common.TestTypes.Repeatability,
-                [TestTypes.Eccentricity] = Storage.Models.Common.TestTypes.Eccentricity
+                [TestTypes.Eccentricity] = Storage.Models.Common.TestTypes.Eccentricity,
+                [TestTypes.Linearity] = Storage.Models.Common.TestTypes.Linearity,
+                [TestTypes.Sensitivity] = Storage.Models.Common.TestTypes.Sensitivity
             });
         }
     }

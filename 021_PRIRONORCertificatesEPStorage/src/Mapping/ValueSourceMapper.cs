@@ -8,7 +8,7 @@ using PRIRONOR.Certificates.Shared.Domain.Device;
 namespace PRIRONOR.Certificates.EP.Storage.Mapping
 {
     /// <summary>
-    /// Maps User, Device and Mixed one to one onto the stored ValueSource members of the same name.
+    /// Maps ManualInput, DirectConn and Import one to one onto the stored ValueSource members of the same name.
     /// </summary>
     public class ValueSourceMapper :
              MapBasedEnumMapper<ValueSource, Storage.Models.Common.ValueSource>
@@ -22,9 +22,9 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<ValueSource, Storage.Models.Common.ValueSource>
             {
-                [ValueSource.User] = Storage.Models.Common.ValueSource.User,
-                [ValueSource.Device] = Storage.Models.Common.ValueSource.Device,
-                [ValueSource.Mixed] = Storage.Models.Common.ValueSource.Mixed
+                [ValueSource.ManualInput] = Storage.Models.Common.ValueSource.ManualInput,
+                [ValueSource.DirectConn] = Storage.Models.Common.ValueSource.DirectConn,
+                [ValueSource.Import] = Storage.Models.Common.ValueSource.Import
             });
         }
     }

@@ -18,30 +18,28 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
 
         public WeightSetClassMapper()
         {
-            // X becomes A, EP2X becomes Ep2x and EP3 becomes Ep3, while EP2 keeps its spelling. A
-            // rename on either side must follow these pairs. Each special-tolerance class maps to
-            // its own stored member, not to its base class.
+            // A rename on either side must follow these pairs; the classes the stored enum lacks
+            // (M3000, M5000, M6000, Seuil) have no pair.
             SetMap(new Dictionary<WeightSetClass, Storage.Models.Common.WeightSetClass>
             {
-                [WeightSetClass.F1SpecialTolerance] = Storage.Models.Common.WeightSetClass.F1SpecialTolerance,
-                [WeightSetClass.F2SpecialTolerance] = Storage.Models.Common.WeightSetClass.F2SpecialTolerance,
-                [WeightSetClass.M1SpecialTolerance] = Storage.Models.Common.WeightSetClass.M1SpecialTolerance,
-                [WeightSetClass.M2SpecialTolerance] = Storage.Models.Common.WeightSetClass.M2SpecialTolerance,
-                [WeightSetClass.M3SpecialTolerance] = Storage.Models.Common.WeightSetClass.M3SpecialTolerance,
-                [WeightSetClass.Ep3SpecialTolerance] = Storage.Models.Common.WeightSetClass.Ep3SpecialTolerance,
-                [WeightSetClass.ASpecialTolerance] = Storage.Models.Common.WeightSetClass.ASpecialTolerance,
-                [WeightSetClass.OIML_C300_M] = Storage.Models.Common.WeightSetClass.OIML_C300_M,
-                [WeightSetClass.NonStandardTolerance] = Storage.Models.Common.WeightSetClass.NonStandardTolerance,
+                [WeightSetClass.E1] = Storage.Models.Common.WeightSetClass.E1,
+                [WeightSetClass.E2] = Storage.Models.Common.WeightSetClass.E2,
                 [WeightSetClass.F1] = Storage.Models.Common.WeightSetClass.F1,
                 [WeightSetClass.F2] = Storage.Models.Common.WeightSetClass.F2,
                 [WeightSetClass.M1] = Storage.Models.Common.WeightSetClass.M1,
+                [WeightSetClass.M1_2] = Storage.Models.Common.WeightSetClass.M1_2,
                 [WeightSetClass.M2] = Storage.Models.Common.WeightSetClass.M2,
+                [WeightSetClass.M2_3] = Storage.Models.Common.WeightSetClass.M2_3,
                 [WeightSetClass.M3] = Storage.Models.Common.WeightSetClass.M3,
-                [WeightSetClass.EP2X] = Storage.Models.Common.WeightSetClass.Ep2x,
-                [WeightSetClass.EP3] = Storage.Models.Common.WeightSetClass.Ep3,
-                [WeightSetClass.X] = Storage.Models.Common.WeightSetClass.A,
-                [WeightSetClass.EP2] = Storage.Models.Common.WeightSetClass.EP2,
-                [WeightSetClass.OIML_C300] = Storage.Models.Common.WeightSetClass.OIML_C300
+                [WeightSetClass.Astm0] = Storage.Models.Common.WeightSetClass.Astm0,
+                [WeightSetClass.Astm1] = Storage.Models.Common.WeightSetClass.Astm1,
+                [WeightSetClass.Astm2] = Storage.Models.Common.WeightSetClass.Astm2,
+                [WeightSetClass.Astm3] = Storage.Models.Common.WeightSetClass.Astm3,
+                [WeightSetClass.Astm4] = Storage.Models.Common.WeightSetClass.Astm4,
+                [WeightSetClass.Astm5] = Storage.Models.Common.WeightSetClass.Astm5,
+                [WeightSetClass.Astm6] = Storage.Models.Common.WeightSetClass.Astm6,
+                [WeightSetClass.Astm7] = Storage.Models.Common.WeightSetClass.Astm7,
+                [WeightSetClass.NistF] = Storage.Models.Common.WeightSetClass.NistF
             });
         }
     }

@@ -6,7 +6,7 @@ using PRIRONOR.ValueMap.EnumConverting;
 namespace PRIRONOR.Certificates.EP.Storage.Mapping
 {
     /// <summary>
-    /// Maps the four weight set types Data, Fill, Standard and Custom one to one by name.
+    /// Maps the four weight set types OIML, ASTM, NIST and OIML weight basket one to one; FR national weights have no stored pair.
     /// </summary>
     public class WeightSetTypeMapper :
              MapBasedEnumMapper<WeightSetType, Storage.Models.Common.WeightSetType>
@@ -20,10 +20,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
         {
             SetMap(new Dictionary<WeightSetType, Storage.Models.Common.WeightSetType>
             {
-                [WeightSetType.Data] = Storage.Models.Common.WeightSetType.Data,
-                [WeightSetType.Fill] = Storage.Models.Common.WeightSetType.Fill,
-                [WeightSetType.Standard] = Storage.Models.Common.WeightSetType.Standard,
-                [WeightSetType.Custom] = Storage.Models.Common.WeightSetType.Custom
+                [WeightSetType.OIML] = Storage.Models.Common.WeightSetType.Oiml,
+                [WeightSetType.ASTM] = Storage.Models.Common.WeightSetType.Astm,
+                [WeightSetType.NIST] = Storage.Models.Common.WeightSetType.Nist,
+                [WeightSetType.OIML_WEIGHT_BASKET] = Storage.Models.Common.WeightSetType.OimlWeightBasket
             });
         }
     }

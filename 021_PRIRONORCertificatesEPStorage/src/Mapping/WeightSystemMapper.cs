@@ -6,7 +6,7 @@ using PRIRONOR.ValueMap.EnumConverting;
 namespace PRIRONOR.Certificates.EP.Storage.Mapping
 {
     /// <summary>
-    /// Metric maps by name, but the shared US system is stored as Uslc.
+    /// Metric and Avoirdupois map by name.
     /// </summary>
     public class WeightSystemMapper :
              MapBasedEnumMapper<WeightSystem, Storage.Models.Common.WeightSystem>
@@ -21,7 +21,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
             SetMap(new Dictionary<WeightSystem, Storage.Models.Common.WeightSystem>
             {
                 [WeightSystem.Metric] = Storage.Models.Common.WeightSystem.Metric,
-                [WeightSystem.US] = Storage.Models.Common.WeightSystem.Uslc
+                [WeightSystem.Avoirdupois] = Storage.Models.Common.WeightSystem.Avoirdupois
             });
         }
     }
