@@ -50,6 +50,16 @@ namespace NorreRo.CommonUi.Screens.InitResume.ViewModel
         }
 
         /// <summary>
+        /// Sends the command and shows its errors as the step's notifications; returns whether it
+        /// succeeded.
+        /// </summary>
+        protected async Task<bool> HandleAsCommand(IRequest<Result<Unit, IValidationState>> command, CancellationToken cancellationToken)
+        {
+            var result = await _courier.Send(command, cancellationToken).ConfigureAwait(true);
+            return RegisterNotifiedResult(result);
+        }
+
+        /// <summary>
         /// Virtual so a derived screen can send a different command or return null to send none.
         /// </summary>
         protected virtual IRequest<Result<Unit, IValidationState>> PrepareCommand(

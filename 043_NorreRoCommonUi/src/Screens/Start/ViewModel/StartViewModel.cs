@@ -39,6 +39,26 @@ namespace NorreRo.CommonUi.Screens.Start.ViewModel
     }
 
     /// <summary>
+    /// Creates the certificate as the step opens, then moves on to the next step once it exists.
+    /// </summary>
+    protected override async Task Init(CancellationToken cancellationToken)
+    {
+      var command = PrepareCommand(_createRequest, _stateHook.GetState());
+      if (command != null && await HandleAsCommand(command, cancellationToken).ConfigureAwait(true))
+        await _navigation.MoveNext().ConfigureAwait(true);
+    }
+
+    /// <summary>
+    /// Sends the command and shows its errors as the step's notifications; returns whether it
+    /// succeeded.
+    /// </summary>
+    protected async Task<bool> HandleAsCommand(IRequest<Result<Unit, IValidationState>> command, CancellationToken cancellationToken)
+    {
+      var result = await _courier.Send(command, cancellationToken).ConfigureAwait(true);
+      return RegisterNotifiedResult(result);
+    }
+
+    /// <summary>
     /// Builds the create command from the request data and the certificate id held in the workflow
     /// state; both arguments are required. Virtual so that derived screens can send their own
     /// command.
