@@ -5,9 +5,5 @@ namespace PRIRONOR.Certificates.EP.Storage.Models;
 /// </summary>
 public enum AdjustmentType {
     BuiltIn,
-    External,
-
-    Linearity,
-
-    Standard
+    External
 }

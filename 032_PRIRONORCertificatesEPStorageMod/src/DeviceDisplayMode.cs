@@ -6,15 +6,5 @@ namespace PRIRONOR.Certificates.EP.Storage.Models;
 public enum DeviceDisplayMode {
     Normal,
     HighRes,
-    ChangeOver,
-
-    Primary,
-
-    Secondary,
-
-    Static,
-
-    Update,
-
-    MultiInterval
+    ChangeOver
 }

@@ -8,15 +8,7 @@ public enum CertificateStages {
     None = 0,
     AsFound = 1 << 0,
     AsLeft = 1 << 1,
-    Both = AsFound | AsLeft,
-
-    Internal = 1 << 2,
-
-    Official = 1 << 3,
-
-    Undefined = 1 << 4,
-
-    Working = 1 << 5
+    Both = AsFound | AsLeft
 }
 
 public enum CertificateStage {
@@ -26,13 +18,5 @@ public enum CertificateStage {
     /// <summary>
     /// Single value for a certificate whose as-found and as-left parts are joined.
     /// </summary>
-    JoinedAsFoundAsLeft,
-
-    Internal,
-
-    Official,
-
-    Undefined,
-
-    Working
+    JoinedAsFoundAsLeft
 }

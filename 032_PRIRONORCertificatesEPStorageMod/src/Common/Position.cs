@@ -8,9 +8,5 @@ public enum Position {
     Front,
     Back,
     Left,
-    Right,
-
-    Center,
-
-    Rear
+    Right
 }

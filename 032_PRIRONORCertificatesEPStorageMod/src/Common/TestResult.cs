@@ -7,13 +7,5 @@ public enum TestResult {
     NA,
     Failed,
     Warning,
-    Passed,
-
-    Pass,
-
-    Fail,
-
-    Information,
-
-    Incomplete
+    Passed
 }

@@ -7,13 +7,5 @@ public enum TestSource {
     Spec,
     Import,
     AsFound,
-    Manual,
-
-    Eccentricity,
-
-    Repeatability,
-
-    Standard,
-
-    Unknown
+    Manual
 }

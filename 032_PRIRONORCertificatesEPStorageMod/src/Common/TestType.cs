@@ -9,11 +9,7 @@ public enum TestTypes {
     Repeatability = 1 << 0,
     Eccentricity = 1 << 1,
     Linearity = 1 << 2,
-    Sensitivity = 1 << 3,
-
-    PreTest = 1 << 4,
-
-    StandardAndVar = 1 << 5
+    Sensitivity = 1 << 3
 }
 
 public enum TestType {

@@ -20,31 +20,5 @@ public enum ValueChangeReason {
     CancelTechnicalSoftwareDeviceMalfunction,
     CancelIncorrectTestSetupParams,
 
-    IncorrectTestConfiguration,
-
-    Unexpected,
-
-    Undefined,
-
-    UserChange,
-
-    DeviceFault,
-
-    UserRepeat,
-
-    OutOfService,
-
-    DeviceChange,
-
-    UserResume,
-
-    AutoRepeat,
-
-    IpExceededMinimum,
-
-    IpExceededMaximum,
-
-    OverMaxSteady,
-
-    DeviceFaultMax
+    IncorrectTestConfiguration
 }

@@ -21,33 +21,5 @@ public enum WeightSetClass {
     Astm5,
     Astm6,
     Astm7,
-    NistF,
-
-    F1SpecialTolerance,
-
-    F2SpecialTolerance,
-
-    M1SpecialTolerance,
-
-    M2SpecialTolerance,
-
-    M3SpecialTolerance,
-
-    Ep3SpecialTolerance,
-
-    ASpecialTolerance,
-
-    OIML_C300_M,
-
-    NonStandardTolerance,
-
-    Ep2x,
-
-    Ep3,
-
-    A,
-
-    EP2,
-
-    OIML_C300
+    NistF
 }

@@ -7,13 +7,5 @@ public enum WeightSetType {
     Oiml,
     Astm,
     Nist,
-    OimlWeightBasket,
-
-    Data,
-
-    Fill,
-
-    Standard,
-
-    Custom
+    OimlWeightBasket
 }

@@ -5,7 +5,5 @@ namespace PRIRONOR.Certificates.EP.Storage.Models.Common;
 /// </summary>
 public enum WeightSystem {
     Metric,
-    Avoirdupois,
-
-    Uslc
+    Avoirdupois
 }
