@@ -9,8 +9,6 @@ using NorreRo.Common.Application.Titrators.Certificate.Services;
 using NorreRo.Common.Domain.Titrators.Extensions;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Extensions;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationItems;
 using PRIRONOR.Certificates.TCC.Application.Certificate.Services;
 using PRIRONOR.Certificates.TCC.Application.TemporaryStorage;
 using PRIRONOR.Certificates.TCC.Domain.Certificate;

@@ -12,7 +12,6 @@ using NorreRo.Engine.Application.Commands;
 
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Extensions;
 using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.Shared.Repositories;

@@ -16,7 +16,6 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Commands
     using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Repositories;
     using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Repositories;
     using PRIRONOR.Certificates.TCC.Domain.Equipment.Respositories;
-    using PRIRONOR.Certificates.TCC.Domain.Results.Repositories;
     using PRIRONOR.Certificates.TCC.Domain.TestProgress.Repositories;
     using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Repositories;
     using PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.Repositories;

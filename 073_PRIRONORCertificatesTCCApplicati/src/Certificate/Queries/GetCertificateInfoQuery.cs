@@ -2,11 +2,8 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using NorreRo.Common.Domain.Titles;
-using NorreRo.Common.Domain.Titles.CSV;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.TCC.Domain.Certificate.AggregationResults;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 
 

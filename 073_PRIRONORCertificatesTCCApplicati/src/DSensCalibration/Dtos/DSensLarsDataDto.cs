@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using PRIRONOR.Certificates.TCC.Domain.DSensCalibrations.Handbooks;
 
 namespace PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos;
 

@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.Common.Application.Titrators.Dtos.Extensions;
 using NorreRo.Common.Application.Titrators.Equipment.Commands;
 using NorreRo.Common.Application.Titrators.Equipment.Dtos;
 using NorreRo.Common.Domain.Titrators.Equipment.ValueObjects;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Application.Titrators.Equipment.Commands;
-using NorreRo.Common.Application.Titrators.Equipment.Response;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Application.TestEquipment.Services;

@@ -3,10 +3,8 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Application.Shared.Queries;
 using PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Aggregates;
 using System.Threading;
-using PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Responses;
 using System.Threading.Tasks;
 
 namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Queries.GetCoulometerBoard

@@ -1,7 +1,6 @@
 using PRIRONOR.Certificates.TCC.Domain.Certificate;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.TCC.Domain.Customer;
-using PRIRONOR.Certificates.TCC.Domain.Devices;
 using PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certificate.Extensions;
 using PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.Extensions;
 using PRIRONOR.Certificates.TCC.Persistence.Models.Certificate;

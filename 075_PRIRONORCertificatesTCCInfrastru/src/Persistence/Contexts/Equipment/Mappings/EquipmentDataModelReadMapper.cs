@@ -9,7 +9,6 @@ using PRIRONOR.Certificates.TCC.Domain.Equipment.Factories;
 using PRIRONOR.Certificates.TCC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.TCC.Persistence.Models.Equipment;
 using NorreRo.Common.Domain.Titrators.Extensions;
-using NorreRo.Common.Infrastructure.Titrators.Extensions.Direct;
 using NorreRo.Common.Infrastructure.Titrators.Persistence.Mappings;
 
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipment.Mappings

@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.ValueObjects.Calculations;
 using PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProgress.Extensions;
 using PRIRONOR.Certificates.TCC.Persistence.Models.Tests.DSenses;
-using PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Devices.Extensions;
 using PRIRONOR.Certificates.TCC.Application.Extensions;
 
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Extensions

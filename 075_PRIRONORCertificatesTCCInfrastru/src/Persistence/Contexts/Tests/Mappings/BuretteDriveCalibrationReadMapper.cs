@@ -1,8 +1,8 @@
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Mappings
 {
-    using System.Collections.ObjectModel;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Linq;
+    using global::System.Collections.ObjectModel;
+    using global::System.Diagnostics.CodeAnalysis;
+    using global::System.Linq;
     using Castle.Core.Logging;
     using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
     using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;

@@ -1,7 +1,7 @@
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Repositories
 {
-    using System.Collections.ObjectModel;
-    using System.Diagnostics.CodeAnalysis;
+    using global::System.Collections.ObjectModel;
+    using global::System.Diagnostics.CodeAnalysis;
     using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
     using PRIRONOR.Certificates.TCC.Application.TemporaryStorage;
     using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
