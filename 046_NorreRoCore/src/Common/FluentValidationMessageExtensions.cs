@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using FluentValidation;
 
-namespace NorreRo.Core.Common
+namespace FluentValidation
 {
     /// <summary>
     /// The WithMessage forms with format arguments that the validators call (FluentValidation
-    /// before 8 had them): the message is formatted with the arguments when the rule fails.
+    /// before 8 had them, in this namespace): the message is formatted with the arguments when the
+    /// rule fails.
     /// </summary>
     public static class FluentValidationMessageExtensions
     {

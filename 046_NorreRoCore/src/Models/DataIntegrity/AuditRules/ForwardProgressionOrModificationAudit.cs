@@ -59,6 +59,6 @@ namespace NorreRo.Core.Models.DataIntegrity.AuditRules
         /// <summary>
         /// _readingProvider must be assigned before this runs, otherwise it throws.
         /// </summary>
-        void Synchronize() => _originalReading = _readingProvider();
+        void Synchronize() => _originalReading = Maybe<IAuditedReading<T, TCertificate>>.From(_readingProvider());
     }
 }

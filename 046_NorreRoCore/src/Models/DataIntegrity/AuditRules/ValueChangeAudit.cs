@@ -55,7 +55,7 @@ namespace NorreRo.Core.Models.DataIntegrity.AuditRules
             }
             else
             {
-                _auditedReading = candidate;
+                _auditedReading = Maybe<IAuditedReading<T, TCertificate>>.From(candidate);
             }
 
             bool RequiresAudit()
@@ -70,7 +70,7 @@ namespace NorreRo.Core.Models.DataIntegrity.AuditRules
             {
                 await AcceptAuditedReading(options, cancellationToken).ConfigureAwait(false);
             }
-            _auditedReading = candidate;
+            _auditedReading = Maybe<IAuditedReading<T, TCertificate>>.From(candidate);
         }
 
         protected virtual Task AcceptAuditedReading(IAuditOption options, CancellationToken cancellationToken)
@@ -107,7 +107,7 @@ namespace NorreRo.Core.Models.DataIntegrity.AuditRules
             if (!_auditRequested && (!(_readingVm is IDiReading diReading) || diReading.IsConfirmed))
             {
                 _auditRequested = true;
-                _auditedReading = _auditedReadingProvider();
+                _auditedReading = Maybe<IAuditedReading<T, TCertificate>>.From(_auditedReadingProvider());
             }
         }
     }

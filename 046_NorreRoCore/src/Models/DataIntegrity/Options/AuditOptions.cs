@@ -48,4 +48,10 @@ namespace NorreRo.Core.Models.DataIntegrity.Options
 
     /// <summary>Audits only when an audit was already requested for the reading.</summary>
     public record WhenAuditAlreadyRequested : IAuditOption;
+
+    /// <summary>The audits after the one that appends this are skipped.</summary>
+    public record StopAudit : IAuditOption;
+
+    /// <summary>The change is within the current change limit, so it is not counted against the limit.</summary>
+    public record WithinCurrentChangeLimit : IAuditOption;
 }
