@@ -1,5 +1,5 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Events;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;
 

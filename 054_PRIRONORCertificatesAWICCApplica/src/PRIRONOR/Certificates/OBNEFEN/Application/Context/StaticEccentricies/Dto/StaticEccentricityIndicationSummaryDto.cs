@@ -1,7 +1,7 @@
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 
 using System;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 

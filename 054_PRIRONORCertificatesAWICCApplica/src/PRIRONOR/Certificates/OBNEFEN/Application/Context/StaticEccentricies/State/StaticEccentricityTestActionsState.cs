@@ -1,13 +1,13 @@
 using System;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.Audit.Services;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.StateManager;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State;
 
 /// <summary>
 /// Works out which test-level actions are offered for the current test. Abandonable is not part of

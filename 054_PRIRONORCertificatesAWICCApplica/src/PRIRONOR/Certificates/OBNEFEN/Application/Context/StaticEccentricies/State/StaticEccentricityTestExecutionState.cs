@@ -1,12 +1,12 @@
 using System;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.StateManager;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State;
 
 /// <summary>
 /// Decides whether readings may be entered. Only manual-entry tests that are not completed allow

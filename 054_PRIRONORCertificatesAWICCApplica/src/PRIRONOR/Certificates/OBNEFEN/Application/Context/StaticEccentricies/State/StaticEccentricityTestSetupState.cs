@@ -1,8 +1,8 @@
 using System;
 using CSharpFunctionalExtensions;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Queries.GetTestExists;
-using PRIRONOR.Certificates.OBNEFEN.Domain.Context.MethodSelections.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetTestExists;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.Common.ValueObjects;
@@ -11,7 +11,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State;
 
 /// <summary>
 /// Decides whether the test setup may be edited. An AsLeft test is locked when an AsFound test

@@ -2,7 +2,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData
 {
     /// <summary>
     /// Handled through MediatR, giving Unit on success or an IValidationState on rejection;

@@ -1,10 +1,10 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.OBNEFEN.Domain.Context.CertificatesInitialization.Aggregates;
-using PRIRONOR.Certificates.OBNEFEN.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesInitialization.Commands.ConfirmAsLeftStage
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ConfirmAsLeftStage
 {
     /// <summary>
     /// An empty request: MediatR routes it by its type alone, and the result holds only success or

@@ -3,11 +3,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.Audit.Services;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesInitialization.Commands.ResumeCertificate
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ResumeCertificate
 {
     /// <summary>
     /// The init properties re-expose the positional constructor arguments.
@@ -24,10 +24,10 @@ namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesInitiali
     /// </summary>
     public record ResumeCertificateCommandHandler : IRequestHandler<ResumeCertificateCommand, Result<Unit, IValidationState>>
     {
-        private readonly IObnefenTemporaryStorageService _temporaryStorageService;
+        private readonly IAwiccTemporaryStorageService _temporaryStorageService;
         private readonly ICertificateAuditStorageService _certificateAuditStorageService;
 
-        public ResumeCertificateCommandHandler(IObnefenTemporaryStorageService temporaryStorageService, ICertificateAuditStorageService certificateAuditStorageService)
+        public ResumeCertificateCommandHandler(IAwiccTemporaryStorageService temporaryStorageService, ICertificateAuditStorageService certificateAuditStorageService)
         {
             _temporaryStorageService = temporaryStorageService ?? throw new ArgumentNullException(nameof(temporaryStorageService));
             _certificateAuditStorageService = certificateAuditStorageService ?? throw new ArgumentNullException(nameof(certificateAuditStorageService));

@@ -4,7 +4,7 @@ using MediatR;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesSummary.Commands.SetTemperatureExceedAvailableRange;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Commands.SetTemperatureExceedAvailableRange;
 
 /// <summary>
 /// Carries no data; success returns Unit, failure an IValidationState.

@@ -2,10 +2,10 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesSummary.Queries.GetPerformedActionsDates;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Queries.GetPerformedActionsDates;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CertificatesSummary.Commands.UpdateNextCalibrationDate;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Commands.UpdateNextCalibrationDate;
 
 /// <summary>
 /// Next calibration date comes from these performed-action dates; success returns only Unit,

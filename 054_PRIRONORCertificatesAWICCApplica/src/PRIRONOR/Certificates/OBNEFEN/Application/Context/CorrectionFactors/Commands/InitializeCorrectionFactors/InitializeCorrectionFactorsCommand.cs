@@ -4,7 +4,7 @@ using MediatR;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CorrectionFactors.Commands.InitializeCorrectionFactors
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.InitializeCorrectionFactors
 {
     /// <summary>
     /// Commando om de default correctie factoren aan te maken en op te slaan

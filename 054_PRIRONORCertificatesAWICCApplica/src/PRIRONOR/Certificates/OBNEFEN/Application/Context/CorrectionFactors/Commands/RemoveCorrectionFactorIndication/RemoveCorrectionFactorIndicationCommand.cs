@@ -6,7 +6,7 @@ using MediatR;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.CorrectionFactors.Commands.RemoveCorrectionFactorIndication
+namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.RemoveCorrectionFactorIndication
 {
     /// <summary>
     /// Commando om een <see cref="Domain.Context.CorrectionFactors.CorrectionFactorEntity"/> te verwijderen met aanduiding <see cref="Shared.Context.CorrectionFactors.CorrectionFactorIndications"/>

@@ -2,7 +2,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.MethodSelections.Commands.CreateMethodSelectionsCertificateRemarks;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.CreateMethodSelectionsCertificateRemarks;
 
 /// <summary>
 /// Value equality follows the DTO's own equality; failures return an IValidationState.

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using MediatR;
 using NorreRo.Common.Domain.StateManager;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.MethodSelections.State;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.State;
 using PRIRONOR.Certificates.Shared.Types;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.MethodSelections.Queries.GetCertificateRemarksReasons
+namespace PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetCertificateRemarksReasons
 {
     /// <summary>
     /// Represents Data Transfer Object for the <see cref="GetCertificateRemarksReasonsQuery"/> for the <see cref="CertificateRemarksDto.Reasons"/>.

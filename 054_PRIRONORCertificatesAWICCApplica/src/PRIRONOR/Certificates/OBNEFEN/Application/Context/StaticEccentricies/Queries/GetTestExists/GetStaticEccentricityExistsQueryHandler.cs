@@ -3,13 +3,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.OBNEFEN.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.OBNEFEN.Domain.Context.StaticEccentricityDefinition.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;
 using IResult = CSharpFunctionalExtensions.IResult;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Queries.GetTestExists
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetTestExists
 {
     public class GetStaticEccentricityExistsQueryHandler : IRequestHandler<GetStaticEccentricityExistsQuery, Result<bool, IValidationState>>
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State.Indications
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State.Indications
 {
     public class StaticEccentricityIndicationStateManager : StateManagerEvaluator<StaticEccentricityIndicationsStateDataDto>
     {

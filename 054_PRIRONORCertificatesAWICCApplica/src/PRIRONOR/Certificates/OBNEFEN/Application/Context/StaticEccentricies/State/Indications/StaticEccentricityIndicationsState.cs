@@ -1,6 +1,6 @@
 using NorreRo.Common.Domain.StateManager;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State.Indications
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State.Indications
 {
     /// <summary>
     /// State wrapper over the indications data, giving the state manager a typed state for this

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using NorreRo.Common.Domain.StateManager;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State.Indications
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State.Indications
 {
     public class StaticEccentricityIndicationsStateDataDto : StatefulObject<StaticEccentricityIndicationsState>
     {

@@ -1,6 +1,6 @@
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 
-namespace PRIRONOR.Certificates.OBNEFEN.Application.Context.StaticEccentricies.State.Indications;
+namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State.Indications;
 
 /// <summary>
 /// Field initializers run before the base copy, so IsEnabled starts true whatever the original
