@@ -13,6 +13,19 @@ using Position = PRIRONOR.Certificates.EP.Storage.Models.Common.Position;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Infrastructure.Impl;
 using PRIRONOR.ISFS.Drawings.Contracts.Input;
+using System.Linq;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using MediatR;
+using NorreRo.Common.Application.Installers;
+using PRIRONOR.Certificates.DDD.Core.Infrastructure;
+using PRIRONOR.Certificates.DDD.Core.Windsor.Installers;
+using PRIRONOR.Certificates.Shared.Application.Eccentricity.Dto;
+using PRIRONOR.Certificates.Shared.Application.Eccentricity.Events;
+using PRIRONOR.Certificates.Shared.Services;
+using PRIRONOR.Certificates.Shared.Types;
 using Xunit;
 
 namespace Ep.Tests
@@ -87,6 +100,63 @@ namespace Ep.Tests
             Assert.False(comparer.Equals(setup, new EccentricityTestSetupDto { CertificateId = "C-2EP", Id = id }));
             Assert.False(comparer.Equals(setup, null));
             Assert.Equal(comparer.GetHashCode(setup), comparer.GetHashCode(new EccentricityTestSetupDto { CertificateId = "C-1EP", Id = id }));
+        }
+
+        private sealed class ReasonNames : IValueChangeReasonDescription
+        {
+            public string GetDescription(ValueChangeReason reason) => reason.ToString();
+        }
+
+        [Fact]
+        public async Task EccentricityReadingsPublishedToTheStorageHandlersAreStoredAndLoadBack()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ep-ecc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var container = new WindsorContainer();
+                container.AddFacility<TypedFactoryFacility>();
+                container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+                container.Install(new MediatRInstaller(), new ApplicationInstaller(), new PRIRONOR.Certificates.EP.Storage.Installers.RootInstaller());
+                container.Register(
+                    Component.For<IMachineTimeProvider>().ImplementedBy<MachineTimeProvider>(),
+                    Component.For<IValueChangeReasonDescription>().Instance(new ReasonNames()),
+                    Component.For<ICertificateContextFactory>().Instance(new FileContextFactory(folder)));
+
+                var factory = container.Resolve<IModelStorageResolverFactory>();
+                var storage = await factory.CreateResolver("C-3EP", "EP",
+                    new EpCertificate
+                    {
+                        CertificateId = "C-3EP",
+                        Code = "EP",
+                        Tests = new TestsDetails { AsFound = new TestExecution { Eccentricity = new EccentricityTest { Point = new EccentricityTestPoint() } } }
+                    }, CancellationToken.None);
+                container.Resolve<IStorageRegistry>().RegisterStorage(storage);
+                var mediator = container.Resolve<IMediator>();
+
+                var pointId = TestPointId.Create(TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value, 1).Value;
+                var reading = new EccentricityTestReadingDto
+                {
+                    ReadingId = TestReadingId.Create(pointId, 2).Value,
+                    Indication = new RangedNumeric(200.02m, 2),
+                    Deviation = Numeric.Create(0.02m),
+                    Source = ValueSource.DirectConn
+                };
+                await mediator.Publish(new EccentricityTestReadingChangedEvent { PointId = pointId, CurrentReadings = new[] { reading }, Readings = Array.Empty<EccentricityTestReadingChangedDto>() });
+
+                var reloaded = await factory.CreateResolver<EpCertificate>("C-3EP", "EP",
+                    await storage.GetLocation(CancellationToken.None), CancellationToken.None);
+                var stored = (await reloaded.Get(CancellationToken.None)).Tests.AsFound.Eccentricity;
+
+                var storedReading = Assert.Single(stored.Point.Readings);
+                Assert.Equal(2, storedReading.PlatterLoc);
+                Assert.Equal(200.02m, storedReading.Indication.Value);
+                Assert.Equal(PRIRONOR.Certificates.EP.Storage.Models.Common.ValueSource.DirectConn, storedReading.Indication.Source);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
