@@ -73,7 +73,7 @@ namespace NorreRo.Engine.ViewModels
         /// Validates the added validables: child models check their data again, the others
         /// validate their values.
         /// </summary>
-        public virtual async Task<bool> ValidateDataAsync(CancellationToken cancellationToken)
+        public virtual async Task<bool> ValidateDataAsync(CancellationToken cancellationToken = default)
         {
             foreach (var validable in _validables.ToArray())
             {

@@ -13,6 +13,10 @@ namespace NorreRo.Engine.Workflow
         /// </summary>
         Init,
         /// <summary>
+        /// The name that the start step definitions give Init
+        /// </summary>
+        First = Init,
+        /// <summary>
         /// Represents the starting step in a workflow that has been resumed
         /// </summary>
         InitResume,

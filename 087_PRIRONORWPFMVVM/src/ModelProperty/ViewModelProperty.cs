@@ -332,6 +332,12 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             }
         }
 
+        /// <summary>
+        /// Stores the value with every change event, also when it is equal or the property is
+        /// read-only.
+        /// </summary>
+        public void SetValue(T value) => SetValue(value, ValueChangeEvents.Default);
+
         public void SetValue(T value, ValueChangeEvents eventsToRaise)
         {
             InternalSetValue(value, null, eventsToRaise);

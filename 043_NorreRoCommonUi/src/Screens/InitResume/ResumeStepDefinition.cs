@@ -49,7 +49,7 @@ namespace NorreRo.CommonUi.Screens.InitResume
         /// The step sits first in the workflow with order 0, so nothing comes before it to move
         /// back to.
         /// </summary>
-        public override StepPosition Position => StepPosition.First;
+        public override StepPosition Position => StepPosition.InitResume;
         public override int StepOrder => 0;
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace NorreRo.CommonUi.Screens.Start
     {
       var simpleWorkflowStep = new SimpleWorkflowStep<TState>(
         _wizardViewModelFactory, _modelName, _translations.Using(x => x.Header),
-        certificateHeaderTemplate: @"DEFAULT-CERTIFICATE-HEADER"
+        headerModelName: @"DEFAULT-CERTIFICATE-HEADER"
         )
       {
         CanMoveBack = false,

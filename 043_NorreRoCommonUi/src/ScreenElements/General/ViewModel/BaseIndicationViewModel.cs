@@ -254,7 +254,7 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
 
             Indication.Populate(value, raiseAfterChange ? ValueChangeEvents.AfterChange : ValueChangeEvents.None);
             
-            SetReadingCommand(value, ValueSource.OperatorInput, ValueChangeReason.Operation);
+            SetReadingCommand(value, ValueSource.ManualInput, ValueChangeReason.Operation);
             // Blocks until validation finishes, so callers get the validation state as soon as
             // this returns.
             ValidateDataAsync(CancellationToken.None).GetAwaiter().GetResult();
@@ -306,7 +306,7 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
             }
 
             // A change with no ValueSource context is treated as operator input.
-            var source = (e.ChangeContext is ValueSource src) ? src : ValueSource.OperatorInput;
+            var source = (e.ChangeContext is ValueSource src) ? src : ValueSource.ManualInput;
             VariableRangeId = Indication.RangeId;
 
             // A cleared (null) entry is previewed and saved as 0 within the current bounds.
@@ -568,14 +568,14 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
 
         private void SetDirectIndicationValue(decimal? indication)
         {
-            Indication.SetValue(indication, ValueSource.DirectConnection, ValueChangeEvents.BeforeChange);
+            Indication.SetValue(indication, ValueSource.DirectConn, ValueChangeEvents.BeforeChange);
         }
 
         private void EvaluateAvailableEditMode(object changeContext)
         {
             // A device reading locks manual entry while direct connection is enabled, and leaves
             // direct connection as it was.
-            if (changeContext is ValueSource changeSource && changeSource == ValueSource.DirectConnection)
+            if (changeContext is ValueSource changeSource && changeSource == ValueSource.DirectConn)
             {
                 if (DirectConnectionEnabled)
                 {

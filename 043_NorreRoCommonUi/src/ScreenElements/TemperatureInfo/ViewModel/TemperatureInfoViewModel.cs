@@ -59,8 +59,8 @@ namespace NorreRo.CommonUi.ScreenElements.TemperatureInfo.ViewModel
             UnitsOfMeasure.AfterChange += UnitsOfMeasureOnAfterChange;
             AvailableUnitsOfMeasure = new List<ChangeableOptionItem<TemperatureUnitsOfMeasure>>
             {
-                new ChangeableOptionItem<TemperatureUnitsOfMeasure>(TemperatureUnitsOfMeasure.DegC, ChangeableString.Create<TemperatureInfoTranslations>(translation, x => x.DegreesCelsius)),
-                new ChangeableOptionItem<TemperatureUnitsOfMeasure>(TemperatureUnitsOfMeasure.DegF, ChangeableString.Create<TemperatureInfoTranslations>(translation, x => x.DegreesFahrenheit))
+                new ChangeableOptionItem<TemperatureUnitsOfMeasure>(TemperatureUnitsOfMeasure.Celsius, ChangeableString.Create<TemperatureInfoTranslations>(translation, x => x.DegreesCelsius)),
+                new ChangeableOptionItem<TemperatureUnitsOfMeasure>(TemperatureUnitsOfMeasure.Fahrenheit, ChangeableString.Create<TemperatureInfoTranslations>(translation, x => x.DegreesFahrenheit))
             };
 
             AddValidables(TemperatureCoefficient, TemperatureRangeOnSite, UnitsOfMeasure);

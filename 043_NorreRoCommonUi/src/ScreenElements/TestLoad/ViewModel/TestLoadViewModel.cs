@@ -516,6 +516,18 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
             UpdateSetCommandData<SetTestLoadCommand<TSetCandidate>>(updateProjection);
         }
 
+        /// <summary>
+        /// Applies the update to the held set command when it is of the given type; before the
+        /// command is set nothing is updated.
+        /// </summary>
+        private void UpdateSetCommandData<TCommand>(Action<TCommand> updateProjection) where TCommand : class
+        {
+            if (_setValueCommand is TCommand command)
+            {
+                updateProjection(command);
+            }
+        }
+
         public async Task<Result<bool, IValidationState>> ValidateTestLoadValue(CancellationToken cancellationToken)
         {
             // Candidate validation runs only after a set command is known. The base validation of

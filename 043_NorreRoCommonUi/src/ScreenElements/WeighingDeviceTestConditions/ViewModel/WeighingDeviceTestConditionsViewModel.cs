@@ -171,7 +171,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceTestConditions.ViewModel
 			if (!ASensAdjPrioToAsFound)
 			{
 				Note.Populate(new Lockable<string>(null, true), ValueChangeEvents.None);
-				WeightType.Populate(new Lockable<AdjustmentWeightType>(AdjustmentWeightType.BuildIn, true),
+				WeightType.Populate(new Lockable<AdjustmentWeightType>(AdjustmentWeightType.BuiltIn, true),
 					ValueChangeEvents.None);
 				return;
 			}
@@ -181,7 +181,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceTestConditions.ViewModel
 
 			// A BuildIn value here may be the one forced while locked, so the loaded value is
 			// restored.
-			if (WeightType.Value == AdjustmentWeightType.BuildIn)
+			if (WeightType.Value == AdjustmentWeightType.BuiltIn)
 			{
 				WeightType.Populate(WeightType.InitialValue, ValueChangeEvents.None);
 			}

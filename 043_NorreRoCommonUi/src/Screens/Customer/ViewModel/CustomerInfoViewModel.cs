@@ -1,5 +1,6 @@
 using PRIRONOR.Certificates.Shared.Application.Customer.Queries;
 using NorreRo.Engine.Extensions;
+using NorreRo.CommonUi.Extensions;
 using NorreRo.Engine.ViewModels;
 using MediatR;
 using PRIRONOR.WPF.MVVM.ModelProperty;

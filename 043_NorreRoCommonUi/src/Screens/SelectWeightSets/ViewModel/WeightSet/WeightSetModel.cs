@@ -17,7 +17,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.WeightSet
 	/// messages and a delete request; validation state comes only from the messages given at
 	/// construction.
 	/// </summary>
-	public class WeightSetModel : IWeightSetModel
+	public class WeightSetModel : IWeightSetModel, IValidable
 	{
 		private readonly OpinionMessage[] _messages;
 		private RelayCommand _deleteCommand;
