@@ -8,6 +8,7 @@ namespace PRIRONOR.Certificates.EP.Domain
 	[Flags]
 	public enum CertificateCodes
 	{
+		None = 0,
 		PHARMA = 1,
 		EP = 2,
 		USP = 4,

@@ -9,7 +9,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Eccentricity
 	/// </summary>
 	public interface IEccentricityCalculationService
 	{
-		Numeric CalculateDeviation(Numeric indication, Numeric centerIndication, bool useTare);
+		Numeric CalculateDeviation(Numeric indication, Numeric centerIndication, bool isNetMode);
 		/// <summary>
 		/// Takes nullable deviations, so entries that are not yet measured can be passed in.
 		/// </summary>

@@ -9,7 +9,7 @@ using PRIRONOR.TD.Contracts.Devices.Enums;
 
 namespace PRIRONOR.Certificates.EP.Domain.Services.Rounding.Rules
 {
-    public record TaredIndicationParams(decimal? Tare, WeighingRangeId ValueRange);
+    public record TaredIndicationParams(decimal? Tare, WeighingRangeId ValueRange = null);
     
     public class RepeatabilityIndicationsRule : IRoundingRule<TaredIndicationParams>
     {
