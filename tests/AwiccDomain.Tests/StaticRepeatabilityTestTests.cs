@@ -23,6 +23,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Installers;
 using Xunit;
+using DeviceDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.DeviceDescriptor;
 using Range = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.Range;
 
 namespace AwiccDomain.Tests
