@@ -81,8 +81,8 @@ namespace PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands
                     new BuretteDriveTestSetupCandidate(
                         larsDataDto.CalculationSettings?.StrokeLength ?? default,
                         larsDataDto.CalculationSettings?.RelativeStroke ?? default,
-                        spanShift: 0.016M,
-                        spanShiftUnc: 0.065M,
+                        MaxRandomError: 0.016M,
+                        MaxSystematicError: 0.065M,
                         micrometerSettings)));
         }
 

@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Queries
                     return _mapper
                         .Map<Domain.BuretteDriveCalibration.Aggregates.BuretteDriveCalibrationAggregate, BuretteDriveMeasurementsDto>(
                             buretteDriveCalibration)
-                        .Pure()
+                        .ToResult()
                         .Map(dto =>
                         {
                             // IsCalibrationCompleted fills both flags of the response, so the two

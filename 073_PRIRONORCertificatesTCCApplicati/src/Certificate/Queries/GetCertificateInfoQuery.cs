@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 
 
 using static PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects.TitratorCertificateMode;
-using static PRIRONOR.Certificates.TCC.Domain.Configuration.ValueObjects.TitlesTypes;
 
 namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
 {

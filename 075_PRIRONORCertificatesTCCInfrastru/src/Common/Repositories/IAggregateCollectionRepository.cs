@@ -10,6 +10,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Common.Repositories
     /// </summary>
     public interface IAggregateCollectionRepository<TKey, TAggregate>
         where TAggregate : Entity<TKey>
+        where TKey : IComparable<TKey>
     {
         Task AddOrUpdateToRepository(TAggregate entity, CancellationToken cancellationToken);
         Task<TAggregate> GetFromRepository(TKey key, CancellationToken cancellationToken);

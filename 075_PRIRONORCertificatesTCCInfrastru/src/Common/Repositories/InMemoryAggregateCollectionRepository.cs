@@ -13,6 +13,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Common.Repositories
     /// </summary>
     public class InMemoryAggregateCollectionRepository<TKey, TAggregate> : IAggregateCollectionRepository<TKey, TAggregate>
         where TAggregate : Entity<TKey>
+        where TKey : IComparable<TKey>
     {
         #region [  FIELDS / PROPERTIES  ]
 

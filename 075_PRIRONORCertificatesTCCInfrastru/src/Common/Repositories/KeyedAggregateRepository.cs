@@ -17,6 +17,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Common.Repositories
     /// </summary>
     public class KeyedAggregateRepository<TKey, TAggregate>
         where TAggregate : Entity<TKey>
+        where TKey : IComparable<TKey>
     {
         #region [  PROPERTIES  ]
 

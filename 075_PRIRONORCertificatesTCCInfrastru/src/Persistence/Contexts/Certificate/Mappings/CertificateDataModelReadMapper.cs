@@ -39,6 +39,24 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certific
         }
 
         /// <summary>
+        /// Builds the certificate as a resumed one from the record's sections; as with the system
+        /// reader, a record the specifications reject surfaces as an exception.
+        /// </summary>
+        public override TccCertificateAggregate Read(CertificateDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+
+            return TccCertificateAggregate.Create(new ResumeCertificateCandidate
+            {
+                Certificate = GetCertificateCandidate(source),
+                Customer = GetCustomerCandidate(source),
+                CustomerContact = GetCustomerContactCandidate(source),
+                DeviceLocation = GetDeviceLocationCandidate(source),
+                Memo = GetMemoCandidate(source)
+            }, _certificateIdValidator, _specFactory).Value;
+        }
+
+        /// <summary>
         /// CertificateDevice is read without a null check, so a record with no device throws
         /// NullReferenceException here.
         /// </summary>

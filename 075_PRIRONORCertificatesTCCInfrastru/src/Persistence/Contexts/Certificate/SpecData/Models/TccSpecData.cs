@@ -54,5 +54,12 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certific
         }
 
         public string Memo { get; set; }
+
+        /// <summary>
+        /// Does nothing; this spec data has no view-model changes to check.
+        /// </summary>
+        public override void VerifyChanges(global::System.ComponentModel.INotifyPropertyChanged viewModel)
+        {
+        }
     }
 }
