@@ -517,7 +517,6 @@ public enum IndicationResult
 	public enum WeightSystem
 	{
 		Metric = 0x01, // 1
-		Avoirdupois = 0x02, // 2
-		Imperial = Avoirdupois
+		Avoirdupois = 0x02 // 2
 	}
 }

@@ -26,7 +26,7 @@ namespace PRIRONOR.Certificates.Shared.Enums
                 case MassUnitOfMeasure.Ounce:
                 case MassUnitOfMeasure.Pound:
                 case MassUnitOfMeasure.Ton_Long:
-                    return WeightSystem.Imperial;
+                    return WeightSystem.Avoirdupois;
                 default:
                     // Any unit not listed throws instead of falling back to a default.
                     throw new ArgumentOutOfRangeException(nameof(unit), unit, null);
