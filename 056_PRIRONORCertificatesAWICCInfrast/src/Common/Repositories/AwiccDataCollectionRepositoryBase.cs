@@ -2,7 +2,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
 {
     using System.Collections.ObjectModel;
     using DDD.Core.Domain;
-    using Persistence.Models.Certificate;
+    using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
     using Shared.Repositories.Impl;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
 {
-    using Persistence.Models.Certificate;
+    using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
     using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
     using PRIRONOR.Certificates.Shared.Repositories.Impl;
     using TypeMapping;

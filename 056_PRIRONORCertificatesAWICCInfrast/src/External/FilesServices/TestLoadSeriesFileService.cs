@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
         private readonly string _xmlFilePath = "LookupFiles\\TestLoadSeries.xml";
 
         /// <inheritdoc/>
-        public async Task<(decimal suggestedLoad, decimal minLoad, decimal maxLoad)> GetSuggestedTestLoadRange(
+        public async Task<(decimal DefaultTestLoad, decimal MinValue, decimal MaxValue)> GetSuggestedTestLoadRange(
             decimal targetLoad,
             decimal? limitMax,
             TestLoadSeriesTypes type,

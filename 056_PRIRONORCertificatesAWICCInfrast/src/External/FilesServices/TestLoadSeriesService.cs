@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
             _xmlFilePath = filePath;
         }
 
-        public async Task<(decimal suggestedLoad, decimal closestLesserLoad, decimal closestGreaterLoad)> GetSuggestedTestLoadRange(decimal targetLoad, decimal? limitMax, TestLoadSeriesTypes type, MassUnitOfMeasure uom)
+        public async Task<(decimal DefaultTestLoad, decimal MinValue, decimal MaxValue)> GetSuggestedTestLoadRange(decimal targetLoad, decimal? limitMax, TestLoadSeriesTypes type, MassUnitOfMeasure uom)
         {
             var series = await TestLoadSeries.Value.ConfigureAwait(false);
             var values = GetSeriesValues(series, type);

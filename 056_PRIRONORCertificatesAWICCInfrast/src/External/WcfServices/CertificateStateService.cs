@@ -118,11 +118,11 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
         /// using ordinal string equality, or null if none match. Resolvers are queried one at a
         /// time, in registry order.
         /// </summary>
-        private async Task<IModelStorageResolver<Persistence.Models.Certificate.CertificateDataModel>> GetStorageResolver(string certCode, CancellationToken cancellationToken)
+        private async Task<IModelStorageResolver<AWICC.Persistence.Models.Certificate.CertificateDataModel>> GetStorageResolver(string certCode, CancellationToken cancellationToken)
         {
-            var resolvers = _storageRegistry.GetRegisteredResolvers<Persistence.Models.Certificate.CertificateDataModel>();
+            var resolvers = _storageRegistry.GetRegisteredResolvers<AWICC.Persistence.Models.Certificate.CertificateDataModel>();
 
-            foreach (IModelStorageResolver<Persistence.Models.Certificate.CertificateDataModel> resolver in resolvers)
+            foreach (IModelStorageResolver<AWICC.Persistence.Models.Certificate.CertificateDataModel> resolver in resolvers)
             {
                 if (await resolver.GetCertificateCode(cancellationToken).ConfigureAwait(false) == certCode)
                 {

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Extensions;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 using PRIRONOR.TypeMapping;
