@@ -1,7 +1,6 @@
 namespace NorreRo.AWICC.Screens.CommonElements
 {
 	using Castle.Core.Logging;
-	using NorreRo.Common.Domain.Validation;
 	using NorreRo.Engine.ViewModels;
 	using PRIRONOR.Translations;
 	using System;

@@ -18,7 +18,7 @@ namespace NorreRo.AWICC.Screens.CommonElements.ConveyorSelector.ViewModel
     /// Keeps at most one selected conveyor across all lanes; lanes and conveyors are numbered from
     /// 1.
     /// </summary>
-    public class ConveyorSelectorViewModel : ViewModel, IConveyorSelector
+    public class ConveyorSelectorViewModel : NorreRo.Engine.ViewModels.ViewModel, IConveyorSelector
     {
         private bool _isDisposed;
         private readonly IMediator _mediator;

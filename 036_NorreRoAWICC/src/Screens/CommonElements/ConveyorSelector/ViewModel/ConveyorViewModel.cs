@@ -9,7 +9,7 @@ namespace NorreRo.AWICC.Screens.CommonElements.ConveyorSelector.ViewModel
     /// Raises SelectionChanged on every change of IsSelected, both when it is selected and when it
     /// is deselected.
     /// </summary>
-    public class ConveyorViewModel : ViewModel
+    public class ConveyorViewModel : NorreRo.Engine.ViewModels.ViewModel
     {
         public event EventHandler SelectionChanged;
 

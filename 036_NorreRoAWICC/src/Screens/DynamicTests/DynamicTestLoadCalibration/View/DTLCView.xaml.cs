@@ -1,5 +1,4 @@
 using NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewModel;
-using MT.DDD.Core.VEC;
 using PRIRONOR.WPF.MVVM;
 using System.Windows.Controls;
 

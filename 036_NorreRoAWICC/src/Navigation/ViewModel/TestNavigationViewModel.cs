@@ -1,0 +1,66 @@
+using System;
+using System.Windows.Input;
+using NorreRo.Engine.Integration;
+using NorreRo.Engine.ViewModels.Wizard;
+using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
+
+namespace NorreRo.AWICC.Navigation.ViewModel
+{
+    /// <summary>
+    /// Footer of a test stage: cancel, and next to the following step. The commands come from the
+    /// factory and go back to it on dispose.
+    /// </summary>
+    public class TestNavigationViewModel : INavigationFooterModel
+    {
+        private readonly ICommandsFactory _commandsFactory;
+        private readonly ICommand _nextCommand;
+
+        public TestNavigationViewModel(ICommandsFactory commandsFactory)
+            : this(commandsFactory, commandsFactory?.CreateNextStepCommand())
+        {
+        }
+
+        protected TestNavigationViewModel(ICommandsFactory commandsFactory, ICommand nextCommand)
+        {
+            _commandsFactory = commandsFactory ?? throw new ArgumentNullException(nameof(commandsFactory));
+            CancelCommand = commandsFactory.CreateCancelCommand();
+            _nextCommand = nextCommand;
+        }
+
+        public ICommand CancelCommand { get; }
+
+        public virtual ICommand NextCommand => _nextCommand;
+
+        public virtual void SetWizardContentModel(IWizardViewModel wizardViewModel)
+        {
+        }
+
+        public virtual void SetWorkflowCommands(WorkflowCommands workflowCommands)
+        {
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _commandsFactory.Release(CancelCommand);
+                _commandsFactory.Release(_nextCommand);
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+    /// <summary>Footer of the last test stage: cancel, and finish the workflow.</summary>
+    public class FinishTestNavigationViewModel : TestNavigationViewModel
+    {
+        public FinishTestNavigationViewModel(ICommandsFactory commandsFactory)
+            : base(commandsFactory, commandsFactory?.CreateFinishCommand())
+        {
+        }
+    }
+}
