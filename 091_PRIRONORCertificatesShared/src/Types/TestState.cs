@@ -7,6 +7,17 @@ namespace PRIRONOR.Certificates.Shared.Types
     {
         Locked,
         Open,
-        Finished
+        Finished,
+        // The states the titrator modules' test progress adds: a test being performed and the
+        // outcomes it is stored with.
+        InProgress,
+        Failed,
+        OutOfPlan,
+        Passed,
+        PassedAfterFailures,
+        // The names the titrator modules give the same states.
+        Free = Open,
+        Completed = Finished,
+        FINISHED = Finished
     }
 }
