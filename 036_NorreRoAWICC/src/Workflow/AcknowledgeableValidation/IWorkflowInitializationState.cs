@@ -9,6 +9,6 @@ namespace NorreRo.AWICC.Workflow.AcknowledgeableValidation
         /// <summary>
         /// Holds the validation state from initialization together with a flag.
         /// </summary>
-        ValueTuple<IValidationState, bool> InitializationState { get; set; }
+        (IValidationState errors, bool wasCompleteSuccess) InitializationState { get; set; }
     }
 }
