@@ -25,7 +25,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
                         device.ModelName.AsLockable(), 
                         device.AssetNumber.AsLockable(), 
                         device.Manufacturer.AsLockable(), 
-                        ComponentType.Sensor)
+                        ComponentType.DSens)
                         : device.ModelName != null && TccSecondaryDevices.BuretteDrive.Contains(device.ModelName) 
                                 ? new BuretteDriveDeviceInfo(
                                     device.SerialNumber.AsLockable(),

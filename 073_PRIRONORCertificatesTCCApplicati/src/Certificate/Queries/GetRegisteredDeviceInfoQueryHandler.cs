@@ -45,7 +45,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
 
             // The certificate device is read from the certificate record itself, so ComponentId is
             // checked but never used to look it up, and the answer is always marked registered.
-            if (request.ComponentType == ComponentType.CertificationDevice)
+            if (request.ComponentType == ComponentType.Eva)
             {
                 return await _certificateRepository.GetAsync(cancellationToken)
                     .Map(cert => new DeviceInfoResponse(cert.Device.SerialNumber, cert.Device.ModelName, true))

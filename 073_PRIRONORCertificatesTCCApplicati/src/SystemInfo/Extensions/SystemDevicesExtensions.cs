@@ -28,9 +28,9 @@ public static class SystemDevicesExtensions
   /// <returns>A filtered list of the devices.</returns>
   public static IEnumerable<SystemDevice> GetDSenses(this IEnumerable<SystemDevice> devices)
   {
-    // Matches only devices whose component type is exactly DSense; devices of other types are left
+    // Matches only devices whose component type is exactly DSens; devices of other types are left
     // out.
-    return devices.Where(d => d.SystemModel.ComponentType == ComponentType.DSense);
+    return devices.Where(d => d.SystemModel.ComponentType == ComponentType.DSens);
   }
 
   /// <summary>

@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.TCC.Application.Common;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Entities;
