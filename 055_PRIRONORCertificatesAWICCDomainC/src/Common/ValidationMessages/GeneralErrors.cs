@@ -137,7 +137,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages
         /// No message text is set, so the error code is the only thing that identifies the failure.
         /// Any text shown to the user must come from that code.
         /// </summary>
-        public static ValidationError LMDCFileCorruptedError(string propertyName)
+        public static ValidationError LMDCFileCorruptedError(string propertyName = null)
             => ValidationError.Create(
                 propertyName,
                 null,

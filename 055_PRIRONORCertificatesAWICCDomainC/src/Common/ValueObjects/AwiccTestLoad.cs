@@ -108,6 +108,31 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
         }
 
         /// <summary>
+        /// Takes a new load (above zero, not above the maximum capacity, optionally within the
+        /// suggested range and a whole number of resolution steps), keeping the suggested range.
+        /// </summary>
+        public Result<Unit, IValidationState> SetValue(decimal value, decimal? resolution,
+            IReadOnlyCollection<WeightId> usedWeights, int conveyorNumber, decimal maxCapacity,
+            bool validateSuggestedRange, ISpecificationFactory specifications, bool validatePrecision = false)
+        {
+            var newValue = RangedNumeric.Create(value, Value.Minimum, Value.Maximum, resolution, resolution);
+            var candidate = new AwiccTestLoadCandidate
+            {
+                TestLoad = new PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto
+                {
+                    TestLoad = newValue,
+                    UsedWeights = (usedWeights ?? Array.Empty<WeightId>()).ToArray()
+                }
+            };
+            return Validate(candidate, specifications, resolution ?? decimal.Zero, maxCapacity, validateSuggestedRange, validatePrecision)
+                .Tap(() =>
+                {
+                    Value = newValue;
+                    WeightIds = candidate.TestLoad.UsedWeights;
+                });
+        }
+
+        /// <summary>
         /// Rounds a load to the nearest whole step of the resolution; a zero resolution leaves the
         /// value as it is.
         /// </summary>

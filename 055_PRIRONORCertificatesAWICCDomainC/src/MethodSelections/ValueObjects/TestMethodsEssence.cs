@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValidationErrors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

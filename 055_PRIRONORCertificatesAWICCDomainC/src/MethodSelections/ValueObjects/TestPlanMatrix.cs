@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 

@@ -29,6 +29,8 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Types;
+using NorreRo.Common.Domain.Extensions;
+using ValidationMessages = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Aggregates
 {
@@ -138,8 +140,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
                         // restart event listing every confirmed indication before they are
                         // recreated.
                         var v = ValidationStateBuilder.Pure();
-                        if (reason == null) return v.AppendErrors(reason.RequireArgument(nameof(RecreateIndications)).NotNullOrEmpty(ValidationMessages.GeneralErrors.ReasonRequired()).Errors);
-                        v.Combine(AuditReason.Create(reason))
+                        if (reason == null) return v.AppendErrors(reason.RequireArgument(nameof(RecreateIndications)).NotNullOrEmpty(ValidationMessages.GeneralErrors.ReasonRequired().ErrorCode).Errors);
+                        v.Combine(AuditReason.Create(reason), ValidationStateBuilder.Flatten)
                             .Tap(c => AddDomainEvent(CreateRestartIndicationEvent(c.Item2)));
                         return v;
                     })
@@ -183,8 +185,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
                 // A null reason returns the reason-required error straight away. A reason that is
                 // present is turned into an AuditReason, and the audit event records the position,
                 // the previous value and that indication's timestamp.
-                if (reason == null) return unit.AppendErrors(reason.RequireArgument(nameof(ConfirmIndicationValue)).NotNullOrEmpty(ValidationMessages.GeneralErrors.ReasonRequired()).Errors);
-                unit.Combine(AuditReason.Create(reason)).Tap(c => AddDomainEvent(new StaticEccentricityIndicationValueAuditCompleted(Id, new IndicationValueAuditCompleted(d.Position, d.InitialValue, c.Item2, d.Timestamp))));
+                if (reason == null) return unit.AppendErrors(reason.RequireArgument(nameof(ConfirmIndicationValue)).NotNullOrEmpty(ValidationMessages.GeneralErrors.ReasonRequired().ErrorCode).Errors);
+                unit.Combine(AuditReason.Create(reason), ValidationStateBuilder.Flatten).Tap(c => AddDomainEvent(new StaticEccentricityIndicationValueAuditCompleted(Id, new IndicationValueAuditCompleted(d.Position, d.InitialValue, c.Item2, d.Timestamp))));
                 return unit;
             }).Bind(c => c.ConfirmValue(value, conveyorNumber, indicationService, Setup.TestLoad.Value.RoundedValue,
                     Execution.Indications.FirstOrDefault(d => d.Position == CenterTestPointPosition)!.Value.RoundedValue, Setup.Mpe));

@@ -6,7 +6,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Entities;
-using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Specifications;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
@@ -60,7 +59,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
         /// Discards the per-indication results and keeps only the combined validation state.
         /// </summary>
         internal static Result<Unit, IValidationState> Validate(IReadOnlyCollection<StaticEccentricityIndicationCandidate> indications, int conveyorNumber, IAWIIndicationService indicationService) =>
-            Combine(Pure(), ValidateIndications(indications, conveyorNumber, indicationService), Ignore);
+            ValidationStateBuilder.Combine(Pure(), ValidateIndications(indications, conveyorNumber, indicationService), Ignore);
 
         /// <summary>
         /// Writes the same value into every indication and accumulates all failures instead of
@@ -71,7 +70,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
             var valuesValidationState = Pure();
 
             foreach (var indication in Indications)
-                valuesValidationState = Combine(valuesValidationState, indication.SetValue(value, conveyorNumber, indicationService, false), Ignore);
+                valuesValidationState = ValidationStateBuilder.Combine(valuesValidationState, indication.SetValue(value, conveyorNumber, indicationService, false), Ignore);
 
             return valuesValidationState;
         }
@@ -82,7 +81,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
         /// </summary>
         public static Result<LinkedList<Unit>, IValidationState> ValidateIndications(IReadOnlyCollection<StaticEccentricityIndicationCandidate> indications, int conveyorNumber, IAWIIndicationService indicationService) =>
             indications is null ? Pure<LinkedList<Unit>>() :
-                Fold(indications.Select(x => AwiccTestIndication.Validate(x, conveyorNumber, indicationService, false)), Append, Pure<LinkedList<Unit>>());
+                ValidationStateBuilder.Fold(indications.Select(x => AwiccTestIndication.Validate(x, conveyorNumber, indicationService, false)), LinkedList.Append, Pure<LinkedList<Unit>>());
 
         /// <summary>
         /// Replaces Indications only when every new indication is created successfully; on failure
@@ -124,7 +123,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
 
                 // Failures accumulate across positions, so a single result reports every invalid
                 // indication.
-                validationState = Combine(validationState, indication, Fst);
+                validationState = ValidationStateBuilder.Combine(validationState, indication, Fst);
             }
 
             // Partially built lists are dropped when any position failed.

@@ -343,12 +343,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggrega
         }
 
         /// <summary>
-        /// Completing again keeps the first completion time.
+        /// Completing again keeps the first completion time; the weights of the load are reported
+        /// as used on a static test, as a completed static eccentricity test reports them.
         /// </summary>
         public Result<Unit, IValidationState> Complete()
         {
             IsCompleted = true;
             CompletedTimestamp ??= DateTimeOffset.Now;
+            AddDomainEvent(new TestLoadSetOnStaticTestEvent(Setup.TestLoad, Id));
             return ValidationStateBuilder.Pure();
         }
 

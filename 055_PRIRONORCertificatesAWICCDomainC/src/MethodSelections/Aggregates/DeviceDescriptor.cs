@@ -5,7 +5,7 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 
-namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects
+namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates
 {
     /// <summary>
     /// What the method selection needs of the device: its type, its lanes and its conveyors.
