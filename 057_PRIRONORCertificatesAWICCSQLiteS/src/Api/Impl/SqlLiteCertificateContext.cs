@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.Impl
     {
       // The file is named <storage path>\<storage name>.db. The storage name comes from
       // certificateId and the folder from certificateCode.
-      await SetContext(certificateId, certificateCode, _storagePathProvider.GetStoragePath(certificateCode) + "\\" + _storagePathProvider.GetStorageName(certificateId) + ".db", cancellationToken, onFileExistsBehavior);
+      await SetContext(certificateId, certificateCode, Path.Combine(_storagePathProvider.GetStoragePath(certificateCode), _storagePathProvider.GetStorageName(certificateId) + ".db"), cancellationToken, onFileExistsBehavior);
     }
 
     public SqliteFileInfo DatabaseFileInfo { get; private set; }

@@ -1,0 +1,123 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using MediatR;
+using PRIRONOR.Certificates.AWICC.Application.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Events.General;
+using PRIRONOR.Certificates.AWICC.SharedTypes;
+using PRIRONOR.Certificates.AWICC.SQLiteStorage.Api;
+using PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters;
+using PRIRONOR.Certificates.AWICC.SQLiteStorage.Models;
+using PRIRONOR.Certificates.DDD.Core.Infrastructure;
+using PRIRONOR.Certificates.DDD.Core.Windsor.Installers;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Infrastructure;
+using PRIRONOR.ValueMap.EnumConverting;
+using Xunit;
+
+namespace AwiccApplication.Tests
+{
+    public class SqliteStorageTests
+    {
+        private sealed class FolderPathProvider : ICertificateStoragePathProvider
+        {
+            private readonly string _folder;
+            public FolderPathProvider(string folder) => _folder = folder;
+            public string GetStoragePath(string certificateCode) => _folder;
+            public string GetStorageName(string contextName) => contextName;
+        }
+
+        private static WindsorContainer CreateContainer(string folder)
+        {
+            var container = new WindsorContainer();
+            container.AddFacility<TypedFactoryFacility>();
+            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+            container.Install(new MediatRInstaller(), new PRIRONOR.Certificates.AWICC.SQLiteStorage.Windsor.RootInstaller());
+            container.Register(
+                Component.For<IWindsorContainer>().Instance(container),
+                Component.For<IMachineTimeProvider>().ImplementedBy<MachineTimeProvider>(),
+                Component.For<IEnumConverter<TemperatureUnitsOfMeasure>>().Instance(TemperatureUnitsOfMeasureConverter.Instance),
+                Component.For<ICertificateStoragePathProvider>().Instance(new FolderPathProvider(folder)));
+            return container;
+        }
+
+        [Fact]
+        public async Task CreatedCertificateIsStoredInItsDatabaseFileAndReadsBack()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "awicc-sqlite-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using var container = CreateContainer(folder);
+                await container.Resolve<ICertificateContext>().SetContext("C-7AW", "AWICC", CancellationToken.None, OnFileExistsBehavior.Overwrite);
+                using (var uow = container.Resolve<IUoWManager>().CreateUnitOfWork())
+                {
+                    await container.Resolve<IMediator>().Publish(new CertificateCreatedEvent
+                    {
+                        Awicc = new AwiccDto
+                        {
+                            CertificateId = "C-7AW",
+                            CertificateCode = "AWICC",
+                            ServiceProvider = "SP-3",
+                            TemperatureUnitsOfMeasure = TemperatureUnitsOfMeasure.Celsius,
+                            CertificateStages = CertificateStages.Both,
+                            Services = AwiccServices.DynamicCalibration | AwiccServices.PreventiveMaintenance
+                        }
+                    });
+                    await uow.AcceptChanges(CancellationToken.None);
+                }
+                container.Resolve<IAWICCContextResolver>().Get().Dispose();
+
+                var file = Path.Combine(folder, "C-7AW.db");
+                Assert.True(File.Exists(file));
+                using var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = file }.ConnectionString);
+                using var stored = new AWICCRootContainer(connection, true, container.Resolve<IDatabaseManager>());
+                var certificate = Assert.Single(stored.CertificateSet.ToList());
+                Assert.Equal("AWICC", certificate.CertificateCode);
+                Assert.Equal("SP-3", certificate.ServiceProvider);
+                Assert.True(certificate.DoAsFound);
+                Assert.Equal(AwiccServices.DynamicCalibration | AwiccServices.PreventiveMaintenance,
+                    container.Resolve<IPropertyService>().ReadFlag<AwiccServices>("SERVICE", stored));
+            }
+            finally
+            {
+                SQLiteConnection.ClearAllPools();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public async Task AnExistingCertificateFileIsOpenedOrReplacedOnlyWhenAsked()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "awicc-sqlite-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var file = Path.Combine(folder, "C-8AW.db");
+                File.WriteAllText(file, "stored");
+                var context = (ISqliteCertificateContext)CreateContainer(folder).Resolve<ICertificateContext>();
+
+                await Assert.ThrowsAsync<ArgumentException>(() => context.SetContext("C-8AW", "AWICC", CancellationToken.None));
+
+                await context.SetContext("C-8AW", "AWICC", CancellationToken.None, OnFileExistsBehavior.Open);
+                Assert.False(context.DatabaseFileInfo.NeedsInitialization);
+                Assert.True(File.Exists(file));
+
+                await context.SetContext("C-8AW", "AWICC", CancellationToken.None, OnFileExistsBehavior.Overwrite);
+                Assert.True(context.DatabaseFileInfo.NeedsInitialization);
+                Assert.False(File.Exists(file));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
