@@ -69,11 +69,13 @@ namespace NorreRo.Engine.ViewModels
             return IsValid;
         }
 
+        public Task<bool> ValidateDataAsync() => ValidateDataAsync(CancellationToken.None);
+
         /// <summary>
         /// Validates the added validables: child models check their data again, the others
         /// validate their values.
         /// </summary>
-        public virtual async Task<bool> ValidateDataAsync(CancellationToken cancellationToken = default)
+        public virtual async Task<bool> ValidateDataAsync(CancellationToken cancellationToken)
         {
             foreach (var validable in _validables.ToArray())
             {

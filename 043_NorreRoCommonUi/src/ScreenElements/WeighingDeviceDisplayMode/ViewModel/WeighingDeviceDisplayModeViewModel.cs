@@ -23,7 +23,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDisplayMode.ViewModel
   /// Lets the user choose the device display mode and, for any mode other than Normal, enter a high
   /// resolution value; loads it through the courier, validates it and saves it.
   /// </summary>
-  public class WeighingDeviceDisplayModeViewModel : HubValidableModel
+  public class WeighingDeviceDisplayModeViewModel : HubValidableModel, IScreenElement
   {
     private readonly IDataValidator<WeighingDeviceDisplayModeCandidate> _dataValidator;
     private readonly IRequestCourier _courier;
