@@ -8,7 +8,7 @@ namespace NorreRo.EP.Master.ViewModel
     /// <summary>
     /// One weighing range row: number, maximum capacity, and the optional d and e values.
     /// </summary>
-    public class DeviceWeighingRangeViewModel :ViewModel
+    public class DeviceWeighingRangeViewModel :Engine.ViewModels.ViewModel
     {
         #region Props
         public ViewModelProperty<int> Number { get; }=

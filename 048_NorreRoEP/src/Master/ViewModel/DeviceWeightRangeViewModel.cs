@@ -7,7 +7,7 @@ namespace NorreRo.EP.Master.ViewModel
     /// One weighing range of a device; readability and verification may be absent, capacity is
     /// always set.
     /// </summary>
-    public class DeviceWeightRangeViewModel : ViewModel
+    public class DeviceWeightRangeViewModel : Engine.ViewModels.ViewModel
     {
         public ViewModelProperty<int> Number { get; } = new ViewModelProperty<int>();
         public ViewModelProperty<decimal> MaxCapacity { get; } = new ViewModelProperty<decimal>();

@@ -10,7 +10,7 @@ namespace NorreRo.EP.Master.ViewModel
     /// Header showing the current wizard content and a title that follows changes of its source
     /// string.
     /// </summary>
-    public class EpHeaderModel : ViewModel, IHeaderModel
+    public class EpHeaderModel : Engine.ViewModels.ViewModel, IHeaderModel
     {
         private bool _isDisposed;
         private IChangeableString _title;

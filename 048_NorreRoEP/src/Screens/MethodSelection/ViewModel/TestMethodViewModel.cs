@@ -6,7 +6,7 @@ using NorreRo.Engine.ViewModels;
 
 namespace NorreRo.EP.Screens.MethodSelection.ViewModel
 {
-    public class TestMethodViewModel : ViewModel, ITestMethodViewModel
+    public class TestMethodViewModel : Engine.ViewModels.ViewModel, ITestMethodViewModel
     {
         private bool _isDisposed;
 
