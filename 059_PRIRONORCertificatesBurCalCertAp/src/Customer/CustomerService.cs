@@ -19,6 +19,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Customer
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using NorreRo.Engine.Extensions;
+    using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
     /// <summary>
     /// Builds a customer aggregate from a service-system device record, attaches contact data and

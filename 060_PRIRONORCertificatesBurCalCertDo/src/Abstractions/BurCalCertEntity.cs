@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Abstractions;
 
 public abstract class BurCalCertEntity<TId> : Entity<TId>, IDispatchableDomainObject
+    where TId : System.IComparable<TId>
 {
     /// <summary>
     /// Events build up here until ClearDomainEvents is called.

@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError MeasurementsCannotBeEmpty(BuretteMeasurementsGroupId calibrationId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Measurements cannot be empty in current calibration {GetCalibrationIdText(calibrationId)}.",
                 nameof(MeasurementsCannotBeEmpty));
@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError CannotSetMeasurementsWithInvalidState(BuretteMeasurementsGroupId calibrationId, LarsActionsState state)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Cannot set measurements for current calibration {GetCalibrationIdText(calibrationId)}. Invalid state: {state}.",
                 nameof(CannotSetMeasurementsWithInvalidState));
@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError MeasurementsMustBeSetBeforeMovingToNextState(BuretteMeasurementsGroupId calibrationId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Measurements must be set before moving to the next state for current calibration {GetCalibrationIdText(calibrationId)}.",
                 nameof(MeasurementsMustBeSetBeforeMovingToNextState));
@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
 
         public static ValidationError CannotSetMeasurementsWithInvalidType(BuretteMeasurementsGroupId calibrationId, BuretteCalibrationType type)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Cannot set measurements for current calibration {GetCalibrationIdText(calibrationId)}. Invalid type: {type}.",
                 nameof(CannotSetMeasurementsWithInvalidType));
@@ -56,7 +56,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
 
         public static ValidationError CannotSetMeasurementsWithInvalidCategory(BuretteMeasurementsGroupId calibrationId, BuretteCalibrationCategory category)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Cannot set measurements for current calibration {GetCalibrationIdText(calibrationId)}. Invalid category: {category}.",
                 nameof(CannotSetMeasurementsWithInvalidCategory));
@@ -67,7 +67,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError MeasurementsCalculationsRequired(BuretteMeasurementsGroupId calibrationId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Calculations are required in current calibration {GetCalibrationIdText(calibrationId)}.",
                 nameof(MeasurementsCalculationsRequired));
@@ -78,7 +78,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError CouldNotRestartCalibration(BuretteMeasurementsGroupId calibrationId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Restart was not possible because it was in an incorrect state {GetCalibrationIdText(calibrationId)}.",
                 nameof(CouldNotRestartCalibration));
@@ -89,7 +89,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError IndexCannotBeLessThanOne(BuretteMeasurementsGroupId calibrationId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Cannot create measurement for current calibration {GetCalibrationIdText(calibrationId)}. Measurement index cannot be less than 1.",
                 nameof(IndexCannotBeLessThanOne));
@@ -101,7 +101,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError InvalidLarsState(BuretteMeasurementsGroupId calibrationId, LarsActionsState state, LarsActionsState[] expectedStates)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Invalid LARS state for current current calibration {GetCalibrationIdText(calibrationId)}. Invalid state: {state}. Expected state: {string.Join(", ", expectedStates.ThrowIfNull(nameof(expectedStates)))}.",
                 nameof(InvalidLarsState));
@@ -113,7 +113,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
         /// </summary>
         public static ValidationError NotSupportedLarsState(BuretteMeasurementsGroupId calibrationId, LarsActionsState state)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Lars state {state} is not supported {GetCalibrationIdText(calibrationId)}.",
                 nameof(InvalidLarsState));
@@ -121,7 +121,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
 
         public static ValidationError MeasurementsMustBeSetBeforeNextState(BuretteMeasurementsGroupId calibrationId, LarsActionsState currentState)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Measurements are required to be set in order to move to the next LARS state in calibration {GetCalibrationIdText(calibrationId)}. Current state: {currentState}.",
                 nameof(MeasurementsMustBeSetBeforeNextState));
@@ -129,7 +129,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration
 
         public static ValidationError InvalidCalibrationBuretteType(BuretteCalibrationType type)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 $"Wrong calibration Burette type: {type}.",
                 nameof(InvalidCalibrationBuretteType));

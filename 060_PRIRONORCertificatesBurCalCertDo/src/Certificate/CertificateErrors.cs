@@ -49,8 +49,8 @@ internal class CertificateErrors
     /// </summary>
     public static ValidationError InvalidBuretteModelName(string? modelName) => ValidationError.Create
         (propertyName: null
-        , message: $"Model name '{modelName ?? string.Empty}' is invalid for Burette Calibration Certificate"
-        , code: nameof(InvalidBuretteModelName)
+        , errorMessage: $"Model name '{modelName ?? string.Empty}' is invalid for Burette Calibration Certificate"
+        , errorCode: nameof(InvalidBuretteModelName)
         , attemptedValue: null
         , severity: ErrorSeverity.Error);
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using NorreRo.Common.Domain.Titrators.Extensions;
@@ -7,6 +9,7 @@ using PRIRONOR.Certificates.Shared.Types;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Collections.ObjectModel;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Customer;
 
@@ -66,8 +69,8 @@ public class CustomerAggregate : BurCalCertAggregateRoot<CustomerId>
 
         return ValidationStateBuilder.Pure()
             .AppendErrors(CustomerId.Validate(candidate.CustomerId))
-            .AppendErrors(candidate.Names.AutoRequireArgument().MustHaveElementsInRange(1, 4).Errors)
-            .AppendErrors(candidate.Addresses.AutoRequireArgument().MustHaveElementsInRange(1, 5).Errors)
+            .AppendErrors(candidate.Names.AutoRequireArgument().MustHaveElementsInRange<ReadOnlyCollection<string>, string>(1, 4).Errors)
+            .AppendErrors(candidate.Addresses.AutoRequireArgument().MustHaveElementsInRange<ReadOnlyCollection<string>, string>(1, 5).Errors)
             .AppendErrors(candidate.City.AutoRequireArgument().NotLongerThan(50).Errors)
             .AppendErrors(candidate.PostalCode.AutoRequireArgument().NotLongerThan(50).Errors)
             .AppendErrors(candidate.StateProvince.AutoRequireArgument().NotLongerThan(50).Errors)

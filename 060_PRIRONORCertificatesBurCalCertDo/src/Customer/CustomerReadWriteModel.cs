@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.Shared.Domain.Customer;
-using PRIRONOR.DDD.Core.VEC;
 
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Customer

@@ -16,6 +16,7 @@ public static class DeviceErrors
             null,
             $"Component type {componentType} is invalid",
             errorCode: "InvalidComponentType",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
     public static ValidationError CouldNotLoadCustomerDevices() =>
@@ -23,6 +24,7 @@ public static class DeviceErrors
             null,
             $"Could not load customer devices",
             errorCode: "CouldNotLoadCustomerDevices",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
     /// <summary>
@@ -33,6 +35,7 @@ public static class DeviceErrors
             null,
             $"Could not find device with id: '{deviceId.GetValueOrDefault()}'",
             errorCode: "DeviceNotFound",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
     /// <summary>
@@ -43,6 +46,7 @@ public static class DeviceErrors
             null,
             $"Could not find device with serial number: '{serialNumber.ThrowIfNull(nameof(serialNumber)).Value}'",
             errorCode: "SerialNumberNotFound",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
     public static ValidationError TitratorIsRequired() =>
@@ -50,6 +54,7 @@ public static class DeviceErrors
             null,
             $"Titrator is required",
             errorCode: "TitratorIsRequired",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
     public static ValidationError BuretteDriveIsRequired() =>
@@ -57,6 +62,7 @@ public static class DeviceErrors
             null,
             $"Burette drive is required",
             errorCode: "BuretteDriveIsRequired",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
     public static ValidationError InvalidOperation() =>
@@ -64,6 +70,7 @@ public static class DeviceErrors
             null,
             "Invalid operation",
             errorCode: "InvalidOperation",
+            attemptedValue: null,
             severity: ErrorSeverity.Critical);
 
 }

@@ -26,6 +26,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Extensions
         /// </summary>
         public static bool MatchKey<TKey, T1, T2>(this OneOf<T1, T2> oneOf,
                                                   System.Func<TKey, bool> predicate)
+            where TKey : System.IComparable<TKey>
             where T1 : Entity<TKey>
             where T2 : Entity<TKey>
         {

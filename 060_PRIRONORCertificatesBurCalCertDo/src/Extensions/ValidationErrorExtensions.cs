@@ -10,5 +10,5 @@ public static class ValidationErrorExtensions
     /// identifies it.
     /// </summary>
     public static ValidationError ToError(this string errorCode) =>
-        ValidationError.Create(string.Empty, string.Empty, errorCode, severity: ErrorSeverity.Critical);
+        ValidationError.Create(string.Empty, string.Empty, errorCode, attemptedValue: null, severity: ErrorSeverity.Critical);
 }

@@ -14,7 +14,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import
         /// </summary>
         public static ValidationError CertificateNotFound(string certificateId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 "Certificate '" + certificateId + "' not found",
                 nameof(CertificateNotFound));
@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import
 
         public static ValidationError CertificateIdIsEmpty()
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 "Certificate id cannot be empty",
                 nameof(CertificateIdIsEmpty));
@@ -30,7 +30,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import
 
         public static ValidationError CertificateHasErrorOpinions(string certificateId)
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 "Certificate '" + certificateId + "' has error opinions",
                 nameof(CertificateHasErrorOpinions));
@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import
         /// </summary>
         public static ValidationError ReferenceBuretteIdIsNotValid()
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 "Reference burette id is invalid",
                 nameof(ReferenceBuretteIdIsNotValid));
@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import
 
         public static ValidationError CertificateIsRequired()
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 "Certificate is required",
                 nameof(CertificateIsRequired));
@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import
 
         public static ValidationError SecondaryDevicesAreMissing()
         {
-            return ValidationError.Create(
+            return ValidationError.Error(
                 null,
                 "Secondary devices are missing",
                 nameof(SecondaryDevicesAreMissing));

@@ -16,9 +16,9 @@ public static class TestEquipmentErrors
     public const string BalanceIsRequiredCode = "BalanceIsRequired";
     public const string ReferenceBuretteIsRequiredCode = "ReferenceBuretteIsRequired";
 
-    public static ValidationError EquipmentTypeIsNotSupported(EquipmentType eqType) => ValidationError.Create(message: $"Equipment {eqType} is not supported", code: EquipmentTypeIsNotSupportedCode);
+    public static ValidationError EquipmentTypeIsNotSupported(EquipmentType eqType) => ValidationError.Error(propertyName: null, errorMessage: $"Equipment {eqType} is not supported", errorCode: EquipmentTypeIsNotSupportedCode);
 
-    public static ValidationError BalanceIsRequired() => ValidationError.Create(message: "Balance is required", code: BalanceIsRequiredCode);
+    public static ValidationError BalanceIsRequired() => ValidationError.Error(propertyName: null, errorMessage: "Balance is required", errorCode: BalanceIsRequiredCode);
 
-    public static ValidationError ReferenceBuretteIsRequired() => ValidationError.Create(message: "Reference burette is required", code: ReferenceBuretteIsRequiredCode);
+    public static ValidationError ReferenceBuretteIsRequired() => ValidationError.Error(propertyName: null, errorMessage: "Reference burette is required", errorCode: ReferenceBuretteIsRequiredCode);
 }

@@ -20,6 +20,7 @@ using PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Buret
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Queries
 {

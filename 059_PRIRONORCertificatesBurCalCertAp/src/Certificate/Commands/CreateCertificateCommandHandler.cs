@@ -19,6 +19,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
     using PRIRONOR.Certificates.DDD.Core.Infrastructure;
     using PRIRONOR.Certificates.Shared.Repositories;
+    using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
     using ResultExtensions = NorreRo.Common.Domain.Titrators.Extensions.ResultExtensions;
 
     public class CreateCertificateCommandHandler : IRequestHandler<CreateCertificateCommand, Result<Unit, IValidationState>>

@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.Shared.Application.Customer.Commands;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Customer.Commands
 {

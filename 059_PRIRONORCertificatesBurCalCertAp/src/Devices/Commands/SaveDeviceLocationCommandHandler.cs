@@ -9,6 +9,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Operations;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Threading;
 using System.Threading.Tasks;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands;
 

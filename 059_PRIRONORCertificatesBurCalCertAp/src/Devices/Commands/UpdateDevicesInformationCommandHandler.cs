@@ -14,6 +14,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
+    using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
     /// <summary>
     /// Handles the command by updating editable details of manually entered devices and saving all

@@ -15,6 +15,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo;
 using NorreRo.Common.Application.Titrators.Devices.Dtos;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Queries;
 

@@ -9,6 +9,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static CSharpFunctionalExtensions.AsyncResultExtensionsBothOperands;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.SpecData
 {

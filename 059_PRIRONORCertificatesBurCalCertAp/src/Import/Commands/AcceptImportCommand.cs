@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage;
 using PRIRONOR.Certificates.Shared.Types;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Commands;
 

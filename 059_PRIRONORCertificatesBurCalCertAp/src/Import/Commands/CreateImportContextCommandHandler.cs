@@ -16,6 +16,7 @@ using static CSharpFunctionalExtensions.AsyncResultExtensionsLeftOperand;
 using static NorreRo.Common.Domain.Titrators.Extensions.ValidationStateBuilder;
 using static PRIRONOR.Certificates.BurCalCert.Domain.Devices.Extensions.DeviceExtensions;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Commands
 {

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static CSharpFunctionalExtensions.AsyncResultExtensionsBothOperands;
 using static CSharpFunctionalExtensions.AsyncResultExtensionsLeftOperand;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Commands
 {

@@ -10,6 +10,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.Aggregates;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.Repositories;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Commands
 {

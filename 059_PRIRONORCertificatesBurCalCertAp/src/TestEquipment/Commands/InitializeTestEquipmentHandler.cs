@@ -5,6 +5,7 @@ using MediatR;
 using NorreRo.Common.Application.Titrators.Equipment.Commands;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Commands
 {

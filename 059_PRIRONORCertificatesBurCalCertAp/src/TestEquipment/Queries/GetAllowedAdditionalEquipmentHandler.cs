@@ -11,6 +11,7 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.ValueObjects;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Queries
 {

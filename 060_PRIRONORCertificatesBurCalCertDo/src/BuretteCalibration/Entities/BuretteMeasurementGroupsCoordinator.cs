@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using MediatR;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using PRIRONOR.Certificates.Common.Utils;
@@ -10,6 +11,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
 using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Events;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static CSharpFunctionalExtensions.ResultExtensions;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 #nullable enable
 

@@ -29,4 +29,9 @@ public enum LarsActionsState
     /// Failure
     /// </summary>
     Failed = 4,
+
+    /// <summary>
+    /// The name the measurement groups coordinator gives the first state.
+    /// </summary>
+    NotReadyForMeasurement = NotReadyForSendConfig,
 }

@@ -14,6 +14,7 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using System.Collections.ObjectModel;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Types;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObjects
 {

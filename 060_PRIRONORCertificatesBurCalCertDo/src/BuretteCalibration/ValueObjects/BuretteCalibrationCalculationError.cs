@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObject
             MPE = mpe;
             // Compares the unrounded values; an error exactly equal to the limit passes, only a
             // strictly larger one fails.
-            Result = Error.OriginalValue > MPE.OriginalValue ? TestResult.FAILED : TestResult.PASSED;
+            Result = Error.OriginalValue > MPE.OriginalValue ? TestResult.Failed : TestResult.Passed;
         }
 
         public Numeric Error { get; }

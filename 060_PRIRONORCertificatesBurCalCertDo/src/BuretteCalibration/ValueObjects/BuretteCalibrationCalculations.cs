@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
 using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObjects
 {

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Rounding;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObjects
 {
@@ -26,6 +27,11 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObject
 
         public required long Index { get; init; }
         public required Numeric? Value { get; init; }
+
+        /// <summary>
+        /// Whether a reading was taken.
+        /// </summary>
+        public bool HasValue => Value is not null;
 
         internal static Result<BuretteMeasurement, IValidationState> Create(BuretteMeasurementsGroupId groupId, BuretteMeasurementCandidate candidate)
         {

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObjects
 {

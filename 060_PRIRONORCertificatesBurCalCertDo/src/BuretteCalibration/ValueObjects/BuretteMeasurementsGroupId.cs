@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObject
     /// Identifies a measurement group by burette type and fill level. Two ids with the same pair
     /// are equal, and the group lookup relies on that pair being unique.
     /// </summary>
-    public sealed class BuretteMeasurementsGroupId : ValueObject
+    public sealed class BuretteMeasurementsGroupId : ValueObject, System.IComparable<BuretteMeasurementsGroupId>
     {
         private BuretteMeasurementsGroupId()
         {
@@ -37,6 +37,9 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObject
                 WeightAt = candidate.WeightAt
             };
         }
+
+        public int CompareTo(BuretteMeasurementsGroupId other) =>
+            other is null ? 1 : Type != other.Type ? Type.CompareTo(other.Type) : WeightAt.CompareTo(other.WeightAt);
 
         protected override IEnumerable<object> GetEqualityComponents()
         {

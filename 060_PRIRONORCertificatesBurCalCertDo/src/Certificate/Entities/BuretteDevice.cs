@@ -6,9 +6,9 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Types;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Entities
 {
@@ -45,10 +45,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Entities
             // one tuple for Map.
             return Validate(candidate)
                 .Bind(_ => DeviceId.Create(candidate.Id))
-                .Combine(DeviceSerialNumber.Create(candidate.SerialNumber))
-                .Flatten()
-                .Combine(BuretteVolume.Create(candidate.ModelName))
-                .Flatten()
+                .Combine(DeviceSerialNumber.Create(candidate.SerialNumber), ValidationStateBuilder.Flatten)
+                .Combine(BuretteVolume.Create(candidate.ModelName), ValidationStateBuilder.Flatten)
                 .Map((id, serialNumber, volume) =>
                     new BuretteDevice
                     {

@@ -3,11 +3,11 @@ using MediatR;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
-using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Values;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using System;
 using System.Collections.Generic;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 

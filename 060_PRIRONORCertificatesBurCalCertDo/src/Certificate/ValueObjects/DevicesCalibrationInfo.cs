@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using System;
 using System.Collections.Generic;
 using MediatR;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects
 {

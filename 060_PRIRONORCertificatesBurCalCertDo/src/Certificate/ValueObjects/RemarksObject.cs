@@ -8,6 +8,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 
 using System.Collections.Generic;
 using MediatR;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects
 {

@@ -11,6 +11,7 @@ using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using ReadModels;
 using Shared.Types;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 using Unit = MediatR.Unit;
 
 public sealed class DevicesInformationAggregate : BurCalCertAggregateRoot<CertificateId>

@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Devices.Aggregates;
 

@@ -6,6 +6,7 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Domain.Devices.Entities;
 

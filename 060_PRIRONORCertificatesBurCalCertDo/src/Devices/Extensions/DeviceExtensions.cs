@@ -55,12 +55,12 @@ public static class DeviceExtensions
   /// </summary>
   public static IReadOnlyCollection<DeviceReadModel> GetBuretteDrives(this IReadOnlyCollection<DeviceReadModel> devices)
   {
-    return devices.FilterBy(ComponentType.BURETTE_DRIVE);
+    return devices.FilterBy(ComponentType.BuretteDrive);
   }
 
   public static IReadOnlyCollection<DeviceReadModel> GetTitrators(this IReadOnlyCollection<DeviceReadModel> devices)
   {
-    return devices.FilterBy(ComponentType.TITRATOR);
+    return devices.FilterBy(ComponentType.Titrator);
   }
 
   /// <summary>

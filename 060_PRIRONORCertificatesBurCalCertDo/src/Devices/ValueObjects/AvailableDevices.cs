@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -8,7 +9,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Devices.ValueObjects;
 /// Identifies a device by serial number and component type together, so one serial number can
 /// appear under different types.
 /// </summary>
-public sealed class DeviceKey : ValueObject
+public sealed class DeviceKey : ValueObject, System.IComparable<DeviceKey>
 {
     private DeviceKey()
     {
@@ -29,6 +30,11 @@ public sealed class DeviceKey : ValueObject
                     SerialNumber = sn,
                     ComponentType = componentType
                 });
+
+    public int CompareTo(DeviceKey other) =>
+        other is null ? 1
+        : string.CompareOrdinal(SerialNumber.Value, other.SerialNumber.Value) is var bySerial and not 0 ? bySerial
+        : ComponentType.CompareTo(other.ComponentType);
 
     protected override IEnumerable<object> GetEqualityComponents()
     {

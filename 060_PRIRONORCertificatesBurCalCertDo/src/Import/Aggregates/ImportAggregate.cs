@@ -12,6 +12,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import.Aggregates
     using Shared.Repositories;
     using Shared.Types;
     using Candidates;
+    using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
     /// <summary>
     /// Holds the import settings for a certificate: whether values are imported, from which

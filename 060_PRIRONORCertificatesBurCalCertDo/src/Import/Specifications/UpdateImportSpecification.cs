@@ -6,6 +6,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import.Specifications
 	using NorreRo.Common.Domain.Titrators.Extensions;
 	using DDD.Core.Domain;
 	using DDD.Core.Domain.Validation;
+	using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 	/// <summary>
 	///     The format of ImportCertificateId is not validated here.

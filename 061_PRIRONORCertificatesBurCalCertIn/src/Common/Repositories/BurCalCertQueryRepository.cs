@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
 using NorreRo.Common.Domain.Titrators.Extensions;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Common.Repositories
 {

@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Import.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.Import;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Import.Mappings
 {
