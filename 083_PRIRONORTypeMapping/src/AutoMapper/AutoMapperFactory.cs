@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace PRIRONOR.TypeMapping.AutoMapper
 {
@@ -16,6 +17,9 @@ namespace PRIRONOR.TypeMapping.AutoMapper
             // Profiles are enumerated once here; later additions to the sequence are not seen.
             var config = new MapperConfiguration(c =>
             {
+                // .NET 7+ gives Enumerable private generic helpers (MaxInteger, MaxFloat) that AutoMapper 8 would
+                // close over any element type and fail on: only the public extension methods are mapped from.
+                ((List<MethodInfo>)((global::AutoMapper.Configuration.IProfileConfiguration)c).SourceExtensionMethods).RemoveAll(m => !m.IsPublic);
                 foreach (var profile in profiles)
                     c.AddProfile(profile);
             });
