@@ -7,8 +7,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.AWICC.Master;
 using NorreRo.Common.Application;
-using NorreRo.Common.Application.ProcessingInformationMessages;
-using NorreRo.Common.Domain.ProcessingInformationMessages;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow.Screen;

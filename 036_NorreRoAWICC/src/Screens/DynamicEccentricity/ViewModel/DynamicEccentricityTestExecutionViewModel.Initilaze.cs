@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using NorreRo.AWICC.Common;
 using NorreRo.AWICC.Screens.CommonElements.Indications.Factories;
 using NorreRo.AWICC.Screens.DynamicEccentricity.Interfaces;
 using NorreRo.Engine.ViewModels;

@@ -1,10 +1,6 @@
 using System;
 using System.ComponentModel;
-using NorreRo.AWICC.Resources.Translations.Dynamic;
 using NorreRo.Common;
-using NorreRo.Common.Converters;
-using NorreRo.Common.Resources.Themes;
-using NorreRo.Common.Translations.Tables;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
@@ -17,7 +13,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
     /// <summary>
     /// View Model showing the observed error results of a dynamic test
     /// </summary>
-    public sealed class DynamicTestObservedErrorResultViewModel : ViewModel
+    public sealed class DynamicTestObservedErrorResultViewModel : NorreRo.Engine.ViewModels.ViewModel
         {
         /// <summary>
         /// The weight unit for Min/Max

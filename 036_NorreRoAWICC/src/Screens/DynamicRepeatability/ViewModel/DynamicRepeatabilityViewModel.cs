@@ -7,8 +7,6 @@ using NorreRo.AWICC.Master.Interfaces;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.AWICC.Workflow.ProgressScreenWorkflows.Extensions;
 using NorreRo.CommonUi.Services;
-using NorreRo.Core.AWICC.ViewModels.CommonElements;
-using NorreRo.Core.AWICC.ViewModels.FinalScreen;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.ViewModels;
@@ -46,7 +44,6 @@ using PRIRONOR.Certificates.AWICC.Infrastructure.Validations.Queries.GetDynamicR
 using PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC;
 using PRIRONOR.Translations;
 using NorreRo.Common.Application;
-using NorreRo.Common.Application.StateManager;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Translations.Certificates.Screens.ProgressScreen;
@@ -60,7 +57,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ValidationError = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationError;
-using NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel.TranslationModels;
 using NorreRo.AWICC.Services;
 
 namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel

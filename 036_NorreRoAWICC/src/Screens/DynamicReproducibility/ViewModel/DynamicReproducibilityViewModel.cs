@@ -9,7 +9,6 @@ using MediatR;
 using NorreRo.AWICC.Extensions;
 using NorreRo.AWICC.Master;
 using NorreRo.AWICC.Master.Interfaces;
-using NorreRo.AWICC.Screens.AwiccTestSetup.ViewModel;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.Common.Application;
 using NorreRo.CommonUi.Enum;

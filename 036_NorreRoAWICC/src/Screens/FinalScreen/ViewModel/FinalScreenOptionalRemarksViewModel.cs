@@ -1,8 +1,6 @@
 using Castle.Core.Logging;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.AWICC.Common.Converters;
-using NorreRo.AWICC.Screens.ViewModel;
 using NorreRo.Engine;
 using NorreRo.Engine.Controls;
 using NorreRo.Engine.ViewModels;

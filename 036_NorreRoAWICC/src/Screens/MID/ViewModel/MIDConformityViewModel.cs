@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.AWICC.Extension;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.Engine;
 using NorreRo.Engine.Extensions;

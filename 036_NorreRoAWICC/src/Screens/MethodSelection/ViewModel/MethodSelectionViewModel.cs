@@ -10,10 +10,7 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
 
     using MediatR;
 
-    using NorreRo.AWICC.Resources.Context.MethodSelection.Translations;
     using NorreRo.AWICC.Screens.MethodSelection.ViewModel.Factories;
-    using NorreRo.AWICC.ViewModels.LevelIndicators.ViewModel;
-    using NorreRo.AWICC.ViewModels.StorageMediaStatus.ViewModel;
     using NorreRo.Common.Application;
     using NorreRo.Engine.Services;
     using NorreRo.Engine.ViewModels.Wizard;

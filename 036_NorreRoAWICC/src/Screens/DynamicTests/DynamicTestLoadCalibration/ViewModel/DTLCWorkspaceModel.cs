@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MediatR;
-using NorreRo.AWICC.Application.Utils;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.AWICC.Application.Certificate.Queries;

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-using NorreRo.AWICC.Screens.Selector;
 
 using CSharpFunctionalExtensions;
 
@@ -29,7 +28,6 @@ using ArticleDtoQuery = PRIRONOR.Certificates.AWICC.Application.Context.DynamicT
 using GetDynamicTestLoadSpecOutputDto = PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetDynamicTestLoadDefinition.DynamicTestLoadDefinitionDto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.EF.Validation;
-using NorreRo.Common.Application.Identity;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;

@@ -1,7 +1,6 @@
 using Castle.Core.Logging;
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.AWICC.Shared.Constants;
 using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;

@@ -9,7 +9,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.AWICC.Master.Interfaces;
 using NorreRo.Engine.Extensions;
-using ISFS.Core.Extensions;
 using NorreRo.Engine.ViewModels;
 
 namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel

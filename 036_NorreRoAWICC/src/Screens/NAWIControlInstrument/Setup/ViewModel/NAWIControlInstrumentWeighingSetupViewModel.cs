@@ -18,8 +18,6 @@ using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.AWICC.Master;
-using NorreRo.AWICC.Screens.Base.Converters.ValueConverters;
-using NorreRo.AWICC.Screens.Base.ViewModels.NAWISetup.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using InstrumentTypeValue = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.InstrumentType;
 

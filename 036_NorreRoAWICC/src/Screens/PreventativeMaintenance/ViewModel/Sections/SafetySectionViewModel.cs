@@ -9,7 +9,6 @@ using MediatR;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.CommonUi.Utils;
 using NorreRo.Common.Application;
-using NorreRo.AWICC.Screens.PreventativeMaintenances;
 using NorreRo.Engine;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos;

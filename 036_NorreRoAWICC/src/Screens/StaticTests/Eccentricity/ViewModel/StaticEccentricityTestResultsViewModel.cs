@@ -1,6 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.AWICC.Resources.Translations.StaticEccentricies;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;

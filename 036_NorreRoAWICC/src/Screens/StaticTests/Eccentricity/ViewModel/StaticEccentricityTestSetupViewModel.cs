@@ -1,6 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using NorreRo.AWICC.Resources.Translations.StaticEccentricies;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.AWICC.Screens.CommonElements.Factories;
 using NorreRo.AWICC.Workflow.ProgressScreenWorkflows;

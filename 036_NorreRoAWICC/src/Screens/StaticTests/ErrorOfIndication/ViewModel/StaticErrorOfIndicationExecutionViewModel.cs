@@ -1,7 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.AWICC.Master.Interfaces;
-using NorreRo.AWICC.Resources;
 using NorreRo.AWICC.Screens.CommonElements.Indications;
 using NorreRo.AWICC.Screens.CommonElements.Indications.Factories;
 using NorreRo.Engine.Integration;

@@ -28,7 +28,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using NorreRo.AWICC.Model;
 using AwiccMessages = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages.GeneralErrors;
 using PRIRONOR.Certificates.Shared.Enums;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Castle.Core.Logging;
-using NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewModel.Validators;
 using NorreRo.CommonUi.ScreenElements.TestLoad;
 using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels;
