@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Events;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;

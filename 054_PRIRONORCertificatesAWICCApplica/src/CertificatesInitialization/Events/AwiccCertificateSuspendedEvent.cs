@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Events;
 using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using MediatR;

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using System.Threading.Tasks;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.Common.Events

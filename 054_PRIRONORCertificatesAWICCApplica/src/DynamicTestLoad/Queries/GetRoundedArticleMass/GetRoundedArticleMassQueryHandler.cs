@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using NorreRo.Common.Domain.Services;
-using PRIRONOR.Certificates.Common.Utils.RoundingMath;
+using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
 using PRIRONOR.Certificates.Shared;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetRoundedArticleMass
