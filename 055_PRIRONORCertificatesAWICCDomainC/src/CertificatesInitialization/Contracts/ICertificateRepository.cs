@@ -17,6 +17,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         /// Fails with a validation state when the conveyor's range list cannot be produced.
         /// </summary>
         Task<Result<RangeList, IValidationState>> GetRangeListForConveyor(
-            int conveyorNumber, CancellationToken cancellationToken);
+            int conveyorNumber, CancellationToken cancellationToken = default);
     }
 }

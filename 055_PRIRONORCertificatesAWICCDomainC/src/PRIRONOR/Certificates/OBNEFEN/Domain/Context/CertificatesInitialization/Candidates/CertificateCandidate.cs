@@ -1,7 +1,7 @@
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 
 
-namespace PRIRONOR.Certificates.OBNEFEN.Domain.Context.CertificatesInitialization.Candidates
+namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates
 {
     /// <summary>
     /// This is the Candidate class for initializing a Certificate.
