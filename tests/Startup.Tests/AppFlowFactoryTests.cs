@@ -47,6 +47,18 @@ namespace Startup.Tests
             Assert.Equal("ClassicNew", Assert.Throws<ComponentNotFoundException>(() => factory.NewCertificate(Request(1, "DK"))).Name);
         }
 
+        // The settings verb and a resumed certificate that no manifest lists ask for the flows that
+        // ClassicFlowInstaller registers under these names.
+        [Fact]
+        public void SettingsAndAnUnlistedResumeAskForTheClassicFlows()
+        {
+            var factory = Factory();
+
+            Assert.Equal("Settings", Assert.Throws<ComponentNotFoundException>(() => factory.Settings(new SettingsArgs())).Name);
+            var resume = new ResumeCertificateArgs { DeviceId = 1, CertificateCode = "DK", QueueId = 3 };
+            Assert.Equal("ClassicResume", Assert.Throws<ComponentNotFoundException>(() => factory.ResumeCertificate(resume)).Name);
+        }
+
         [Fact]
         public void UnknownDeviceIsReported()
         {
