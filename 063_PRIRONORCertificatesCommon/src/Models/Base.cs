@@ -61,7 +61,10 @@ public enum CalibrationWeightSetType
 		[StringValue("Riser")] Riser = 29,
 		[StringValue("Stacker")] Stacker = 30,
 		[StringValue("Lifting Kit")] LiftingKit = 31,
-		[StringValue("Other")] Other = 32
+		[StringValue("Other")] Other = 32,
+		// The names the titrator modules give two of the types above.
+		HipotTester = GeneratorInterfaceTester,
+		MicrometerCalipers = Micrometer
 	}
 
 	/// <summary>

@@ -7,6 +7,9 @@ namespace PRIRONOR.Certificates.Shared.Enums
         NA = 0,
         Failed = 1,
         Warning = 2,
-        Passed = 3
+        Passed = 3,
+        // The names the titrator modules' test progress gives the same results.
+        Fail = Failed,
+        Pass = Passed
     }
 }

@@ -30,5 +30,12 @@ namespace PRIRONOR.Certificates.Shared.Enums
         NewReadingAddition,
         Rounding,
         ReadingExportConfirmation,
+        // The restart reasons of the titrator calibrations (the TCC module's RestartTestReason).
+        NeedSystemLeakStep,
+        NeedLowPressureStep,
+        NeedHighPressureStep,
+        NeedAutomaticPointTrimming,
+        NeedTemperatureEquilibrationStepStart,
+        NeedTemperatureMeasurementStepStart,
     }
 }

@@ -13,7 +13,7 @@ namespace PRIRONOR.Certificates.Shared.Types
             return new Lockable<T>(default(T), locked);
         }
 
-        public static Lockable<T> Create<T>(T value, bool locked)
+        public static Lockable<T> Create<T>(T value, bool locked = false)
         {
             return new Lockable<T>(value, locked);
         }
