@@ -20,6 +20,7 @@ using PRIRONOR.WPF.MVVM.ModelProperty;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;
+using PRIRONOR.Certificates.Shared.Application.Certificate.Queries;
 
 namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
 {

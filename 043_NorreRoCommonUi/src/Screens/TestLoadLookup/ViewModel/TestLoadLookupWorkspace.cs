@@ -210,7 +210,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup.ViewModel
     public override async Task Initialize(CancellationToken cancellationToken)
     {
       var result = await _courier
-        .Handle(_getSelectedWeightSetsQuery, cancellationToken)
+        .Send(_getSelectedWeightSetsQuery, cancellationToken)
         .ConfigureAwait(false);
 
       // On a failed query no weight sets are added and the selection stays empty.

@@ -62,7 +62,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets
             Filter = filter ?? throw new ArgumentNullException(nameof(filter));
             _initiallySelectedItems = selectedItems ?? throw new ArgumentNullException(nameof(selectedItems));
             // With no weight system given, the filter starts on US.
-            Filter.SelectSystem(selectedWeightSystem ?? WeightSystem.US);
+            Filter.SelectSystem(selectedWeightSystem ?? WeightSystem.Avoirdupois);
             Sort = sort ?? throw new ArgumentNullException(nameof(sort));
             Title = ChangeableString.Create(translation, x => x.Title);
 
