@@ -6,7 +6,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
     using NorreRo.Core.LookupFiles;
     using NorreRo.Core.Models;
     using Application.Context.CertificatesInitialization.Services;
-    using Common.Utils;
+    using PRIRONOR.Certificates.Common.Utils;
 
     internal sealed class TemperatureCoefficientsFileService : FileValuesServiceBase, ITemperatureCoefficientsService
     {
