@@ -5,7 +5,6 @@ using Castle.Windsor;
 using NorreRo.Common.Domain.Certificate;
 using NorreRo.Engine.Integration;
 using NorreRo.Common.Infrastructure.Caches.Equipment;
-using NorreRo.Common.Infrastructure.Titrators.Resolvers;
 using PRIRONOR.Certificates.BurCalCert.Application.Import.Services;
 using PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
@@ -64,7 +63,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Config
             return container.Register(
                 Component.For<ICertificateStorageExtension>().ImplementedBy<JsonStorageExtension>().LifestyleSingleton(),
                 Component.For<IStorageRegistry>().ImplementedBy<StorageRegistry>().LifestyleSingleton(),
-                Component.For<IModelStorageResolverFactory>().ImplementedBy<TitratorsJsonModelStorageResolverFactory>().LifestyleSingleton(),
+                Component.For<IModelStorageResolverFactory>().ImplementedBy<JsonModelStorageResolverFactory>().LifestyleSingleton(),
                 Component.For<ICertificateStoragePathProvider>().ImplementedBy<BurCalCertStoragePathProvider>().LifestyleTransient(),
                 Component.For<IWorkflowStateStoragePathProvider>().ImplementedBy<BurCalCertStateStoragePathProvider>().LifestyleTransient(),
                 Component.For<ICertificateRepository, ICreateCertificateInfoRepository, ICertificateConfigurationRepository, ICertificateQueryRepository>().ImplementedBy<CertificateRepository>().LifestyleSingleton()

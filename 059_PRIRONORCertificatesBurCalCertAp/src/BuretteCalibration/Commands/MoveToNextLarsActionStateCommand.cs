@@ -12,7 +12,6 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Extensions;
 
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Extensions;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Commands
 {

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Threading;
 using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Dtos;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 

@@ -1,10 +1,7 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
-using PRIRONOR.Certificates.BurCalCert.Domain.Domain.BuretteAggregate;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Handlers;
-using PRIRONOR.Certificates.Shared.Persistence.Repo;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands;

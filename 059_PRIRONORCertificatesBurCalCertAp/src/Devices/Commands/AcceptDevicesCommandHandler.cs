@@ -9,7 +9,6 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.ReadModels;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Application;
-using PRIRONOR.Certificates.DDD.Core.Domain.Operations;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Collections.ObjectModel;
 using System.Linq;

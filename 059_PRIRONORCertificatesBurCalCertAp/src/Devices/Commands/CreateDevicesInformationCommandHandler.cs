@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Devices;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Aggregates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Repositories;
-using PRIRONOR.Certificates.DDD.Core.Domain.Operations;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Threading;
 using System.Threading.Tasks;

@@ -5,7 +5,6 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
-using PRIRONOR.Certificates.DDD.Core.Domain.Operations;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Threading;
 using System.Threading.Tasks;

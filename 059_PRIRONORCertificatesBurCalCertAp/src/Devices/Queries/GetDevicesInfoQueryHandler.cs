@@ -1,8 +1,10 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Threading;
 using System.Collections.ObjectModel;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Extensions;
-using NorreRo.Common.Domain.Titrators.Titrator.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices;

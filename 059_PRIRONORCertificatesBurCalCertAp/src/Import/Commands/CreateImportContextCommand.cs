@@ -3,16 +3,11 @@ using PRIRONOR.Certificates.BurCalCert.Application.Import.Services;
 using PRIRONOR.Certificates.BurCalCert.Domain.Import;
 using PRIRONOR.Certificates.BurCalCert.Domain.Import.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.BurCalCert.Domain.Types.ValueObjects;
 using PRIRONOR.Certificates.Shared;
-using PRIRONOR.Certificates.Shared.Services.CalibrationCertificates;
 using PRIRONOR.Certificates.Shared.Types;
 using MediatR;
 using CSharpFunctionalExtensions;
-using NorreRo.Common.Domain.Extensions.Updaters;
 using NorreRo.Common.Domain.Titrators.Extensions;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Error;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Error.Extensions;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Commands;
 

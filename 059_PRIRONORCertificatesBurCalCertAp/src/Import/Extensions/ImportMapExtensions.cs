@@ -3,8 +3,6 @@ using PRIRONOR.Certificates.BurCalCert.Application.Import.StateManagment;
 using PRIRONOR.Certificates.BurCalCert.Domain.Import.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.Titrators.Extensions;
-using PRIRONOR.Certificates.BurCalCert.Domain.Equipments.Candidates;
-using PRIRONOR.Certificates.BurCalCert.Domain.Types.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Extensions;

@@ -2,6 +2,7 @@ using NorreRo.Common.Domain.Titrators.Devices.Candidates;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage;
+using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.Devices;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Certificate.Extensions
 {

@@ -4,6 +4,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
     using NorreRo.Common.Domain.Titrators.Extensions;
     using PRIRONOR.Certificates.BurCalCert.Domain.Certificate;
     using PRIRONOR.Certificates.BurCalCert.Persistence.Storage;
+    using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.Devices;
     using PRIRONOR.TypeMapping;
     using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
     using System.Threading;

@@ -11,7 +11,6 @@ using PRIRONOR.Certificates.BurCalCert.Infrastructure.Common.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
-using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts.Request;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ReadModels;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Certificate.Repositories

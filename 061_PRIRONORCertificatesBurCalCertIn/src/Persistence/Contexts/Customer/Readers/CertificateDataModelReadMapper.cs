@@ -2,10 +2,12 @@ using Castle.Core.Logging;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Infrastructure.Titrators.Persistence.Mappings;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate;
+using PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Certificate.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage;
 using PRIRONOR.Certificates.Shared.Repositories;
+using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Customer.Readers
 {
@@ -30,6 +32,23 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
             _specFactory = specFactory.ThrowIfNull(nameof(specFactory));
             _certificateIdValidator = certificateIdValidator.ThrowIfNull(nameof(certificateIdValidator));
             _machineTimeProvider = machineTimeProvider.ThrowIfNull(nameof(machineTimeProvider));
+        }
+
+        /// <summary>
+        /// Builds the certificate again from its stored candidate and memo; a record the
+        /// specifications reject surfaces as an exception.
+        /// </summary>
+        public override BurCalCertCertificateAggregate Read(CertificateDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+
+            var certificate = BurCalCertCertificateAggregate.Create(source.ToCandidate(), _certificateIdValidator, _specFactory, _machineTimeProvider).Value;
+            if (source.Memo is not null)
+            {
+                _ = certificate.SetMemo(new MemoCandidate { InternalMemo = source.Memo }).Value;
+            }
+
+            return certificate;
         }
     }
 }

@@ -5,7 +5,6 @@ using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Infrastructure.Titrators.Persistence.Mappings;
 using PRIRONOR.Certificates.BurCalCert.Domain.Customer;
-using PRIRONOR.Certificates.BurCalCert.Domain.Customer.Aggregates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.Customer;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -24,6 +23,19 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
         public CustomerAggregateReader(ILogger logger)
         {
             _logger = logger.ThrowIfNull(nameof(logger));
+        }
+
+        /// <summary>
+        /// Builds the customer and, when one is stored, its contact; a record the rules reject
+        /// surfaces as an exception.
+        /// </summary>
+        public override CustomerAggregate Read(CustomerDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+
+            return CustomerAggregate.Create(GetCustomerCandidate(source))
+                .CheckIf(source.ContactDetails is not null, customer => customer.SetCustomerContact(GetCustomerContactCandidate(source.ContactDetails)))
+                .Value;
         }
 
         /// <summary>

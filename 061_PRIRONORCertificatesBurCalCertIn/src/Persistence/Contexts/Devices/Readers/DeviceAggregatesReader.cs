@@ -9,6 +9,8 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Aggregates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Services;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.Devices;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using System.Linq;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Devices.Readers
 {
@@ -28,6 +30,16 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.D
             // surfacing later during a read.
             _deviceFactory = deviceFactory.ThrowIfNull(nameof(deviceFactory));
             _logger = logger.ThrowIfNull(nameof(logger));
+        }
+
+        /// <summary>
+        /// Every stored device is read; a device the factory rejects surfaces as an exception.
+        /// </summary>
+        public override ReadOnlyCollection<OneOf<DsmDevice, ManuallyEnteredDevice>> Read(DeviceCollectionDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+
+            return ValidationStateBuilder.Aggregate(source.Devices.Select(CreateDevice)).Value.ToReadOnlyCollection();
         }
 
         /// <summary>

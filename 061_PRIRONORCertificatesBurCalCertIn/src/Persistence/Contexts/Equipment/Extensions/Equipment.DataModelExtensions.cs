@@ -1,6 +1,5 @@
 using System;
 using PRIRONOR.Certificates.BurCalCert.Domain.Common.Equipment.Entities;
-using PRIRONOR.Certificates.BurCalCert.Domain.Common.Equipment.Factories;
 using PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Persistence.Storage.Equipment;
 

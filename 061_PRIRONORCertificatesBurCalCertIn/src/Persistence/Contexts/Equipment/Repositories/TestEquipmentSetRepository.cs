@@ -6,7 +6,6 @@ using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 
 using PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Repositories;
-using PRIRONOR.Certificates.BurCalCert.Domain.Common.Equipment.Ids;
 using PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.Aggregates;
 using PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Infrastructure.Common.Factories;

@@ -28,6 +28,20 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.I
             _logger = logger.ThrowIfNull(nameof(logger));
         }
 
+        /// <summary>
+        /// Creates the import context from the stored secondary devices and then applies the stored
+        /// configuration; a record the rules reject surfaces as an exception.
+        /// </summary>
+        public override ImportAggregate Read(ImportDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+
+            return GetCreateImportCandidate(source)
+                .Bind(candidate => ImportAggregate.Create(candidate, _certificateIdValidator))
+                .Check(import => import.UpdateConfiguration(GetUpdateImportCandidate(source)))
+                .Value;
+        }
+
         private static Result<CreateImportCandidate, IValidationState> GetCreateImportCandidate(ImportDataModel source)
         {
             // Each stored serial number is validated, and all failures are combined into one
