@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Castle.Core.Logging;
+using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Application.CertificatesImport.Queries;
 using NorreRo.CommonUi.ScreenElements.ImportCertificate.Events;
@@ -75,7 +76,7 @@ namespace NorreRo.CommonUi.ScreenElements.ImportCertificate.ViewModels
             var query = new GetImportableCertificatesQuery(DateTime.Today.AddDays(-FilterFromLastDays.Value));
 
             await _courier.Send(query, cancellationToken)
-                .Map(async certificates =>
+                .Tap(async certificates =>
                 {
                     // The imported certificate id is only fetched when the list query succeeds; a
                     // failure skips initialization entirely.

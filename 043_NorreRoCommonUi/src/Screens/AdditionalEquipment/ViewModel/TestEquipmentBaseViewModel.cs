@@ -103,6 +103,19 @@ namespace NorreRo.CommonUi.Screens.AdditionalEquipment.ViewModel
         }
 
         /// <summary>
+        /// Saves the whole selection and the store flag; the command's errors become the step's
+        /// notifications.
+        /// </summary>
+        protected async Task SetAdditionalEquipment()
+        {
+            var result = await _courier.Send(
+                    new NorreRo.Common.Application.AdditionalEquipment.Commands.SetAdditionaEquipmentSet.SetAdditionalEquipmentSetCommand(CreateDto()),
+                    CancellationToken.None)
+                .ConfigureAwait(true);
+            RegisterNotifiedResult(result);
+        }
+
+        /// <summary>
         /// Every change, including toggling the store flag, saves the whole set again rather than
         /// only the change.
         /// </summary>

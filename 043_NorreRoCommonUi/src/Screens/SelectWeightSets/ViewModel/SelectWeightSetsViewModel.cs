@@ -215,12 +215,12 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
             // The unit query must succeed first, because its weight system seeds the picker. If
             // any step fails, the steps after it are skipped and the list stays empty.
             await SendGetUnitOfMeasureQuery(cancellationToken)
-                .OnSuccess((mum) =>
+                .Tap((mum) =>
                 {
                     WeightSystem = mum.System();
                 })
-                .OnSuccess(async (mum) => await SendGetSelectedWeightSetsQuery(cancellationToken).ConfigureAwait(true))
-                .OnSuccess(async (result) =>
+                .Bind(async (mum) => await SendGetSelectedWeightSetsQuery(cancellationToken).ConfigureAwait(true))
+                .Tap(async (result) =>
                 {
                     // This is filled in from the saved response before EvaluateCmv runs in
                     // SetElements, which may then overwrite it with the configuration the selected
@@ -348,7 +348,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
         protected async Task<bool> SetSelectedWeightSets(IReadOnlyCollection<WeightSetDto> ws, CancellationToken cancellationToken)
         {
             return await SendSetSelectedWeightSetsCommand(ws, cancellationToken)
-                .OnBoth(response => response.IsSuccess)
+                .Finally(response => response.IsSuccess)
                 .ConfigureAwait(true);
         }
 
