@@ -11,6 +11,7 @@ using NorreRo.CommonUi.Screens.Start;
 using NorreRo.CommonUi.Screens.Start.ViewModel;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Navigation.Automation;
+using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
@@ -96,6 +97,24 @@ namespace CommonUi.Tests
             contact.Email.Value = "service@example.com";
             Assert.True(await step.ValidateDataAsync(CancellationToken.None));
             Assert.True(step.IsValid);
+        }
+
+        [Fact]
+        public void FieldError_HoldsBackTheFieldsNoticesUntilItIsCleared()
+        {
+            var translations = new CustomerValidationTranslations();
+            var memo = new ViewModelPropertyEx<string>("InternalMemo", translations);
+            var error = ValidationStateBuilder.Zero().AppendError(ValidationError.Create("InternalMemo", "too long", "MemoToLong", null, ErrorSeverity.Warning));
+
+            memo.RegisterValidatedResult(error);
+            memo.RegisterNotifiedResult(error);
+            Assert.False(memo.IsValid);
+            Assert.Empty(memo.Notifications);
+
+            memo.RegisterValidatedResult(ValidationStateBuilder.Pure());
+            memo.RefreshNotifications();
+            Assert.True(memo.IsValid);
+            Assert.Equal(NotificationSeverity.Warning, Assert.Single(memo.Notifications).Severity);
         }
 
         [Theory]
