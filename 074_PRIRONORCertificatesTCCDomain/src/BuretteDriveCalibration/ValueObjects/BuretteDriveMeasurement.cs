@@ -47,7 +47,19 @@ public sealed class BuretteDriveMeasurement : ValueObject
 	{
 		candidate.ThrowIfNull("candidate");
 		buretteDriveRounding.ThrowIfNull("buretteDriveRounding");
-		return Validate(candidate).Map((Unit _) => new BuretteDriveMeasurement());
+		// The stroke position gives the dispensed share of the stroke: position 3 of the ten
+		// nominal values is 30 %, a stroke value of 0.3.
+		return Validate(candidate).Map((Unit _) => new BuretteDriveMeasurement
+		{
+			Index = candidate.Index,
+			RepetitionIndex = candidate.RepetitionIndex,
+			StrokeIndex = candidate.StrokeIndex,
+			StrokePercentage = candidate.StrokeIndex * 100 / BuretteDriveCalibrationConsts.NominalValuesCount,
+			StrokeValue = (decimal)candidate.StrokeIndex / BuretteDriveCalibrationConsts.NominalValuesCount,
+			NumericValue = candidate.Value is { } value ? Numeric.Create(buretteDriveRounding.RoundMeasurement(value)) : null,
+			NominalValue = candidate.NominalValue,
+			Created = candidate.Created
+		});
 	}
 
 	/// <summary>

@@ -1,0 +1,169 @@
+using System;
+using System.Linq;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using Castle.Windsor.Installer;
+using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
+using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.DDD.Core.Domain;
+using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Repositories;
+using PRIRONOR.Certificates.TCC.Application.Config;
+using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
+using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
+using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;
+using PRIRONOR.Certificates.TCC.Domain.Certificate;
+using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
+using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
+using PRIRONOR.Certificates.TCC.Domain.Config;
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using Xunit;
+
+namespace Tcc.Tests
+{
+    /// <summary>
+    /// The TCC domain services as the module installer joins them (TccModuleInstaller installs the domain and
+    /// application/infrastructure assemblies; the host installs type mapping and the common Windsor services first).
+    /// </summary>
+    public sealed class TccFixture : IDisposable
+    {
+        /// <summary> The host's DSM utilities (a server here): the signed-in technician. </summary>
+        private sealed class SignedInTechnician : IDsmUtilitiesWrapper
+        {
+            public string GetDsmUserName() => "TECH";
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string LocalUserAppDataPath => System.IO.Path.GetTempPath();
+            public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
+            public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
+            public string LocalDataRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => LocalUserAppDataPath;
+        }
+
+        public IWindsorContainer Container { get; } = new WindsorContainer();
+
+        public TccFixture()
+        {
+            Container.AddFacility<TypedFactoryFacility>();
+            Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
+            Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()));
+            Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
+            Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            Container.Install(
+                FromAssembly.Containing<TccDomainAssemblyMarker>(),
+                FromAssembly.Containing<TccApplicationAssemblyMarker>());
+        }
+
+        public void Dispose() => Container.Dispose();
+    }
+
+    public class CertificateJobTests : IClassFixture<TccFixture>
+    {
+        private readonly IWindsorContainer _container;
+
+        public CertificateJobTests(TccFixture fixture) => _container = fixture.Container;
+
+        private const string Id = "TECH-001-121326-TCC";
+
+        private Result<TccCertificateAggregate, IValidationState> Create(string id, string modelName) =>
+            TccCertificateAggregate.Create(new CertificateCandidate
+            {
+                CertificateId = id, CertificateCode = "TCC", ServiceProvider = "SP", ServiceOrder = "SO", AssignmentContactData = null,
+                SystemTag = "Lab", ServiceToolVersion = "1.0", TechnicianFullName = "Tech",
+                CertificateDevice = new CertificateDeviceCandidate
+                {
+                    ComponentId = Guid.NewGuid(), DeviceId = 42, ModelName = modelName, SerialNumber = "SN-1",
+                    AssetNumber = "A-1", Manufacturer = "M", SoftwareVersion = "1.0"
+                }
+            }, _container.Resolve<ICertificateIdValidator>(), _container.Resolve<ISpecificationFactory>());
+
+        private TccCertificateAggregate NewCertificate(string modelName) => Create(Id, modelName).Value;
+
+        /// <summary>
+        /// 50 cumulative readings: five repetitions of the ten stroke positions (10 % .. 100 %); each reading is the
+        /// nominal position plus the given offset.
+        /// </summary>
+        private static BuretteDriveCalibrationDataCandidate Readings(Func<int, decimal> offset, int count = 50) =>
+            new BuretteDriveCalibrationDataCandidate(
+                new BuretteDriveMeasurementsCandidate(Enumerable.Range(0, count)
+                    .Select(i => new BuretteDriveMeasurementCandidate(i + 1, (i % 10 + 1) / 10m + offset(i), (i % 10 + 1) / 10m, DateTimeOffset.Now))
+                    .ToArray()),
+                new BuretteDriveTestSetupCandidate(40, 1, 0.016m, 0.065m, new MicrometerSettingsCandidate(0.002m, 0.001m, 0.001m)));
+
+        private BuretteDriveCalibrationAggregate NewCalibration() =>
+            BuretteDriveCalibrationAggregate.Create(
+                new CreateBuretteDriveCalibrationCandidate(new DeviceTestId(ComponentId.Create(Guid.NewGuid()).Value, TestStage.AsFound, TestRunOptions.StrokeLength40)),
+                _container.Resolve<IBuretteDriveRoundingService>()).Value;
+
+        [Fact]
+        public void A_certificate_for_a_device_and_its_burette_drive_readings_give_the_calibration_result()
+        {
+            var certificate = NewCertificate("EVA V1");
+            var calibration = NewCalibration();
+
+            var set = calibration.SetCalibrationData(Readings(_ => 0m));
+
+            Assert.Equal(TitratorCertificateMode.Volumetric, certificate.CertificateMode);
+            Assert.Equal(CertificateState.Unapproved, certificate.State);
+            Assert.True(set.IsSuccess);
+            Assert.True(calibration.IsCalibrationCompleted);
+            Assert.Equal(TestResult.Passed, calibration.TestResult);
+            Assert.Equal(0.1m, calibration.Calculations.Stroke10.Mean.OriginalValue);
+            Assert.Equal(1m, calibration.Calculations.Stroke100.Mean.OriginalValue);
+        }
+
+        [Fact]
+        public void Readings_that_scatter_past_the_random_error_limit_fail_the_calibration()
+        {
+            var calibration = NewCalibration();
+
+            // every second repetition reads its first 10 % step 0.05 mm long
+            calibration.SetCalibrationData(Readings(i => i % 20 == 0 ? 0.05m : 0m));
+
+            Assert.True(calibration.IsCalibrationCompleted);
+            Assert.Equal(TestResult.Failed, calibration.TestResult);
+            Assert.Equal(TestResult.Failed, calibration.Calculations.Stroke10.RandomErrorResult);
+        }
+
+        [Fact]
+        public void Fewer_than_fifty_readings_leave_the_calibration_open_without_a_result()
+        {
+            var calibration = NewCalibration();
+
+            var set = calibration.SetCalibrationData(Readings(_ => 0m, count: 49));
+
+            Assert.True(set.IsSuccess);
+            Assert.False(calibration.IsCalibrationCompleted);
+            Assert.Equal(TestResult.NA, calibration.TestResult);
+        }
+
+        [Fact]
+        public void A_coulometric_device_gives_a_coulometric_certificate()
+        {
+            Assert.Equal(TitratorCertificateMode.Coulometric, NewCertificate("EVA C1").CertificateMode);
+        }
+
+        [Fact]
+        public void A_certificate_id_of_another_code_or_a_device_of_another_model_is_rejected()
+        {
+            Assert.True(Create("TECH-001-121326-BTR", "EVA V1").IsFailure);
+            Assert.True(Create(Id, "EVA X9").IsFailure);
+        }
+
+        [Fact]
+        public void A_cancelled_certificate_rejects_changes()
+        {
+            var certificate = NewCertificate("EVA V1");
+
+            certificate.Cancel();
+            var memo = certificate.SetMemo(new MemoCandidate { InternalMemo = "late" });
+
+            Assert.True(memo.IsFailure);
+            Assert.Null(certificate.Memo);
+        }
+    }
+}
