@@ -294,7 +294,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
             var roundedValue = new Numeric(value,
                 resolution.GetLastSignificantNonZeroFractionalDigitPosition());
 
-            RangedNumeric rangedValue = RangedNumeric.Create(roundedValue, lowerLimit, upperLimit, resolution,
+            RangedNumeric rangedValue = RangedNumeric.Create(roundedValue, (decimal?)lowerLimit, upperLimit, resolution,
                 resolution);
 
             return SEOITestLoad.Create(rangedValue, position, weightIds);

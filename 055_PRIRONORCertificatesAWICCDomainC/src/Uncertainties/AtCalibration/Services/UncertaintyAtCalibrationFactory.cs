@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.Common.Models;
+using CertificateDevice = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities.CertificateDevice;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System;

@@ -44,7 +44,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.Devices
         /// </summary>
         Task<decimal?> GetConveyorEValueForWeight(int conveyorNumber,
                                                  decimal? weight,
-                                                 CancellationToken token,
+                                                 CancellationToken token = default,
                                                  bool getNearestRange = false);
 
         Task<IReadOnlyCollection<ConveyorDefaultsReadModel>> GetConveyors(CancellationToken cancellationToken);
@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.Devices
 
         Task<RangeDefaultsReadModel> GetDeviceFinestRange(CancellationToken token);
 
-        Task<DeviceSettingsReadModel> GetDeviceSettings(CancellationToken token);
+        Task<DeviceSettingsReadModel> GetDeviceSettings(CancellationToken token = default);
 
         /// <summary>
         /// The device maximum is never null, while the conveyor maximum below may be null.
@@ -61,7 +61,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.Devices
         Task<decimal> GetDeviceMaxCapacity(CancellationToken token);
 
         Task<decimal?> GetConveyorMaxCapacity(int conveyorNumber,
-                                              CancellationToken token);
+                                              CancellationToken token = default);
 
         Task<bool> HasSumScale(CancellationToken token);
 
@@ -74,7 +74,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.Devices
         Task<decimal> GetResolution(int conveyorNumber,
                                     decimal? weight,
                                     AwiccTestType awiccTestType,
-                                    CancellationToken token,
+                                    CancellationToken token = default,
                                     bool getNearestRange = false);
 
         decimal GetResolution(RangeDefaultsReadModel range,
