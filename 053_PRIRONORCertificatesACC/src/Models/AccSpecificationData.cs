@@ -4,7 +4,6 @@ namespace PRIRONOR.Certificates.ACC.Models
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Xml.Serialization;
-	using Common.ArmService.WeighingRawTestResults;
 	using Common.Models;
 	using CommonServiceLocator;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PRIRONOR.Certificates.Common.Commands;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 

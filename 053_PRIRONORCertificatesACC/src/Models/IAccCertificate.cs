@@ -461,7 +461,7 @@ namespace PRIRONOR.Certificates.ACC.Models
         void CreateSuperscriptSettings();
         void PrepareChartData();
         GwpData ConvertToGwpGraphData(Options stage);
-        (GwpStageData prior, GwpStageData post) ConvertToGwpGraphData();
+        (GwpStageData GwpDataAsFound, GwpStageData GwpDataAsLeft) ConvertToGwpGraphData();
         void SaveGwpSummaryInformation(Options option, bool preTest);
         void SaveUncertainty(Options option);
 

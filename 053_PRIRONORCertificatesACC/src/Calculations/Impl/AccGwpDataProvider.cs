@@ -5,12 +5,10 @@ using AutoMapper;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Calculations;
-using PRIRONOR.Certificates.Common.Exceptions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Contracts.Common;
-using PRIRONOR.Certificates.Contracts.Common.Processes;
 using PRIRONOR.ISFS.Drawings.Contracts.Input;
 using PRIRONOR.TypeMapping;
 

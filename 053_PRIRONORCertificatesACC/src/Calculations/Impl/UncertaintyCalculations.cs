@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.ACC.Calculations.CalibrationAndMeasurementCapabilities;
-using PRIRONOR.Certificates.ACC.Calculations.Fields;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Calculations.CalculationStorage;
 using PRIRONOR.Certificates.Common.Models;

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Castle.Core.Logging;
-using PRIRONOR.Certificates.ACC.Calculations.Contracts;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Calculations;
-using PRIRONOR.Certificates.Common.Calculations.Contracts.AllowableShift;
-using PRIRONOR.Certificates.Common.Exceptions;
 using PRIRONOR.Certificates.Common.Models;
 using Range = PRIRONOR.Certificates.Common.Models.Range;
-using PRIRONOR.Certificates.Common.Models.ServiceModels;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Contracts;
-using PRIRONOR.Certificates.Contracts.Results;
 using Options = PRIRONOR.Certificates.Common.Models.Options;
 
 namespace PRIRONOR.Certificates.ACC.Models.OrphanData
