@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.MethodSelection;
 

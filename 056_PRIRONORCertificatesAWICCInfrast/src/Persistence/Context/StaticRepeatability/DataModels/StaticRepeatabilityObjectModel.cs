@@ -1,3 +1,5 @@
+using MethodDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.MethodDescriptor;
+using DeviceDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.DeviceDescriptor;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.StaticRepeatability;
 
