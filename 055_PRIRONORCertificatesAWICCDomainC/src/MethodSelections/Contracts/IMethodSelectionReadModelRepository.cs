@@ -16,6 +16,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts
         Task<TestPlanConveyorConfigurationReadModel> GetTestPlanMatrixConveyorConfigurationAsync(int conveyorNumber, int laneNumber , CancellationToken cancellationToken);
         Task<TestMethodsReadModel> GetTestMethodsReadModelAsync(CancellationToken cancellationToken);
         Task<TolerancesToApplyReadModel> GetTolerancesToApplyAsync(CancellationToken cancellationToken);
-        Task<MethodSelectionReadModel> GetReadModelAsync(CancellationToken cancellationToken);
+        Task<MethodSelectionReadModel> GetReadModelAsync(CancellationToken cancellationToken = default);
     }
 }

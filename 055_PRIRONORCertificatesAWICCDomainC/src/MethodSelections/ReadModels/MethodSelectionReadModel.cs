@@ -6,8 +6,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels
     /// </summary>
     public class MethodSelectionReadModel
     {
-        public ServicesToPerformReadModel ServicesToPerform { get; set; }
-        public TolerancesToApplyReadModel TolerancesToApply { get; set; }
+        public ServicesToPerformReadModel Services { get; set; }
+        public TolerancesToApplyReadModel Tolerances { get; set; }
         public TestMethodsReadModel TestMethods { get; set; }
         public TestPlanMatrixReadModel TestPlanMatrix { get; set; }
     }
