@@ -14,6 +14,14 @@ public record StaticRepeatabilityIndicationValueAuditCompleted : IndicationValue
         this.Base   = Base;
     }
 
+    /// <summary>
+    /// The form that also names how the readings were collected.
+    /// </summary>
+    public StaticRepeatabilityIndicationValueAuditCompleted (StaticRepeatabilityTestId TestId, MethodSelections.ValueObjects.IndicationCollectMethod Method,
+                                                             IndicationValueAuditCompleted Base) : this (TestId, Base) => this.Method = Method;
+
+    public MethodSelections.ValueObjects.IndicationCollectMethod Method { get; init; }
+
     public StaticRepeatabilityTestId     TestId { get; init; }
     public IndicationValueAuditCompleted Base   { get; init; }
 
