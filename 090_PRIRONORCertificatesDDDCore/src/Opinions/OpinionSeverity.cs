@@ -8,6 +8,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Opinions
         None = 0,
         Info = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        // The names the modules give the same severities.
+        Information = Info,
+        Caution = Warning,
+        High = Error,
+        RequiresAction = Error
     }
 }

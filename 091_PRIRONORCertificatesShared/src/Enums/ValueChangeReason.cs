@@ -37,5 +37,12 @@ namespace PRIRONOR.Certificates.Shared.Enums
         NeedAutomaticPointTrimming,
         NeedTemperatureEquilibrationStepStart,
         NeedTemperatureMeasurementStepStart,
+        // The restart reasons of the burette calibration (the BurCalCert module's RestartTestReason).
+        WrongConditions,
+        BetterValue,
+        LimitToleranceExceeded,
+        FunctionControlNotOk,
+        NewTitrationVessel,
+        NewEquipment,
     }
 }

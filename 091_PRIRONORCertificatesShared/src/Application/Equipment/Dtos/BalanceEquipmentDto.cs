@@ -9,5 +9,5 @@ public record BalanceEquipmentDto : EquipmentDto
     /// </summary>
     public override EquipmentType Type => EquipmentType.Balance;
 
-    public string? ModelType { get; init; }
+    public string? ModelType { get; set; }
 }

@@ -6,14 +6,15 @@ namespace PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 
 public record EquipmentDto : OpinionatedDto
 {
-    public long Id { get; init; }
-    public string EquipmentNumber { get; init; }
-    public string CertificateNumber { get; init; }
-    public string Supplier { get; init; }
+    public long Id { get; set; }
+    public string EquipmentNumber { get; set; }
+    public string CertificateNumber { get; set; }
+    public string Supplier { get; set; }
     /// <summary>
     /// No ordering between issue and due date is enforced here.
     /// </summary>
-    public DateTime? DateOfIssue { get; init; }
+    public DateTime? DateOfIssue { get; set; }
+    public bool IsImported { get; set; }
     public DateTime? CalibrationDueDate { get; init; }
     public string CalibrationLab { get; init; }
     public string Description1 { get; init; }
