@@ -7,6 +7,7 @@ using DDD.Core.Domain.Validation;
 using MediatR;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 /// <summary>
 /// Resumes a certificate in progress by registering its existing temporary storage, so later

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 public sealed record SetCalibrationInfoCommand : IRequest<Result<Unit, IValidationState>>
 { }

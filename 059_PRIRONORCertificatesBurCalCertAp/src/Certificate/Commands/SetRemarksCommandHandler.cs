@@ -10,6 +10,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 /// <summary>
 /// Sets the certificate remarks and saves the accepted value to temporary storage.
