@@ -12,7 +12,6 @@ namespace NorreRo.TCC.Lars
 	using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 	using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
 	using PRIRONOR.Certificates.Shared.Application.LMDC.Models;
-	using PRIRONOR.Certificates.Shared.Config.LMDC.Queries;
 
 	/// <summary>
 	/// Reads the weighing device configuration through the courier and falls back to a default if

@@ -1,7 +1,5 @@
-using NorreRo.Common.Application.Titrators.TitratorImpact.ViewModels;
 using NorreRo.Common.Domain;
 using System.Windows.Controls;
-using NorreRo.CommonUi.Titrators.TitratorImpact.Views;
 
 namespace NorreRo.TCC.Master.Views {
     public partial class DeviceTestPageInfoView : UserControl {

@@ -15,7 +15,6 @@ namespace NorreRo.TCC.Master.ViewModels.DeviceTests
 	using PRIRONOR.Certificates.DDD.Core.Application.Base;
 	using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 	using PRIRONOR.Certificates.TCC.Application.Certificate.Queries;
-	using PRIRONOR.Certificates.TCC.Domain.Common.Domain.ValueObjects;
 	using PRIRONOR.WPF.MVVM;
 	using PRIRONOR.WPF.MVVM.ModelProperty;
 

@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using Castle.Core.Logging;
 using MediatR;
-using NorreRo.Common.Application.Titrators.TestProgress.Contracts;
-using NorreRo.Common.Application.Titrators.TestProgress.Queries;
 using NorreRo.Common.Domain.Titrators.TestProgress.Events;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
 using NorreRo.Engine.ViewModels.Wizard;
@@ -22,7 +20,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.TCC.Application.TestProgress.Queries;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.Aggregation;
 /// <summary>
 /// Представляет модель представления для диалогового окна "Прогресс".
 /// </summary>

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using NorreRo.TCC.Screens.TestInfoScreen;
 using NorreRo.TCC.Screens.ProgressScreen.ViewModels;
 using PRIRONOR.Certificates.Shared;
-using PRIRONOR.WPF.MVVM.Mediator;
 
 namespace NorreRo.TCC.Screens.ProgressScreen.Views {
 	/// <summary>
