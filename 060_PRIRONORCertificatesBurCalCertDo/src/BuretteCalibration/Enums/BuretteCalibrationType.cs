@@ -14,4 +14,11 @@ public enum BuretteCalibrationType
     /// Series burette
     /// </summary>
     SeriesBurette = 1,
+
+    /// <summary>
+    /// The names the LARS configuration and mapping read the two burettes under.
+    /// </summary>
+    Reference = RefBurette,
+    Usage = SeriesBurette,
+    Actual = SeriesBurette,
 }
