@@ -6,7 +6,7 @@ using PRIRONOR.ValueMap.EnumConverting;
 namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters
 {
     /// <summary>
-    /// Maps the weight system to its one-letter stored code: Metric is "M" and Imperial is "A".
+    /// Maps the weight system to its one-letter stored code: Metric is "M" and Avoirdupois (imperial) is "A".
     /// </summary>
     public class WeightSystemConverter : MapBasedEnumConverter<WeightSystem>
     {
@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters
             SetMap(StringCase.None, new Dictionary<WeightSystem, string>
             {
                 [WeightSystem.Metric] = "M",
-                [WeightSystem.Imperial] = "A",
+                [WeightSystem.Avoirdupois] = "A",
             });
         }
         /// <summary>
