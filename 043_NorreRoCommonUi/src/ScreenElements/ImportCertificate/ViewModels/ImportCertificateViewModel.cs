@@ -11,6 +11,7 @@ using NorreRo.Common.Application.CertificatesImport.Queries;
 using NorreRo.CommonUi.ScreenElements.ImportCertificate.Events;
 using NorreRo.CommonUi.ScreenElements.ImportCertificate.Factories;
 using PRIRONOR.Certificates.Common.Utils;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Services.CertificateImport;

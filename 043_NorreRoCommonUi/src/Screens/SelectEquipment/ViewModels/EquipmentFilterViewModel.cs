@@ -3,6 +3,7 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.ViewModels;
 using System;
 using System.Collections.Generic;
 using PRIRONOR.Certificates.Common.Utils;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;

@@ -14,6 +14,7 @@ using ScreenElements.Pager.Models;
 using Screens.SelectEquipment.Abstractions;
 using Screens.SelectEquipment.Options;
 using PRIRONOR.Certificates.Common.Utils;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;

@@ -13,6 +13,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
     using PRIRONOR.Translations;
     using PRIRONOR.Certificates.Common.Models;
     using PRIRONOR.Certificates.Common.Utils;
+    using NorreRo.Common.Domain.Extensions;
     using PRIRONOR.Certificates.DDD.Core.Application.Base;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
     using PRIRONOR.Certificates.Shared.Application.WeightSets.Commands;

@@ -11,6 +11,7 @@ using NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.Common.Utils;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using Castle.Core.Logging;
