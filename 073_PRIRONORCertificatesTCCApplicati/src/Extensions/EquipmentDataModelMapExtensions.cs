@@ -2,7 +2,6 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Common.Models;
     using Domain.Equipment.Entities;
     using NorreRo.Common.Domain.Titrators.Extensions;
     using Persistence.Models;

@@ -1,7 +1,6 @@
 namespace PRIRONOR.Certificates.TCC.Application.Extensions
 {
     using System;
-    using Common.Models;
     using Domain.Equipment.Candidates;
     using NorreRo.Common.Domain.Titrators.Equipment.Candidates;
     using NorreRo.Common.Domain.Titrators.Equipment.Entities;

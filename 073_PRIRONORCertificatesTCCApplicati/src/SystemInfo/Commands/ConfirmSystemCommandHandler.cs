@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 
-using static CSharpFunctionalExtensions.FunctionalExtensions;
 using System.Collections.Generic;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using NorreRo.Common.Domain.Titrators.Extensions;

@@ -5,7 +5,6 @@ using MediatR;
 using PRIRONOR.Certificates.TCC.Application.SystemInfo.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using CSharpFunctionalExtensions;
-using static CSharpFunctionalExtensions.FunctionalExtensions;
 using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Repositories;
 using PRIRONOR.Certificates.TCC.Application.TemporaryStorage;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Repositories;
