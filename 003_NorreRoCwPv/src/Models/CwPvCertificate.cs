@@ -17,7 +17,7 @@ using PRIRONOR.TD.Contracts.Devices.AutomaticWeighing;
 using PRIRONOR.TD.Contracts.Devices.Converters;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using PRIRONOR.ValueMap.EnumConverting;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Shared.Converters;
 using Conveyor = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing.Conveyor;
 using Customer = PRIRONOR.Certificates.Common.ArmService.Customer;

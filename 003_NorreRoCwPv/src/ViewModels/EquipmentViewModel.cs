@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
 using ISFS.WPF.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using MiraCal = PRIRONOR.Certificates.Common;
 using System;
 using System.Collections;

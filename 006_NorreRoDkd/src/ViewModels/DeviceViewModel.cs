@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using FluentValidation;
 using ISFS.WPF.Core.DataModels;
 using ISFS.WPF.Core.Validation;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using FluentValidation.Results;
 using ISFS.WPF.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.LookupFiles;
 using NorreRo.Core.ViewModels;

@@ -7,7 +7,7 @@ using NorreRo.Core;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Common.ArmService;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace NorreRo.Dkd.ViewModels
 {

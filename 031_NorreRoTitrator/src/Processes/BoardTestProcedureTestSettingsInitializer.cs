@@ -5,7 +5,7 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Titrator.LookupFiles;
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Titrator.DataTypes;

@@ -1,6 +1,6 @@
 using FluentValidation;
 using VALTEMEX.WPF.Core.DataModels;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.ViewModels;
