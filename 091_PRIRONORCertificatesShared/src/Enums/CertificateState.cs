@@ -11,7 +11,8 @@ namespace PRIRONOR.Certificates.Shared.Enums
         Finished = 2,
         /// <summary>A user has canceled the testing.</summary>
         Canceled = 3,
-        // The names the titrator modules give the same states.
+        // The names the titrator and EP modules give the same states.
+        Initial = InProgress,
         Open = InProgress,
         Unapproved = InProgress,
         Completed = Finished,
