@@ -57,7 +57,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
 							.Map(service => service.GetDevice((int)request.ArmDeviceId))
 							.Bind(device => device == null ?
 								ValidationStateBuilder.AppendError<DeviceDto>(ValidationStateBuilder.Zero<DeviceDto>(),
-								ValidationError.Create(null, "Could not find ARM device!", "armDevice.does.not.exists")) :
+								ValidationError.Error(null, "Could not find ARM device!", "armDevice.does.not.exists")) :
 								ValidationStateBuilder.Pure(device));
 
 			// Unlike the device lookup, the customer service is called without a prior connection
@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
 							.Map(service => service.GetCustomer(request.CustomerId))
 							.Bind(customer => customer == null ?
 								ValidationStateBuilder.AppendError<CustomerDto>(ValidationStateBuilder.Zero<CustomerDto>(),
-								ValidationError.Create(null, "Could not find client!", "client.does.not.exists")) :
+								ValidationError.Error(null, "Could not find client!", "client.does.not.exists")) :
 								ValidationStateBuilder.Pure(customer));
 
 			// Combine runs the mapping only when both lookups succeed; a missing device or
@@ -112,7 +112,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
 			if (!_deviceArmService.IsServiceWorking())
 			{
 				return ValidationStateBuilder.AppendError<IAutomaticWeighingDeviceService>(ValidationStateBuilder.Zero<IAutomaticWeighingDeviceService>(),
-							ValidationError.Create(null, "Could not connect to ARM service!", "service.connection.error"));
+							ValidationError.Error(null, "Could not connect to ARM service!", "service.connection.error"));
 			}
 
 			return ValidationStateBuilder.Pure(_deviceArmService);
