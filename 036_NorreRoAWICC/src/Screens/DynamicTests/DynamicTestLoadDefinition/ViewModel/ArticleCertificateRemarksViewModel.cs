@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Castle.Core.Logging;
-using NorreRo.Common.Domain.Workspace;
 using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
