@@ -28,8 +28,7 @@ public class DynamicRepeatabilityTestIndication : AwiccTestIndication
         IAWIIndicationService indicationService) =>
         AwiccTestIndication.Create(
                 candidate: candidate, conveyorNumber: conveyorNumber, indicationService: indicationService,
-                testType: AwiccTestType.Dynamic,
-                showConfimValueEmpty: false)
+                awiccTestType: AwiccTestType.Dynamic)
             .Map(indication => new DynamicRepeatabilityTestIndication(indication));
     
     internal void CalculateResults(decimal? mpe, decimal? midMpe,
