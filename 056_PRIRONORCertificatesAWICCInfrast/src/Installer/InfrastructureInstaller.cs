@@ -32,7 +32,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Installer
                 Component.For(typeof(IAwiccRepositoryFactory<,>)).ImplementedBy(typeof(AwiccDataRepositoryFactory<,>)).LifestyleTransient(),
                 Component.For<IAwiccTemporaryStorageService>().ImplementedBy<AwiccTemporaryStorageService>().LifestyleTransient(),
                 Component.For(typeof(IAwiccTemporaryStorageService<,>)).ImplementedBy(typeof(AwiccTemporaryStorageService<,>)).LifestyleTransient(),
-                Component.For<ICertificateStorageExtension>().ImplementedBy<JsonStorageExtension>().LifestyleSingleton());
+                Component.For<ICertificateStorageExtension>().ImplementedBy<JsonStorageExtension>().LifestyleSingleton(),
+                Component.For<IStorageRegistry>().ImplementedBy<PRIRONOR.Certificates.Shared.Infrastructure.Impl.StorageRegistry>().LifestyleSingleton(),
+                Component.For<IModelStorageResolverFactory>().ImplementedBy<JsonModelStorageResolverFactory>().LifestyleSingleton());
 
             // One repository instance serves every contract it implements (a certificate
             // repository is also its read-model and configuration repository).

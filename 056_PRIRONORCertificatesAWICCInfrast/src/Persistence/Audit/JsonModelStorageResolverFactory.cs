@@ -1,4 +1,3 @@
-using PRIRONOR.DDD.Core.Infrastructure.DataModels;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Infrastructure.Impl;

@@ -88,7 +88,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             CancellationToken cancellationToken)
         {
             return await GetPropertyValueAsync(
-                    c => c.Device.Id.Value,
+                    c => (long)c.Device.Id.Value,
                     cancellationToken)
                     .ConfigureAwait(false);
         }
@@ -189,10 +189,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
 
         public async Task<string> GetCertificateId(CancellationToken cancellationToken)
         {
-            // Match with a single selector unwraps the identifier; the failure branch is left to
-            // the library's overload.
+            // Match unwraps the identifier; a failed read gives null.
             return await GetPropertyValueAsync(c => c.Id, cancellationToken)
-                    .Match(c => c)
+                    .Match(c => c, _ => null)
                     .ConfigureAwait(false);
         }
 
