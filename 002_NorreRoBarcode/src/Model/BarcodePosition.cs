@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Barcode.Model
 {

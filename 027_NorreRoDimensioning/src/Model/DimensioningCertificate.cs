@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Castle.Core;
 using ISFS.WPF.Core.DataModels;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Reporting;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.DataModels;
 using NorreRo.Dimensioning.Model.Specification;

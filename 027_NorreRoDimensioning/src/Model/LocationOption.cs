@@ -1,5 +1,6 @@
 using System;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Dimensioning.Model
 {

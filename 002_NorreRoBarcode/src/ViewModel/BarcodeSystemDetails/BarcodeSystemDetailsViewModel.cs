@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Barcode.Model;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;

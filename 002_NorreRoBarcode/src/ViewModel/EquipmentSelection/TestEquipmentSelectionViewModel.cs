@@ -12,7 +12,7 @@ using PRIRONOR.Certificates.Common.Utils;
 using FluentValidation;
 using ISFS.WPF.Core;
 using ISFS.WPF.Core.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

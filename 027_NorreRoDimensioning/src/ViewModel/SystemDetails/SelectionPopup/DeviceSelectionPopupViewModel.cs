@@ -2,7 +2,7 @@ using FluentValidation;
 using ISFS.WPF.Core;
 using ISFS.WPF.Core.DataModels;
 using ISFS.WPF.Core.ViewModels;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
