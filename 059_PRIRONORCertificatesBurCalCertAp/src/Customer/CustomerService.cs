@@ -77,7 +77,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Customer
                 }),
                 City = armDevice.Customer.ProposedChange?.City ?? armDevice.Customer.City,
                 Country = armDevice.Customer.ProposedChange?.Country ?? armDevice.Customer.Country,
-                CustomerId = armDevice.CustomerId,
+                CustomerId = armDevice.CustomerId.ToString(),
                 PostalCode = armDevice.Customer.ProposedChange?.PostalCode ?? armDevice.Customer.PostalCode,
                 StateProvince = armDevice.Customer.ProposedChange?.StateProvince ?? armDevice.Customer.StateProvince
             })

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using CSharpFunctionalExtensions;
 using NorreRo.Common.Domain.Extensions;
+using ValidationStateBuilder = NorreRo.Common.Domain.Titrators.Extensions.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Notifications;
 

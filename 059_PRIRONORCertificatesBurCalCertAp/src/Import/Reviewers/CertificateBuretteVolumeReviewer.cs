@@ -28,8 +28,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Reviewers
 
              public override async Task<Opinion> ExpressOpinion(CertificateImportSummary<CertificateDataModel> context, CancellationToken cancellationToken)
              {
-                    var result = await _certRepository.GetValidatedAggregate(cancellationToken)
-                           .Map(cert => BuretteVolume.Create(context.Device.ModelName)
+                    var result = await _certRepository.GetAsync(cancellationToken)
+                           .Bind(cert => BuretteVolume.Create(context.Device.ModelName)
                                   .Map(contextBuretteModel => cert.Device.Volume.Value != contextBuretteModel.Value))
                            .ConfigureAwait(false);
 

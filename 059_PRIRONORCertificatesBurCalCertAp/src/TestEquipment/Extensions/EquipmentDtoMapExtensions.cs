@@ -17,14 +17,16 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Extensions
         {
             dto.ThrowIfNull(nameof(dto));
 
-            var result = new BalanceCandidate();
-            result.Id = dto.Id;
-            result.EquipmentNumber = dto.EquipmentNumber;
-            result.CertificateNumber = dto.CertificateNumber;
-            result.Supplier = dto.Supplier;
-            result.DateOfIssue = dto.DateOfIssue;
-            result.ModelType = dto.ModelType;
-            result.IsImported = dto.IsImported;
+            var result = new BalanceCandidate
+            {
+                Id = dto.Id,
+                EquipmentNumber = dto.EquipmentNumber,
+                CertificateNumber = dto.CertificateNumber,
+                Supplier = dto.Supplier,
+                DateOfIssue = dto.DateOfIssue,
+                ModelType = dto.ModelType,
+                IsImported = dto.IsImported,
+            };
 
             return result;
         }
@@ -33,24 +35,26 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Extensions
         {
             dto.ThrowIfNull(nameof(dto));
 
-            var result = new ReferenceBuretteCandidate();
-            result.Id = dto.Id;
-            result.EquipmentNumber = dto.EquipmentNumber;
-            result.CertificateNumber = dto.CertificateNumber;
-            result.Supplier = dto.Supplier;
-            result.DateOfIssue = dto.DateOfIssue;
-            result.BuretteType = dto.BuretteType;
-            result.Volume = dto.Volume;
-            result.CertifiedVolumeAt10 = dto.CertifiedVolumeAt10;
-            result.CertifiedVolumeAt50 = dto.CertifiedVolumeAt50;
-            result.CertifiedVolumeAt100 = dto.CertifiedVolumeAt100;
-            result.UncertaintyAt10 = dto.UncertaintyAt10;
-            result.UncertaintyAt50 = dto.UncertaintyAt50;
-            result.UncertaintyAt100 = dto.UncertaintyAt100;
-            result.IsImported = dto.IsImported;
-            // Uncertainty must have a value, otherwise reading Value fails; it is the one field
-            // stored under a different name, Uncertainty95.
-            result.Uncertainty95 = dto.Uncertainty.Value;
+            var result = new ReferenceBuretteCandidate
+            {
+                Id = dto.Id,
+                EquipmentNumber = dto.EquipmentNumber,
+                CertificateNumber = dto.CertificateNumber,
+                Supplier = dto.Supplier,
+                DateOfIssue = dto.DateOfIssue,
+                BuretteType = dto.BuretteType,
+                Volume = dto.Volume,
+                CertifiedVolumeAt10 = dto.CertifiedVolumeAt10.GetValueOrDefault(),
+                CertifiedVolumeAt50 = dto.CertifiedVolumeAt50.GetValueOrDefault(),
+                CertifiedVolumeAt100 = dto.CertifiedVolumeAt100.GetValueOrDefault(),
+                UncertaintyAt10 = dto.UncertaintyAt10.GetValueOrDefault(),
+                UncertaintyAt50 = dto.UncertaintyAt50.GetValueOrDefault(),
+                UncertaintyAt100 = dto.UncertaintyAt100.GetValueOrDefault(),
+                IsImported = dto.IsImported,
+                // Uncertainty must have a value, otherwise reading Value fails; it is the one field
+                // stored under a different name, Uncertainty95.
+                Uncertainty95 = dto.Uncertainty.Value,
+            };
             
             return result;
         }

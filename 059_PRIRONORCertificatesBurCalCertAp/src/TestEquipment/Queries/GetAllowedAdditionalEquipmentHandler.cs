@@ -29,10 +29,10 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.TestEquipment.Queries
             // that the query's result type declares.
             var result = new TitatorEquipmentConfigDto
             {
-                GroupedAllowedTypes = AllowedEquipment.Types.ToReadOnlyCollection()
+                GroupedAllowedTypes = AllowedEquipment.Types.ToReadOnlyCollection(),
+                // Single selection only: at most one device of each allowed type can be chosen.
+                IsMultiSelection = false
             };
-            // Single selection only: at most one device of each allowed type can be chosen.
-            result.IsMultiSelection = false;
 
             return ValidationStateBuilder
                 .Pure<EquipmentConfigDto>(result)

@@ -21,7 +21,7 @@ public interface ICustomerRepository : IRepository
     /// </summary>
     /// <param name="cancellationToken">The cancellation token</param>
     /// <returns>A value of <see cref="CustomerAggregate"/></returns>
-    Task<Result<CustomerAggregate, IValidationState>> GetAsync(CancellationToken cancellationToken);
+    Task<Result<CustomerAggregate, IValidationState>> GetAsync(CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Creates or updates customer aggregate.

@@ -18,22 +18,22 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.B
         {
             return value switch
             {
-                BuretteCalibrationCategory.Ten => BuretteCalibrationCategoryDataModel.Ten,
-                BuretteCalibrationCategory.Fifty => BuretteCalibrationCategoryDataModel.Fifty,
-                BuretteCalibrationCategory.Hundred => BuretteCalibrationCategoryDataModel.Hundred,
+                BuretteCalibrationCategory.WeightAt10 => BuretteCalibrationCategoryDataModel.WeightAt10,
+                BuretteCalibrationCategory.WeightAt50 => BuretteCalibrationCategoryDataModel.WeightAt50,
+                BuretteCalibrationCategory.WeightAt100 => BuretteCalibrationCategoryDataModel.WeightAt100,
                 _ => throw new ArgumentException($"Invalid burette calibration category: {value}")
             };
         }
         
         /// <summary>
-        /// Only gravimetric and volumetric map; any other value throws.
+        /// Only the reference and series burettes map; any other value throws.
         /// </summary>
         public static BuretteCalibrationTypeDataModel ToDataModel(this BuretteCalibrationType value)
         {
             return value switch
             {
-                BuretteCalibrationType.Gravimetric => BuretteCalibrationTypeDataModel.Gravimetric,
-                BuretteCalibrationType.Volumetric => BuretteCalibrationTypeDataModel.Volumetric,
+                BuretteCalibrationType.RefBurette => BuretteCalibrationTypeDataModel.RefBurette,
+                BuretteCalibrationType.SeriesBurette => BuretteCalibrationTypeDataModel.SeriesBurette,
                 _ => throw new ArgumentException($"Invalid burette calibration type: {value}")
             };
         }
@@ -45,11 +45,11 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.B
         {
             return value switch
             {
-                LarsActionsState.None => LarsActionStateDataModel.None,
-                LarsActionsState.Sent => LarsActionStateDataModel.Sent,
-                LarsActionsState.Complete => LarsActionStateDataModel.Complete,
-                LarsActionsState.APRErrorNok => LarsActionStateDataModel.APRErrorNok,
-                LarsActionsState.Misc => LarsActionStateDataModel.Misc,
+                LarsActionsState.NotReadyForSendConfig => LarsActionStateDataModel.NotReadyForSendConfig,
+                LarsActionsState.ReadyForSendConfig => LarsActionStateDataModel.ReadyForSendConfig,
+                LarsActionsState.ReadyForGetResults => LarsActionStateDataModel.ReadyForGetResults,
+                LarsActionsState.Succeeded => LarsActionStateDataModel.Succeeded,
+                LarsActionsState.Failed => LarsActionStateDataModel.Failed,
                 _ => throw new ArgumentException($"Invalid lars action state: {value}")
             };
         }
