@@ -1,6 +1,6 @@
 using ISFS.WPF.Core;
 using ISFS.WPF.Core.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;

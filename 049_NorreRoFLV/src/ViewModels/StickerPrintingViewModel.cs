@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using Castle.Core.Logging;
 using ISFS.WPF.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Service.Clients;

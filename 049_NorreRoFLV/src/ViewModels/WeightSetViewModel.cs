@@ -4,7 +4,7 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Interfaces;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Models;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ using NorreRo.FLV.Views.Tests.ErrorOfIndication.Substitution;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.FLV.Utils;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
