@@ -64,7 +64,10 @@ public enum CalibrationWeightSetType
 		[StringValue("Other")] Other = 32,
 		// The names the titrator modules give two of the types above.
 		HipotTester = GeneratorInterfaceTester,
-		MicrometerCalipers = Micrometer
+		MicrometerCalipers = Micrometer,
+		// The names the equipment selection screens give the ambient and the device's own thermometer.
+		Thermometer = AmbientThermometer,
+		InternalThermometer = TemperatureSensor
 	}
 
 	/// <summary>

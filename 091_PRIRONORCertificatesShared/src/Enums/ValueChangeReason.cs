@@ -44,5 +44,10 @@ namespace PRIRONOR.Certificates.Shared.Enums
         FunctionControlNotOk,
         NewTitrationVessel,
         NewEquipment,
+        // The reasons the indication and test load screens give: a normal entry, a change of an
+        // already confirmed value, and a test load the user typed.
+        Operation,
+        Alternate,
+        UserInput,
     }
 }

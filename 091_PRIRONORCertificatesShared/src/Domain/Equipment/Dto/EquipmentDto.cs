@@ -15,6 +15,10 @@ public record EquipmentDto : OpinionatedDto
     /// </summary>
     public DateTime? DateOfIssue { get; set; }
     public bool IsImported { get; set; }
+    /// <summary>
+    /// Set while a test uses the equipment; the selection screens then keep it from being removed.
+    /// </summary>
+    public bool IsInUse { get; set; }
     public DateTime? CalibrationDueDate { get; init; }
     public string CalibrationLab { get; init; }
     public string Description1 { get; init; }
