@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.Common.Attributes;
 using PRIRONOR.Certificates.Common.Models;
 using System.Resources;
 

@@ -1,4 +1,5 @@
 using System.Resources;
+using PRIRONOR.Certificates.Common.Attributes;
 using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.CLV.Models

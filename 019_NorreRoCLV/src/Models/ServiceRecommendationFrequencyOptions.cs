@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 using System.Resources;
+using PRIRONOR.Certificates.Common.Attributes;
 using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.CLV.Models {

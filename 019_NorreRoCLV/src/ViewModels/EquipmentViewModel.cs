@@ -6,7 +6,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using VALTEMEX.WPF.Core;
 using VALTEMEX.WPF.Core.DataModels;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorreRo.CLV.Models;
 using NorreRo.Core;
 using PRIRONOR.Certificates.Common.ArmService;
