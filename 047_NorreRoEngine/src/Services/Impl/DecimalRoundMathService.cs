@@ -1,7 +1,7 @@
 namespace NorreRo.Engine.Services.Impl
 {
     using static PRIRONOR.Certificates.Common.Utils.RoundingMath;
-    using PRIRONOR.Certificates.Shared.Extensions;
+    using PRIRONOR.Certificates.Shared;
 
     using System;
 
