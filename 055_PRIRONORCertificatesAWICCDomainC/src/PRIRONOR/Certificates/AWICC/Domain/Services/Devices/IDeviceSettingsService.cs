@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.Devices
         /// </summary>
         Task<RangeDefaultsReadModel> GetConveyorRangeForWeight(int conveyorNumber,
                                                                decimal? weight,
-                                                               CancellationToken token,
+                                                               CancellationToken token = default,
                                                                bool getNearestRange = false);
 
         /// <summary>
