@@ -98,7 +98,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
                 {
                     return ValidationStateBuilder
                         .Pure()
-                        .AppendError(ValidationError.Create(awiccstandardTolerance, null, ToleranceValidationErrorList.Single(d => d.AwiccTolerance.Name == awiccstandardTolerance).ToleranceError));
+                        .AppendError(ValidationError.Error(awiccstandardTolerance, null, ToleranceValidationErrorList.Single(d => d.AwiccTolerance.Name == awiccstandardTolerance).ToleranceError));
                 }
 
                 return ValidationStateBuilder.Pure();
@@ -215,7 +215,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
                 {
                     return ValidationStateBuilder
                         .Pure(Enumerable.Empty<RangeToleranceReadModel>())
-                        .AppendError(ValidationError.Create("Tolerance", "No tolerance exists for this device, return to the Method screen and select Custom Tolerance or No Tolerance", "ToleranceNotFoundError"));
+                        .AppendError(ValidationError.Error("Tolerance", "No tolerance exists for this device, return to the Method screen and select Custom Tolerance or No Tolerance", "ToleranceNotFoundError"));
                 }
             }
 
@@ -264,7 +264,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
 
             if (config == null)
             {
-                return ValidationStateBuilder.Pure<decimal?>(null).AppendError(ValidationError.Create("Tolerance", "No tolerance exists for this device, return to the Method screen and select Custom Tolerance or No Tolerance", "ToleranceNotFoundError"));
+                return ValidationStateBuilder.Pure<decimal?>(null).AppendError(ValidationError.Error("Tolerance", "No tolerance exists for this device, return to the Method screen and select Custom Tolerance or No Tolerance", "ToleranceNotFoundError"));
             }
 
             // A matching row with a null tolerance, as in NIST maintenance for class II
@@ -290,7 +290,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
         {
             var rounded = _rounding.RoundValue(value ?? 0, "COMMON-KeepReadabilityWithDecimalsPointFourRounding");
 
-            return value is null ? RangedNumeric.Create(new Numeric(0, 1), incrementDelta: rounded.IncrementDeltaStep, decrementDelta: rounded.DecrementDeltaStep, isEditable: true) : rounded;
+            return value is null ? RangedNumeric.Create(new Numeric(0, 1), incrementDeltaStep: rounded.IncrementDeltaStep, decrementDeltaStep: rounded.DecrementDeltaStep) : rounded;
         }
 
         private static List<(AwiccTolerance AwiccTolerance, string ToleranceError)> ToleranceValidationErrorList =>
