@@ -12,6 +12,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
         /// <summary>
         /// The name callers use for <see cref="Critical"/>.
         /// </summary>
-        Error = Critical
+        Error = Critical,
+
+        /// <summary>
+        /// The name the AWICC setup errors use for <see cref="Critical"/>: a failed validation.
+        /// </summary>
+        Validation = Critical
     }
 }
