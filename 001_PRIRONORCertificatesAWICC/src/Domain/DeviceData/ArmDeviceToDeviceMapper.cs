@@ -13,6 +13,7 @@ using PRIRONOR.TypeMapping;
 using PRIRONOR.ValueMap.EnumConverting;
 using Device = PRIRONOR.Certificates.Common.ArmService.Device;
 using AutomaticWeighingDevice = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing.Device;
+using Range = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing.Range;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
 {
