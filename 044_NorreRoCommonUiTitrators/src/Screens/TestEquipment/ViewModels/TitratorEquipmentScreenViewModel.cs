@@ -1,11 +1,14 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Application.Titrators.Equipment.Commands;
+using NorreRo.Common.Application.Titrators.Equipment.Dtos;
 using NorreRo.Common.Application;
 using NorreRo.CommonUi.Screens.AdditionalEquipment;
 using NorreRo.CommonUi.Screens.AdditionalEquipment.ViewModel;
@@ -97,6 +100,21 @@ namespace NorreRo.CommonUi.Titrators.Screens.TestEquipment.ViewModels
 
             return view;
         }
+
+        /// <summary>
+        /// Asks the module to set up its test equipment context before the screen loads its data.
+        /// </summary>
+        private Task<Result<Unit, IValidationState>> CreateContext(CancellationToken cancellationToken) =>
+            _courier.Send(new InitializeTestEquipmentCommand(), cancellationToken);
+
+        /// <summary>
+        /// One entry per equipment type of the titrator configuration, limited to its component
+        /// types; a configuration without that grouping gives null, as a null one does.
+        /// </summary>
+        public override EquipmentViewModel[] CreateEquipments(EquipmentConfigDto config) =>
+            (config as TitatorEquipmentConfigDto)?.GroupedAllowedTypes
+                .Select(group => _titratorEquipmentViewModelFactory.CreateEquipment(group.equipmentType, group.types, config.IsMultiSelection, this))
+                .ToArray();
 
         /// <summary>
         /// Sent with no cancellation token, so a pending screen cancellation cannot abort it.
