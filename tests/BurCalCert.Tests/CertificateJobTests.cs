@@ -1,4 +1,15 @@
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using NorreRo.Common.Application.Titrators.Equipment.Commands;
+using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Commands;
+using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Dtos;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Entities;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Repositories;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
+using PRIRONOR.Certificates.Shared.Enums;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.Resolvers.SpecializedResolvers;
@@ -65,23 +76,71 @@ namespace BurCalCert.Tests
 
     public class CertificateJobTests : IClassFixture<BurCalCertFixture>
     {
+        private readonly IWindsorContainer _container;
         private readonly IMediator _mediator;
 
-        public CertificateJobTests(BurCalCertFixture fixture) => _mediator = fixture.Container.Resolve<IMediator>();
-
-        [Fact]
-        public async Task A_certificate_is_created_for_a_burette()
+        public CertificateJobTests(BurCalCertFixture fixture)
         {
-            var created = await _mediator.Send(new CreateCertificateCommand
+            _container = fixture.Container;
+            _mediator = fixture.Container.Resolve<IMediator>();
+        }
+
+        private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
+            result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.ErrorCode + " " + e.ErrorMessage)) : null;
+
+        private async Task Succeeds(IRequest<CSharpFunctionalExtensions.Result<Unit, IValidationState>> request)
+        {
+            var result = await _mediator.Send(request);
+            Assert.True(result.IsSuccess, Errors(result));
+        }
+
+        /// <summary>
+        /// A certificate for a 10 mL burette, the reference burette that serves it, then the six weighed groups
+        /// (reference and series burette at 10, 50 and 100 % of the volume) recorded one after another.
+        /// </summary>
+        [Fact]
+        public async Task A_burette_certificate_records_its_weighings_and_gives_the_volumes()
+        {
+            await Succeeds(new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate
                 {
                     CertificateId = "TECH-001-121326-BurCalCert", CertificateCode = "BurCalCert", ServiceProvider = "SP", ServiceOrder = "SO",
-                    ArmDevice = new Device { Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1", Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" } }
+                    ArmDevice = new Device
+                    {
+                        Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1",
+                        Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" }
+                    }
                 }
             });
+            await Succeeds(new AcceptTestEquipmentCommand(new EquipmentDto[]
+            {
+                new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
+                new ReferenceBuretteEquipmentDto
+                {
+                    Id = 2, EquipmentNumber = "RB-1", Volume = 10m, Uncertainty = 0.01,
+                    CertifiedVolumeAt10 = 1m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m,
+                    UncertaintyAt10 = 2m, UncertaintyAt50 = 2m, UncertaintyAt100 = 2m
+                }
+            }));
+            await Succeeds(new CreateBuretteCalibrationContextCommand());
 
-            Assert.True(created.IsSuccess, created.IsFailure ? string.Join("; ", System.Linq.Enumerable.Select(created.Error.ToErrors(), e => e.ErrorCode + " " + e.ErrorMessage)) : null);
+            foreach (var type in new[] { BuretteCalibrationType.RefBurette, BuretteCalibrationType.SeriesBurette })
+            {
+                foreach (var (at, volume) in new[] { (BuretteCalibrationCategory.WeightAt10, 1m), (BuretteCalibrationCategory.WeightAt50, 5m), (BuretteCalibrationCategory.WeightAt100, 10m) })
+                {
+                    await Succeeds(new MoveToNextLarsActionStateCommand());
+                    var weighings = Enumerable.Range(1, BuretteMeasurementsGroup.GetMeasurementsCountByCategory(at))
+                        .Select(i => new BuretteCalibrationMeasurementDto(i, volume)).ToArray();
+                    await Succeeds(new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(LarsActionsState.ReadyForGetResults, at, type, false, weighings)));
+                }
+            }
+
+            var calibration = await _container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None);
+            Assert.True(calibration.IsSuccess, Errors(calibration));
+            Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
+            Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
+            Assert.Equal(TestResult.Passed, calibration.Value.Calculations.Value.WeightAt50.SystematicError.Result);
         }
     }
 }

@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Comman
         /// </summary>
         public async Task<Result<Unit, IValidationState>> Handle(CreateBuretteCalibrationContextCommand request, CancellationToken cancellationToken)
             => await _buretteCalibrationRepository.TryGetAsync(cancellationToken)
-                .CheckIf(c => c.IsNull(), _ => CreateContext(cancellationToken))
+                .CheckIf(c => NorreRo.Common.Domain.Titrators.Extensions.ValidationStateBuilder.IsNull(c), _ => CreateContext(cancellationToken))
                 .AsUnit()
                 .ConfigureAwait(false);
 

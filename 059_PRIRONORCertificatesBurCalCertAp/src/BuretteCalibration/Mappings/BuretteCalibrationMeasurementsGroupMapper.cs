@@ -1,3 +1,4 @@
+using System.Linq;
 using CSharpFunctionalExtensions;
 
 using NorreRo.Common.Domain.Extensions;

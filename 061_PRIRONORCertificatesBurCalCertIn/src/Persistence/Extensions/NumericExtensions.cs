@@ -24,6 +24,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Extensions
         {
             switch (testResult)
             {
+                case TestResult.NA:
+                    return TestResultDataModel.NA;
+                case TestResult.Failed:
+                    return TestResultDataModel.Failed;
+                case TestResult.Passed:
+                    return TestResultDataModel.Passed;
                 case TestResult.NotTested:
                     return TestResultDataModel.NotTested;
                 case TestResult.NotApplicable:
