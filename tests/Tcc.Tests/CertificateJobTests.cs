@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Repositories;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.TCC.Application.Config;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
@@ -46,13 +47,23 @@ namespace Tcc.Tests
 
         public IWindsorContainer Container { get; } = new WindsorContainer();
 
+        public string DataFolder { get; } = System.IO.Directory.CreateTempSubdirectory("tcc").FullName;
+
         public TccFixture()
         {
             Container.AddFacility<TypedFactoryFacility>();
             Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
             Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()));
+            // what the host (034's ModularFlowInstaller, 022's CoreInstaller) registers: technician, version, device registry
+            Container.Register(
+                Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
+                Component.For<TechnicianRecord>().Instance(new TechnicianRecord("TECH", "Tech Nician")),
+                Component.For<MiracalVersion>().Instance(new MiracalVersion(System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(TccFixture).Assembly.Location))),
+                Component.For<PRIRONOR.Certificates.Common.ArmService.IArmService>().Instance(
+                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(DataFolder))));
             Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            NorreRo.Core.WindsorServiceLocator.Setup(Container);
             Container.Install(
                 FromAssembly.Containing<TccDomainAssemblyMarker>(),
                 FromAssembly.Containing<TccApplicationAssemblyMarker>());
@@ -114,6 +125,30 @@ namespace Tcc.Tests
             Assert.Equal(TestResult.Passed, calibration.TestResult);
             Assert.Equal(0.1m, calibration.Calculations.Stroke10.Mean.OriginalValue);
             Assert.Equal(1m, calibration.Calculations.Stroke100.Mean.OriginalValue);
+        }
+
+        /// <summary>
+        /// The create request reaches the module's handler through the mediator as the installers join them. (The full
+        /// create goes on to the device registry's specification data, which its stand-in does not keep yet.)
+        /// </summary>
+        [Fact]
+        public void A_create_request_through_the_mediator_refuses_a_certificate_id_of_another_code()
+        {
+            var result = _container.Resolve<MediatR.IMediator>().Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
+            {
+                CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
+                {
+                    CertificateId = "TECH-001-121326-BTR", CertificateCode = "TCC", ServiceOrder = "SO", ServiceProvider = "SP",
+                    ArmDevice = new PRIRONOR.Certificates.Common.ArmService.Device
+                    {
+                        Id = 42, CustomerId = 7, ModelName = "EVA V1", SerialNumber = "SN-1", SystemName = "Lab",
+                        Customer = new PRIRONOR.Certificates.Common.ArmService.Customer { Id = 7, LocationNumber = "L1", Name = "Customer", Address1 = "Street 1" }
+                    }
+                }
+            }).GetAwaiter().GetResult();
+
+            Assert.True(result.IsFailure);
+            Assert.Contains(result.Error.ToErrors(), e => e.PropertyName == "certificateId");
         }
 
         [Fact]
