@@ -2,7 +2,6 @@ using System.Windows.Input;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.VSC.Models;
 using NorreRo.Core.ViewModels;
-using ISFS.WPF.Core.Helpers;
 
 namespace NorreRo.Vsc.ViewModels
 {
