@@ -34,4 +34,5 @@ public enum LarsActionsState
     /// The name the measurement groups coordinator gives the first state.
     /// </summary>
     NotReadyForMeasurement = NotReadyForSendConfig,
+    Completed = Succeeded,
 }

@@ -27,7 +27,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.D
          // its loaded flag is cleared; when nothing is read, the call does nothing.
          await DataRepository
                .TryGetFromFile(cancellationToken)
-               .TapIf(dataModel => dataModel.IsNotNull(), dataModel => dataModel.IsInformationLoaded = false)
+               .TapIf(dataModel => ValidationStateBuilder.IsNotNull(dataModel), dataModel => dataModel.IsInformationLoaded = false)
                .ConfigureAwait(false);
       }
    }
