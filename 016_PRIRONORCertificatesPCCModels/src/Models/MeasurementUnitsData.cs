@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using PRIRONOR.Certificates.PCC.Models.MeasurementReadingPart;
+
+namespace PRIRONOR.Certificates.PCC.Models
+{
+    /// <summary>
+    /// What the measurement units screen saves: its parts and the multiplier range a slope must lie in.
+    /// </summary>
+    [System.Serializable]
+    public class MeasurementUnitsData
+    {
+        public List<ReadingPartBase> Parts { get; set; } = new List<ReadingPartBase>();
+        public MeasurementFactor MultiplierFactorFrom { get; set; }
+        public MeasurementFactor MultiplierFactorTo { get; set; }
+    }
+
+    /// <summary>
+    /// A factor limit as stored on the certificate.
+    /// </summary>
+    [System.Serializable]
+    public class MeasurementFactor
+    {
+        public decimal? ActualValue { get; set; }
+    }
+}
