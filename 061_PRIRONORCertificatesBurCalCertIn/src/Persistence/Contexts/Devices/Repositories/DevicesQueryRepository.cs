@@ -17,6 +17,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Aggregates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.ReadModels;
+using PRIRONOR.Certificates.BurCalCert.Domain.Devices.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Domain.Devices.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Infrastructure.Common.Repositories;
@@ -65,7 +66,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.D
       // becomes a failed result.
       return await GetDevices(cancellationToken)
         .Map(devices =>
-          devices.FirstOrDefault(d => d.MatchKey(key =>
+          devices.FirstOrDefault(d => d.MatchKey<DeviceKey, DsmDevice, ManuallyEnteredDevice>(key =>
             key.SerialNumber.Value == serialNumber && key.ComponentType == componentType)))
         .Check(device => EnsureNotNull(device, nameof(device)))
         .ConfigureAwait(false);
