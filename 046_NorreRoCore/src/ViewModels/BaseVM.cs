@@ -68,6 +68,11 @@ namespace NorreRo.Core.ViewModels
             TranslationsUpdated();
         }
 
+        /// <summary>
+        /// The screen's translations are loaded under its screen name.
+        /// </summary>
+        public override string TranslationName => ScreenName;
+
         public virtual BaseVM<TCertificate> GetParent()
         {
             return null;
