@@ -1,6 +1,9 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.ViewModels.Wizard;
+using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 
@@ -34,7 +37,7 @@ namespace NorreRo.EP.Master.ViewModel
             ContentTitle = new ReadOnlyViewModelProperty<string>(() => _title?.Value);
         }
 
-        public void SetContent(object content)
+        public void SetContent(IInitializable content)
         {
             this.Content = content;
         }
@@ -51,6 +54,12 @@ namespace NorreRo.EP.Master.ViewModel
             // Explicit refresh so the new title shows at once, without waiting for its first
             // change.
             ContentTitle.Refresh();
+        }
+
+        public Task InitializeContent(CancellationToken cancellationToken)
+        {
+            // With no content set, initialization completes at once.
+            return (Content as IInitializable)?.Initialize(cancellationToken) ?? Task.CompletedTask;
         }
 
         protected override void Dispose(bool disposing)

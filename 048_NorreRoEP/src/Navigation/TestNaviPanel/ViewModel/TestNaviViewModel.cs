@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Input;
+using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
 
@@ -25,6 +26,10 @@ namespace NorreRo.EP.Navigation.TestNaviPanel.ViewModel
             // The next button is bound to the finish command, so this footer ends the wizard
             // rather than stepping.
             NextCommand = commandsFactory.CreateFinishCommand();
+        }
+
+        public virtual void SetWorkflowCommands(WorkflowCommands workflowCommands)
+        {
         }
 
         public virtual void SetWizardContentModel(IWizardViewModel wizardViewModel)
