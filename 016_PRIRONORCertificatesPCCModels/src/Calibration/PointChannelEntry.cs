@@ -2,7 +2,7 @@ using PRIRONOR.Certificates.Common.Diagnostics;
 using PRIRONOR.Certificates.Common.Models;
 using System.Diagnostics;
 
-namespace PRIRONOR.Certificates.PCC.Models.Calibration
+namespace PRIRONOR.Certificates.PCC.Models
 {
     /// <summary>
     /// One calibration point; the concentration and the detector measurements are stored as given.
