@@ -24,6 +24,7 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         private Device[] Devices() => _folder.ReadList<Device>("devices.xml", "Devices");
         private Customer[] Customers() => _folder.ReadList<Customer>("customers.xml", "Customers");
         private ServiceDocumentQueue[] Queue() => _folder.ReadList<ServiceDocumentQueue>("queue.xml", "ServiceDocumentQueues");
+        private Specification[] Specifications() => _folder.ReadList<Specification>("specifications.xml", "Specifications");
         private ServiceDocumentType[] DocumentTypes() => _folder.ReadList<ServiceDocumentType>("documentTypes.xml", "ServiceDocumentTypes");
 
         private Device WithCustomer(Device device)
@@ -104,9 +105,16 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         public ModelTypeTranslation[] GetModelTypeTranslations(string languageCode) => throw NotServed();
         public DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode) => throw NotServed();
         public UnitOfMeasure[] GetAllSpeedUnitsOfMeasure() => throw NotServed();
-        public Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber) => throw NotServed();
+        public Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber)
+            => Specifications().FirstOrDefault(s => s.DeviceId == deviceId && s.Certificate == certificate);
         public Specification[] GetAllSpecificationsForCertificateForCustomer(string certificate, string customerLocationNumber) => throw NotServed();
-        public void SaveSpecification(Specification specification) => throw NotServed();
+        public void SaveSpecification(Specification specification)
+        {
+            var stored = Specifications().Where(s => !(s.DeviceId == specification.DeviceId && s.Certificate == specification.Certificate)).ToList();
+            if (specification.Id == 0) specification.Id = stored.Select(s => s.Id).DefaultIfEmpty(0).Max() + 1;
+            stored.Add(specification);
+            _folder.WriteList("specifications.xml", "Specifications", stored.ToArray());
+        }
         public CertificateSpecData GetCertificateSpecData(string certificate) => throw NotServed();
         public void AddUpateCertificateSpecData(CertificateSpecData certificateSpecData) => throw NotServed();
         public void DeleteCertificateSpecData(string certificate) => throw NotServed();
