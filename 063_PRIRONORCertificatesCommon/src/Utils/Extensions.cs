@@ -200,6 +200,14 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         /// <summary>
+        /// Reads specification data saved as XML text (the name the screens' factories call).
+        /// </summary>
+        public static T XmlDeserialize<T>(this string xml)
+        {
+            return xml.Deserialize<T>();
+        }
+
+        /// <summary>
         /// A deep copy through a serializer round trip, so later changes to the source do not
         /// reach the copy.
         /// </summary>
