@@ -38,7 +38,8 @@ namespace Tcc.Tests
         {
             public string GetDsmUserName() => "TECH";
             public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
-            public string LocalUserAppDataPath => System.IO.Path.GetTempPath();
+            public SignedInTechnician(string folder) => LocalUserAppDataPath = folder;
+            public string LocalUserAppDataPath { get; }
             public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
             public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
             public string LocalDataRootPath => LocalUserAppDataPath;
@@ -53,7 +54,7 @@ namespace Tcc.Tests
         {
             Container.AddFacility<TypedFactoryFacility>();
             Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
-            Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()));
+            Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician(DataFolder)));
             // what the host (034's ModularFlowInstaller, 022's CoreInstaller) registers: technician, version, device registry
             Container.Register(
                 Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
@@ -69,7 +70,11 @@ namespace Tcc.Tests
                 FromAssembly.Containing<TccApplicationAssemblyMarker>());
         }
 
-        public void Dispose() => Container.Dispose();
+        public void Dispose()
+        {
+            Container.Dispose();
+            System.IO.Directory.Delete(DataFolder, true);
+        }
     }
 
     public class CertificateJobTests : IClassFixture<TccFixture>
@@ -128,17 +133,41 @@ namespace Tcc.Tests
         }
 
         /// <summary>
-        /// The create request reaches the module's handler through the mediator as the installers join them. (The full
-        /// create goes on to the device registry's specification data, which its stand-in does not keep yet.)
+        /// The create request reaches the module's handler through the mediator as the installers join them.
         /// </summary>
         [Fact]
         public void A_create_request_through_the_mediator_refuses_a_certificate_id_of_another_code()
         {
-            var result = _container.Resolve<MediatR.IMediator>().Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
+            var result = Send(_container.Resolve<MediatR.IMediator>(), "TECH-001-121326-BTR");
+
+            Assert.True(result.IsFailure);
+            Assert.Contains(result.Error.ToErrors(), e => e.PropertyName == "certificateId");
+        }
+
+        /// <summary>
+        /// The job of a new certificate: the create request goes through the mediator to the module's handler, which
+        /// stores the certificate; the module's certificate query then reads it back.
+        /// </summary>
+        [Fact(Skip = "the device registry stand-in (stubs/PRIRONOR.TD.Contracts.Clients ArmServiceStandIn.GetAllEquipmentAsync) serves no equipment yet; the create's last step, the equipment cache, reads it")]
+        public void A_certificate_created_through_the_mediator_is_read_back_by_the_certificate_query()
+        {
+            var mediator = _container.Resolve<MediatR.IMediator>();
+            var created = Send(mediator, Id);
+
+            var info = mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCertificateInfoQuery()).GetAwaiter().GetResult();
+
+            Assert.True(created.IsSuccess, created.IsFailure ? string.Join("; ", created.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
+            Assert.True(info.IsSuccess);
+            Assert.Equal(Id, info.Value.CertificateId);
+            Assert.Equal(TitratorCertificateMode.Volumetric, info.Value.CertificateMode);
+        }
+
+        private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId) =>
+            mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
             {
                 CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
                 {
-                    CertificateId = "TECH-001-121326-BTR", CertificateCode = "TCC", ServiceOrder = "SO", ServiceProvider = "SP",
+                    CertificateId = certificateId, CertificateCode = "TCC", ServiceOrder = "SO", ServiceProvider = "SP",
                     ArmDevice = new PRIRONOR.Certificates.Common.ArmService.Device
                     {
                         Id = 42, CustomerId = 7, ModelName = "EVA V1", SerialNumber = "SN-1", SystemName = "Lab",
@@ -146,10 +175,6 @@ namespace Tcc.Tests
                     }
                 }
             }).GetAwaiter().GetResult();
-
-            Assert.True(result.IsFailure);
-            Assert.Contains(result.Error.ToErrors(), e => e.PropertyName == "certificateId");
-        }
 
         [Fact]
         public void Readings_that_scatter_past_the_random_error_limit_fail_the_calibration()

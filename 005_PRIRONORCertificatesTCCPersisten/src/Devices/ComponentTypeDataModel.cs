@@ -26,11 +26,6 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Devices
         Titrator,
 
         /// <summary>
-        /// The stored name the infrastructure uses for a burette drive
-        /// </summary>
-        Buret = BuretteDrive,
-
-        /// <summary>
         /// A PC
         /// </summary>
         Pc,
@@ -38,6 +33,11 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Devices
         /// <summary>
         /// A component of unknown type
         /// </summary>
-        Unknown
+        Unknown,
+
+        /// <summary>
+        /// The stored name the infrastructure uses for a burette drive (last, so that the members after it keep their own values)
+        /// </summary>
+        Buret = BuretteDrive
     }
 }

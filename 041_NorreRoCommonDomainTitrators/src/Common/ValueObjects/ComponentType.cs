@@ -31,6 +31,15 @@ namespace NorreRo.Common.Domain.Titrators.Common.ValueObjects {
         /// The certified EVA titrator device.
         /// </summary>
         [StringValue("Eva")]
-        Eva
+        Eva,
+
+        /// <summary>
+        /// A PC of the system (the TCC system data stores it).
+        /// </summary>
+        [StringValue("PC")]
+        Pc,
+
+        [StringValue("Unknown")]
+        Unknown
     }
 }

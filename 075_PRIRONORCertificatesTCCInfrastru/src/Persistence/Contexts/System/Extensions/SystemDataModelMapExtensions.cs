@@ -29,6 +29,9 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.E
                     return ComponentTypeDataModel.Pc;
                 case ComponentType.Unknown:
                     return ComponentTypeDataModel.Unknown;
+                // The certified device (a certificate's EVA titrator) is stored as the titrator.
+                case ComponentType.Eva:
+                    return ComponentTypeDataModel.Titrator;
                 // Reached only for values outside the declared members, such as an integer cast to
                 // the enum.
                 default:
