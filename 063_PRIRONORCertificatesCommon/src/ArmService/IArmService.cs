@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [OperationContract] ModelTypeTranslation[] GetModelTypeTranslations(string languageCode);
         [OperationContract] DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode);
         [OperationContract] UnitOfMeasure[] GetAllSpeedUnitsOfMeasure();
-        [OperationContract] Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber);
+        [OperationContract] Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber = null);
         [OperationContract] Specification[] GetAllSpecificationsForCertificateForCustomer(string certificate, string customerLocationNumber);
         [OperationContract] void SaveSpecification(Specification specification);
         [OperationContract] CertificateSpecData GetCertificateSpecData(string certificate);

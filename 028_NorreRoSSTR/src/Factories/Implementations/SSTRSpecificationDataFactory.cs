@@ -1,5 +1,6 @@
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.SSTR;
 using PRIRONOR.Certificates.SSTR.Models;
 using PRIRONOR.Certificates.SSTR.Models.Factories;
@@ -53,7 +54,7 @@ namespace NorreRo.SSTR.Factories.Implementations
             // From here specification is never null, so its device id and certificate name can be
             // set before it is stored.
             specification = specification ?? new Specification();
-            var tocSpecn = MiracalServiceLocator.Bootstrap.Resolve<SSTRSpecificationData>(specificationData);
+            MiracalServiceLocator.Bootstrap.Resolve<SSTRSpecificationData>(specificationData);
             specification = specification ?? new Specification();
             specification.DeviceId = device.StoredDevice.Id;
             specification.Certificate = name;
