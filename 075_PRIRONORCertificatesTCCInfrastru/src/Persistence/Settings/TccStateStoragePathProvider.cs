@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Settings
 
             string localPath = _dsmUtilitiesWrapper.LocalUserAppDataPath;
             string code = await resolvers.First().GetCertificateCode(cancellationToken).ConfigureAwait(false);
-            return Path.Combine(localPath, @"DSM\ServiceReports\" + code);
+            return Path.Combine(localPath, "DSM/ServiceReports/" + code);
         }
     }
 }

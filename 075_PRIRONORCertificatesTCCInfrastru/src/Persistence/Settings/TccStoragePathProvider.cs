@@ -22,8 +22,8 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Settings
         public string GetStoragePath(string certificateCode)
         {
             // The code is appended to the relative part before combining, so a code such as "C1"
-            // gives "<app data>\DSM\ServiceReports\C1".
-            string automaticReportFolder = Path.Combine(_dsmUtilitiesWrapper.LocalUserAppDataPath, @"DSM\ServiceReports\" + certificateCode);
+            // gives "<app data>/DSM/ServiceReports/C1".
+            string automaticReportFolder = Path.Combine(_dsmUtilitiesWrapper.LocalUserAppDataPath, "DSM/ServiceReports/" + certificateCode);
 
             if (!Directory.Exists(automaticReportFolder))
             {
