@@ -1,7 +1,6 @@
 using System;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Common.Logging;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PSCR.Models;
