@@ -118,8 +118,8 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         public CertificateSpecData GetCertificateSpecData(string certificate) => throw NotServed();
         public void AddUpateCertificateSpecData(CertificateSpecData certificateSpecData) => throw NotServed();
         public void DeleteCertificateSpecData(string certificate) => throw NotServed();
-        public Equipment[] GetAllEquipment() => throw NotServed();
-        public Task<Equipment[]> GetAllEquipmentAsync() => throw NotServed();
+        public Equipment[] GetAllEquipment() => _folder.ReadList<Equipment>("equipment.xml", "Equipment");
+        public Task<Equipment[]> GetAllEquipmentAsync() => Task.FromResult(GetAllEquipment());
         public void SaveFavoriteEquipment(Equipment[] equipment) => throw NotServed();
         public CertificationCase[] GetAllCertificationCases(bool includeDeleted) => throw NotServed();
         public void SaveCertificationCases(CertificationCase[] certificationCases) => throw NotServed();

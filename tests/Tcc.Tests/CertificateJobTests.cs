@@ -148,7 +148,7 @@ namespace Tcc.Tests
         /// The job of a new certificate: the create request goes through the mediator to the module's handler, which
         /// stores the certificate; the module's certificate query then reads it back.
         /// </summary>
-        [Fact(Skip = "the device registry stand-in (stubs/PRIRONOR.TD.Contracts.Clients ArmServiceStandIn.GetAllEquipmentAsync) serves no equipment yet; the create's last step, the equipment cache, reads it")]
+        [Fact]
         public void A_certificate_created_through_the_mediator_is_read_back_by_the_certificate_query()
         {
             var mediator = _container.Resolve<MediatR.IMediator>();
