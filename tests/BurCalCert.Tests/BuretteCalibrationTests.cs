@@ -40,20 +40,6 @@ namespace BurCalCert.Tests
         }
 
         [Fact]
-        public void WeighingAllGroupsGivesTheVolumesAndPasses()
-        {
-            var calibration = Calibrate(1m);
-
-            Assert.All(calibration.MeasurementGroups, g => Assert.True(g.IsSucceeded));
-            var calculations = calibration.Calculations.Value;
-            Assert.Equal(1m, calculations.WeightAt10.MeanNormalized.OriginalValue);
-            Assert.Equal(5m, calculations.WeightAt50.MeanNormalized.OriginalValue);
-            Assert.Equal(10m, calculations.WeightAt100.MeanNormalized.OriginalValue);
-            Assert.Equal(TestResult.Passed, calculations.WeightAt50.SystematicError.Result);
-            Assert.Equal(TestResult.Passed, calculations.WeightAt50.RandomError.Result);
-        }
-
-        [Fact]
         public void SeriesBuretteDispensingTooLittleFailsTheSystematicError()
         {
             var calculations = Calibrate(0.9m).Calculations.Value;

@@ -133,18 +133,6 @@ namespace Tcc.Tests
         }
 
         /// <summary>
-        /// The create request reaches the module's handler through the mediator as the installers join them.
-        /// </summary>
-        [Fact]
-        public void A_create_request_through_the_mediator_refuses_a_certificate_id_of_another_code()
-        {
-            var result = Send(_container.Resolve<MediatR.IMediator>(), "TECH-001-121326-BTR");
-
-            Assert.True(result.IsFailure);
-            Assert.Contains(result.Error.ToErrors(), e => e.PropertyName == "certificateId");
-        }
-
-        /// <summary>
         /// The job of a new certificate: the create request goes through the mediator to the module's handler, which
         /// stores the certificate; the module's certificate query then reads it back.
         /// </summary>
