@@ -99,13 +99,13 @@ namespace PRIRONOR.Certificates.Titrator.Models
             {
                 case Options.PerformedAsFound:
                     {
-                        sensor2Result = Sensor2AsFoundReading == null ? IndicationResult.NotPerformed :
+                        sensor2Result = Sensor2AsFoundReading == null ? IndicationResult.Na :
                             Sensor2AsFoundReading.ToleranceResult;
                         break;
                     }
-                case Options.PerformedAsLeft:
+                case Options.AsLeft:
                     {
-                        sensor2Result = Sensor2AsLeftReading == null ? IndicationResult.NotPerformed :
+                        sensor2Result = Sensor2AsLeftReading == null ? IndicationResult.Na :
                             Sensor2AsLeftReading.ToleranceResult;
                         break;
                     }

@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
             get
             {
                 var paramResult = base.ProcedureOvarallAsLeftResult;
-                var sensor2Result = ImpedancePhSensorInputTest.GetResultForOption(Options.PerformedAsLeft);
+                var sensor2Result = ImpedancePhSensorInputTest.GetResultForOption(Options.AsLeft);
                 return (IndicationResult)Math.Max((int)paramResult, (int)sensor2Result);
             }
             set { }

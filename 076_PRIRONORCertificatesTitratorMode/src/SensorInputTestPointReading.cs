@@ -24,7 +24,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
                                            string readingValueFormatString,
                                            double? tolerance,
                                            string toleranceFormatString)
-            : base(zeroPointValue, readingValueFormatString, tolerance, toleranceFormatString, IndicationResult.NotPerformed)
+            : base(zeroPointValue, readingValueFormatString, tolerance, toleranceFormatString, IndicationResult.Na)
         {
             
         }

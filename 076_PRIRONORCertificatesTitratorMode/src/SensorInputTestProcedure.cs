@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
             get
             {
                 var paramResult = base.ProcedureOvarallAsLeftResult;
-                var sensorResult = SourceTestPoints.Max(x => x.GetResultForOption(Options.PerformedAsLeft));
+                var sensorResult = SourceTestPoints.Max(x => x.GetResultForOption(Options.AsLeft));
                 return (IndicationResult)Math.Max((int)paramResult, (int)sensorResult);
             }
             set { }

@@ -94,7 +94,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
                 if (testPointReading != null) return testPointReading.ToleranceResult;
             }
 
-            if (option.HasFlag(Options.PerformedAsLeft))
+            if (option.HasFlag(Options.AsLeft))
             {
                 var testPointReading = AsLeftReading as TestPointReading;
                 if (testPointReading != null) return testPointReading.ToleranceResult;

@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
             // Empty NumberDisplay and NotPerformed give a valid starting state for
             // deserialization.
             ReadingValue = new NumberDisplay();
-            ToleranceResult = IndicationResult.NotPerformed;
+            ToleranceResult = IndicationResult.Na;
         }
 
         public TestPointReading(double? zeroPointValue,

@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
 
         public virtual IndicationResult ProcedureOvarallAsLeftResult
         {
-            get { return TestPoints.Max(x => x.GetResultForOption(Options.PerformedAsLeft)); }
+            get { return TestPoints.Max(x => x.GetResultForOption(Options.AsLeft)); }
             set { }
         }
 
@@ -64,7 +64,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
             get
             {
                 // As-left wins once performed; until then the as-found result stands.
-                return ProcedureOvarallAsLeftResult == IndicationResult.NotPerformed ? 
+                return ProcedureOvarallAsLeftResult == IndicationResult.Na ? 
                     ProcedureOvarallAsFoundResult : ProcedureOvarallAsLeftResult;
             }
             set { }
@@ -79,6 +79,17 @@ namespace PRIRONOR.Certificates.Titrator.Models
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Marks the run as performed when its points were filled in place (the screens edit the
+        /// stored points directly).
+        /// </summary>
+        public virtual void StoreTestResult(bool asLeft)
+        {
+            TestPerformed = true;
+
+            if (asLeft) AsLeftTestPerformed = true;
+        }
 
         /// <summary>
         /// Null or empty input throws before any flag is set, so a failed call changes nothing.

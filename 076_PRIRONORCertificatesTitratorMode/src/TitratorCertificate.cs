@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
             TestProcedures = new TestProcedures();
             PerformedTestOptions = new List<PerformedTestOption>();
 
-            OptionsPerformed = UniqueOption.DeviceMustBeTested;
+            OptionsPerformed = UniqueOption.AsFoundOnly;
         }
 
         /// <summary>
