@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Repositories
         /// Takes no id; which device counts as primary is decided by the implementation.
         /// </summary>
         Task<Result<WeighingDeviceEntity, IValidationState>> GetPrimaryWeighingDevice(CancellationToken cancellationToken);
-        Task<Result<WeighingDeviceEntity, IValidationState>> GetWeighingDevice(DeviceId deviceId, CancellationToken cancellationToken);
+        Task<Result<WeighingDeviceEntity, IValidationState>> GetWeighingDevice(DeviceId deviceId, CancellationToken cancellationToken = default);
         /// <summary>
         /// Success returns Unit, not the new entity; read it back by its DeviceId if needed.
         /// </summary>

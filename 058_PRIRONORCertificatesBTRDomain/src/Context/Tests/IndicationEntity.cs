@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
     /// once custom precision is set, a chosen range is kept across value changes.
     /// </summary>
     public abstract class IndicationEntity<TId>
-        : Entity<TId>
+        : Entity<TId> where TId : IComparable<TId>
     {
         /// <summary>
         ///   Use custom indication precision over shared precision ranges
@@ -128,7 +128,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
             if (!_customPrecision) rangeId = DeviceInfo.GetRangeForValueIfExists(value).RangeId;
             // A range the device does not list falls back to the value's own range; the recursive
             // call then takes the rounding branch, since that range is among the device ranges.
-            if (DeviceInfo.GetDeviceInfo().GetAwaiter().GetResult().Ranges.All(r => r.RangeId != rangeId))
+            if (DeviceInfo.GetDeviceInfo(default).GetAwaiter().GetResult().Ranges.All(r => r.RangeId != rangeId))
                 return PreviewValue(value, DeviceInfo.GetRangeForValueIfExists(value).RangeId);
             else
                 return RoundingService.RoundValue(value, (DeviceInfo.GetDeviceId(), rangeId), RoundingRule) with { RangeId = rangeId };
@@ -144,12 +144,12 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
         protected static RangedNumeric NumericFromDecimal(decimal? value)
         {
             // Null maps to zero marked empty, so later rounding still has a number to work on.
-            return RangedNumeric.Create(value ?? decimal.Zero, isEmpty: !value.HasValue);
+            return RangedNumeric.Create(value ?? decimal.Zero, null, null, null, isEmpty: !value.HasValue);
         }
         protected static RangedNumeric NumericFromDecimal(RangedNumeric? value)
         {
             // Null gives an empty zero; otherwise the given numeric is kept as is.
-            if (value is null) return RangedNumeric.Create(decimal.Zero, isEmpty: !value.HasValue);
+            if (value is null) return RangedNumeric.Create(decimal.Zero, null, null, null, isEmpty: !value.HasValue);
             else return value ?? default;
         }
     }

@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Repositories.Impl
             .Bind(async did => await _testsRepository
                 .GetDeviceTest(did, cancellationToken)
                 .ConfigureAwait(false))
-            .Map(deviceTest => deviceTest.WeightSets)
+            .Map(deviceTest => (IWeightSetsModel)deviceTest.WeightSets)
             .ConfigureAwait(false);
 
         public async Task<Result<IWeightSetsModel, IValidationState>> GetCertificateWeightSets(CancellationToken cancellationToken) => await GetWeightSets(cancellationToken).ConfigureAwait(false);

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Castle.Core.Logging;
+using CSharpFunctionalExtensions;
 
 using PRIRONOR.Certificates.BTR.Domain.Context.Certificate;
 using PRIRONOR.Certificates.BTR.Domain.SpecData;

@@ -236,7 +236,7 @@ namespace  PRIRONOR.Certificates.BTR.Domain.Repositories.Impl
                         return deviceTest.CreateTest(new BasicTestSetupCandidate()
                         {
                             DeviceId = deviceTest.Id,
-                            Source = TestSource.Created, 
+                            Source = TestSource.Manual, 
                             Points = Enumerable.Range(1, 1)
                                 .Select(idx =>
                                     new BasicTestPointSetupCandidate()

@@ -10,13 +10,10 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.TypeMapping;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Events;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Repositories;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;
-using Value = PRIRONOR.Certificates.Shared.Types.Value;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
 
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets
 {

@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Services.Rounding.Rules
             var deviceUOM  = roundingInfoProvider.GetDeviceUnitOfMeasure();
             // One gram expressed in the device unit, used as the smallest allowed step; for a
             // device in kg this is 0.001.
-            var dValue     = _weightUnitConvertion.Convert(decimal.One, MassUnitOfMeasure.g, deviceUOM);
+            var dValue     = _weightUnitConvertion.Convert(decimal.One, MassUnitOfMeasure.Gram, deviceUOM);
             // Loads above capacity are looked up as the capacity itself, though the unclamped
             // value is what is returned.
             var normValue  = Math.Min(value, maximum);

@@ -6,7 +6,6 @@ using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.BTR.Domain.Services;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
 
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
 {

@@ -1,7 +1,6 @@
 using System;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightSets;
 
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightSets;
 
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers

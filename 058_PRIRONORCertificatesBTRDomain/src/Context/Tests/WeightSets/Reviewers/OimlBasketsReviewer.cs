@@ -2,7 +2,6 @@ using System;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
 
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
 {

@@ -3,7 +3,6 @@ using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.DDD.Core.Opinions;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
-using PRIRONOR.Certificates.Shared.Domain.WeightSets.Reviewers;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightSets;
 
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers

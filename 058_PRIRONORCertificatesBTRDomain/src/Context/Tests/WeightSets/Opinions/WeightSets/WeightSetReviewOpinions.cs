@@ -1,0 +1,32 @@
+using PRIRONOR.Certificates.DDD.Core.Opinions;
+
+namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightSets
+{
+    /// <summary> Warning from OutOfCalibrationDateReviewer: the set's calibration is due today or overdue. </summary>
+    public class OutOfCalibrationDateOpinion : Opinion
+    {
+        public OutOfCalibrationDateOpinion(int daysPastCalibration, OpinionSeverity severity)
+            : base(severity, $"Calibration ended {daysPastCalibration} days ago")
+        {
+            DaysPastCalibration = daysPastCalibration;
+        }
+
+        public int DaysPastCalibration { get; }
+    }
+
+    /// <summary> Error from MostAccurateDevicesReviewer: a device reading to 6 decimals needs finer weights. </summary>
+    public class MostAccurateDevicesOpinion : Opinion
+    {
+        public MostAccurateDevicesOpinion() : base(OpinionSeverity.Error, "The weight set have to be at least M3 or F1")
+        {
+        }
+    }
+
+    /// <summary> Error from MixedWeightStandardsReviewer: a set of another standard than the sets already chosen. </summary>
+    public class MixedWeightStandardsOpinion : Opinion
+    {
+        public MixedWeightStandardsOpinion() : base(OpinionSeverity.Error, "Weight sets of different standards cannot be mixed")
+        {
+        }
+    }
+}
