@@ -10,5 +10,7 @@ namespace PRIRONOR.Certificates.FLV.Models
         InitialInspection,
         QuickInitialInspection,
         PeriodicInspection,
+        // The name the inspection frequency policy gives an initial inspection.
+        Initial = InitialInspection,
     }
 }

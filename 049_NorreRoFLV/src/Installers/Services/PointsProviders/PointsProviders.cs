@@ -2,9 +2,6 @@ using Castle.Windsor;
 using MT.CastleWindsor.Extensions;
 using NorreRo.FLV.Processes;
 using NorreRo.FLV.Services;
-using NorreRo.FLV.Services.PointsProviders;
-using NorreRo.FLV.Services.PointsProviders.ErrorOfIndicationProviders;
-using NorreRo.FLV.Services.Rules;
 
 // ReSharper disable once CheckNamespace
 namespace NorreRo.FLV.Installers.Services.PointsProviders
