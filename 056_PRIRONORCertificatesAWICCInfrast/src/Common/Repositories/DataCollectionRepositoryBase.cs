@@ -8,7 +8,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
-using PRIRONOR.Certificates.DDD.Core.Common.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories

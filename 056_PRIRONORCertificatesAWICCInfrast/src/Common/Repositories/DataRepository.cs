@@ -144,8 +144,8 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
         {
             return await TryGetFromRepositoryAsMaybe(cancellationToken)
                 .Bind(async result =>
-                    result.Match(async some => await Task.FromResult<Result<TDomainModel, IValidationState>>(some),
-                    async _ =>
+                    await result.Match(async some => await Task.FromResult<Result<TDomainModel, IValidationState>>(some),
+                    async () =>
                          await TryGetFromFile(cancellationToken)
                          .Map(data => (data != null) ? _typeMapper.Map<TDataModel, TDomainModel>(data) : default(TDomainModel))
                          .TapIf(obj => obj != null, async obj => await _domainObjectCache.AddToRepository(obj, cancellationToken)))

@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
             // either an unknown customer or a failed call; callers must check for null.
             try
             {
-                return _typeMapper.Map(_armService.GetCustomerById(customerId));
+                return _typeMapper.Map(_armService.GetCustomerById(long.Parse(customerId)));
             }
             catch (Exception)
             {
