@@ -4,7 +4,7 @@ namespace NorreRo.Dimensioning.Process.Implementation
     using System.IO;
     using System.Xml;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using NorreRo.Core.Processes;
 
