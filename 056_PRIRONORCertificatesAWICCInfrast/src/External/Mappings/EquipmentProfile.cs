@@ -3,6 +3,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.Mappings
 {
@@ -11,7 +12,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.Mappings
         public EquipmentProfile()
         {
             CreateMap<Equipment, EquipmentDto>()
-                .ForMember(d => d.Type, o => o.ResolveUsing(s => typeof(EquipmentType).GetEnumFromStringValue(s.EquipmentType.Name)));
+                .ForMember(d => d.Type, o => o.MapFrom(s => typeof(EquipmentType).GetEnumFromStringValue(s.EquipmentType.Name)));
         }
     }
 }

@@ -157,7 +157,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Mappings
                 .ForPath(dest => dest.Configuration.NumberOfLanes, opt => opt.MapFrom(src => src.NumberOfLanes))
                 .ForPath(dest => dest.Configuration.Conveyors, opt => opt.MapFrom(src => src.Conveyors))
                 .ReverseMap()
-                .ForMember(dest => dest.Conveyors, opt => opt.ResolveUsing(src => src.Configuration?.Conveyors ?? new Collection<ConveyorSpecData>()))
+                .ForMember(dest => dest.Conveyors, opt => opt.MapFrom(src => src.Configuration?.Conveyors ?? new Collection<ConveyorSpecData>()))
                 ;
 
             // Weight sets are mapped from stored records to exchange records and then to read
@@ -208,7 +208,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Mappings
             // this member fails at mapping time. Panels without questions contribute nothing to
             // the list.
             CreateMap<PerformanceVerification, PerformanceVerificationSpecData>()
-                .ForMember(d => d.Questions, o => o.ResolveUsing((s, _, __, c) =>
+                .ForMember(d => d.Questions, o => o.MapFrom((s, _, __, c) =>
                     c.Mapper.Map<PerformanceVerificationDto>(s)
                      .GetAllPanelsWithQuestions()
                      .SelectMany(x => c.Mapper.Map<IEnumerable<PerformanceVerificationQuestionSpecData>>(x))));

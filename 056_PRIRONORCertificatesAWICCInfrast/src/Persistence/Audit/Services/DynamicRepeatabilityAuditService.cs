@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit.Services
 		{
 			// Reads only the first registered storage; with none registered, FirstOrDefault yields
 			// null and the Get call throws.
-			AwiccCertificate audit = _storageRegistry.GetRegisteredResolvers<AwiccCertificate>().FirstOrDefault().Get().GetAwaiter().GetResult();
+			AwiccCertificate audit = _storageRegistry.GetRegisteredResolvers<AwiccCertificate>().FirstOrDefault().Get(CancellationToken.None).GetAwaiter().GetResult();
 			if (audit == null)
 			{
 				return false;

@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;

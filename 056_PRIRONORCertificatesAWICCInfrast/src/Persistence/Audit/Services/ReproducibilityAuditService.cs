@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using Castle.Core.Internal;
 using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
@@ -177,7 +178,7 @@ internal class ReproducibilityAuditService : IReproducibilityAuditService
         var r = _storageRegistry.GetRegisteredResolvers<AwiccCertificate>();
         // With no registered stores this is null, and the next line throws.
         var c = r.FirstOrDefault();
-        AwiccCertificate cert = c.Get().GetAwaiter().GetResult();
+        AwiccCertificate cert = c.Get(CancellationToken.None).GetAwaiter().GetResult();
 
         if (cert == null)
         {

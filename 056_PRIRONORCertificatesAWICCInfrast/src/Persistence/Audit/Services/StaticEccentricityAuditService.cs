@@ -33,7 +33,7 @@ internal class StaticEccentricityAuditService : IStaticEccentricityAuditService
         var r = _storageRegistry.GetRegisteredResolvers<AwiccCertificate>();
         var c = r.FirstOrDefault();
         // Blocks on the async read. This throws if no store is registered.
-        AwiccCertificate cert = c.Get().GetAwaiter().GetResult();
+        AwiccCertificate cert = c.Get(CancellationToken.None).GetAwaiter().GetResult();
 
         if (cert == null)
         {

@@ -26,7 +26,7 @@ internal class TestLoadCalibrationAuditService : ITestLoadCalibrationAuditServic
     {
         var r = _storageRegistry.GetRegisteredResolvers<AwiccCertificate>();
         var c = r.FirstOrDefault();
-        AwiccCertificate cert = c.Get().GetAwaiter().GetResult();
+        AwiccCertificate cert = c.Get(CancellationToken.None).GetAwaiter().GetResult();
 
         // A missing certificate, test execution or calibration list all count as no record.
         if (cert?.TestExecution?.TestLoadCalibration == null)

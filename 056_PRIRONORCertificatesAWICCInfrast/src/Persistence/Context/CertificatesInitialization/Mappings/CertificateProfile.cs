@@ -75,9 +75,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // empty columns, so a customer loaded from storage carries fixed-length lists even if
             // it was saved with fewer entries.
             CreateMap<CustomerDataModel, CertCustomer>()
-            .ForMember(dest => dest.Addresses, opt => opt.ResolveUsing(src =>
+            .ForMember(dest => dest.Addresses, opt => opt.MapFrom(src =>
                     new List<string> { src.Address1, src.Address2, src.Address3, src.Address4, src.Address5 }.AsReadOnly()))
-            .ForMember(dest => dest.Names, opt => opt.ResolveUsing(src =>
+            .ForMember(dest => dest.Names, opt => opt.MapFrom(src =>
                 new List<string> { src.Name, src.Name2, src.Name3, src.Name4 }.AsReadOnly()));
 
             // A conveyor list cannot be mapped member by member; it is built through
@@ -156,12 +156,12 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                 .ForMember(d => d.Customer, x => x.MapFrom(v => v.Customer))
                 .ForMember(d => d.CertificateCode, x => x.MapFrom(v => v.CertificateCode))
                 .ForMember(d => d.Id, x => x.MapFrom(v => v.Id))
-                .ForMember(d => d.CurrentStage, x => x.ResolveUsing((s, _, _, c) => c.Mapper.Map<string>(s.Stages.Current)))
-                .ForMember(d => d.Device, x => x.ResolveUsing((s, _, _, c) => c.Mapper.Map<DeviceDataModel>(s.Device)))
+                .ForMember(d => d.CurrentStage, x => x.MapFrom((s, _, _, c) => c.Mapper.Map<string>(s.Stages.Current)))
+                .ForMember(d => d.Device, x => x.MapFrom((s, _, _, c) => c.Mapper.Map<DeviceDataModel>(s.Device)))
                 .ForMember(d => d.FormNumbers, x => x.MapFrom(c => c.FormNumbers))
                 .ForMember(d => d.CorrectionFactorsInitialized, x => x.MapFrom(c => c.CorrectionFactorsInitialized))
                 .ReverseMap()
-                .ForMember(d => d.Stages, o => o.ResolveUsing(s => new ReloadFromStageTransitions(CertificateStage.Create(s.CurrentStage).Value)));
+                .ForMember(d => d.Stages, o => o.MapFrom(s => new ReloadFromStageTransitions(CertificateStage.Create(s.CurrentStage).Value)));
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
 
             // Projections from a certificate read only its nested summary.
             CreateMap<CertificateDataModel, CertificateSummaryDataModel>()
-                .ProjectUsing(src => src.CertificateSummary);
+                .ConvertUsing(src => src.CertificateSummary);
 
             // line below is required to include CertificateSummary into data operation
             CreateMap<Domain.Context.CertificatesSummary.Aggregates.CertificateSummary, CertificateDataModel>()

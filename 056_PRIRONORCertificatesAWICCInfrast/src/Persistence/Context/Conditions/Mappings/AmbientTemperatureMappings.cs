@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
 
             // Reading back from a certificate model just takes its nested AmbientTemperature.
             CreateMap<CertificateDataModel, AmbientTemperatureDataModel>()
-                .ProjectUsing(s => s.AmbientTemperature);
+                .ConvertUsing(s => s.AmbientTemperature);
 
             CreateMap<AmbientTemperatureDataModel, AmbientTemperature>()
                 .ForMember(d => d.Temperatures, o => o.MapFrom(s => s.Temperatures));

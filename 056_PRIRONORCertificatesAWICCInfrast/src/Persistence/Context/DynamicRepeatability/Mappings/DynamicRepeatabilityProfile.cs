@@ -92,7 +92,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Dynamic
 
             CreateMap<MethodSelectionDataModel, DynamicRepeatabilityTestMethodInfoReadModel>()
                 .ForMember(dest => dest.IndicationCollectMethod, s => s.MapFrom(src => src.TestMethods.IndicationCollectMethod))
-                .ForMember(dest => dest.StandardTolerance, s => s.ResolveUsing(src => _tolerancesMap
+                .ForMember(dest => dest.StandardTolerance, s => s.MapFrom((src, dest) => _tolerancesMap
                                                                                         .FirstOrDefault(x => x.Value.Invoke(src.TolerancesToApply))
                                                                                         .Key?.Name ?? AwiccTolerance.None.Name));
 

@@ -84,14 +84,14 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Dynamic
             CreateMap<CertificateDataModel, DynamicTestLoadDefinitionDataModel>()
                 .ForMember(dest => dest.CalibratedTestLoads,
                     opt => opt.MapFrom(src => src.DynamicReproducibilityTests.Select(c => c.TestId.ArticleId)))
-                .ProjectUsing(c => c.DynamicTestLoadDefinition);
+                .ConvertUsing(c => c.DynamicTestLoadDefinition);
             CreateMap<DynamicTestLoadDefinitionDataModel, DynamicTestLoadDefinition>()
                 .ForMember(dest => dest.Articles,
                     opt => opt.MapFrom(src => src.Articles))
                 .ReverseMap();
 
             CreateMap<CertificateDataModel, ArticleCertificateRemarksDataModel>()
-                .ProjectUsing(src => src.ArticleCertificateRemarks);
+                .ConvertUsing(src => src.ArticleCertificateRemarks);
 
             // Same pattern as the definition: only the remarks member of the certificate is set,
             // and all other members are left untouched.

@@ -171,7 +171,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Electri
             // component data straight from certificates; in-memory Map calls do not use this
             // expression.
             CreateMap<CertificateDataModel, ElectricalComponentDataModel>()
-                .ProjectUsing(s => s.ElectricalComponent);
+                .ConvertUsing(s => s.ElectricalComponent);
 
             // Lets the reverse maps turn the flat SystemControlType string back into a
             // SystemControlType value object by copying the string into Name. Without it,

@@ -27,7 +27,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MID.Map
             // Lets queries that select certificates be projected straight to their MID options
             // record.
             CreateMap<CertificateDataModel, MIDOptionsDataModel>()
-                .ProjectUsing(c => c.MIDOptions);
+                .ConvertUsing(c => c.MIDOptions);
 
             // DTOs become candidates one way only. There is no reverse mapping from the
             // candidates.
@@ -62,7 +62,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MID.Map
                .ForMember(d => d.WeighCell, o => o.MapFrom(s => s.WeighCell))
                .ForMember(d => d.Frequency, o => o.MapFrom(s => s.Frequency.Name))
                .ForMember(d => d.TemperatureLimits, o => o.MapFrom(s => s.TemperatureLimit.Name))
-               .ForMember(d => d.TareValue, o => o.ResolveUsing(
+               .ForMember(d => d.TareValue, o => o.MapFrom(
                    x =>
                    {
                        // Only the tare weight is optional: when it has no value the stored tare
@@ -76,15 +76,15 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MID.Map
                    }))
                .ForMember(d => d.MaximumWeight,
                    o =>
-                       o.ResolveUsing(
+                       o.MapFrom(
                            x => CreateNumericDataModel(x.MaximumWeight)))
                .ForMember(d => d.MinimumWeight,
                    o =>
-                       o.ResolveUsing(
+                       o.MapFrom(
                            x => CreateNumericDataModel(x.MinimumWeight)))
                .ForMember(d => d.MinWeighingCell,
                    o =>
-                       o.ResolveUsing(
+                       o.MapFrom(
                            x => CreateNumericDataModel(x.MinWeighingCell)))
                .ReverseMap();
 

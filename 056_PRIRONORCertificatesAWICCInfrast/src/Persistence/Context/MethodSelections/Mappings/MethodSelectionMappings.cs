@@ -43,7 +43,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MethodS
 
             CreateMap<MethodSelectionEssence, MethodSelectionDataModel>()
                 .ForMember(dest => dest.ServicesToPerform, x => x
-                    .ResolveUsing((src, _, members, c) =>
+                    .MapFrom((src, _, members, c) =>
                     {
                         // A fresh target is made here instead of letting AutoMapper create one, so
                         // that the calibration, legal and additional maps all fill the same
@@ -101,7 +101,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MethodS
 
             CreateMap<MethodSelectionEssence, MethodSelectionSpecData>()
                 .ForMember(dest => dest.Services, x => x
-                    .ResolveUsing((src, _, members, c) =>
+                    .MapFrom((src, _, members, c) =>
                     {
                         // Same merge as for the data model: one ServicesToPerformSpecData receives
                         // the calibration, legal and additional groups in turn, plus MID from the
@@ -444,7 +444,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MethodS
 
             // Remarks are read straight from the certificate's own member, without building a new
             // object.
-            CreateMap<CertificateDataModel, MethodSelectionCertificateRemarksDataModel>().ProjectUsing(s => s.MethodSelectionCertificateRemarks);
+            CreateMap<CertificateDataModel, MethodSelectionCertificateRemarksDataModel>().ConvertUsing(s => s.MethodSelectionCertificateRemarks);
 
             // Reason types are stored by their Name. ReverseMap relies on the string-to-reason
             // maps further down to turn each stored name back into a reason object.

@@ -21,10 +21,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.NAWICon
             // Setup and pre-test live under the certificate's control instrument section; a
             // certificate without that section projects to null rather than throwing.
             CreateMap<CertificateDataModel, NAWISetupDataModel>()
-                .ProjectUsing(c => c.NAWIControlInstrument != null ? c.NAWIControlInstrument.Setup : null);
+                .ConvertUsing(c => c.NAWIControlInstrument != null ? c.NAWIControlInstrument.Setup : null);
 
             CreateMap<CertificateDataModel, NAWIControlInstrumentPreTestDataModel>()
-                .ProjectUsing(c => c.NAWIControlInstrument != null ? c.NAWIControlInstrument.PreTest : null);
+                .ConvertUsing(c => c.NAWIControlInstrument != null ? c.NAWIControlInstrument.PreTest : null);
 
             // Writing a pre-test places it at the nested path of the certificate model; ForPath
             // creates the intermediate section when needed.

@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Perform
             // Extracts the verification section from a certificate, and it can also be used in
             // query projections.
             CreateMap<CertificateDataModel, PerformanceVerificationDataModel>()
-                .ProjectUsing(s => s.PerformanceVerification);
+                .ConvertUsing(s => s.PerformanceVerification);
 
             CreateMap<PerformanceVerificationQuestionPanelDataModel, PerformanceVerificationQuestionPanel>().ReverseMap();
 

@@ -31,13 +31,13 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
             // Pulls the maintenance section back out of a certificate, and it also works in
             // queryable projections.
             CreateMap<CertificateDataModel, PreventativeMaintenanceDataModel>()
-                .ProjectUsing(s => s.PreventativeMaintenance);
+                .ConvertUsing(s => s.PreventativeMaintenance);
 
             // Each answer value object is stored as its Name string and is rebuilt from that
             // string alone, so a Name must round-trip unchanged. Renaming an answer breaks the
             // reading of rows that hold the old name.
             CreateMap<PreventativeMaintenanceAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PreventativeMaintenanceAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                 });
 
             CreateMap<PMCareContractAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PMCareContractAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                 });
 
             CreateMap<PMListYesNoAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PMListYesNoAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -65,7 +65,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
 
 
             CreateMap<PMListFrequencyAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PMListFrequencyAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -74,7 +74,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                 });
 
             CreateMap<PMListSparePartsAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PMListSparePartsAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -83,7 +83,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                 });
 
             CreateMap<PMListUserTrainingAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PMListUserTrainingAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -92,7 +92,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                 });
 
             CreateMap<PMRecommendationsFrequencyAnswer, string>()
-                .ProjectUsing(s => s.Name);
+                .ConvertUsing(s => s.Name);
 
             CreateMap<string, PMRecommendationsFrequencyAnswer>()
                 .ForMember(d => d.Name, o =>

@@ -85,7 +85,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
 
             // A certificate record maps to its embedded test equipment record. A certificate
             // without test equipment gives null.
-            CreateMap<CertificateDataModel, TestEquipmentDataModel>().ProjectUsing(c => c.TestEquipment);
+            CreateMap<CertificateDataModel, TestEquipmentDataModel>().ConvertUsing(c => c.TestEquipment);
 
             // Only the TestEquipment member of the certificate is written. All other certificate
             // fields are ignored so they are never cleared by this map.
@@ -101,7 +101,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
                     .ForAllOtherMembers(x => x.Ignore());
 
             CreateMap<CertificateDataModel, AdditionalEquipmentSetDataModel>()
-                    .ProjectUsing(c => c.TestEquipment.AdditionalEquipment ?? null);
+                    .ConvertUsing(c => c.TestEquipment.AdditionalEquipment ?? null);
 
             // ForPath creates TestEquipment and AdditionalEquipment on the certificate when they
             // are missing. Only EquipmentSet and StoreForNextCertificate are set on them.
