@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using Castle.DynamicProxy;
+using System.Reflection;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using PRIRONOR.CastleWindsor.Extensions;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.TD.Contracts.Clients.StandIns;
+using NorreRo.Core;
+using NorreRo.Core.Processes;
+using NorreRo.Core.Processes.Implementations;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Processes;
+using PRIRONOR.Certificates.Common.Utils;
+
+namespace Classic.Tests
+{
+    /// <summary>
+    /// The program's container as Startup builds it (once per process, as the service locator allows):
+    /// the registry stand-in the application config names and the core installer, with the
+    /// technician's services, which the DSM utilities server answers, given as the signed-in technician. A classic certificate is then reached as
+    /// CertificateNavigation reaches it: its assembly's installers, its class resolved.
+    /// </summary>
+    internal static class ClassicHost
+    {
+        private sealed class SignedInTechnician : IDsmUtilitiesWrapper
+        {
+            public string GetDsmUserName() => "TECH";
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string LocalUserAppDataPath { get; } = Directory.CreateTempSubdirectory("classic").FullName;
+            public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
+            public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
+            public string LocalDataRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => LocalUserAppDataPath;
+        }
+
+        /// <summary> The technician's profile: the titrator form and guideline numbers, no logo. </summary>
+        private sealed class TechnicianProfile : IInterceptor
+        {
+            private sealed class TitratorSettings : ITitratorProjectSettings
+            {
+                public string FormVersion { get; set; } = "TF-2";
+                public string CompactGuidelineNumber { get; set; } = "GL-CO";
+                public string ExcellenceGuidelineNumber { get; set; } = "GL-EX";
+            }
+
+            private readonly TitratorSettings _titrator = new TitratorSettings();
+
+            public void Intercept(IInvocation invocation) =>
+                invocation.ReturnValue = invocation.Method.Name == "get_" + nameof(ITechnicianInfo.TitratorSettings) ? _titrator
+                    : invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        /// <summary> The host's bootstrap over the container (Startup's own also installs the WPF host, which does not load here). </summary>
+        private sealed class HostBootstrap : IBootstrap
+        {
+            public IWindsorContainer WindsorContainer { get; } = new WindsorContainer();
+            public void Register(object instance) => WindsorContainer.Register(Component.For(instance.GetType()).Instance(instance));
+            public void TryRegisterWithInterfaces(object instance, bool overwriteExisting = true, string overwriteComponentName = null) =>
+                WindsorContainer.Register(Component.For(instance.GetType().GetInterfaces()).Instance(instance).IsDefault());
+            public T Resolve<T>() => WindsorContainer.Resolve<T>();
+            public void Resolve<T>(T instance) => WindsorContainer.ResolveDependencies(instance);
+            public T TryResolve<T>() where T : class => WindsorContainer.Kernel.HasComponent(typeof(T)) ? Resolve<T>() : null;
+            public object Resolve(Type type) => WindsorContainer.Resolve(type);
+            public void Release(object instance) => WindsorContainer.Release(instance);
+            public void InstallFrom(Assembly assembly) => WindsorContainer.Install(FromAssemblyOrdered.Instance(assembly));
+            public void Dispose() => WindsorContainer.Dispose();
+        }
+
+        private static readonly Lazy<IBootstrap> Host = new Lazy<IBootstrap>(() =>
+        {
+            var bootstrap = new HostBootstrap();
+            var container = bootstrap.WindsorContainer;
+            container.AddFacility<TypedFactoryFacility>();
+            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+            container.Register(Component.For<IWindsorContainer>().Instance(container), Component.For<IBootstrap>().Instance(bootstrap),
+                Component.For<IArmService>().ImplementedBy<ArmServiceStandIn>(),
+                Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
+                Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new TechnicianProfile())));
+            WindsorServiceLocator.Setup(container);
+            MiracalServiceLocator.Init(bootstrap);
+            // What the core installer adds that a certificate needs (the installer itself scans the
+            // WPF assembly, which does not load here).
+            container.Register(Component.For<ICertificateFactory>().ImplementedBy<DefaultCertificateFactory>().LifestyleSingleton());
+            container.Install(new global::PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller());
+            return bootstrap;
+        });
+
+        public static IBootstrap Bootstrap => Host.Value;
+
+        /// <summary> The certificate assembly's installer run (the screens' assembly, scanned on Windows), the class resolved. </summary>
+        public static T Certificate<T>(IWindsorInstaller installer)
+        {
+            Bootstrap.WindsorContainer.Install(installer);
+            return (T)Bootstrap.Resolve(typeof(T));
+        }
+
+        /// <summary> Saved and read back as a resumed certificate is: through the certificate factory. </summary>
+        public static T Reloaded<T>(PRIRONOR.Certificates.Common.Models.ICertificate certificate) =>
+            (T)Bootstrap.Resolve<ICertificateFactory>().Deserialize(certificate.Serialize(), typeof(T));
+    }
+}
