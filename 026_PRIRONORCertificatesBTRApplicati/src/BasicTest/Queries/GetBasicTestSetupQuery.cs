@@ -1,10 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.BTR.Application.Common.Dto;
-using PRIRONOR.Certificates.BTR.Application.Common.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Application.Common.Extensions;
-using PRIRONOR.Certificates.Shared.Application.Contracts.Queries.Generic;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;

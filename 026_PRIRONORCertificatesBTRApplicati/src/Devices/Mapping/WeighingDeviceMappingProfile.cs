@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.BTR.Application.Devices.Mapping
                 .ForMember(t => t.SerialNumber, o => { o.MapFrom(s => s.SerialNumber); })
                 .ForMember(t => t.UnitOfMeasure, o => { o.MapFrom(s => s.UnitOfMeasure); })
                 .ForMember(t => t.AlternateModel, o => { o.MapFrom(s => s.AlternateModelName); })
-                .ForMember(t => t.Class, o => { o.ResolveUsing(s => DeviceClassConverter.Instance.ConvertToEnum(s.DeviceClass)); })
+                .ForMember(t => t.Class, o => { o.MapFrom(s => DeviceClassConverter.Instance.ConvertToEnum(s.DeviceClass)); })
                 .ForMember(t => t.Manufacturer, o => { o.MapFrom(s => s.Manufacturer); })
                 .ForMember(t => t.AssetNumber, o => { o.MapFrom(s => s.AssetNumber); })
                 .ForMember(t => t.AlternateAssetNumber, o => { o.MapFrom(s => s.AlternateAssetNumber); })

@@ -1,7 +1,6 @@
 using AutoMapper;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
 using PRIRONOR.Certificates.Shared;
-using PRIRONOR.Certificates.Shared.Application.DevicesProgress.Dto;
 
 namespace PRIRONOR.Certificates.BTR.Application.ProgressSummary.Mapping
 {

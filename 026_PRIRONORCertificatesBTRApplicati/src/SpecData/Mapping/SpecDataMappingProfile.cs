@@ -56,7 +56,7 @@ public class SpecDataMappingProfile : Profile
         // The candidate is built entirely in the constructor and every member is then ignored, so
         // AutoMapper adds nothing on top of it.
         CreateMap<BtrSpecData, BasicTestSetupCandidate>()
-            .ConstructUsing( s =>
+            .ConstructUsing( (s, _) =>
             {
                 // Taking Value assumes the spec's device id is valid; an invalid id makes this map
                 // fail instead of returning an error.

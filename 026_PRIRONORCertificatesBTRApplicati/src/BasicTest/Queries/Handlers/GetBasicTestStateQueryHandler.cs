@@ -33,7 +33,7 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.Handlers
             return await (await _testsRepository.GetDeviceTest(request.DeviceId, cancellationToken).ConfigureAwait(false))
                 .Bind<Domain.Context.Tests.DeviceTestsAggregate, (Domain.Context.Tests.DeviceTestsAggregate Tests, Domain.Context.Certificate.BtrCertificateAggregate Certificate), IValidationState>(async deviceTest => (await _certificateRepository.GetCertificate(cancellationToken).ConfigureAwait(false))
                     .Map(cert => (deviceTest, cert)))
-                .Map(x => x.Tests.State == TestState.Accepted
+                .Map(x => x.Tests.State == TestState.Finished
                     ? x.Tests.State
                     : x.Tests.Id == x.Certificate.DeviceId
                         ? default

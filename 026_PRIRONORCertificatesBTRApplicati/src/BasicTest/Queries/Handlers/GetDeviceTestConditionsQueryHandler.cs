@@ -6,7 +6,6 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.Commands;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

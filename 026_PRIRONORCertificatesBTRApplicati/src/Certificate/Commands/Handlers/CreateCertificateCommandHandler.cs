@@ -22,7 +22,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Device = PRIRONOR.Certificates.Common.ArmService.Device;
+using ArmDevice = PRIRONOR.Certificates.Common.ArmService.Device;
 using PRIRONOR.Certificates.BTR.Domain.SpecData;
 using PRIRONOR.Certificates.BTR.Application.BasicTest.Events;
 
@@ -44,7 +44,7 @@ namespace PRIRONOR.Certificates.BTR.Application.Certificate.Commands.Handlers
         private readonly ICustomerFactory _customerFactory;
         private readonly ISpecDataRepository<int, BtrSpecData> _specDataRepository;
 
-        private readonly ITypeMapper<Device, WeighingDeviceCandidate> _mapper;
+        private readonly ITypeMapper<ArmDevice, WeighingDeviceCandidate> _mapper;
         private readonly ICertificateIdValidator _certificateIdValidator;
         private readonly IDomainEventDispatcher _domainEventDispatcher;
         private readonly IApplicationEventDispatcher _applicationEventDispatcher;
@@ -59,7 +59,7 @@ namespace PRIRONOR.Certificates.BTR.Application.Certificate.Commands.Handlers
             ILogger logger,
             ICustomerFactory customerFactory,
             ISpecDataRepository<int,BtrSpecData> specDataRepository,
-            ITypeMapper<Device, WeighingDeviceCandidate> mapper,
+            ITypeMapper<ArmDevice, WeighingDeviceCandidate> mapper,
             ICertificateIdValidator certificateIdValidator,
             IDomainEventDispatcher domainEventDispatcher,
             IApplicationEventDispatcher applicationEventDispatcher,

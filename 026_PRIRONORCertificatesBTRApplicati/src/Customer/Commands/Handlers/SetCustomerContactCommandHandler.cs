@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.BTR.Domain.Context.Certificate;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
 using PRIRONOR.Certificates.Shared.Application.Customer.Commands;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.BTR.Application.Certificate.Extensions;
 
 namespace PRIRONOR.Certificates.BTR.Application.Customer.Commands.Handlers
 {

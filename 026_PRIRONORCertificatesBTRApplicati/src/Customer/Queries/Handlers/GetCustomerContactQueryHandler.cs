@@ -4,12 +4,10 @@ using System.Threading.Tasks;
 
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.BTR.Application.Certificate.Extensions;
 using PRIRONOR.Certificates.BTR.Domain.Context.Certificate;
 using PRIRONOR.Certificates.BTR.Domain.Factories;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.ValueObjects;
 using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Application.Customer.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;

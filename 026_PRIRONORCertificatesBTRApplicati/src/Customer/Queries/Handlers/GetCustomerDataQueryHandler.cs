@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.BTR.Application.Certificate.Extensions;
 using PRIRONOR.Certificates.BTR.Domain.Context.Certificate;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.BTR.Application.Device.Queries.Handlers
 
       // The DTO is always marked unlocked here. A failed lookup passes through Map unchanged,
       // keeping its validation state.
-      return device.Map(device => _mapper.Map(device).AsLockable(isLocked: false));
+      return device.Map(device => _mapper.Map(device).AsLockable(locked: false));
     }
   }
 }

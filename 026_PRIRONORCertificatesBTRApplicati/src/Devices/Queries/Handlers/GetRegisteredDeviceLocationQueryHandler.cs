@@ -40,10 +40,10 @@ namespace PRIRONOR.Certificates.BTR.Application.Devices.Queries.Handlers
 				.ConfigureAwait(false))
 				.Map(deviceTest => new DeviceLocationResponse
 				{
-					Building = deviceTest.Device.Location?.Building.AsLockable(deviceTest.IsFinished),
-					Floor = deviceTest.Device.Location?.Floor.AsLockable(deviceTest.IsFinished),
-					Room = deviceTest.Device.Location?.Room.AsLockable(deviceTest.IsFinished),
-					Notes = deviceTest.Device.Location?.Notes.AsLockable(deviceTest.IsFinished),
+					Building = (deviceTest.Device.Location?.Building).AsLockable(deviceTest.IsFinished),
+					Floor = (deviceTest.Device.Location?.Floor).AsLockable(deviceTest.IsFinished),
+					Room = (deviceTest.Device.Location?.Room).AsLockable(deviceTest.IsFinished),
+					Notes = (deviceTest.Device.Location?.Notes).AsLockable(deviceTest.IsFinished),
 					UseNotes = true
 				});
 

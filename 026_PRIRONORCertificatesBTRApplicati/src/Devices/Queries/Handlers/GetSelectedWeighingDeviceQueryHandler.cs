@@ -85,7 +85,7 @@ namespace PRIRONOR.Certificates.BTR.Application.Devices.Queries.Handlers
 			{
 				_logger.Error("Error while downloading devices", e);
 				return ResultExt.Pure<GetSelectedWeighingDevicesResponse>()
-					.AppendError(ValidationError.Create("Devices", e.Message, "DeviceDownload"));
+					.AppendError(ValidationError.Create("Devices", e.Message, "DeviceDownload", null));
 			}
 		}
 	}
