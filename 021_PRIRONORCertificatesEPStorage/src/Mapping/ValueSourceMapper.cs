@@ -24,7 +24,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
             {
                 [ValueSource.ManualInput] = Storage.Models.Common.ValueSource.ManualInput,
                 [ValueSource.DirectConn] = Storage.Models.Common.ValueSource.DirectConn,
-                [ValueSource.Import] = Storage.Models.Common.ValueSource.Import
+                [ValueSource.Import] = Storage.Models.Common.ValueSource.Import,
+                [ValueSource.System] = Storage.Models.Common.ValueSource.Auto
             });
         }
     }

@@ -10,7 +10,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.EP.Application.Customer.Events;
 using PRIRONOR.Certificates.EP.Domain.CustomerData;
-using PRIRONOR.Certificates.EP.Domain.DeviceLocation;
+using PRIRONOR.Certificates.Shared.Domain.DeviceLocation;
 using PRIRONOR.Certificates.EP.Domain.Services;
 using PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData;
 using PRIRONOR.Certificates.EP.Storage.Application.Certificate.Events;
@@ -97,7 +97,7 @@ namespace PRIRONOR.Certificates.EP.Domain
             if (State != CertificateState.Initial) throw new DomainModelException($"Certificate cannot be modified in {State} state");
             device.RequireArgument(nameof(device)).NotNull()
                 .Value.Ranges.RequireArgument(nameof(device.Ranges))
-                .ElementsMust(r => !r.CanEdit, "Verification cannot be editable");
+                .ElementsMust<IIndexableReadOnlyCollection<WeighingDeviceRangeModel>, WeighingDeviceRangeModel>(r => !r.CanEdit, "Verification cannot be editable");
             _validator.Validate(device).GetAwaiter().GetResult();
             // The handlers are detached from the replaced device. Without this, changes to the old
             // device would still be checked against this certificate and published as events.

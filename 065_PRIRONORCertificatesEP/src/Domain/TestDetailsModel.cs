@@ -24,6 +24,7 @@ using PRIRONOR.Certificates.Shared.Domain.Device;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TypeMapping;
+using DeviceDisplayMode = PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData.DeviceDisplayMode;
 
 namespace PRIRONOR.Certificates.EP.Domain
 {
@@ -67,7 +68,7 @@ namespace PRIRONOR.Certificates.EP.Domain
 
             var repeatabilityArray = repeatability as IRepeatabilityTestSetupInfo[] ?? repeatability?.ToArray() ?? Array.Empty<IRepeatabilityTestSetupInfo>();
             // The second stage is always As Left.
-            const CertificateStage stage = CertificateStage.Left;
+            const CertificateStage stage = CertificateStage.AsLeft;
 
             RepeatabilitySetupValidation(SelectedTests, repeatabilityArray, stage);
             EccentricitySetupValidation(SelectedTests, eccentricity, stage);
@@ -120,7 +121,7 @@ namespace PRIRONOR.Certificates.EP.Domain
             var repeatabilityArray = repeatability == null ? Array.Empty<IRepeatabilityTestSetupInfo>() : repeatability.ToArray();
             TestTypesValidation(testTypes);
             // With the As Found stage skipped, the first stage set up is As Left.
-            var stage = _certModel.CertificateStages.HasFlag(CertificateStages.AsFound) ? CertificateStage.Found : CertificateStage.Left;
+            var stage = _certModel.CertificateStages.HasFlag(CertificateStages.AsFound) ? CertificateStage.AsFound : CertificateStage.AsLeft;
 
             RepeatabilitySetupValidation(testTypes, repeatabilityArray, stage);
             EccentricitySetupValidation(testTypes, eccentricity, stage);
@@ -164,8 +165,8 @@ namespace PRIRONOR.Certificates.EP.Domain
                 _modelResolver.ReleaseModel(AsLeft?.RepeatabilityTests);
                 _modelResolver.ReleaseModel(AsLeft);
 
-                AsLeft = _modelResolver.ResolveTestsModel(CertificateStage.Left, SelectedTests, _timeProvider.GetCurrentDateTime(), repeatabilityArray, eccentricity, linearity, sensitivity, _dispatcher);
-                StageInitialized?.Invoke(this, new ValueChangedEventArgs<CertificateStage>(CertificateStage.Left));
+                AsLeft = _modelResolver.ResolveTestsModel(CertificateStage.AsLeft, SelectedTests, _timeProvider.GetCurrentDateTime(), repeatabilityArray, eccentricity, linearity, sensitivity, _dispatcher);
+                StageInitialized?.Invoke(this, new ValueChangedEventArgs<CertificateStage>(CertificateStage.AsLeft));
             }
             else
             {
@@ -175,8 +176,8 @@ namespace PRIRONOR.Certificates.EP.Domain
                 _modelResolver.ReleaseModel(AsFound?.RepeatabilityTests);
                 _modelResolver.ReleaseModel(AsFound);
 
-                AsFound = _modelResolver.ResolveTestsModel(CertificateStage.Found, SelectedTests, _timeProvider.GetCurrentDateTime(), repeatabilityArray, eccentricity, linearity, sensitivity, _dispatcher);
-                StageInitialized?.Invoke(this, new ValueChangedEventArgs<CertificateStage>(CertificateStage.Found));
+                AsFound = _modelResolver.ResolveTestsModel(CertificateStage.AsFound, SelectedTests, _timeProvider.GetCurrentDateTime(), repeatabilityArray, eccentricity, linearity, sensitivity, _dispatcher);
+                StageInitialized?.Invoke(this, new ValueChangedEventArgs<CertificateStage>(CertificateStage.AsFound));
             }
 
             _dispatcher.Dispatch(new FirstStageTestsToPerformSetEvent
@@ -226,14 +227,14 @@ namespace PRIRONOR.Certificates.EP.Domain
             // Specification only without As Found and Certificate only with As Found.
             switch (stage)
             {
-                case CertificateStage.Found:
-                    if (setup.Source == TestSource.Certificate)
+                case CertificateStage.AsFound:
+                    if (setup.Source == TestSource.AsFound)
                         throw new DomainValidationException("Cannot add AsFound source tests to AsFound stage");
                     break;
-                case CertificateStage.Left:
-                    if (setup.Source == TestSource.Specification && AsFound != null)
+                case CertificateStage.AsLeft:
+                    if (setup.Source == TestSource.Spec && AsFound != null)
                         throw new DomainValidationException("Cannot add linearity Spec source tests to AsLeft stage if AsFound is available");
-                    if (setup.Source == TestSource.Certificate && AsFound == null)
+                    if (setup.Source == TestSource.AsFound && AsFound == null)
                         throw new DomainValidationException("Cannot add linearity AsFound source tests to AsLeft stage if AsFound is not available");
                     break;
                 default:
@@ -264,14 +265,14 @@ namespace PRIRONOR.Certificates.EP.Domain
                 if (linearity.Points.Count < 2)
                     throw new DomainValidationException("Linearity setup contains only one point");
 
-                if (stage == CertificateStage.Left)
+                if (stage == CertificateStage.AsLeft)
                 {
                     // AsFound is dereferenced without a null check; this relies on
                     // CheckGeneralSetupValidation above having already rejected a Certificate
                     // source when AsFound is null.
-                    if (linearity.Source == TestSource.Certificate && AsFound.Linearity == null)
+                    if (linearity.Source == TestSource.AsFound && AsFound.Linearity == null)
                         throw new DomainValidationException("Cannot add linearity AsFound source, tests must have corresponding test in AsLeft stage");
-                    if (linearity.Source == TestSource.Certificate && AsFound.Linearity.TestId.Id != linearity.Id)
+                    if (linearity.Source == TestSource.AsFound && AsFound.Linearity.TestId.Id != linearity.Id)
                         throw new DomainValidationException("Cannot add linearity AsFound source, tests must have corresponding test in AsLeft stage");
                 }
             }
@@ -287,13 +288,13 @@ namespace PRIRONOR.Certificates.EP.Domain
                 if (sensitivity.Point == null)
                     throw new DomainValidationException("Sensitivity setup must contain one point");
 
-                if (stage == CertificateStage.Left)
+                if (stage == CertificateStage.AsLeft)
                 {
                     // Same reliance as linearity: a Certificate source with a null AsFound was
                     // already rejected by CheckGeneralSetupValidation.
-                    if (sensitivity.Source == TestSource.Certificate && AsFound.Sensitivity == null)
+                    if (sensitivity.Source == TestSource.AsFound && AsFound.Sensitivity == null)
                         throw new DomainValidationException("Cannot add sensitivity AsFound source, tests must have corresponding test in AsLeft stage");
-                    if (sensitivity.Source == TestSource.Certificate && AsFound.Sensitivity.TestId.Id != sensitivity.Id)
+                    if (sensitivity.Source == TestSource.AsFound && AsFound.Sensitivity.TestId.Id != sensitivity.Id)
                         throw new DomainValidationException("Cannot add sensitivity AsFound source, tests must have corresponding test in AsLeft stage");
                 }
             }
@@ -311,13 +312,13 @@ namespace PRIRONOR.Certificates.EP.Domain
 
             CheckGeneralSetupValidation(eccentricity, stage);
 
-            if (stage == CertificateStage.Left)
+            if (stage == CertificateStage.AsLeft)
             {
                 // AsFound is dereferenced without a null check; CheckGeneralSetupValidation just
                 // above has already rejected a Certificate source when AsFound is null.
-                if (eccentricity.Source == TestSource.Certificate && AsFound.Eccentricity == null)
+                if (eccentricity.Source == TestSource.AsFound && AsFound.Eccentricity == null)
                     throw new DomainValidationException("Cannot add eccentricity AsFound source, tests must have corresponding test in AsLeft stage");
-                if (eccentricity.Source == TestSource.Certificate && AsFound.Eccentricity.TestId.Id != eccentricity.Id)
+                if (eccentricity.Source == TestSource.AsFound && AsFound.Eccentricity.TestId.Id != eccentricity.Id)
                     throw new DomainValidationException("Cannot add eccentricity AsFound source tests must have corresponding test in AsLeft stage");
             }
         }
@@ -332,13 +333,13 @@ namespace PRIRONOR.Certificates.EP.Domain
 
             CheckGeneralSetupValidation(repeatability, stage);
 
-            if (stage == CertificateStage.Left)
+            if (stage == CertificateStage.AsLeft)
             {
                 // A Certificate-sourced repeatability setup must match by Id a key in
                 // AsFound.RepeatabilityTests; AsFound is non-null here because the Left stage with
                 // Certificate sources is only reached after CheckGeneralSetupValidation rejected
                 // Certificate sources when AsFound is null.
-                if (repeatability.Any(r => r.Source == TestSource.Certificate && !AsFound.RepeatabilityTests.Any(rt => rt.Key.Id == r.Id)))
+                if (repeatability.Any(r => r.Source == TestSource.AsFound && !AsFound.RepeatabilityTests.Any(rt => rt.Key.Id == r.Id)))
                     throw new DomainValidationException("Cannot add repeatability AsFound source tests must have corresponding test in AsLeft stage");
             }
 
@@ -399,9 +400,9 @@ namespace PRIRONOR.Certificates.EP.Domain
             {
                 switch (stage)
                 {
-                    case CertificateStage.Found:
+                    case CertificateStage.AsFound:
                         return AsFound;
-                    case CertificateStage.Left:
+                    case CertificateStage.AsLeft:
                         return AsLeft;
                     default:
                         throw new NotSupportedException("Not supported certificate stage");
@@ -439,14 +440,14 @@ namespace PRIRONOR.Certificates.EP.Domain
         {
             // Throwing from the handler propagates to the code that changed the display mode when
             // the certificate is not active.
-            if (_certModel.State != CertificateState.Active)
+            if (_certModel.State != CertificateState.InProgress)
                 throw new DomainModelException($"Certificate cannot be modified in {_certModel.State} state");
             _dispatcher.Dispatch(_mapper.Map<WeighingDeviceDisplayModeModel, WeighingDisplayModeChangedEvent>(DisplayMode));
         }
 
         private void DisplayModeChanging(object sender, ValueChangingEventArgs<DisplayModeArgs> e)
         {
-            if (_certModel.State != CertificateState.Active)
+            if (_certModel.State != CertificateState.InProgress)
                 throw new DomainModelException($"Certificate cannot be modified in {_certModel.State} state");
         }
     }

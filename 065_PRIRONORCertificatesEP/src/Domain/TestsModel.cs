@@ -163,7 +163,7 @@ namespace PRIRONOR.Certificates.EP.Domain
             RepeatabilityTests.Finish();
             // A result that comes from the device is taken as final and finished at once. A test
             // that is already finished is not finished twice.
-            if (Eccentricity.Source == TestSource.Device && !Eccentricity.IsFinished)
+            if (Eccentricity.Source == TestSource.Import && !Eccentricity.IsFinished)
             {
                 Eccentricity.Finish();
             }
@@ -431,7 +431,7 @@ namespace PRIRONOR.Certificates.EP.Domain
             // Only First and Second are accepted as stages.
             _stage = stage
                 .RequireArgument()
-                .In(null, CertificateStage.First, CertificateStage.Second);
+                .In(null, CertificateStage.AsFound, CertificateStage.AsLeft);
             var resolver = modelResolver ?? throw new ArgumentNullException(nameof(modelResolver));
             _dispatcher = dispatcher ?? throw new ArgumentNullException(nameof(dispatcher));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));

@@ -14,7 +14,7 @@ namespace PRIRONOR.Certificates.EP.Repositories
         /// <summary>
         /// Tests are loaded per certificate stage.
         /// </summary>
-        Task<TestsModel> GetTestsModel(CertificateStage stage, CancellationToken cancellationToken );
+        Task<TestsModel> GetTestsModel(CertificateStage stage, CancellationToken cancellationToken = default);
         /// <summary>
         /// Previews a reading candidate without storing it; null means no value could be produced.
         /// </summary>

@@ -141,7 +141,7 @@ namespace PRIRONOR.Certificates.EP.Services
             var (mode, readability) = GetDisplayMode();
             // In high-resolution mode the stored high-resolution value replaces the range's d
             // value for every range; if that value is null, Value throws.
-            return mode == DeviceDisplayMode.HighResolutionDisplayed ? readability.Value : range.DValue;
+            return mode == DeviceDisplayMode.HighResolution ? readability.Value : range.DValue;
         }
 
         public Numeric GetHighResolutionedRangeReadability(WeighingRangeId range)

@@ -6,6 +6,10 @@ namespace PRIRONOR.Certificates.Shared.Enums
     public enum ValueSource{
         ManualInput = 0,
         DirectConn = 1,
-        Import = 2
+        Import = 2,
+        /// <summary>
+        /// Set by the program itself (values it copies, recalculates or clears), not entered.
+        /// </summary>
+        System = 3
     }
 }

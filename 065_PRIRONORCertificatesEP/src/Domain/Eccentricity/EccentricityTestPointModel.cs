@@ -60,7 +60,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             }
         }
 
-        private Lockable<PlatformShape> _shape = new Lockable<PlatformShape>(PlatformShape.Circular, false);
+        private Lockable<PlatformShape> _shape = new Lockable<PlatformShape>(PlatformShape.Round, false);
         public PlatformShape Shape
         {
             get => _shape.Value;
@@ -160,7 +160,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             // This constructor accepts only a refurbish recalibration source and takes the default
             // load, so no imported or as-found data is involved.
             Source = source.RequireArgument("source")
-                .In(TestSource.RefurbishRecalibration);
+                .In(TestSource.Manual);
             PointId = TestPointId.Create(testId, 1).Value; // only one point is currently supported
 
             TestLoad = defaultTestLoadProvider.CreateDefaultLoad().GetAwaiter().GetResult();
@@ -207,7 +207,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             if (setupInfo.Point is IEccentricityImportedTestSetupPointInfo importedTest)
             {
                 Source = setupInfo.Source.RequireArgument("Source")
-                    .In(TestSource.ImportedCertificate);
+                    .In(TestSource.Import);
                 // The imported load is rounded with the same "ECCENTRICITY-TestLoad" rule
                 // UpdateLoad uses, so later equality checks compare like with like.
                 TestLoad = _loadFactory.CreateTestLoadFromWeightSets(
@@ -225,17 +225,17 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
                 // Refurbish recalibration and imported certificates are rejected here because each
                 // has its own constructor path.
                 Source = setupInfo.Source.RequireArgument("Source")
-                    .NotIn(TestSource.RefurbishRecalibration, TestSource.ImportedCertificate);
+                    .NotIn(TestSource.Manual, TestSource.Import);
 
                 // As-found points keep their used weights when the setup lists them; otherwise the
                 // load is built from the value alone.
                 TestLoad = setupInfo.Point is IEccentricityTestSetupPointAsFoundInfo asFoundPoint
                     ? _loadFactory.CreateTestLoadFromWeightSets(
                                     _roundingService.RoundValue(setupInfo.Point.Load.OriginalValue, "ECCENTRICITY-TestLoad"),
-                                    asFoundPoint.UsedWeightIds, isAsFound: true).GetAwaiter().GetResult().Value
+                                    asFoundPoint.UsedWeightIds, allowUnfilledLoad: true).GetAwaiter().GetResult().Value
                     : _loadFactory.CreateTestLoadFromWeightSets(
                                     _roundingService.RoundValue(setupInfo.Point.Load.OriginalValue, "ECCENTRICITY-TestLoad"),
-                                    isAsFound: true).GetAwaiter().GetResult().Value;
+                                    allowUnfilledLoad: true).GetAwaiter().GetResult().Value;
 
                 PopulateReadings();
             }
@@ -385,8 +385,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             // An empty weight list selects the overload without weights; validation of the weight
             // sets is suppressed for edits.
             var newTestLoad = (usedWeightIds.Any()
-                ? _loadFactory.CreateTestLoadFromWeightSets(testLoad, usedWeightIds, suppressValidation: true).GetAwaiter().GetResult()
-                : _loadFactory.CreateTestLoadFromWeightSets(testLoad, suppressValidation: true).GetAwaiter().GetResult())
+                ? _loadFactory.CreateTestLoadFromWeightSets(testLoad, usedWeightIds, allowUnfilledLoad: true).GetAwaiter().GetResult()
+                : _loadFactory.CreateTestLoadFromWeightSets(testLoad, allowUnfilledLoad: true).GetAwaiter().GetResult())
                 .Value;
 
             if (newTestLoad.Equals(TestLoad))
@@ -441,6 +441,24 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             {
                 ReadingCollection.ResetValue(reading.ReadingId, source, reason);
                 ReadingCollection.ResetConfirm(reading.ReadingId);
+            }
+        }
+
+        private void OnReadingValueChanged(object sender,
+            ValueChangedEventArgs<(RangedNumeric? Value, ValueSource ValueSource, ValueChangeReason ChangeReason, ChangeType ChangeType)> args)
+        {
+            if (!(sender is EccentricityTestReadingValue))
+            {
+                throw new InvalidOperationException();
+            }
+            // The maximum deviation moves with every reading, so the tolerance and result follow it.
+            CalculateValues();
+            // A reading the technician enters freezes the setup; readings the setup itself changes
+            // (load, tare or shape) and copies of the center value do not.
+            if (!args.Value.ChangeReason.IsValueChangeIgnoreReason()
+                && !args.Value.ChangeReason.In(ValueChangeReason.UpdatedBySetup, ValueChangeReason.ShapeChanged))
+            {
+                LockSetup();
             }
         }
 

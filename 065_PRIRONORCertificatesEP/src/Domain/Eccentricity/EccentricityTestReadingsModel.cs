@@ -239,7 +239,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
                                 Indication = r.Value,
                                 Deviation = r.Deviation,
                                 ChangeSource = ValueSource.System,
-                                ChangeReason = ValueChangeReason.EccentricityReadingsUpdated
+                                ChangeReason = ValueChangeReason.UpdatedBySetup
                             })
                     .ToList()
                     .AsReadOnly(),
@@ -250,7 +250,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
 
             foreach (var key in Readings.Keys.OrderBy(r => r.ReadingNo))
             {
-                ValueChanged?.Invoke(Readings[key], (Readings[key].Value, ValueSource.System, ValueChangeReason.EccentricityReadingsUpdated, ChangeType.ValueSet).CreateChangedEventArgs());
+                ValueChanged?.Invoke(Readings[key], (Readings[key].Value, ValueSource.System, ValueChangeReason.UpdatedBySetup, ChangeType.Changed).CreateChangedEventArgs());
             }
         }
 
@@ -291,7 +291,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
 
             foreach (var value in Readings.Values)
             {
-                ValueChanged?.Invoke(value, (value.Value, ValueSource.System, changeReason, ChangeType.ValueSet).CreateChangedEventArgs());
+                ValueChanged?.Invoke(value, (value.Value, ValueSource.System, changeReason, ChangeType.Changed).CreateChangedEventArgs());
             }
         }
 
@@ -322,7 +322,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             {
                 ReadingId = r,
                 ChangeSource = ValueSource.System,
-                ChangeReason = ValueChangeReason.EccentricityReadingsRemovedByShapeChange
+                ChangeReason = ValueChangeReason.ShapeChanged
             }).ToList();
 
             // The max deviation is recalculated before the removed and added events are sent, so
@@ -340,7 +340,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
 
                 foreach (var reading in removedReadings)
                 {
-                    ValueChanged?.Invoke(oldReadings[reading.ReadingId], (oldReadings[reading.ReadingId].Value, reading.ChangeSource, reading.ChangeReason, ChangeType.ValueRemoved).CreateChangedEventArgs());
+                    ValueChanged?.Invoke(oldReadings[reading.ReadingId], (oldReadings[reading.ReadingId].Value, reading.ChangeSource, reading.ChangeReason, ChangeType.Removed).CreateChangedEventArgs());
                 }
             }
 
@@ -352,7 +352,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
                 Indication = Readings[r].Value,
                 Deviation = Readings[r].Deviation,
                 ChangeSource = ValueSource.System,
-                ChangeReason = ValueChangeReason.EccentricityReadingsRemovedByShapeChange
+                ChangeReason = ValueChangeReason.ShapeChanged
             }).ToList();
 
             if (addedReadings.Count > 0)
@@ -366,7 +366,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
 
                 foreach (var reading in addedReadings)
                 {
-                    ValueChanged?.Invoke(Readings[reading.ReadingId], (Readings[reading.ReadingId].Value, reading.ChangeSource, reading.ChangeReason, ChangeType.ValueAdded).CreateChangedEventArgs());
+                    ValueChanged?.Invoke(Readings[reading.ReadingId], (Readings[reading.ReadingId].Value, reading.ChangeSource, reading.ChangeReason, ChangeType.Added).CreateChangedEventArgs());
                 }
             }
         }
@@ -458,7 +458,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             // The timestamp stays null only for a reading that is not yet confirmed when the
             // reason is an ignore reason, a cancellation reason or a shape-change removal; in
             // every other case the reading is confirmed at the end of this call.
-            var confirmationTimeStamp = !IsConfirmed(readingId) && (changeReason.IsValueChangeIgnoreReason() || changeReason.IsTestCancellationReason() || changeReason == ValueChangeReason.EccentricityReadingsRemovedByShapeChange)
+            var confirmationTimeStamp = !IsConfirmed(readingId) && (changeReason.IsValueChangeIgnoreReason() || changeReason.IsTestCancellationReason() || changeReason == ValueChangeReason.ShapeChanged)
                 ? (DateTimeOffset?)null
                 : (DateTimeOffset?)_timeProvider.GetCurrentDateTime();
 
@@ -471,13 +471,13 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             Readings[readingId] = reading;
             CalculateMaxDeviation();
 
-            ValueChanged?.Invoke(reading, (reading.Value, source, changeReason, ChangeType.ValueSet).CreateChangedEventArgs());
+            ValueChanged?.Invoke(reading, (reading.Value, source, changeReason, ChangeType.Changed).CreateChangedEventArgs());
 
             if (!changeReason.IsTestCancellationReason())
             {
                 // If the center value changes while no other reading has been confirmed yet, the
                 // center value is copied into all the other readings. Each recursive call uses
-                // ValueChangeReason.General, which is not a cancellation reason, so it can confirm
+                // ValueChangeReason.ReadingCopy, which is not a cancellation reason, so it can confirm
                 // that reading.
                 if (readingId == _centerReadingId && Keys.Where(x => x != _centerReadingId).All(y => !IsConfirmed(y)))
                 {
@@ -485,7 +485,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
                     {
                         if (r != readingId)
                         {
-                            UpdateValue(r, (decimal)reading.Value.Value, reading.Value.Value.RangeId, source, ValueChangeReason.General);
+                            UpdateValue(r, (decimal)reading.Value.Value, reading.Value.Value.RangeId, source, ValueChangeReason.ReadingCopy);
                         }
                     }
                 }

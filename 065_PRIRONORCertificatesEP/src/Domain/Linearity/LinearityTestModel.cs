@@ -129,7 +129,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
             _maxCapacity = new Numeric();
 
             testDto.Points.RequireArgument(nameof(testDto.Points))
-                .MustHaveElementsInRange(MinimumNumberOfPoints, MaximumNumberOfPoints);
+                .MustHaveElementsInRange<LinearityTestPointDto[], LinearityTestPointDto>(MinimumNumberOfPoints, MaximumNumberOfPoints);
 
             // Point numbers must run 1..n in array order, matching the position of each DTO. A
             // gap, duplicate or reordering fails validation.
@@ -279,7 +279,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
         
             // Only setups sourced from the database are finished on construction. Other sources
             // stay editable.
-            if (_source == TestSource.Database)
+            if (_source == TestSource.Import)
             {
                 Finish();
             }
@@ -319,8 +319,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
                     removed.Add(new LinearityTestPointRemovedDto
                     {
                         PointId = pt.PointId,
-                        ChangeReason = ValueChangeReason.SetupChanged,
-                        ChangeSource = ValueSource.None
+                        ChangeReason = ValueChangeReason.UpdatedBySetup,
+                        ChangeSource = ValueSource.System
                     });
                 }
             }
@@ -475,7 +475,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
                 // is left as is.
                 if (point.Reading?.IsConfirmed ?? false)
                 {
-                    point.ResetReading(ValueSource.None, context);
+                    point.ResetReading(ValueSource.System, context);
                 }
             }
         }

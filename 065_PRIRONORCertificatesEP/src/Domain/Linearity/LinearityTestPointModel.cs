@@ -180,7 +180,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             CanEdit = true;
             // This constructor accepts only an as-found source.
             Source = source.RequireArgument(nameof(source))
-                .In(TestSource.Asfound);
+                .In(TestSource.AsFound);
 
             PointId = TestPointId
                 .Create(
@@ -252,7 +252,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             // Imported points must have an Imported source, take their reading from the setup and
             // are locked at once.
             if (pointSetupInfo is ILinearityImportedTestSetupPointInfo importedPoint) {
-                Source = source.RequireArgument(nameof(source)).In(TestSource.Imported);
+                Source = source.RequireArgument(nameof(source)).In(TestSource.Import);
                 var result = _loadFactory.CreateTestLoadFromWeightSets(
                         _roundingService.RoundValue(importedPoint.TestLoad.TestLoadValue.OriginalValue, NumericTypeKinds.LinearityTestLoad),
                         importedPoint.TestLoad.UsedWeightIds,
@@ -267,7 +267,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             }
             else {
                 // Non-imported points may have neither an Imported nor an as-found source.
-                Source = source.RequireArgument(nameof(source)).NotIn(TestSource.Imported, TestSource.Asfound);
+                Source = source.RequireArgument(nameof(source)).NotIn(TestSource.Import, TestSource.AsFound);
 
                 // As-found setup points build the load from their listed weights; other points let
                 // the factory choose without a weight list.
@@ -411,7 +411,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
                 recalculatedCmv,
                 null,
                 Tare,
-                reason: reason);
+                ValueSource.System,
+                changeReason: reason);
             // Recalculation runs after the reading update so deviation, tolerance and result use
             // the new load, and this pass dispatches its change events.
             CalculateValues();
@@ -462,7 +463,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             // This nested UpdateLoad is marked CalculatedBySystem so that the reading change it
             // causes does not lock the setup.
             if (newCmv != TestLoad.Cmv)
-                UpdateLoad(TestLoad.TestLoadValue.OriginalValue, TestLoad.UsedWeightIds, ValueChangeReason.CalculatedBySystem);
+                UpdateLoad(TestLoad.TestLoadValue.OriginalValue, TestLoad.UsedWeightIds, ValueChangeReason.Rounding);
 
             CalculateValues();
         }
@@ -476,8 +477,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
                 (decimal)Reading.OriginalValue,
                 null,
                 Tare,
-                valueSource: source,
-                reason: reason);
+                source: source,
+                changeReason: reason);
             Reading.ResetConfirm();
         }
 
@@ -494,7 +495,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             // Manual or other user-driven reading changes freeze the setup, so load and tare can
             // no longer be edited once a real reading exists.
             if (!args.Value.Item3.In(ValueChangeReason.UpdatedBySetup,
-                ValueChangeReason.CalculatedBySystem)) {
+                ValueChangeReason.Rounding)) {
                 LockSetup();
             }
         }

@@ -202,7 +202,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
         /// Re-rounds the current value under the new tare. Passing a null range lets the rounding
         /// service choose the range.
         /// </summary>
-        internal void TareUpdated(RangedNumeric? tare, ValueSource source, ValueChangeReason changeReason)
+        internal void TareUpdated(RangedNumeric? tare, ValueSource source = ValueSource.System, ValueChangeReason changeReason = ValueChangeReason.TareChanged)
         {
             ValidateLocked();
 

@@ -111,7 +111,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             test.Finished += TestFinished;
             // Only Auto points, and Import points in As Left, are watched for smallest net weight
             // changes, because only those can later be separated.
-            if (test.Point.Source == TestSource.Auto || (_stage == CertificateStage.AsLeft && test.Point.Source == TestSource.Import))
+            if (test.Point.Source == TestSource.AsFound || (_stage == CertificateStage.AsLeft && test.Point.Source == TestSource.Import))
             {
                 test.Point.SmallestNetWeightChanged += Point_SmallestNetWeightChanged;
             }
@@ -133,7 +133,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             var testPoint = (RepeatabilityTestPointModel)sender;
             var testModel = this[testPoint.PointId.TestId];
             //only available for As Left tests and imported ones
-            if (testModel?.Point.Source != TestSource.Auto && testModel?.Point.Source != TestSource.Import)
+            if (testModel?.Point.Source != TestSource.AsFound && testModel?.Point.Source != TestSource.Import)
             {
                 testPoint.SmallestNetWeightChanged -= Point_SmallestNetWeightChanged;
                 return;
@@ -551,7 +551,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             // Precedence: && binds tighter than ||, so this rejects any stage other than As Left,
             // and in As Left any source other than Auto or Import.
-            if (_stage != CertificateStage.AsLeft || test.Point.Source != TestSource.Auto && test.Point.Source != TestSource.Import)
+            if (_stage != CertificateStage.AsLeft || test.Point.Source != TestSource.AsFound && test.Point.Source != TestSource.Import)
             {
                 throw new DomainValidationException($"Separation is only supported on As Left test defined from As Found, or Import source");
             }

@@ -123,7 +123,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             TestId = testId.RequireArgument(nameof(testId)).MustNot(id => id.Id == Guid.Empty, "Id cannot be empty");
             // Any other source value is rejected here, before the point is built.
-            _source = source.RequireArgument(nameof(source)).In(null, TestSource.Converted);
+            _source = source.RequireArgument(nameof(source)).In(null, TestSource.Manual);
 
             Point = new RepeatabilityTestPointModel(
                 TestId,
@@ -217,7 +217,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             // An Import source is kept, and an As Found source becomes Converted.
             if (_source != TestSource.Import)
-                _source = TestSource.Converted;
+                _source = TestSource.Manual;
 
             // The point must get the new id and source before the DTO is mapped, so the event
             // carries consistent data.
@@ -308,7 +308,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             ValidateFinished();
             // The service comes from the factory and is handed back through Release after use.
             var setupService = _unlockEvaluatingServiceFactory.CreateSetupService<RepeatabilityTestPointModel>();
-            Point.ResetReadings(ValueSource.AsEntered, context);
+            Point.ResetReadings(ValueSource.ManualInput, context);
             // For As Found points the setup stays locked; only the readings are reset.
             if (Point.Source != TestSource.AsFound)
                 Point.UnlockSetup(setupService);

@@ -26,7 +26,7 @@ using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TypeMapping;
-using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent.ValidationExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 
 namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 {
@@ -144,7 +144,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             // Tare is assigned before building the test load and readings, because both take it as
             // input.
             Tare = pointDto.Tare;
-            RequireArgument(pointDto.SmallestNetWeight.Value.OriginalValue, nameof(pointDto.SmallestNetWeight)).Must(x => x > 0, "Smallest net weight must be higher than zero");
+            ValidationExtensions.RequireArgument(pointDto.SmallestNetWeight.Value.OriginalValue, nameof(pointDto.SmallestNetWeight)).Must(x => x > 0, "Smallest net weight must be higher than zero");
             SmallestNetWeight = pointDto.SmallestNetWeight;
             Source = pointDto.Source;
 
@@ -221,11 +221,11 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             if (smallestNetWeight.HasValue)
             {
                 // A smallest net weight, when given, must be above zero. A missing one stays null.
-                RequireArgument(smallestNetWeight, nameof(smallestNetWeight)).Must(x => x > 0, "Smallest net weight must be higher than zero");
+                ValidationExtensions.RequireArgument(smallestNetWeight, nameof(smallestNetWeight)).Must(x => x > 0, "Smallest net weight must be higher than zero");
                 SmallestNetWeight = _roundingService.RoundValue(smallestNetWeight.Value.OriginalValue, Tare.GetValueOrDefault().OriginalValue, "GENERAL-SmallestNetWeight");
             }
 
-            Source = RequireArgument(source, nameof(source)).In(TestSource.Manual);
+            Source = ValidationExtensions.RequireArgument(source, nameof(source)).In(TestSource.Manual);
 
             PointId = TestPointId.Create(testId, 1).Value;
 
@@ -293,8 +293,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             if (pointSetupInfo is IRepeatabilityImportedTestSetupPointInfo importedPointSetupInfo)
             {
-                Source = RequireArgument(source, nameof(source))
-                         .In(TestSource.Imported);
+                Source = ValidationExtensions.RequireArgument(source, nameof(source))
+                         .In(TestSource.Import);
 
                 TestLoad = _loadFactory
                            .CreateTestLoadFromWeightSets(
@@ -313,8 +313,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             }
             else
             {
-                Source = RequireArgument(source, nameof(source))
-                         .NotIn(TestSource.Imported, TestSource.Manual);
+                Source = ValidationExtensions.RequireArgument(source, nameof(source))
+                         .NotIn(TestSource.Import, TestSource.Manual);
                 
                 if (pointSetupInfo is IRepeatabilityTestSetupPointAsFoundInfo asFoundInfo)
                 {
@@ -349,13 +349,13 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             {
                 throw new DomainValidationException("Separation can be made only on As Left test");
             }
-            if (Source != TestSource.AsFound && Source != TestSource.Automatic)
+            if (Source != TestSource.AsFound && Source != TestSource.Import)
             {
                 throw new DomainValidationException("Separation can be made only on As Left test connected with As Found or when SNW changes during AL testing when data was imported from ACC.");
             }
             // When the smallest net weight is not editable and the source is not Automatic,
             // separation needs an unlocked setup.
-            if (!_technicianInfo.PharmaSettings.EditableSmallestNetWeight && Source != TestSource.Automatic)
+            if (!_technicianInfo.PharmaSettings.EditableSmallestNetWeight && Source != TestSource.Import)
             {
                 ValidateSetupLocked();
             }
@@ -435,7 +435,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             // The array must hold exactly ten readings, and element i-1 must carry reading number
             // i. For example, [1..10] is accepted, while a swapped pair throws.
-            RequireArgument(readings.Length).EqualTo(NumberOfReadings);
+            ValidationExtensions.RequireArgument(readings.Length).EqualTo(NumberOfReadings);
 
             foreach (var reading in Readings.Values)
             {
@@ -448,7 +448,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             for (int i = 1; i <= NumberOfReadings; i++)
             {
                 var readingDto = readings[i - 1];
-                RequireArgument(readingDto.ReadingId.ReadingNo).EqualTo(i);
+                ValidationExtensions.RequireArgument(readingDto.ReadingId.ReadingNo).EqualTo(i);
 
                 var readingModel = new RepeatabilityTestReadingModel(readingDto, _roundingService, _dispatcher, _timeProvider);
 
@@ -513,7 +513,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             _testLoad.ThrowIfLockedAsModification();
             // The test load must be strictly positive. Zero or a negative value throws before
             // anything is rounded.
-            RequireArgument(testLoadValue).GreaterThan(0);
+            ValidationExtensions.RequireArgument(testLoadValue).GreaterThan(0);
 
             RangedNumeric newTestLoad = _roundingService.RoundValue(testLoadValue, "GENERAL-TestLoad");
             // An empty weight list picks the overload without weight ids. A null list throws from
@@ -539,7 +539,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             TestLoad = newTestLoadResult.Value;
 
-            var testLoadDto = _mapper.Map<TestLoadDto>(TestLoad);
+            var testLoadDto = _mapper.Map<ITestLoad, TestLoadDto>(TestLoad);
             testLoadDto.TestLoad = _roundingService.RoundValue(TestLoad.TestLoadValue.OriginalValue, "GENERAL-TestLoad");
 
             _dispatcher.Dispatch(
@@ -558,10 +558,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             Readings.Values.Single(r => r.ReadingId.ReadingNo == 1).UpdateValue(
                 reading105PercentOfMaxCapacity,
-                rangeId: null,
+                range: null,
                 Tare,
-                source: ValueSource.AutoEntry,
-                reason: reason
+                source: ValueSource.System,
+                changeReason: reason
                 );
 
             CalculateValues();
@@ -574,7 +574,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
 
             if (tareValue.HasValue)
             {
-                RequireArgument(tareValue.Value.OriginalValue, nameof(tareValue)).GreaterOrEqualTo(0);
+                ValidationExtensions.RequireArgument(tareValue.Value.OriginalValue, nameof(tareValue)).GreaterOrEqualTo(0);
             }
 
             RangedNumeric? newTare = tareValue.HasValue ? _roundingService.RoundValue(tareValue.Value.OriginalValue, "GENERAL-Tare") : null;
@@ -608,10 +608,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
                 {
                     reading.UpdateValue(
                         reading.Value.OriginalValue,
-                        rangeId: null,
+                        range: null,
                         Tare,
-                        source: ValueSource.AutoEntry,
-                        reason: ValueChangeReason.UpdateTareValue
+                        source: ValueSource.System,
+                        changeReason: ValueChangeReason.TareChanged
                         );
                 }
                 CalculateValues();
@@ -660,7 +660,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             // When the technician settings allow editing the smallest net weight, or the source is
             // Automatic, the value may change after the setup lock. Only the whole-point lock
             // still applies.
-            if (!_technicianInfo.PharmaSettings.EditableSmallestNetWeight && Source != TestSource.Automatic)
+            if (!_technicianInfo.PharmaSettings.EditableSmallestNetWeight && Source != TestSource.Import)
             {
                 ValidateSetupLocked();
             }
@@ -700,7 +700,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             {
                 // Each reading is set back to its OriginalValue and unconfirmed, so confirmations
                 // must be made again.
-                reading.UpdateValue((decimal)reading.OriginalValue, rangeId: null, Tare, source: source, reason: reason);
+                reading.UpdateValue((decimal)reading.OriginalValue, range: null, Tare, source: source, changeReason: reason);
                 reading.ResetConfirm();
             }
         }
@@ -757,7 +757,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
                     if (readingId != reading.ReadingId)
                     {
                         Readings[readingId]
-                            .UpdateValue((decimal)args.Value.Value, args.Value.Value.RangeId, Tare, args.Value.Source, ValueChangeReason.ResetByPreloadChange);
+                            .UpdateValue((decimal)args.Value.Value, args.Value.Value.RangeId, Tare, args.Value.Source, ValueChangeReason.ReadingCopy);
                     }
                 }
             }

@@ -132,7 +132,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity
 			CalculateResult(false);
 			// Imported tests carry a final reading, so they are finished and locked at once. Other
 			// setup sources stay open for measurement.
-			if (source == TestSource.Imported) { Finish(); }
+			if (source == TestSource.Import) { Finish(); }
 		}
 
 		internal SensitivityTestModel(
@@ -155,7 +155,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity
 				calculationService1, roundingService1, loadFactory1);
 			var source = setupInfo.Source;
 			CalculateResult(false);
-			if (source == TestSource.Imported) { Finish(); }
+			if (source == TestSource.Import) { Finish(); }
 		}
 
 		/// <summary>
@@ -214,7 +214,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity
 		public void Restart(ValueChangeReason context)
 		{
 			ValidateFinished();
-			Point.ResetReading(ValueSource.Manual, context);
+			Point.ResetReading(ValueSource.ManualInput, context);
 		}
 
 		private void ValidateFinished()

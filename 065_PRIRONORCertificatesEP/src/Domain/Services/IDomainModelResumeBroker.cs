@@ -17,8 +17,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Services
 	{
 		void ChangeCalibrationDate(TestsModel model, DateTimeOffset calibrationDate);
 		void AddRepeatabilityTest(TestsModel model, RepeatabilityTestDto testDto, IAnyEventDispatcher dispatcher);
-		Task AddLinearityTest(TestsModel model, LinearityTestDto testDto, IAnyEventDispatcher dispatcher, CancellationToken cancellationToken);
-		Task AddSensitivityTest(TestsModel model, SensitivityTestDto testDto, IAnyEventDispatcher dispatcher, CancellationToken cancellationToken);
-		Task AddEccentricityTest(TestsModel model, EccentricityTestDto testDto, IAnyEventDispatcher dispatcher, CancellationToken cancellationToken);
+		Task AddLinearityTest(TestsModel model, LinearityTestDto testDto, IAnyEventDispatcher dispatcher, CancellationToken cancellationToken = default);
+		Task AddSensitivityTest(TestsModel model, SensitivityTestDto testDto, IAnyEventDispatcher dispatcher, CancellationToken cancellationToken = default);
+		Task AddEccentricityTest(TestsModel model, EccentricityTestDto testDto, IAnyEventDispatcher dispatcher, CancellationToken cancellationToken = default);
 	}
 }

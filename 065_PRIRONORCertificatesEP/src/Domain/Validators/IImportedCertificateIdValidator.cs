@@ -16,6 +16,6 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators
         /// <summary>
         /// Signals failure through the returned task rather than a result value.
         /// </summary>
-        Task Validate(string entity, CancellationToken cancellationToken);
+        Task Validate(string entity, CancellationToken cancellationToken = default);
     }
 }

@@ -453,7 +453,7 @@ namespace PRIRONOR.Certificates.EP.Models.Mapping
             {
                 case DeviceDisplayMode.Normal:
                     return DeviceDisplayModeSpec.Normal;
-                case DeviceDisplayMode.HighRes:
+                case DeviceDisplayMode.HighResolution:
                     return DeviceDisplayModeSpec.HighRes;
                 default:
                     throw new NotSupportedException();
@@ -474,7 +474,7 @@ namespace PRIRONOR.Certificates.EP.Models.Mapping
                 case DeviceDisplayModeSpec.Normal:
                     return DeviceDisplayMode.Normal;
                 case DeviceDisplayModeSpec.HighRes:
-                    return DeviceDisplayMode.HighRes;
+                    return DeviceDisplayMode.HighResolution;
                 default:
                     throw new NotSupportedException();
             }

@@ -47,7 +47,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Factories.Impl
                 armDevice.Customer.ProposedChange?.Address5 ?? armDevice.Customer.Address5
             });
 
-            var customerModel = new CustomerModel(armDevice.CustomerId, customerNameLines,
+            var customerModel = new CustomerModel(armDevice.CustomerId.ToString(), customerNameLines,
                 addressLines,
                 armDevice.Customer.ProposedChange?.City ?? armDevice.Customer.City,
                 armDevice.Customer.ProposedChange?.PostalCode ?? armDevice.Customer.PostalCode,

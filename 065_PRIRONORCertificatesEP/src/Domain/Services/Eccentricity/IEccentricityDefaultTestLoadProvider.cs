@@ -9,6 +9,6 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Eccentricity
     /// </summary>
     public interface IEccentricityDefaultTestLoadProvider
     {
-        Task<ITestLoad> CreateDefaultLoad(CancellationToken cancellationToken);
+        Task<ITestLoad> CreateDefaultLoad(CancellationToken cancellationToken = default);
     }
 }

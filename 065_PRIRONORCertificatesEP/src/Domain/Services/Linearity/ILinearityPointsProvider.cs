@@ -11,6 +11,6 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Linearity
 	public interface ILinearityPointsProvider
 	{
 		Task<IEnumerable<ITestLoad>> CreateLinearityPoints(int numberOfPoints, CancellationToken cancellationToken);
-		Task<ITestLoad> CreateSensitivityPoint(CancellationToken cancellationToken);
+		Task<ITestLoad> CreateSensitivityPoint(CancellationToken cancellationToken = default);
 	}
 }

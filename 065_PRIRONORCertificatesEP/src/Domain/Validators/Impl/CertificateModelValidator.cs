@@ -25,7 +25,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 
 			// When opened, only the stages flagged on the certificate are required; an unflagged
 			// stage is not checked at all.
-			if (entity.Item2 == CertificateState.Opened)
+			if (entity.Item2 == CertificateState.Finished)
 			{
 				//Validate As Found
 				if (entity.Item1.CertificateStages.HasFlag(CertificateStages.AsFound))
@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 					}
 				}
 			}
-			else if (entity.Item2 == CertificateState.AsFound)
+			else if (entity.Item2 == CertificateState.Suspended)
 			{
 				//Validate As Found
 				if (entity.Item1.Tests.AsFound is null)

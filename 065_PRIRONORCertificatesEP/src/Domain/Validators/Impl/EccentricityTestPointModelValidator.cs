@@ -51,15 +51,15 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 				.NotIn(Position.None);
 
 			entity.Shape.RequireArgument(nameof(entity.Shape))
-				.NotIn(PlatformShape.Unknown);
+				.NotIn(PlatformShape.None);
 
 			// Each shape needs a fixed reading count: square and plus 5, X 4, one-dimensional 3.
 			var expReadingCount = entity.Shape switch
 			{
-				PlatformShape.Square => 5,
-				PlatformShape.Plus => 5,
-				PlatformShape.X => 4,
-				PlatformShape.OneDimensional => 3,
+				PlatformShape.Round => 5,
+				PlatformShape.Rectangular => 5,
+				PlatformShape.Triangular => 4,
+				PlatformShape.Long => 3,
 				_ => throw new DomainValidationException($"Incorrect platform shape {entity.Shape}")
 			};
 

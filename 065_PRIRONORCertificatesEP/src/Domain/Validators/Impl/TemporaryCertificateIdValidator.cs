@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
                     .Errors)
                 .AppendErrors(ValidationExtensions
                     .RequireArgument(split, nameof(certificateId), false)
-                    .MustHaveExactlyElements(4)
+                    .MustHaveExactlyElements<string[], string>(4)
                     .Must(tokens => string.Equals(tokens[0], technician, StringComparison.OrdinalIgnoreCase),
                         $"Incorrect technician id Certificate Id: {certificateId}")
                     .Must(tokens => tokens[1].Length == 3 && int.TryParse(tokens[1], out _),

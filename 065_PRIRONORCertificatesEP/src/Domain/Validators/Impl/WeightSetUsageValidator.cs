@@ -98,15 +98,15 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
                         }
 
                         break;
-                    case WeightSetType.NTEP:
+                    case WeightSetType.ASTM:
                         // NTEP classes are checked against NTEP_III and NTEP_IIII, but the
                         // messages name the OIML classes E2 and F1.
-                        if (precision >= 6 && precision <= 7 && !WeightSetClasses.IsBetterOrEqualThan(weigthUsage.WeightSet.Class, WeightSetClass.NTEP_III))
+                        if (precision >= 6 && precision <= 7 && !WeightSetClasses.IsBetterOrEqualThan(weigthUsage.WeightSet.Class, WeightSetClass.Astm1))
                         {
                             throw new DomainValidationException("Class E2 or better is necessary");
                         }
 
-                        if (precision >= 4 && precision <= 5 && !WeightSetClasses.IsBetterOrEqualThan(weigthUsage.WeightSet.Class, WeightSetClass.NTEP_IIII))
+                        if (precision >= 4 && precision <= 5 && !WeightSetClasses.IsBetterOrEqualThan(weigthUsage.WeightSet.Class, WeightSetClass.Astm4))
                         {
                             throw new DomainValidationException("Class F1 or better is necessary");
                         }

@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.EP.Domain.WeightSets.Reviewers
         /// pass without the opinion.
         /// </summary>
         public AccurateDevicesReviewer(IWeighingDeviceRepository deviceRepository)
-            : base(deviceRepository, 4, WeightSetClass.E2, WeightSetClass.Ax, new AccurateDevicesOpinion())
+            : base(deviceRepository, 4, WeightSetClass.E2, WeightSetClass.Astm1, new AccurateDevicesOpinion())
         { }
     }
 }

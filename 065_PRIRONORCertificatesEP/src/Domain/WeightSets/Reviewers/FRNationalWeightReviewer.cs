@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.EP.Domain.WeightSets.Reviewers
         {
             if (context == null) throw new ArgumentNullException(nameof(context));
             // Only sets of type Frn are reported; every other type gives no opinion.
-            if (context.Type != WeightSetType.Frn)
+            if (context.Type != WeightSetType.FR_NATIONAL_WEIGHT)
             {
                 return null;
             }

@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.EP.Domain.WeightSets.Reviewers
         /// pass without the opinion.
         /// </summary>
         public MostAccurateDevicesReviewer(IWeighingDeviceRepository deviceRepository)
-            : base(deviceRepository, 6, WeightSetClass.E1, WeightSetClass.X, new MostAccurateDevicesOpinion())
+            : base(deviceRepository, 6, WeightSetClass.E1, WeightSetClass.Astm0, new MostAccurateDevicesOpinion())
         { }
     }
 }

@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.EP.Domain.WeightSets.Reviewers
         {
             if (context == null) throw new ArgumentNullException(nameof(context));
             // Only sets of type Nistf are reported.
-            if (context.Type != WeightSetType.Nistf)
+            if (context.Type != WeightSetType.NIST)
             {
                 return null;
             }

@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.EP.Domain.WeightSets.Reviewers
         {
             if (context == null) throw new ArgumentNullException(nameof(context));
             // Only sets of type Oiml are reported.
-            if (context.Type != WeightSetType.Oiml)
+            if (context.Type != WeightSetType.OIML_WEIGHT_BASKET)
             {
                 return null;
             }

@@ -150,7 +150,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl
                 {
                     CertificateId = t.CertificateId,
                     Id = t.Id,
-                    Source = TestSource.FromLinearity,
+                    Source = TestSource.Import,
                     Point = new LinearityTestSetupPointDto
                     {
                         Tare = point.Tare,

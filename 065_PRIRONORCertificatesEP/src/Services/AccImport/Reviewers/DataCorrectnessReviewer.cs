@@ -37,8 +37,8 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
 			try
 			{
 				// Blocks on the async check because ExpressOpinion is synchronous.
-				_accImportService.CheckTestSetups(context.CertificateId, CertificateStage.YearTwo, CancellationToken.None).GetAwaiter().GetResult();
-				_accImportService.CheckTestSetups(context.CertificateId, CertificateStage.YearTwo, CancellationToken.None).GetAwaiter().GetResult();
+				_accImportService.CheckTestSetups(context.CertificateId, CertificateStage.AsFound, CancellationToken.None).GetAwaiter().GetResult();
+				_accImportService.CheckTestSetups(context.CertificateId, CertificateStage.AsLeft, CancellationToken.None).GetAwaiter().GetResult();
 
 				return null;
 			}

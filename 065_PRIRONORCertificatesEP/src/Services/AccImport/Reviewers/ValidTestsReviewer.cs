@@ -47,7 +47,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
                 // The check path is used, so these results land in the per-certificate check cache
                 // and are reused by later calls for the same stage.
                 var t = _accImportService
-                    .CheckTestSetups(context.CertificateId, CertificateStage.FCR_Import, CancellationToken.None)
+                    .CheckTestSetups(context.CertificateId, CertificateStage.AsFound, CancellationToken.None)
                     .GetAwaiter().GetResult();
 
                 var anyFcrTest = t?.EccentricityTests?.Any() == true ||
@@ -56,7 +56,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
                                  t?.SensitivityTests?.Any() == true;
 
                 t = _accImportService
-                    .CheckTestSetups(context.CertificateId, CertificateStage.MICRO_Import, CancellationToken.None)
+                    .CheckTestSetups(context.CertificateId, CertificateStage.AsLeft, CancellationToken.None)
                     .GetAwaiter().GetResult();
 
                 var anyMicroTest = t?.EccentricityTests?.Any() == true ||
@@ -70,7 +70,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
 
                 // Micro tests only count when the certificate has no FCR import stage; with an FCR
                 // stage present, FCR tests alone decide.
-                var fcrIsNotPresent = !model.CertificateStages.HasFlag(CertificateStages.FCR_Import);
+                var fcrIsNotPresent = !model.CertificateStages.HasFlag(CertificateStages.AsFound);
 
                 // Example: no FCR tests, some micro tests and no FCR stage gives true; the same
                 // with an FCR stage gives false.

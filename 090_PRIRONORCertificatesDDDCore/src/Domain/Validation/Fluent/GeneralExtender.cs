@@ -140,5 +140,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent
             string allowed = string.Join(", ", collection.Select(x => x?.ToString()));
             return item.NotIn(collection, ValidationError.Error(item.ArgName, $"{item.ArgName} must not be one of following values ({allowed})", errorCode, collection));
         }
+
+        [DebuggerHidden]
+        public static ValidationObject<T> NotIn<T>(this ValidationObject<T> item, params T[] collection)
+        {
+            return item.NotIn((string)null, collection);
+        }
     }
 }

@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Commands.Handlers
             var setup = testsModel.EccentricityTestSetup;
             // A stored setup is reused unless it came from a template; a template source or no
             // setup at all builds a fresh default test.
-            var eccentricityTest = setup != null && setup.Source != TestSource.Template
+            var eccentricityTest = setup != null && setup.Source != TestSource.Spec
                 ? await _eccentricityTestFactory.CreateTestFromSetup(setup, stage, cancellationToken).ConfigureAwait(false)
                 : await _eccentricityTestFactory.CreateTest(stage, cancellationToken).ConfigureAwait(false);
 

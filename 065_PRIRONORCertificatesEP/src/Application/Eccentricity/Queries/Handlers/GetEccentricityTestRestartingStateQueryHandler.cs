@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
                 throw new DDD.Core.Domain.Exceptions.DomainModelException($"There is no eccentricity test with id {request.TestId}");
             }
 
-            bool isExecutable = model.Eccentricity.Point.Source != Shared.Enums.TestSource.External && !model.Eccentricity.IsFinished;
+            bool isExecutable = model.Eccentricity.Point.Source != Shared.Enums.TestSource.Import && !model.Eccentricity.IsFinished;
             
             // True only for an executable test with at least one confirmed reading; a null reading
             // collection yields false through the == true comparison. External or finished tests

@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
                 Tolerance = eccentricityTestsModel.Point.Tolerance,
                 Result = eccentricityTestsModel.Point.Result,
                 MaximumDeviation = eccentricityTestsModel.Point.ReadingCollection.MaxDeviation,
-                State = eccentricityTestsModel.IsFinished ? TestState.Finished : eccentricityTestsModel.Point.Source == TestSource.Custom ? TestState.Modified : TestState.InProgress
+                State = eccentricityTestsModel.IsFinished ? TestState.Finished : eccentricityTestsModel.Point.Source == TestSource.Manual ? TestState.Open : TestState.InProgress
             };
         }
     }

@@ -39,8 +39,8 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
                 .Eccentricity;
             // A point taken from calibrations is read-only, and a custom point is locked as well.
             // Either one locks every field below.
-            var readOnly = eccentricityTestModel.Point.Source == TestSource.FromCalibrations;
-            var isCustom = eccentricityTestModel.Point.Source == TestSource.Custom;
+            var readOnly = eccentricityTestModel.Point.Source == TestSource.Import;
+            var isCustom = eccentricityTestModel.Point.Source == TestSource.Manual;
             var testLoad = new TestLoadDto();
             // A missing test load gets a default built from a rounded zero, so the response always
             // carries a test load.

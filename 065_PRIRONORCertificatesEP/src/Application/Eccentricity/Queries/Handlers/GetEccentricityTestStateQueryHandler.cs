@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
             var model = tests.Eccentricity;
             // Finished wins over Custom. This uses model.Source, while the results handler uses
             // Point.Source.
-            return model.IsFinished ? TestState.Finished : model.Source == TestSource.Custom ? TestState.Modified : TestState.InProgress;
+            return model.IsFinished ? TestState.Finished : model.Source == TestSource.Manual ? TestState.Open : TestState.InProgress;
         }
     }
 }

@@ -70,8 +70,8 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
             // The response locks both fields for either flag. A point from Emv or from the
             // operator therefore has test load and tare locked. Only points from other sources
             // stay editable while the test is unfinished.
-            var testLoadLocked = pointModel.Source==TestSource.Emv;
-            var tareLocked = pointModel.Source == TestSource.Operator;
+            var testLoadLocked = pointModel.Source==TestSource.AsFound;
+            var tareLocked = pointModel.Source == TestSource.Import;
 
             TestLoadDto testLoadDto = new TestLoadDto();
             // A point without a test load still gets a usable value: no weights and no Cmv. The
@@ -97,7 +97,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
                 Id = pointModel.PointId,
                 TestLoad = new Lockable<TestLoadDto>(testLoadDto, stateIsPreparation || tareLocked || testLoadLocked),
                 Tare = new Lockable<RangedNumeric?>(pointModel.Tare, stateIsPreparation || tareLocked || testLoadLocked),
-                State = stateIsPreparation ? TestState.Finished : TestState.WaitingForChanges,
+                State = stateIsPreparation ? TestState.Finished : TestState.InProgress,
                 Source = pointModel.Source
             };
             return response;

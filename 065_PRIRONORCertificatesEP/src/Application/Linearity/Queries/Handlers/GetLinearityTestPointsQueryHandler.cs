@@ -55,11 +55,11 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
             foreach (var testModelPoint in linearityTestPointModelList)
             {
                 // Only the reading value uses a per-point lock, and only a point from Emv sets it.
-                var testLoadLocked = testModelPoint.Source==TestSource.Emv;
+                var testLoadLocked = testModelPoint.Source==TestSource.Import;
                 var tareLocked =
-                    testModelPoint.Source==TestSource.Emv;
+                    testModelPoint.Source==TestSource.Import;
                 var readingLocked =
-                    testModelPoint.Source == TestSource.Emv;
+                    testModelPoint.Source == TestSource.Import;
                 var modelTestLoad = testModelPoint.TestLoad;
                 // The mapper always receives a test load, even for points that have none yet.
                 modelTestLoad ??= TestLoadModel.Empty;
@@ -81,7 +81,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
                             State = testModelPoint.Reading.IsConfirmed ? TestRowState.Confirmed : TestRowState.Empty,
                             WeightInformation = testModelPoint.Reading.WeightInformation
                         },
-                    State = testModelPoint.Reading?.IsConfirmed == true ? TestState.Finished : TestState.InPreparation,
+                    State = testModelPoint.Reading?.IsConfirmed == true ? TestState.Finished : TestState.InProgress,
                     Locked = locked,
                     Source = testModelPoint.Source
                 };

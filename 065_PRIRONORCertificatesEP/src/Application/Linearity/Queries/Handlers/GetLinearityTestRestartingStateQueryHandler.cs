@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
             {
                 // True when no point came from Emv; null point values count as non-Emv. An empty
                 // point set gives true, while a null set gives false and blocks restarting.
-                var allTestPointsConfirmed = tests.Linearity.Points?.All(x => x.Value?.Source != TestSource.Emv) ?? false;
+                var allTestPointsConfirmed = tests.Linearity.Points?.All(x => x.Value?.Source != TestSource.Import) ?? false;
                 var newTestIsStartable = allTestPointsConfirmed && !tests.Linearity.IsFinished;
 
                 // Locked whenever a restart is not startable. When startable, it is executable
@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
             {
                 // A null sensitivity point counts as non-Emv, so it is startable while unfinished.
                 // It is never executable, because there is no confirmed reading.
-                var newTestIsStartable = tests.Sensitivity.Point?.Source != TestSource.Emv && !tests.Sensitivity.IsFinished;
+                var newTestIsStartable = tests.Sensitivity.Point?.Source != TestSource.Import && !tests.Sensitivity.IsFinished;
 
                 return new TestCancellationStateResponse
                 {

@@ -34,8 +34,8 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
 
                 // Any point from Emv or from the operator locks the count. The count is editable
                 // only for an unfinished test whose points all come from other sources.
-                var pointSourceOverriten = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.Emv);
-                var pointAdded = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.Operator);
+                var pointSourceOverriten = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.AsFound);
+                var pointAdded = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.Manual);
                 var locked = linearity.IsFinished || pointSourceOverriten || pointAdded;
                 return new LinearityTestSetupResponse
                 {

@@ -42,12 +42,12 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
 
                 // Only Emv points move the test to InPreparation. Operator points leave it at
                 // WaitingForChanges.
-                var pointSourceIsOverril = linearity.Points.Values.Any(p => p.Source==TestSource.Emv);
+                var pointSourceIsOverril = linearity.Points.Values.Any(p => p.Source==TestSource.Import);
 
                 if (pointSourceIsOverril)
-                    return TestState.InPreparation;
+                    return TestState.Locked;
 
-                return TestState.WaitingForChanges;
+                return TestState.InProgress;
             }
 
             if (tests.Sensitivity?.TestId == request.TestId)
@@ -58,10 +58,10 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
                     return TestState.Finished;
 
                 // Unlike the restarting query, this requires the sensitivity point to be non-null.
-                if (sensitivity.Point.Source == TestSource.Emv)
-                    return TestState.InPreparation;
+                if (sensitivity.Point.Source == TestSource.Import)
+                    return TestState.Locked;
 
-                return TestState.WaitingForChanges;
+                return TestState.InProgress;
             }
 
             throw new DomainModelException($"Incorrect Linearity/Sensitivity test id {request.TestId}");

@@ -39,7 +39,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
                 var test = model.RepeatabilityTests[request.TestId];
 
                 // State is derived: Finished when the test is finished, else Pending while the
-                // point has no source (TestSource.None), else InProgress.
+                // point has no source (TestSource.Manual), else InProgress.
                 return new RepeatabilityTestResultsResponse
                 {
                     TestId = test.TestId,
@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
                     Result = test.Point.Result,
                     StandardDeviation = test.Point.StandardDeviation,
                     FortyOneDApplied = test.Point.IsRule41dApplied,
-                    State = test.IsFinished ? TestState.Finished : test.Point.Source == TestSource.None ? TestState.Pending : TestState.InProgress
+                    State = test.IsFinished ? TestState.Finished : test.Point.Source == TestSource.Manual ? TestState.Open : TestState.InProgress
                 };
             }
         }

@@ -72,7 +72,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
             var logsInitiatedAmendment = results.Any(x => x);
             // Abandoning applies only to an amended test that is unfinished and has no confirmed
             // readings. For any other test the option is locked.
-            var initiatedAmendment = test.Point.Source == TestSource.Amended && !test.IsFinished && !anyConfirmed;
+            var initiatedAmendment = test.Point.Source == TestSource.Manual && !test.IsFinished && !anyConfirmed;
             var canAbandon = new TestCancellationStateResponse
             {
                 IsExecutable = new Lockable<bool>(initiatedAmendment && !logsInitiatedAmendment, !initiatedAmendment)
@@ -80,7 +80,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
 
             // Restarting requires that abandoning is locked, so a test is never offered both
             // actions. System tests and finished tests are excluded.
-            var canRestart = test.Point.Source != TestSource.System && !test.IsFinished && canAbandon.IsExecutable.Locked;
+            var canRestart = test.Point.Source != TestSource.Import && !test.IsFinished && canAbandon.IsExecutable.Locked;
             var restartResponse = new TestCancellationStateResponse
             {
                 IsExecutable = new Lockable<bool>(canRestart && anyConfirmed, !canRestart)

@@ -72,7 +72,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
             var dtos = _typeMapper.Map<IEnumerable<RepeatabilityTestReadingModel>, IEnumerable<RepeatabilityTestReadingDto>>(repeatabilityTestModel.Point.Readings.Values);
             return dtos
                 .Select(s => new Lockable<RepeatabilityTestReadingDto>(s,
-                    repeatabilityTestModel.IsFinished || repeatabilityTestModel.Point.Source == TestSource.System))
+                    repeatabilityTestModel.IsFinished || repeatabilityTestModel.Point.Source == TestSource.Import))
                 .ToList();
         }
     }

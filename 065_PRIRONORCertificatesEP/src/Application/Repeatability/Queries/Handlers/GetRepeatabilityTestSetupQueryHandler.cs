@@ -51,13 +51,13 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
                 ? _typeMapper.Map<Domain.TareVesselModel, TareVesselDto>(testModel.Point.TareVessel)
                 : null;
 
-            bool IsSystemSource = testModel.Point.Source == TestSource.System;
-            bool IsGeneratedSource = testModel.Point.Source == TestSource.Generated;
+            bool IsSystemSource = testModel.Point.Source == TestSource.Import;
+            bool IsGeneratedSource = testModel.Point.Source == TestSource.AsFound;
 
             // Amended and not-started tests without a smallest net weight get a zero default. The
             // default borrows the range and steps of the rounded tare so it is editable in the
             // same units. Other sources keep null.
-            if (testModel.Point.Source.In(TestSource.Amended, TestSource.NotStarted) && !roundedSmallestNetWeight.HasValue)
+            if (testModel.Point.Source.In(TestSource.Manual, TestSource.Spec) && !roundedSmallestNetWeight.HasValue)
             {
                 roundedSmallestNetWeight = testModel.Point.SmallestNetWeight ?? new PRIRONOR.Certificates.Shared.Types.RangedNumeric(0, 0, true)
                 {
@@ -91,7 +91,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
                 SmallestNetWeight = new Lockable<RangedNumeric?>(roundedSmallestNetWeight, testModel.IsFinished || IsGeneratedSource || IsSystemSource && roundedSmallestNetWeight.HasValue && roundedSmallestNetWeight.Value != (decimal)0.0),
                 Tare = new Lockable<RangedNumeric?>(tare, testModel.IsFinished || IsGeneratedSource || IsSystemSource),
                 TareVessel = new Lockable<TareVesselDto>(roundedTareVessel, testModel.IsFinished || IsGeneratedSource || IsSystemSource),
-                State = testModel.IsFinished ? TestState.Final : TestState.Pending,
+                State = testModel.IsFinished ? TestState.Finished : TestState.InProgress,
                 Source = testModel.Point.Source,
             };
         }

@@ -59,9 +59,9 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
             switch (status)
             {
                 case TestStatus.Pending:
-                    return TestState.Pending;
+                    return TestState.Open;
                 case TestStatus.Open:
-                    return TestState.Created;
+                    return TestState.InProgress;
                 case TestStatus.Finished:
                     return TestState.Finished;
                 default:
@@ -86,7 +86,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                          ?? (tests.EccentricityTestSetup?.Id is Guid id
                                 ? TestId.Create(tests.EccentricityTestSetup.Id, stage).Value
                                 : (TestId) null),
-                    Source = tests.Eccentricity?.Point?.Source ?? tests.EccentricityTestSetup?.Source ?? TestSource.Setup,
+                    Source = tests.Eccentricity?.Point?.Source ?? tests.EccentricityTestSetup?.Source ?? TestSource.Spec,
                     State = status.Value
                 };
             }
@@ -107,7 +107,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                          ?? (tests.LinearityTestSetup?.Id is Guid id
                              ? TestId.Create(tests.LinearityTestSetup.Id, stage).Value
                                 : (TestId) null),
-                    Source = tests.Linearity?.Points?.Values?.First().Source ?? tests.LinearityTestSetup?.Source ?? TestSource.Setup,
+                    Source = tests.Linearity?.Points?.Values?.First().Source ?? tests.LinearityTestSetup?.Source ?? TestSource.Spec,
                     State = status.Value
                 };
             }
@@ -126,7 +126,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                          ?? (tests.SensitivityTestSetup?.Id is Guid id
                              ? TestId.Create(tests.SensitivityTestSetup.Id, stage).Value
                                 : (TestId) null),
-                    Source = tests.Sensitivity?.Point?.Source ?? tests.SensitivityTestSetup?.Source ?? TestSource.Setup,
+                    Source = tests.Sensitivity?.Point?.Source ?? tests.SensitivityTestSetup?.Source ?? TestSource.Spec,
                     State = status.Value
                 };
             }
@@ -163,7 +163,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                     Name = test.Title,
                     Tare = test.Point.Tare ?? default(Numeric?),
                     TestLoad = test.Point?.TestLoad?.TestLoadValue ?? default(Numeric?),
-                    State = test.IsFinished ? TestState.Finished : TestState.Pending,
+                    State = test.IsFinished ? TestState.Finished : TestState.Open,
                     Source = test.Point.Source,
                     // Only the last finished repeatability is cloneable
                     Cloneable = test.TestId == lastFinished?.TestId
@@ -186,7 +186,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                         Name = test.Title,
                         Tare = test.Point.Tare ?? default(Numeric?),
                         TestLoad = test.Point?.Load ?? default(Numeric?),
-                        State = TestState.Pending,
+                        State = TestState.Open,
                         Source = test.Source
                     });
                 }
@@ -194,10 +194,10 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
 
             // Recorded tests come before setups in the list, so an unfinished recorded test takes
             // priority over a pending setup as the current test.
-            var current = info.RepeatabilityTests.FirstOrDefault(x => x.State == TestState.Pending);
+            var current = info.RepeatabilityTests.FirstOrDefault(x => x.State == TestState.Open);
             if (current != null)
             {
-                current.State = TestState.Created;
+                current.State = TestState.InProgress;
             }
 
             return info;

@@ -44,7 +44,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                 .InStage(request.Stage)
                 .WithinStages(certificateModel.CertificateStages)
                 .WithTestDetailsModel(certificateModel.Tests)
-                .WithTestModel(request.Stage == CertificateStage.AnyAsFound && certificateModel.CertificateStages.HasFlag(CertificateStages.AsFound)
+                .WithTestModel(request.Stage == CertificateStage.AsFound && certificateModel.CertificateStages.HasFlag(CertificateStages.AsFound)
                                    ? certificateModel.Tests.AsFound
                                    : certificateModel.Tests.AsLeft);
 
@@ -54,7 +54,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
 
             // The specification is the source for As Found, and for As Left when no As Found stage
             // exists.
-            if (request.Stage == CertificateStage.AnyAsFound || asLeftOnly)
+            if (request.Stage == CertificateStage.AsFound || asLeftOnly)
             {
                 builder.WithSpecDataSource(specData.Tests);
             }

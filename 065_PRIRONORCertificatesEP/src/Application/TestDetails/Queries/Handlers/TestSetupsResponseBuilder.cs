@@ -29,10 +29,10 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
         /// </summary>
         private static readonly Dictionary<TestSource, uint> _priorityMap = new Dictionary<TestSource, uint>
         {
-            { TestSource.SpecificationData, 0 },
+            { TestSource.Spec, 0 },
             { TestSource.AsFound, 1 },
-            { TestSource.ImportedETC, 2 },
-            { TestSource.Calibration, 3 }
+            { TestSource.Import, 2 },
+            { TestSource.Manual, 3 }
         };
 
         private readonly ITypeMapper _typeMapper;
@@ -233,7 +233,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
             // Points whose source is Calibration are left out. As-found repeatability entries are
             // never locked, unlike the single-setup tests below, which lock once any as-found test
             // is done.
-            response.Repeatability.AvailableTests.AddRange(asFoundModel.RepeatabilityTests.Values.Where(x => x.Point.Source != TestSource.Calibration)
+            response.Repeatability.AvailableTests.AddRange(asFoundModel.RepeatabilityTests.Values.Where(x => x.Point.Source != TestSource.Manual)
                 .Select(x => new Lockable<RepeatabilityTestSetupDto>(_typeMapper.Map<RepeatabilityTestModel, RepeatabilityTestSetupDto>(x, new RepeatabilityTestSetupDto { Source = TestSource.AsFound }), false)));
             if (asFoundModel.Eccentricity != null)
             {

@@ -73,7 +73,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
             // The first stage is written when the request is for AsFound, or when no AsFound setup
             // exists yet. So a later-stage request on a certificate without AsFoundSetup still
             // fills the first stage.
-            if (request.Stage == CertificateStage.AsFound || !certificate.CertificateStages.HasFlag(CertificateStages.AsFoundSetup))
+            if (request.Stage == CertificateStage.AsFound || !certificate.CertificateStages.HasFlag(CertificateStages.AsFound))
             {
                 // When there is no AsFound set, the AsLeft set is released instead, since it is
                 // the one the first-stage call replaces.
@@ -125,7 +125,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
             switch (repTestSetupDto.Source)
             {
                 case TestSource.Manual:
-                case TestSource.Profile:
+                case TestSource.Spec:
                     {
                         var testSetupPointInfo = new RepeatabilityTestSetupPointInfo
                         {
@@ -138,7 +138,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
                         return _domainSetupModelResolver.CreateRepeatabilitySetup(repTestSetupDto.Id, repTestSetupDto.Source, repTestSetupDto.Title, testSetupPointInfo);
                     }
 
-                case TestSource.AsFoundImport:
+                case TestSource.AsFound:
                     {
                         var testSetupPointInfo = new RepeatabilityTestSetupPointAsFoundInfo
                         {
@@ -152,7 +152,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
                         return _domainSetupModelResolver.CreateRepeatabilitySetup(repTestSetupDto.Id, repTestSetupDto.Source, repTestSetupDto.Title, testSetupPointInfo);
                     }
 
-                case TestSource.FactoryImport:
+                case TestSource.Import:
                     {
 
                         // Only result.Value is read, so the outcome of
@@ -190,7 +190,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
             switch (eccentricityTest.Source)
             {
                 case TestSource.Manual:
-                case TestSource.Profile:
+                case TestSource.Spec:
                     {
                         var testSetupPointInfo = new EccentricityTestSetupPointInfo
                         {
@@ -200,7 +200,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
 
                         return _domainSetupModelResolver.CreateEccentricitySetup(eccentricityTest.Id, eccentricityTest.Source, eccentricityTest.Shape, eccentricityTest.LoadReceptor, testSetupPointInfo);
                     }
-                case TestSource.AsFoundImport:
+                case TestSource.AsFound:
                     {
                         var testSetupPointInfo = new EccentricityTestSetupPointAsFoundInfo
                         {
@@ -211,7 +211,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
 
                         return _domainSetupModelResolver.CreateEccentricitySetup(eccentricityTest.Id, eccentricityTest.Source, eccentricityTest.Shape, eccentricityTest.LoadReceptor, testSetupPointInfo);
                     }
-                case TestSource.FactoryImport:
+                case TestSource.Import:
                     {
                         var result = await _testLoadFactory
                             .CreateTestLoadFromWeightSets(eccentricityTest.Point.TestLoad.TestLoad, eccentricityTest.Point.TestLoad.UsedWeights, default, true, cancellationToken)
@@ -243,20 +243,20 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
             switch (linearityTest.Source)
             {
                 case TestSource.Manual:
-                case TestSource.Profile:
+                case TestSource.Spec:
                     return _domainSetupModelResolver.CreateLinearitySetup(linearityTest.Id, linearityTest.Source, linearityTest.Points.Select(x => new LinearityTestSetupPointInfo
                     {
                         Load = x.TestLoad.TestLoad,
                         Tare = x.Tare
                     }));
-                case TestSource.AsFoundImport:
+                case TestSource.AsFound:
                     return _domainSetupModelResolver.CreateLinearitySetup(linearityTest.Id, linearityTest.Source, linearityTest.Points.Select(x => new LinearityTestSetupPointAsFoundInfo
                     {
                         Load = x.TestLoad.TestLoad,
                         Tare = x.Tare,
                         UsedWeightIds = x.TestLoad.UsedWeights
                     }));
-                case TestSource.FactoryImport:
+                case TestSource.Import:
                     var pointInfos = new List<LinearityImportedTestSetupPointInfo>();
                     foreach (var point in linearityTest.Points)
                     {
@@ -284,7 +284,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
             switch (sensitivityTest.Source)
             {
                 case TestSource.Manual:
-                case TestSource.Profile:
+                case TestSource.Spec:
                     {
                         var testSetupPointInfo = new LinearityTestSetupPointInfo
                         {
@@ -294,7 +294,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
 
                         return _domainSetupModelResolver.CreateSensitivitySetup(sensitivityTest.Id, sensitivityTest.Source, testSetupPointInfo);
                     }
-                case TestSource.AsFoundImport:
+                case TestSource.AsFound:
                     {
                         var testSetupPointInfo = new LinearityTestSetupPointAsFoundInfo
                         {
@@ -305,7 +305,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
 
                         return _domainSetupModelResolver.CreateSensitivitySetup(sensitivityTest.Id, sensitivityTest.Source, testSetupPointInfo);
                     }
-                case TestSource.FactoryImport:
+                case TestSource.Import:
                     {
                         var result = await _testLoadFactory
                             .CreateTestLoadFromWeightSets(sensitivityTest.Point.TestLoad.TestLoad, sensitivityTest.Point.TestLoad.UsedWeights, default, true, cancellationToken)

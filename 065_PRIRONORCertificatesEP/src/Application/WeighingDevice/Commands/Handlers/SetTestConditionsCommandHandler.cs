@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Commands.Handlers
 
             // Skipping as-found testing clears all stages; otherwise stages 1 to 3 are set, so
             // every call overwrites the stage choice.
-            certificateModel.ChangeStages( request.TestConditions.SkipAsFoundTesting ? CertificateStages.NoStages : CertificateStages.Stages123 );
+            certificateModel.ChangeStages( request.TestConditions.SkipAsFoundTesting ? CertificateStages.AsLeft : CertificateStages.Both );
 
             // The adjustment is recorded only when requested; when the flag is false, any earlier
             // adjustment is left as it was.

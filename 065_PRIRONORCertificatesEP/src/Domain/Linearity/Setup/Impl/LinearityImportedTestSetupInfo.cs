@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity.Setup.Impl
             // An imported setup must hold between 2 and 10 points; the array is materialised once
             // so validation and Points see the same sequence.
             var pointsArray = points.RequireArgument(nameof(points))
-                .MustHaveElementsInRange(2, 10)
+                .MustHaveElementsInRange<IEnumerable<LinearityImportedTestSetupPointInfo>, LinearityImportedTestSetupPointInfo>(2, 10)
                 .Value
                 .ToArray();
 

@@ -52,7 +52,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity.Setup.Impl
             // At least two points are required, with no upper limit here, unlike the imported
             // setup.
             var pointsArray = points.RequireArgument(nameof(points))
-                .MustHaveAtLeastElements(2)
+                .MustHaveAtLeastElements<IEnumerable<LinearityTestSetupPointInfo>, LinearityTestSetupPointInfo>(2)
                 .Value
                 .ToArray();
 

@@ -114,7 +114,7 @@ public class RepeatabilityImportedTestSetupInfo
 
         // An imported test needs exactly 10 readings, the same as the highest reading number.
         point.Readings.RequireArgument(nameof(point.Readings))
-            .MustHaveExactlyElements(10);
+            .MustHaveExactlyElements<IReadOnlyCollection<ITestSetupReadingInfo>, ITestSetupReadingInfo>(10);
 
         // The certificate id is checked only after every point check has passed; a conflict shows
         // up as whatever the validator throws.

@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup.Impl
 			certificateIdValidator.Validate(certificateId).GetAwaiter().GetResult();
 			CertificateId = certificateId;
 			Id = id.RequireArgument().MustNot(x => x == Guid.Empty, "Id of imported test cannot be empty");
-			Type = TestType.Normal;
+			Type = TestType.Sensitivity;
 
 			Point = point;
 		}

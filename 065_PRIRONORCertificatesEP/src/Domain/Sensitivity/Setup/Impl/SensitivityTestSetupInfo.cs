@@ -23,7 +23,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup.Impl
 			if (id == Guid.Empty) throw new DomainModelException("Id cannot be empty");
 			if (point == null) throw new ArgumentNullException(nameof(point));
 			if (deviceRepository == null) throw new ArgumentNullException(nameof(deviceRepository));
-			if (source == TestSource.Imported)
+			if (source == TestSource.Import)
 				throw new DomainModelException("Incorrect type used for import source");
 			if (source == TestSource.Manual)
 				throw new DomainModelException("Manual source does not have setup");
@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup.Impl
 				throw new DomainValidationException($"Sensitivity point of {point.Load} value with tare {point.Tare} is above allowable values");
 
 			Id = id;
-			Type = TestType.Normal;
+			Type = TestType.Sensitivity;
 			Source = source;
 
 			Point = point;

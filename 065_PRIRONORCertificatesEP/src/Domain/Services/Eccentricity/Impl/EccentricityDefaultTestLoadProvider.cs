@@ -55,8 +55,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Eccentricity.Impl
             // into a load from the weight sets, with no tolerance given.
             var testLoadWithTolerance = await _testLoadFactory.CreateTestLoadFromWeightSets(
                 _roundingService.RoundValue((decimal)defaultLoad, "ECCENTRICITY-TestLoad"),
-                tolerance: null,
-                convertValue: true,
+                tare: null,
+                allowUnfilledLoad: true,
                 cancellationToken: cancellationToken
             ).ConfigureAwait(false);
 

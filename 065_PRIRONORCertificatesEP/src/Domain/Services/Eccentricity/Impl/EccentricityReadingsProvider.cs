@@ -37,11 +37,11 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Eccentricity.Impl
             {
                 case PlatformShape.Round:
                     return 5;
-                case PlatformShape.Square:
+                case PlatformShape.Long:
                     return 3;
-                case PlatformShape.Rectangle:
+                case PlatformShape.Rectangular:
                     return 5;
-                case PlatformShape.Triangle:
+                case PlatformShape.Triangular:
                     return 4;
                 default:
                     throw new DomainModelException($"Shape {shape} not supported");

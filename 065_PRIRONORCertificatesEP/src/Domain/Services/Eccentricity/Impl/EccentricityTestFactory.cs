@@ -73,7 +73,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Eccentricity.Impl
         public Task<EccentricityTestModel> CreateTest(CertificateStage certificateStage, CancellationToken cancellationToken)
         {
             return Task.FromResult(new EccentricityTestModel(
-                TestId.Create(Guid.NewGuid(), certificateStage).Value, TestSource.New, _dispatcher, _modelValidator,
+                TestId.Create(Guid.NewGuid(), certificateStage).Value, TestSource.Manual, _dispatcher, _modelValidator,
                 _defaultTestLoadProvider, _readingsProvider, _calculationService,_roundingService, _loadFactory, _mapper, _timeProvider, _unlockEvaluatingServiceFactory));
         }
     }

@@ -92,7 +92,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Linearity.Impl
         {
             var testId = TestId.Create(Guid.NewGuid(), certificateStage).Value;
             var device = await _deviceRepository.GetDeviceModel(cancellationToken).ConfigureAwait(false);
-            var test = new LinearityTestModel(testId, device.GetDeviceMaxCapacity(), TestSource.Auto, _domainEventDispatcher,
+            var test = new LinearityTestModel(testId, device.GetDeviceMaxCapacity(), TestSource.Manual, _domainEventDispatcher,
                 _linearityCalculationService, _roundingService, _testLoadFactory, _linearityPointsProvider, _typeMapper, _modelValidator, _timeProvider);
             // A new linearity test starts with four points, built from the device's capacity by
             // the points provider.
@@ -106,7 +106,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Linearity.Impl
             var testId = TestId.Create(Guid.NewGuid(), certificateStage).Value;
             // Unlike the setup overloads, this constructor also receives the points provider,
             // presumably to create its own sensitivity point.
-            var test = new SensitivityTestModel(testId, TestSource.Auto, _domainEventDispatcher, _linearityCalculationService,
+            var test = new SensitivityTestModel(testId, TestSource.Manual, _domainEventDispatcher, _linearityCalculationService,
                 _roundingService, _testLoadFactory, _linearityPointsProvider, _typeMapper, _modelValidator, _timeProvider);
             return Task.FromResult(test);
         }

@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
                     {
                         var range = ranges.FirstOrDefault(x => x.RangeId == g.Key);
                         return range == null
-                               ? g.Select(x => GetIndicationReadabilityByValueRange(x.Value, ranges)).Max()
+                               ? g.Select(x => GetIndicationReadabilityByValueRange(((Numeric?)x).Value, ranges)).Max()
                                : range.Readability.OriginalValue;
                     }
                 ).Max();

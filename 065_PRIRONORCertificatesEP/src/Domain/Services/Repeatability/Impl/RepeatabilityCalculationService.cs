@@ -78,7 +78,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
         public TestResult CalculateResult(Numeric? assessment, Numeric requirement)
         {
             if (!assessment.HasValue)
-                return TestResult.Skipped;
+                return TestResult.NA;
 
             // The 0.00005 margin accepts an assessment that rounds at 4 digits to the requirement,
             // e.g. 0.00104 passes against 0.001.

@@ -89,7 +89,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
             // result, so a failed clone throws here.
             var testLoad = (await _testLoadFactory.Clone(test.Point.TestLoad, cancellationToken).ConfigureAwait(false)).Value;
 
-            var clonedTest = new RepeatabilityTestModel(testId, TestSource.Auto, testLoad,
+            var clonedTest = new RepeatabilityTestModel(testId, TestSource.Manual, testLoad,
                 test.Point.Tare, test.Point.SmallestNetWeight,
                 _domainEventDispatcher, _titleGenerator, _repeatabilityCalculationService, _roundingService,
                 _testLoadFactory,
@@ -110,7 +110,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
             CancellationToken cancellationToken)
         {
             var testId = TestId.Create(Guid.NewGuid(), certificateStage).Value;
-            var test = new RepeatabilityTestModel(testId, TestSource.Auto, null, null, null, _domainEventDispatcher, _titleGenerator,
+            var test = new RepeatabilityTestModel(testId, TestSource.Manual, null, null, null, _domainEventDispatcher, _titleGenerator,
                 _repeatabilityCalculationService, _roundingService, _testLoadFactory, _mapper, _timeProvider,
                 _modelValidator, _unlockEvaluatingServiceFactory, _technicianInfo);
             return Task.FromResult(test);

@@ -51,7 +51,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Rounding.Rules
             // At exactly the capacity of a range on a multi-range display, stepping up moves into
             // the next range, so the step becomes that range's d value. Otherwise it is the
             // readability. Stepping down always uses the current readability.
-            var incrementDeltaStep = this._deviceInfoProvider.GetDisplayMode().Item1 != DeviceDisplayMode.FullCapacity && measuredValue == correspondingRange.Capacity && nextRange != null ? nextRange.DValue : readability;
+            var incrementDeltaStep = this._deviceInfoProvider.GetDisplayMode().Item1 != DeviceDisplayMode.Normal && measuredValue == correspondingRange.Capacity && nextRange != null ? nextRange.DValue : readability;
             var decrementDeltaStep = readability;
 
             var result = value.RoundIncludeLastRepeatabilityDigit(readability);

@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Rounding.Rules
 
             // At the upper capacity of a range on a non-full-capacity display, stepping up uses
             // the next range's d value. Stepping down always uses the current readability.
-            var incrementDeltaStep = this._deviceInfoProvider.GetDisplayMode().Item1 != DeviceDisplayMode.FullCapacity && measuredValue == correspondingRange.Capacity && nextRange != null ? nextRange.DValue : readability;
+            var incrementDeltaStep = this._deviceInfoProvider.GetDisplayMode().Item1 != DeviceDisplayMode.Normal && measuredValue == correspondingRange.Capacity && nextRange != null ? nextRange.DValue : readability;
             var decrementDeltaStep = readability;
 
             var result = value.RoundIncludeLastRepeatabilityDigit(readability);

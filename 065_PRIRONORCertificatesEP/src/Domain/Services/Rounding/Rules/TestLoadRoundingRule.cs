@@ -27,7 +27,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Rounding.Rules
             var deviceUnits = _deviceInfoProvider.GetDeviceUnitOfMeasure();
             // 1 g expressed in device units is the smallest step and minimum, e.g. 0.001 when the
             // device is in kg.
-            var minimumDelta = _weightUnitConvertion.Convert(1m, MassUnitOfMeasure.g, deviceUnits);
+            var minimumDelta = _weightUnitConvertion.Convert(1m, MassUnitOfMeasure.Gram, deviceUnits);
             var lastDigit = NumberExtensions.GetLastSignificantFractionalDigitPosition(minimumDelta);
             // Precision shown is the last non-zero fractional digit after rounding to the 1 g
             // position, so trailing zeros add no digits.
@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Rounding.Rules
         protected virtual decimal GetMinimum()
         {
             var deviceUnits = _deviceInfoProvider.GetDeviceUnitOfMeasure();
-            return _weightUnitConvertion.Convert(1m, MassUnitOfMeasure.g, deviceUnits);
+            return _weightUnitConvertion.Convert(1m, MassUnitOfMeasure.Gram, deviceUnits);
         }
     }
 

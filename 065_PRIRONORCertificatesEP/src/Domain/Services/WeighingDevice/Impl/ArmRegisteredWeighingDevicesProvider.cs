@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.WeighingDevice.Impl
         {
             // The token is not passed to the service; cancellation is only checked after the call
             // returns.
-            var allDevices = await _armService.GetDevicesByCustomerIdAsync(customerId).ConfigureAwait(false);
+            var allDevices = await _armService.GetDevicesByCustomerIdAsync(long.Parse(customerId)).ConfigureAwait(false);
 
             cancellationToken.ThrowIfCancellationRequested();
 

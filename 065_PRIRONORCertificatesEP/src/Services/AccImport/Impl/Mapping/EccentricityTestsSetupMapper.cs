@@ -82,7 +82,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl.Mapping
 					Source = TestSource.Import,
 					Shape = PlatformShapeEnumConverter.Instance.TryConvertToEnum(accTest.Shape, ref shape)
 						? shape
-						: PlatformShape.Unknown,
+						: PlatformShape.None,
 					LoadReceptor = LoadReceptorMap.TryGetValue(accTest.Receptor, out var position)
 						? position
 						: Position.Unknown,

@@ -31,10 +31,10 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets.Imp
 			// A missing conventional value stays null, and its converted form is null too.
 			var conventional = weight.conventionalSpecified ? Convert.ToDecimal(weight.conventional) : default(decimal?);
 			var uom = MassUnitOfMeasureConverter.Instance.ConvertToEnum(weight.uom);
-			var convertedNominal = _unitConversion.Convert(nominal, uom, MassUnitOfMeasure.mg);
+			var convertedNominal = _unitConversion.Convert(nominal, uom, MassUnitOfMeasure.Milligram);
 
 			var convertedConventional = conventional != null ?
-				(decimal?)_unitConversion.Convert(conventional.Value, uom, MassUnitOfMeasure.mg)
+				(decimal?)_unitConversion.Convert(conventional.Value, uom, MassUnitOfMeasure.Milligram)
 				:
 				null;
 
@@ -45,7 +45,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets.Imp
 							_uomConverter,
 							_precisionProvider,
 							PRIRONOR.Certificates.Shared.Types.WeightId.Create(wsNumber, convertedNominal, (weight.order > 0) ? weight.order : weightNo + 1).Value,
-							_unitConversion.Convert(nominal, uom, MassUnitOfMeasure.mg),
+							_unitConversion.Convert(nominal, uom, MassUnitOfMeasure.Milligram),
 							MassUnitOfMeasureConverter.Instance.ConvertToEnum(weight.uom),
 							nominal,
 							convertedConventional,

@@ -39,7 +39,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets.Imp
 			var conventional = weight.conventionalSpecified ? Convert.ToDecimal(weight.conventional) : default(decimal?);
 			var uom = MassUnitOfMeasureConverter.Instance.ConvertToEnum(weight.uom);
 			// The conversion happens only for the id and is not passed as a stored value.
-			var convertedNominal = _unitConversion.Convert(nominal, uom, MassUnitOfMeasure.mg);
+			var convertedNominal = _unitConversion.Convert(nominal, uom, MassUnitOfMeasure.Milligram);
 
 			return WeightSetItemObject
 					.Create(

@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets.Imp
 			{ "OIML", WeightSetType.OIML },
 			{ "ASTM", WeightSetType.ASTM },
 			{ "NIST", WeightSetType.NIST },
-			{ "OIML Weight Basket", WeightSetType.OIML_BASKET }
+			{ "OIML Weight Basket", WeightSetType.OIML_WEIGHT_BASKET }
 		};
 
 		public WeightSetEntity Map(WeightSetDto source)

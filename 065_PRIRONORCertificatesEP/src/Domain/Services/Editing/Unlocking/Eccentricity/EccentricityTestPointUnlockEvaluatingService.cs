@@ -44,12 +44,12 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Editing.Unlocking.Eccentricit
                 return new FinishedTestPointEvaluation(entity);
             }
 
-            if (tests.Eccentricity.Point.Source == TestSource.DataTransfer)
+            if (tests.Eccentricity.Point.Source == TestSource.Import)
             {
                 return new ImportedTestPointEvaluation(entity);
             }
 
-            if (tests.Eccentricity.Point.Source == TestSource.AsLeft)
+            if (tests.Eccentricity.Point.Source == TestSource.AsFound)
             {
                 return new AsLeftStagePointEvaluation(entity);
             }

@@ -46,12 +46,12 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Editing.Unlocking.Repeatabili
                 return new FinishedTestPointEvaluation(entity);
             }
 
-            if (test.Point.Source == TestSource.DataTransfer)
+            if (test.Point.Source == TestSource.Import)
             {
                 return new ImportedTestPointEvaluation(entity);
             }
 
-            if (test.Point.Source == TestSource.AsLeft)
+            if (test.Point.Source == TestSource.AsFound)
             {
                 return new AsLeftStagePointEvaluation(entity);
             }
