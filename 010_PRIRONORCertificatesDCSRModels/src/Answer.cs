@@ -13,7 +13,12 @@ namespace PRIRONOR.Certificates.DCSR.Models
         Good,
         Warning,
         Bad,
-        Na
+        Na,
+        /// <summary>Answers that mean a part is to be repaired or replaced.</summary>
+        Repair,
+        Replace,
+        // The name the answer styles give Na.
+        NotAnswered = Na
     }
 
     public enum BusinessOpportunity

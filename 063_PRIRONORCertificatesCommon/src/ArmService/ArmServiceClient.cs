@@ -42,6 +42,7 @@ namespace PRIRONOR.Certificates.Common.ArmService
         public Equipment[] GetAllEquipment() => Channel.GetAllEquipment();
         public Task<Equipment[]> GetAllEquipmentAsync() => Channel.GetAllEquipmentAsync();
         public void SaveFavoriteEquipment(Equipment[] equipment) => Channel.SaveFavoriteEquipment(equipment);
+        public void SaveEquipment(Equipment[] equipment) => Channel.SaveEquipment(equipment);
         public CertificationCase[] GetAllCertificationCases(bool includeDeleted) => Channel.GetAllCertificationCases(includeDeleted);
         public void SaveCertificationCases(CertificationCase[] certificationCases) => Channel.SaveCertificationCases(certificationCases);
         public void SaveReportElements(ReportElementModel[] reportElements) => Channel.SaveReportElements(reportElements);

@@ -40,6 +40,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [OperationContract] Equipment[] GetAllEquipment();
         [OperationContract] Task<Equipment[]> GetAllEquipmentAsync();
         [OperationContract] void SaveFavoriteEquipment(Equipment[] equipment);
+        /// <summary>Stores the equipment list as the settings screen edited it (a registry that does not keep equipment refuses).</summary>
+        [OperationContract] void SaveEquipment(Equipment[] equipment) => throw new NotSupportedException("This device registry does not save equipment.");
         [OperationContract] CertificationCase[] GetAllCertificationCases(bool includeDeleted);
         [OperationContract] void SaveCertificationCases(CertificationCase[] certificationCases);
         [OperationContract] void SaveReportElements(ReportElementModel[] reportElements);

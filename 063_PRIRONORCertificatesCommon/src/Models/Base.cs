@@ -62,6 +62,10 @@ public enum CalibrationWeightSetType
 		[StringValue("Stacker")] Stacker = 30,
 		[StringValue("Lifting Kit")] LiftingKit = 31,
 		[StringValue("Other")] Other = 32,
+		// The types that the equipment export lists as weight sets (their display texts are not
+		// in the tree: they show their names).
+		Setr = 33, Setit = 34, Mitit = 35, Ditit = 36, Mthwm = 37, Aldvd = 38, Vd = 39, VdLt = 40,
+		Vftum = 41, VftumR = 42, VftumOr = 43, VftumOld = 44, Vftub = 45, Ptme = 46, Vflev = 47, Vfldv = 48,
 		// The names the titrator modules give two of the types above.
 		HipotTester = GeneratorInterfaceTester,
 		MicrometerCalipers = Micrometer,
@@ -447,6 +451,20 @@ public enum IndicationResult
     NotCollected,
     Collected,
     NotApplicable,
+    // The names the equipment and settings screens give the values above: validation errors
+    // (Failure2, Error, Failed, Unsuccessful) are Invalid, an overdue calibration (Failure) is Fail.
+    Ok = Pass,
+    OK = Pass,
+    Success = Pass,
+    Warning = Warn,
+    Wrong = Warn,
+    Failure = Fail,
+    Failure2 = Invalid,
+    Error = Invalid,
+    Failed = Invalid,
+    Unsuccessful = Invalid,
+    NotDefined = Na,
+    Unknown = Na,
 }
 
 /// <summary>
@@ -468,7 +486,13 @@ public enum IndicationResult
 		/// <summary>A value calculated rather than read.</summary>
 		Calculation = 0x20,
 		/// <summary>The as-found pass as performed (the result a procedure reports for it).</summary>
-		PerformedAsFound = 0x40
+		PerformedAsFound = 0x40,
+		/// <summary>An as-left pass after an adjustment (labelled as AsLeft).</summary>
+		AdjustedTo = 0x80,
+		/// <summary>Screen data kept across the passes (the report's questions).</summary>
+		Persistent = 0x100,
+		/// <summary>Screen data stored under no pass (the report's last screen).</summary>
+		Never = 0x200
 	}
 
 	public enum RangeOption
@@ -490,7 +514,10 @@ public enum IndicationResult
 	{
 		None,
 		Default,
-		Modified
+		Modified,
+		// The names the report screens give the two values above.
+		Untouched = Default,
+		Touched = Modified
 	}
 
 	/// <summary>
@@ -513,7 +540,13 @@ public enum IndicationResult
 		[StringValue("ASTM")] ASTM = 1,
 		[StringValue("NIST")] NIST = 2,
 		[StringValue("OIML Weight Basket")] OIML_WEIGHT_BASKET = 3,
-		[StringValue("FR National Weight")] FR_NATIONAL_WEIGHT = 4
+		[StringValue("FR National Weight")] FR_NATIONAL_WEIGHT = 4,
+		/// <summary>A set that always takes the default nominal values.</summary>
+		[StringValue("Leader")] Leader = 5,
+		// The names the weight set screens give two of the types above (Class: the type whose
+		// classes include Seuil).
+		[StringValue("OIML Weight Basket")] WeightBasket = OIML_WEIGHT_BASKET,
+		[StringValue("FR National Weight")] Class = FR_NATIONAL_WEIGHT
 	}
 
 	/// <summary>

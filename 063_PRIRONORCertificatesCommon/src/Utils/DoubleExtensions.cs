@@ -97,6 +97,11 @@ namespace PRIRONOR.Certificates.Common.Utils
             return (double)((decimal)value).RoundToNearest((decimal)roundTo);
         }
 
+        public static double RoundToMaxSignificantDigits(this double value)
+        {
+            return (double)((decimal)value).RoundToMaxSignificantDigits();
+        }
+
         /// <summary>
         /// Cuts the value to the given number of fraction digits without rounding.
         /// </summary>

@@ -11,5 +11,7 @@ namespace PRIRONOR.Certificates.Common.Utils {
         [StringValue("Ω")] Ohm = 1,
         [StringValue("kΩ")] KiloOhm = 1000,
         [StringValue("MΩ")] MegaOhm = 1000000,
+        [StringValue("Ω")] Ohms = Ohm,
+        [StringValue("kΩ")] Kiloohms = KiloOhm,
     }
 }

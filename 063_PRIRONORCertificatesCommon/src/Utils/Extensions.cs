@@ -23,6 +23,14 @@ namespace PRIRONOR.Certificates.Common.Utils
         public static string NumberFormatBase { get; set; } = "N";
 
         /// <summary>
+        /// A version is numbers separated by dots, such as 1, 2.10 or 1.0.3.
+        /// </summary>
+        public static bool IsVersionFormatValid(this string value)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(value ?? string.Empty, @"^\d+(\.\d+)*$");
+        }
+
+        /// <summary>
         /// The first StringValue of the member, or its name when it has none.
         /// </summary>
         public static string GetStringValue(this Enum value)

@@ -24,5 +24,14 @@ namespace PRIRONOR.Certificates.Common.Utils
             var body = property.Body as MemberExpression ?? (property.Body as UnaryExpression)?.Operand as MemberExpression;
             RaisePropertyChanged(body?.Member.Name);
         }
+
+        /// <summary>
+        /// Raises PropertyChanged with both values (PropertyChangedExtendedEventArgs).
+        /// </summary>
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property, T oldValue, T newValue)
+        {
+            var body = property.Body as MemberExpression ?? (property.Body as UnaryExpression)?.Operand as MemberExpression;
+            PropertyChanged?.Invoke(this, new PropertyChangedExtendedEventArgs(body?.Member.Name, oldValue, newValue));
+        }
     }
 }

@@ -13,6 +13,9 @@ namespace PRIRONOR.Certificates.Common.Utils {
         MiliLiter,
 
         [StringValue("L")] 
-        Liter
+        Liter,
+
+        [StringValue("L")]
+        Liters = Liter
     }
 }

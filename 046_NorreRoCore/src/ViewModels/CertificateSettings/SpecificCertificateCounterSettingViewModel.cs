@@ -72,8 +72,8 @@ namespace NorreRo.Core.ViewModels.CertificateSettings
         /// The counter's own limits take precedence. The setting's values are used only when the
         /// counter has no limit stored.
         /// </summary>
-        public int Minimum => _counterInfo.MinimumValue ?? _applicationSettingProcess.Minimum;
-        public int Maximum => _counterInfo.MaximumValue ?? _applicationSettingProcess.Maximum;
+        public int Minimum => (int?)_counterInfo.MinimumValue ?? _applicationSettingProcess.Minimum;
+        public int Maximum => (int?)_counterInfo.MaximumValue ?? _applicationSettingProcess.Maximum;
 
         public override void Save()
         {

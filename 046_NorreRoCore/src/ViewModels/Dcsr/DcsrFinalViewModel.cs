@@ -47,7 +47,7 @@ namespace NorreRo.Core.ViewModels.Dcsr
             // "Position_" plus the value name.
             Enum.GetValues(typeof(PositionCode))
                 .Cast<PositionCode>()
-                .ForEach(e =>
+                .ToList().ForEach(e =>
                     positions.Add(new OptionItem<Position>(new Position { Code = e }, this, $"Position_{e.ToString()}")));
 
             return new ObservableCollection<OptionItem<Position>>(positions);
@@ -178,7 +178,7 @@ namespace NorreRo.Core.ViewModels.Dcsr
         private List<Position> GetSelectedPositions()
         {
             var result = new List<Position>();
-            Positions.ForEach(p =>
+            Positions.ToList().ForEach(p =>
             {
                 if (p.Value.IsSelected)
                 {

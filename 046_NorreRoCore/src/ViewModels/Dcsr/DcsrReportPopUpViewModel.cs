@@ -89,7 +89,7 @@ namespace NorreRo.Core.ViewModels.Dcsr
                 return new DelegateCommand(() =>
                 {
                     Close();
-                    _model.CreateDcsrReport(DeviceType.Oem);
+                    _model.CreateDcsrReport(DeviceType.OEM);
                     DeviceTypeChanged();
                 });
             }
