@@ -34,6 +34,13 @@ namespace PRIRONOR.Certificates.TCC.Persistence.Models.Tests
 
         OutOfPlan,
 
-        Passed
+        Passed,
+
+        /// <summary>
+        /// A test being performed, and one passed after failed runs (the domain's other states)
+        /// </summary>
+        InProgress,
+
+        PassedAfterFailures
     }
 }

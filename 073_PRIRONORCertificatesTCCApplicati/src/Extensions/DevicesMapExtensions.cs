@@ -55,9 +55,9 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
                     dto.ModelName.AsLockable(), 
                     dto.AssetNumber.AsLockable(), 
                     dto.Manufacturer.AsLockable(),
-                    building: dto.Building,
-                    floor: dto.Floor,
-                    room: dto.Room,
+                    Building: dto.Building,
+                    Floor: dto.Floor,
+                    Room: dto.Room,
                     ComponentType.Titrator)
                 : throw new ArgumentNullException(nameof(dto));
 

@@ -7,6 +7,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
     using Persistence.Models;
     using Persistence.Models.Equipment;
     using Shared.Types;
+    using PRIRONOR.Certificates.Common.Models;
 
     /// <summary>
     /// Maps a mixed equipment list to the stored data model of each equipment kind; every public

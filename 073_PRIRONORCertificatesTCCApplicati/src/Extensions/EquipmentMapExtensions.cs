@@ -151,12 +151,11 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
                 throw new ArgumentNullException(nameof(entity));
             }
 
-            // The decimal uncertainty is widened to a nullable double, so the transfer object
-            // always carries a value on this path.
+            // The uncertainty is handed on as the nullable decimal the transfer object holds.
             return CreateBaseEquipmentDto<ResistorBoxEquipmentDto>(entity) with
                    {
                        CertifiedValue = entity.CertifiedValue,
-                       Uncertainty = (double?)(double)entity.Uncertainty
+                       Uncertainty = entity.Uncertainty
                    };
         }
 

@@ -71,9 +71,9 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
         {
             switch (runOptions)
             {
-                case TestRunOptions.Titrator40ml:
+                case TestRunOptions.StrokeLength40:
                     return 40;
-                case TestRunOptions.Titrator65ml:
+                case TestRunOptions.StrokeLength65:
                     return 65;
 
                 // Any other run option throws, so adding a titrator size needs a case here.

@@ -16,4 +16,10 @@ public record TitratorDeviceInfo(
     string Floor,
     string Room,
     ComponentType ComponentType)
-    : SystemDeviceInfo(SerialNumber, Model, AssetNumber, Manufacturer, ComponentType);
+    : SystemDeviceInfo(SerialNumber, Model, AssetNumber, Manufacturer, ComponentType)
+{
+    // The location is set on a copy when the certificate names its own (the devices info query).
+    public string Building { get; set; } = Building;
+    public string Floor { get; set; } = Floor;
+    public string Room { get; set; } = Room;
+}

@@ -12,5 +12,10 @@ public enum TestRunOptions {
     [StringValue("40000")]
     StrokeLength40,
     [StringValue("65000")]
-    StrokeLength65
+    StrokeLength65,
+
+    // The run options the stored tests also name (TCC's data model and its mappings).
+    Auto,
+    FastResults,
+    Manual
 }

@@ -23,6 +23,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Commands
     using PRIRONOR.Certificates.TCC.Domain.ComponentCalibrationDetails.Repositories;
     using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+    using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
     /// <summary>
     /// Handler class for resume existing certificate command.

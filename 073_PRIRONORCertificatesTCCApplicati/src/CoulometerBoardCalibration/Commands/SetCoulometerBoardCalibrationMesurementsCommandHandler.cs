@@ -14,6 +14,7 @@ using Certificates.TCC.Domain.CoulometerBoardCalibration;
 using Certificates.TCC.Domain.Equipment;
 using Certificates.TCC.Application.TemporaryStorage;
 using Certificates.TCC.Domain.Equipment.Entities;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 /// <summary>
 /// Handles the command that stores coulometer board measurements: loads the multimeter and the

@@ -4,11 +4,13 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos;
+using PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Mappings;
 using PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Entities;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Respositories;
 using System.Threading;
 using System.Threading.Tasks;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queries
 {
@@ -20,6 +22,20 @@ namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queri
         {
             _specFactory = specFactory.ThrowIfNull(nameof(specFactory));
             _equipmentRepository = equipmentRepository.ThrowIfNull(nameof(equipmentRepository));
+        }
+
+        /// <summary>
+        /// The configuration is handed out only when the specification accepts the candidate (as the
+        /// sensor and burette drive configuration queries do).
+        /// </summary>
+        public async Task<Result<CoulometerBoardCalibrationLarsConfig, IValidationState>> Handle(
+            GetCoulometerBoardCalibrationConfigurationQuery request, CancellationToken cancellationToken)
+        {
+            request.ThrowIfNull(nameof(request));
+            return await BuildCandidate(request, cancellationToken)
+                .Check(candidate => _specFactory.IsSatisfiedBy(candidate))
+                .Map(candidate => candidate.ToLarsConfig())
+                .ConfigureAwait(false);
         }
         /// <summary>
         /// Builds the lab-equipment configuration from the digital multimeter and the generator

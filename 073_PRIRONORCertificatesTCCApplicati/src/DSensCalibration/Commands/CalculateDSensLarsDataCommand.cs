@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Extensions;
 using PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Repositories;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Entities;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Respositories;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.TCC.Application.DSensCalibration.Commands;
 

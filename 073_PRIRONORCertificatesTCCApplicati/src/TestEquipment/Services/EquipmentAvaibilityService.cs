@@ -10,6 +10,7 @@ using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Aggregates;
 using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Repositories;
 using System.Threading;
 using System.Threading.Tasks;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Services
 {

@@ -8,6 +8,7 @@ using PRIRONOR.Certificates.TCC.Domain.Equipment;
 using PRIRONOR.Certificates.TCC.Domain.Equipment.Respositories;
 using System.Threading;
 using System.Threading.Tasks;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Validators
 {

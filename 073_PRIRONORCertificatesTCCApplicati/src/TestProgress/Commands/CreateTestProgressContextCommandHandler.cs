@@ -103,13 +103,13 @@ namespace PRIRONOR.Certificates.TCC.Application.TestProgress.Commands
         {
 
             // Candidates come from the system's devices plus an optional coulometer board. They
-            // are grouped by the certificate's test selection.
-            return await _devicesRepository.Get(cancellationToken).Value
+            // are grouped by each device's test selection.
+            return await _devicesRepository.GetAllAsync(cancellationToken)
                                            .Select(devices => devices.ToTestCandidates().ToList())
                                            .Tap(componentCandidates => AddCoulometerBoardTestIfExists(
                                                     componentCandidates, cancellationToken))
                                            .Select(candidates => _testCandidatesFactory.CreateTestGroupCandidates(
-                                                candidates, certAggregate.TestSelection))
+                                                candidates))
                                            .Select(
                                                 testGroupCandidates =>
                                                     new CreateTestProgressCandidate(certAggregate.Id, testGroupCandidates))
@@ -128,11 +128,11 @@ namespace PRIRONOR.Certificates.TCC.Application.TestProgress.Commands
                         .TapIf(NorreRo.Common.Domain.Titrators.Extensions.ValidationStateBuilder.IsNotNull,
                                coulometerBoard => testCandidates.Add(
                                    new ComponentCandidate(
-                                       componentId: coulometerBoard.Id,
-                                       componentType: CoulometerBoardAggregate.ComponentType,
-                                       skipAsFound: coulometerBoard.TestSelection.SkipAsFound,
-                                       skipAsLeft: false,
-                                       skipAllTests: false)))
+                                       ComponentId: coulometerBoard.Id,
+                                       ComponentType: CoulometerBoardAggregate.ComponentType,
+                                       SkipAsFound: coulometerBoard.TestSelection.SkipAsFound,
+                                       UseStrokeLength40: false,
+                                       UseStrokeLength65: false)))
                         .AsUnit()
                         .ConfigureAwait(false);
         }

@@ -33,8 +33,8 @@ namespace PRIRONOR.Certificates.TCC.Application.TestProgress.Mappings
             ISystemDevicesRepository systemDevicesRepository,
             ICoulometerBoardRepository coulometerBoardRepository)
         {
-            _systemDevicesRepository = ThrowIfNull(systemDevicesRepository, nameof(systemDevicesRepository));
-            _coulometerBoardRepository = ThrowIfNull(coulometerBoardRepository, nameof(coulometerBoardRepository));
+            _systemDevicesRepository = systemDevicesRepository.ThrowIfNull(nameof(systemDevicesRepository));
+            _coulometerBoardRepository = coulometerBoardRepository.ThrowIfNull(nameof(coulometerBoardRepository));
         }
 
         public Task<Result<DeviceTestDto, IValidationState>> MapAsync(DeviceTestEntity source, CancellationToken cancellationToken)

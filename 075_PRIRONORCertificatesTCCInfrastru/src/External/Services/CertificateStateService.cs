@@ -86,7 +86,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.External.Services
         {
             // The system comes from TryGetAsync and may be null, in which case the secondary
             // device list is passed as null.
-            var secondaryDevices = system?.Devices.Select(deviceId => deviceId.Value).ToArray();
+            var secondaryDevices = system?.Devices.Select(deviceId => (long)deviceId.Value).ToArray();
 
             // Calls the record service through Retry.DoAsync with the default interval and 3 as
             // its count. The location is read inside the lambda, so every attempt asks the

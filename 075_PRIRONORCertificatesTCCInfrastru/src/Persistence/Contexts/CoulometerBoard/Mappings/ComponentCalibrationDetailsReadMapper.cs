@@ -92,7 +92,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Coulomet
                 default:
                     // Every component type needs both a validation case here and a mapping case in
                     // Map, otherwise reading throws.
-                    throw new System.ArgumentException("Unknown component " + source.GetType().Name);
+                    throw new global::System.ArgumentException("Unknown component " + source.GetType().Name);
             }
 
             return validationResult.IsSuccess;
@@ -111,7 +111,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Coulomet
                 case CertificateDeviceDataModel device:
                     return Map(device);
                 default:
-                    throw new System.ArgumentException("Unknown component " + source.GetType().Name);
+                    throw new global::System.ArgumentException("Unknown component " + source.GetType().Name);
             }
         }
     }

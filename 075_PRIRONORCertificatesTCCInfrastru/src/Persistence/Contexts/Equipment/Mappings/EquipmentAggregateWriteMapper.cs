@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.TCC.Application.Extensions;
 using PRIRONOR.Certificates.TCC.Domain.Equipment;
 using PRIRONOR.Certificates.TCC.Persistence.Models.Certificate;
+using PRIRONOR.Certificates.TCC.Persistence.Models.Equipment;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipment.Mappings
@@ -40,6 +42,33 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipmen
             ApplyFrom(source, initial, _logger);
 
             return Task.FromResult(initial);
+        }
+
+        /// <summary>
+        /// Stores the equipment that the certificate's tests use (the available equipment) and the
+        /// flag to keep it for the next certificate; equipment not selected yet is stored as none.
+        /// </summary>
+        private static void ApplyFrom(EquipmentAggregate source, CertificateDataModel dataModel, ILogger logger)
+        {
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            if (dataModel == null) throw new ArgumentNullException(nameof(dataModel));
+
+            var available = source.GetAvailableEquipment();
+            if (available.IsFailure)
+            {
+                logger.Error("The test equipment of the certificate could not be read to be stored.");
+                return;
+            }
+
+            var items = available.Value.Select(e => e.Value).Where(e => e != null).ToArray();
+            dataModel.Equipment = new EquipmentDataModel
+            {
+                Micrometer = items.ToMicrometerDataModel(),
+                DigitalMultimeter = items.ToDigitalMultimeterDataModel(),
+                ResistorBox = items.ToResitorBoxDataModel(),
+                GeneratorInterfaceTester = items.ToGeneratorInterfaceDataModel(),
+                StoreForNextCertificate = source.StoreForNextCertificate
+            };
         }
     }
 }

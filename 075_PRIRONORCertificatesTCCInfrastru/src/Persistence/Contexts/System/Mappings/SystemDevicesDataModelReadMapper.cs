@@ -39,6 +39,34 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.M
         }
 
         /// <summary>
+        /// Reads the stored burette drives and sensors back as system devices; a stored device that
+        /// the specifications reject is logged and left out.
+        /// </summary>
+        public override ReadOnlyCollection<SystemDevice> Read(CertificateDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+            var stored = Enumerable.Empty<DeviceDataModel>()
+                .Concat(source.Devices?.BuretteDrives ?? Enumerable.Empty<DeviceDataModel>())
+                .Concat(source.Devices?.DSenses ?? Enumerable.Empty<DeviceDataModel>());
+
+            var devices = new List<SystemDevice>();
+            foreach (var device in stored)
+            {
+                var read = TrySelectDevices(device);
+                if (read.IsSuccess)
+                {
+                    devices.Add(read.Value);
+                }
+                else
+                {
+                    _logger.Error($"The device {device.DeviceId} of the stored certificate could not be read.");
+                }
+            }
+
+            return devices.AsReadOnly();
+        }
+
+        /// <summary>
         /// Builds the domain candidate field by field; the component type is converted through
         /// FromDataModel, which throws for values it does not know.
         /// </summary>

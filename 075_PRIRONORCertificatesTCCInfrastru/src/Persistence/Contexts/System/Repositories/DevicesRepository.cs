@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.TCC.Application.TemporaryStorage;
 using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Aggregates;
 using PRIRONOR.Certificates.TCC.Domain.SystemInfo.Repositories;
 using PRIRONOR.Certificates.TCC.Infrastructure.Common.Repositories;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.Repositories
 {

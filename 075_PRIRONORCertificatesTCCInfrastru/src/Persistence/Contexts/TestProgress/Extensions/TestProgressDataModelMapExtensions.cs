@@ -42,6 +42,11 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProg
         {
             switch (testState)
             {
+                case TestState.Locked: return TestStateDataModel.Locked;
+                case TestState.Open: return TestStateDataModel.Open;
+                case TestState.Finished: return TestStateDataModel.Finished;
+                case TestState.InProgress: return TestStateDataModel.InProgress;
+                case TestState.PassedAfterFailures: return TestStateDataModel.PassedAfterFailures;
                 case TestState.Failed: return TestStateDataModel.Failed;
                 case TestState.OutOfPlan: return TestStateDataModel.OutOfPlan;
                 case TestState.Passed: return TestStateDataModel.Passed;
@@ -53,6 +58,11 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProg
         {
             switch (testState)
             {
+                case TestStateDataModel.Locked: return TestState.Locked;
+                case TestStateDataModel.Open: return TestState.Open;
+                case TestStateDataModel.Finished: return TestState.Finished;
+                case TestStateDataModel.InProgress: return TestState.InProgress;
+                case TestStateDataModel.PassedAfterFailures: return TestState.PassedAfterFailures;
                 case TestStateDataModel.Failed: return TestState.Failed;
                 case TestStateDataModel.OutOfPlan: return TestState.OutOfPlan;
                 case TestStateDataModel.Passed: return TestState.Passed;
@@ -64,6 +74,9 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProg
         {
             switch (runOptions)
             {
+                case TestRunOptions.None: return TestRunOptionsDataModel.None;
+                case TestRunOptions.StrokeLength40: return TestRunOptionsDataModel.StrokeLength40;
+                case TestRunOptions.StrokeLength65: return TestRunOptionsDataModel.StrokeLength65;
                 case TestRunOptions.Auto: return TestRunOptionsDataModel.Auto;
                 case TestRunOptions.FastResults: return TestRunOptionsDataModel.FastResults;
                 case TestRunOptions.Manual: return TestRunOptionsDataModel.Manual;
@@ -75,6 +88,9 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProg
         {
             switch (runOptions)
             {
+                case TestRunOptionsDataModel.None: return TestRunOptions.None;
+                case TestRunOptionsDataModel.StrokeLength40: return TestRunOptions.StrokeLength40;
+                case TestRunOptionsDataModel.StrokeLength65: return TestRunOptions.StrokeLength65;
                 case TestRunOptionsDataModel.Auto: return TestRunOptions.Auto;
                 case TestRunOptionsDataModel.FastResults: return TestRunOptions.FastResults;
                 case TestRunOptionsDataModel.Manual: return TestRunOptions.Manual;

@@ -15,6 +15,9 @@ using PRIRONOR.Certificates.TCC.Persistence.Models.Devices;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.TCC.Persistence.Models.Tests;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
+using PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.Extensions;
+using PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProgress.Extensions;
 
 namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProgress.Mappings
 {
@@ -42,6 +45,50 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProg
 
         }
         #endregion
+
+        /// <summary>
+        /// Rebuilds the test progress from the tests stored with each device, each test with its
+        /// stored state and finish date; a certificate stored before its tests were planned has none.
+        /// </summary>
+        public override TestProgressAggregate Read(CertificateDataModel source)
+        {
+            source.ThrowIfNull(nameof(source));
+            var groups = GetBuretteDriveTestCandidates(source)
+                .Concat(GetDSensTestCandidates(source))
+                .Concat(GetCoulometerBoardTestCandidates(source))
+                .ToArray();
+            if (groups.Length == 0)
+            {
+                return null;
+            }
+
+            var read = CertificateId.Create(source.Id, _certificateIdValidator)
+                .Bind(id => TestProgressAggregate.Create(new CreateTestProgressCandidate(id, groups), _timeProvider));
+            if (read.IsFailure)
+            {
+                _logger.Error($"The test progress of the stored certificate {source.Id} could not be read.");
+                return null;
+            }
+
+            return read.Value;
+        }
+
+        /// <summary>
+        /// One stage of a device's tests, each test resumed with its stored state and finish date.
+        /// </summary>
+        private static CreateTestGroupCandidate MapGroupTest(Guid compId, ComponentTypeDataModel compType,
+            bool isAsFoundCompleted, TestStageDataModel stage, IEnumerable<CalibrationDataModel> tests)
+        {
+            var componentId = ComponentId.Create(compId).Value;
+            var componentType = compType.FromDataModel();
+            var testStage = stage.FromDataModel();
+            return new CreateTestGroupCandidate(componentId, componentType, testStage,
+                tests.Select(t => new CreateTestCandidate(componentId, componentType, testStage,
+                        t.RunOptions.FromDataModel(),
+                        Maybe<ResumeTestDataCandidate>.From(new ResumeTestDataCandidate(t.State.FromDataModel(), t.FinishDate))))
+                    .ToArray(),
+                Maybe<ResumeTestGroupDataCandidate>.From(new ResumeTestGroupDataCandidate(isAsFoundCompleted)));
+        }
 
         #region Methods for Getting Candidate to Create TestGroup
 

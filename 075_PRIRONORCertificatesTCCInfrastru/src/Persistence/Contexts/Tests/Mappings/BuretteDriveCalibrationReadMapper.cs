@@ -4,6 +4,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Ma
     using global::System.Diagnostics.CodeAnalysis;
     using global::System.Linq;
     using Castle.Core.Logging;
+    using CSharpFunctionalExtensions;
     using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
     using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
     using global::PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;
@@ -12,6 +13,9 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Ma
     using NorreRo.Common.Domain.Extensions;
     using NorreRo.Common.Domain.Titrators.Extensions;
     using NorreRo.Common.Infrastructure.Titrators.Persistence.Mappings;
+    using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
+    using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;
+    using global::PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.TestProgress.Extensions;
     using PRIRONOR.Certificates.TCC.Persistence.Models.Certificate;
     using PRIRONOR.Certificates.TCC.Persistence.Models.Equipment;
     using PRIRONOR.Certificates.TCC.Persistence.Models.Tests;
@@ -54,6 +58,30 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Ma
         /// Keeps only span of error, repeatability and resolution from the micrometer candidate,
         /// which is all the calibration settings need.
         /// </summary>
+        /// <summary>
+        /// A finished calibration is created for its test again and given its stored readings and
+        /// setup, which calculates its results as when it was measured.
+        /// </summary>
+        private BuretteDriveCalibrationAggregate MapCalibration(global::System.Guid componentId,
+            BuretteDriveCalibrationDataModel test, MicrometerDataModel micrometer)
+        {
+            var testId = new DeviceTestId(ComponentId.Create(componentId).Value, test.Stage.FromDataModel(),
+                test.RunOptions.FromDataModel());
+            var setup = test.TestSetup;
+            var read = BuretteDriveCalibrationAggregate
+                .Create(new CreateBuretteDriveCalibrationCandidate(testId), _roundingService)
+                .Check(calibration => calibration.SetCalibrationData(new BuretteDriveCalibrationDataCandidate(
+                    new BuretteDriveMeasurementsCandidate(test.Measurements.Select(Map).ToReadOnlyCollection()),
+                    new BuretteDriveTestSetupCandidate(setup.StrokeLength, setup.RelativeStroke, setup.MaxRandomError,
+                        setup.MaxSystematicError, Map(micrometer)))));
+            if (read.IsFailure)
+            {
+                _logger.Error($"The burette drive calibration {testId} of the stored certificate could not be read.");
+            }
+
+            return read.Value;
+        }
+
         private static MicrometerSettingsCandidate Map(MicrometerDataModel micrometer)
         {
             micrometer.ThrowIfNull(nameof(micrometer));

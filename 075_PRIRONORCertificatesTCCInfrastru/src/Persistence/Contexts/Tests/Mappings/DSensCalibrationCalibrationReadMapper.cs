@@ -76,18 +76,17 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Tests.Ma
                 new CreateDSensCalibrationCandidate(
                     new DeviceTestId(ComponentId.Create(componentId).Value,
                         dataModel.Stage.FromDataModel(),
-                        dataModel.RunOptions.FromDataModel()),
+                        dataModel.RunOptions.FromDataModel())),
                     specificationFactory,
-                    dSensRoundingService
-                ))
+                    dSensRoundingService)
                 .Check(dsensCalibration =>
                     dsensCalibration.SetCalibrationData(
                         new DSensCalibrationCandidate(
                             new DSensMeasurementsCandidate(
-                                dataModel.Polarizations.Select(MapPolarization).ToReadOnlyCollection(),
-                                new DSensTestSetupCandidate(
-                                    digitalMultimeter.ToCalculationsCandidate(),
-                                    resistorBox.ToCalculationsCandidate()))))).Value;
+                                dataModel.Polarizations.Select(MapPolarization).ToReadOnlyCollection()),
+                            new DSensTestSetupCandidate(
+                                digitalMultimeter.ToCalculationsCandidate(),
+                                resistorBox.ToCalculationsCandidate())))).Value;
         }
 
         /// <summary>
