@@ -35,5 +35,10 @@ namespace PRIRONOR.Certificates.PCC.Factories
         SystemPartTagDate2 CreateSystemPartTagDate2();
         SystemPartTagVerDate2 CreateSystemPartTagVerDate2();
         SystemPartCatLotDate CreateSystemPartCatLotDate();
+        SystemPartManDate CreateSystemPartManDate();
+        SystemPartManDate2 CreateSystemPartManDate2();
+        SystemPartDate2 CreateSystemPartDate2();
+        SystemPartLot CreateSystemPartLot();
+        SystemPartManTag CreateSystemPartManTag();
     }
 }

@@ -2,8 +2,6 @@ namespace NorreRo.PCC.ViewModels
 {
 	using FluentValidation;
 	using NorreRo.Core.Common;
-	using NorreRo.Core.Validators;
-	using PRIRONOR.Certificates.Common.Resources;
 
 	public class DecisionVMValidator : MiraCalBaseValidator<DecisionVM>
 	{

@@ -1,7 +1,6 @@
 namespace NorreRo.PCC.ViewModels
 {
 	using NorreRo.Core.Common;
-	using NorreRo.Core.Validators;
 
 	/// <summary>
 	/// Empty rule set; only the base validator rules apply.

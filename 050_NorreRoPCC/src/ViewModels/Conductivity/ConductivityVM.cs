@@ -9,7 +9,6 @@ using NorreRo.Core.ViewModels;
 using NorreRo.PCC.ViewModels.Factories;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Types.Enums;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Contracts;
 using PRIRONOR.Certificates.PCC.Factories;

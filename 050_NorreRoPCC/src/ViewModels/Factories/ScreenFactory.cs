@@ -1,6 +1,5 @@
 using NorreRo.Core;
 using NorreRo.Core.Common;
-using NorreRo.Core.Navigation;
 using NorreRo.Core.ViewModels;
 using NorreRo.PCC.LookupFiles;
 using NorreRo.PCC.ViewModels.CalibrationAndMeasurement;

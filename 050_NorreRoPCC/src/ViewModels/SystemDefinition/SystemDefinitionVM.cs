@@ -7,7 +7,6 @@ using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using NorreRo.PCC.LookupFiles;
 using NorreRo.PCC.ViewModels.Factories;
-using NorreRo.PCC.ViewModels.Header;
 using NorreRo.PCC.ViewModels.SystemDefinition.SystemParts;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;

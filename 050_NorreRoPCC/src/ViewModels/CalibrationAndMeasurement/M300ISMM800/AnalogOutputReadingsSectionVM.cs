@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using NorreRo.Core;
+using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.IoC;

@@ -1,19 +1,14 @@
 namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone
 {
-    using ISFS.WPF.Core.Commands;
     using PRIRONOR.Certificates.Common.IoC;
     using PRIRONOR.Certificates.Common.Models;
     using PRIRONOR.Certificates.Common.Utils;
     using PRIRONOR.Certificates.PCC.Contracts;
-    using PRIRONOR.Certificates.PCC.Generic.ResourceProvider.Wpf;
     using PRIRONOR.Certificates.PCC.Models.Calibration;
-    using PRIRONOR.Certificates.PCC.Models.CalibrationAndMeasurement;
-    using PRIRONOR.Certificates.PCC.Models.MeasurementInfo.Ozone;
     using NorreRo.Core;
     using NorreRo.Core.Common;
     using NorreRo.Core.Models;
     using NorreRo.Core.Processes;
-    using NorreRo.Core.ServiceWrappers;
     using NorreRo.Core.ViewModels;
     using FluentValidation;
 

@@ -12,7 +12,6 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel
     using NorreRo.Core.Processes;
     using NorreRo.Core.ViewModels;
     using NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.ConfigProfiles;
-    using ISFS.WPF.Core.Commands;
     using FluentValidation;
     using System.Collections.Generic;
     using System.Linq;

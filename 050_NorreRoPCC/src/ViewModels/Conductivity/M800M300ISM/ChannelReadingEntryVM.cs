@@ -7,7 +7,6 @@ using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Types.Enums;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Contracts;
 using PRIRONOR.Certificates.PCC.Factories;

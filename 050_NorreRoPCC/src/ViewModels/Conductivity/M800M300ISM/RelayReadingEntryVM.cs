@@ -1,5 +1,4 @@
 using System;
-using VALTEMEX.WPF.Core.ViewModels;
 using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using VALTEMEX.WPF.Core.ViewModels;
 using NorreRo.Core;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;

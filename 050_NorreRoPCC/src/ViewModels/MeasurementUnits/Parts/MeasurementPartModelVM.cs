@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC;
 using PRIRONOR.Certificates.PCC.Contracts;
-using NorreRo.Core.Enums;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.TypeMapping;

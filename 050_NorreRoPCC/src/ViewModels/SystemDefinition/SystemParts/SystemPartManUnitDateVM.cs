@@ -10,7 +10,6 @@ using System;
 using System.Linq;
 using PRIRONOR.Certificates.PCC.Factories;
 using PRIRONOR.Certificates.Common.IoC;
-using PRIRONOR.Certificates.Common.Configuration.Context;
 using NorreRo.Core;
 using PRIRONOR.Certificates.PCC.Models.SystemPart;
 

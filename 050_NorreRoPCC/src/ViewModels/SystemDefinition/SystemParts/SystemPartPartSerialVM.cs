@@ -1,6 +1,7 @@
 using FluentValidation;
 using NorreRo.Core.Processes;
 using NorreRo.Core.Attributes;
+using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Contracts;

@@ -1,6 +1,7 @@
 using FluentValidation;
 using NorreRo.Core.Processes;
 using NorreRo.Core.Attributes;
+using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Contracts;
@@ -9,7 +10,6 @@ using System;
 using System.Linq;
 using PRIRONOR.Certificates.PCC.Factories;
 using PRIRONOR.Certificates.Common.IoC;
-using PRIRONOR.Certificates.Common.Configuration.Context;
 using NorreRo.Core;
 using PRIRONOR.Certificates.PCC.Models.SystemPart;
 

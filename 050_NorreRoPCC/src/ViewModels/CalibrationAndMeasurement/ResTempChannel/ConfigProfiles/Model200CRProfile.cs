@@ -1,5 +1,4 @@
 using NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel;
-using ISFS.WPF.Core.Commands;
 
 namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.ConfigProfiles
 {

@@ -8,7 +8,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.Readin
     using PRIRONOR.Certificates.PCC.Models.MeasurementReadingPart;
     using NorreRo.Core;
     using NorreRo.Core.Processes;
-    using ISFS.WPF.Core.Commands;
+    using NorreRo.Core.ViewModels;
     using System;
     using System.Linq;
 

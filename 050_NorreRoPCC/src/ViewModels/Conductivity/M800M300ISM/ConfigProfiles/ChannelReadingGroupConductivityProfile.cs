@@ -6,7 +6,6 @@ using PRIRONOR.TypeMapping;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Processes;
-using NorreRo.PCC.ViewModels.Conductivity.M300ISMM800;
 using NorreRo.PCC.ViewModels.Factories;
 using System.Collections.Generic;
 

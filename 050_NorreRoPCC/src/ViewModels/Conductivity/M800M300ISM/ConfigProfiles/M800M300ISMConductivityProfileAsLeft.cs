@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VALTEMEX.WPF.Core.ViewModels;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Contracts;

@@ -1,0 +1,60 @@
+using System;
+using PRIRONOR.Certificates.Common.IoC;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.PCC.Contracts;
+using PRIRONOR.Certificates.PCC.Factories;
+using PRIRONOR.TypeMapping;
+using NorreRo.Core;
+using NorreRo.Core.Processes;
+using NorreRo.Core.ViewModels;
+
+namespace NorreRo.PCC.ViewModels.SystemDefinition.SystemParts
+{
+    /// <summary>
+    /// Instrument identified by manufacturer, model and serial number, with its calibration due date.
+    /// </summary>
+    public class SystemPartManDateVM : SystemPartInfoBaseVM
+    {
+        protected SystemPartManDateVM()
+        {
+        }
+
+        public SystemPartManDateVM(IPCCCertificate certificate, IProxy proxy, ICertificateNavigation navigation, ILanguageInstance language, string screenName, IDateTimeFormatProvider dateTimeFormatProvider, ITypeMapper mapper, ICertificateDataFactory certificateDataFactory, BaseVM<IPCCCertificate> parentVm)
+            : base(certificate, proxy, navigation, language, screenName, dateTimeFormatProvider, mapper, certificateDataFactory, parentVm)
+        {
+        }
+
+        public override object ToModel()
+        {
+            return _mapper.Map<SystemPartManDateVM, PRIRONOR.Certificates.PCC.Models.SystemPart.SystemPartManDate>(this, _certificateDataFactory.CreateSystemPartManDate());
+        }
+
+        private string _Manufacturer;
+        public string Manufacturer
+        {
+            get { return _Manufacturer; }
+            set { SetValue(ref _Manufacturer, value, () => this.Manufacturer); }
+        }
+
+        private string _Model;
+        public string Model
+        {
+            get { return _Model; }
+            set { SetValue(ref _Model, value, () => this.Model); }
+        }
+
+        private string _SerialNumber;
+        public string SerialNumber
+        {
+            get { return _SerialNumber; }
+            set { SetValue(ref _SerialNumber, value, () => this.SerialNumber); }
+        }
+
+        private DateTime? _CalibrationDue;
+        public DateTime? CalibrationDue
+        {
+            get { return _CalibrationDue; }
+            set { SetValue(ref _CalibrationDue, value, () => this.CalibrationDue); }
+        }
+    }
+}
