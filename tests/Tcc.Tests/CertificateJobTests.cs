@@ -150,6 +150,45 @@ namespace Tcc.Tests
             Assert.Equal(TitratorCertificateMode.Volumetric, info.Value.CertificateMode);
         }
 
+        /// <summary>
+        /// The job of a resumed certificate: one run of the program creates the certificate, picks the system's burette
+        /// drive and plans its tests, storing each in the certificate's file; the next run (a new container) resumes it
+        /// from that file and has the certificate, the device and the planned tests back.
+        /// </summary>
+        [Fact]
+        public void A_stored_certificate_with_its_device_and_tests_is_resumed_by_a_new_run_from_its_file()
+        {
+            using var first = new TccFixture();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(first.DataFolder, "devices.xml"),
+                "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer><AssetNumber>A-2</AssetNumber></Device></Devices>");
+            var firstMediator = first.Container.Resolve<MediatR.IMediator>();
+            Send(firstMediator, Id);
+            var devices = firstMediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ChangeDevicesCommand(new[]
+            {
+                new PRIRONOR.Certificates.TCC.Application.SystemInfo.Dtos.SaveDeviceDto(43, ComponentType.BuretteDrive, "SN-D", "dDrive")
+            })).GetAwaiter().GetResult();
+            firstMediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.SaveSystemCommand(
+                new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("B", "1", "R"))).GetAwaiter().GetResult();
+            var planned = firstMediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.CreateTestProgressContextCommand()).GetAwaiter().GetResult();
+            var file = first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>()
+                .Single().GetLocation(default).GetAwaiter().GetResult();
+
+            using var next = new TccFixture();
+            var mediator = next.Container.Resolve<MediatR.IMediator>();
+            var resumed = mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.ResumeCertificateCommand(42, Id, file, "TCC")).GetAwaiter().GetResult();
+            var info = mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCertificateInfoQuery()).GetAwaiter().GetResult();
+            var device = next.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.SystemInfo.Repositories.ISystemDevicesRepository>().GetAllAsync(default).GetAwaiter().GetResult().Value.Single();
+            var tests = next.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.TestProgress.Repositories.ITestProgressRepository>().GetAsync(default).GetAwaiter().GetResult().Value.GetAllTests();
+
+            Assert.True(devices.IsSuccess && planned.IsSuccess);
+            Assert.True(resumed.IsSuccess, resumed.IsFailure ? string.Join("; ", resumed.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
+            Assert.Equal(Id, info.Value.CertificateId);
+            Assert.Equal("SN-D", device.SerialNumber);
+            Assert.NotEmpty(tests);
+            Assert.All(tests, t => Assert.Equal(device.Id, t.ComponentId));
+        }
+
         private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId) =>
             mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
             {

@@ -34,6 +34,11 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Config
             // Open generic singleton: one in-memory repository per closed type pair, shared for
             // the whole container lifetime.
             container.Register(Component.For(typeof(IAggregateCollectionRepository<,>)).ImplementedBy(typeof(InMemoryAggregateCollectionRepository<,>)).LifestyleSingleton());
+
+            // The device registry's model types, read when the customer's devices are listed (as the
+            // weighing modules register it).
+            container.Register(Component.For<PRIRONOR.ValueMap.EnumConverting.IEnumConverter<PRIRONOR.TD.Contracts.Devices.Enums.DeviceType>>()
+                .ImplementedBy<PRIRONOR.TD.Contracts.Devices.Converters.DeviceTypeConverter>().LifestyleSingleton());
         }
     }
 }
