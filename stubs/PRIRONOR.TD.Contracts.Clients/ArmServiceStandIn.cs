@@ -1,12 +1,16 @@
 // Stand-in for the device registry server behind IArmService (not available here): an in-process
 // service over the files of the data folder. devices.xml and customers.xml list the devices and
 // customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
-// service document types and the saved document queue. Calls the files cannot answer are refused.
+// service document types and the saved document queue, equipment.xml the equipment. Calls the files cannot
+// answer are refused. ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
 using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.ServiceModel.Channels;
+using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.TD.Contracts.Tokens;
 
 namespace PRIRONOR.TD.Contracts.Clients.StandIns
 {
@@ -121,6 +125,7 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         public Equipment[] GetAllEquipment() => _folder.ReadList<Equipment>("equipment.xml", "Equipment");
         public Task<Equipment[]> GetAllEquipmentAsync() => Task.FromResult(GetAllEquipment());
         public void SaveFavoriteEquipment(Equipment[] equipment) => throw NotServed();
+        public void SaveEquipment(Equipment[] equipment) => _folder.WriteList("equipment.xml", "Equipment", equipment ?? Array.Empty<Equipment>());
         public CertificationCase[] GetAllCertificationCases(bool includeDeleted) => throw NotServed();
         public void SaveCertificationCases(CertificationCase[] certificationCases) => throw NotServed();
         public void SaveReportElements(ReportElementModel[] reportElements) => throw NotServed();
@@ -128,5 +133,33 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) => throw NotServed();
 
         private static NotSupportedException NotServed() => new NotSupportedException("The device registry stand-in keeps no data for this call.");
+    }
+
+    /// <summary>
+    /// Creates the device registry's clients: each one the in-process stand-in over the data folder
+    /// (the factory the program's services take in place of the registry's WCF clients).
+    /// </summary>
+    public class ArmServiceStandInClientFactory : IServiceClientFactory<IArmService>
+    {
+        private readonly DataFolder _folder;
+
+        public ArmServiceStandInClientFactory() : this(DataFolder.FromSettings()) { }
+
+        public ArmServiceStandInClientFactory(DataFolder folder)
+        {
+            _folder = folder ?? throw new ArgumentNullException(nameof(folder));
+        }
+
+        public IResourceSnapshot<IValidationToken> TokenSnapshot { get; set; }
+
+        public ILogger Logger { get; set; } = NullLogger.Instance;
+
+        public IArmService CreateClient(Uri serviceUri, Binding binding = null) => CreateClient();
+
+        public IArmService CreateClient() => new ArmServiceStandIn(_folder);
+
+        public void ReleaseClient(IArmService client)
+        {
+        }
     }
 }
