@@ -1,7 +1,6 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Queries.GetCurrentTemperature;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;

@@ -5,7 +5,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificationCompletion.Commands;

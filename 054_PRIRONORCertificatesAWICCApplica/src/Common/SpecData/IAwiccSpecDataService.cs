@@ -3,7 +3,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Read
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.ReadModels;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels;

@@ -2,7 +2,6 @@ using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Services.Specifications.Condition;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.TypeMapping;
 

@@ -3,7 +3,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.ValueObjects;

@@ -4,7 +4,6 @@ using NorreRo.Common.Application;
 using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.State.Strategy;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -1,6 +1,5 @@
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Specifications;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.TypeMapping;

@@ -11,9 +11,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Mappin
     using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.SetPackageCalibration;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
     using PRIRONOR.Certificates.Shared.Application.Common.Dto;
     using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;

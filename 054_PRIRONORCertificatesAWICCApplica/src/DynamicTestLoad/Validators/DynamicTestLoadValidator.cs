@@ -1,6 +1,5 @@
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.TypeMapping;
 

@@ -1,8 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;

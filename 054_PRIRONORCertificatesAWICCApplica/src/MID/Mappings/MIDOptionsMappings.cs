@@ -1,7 +1,5 @@
 using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.MID.Mappings

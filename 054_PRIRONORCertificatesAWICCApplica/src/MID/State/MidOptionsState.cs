@@ -5,7 +5,6 @@ using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Validators;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
-using PRIRONOR.Certificates.AWICC.Persistence.Models.Context.MID;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

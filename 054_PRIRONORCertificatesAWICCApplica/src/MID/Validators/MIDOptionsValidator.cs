@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using NorreRo.Common.Application;
 using PRIRONOR.TypeMapping;

@@ -8,7 +8,6 @@ using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System;
 using NorreRo.Common.Domain;
-using PRIRONOR.Certificates.AWICC.Persistence.Models.Table_Enum;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.State
 {

@@ -1,6 +1,5 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.NAWI_SEOI;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Entities;

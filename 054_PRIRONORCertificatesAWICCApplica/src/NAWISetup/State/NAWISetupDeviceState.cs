@@ -4,9 +4,7 @@ using System.Threading.Tasks;
 
 using NorreRo.Common.Domain.StateManager;
 
-using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstruments.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
-using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstruments.Candidates;
 
 using PRIRONOR.TypeMapping;
 

@@ -8,7 +8,6 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstruments.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.State

@@ -11,7 +11,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstruments.ValueObjects;
 using CSharpFunctionalExtensions;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.State

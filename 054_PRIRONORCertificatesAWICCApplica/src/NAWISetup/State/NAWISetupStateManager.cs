@@ -8,7 +8,6 @@ using CSharpFunctionalExtensions;
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Validation;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWISetup.Events;
 

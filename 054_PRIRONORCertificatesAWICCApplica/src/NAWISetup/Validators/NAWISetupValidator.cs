@@ -1,8 +1,5 @@
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
-using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Mappers;
-using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Mappers;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CalibrationRange.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.TypeMapping;

@@ -15,7 +15,6 @@ using WeighingComponentsCandidate = PRIRONOR.Certificates.AWICC.Domain.Context.P
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Aggregates;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ValueObjects.PMAnswers;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ReadModels;
 

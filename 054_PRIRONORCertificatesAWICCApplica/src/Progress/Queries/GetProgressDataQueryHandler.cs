@@ -2,17 +2,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Progress.Queries
 {
     using CSharpFunctionalExtensions;
     using MediatR;
-    using NorreRo.Common.Domain.Common.Extensions;
     using NorreRo.Common.Domain.Common.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
     using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
     using PRIRONOR.Certificates.AWICC.Application.Context.Progress.Dto;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Contracts;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
@@ -21,7 +18,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Progress.Queries
     using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Contracts;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.Shared.Extensions;
     using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;

@@ -1,7 +1,6 @@
 using System;
 using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.ValidationRules;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Linq;
 using System.Threading;

@@ -1,5 +1,4 @@
 using System;
-using NorreRo.Common.Application.Common.ValueObjects.World.Pressures;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;

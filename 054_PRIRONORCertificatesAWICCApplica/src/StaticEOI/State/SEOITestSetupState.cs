@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NorreRo.Common.Application.Common.ValueObjects.World.Pressures;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.UpdateTestSetupPressureSetting;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Queries.GetTestExists;
 using PRIRONOR.Certificates.Common.Utils;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;

@@ -1,8 +1,6 @@
-using PRIRONOR.Certificates.AWICC.Application.Context.CombinationCorner.Common.Events;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Entities;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.Shared.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;
 using MediatR;

@@ -1,7 +1,6 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Dtos;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Extensions

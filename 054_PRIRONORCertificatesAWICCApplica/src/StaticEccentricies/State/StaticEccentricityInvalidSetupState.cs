@@ -1,5 +1,4 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticRepeatabilityTests.State;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State
 {

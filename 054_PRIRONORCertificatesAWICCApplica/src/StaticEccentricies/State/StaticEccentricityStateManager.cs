@@ -2,24 +2,16 @@ using CSharpFunctionalExtensions;
 using NorreRo.Common.Application;
 using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Behaviors;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Contracts;
 using PRIRONOR.TypeMapping;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.MiraQStrategy;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Tests.Services;
-using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Services;
-using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjecs;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.Common;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State
 {

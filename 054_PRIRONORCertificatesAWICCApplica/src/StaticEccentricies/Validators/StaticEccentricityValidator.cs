@@ -1,15 +1,11 @@
 using CSharpFunctionalExtensions;
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
-using PRIRONOR.Certificates.AWICC.Domain.Context.ManualPlateChecks.Policies;
-using PRIRONOR.Certificates.AWICC.Domain.Context.ManualPlateChecks.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.DDD.Core.Domain;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Contracts;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Validators

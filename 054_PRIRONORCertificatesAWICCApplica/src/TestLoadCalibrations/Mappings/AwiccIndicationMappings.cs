@@ -12,7 +12,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Valu
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -1,6 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels

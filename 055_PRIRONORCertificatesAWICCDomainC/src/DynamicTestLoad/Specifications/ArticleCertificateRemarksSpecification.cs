@@ -1,7 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DDD.Core.Domain;

@@ -1,6 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain;

@@ -1,7 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ValidationErrors;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

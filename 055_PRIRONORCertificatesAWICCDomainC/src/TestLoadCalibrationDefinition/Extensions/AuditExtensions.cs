@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Events;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Extensions;

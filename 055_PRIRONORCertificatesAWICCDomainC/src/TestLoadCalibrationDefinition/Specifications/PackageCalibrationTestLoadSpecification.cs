@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Specifications;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Candidates;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain;

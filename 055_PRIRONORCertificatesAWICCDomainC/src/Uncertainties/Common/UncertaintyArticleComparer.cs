@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.InUse.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.MeanError.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.InUse.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.MeanError.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common

@@ -6,7 +6,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Extens
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Queries.GetCurrentTemperature;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValidationMessages;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;

@@ -13,11 +13,8 @@ using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Querie
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Validations;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Extensions;
 using PRIRONOR.TypeMapping;
 
 using Task = System.Threading.Tasks.Task;

@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Rounding;
 using PRIRONOR.TypeMapping;
 using CSharpFunctionalExtensions;

@@ -3,14 +3,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
-using PRIRONOR.Certificates.Shared.TransientFaults;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.AWICC.Domain.Exceptions;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Errors;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetDeviceBeltDirection;
 

@@ -1,14 +1,11 @@
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
-using PRIRONOR.Certificates.Shared.TransientFaults;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
 using PRIRONOR.TypeMapping;
-using PRIRONOR.Certificates.DDD.Core.Domain.BusinessRules;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetDeviceLocation;
 

@@ -6,7 +6,6 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Values;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.TypeMapping;

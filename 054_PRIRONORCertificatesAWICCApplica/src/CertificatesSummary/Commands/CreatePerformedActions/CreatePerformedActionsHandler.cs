@@ -4,7 +4,6 @@ using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;

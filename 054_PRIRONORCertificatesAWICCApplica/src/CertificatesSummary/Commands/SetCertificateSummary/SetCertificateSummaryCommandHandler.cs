@@ -4,7 +4,6 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;
 using System;

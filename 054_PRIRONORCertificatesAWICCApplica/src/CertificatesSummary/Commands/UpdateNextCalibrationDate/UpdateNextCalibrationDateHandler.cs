@@ -6,7 +6,6 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Queries.GetPerformedActionsDates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;
 

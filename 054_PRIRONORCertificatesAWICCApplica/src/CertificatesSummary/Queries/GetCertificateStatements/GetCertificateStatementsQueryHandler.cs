@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;

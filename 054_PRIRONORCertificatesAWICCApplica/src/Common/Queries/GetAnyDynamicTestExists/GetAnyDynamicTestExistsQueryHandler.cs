@@ -4,16 +4,11 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.DDD.Core.VEC.Global.ValidationStates;
-using ISFS.Core.Shared.Types;
 namespace PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetAnyDynamicTestExists;
 /// <summary>
 /// GetAnyDynamicTestExistsQueryHandler

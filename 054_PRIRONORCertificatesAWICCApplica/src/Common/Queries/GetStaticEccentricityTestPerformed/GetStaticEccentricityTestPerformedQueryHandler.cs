@@ -1,6 +1,5 @@
 using MediatR;
 
-using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Models;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetStaticEccentricityTestPerformed;

@@ -1,7 +1,6 @@
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
 using System;

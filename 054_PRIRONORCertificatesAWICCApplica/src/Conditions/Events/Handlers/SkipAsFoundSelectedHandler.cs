@@ -1,6 +1,5 @@
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Contracts;
 using PRIRONOR.Certificates.Shared.Repositories;

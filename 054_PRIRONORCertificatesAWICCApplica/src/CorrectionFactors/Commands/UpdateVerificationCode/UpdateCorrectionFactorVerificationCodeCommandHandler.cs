@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Errors;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using MediatR;
 
-using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Events.Handlers

@@ -4,8 +4,6 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Contracts;

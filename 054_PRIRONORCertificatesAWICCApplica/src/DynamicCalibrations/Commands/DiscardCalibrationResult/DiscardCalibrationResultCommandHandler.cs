@@ -1,14 +1,11 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Extensions;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.ValueObjects.AWIIndications;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TemperatureRangeSettings.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicCalibrations.Commands.DiscardCalibrationResult
 {

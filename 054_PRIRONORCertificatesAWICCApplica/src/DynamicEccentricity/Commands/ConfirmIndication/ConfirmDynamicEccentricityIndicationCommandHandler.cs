@@ -5,7 +5,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Events;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;

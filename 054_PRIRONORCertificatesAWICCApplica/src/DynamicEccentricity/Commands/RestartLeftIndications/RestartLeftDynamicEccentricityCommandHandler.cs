@@ -6,7 +6,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Events;

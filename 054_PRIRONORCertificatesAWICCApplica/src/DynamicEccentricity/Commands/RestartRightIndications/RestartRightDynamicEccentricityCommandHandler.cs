@@ -7,12 +7,10 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.AdimensionsAlarms;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Events;

@@ -6,10 +6,8 @@ using CSharpFunctionalExtensions;
 using MediatR;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.AdimensionsAlarms;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;

@@ -10,7 +10,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
     using PRIRONOR.Certificates.DDD.Core.Domain;
     using PRIRONOR.TypeMapping;

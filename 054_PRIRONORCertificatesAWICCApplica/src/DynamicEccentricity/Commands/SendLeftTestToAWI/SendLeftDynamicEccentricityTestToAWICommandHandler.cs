@@ -6,7 +6,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
     using MediatR;
     using CSharpFunctionalExtensions;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 

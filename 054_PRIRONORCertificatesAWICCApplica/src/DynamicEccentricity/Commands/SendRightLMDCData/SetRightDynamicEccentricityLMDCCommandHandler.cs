@@ -13,13 +13,10 @@ using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Extensions;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 using System.Collections.Generic;
 using ISFS.Core;
-using ISFS.Core.ValidationResults;
 using PRIRONOR.TypeMapping;
-using NorreRo.Core.Domain.AggregateRoots;
 using PRIRONOR.Certificates.Shared.Repositories;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Commands.SendRightLMDCData

@@ -2,7 +2,6 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using NorreRo.Common.Application.CleanArchitecture.Application.Commands;
 
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 

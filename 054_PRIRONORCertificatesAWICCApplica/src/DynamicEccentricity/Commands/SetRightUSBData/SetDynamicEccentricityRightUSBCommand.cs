@@ -4,7 +4,6 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
-using NorreRo.Common.Application.CleanArchitecture.Application.Commands;
 
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

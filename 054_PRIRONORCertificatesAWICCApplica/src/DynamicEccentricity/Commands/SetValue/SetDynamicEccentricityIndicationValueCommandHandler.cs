@@ -1,8 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Mapping;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;
@@ -14,8 +12,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ChecksManager;
-using PRIRONOR.Certificates.Common.ApplicationServices.Configuration.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Commands.SetValue
 {

@@ -4,8 +4,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Queries.GetDynamicEccentricity;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

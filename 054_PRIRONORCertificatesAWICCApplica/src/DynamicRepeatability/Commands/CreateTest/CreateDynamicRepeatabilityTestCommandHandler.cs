@@ -16,7 +16,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Extensions;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels;
 using PRIRONOR.TypeMapping;
 using NorreRo.Common.Domain.Common.ValueObjects;

@@ -9,7 +9,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Q
     using MediatR;
 
     using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Operations;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;

@@ -7,7 +7,6 @@ using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Audit.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

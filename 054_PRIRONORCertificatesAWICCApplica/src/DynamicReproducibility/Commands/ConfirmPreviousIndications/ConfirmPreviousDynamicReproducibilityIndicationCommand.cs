@@ -5,7 +5,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Commands.CreateIndication;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Commands.ConfirmPreviousIndications;

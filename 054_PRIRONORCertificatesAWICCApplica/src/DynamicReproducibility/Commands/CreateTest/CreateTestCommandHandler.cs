@@ -10,7 +10,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Services;

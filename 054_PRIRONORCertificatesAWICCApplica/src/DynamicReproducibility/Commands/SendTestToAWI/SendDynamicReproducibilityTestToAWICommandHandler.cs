@@ -6,7 +6,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Commands.SendTestToAWI
 {

@@ -7,7 +7,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;

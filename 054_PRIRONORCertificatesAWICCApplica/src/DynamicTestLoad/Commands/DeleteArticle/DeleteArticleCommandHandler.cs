@@ -4,12 +4,10 @@ using System.Threading.Tasks;
 using Castle.Core.Internal;
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Utilities;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.DeleteArticle {
     /// <summary>

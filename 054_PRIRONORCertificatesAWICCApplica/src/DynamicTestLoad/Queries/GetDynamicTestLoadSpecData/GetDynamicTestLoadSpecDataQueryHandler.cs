@@ -8,7 +8,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Querie
     using Common;
     using Common.SpecData;
     using CSharpFunctionalExtensions;
-    using DDD.Core.Domain.Validation;
     using GetDynamicTestLoadDefinition;
     using MediatR;
     using System;

@@ -4,8 +4,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Querie
     using MediatR;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;

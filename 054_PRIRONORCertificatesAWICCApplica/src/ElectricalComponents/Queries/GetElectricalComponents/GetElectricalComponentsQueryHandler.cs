@@ -1,7 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Errors;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.ExceptionMapper;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

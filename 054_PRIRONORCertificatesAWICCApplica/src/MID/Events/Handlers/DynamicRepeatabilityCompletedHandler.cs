@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Events;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.MID.Events.Handlers;

@@ -5,8 +5,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.TypeMapping;

@@ -1,7 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Constants;
-using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Enums;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.RestartPreTest

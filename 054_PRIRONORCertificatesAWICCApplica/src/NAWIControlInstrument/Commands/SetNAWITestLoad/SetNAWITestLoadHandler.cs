@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Commands.Validation;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 
 /// <summary>

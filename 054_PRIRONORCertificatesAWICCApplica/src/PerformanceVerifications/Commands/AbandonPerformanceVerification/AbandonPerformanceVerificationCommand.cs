@@ -2,8 +2,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.ErrorMappers;
-using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.Specifications;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;

@@ -8,7 +8,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.TypeMapping;
-using PRIRONOR.Certificates.Shared.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
 using PRIRONOR.Certificates.Shared.Repositories;
@@ -17,17 +16,11 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Validators;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.SEOI;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Specifications.TestLoads;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Factories.SEOI.Inspections;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Specifications.Mappers.SEOI;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.Common;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.CompleteTest

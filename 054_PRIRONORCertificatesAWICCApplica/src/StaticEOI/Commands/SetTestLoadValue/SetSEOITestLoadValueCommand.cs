@@ -18,8 +18,6 @@ using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
 
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
-using PRIRONOR.Certificates.AWICC.Domain.Context.VEC.Candidates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.VEC.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SetTestLoadValue
 {

@@ -7,8 +7,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Validation.StateObjectGuards;
-using PRIRONOR.DDD.Core.VEC;
 using System.Threading;
 using System.Threading.Tasks;
 

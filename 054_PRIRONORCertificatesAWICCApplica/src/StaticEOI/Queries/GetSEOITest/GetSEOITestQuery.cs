@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Application.CQRS;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Queries.GetSEOITest;

@@ -1,6 +1,3 @@
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Exceptions;
-using PRIRONOR.Certificates.AWICC.Application.Context.Devices.Device.Dto;
-using PRIRONOR.Certificates.Shared.Application.CQRS;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
@@ -11,7 +8,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
 using PRIRONOR.TypeMapping;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Extensions;
-using PRIRONOR.Certificates.AWICC.Application.Common.Mappings;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Queries.GetSEOITestOrder;
 

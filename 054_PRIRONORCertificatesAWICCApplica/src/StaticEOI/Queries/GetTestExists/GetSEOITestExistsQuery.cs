@@ -4,12 +4,10 @@ using System.Threading.Tasks;
 using MediatR;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Extensions;
-using PRIRONOR.Certificates.AWICC.Application.Common.Mappings;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Application.CQRS;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Queries.GetTestExists;

@@ -13,7 +13,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Ev
 using PRIRONOR.Certificates.AWICC.Domain.Services.StaticEccentricities;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Persistence;
 using PRIRONOR.Certificates.Shared.Repositories;
 
 using System;

@@ -12,7 +12,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Co
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
-using PRIRONOR.Certificates.DDD.Core.Domain.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Extensions;
 

@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.AWICC.Domain.Services.StaticEccentricities;

@@ -7,7 +7,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Base;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetAWI
 {

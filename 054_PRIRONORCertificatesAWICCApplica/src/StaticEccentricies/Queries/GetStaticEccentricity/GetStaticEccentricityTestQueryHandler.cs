@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Co
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Extensions;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetStaticEccentricity

@@ -16,7 +16,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ReadModels;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Extensions;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetStaticEccentricityTestOrder

@@ -7,9 +7,6 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.TestActions;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetIndications;
-using PRIRONOR.Certificates.Shared.Model.Enums;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.State
 {

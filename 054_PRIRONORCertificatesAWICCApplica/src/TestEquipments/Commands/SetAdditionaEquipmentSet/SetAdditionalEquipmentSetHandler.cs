@@ -7,7 +7,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
-using PRIRONOR.Certificates.Shared.Results;
 using PRIRONOR.TypeMapping;
 using System;
 using System.Threading;

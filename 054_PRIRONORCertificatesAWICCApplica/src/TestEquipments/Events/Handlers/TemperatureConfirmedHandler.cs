@@ -1,6 +1,5 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System;

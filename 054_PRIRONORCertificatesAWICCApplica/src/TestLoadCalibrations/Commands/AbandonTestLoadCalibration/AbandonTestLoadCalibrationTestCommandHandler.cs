@@ -6,7 +6,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.C
     using CSharpFunctionalExtensions;
     using global::MediatR;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Contracts;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Errors;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
     using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 

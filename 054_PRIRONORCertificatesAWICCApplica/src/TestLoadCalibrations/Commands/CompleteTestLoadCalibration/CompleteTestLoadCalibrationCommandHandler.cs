@@ -10,10 +10,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.C
     using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
     using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Errors;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Candidates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Contracts;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Errors;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Services;
     using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
     using PRIRONOR.Certificates.DDD.Core.Domain;

@@ -6,7 +6,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.Shared.Repositories;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.SendTestToAWI;
 

@@ -2,8 +2,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.ReferenceMass.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;

@@ -1,9 +1,7 @@
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.ChainedCommandConverters;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.Reference;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Contracts;

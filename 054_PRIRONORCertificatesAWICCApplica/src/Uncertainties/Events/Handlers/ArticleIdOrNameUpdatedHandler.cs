@@ -2,7 +2,6 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Events;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 

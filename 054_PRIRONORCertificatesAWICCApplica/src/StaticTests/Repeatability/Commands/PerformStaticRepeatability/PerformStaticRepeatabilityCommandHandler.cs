@@ -23,7 +23,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ReadModels;
-using PRIRONOR.Certificates.Common.Extensions;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain;

@@ -4,7 +4,6 @@ using MediatR;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.Shared.ApplicationHandlers.Commands;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

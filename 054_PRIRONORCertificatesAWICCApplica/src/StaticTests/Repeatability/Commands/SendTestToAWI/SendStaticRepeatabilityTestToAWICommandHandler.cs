@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.ApplicationHandlers.Commands;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

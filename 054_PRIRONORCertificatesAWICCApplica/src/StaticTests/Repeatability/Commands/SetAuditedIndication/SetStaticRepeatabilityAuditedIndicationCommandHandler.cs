@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Extensions;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Validation.Indication.Common;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
@@ -13,7 +12,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Common;
 using PRIRONOR.Certificates.DDD.Core.Domain;
-using PRIRONOR.Certificates.DDD.Core.Domain.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 using CSharpFunctionalExtensions;

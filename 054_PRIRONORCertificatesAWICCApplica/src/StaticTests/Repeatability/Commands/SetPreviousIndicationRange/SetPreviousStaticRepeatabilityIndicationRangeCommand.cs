@@ -1,7 +1,6 @@
 using System;
 using AutoMapper;
 using CSharpFunctionalExtensions;
-using NorreRo.Attributes;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -2,13 +2,10 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.
 using NorreRo.Common.Application;
 using System.Threading.Tasks;
 using System.Linq;
-using NorreRo.Common.Domain.ValueObjects;
 using System.Threading;
 using System;
 using System.Collections.Generic;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetIndications;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
-using PRIRONOR.Certificates.Shared.Model.Enums;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.State.Indications
 {

@@ -3,11 +3,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.StateManager;
 using System.Collections.Generic;
 using System.Linq;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.TestActions;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Queries.ConfirmIndication;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetIndications;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
-using PRIRONOR.Certificates.Shared.Model.Enums;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.State.Indications
 {

@@ -9,7 +9,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Cont
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Services.WeightSets;

@@ -1,10 +1,5 @@
-using PRIRONOR.Certificates.AWICC.Domain.Entities.Results_Evaluation;
-using PRIRONOR.Certificates.AWICC.Domain.Repository.Aggregates.TestEquipment;
-using PRIRONOR.Certificates.AWICC.Domain.Repository.Base;
-using PRIRONOR.Certificates.AWICC.Domain.Services.Results_Evaluation;
 using PRIRONOR.Certificates.AWICC.Persistence.Models;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Commands;
-using PRIRONOR.Certificates.Shared.Domain.ValueObjects.Results_Evaluation;
 using PRIRONOR.CastleWindsor.Extensions;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets

@@ -4,7 +4,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Commands.R
 	using System.Threading;
 	using System.Threading.Tasks;
 	using MediatR;
-	using DDD.Core.Infrastructure;
 	using Repositories;
 	using Shared.Domain.TestLoadData;
 	using Shared.Repositories;

@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.ReferenceMass.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration
 {
