@@ -2,6 +2,7 @@ using AutoMapper;
 
 using PRIRONOR.Certificates.FLV.Specification;
 
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace PRIRONOR.Certificates.FLV.Models.Mapping
@@ -20,7 +21,13 @@ namespace PRIRONOR.Certificates.FLV.Models.Mapping
         /// </summary>
         static SpecDataMappingExtensions()
         {
-            Mapper.Initialize(config => config.AddProfiles(new[] { Assembly.GetExecutingAssembly() }));
+            Mapper.Initialize(config =>
+            {
+                // .NET 7+ gives Enumerable private generic helpers that AutoMapper 8 would close over
+                // any element type and fail on: only the public extension methods are mapped from.
+                ((List<MethodInfo>)((AutoMapper.Configuration.IProfileConfiguration)config).SourceExtensionMethods).RemoveAll(m => !m.IsPublic);
+                config.AddProfiles(new[] { Assembly.GetExecutingAssembly() });
+            });
         }
 
         #endregion Static Constructor

@@ -1,0 +1,48 @@
+using NorreRo.FLV.Installers;
+using NorreRo.FLV.ViewModels;
+using PRIRONOR.Certificates.FLV.Models;
+using Xunit;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// FLV: the certificate its installer registers, the inspection data entered, the inspection
+    /// frequency the policy gives, kept through a save and reload by the certificate factory.
+    /// </summary>
+    public class FlvCertificateTests
+    {
+        private static IFLVCertificate NewCertificate(decimal capacityKg, TypeOfInspection inspection)
+        {
+            var certificate = ModuleHost.Certificate<IFLVCertificate>(new CertificateInstaller());
+            certificate.Code = certificate.StartCode = "FLV";
+            certificate.LoadDsmDevice(ModuleHost.Device(capacityKg, 0.01m), true);
+            certificate.InspectionData.InspectionType = inspection;
+            return certificate;
+        }
+
+        private static InspectionFrequency Frequency(IFLVCertificate certificate, DeviceUsages usage) =>
+            ModuleHost.Container.Resolve<IInspectionFrequencyPolicy>().EvaluatePolicy(certificate, new DeviceUse { Usage = usage });
+
+        [Fact]
+        public void A_periodic_inspection_of_a_small_shop_scale_is_due_in_two_years_and_is_read_back()
+        {
+            var certificate = NewCertificate(15, TypeOfInspection.PeriodicInspection);
+            Assert.Same(certificate, ModuleHost.Container.Resolve<FLVCertificate>());
+            Assert.Equal(InspectionFrequency.TwoYears, Frequency(certificate, DeviceUsages.DirectSalesToPublic));
+
+            var reloaded = ModuleHost.Reloaded<FLVCertificate>(certificate);
+
+            Assert.Equal(TypeOfInspection.PeriodicInspection, reloaded.InspectionData.InspectionType);
+            Assert.Equal(15, reloaded.Device.GetBiggestFromMaxCapacity());
+            Assert.Equal(InspectionFrequency.TwoYears, Frequency(reloaded, DeviceUsages.DirectSalesToPublic));
+        }
+
+        [Fact]
+        public void Over_thirty_kilograms_or_other_uses_are_due_every_year_and_initial_inspections_have_no_default()
+        {
+            Assert.Equal(InspectionFrequency.OneYear, Frequency(NewCertificate(60, TypeOfInspection.PeriodicInspection), DeviceUsages.DirectSalesToPublic));
+            Assert.Equal(InspectionFrequency.OneYear, Frequency(NewCertificate(15, TypeOfInspection.PeriodicInspection), DeviceUsages.CommercialTransactions));
+            Assert.Equal(InspectionFrequency.NoDefault, Frequency(NewCertificate(15, TypeOfInspection.InitialInspection), DeviceUsages.DirectSalesToPublic));
+        }
+    }
+}
