@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Common = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure;
+using DeviceUnit = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure;
 using Storage = PRIRONOR.Certificates.BTR.Persistence.Models.WeightSets.MassUnitOfMeasure;
 
 using PRIRONOR.ValueMap.EnumConverting;
@@ -11,7 +11,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
     /// Maps units of measure one-to-one by name; entries keep the enums' own spellings, so any unit
     /// added must appear here.
     /// </summary>
-    public class MUoMMapper : MapBasedEnumMapper<Common, Storage>
+    public class MUoMMapper : MapBasedEnumMapper<DeviceUnit, Storage>
     {
         /// <summary>
         /// Returns a new instance on each access.
@@ -20,15 +20,17 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
 
         public MUoMMapper()
         {
-            SetMap(new Dictionary<Common, Storage>()
+            // The device units the storage model names alike.
+            SetMap(new Dictionary<DeviceUnit, Storage>()
             {
-                { Common.kg, Storage.kg},
-                { Common.NA, Storage.NA},
-                { Common.Nm, Storage.Nm},
-                { Common.ntm, Storage.ntm},
-                { Common.t, Storage.t},
-                { Common.Welded_Tank_Body, Storage.Welded_Tank_Body},
-                { Common.lbf_in, Storage.lbf_in},
+                { DeviceUnit.Gram, Storage.Gram},
+                { DeviceUnit.Kilogram, Storage.Kilogram},
+                { DeviceUnit.Pound, Storage.Pound},
+                { DeviceUnit.Microgram, Storage.Microgram},
+                { DeviceUnit.Ounce, Storage.Ounce},
+                { DeviceUnit.Carat, Storage.Carat},
+                { DeviceUnit.Milligram, Storage.Milligram},
+                { DeviceUnit.Ton, Storage.Ton},
             });
         }
     }

@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.CalibNotes, opt => opt.MapFrom(s => s.CalibrationInfo))
                 .ForMember(d => d.Canceled, opt => opt.Ignore())
                 .ForMember(d => d.CertificateId, opt => opt.MapFrom(s => s.Id.Value))
-                .ForMember(d => d.Code, opt => opt.ResolveUsing(s => "BTRM"))
+                .ForMember(d => d.Code, opt => opt.MapFrom(s => "BTRM"))
                 .ForMember(d => d.Devices, opt => opt.Ignore())
                 .ForMember(d => d.Completed, opt => opt.Ignore())
                 .ForMember(d => d.Customer, opt => opt.MapFrom(s => s.Customer))
@@ -56,7 +56,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.Country, opt => opt.MapFrom(s => s.Country));
 
             CreateMap<CustomerContactObject, CustomerContactStorage>()
-                .ForMember(d => d.Email, opt => opt.ResolveUsing(s => s.Email?.Value))
+                .ForMember(d => d.Email, opt => opt.MapFrom((s, d) => s.Email?.Value))
                 .ForMember(d => d.Phone, opt => opt.MapFrom(s => s.Phone))
                 .ForMember(d => d.Name, opt => opt.MapFrom(s => s.Name));
 
@@ -64,7 +64,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.Manufacturer, opt => opt.MapFrom(s => s.Manufacturer))
                 .ForMember(d => d.DeviceId, opt => opt.MapFrom(s => s.Id.Value))
                 .ForMember(d => d.SerialNo, opt => opt.MapFrom(s => s.SerialNumber))
-                .ForMember(d => d.InstrumentType, opt => opt.ResolveUsing(s => InstrumentTypeMapper.Instance.Convert(s.InstrumentType)))
+                .ForMember(d => d.InstrumentType, opt => opt.MapFrom(s => s.InstrumentType))
                 .ForMember(d => d.AlternateAssetNo, opt => opt.MapFrom(s => s.AlternateAssetNumber))
                 .ForMember(d => d.AlternateModel, opt => opt.MapFrom(s => s.AlternateModel))
                 .ForMember(d => d.AssetNo, opt => opt.MapFrom(s => s.AssetNumber))
@@ -73,8 +73,8 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.Class, opt => opt.MapFrom(s => s.Class.ToString()))
                 .ForMember(d => d.Model, opt => opt.MapFrom(s => s.Model))
                 .ForMember(d => d.Ranges, opt => opt.MapFrom(s => s.Ranges))
-                .ForMember(d => d.Type, opt => opt.ResolveUsing(s => DeviceTypeMapper.Instance.Convert(s.Type)))
-                .ForMember(d => d.UoM, opt => opt.ResolveUsing(s => MUoMMapper.Instance.Convert(s.UnitOfMeasure)))
+                .ForMember(d => d.Type, opt => opt.MapFrom(s => s.Type))
+                .ForMember(d => d.UoM, opt => opt.MapFrom(s => MUoMMapper.Instance.Convert(s.UnitOfMeasure)))
                 .ForMember(d => d.Tests, opt => opt.Ignore());
             // The two weight-set fields come from the nested WeightSets object, so that object
             // must not be null. Test is ignored and filled elsewhere.
@@ -93,19 +93,19 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
             // booleans into a flags value, so a set that is both primary and imported stores
             // Primary | Imported, and one that is neither stores 0.
             CreateMap<WeightSetEntity, WeightSetStorage>()
-                .ForMember(x => x.Type, opt => { opt.ResolveUsing(src => WeightSetTypeMapper.Instance.Convert(src.Type)); })
-                 .ForMember(d => d.Class, opt => { opt.ResolveUsing(s => WeightSetClassMapper.Instance.Convert(s.Class)); })
+                .ForMember(x => x.Type, opt => { opt.MapFrom(src => src.Type); })
+                 .ForMember(d => d.Class, opt => { opt.MapFrom(s => s.Class); })
                 .ForMember(d => d.System, opt =>
                 {
-                    opt.ResolveUsing(s => WeightSystemMapper.Instance.Convert(s.WeightSystem));
+                    opt.MapFrom(s => s.WeightSystem);
                 })
                 .ForMember(x => x.CalibDueDate, opt => { opt.MapFrom(src => src.CalibrationDueDate); })
                 .ForMember(x => x.CalibLab, opt => { opt.MapFrom(src => src.CalibrationLab); })
                 .ForMember(x => x.CertNo, opt => { opt.MapFrom(src => src.CertificateNumber); })
-                .ForMember(d => d.Desc, opt => opt.ResolveUsing(s => new []{s.Description1, s.Description2}))
+                .ForMember(d => d.Desc, opt => opt.MapFrom(s => new []{s.Description1, s.Description2}))
                 .ForMember(x => x.IssueDate, opt => { opt.MapFrom(src => src.IssueDate); })
                 .ForMember(x => x.Order, opt => { opt.MapFrom(src => src.Order); })
-                .ForMember(x => x.Tags, opt => { opt.ResolveUsing<EquipmentTags>(src => (EquipmentTags)((src.IsPrimary ? (int) EquipmentTags.Primary : 0) | (src.IsImported ? (int) EquipmentTags.Imported : 0)));})
+                .ForMember(x => x.Tags, opt => { opt.MapFrom<EquipmentTags>(src => (EquipmentTags)((src.IsPrimary ? (int) EquipmentTags.Primary : 0) | (src.IsImported ? (int) EquipmentTags.Imported : 0)));})
                 .ForMember(x => x.EquipNo, opt => { opt.MapFrom(src => src.Id.Value); })
                 .ForMember(x => x.Weights, opt => { opt.MapFrom(src => src.Elements); });
 
@@ -119,10 +119,10 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(x => x.NominalInGrams, opt => { opt.MapFrom(src => src.Nominal); })
                 .ForMember(x => x.CmvInGrams, opt => { opt.MapFrom(src => src.Conventional); })
                 .ForMember(x => x.EquipNo, opt => { opt.MapFrom(src => src.WeightId.WeightSetNumber.Value); })
-                .ForMember(x => x.UoM, opt => { opt.ResolveUsing(src => MUoMMapper.Instance.Convert(src.NominalUnitOfMeasure)); })
+                .ForMember(x => x.UoM, opt => { opt.MapFrom(src => MUoMMapper.Instance.Convert(src.NominalUnitOfMeasure)); })
                 .ForMember(x => x.WeightNo, opt => { opt.MapFrom(src => src.WeightId.WeightNo); })
                 .ForMember(x => x.Nominal, opt => { opt.MapFrom(src => src.WeightId.Nominal); })
-                .ForMember(x => x.Tags, opt => { opt.ResolveUsing(src => src.IsWeightBasket ? WeightTags.WeightBasket : WeightTags.None); });
+                .ForMember(x => x.Tags, opt => { opt.MapFrom(src => src.IsWeightBasket ? WeightTags.WeightBasket : WeightTags.None); });
 
             CreateMap<DeviceLocationObject, LocationStorage>()
                 .ForMember(d => d.Building, opt => opt.MapFrom(s => s.Building))
@@ -139,7 +139,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
             // rounded and formatted form.
             CreateMap<Numeric, DecimalDisplay>()
                 .ForMember(d => d.Value, opt => opt.MapFrom(s => s.OriginalValue))
-                .ForMember(d => d.Display, opt => opt.ResolveUsing((Numeric src, DecimalDisplay dst, System.Collections.ObjectModel.Collection<DisplayValueInfo> coll, ResolutionContext context) =>
+                .ForMember(d => d.Display, opt => opt.MapFrom((Numeric src, DecimalDisplay dst, System.Collections.ObjectModel.Collection<DisplayValueInfo> coll, ResolutionContext context) =>
                 {
                     // Adds to the collection AutoMapper passes in as the destination's current
                     // Display value, then returns that same collection. The Numeric's display form
@@ -151,11 +151,11 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.FormattedValue, opt => opt.MapFrom(s => s.FormattedValue))
                 .ForMember(d => d.Value, opt => opt.MapFrom(s => s.RoundedValue))
                 .ForMember(d => d.Format, opt => opt.MapFrom(s => s.Format))
-                .ForMember(d => d.Name, opt => opt.ResolveUsing<string>(s => null));
+                .ForMember(d => d.Name, opt => opt.MapFrom<string>(s => null));
 
             CreateMap<RangedNumeric, DecimalDisplay>()
                 .ForMember(d => d.Value, opt => opt.MapFrom(s => s.OriginalValue))
-                .ForMember(d => d.Display, opt => opt.ResolveUsing((RangedNumeric src, DecimalDisplay dst, System.Collections.ObjectModel.Collection<DisplayValueInfo> coll, ResolutionContext context) =>
+                .ForMember(d => d.Display, opt => opt.MapFrom((RangedNumeric src, DecimalDisplay dst, System.Collections.ObjectModel.Collection<DisplayValueInfo> coll, ResolutionContext context) =>
                 {
                     // Uses the same append-and-return pattern as the Numeric map. The explicit
                     // generic arguments make sure the RangedNumeric-to-DisplayValueInfo map is
@@ -167,7 +167,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.FormattedValue, opt => opt.MapFrom(s => s.FormattedValue))
                 .ForMember(d => d.Value, opt => opt.MapFrom(s => s.RoundedValue))
                 .ForMember(d => d.Format, opt => opt.MapFrom(s => s.Format))
-                .ForMember(d => d.Name, opt => opt.ResolveUsing<string>(s => null));
+                .ForMember(d => d.Name, opt => opt.MapFrom<string>(s => null));
 
             CreateMap<BasicTestConditionsObject, TestConditionsStorage>()
                 .ForMember(d => d.AdjustmentsMade, opt => opt.MapFrom(s => s.AdjustmentsMade))
@@ -200,8 +200,8 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.TimeStamp, opt => opt.MapFrom(s => s.Timestamp))
                 .ForMember(d => d.PercentError, opt => opt.Ignore())
                 .ForMember(d => d.Value, opt => opt.MapFrom(s => s.Value.OriginalValue))
-                .ForMember(d => d.RangeNo, opt => opt.ResolveUsing(s => s.Value.RangeId?.Value))
-                .ForMember(d => d.Display, opt => opt.ResolveUsing((BasicTestPointIndicationEntity src, TestReadingStorage dst, System.Collections.ObjectModel.Collection<DisplayValueInfo> coll, ResolutionContext context) =>
+                .ForMember(d => d.RangeNo, opt => opt.MapFrom((s, d) => s.Value.RangeId?.Value))
+                .ForMember(d => d.Display, opt => opt.MapFrom((BasicTestPointIndicationEntity src, TestReadingStorage dst, System.Collections.ObjectModel.Collection<DisplayValueInfo> coll, ResolutionContext context) =>
                 {
                     // The reading's display form comes from its RangedNumeric Value, while Value
                     // and RangeNo are taken from the same object one at a time. If Value is null,

@@ -11,6 +11,8 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.WeightSets
         None = 0x0,
         Default = 0x1,
         Custom = 0x2,
-        Imported = 0x4
+        Imported = 0x4,
+        // The default weight set of the technician is the primary one.
+        Primary = Default
     }
 }

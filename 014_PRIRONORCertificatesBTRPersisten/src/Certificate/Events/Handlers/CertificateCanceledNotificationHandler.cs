@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.BTR.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using NorreRo.Core.Utils;
 using NorreRo.Engine.Integration;
@@ -57,7 +57,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Certificate.Events.Handlers
                 // an array, or null when the device list is null.
                 await _armService.SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(certificate.CertificateId, procedureOrigin, false, true, certificate.Code, ServiceTools.Btr,
                     certificate.Devices?.SingleOrDefault(d => d.IsPrimary)?.DeviceId ?? _workflowStateHook.GetState<IDeviceWorkflowState>().DeviceId.Value,
-                    certificate.Devices?.Where(d => !d.IsPrimary).Select(d => d.DeviceId).ToArray(), null, certificate.ServiceProvider).ConfigureAwait(false);
+                    certificate.Devices?.Where(d => !d.IsPrimary).Select(d => (long)d.DeviceId).ToArray(), null, certificate.ServiceProvider).ConfigureAwait(false);
             }, Retry.DefaultRetryInterval, 3).ConfigureAwait(false);
         }
     }

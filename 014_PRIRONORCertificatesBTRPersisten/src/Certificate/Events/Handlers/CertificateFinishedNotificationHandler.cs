@@ -11,7 +11,7 @@ using NorreRo.Core.Utils;
 using NorreRo.Engine.Extensions;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Processes;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;

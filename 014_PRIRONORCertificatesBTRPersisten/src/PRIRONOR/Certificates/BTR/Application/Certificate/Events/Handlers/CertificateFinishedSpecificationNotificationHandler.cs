@@ -10,7 +10,7 @@ using MediatR;
 using NorreRo.Core.Utils;
 
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 
 namespace PRIRONOR.Certificates.BTR.Application.Certificate.Events.Handlers
 {
