@@ -40,6 +40,17 @@ namespace NorreRo.Common.Domain.Titrators.Common.ValueObjects {
         Pc,
 
         [StringValue("Unknown")]
-        Unknown
+        Unknown,
+
+        // The component types the burette calibration certificate also names: the sample changer
+        // (left out of the devices it updates) and the certificate's own parts.
+        [StringValue("Manipulator")]
+        Manipulator,
+
+        [StringValue("Certificate")]
+        Certificate,
+
+        [StringValue("Product Information")]
+        ProductInformation
     }
 }

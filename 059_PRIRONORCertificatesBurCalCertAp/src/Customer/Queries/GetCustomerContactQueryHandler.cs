@@ -42,10 +42,10 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Customer.Queries
                     {
                         return new CustomerContactResponse
                         {
-                            Name = Lockable.Empty<string>(),
-                            Email = Lockable.Empty<string>(),
-                            Phone = Lockable.Empty<string>(),
-                            OrderNo = Lockable.Empty<string>()
+                            Name = Lockable.Empty<string>(false),
+                            Email = Lockable.Empty<string>(false),
+                            Phone = Lockable.Empty<string>(false),
+                            OrderNo = Lockable.Empty<string>(false)
                         };
                     }
 

@@ -14,6 +14,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Common.Mappings
         {
             switch (componentType)
             {
+                case ComponentType.Titrator:
+                    return ComponentTypeDataModel.Titrator;
+
+                case ComponentType.BuretteDrive:
+                    return ComponentTypeDataModel.BuretteDrive;
+
                 case ComponentType.Certificate:
                     return ComponentTypeDataModel.Certificate;
 
@@ -29,6 +35,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Common.Mappings
         {
             switch (componentTypeDataModel)
             {
+                case ComponentTypeDataModel.Titrator:
+                    return ComponentType.Titrator;
+
+                case ComponentTypeDataModel.BuretteDrive:
+                    return ComponentType.BuretteDrive;
+
                 case ComponentTypeDataModel.Certificate:
                     return ComponentType.Certificate;
 
