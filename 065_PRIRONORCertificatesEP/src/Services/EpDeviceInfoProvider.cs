@@ -127,7 +127,7 @@ namespace PRIRONOR.Certificates.EP.Services
         public (DeviceDisplayMode, Numeric?) GetDisplayMode()
         {
             var cert = _certificateRepository.GetFromRepository().GetAwaiter().GetResult();
-            return (cert.Tests.DisplayMode.Mode, cert.Tests.DisplayMode.HighResolutionValue);
+            return ((DeviceDisplayMode)cert.Tests.DisplayMode.Mode, cert.Tests.DisplayMode.HighResolutionValue);
         }
 
         /// <summary>

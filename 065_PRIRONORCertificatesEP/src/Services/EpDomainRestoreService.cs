@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.EP.Services
             var resolvers = _storageRegistry.GetRegisteredResolvers<EpCertificate>();
             // Exactly one resolver must be registered; none or several fail here instead of
             // restoring from an arbitrary storage.
-            resolvers.Count.RequireArgument().EqualTo(value: 1);
+            resolvers.Count.RequireArgument().EqualTo(1);
             // ConfigureAwait(false) so the continuation needs no captured context, which avoids
             // deadlocks for callers blocking on this task.
             var storageModel = await resolvers.First().Get(cancellationToken).ConfigureAwait(false);

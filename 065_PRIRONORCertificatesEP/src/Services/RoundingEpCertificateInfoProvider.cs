@@ -117,8 +117,8 @@ namespace PRIRONOR.Certificates.EP.Services
             // throw InvalidOperationException.
             return DeviceDisplayMode switch
             {
-                WeighingDeviceData.DeviceDisplayMode.HighResolution => HighResolutionValue.Value,
-                WeighingDeviceData.DeviceDisplayMode.Auto => range.Readability,
+                Shared.Domain.WeighingDeviceData.DeviceDisplayMode.HighResolution => HighResolutionValue.Value,
+                Shared.Domain.WeighingDeviceData.DeviceDisplayMode.Normal => range.Readability,
                 _ => range.Readability
             };
         }

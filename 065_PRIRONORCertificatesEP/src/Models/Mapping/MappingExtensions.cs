@@ -262,7 +262,7 @@ namespace PRIRONOR.Certificates.EP.Models.Mapping
                 },
                 TestDisplayMode = new DisplayDetailsSpec
                 {
-                    DisplayMode = certificate.Tests.DisplayMode.Mode.ToDisplayModeSpec(),
+                    DisplayMode = ((PRIRONOR.Certificates.Shared.Domain.Device.DeviceDisplayMode)certificate.Tests.DisplayMode.Mode).ToDisplayModeSpec(),
                     HighResValue = certificate.Tests.DisplayMode.HighResolutionValue?.OriginalValue
                 },
                 TerminalDetails = new TerminalDetailsSpec

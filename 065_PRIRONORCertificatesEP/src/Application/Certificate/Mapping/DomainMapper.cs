@@ -267,11 +267,10 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Mapping
                     Numeric? e = (r.EValue is null || r.EValue.Value == 0M) ? (Numeric?)null : Numeric.Create(r.EValue.Value);
                     return new WeighingDeviceRangeModel(rangeId, capacity, d, e, false);
                 }),
-                new PRIRONOR.Certificates.EP.Domain.DeviceLocation.DeviceLocationModel(
+                new PRIRONOR.Certificates.Shared.Domain.DeviceLocation.DeviceLocationModel(
                     source.Device.CalibrationPlace.Building, 
                     source.Device.CalibrationPlace.Floor, 
-                    source.Device.CalibrationPlace.Room, 
-                    null)));
+                    source.Device.CalibrationPlace.Room)));
 
             // The terminal is optional and is attached only after SetDevice, because it is set on
             // initial.Device.
@@ -293,7 +292,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Mapping
 
             // HighResValue is read only in MultiInterval mode, so it must be set there. In every
             // other mode the high-resolution value is passed as null.
-            initial.Tests.DisplayMode.ChangeDisplayMode(_modeMapper.ConvertBack(source.Tests.Display.Mode), source.Tests.Display.Mode == DeviceDisplayMode.MultiInterval ? Numeric.Create(source.Tests.Display.HighResValue.Value) : (Numeric?)null);
+            initial.Tests.DisplayMode.ChangeDisplayMode((PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData.DeviceDisplayMode)_modeMapper.ConvertBack(source.Tests.Display.Mode), source.Tests.Display.Mode == DeviceDisplayMode.HighRes ? Numeric.Create(source.Tests.Display.HighResValue.Value) : (Numeric?)null);
 
             if (!string.IsNullOrWhiteSpace(source.Tests.ImportedCertId))
             {
@@ -349,7 +348,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Mapping
                 }
 
                 // Which first-stage tests apply is set before any test is added.
-                initial.Tests.SetFirstStageTestsToPerform(_enumMapper.Convert<TestTypes, PRIRONOR.Certificates.Shared.Enums.TestTypes>(source.Tests.TestsPerformed));
+                initial.Tests.SetFirstStageTestsToPerform(_enumMapper.Convert<PRIRONOR.Certificates.EP.Storage.Models.Common.TestTypes, PRIRONOR.Certificates.Shared.Enums.TestTypes>(source.Tests.TestsPerformed), null, null, null, null);
 
                 var asFoundModel = initial.Tests.AsFound;
                 // The calibration date is set on the AsFound stage before its tests are replayed.

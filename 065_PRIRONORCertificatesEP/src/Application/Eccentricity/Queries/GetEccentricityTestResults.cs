@@ -19,7 +19,7 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries
     {
         public TestId TestId { get; init; } = null!;
         public TestResult Result { get; init; }
-        public TestState State { get; init; } = null!;
+        public TestState State { get; init; } = default;
         public Numeric Tolerance { get; init; }
         /// <summary>
         /// Nullable, so it can be absent when no deviation is available.

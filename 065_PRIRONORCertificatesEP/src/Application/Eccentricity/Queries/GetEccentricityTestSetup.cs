@@ -20,11 +20,11 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries
     public class EccentricityTestSetupResponse
     {
         public TestId Id { get; init; } = null!;
-        public Lockable<TestLoadDto> TestLoad { get; init; } = null!;
-        public Lockable<PlatformShape> Shape { get; init; } = null!;
-        public Lockable<Position> Receptor { get; init; } = null!;
-        public Lockable<bool> UseTare { get; init; } = null!;
-        public TestState State { get; init; } = null!;
+        public Lockable<TestLoadDto> TestLoad { get; init; } = default;
+        public Lockable<PlatformShape> Shape { get; init; } = default;
+        public Lockable<Position> Receptor { get; init; } = default;
+        public Lockable<bool> UseTare { get; init; } = default;
+        public TestState State { get; init; } = default;
         /// <summary>
         /// Source is reported next to the state so the caller can tell where the setup came from.
         /// </summary>

@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
     /// saved specification data. Every pre-fill step tolerates a missing spec, so the first
     /// certificate for a device starts with defaults.
     /// </summary>
-    public class CreateCertificateCommandHandler : IRequestHandler<CreateCertificateCommand, Result<Unit, IValidationState>>
+    public class CreateCertificateCommandHandler : IRequestHandler<NorreRo.Engine.Application.Commands.CreateCertificateCommand, Result<Unit, IValidationState>>
     {
         private readonly ICustomerFactory _customerFactory;
         private readonly IEntityRepository<EpCertificateModel> _certificateRepository;
@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
             _armService = armService ?? throw new ArgumentNullException(nameof(armService));
         }
 
-        public async Task<Result<Unit, IValidationState>> Handle(CreateCertificateCommand request, CancellationToken cancellationToken)
+        public async Task<Result<Unit, IValidationState>> Handle(NorreRo.Engine.Application.Commands.CreateCertificateCommand request, CancellationToken cancellationToken)
         {
             if (request?.CreateCertificateData == null)
                 throw new ArgumentNullException(nameof(request));
@@ -86,7 +86,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
             if (!string.IsNullOrEmpty(specData?.Memo))
                 model.SetMemo(specData.Memo);
 
-            var device = _typeMapper.Map<Device, WeighingDeviceModel>(request.CreateCertificateData.ArmDevice);
+            var device = _typeMapper.Map<PRIRONOR.Certificates.Common.ArmService.Device, WeighingDeviceModel>(request.CreateCertificateData.ArmDevice);
             if (specData?.TerminalDetails != null)
                 device.SetTerminal(new TerminalDataModel(specData.TerminalDetails.AssetNo, specData.TerminalDetails.Model, specData.TerminalDetails.SerialNo));
 
@@ -99,7 +99,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
 
             if (specData?.TestDisplayMode != null)
             {
-                model.Tests.DisplayMode.ChangeDisplayMode(specData.TestDisplayMode.DisplayMode.FromDisplayModeSpec(), Numeric.Create(specData.TestDisplayMode.HighResValue));
+                model.Tests.DisplayMode.ChangeDisplayMode((PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData.DeviceDisplayMode)specData.TestDisplayMode.DisplayMode.FromDisplayModeSpec(), Numeric.Create(specData.TestDisplayMode.HighResValue));
             }
 
             var customerData = _customerFactory.Create(request.CreateCertificateData.ArmDevice);
@@ -133,7 +133,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
             await SetWeightSets(model, specData, cancellationToken).ConfigureAwait(true);
 
             // A spec that records no tests leaves the model's default test selection unchanged.
-            if (specData != null && specData.TestsPerformed != Models.Specification.TestsPerformed.None)
+            if (specData != null && specData.TestsPerformed != Models.Specification.TestTypesSpec.None)
                 model.Tests.ChangeSelectedTests(specData.TestsPerformed.ToTestTypes());
 
             return ValidationStateBuilder.Pure();
@@ -148,7 +148,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
             if (specData?.SelectedWeightSets?.Any() == true)
             {
                 // Equipment is loaded only when at least one weight set was saved.
-                var allWeightSetsLookup = (await _weightSetProvider.GetEquipment(cancellationToken, EquipmentType.WeightSet).ConfigureAwait(true))
+                var allWeightSetsLookup = (await _weightSetProvider.GetEquipment(cancellationToken, PRIRONOR.Certificates.Common.Models.EquipmentType.WeightSet).ConfigureAwait(true))
                     .ToLookup(x => x.Id.Value);
 
                 var selectedWeightSets = specData.SelectedWeightSets.Select(x => allWeightSetsLookup[x.EquipNo].FirstOrDefault()).Where(x => x != null);

@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
     /// Restores a saved certificate and re-applies the memo from the device's last specification
     /// data.
     /// </summary>
-    public class LoadCertificateCommandHandler : IRequestHandler<LoadCertificateCommand, Result<Unit, IValidationState>>
+    public class LoadCertificateCommandHandler : IRequestHandler<NorreRo.Engine.Application.Commands.LoadCertificateCommand, Result<Unit, IValidationState>>
     {
         private readonly ICertificateRestoreService<EpCertificateModel> _restoreService;
         private readonly ISpecDataRepository<Models.Specification.EpSpecData> _specDataRepository;
@@ -26,7 +26,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
             _specDataRepository = specDataRepository ?? throw new ArgumentNullException(nameof(specDataRepository));
         }
         
-        public async Task<Result<Unit, IValidationState>> Handle(LoadCertificateCommand request, CancellationToken cancellationToken)
+        public async Task<Result<Unit, IValidationState>> Handle(NorreRo.Engine.Application.Commands.LoadCertificateCommand request, CancellationToken cancellationToken)
         {
             if (request == null)
                 throw new ArgumentNullException(nameof(request));

@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Validators
     /// Checks the create command before it reaches the handler: a device and a certificate id must
     /// be present.
     /// </summary>
-    public class SetCustomerContactCommandCommandValidator : FluentUnitResRequestValidator<CreateCertificateCommand>
+    public class SetCustomerContactCommandCommandValidator : FluentUnitResRequestValidator<NorreRo.Engine.Application.Commands.CreateCertificateCommand>
 	{
         public SetCustomerContactCommandCommandValidator()
 		{

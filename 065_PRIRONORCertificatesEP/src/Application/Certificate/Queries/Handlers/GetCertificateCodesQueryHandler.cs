@@ -61,11 +61,11 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Queries.Handlers
             return new CertificateCodesResponse
             {
                 BaseCertificateId = certificateModel.CertificateIdBase,
-                HasEpCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.EP), isLocked: !hasEpServicePermission),
-                HasUspCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.USP), isLocked: !hasUspServicePermission),
-                HasJPCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.JP), isLocked: !hasJpServicePermission),
-                HasCPCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.CP), isLocked: !hasCpServicePermission),
-                HasIPCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.IP), isLocked: !hasIpServicePermission),
+                HasEpCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.EP), locked: !hasEpServicePermission),
+                HasUspCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.USP), locked: !hasUspServicePermission),
+                HasJPCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.JP), locked: !hasJpServicePermission),
+                HasCPCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.CP), locked: !hasCpServicePermission),
+                HasIPCode = new Lockable<bool>(certificateModel.CertificateCodes.HasFlag(Domain.CertificateCodes.IP), locked: !hasIpServicePermission),
             };
         }
     }

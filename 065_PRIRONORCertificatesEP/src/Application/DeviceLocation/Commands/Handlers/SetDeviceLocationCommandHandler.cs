@@ -5,7 +5,7 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.EP.Domain;
-using PRIRONOR.Certificates.EP.Domain.DeviceLocation;
+using PRIRONOR.Certificates.Shared.Domain.DeviceLocation;
 using PRIRONOR.Certificates.EP.Repositories;
 using PRIRONOR.Certificates.Shared.Application.DeviceLocation.Commands;
 using PRIRONOR.Certificates.Shared.Application.DeviceLocation.Events;

@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
             {
                 IsExecutable = new Shared.Types.Lockable<bool>(
                     (isExecutable && model.Eccentricity.Point.ReadingCollection?.Values.Any(x => model.Eccentricity.Point.ReadingCollection.IsConfirmed(x.ReadingId))  == true),
-                    isReadonly: !isExecutable)
+                    locked: !isExecutable)
             };
         }
     }

@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Commands.Handlers
 
             // The type and high-resolution value are passed together, so both are replaced in one
             // call.
-            testDetailsModel.DisplayMode.ChangeDisplayMode( request.DisplayMode.DisplayType, request.DisplayMode.HighResolutionValue );
+            testDetailsModel.DisplayMode.ChangeDisplayMode( (PRIRONOR.Certificates.Shared.Domain.WeighingDeviceData.DeviceDisplayMode)request.DisplayMode.DisplayType, request.DisplayMode.HighResolutionValue );
 
             // Always succeeds; rules are enforced by the display-mode validator beforehand.
             return ValidationStateBuilder.Pure();

@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Queries.Handlers
                                                           .ConfigureAwait(false);
 
             // Digit display mode works without ranges, so no next range is looked up.
-            if (testDetails.DisplayMode.Mode == DeviceDisplayMode.Integer)
+            if ((DeviceDisplayMode)testDetails.DisplayMode.Mode == DeviceDisplayMode.Integer)
             {
                 return ValidationStateBuilder.Pure<WeighingRangeDto>(null);
             }

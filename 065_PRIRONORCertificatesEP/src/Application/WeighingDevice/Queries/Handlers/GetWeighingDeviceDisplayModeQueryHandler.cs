@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Queries.Handlers
 
             return new WeighingDeviceDisplayModeResponse
             {
-                DisplayMode = new Lockable<DeviceDisplayMode>(modeModel.Mode, !modeModel.CanEdit),
+                DisplayMode = new Lockable<DeviceDisplayMode>((DeviceDisplayMode)modeModel.Mode, !modeModel.CanEdit),
                 HighResolutionValue = new Lockable<RangedNumeric?>(
                     modeModel.HighResolutionValue.HasValue
                         ? RangedNumeric.Create(modeModel.HighResolutionValue.Value, HighResolutionMininum, deviceFinestRange.Readability, HighResolutionMininum, null, false, null)
