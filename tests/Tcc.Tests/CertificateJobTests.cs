@@ -17,6 +17,7 @@ using PRIRONOR.Certificates.TCC.Application.Config;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Aggregates;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Services;
+using PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.Repositories;
 using PRIRONOR.Certificates.TCC.Domain.Certificate;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
@@ -151,42 +152,95 @@ namespace Tcc.Tests
         }
 
         /// <summary>
-        /// The job of a resumed certificate: one run of the program creates the certificate, picks the system's burette
-        /// drive and plans its tests, storing each in the certificate's file; the next run (a new container) resumes it
-        /// from that file and has the certificate, the device and the planned tests back.
+        /// One run of the program: creates the certificate, picks and confirms the system's burette drive and plans its tests,
+        /// each stored in the certificate's file (returned).
+        /// </summary>
+        private static string PlanBuretteDriveTests(TccFixture run)
+        {
+            System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataFolder, "devices.xml"),
+                "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer><AssetNumber>A-2</AssetNumber></Device></Devices>");
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            Send(mediator, Id);
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ChangeDevicesCommand(new[]
+            {
+                new PRIRONOR.Certificates.TCC.Application.SystemInfo.Dtos.SaveDeviceDto(43, ComponentType.BuretteDrive, "SN-D", "dDrive")
+            })).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.SaveSystemCommand(
+                new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("B", "1", "R"))).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ConfirmSystemCommand()).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.CreateTestProgressContextCommand()).GetAwaiter().GetResult());
+            return run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>()
+                .Single().GetLocation(default).GetAwaiter().GetResult();
+        }
+
+        private static void Succeeds(Result<MediatR.Unit, IValidationState> result) =>
+            Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
+
+        private static MediatR.IMediator Resume(TccFixture run, string file)
+        {
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.ResumeCertificateCommand(42, Id, file, "TCC")).GetAwaiter().GetResult());
+            return mediator;
+        }
+
+        private static System.Collections.Generic.IReadOnlyCollection<PRIRONOR.Certificates.TCC.Domain.TestProgress.Entities.DeviceTestEntity> Tests(TccFixture run) =>
+            run.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.TestProgress.Repositories.ITestProgressRepository>().GetAsync(default).GetAwaiter().GetResult().Value.GetAllTests();
+
+        /// <summary>
+        /// The job of a resumed certificate: a certificate with its burette drive and planned tests stored by one run
+        /// of the program is resumed from its file by the next (a new container).
         /// </summary>
         [Fact]
         public void A_stored_certificate_with_its_device_and_tests_is_resumed_by_a_new_run_from_its_file()
         {
             using var first = new TccFixture();
-            System.IO.File.WriteAllText(System.IO.Path.Combine(first.DataFolder, "devices.xml"),
-                "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer><AssetNumber>A-2</AssetNumber></Device></Devices>");
-            var firstMediator = first.Container.Resolve<MediatR.IMediator>();
-            Send(firstMediator, Id);
-            var devices = firstMediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ChangeDevicesCommand(new[]
-            {
-                new PRIRONOR.Certificates.TCC.Application.SystemInfo.Dtos.SaveDeviceDto(43, ComponentType.BuretteDrive, "SN-D", "dDrive")
-            })).GetAwaiter().GetResult();
-            firstMediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.SaveSystemCommand(
-                new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("B", "1", "R"))).GetAwaiter().GetResult();
-            var planned = firstMediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.CreateTestProgressContextCommand()).GetAwaiter().GetResult();
-            var file = first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
-                .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>()
-                .Single().GetLocation(default).GetAwaiter().GetResult();
+            var file = PlanBuretteDriveTests(first);
 
             using var next = new TccFixture();
-            var mediator = next.Container.Resolve<MediatR.IMediator>();
-            var resumed = mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.ResumeCertificateCommand(42, Id, file, "TCC")).GetAwaiter().GetResult();
+            var mediator = Resume(next, file);
             var info = mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCertificateInfoQuery()).GetAwaiter().GetResult();
             var device = next.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.SystemInfo.Repositories.ISystemDevicesRepository>().GetAllAsync(default).GetAwaiter().GetResult().Value.Single();
-            var tests = next.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.TestProgress.Repositories.ITestProgressRepository>().GetAsync(default).GetAwaiter().GetResult().Value.GetAllTests();
 
-            Assert.True(devices.IsSuccess && planned.IsSuccess);
-            Assert.True(resumed.IsSuccess, resumed.IsFailure ? string.Join("; ", resumed.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
             Assert.Equal(Id, info.Value.CertificateId);
             Assert.Equal("SN-D", device.SerialNumber);
-            Assert.NotEmpty(tests);
-            Assert.All(tests, t => Assert.Equal(device.Id, t.ComponentId));
+            Assert.NotEmpty(Tests(next));
+            Assert.All(Tests(next), t => Assert.Equal(device.Id, t.ComponentId));
+        }
+
+        /// <summary>
+        /// A finished burette drive calibration is stored with its readings and setup and comes back finished, with
+        /// the same result, in the next run.
+        /// </summary>
+        [Fact]
+        public void A_finished_burette_drive_calibration_is_resumed_with_its_result()
+        {
+            using var first = new TccFixture();
+            var file = PlanBuretteDriveTests(first);
+            var testId = Tests(first).First(t => t.State == TestState.InProgress).Id;
+            {
+                var mediator = first.Container.Resolve<MediatR.IMediator>();
+                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.InitializeTestEquipmentCommand()).GetAwaiter().GetResult());
+                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.SetEquipmentCommand(
+                    new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.MicrometerEquipmentDto
+                        { Id = 5, EquipmentNumber = "MM-1", Tolerance = 0.002m, Repeatability = 0.001m, Resolution = 0.001m })).GetAwaiter().GetResult());
+                Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CreateBuretteDriveCalibrationContextCommand(testId)).GetAwaiter().GetResult());
+                Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CalculateBuretteDriveLarsDataCommand(testId,
+                    new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsDto(null,
+                        new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementsDto(Enumerable.Range(0, 50)
+                            .Select(i => new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementDto(i + 1, (i % 10 + 1) / 10m, (i % 10 + 1) / 10m, DateTimeOffset.Now)).ToArray()),
+                        new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsCalculationSettingsDto(40, 1)))).GetAwaiter().GetResult());
+                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
+            }
+
+            using var next = new TccFixture();
+            Resume(next, file);
+            var calibration = next.Container.Resolve<IBuretteDriveCalibrationRepository>().GetAsync(testId, default).GetAwaiter().GetResult();
+
+            Assert.Equal(TestState.Finished, Tests(next).Single(t => t.Id == testId).State);
+            Assert.True(calibration.IsSuccess);
+            Assert.Equal(TestResult.Passed, calibration.Value.TestResult);
+            Assert.Equal(1m, calibration.Value.Calculations.Stroke100.Mean.OriginalValue);
         }
 
         private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId) =>

@@ -242,7 +242,7 @@ public class TestProgressAggregate : TccAggregateRoot<CertificateId>
     private static Result<Unit, IValidationState>
         TryOpenFirstAvailableTest(IEnumerable<DeviceTestEntity> tests)
     {
-        var test = tests.FirstOrDefault(t => t.State == TestState.Free);
+        var test = tests.FirstOrDefault(t => t.State == TestState.Locked);
         return test != null
             ? test.Open()
             : ValidationStateBuilder.Pure();

@@ -41,10 +41,10 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress.Entities
 
         internal Result<Unit, IValidationState> Open()
         {
-            // Allowed only from Open; the state change and its event happen only when the check
-            // passes, so a failed call leaves the entity untouched.
+            // Allowed only from Locked (a test not started yet); the state change and its event happen
+            // only when the check passes, so a failed call leaves the entity untouched.
             return ValidationStateBuilder.Pure()
-                .Ensure(State == TestState.Open, TestProgressErrors.TestMustBeLockedBeforeOpenningIt())
+                .Ensure(State == TestState.Locked, TestProgressErrors.TestMustBeLockedBeforeOpenningIt())
                 .Tap(_ =>
                 {
                     State = TestState.InProgress;
@@ -104,14 +104,14 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress.Entities
         }
 
         /// <summary>
-        /// Without resume data a test starts fresh as Open with no finish date; with it, the stored
-        /// state and date are taken as given.
+        /// Without resume data a test starts fresh as Locked (not started) with no finish date; with
+        /// it, the stored state and date are taken as given.
         /// </summary>
         internal static Result<(TestState State, DateTimeOffset? FinishTestDate), IValidationState> ReadResumeData(Maybe<ResumeTestDataCandidate> resumeData)
         {
             return resumeData.HasValue
                 ? (resumeData.Value.State, resumeData.Value.FinishTestDate)
-                : (TestState.Open, null);
+                : (TestState.Locked, null);
         }
 
         internal static Result<Unit, IValidationState> ValidateResumeData(Maybe<ResumeTestDataCandidate> resumeDataCandidate)
