@@ -88,9 +88,9 @@ namespace BurCalCert.Tests
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
             result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.ErrorCode + " " + e.ErrorMessage)) : null;
 
-        private async Task Succeeds(IRequest<CSharpFunctionalExtensions.Result<Unit, IValidationState>> request)
+        private static async Task Succeeds(IMediator mediator, IRequest<CSharpFunctionalExtensions.Result<Unit, IValidationState>> request)
         {
-            var result = await _mediator.Send(request);
+            var result = await mediator.Send(request);
             Assert.True(result.IsSuccess, Errors(result));
         }
 
@@ -98,10 +98,9 @@ namespace BurCalCert.Tests
         /// A certificate for a 10 mL burette, the reference burette that serves it, then the six weighed groups
         /// (reference and series burette at 10, 50 and 100 % of the volume) recorded one after another.
         /// </summary>
-        [Fact]
-        public async Task A_burette_certificate_records_its_weighings_and_gives_the_volumes()
+        private static async Task RecordWeighings(IMediator mediator)
         {
-            await Succeeds(new CreateCertificateCommand
+            await Succeeds(mediator, new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate
                 {
@@ -113,7 +112,7 @@ namespace BurCalCert.Tests
                     }
                 }
             });
-            await Succeeds(new AcceptTestEquipmentCommand(new EquipmentDto[]
+            await Succeeds(mediator, new AcceptTestEquipmentCommand(new EquipmentDto[]
             {
                 new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
                 new ReferenceBuretteEquipmentDto
@@ -123,24 +122,52 @@ namespace BurCalCert.Tests
                     UncertaintyAt10 = 2m, UncertaintyAt50 = 2m, UncertaintyAt100 = 2m
                 }
             }));
-            await Succeeds(new CreateBuretteCalibrationContextCommand());
+            await Succeeds(mediator, new CreateBuretteCalibrationContextCommand());
 
             foreach (var type in new[] { BuretteCalibrationType.RefBurette, BuretteCalibrationType.SeriesBurette })
             {
                 foreach (var (at, volume) in new[] { (BuretteCalibrationCategory.WeightAt10, 1m), (BuretteCalibrationCategory.WeightAt50, 5m), (BuretteCalibrationCategory.WeightAt100, 10m) })
                 {
-                    await Succeeds(new MoveToNextLarsActionStateCommand());
+                    await Succeeds(mediator, new MoveToNextLarsActionStateCommand());
                     var weighings = Enumerable.Range(1, BuretteMeasurementsGroup.GetMeasurementsCountByCategory(at))
                         .Select(i => new BuretteCalibrationMeasurementDto(i, volume)).ToArray();
-                    await Succeeds(new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(LarsActionsState.ReadyForGetResults, at, type, false, weighings)));
+                    await Succeeds(mediator, new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(LarsActionsState.ReadyForGetResults, at, type, false, weighings)));
                 }
             }
+        }
+
+        [Fact]
+        public async Task A_burette_certificate_records_its_weighings_and_gives_the_volumes()
+        {
+            await RecordWeighings(_mediator);
 
             var calibration = await _container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None);
             Assert.True(calibration.IsSuccess, Errors(calibration));
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
             Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
             Assert.Equal(TestResult.Passed, calibration.Value.Calculations.Value.WeightAt50.SystematicError.Result);
+        }
+
+        /// <summary>
+        /// The job of a resumed certificate: the weighings stored by one run of the program are read back by the next
+        /// (a new container) from the certificate's file, with the same results.
+        /// </summary>
+        [Fact]
+        public async Task A_stored_burette_certificate_is_resumed_by_a_new_run_from_its_file()
+        {
+            using var first = new BurCalCertFixture();
+            await RecordWeighings(first.Container.Resolve<IMediator>());
+            var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>()
+                .Single().GetLocation(CancellationToken.None);
+
+            using var next = new BurCalCertFixture();
+            await Succeeds(next.Container.Resolve<IMediator>(), new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.ResumeCertificateCommand(42, "TECH-001-121326-BurCalCert", file, "BurCalCert"));
+            var calibration = await next.Container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None);
+
+            Assert.True(calibration.IsSuccess, Errors(calibration));
+            Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
+            Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
         }
     }
 }

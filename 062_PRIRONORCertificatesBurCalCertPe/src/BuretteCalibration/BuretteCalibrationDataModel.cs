@@ -15,6 +15,24 @@ public class BuretteCalibrationDataModel
         System.Array.Empty<BuretteCalibrationMeasurementsGroupDataModel>();
 
     public BuretteCalibrationCalculationsDataModel Calculations { get; set; }
+
+    /// <summary>
+    /// The burette's nominal volume in mL and the reference burette's values the weighings were
+    /// calculated with, so that the calibration can be read back.
+    /// </summary>
+    public int DeviceVolume { get; set; }
+
+    public decimal UncertaintyAt10 { get; set; }
+
+    public decimal UncertaintyAt50 { get; set; }
+
+    public decimal UncertaintyAt100 { get; set; }
+
+    public decimal CertifiedVolumeAt10 { get; set; }
+
+    public decimal CertifiedVolumeAt50 { get; set; }
+
+    public decimal CertifiedVolumeAt100 { get; set; }
 }
 
 /// <summary>

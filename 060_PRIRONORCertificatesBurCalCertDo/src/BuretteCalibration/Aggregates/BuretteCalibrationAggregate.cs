@@ -38,6 +38,13 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Aggregates
         public Maybe<BuretteCalibrationCalculations> Calculations { get; private set; }
 
         /// <summary>
+        /// The reference burette's uncertainties and certified volumes the last weighings were set
+        /// with (the calculations take them), kept so that a stored calibration can be read back.
+        /// </summary>
+        public UncertaintyValuePerVolume UncertaintyValuePerVolume { get; private set; }
+        public CertifiedVolumes CertifiedVolumes { get; private set; }
+
+        /// <summary>
         /// Merges the aggregate's own events with the coordinator's; Union also drops any events
         /// that compare equal.
         /// </summary>
@@ -73,6 +80,11 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Aggregates
         /// </summary>
         public Result<Unit, IValidationState> SetMeasurementsGroup(SetBuretteMeasurementsCandidate candidate)
             => _coordinator.HandleSetMeasurements(candidate)
+            .Tap(_ =>
+            {
+                UncertaintyValuePerVolume = candidate.UncertaintyValuePerVolume;
+                CertifiedVolumes = candidate.CertifiedVolumes;
+            })
             .CheckIf(_ => MeasurementGroups.All(group => group.IsSucceeded),
                 _ => RunCalculations(candidate.UncertaintyValuePerVolume, candidate.CertifiedVolumes));
 

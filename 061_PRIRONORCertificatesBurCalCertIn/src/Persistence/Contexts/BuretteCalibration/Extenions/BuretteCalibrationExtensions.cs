@@ -41,6 +41,27 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.B
         /// <summary>
         /// Each lab action state has its own case; an unlisted value throws.
         /// </summary>
+        public static BuretteCalibrationCategory FromDataModel(this BuretteCalibrationCategoryDataModel value)
+        {
+            return value switch
+            {
+                BuretteCalibrationCategoryDataModel.WeightAt10 => BuretteCalibrationCategory.WeightAt10,
+                BuretteCalibrationCategoryDataModel.WeightAt50 => BuretteCalibrationCategory.WeightAt50,
+                BuretteCalibrationCategoryDataModel.WeightAt100 => BuretteCalibrationCategory.WeightAt100,
+                _ => throw new ArgumentException($"Invalid burette calibration category: {value}")
+            };
+        }
+
+        public static BuretteCalibrationType FromDataModel(this BuretteCalibrationTypeDataModel value)
+        {
+            return value switch
+            {
+                BuretteCalibrationTypeDataModel.RefBurette => BuretteCalibrationType.RefBurette,
+                BuretteCalibrationTypeDataModel.SeriesBurette => BuretteCalibrationType.SeriesBurette,
+                _ => throw new ArgumentException($"Invalid burette calibration type: {value}")
+            };
+        }
+
         public static LarsActionStateDataModel ToDataModel(this LarsActionsState value)
         {
             return value switch

@@ -34,6 +34,16 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.B
             source.BuretteCalibration.Measurements = MapToMeasurements(aggregate.MeasurementGroups);
             // Calculations are absent until they have been computed; they are then stored as null.
             source.BuretteCalibration.Calculations = MapToCalculations(aggregate.Calculations.GetValueOrDefault());
+            source.BuretteCalibration.DeviceVolume = (int)aggregate.DeviceVolume;
+            if (aggregate.UncertaintyValuePerVolume != null && aggregate.CertifiedVolumes != null)
+            {
+                source.BuretteCalibration.UncertaintyAt10 = aggregate.UncertaintyValuePerVolume.UncertaintyAt10;
+                source.BuretteCalibration.UncertaintyAt50 = aggregate.UncertaintyValuePerVolume.UncertaintyAt50;
+                source.BuretteCalibration.UncertaintyAt100 = aggregate.UncertaintyValuePerVolume.UncertaintyAt100;
+                source.BuretteCalibration.CertifiedVolumeAt10 = aggregate.CertifiedVolumes.CertifiedVolumeAt10;
+                source.BuretteCalibration.CertifiedVolumeAt50 = aggregate.CertifiedVolumes.CertifiedVolumeAt50;
+                source.BuretteCalibration.CertifiedVolumeAt100 = aggregate.CertifiedVolumes.CertifiedVolumeAt100;
+            }
         }
 
         /// <summary>
