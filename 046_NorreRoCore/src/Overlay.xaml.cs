@@ -56,6 +56,14 @@ namespace NorreRo.Core
             }
             return _overlayWindow;
         }
+        /// <summary>
+        /// For a window without a footer (the magnifier's): its bottom edge stands on the bottom of
+        /// the work area.
+        /// </summary>
+        public static Overlay GetOverlay(Window parentWindow)
+        {
+            return GetOverlay(BottomMargin, parentWindow);
+        }
         bool _visible;
         /// <summary>
         /// visible is the requested state; _visible records the last state applied.

@@ -6,6 +6,8 @@ namespace NorreRo.Controls.ImageProcessing
 {
     public enum EncoderType
     {
+        /// <summary>No encoder chosen (the image handler's default: the image is not re-encoded).</summary>
+        None = -1,
         Bmp = 0,
         Gif = 1,
         Jpeg = 2,

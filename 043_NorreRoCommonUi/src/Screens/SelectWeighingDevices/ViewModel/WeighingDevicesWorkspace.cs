@@ -133,31 +133,35 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 
 		private async Task<Result<GetSelectedWeighingDevicesResponse, IValidationState>> GetWeighingDevices(CustomerDataResponse customer)
 		{
-			GetSelectedWeighingDevicesResponse response;
-			GetSelectedWeighingDevicesRequest request = new GetSelectedWeighingDevicesRequest(customer.CustomerId, _options.InitialSelectionIds);
+			Result<GetSelectedWeighingDevicesResponse, IValidationState> response;
+			var request = new GetSelectedWeighingDevicesQuery { CustomerId = customer.CustomerId, Type = _options.DeviceType.Value };
 
 			try
 			{
-				response = await _courier.Send<GetSelectedWeighingDevicesRequest, GetSelectedWeighingDevicesResponse>(request);
+				response = await _courier.Send(request).ConfigureAwait(true);
 			}
 			catch (OperationCanceledException)
 			{
 				// A cancelled load closes the screen as cancelled and returns an empty validation
 				// state instead of an error.
 				Close(false);
-				return Result.Failure<GetSelectedWeighingDevicesResponse, IValidationState>(ValidationStateBuilder.Make());
+				return ValidationStateBuilder.Zero<GetSelectedWeighingDevicesResponse>();
 			}
 			catch (Exception ex)
 			{
-				_logger.ErrorFormat(ex, "Error getting weighing devices for customer with id {0}", customer.CustomerId);
-				return Result.Failure<GetSelectedWeighingDevicesResponse, IValidationState>(ValidationStateBuilder.WithUnhandledException(ex));
+				// The exception is logged; the screen gets an empty failure.
+				Logger.ErrorFormat(ex, "Error getting weighing devices for customer with id {0}", customer.CustomerId);
+				return ValidationStateBuilder.Zero<GetSelectedWeighingDevicesResponse>();
 			}
 
 			// A null response is treated as a failure with an empty validation state.
-			return response == null
-				? Result.Failure<GetSelectedWeighingDevicesResponse, IValidationState>(ValidationStateBuilder.Make())
-				: Result.Success<GetSelectedWeighingDevicesResponse, IValidationState>(response);
+			return response.IsSuccess && response.Value == null
+				? ValidationStateBuilder.Zero<GetSelectedWeighingDevicesResponse>()
+				: response;
 		}
+
+		private Task<Result<CustomerDataResponse, IValidationState>> GetCustomerData(CancellationToken cancellationToken) =>
+			_courier.Send(new GetCustomerDataQuery(), cancellationToken);
 
 		private Result<Unit, IValidationState> OnWeighingDevicesResult(GetSelectedWeighingDevicesResponse devices)
 		{
