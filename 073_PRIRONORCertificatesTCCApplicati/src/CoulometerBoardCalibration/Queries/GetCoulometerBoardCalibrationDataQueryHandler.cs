@@ -35,8 +35,8 @@ namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queri
             return await _repository.GetAsync(request.Id, cancellationToken)
                 .Map((CoulometerBoardCalibrationAggregate calibration) => new CoulometerBoardCalibrationDto(
                     calibration.ToDto(),
-                    isNew: false,
-                    isCompleted: calibration.IsCalibrationCompleted
+                    IsReadOnly: false,
+                    IsCalibrationCompleted: calibration.IsCalibrationCompleted
                 )).ConfigureAwait(false);
         }
 	}

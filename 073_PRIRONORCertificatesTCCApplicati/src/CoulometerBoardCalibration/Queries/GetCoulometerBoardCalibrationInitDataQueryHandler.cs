@@ -39,14 +39,14 @@ namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queri
         }
 
         /// <summary>
-        /// A calibration found for the test is reported as new and completed whatever its own
+        /// A calibration found for the test is shown read-only and completed whatever its own
         /// completion state.
         /// </summary>
         private static CoulometerBoardCalibrationDto BuildResponse(CoulometerBoardCalibrationAggregate calibration)
             => new CoulometerBoardCalibrationDto(
                     calibration.ToDto(),
-                    isNew: true,
-                    isCompleted: true
+                    IsReadOnly: true,
+                    IsCalibrationCompleted: true
                 );
 
         /// <summary>
@@ -55,9 +55,9 @@ namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queri
         /// </summary>
         private static CoulometerBoardCalibrationDto BuildEmptyResponse()
             => new CoulometerBoardCalibrationDto(
-                    dto: null,
-                    isNew: false,
-                    isCompleted: false
+                    Data: null,
+                    IsReadOnly: false,
+                    IsCalibrationCompleted: false
                 );
     }
 }

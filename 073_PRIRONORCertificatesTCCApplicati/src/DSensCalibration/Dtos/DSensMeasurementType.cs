@@ -6,6 +6,10 @@ namespace PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos
     public enum DSensMeasurementType
     {
         DMM,
-        Sensor
+        Sensor,
+
+        // The sensor's readings without and with polarization current (the audit stores them so).
+        UnPolarized,
+        Polarized
     }
 }

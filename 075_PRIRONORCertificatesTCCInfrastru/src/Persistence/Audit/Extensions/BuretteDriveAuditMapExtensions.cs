@@ -8,11 +8,13 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Audit.Extensions
     public static class BuretteDriveAuditMapExtensions
     {
         /// <summary>
-        /// Only the two known measurement types are mapped. Any other value, such as an undefined
+        /// Each measurement type is stored under its own name. Any other value, such as an undefined
         /// cast, throws NotSupportedException.
         /// </summary>
         public static DSensMeasurementTypeDataModel ToDataModel(this DSensMeasurementType measurementType) => measurementType switch
         {
+            DSensMeasurementType.DMM => DSensMeasurementTypeDataModel.DMM,
+            DSensMeasurementType.Sensor => DSensMeasurementTypeDataModel.Sensor,
             DSensMeasurementType.UnPolarized => DSensMeasurementTypeDataModel.UnPolarized,
             DSensMeasurementType.Polarized => DSensMeasurementTypeDataModel.Polarized,
             _ => throw new NotSupportedException($"MeasurementType: {measurementType} is not supported")

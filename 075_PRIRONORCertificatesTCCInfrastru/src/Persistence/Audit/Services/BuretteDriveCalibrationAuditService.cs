@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Abstractions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Domain.Titrators.TestProgress.ValueObjects;

@@ -1,5 +1,6 @@
 using System.Threading;
 
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Abstractions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 
