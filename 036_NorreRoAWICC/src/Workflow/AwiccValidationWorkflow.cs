@@ -1,6 +1,7 @@
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Translations;
 using PRIRONOR.Translations.Impl;
 using PRIRONOR.WPF.MVVM;
 using System;

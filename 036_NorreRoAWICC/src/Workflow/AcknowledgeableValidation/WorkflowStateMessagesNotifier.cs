@@ -9,7 +9,6 @@ using Engine.ViewModels;
 using Engine.Workflow;
 using Master;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using WorkflowViewModel;
 
 internal sealed class WorkflowStateMessagesNotifier : IWorkflowMessagesNotifier
 {

@@ -4,7 +4,6 @@ using MediatR;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetOptions;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetTestsResults;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System.Threading.Tasks;

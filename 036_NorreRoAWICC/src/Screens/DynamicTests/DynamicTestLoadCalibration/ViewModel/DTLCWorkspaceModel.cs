@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.AWICC.Application.Dtos.Device;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Tests.Dynamic;
 using PRIRONOR.Certificates.AWICC.Application.DynamicTests.Article.Queries;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
-using PRIRONOR.Translations.Shared;
 using PRIRONOR.WPF.MVVM;
 
 namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewModel

@@ -2,7 +2,6 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
 {
     using System;
 
-    using NorreRo.CommonUi.ScreenElements.LoadsList.ViewModel;
     using NorreRo.Engine.ViewModels;
 
     using PRIRONOR.WPF.MVVM;

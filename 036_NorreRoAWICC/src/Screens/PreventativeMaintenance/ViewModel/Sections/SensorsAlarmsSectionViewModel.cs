@@ -7,14 +7,12 @@ using Castle.Core.Logging;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.AWICC.Screens.CommonElements;
-using NorreRo.CommonUi.Utils;
 using NorreRo.Common.Application;
 using NorreRo.Engine;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
-using static NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Definition.PreventativeMaintenanceViewModel;
 
 namespace NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Sections
 {
