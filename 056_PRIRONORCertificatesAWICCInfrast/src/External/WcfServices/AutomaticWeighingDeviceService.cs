@@ -9,6 +9,8 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients;
 using PRIRONOR.TD.Contracts.Devices;
+using PRIRONOR.TD.Contracts.Devices.Converters;
+using PRIRONOR.ValueMap.EnumConverting;
 using AutomaticWeighingType = PRIRONOR.TD.Contracts.Devices.Enums.AutomaticWeighingType;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
@@ -75,9 +77,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                     Manufacturer = device.Manufacturer,
                     AssetNumber = device.AssetNumber,
                     AlternateModelName = device.AlternateModelName,
-                    MassUnitOfMeasure = weighing.MassUnitOfMeasure.ToString(),
-                    SpeedUnitOfMeasure = weighing.SpeedUnitOfMeasure.ToString(),
-                    LengthUnitOfMeasure = weighing.LengthUnitOfMeasure.ToString(),
+                    MassUnitOfMeasure = UnitText(MassUnitOfMeasureConverter.Instance, weighing.MassUnitOfMeasure),
+                    SpeedUnitOfMeasure = UnitText(SpeedUnitOfMeasureConverter.Instance, weighing.SpeedUnitOfMeasure),
+                    LengthUnitOfMeasure = UnitText(LengthUnitOfMeasureConverter.Instance, weighing.LengthUnitOfMeasure),
                     Location = new DeviceLocationDto { Building = device.Building, Floor = device.Floor, Room = device.Room },
                     // a conveyor of one range is a single-range instrument, one of more a multiple-range one
                     Conveyors = (weighing.Conveyors ?? Array.Empty<TD.Contracts.Devices.AutomaticWeighing.Conveyor>())
@@ -96,6 +98,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                 _deviceClientFactory.ReleaseClient(deviceService);
             }
         }
+
+        /// <summary>The unit's symbol; none for a unit the device service leaves unknown.</summary>
+        private static string UnitText<TUnit>(IEnumConverter<TUnit> converter, TUnit unit) where TUnit : struct =>
+            converter.TryConvertToString(unit, out var text) ? text : null;
 
         public TechnicianInfoDto GetTechnicianInfo()
         {
