@@ -5,6 +5,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.State;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Enums;
+using TestResult = PRIRONOR.Certificates.Shared.Enums.TestResult;
 using System.Collections.Generic;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Dto

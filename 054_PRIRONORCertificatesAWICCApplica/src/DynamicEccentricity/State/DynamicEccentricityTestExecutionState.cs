@@ -37,8 +37,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.St
         /// </summary>
         public override Task EvaluateInvalidState(ValidationErrorCollection? validationErrors, CancellationToken cancellationToken)
         {
-            if (validationErrors!.Any(c => c.PropertyName == nameof(DynamicEccentricityTestDto.Tolerance)
-                                          || c.PropertyName == nameof(DynamicEccentricityTestExecutionDto.NumberOfRepeatingWeighings)))
+            if (validationErrors!.Any(c => c.PropertyName == nameof(DynamicEccentricityTestSetupDto.Tolerance)
+                                          || c.PropertyName == nameof(DynamicEccentricityTestSetupDto.NumberOfRepeatingWeighings)))
             {
                 Enabled = false;
             }

@@ -104,7 +104,7 @@ public class DynamicRepeatabilityTestActionsState : ValidatableAbstractState<Dyn
         // A null error collection leaves the flags as they are. Only an error on
         // NumberOfRepeatingWeighings turns off sending.
         if (validationErrors is not null
-            && validationErrors.Any(x => x.PropertyName == nameof(CurrentValue.Execution.NumberOfRepeatingWeighings)))
+            && validationErrors.Any(x => x.PropertyName == nameof(CurrentValue.Setup.NumberOfRepeatingWeighings)))
         {
             SendTestToAWIEnabled = false;
         }

@@ -39,7 +39,7 @@ public class DynamicRepeatabilityTestExecutionState : ValidatableAbstractState<D
     {
         // An error on Tolerance or NumberOfRepeatingWeighings locks reading entry but leaves
         // Enabled unchanged.
-        if (validationErrors.Any(c => c.PropertyName is nameof(CurrentValue.Setup.Tolerance) or nameof(CurrentValue.Execution.NumberOfRepeatingWeighings)))
+        if (validationErrors.Any(c => c.PropertyName is "Tolerance" or nameof(CurrentValue.Setup.NumberOfRepeatingWeighings)))
         {
             IndicationsEnabled = false;
         }

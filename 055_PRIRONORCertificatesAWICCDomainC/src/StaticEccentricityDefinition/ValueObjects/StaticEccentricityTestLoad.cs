@@ -3,7 +3,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
     using Common.Candidates;
     using Common.ValueObjects;
     using CSharpFunctionalExtensions;
+    using DDD.Core.Domain;
+    using DDD.Core.Domain.Validation;
     using CertificatesInitialization.ValueObjects;
+    using DDD.Core.Domain.Validation.Fluent;
     using MediatR;
     using Shared.Types;
     using System;

@@ -5,6 +5,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.St
     using System.Threading;
     using System.Threading.Tasks;
     using Castle.Core.Internal;
+    using NorreRo.Common.Domain.Extensions;
     using Dto;
     using NorreRo.Common.Application;
     using NorreRo.Common.Domain.StateManager;

@@ -10,6 +10,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Q
     using PRIRONOR.Certificates.AWICC.Application.SharedTypes;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
     using PRIRONOR.Certificates.Shared.Enums;
+    using TestResult = PRIRONOR.Certificates.Shared.Enums.TestResult;
     using PRIRONOR.Certificates.Shared.Types;
 
     /// <summary>

@@ -1,6 +1,7 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetArticleCertificateRemarks
 {
     using CSharpFunctionalExtensions;
+    using DDD.Core.Domain.Validation;
     using Domain.Context.DynamicTestLoad.Contracts;
     using Dtos;
     using MediatR;

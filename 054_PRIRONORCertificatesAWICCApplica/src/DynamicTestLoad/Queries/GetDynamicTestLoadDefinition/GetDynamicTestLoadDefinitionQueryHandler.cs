@@ -3,6 +3,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Querie
     using CSharpFunctionalExtensions;
     using Domain.Context.DynamicTestLoad.Aggregate;
     using Domain.Context.DynamicTestLoad.Contracts;
+    using DDD.Core.Domain.Validation;
     using MediatR;
     using System;
     using System.Threading;

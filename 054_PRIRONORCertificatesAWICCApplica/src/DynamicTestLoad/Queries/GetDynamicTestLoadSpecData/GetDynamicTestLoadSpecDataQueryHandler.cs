@@ -8,6 +8,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Querie
     using Common;
     using Common.SpecData;
     using CSharpFunctionalExtensions;
+    using DDD.Core.Domain.Validation;
     using GetDynamicTestLoadDefinition;
     using MediatR;
     using System;

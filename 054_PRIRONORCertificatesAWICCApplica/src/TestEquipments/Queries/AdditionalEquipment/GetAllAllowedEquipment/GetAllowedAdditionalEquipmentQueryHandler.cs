@@ -1,6 +1,7 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Queries.AdditionalEquipment.GetAllAllowedEquipment
 {
     using CSharpFunctionalExtensions;
+    using DDD.Core.Domain.Validation;
     using Domain.Context.TestEquipments.Contracts;
     using MediatR;
     using NorreRo.Common.Application.AdditionalEquipment.Dtos;

@@ -1,6 +1,7 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Queries.AdditionalEquipment.GetTestEquipment
 {
     using CSharpFunctionalExtensions;
+    using DDD.Core.Domain.Validation;
     using Domain.Context.TestEquipments.Aggregates;
     using Domain.Context.TestEquipments.Contracts;
     using Domain.Context.TestEquipments.ReadModels;

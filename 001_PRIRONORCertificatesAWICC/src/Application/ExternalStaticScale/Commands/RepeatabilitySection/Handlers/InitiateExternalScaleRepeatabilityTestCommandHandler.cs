@@ -11,6 +11,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Commands.R
     using SharedTypes;
     using System;
     using Shared;
+    using DDD.Core;
+    using DDD.Core.Infrastructure;
     using Shared.Enums;
     using Shared.Repositories;
     using Shared.Types;

@@ -4,6 +4,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Commands.R
 	using System.Threading;
 	using System.Threading.Tasks;
 	using MediatR;
+	using DDD.Core.Infrastructure;
 	using Repositories;
 	using Shared.Domain.TestLoadData;
 	using Shared.Repositories;
