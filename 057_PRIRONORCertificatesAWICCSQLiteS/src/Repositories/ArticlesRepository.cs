@@ -15,7 +15,6 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories {
     using PRIRONOR.Certificates.AWICC.SQLiteStorage.Models;
     using PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories.Mapping;
     using PRIRONOR.Certificates.DDD.Core;
-    using PRIRONOR.Certificates.DDD.Core.Enums;
     using PRIRONOR.Certificates.DDD.Core.Infrastructure.Exceptions;
     using PRIRONOR.Certificates.Shared;
     using PRIRONOR.Certificates.Shared.Types;

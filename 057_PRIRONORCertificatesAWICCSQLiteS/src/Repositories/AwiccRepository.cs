@@ -68,9 +68,9 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories {
             eventDispatcher.SuppressEvents = true;
 
             try {
-                // Performed is always included; AsFound is added only when the stored flag
+                // AsLeft (the stage always performed) is included; AsFound is added only when the stored flag
                 // requests an as-found stage.
-                var stages = CertificateStages.Performed;
+                var stages = CertificateStages.AsLeft;
 
                 if (certDto.DoAsFound) {
                     stages |= CertificateStages.AsFound;

@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories.Mapping.Impl
                     article,
                     calibrationDto.ExtScale 
                         ? TestArticleCalibrationTarget.ExternalScale
-                        : TestArticleCalibrationTarget.VEC,
+                        : TestArticleCalibrationTarget.Device,
                     calibrationDto.TargetLane == null || calibrationDto.TargetConveyor == null
                         ? ConveyorId.Empty
                         : new ConveyorId((int)calibrationDto.TargetLane, (int)calibrationDto.TargetConveyor),
