@@ -30,6 +30,11 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Config
                     .InstallDevices()
                     .InstallTypeMappers(GetType().Assembly)
                     .InstallServices(GetType().Assembly);
+
+            // The device registry's model types, read when the customer's devices are listed (as the
+            // weighing modules register it).
+            container.Register(Component.For<PRIRONOR.ValueMap.EnumConverting.IEnumConverter<PRIRONOR.TD.Contracts.Devices.Enums.DeviceType>>()
+                .ImplementedBy<PRIRONOR.TD.Contracts.Devices.Converters.DeviceTypeConverter>().LifestyleSingleton());
         }
     }
 }

@@ -58,6 +58,14 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands {
                 .ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// Each selected device becomes a device of the registry or a manually entered one; the
+        /// errors of all of them are reported together.
+        /// </summary>
+        private Result<System.Collections.ObjectModel.ReadOnlyCollection<OneOf<DsmDevice, ManuallyEnteredDevice>>, IValidationState> CreateDevices(SetDevicesCandidate candidate) =>
+            candidate.Devices.Select(_deviceFactory.Create).Aggregate()
+                .Map(devices => devices.ToList().AsReadOnly());
+
         private async Task<Result<SetDevicesCandidate, IValidationState>> BuildDevicesCandidate(SetDevicesCommand request, CancellationToken cancellationToken) {
             return await _availableDevicesService.GetDevices(cancellationToken)
                 .Map((IReadOnlyCollection<DeviceDto> availableDevices) => {
@@ -104,12 +112,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands {
             // component type, with id, software version, details and location left null for
             // CreateDevices to judge.
             return new DeviceCandidate(
-                id: deviceDto?.Id,
-                serialNumber: currentDeviceDto.SerialNumber,
-                componentType: currentDeviceDto.ComponentType,
-                softwareVersion: deviceDto?.SofwareVersion,
-                editableDetails: deviceDto is null ? null : BuildDsmDataCandidate(deviceDto),
-                deviceLocation: deviceDto is null ? null : BuildDeviceLocationCandidate(deviceDto)
+                DeviceId: deviceDto?.Id,
+                SerialNumber: currentDeviceDto.SerialNumber,
+                ComponentType: currentDeviceDto.ComponentType,
+                SoftwareVersion: deviceDto?.SofwareVersion,
+                EditableData: deviceDto is null ? null : BuildDsmDataCandidate(deviceDto),
+                Location: deviceDto is null ? null : BuildDeviceLocationCandidate(deviceDto)
             );
         }
 
