@@ -42,13 +42,25 @@ namespace BurCalCert.Tests
             public string ApplicationRootPath => LocalUserAppDataPath;
         }
 
-        /// <summary> The device registry server (a WCF client the host registers): no specification stored for the device yet. </summary>
+        /// <summary>
+        /// The device registry server (a WCF client the host registers): no specification stored for the device yet;
+        /// the customer has a titrator and a burette drive.
+        /// </summary>
         private sealed class DeviceRegistry : Castle.DynamicProxy.IInterceptor
         {
+            private static readonly Device[] CustomerDevices =
+            {
+                new Device { Id = 50, CustomerId = 7, ModelType = "Scale", ModelName = "EVA V1", SerialNumber = "T-1", Manufacturer = "M", AssetNumber = "A-T" },
+                new Device { Id = 51, CustomerId = 7, ModelType = "Scale", ModelName = "dDrive", SerialNumber = "D-1", Manufacturer = "M", AssetNumber = "A-D" }
+            };
+
             public void Intercept(Castle.DynamicProxy.IInvocation invocation) =>
-                invocation.ReturnValue = invocation.Method.Name == nameof(IArmService.GetSpecification)
-                    ? null
-                    : throw new System.NotSupportedException(invocation.Method.Name);
+                invocation.ReturnValue = invocation.Method.Name switch
+                {
+                    nameof(IArmService.GetSpecification) => null,
+                    nameof(IArmService.GetDevicesByCustomerIdAsync) => Task.FromResult(CustomerDevices),
+                    _ => throw new System.NotSupportedException(invocation.Method.Name)
+                };
         }
 
         public IWindsorContainer Container { get; } = new WindsorContainer();
@@ -94,13 +106,8 @@ namespace BurCalCert.Tests
             Assert.True(result.IsSuccess, Errors(result));
         }
 
-        /// <summary>
-        /// A certificate for a 10 mL burette, the reference burette that serves it, then the six weighed groups
-        /// (reference and series burette at 10, 50 and 100 % of the volume) recorded one after another.
-        /// </summary>
-        private static async Task RecordWeighings(IMediator mediator)
-        {
-            await Succeeds(mediator, new CreateCertificateCommand
+        private static CreateCertificateCommand NewCertificate() =>
+            new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate
                 {
@@ -111,7 +118,15 @@ namespace BurCalCert.Tests
                         Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" }
                     }
                 }
-            });
+            };
+
+        /// <summary>
+        /// A certificate for a 10 mL burette, the reference burette that serves it, then the six weighed groups
+        /// (reference and series burette at 10, 50 and 100 % of the volume) recorded one after another.
+        /// </summary>
+        private static async Task RecordWeighings(IMediator mediator)
+        {
+            await Succeeds(mediator, NewCertificate());
             await Succeeds(mediator, new AcceptTestEquipmentCommand(new EquipmentDto[]
             {
                 new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
@@ -168,6 +183,28 @@ namespace BurCalCert.Tests
             Assert.True(calibration.IsSuccess, Errors(calibration));
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
             Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
+        }
+
+        /// <summary>
+        /// The device screen's job: the titrator and the burette drive picked from the customer's devices are stored
+        /// with the certificate and listed with the burette by the devices query.
+        /// </summary>
+        [Fact]
+        public async Task The_titrator_and_burette_drive_picked_are_listed_with_the_burette()
+        {
+            using var run = new BurCalCertFixture();
+            var mediator = run.Container.Resolve<IMediator>();
+            await Succeeds(mediator, NewCertificate());
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
+            {
+                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("T-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator),
+                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("D-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.BuretteDrive)
+            }));
+
+            var info = await mediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery());
+
+            Assert.True(info.IsSuccess, Errors(info));
+            Assert.Equal(new[] { "T-1", "D-1", "SN-1" }, info.Value.Devices.Select(d => d.SerialNumber.Value));
         }
     }
 }
