@@ -1,0 +1,82 @@
+using System;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using Castle.Windsor.Installer;
+using NorreRo.Engine.Integration;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.TD.Contracts.Devices.Converters;
+using PRIRONOR.TD.Contracts.Devices.Enums;
+using PRIRONOR.ValueMap.EnumConverting;
+
+namespace Btr.Tests
+{
+    /// <summary>
+    /// The BTR services as BtrModuleInstaller joins them (infrastructure, domain, application and persistence installers,
+    /// the module's services), over what the host registers first (type mapping, the common Windsor services, technician,
+    /// version, the device registry).
+    /// </summary>
+    public sealed class BtrFixture : IDisposable
+    {
+        /// <summary> The host's DSM utilities (a server here): the signed-in technician and his data folder. </summary>
+        private sealed class SignedInTechnician : IDsmUtilitiesWrapper
+        {
+            public SignedInTechnician(string folder) => LocalUserAppDataPath = folder;
+            public string GetDsmUserName() => "TECH";
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string LocalUserAppDataPath { get; }
+            public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
+            public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
+            public string LocalDataRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => LocalUserAppDataPath;
+        }
+
+        /// <summary> The technician's BTR settings (read from the user registry's DRM by the host): ITR (percent error) on. </summary>
+        private sealed class ItrSettings : PRIRONOR.Certificates.Common.Models.IBtrProjectSettings
+        {
+            public bool ItrFunctionalityEnabled => true;
+        }
+
+        public IWindsorContainer Container { get; } = new WindsorContainer();
+
+        public string DataFolder { get; } = System.IO.Directory.CreateTempSubdirectory("btr").FullName;
+
+        public BtrFixture()
+        {
+            Container.AddFacility<TypedFactoryFacility>();
+            Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
+            Container.Register(
+                Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician(DataFolder)),
+                Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
+                Component.For<TechnicianRecord>().Instance(new TechnicianRecord("TECH", "Tech Nician")),
+                Component.For<MiracalVersion>().Instance(new MiracalVersion(System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(BtrFixture).Assembly.Location))),
+                Component.For<PRIRONOR.Certificates.Common.ArmService.IArmService>().Instance(
+                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(DataFolder))),
+                // what the engine (a workflow's state) and the common UI installer give the module
+                Component.For<IWorkflowStateHook>().ImplementedBy<WorkflowStateHook>(),
+                Component.For<IWorkflowStateHookResolver>().AsFactory(),
+                Component.For<IEnumConverter<DeviceType>>().Instance(DeviceTypeConverter.Instance),
+                Component.For<PRIRONOR.Certificates.Common.Models.IBtrProjectSettings>().Instance(new ItrSettings()));
+            Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
+            Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            NorreRo.Core.WindsorServiceLocator.Setup(Container);
+            Container.Install(
+                FromAssembly.Containing<PRIRONOR.Certificates.BTR.Infrastructure.Installers.RootInstaller>(),
+                FromAssembly.Containing<PRIRONOR.Certificates.BTR.Domain.Windsor.MainInstaller>(),
+                FromAssembly.Containing<PRIRONOR.Certificates.BTR.Application.Windsor.MainInstaller>(),
+                FromAssembly.Containing<PRIRONOR.Certificates.BTR.Persistence.Installers.RootInstaller>());
+            Container.Register(
+                Classes.FromAssemblyContaining<NorreRo.BTR.Services.MemoStoreService>().InNamespace(typeof(NorreRo.BTR.Services.MemoStoreService).Namespace, true)
+                    .WithServiceAllInterfaces().LifestyleSingleton(),
+                Component.For<PRIRONOR.Certificates.Shared.Infrastructure.ICertificateStoragePathProvider>().ImplementedBy<NorreRo.BTR.Settings.BtrStoragePathProvider>());
+        }
+
+        public void Dispose()
+        {
+            Container.Dispose();
+            System.IO.Directory.Delete(DataFolder, true);
+        }
+    }
+}
