@@ -34,4 +34,17 @@ public enum RestartTestReason
     /// Failure of tests requires troubleshooting
     /// </summary>
     FailureOfTestsRequiresTroubleShooting,
+
+    // The reasons the restart dialog gives (value change reasons) that the restart carries on.
+    WrongConditions,
+
+    BetterValue,
+
+    LimitToleranceExceeded,
+
+    FunctionControlNotOk,
+
+    NewTitrationVessel,
+
+    NewEquipment,
 }
