@@ -18,53 +18,53 @@ namespace NorreRo.GALRITIA.MappingProfiles
                 {
                     // Contact is configured twice in this map with the same resolver, so either
                     // registration gives the same result.
-                    opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
                 .ForMember(dest => dest.LocationNumber, opt =>
                 {
                     // The location number comes from the customer id, with no proposed-change
                     // override.
-                    opt.MapFrom(src => src.CustomerId);
+                    opt.MapFrom(src => src.Id);
                 })
                 .ForMember(dest => dest.Address1, opt =>
                 {
                     // The proposed change names this field Address, while the stored customer uses
                     // Address1.
-                    opt.ResolveUsing(src => src.ProposedChange?.Address ?? src.Address1);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address ?? src.Address1);
                 })
                 .ForMember(dest => dest.Address2, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address2 ?? src.Address2);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address2 ?? src.Address2);
                 })
                 .ForMember(dest => dest.City, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.City ?? src.City);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.City ?? src.City);
                 })
                 .ForMember(dest => dest.Contact, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
                 .ForMember(dest => dest.Country, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Country ?? src.Country);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Country ?? src.Country);
                 })
                 .ForMember(dest => dest.Name, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Name ?? src.Name);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Name ?? src.Name);
                 })
                 .ForMember(dest => dest.PhoneNumber, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Phone ?? src.Phone);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Phone ?? src.Phone);
                 })
                 .ForMember(dest => dest.PostalCode, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.PostalCode ?? src.PostalCode);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.PostalCode ?? src.PostalCode);
                 })
                 .ForMember(dest => dest.State, opt =>
                 {
                     // The stored and proposed values are called StateProvince; the certificate
                     // field is State.
-                    opt.ResolveUsing(src => src.ProposedChange?.StateProvince ?? src.StateProvince);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.StateProvince ?? src.StateProvince);
                 })
                 ;
 

@@ -1,7 +1,5 @@
 using AutoMapper;
-using NorreRo.Resources;
 using PRIRONOR.Certificates.Common.ArmService;
-using PRIRONOR.Certificates.Common.Exceptions;
 using PRIRONOR.Certificates.GALRITIA.Models;
 using Device = PRIRONOR.Certificates.Common.ArmService.Device;
 
@@ -25,7 +23,7 @@ namespace NorreRo.GALRITIA.MappingProfiles
                 {
                     // A proposed serial number wins when it is not null; otherwise the stored
                     // serial number is used.
-                    opt.ResolveUsing(src => src.ProposedSerialNumber ?? src.SerialNumber);
+                    opt.MapFrom((src, dest) => src.ProposedSerialNumber ?? src.SerialNumber);
                 })
                 ;
         }

@@ -1,20 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
-using NorreRo.GALRITIA.Resources;
 using NorreRo.Core;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
-using NorreRo.GALRITIA.Validators;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Reports;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.GALRITIA.Contracts;
 using PRIRONOR.Certificates.GALRITIA.Models;
 using PRIRONOR.TypeMapping;
-using Calculator = NorreRo.GALRITIA.Processes.Calculator;
-using PRIRONOR.Certificates.Common.Models.Validation;
 
 namespace NorreRo.GALRITIA.ViewModels.ConditionReport
 {
