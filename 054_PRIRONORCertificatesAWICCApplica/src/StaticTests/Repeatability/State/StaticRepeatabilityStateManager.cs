@@ -35,11 +35,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
         /// <summary>
         /// Keeps only errors on TestLoad. A null error yields false instead of throwing.
         /// </summary>
-        public static Func<ValidationError, bool> TestLoadErrorsFilter => err => err?.PropertyName == nameof(Dto.StaticRepeatabilityDto.TestLoad);
+        public static Func<ValidationError, bool> TestLoadErrorsFilter => err => err?.PropertyName == nameof(Dto.StaticRepeatabilityTestSetupDto.TestLoad);
 
         /// <summary>
         /// Keeps only errors on Mpe.
         /// </summary>
-        public static Func<ValidationError, bool> MpeErrorsFilter => err => err.PropertyName == nameof(Dto.StaticRepeatabilityDto.Mpe);
+        public static Func<ValidationError, bool> MpeErrorsFilter => err => err.PropertyName == nameof(Dto.StaticRepeatabilityTestSetupDto.Mpe);
     }
 }

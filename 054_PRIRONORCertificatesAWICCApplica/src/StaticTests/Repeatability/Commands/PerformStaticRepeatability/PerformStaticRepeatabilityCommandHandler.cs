@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Cont
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Candidates;
