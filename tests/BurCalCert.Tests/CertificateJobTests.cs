@@ -206,5 +206,38 @@ namespace BurCalCert.Tests
             Assert.True(info.IsSuccess, Errors(info));
             Assert.Equal(new[] { "T-1", "D-1", "SN-1" }, info.Value.Devices.Select(d => d.SerialNumber.Value));
         }
+
+        /// <summary>
+        /// A calibration stored while its first group waited for its weighings is resumed waiting: the next run takes
+        /// the weighings.
+        /// </summary>
+        [Fact]
+        public async Task A_calibration_stored_while_waiting_for_weighings_takes_them_in_the_next_run()
+        {
+            using var first = new BurCalCertFixture();
+            var firstMediator = first.Container.Resolve<IMediator>();
+            await Succeeds(firstMediator, NewCertificate());
+            await Succeeds(firstMediator, new AcceptTestEquipmentCommand(new EquipmentDto[]
+            {
+                new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
+                new ReferenceBuretteEquipmentDto { Id = 2, EquipmentNumber = "RB-1", Volume = 10m, Uncertainty = 0.01, CertifiedVolumeAt10 = 1m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m }
+            }));
+            await Succeeds(firstMediator, new CreateBuretteCalibrationContextCommand());
+            await Succeeds(firstMediator, new MoveToNextLarsActionStateCommand());
+            var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>()
+                .Single().GetLocation(CancellationToken.None);
+
+            using var next = new BurCalCertFixture();
+            var mediator = next.Container.Resolve<IMediator>();
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.ResumeCertificateCommand(42, "TECH-001-121326-BurCalCert", file, "BurCalCert"));
+            var weighings = Enumerable.Range(1, BuretteMeasurementsGroup.GetMeasurementsCountByCategory(BuretteCalibrationCategory.WeightAt10))
+                .Select(i => new BuretteCalibrationMeasurementDto(i, 1m)).ToArray();
+            await Succeeds(mediator, new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(
+                LarsActionsState.ReadyForGetResults, BuretteCalibrationCategory.WeightAt10, BuretteCalibrationType.RefBurette, false, weighings)));
+            var calibration = await next.Container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None);
+
+            Assert.True(calibration.Value.MeasurementGroups.First().IsSucceeded);
+        }
     }
 }

@@ -210,7 +210,7 @@ namespace Tcc.Tests
 
         /// <summary>
         /// A finished burette drive calibration is stored with its readings and setup and comes back finished, with
-        /// the same result, in the next run.
+        /// the same result and the micrometer it was measured with, in the next run.
         /// </summary>
         [Fact]
         public void A_finished_burette_drive_calibration_is_resumed_with_its_result()
@@ -237,7 +237,11 @@ namespace Tcc.Tests
             Resume(next, file);
             var calibration = next.Container.Resolve<IBuretteDriveCalibrationRepository>().GetAsync(testId, default).GetAwaiter().GetResult();
 
+            var micrometer = next.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.Equipment.Respositories.IEquipmentRepository>()
+                .GetAsync(default).GetAwaiter().GetResult().Value.GetMicrometer().Value;
+
             Assert.Equal(TestState.Finished, Tests(next).Single(t => t.Id == testId).State);
+            Assert.Equal("MM-1", micrometer.EquipmentNumber);
             Assert.True(calibration.IsSuccess);
             Assert.Equal(TestResult.Passed, calibration.Value.TestResult);
             Assert.Equal(1m, calibration.Value.Calculations.Stroke100.Mean.OriginalValue);
