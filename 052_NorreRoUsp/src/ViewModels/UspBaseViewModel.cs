@@ -19,6 +19,11 @@ namespace NorreRo.Usp.ViewModels
         }
       
         /// <summary>
+        /// USP screens name their translations by their screen name, as the other certificates' screens do.
+        /// </summary>
+        public override string TranslationName => ScreenName;
+
+        /// <summary>
         /// USP screens always accept without asking the user.
         /// </summary>
         public override bool GetUserAcceptance()
