@@ -113,7 +113,7 @@ namespace NorreRo.Core.ViewModels
                 // Errors outrank warnings: an invalid row shows Unsuccessful even when it also has
                 // warnings.
                 return !base.IsValid
-                    ? IndicationResult.Unsuccessful
+                    ? IndicationResult.Failure2
                     : (base.HasWarnings ? IndicationResult.Warning : IndicationResult.Success);
             }
         }
@@ -124,10 +124,10 @@ namespace NorreRo.Core.ViewModels
             {
                 switch (ValidationResult)
                 {
-                    case IndicationResult.Unknown:
+                    case IndicationResult.NotDefined:
                     case IndicationResult.Success:
                         return string.Empty;
-                    case IndicationResult.Unsuccessful:
+                    case IndicationResult.Failure2:
                         return Translations["ValidationFailed"];
                     case IndicationResult.Warning:
                         return Translations["ValidationWarning"];

@@ -90,9 +90,9 @@ namespace NorreRo.Core.ViewModels {
                 if (base.ValidationResult == IndicationResult.Failed || errorsExist)
                     return IndicationResult.Failed;
                 bool warningsExist = (Details.Any(x => x.HasWarnings));
-                if (base.ValidationResult == IndicationResult.Wrong || warningsExist)
-                    return IndicationResult.Wrong;
-                return IndicationResult.OK;
+                if (base.ValidationResult == IndicationResult.Warn || warningsExist)
+                    return IndicationResult.Warn;
+                return IndicationResult.Pass;
             }
         }
 

@@ -67,11 +67,12 @@ public enum CalibrationWeightSetType
 		Setr = 33, Setit = 34, Mitit = 35, Ditit = 36, Mthwm = 37, Aldvd = 38, Vd = 39, VdLt = 40,
 		Vftum = 41, VftumR = 42, VftumOr = 43, VftumOld = 44, Vftub = 45, Ptme = 46, Vflev = 47, Vfldv = 48,
 		// The names the titrator modules give two of the types above.
-		HipotTester = GeneratorInterfaceTester,
-		MicrometerCalipers = Micrometer,
+		// (Past 16 names a value's name may come out as its alias: the aliases carry the same text.)
+		[StringValue("Generator Interface Tester")] HipotTester = GeneratorInterfaceTester,
+		[StringValue("Micrometer")] MicrometerCalipers = Micrometer,
 		// The names the equipment selection screens give the ambient and the device's own thermometer.
-		Thermometer = AmbientThermometer,
-		InternalThermometer = TemperatureSensor
+		[StringValue("Ambient Thermometer")] Thermometer = AmbientThermometer,
+		[StringValue("Temperature Sensor")] InternalThermometer = TemperatureSensor
 	}
 
 	/// <summary>
@@ -452,19 +453,15 @@ public enum IndicationResult
     Collected,
     NotApplicable,
     // The names the equipment and settings screens give the values above: validation errors
-    // (Failure2, Error, Failed, Unsuccessful) are Invalid, an overdue calibration (Failure) is Fail.
+    // (Failure2, Failed) are Invalid, an overdue calibration (Failure) is Fail. No more than 16
+    // names in all, so that a value's name (ToString) stays the first one declared above.
     Ok = Pass,
-    OK = Pass,
     Success = Pass,
     Warning = Warn,
-    Wrong = Warn,
     Failure = Fail,
     Failure2 = Invalid,
-    Error = Invalid,
     Failed = Invalid,
-    Unsuccessful = Invalid,
     NotDefined = Na,
-    Unknown = Na,
 }
 
 /// <summary>

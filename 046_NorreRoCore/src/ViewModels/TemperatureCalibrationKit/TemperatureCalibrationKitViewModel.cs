@@ -130,8 +130,8 @@ namespace NorreRo.Core.ViewModels.TemperatureCalibrationKit
             {
                 // Errors outrank warnings: any invalid detail forces Error even if the thermometer
                 // itself is fine.
-                if ((base.ValidationResult == IndicationResult.Error) || (Details.Any(x => !x.IsValid)))
-                    return IndicationResult.Error;
+                if ((base.ValidationResult == IndicationResult.Failure2) || (Details.Any(x => !x.IsValid)))
+                    return IndicationResult.Failure2;
 
                 if (base.ValidationResult == IndicationResult.Warning || Details.Any(x => x.HasWarnings))
                     return IndicationResult.Warning;
