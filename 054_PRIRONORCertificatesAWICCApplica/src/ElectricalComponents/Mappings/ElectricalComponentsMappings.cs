@@ -10,7 +10,7 @@ using ElectricalComponentState = PRIRONOR.Certificates.AWICC.Application.Context
 using JunctionBoxDto = PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents.JunctionBoxDto;
 using LoadcellDto = PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents.LoadcellDto;
 using ElectricalComponentReadModel = PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels.ElectricalComponentReadModel;
-using ElectricalComponentDto = PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents.ElectricalComponentsDto;
+using ElectricalComponentDto = PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.ElectricalComponentDto;
 using MotorDto = PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents.MotorDto;
 using ElectricalComponentCandidate = PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Candidates.ElectricalComponentCandidate;
 using IpcDto = PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents.IpcDto;
@@ -97,44 +97,44 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.M
             // only the value; any lock state is not taken from the read model here.
             CreateMap<ElectricalComponentReadModel, TerminalDto>()
                 .ForMember(dest => dest.Manufacturer,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalManufacturer)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalManufacturer)))
                 .ForMember(dest => dest.Model,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalModel)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalModel)))
                 .ForMember(dest => dest.SerialNo,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalSerialNo)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalSerialNo)))
                 .ForMember(dest => dest.SoftwareVersion,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalSoftwareVersion)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalSoftwareVersion)))
                 .ForMember(dest => dest.AssetNumber,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalAssetNumber)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.TerminalAssetNumber)))
                 ;
 
             // FimModule and IoExtension are wrapped as Lockable<bool>, while the other RTC fields
             // are wrapped as Lockable<string>.
             CreateMap<ElectricalComponentReadModel, RtcDto>()
                 .ForMember(dest => dest.Model,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.RtcModel)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.RtcModel)))
                 .ForMember(dest => dest.FimModule,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<bool>(r.RtcFimModule)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<bool>(r.RtcFimModule)))
                 .ForMember(dest => dest.Version,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.RtcVersion)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.RtcVersion)))
                 .ForMember(dest => dest.SerialNumber,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.RtcSerialNumber)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.RtcSerialNumber)))
                 .ForMember(dest => dest.IoExtension,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<bool>(r.RtcIoExtension)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<bool>(r.RtcIoExtension)))
                 ;
 
             // Each flat IPC column becomes its own Lockable field.
             CreateMap<ElectricalComponentReadModel, IpcDto>()
                 .ForMember(dest => dest.Manufacturer,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.IpcManufacturer)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.IpcManufacturer)))
                 .ForMember(dest => dest.Model,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.IpcModel)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.IpcModel)))
                 .ForMember(dest => dest.AppSoftVersion,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.IpcAppSoftVersion)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.IpcAppSoftVersion)))
                 .ForMember(dest => dest.OperatingSystem,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.IpcOperatingSystem)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.IpcOperatingSystem)))
                 .ForMember(dest => dest.OperationSystemRevision,
-                    x => x.ResolveUsing(r => new Certificates.Shared.Types.Lockable<string>(r.IpcOperationSystemRevision)))
+                    x => x.MapFrom(r => new Certificates.Shared.Types.Lockable<string>(r.IpcOperationSystemRevision)))
                 ;
 
             // Load cell, motor, system control and junction box fields are copied straight from

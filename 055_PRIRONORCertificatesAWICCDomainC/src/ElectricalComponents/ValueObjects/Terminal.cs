@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ValueO
                     .AppendErrorIf(
                         type != SystemControlType.Terminal,
                         ValidationError.Create(null, "Cannot create Terminal object with system control type other than Terminal",
-                            "terminal.creation.error"))))
+                            "terminal.creation.error", null))))
                 .Map(() => new Terminal(terminalCandidate));
         }
         
