@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets.Imp
 				throw new ArgumentNullException(nameof(source));
 			}
 
-			// Always marks the entity as using CMV, whatever UseCmv says on the collection.
+			// Always marks the entity as imported (it comes from the imported certificate).
 			// Weights must not be null, or Select throws.
 			var entityResult =
 				WeightSetEntity.Create(
@@ -60,7 +60,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Weightsets.Imp
 					source.descr2,
 					null,
 					source.primary,
-					useCmv: true,
+					isImported: true,
 					source.Weights.Select((WeightSetDtoWeight weight, int index) => MapWeightItem(source.number, index, weight)));
 
 			// Reading Value assumes creation succeeded; a failed result throws here instead of

@@ -1,0 +1,132 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using Castle.Windsor.Installer;
+using MediatR;
+using NorreRo.Engine.Application.Commands;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.EP.Domain;
+using PRIRONOR.Certificates.Shared.Repositories;
+using Xunit;
+
+namespace Ep.Tests
+{
+    /// <summary>
+    /// The EP services as the module joins them: the host's type mapping and common Windsor services, then every
+    /// installer of the EP assembly (its main installer brings in the DDD, shared and common application ones).
+    /// </summary>
+    public sealed class EpFixture : System.IDisposable
+    {
+        /// <summary> The host's DSM utilities (a server here): the signed-in technician. </summary>
+        private sealed class SignedInTechnician : IDsmUtilitiesWrapper
+        {
+            public string GetDsmUserName() => "TECH";
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string LocalUserAppDataPath { get; } = System.IO.Directory.CreateTempSubdirectory("ep").FullName;
+            public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
+            public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
+            public string LocalDataRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => LocalUserAppDataPath;
+        }
+
+        /// <summary> The device registry server (a WCF client the host registers): no specification stored yet. </summary>
+        private sealed class DeviceRegistry : Castle.DynamicProxy.IInterceptor
+        {
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation) =>
+                invocation.ReturnValue = invocation.Method.Name == nameof(IArmService.GetSpecification)
+                    ? null
+                    : throw new System.NotSupportedException(invocation.Method.Name);
+        }
+
+        /// <summary> The running program (the host registers itself as the app). </summary>
+        private sealed class App : PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo
+        {
+            public string AppName => "NorreRo";
+        }
+
+        public IWindsorContainer Container { get; } = new WindsorContainer();
+
+        public EpFixture()
+        {
+            Container.AddFacility<TypedFactoryFacility>();
+            Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
+            Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
+                Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
+                Component.For<PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo>().Instance(new App()),
+                Component.For<PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder>().Instance(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName)),
+                Component.For<IArmService>().Instance(new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(new DeviceRegistry())));
+            Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
+            Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            PRIRONOR.TD.Contracts.Windsor.WindsorClientInstallers.InstallCounterServiceClient(Container);
+            Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.EP.Windsor.MainInstaller>());
+            Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.EP.Storage.Installers.RootInstaller>());
+            // The module's storage path, as its common elements installer registers it (the rest of that installer
+            // registers screens, which need WPF).
+            Container.Register(Component.For<PRIRONOR.Certificates.Shared.Infrastructure.ICertificateStoragePathProvider>()
+                .ImplementedBy<NorreRo.EP.Settings.EpStoragePathProvider>().LifestyleTransient());
+            NorreRo.Core.WindsorServiceLocator.Setup(Container);
+        }
+
+        public void Dispose() => Container.Dispose();
+    }
+
+    public class CertificateJobTests : IClassFixture<EpFixture>
+    {
+        private readonly IWindsorContainer _container;
+        private readonly IMediator _mediator;
+
+        public CertificateJobTests(EpFixture fixture)
+        {
+            _container = fixture.Container;
+            _mediator = fixture.Container.Resolve<IMediator>();
+        }
+
+        private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
+            result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.ErrorCode + " " + e.ErrorMessage)) : null;
+
+        private async Task Succeeds(IRequest<CSharpFunctionalExtensions.Result<Unit, IValidationState>> request)
+        {
+            var result = await _mediator.Send(request);
+            Assert.True(result.IsSuccess, Errors(result));
+        }
+
+        private static Device Balance() => new Device
+        {
+            Id = 42, CustomerId = 7, ModelName = "XPE205", ModelType = "XPE205", SerialNumber = "SN-1",
+            Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" },
+            DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
+            {
+                Capacity1 = 220m, D1 = 0.01m, Ranges = 1, UnitOfMeasure = "g", InstrumentType = "Balance", Class = "I"
+            }
+        };
+
+        /// <summary>
+        /// An EP certificate for a 220 g balance: the device, its one range and the customer come from the device
+        /// record; the certificate starts open with both stages.
+        /// </summary>
+        [Fact(Skip = "Waits on 047's NonPublicComponentActivator (Windsor 6 builds through public constructors only) and on "
+            + "the certificate type registry (CertificateTypeProvider, CertificateFamily) that 065's ImportedCertificateIdValidator reads")]
+        public async Task A_new_certificate_takes_the_device_and_customer_from_the_device_record()
+        {
+            await Succeeds(new CreateCertificateCommand
+            {
+                CreateCertificateData = new CreateCertificateCandidate
+                {
+                    CertificateId = "TECH-001-121326-EP", CertificateCode = "EP", ServiceProvider = "SP", ServiceOrder = "SO-1",
+                    ArmDevice = Balance()
+                }
+            });
+
+            var certificate = await _container.Resolve<IEntityRepository<EpCertificateModel>>().GetFromRepository(CancellationToken.None);
+            Assert.Equal("SO-1", certificate.OrderNumber);
+            Assert.Equal(42, certificate.Device.DeviceId);
+            Assert.Equal(220m, certificate.Device.Ranges.Single().Capacity.OriginalValue);
+        }
+    }
+}
