@@ -9,7 +9,6 @@ using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests.DynamicTests;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.Shared.Infrastructure;
-using PRIRONOR.Certificates.Shared.Infrastructure.Audit.ValueObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,7 +10,6 @@ using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests.DynamicTests;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests.StaticTests;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 using PRIRONOR.Certificates.Shared.Infrastructure;
-using PRIRONOR.Certificates.Shared.Infrastructure.Audit.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Indications;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests.DynamicTests;
 using PRIRONOR.Certificates.Shared.Infrastructure;
-using PRIRONOR.Certificates.Shared.Infrastructure.Audit.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;
 using System;
 using System.Linq;

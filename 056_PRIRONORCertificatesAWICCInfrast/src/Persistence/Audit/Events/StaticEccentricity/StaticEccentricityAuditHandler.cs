@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.Tests.StaticTests;
 using PRIRONOR.Certificates.DDD.Core.Domain.Base;
-using PRIRONOR.Certificates.DDD.Core.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 
 
