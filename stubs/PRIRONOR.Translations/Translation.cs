@@ -31,6 +31,12 @@ namespace PRIRONOR.Translations
         {
         }
 
+        /// <summary>Raises PropertyChanged (also the invoker that property weaving in subclasses calls).</summary>
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         protected string Get([CallerMemberName] string key = null)
         {
             return GetByKey(key);
@@ -39,7 +45,7 @@ namespace PRIRONOR.Translations
         protected void Set(string value, [CallerMemberName] string key = null)
         {
             _texts[key] = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(key));
+            OnPropertyChanged(key);
             AfterChange?.Invoke(this, AfterChangeEventArgs.EmptyAfterChange);
             ElementChanged?.Invoke(this, new ElementChangedEventArgs(this));
         }
