@@ -37,7 +37,7 @@ public record DynamicReproducibilityTestIndicationDto(
     bool Confirmed,
     DateTimeOffset TimeStamp,
     bool CanUsePreviousRange,
-    bool CanUseNextRange) : IndicationDto(Value, Position)
+    bool CanUseNextRange) : PositionBasedIndicationDto(Value, Position)
 {
     /// <summary>
     /// Gets a value indicating whether the indication is confirmed.

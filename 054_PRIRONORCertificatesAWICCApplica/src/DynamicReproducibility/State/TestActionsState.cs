@@ -57,7 +57,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
         {
             // An error on the repeating-weighing count blocks sending, even if the valid-state
             // rule allowed it.
-            if (validationErrors is not null && validationErrors.Any(x => x.PropertyName == nameof(CurrentValue.Execution.NumberOfRepeatingWeighings)))
+            if (validationErrors is not null && validationErrors.Any(x => x.PropertyName == nameof(CurrentValue.Setup.NumberOfRepeatingWeighings)))
             {
                 SendTestToAWIEnabled = false;
             }

@@ -28,7 +28,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
         {
             // Either load error switches off execution through the shared current state, so
             // execution cannot proceed on a rejected load.
-            if (validationErrors.Any(x => x.ErrorCode == nameof(ValidationCodes.TestLoadOutOfSuggestedRangeError) || x.ErrorCode == nameof(ValidationCodes.TestLoadWeightsCompositionFailure)))
+            if (validationErrors.Any(x => x.ErrorCode == "TestLoadOutOfSuggestedRangeError" || x.ErrorCode == "TestLoadWeightsCompositionFailure"))
             {
                 this.CurrentValue.CurrentState.ExecutionState.Enabled = false;
             }

@@ -8,6 +8,7 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.State

@@ -6,6 +6,7 @@ using System.Threading;
 using NorreRo.Common.Domain.StateManager;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 using CSharpFunctionalExtensions;
 
