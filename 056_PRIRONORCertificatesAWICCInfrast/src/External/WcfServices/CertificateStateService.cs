@@ -8,8 +8,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Cont
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Infrastructure;
-using PRIRONOR.Certificates.Shared.Infrastructure.Extensions;
-using PRIRONOR.Certificates.Shared.Infrastructure.Models;
 using PRIRONOR.TD.Contracts.Clients;
 using NorreRo.Core.Utils;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
 using MediatR;
-using PRIRONOR.Certificates.AWICC.Application.Conditions.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories;
