@@ -14,7 +14,7 @@ using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Impl;
 using PRIRONOR.Certificates.BTR.Domain.Services;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;
 using PRIRONOR.WPF.MVVM;

@@ -9,7 +9,6 @@ using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.BTR.Domain.BasicTest.Events;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
-using PRIRONOR.Certificates.BTR.Domain.Context.WeightSets.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.Shared.Application.Common.Events;
