@@ -13,6 +13,8 @@ namespace PRIRONOR.Certificates.PSCR.Models
     /// </summary>
     public interface IPSCRCertificate : ICertificate<PSCRCustomer, PSCRDevice, PSCRSpecificationData>
     {
+        /// <summary> Whether the certificate was resumed (the screens keep what it stored). </summary>
+        bool IsResumed { get; set; }
         SystemDefinitionDataBase SystemDefinitionData { get; set; }
         SiteQualificationData SiteQualificationData { get; set; }
         TasksCompletedDataBase TasksCompletedData { get; set; }
