@@ -49,6 +49,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Sta
 		/// Selects validation errors reported on the TestLoad property. A null error does not
 		/// match.
 		/// </summary>
-		public static Func<ValidationError, bool> TestLoadErrorsFilter => err => err?.PropertyName == nameof( StaticEccentricityKey.TestLoad );
+		public static Func<ValidationError, bool> TestLoadErrorsFilter => err => err?.PropertyName == nameof( StaticEccentricityTestSetupDto.TestLoad );
 	}
 }

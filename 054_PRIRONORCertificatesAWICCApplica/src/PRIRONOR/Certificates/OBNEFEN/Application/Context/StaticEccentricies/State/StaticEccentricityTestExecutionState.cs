@@ -30,7 +30,7 @@ public class StaticEccentricityTestExecutionState : ValidatableAbstractState<Sta
     /// </summary>
     public override Task EvaluateInvalidState(ValidationErrorCollection validationErrors, CancellationToken cancellationToken)
     {
-        if (validationErrors.Any(c => c.PropertyName == nameof(StaticEccentricityDto.TestLoad) || c.PropertyName == nameof(StaticEccentricityDto.Mpe)))
+        if (validationErrors.Any(c => c.PropertyName == nameof(StaticEccentricityTestSetupDto.TestLoad) || c.PropertyName == nameof(StaticEccentricityTestSetupDto.Mpe)))
         {
             Enabled = false;
         }

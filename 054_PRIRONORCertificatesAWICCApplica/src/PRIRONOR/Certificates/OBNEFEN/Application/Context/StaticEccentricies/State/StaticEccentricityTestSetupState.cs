@@ -57,7 +57,7 @@ public class StaticEccentricityTestSetupState : ValidatableAbstractState<StaticE
                 TestLoadEnabled = !CurrentValue.Completed && (!AsFoundExists.GetValueOrDefault() || CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name) && !CurrentValue.TestSentToAWI && !CurrentValue.Execution.Indications.Any(d => d.Confirmed);
                 // The tolerance value can be edited only for a custom tolerance, and only while
                 // the test load can be edited.
-                MpeEnabled = TestLoadEnabled && CurrentValue.Tolerance == ObnefenTolerance.CustomTolerance.Name;
+                MpeEnabled = TestLoadEnabled && CurrentValue.Tolerance == AwiccTolerance.CustomTolerance.Name;
             }).ConfigureAwait(false);
     }
 
