@@ -42,7 +42,7 @@ namespace NorreRo.PPM.MappingProfiles
                     // A pending proposed change wins over the stored value field by field. With no
                     // ProposedChange, or a null field in it, the stored value is used. For
                     // example, a proposed City of null with a stored City "Leeds" yields "Leeds".
-                    opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
                 .ForMember(dest => dest.LocationNumber, opt =>
                 {
@@ -53,49 +53,49 @@ namespace NorreRo.PPM.MappingProfiles
                 {
                     // The proposed field is named Address while the stored one is Address1, so
                     // this pairing has to be kept by hand.
-                    opt.ResolveUsing(src => src.ProposedChange?.Address ?? src.Address1);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address ?? src.Address1);
                 })
                 .ForMember(dest => dest.Address2, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address2 ?? src.Address2);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address2 ?? src.Address2);
                 })
                 .ForMember(dest => dest.Address3, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address3 ?? src.Address3);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address3 ?? src.Address3);
                 })
                 .ForMember(dest => dest.Address4, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address4 ?? src.Address4);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address4 ?? src.Address4);
                 })
                 .ForMember(dest => dest.City, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.City ?? src.City);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.City ?? src.City);
                 })
                 .ForMember(dest => dest.Contact, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
                 .ForMember(dest => dest.Country, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Country ?? src.Country);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Country ?? src.Country);
                 })
                 .ForMember(dest => dest.Name, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Name ?? src.Name);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Name ?? src.Name);
                 })
                 .ForMember(dest => dest.PhoneNumber, opt =>
                 {
                     // The proposed Phone feeds PhoneNumber; the names differ on each side.
-                    opt.ResolveUsing(src => src.ProposedChange?.Phone ?? src.Phone);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Phone ?? src.Phone);
                 })
                 .ForMember(dest => dest.PostalCode, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.PostalCode ?? src.PostalCode);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.PostalCode ?? src.PostalCode);
                 })
                 .ForMember(dest => dest.State, opt =>
                 {
                     // The proposed and stored StateProvince both land in State.
-                    opt.ResolveUsing(src => src.ProposedChange?.StateProvince ?? src.StateProvince);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.StateProvince ?? src.StateProvince);
                 });
 
             CreateMap<Device, PPMDevice>()
@@ -112,7 +112,7 @@ namespace NorreRo.PPM.MappingProfiles
                  .ForMember(dest => dest.SerialNumber, opt =>
                  {
                      // A proposed serial number, when present, is shown instead of the stored one.
-                     opt.ResolveUsing(src => src.ProposedSerialNumber ?? src.SerialNumber);
+                     opt.MapFrom((src, dest) => src.ProposedSerialNumber ?? src.SerialNumber);
                  });
 
            // ARM Specification to PPM and PPM to ViewModels which encapsulates all neccessary data that will be displayed is not avaialbe in the Customer ViewModel:
@@ -131,7 +131,7 @@ namespace NorreRo.PPM.MappingProfiles
                     // The option is looked up in the destination's own MaintenanceTypes list, so
                     // that list must be filled before mapping onto an existing CustomerVM. Mapping
                     // into a new object, or with no matching value, leaves MaintenanceType null.
-                    opt.ResolveUsing<OptionItem<MaintenanceType>>((src, dest) =>
+                    opt.MapFrom<OptionItem<MaintenanceType>>((src, dest) =>
                     {
                         return dest.MaintenanceTypes?.FirstOrDefault(mt => mt.Value == src.MaintenanceType);
                     });
@@ -209,25 +209,25 @@ namespace NorreRo.PPM.MappingProfiles
                     // Each stored string becomes an option whose label key is "Label_" plus the
                     // value. For example, "Auto" gets the label key "Label_Auto". The destination
                     // is passed to every option. A null Values list throws here.
-                    opt.ResolveUsing((src, d) => src.Values.Select(x => new OptionItem<string>(x, d, "Label_" + x)));
+                    opt.MapFrom((src, d) => src.Values.Select(x => new OptionItem<string>(x, d, "Label_" + x)));
                 })
                 .ForMember(dest => dest.Value, opt =>
                 {
                     // The selected value gets the same label key form as the entries in Values,
                     // for example "Label_Auto" for "Auto".
-                    opt.ResolveUsing((src, d) => new OptionItem<string>(src.Value, d, "Label_" + src.Value));
+                    opt.MapFrom((src, d) => new OptionItem<string>(src.Value, d, "Label_" + src.Value));
                 })
                 .ReverseMap()
                 .ForMember(dest => dest.Values, opt =>
                 {
                     // The saved strings come from each option's ToString, so they round-trip only
                     // while that returns the original value.
-                    opt.ResolveUsing(src => src.Values.Select(x => x.ToString()));
+                    opt.MapFrom((src, dest) => src.Values.Select(x => x.ToString()));
                 })
                 .ForMember(dest => dest.Value, opt =>
                 {
                     // A null selected option throws here instead of saving a null Value.
-                    opt.ResolveUsing(src => src.Value.ToString());
+                    opt.MapFrom((src, dest) => src.Value.ToString());
                 });
 
             CreateMap<SystemPartInfoTransmitterUnderTest5000TOC, SystemPartInfoTransmitterUnderTest5000TOCVM>()
@@ -242,14 +242,14 @@ namespace NorreRo.PPM.MappingProfiles
                 .ForMember(dest => dest.IsActionDone, opt =>
                 {
                     // Only Yes counts as done; every other choice maps to false.
-                    opt.ResolveUsing(src => src.IsActionDone == YesNoOption.Yes);
+                    opt.MapFrom((src, dest) => src.IsActionDone == YesNoOption.Yes);
                 })
                 .ReverseMap()
                 .ForMember(dest => dest.IsActionDone, opt =>
                 {
                     // Stored false becomes No, never an unset choice, so a task loaded back always
                     // shows an answer.
-                    opt.ResolveUsing(src => src.IsActionDone ? YesNoOption.Yes : YesNoOption.No);
+                    opt.MapFrom((src, dest) => src.IsActionDone ? YesNoOption.Yes : YesNoOption.No);
                 });
 
             // Lookup file options use the same view model as the tasks, with plain name-matched

@@ -35,19 +35,19 @@ namespace NorreRo.PSCR.MappingProfiles
             // per field, so a partial proposal mixes with the stored record. Only null falls back,
             // so an empty proposed string replaces the stored value.
             CreateMap<ArmServiceModel.Customer, PSCRCustomer>()
-                .ForMember(dest => dest.Contact, opt => opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact))
+                .ForMember(dest => dest.Contact, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact))
                 .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.CustomerId))
-                .ForMember(dest => dest.Address1, opt => opt.ResolveUsing(src => src.ProposedChange?.Address ?? src.Address1))
-                .ForMember(dest => dest.Address2, opt => opt.ResolveUsing(src => src.ProposedChange?.Address2 ?? src.Address2))
-                .ForMember(dest => dest.Address3, opt => opt.ResolveUsing(src => src.ProposedChange?.Address3 ?? src.Address3))
-                .ForMember(dest => dest.Address4, opt => opt.ResolveUsing(src => src.ProposedChange?.Address4 ?? src.Address4))
-                .ForMember(dest => dest.City, opt => opt.ResolveUsing(src => src.ProposedChange?.City ?? src.City))
-                .ForMember(dest => dest.Contact, opt => opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact))
-                .ForMember(dest => dest.Country, opt => opt.ResolveUsing(src => src.ProposedChange?.Country ?? src.Country))
-                .ForMember(dest => dest.Name, opt => opt.ResolveUsing(src => src.ProposedChange?.Name ?? src.Name))
-                .ForMember(dest => dest.PhoneNumber, opt => opt.ResolveUsing(src => src.ProposedChange?.Phone ?? src.Phone))
-                .ForMember(dest => dest.PostalCode, opt => opt.ResolveUsing(src => src.ProposedChange?.PostalCode ?? src.PostalCode))
-                .ForMember(dest => dest.State, opt => opt.ResolveUsing(src => src.ProposedChange?.StateProvince ?? src.StateProvince))
+                .ForMember(dest => dest.Address1, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address ?? src.Address1))
+                .ForMember(dest => dest.Address2, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address2 ?? src.Address2))
+                .ForMember(dest => dest.Address3, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address3 ?? src.Address3))
+                .ForMember(dest => dest.Address4, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address4 ?? src.Address4))
+                .ForMember(dest => dest.City, opt => opt.MapFrom((src, dest) => src.ProposedChange?.City ?? src.City))
+                .ForMember(dest => dest.Contact, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact))
+                .ForMember(dest => dest.Country, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Country ?? src.Country))
+                .ForMember(dest => dest.Name, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Name ?? src.Name))
+                .ForMember(dest => dest.PhoneNumber, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Phone ?? src.Phone))
+                .ForMember(dest => dest.PostalCode, opt => opt.MapFrom((src, dest) => src.ProposedChange?.PostalCode ?? src.PostalCode))
+                .ForMember(dest => dest.State, opt => opt.MapFrom((src, dest) => src.ProposedChange?.StateProvince ?? src.StateProvince))
                 ;
 
             // StoredDevice keeps a reference to the whole source device, so the record as received
@@ -55,7 +55,7 @@ namespace NorreRo.PSCR.MappingProfiles
             CreateMap<ArmServiceModel.Device, PSCRDevice>()
                 .ForMember(dest => dest.StoredDevice, opt => opt.MapFrom(src => src))
                 .ForMember(dest => dest.Model, opt => opt.MapFrom(src => src.ModelName))
-                .ForMember(dest => dest.SerialNumber, opt => opt.ResolveUsing(src => src.ProposedSerialNumber != null ? src.ProposedSerialNumber : src.SerialNumber))
+                .ForMember(dest => dest.SerialNumber, opt => opt.MapFrom((src, dest) => src.ProposedSerialNumber != null ? src.ProposedSerialNumber : src.SerialNumber))
                 ;
 
             #region PSCR Specification
@@ -153,9 +153,9 @@ namespace NorreRo.PSCR.MappingProfiles
             // become false. On the way back, the result is always Yes or No and never null, so an
             // unanswered option returns as No after a round trip.
             CreateMap<OptionInfoVM, OptionInfo>()
-                .ForMember(dest => dest.IsActionDone, opt => opt.ResolveUsing(src => src.IsActionDone.GetValueOrDefault() == YesNoOption.Yes))
+                .ForMember(dest => dest.IsActionDone, opt => opt.MapFrom((src, dest) => src.IsActionDone.GetValueOrDefault() == YesNoOption.Yes))
                 .ReverseMap()
-                .ForMember(dest => dest.IsActionDone, opt => opt.ResolveUsing(src => src.IsActionDone ? YesNoOption.Yes : YesNoOption.No))
+                .ForMember(dest => dest.IsActionDone, opt => opt.MapFrom((src, dest) => src.IsActionDone ? YesNoOption.Yes : YesNoOption.No))
                 ;
 
             CreateMap<OptionInfoVM, ModelOption>()
@@ -273,9 +273,9 @@ namespace NorreRo.PSCR.MappingProfiles
             // universal. On a machine at UTC+2, 14:00 picked on screen is saved as 12:00 and shown
             // again as 14:00. A null date stays null in both directions.
             CreateMap<FinalVM, PSCRCertificate>()
-                .ForMember(dest => dest.ReportDate, opt => opt.ResolveUsing(src => src.ReportDate.HasValue ? src.ReportDate.Value.ToUniversalTime() : (DateTime?)null))
+                .ForMember(dest => dest.ReportDate, opt => opt.MapFrom((src, dest) => src.ReportDate.HasValue ? src.ReportDate.Value.ToUniversalTime() : (DateTime?)null))
                 .ReverseMap()
-                .ForMember(dest => dest.ReportDate, opt => opt.ResolveUsing(src => src.ReportDate.HasValue ? src.ReportDate.Value.ToLocalTime() : (DateTime?) null))
+                .ForMember(dest => dest.ReportDate, opt => opt.MapFrom((src, dest) => src.ReportDate.HasValue ? src.ReportDate.Value.ToLocalTime() : (DateTime?) null))
                 ;
         }
     }

@@ -18,26 +18,26 @@ namespace NorreRo.SSTR.MappingProfiles
             // one only when the proposed value is null, so an empty string in the proposal still
             // overrides. Contact is configured twice below with the same rule.
             CreateMap<DataContracts.Customer, Models.SSTRCustomer>()
-                .ForMember(dest => dest.Contact, opt => opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact))
+                .ForMember(dest => dest.Contact, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact))
                 .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.CustomerId))
-                .ForMember(dest => dest.Address1, opt => opt.ResolveUsing(src => src.ProposedChange?.Address ?? src.Address1))
-                .ForMember(dest => dest.Address2, opt => opt.ResolveUsing(src => src.ProposedChange?.Address2 ?? src.Address2))
-                .ForMember(dest => dest.Address3, opt => opt.ResolveUsing(src => src.ProposedChange?.Address3 ?? src.Address3))
-                .ForMember(dest => dest.Address4, opt => opt.ResolveUsing(src => src.ProposedChange?.Address4 ?? src.Address4))
-                .ForMember(dest => dest.City, opt => opt.ResolveUsing(src => src.ProposedChange?.City ?? src.City))
-                .ForMember(dest => dest.Contact, opt => opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact))
-                .ForMember(dest => dest.Country, opt => opt.ResolveUsing(src => src.ProposedChange?.Country ?? src.Country))
-                .ForMember(dest => dest.Name, opt => opt.ResolveUsing(src => src.ProposedChange?.Name ?? src.Name))
-                .ForMember(dest => dest.PhoneNumber, opt => opt.ResolveUsing(src => src.ProposedChange?.Phone ?? src.Phone))
-                .ForMember(dest => dest.PostalCode, opt => opt.ResolveUsing(src => src.ProposedChange?.PostalCode ?? src.PostalCode))
-                .ForMember(dest => dest.State, opt => opt.ResolveUsing(src => src.ProposedChange?.StateProvince ?? src.StateProvince));
+                .ForMember(dest => dest.Address1, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address ?? src.Address1))
+                .ForMember(dest => dest.Address2, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address2 ?? src.Address2))
+                .ForMember(dest => dest.Address3, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address3 ?? src.Address3))
+                .ForMember(dest => dest.Address4, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address4 ?? src.Address4))
+                .ForMember(dest => dest.City, opt => opt.MapFrom((src, dest) => src.ProposedChange?.City ?? src.City))
+                .ForMember(dest => dest.Contact, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact))
+                .ForMember(dest => dest.Country, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Country ?? src.Country))
+                .ForMember(dest => dest.Name, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Name ?? src.Name))
+                .ForMember(dest => dest.PhoneNumber, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Phone ?? src.Phone))
+                .ForMember(dest => dest.PostalCode, opt => opt.MapFrom((src, dest) => src.ProposedChange?.PostalCode ?? src.PostalCode))
+                .ForMember(dest => dest.State, opt => opt.MapFrom((src, dest) => src.ProposedChange?.StateProvince ?? src.StateProvince));
 
             // StoredDevice receives the whole source Device, and the serial number prefers a
             // proposed value over the stored one on the same null-only fallback.
             CreateMap<DataContracts.Device, Models.SSTRDevice>()
                 .ForMember(dest => dest.StoredDevice, opt => opt.MapFrom(src => src))
                 .ForMember(dest => dest.Model, opt => opt.MapFrom(src => src.ModelName))
-                .ForMember(dest => dest.SerialNumber, opt => opt.ResolveUsing(src => src.ProposedSerialNumber ?? src.SerialNumber))
+                .ForMember(dest => dest.SerialNumber, opt => opt.MapFrom((src, dest) => src.ProposedSerialNumber ?? src.SerialNumber))
                 ;
 
             #region SSTR Customer

@@ -35,56 +35,56 @@ namespace NorreRo.PCC.MappingProfiles
                 {
                     // Contact is configured again further down with the same resolver; the later
                     // configuration is the one AutoMapper keeps.
-                    opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
                 .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.CustomerId))
                 .ForMember(dest => dest.Address1, opt =>
                 {
                     // The proposed field is named Address while the stored one is Address1, so
                     // this cannot rely on name matching.
-                    opt.ResolveUsing(src => src.ProposedChange?.Address ?? src.Address1);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address ?? src.Address1);
                 })
                 .ForMember(dest => dest.Address2, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address2 ?? src.Address2);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address2 ?? src.Address2);
                 })
                 .ForMember(dest => dest.Address3, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address3 ?? src.Address3);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address3 ?? src.Address3);
                 })
                 .ForMember(dest => dest.Address4, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Address4 ?? src.Address4);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Address4 ?? src.Address4);
                 })
                 .ForMember(dest => dest.City, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.City ?? src.City);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.City ?? src.City);
                 })
                 .ForMember(dest => dest.Contact, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Contact ?? src.Contact);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
                 .ForMember(dest => dest.Country, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Country ?? src.Country);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Country ?? src.Country);
                 })
                 .ForMember(dest => dest.Name, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.Name ?? src.Name);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Name ?? src.Name);
                 })
                 .ForMember(dest => dest.PhoneNumber, opt =>
                 {
                     // Phone and StateProvince are renamed here to PhoneNumber and State on the
                     // destination.
-                    opt.ResolveUsing(src => src.ProposedChange?.Phone ?? src.Phone);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.Phone ?? src.Phone);
                 })
                 .ForMember(dest => dest.PostalCode, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.PostalCode ?? src.PostalCode);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.PostalCode ?? src.PostalCode);
                 })
                 .ForMember(dest => dest.State, opt =>
                 {
-                    opt.ResolveUsing(src => src.ProposedChange?.StateProvince ?? src.StateProvince);
+                    opt.MapFrom((src, dest) => src.ProposedChange?.StateProvince ?? src.StateProvince);
                 });
 
             // The whole source Device is also kept as StoredDevice.
@@ -103,7 +103,7 @@ namespace NorreRo.PCC.MappingProfiles
                 {
                     // A pending serial number replaces the stored one; null means none was
                     // proposed.
-                    opt.ResolveUsing(src => src.ProposedSerialNumber ?? src.SerialNumber);
+                    opt.MapFrom((src, dest) => src.ProposedSerialNumber ?? src.SerialNumber);
                 });
 
             //
@@ -183,7 +183,7 @@ namespace NorreRo.PCC.MappingProfiles
             // mapping. A code with no matching option gives null, and the first match wins on
             // duplicates.
             CreateMap<SystemPartManTagUnitDate, SystemPartManTagUnitDateVM>()
-                .ForMember(dest => dest.MeasurementUnits, opt => opt.ResolveUsing((src,dest) =>
+                .ForMember(dest => dest.MeasurementUnits, opt => opt.MapFrom((src,dest) =>
                 {
                     return dest.AllMeasurementUnits.FirstOrDefault(p => p.Value == src.MeasurementUnits);
                 }))
@@ -191,7 +191,7 @@ namespace NorreRo.PCC.MappingProfiles
             // Same option matching as the tag/unit/date part; an unmatched code leaves the
             // selection null.
             CreateMap<SystemPartManUnitDate, SystemPartManUnitDateVM>()
-                .ForMember(dest => dest.MeasurementUnits, opt => opt.ResolveUsing((src, dest) =>
+                .ForMember(dest => dest.MeasurementUnits, opt => opt.MapFrom((src, dest) =>
                  {
                      return dest.AllMeasurementUnits.FirstOrDefault(p => p.Value == src.MeasurementUnits);
                  }))
@@ -200,7 +200,7 @@ namespace NorreRo.PCC.MappingProfiles
             // Model is selected from the destination's AllModels by value; an unknown model code
             // maps to null.
             CreateMap<SystemPartSensor, SystemPartSensorVM>()
-                .ForMember(dest => dest.Model, opt => opt.ResolveUsing((src, dest) =>
+                .ForMember(dest => dest.Model, opt => opt.MapFrom((src, dest) =>
                 {
                     return dest.AllModels.FirstOrDefault(p => p.Value == src.Model);
                 }))
@@ -241,14 +241,14 @@ namespace NorreRo.PCC.MappingProfiles
             CreateMap<PointChannelEntry, PointChannelEntryVM>()
                 .ForMember(dest => dest.LimitVal, opt =>
                 {
-                    opt.ResolveUsing(src => src.Limit);
+                    opt.MapFrom((src, dest) => src.Limit);
                 })
                 .ForMember(dest => dest.Limit, opt => opt.Ignore())
                 .ForMember(dest => dest.Point, opt =>
                 {
                     // Point is picked from the destination's AllPointTypes by value, so that list
                     // must be populated first; an unmatched point gives null.
-                    opt.ResolveUsing((src, dest) =>
+                    opt.MapFrom((src, dest) =>
                     {
                         return dest.AllPointTypes.FirstOrDefault(p => p.Value == src.Point);
                     });
@@ -256,11 +256,11 @@ namespace NorreRo.PCC.MappingProfiles
                 .ReverseMap()
                 .ForMember(dest => dest.Error, opt =>
                 {
-                    opt.ResolveUsing(src => src.ErrorVal);
+                    opt.MapFrom((src, dest) => src.ErrorVal);
                 })
                 .ForMember(dest => dest.Limit, opt =>
                 {
-                    opt.ResolveUsing(src => src.LimitVal);
+                    opt.MapFrom((src, dest) => src.LimitVal);
                 });
 
             CreateMap<RelayReadingEntry, RelayReadingEntryVM>().ReverseMap();
@@ -269,7 +269,7 @@ namespace NorreRo.PCC.MappingProfiles
             CreateMap<ChannelReadingEntry, ChannelReadingEntryVM>()
                 .ForMember(dest => dest.UoM, opt =>
                 {
-                    opt.ResolveUsing((src,dest) =>
+                    opt.MapFrom((src,dest) =>
                     {
                         return dest.AllUoM.FirstOrDefault(p => p.Value == src.UoM);
                     });
