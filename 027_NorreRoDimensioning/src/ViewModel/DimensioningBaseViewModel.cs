@@ -35,6 +35,11 @@ namespace NorreRo.Dimensioning.ViewModel
             TranslationsUpdatedHandler += TranslationsUpdated;
         }
 
+        /// <summary>
+        /// The screen's translations are loaded under its screen name, as BaseVM's are.
+        /// </summary>
+        public override string TranslationName => ScreenName;
+
         public override IEnumerable<Message> GetChildMessages()
         {
             return Enumerable.Empty<Message>();

@@ -4,7 +4,6 @@ using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dimensioning.ViewModel.AdditionalTestingProcedure;
-using NorreRo.Dimensioning.ViewModel.DeviceTestingProcedure;
 using NorreRo.Dimensioning.ViewModel.ServiceRecommendations;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DIM.Models;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using FluentValidation;
-using ISFS.Common.Globalization;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;

@@ -6,7 +6,6 @@ using System.Windows;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
-using NorreRo.Dimensioning.Resources;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DIM.Models;
 

@@ -1,6 +1,5 @@
 using FluentValidation;
 using NorreRo.Core.Common;
-using NorreRo.Dimensioning.Resources;
 using PRIRONOR.Certificates.DIM.Models;
 
 namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails

@@ -1,5 +1,4 @@
 using FluentValidation;
-using FluentValidation.Attributes;
 using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;

@@ -7,7 +7,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 	using System.Linq;
 	using System.Windows;
 	using System.Windows.Data;
-	using Microsoft.Practices.ServiceLocation;
+	using CommonServiceLocator;
 	using NorreRo.Core.Models;
 	using NorreRo.Core.ViewModels;
 	using NorreRo.Dimensioning.Properties;

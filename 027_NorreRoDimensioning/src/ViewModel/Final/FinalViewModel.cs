@@ -1,11 +1,8 @@
-using ISFS.WPF.Core.Commands;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.EditableDevice;
 using PRIRONOR.Certificates.Common.Models.Reporting;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DIM.Models;
-using PRIRONOR.Certificates.DIM.Models.BoundaryConditions;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;

@@ -5,7 +5,6 @@ namespace NorreRo.Dimensioning.ViewModel.ServiceRecommendations
     using System.Collections.ObjectModel;
     using System.Linq;
 
-    using PRIRONOR.Certificates.Common.Extensions;
     using PRIRONOR.Certificates.Common.Models;
     using PRIRONOR.Certificates.Common.Utils;
     using PRIRONOR.Certificates.DIM.Models;

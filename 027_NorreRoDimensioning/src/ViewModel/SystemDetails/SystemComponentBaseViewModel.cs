@@ -1,4 +1,3 @@
-using NorreRo.Core.BindableValidator.Rules;
 using NorreRo.Core.Models;
 using NorreRo.Core.Utils;
 using NorreRo.Core.ViewModels;

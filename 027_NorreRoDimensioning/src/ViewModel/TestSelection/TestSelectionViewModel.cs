@@ -2,14 +2,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using NorreRo.Core.SimepleNavigation;
 using NorreRo.Core.ViewModels;
-using NorreRo.Dimensioning.ViewModel.MTCircle;
 using NorreRo.Dimensioning.ViewModel.SystemDetails;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Utils.RuleValidation;
 using PRIRONOR.Certificates.DIM.Models;
-using PRIRONOR.Certificates.DIM.Models.Enums;
 namespace NorreRo.Dimensioning.ViewModel.TestSelection
 {
     using PRIRONOR.Certificates.Common.Utils;

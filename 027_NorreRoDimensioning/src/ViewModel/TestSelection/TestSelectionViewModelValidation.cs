@@ -2,7 +2,6 @@ using NorreRo.Core.Common;
 using FluentValidation;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DIM.Models;
-using PRIRONOR.Certificates.DIM.Models.Enums;
 
 namespace NorreRo.Dimensioning.ViewModel.TestSelection
 {

@@ -8,7 +8,6 @@ using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.DIM.Common;
 using PRIRONOR.Certificates.DIM.Models;
 using System;
 using System.Collections.Generic;
