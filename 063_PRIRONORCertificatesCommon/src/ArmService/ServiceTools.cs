@@ -21,6 +21,7 @@ namespace PRIRONOR.Certificates.Common.ArmService
 		[System.Runtime.Serialization.EnumMember] Titrator = 13,
 		[System.Runtime.Serialization.EnumMember] MtCertEP = 14,
 		[System.Runtime.Serialization.EnumMember] Btr = 15,
-		[System.Runtime.Serialization.EnumMember] LAB = 16
+		[System.Runtime.Serialization.EnumMember] LAB = 16,
+		[System.Runtime.Serialization.EnumMember] Micrologger = 17
 	}
 }

@@ -84,7 +84,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Certificate.Events.Handlers
 			                        .Get(cancellationToken)
 			                        .ConfigureAwait(false);
 			
-			(await (await (await _certificateRepository.GetCertificate(cancellationToken)
+			_ = (await (await (await _certificateRepository.GetCertificate(cancellationToken)
 			                                           .ConfigureAwait(false))
 			              .TapError(LogValidatedResult)
 			              .Map(cert =>
@@ -151,7 +151,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Certificate.Events.Handlers
 					                          Micrologger,
 					                          certificate.Devices.Single(d => d.IsPrimary).DeviceId,
 					                          certificate.Devices?.Where(d => !d.IsPrimary)
-					                                     .Select(d => d.DeviceId)
+					                                     .Select(d => (long)d.DeviceId)
 					                                     .ToArray(),
 					                          null, certificate.ServiceProvider)
 				                         .ConfigureAwait(false);
