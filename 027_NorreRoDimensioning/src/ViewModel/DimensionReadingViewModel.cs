@@ -4,6 +4,7 @@ using System.Linq;
 using FluentValidation;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
+using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DIM.Models.Test;

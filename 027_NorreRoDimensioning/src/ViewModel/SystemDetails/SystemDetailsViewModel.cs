@@ -14,6 +14,7 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.DIM.Models;
 using PRIRONOR.Certificates.DIM.Models.Specification;
+using Dimension = PRIRONOR.Certificates.Common.Models.Dimension;
 
 namespace NorreRo.Dimensioning.ViewModel.SystemDetails
 {
