@@ -110,8 +110,7 @@ namespace Ep.Tests
         /// An EP certificate for a 220 g balance: the device, its one range and the customer come from the device
         /// record; the certificate starts open with both stages.
         /// </summary>
-        [Fact(Skip = "Waits on 047's NonPublicComponentActivator (Windsor 6 builds through public constructors only) and on "
-            + "the certificate type registry (CertificateTypeProvider, CertificateFamily) that 065's ImportedCertificateIdValidator reads")]
+        [Fact(Skip = "Waits on the certificate type registry (CertificateTypeProvider, CertificateFamily) that 065's ImportedCertificateIdValidator reads")]
         public async Task A_new_certificate_takes_the_device_and_customer_from_the_device_record()
         {
             await Succeeds(new CreateCertificateCommand

@@ -54,5 +54,18 @@ namespace NorreRo.Engine.WindsorStackLifecycle
 
             return base.SelectEligibleConstructor(context);
         }
+
+        /// <summary>
+        /// Windsor builds through public constructors only; a non-public one is invoked directly.
+        /// </summary>
+        protected override object CreateInstance(CreationContext context, ConstructorCandidate constructor, object[] arguments)
+        {
+            if (constructor != null && !constructor.Constructor.IsPublic && !Kernel.ProxyFactory.ShouldCreateProxy(Model))
+            {
+                return constructor.Constructor.Invoke(arguments);
+            }
+
+            return base.CreateInstance(context, constructor, arguments);
+        }
     }
 }
