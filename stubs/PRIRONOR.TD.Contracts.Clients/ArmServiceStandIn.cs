@@ -1,7 +1,9 @@
 // Stand-in for the device registry server behind IArmService (not available here): an in-process
 // service over the files of the data folder. devices.xml and customers.xml list the devices and
 // customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
-// service document types and the saved document queue, equipment.xml the equipment. Calls the files cannot
+// service document types and the saved document queue, equipment.xml the equipment, certificationCases.xml the
+// certification cases, certificateSpecData.xml each certificate's specification data and
+// weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations. Calls the files cannot
 // answer are refused. ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
 using System;
 using System.IO;
@@ -29,6 +31,7 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         private Customer[] Customers() => _folder.ReadList<Customer>("customers.xml", "Customers");
         private ServiceDocumentQueue[] Queue() => _folder.ReadList<ServiceDocumentQueue>("queue.xml", "ServiceDocumentQueues");
         private Specification[] Specifications() => _folder.ReadList<Specification>("specifications.xml", "Specifications");
+        private CertificateSpecData[] CertificateSpecData() => _folder.ReadList<CertificateSpecData>("certificateSpecData.xml", "CertificateSpecData");
         private ServiceDocumentType[] DocumentTypes() => _folder.ReadList<ServiceDocumentType>("documentTypes.xml", "ServiceDocumentTypes");
 
         private Device WithCustomer(Device device)
@@ -105,7 +108,8 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             _folder.WriteList("queue.xml", "ServiceDocumentQueues", Queue().Where(q => q.DocumentId != documentId).ToArray());
 
         public Task<AssignmentContactData> ParseAssignmentContactDataAsync(string assignmentContactData) => throw NotServed();
-        public ConfigurationWeighing[] GetModelWeighingConfigurations(string model, string manufacturer) => throw NotServed();
+        public ConfigurationWeighing[] GetModelWeighingConfigurations(string model, string manufacturer) =>
+            _folder.ReadList<ConfigurationWeighing>("weighingConfigurations_" + manufacturer + "_" + model + ".xml", "ConfigurationWeighings");
         public ModelTypeTranslation[] GetModelTypeTranslations(string languageCode) => throw NotServed();
         public DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode) => throw NotServed();
         public UnitOfMeasure[] GetAllSpeedUnitsOfMeasure() => throw NotServed();
@@ -119,15 +123,24 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             stored.Add(specification);
             _folder.WriteList("specifications.xml", "Specifications", stored.ToArray());
         }
-        public CertificateSpecData GetCertificateSpecData(string certificate) => throw NotServed();
-        public void AddUpateCertificateSpecData(CertificateSpecData certificateSpecData) => throw NotServed();
-        public void DeleteCertificateSpecData(string certificate) => throw NotServed();
+        public CertificateSpecData GetCertificateSpecData(string certificate) => CertificateSpecData().FirstOrDefault(d => d.Certificate == certificate);
+        public void AddUpateCertificateSpecData(CertificateSpecData certificateSpecData)
+        {
+            var stored = CertificateSpecData().Where(d => d.Certificate != certificateSpecData.Certificate).ToList();
+            if (certificateSpecData.Id == 0) certificateSpecData.Id = stored.Select(d => d.Id).DefaultIfEmpty(0).Max() + 1;
+            stored.Add(certificateSpecData);
+            _folder.WriteList("certificateSpecData.xml", "CertificateSpecData", stored.ToArray());
+        }
+        public void DeleteCertificateSpecData(string certificate) =>
+            _folder.WriteList("certificateSpecData.xml", "CertificateSpecData", CertificateSpecData().Where(d => d.Certificate != certificate).ToArray());
         public Equipment[] GetAllEquipment() => _folder.ReadList<Equipment>("equipment.xml", "Equipment");
         public Task<Equipment[]> GetAllEquipmentAsync() => Task.FromResult(GetAllEquipment());
         public void SaveFavoriteEquipment(Equipment[] equipment) => throw NotServed();
         public void SaveEquipment(Equipment[] equipment) => _folder.WriteList("equipment.xml", "Equipment", equipment ?? Array.Empty<Equipment>());
-        public CertificationCase[] GetAllCertificationCases(bool includeDeleted) => throw NotServed();
-        public void SaveCertificationCases(CertificationCase[] certificationCases) => throw NotServed();
+        public CertificationCase[] GetAllCertificationCases(bool includeDeleted) =>
+            _folder.ReadList<CertificationCase>("certificationCases.xml", "CertificationCases").Where(c => includeDeleted || !c.IsDeleted).ToArray();
+        public void SaveCertificationCases(CertificationCase[] certificationCases) =>
+            _folder.WriteList("certificationCases.xml", "CertificationCases", certificationCases ?? Array.Empty<CertificationCase>());
         public void SaveReportElements(ReportElementModel[] reportElements) => throw NotServed();
         public CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber) => throw NotServed();
         public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) => throw NotServed();
