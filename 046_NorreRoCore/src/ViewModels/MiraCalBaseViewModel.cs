@@ -554,6 +554,9 @@ namespace NorreRo.Core.ViewModels
         
         #endregion
 
+        /// <summary> A certificate's screens are translated under their screen name. </summary>
+        public override string TranslationName => ScreenName;
+
         #region Constructors
         protected MiraCalBaseViewModel()
         {
