@@ -23,6 +23,14 @@ namespace PRIRONOR.Certificates.Common.Utils
         public static string NumberFormatBase { get; set; } = "N";
 
         /// <summary>
+        /// The checksum a finished certificate carries: SHA-256 of its serialized XML, as hexadecimal.
+        /// </summary>
+        public static string CalculateChecksum(this XmlDocument document)
+        {
+            return Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(document.OuterXml)));
+        }
+
+        /// <summary>
         /// A version is numbers separated by dots, such as 1, 2.10 or 1.0.3.
         /// </summary>
         public static bool IsVersionFormatValid(this string value)

@@ -73,7 +73,7 @@ namespace ISFS.WPF.Core.ViewModels
 
         protected virtual string TryTranslateMessage(string message) => message;
 
-        protected void RaisePropertyChanged(string propertyName)
+        protected void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

@@ -1,0 +1,13 @@
+namespace NorreRo.Core.Attributes
+{
+    using System;
+
+    /// <summary>
+    ///     Marks a property that a certificate's import and export carry, at its position (Order).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class MiraCalImportExportAttribute : Attribute
+    {
+        public int Order { get; set; }
+    }
+}
