@@ -40,21 +40,6 @@ namespace ClassicScreens.Tests
                     : invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
-        /// <summary>
-        /// The registry stand-in, with the two calls it does not serve yet (a document type's
-        /// stored defaults, a model's weighing configurations) answered as a registry that holds
-        /// none of them answers.
-        /// </summary>
-        private sealed class RegistryWithoutStoredDefaults : IInterceptor
-        {
-            public void Intercept(IInvocation invocation)
-            {
-                if (invocation.Method.Name == nameof(IArmService.GetCertificateSpecData)) invocation.ReturnValue = null;
-                else if (invocation.Method.Name == nameof(IArmService.GetModelWeighingConfigurations)) invocation.ReturnValue = new ConfigurationWeighing[0];
-                else invocation.Proceed();
-            }
-        }
-
         internal sealed class DimensioningSettings : IDimensioningProjectSettings
         {
             public bool AdditionalTestingProceduresRequired { get; set; }
@@ -90,8 +75,7 @@ namespace ClassicScreens.Tests
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
             var data = Directory.CreateTempSubdirectory("classic-screens").FullName;
             container.Register(Component.For<IWindsorContainer>().Instance(container), Component.For<IBootstrap>().Instance(bootstrap),
-                Component.For<IArmService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithTarget<IArmService>(
-                    new ArmServiceStandIn(new DataFolder(data)), new RegistryWithoutStoredDefaults())),
+                Component.For<IArmService>().Instance(new ArmServiceStandIn(new DataFolder(data))),
                 Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new Technician())),
                 Component.For<ICertificateFactoryDispatcher>().ImplementedBy<CertificateFactoryDispatcher>().LifestyleSingleton(),
                 Component.For<ICertificateFactory>().ImplementedBy<DefaultCertificateFactory>().LifestyleSingleton());
