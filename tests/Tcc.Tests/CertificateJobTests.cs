@@ -261,6 +261,18 @@ namespace Tcc.Tests
                 }
             }).GetAwaiter().GetResult();
 
+        /// <summary> A certificate's workflow state is kept in a folder of its code under the folder that the setting names. </summary>
+        [Fact]
+        public void A_certificate_state_is_kept_under_the_folder_the_setting_names()
+        {
+            using var run = new TccFixture();
+            Send(run.Container.Resolve<MediatR.IMediator>(), Id);
+
+            var path = run.Container.Resolve<NorreRo.Engine.Integration.IWorkflowStateStoragePathProvider>().GetStoragePath(default).GetAwaiter().GetResult();
+
+            Assert.Equal(System.IO.Path.Combine(System.IO.Path.GetFullPath("TccState"), "TCC"), path);
+        }
+
         [Fact]
         public void Readings_that_scatter_past_the_random_error_limit_fail_the_calibration()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -12,6 +13,9 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Settings
 {
     public class TccStateStoragePathProvider : IWorkflowStateStoragePathProvider
     {
+        /// <summary> The appSettings key that names the folder the certificates' state folders are kept under. </summary>
+        public const string StateFolderSetting = "tcc:StateFolder";
+
         private readonly IDsmUtilitiesWrapper _dsmUtilitiesWrapper;
         private readonly IStorageRegistry _storageRegistry;
 
@@ -23,8 +27,8 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Settings
         }
 
         /// <summary>
-        /// Builds the same report folder path as TccStoragePathProvider, but takes the certificate
-        /// code from the single registered resolver, and does not create the folder.
+        /// Builds the certificate's state folder, under the folder that the setting tcc:StateFolder names, from the
+        /// certificate code of the single registered resolver; it does not create the folder.
         /// </summary>
         public async Task<string> GetStoragePath(CancellationToken cancellationToken)
         {
@@ -36,9 +40,9 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Settings
                 throw new NotSupportedException("State storage does not support multiple storage");
             }
 
-            string localPath = _dsmUtilitiesWrapper.LocalUserAppDataPath;
+            string stateFolder = Path.GetFullPath(ConfigurationManager.AppSettings[StateFolderSetting]);
             string code = await resolvers.First().GetCertificateCode(cancellationToken).ConfigureAwait(false);
-            return Path.Combine(localPath, "DSM/ServiceReports/" + code);
+            return Path.Combine(stateFolder, code);
         }
     }
 }
