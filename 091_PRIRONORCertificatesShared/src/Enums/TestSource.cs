@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.Shared.Enums
         Spec = 0,
         Import = 1,
         AsFound = 2,
-        Manual = 3
+        Manual = 3,
+        // The name BTR gives a test created without spec data.
+        Created = Manual
     }
 }

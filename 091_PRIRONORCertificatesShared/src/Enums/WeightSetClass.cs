@@ -26,6 +26,11 @@ namespace PRIRONOR.Certificates.Shared.Enums
         M3000,
         M5000,
         M6000,
-        Seuil
+        Seuil,
+        // Weights whose class is not given or that have none, and the accuracy class 0 weights
+        // (the BTR CMV rules tell them apart from the classes above).
+        NotSpecified,
+        NoClass,
+        AccuracyClass0
     }
 }

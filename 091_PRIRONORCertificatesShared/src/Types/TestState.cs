@@ -18,6 +18,8 @@ namespace PRIRONOR.Certificates.Shared.Types
         // The names the titrator modules give the same states.
         Free = Open,
         Completed = Finished,
-        FINISHED = Finished
+        FINISHED = Finished,
+        // The name BTR gives a finished test.
+        Accepted = Finished
     }
 }

@@ -30,5 +30,26 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Base
         Task<Result<TResponse, IValidationState>> Send<TResponse>(
             IRequest<Result<TResponse, IValidationState>> request,
             CancellationToken cancellationToken = default);
+
+        // The names the screens of other modules give Send.
+        Task<Result<TResponse, IValidationState>> RequestAsync<TResponse>(
+            IRequest<Result<TResponse, IValidationState>> request, CancellationToken cancellationToken = default)
+            => Send(request, cancellationToken);
+
+        Task<Result<TResponse, IValidationState>> Submit<TResponse>(
+            IRequest<Result<TResponse, IValidationState>> request, CancellationToken cancellationToken = default)
+            => Send(request, cancellationToken);
+
+        Task<Result<TResponse, IValidationState>> SendQueryAsync<TQuery, TResponse>(TQuery query, CancellationToken cancellationToken = default)
+            where TQuery : IRequest<Result<TResponse, IValidationState>>
+            => Send(query, cancellationToken);
+
+        /// <summary>
+        /// Sends a command and returns the handler's response as it is; only a courier over a
+        /// mediator can do so.
+        /// </summary>
+        Task<TResponse> SendCommand<TCommand, TResponse>(TCommand command, CancellationToken cancellationToken = default)
+            where TCommand : IRequest<TResponse>
+            => throw new System.NotSupportedException(GetType().Name + " does not send commands");
     }
 }

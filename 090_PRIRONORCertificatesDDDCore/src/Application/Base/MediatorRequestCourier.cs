@@ -35,6 +35,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Base
             return ValidationStateBuilder.Pure()
                 .Map(c => default(TResponse));
         }
+        public Task<TResponse> SendCommand<TCommand, TResponse>(TCommand command, CancellationToken cancellationToken = default(CancellationToken))
+            where TCommand : IRequest<TResponse>
+        {
+            return _mediator.Send(command, cancellationToken);
+        }
         /// <summary>
         /// Validation, domain and argument exceptions become failed results; any other exception
         /// still propagates.
