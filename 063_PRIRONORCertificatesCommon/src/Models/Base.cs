@@ -489,7 +489,9 @@ public enum IndicationResult
 		/// <summary>Screen data kept across the passes (the report's questions).</summary>
 		Persistent = 0x100,
 		/// <summary>Screen data stored under no pass (the report's last screen).</summary>
-		Never = 0x200
+		Never = 0x200,
+		/// <summary>A screen every run of the certificate goes through (the inspection report's pages).</summary>
+		Mandatory = 0x400
 	}
 
 	public enum RangeOption
@@ -525,7 +527,9 @@ public enum IndicationResult
 		AsFoundOnly = 0,
 		AsLeftOnly = 1,
 		AsFoundAndAsLeft = 2,
-		None = 3
+		None = 3,
+		/// <summary>A report entered and edited as a whole, without as-found/as-left passes.</summary>
+		CertificationEdit = 4
 	}
 
 	/// <summary>
