@@ -273,6 +273,25 @@ namespace Tcc.Tests
             Assert.Equal(System.IO.Path.Combine(System.IO.Path.GetFullPath("TccState"), "TCC"), path);
         }
 
+        /// <summary> The burette drive screen's test order: the drive's and micrometer's serial numbers and the stroke length. </summary>
+        [Fact]
+        public void A_burette_drive_test_order_carries_the_drive_the_micrometer_and_the_stroke_length()
+        {
+            var order = _container.Resolve<PRIRONOR.TypeMapping.ITypeMapper>().Map<PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsConfig, PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.TCC.PdkRoot>(
+                new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsConfig
+                {
+                    TestName = "T1", SerialNumber = "SN-D", StrokeLength = 65,
+                    Micrometer = new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.MicrometerLarsConfig { SerialNumber = "MM-1", AdapterSerialNumber = "AD-1" }
+                });
+
+            var parameters = order.Resources.Records.Single().Parameters.Collection;
+            var steps = parameters.Single(p => p.Name == "sequence_main_result").Items.Single().Record.Parameters.Collection;
+            Assert.Equal("SN-D", parameters.Single(p => p.Name == "ddrive").Record.Parameters.Collection.Single(p => p.Name == "snr").Value);
+            Assert.Equal("MM-1", parameters.Single(p => p.Name == "micrometer").Record.Parameters.Collection.Single(p => p.Name == "snr").Value);
+            Assert.Equal("AD-1", parameters.Single(p => p.Name == "micrometer_adapter_snr").Value);
+            Assert.Equal("65.0", steps.Single(p => p.Name == "stroke_length").Value);
+        }
+
         [Fact]
         public void Readings_that_scatter_past_the_random_error_limit_fail_the_calibration()
         {
