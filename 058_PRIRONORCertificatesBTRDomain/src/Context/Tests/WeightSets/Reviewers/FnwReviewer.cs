@@ -7,7 +7,7 @@ using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightS
 namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
 {
     /// <summary>
-    /// Rejects weight sets of the Fwnwsped type; every other type passes.
+    /// Rejects French national weight sets; every other type passes.
     /// </summary>
     public class FnwReviewer
         : Reviewer<WeightSetEntity>
@@ -16,7 +16,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
         {
             if (context == default) throw new ArgumentNullException(nameof(context));
 
-            if (context.Type != WeightSetType.Fwnwsped) return null;
+            if (context.Type != WeightSetType.FR_NATIONAL_WEIGHT) return null;
 
             return new FnwDisallowedOpinion();
         }

@@ -29,4 +29,20 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.Wei
         {
         }
     }
+
+    /// <summary> Error from FnwReviewer: French national weights are not allowed in BTR. </summary>
+    public class FnwDisallowedOpinion : Opinion
+    {
+        public FnwDisallowedOpinion() : base(OpinionSeverity.Error, "French National Weights are disallowed for BTR")
+        {
+        }
+    }
+
+    /// <summary> Error: weight sets of different weight systems (metric, avoirdupois) chosen together. </summary>
+    public class MixedWeightSystemOpinion : Opinion
+    {
+        public MixedWeightSystemOpinion() : base(OpinionSeverity.Error, "Mixed weight system not allowed")
+        {
+        }
+    }
 }
