@@ -491,7 +491,10 @@ public enum IndicationResult
 		/// <summary>Screen data stored under no pass (the report's last screen).</summary>
 		Never = 0x200,
 		/// <summary>A screen every run of the certificate goes through (the inspection report's pages).</summary>
-		Mandatory = 0x400
+		Mandatory = 0x400,
+		/// <summary>USP: the screens of a less-than-full (single) calibration, and of a full one.</summary>
+		LCA = 0x800,
+		FULL = 0x1000
 	}
 
 	public enum RangeOption
@@ -529,7 +532,12 @@ public enum IndicationResult
 		AsFoundAndAsLeft = 2,
 		None = 3,
 		/// <summary>A report entered and edited as a whole, without as-found/as-left passes.</summary>
-		CertificationEdit = 4
+		CertificationEdit = 4,
+		/// <summary>USP: a full calibration, or a less-than-full (single) one.</summary>
+		FULL = 5,
+		LESS_THAN_FULL = 6,
+		/// <summary>The calibration pass chosen on a decision screen (after the tests as found).</summary>
+		Calibration = 7
 	}
 
 	/// <summary>

@@ -191,6 +191,15 @@ namespace PRIRONOR.Certificates.Common.Utils
             }
         }
 
+        /// <summary>
+        /// A deep copy of the source's own type (the XML round trip of ObjectClone); screens keep
+        /// it as the copy they compare their edits against.
+        /// </summary>
+        public static T Clone<T>(this T source)
+        {
+            return (T)source.ObjectClone();
+        }
+
         public static object Deserialize(this XmlNode node, Type type)
         {
             using (var reader = new XmlNodeReader(node))
