@@ -39,6 +39,38 @@ namespace PRIRONOR.WPF.MVVM
         /// <summary>
         /// The events a plain assignment of Value raises.
         /// </summary>
-        Default = All
+        Default = All,
+
+        /// <summary>
+        /// Names the callers of another version use for the same events: the before-change handlers
+        /// may change (or veto) the value, the after-change handlers see the value changed, and the
+        /// element change reaches the models that validate their elements.
+        /// </summary>
+        ValueChanger = BeforeChange,
+
+        ValueChanged = AfterChange,
+
+        Validation = ElementChange,
+
+        /// <summary>
+        /// The dirty-status events (IsDirty) are raised by every SetValue, so they need no flag.
+        /// </summary>
+        IsChangedChanged = None,
+
+        /// <summary>
+        /// A value loaded from the store: its listeners hear of it afterwards; no before-change
+        /// handler can veto it.
+        /// </summary>
+        Load = AfterChange,
+
+        /// <summary>
+        /// A value put back as stored: the view is told to show it again, whether or not it changed.
+        /// </summary>
+        Revert = ForceTargetProperty,
+
+        /// <summary>
+        /// PropertyChanged of Value for the view.
+        /// </summary>
+        PropertyChanged = ForceTargetProperty
     }
 }

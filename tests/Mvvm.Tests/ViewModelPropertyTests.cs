@@ -37,5 +37,23 @@ namespace Mvvm.Tests
             Assert.False(property.Validate());
             Assert.Equal(expectedErrors, property.Errors.Count());
         }
+
+        [Fact]
+        public void StoredValueLoadedOrReverted_IsNeverVetoedByBeforeChangeHandlers()
+        {
+            // A conditions panel loads its stored values (Load), and after a save puts them back from
+            // inside its own before-change handler (Revert): neither may ask that handler again.
+            var property = new ViewModelProperty<bool>(false);
+            int before = 0, after = 0;
+            property.BeforeChange += (s, e) => before++;
+            property.AfterChange += (s, e) => after++;
+
+            property.SetValue(true, ValueChangeEvents.Load);
+            Assert.Equal((0, 1), (before, after));
+
+            property.SetValue(false, ValueChangeEvents.Revert);
+            Assert.Equal((0, 1), (before, after));
+            Assert.False(property.Value);
+        }
     }
 }

@@ -44,7 +44,13 @@ namespace NorreRo.Engine.Integration
 		Finish,
 		Suspend,
 		Abandon,
-		Restart
+		Restart,
+
+		/// <summary>
+		/// Skips a device test; the test's workflow handles it (it restarts the screen with the
+		/// operator's reason).
+		/// </summary>
+		SkipTest
 	}
 
 	/// <summary>

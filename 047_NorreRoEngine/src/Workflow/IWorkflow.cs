@@ -29,6 +29,14 @@ namespace NorreRo.Engine.Workflow
         /// Must be extended by hand when a new operation is added, or All will not include it.
         /// </summary>
         All = MoveBack | Cancel | Suspend | Finish | Abandon,
+
+        /// <summary>
+        /// Names of another version: a step moves on through its transitions whatever its flags
+        /// (Process, Next), and Back is MoveBack.
+        /// </summary>
+        Process = None,
+        Next = None,
+        Back = MoveBack,
     }
 
     public enum WorkflowRunMode
@@ -42,6 +50,11 @@ namespace NorreRo.Engine.Workflow
         Finished,
         Cancelled,
         Suspended,
+
+        /// <summary>
+        /// The name another version gives Finished.
+        /// </summary>
+        Completed = Finished,
     }
 
     /// <summary>

@@ -21,5 +21,15 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         /// The options a property gets when none are given.
         /// </summary>
         Default = TrackChanges,
+
+        /// <summary>
+        /// Names of another version for what every property already does: a value set from the view
+        /// raises BeforeChange first (listeners see it before it is stored and may veto it), and a
+        /// validator that halts notifications on its own errors (ViewModelPropertyEx) shows only
+        /// those errors first.
+        /// </summary>
+        RaisePreviewChange = Default,
+
+        OnlyErrorsAsFirstValidation = Default,
     }
 }
