@@ -208,5 +208,22 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
                     HighResolutionValue = r.Id.Value == rangeNumber ? highResolution : r.HighResolutionValue
                 }).ToList()
             }).ToList();
-    }
+    
+        /// <summary>
+        /// A device that shows its high resolution display with one value for all ranges needs that
+        /// value: given, positive and finer than the finest d. With values per range, or on the
+        /// normal display, there is nothing to check here.
+        /// </summary>
+        public static Result<Unit, IValidationState> ValidateHighResolution(decimal? highResolution, decimal? finestD,
+            string displayMode, bool useHighResolutionByRange)
+        {
+            if (useHighResolutionByRange || displayMode != DeviceDisplayMode.HighResolution.Name)
+                return ValidationStateBuilder.Pure();
+            return ValidationStateBuilder.Pure()
+                .AppendErrorIf(highResolution is null, ValidationMessages.DeviceErrors.RangeHighResolutionNotNullError(nameof(HighResolution)))
+                .AppendErrorIf(highResolution <= 0, ValidationMessages.DeviceErrors.RangeHighResolutionGreaterThanZeroError(nameof(HighResolution), highResolution.GetValueOrDefault()))
+                .AppendErrorIf(highResolution > 0 && highResolution >= finestD,
+                    Common.ValidationMessages.GeneralErrors.RangeHighResolutionFinerThanDError(nameof(HighResolution), highResolution.GetValueOrDefault()));
+        }
+}
 }

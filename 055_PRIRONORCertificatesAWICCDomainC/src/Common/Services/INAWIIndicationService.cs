@@ -16,7 +16,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services
         Task<decimal> GetFinestResolution(System.Threading.CancellationToken cancellationToken);
         Range GetPreviousRange(int? rangeId);
         Range GetCurrentRange(decimal referenceNetWeight, int? rangeId);
-        decimal GetResolution(decimal referenceNetWeight, int? rangeId);
+        decimal GetResolution(decimal referenceNetWeight, int? rangeId = null);
         /// <summary>
         /// getNearestRange defaults to false; a null weight is accepted.
         /// </summary>

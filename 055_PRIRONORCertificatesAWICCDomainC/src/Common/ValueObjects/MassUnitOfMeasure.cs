@@ -29,5 +29,19 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
 
         public static Result<MassUnitOfMeasure, IValidationState> Create(string value) =>
             Validate(value).Map(GetValueFromNameOrDisplayName);
+
+        private static readonly System.Collections.Generic.Dictionary<string, decimal> GramsPerUnit = new()
+        {
+            [nameof(Microgram)] = 0.000001m, [nameof(Milligram)] = 0.001m, [nameof(Gram)] = 1m,
+            [nameof(Kilogram)] = 1000m, [nameof(Carat)] = 0.2m, [nameof(Ounce)] = 28.349523125m,
+            [nameof(Pound)] = 453.59237m, [nameof(Ton)] = 1000000m
+        };
+
+        /// <summary>
+        /// The value given in this unit, expressed in the target unit.
+        /// </summary>
+        public Result<decimal, IValidationState> ConvertTo(MassUnitOfMeasure target, decimal value) =>
+            ValidationStateBuilder.Pure(target ?? throw new System.ArgumentNullException(nameof(target)))
+                .Map(t => Equals(t) ? value : value * GramsPerUnit[Name] / GramsPerUnit[t.Name]);
     }
 }

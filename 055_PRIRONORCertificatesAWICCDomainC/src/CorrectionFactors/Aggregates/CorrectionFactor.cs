@@ -211,9 +211,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Aggregate
             // rather than stopping at the first.
             return
                     ValidateSelf(candidate, correctionFactorType, stage)
-                    .Combine(ValidateMaximumIndicationNumber(candidate, stage))
-                    .Combine(ValidateGlobalCorrectionFactorAsLeft(candidate.GlobalCorrectionFactorAsLeft, stage, correctionFactorType))
-                    .Combine(ValidateCorrectionFactorIndication(candidate, deviceMaxcapacity, correctionFactorType));
+                    .Combine(ValidateMaximumIndicationNumber(candidate, stage), ValidationStateBuilder.Fst)
+                    .Combine(ValidateGlobalCorrectionFactorAsLeft(candidate.GlobalCorrectionFactorAsLeft, stage, correctionFactorType), ValidationStateBuilder.Fst)
+                    .Combine(ValidateCorrectionFactorIndication(candidate, deviceMaxcapacity, correctionFactorType), ValidationStateBuilder.Fst);
         }
 
         /// <summary>
@@ -225,8 +225,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Aggregate
         /// <returns>Unit result</returns>
         public static Result<Unit, IValidationState> ValidateSelf(CorrectionFactorCandidate candidate, string correctionFactorType, string stage) =>
             ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
-            .Combine(ValidateGlobalCorrectionFactorAsFound(candidate.GlobalCorrectionFactorAsFound, correctionFactorType, stage))
-            .Combine(ValidateVerificationCode(candidate.VerificationCode))
+            .Combine(ValidateGlobalCorrectionFactorAsFound(candidate.GlobalCorrectionFactorAsFound, correctionFactorType, stage), ValidationStateBuilder.Fst)
+            .Combine(ValidateVerificationCode(candidate.VerificationCode), ValidationStateBuilder.Fst)
             .AsUnit();
 
         /// <summary>

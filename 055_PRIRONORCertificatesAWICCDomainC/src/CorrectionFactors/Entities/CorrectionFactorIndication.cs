@@ -3,6 +3,7 @@ using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Services;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

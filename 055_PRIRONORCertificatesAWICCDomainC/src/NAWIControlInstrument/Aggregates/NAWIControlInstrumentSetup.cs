@@ -54,8 +54,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
         /// </summary>
         public static Result<NAWIControlInstrumentSetup, IValidationState> Create(NAWIControlInstrumentSetupCandidate candidate, IEnumerable<ArticleReadModel> articles, Common.ReadModels.DeviceDefaults.DeviceSettingsReadModel deviceSettingsReadModel)
         {
-            return (candidate ?? throw new ArgumentNullException(nameof(candidate)))
-                .Pure()
+            return ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Combine(NAWIControlInstrumentSetupDevice.Create(candidate.Device), ValidationStateBuilder.Snd)
                 .Combine(
                     NAWIControlInstrumentSetupWeighingConfiguration
@@ -82,8 +81,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
             if (deviceSettingsService == null) throw new ArgumentNullException(nameof(deviceSettingsService));
             // Blocks on the async call, because this method is synchronous.
             var deviceSettings = deviceSettingsService.GetDeviceSettings().GetAwaiter().GetResult();
-            return (candidate ?? throw new ArgumentNullException(nameof(candidate)))
-                .Pure()
+            return ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Combine(
                     NAWIControlInstrumentSetupDisplayMode.Validate(candidate.DisplayMode, candidate.WeighingConfiguration.Ranges.Any(d => d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D ?? 0) : null),
                     ValidationStateBuilder.Ignore)
@@ -129,11 +127,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
                             // The range is picked with overloadNeeded set, and its number feeds
                             // both the resolution lookup and the error message.
                             var rangeCandidate 
-                                = nAWIIndicationService.GetRangeForWeightFromCollection(article.NominalGrossWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), overloadNeeded: true);
-                            var nawiResolution = nAWIIndicationService.GetResolutionFromCollection(article.NominalGrossWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), range: rangeCandidate.Number, displayMode: nawiCandidate.DisplayMode.DisplayMode,
+                                = nAWIIndicationService.GetRangeForWeightFromCollection(article.NominalGrossWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), getNearestRange: true);
+                            var nawiResolution = nAWIIndicationService.GetResolutionFromCollection(article.NominalGrossWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), rangeId: rangeCandidate.Number, displayMode: nawiCandidate.DisplayMode.DisplayMode,
                                 useHighResolutionByRange: nawiCandidate.DisplayMode.UseHighResolutionByRange, highResolution: nawiCandidate.DisplayMode.HighResolution);
                             
-                            var conveyorNumber = deviceSettingsService.GetFirstConveyorNumberForWeight(article.NominalGrossWeight).GetAwaiter().GetResult(); 
+                            var conveyorNumber = deviceSettingsService.GetFirstConveyorNumberForWeight(article.NominalGrossWeight, CancellationToken.None).GetAwaiter().GetResult(); 
                             var conveyorRange
                                 = deviceSettingsService.GetConveyorRangeForWeight(conveyorNumber, article.NominalGrossWeight, CancellationToken.None, false).GetAwaiter().GetResult();
                             // GetValueOrDefault turns a missing automatic resolution into 0, so
@@ -162,7 +160,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
         /// </summary>
         public Result<Unit, IValidationState> SetCalibrated(bool iscalibrated)
         {
-            return (IsCalibrated = iscalibrated).Pure().AsUnit();
+            return ValidationStateBuilder.Pure(IsCalibrated = iscalibrated).AsUnit();
         }
 
         /// <summary>
@@ -171,8 +169,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
         /// </summary>
         public Result<Unit, IValidationState> Update(NAWIControlInstrumentSetupCandidate candidate, decimal maxArticleWeight, Common.ReadModels.DeviceDefaults.DeviceSettingsReadModel deviceSettings)
         {
-            return (candidate ?? throw new ArgumentNullException(nameof(candidate)))
-                .Pure()
+            return ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Check(_ => WeighingConfiguration.Update(candidate.WeighingConfiguration, candidate.DisplayMode.UseHighResolutionByRange, maxArticleWeight,deviceSettings))
                 .Check(_ => DisplayMode.Update(candidate.DisplayMode,candidate.WeighingConfiguration.Ranges.Any(d=>d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D ?? 0) : null))
                 .Check(_ => Device.Update(candidate.Device))
@@ -184,7 +181,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
         /// </summary>
         public Result<Unit, IValidationState> SetInUse(bool isUsed)
         {
-            return (InUse = isUsed).Pure().AsUnit();
+            return ValidationStateBuilder.Pure(InUse = isUsed).AsUnit();
         }
 
         /// <summary>

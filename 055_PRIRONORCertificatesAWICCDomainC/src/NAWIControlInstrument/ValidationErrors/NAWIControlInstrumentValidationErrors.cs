@@ -19,5 +19,6 @@ public static class NAWIControlInstrumentValidationErrors
         => ValidationError.Create(
             "StandardDeviation",
             string.Empty,
-            StandardDeviationExpectedValueErrorCode);
+            StandardDeviationExpectedValueErrorCode,
+            null);
 }

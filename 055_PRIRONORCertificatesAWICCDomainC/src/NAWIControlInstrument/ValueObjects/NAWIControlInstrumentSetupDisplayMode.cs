@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;

@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWISetup.Specifications
         {
             // This blocks synchronously on the repository call, so every IsSatisfiedBy reads the
             // article definitions afresh.
-            var articleIdsRm = _testLoadRepository.GetDynamicTestLoadDefinitionReadModelAsync().GetAwaiter().GetResult();
+            var articleIdsRm = _testLoadRepository.GetDynamicTestLoadDefinitionReadModelAsync(System.Threading.CancellationToken.None).GetAwaiter().GetResult();
 
             // Validation errors from NAWIControlInstrumentSetup.Validate are carried into the
             // result, and the value is dropped to Unit.

@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWISetup.ValidationErrors
 
             var argumentsValue = arguments.ToArray();
             return ValidationError.Create(propertyPath,
-                                          generator: null,
+                                          errorMessage: null,
                                           errorCode,
                                           null,
                                           severity,

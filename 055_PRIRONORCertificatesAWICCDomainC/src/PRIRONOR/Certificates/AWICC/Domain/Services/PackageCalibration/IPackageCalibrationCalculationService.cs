@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.ReferenceMass.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration
 {

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.ReferenceMass.ValueObjects;
 using System;
 using System.Linq;
 using CSharpFunctionalExtensions;
@@ -46,7 +47,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration
             decimal referenceGrossWeight;
             decimal referenceNetWeight;
 
-            var testMethods = _methodSelectionRepository.GetTestMethodsReadModelAsync().GetAwaiter().GetResult();
+            var testMethods = _methodSelectionRepository.GetTestMethodsReadModelAsync(System.Threading.CancellationToken.None).GetAwaiter().GetResult();
             // Inputs are in the control instrument's unit and must be converted to the device unit
             // before any arithmetic. If the repository or unit creation fails, Tap is skipped and
             // the values stay as passed in. Tare weight is never converted.
@@ -54,7 +55,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration
             {
                 //================get test uom===============
                 var settings = _deviceSettingsService.GetDeviceSettings().GetAwaiter().GetResult();
-                _nawiRepository.GetAsync().Bind(nawi => MassUnitOfMeasure.Create(settings.MassUnitOfMeasure).Tap(awiUom =>
+                _nawiRepository.GetAsync(System.Threading.CancellationToken.None).Bind(nawi => MassUnitOfMeasure.Create(settings.MassUnitOfMeasure).Tap(awiUom =>
                 {
                     nominalValue = nawi.WeighingConfiguration.UnitOfMeasure.ConvertTo(awiUom, nominalValue).Value;
                     standardWeight1 = nawi.WeighingConfiguration.UnitOfMeasure.ConvertTo(awiUom, standardWeight1).Value;
@@ -77,7 +78,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration
             // Both weights are raised to at least d of the first conveyor's range that holds the
             // gross weight. First throws if there are no conveyors. If the certificate lookup
             // fails, no clamp is applied.
-            _certRepository.GetAsync().Tap(cert =>
+            _certRepository.GetAsync(System.Threading.CancellationToken.None).Tap(cert =>
             {
                 var d =  cert.Device.Conveyors.First().Ranges.GetValueRange(referenceGrossWeight).D;
 
