@@ -68,9 +68,23 @@ namespace PRIRONOR.WPF.MVVM
         /// </summary>
         Revert = ForceTargetProperty,
 
+        LoadingFromDataStore = Load,
+
+        /// <summary>
+        /// A value the model (the program, not the view) sets: its listeners hear of it afterwards;
+        /// no before-change handler can veto it.
+        /// </summary>
+        ModelChanged = AfterChange,
+
+        Programmatic = AfterChange,
+
+        System = AfterChange,
+
         /// <summary>
         /// PropertyChanged of Value for the view.
         /// </summary>
-        PropertyChanged = ForceTargetProperty
+        PropertyChanged = ForceTargetProperty,
+
+        SetValueCalled = ForceTargetProperty
     }
 }

@@ -28,6 +28,12 @@ namespace NorreRo.Engine.ViewModels
         private readonly Translation _translation;
         private bool _isDisposed;
 
+        /// <summary>
+        /// The events a screen model raises when it replaces the values of its fields, unless the
+        /// caller names others.
+        /// </summary>
+        protected const ValueChangeEvents DefaultRaisedValueChangeEvents = ValueChangeEvents.Default;
+
         protected HubValidableModel(ILogger logger, Translation translation = null, Func<ValidationError, bool> resultFilter = null)
         {
             Logger = logger ?? throw new ArgumentNullException(nameof(logger));
