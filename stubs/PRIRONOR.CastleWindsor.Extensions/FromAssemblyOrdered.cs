@@ -58,7 +58,7 @@ namespace PRIRONOR.CastleWindsor.Extensions
 
             public void Install(IWindsorContainer container, IConfigurationStore store)
             {
-                var types = _assembly.GetTypes()
+                var types = LoadableTypes(_assembly)
                     .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition
                                 && typeof(IWindsorInstaller).IsAssignableFrom(t)
                                 && t.GetConstructor(Type.EmptyTypes) != null)
@@ -68,6 +68,20 @@ namespace PRIRONOR.CastleWindsor.Extensions
                 foreach (var type in _factory.Select(types))
                 {
                     _factory.CreateInstance(type).Install(container, store);
+                }
+            }
+
+            // As Windsor's own assembly scan: types that cannot be loaded (a dependency missing on
+            // this machine) are passed over, the others are installed.
+            private static Type[] LoadableTypes(Assembly assembly)
+            {
+                try
+                {
+                    return assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    return e.Types.Where(t => t != null).ToArray();
                 }
             }
         }
