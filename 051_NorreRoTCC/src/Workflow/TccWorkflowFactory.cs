@@ -24,8 +24,21 @@ namespace NorreRo.TCC.Workflow
         private readonly IRequestCourier _courier;
         private readonly IWorkflowRuntime _workflowRuntime;
         private readonly ICertificateIdFactory _certificateIdFactory;
-        public ILogger Logger { get; set; }
-        
+        public ILogger Logger { get; set; } = NullLogger.Instance;
+
+        public TccWorkflowFactory(IRequestCourier courier, IWorkflowRuntime workflowRuntime, ICertificateIdFactory certificateIdFactory)
+        {
+            _courier = courier.ThrowIfNull(nameof(courier));
+            _workflowRuntime = workflowRuntime.ThrowIfNull(nameof(workflowRuntime));
+            _certificateIdFactory = certificateIdFactory.ThrowIfNull(nameof(certificateIdFactory));
+        }
+
+        /// <summary> A new certificate runs the system workflow from its first step. </summary>
+        protected override Task StartWorkflow(TccWorkflowState state, CreateCertificateRequest request, CancellationToken cancellationToken)
+        {
+            return _workflowRuntime.RunWorkflow(state, Names.Workflows.System, cancellationToken);
+        }
+
         /// <summary>
         /// A new certificate gets its id from the certificate code; the first argument is false
         /// here. Value.Value unwraps the result without checking it, so a failed id creation throws

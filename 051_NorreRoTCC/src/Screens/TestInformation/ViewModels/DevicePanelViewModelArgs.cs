@@ -1,6 +1,6 @@
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using TestInformationScreenTranslations =
-    PRIRONOR.Certificates.TCC.Application.TestInformation.Translations.TestInformationScreenTranslations;
+    NorreRo.TCC.Screens.TestInformation.TestInformationScreenTranslations;
 
 namespace NorreRo.TCC.Screens.TestInformation.ViewModels
 {
