@@ -1,6 +1,5 @@
 using PRIRONOR.Certificates.XrSc.Models;
 using System;
-using NorreRo.XrSc.Reports;
 using ISFS.WPF.Core.DataModels;
 
 namespace NorreRo.XrSc.ViewModels

@@ -1,7 +1,6 @@
 using System.Linq;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.XrSc.Models;
-using NorreRo.XrSc.Reports;
 using ISFS.WPF.Core.DataModels;
 
 namespace NorreRo.XrSc.ViewModels

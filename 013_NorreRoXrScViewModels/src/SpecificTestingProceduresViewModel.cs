@@ -5,7 +5,6 @@ using PRIRONOR.Certificates.Common.Models;
 using AutoMapper;
 using PRIRONOR.Certificates.Common.Utils;
 using System;
-using PRIRONOR.Certificates.Common.Configuration;
 using System.Collections.ObjectModel;
 using FluentValidation;
 using NorreRo.Core.Common;

@@ -34,7 +34,12 @@ namespace PRIRONOR.Certificates.XrSc.Models
         /// <summary>
         /// The na
         /// </summary>
-        Na
+        Na,
+
+        /// <summary>
+        /// The na, under the name the screens use.
+        /// </summary>
+        NA = Na
     }
 
     /// <summary>
@@ -71,6 +76,11 @@ namespace PRIRONOR.Certificates.XrSc.Models
         /// <summary>
         /// The na
         /// </summary>
-        Na
+        Na,
+
+        /// <summary>
+        /// The na, under the name the screens use.
+        /// </summary>
+        NA = Na
     }
 }
