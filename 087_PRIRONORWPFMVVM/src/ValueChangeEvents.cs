@@ -85,6 +85,32 @@ namespace PRIRONOR.WPF.MVVM
         /// </summary>
         PropertyChanged = ForceTargetProperty,
 
-        SetValueCalled = ForceTargetProperty
+        SetValueCalled = ForceTargetProperty,
+
+        /// <summary>
+        /// A value shown as given (results, flags a screen fills in): no change event.
+        /// </summary>
+        EMPTY = None,
+
+        NoEvents = None,
+
+        SuppressEvents = None,
+
+        Silent = None,
+
+        /// <summary>
+        /// Only the view is told to show the value.
+        /// </summary>
+        ValueToView = ForceTargetProperty,
+
+        UiOnly = ForceTargetProperty,
+
+        BeforeValueChange = BeforeChange,
+
+        AfterValueChange = AfterChange,
+
+        Changed = AfterChange,
+
+        RaiseEvents = All
     }
 }
