@@ -98,11 +98,11 @@ namespace Ep.Tests
 
         private static Device Balance() => new Device
         {
-            Id = 42, CustomerId = 7, ModelName = "XPE205", ModelType = "XPE205", SerialNumber = "SN-1",
+            Id = 42, CustomerId = 7, ModelName = "XPE205", ModelType = "Balance", SerialNumber = "SN-1",
             Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" },
             DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
             {
-                Capacity1 = 220m, D1 = 0.01m, Ranges = 1, UnitOfMeasure = "g", InstrumentType = "Balance", Class = "I"
+                Capacity1 = 220m, D1 = 0.01m, Ranges = 1, UnitOfMeasure = "g", InstrumentType = "OIMLClassIII", Class = "I"
             }
         };
 
@@ -110,7 +110,7 @@ namespace Ep.Tests
         /// An EP certificate for a 220 g balance: the device, its one range and the customer come from the device
         /// record; the certificate starts open with both stages.
         /// </summary>
-        [Fact(Skip = "Waits on the certificate type registry (CertificateTypeProvider, CertificateFamily) that 065's ImportedCertificateIdValidator reads")]
+        [Fact]
         public async Task A_new_certificate_takes_the_device_and_customer_from_the_device_record()
         {
             await Succeeds(new CreateCertificateCommand

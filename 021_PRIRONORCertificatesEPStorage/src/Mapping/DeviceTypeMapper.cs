@@ -52,6 +52,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 [DeviceType.F1_SpecialTolerance] = Storage.Models.Common.DeviceType.F1SpecialTolerance,
                 [DeviceType.F2_SpecialTolerance] = Storage.Models.Common.DeviceType.F2SpecialTolerance,
                 [DeviceType.M3000] = Storage.Models.Common.DeviceType.M3000,
+                // The weighing device model's only type: stored as the weighing category.
+                [DeviceType.Balance] = Storage.Models.Common.DeviceType.Weighing,
 
             });
         }

@@ -29,6 +29,9 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 [InstrumentType.SubStandard] = Storage.Models.Common.InstrumentType.Substandard,
                 [InstrumentType.Standard] = Storage.Models.Common.InstrumentType.Standard,
                 [InstrumentType.Unknown] = Storage.Models.Common.InstrumentType.Unknown,
+                [InstrumentType.NTEPClassIII] = Storage.Models.Common.InstrumentType.NTEPClassIII,
+                [InstrumentType.OIMLClassIII] = Storage.Models.Common.InstrumentType.OIMLClassIII,
+                [InstrumentType.Other] = Storage.Models.Common.InstrumentType.Other,
             });
         }
     }

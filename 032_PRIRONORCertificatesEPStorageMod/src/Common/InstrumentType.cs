@@ -17,5 +17,9 @@ public enum InstrumentType {
 
     Unknown,
 
-    Weighbridge
+    Weighbridge,
+    // The instrument types of a weighing device model (the device record's).
+    NTEPClassIII,
+    OIMLClassIII,
+    Other
 }

@@ -17,7 +17,11 @@ namespace PRIRONOR.Certificates.Shared.Converters
                 [InstrumentType.Undefined] = "MI",
                 [InstrumentType.PowerMeter] = "MR",
                 [InstrumentType.PowerSensor] = "SR",
-                [InstrumentType.ScaleReadout] = "WC"
+                [InstrumentType.ScaleReadout] = "WC",
+                // The instrument types a weighing device model accepts, under their own names.
+                [InstrumentType.NTEPClassIII] = nameof(InstrumentType.NTEPClassIII),
+                [InstrumentType.OIMLClassIII] = nameof(InstrumentType.OIMLClassIII),
+                [InstrumentType.Other] = nameof(InstrumentType.Other)
             });
         }
 

@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Mapping {
                source.Customer.ProposedChange?.Address5 ?? source.Customer.Address5
             });
 
-            var customerModel = new CustomerModel(source.CustomerId,
+            var customerModel = new CustomerModel(source.CustomerId.ToString(),
                     customerNames,
                     customerAddresses,
                     source.Customer.ProposedChange?.City ?? source.Customer.City,

@@ -13,7 +13,7 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Mapping {
             // Same field-by-field fallback as ArmDeviceToCustomerTypeMapper; a change to one
             // should be made in the other too. Unlike that mapper, a null Customer is not checked
             // here and would throw.
-            CreateMap<Device, CustomerModel>().ConstructUsing(src => {
+            CreateMap<PRIRONOR.Certificates.Common.ArmService.Device, CustomerModel>().ConstructUsing((src, ctx) => {
                 var customerNames = new ReadOnlyCollection<string>(new[] {
                     src.Customer.ProposedChange?.Name ?? src.Customer.Name,
                     src.Customer.ProposedChange?.Name2 ?? src.Customer.Name2,
@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Mapping {
                     src.Customer.ProposedChange?.Address5 ?? src.Customer.Address5
                 });
 
-                var customerModel = new CustomerModel(src.CustomerId,
+                var customerModel = new CustomerModel(src.CustomerId.ToString(),
                     customerNames,
                     customerAddresses,
                     src.Customer.ProposedChange?.City ?? src.Customer.City,

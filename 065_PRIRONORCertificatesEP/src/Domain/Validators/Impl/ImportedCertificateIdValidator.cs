@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
+using PRIRONOR.Certificates.Shared.Services.CertificateImport;
 
 namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
 {
