@@ -112,25 +112,25 @@ namespace NorreRo.BTR.Workflow
                     _translationFactory.CreateTranslation<CustomerTranslations>(),
                     x => x.Header
                 ),
-                ScreenOps.RoutedCustomer,
-                hostBodyContentHeaderBoundPropertyName: "DEVICE-INFO-HEADER");
+                ScreenOps.Cancel,
+                headerModelName: "DEVICE-INFO-HEADER");
 
             var progressSummaryStep = Step("PROGRESS-SUMMARY",
                 ChangeableString.Create(
                     _translationFactory.CreateTranslation<ProgressSummaryTranslations>(),
                     x => x.Header
                 ),
-                ScreenOps.ProgressSummary,
-                hostFooterBoundPropertyName: "SUMMARY-NAVIGATION",
-                hostBodyContentHeaderBoundPropertyName: "DEFAULT-CERTIFICATE-HEADER");
+                ScreenOps.MoveBack | ScreenOps.Cancel,
+                navigationModelName: "SUMMARY-NAVIGATION",
+                headerModelName: "DEFAULT-CERTIFICATE-HEADER");
 
             var finalScreenStep = Step("FINAL-SCREEN",
                 ChangeableString.Create(
                     _translationFactory.CreateTranslation<FinalScreenTranslations>(),
                     x => x.Header
                 ),
-                ScreenOps.InsideTestFinalScreen,
-                hostBodyContentHeaderBoundPropertyName: "FINAL-SCREEN-HEADER");
+                ScreenOps.MoveBack | ScreenOps.Cancel | ScreenOps.Finish,
+                headerModelName: "FINAL-SCREEN-HEADER");
 
             // Each step has only a default transition, so the path is linear with no branching.
             customerStep.SetTransitions(WhenDefault().GoTo(progressSummaryStep));

@@ -23,7 +23,7 @@ namespace NorreRo.BTR.Workflow.Tests
 {
     /// <summary>
     /// Two-screen wizard for the basic device test: choose a weight set, then the basic test
-    /// report. Forward is always disabled, so only the step transitions move the wizard on.
+    /// report; Next follows the step transitions.
     /// </summary>
     internal class BasicTestWorkflow : WorkflowBase<DeviceTestWorkflowState>
     {
@@ -80,7 +80,7 @@ namespace NorreRo.BTR.Workflow.Tests
             var chooseWeightSetScreenStep = Step(
                 StepIdentifier.ChooseWeightSet.Name,
                 ChangeableString.Create(_translationFactory.CreateTranslation<SelectWeightSetTranslations>(), x => x.Title),
-                ScreenOps.CheckWeightSetScreen,
+                ScreenOps.Cancel,
                 StepIdentifier.CancellableTestNavigation.Name,
                 StepIdentifier.DeviceInfoHeader.Name,
                 false);
@@ -88,7 +88,7 @@ namespace NorreRo.BTR.Workflow.Tests
             var basicTestReportScreenStep = Step(
                 StepIdentifier.BasicTestReport.Name,
                 ChangeableString.Create(_translationFactory.CreateTranslation<BasicTranslations>(), x => x.Header),
-                ScreenOps.BasicTestReport,
+                ScreenOps.MoveBack | ScreenOps.Cancel | ScreenOps.Finish,
                 StepIdentifier.CancellableTestNavigation.Name,
                 StepIdentifier.DeviceInfoHeader.Name,
                 false);
@@ -101,7 +101,7 @@ namespace NorreRo.BTR.Workflow.Tests
             return Task.FromResult((IWorkflowStep<DeviceTestWorkflowState>)chooseWeightSetScreenStep);
         }
         /// <summary>
-        /// Forward is always refused. Cancel is allowed only when the current view model is
+        /// Cancel is allowed only when the current view model is
         /// abandonable and reports it can be abandoned; a null or non-abandonable view model
         /// disables Cancel.
         /// </summary>
@@ -114,8 +114,6 @@ namespace NorreRo.BTR.Workflow.Tests
 
             switch (args.Command)
             {
-                case WorkflowCommand.Forward:
-                    return false;
                 case WorkflowCommand.Cancel:
                     return (this.CurrentViewModel as IAbandonableWizardViewModel)?.CanBeAbandoned == true;
                 default:
@@ -164,7 +162,7 @@ namespace NorreRo.BTR.Workflow.Tests
 
             await (CurrentViewModel as IAbandonableWizardViewModel).Abandon(cancellationToken).ConfigureAwait(false);
             await Abandon(cancellationToken).ConfigureAwait(false);
-            Result = WorkflowResult.End;
+            Result = WorkflowResult.Finished;
             WizardInteractionBroker.Close();
         }
 

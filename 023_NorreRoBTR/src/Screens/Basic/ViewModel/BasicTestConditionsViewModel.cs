@@ -18,7 +18,7 @@ using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain;
-using PRIRONOR.Certificates.DDD.Core.Domain.ValueObjects;
+using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Common.Events;
 using PRIRONOR.Certificates.Shared.Enums;
@@ -26,7 +26,6 @@ using PRIRONOR.Certificates.Shared.Extensions;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
-using TestWorkflowState = PRIRONOR.Certificates.BTR.Domain.Context.Tests.TestWorkflowState;
 
 namespace NorreRo.BTR.Screens.Basic.ViewModel
 {

@@ -68,10 +68,10 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                     DeviceId = _deviceId,
                     Location = new DeviceLocationCandidate
                     {
-                        Building = Building.ViewModelProperty,
-                        Floor = Floor.ViewModelProperty,
-                        Room = Room.ViewModelProperty,
-                        Notes = Notes.ViewModelProperty,
+                        Building = Building.Value,
+                        Floor = Floor.Value,
+                        Room = Room.Value,
+                        Notes = Notes.Value,
                     }
                 }, cancellationToken).ConfigureAwait(false);
 

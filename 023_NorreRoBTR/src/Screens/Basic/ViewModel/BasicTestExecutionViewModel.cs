@@ -10,6 +10,7 @@ using MediatR;
 using NorreRo.BTR.Workflow.Tests;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
+using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.BTR.Domain.BasicTest.Events;
@@ -29,7 +30,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
     /// <summary>
     /// ViewModel for Basic test execution screen
     /// </summary>
-    public class BasicTestExecutionViewModel : HubValidableModel
+    public class BasicTestExecutionViewModel : HubValidableModel, IScreenElement
     {
         private bool _isDisposed;
         private DeviceId _deviceId;
@@ -75,10 +76,10 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
         {
             Indications = new ObservableCollection<BasicTestIndicationViewModel>();
 
-            AllIndicationsConfirmed = new ViewModelProperty<bool>(ViewModelPropertyOptions.IsSet);
-            DisplayPercentError = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.IsSet);
-            DisplayAsFound = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.IsSet);
-            DisplayAsLeft = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.IsSet);
+            AllIndicationsConfirmed = new ViewModelProperty<bool>(ViewModelPropertyOptions.Default);
+            DisplayPercentError = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.Default);
+            DisplayAsFound = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.Default);
+            DisplayAsLeft = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.Default);
 
             _courier = courier ?? throw new ArgumentNullException(nameof(courier));
             _subscriptionManager = subscriptionManager ?? throw new ArgumentNullException(nameof(subscriptionManager));
@@ -222,7 +223,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
 
             if (confirmedStage != null)
             {
-                confirmedStage.IsConfirmed.SetValue(true, ValueChangeEvents.UiChanged | ValueChangeEvents.UiCompleted);
+                confirmedStage.IsConfirmed.SetValue(true, ValueChangeEvents.TargetPropertyChanged);
                 UpdateAllIndicationsConfirmed();
             }
 
@@ -235,7 +236,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             // confirmed and no As Found stage counts as fully confirmed.
             AllIndicationsConfirmed.SetValue(Indications.All(x =>
                     (x.AsFoundIndication?.IsConfirmed ?? true) && (x.AsLeftIndication?.IsConfirmed ?? true)),
-                ValueChangeEvents.Silent);
+                ValueChangeEvents.None);
             base.Validate();
         }
 

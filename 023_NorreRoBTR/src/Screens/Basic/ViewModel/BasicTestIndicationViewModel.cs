@@ -52,8 +52,8 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
         }
         public DeviceId DeviceId { get; }
         public MassUnitOfMeasure UnitOfMeasure { get; }
-        public NumericViewModelProperty<decimal> AsFoundPercentError { get; } = new NumericViewModelProperty<decimal>(ViewModelPropertyOptions.NotifyChanged);
-        public NumericViewModelProperty<decimal> AsLeftPercentError { get; } = new NumericViewModelProperty<decimal>(ViewModelPropertyOptions.NotifyChanged);
+        public NumericViewModelProperty<decimal> AsFoundPercentError { get; } = new NumericViewModelProperty<decimal>(ViewModelPropertyOptions.Default);
+        public NumericViewModelProperty<decimal> AsLeftPercentError { get; } = new NumericViewModelProperty<decimal>(ViewModelPropertyOptions.Default);
 
         public BasicTestIndicationViewModel(DeviceId deviceId,
             BasicTestPointReadingDto pointReading,
@@ -184,11 +184,11 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                 }
                 else
                 {
-                    AsFoundIndication.Indication.Populate(pointReading.AsFound.Value, ValueChangeEvents.SetOriginal);
+                    AsFoundIndication.Indication.Populate(pointReading.AsFound.Value, ValueChangeEvents.None);
                 }
 
-                AsFoundPercentError.Populate(pointReading.AsFound.PercentError, ValueChangeEvents.UiOnly);
-                AsFoundIndication.IsConfirmed.SetValue(pointReading.AsFound.Confirmed, ValueChangeEvents.UiOnly);
+                AsFoundPercentError.Populate(pointReading.AsFound.PercentError, ValueChangeEvents.None);
+                AsFoundIndication.IsConfirmed.SetValue(pointReading.AsFound.Confirmed, ValueChangeEvents.None);
             }
 
             if (pointReading.AsLeft == null && AsLeftIndication != null)
@@ -209,11 +209,11 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                 }
                 else
                 {
-                    AsLeftIndication.Indication.Populate(pointReading.AsLeft.Value, ValueChangeEvents.SetOriginal);
+                    AsLeftIndication.Indication.Populate(pointReading.AsLeft.Value, ValueChangeEvents.None);
                 }
 
-                AsLeftPercentError.Populate(pointReading.AsLeft.PercentError, ValueChangeEvents.UiOnly);
-                AsLeftIndication.IsConfirmed.SetValue(pointReading.AsLeft.Confirmed, ValueChangeEvents.UiOnly);
+                AsLeftPercentError.Populate(pointReading.AsLeft.PercentError, ValueChangeEvents.None);
+                AsLeftIndication.IsConfirmed.SetValue(pointReading.AsLeft.Confirmed, ValueChangeEvents.None);
             }
         }
 

@@ -55,7 +55,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             TestLoad.ClipValueToMinMax = TestLoad.ClipValueToMax = TestLoad.ClipValueToMin = false;
 
             AddValidables(TestLoad);
-            AddNotifiables(TestLoad);
+            AddNotifiables(TestLoad as INotifiable);
         }
 
         public override async Task Initialize(System.Threading.CancellationToken cancellationToken)
@@ -77,7 +77,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             await uomResult.TapError(RegisterNotifiedResult).Map(async uom =>
             {
                 UnitOfMeasure = uom;
-                await TestLoad.Initialize(
+                await TestLoad.Initialize<PointLoadChangedEvent>(
                     PointId, UnitOfMeasure, 
                     new SetBasicTestPointTestLoadCommand() { TestLoad = new BasicTestPointLoadCandidate() { DeviceId = _deviceId, PointNo = PointId.PointNo }},
                     new GetDeviceTestLoadQuery(PointId) { DeviceId = _deviceId },
@@ -120,7 +120,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                     _subscriptionManager.UnsubscribeAllSubscriptions(this);
 
                     RemoveValidables(TestLoad);
-                    RemoveNotifiables(TestLoad);
+                    RemoveNotifiables(TestLoad as INotifiable);
                     TestLoad.Dispose();
                 }
 

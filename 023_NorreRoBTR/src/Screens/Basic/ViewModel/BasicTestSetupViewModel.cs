@@ -61,9 +61,9 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             _basicTranslations = basicTranslations;
 
             NumberOfPoints =
-                new ViewModelPropertyEx<int>(nameof(NumberOfPoints), basicTranslations, ViewModelPropertyOptions.BeforeChangeEvent);
+                new ViewModelPropertyEx<int>(nameof(NumberOfPoints), basicTranslations, ViewModelPropertyOptions.Default);
             AvailableNoPoints =
-                new ViewModelPropertyEx<IReadOnlyCollection<int>>(nameof(AvailableNoPoints), basicTranslations, ViewModelPropertyOptions.BeforeChangeEvent);
+                new ViewModelPropertyEx<IReadOnlyCollection<int>>(nameof(AvailableNoPoints), basicTranslations, ViewModelPropertyOptions.Default);
         }
 
         public override async Task Initialize(CancellationToken cancellationToken)
@@ -236,7 +236,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                     if (TestPoints != null)
                     {
                         RemoveValidableElements(TestPoints);
-                        RemoveNotifiableElements(TestPoints);
+                        RemoveNotifiables(TestPoints.ToArray());
                         foreach (var tp in TestPoints)
                         {
                             _testPointFactory.Release(tp);
