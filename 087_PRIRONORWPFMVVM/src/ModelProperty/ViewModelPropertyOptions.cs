@@ -31,5 +31,14 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         RaisePreviewChange = Default,
 
         OnlyErrorsAsFirstValidation = Default,
+
+        /// <summary>
+        /// Names of another version for change tracking on or off.
+        /// </summary>
+        WithChangeTracking = TrackChanges,
+
+        Untracked = None,
+
+        DoNotTrack = None,
     }
 }
