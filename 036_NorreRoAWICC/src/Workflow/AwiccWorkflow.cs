@@ -43,7 +43,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.CompleteCertificate;
 
 namespace NorreRo.AWICC.Workflow {
     public class AwiccWorkflow : WorkflowBase<AwiccWorkflowState> {
@@ -685,7 +684,7 @@ namespace NorreRo.AWICC.Workflow {
         protected override async Task OnFinish(CancellationToken cancellationToken) {
 
             // The certificate is completed before the printout data file is adjusted.
-            await _mediator.Send(new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.CompleteCertificate.CompleteCertificateCommand(), cancellationToken)
+            await _mediator.Send(new PRIRONOR.Certificates.AWICC.Application.Context.CertificationCompletion.Commands.CompleteCertificateCommand(), cancellationToken)
                 .ConfigureAwait(false);
             await _mediator.Send(new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Commands.AdjustPrintoutDataFile.AdjustPrintoutDataFileCommand(), cancellationToken)
                 .ConfigureAwait(false);

@@ -1,15 +1,9 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.CancelCertificate;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.EvaluateCertificateCanAdvanceProgress;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetDeviceInfo;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetStaticCertificateTest;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetStaticCertificateTestProgressState;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
-using PRIRONOR.Certificates.AWICC.Domain.Model.Certificates.StaticTest.Aggregate;
-using PRIRONOR.Certificates.DDD.Core.Domain.Errors;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.Presentation.Dto.Pmi.PltnInfo.MiraCalComplete;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;
 using NorreRo.AWICC.Master.ViewModel;
@@ -36,8 +30,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.EvaluateCertificateCanEndTest;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetStaticCertificateTestCanceled;
 using PRIRONOR.Certificates.Shared.Enums;
 using NorreRo.AWICC.Navigation.Commands;
 

@@ -10,15 +10,12 @@ using NorreRo.Engine.Integration;
 using NorreRo.Engine.Navigation;
 using NorreRo.Engine.Navigation.Automation;
 using NorreRo.Engine.Services;
-using NorreRo.Engine.ViewModels.Initializable;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
-using NorreRo.Engine.Workflow.Impl.Screen;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Device.Queries;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Device;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
-using PRIRONOR.Certificates.DDD.Core.Domain.Values;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.WPF.MVVM;
 

@@ -5,7 +5,6 @@ using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.Commands;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 
 namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel

@@ -28,6 +28,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Candidates
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Enums;
+using TestResult = PRIRONOR.Certificates.Shared.Enums.TestResult;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;
 using PRIRONOR.WPF.MVVM;

@@ -8,7 +8,6 @@ using NorreRo.Engine.Workflow.Screen;
 using NorreRo.Engine.Integration;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Queries.GetDynamicRepeatability;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Types;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;

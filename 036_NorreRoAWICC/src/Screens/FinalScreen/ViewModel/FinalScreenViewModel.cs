@@ -7,7 +7,6 @@ using Castle.Core.Logging;
 using CSharpFunctionalExtensions;
 using ISFS.Core;
 using MediatR;
-using NorreRo.AWICC.Screens.FinalScreen.Translations;
 using NorreRo.AWICC.ScreenElements.ViewModel;
 using NorreRo.Common.Application;
 using NorreRo.Common.Domain.Common.ValueObjects;

@@ -11,12 +11,10 @@ using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.MID.Validation.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
-using PRIRONOR.WPF.MVVM.Validation;
 using Castle.Core.Logging;
 
 namespace NorreRo.AWICC.Screens.MID.ViewModel

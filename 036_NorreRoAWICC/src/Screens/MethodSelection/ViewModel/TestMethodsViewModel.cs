@@ -19,7 +19,6 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
     using PRIRONOR.Certificates.DDD.Core.Domain;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
     using PRIRONOR.Certificates.Shared.Types;
-    using PRIRONOR.Certificates.Shared.ViewModels;
     using PRIRONOR.WPF.MVVM;
     using PRIRONOR.WPF.MVVM.ModelProperty;
 

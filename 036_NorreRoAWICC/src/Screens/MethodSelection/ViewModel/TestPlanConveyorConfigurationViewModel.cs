@@ -10,7 +10,6 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
     using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetTestPlanMatrix;
     using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetTestPlanMatrixConveyorConfiguration;
     using PRIRONOR.Certificates.DDD.Core.Application.Base;
-    using PRIRONOR.Certificates.Shared.ViewModels;
     using PRIRONOR.WPF.MVVM;
     using PRIRONOR.WPF.MVVM.ModelProperty;
 

@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Comma
 using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Screens.CommonElements.Audit;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -5,7 +5,6 @@ using Castle.Core.Logging;
 using NorreRo.Engine.Navigation;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.AWICC.Application.Context.Progress.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Views.Overview;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 

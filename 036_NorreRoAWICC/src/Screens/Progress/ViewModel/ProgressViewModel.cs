@@ -12,7 +12,6 @@ using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.ViewModels.Wizard;
 using PRIRONOR.Certificates.AWICC.Application.Context.Progress.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.Progress.Queries;
-using PRIRONOR.Certificates.AWICC.Domain.Domain.Validation.Events;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;

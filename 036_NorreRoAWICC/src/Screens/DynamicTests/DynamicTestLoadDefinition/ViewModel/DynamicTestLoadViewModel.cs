@@ -27,7 +27,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.C
 using ArticleDtoQuery = PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetDynamicTestLoadDefinition;
 using GetDynamicTestLoadSpecOutputDto = PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetDynamicTestLoadDefinition.DynamicTestLoadDefinitionDto;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.EF.Validation;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
@@ -36,7 +35,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.R
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.ConfirmTestLoadsChange;
 using PRIRONOR.Certificates.Shared.Application.LMDC;
 using System.Linq;
-using NorreRo.Engine.ViewModels.CertificateWorkspace;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetNonMeasurableSpeedUnits;
@@ -45,9 +43,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.A
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.DeleteArticle;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetProposedArticlesImport;
-using NorreRo.Core.Services;
-using PRIRONOR.Certificates.AWICC.Domain.DynamicTestLoad;
-using PRIRONOR.Certificates.DDD.Core.Domain.Extensions;
 
 
 namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel

@@ -7,7 +7,6 @@ using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents;
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queries.GetIpcTypes;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.Shared.AWICC.Constants;
 using PRIRONOR.Translations;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;

@@ -14,7 +14,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Comma
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queries.GetTerminalTypes;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.Extensions;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 
 namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections

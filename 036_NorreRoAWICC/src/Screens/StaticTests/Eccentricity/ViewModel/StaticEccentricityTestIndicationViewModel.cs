@@ -22,6 +22,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
     using PRIRONOR.Certificates.DDD.Core.Application.Base;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
     using PRIRONOR.Certificates.Shared.Enums;
+    using TestResult = PRIRONOR.Certificates.Shared.Enums.TestResult;
     using PRIRONOR.Translations;
     using System;
     using System.Linq;

@@ -6,7 +6,6 @@ using NorreRo.Engine.Integration;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.SetTestLoad;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Infrastructure;
-using PRIRONOR.Certificates.AWICC.Infrastructure.WeightSets.Queries;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;

@@ -30,6 +30,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AwiccMessages = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages.GeneralErrors;
 using PRIRONOR.Certificates.Shared.Enums;
+using TestResult = PRIRONOR.Certificates.Shared.Enums.TestResult;
 
 namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
 {

@@ -6,8 +6,6 @@ using MediatR;
 using NorreRo.AWICC.Workflow.ProgressScreenWorkflows;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
-using NorreRo.Engine.ViewModels.Builders;
-using NorreRo.Engine.ViewModels.Contracts;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Dto;
 using PRIRONOR.Certificates.Shared.Enums;

@@ -32,7 +32,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Queries.GetStaticRepeatabilityTestOrder;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.State;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.State.Indications;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValueObject;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Repositories;
@@ -30,7 +29,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
             {
                 throw new ArgumentNullException(nameof(temperature));
             }
-            await _repository.AddOrUpdateAsync(temperature:temperature,cancellationToken:cancellationToken)
+            await _repository.AddOrUpdateAsync(entity:temperature,cancellationToken:cancellationToken)
                            .ConfigureAwait(continueOnCapturedContext:false);
         }
 
@@ -45,7 +44,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
             // delete the one just added.
             await _uncapturedTemperatureRepository.RemoveFromRepository(cancellationToken:cancellationToken)
                                                  .ConfigureAwait(continueOnCapturedContext:false);
-            await _uncapturedTemperatureRepository.AddToRepository(model:temperature,cancellationToken:cancellationToken)
+            await _uncapturedTemperatureRepository.AddToRepository(entity:temperature,cancellationToken:cancellationToken)
                                                  .ConfigureAwait(continueOnCapturedContext:false);
         }
 
@@ -69,7 +68,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
         public async Task<Maybe<UncapturedAmbientTemperature>> GetUncapturedTemperatureAsync(
             CancellationToken cancellationToken)
         {
-            if (await _uncapturedTemperatureRepository.TryGetFromRepository(model:out var model,
+            if (await _uncapturedTemperatureRepository.TryGetFromRepository(entity:out var model,
                     cancellationToken:cancellationToken)
                                                      .ConfigureAwait(continueOnCapturedContext:false))
             {

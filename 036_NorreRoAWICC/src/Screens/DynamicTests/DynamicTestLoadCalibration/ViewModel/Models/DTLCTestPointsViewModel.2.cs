@@ -5,13 +5,10 @@ using NorreRo.CommonUi.ScreenElements.TestLoad;
 using PRIRONOR.Certificates.AWICC.Application.DynamicTests.Article.Commands;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Tests.Dynamic;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
-using PRIRONOR.Certificates.Shared.Contracts.MassCalculations;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Extensions;
-using PRIRONOR.Certificates.AWICC.Application.DataTransferObjects;
-using PRIRONOR.Certificates.AWICC.Application.Dtos.Common;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 
 namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewModel.Models
