@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Castle.DynamicProxy;
 using System.Reflection;
 using Castle.Facilities.TypedFactory;
@@ -57,7 +58,7 @@ namespace Classic.Tests
         /// <summary> The host's bootstrap over the container (Startup's own also installs the WPF host, which does not load here). </summary>
         private sealed class HostBootstrap : IBootstrap
         {
-            public IWindsorContainer WindsorContainer { get; } = new WindsorContainer();
+            public IWindsorContainer WindsorContainer { get; set; }
             public void Register(object instance) => WindsorContainer.Register(Component.For(instance.GetType()).Instance(instance));
             public void TryRegisterWithInterfaces(object instance, bool overwriteExisting = true, string overwriteComponentName = null) =>
                 WindsorContainer.Register(Component.For(instance.GetType().GetInterfaces()).Instance(instance).IsDefault());
@@ -70,32 +71,78 @@ namespace Classic.Tests
             public void Dispose() => WindsorContainer.Dispose();
         }
 
-        private static readonly Lazy<IBootstrap> Host = new Lazy<IBootstrap>(() =>
+        private static readonly HostBootstrap Host = new HostBootstrap();
+
+        /// <summary>
+        /// The program runs one certificate per process; each certificate here gets a new container,
+        /// built as Startup and the classic flow build it (the locator keeps the one bootstrap).
+        /// </summary>
+        private static IBootstrap NewProcess()
         {
-            var bootstrap = new HostBootstrap();
-            var container = bootstrap.WindsorContainer;
+            var container = new WindsorContainer();
+            Host.WindsorContainer = container;
             container.AddFacility<TypedFactoryFacility>();
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container), Component.For<IBootstrap>().Instance(bootstrap),
+            container.Register(Component.For<IWindsorContainer>().Instance(container), Component.For<IBootstrap>().Instance(Host),
                 Component.For<IArmService>().ImplementedBy<ArmServiceStandIn>(),
                 Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
+                Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
+                // As the classic flow does: concrete classes that nothing registers are built on demand.
+                Component.For<Castle.MicroKernel.Resolvers.ILazyComponentLoader>().ImplementedBy<NorreRo.Core.Installers.AutoResolveLazyLoader>(),
                 Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new TechnicianProfile())));
             WindsorServiceLocator.Setup(container);
-            MiracalServiceLocator.Init(bootstrap);
+            if (MiracalServiceLocator.Bootstrap == null) MiracalServiceLocator.Init(Host);
             // What the core installer adds that a certificate needs (the installer itself scans the
             // WPF assembly, which does not load here).
             container.Register(Component.For<ICertificateFactory>().ImplementedBy<DefaultCertificateFactory>().LifestyleSingleton());
+            // The screens' maps (to WPF view models) cannot be built where WPF does not run: the type
+            // mapper takes the certificates' own profiles only.
+            container.Register(Component.For<global::PRIRONOR.TypeMapping.IAutoMapperFactory>().UsingFactoryMethod(k =>
+                new global::PRIRONOR.TypeMapping.AutoMapper.AutoMapperFactory(k.ResolveAll<AutoMapper.Profile>().Where(BuildsWithoutWpf).ToArray())));
+            global::PRIRONOR.ValueMap.Windsor.WindsorInstallationExtender.EnableTypeMapping(container)
+                .Install(FromAssemblyOrdered.Containing<global::PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             container.Install(new global::PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller());
-            return bootstrap;
-        });
+            return Host;
+        }
 
-        public static IBootstrap Bootstrap => Host.Value;
+        public static IBootstrap Bootstrap => Host;
+
+        private static bool BuildsWithoutWpf(AutoMapper.Profile profile)
+        {
+            try
+            {
+                new global::PRIRONOR.TypeMapping.AutoMapper.AutoMapperFactory(new[] { profile });
+                return true;
+            }
+            catch (Exception e) when (e.GetBaseException() is FileNotFoundException)
+            {
+                return false;
+            }
+        }
 
         /// <summary> The certificate assembly's installer run (the screens' assembly, scanned on Windows), the class resolved. </summary>
         public static T Certificate<T>(IWindsorInstaller installer)
         {
-            Bootstrap.WindsorContainer.Install(installer);
+            NewProcess().WindsorContainer.Install(installer);
             return (T)Bootstrap.Resolve(typeof(T));
+        }
+
+        /// <summary> The certificates.xml item the classic flow picks for a code (the file the program ships). </summary>
+        public static CertificateItem Item(string code)
+        {
+            using (var reader = new StreamReader("certificates.xml"))
+            {
+                var items = ((Certificates)new System.Xml.Serialization.XmlSerializer(typeof(Certificates)).Deserialize(reader)).Items;
+                return Array.Find(items, x => x.AccectableCodes.Contains(code));
+            }
+        }
+
+        /// <summary> As CertificateNavigation starts a new certificate: the item's assembly installed, its class resolved. </summary>
+        public static T Certificate<T>(CertificateItem item)
+        {
+            NewProcess().InstallFrom(Assembly.Load(item.CertificateAssembly));
+            var classAssembly = string.IsNullOrEmpty(item.CertificateClassAssembly) ? item.CertificateAssembly : item.CertificateClassAssembly;
+            return (T)Bootstrap.Resolve(Assembly.Load(classAssembly).GetType(item.CertificateClass));
         }
 
         /// <summary> Saved and read back as a resumed certificate is: through the certificate factory. </summary>

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using FluentValidation;
-using ISFS.WPF.Core.Utils;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;

@@ -6,11 +6,10 @@ using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.USP.Models;
 using System.Linq.Expressions;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using NorreRo.Core.Models;
 using PRIRONOR.CastleWindsor.Extensions;
 using NorreRo.Core.Common;
-using PRIRONOR.Certificates.Common.Models.Constant;
-using NorreRo.Core.WCF.ISFSWebService;
 
 namespace NorreRo.Usp.ViewModels
 {
@@ -90,9 +89,9 @@ namespace NorreRo.Usp.ViewModels
             }
             // This overwrites the value set just above, so IsSingleRange follows InstrumentType
             // even when NumberOfRanges is 1.
-            IsSingleRange = ((CertificateWeighingDevice)CurrentCertificate.Device).InstrumentType == RangeType.SINGLE;
-            IsMultipleRange = ((CertificateWeighingDevice)CurrentCertificate.Device).InstrumentType == RangeType.MULTIRANGE;
-            IsMultipleInterval = ((CertificateWeighingDevice)CurrentCertificate.Device).InstrumentType == RangeType.MULTIINTERVAL;
+            IsSingleRange = ((CertificateWeighingDevice)CurrentCertificate.Device).InstrumentType == RangeType.SingleRange;
+            IsMultipleRange = ((CertificateWeighingDevice)CurrentCertificate.Device).InstrumentType == RangeType.MultiRange;
+            IsMultipleInterval = ((CertificateWeighingDevice)CurrentCertificate.Device).InstrumentType == RangeType.MultiInterval;
             // With 2 ranges, only Range2Enabled is true; each flag is still combined with
             // IsEditingEnabled in its getter.
             Range2Enabled = (NumberOfRanges > 1);
