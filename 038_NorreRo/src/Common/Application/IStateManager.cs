@@ -21,4 +21,21 @@ namespace NorreRo.Common.Application
     {
         Task<Result<Unit, IValidationState>> ValidateWithObjectStateEvaluation(TDto dto, CancellationToken cancellationToken = default(CancellationToken));
     }
+
+    /// <summary>
+    /// A state manager that can also move an object to the state that given validation errors
+    /// call for.
+    /// </summary>
+    public interface IValidationStateManager<TDto> : IStateManager<TDto>
+    {
+        Task<TDto> EvaluateObjectState(TDto dto, ValidationErrorCollection errors, CancellationToken cancellationToken);
+    }
+
+    /// <summary>
+    /// Typed factory (Windsor) that a module registers for its state managers; it declares no
+    /// member because nothing asks it for one yet.
+    /// </summary>
+    public interface IStateManagerFactory
+    {
+    }
 }
