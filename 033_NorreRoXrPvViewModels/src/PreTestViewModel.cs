@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using FluentValidation;
-using VALTEMEX.WPF.Core.Common;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;

@@ -78,7 +78,9 @@ namespace ClassicScreens.Tests
                 Component.For<IArmService>().Instance(new ArmServiceStandIn(new DataFolder(data))),
                 Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new Technician())),
                 Component.For<ICertificateFactoryDispatcher>().ImplementedBy<CertificateFactoryDispatcher>().LifestyleSingleton(),
-                Component.For<ICertificateFactory>().ImplementedBy<DefaultCertificateFactory>().LifestyleSingleton());
+                Component.For<ICertificateFactory>().ImplementedBy<DefaultCertificateFactory>().LifestyleSingleton(),
+                Component.For<global::PRIRONOR.Certificates.Common.IoC.IContainer>().Instance(new NorreRo.Core.Installers.ContainerProxy()),
+                Component.For<ISFS.Core.IContainer>().Instance(ISFS.Core.Container.Current));
             WindsorServiceLocator.Setup(container);
             MiracalServiceLocator.Init(bootstrap);
             container.Install(new global::PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller());

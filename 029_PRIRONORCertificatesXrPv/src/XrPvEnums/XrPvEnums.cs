@@ -7,7 +7,10 @@ namespace PRIRONOR.Certificates.XrPv.XrPvEnums
     {
         Pass,
         Fail,
-        Na
+        Na,
+
+        /// <summary>The na, under the name the screens use.</summary>
+        NotApplicable = Na
     }
 
     /// <summary>
@@ -16,6 +19,10 @@ namespace PRIRONOR.Certificates.XrPv.XrPvEnums
     public enum ConveyorSpeedUomOptions
     {
         MetersPerMinute,
-        FeetPerMinute
+        FeetPerMinute,
+
+        /// <summary>The screens' names of the two units.</summary>
+        MeterPerMinute = MetersPerMinute,
+        FootPerMinute = FeetPerMinute
     }
 }

@@ -1,5 +1,4 @@
 using FluentValidation;
-using VALTEMEX.WPF.Core.Messaging;
 using NorreRo.Core.ViewModels;
 using NorreRo.XrPv.ViewModels.Tests;
 using PRIRONOR.Certificates.XrPv.XrPvEnums;

@@ -3,6 +3,7 @@ namespace NorreRo.XrPv.ViewModels.Tests
     using FluentValidation;
     using PRIRONOR.Certificates.Common.Models;
     using PRIRONOR.Certificates.XrPv;
+    using XrPvEnums = PRIRONOR.Certificates.XrPv.XrPvEnums;
 
     /// <summary>
     /// Each property holds the chosen pass/fail list item, and null means no answer has been picked
