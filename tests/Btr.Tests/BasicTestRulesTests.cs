@@ -27,28 +27,7 @@ namespace Btr.Tests
 
         public BasicTestRulesTests(BtrFixture fixture) => _fixture = fixture;
 
-        private DeviceTestsAggregate NewTests()
-        {
-            var candidate = new WeighingDeviceCandidate
-            {
-                DeviceId = Interlocked.Increment(ref _nextDevice), UnitOfMeasure = MassUnitOfMeasure.Kilogram, Model = "XS205",
-                Ranges = new[] { new WeighingDeviceRangeCandidate { RangeNumber = 1, Capacity = Numeric.Create(200m), Readability = Numeric.Create(0.01m) } }
-            };
-            var devices = _fixture.Container.Resolve<IWeighingDevicesRepository>();
-            lock (_fixture)
-            {
-                var all = devices.GetWeighingDevices(default).GetAwaiter().GetResult();
-                if (all.IsSuccess)
-                    Assert.True(all.Value.AddWeighingDevice(candidate).IsSuccess);
-                else
-                    devices.AddWeighingDevices(WeighingDevicesAggregate.Create(candidate, _fixture.Container.Resolve<ISpecificationFactory>(),
-                        _fixture.Container.Resolve<IDomainEventDispatcher>()).Value, default).GetAwaiter().GetResult();
-            }
-            var id = DeviceId.Create(candidate.DeviceId).Value;
-            var tests = _fixture.Container.Resolve<IDeviceTestsRepository>();
-            Assert.True(tests.AddDeviceTestFromSpecData(id, default).GetAwaiter().GetResult().IsSuccess);
-            return tests.GetDeviceTest(id, default).GetAwaiter().GetResult().Value;
-        }
+        private DeviceTestsAggregate NewTests() => _fixture.AddDeviceUnderTest(Interlocked.Increment(ref _nextDevice));
 
         private static Result<Unit, IValidationState> Load(DeviceTestsAggregate tests, decimal load) =>
             tests.SetTestPoint(new BasicTestPointLoadCandidate

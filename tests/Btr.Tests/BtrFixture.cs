@@ -4,6 +4,12 @@ using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.Resolvers.SpecializedResolvers;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
+using PRIRONOR.Certificates.BTR.Domain.Context.Devices;
+using PRIRONOR.Certificates.BTR.Domain.Context.Devices.Candidates;
+using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
+using PRIRONOR.Certificates.BTR.Domain.Repositories;
+using PRIRONOR.Certificates.DDD.Core.Domain;
+using Xunit;
 using NorreRo.Engine.Integration;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Shared.Types;
@@ -43,25 +49,33 @@ namespace Btr.Tests
 
         public string DataFolder { get; } = System.IO.Directory.CreateTempSubdirectory("btr").FullName;
 
-        public BtrFixture()
+        /// <summary> What the host program registers before a module is installed. </summary>
+        public static void RegisterHost(IWindsorContainer container, string dataFolder)
         {
-            Container.AddFacility<TypedFactoryFacility>();
-            Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
-            Container.Register(
-                Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician(DataFolder)),
+            container.AddFacility<TypedFactoryFacility>();
+            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+            container.Register(
+                Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician(dataFolder)),
                 Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
                 Component.For<TechnicianRecord>().Instance(new TechnicianRecord("TECH", "Tech Nician")),
                 Component.For<MiracalVersion>().Instance(new MiracalVersion(System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(BtrFixture).Assembly.Location))),
                 Component.For<PRIRONOR.Certificates.Common.ArmService.IArmService>().Instance(
-                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(DataFolder))),
-                // what the engine (a workflow's state) and the common UI installer give the module
-                Component.For<IWorkflowStateHook>().ImplementedBy<WorkflowStateHook>(),
-                Component.For<IWorkflowStateHookResolver>().AsFactory(),
+                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(dataFolder))),
+                // what the common UI installer gives the module
                 Component.For<IEnumConverter<DeviceType>>().Instance(DeviceTypeConverter.Instance),
                 Component.For<PRIRONOR.Certificates.Common.Models.IBtrProjectSettings>().Instance(new ItrSettings()));
-            Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
-            NorreRo.Core.WindsorServiceLocator.Setup(Container);
+            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
+            container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            NorreRo.Core.WindsorServiceLocator.Setup(container);
+        }
+
+        public BtrFixture()
+        {
+            RegisterHost(Container, DataFolder);
+            // what the engine gives the module: a workflow's state
+            Container.Register(
+                Component.For<IWorkflowStateHook>().ImplementedBy<WorkflowStateHook>(),
+                Component.For<IWorkflowStateHookResolver>().AsFactory());
             Container.Install(
                 FromAssembly.Containing<PRIRONOR.Certificates.BTR.Infrastructure.Installers.RootInstaller>(),
                 FromAssembly.Containing<PRIRONOR.Certificates.BTR.Domain.Windsor.MainInstaller>(),
@@ -71,6 +85,30 @@ namespace Btr.Tests
                 Classes.FromAssemblyContaining<NorreRo.BTR.Services.MemoStoreService>().InNamespace(typeof(NorreRo.BTR.Services.MemoStoreService).Namespace, true)
                     .WithServiceAllInterfaces().LifestyleSingleton(),
                 Component.For<PRIRONOR.Certificates.Shared.Infrastructure.ICertificateStoragePathProvider>().ImplementedBy<NorreRo.BTR.Settings.BtrStoragePathProvider>());
+        }
+
+        /// <summary> A 200 kg balance (d 0.01 kg) added to the certificate's devices, with its basic test. </summary>
+        public DeviceTestsAggregate AddDeviceUnderTest(int deviceId)
+        {
+            var candidate = new WeighingDeviceCandidate
+            {
+                DeviceId = deviceId, UnitOfMeasure = MassUnitOfMeasure.Kilogram, Model = "XS205",
+                Ranges = new[] { new WeighingDeviceRangeCandidate { RangeNumber = 1, Capacity = Numeric.Create(200m), Readability = Numeric.Create(0.01m) } }
+            };
+            var devices = Container.Resolve<IWeighingDevicesRepository>();
+            lock (this)
+            {
+                var all = devices.GetWeighingDevices(default).GetAwaiter().GetResult();
+                if (all.IsSuccess)
+                    Assert.True(all.Value.AddWeighingDevice(candidate).IsSuccess);
+                else
+                    devices.AddWeighingDevices(WeighingDevicesAggregate.Create(candidate, Container.Resolve<ISpecificationFactory>(),
+                        Container.Resolve<IDomainEventDispatcher>()).Value, default).GetAwaiter().GetResult();
+            }
+            var id = DeviceId.Create(candidate.DeviceId).Value;
+            var tests = Container.Resolve<IDeviceTestsRepository>();
+            Assert.True(tests.AddDeviceTestFromSpecData(id, default).GetAwaiter().GetResult().IsSuccess);
+            return tests.GetDeviceTest(id, default).GetAwaiter().GetResult().Value;
         }
 
         public void Dispose()

@@ -30,7 +30,13 @@ namespace NorreRo.BTR.Screens.ProgressSummary.ViewModel
 
         public ObservableCollection<DeviceTestPreviewDto> Devices { get; } = new ObservableCollection<DeviceTestPreviewDto>();
         public ViewModelProperty<bool> AllTestsFinished { get; } = new ViewModelProperty<bool>(false, ViewModelPropertyOptions.Default);
-        public ICommand StartTestCommand { get; }
+        private ICommand _startTestCommand;
+
+        /// <summary>
+        /// Created on first access: runs the basic test of the device it is given.
+        /// </summary>
+        public ICommand StartTestCommand =>
+            _startTestCommand ??= new RelayAsyncCommand<DeviceTestPreviewDto>(device => StartTest(device, CancellationToken.None));
 
         public ProgressSummaryViewModel(ILogger logger,
             IRequestCourier courier,
@@ -41,7 +47,6 @@ namespace NorreRo.BTR.Screens.ProgressSummary.ViewModel
             _courier = courier ?? throw new ArgumentNullException(nameof(courier));
             _testWorkflowRunner = testWorkflowRunner ?? throw new ArgumentNullException(nameof(testWorkflowRunner));
             _translations = translations ?? throw new ArgumentNullException(nameof(translations));
-            StartTestCommand = new RelayAsyncCommand<DeviceTestPreviewDto>(device => StartTest(device, CancellationToken.None));
         }
 
         protected override Task Init(CancellationToken cancellationToken)
