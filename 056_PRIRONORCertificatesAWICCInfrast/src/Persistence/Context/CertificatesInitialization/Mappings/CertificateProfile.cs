@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Cand
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Customer;
@@ -19,6 +20,7 @@ using PRIRONOR.Certificates.Shared.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Range = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.Range;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.CertificatesInitialization.Mappings
 {
@@ -85,7 +87,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // apply when records are loaded. Taking .Value without a check means records the list
             // rejects make the mapping fail.
             CreateMap<IEnumerable<ConveyorDataModel>, ConveyorsList>()
-                .ConstructUsing(c => ConveyorsList.Create(c.Select(x => new ConveyorCandidate
+                .ConstructUsing((c, _) => ConveyorsList.Create(c.Select(x => new ConveyorCandidate
                 {
                     InstrumentType = x.InstrumentType.ToString(),
                     Length = x.Length.OriginalValue,
@@ -116,7 +118,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // Device ids are stored as plain long values; reading them back goes through
             // DeviceId.Create, so stored ids must pass its validation.
             CreateMap<long, DeviceId>()
-                .ConstructUsing(v => DeviceId.Create(v).Value)
+                .ConstructUsing(v => DeviceId.Create((int)v).Value)
                 .ReverseMap().ConstructUsing(v => v.Value);
             CreateMap<string, DeviceDisplayMode>()
                 .ForMember(dest => dest.Name, m => m.MapFrom(v => v))
@@ -129,7 +131,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             CreateMap<string, Email>()
                 .ForMember(dest => dest.Value, m => m.MapFrom(v => v));
             CreateMap<DimensionUnitOfMeasure, DimensionUnitOfMeasureDataModel>()
-                .ForMember(dest => dest.IncrementValue, opt => opt.MapFrom(src => src.IncrementValue))
+                .ForMember(dest => dest.IncrementValue, opt => opt.MapFrom(src => src.IncrementDecrementValue))
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.DisplayName))
                 .ForMember(dest => dest.DecimalPlaces, opt => opt.MapFrom(src => src.DecimalPlaces))
                 .ReverseMap();
@@ -295,7 +297,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             CreateMap<DimensionUnitOfMeasure, DimensionUomDefaultsReadModel>()
                 .ForMember(dest => dest.Name, s => s.MapFrom(src => src.Name))
                 .ForMember(dest => dest.DisplayName, s => s.MapFrom(src => src.DisplayName))
-                .ForMember(dest => dest.IncrementDecrementValue, s => s.MapFrom(src => src.IncrementValue))
+                .ForMember(dest => dest.IncrementDecrementValue, s => s.MapFrom(src => src.IncrementDecrementValue))
                 .ForMember(dest => dest.DecimalPlaces, s => s.MapFrom(src => src.DecimalPlaces));
             // Length units are passed as a full object so the name, display name, increment and
             // decimal places reach the settings view; mass and speed units only need their display

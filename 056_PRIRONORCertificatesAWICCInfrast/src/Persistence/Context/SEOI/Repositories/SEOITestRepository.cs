@@ -11,7 +11,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Enities;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.SEOI;
-using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Insights;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.SEOI.Repositories
@@ -23,7 +22,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.SEOI.Re
     internal class SEOITestRepository : AwiccDataCollectionRepositoryBase<SEOITest, SEOITestDataModel, StaticTestId>, ISEOITestRepository
     {
         //CTOR
-        public SEOITestRepository(Common.Repositories.IAwiccRepositoryFactory<ReadOnlyCollection<SEOITest>, ReadOnlyCollection<SEOITestDataModel>> repositoryFactory) : base(repositoryFactory)
+        public SEOITestRepository(IAwiccRepositoryFactory<ReadOnlyCollection<SEOITest>, ReadOnlyCollection<SEOITestDataModel>> repositoryFactory) : base(repositoryFactory)
         {
         }
 
