@@ -1,9 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using NorreRo.Core.Areas.BaseInformation.Models;
-using NorreRo.Core.EventManager;
 using NorreRo.Core.Models;
-using NorreRo.Core.Repositories;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.ALROLIA.Models;

@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.ALROLIA.Models;
 using PRIRONOR.Certificates.ALROLIA.Models.Specification;
-using ISFS.WPF.Core.Interfaces.WeighingDevice;
 
 namespace NorreRo.AlroLia.ViewModels
 {

@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.Validation;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.ALROLIA.Models;
 using System.Linq;

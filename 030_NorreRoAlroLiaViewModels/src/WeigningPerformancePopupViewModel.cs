@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using ISFS.WPF.Core;
 using NorreRo.Core.ViewModels;
-using PRIRONOR.Certificates.Common.Resources;
 
 namespace NorreRo.AlroLia.ViewModels
 {

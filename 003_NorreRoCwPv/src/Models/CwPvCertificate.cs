@@ -22,6 +22,7 @@ using PRIRONOR.Certificates.Shared.Converters;
 using Conveyor = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing.Conveyor;
 using Customer = PRIRONOR.Certificates.Common.ArmService.Customer;
 using Device = PRIRONOR.Certificates.Common.ArmService.Device;
+using Specification = NorreRo.Core.Processes.Implementations.Specification;
 
 namespace NorreRo.CwPv.Models
 {

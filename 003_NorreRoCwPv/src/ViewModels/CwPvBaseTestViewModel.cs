@@ -1,6 +1,5 @@
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
-using ISFS.WPF.Core.Commands;
 using NorreRo.CwPv.Models;
 using System.Windows.Input;
 

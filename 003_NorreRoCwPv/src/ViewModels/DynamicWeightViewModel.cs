@@ -1,15 +1,11 @@
 using NorreRo.Core;
-using NorreRo.Core.Events;
 using NorreRo.Core.Models;
-using NorreRo.Core.Models.Layout;
 using NorreRo.CwPv.Calculations;
 using NorreRo.CwPv.Models;
-using NorreRo.CwPv.ViewModels.Printings;
 using NorreRo.CwPv.ViewModels.Tests;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.Utils.LogManager;
 using MiraCal = PRIRONOR.Certificates.Common;
 
 namespace NorreRo.CwPv.ViewModels

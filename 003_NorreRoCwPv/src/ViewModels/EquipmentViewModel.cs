@@ -9,19 +9,14 @@ using System;
 using System.Collections;
 using NorreRo.Core;
 using NorreRo.Core.Common;
-using NorreRo.Core.Events;
 using NorreRo.Core.Models;
-using NorreRo.Core.Models.Layout;
 using NorreRo.CwPv.Calculations;
 using NorreRo.CwPv.Models;
-using NorreRo.CwPv.ViewModels.Printings;
 using FluentValidation;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.Utils.LogManager;
-using Constants = PRIRONOR.Certificates.Common.Utils.Constants;
 
 namespace NorreRo.CwPv.ViewModels
 {

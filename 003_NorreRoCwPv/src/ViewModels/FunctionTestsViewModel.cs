@@ -2,7 +2,6 @@ namespace NorreRo.CwPv.ViewModels
 {
     using Core.Models;
     using Core.ViewModels;
-    using ISFS.WPF.Core.Attributes;
     using Models;
     using System;
     using System.Collections.Generic;

@@ -1,16 +1,11 @@
 namespace NorreRo.CwPv.ViewModels
 {
-    using Extensions;
-    using Microsoft.Practices.ServiceLocation;
-    using ISFS.WPF.Core.Extensions;
+    using CommonServiceLocator;
     using ISFS.WPF.Core.ViewModels;
-    using PRIRONOR.TD.Contracts.Extensions;
-    using PRIRONOR.TD.Contracts.Services;
     using Models;
     using NorreRo.Core.Common;
     using NorreRo.Core.ViewModels;
     using PRIRONOR.Certificates.Common.Utils;
-    using Services;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -8,7 +8,6 @@ using PRIRONOR.Certificates.ALROLIA.Models;
 using PRIRONOR.Certificates.ALROLIA.Models.Eccentricity;
 using PRIRONOR.Certificates.ALROLIA.Models.Platform;
 using PRIRONOR.Certificates.ALROLIA.Models.Specification;
-using PRIRONOR.Certificates.ALROLIA.ViewModels.Tests;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

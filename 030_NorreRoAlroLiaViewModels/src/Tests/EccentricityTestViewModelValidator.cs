@@ -1,6 +1,5 @@
 using FluentValidation;
 using FluentValidation.Results;
-using PRIRONOR.Certificates.Common.Constants;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.ALROLIA.Models;
 using Resources=PRIRONOR.Certificates.Common.Constants.Messages.Resources;

@@ -1,6 +1,5 @@
 using FluentValidation;
 using PRIRONOR.Certificates.Common.Utils;
-using NorreRo.AlroLia.Resources;
 namespace NorreRo.AlroLia.ViewModels.Tests
 {
     public class RepeatabilityTestViewModelValidator : AlroLiaTestValidator<RepeatabilityTestViewModel>

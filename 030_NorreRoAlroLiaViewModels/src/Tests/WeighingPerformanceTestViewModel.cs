@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using FluentValidation;
-using ISFS.WPF.Core.Utils;
 using static PRIRONOR.Certificates.Common.Utils.Extensions;
 using PRIRONOR.Certificates.ALROLIA.Models.Specification;
 using System.Windows.Threading;

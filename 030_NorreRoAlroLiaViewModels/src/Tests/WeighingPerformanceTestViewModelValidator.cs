@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using FluentValidation;
 using NorreRo.Core.Models;
-using NorreRo.AlroLia.Services.Resolver;
 
 
 namespace NorreRo.AlroLia.ViewModels.Tests

@@ -1,6 +1,5 @@
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
-using ISFS.WPF.Core.Helpers;
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
