@@ -77,5 +77,18 @@ namespace AwiccDomain.Tests
             certificate.SetTemperatureRangeExceedsAvailableValue(Difference(2.5m, "Fahrenheit"), new Settings());
             Assert.False(certificate.TemperatureRangeExceedsAvailableValue);
         }
-    }
+    
+        [Fact]
+        public void Advancing_goes_as_found_as_left_final_and_no_further()
+        {
+            var certificate = Create(skipAsFound: false);
+
+            Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsSuccess);
+            Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsSuccess);
+
+            Assert.Equal(CertificateStage.Final, certificate.Stages.Current);
+            Assert.True(certificate.PeekAdvance(CertificateStageTransition.Forward).HasNoValue);
+            Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsFailure);
+        }
+}
 }

@@ -6,6 +6,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Enti
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using NorreRo.Common.Domain.Common.ValueObjects;
 using IAwiccProjectSettings = PRIRONOR.Certificates.Common.Models.IAwiccProjectSettings;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -147,6 +148,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         /// <summary>
         /// Skipping AsFound starts the certificate with the AsLeft tests.
         /// </summary>
+        /// <summary> The stage the certificate would move to, without moving it. </summary>
+        public Maybe<CertificateStage> PeekAdvance(CertificateStageTransition transition) => Stages.Peek(transition);
+
+        /// <summary> Moves the certificate to the next or previous stage; fails past either end. </summary>
+        public Result<Unit, IValidationState> Advance(CertificateStageTransition transition) => Stages.Move(transition);
+
         public Result<Unit, IValidationState> SetSkipAsFound(bool skipAsFound) =>
             Pure(() =>
             {

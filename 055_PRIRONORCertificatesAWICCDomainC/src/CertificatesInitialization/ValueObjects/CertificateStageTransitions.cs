@@ -1,4 +1,6 @@
 using System;
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.Common.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects
@@ -16,6 +18,24 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
 
         public static CertificateStageTransitions Start(bool skipAsFound) =>
             new(skipAsFound ? CertificateStage.AsLeft : CertificateStage.AsFound);
+
+        private static readonly CertificateStage[] Order = { CertificateStage.AsFound, CertificateStage.AsLeft, CertificateStage.Final };
+
+        /// <summary>
+        /// The stage a transition leads to (As Found, As Left, Final in that order), or none past either end.
+        /// </summary>
+        public Maybe<CertificateStage> Peek(CertificateStageTransition transition)
+        {
+            var index = Array.IndexOf(Order, Current);
+            var next = index < 0 ? -1 : index + (transition == CertificateStageTransition.Forward ? 1 : -1);
+            return next >= 0 && next < Order.Length ? Order[next] : Maybe<CertificateStage>.None;
+        }
+
+        internal Result<MediatR.Unit, IValidationState> Move(CertificateStageTransition transition) =>
+            Peek(transition).HasValue
+                ? ValidationStateBuilder.Pure().Tap(() => Current = Peek(transition).Value)
+                : ValidationStateBuilder.Pure().AppendError(
+                    ValidationError.Create(nameof(Current), null, "StageTransitionNotAllowed", Current.Name));
     }
 
     /// <summary>
