@@ -4,7 +4,9 @@ using MediatR;
 using PRIRONOR.Certificates.BTR.Domain.Context.Devices;
 using PRIRONOR.Certificates.BTR.Domain.Context.Devices.Candidates;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
+using PRIRONOR.Certificates.BTR.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.BTR.Domain.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -137,6 +139,20 @@ namespace Btr.Tests
             Assert.Null(tests.AsFound[1].PercentError);
             tests.SetTestConditions(new BasicTestConditionsCandidate { UsePercentError = true });
             Assert.Equal(-0.2m, tests.AsFound[1].PercentError.Value.RoundedValue);
+        }
+
+        [Fact]
+        public void Weights_of_the_most_accurate_classes_make_a_device_use_their_cmv()
+        {
+            var tests = NewTests();
+            bool UseCmv(WeightSetClass weightClass) => _fixture.Container.Resolve<IMediator>().Send(new GetDeviceCmvConfigurationQuery
+            {
+                DeviceId = tests.Id,
+                WeightSets = new[] { new WeightSetDto { WeightSetNumber = "WS-" + weightClass, Class = weightClass } }
+            }).GetAwaiter().GetResult().Value.UseCmv.Value;
+
+            Assert.True(UseCmv(WeightSetClass.E2));
+            Assert.False(UseCmv(WeightSetClass.F1));
         }
     }
 }
