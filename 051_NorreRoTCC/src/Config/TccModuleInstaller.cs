@@ -14,6 +14,7 @@ using NorreRo.TCC.Workflow;
 using NorreRo.CommonUi.Titrators.Config;
 using PRIRONOR.Certificates.TCC.Application.Config;
 using PRIRONOR.Certificates.TCC.Domain.Config;
+using PRIRONOR.Certificates.TCC.Infrastructure;
 using PRIRONOR.Certificates.TCC.Infrastructure.Config;
 using PRIRONOR.Translations;
 using IWizardViewModel = NorreRo.Engine.ViewModels.Wizard.IWizardViewModel;

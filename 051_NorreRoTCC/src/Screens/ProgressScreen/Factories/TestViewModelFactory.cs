@@ -49,11 +49,11 @@ namespace NorreRo.TCC.Screens.ProgressScreen.Factories
             // throws NotImplementedException.
             switch (dto.ComponentType)
             {
-                case ComponentType.Coulometer:
+                case ComponentType.CoulometerBoard:
                     return CreateCoulometerBoardTest(dto);
                 case ComponentType.BuretteDrive:
                     return CreateBuretteDriveTest(dto);
-                case ComponentType.DSensor:
+                case ComponentType.DSens:
                     return CreateDSensTest(dto);
                 default:
                     throw new NotImplementedException();

@@ -24,6 +24,6 @@ namespace NorreRo.TCC.Screens.ProgressScreen.ViewModels
         /// <summary>
         /// Gets the name.
         /// </summary>
-        public override string Name => Cc.Coulometer.GetStringValue();
+        public override string Name => Cc.CoulometerBoard.GetStringValue();
     }
 }

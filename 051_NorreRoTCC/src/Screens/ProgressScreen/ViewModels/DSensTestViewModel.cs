@@ -25,6 +25,6 @@ namespace NorreRo.TCC.Screens.ProgressScreen.ViewModels
         /// <summary>
         /// Gets the name.
         /// </summary>
-        public override string Name => Cc.Dsens.GetStringValue();
+        public override string Name => Cc.DSens.GetStringValue();
     }
 }

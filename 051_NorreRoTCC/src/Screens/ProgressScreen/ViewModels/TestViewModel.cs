@@ -90,7 +90,7 @@ namespace NorreRo.TCC.Screens.ProgressScreen.ViewModels
             // A test in the Undefined state cannot be opened; the command does nothing.
             if (State != TestState.Undefined)
             {
-                var result = await _testWorkflowRunner.ShowTest(TestDto).ConfigureAwait(true);
+                var result = await _testWorkflowRunner.ShowTest(TestDto, CancellationToken.None).ConfigureAwait(true);
                 // The finish command is sent only when the workflow reports Completed; any other
                 // result leaves the test unfinished.
                 if (result == WorkflowResult.Completed)
