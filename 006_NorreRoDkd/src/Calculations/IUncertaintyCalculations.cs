@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using System;
 
 namespace NorreRo.Dkd.Calculations

@@ -9,7 +9,7 @@ namespace NorreRo.Dkd.Models
     using NorreRo.Core.ViewModels;
     using NorreRo.Dkd.Calculations;
     using NorreRo.Dkd.ViewModels;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using System;
     using System.Collections.Generic;
     using System.Linq;

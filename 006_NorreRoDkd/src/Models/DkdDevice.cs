@@ -1,6 +1,7 @@
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using System;
 using System.Linq;
 

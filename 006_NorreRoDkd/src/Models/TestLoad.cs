@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.Common.Annotations;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using FluentValidation;
 using ISFS.WPF.Core.DataModels;
-using ISFS.WPF.Core.Validation;
 using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.Common;
@@ -17,7 +16,6 @@ using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Shared.Infrastructure;
-using PRIRONOR.TD.Contracts.Clients.Counters;
 using PRIRONOR.TD.Contracts.Counters;
 
 namespace NorreRo.Dkd.ViewModels

@@ -2,8 +2,6 @@ using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using VALTEMEX.WPF.Core.Utils;
-using VALTEMEX.WPF.Core.ViewModels;
 
 namespace NorreRo.Dkd.ViewModels
 {

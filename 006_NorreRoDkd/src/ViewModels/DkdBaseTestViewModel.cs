@@ -1,6 +1,4 @@
 using System.Windows.Input;
-using VALTEMEX.WPF.Core.Utils;
-using VALTEMEX.WPF.Core.ViewModels;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Utils;

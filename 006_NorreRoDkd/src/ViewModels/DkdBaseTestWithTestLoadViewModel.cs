@@ -1,4 +1,3 @@
-using VALTEMEX.WPF.Core.Utils;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;

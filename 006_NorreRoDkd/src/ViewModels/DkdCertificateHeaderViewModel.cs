@@ -1,10 +1,8 @@
 using System.Windows;
-using VALTEMEX.WPF.Core.Utils;
 using NorreRo.Core.Resources;
 using NorreRo.Core.ViewModels;
 using NorreRo.Core.Common;
 using NorreRo.Dkd.Models;
-using PRIRONOR.Certificates.Common.Presentation;
 
 namespace NorreRo.Dkd.ViewModels
 {

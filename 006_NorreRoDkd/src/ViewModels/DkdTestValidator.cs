@@ -2,7 +2,6 @@ using FluentValidation;
 using NorreRo.Core.ViewModels;
 using NorreRo.Core.Common;
 using NorreRo.Core.Resources;
-using PRIRONOR.Certificates.Common.Resources;
 using NorreRo.Dkd.Models;
 using System.Resources;
 

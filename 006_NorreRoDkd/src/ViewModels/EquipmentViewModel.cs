@@ -11,7 +11,6 @@ using NorreRo.Core.LookupFiles;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Calculations;
 using NorreRo.Dkd.Models;
-using NorreRo.Dkd.Validators;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;

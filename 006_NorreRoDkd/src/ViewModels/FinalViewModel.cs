@@ -6,20 +6,15 @@ using System.Windows;
 using FluentValidation;
 using NorreRo.Core;
 using NorreRo.Core.Common;
-using NorreRo.Core.DisplayObjects;
 using NorreRo.Core.Extensions;
 using NorreRo.Core.Processes;
 using NorreRo.Core.Utils;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Calculations;
 using NorreRo.Dkd.Models;
-using NorreRo.Dkd.UserControls;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using ISFS.WPF.Core.Validation;
-using ISFS.WPF.Core.Utilities;
-using ISFS.WPF.Core.Windows.Menu;
 
 namespace NorreRo.Dkd.ViewModels
 {

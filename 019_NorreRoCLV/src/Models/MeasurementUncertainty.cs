@@ -1,4 +1,3 @@
-using NorreRo.CLV.Helpers;
 
 namespace NorreRo.CLV.Models
 {

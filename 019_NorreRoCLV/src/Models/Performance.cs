@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using NorreRo.CLV.Helpers;
 
 namespace NorreRo.CLV.Models
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.Utils;
-using NorreRo.CLV.Helpers;
 
 namespace NorreRo.CLV.Models
 {

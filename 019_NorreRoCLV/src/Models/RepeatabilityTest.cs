@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using PRIRONOR.Certificates.Common.Helpers;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using NorreRo.CLV.Helpers;
 
 namespace NorreRo.CLV.Models
 {

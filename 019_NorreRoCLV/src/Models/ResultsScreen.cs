@@ -1,5 +1,4 @@
 using System;
-using NorreRo.CLV.Helpers;
 
 namespace NorreRo.CLV.Models
 {

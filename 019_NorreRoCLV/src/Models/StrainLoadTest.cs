@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.Models;
-using NorreRo.CLV.Helpers;
 
 namespace NorreRo.CLV.Models
 {

@@ -7,7 +7,6 @@ using NorreRo.CLV.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Common;
-using NorreRo.Core.Interfaces;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using PRIRONOR.Certificates.Common.Models;
-using NorreRo.Core.Services;
-using NorreRo.CLV.Helpers;
 using System.Windows;
 
 namespace NorreRo.CLV.ViewModels

@@ -15,7 +15,6 @@ using NorreRo.Core.ViewModels;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Utils.Validation;
 using Extensions = PRIRONOR.Certificates.Common.Utils.Extensions;
 using System.Windows.Data;
 

@@ -10,9 +10,7 @@ using NorreRo.Core.Models;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using NorreRo.Core.ViewModels;
-using ISFS.WPF.Core.Commands;
 using ISFS.WPF.Core.DataModels;
-using NorreRo.CLV.Models.Performance;
 
 
 

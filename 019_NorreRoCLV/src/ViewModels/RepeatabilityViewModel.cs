@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using NorreRo.CLV.Models;
-using NorreRo.CLV.ViewModels.TestPoint;
 using NorreRo.CLV.ViewModels.Tests;
-using NorreRo.CLV.Views;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 // ReSharper disable LoopCanBeConvertedToQuery

@@ -1,5 +1,4 @@
 using FluentValidation;
-using ISFS.WPF.Core.Services;
 using NorreRo.CLV.Models;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;

@@ -4,13 +4,10 @@ using FluentValidation.Results;
 using PRIRONOR.Certificates.Common.Models;
 using NorreRo.Core.Common;
 using PRIRONOR.Certificates.Common;
-using PRIRONOR.Certificates.Common.Controls;
 using PRIRONOR.Certificates.Common.Services;
 using NorreRo.CLV.Common;
 using NorreRo.CLV.Models;
-using NorreRo.CLV.Services;
 using NorreRo.Core.Models;
-using NorreRo.Core.Common.Interfaces;
 
 namespace NorreRo.CLV.ViewModels
 {

@@ -8,18 +8,13 @@ using Castle.MicroKernel.Registration;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
 
-using NorreRo.Acc.Process.Implementations;
 using NorreRo.Acc.ViewModels;
-using NorreRo.Acc.ViewModels.CommonUi;
-using NorreRo.CommonUi.Entities;
 using NorreRo.CommonUi.Installers;
 using NorreRo.CommonUi.Screens.CaptureMethodSwitchDialogs.LmdcOptOutDialog.ViewModel;
 using NorreRo.CommonUi.Services.Screens;
 using NorreRo.Common.Application;
 using NorreRo.Core;
-using NorreRo.Core.EngineServices.Contracts;
 using NorreRo.Core.Processes;
-using NorreRo.Core.Verifier.Contracts;
 
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.ACC.Models.OrphanData;

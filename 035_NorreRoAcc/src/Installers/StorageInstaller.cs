@@ -1,5 +1,4 @@
 using System;
-using NorreRo.Acc.Process.Implementations;
 using MT.CastleWindsor.Extensions;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Infrastructure.Impl;

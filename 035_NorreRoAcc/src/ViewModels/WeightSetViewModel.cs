@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
-using NorreRo.Acc.Common;
 using ISFS.WPF.Core;
 using System.Collections.Specialized;
 using NorreRo.Core.Models;

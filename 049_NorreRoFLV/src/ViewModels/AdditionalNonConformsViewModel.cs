@@ -6,7 +6,6 @@ using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
-using VALTEMEX.WPF.Core.ViewModels;
 
 namespace NorreRo.FLV.ViewModels
 {

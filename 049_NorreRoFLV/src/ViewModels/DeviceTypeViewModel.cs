@@ -1,15 +1,10 @@
 using NorreRo.Core.Common;
 using NorreRo.Core.Extensions;
-using NorreRo.Core.Helpers;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.Utils.Data;
-using PRIRONOR.Certificates.Common.Utils.Extensions;
-using PRIRONOR.Certificates.Common.Utils.Helpers;
 using PRIRONOR.Certificates.FLV.Models;
-using PRIRONOR.Certificates.FLV.Utils.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using ISFS.WPF.Core;
-using ISFS.WPF.Core.Extensions;
 using CommonServiceLocator;
 using NorreRo.Core;
 using NorreRo.Core.Models;
@@ -7,7 +6,6 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.FLV.Common.Models;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.FLV.Specification;
 using System;

@@ -17,6 +17,7 @@ namespace NorreRo.FLV.ViewModels {
 
     using PRIRONOR.Certificates.Common;
     using PRIRONOR.Certificates.Common.Models;
+    using Range = PRIRONOR.Certificates.Common.Models.Range;
     using PRIRONOR.Certificates.Common.Utils;
     using PRIRONOR.Certificates.FLV.Models;
     using PRIRONOR.Certificates.FLV.Specification;

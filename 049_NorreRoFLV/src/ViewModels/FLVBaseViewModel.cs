@@ -4,14 +4,12 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using ISFS.WPF.Core;
-using ISFS.WPF.Core.Converters;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using NorreRo.FLV.Common;
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.FLV.Models;
-using PRIRONOR.Certificates.FLV.Reports;
 using PRIRONOR.Certificates.FLV.Specification;
 
 namespace NorreRo.FLV.ViewModels {

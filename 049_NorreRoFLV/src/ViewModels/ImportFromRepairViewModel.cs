@@ -17,7 +17,7 @@ namespace NorreRo.FLV.ViewModels
 
     using ISFS.WPF.Core;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using NorreRo.FLV.Common;
     using NorreRo.FLV.Services;

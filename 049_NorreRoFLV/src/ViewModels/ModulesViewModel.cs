@@ -5,10 +5,8 @@ using PRIRONOR.Certificates.FLV.Models;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using System.Collections.Generic;
-using NorreRo.Core.ServiceLocator;
 using System.Collections.ObjectModel;
 using System.Linq.Expressions;
-using PRIRONOR.Certificates.Common.Log;
 using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.FLV.ViewModels

@@ -8,7 +8,6 @@ using NorreRo.Core.ViewModels;
 using NorreRo.FLV.Common;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.FLV.Enums;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.FLV.Specification;
 

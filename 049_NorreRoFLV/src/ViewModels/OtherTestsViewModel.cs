@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
 using ISFS.WPF.Core.ViewModels;

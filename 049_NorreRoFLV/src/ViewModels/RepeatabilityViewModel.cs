@@ -2,7 +2,6 @@ using System.Linq;
 using NorreRo.Core;
 using NorreRo.Core.ViewModels;
 using NorreRo.FLV.ViewModels.Tests;
-using PRIRONOR.Certificates.Common.Interfaces;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;

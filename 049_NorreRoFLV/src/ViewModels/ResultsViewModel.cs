@@ -5,7 +5,6 @@ using FluentValidation;
 using ISFS.WPF.Core.DataModels;
 using NorreRo.Core;
 using NorreRo.Core.Common;
-using NorreRo.Core.Common.Utils;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;

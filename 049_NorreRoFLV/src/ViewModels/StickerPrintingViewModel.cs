@@ -14,7 +14,6 @@ using NorreRo.FLV.Graphics;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.Shared.Infrastructure;
-using PRIRONOR.TD.Contracts.Clients.Counters;
 using PRIRONOR.TD.Contracts.Counters;
 using PRIRONOR.TD.Contracts.Printing;
 

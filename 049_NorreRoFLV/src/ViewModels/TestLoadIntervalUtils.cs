@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using System;

@@ -1,7 +1,6 @@
 using NorreRo.Core.Processes;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.Interfaces;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Models;
 using CommonServiceLocator;

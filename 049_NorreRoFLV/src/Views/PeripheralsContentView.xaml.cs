@@ -1,5 +1,4 @@
 using NorreRo.Core.Common;
-using NorreRo.Core.Infrastructure.Models;
 using NorreRo.FLV.ViewModels;
 
 namespace NorreRo.FLV.Views

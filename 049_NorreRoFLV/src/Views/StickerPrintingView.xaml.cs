@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using NorreRo.Core.Common;
-using NorreRo.Core.Infrastructure.Models;
 using NorreRo.FLV.ViewModels;
 
 namespace NorreRo.FLV.Views

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NorreRo.Core.Calculations;
 using NorreRo.Core.Processes;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Calculations;

@@ -4,6 +4,7 @@ using System.Linq;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 

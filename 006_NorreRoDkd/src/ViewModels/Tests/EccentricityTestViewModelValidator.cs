@@ -1,12 +1,8 @@
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using ISFS.Wpf.Core.Mvvm;
-using ISFS.Wpf.Core.Utils;
 using FluentValidation;
 using FluentValidation.Results;
 using NorreRo.Dkd.Models;
-using PRIRONOR.Certificates.Shared.ExtensionMethods.Certificates;
-using PRIRONOR.TD.Contracts.Reporting;
 
 namespace NorreRo.Dkd.ViewModels.Tests
 {

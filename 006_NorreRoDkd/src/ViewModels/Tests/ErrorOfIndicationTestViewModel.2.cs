@@ -1,20 +1,12 @@
 using PRIRONOR.Certificates.Common;
-using PRIRONOR.Certificates.Common.Setup;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Models;
 using NorreRo.Dkd.Models;
-using NorreRo.Dkd.Services;
 using static PRIRONOR.Certificates.Shared.CalibrationSetupDescription;
 using static NorreRo.Dkd.CalibrationTestDescriptions;
-using NorreRo.Dkd.ViewModels.Wizards;
 using System.Windows;
 using MT.CastleWindsor.Extensions;
-using NorreRo.Dkd.Services.Common;
 using NorreRo.Core.ViewModels;
 using NorreRo.Core.Common;
-using NorreRo.Core.ViewModels.Shared;
-using NorreRo.Core.Services;
-using PRIRONOR.TD.Contracts.Common;
 using FluentValidation;
 
 namespace NorreRo.Dkd.ViewModels.Tests

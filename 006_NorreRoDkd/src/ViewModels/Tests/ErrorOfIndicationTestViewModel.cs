@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using NorreRo.Core.Common;
-using NorreRo.Core.Proxy;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Calculations;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
-using PRIRONOR.Certificates.Common.Processes.Configuration;
 using ISFS.WPF.Core;
 using PRIRONOR.Certificates.Common.Utils;
 

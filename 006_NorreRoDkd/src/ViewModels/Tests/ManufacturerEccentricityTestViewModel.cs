@@ -1,8 +1,6 @@
 using PRIRONOR.Certificates.Common.Models;using System;
 using PRIRONOR.Certificates.Common;
-using PRIRONOR.Certificates.Models;
 using System.Windows.Controls;
-using PRIRONOR.Certificates.Common.Models.Entities;
 using NorreRo.Core.ViewModels;
 
 namespace NorreRo.Dkd.ViewModels.Tests

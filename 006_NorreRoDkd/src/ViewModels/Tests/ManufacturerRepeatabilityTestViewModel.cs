@@ -4,7 +4,6 @@ using CommonServiceLocator;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.ViewModels;
-using NorreRo.Dkd.ViewModels.Certificates;
 using NorreRo.Dkd.Models;
 using System.Linq;
 using Extensions = PRIRONOR.Certificates.Common.Utils.Extensions;

@@ -1,5 +1,4 @@
 using FluentValidation;
-using NorreRo.Dkd.ViewModels.Validation;
 
 namespace NorreRo.Dkd.ViewModels.Tests
 {

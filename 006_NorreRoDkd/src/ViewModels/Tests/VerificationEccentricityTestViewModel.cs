@@ -6,10 +6,8 @@ using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Processes;
-using NorreRo.Core.Processes.Models;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Models;
-using NorreRo.Dkd.ViewModels.Validation;
 
 namespace NorreRo.Dkd.ViewModels.Tests
 {

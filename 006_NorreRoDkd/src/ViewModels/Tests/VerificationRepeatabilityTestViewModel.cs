@@ -9,8 +9,6 @@ using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.TD.Contracts;
-using PRIRONOR.TD.Contracts.Models;
-using PRIRONOR.TD.Contracts.Models.TestDefinition;
 using FluentValidation;
 using NorreRo.Core.Common;
 

@@ -1,9 +1,5 @@
 using FluentValidation;
-using NorreRo.Core.ViewModels.Tests;
-using PRIRONOR.Certificates.Common.UIServices;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.ViewModel;
-using NorreRo.Core.IoC;
 
 namespace NorreRo.CLV.ViewModels.Tests
 {

@@ -9,7 +9,6 @@ using NorreRo.CLV.Models;
 using NorreRo.CLV.Common;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
-using NorreRo.Core.Common.WPFExtension;
 using System.Windows.Input;
 
 using PRIRONOR.Certificates.Common.Utils;

@@ -1,5 +1,4 @@
 using FluentValidation;
-using NorreRo.CLV.Converters;
 using NorreRo.CLV.Models;
 using PRIRONOR.Certificates.Common.Utils;
 

@@ -1,21 +1,13 @@
 using System;
 using JetBrains.Annotations;
-using NorreRo.OIML;
-using PRIRONOR.Certificates.ACC.Interfaces;
 using PRIRONOR.Certificates.ACC.Models;
-using PRIRONOR.Certificates.Common.Interface;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Shared.Utils;
 using JetBrains.Annotations;
-using PRIRONOR.Certificates.Common.Interface;
-using PRIRONOR.Certificates.Shared.Utils;
 using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Shared.Utils;
 using PRIRONOR.Certificates.ACC.Models;
-using PRIRONOR.Certificates.ACC.Interfaces;
 using NorreRo.Core.Processes;
 using NorreRo.Core.Processes.Implementations;
 

@@ -1,17 +1,11 @@
 using System;
 using JetBrains.Annotations;
-using NorreRo.OIML;
-using PRIRONOR.Certificates.ACC.Interfaces;
 using PRIRONOR.Certificates.ACC.Models;
-using PRIRONOR.Certificates.Common.Interface;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Shared.Utils;
 using JetBrains.Annotations;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.Interface;
 using PRIRONOR.Certificates.ACC.Models;
-using PRIRONOR.Certificates.ACC.Interfaces;
 using NorreRo.Core.Processes;
 
 namespace NorreRo.Acc.Models.Tolerance

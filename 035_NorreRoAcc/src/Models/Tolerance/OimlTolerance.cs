@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using NorreRo.OIML;
-using PRIRONOR.Certificates.ACC.Interfaces;
 using PRIRONOR.Certificates.ACC.Models;
-using PRIRONOR.Certificates.Common.Interface;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Shared.Utils;
 using NorreRo.Core.LookupFiles;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core.Processes;

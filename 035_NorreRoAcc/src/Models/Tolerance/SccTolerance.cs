@@ -1,8 +1,8 @@
 using System;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Utils;
-using NorreRo.Acc.Calculations;
 using NorreRo.Core.LookupFiles;
 
 namespace NorreRo.Acc.Models.Tolerance

@@ -1,7 +1,7 @@
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.Interfaces;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using ISFS.WPF.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;

@@ -8,8 +8,8 @@ using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using NorreRo.FLV.Common;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.FLV.Loader;
 using PRIRONOR.Certificates.FLV.Models;
 
 

@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using FluentValidation;
 using NorreRo.Core.Common;
-using NorreRo.Core.Common.Localization;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;

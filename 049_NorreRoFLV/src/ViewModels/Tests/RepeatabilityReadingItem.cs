@@ -3,7 +3,6 @@ using NorreRo.FLV.ViewModels.Tests.Repeatability;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
-using PRIRONOR.Certificates.FLV.Models.Results.Range;
 using System;
 using System.Linq.Expressions;
 

@@ -1,10 +1,6 @@
 using System.Linq;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.Units;
-using PRIRONOR.Certificates.FLV.Shared.ViewModels.Tests.EccentricityNonTruck;
 using PRIRONOR.Certificates.Shared.Converters;
-using PRIRONOR.Certificates.Shared.Models;
-using PRIRONOR.Certificates.Shared.Models.TestDevice;
 
 namespace NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck
 {

@@ -1,6 +1,6 @@
 using ISFS.WPF.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Specification;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.FLV.Specification;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rationals;
 using NorreRo.Core.Common;
-using NorreRo.Core.Util;
 using FluentValidation;
 using ISFS.WPF.Core;
 using ISFS.WPF.Core.DataModels;

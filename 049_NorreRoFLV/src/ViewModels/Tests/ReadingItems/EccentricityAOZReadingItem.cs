@@ -2,7 +2,6 @@ using ISFS.WPF.Core.ViewModels;
 using System;
 using PRIRONOR.Certificates.FLV.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.FLV.Models.Mahs;
 using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.FLV.ViewModels.Tests.ReadingItems

@@ -1,7 +1,6 @@
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
-using PRIRONOR.Certificates.FLV.Models.Mahs;
 using System;
 
 namespace NorreRo.FLV.ViewModels.Tests.Repeatability

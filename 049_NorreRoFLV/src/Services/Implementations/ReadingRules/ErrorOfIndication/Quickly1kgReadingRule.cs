@@ -1,4 +1,3 @@
-using NorreRo.FLV.Services.Contracts.ReadingRules;
 using NorreRo.FLV.Services.Implementations.ErrorOfIndication;
 using NorreRo.FLV.ViewModels.Tests;
 using System;

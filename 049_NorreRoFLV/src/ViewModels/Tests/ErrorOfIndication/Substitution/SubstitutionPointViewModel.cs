@@ -7,6 +7,7 @@ using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.FLV.Models;
 

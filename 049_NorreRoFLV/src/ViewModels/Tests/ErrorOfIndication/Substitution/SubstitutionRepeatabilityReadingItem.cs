@@ -7,7 +7,7 @@ using ISFS.WPF.Core.ViewModels;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Rounding;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 
 namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution
 {

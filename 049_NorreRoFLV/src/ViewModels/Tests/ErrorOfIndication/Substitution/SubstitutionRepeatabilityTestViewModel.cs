@@ -1,10 +1,8 @@
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
-using NorreRo.FLV.Views.Tests.ErrorOfIndication.Substitution;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.FLV.Models;
-using PRIRONOR.Certificates.FLV.Utils;
 using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
