@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Schema;
 using ISFS.WPF.Core.DataModels;
-using NorreRo.Core.Toolbox;
 using PRIRONOR.Certificates.Common.Utils;
 using VscModels = PRIRONOR.Certificates.VSC.Models;
 

@@ -2,7 +2,6 @@ using System;
 using NorreRo.Core.ViewModels;
 using NorreRo.Barcode.Model.Test;
 using NorreRo.Barcode.Model;
-using PRIRONOR.Certificates.Common.DataAccess;
 using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Barcode.ViewModel

@@ -9,7 +9,7 @@ using PRIRONOR.Certificates.VSC.Models;
 using PRIRONOR.Certificates.VSC.Models.Eccentricity;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
-using ISFS.WPF.Core.DataModels.ExtensionMethods;
+using PRIRONOR.Certificates.ALROLIA.Models.Platform;
 
 namespace NorreRo.Vsc.ViewModels.Tests
 {

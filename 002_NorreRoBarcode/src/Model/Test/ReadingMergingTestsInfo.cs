@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
-using NorreRo.Barcode.ViewModels.TestPoints;
 
 namespace NorreRo.Barcode.Model.Test
 {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using NorreRo.Barcode.ViewModels.TestPoints;
 
 namespace NorreRo.Barcode.Model.Test
 {

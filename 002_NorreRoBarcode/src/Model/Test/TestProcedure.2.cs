@@ -4,9 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models;
-using NorreRo.Barcode.Models;
-using NorreRo.Barcode.ViewModels;
-using NorreRo.Barcode.ViewModels.TestPoints;
 using Position = NorreRo.Barcode.ViewModels.TestPoints.Position;
 
 namespace NorreRo.Barcode.Model.Test

@@ -4,13 +4,11 @@ using System.Linq;
 using NorreRo.Barcode.Model;
 using NorreRo.Barcode.ViewModel.BarcodeSystemDetails;
 using NorreRo.Core.Common;
-using NorreRo.Core.Common.Base;
 using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using ISFS.WPF.Core;
 using NorreRo.Core.ViewModels;
-using PRIRONOR.Certificates.Common.Tree;
 using PRIRONOR.Certificates.Common;
 
 namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails

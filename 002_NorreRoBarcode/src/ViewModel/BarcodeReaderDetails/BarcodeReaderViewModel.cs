@@ -1,9 +1,7 @@
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using VALTEMEX.WPF.Core.Validators;
 using NorreRo.Barcode.Model;
 using NorreRo.Core.Models;
-using NorreRo.Core.Validators.Providers;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.DataModels;
 using System;

@@ -8,9 +8,7 @@ using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Translations;
 using PRIRONOR.Certificates.Common.Utils;
-using NorreRo.Barcode.ViewModel.HeaderAndFooter;
 
 namespace NorreRo.Barcode.ViewModel.BarcodeSystemDetails
 {

@@ -1,9 +1,7 @@
 using NorreRo.Barcode.Model;
-using NorreRo.Barcode.Services;
 using NorreRo.Barcode.ViewModel;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
-using NorreRo.Core.Services;
 using NorreRo.Core.Utils;
 using PRIRONOR.Certificates.Common.ArmService;
 
@@ -11,7 +9,6 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using FluentValidation;
 using ISFS.WPF.Core;
-using ISFS.WPF.Core.Services;
 using CommonServiceLocator;
 using System;
 using System.Collections.Generic;

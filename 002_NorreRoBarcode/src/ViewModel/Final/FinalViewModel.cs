@@ -1,10 +1,7 @@
 using System;
 using FluentValidation;
-using ISFS.WPF.Core.ApplicationCommon.Commands;
 using NorreRo.Barcode.Model;
 using NorreRo.Core.Common;
-using NorreRo.Core.Common.Sound;
-using NorreRo.Core.Templates;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Reporting;
