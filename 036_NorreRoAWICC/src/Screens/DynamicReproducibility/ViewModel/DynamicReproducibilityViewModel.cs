@@ -11,7 +11,6 @@ using NorreRo.AWICC.Master;
 using NorreRo.AWICC.Master.Interfaces;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.Common.Application;
-using NorreRo.CommonUi.Enum;
 using NorreRo.CommonUi.Services;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.Workflow.Screen;
@@ -28,7 +27,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Que
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.State;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.DDD.Core.Domain.StateManagment;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 using PRIRONOR.Certificates.Shared.Enums;
