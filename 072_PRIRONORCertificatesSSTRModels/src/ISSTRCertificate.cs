@@ -9,6 +9,9 @@ namespace PRIRONOR.Certificates.SSTR.Models
     /// </summary>
     public interface ISSTRCertificate : ICertificate<SSTRCustomer, SSTRDevice, SSTRSpecificationData>
     {
+        /// <summary> Whether the certificate was resumed (the screens keep what it stored). </summary>
+        bool IsResumed { get; set; }
+
         /// <summary>
         /// Typed as the abstract base so any analyzer model's definition can be held here.
         /// </summary>

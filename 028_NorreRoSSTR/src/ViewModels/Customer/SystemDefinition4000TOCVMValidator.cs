@@ -11,7 +11,6 @@ using FluentValidation;
 using ISFS.WPF.Core.DataModels;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.SSTR.Models.Specification;
-using NorreRo.SSTR.WordLinkSvc;
 
 
 namespace NorreRo.SSTR.ViewModels.Customer

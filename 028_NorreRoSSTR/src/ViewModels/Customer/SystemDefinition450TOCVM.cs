@@ -9,11 +9,9 @@ using PRIRONOR.Certificates.SSTR.Models;
 using PRIRONOR.Certificates.SSTR.Models.Factories;
 using System;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.ValueObjects;
 using ISFS.WPF.Core.DataModels;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.SSTR.Models.Specification;
-using NorreRo.SSTR.WordLinkSvc;
 using FluentValidation;
 
 namespace NorreRo.SSTR.ViewModels.Customer

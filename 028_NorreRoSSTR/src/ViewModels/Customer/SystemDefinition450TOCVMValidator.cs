@@ -17,7 +17,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
             RuleFor(x => x.DateOfTest)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_DateOfTest);
+                .WithMessage("RuleReq_DateOfTest");
 
             // A null or empty value fails NotEmpty only, because Length(0, 15) allows zero
             // characters and lets null through. A 16-character serial fails with the max-length
@@ -25,73 +25,73 @@ namespace NorreRo.SSTR.ViewModels.Customer
             RuleFor(x => x.TOCSensorSerialNo)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_TOCSensorSerialNo)
+                .WithMessage("RuleReq_TOCSensorSerialNo")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_TOCSensorSerialNo);
+                .WithMessage("RuleMaxLen_TOCSensorSerialNo");
 
             // Comments are optional and only capped. The 500 limit matches the counter shown in
             // SystemDefinition5000TOCeVM.CommentsLength.
             RuleFor(x => x.Comments)
                 .Length(0, 500)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_Comments);
+                .WithMessage("RuleMaxLen_Comments");
 
             RuleFor(x => x.ControlFirmwareVersion)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_ControlFirmwareVersion)
+                .WithMessage("RuleReq_ControlFirmwareVersion")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_ControlFirmwareVersion);
+                .WithMessage("RuleMaxLen_ControlFirmwareVersion");
 
             RuleFor(x => x.CommFirmwareVersion)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_CommFirmwareVersion)
+                .WithMessage("RuleReq_CommFirmwareVersion")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_CommFirmwareVersion);
+                .WithMessage("RuleMaxLen_CommFirmwareVersion");
 
             RuleFor(x => x.PortableTOCAnalyzerID)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_PortableTOCAnalyzerID)
+                .WithMessage("RuleReq_PortableTOCAnalyzerID")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_PortableTOCAnalyzerID);
+                .WithMessage("RuleMaxLen_PortableTOCAnalyzerID");
 
             RuleFor(x => x.TOCFirmwareVersion)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_TOCFirmwareVersion)
+                .WithMessage("RuleReq_TOCFirmwareVersion")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_TOCFirmwareVersion);
+                .WithMessage("RuleMaxLen_TOCFirmwareVersion");
 
             RuleFor(x => x.TOCHardwareVersion)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_TOCHardwareVersion)
+                .WithMessage("RuleReq_TOCHardwareVersion")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_TOCHardwareVersion);
+                .WithMessage("RuleMaxLen_TOCHardwareVersion");
 
             RuleFor(x => x.DCSFirmwareVersion)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_DCSFirmwareVersion)
+                .WithMessage("RuleReq_DCSFirmwareVersion")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_DCSFirmwareVersion);
+                .WithMessage("RuleMaxLen_DCSFirmwareVersion");
 
             RuleFor(x => x.USBFirmwareVersion)
                 .NotEmpty()
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleReq_USBFirmwareVersion)
+                .WithMessage("RuleReq_USBFirmwareVersion")
                 .Length(0, 15)
                 .When(vm => vm.ParentVM.IsModelValid)
-                .WithMessage(Language.Strings.RuleMaxLen_USBFirmwareVersion);
+                .WithMessage("RuleMaxLen_USBFirmwareVersion");
 
         }
     }

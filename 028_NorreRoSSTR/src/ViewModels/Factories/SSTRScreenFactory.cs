@@ -10,6 +10,7 @@ using NorreRo.SSTR.ViewModels.Solution;
 using NorreRo.SSTR.ViewModels.TOC;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
+using Screen = NorreRo.Core.Screen;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.SSTR.Models;
 using PRIRONOR.Certificates.SSTR.Models.Factories;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using FluentValidation;
 using ISFS.WPF.Core.DataModels;
-using ISFS.WPF.Core.Decorators.Attributes;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using PRIRONOR.Certificates.Common.IoC;

@@ -2,7 +2,6 @@ using System;
 using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.SSTR.LookupFiles;
-using NorreRo.SSTR.ViewModels.Cond;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.SSTR.Models;
@@ -10,7 +9,7 @@ using PRIRONOR.TypeMapping;
 
 namespace NorreRo.SSTR.ViewModels.Solution
 {
-    public class SolutionItemVM : SSTRBaseChildVM<SolutionVM>
+    public partial class SolutionItemVM : SSTRBaseChildVM<SolutionVM>
     {
         /// <summary>
         /// Increment and decrement steps are read from settings on every access, so a change to the

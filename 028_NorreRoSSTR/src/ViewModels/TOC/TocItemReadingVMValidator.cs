@@ -2,7 +2,6 @@ namespace NorreRo.SSTR.ViewModels.TOC
 {
     using FluentValidation;
     using NorreRo.Core.Common;
-    using PRIRONOR.Certificates.Common.Internationalization;
 
     public class TocItemReadingVMValidator : MiraCalBaseValidator<TocItemReadingVM>
     {

@@ -2,7 +2,6 @@ namespace NorreRo.SSTR.ViewModels.TOC
 {
     using FluentValidation;
     using NorreRo.Core.Common;
-    using PRIRONOR.Certificates.Common.Internationalization;
 
     /// <summary>
     /// All three values are checked against the same TOC range setting, and NotEmpty also rejects
