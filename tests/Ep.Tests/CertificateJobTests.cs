@@ -13,6 +13,15 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.EP.Domain;
 using PRIRONOR.Certificates.Shared.Repositories;
+using PRIRONOR.Certificates.EP.Application.Eccentricity.Commands;
+using PRIRONOR.Certificates.EP.Application.Eccentricity.Queries;
+using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
+using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.Certificates.Shared.Application.Eccentricity.Commands;
+using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Candidates;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Types;
 using Xunit;
 
 namespace Ep.Tests
@@ -44,6 +53,29 @@ namespace Ep.Tests
                     : throw new System.NotSupportedException(invocation.Method.Name);
         }
 
+        /// <summary> The host's technician profile: the pharma settings, smallest net weight not editable. </summary>
+        private sealed class Technician : Castle.DynamicProxy.IInterceptor
+        {
+            private sealed class Pharma : PRIRONOR.Certificates.Common.Models.IPharmaProjectSettings
+            {
+                public string FormNumber { get; set; } = "EP-F1";
+                public bool EditableSmallestNetWeight { get; set; }
+            }
+
+            private readonly Pharma _pharma = new Pharma();
+
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation) =>
+                invocation.ReturnValue = invocation.Method.Name == "get_" + nameof(PRIRONOR.Certificates.Common.Processes.ITechnicianInfo.PharmaSettings)
+                    ? _pharma
+                    : throw new System.NotSupportedException(invocation.Method.Name);
+        }
+
+        /// <summary> The screens' texts of a value change reason (the common UI registers them). </summary>
+        private sealed class ReasonNames : PRIRONOR.Certificates.Shared.Services.IValueChangeReasonDescription
+        {
+            public string GetDescription(PRIRONOR.Certificates.Shared.Enums.ValueChangeReason reason) => reason.ToString();
+        }
+
         /// <summary> The running program (the host registers itself as the app). </summary>
         private sealed class App : PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo
         {
@@ -60,6 +92,9 @@ namespace Ep.Tests
                 Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
                 Component.For<PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo>().Instance(new App()),
                 Component.For<PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder>().Instance(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName)),
+                Component.For<PRIRONOR.Certificates.Common.Processes.ITechnicianInfo>().Instance(new Castle.DynamicProxy.ProxyGenerator()
+                    .CreateInterfaceProxyWithoutTarget<PRIRONOR.Certificates.Common.Processes.ITechnicianInfo>(new Technician())),
+                Component.For<PRIRONOR.Certificates.Shared.Services.IValueChangeReasonDescription>().Instance(new ReasonNames()),
                 Component.For<IArmService>().Instance(new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(new DeviceRegistry())));
             Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
@@ -108,10 +143,11 @@ namespace Ep.Tests
 
         /// <summary>
         /// An EP certificate for a 220 g balance: the device, its one range and the customer come from the device
-        /// record; the certificate starts open with both stages.
+        /// record; the as-found tests are chosen, the eccentricity test set up from its setup takes its readings, and
+        /// one reading past the tolerance fails it.
         /// </summary>
         [Fact]
-        public async Task A_new_certificate_takes_the_device_and_customer_from_the_device_record()
+        public async Task A_new_certificate_takes_the_device_record_and_its_eccentricity_test_fails_past_the_tolerance()
         {
             await Succeeds(new CreateCertificateCommand
             {
@@ -126,6 +162,40 @@ namespace Ep.Tests
             Assert.Equal("SO-1", certificate.OrderNumber);
             Assert.Equal(42, certificate.Device.DeviceId);
             Assert.Equal(220m, certificate.Device.Ranges.Single().Capacity.OriginalValue);
+
+            // Eccentricity as found on a round platform: 100 g at five positions, one reading past the tolerance.
+            var testId = TestId.Create(System.Guid.NewGuid(), CertificateStage.AsFound).Value;
+            await _mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteEccentricity = true, ExecuteRepeatability = true,
+                RepeatabilityTests = new[]
+                {
+                    new RepeatabilityTestSetupDto
+                    {
+                        Id = System.Guid.NewGuid(), Source = TestSource.Spec, Title = "R1",
+                        Point = new RepeatabilityTestSetupPointDto { TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null) } }
+                    }
+                },
+                EccentricityTest = new EccentricityTestSetupDto
+                {
+                    Id = testId.Id, Source = TestSource.Spec, Shape = PlatformShape.Round, LoadReceptor = Position.Front,
+                    Point = new EccentricityTestSetupPointDto { TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null) } }
+                }
+            });
+            await _mediator.Send(new SetupEccentricityTestCommand { Stage = CertificateStage.AsFound });
+            var point = await _mediator.Send(new GetEccentricityTestPointQuery { TestId = testId });
+            Assert.Equal(5, point.TestPoint.Readings.Length);
+            var values = new[] { 100.00m, 100.01m, 99.99m, 100.30m, 100.00m };
+            for (var i = 0; i < values.Length; i++)
+            {
+                Assert.True((await _mediator.Send(new SetEccentricityTestReadingCommand<AuditableEccentricityTestReadingCandidate>
+                {
+                    Reading = new AuditableEccentricityTestReadingCandidate { ReadingId = point.TestPoint.Readings[i].ReadingId, Value = RangedNumeric.Create(values[i], null, null, null) }
+                })).IsSuccess);
+            }
+            var results = await _mediator.Send(new GetEccentricityTestResultsQuery { TestId = testId });
+            Assert.Equal(0.30m, results.MaximumDeviation.Value.OriginalValue);
+            Assert.Equal(TestResult.Failed, results.Result);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
             CreateMap<IEccentricityTestSetupPointInfo, EccentricityTestSetupPointDto>()
                 .ForMember(d => d.Readings, o => o.Ignore())
                 .ForMember(d => d.UseTare, o => o.MapFrom(s => s.UseTare))
-                .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.TestLoad));
+                .ForMember(d => d.TestLoad, o => o.MapFrom(s => new TestLoadDto { TestLoad = s.Load }));
 
             // The imported linearity point carries its single reading, which is copied here.
             CreateMap<ILinearityImportedTestSetupPointInfo, LinearityTestSetupPointDto>()
@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
             CreateMap<ILinearityTestSetupPointInfo, LinearityTestSetupPointDto>()
                 .ForMember(d => d.Reading, o => o.Ignore())
                 .ForMember(d => d.Tare, o => o.MapFrom(s => s.Tare))
-                .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.TestLoad));
+                .ForMember(d => d.TestLoad, o => o.MapFrom(s => new TestLoadDto { TestLoad = s.Load }));
 
             // Imported repeatability points keep their readings, and the other fields match the
             // hand-set map.
@@ -83,7 +83,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.SmallestNetWeight, o => o.MapFrom(s => s.SmallestNetWeight))
                 .ForMember(d => d.TareVessel, o => o.MapFrom(s => s.TareVessel))
                 .ForMember(d => d.Tare, o => o.MapFrom(s => s.Tare))
-                .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.TestLoad));
+                .ForMember(d => d.TestLoad, o => o.MapFrom(s => new TestLoadDto { TestLoad = s.Load }));
 
             // Only imported setups know which certificate they came from, so CertificateId is
             // mapped only here and in the other imported setup maps.
@@ -181,7 +181,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.Id, o => o.MapFrom(s => s.Id))
                 .ForMember(d => d.Point, o => o.MapFrom(s => (RepeatabilityTestPointSpec) s.TestPoints.First()))
                 .ForMember(d => d.Title, o => o.MapFrom(s => ((RepeatabilityTestPointSpec)s.TestPoints.First()).Title))
-                .ForMember(d => d.Source, o => o.UseValue(TestSource.Import));
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import));
 
             // Receptor position and shape are taken from the first point, not from the setup spec.
             // The same empty-list and cast exceptions as the repeatability map apply here.
@@ -190,20 +190,20 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.LoadReceptor, o => o.MapFrom(s => ((EccentricityTestPointSpec) s.TestPoints.First()).LoadReceptor.ToPosition()))
                 .ForMember(d => d.Shape, o => o.MapFrom(s => ((EccentricityTestPointSpec) s.TestPoints.First()).Shape.ToShape()))
                 .ForMember(d => d.Point, o => o.MapFrom(s => (EccentricityTestPointSpec) s.TestPoints.First()))
-                .ForMember(d => d.Source, o => o.UseValue(TestSource.Import));
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import));
 
             // All spec points are kept and copied into an array in their enumeration order. An
             // empty TestPoints gives an empty Points array rather than an exception.
             CreateMap<TestSetupSpec, LinearityTestSetupDto>()
                 .ForMember(d => d.Id, o => o.MapFrom(s => s.Id))
-                .ForMember(d => d.Source, o => o.UseValue(TestSource.Import))
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import))
                 .ForMember(d => d.Points, o => o.MapFrom(s => s.TestPoints.ToArray()));
 
             // The first spec point is mapped without a cast, so its runtime type decides which
             // point map AutoMapper applies. An empty TestPoints throws InvalidOperationException.
             CreateMap<TestSetupSpec, SensitivityTestSetupDto>()
                 .ForMember(d => d.Id, o => o.MapFrom(s => s.Id))
-                .ForMember(d => d.Source, o => o.UseValue(TestSource.Import))
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import))
                 .ForMember(d => d.Point, o => o.MapFrom(s => s.TestPoints.First()));
 
             // The spec tare is wrapped into a Numeric, and the load's mapping goes through the
@@ -216,7 +216,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
             // value. Cmv is also exposed alone as a plain Numeric, so both must be built from the
             // same s.Cmv.
             CreateMap<TestLoadSpec, TestLoadDto>()
-                .ForMember(d => d.TestLoad, o => o.MapFrom(s => RangedNumeric.Create(s.Cmv, s.S, s.K, s.Unit)))
+                .ForMember(d => d.TestLoad, o => o.MapFrom(s => RangedNumeric.Create(s.Load, null, null, null, null, false, null)))
                 .ForMember(d => d.Cmv, o => o.MapFrom(s => Numeric.Create(s.Cmv)));
 
             CreateMap<EccentricityTestPointSpec, EccentricityTestSetupPointDto>()
@@ -268,7 +268,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
             // UsedWeights has no counterpart in the spec and is left unset.
             CreateMap<TestLoadSpec, TestLoadDto>()
                 .ForMember(d => d.Cmv, o => o.MapFrom(s => Numeric.Create(s.Cmv)))
-                .ForMember(d => d.TestLoad, o => o.MapFrom(s => RangedNumeric.Create(s.Cmv, s.S, s.K, s.Unit)))
+                .ForMember(d => d.TestLoad, o => o.MapFrom(s => RangedNumeric.Create(s.Load, null, null, null, null, false, null)))
                 .ForMember(d => d.UsedWeights, o => o.Ignore());
         }
     }

@@ -53,9 +53,9 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Commands.Handlers
             }
 
             var setup = testsModel.EccentricityTestSetup;
-            // A stored setup is reused unless it came from a template; a template source or no
+            // A stored setup is reused unless it is manual (no setup of its own); a manual source or no
             // setup at all builds a fresh default test.
-            var eccentricityTest = setup != null && setup.Source != TestSource.Spec
+            var eccentricityTest = setup != null && setup.Source != TestSource.Manual
                 ? await _eccentricityTestFactory.CreateTestFromSetup(setup, stage, cancellationToken).ConfigureAwait(false)
                 : await _eccentricityTestFactory.CreateTest(stage, cancellationToken).ConfigureAwait(false);
 

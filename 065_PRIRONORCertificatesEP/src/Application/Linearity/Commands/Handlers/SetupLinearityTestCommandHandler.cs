@@ -42,9 +42,9 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
             // and readings.
             if (testsModel == null||testsModel.Linearity!=null)return;
             var setup = testsModel.LinearityTestSetup;
-            // A missing setup or one whose source is Default falls back to the factory's default
+            // A missing setup or a manual one (no setup of its own) falls back to the factory's default
             // test; any other source builds from the stored setup.
-            var linearityTest = setup == null||setup.Source==TestSource.Spec
+            var linearityTest = setup == null||setup.Source==TestSource.Manual
                 ? await _linearityTestFactory.CreateLinearityTest(stage, cancellationToken).ConfigureAwait(false)
                 : await _linearityTestFactory.CreateLinearityTestFromSetup(setup, stage, cancellationToken).ConfigureAwait(false);
             await testsModel.SetLinearity(linearityTest,cancellationToken).ConfigureAwait(false);
@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
             // Same rule as linearity: a sensitivity test already present is left as it is.
             if (testsModel == null||testsModel.Sensitivity!=null)return;
             var setup = testsModel.SensitivityTestSetup;
-            var sensitivityTest = setup == null||setup.Source==TestSource.Spec
+            var sensitivityTest = setup == null||setup.Source==TestSource.Manual
                 ? await _linearityTestFactory.CreateSensitivityTest(stage, cancellationToken).ConfigureAwait(false)
                 : await _linearityTestFactory.CreateSensitivityTestFromSetup(setup, stage, cancellationToken).ConfigureAwait(false);
             await testsModel.SetSensitivity(sensitivityTest,cancellationToken).ConfigureAwait(false);

@@ -9,6 +9,16 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup.Impl;
 /// </summary>
 public class EccentricityTestSetupInfo: IEccentricityTestSetupInfo
 {
+    // The setup resolver's CreateEccentricitySetup passes these arguments by name.
+    public EccentricityTestSetupInfo(Guid id, TestSource source, PlatformShape shape, Position loadReceptor, IEccentricityTestSetupPointInfo point)
+    {
+        Id = id;
+        Source = source;
+        Shape = shape;
+        LoadReceptor = loadReceptor;
+        Point = point;
+    }
+
     public Guid Id { get; }
     public TestType Type => TestType.Eccentricity;
     public TestSource Source { get; }
