@@ -9,6 +9,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
         /// <summary>
         /// The error carries only its code, with empty values in the other two arguments.
         /// </summary>
-        public static ValidationError SpecDataNotApplicable() => ValidationError.Create(string.Empty, string.Empty, SpecDataNotApplicableErrorCode);
+        public static ValidationError SpecDataNotApplicable() => ValidationError.Create(string.Empty, string.Empty, SpecDataNotApplicableErrorCode, null);
     }
 }

@@ -23,7 +23,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Servi
             {
                 throw new ArgumentNullException(nameof(sourceMatrix));
             }
-            _deviceRepository.GetDeviceReadModel()
+            _deviceRepository.GetDeviceReadModel(CancellationToken.None)
                 .GetAwaiter()
                 .GetResult()
                 .TryGetValue(out var device);

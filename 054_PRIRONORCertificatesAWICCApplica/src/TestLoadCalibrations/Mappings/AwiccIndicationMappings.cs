@@ -10,6 +10,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Cand
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Services;

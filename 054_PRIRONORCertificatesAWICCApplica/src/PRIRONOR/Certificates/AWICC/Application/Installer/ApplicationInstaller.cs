@@ -11,7 +11,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Events;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Services;
-using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Mappings;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Mappings.Indications;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
