@@ -15,14 +15,20 @@ using NorreRo.Engine.Services.Impl;
 using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Impl.Runtime;
+using NorreRo.Engine.Workflow.Screen;
+using NorreRo.Engine.ViewModels.Wizard;
+using NorreRo.Engine.ViewModels.Wizard.Navigation;
+using PRIRONOR.CastleWindsor.Extensions;
 
 namespace NorreRo.Engine.Installers
 {
     /// <summary>
     /// Registers the engine's module discovery and loading: manifest readers (picked by XML
     /// namespace), the enumerator and resolver of module manifests, the module installer proxy, the
-    /// workflow runtime with its per-workflow state hook, the dialog contexts, and the wizard's navigation hub with the
-    /// navigation commands its modules create.
+    /// workflow runtime with its per-workflow state hook and the file store of workflow states, the
+    /// dialog contexts, the wizard's navigation hub with the navigation commands its modules create,
+    /// and the wizard host with the factories (by name) of steps, headers, footers and screen
+    /// elements that the modules' workflows use.
     /// </summary>
     public class EngineInstaller : IWindsorInstaller
     {
@@ -38,12 +44,21 @@ namespace NorreRo.Engine.Installers
                 Component.For<IModuleInstallerProxy>().ImplementedBy<CastleWindsorModuleInstallerProxy>().LifestyleSingleton(),
                 Component.For<IWorkflowStateHook>().ImplementedBy<WorkflowStateHook>().LifestylePerWorkflow(),
                 Component.For<IWorkflowStateHookResolver>().AsFactory(),
+                Component.For(typeof(IWorkflowStateStorageResolver<>)).ImplementedBy(typeof(FileWorkflowStateStorageResolver<>)).LifestyleTransient(),
                 Component.For<IWorkflowScopeFactory>().ImplementedBy<WorkflowScopeFactory>().LifestyleSingleton(),
                 Component.For<IWorkflowResolver>().ImplementedBy<CastleWindsorBasedWorkflowResolver>().LifestyleSingleton(),
                 Component.For<IWorkflowRuntime>().ImplementedBy<WindsorBasedWorkflowRuntime>().LifestyleTransient(),
                 Component.For<IDialogContextFactory>().ImplementedBy<DialogContextFactory>().LifestyleSingleton(),
                 Component.For<IDialogContextResolver>().AsFactory(),
                 Component.For(typeof(IDialogContext<>)).ImplementedBy(typeof(DialogContext<>)).LifestyleTransient(),
+                Component.For<IWizardModelInteractionBroker>().ImplementedBy<WizardModelInteractionBroker>().LifestyleSingleton(),
+                Component.For<IWizardViewModelFactory>().AsFactory(new ByNameTypedFactoryComponentSelector()),
+                Component.For<IHeaderModelFactory>().AsFactory(new ByNameTypedFactoryComponentSelector()),
+                Component.For<INavigationModelFactory>().AsFactory(new ByNameTypedFactoryComponentSelector()),
+                Component.For<IScreenElementFactory>().AsFactory(new ByNameTypedFactoryComponentSelector()),
+                Component.For<INavigationFooterModel>().ImplementedBy<DefaultNavigationFooterModel>().LifestyleTransient(),
+                Component.For(typeof(IScreenMonitorService<>)).ImplementedBy(typeof(ScreenMonitorService<>)).LifestyleTransient(),
+                Component.For<IScreenMonitorService>().ImplementedBy<ScreenMonitorService>().LifestyleTransient(),
                 Component.For<IWizardNavigationHub>().ImplementedBy<WizardNavigationHub>().LifestyleSingleton(),
                 Component.For<ICommandsFactory>().AsFactory(),
                 Component.For<CancelWorkflowCommand>().LifestyleTransient(),

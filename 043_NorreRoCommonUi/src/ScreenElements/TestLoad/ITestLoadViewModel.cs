@@ -13,7 +13,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad
 {
 	/// <inheritdoc cref="NorreRo.CommonUi.ScreenElements.TestLoad.ITestLoadViewModelBase"/>
 	/// <inheritdoc cref="MT.WPF.MVVM.IValidable{TValue}"/>
-	public interface ITestLoadViewModel<TSetCandidate> : ITestLoadViewModelBase, IValidable<decimal?>, IChangeable<decimal?>
+	public interface ITestLoadViewModel<TSetCandidate> : ITestLoadViewModelBase, IValidable<decimal?>, IChangeable<decimal?>, INotifiable
 		where TSetCandidate : LoadCandidate, new()
 	{
 		Task Initialize<TLoadEvent>(TestPointId pointId,
