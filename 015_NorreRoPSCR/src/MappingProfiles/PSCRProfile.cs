@@ -15,7 +15,6 @@ using PRIRONOR.Certificates.PSCR.Models.TasksCompletedData;
 using VMCustomer = NorreRo.PSCR.ViewModels.Customer;
 using ArmServiceModel = PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.PSCR.Models.Specification;
-using NorreRo.PSCR.LookupFiles.Specification;
 using NorreRo.PSCR.ViewModels.CalibrationData;
 using PRIRONOR.Certificates.PSCR.Models.CalibrationData;
 using NorreRo.PSCR.ViewModels.Final;

@@ -1,9 +1,9 @@
+using FluentValidation;
 using VALTEMEX.WPF.Core.DataModels;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
-using NorreRo.Core.Validations.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Utils;

@@ -13,7 +13,6 @@ using PRIRONOR.Certificates.PSCR.Models;
 using PRIRONOR.Certificates.PSCR.Models.CalibrationData;
 using PRIRONOR.Certificates.PSCR.Models.Specification;
 using PRIRONOR.TypeMapping;
-using PRIRONOR.TypeMapping.Extensions;
 
 namespace NorreRo.PSCR.ViewModels.CalibrationData
 {

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using FluentValidation;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Common.ExtensionMethods;
 using NorreRo.Core.Common;
 
 namespace NorreRo.PSCR.ViewModels.CalibrationData 

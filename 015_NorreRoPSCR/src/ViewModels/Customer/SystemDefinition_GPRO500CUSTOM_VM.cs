@@ -1,3 +1,4 @@
+using FluentValidation;
 using System;
 using System.Collections.Generic;
 using System.Linq;

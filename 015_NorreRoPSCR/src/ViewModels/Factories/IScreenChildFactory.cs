@@ -1,7 +1,6 @@
 using System.Windows;
 using NorreRo.Core.ViewModels;
 using NorreRo.PSCR.LookupFiles;
-using NorreRo.PSCR.Validators;
 using NorreRo.PSCR.ViewModels.CalibrationData;
 using NorreRo.PSCR.ViewModels.Customer;
 using NorreRo.PSCR.ViewModels.SiteQualification;

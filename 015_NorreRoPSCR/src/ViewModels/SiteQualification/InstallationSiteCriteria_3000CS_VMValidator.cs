@@ -1,3 +1,4 @@
+using FluentValidation;
 using NorreRo.Core.Common;
 
 namespace NorreRo.PSCR.ViewModels.SiteQualification

@@ -1,6 +1,5 @@
 using NorreRo.Core.Common;
 using NorreRo.Core.Extensions;
-using NorreRo.Core.Translation;
 
 namespace NorreRo.PSCR.ViewModels.SiteQualification
 {

@@ -1,5 +1,4 @@
 using NorreRo.Core.Common;
-using NorreRo.Core.ViewModels.CalibrationXensation;
 
 namespace NorreRo.PSCR.ViewModels.TasksCompleted
 {
