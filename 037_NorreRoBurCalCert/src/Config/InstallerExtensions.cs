@@ -24,7 +24,6 @@ using NorreRo.Engine.Workflow.Screen;
 using NorreRo.CommonUi.Titrators.Config;
 using NorreRo.Engine.Navigation;
 using NorreRo.Engine.Navigation.Automation;
-using NorreRo.Engine.Navigation.Screen;
 using NorreRo.CommonUi.Titrators.ScreenElements.Devices.Factories;
 using NorreRo.Engine.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Application.Config;
@@ -34,16 +33,10 @@ using NorreRo.BurCalCert.Lars;
 using NorreRo.BurCalCert.Extensions;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Services;
-using MT.DDD.Core.VEC;
 using NorreRo.Common.Domain.Titrators;
-using MT.Finalizers;
-using NorreRo.Engine.Printing;
 using PRIRONOR.Certificates.Shared.Services;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using System;
-using PRIRONOR.Certificates.BurCalCert.Application.ResultChecking;
-using PRIRONOR.Certificates.BurCalCert.Domain.ResultChecking;
-using PRIRONOR.Certificates.BurCalCert.Infrastructure.ResultChecking;
 
 namespace NorreRo.BurCalCert.Config
 {

@@ -1,5 +1,4 @@
 using PRIRONOR.Translations;
-using PRIRONOR.Translations.Attributes;
 using NorreRo.Engine.Translations;
 
 namespace NorreRo.BurCalCert.Master

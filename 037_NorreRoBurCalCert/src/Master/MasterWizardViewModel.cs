@@ -3,15 +3,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using PRIRONOR.Translations;
-using PRIRONOR.Translations.Communication;
-using NorreRo.CommonUi.Titrators.Workflow.Navigation.Actions;
 using NorreRo.CommonUi.Titrators.ScreenElements.Master.ViewModels;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.Translations.Attributes;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.Engine.ViewModels.InteractionBroker;
 

@@ -28,6 +28,7 @@ namespace NorreRo.BurCalCert.Workflow
         private readonly ITypeMapper<Device, DeviceDto> _typeMapper;
         private readonly IWorkflowRuntime _workflowRuntime;
         private readonly ICertificateIdFactory _certificateIdFactory;
+        private readonly PRIRONOR.Certificates.DDD.Core.Application.Base.IRequestCourier _courier;
 
         #endregion
 
@@ -36,8 +37,10 @@ namespace NorreRo.BurCalCert.Workflow
         public BurCalCertWorkflowFactory(
             IWorkflowRuntime workflowRuntime,
             ICertificateIdFactory certificateIdFactory,
-            ITypeMapper<Device, DeviceDto> typeMapper)
+            ITypeMapper<Device, DeviceDto> typeMapper,
+            PRIRONOR.Certificates.DDD.Core.Application.Base.IRequestCourier courier)
         {
+            _courier = courier.ThrowIfNull(nameof(courier));
             _typeMapper = typeMapper.ThrowIfNull(nameof(typeMapper));
             _workflowRuntime = workflowRuntime.ThrowIfNull(nameof(workflowRuntime));
             _certificateIdFactory = certificateIdFactory.ThrowIfNull(nameof(certificateIdFactory));
@@ -102,6 +105,24 @@ namespace NorreRo.BurCalCert.Workflow
             return Task.FromResult(new BurCalCertWorkflowState(request.CertificateId,
                 _typeMapper.Map(request.ArmDevice))
                 { IsResumed = true });
+        }
+
+        /// <summary>
+        /// Loads the stored certificate, then resumes the default workflow; a failure is logged and ends in
+        /// ResumeCertificateException.
+        /// </summary>
+        protected override async Task ResumeWorkflow(BurCalCertWorkflowState state, ResumeCertificateRequest request, CancellationToken cancellationToken)
+        {
+            request.ThrowIfNull(nameof(request));
+            var resumed = await _courier.Send(new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.ResumeCertificateCommand(
+                request.ArmDevice.Id, request.CertificateId, request.CertificatePath, request.CertificateCode), cancellationToken).ConfigureAwait(true);
+            if (resumed.IsFailure)
+            {
+                Logger.Error($"Could not resume {request.CertificateId}");
+                throw new NorreRo.BurCalCert.Exceptions.ResumeCertificateException();
+            }
+
+            await _workflowRuntime.ResumeWorkflow(state, "DEFAULT-WORKFLOW", cancellationToken).ConfigureAwait(true);
         }
 
         #endregion Methods

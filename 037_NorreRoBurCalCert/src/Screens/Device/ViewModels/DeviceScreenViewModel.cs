@@ -20,6 +20,7 @@ using PRIRONOR.WPF.MVVM;
 using Castle.Core.Logging;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.CommonUi.Titrators.ScreenElements.Devices;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace NorreRo.BurCalCert.Screens.Device.ViewModels
 {

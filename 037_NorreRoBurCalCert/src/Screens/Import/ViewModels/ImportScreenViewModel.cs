@@ -20,6 +20,7 @@ using NorreRo.CommonUi.ScreenElements.ImportCertificate.Factories;
 using PRIRONOR.Certificates.Shared.Types;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 namespace NorreRo.BurCalCert.Screens.Import.ViewModels
 {
