@@ -10,6 +10,8 @@ using Castle.Windsor;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Queries.GetCorrectionFactorTypes;
+using NorreRo.Common.Domain.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AdvanceCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
@@ -32,7 +34,9 @@ namespace AwiccApplication.Tests
             private readonly InitialCertificate _certificate;
             public StoredCertificate(InitialCertificate certificate) => _certificate = certificate;
             public void Intercept(IInvocation invocation) =>
-                invocation.ReturnValue = Task.FromResult(Result.Success<InitialCertificate, IValidationState>(_certificate));
+                invocation.ReturnValue = invocation.Method.Name == nameof(ICertificateRepository.AddOrUpdateAsync)
+                    ? Task.FromResult(Result.Success<Unit, IValidationState>(Unit.Value))
+                    : Task.FromResult(Result.Success<InitialCertificate, IValidationState>(_certificate));
         }
 
         /// <summary> Project settings left at their defaults. </summary>
@@ -42,9 +46,8 @@ namespace AwiccApplication.Tests
                 invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
-        private static IReadOnlyCollection<string> CorrectionFactorTypesOf(string automaticWeighingType)
-        {
-            var certificate = InitialCertificate.Create(new CertificateCandidate
+        private static InitialCertificate NewCertificate(string automaticWeighingType) =>
+            InitialCertificate.Create(new CertificateCandidate
             {
                 CertificateId = "C-1",
                 CertificateCode = "AWICC",
@@ -55,21 +58,36 @@ namespace AwiccApplication.Tests
                 }
             }, null, new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IAwiccProjectSettings>(new DefaultSettings())).Value;
 
-            using var container = new WindsorContainer();
+        private static IMediator MediatorOver(InitialCertificate certificate)
+        {
+            var container = new WindsorContainer();
             container.AddFacility<TypedFactoryFacility>();
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
             container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Install(new MediatRInstaller(), new ApplicationInstaller());
+            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
             container.Register(Component.For<ICertificateRepository>().Instance(
                 new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ICertificateRepository>(new StoredCertificate(certificate))));
 
-            return container.Resolve<IMediator>().Send(new GetCorrectionFactorTypesQuery(), CancellationToken.None).GetAwaiter().GetResult();
+            return container.Resolve<IMediator>();
         }
 
         [Fact]
         public void A_checkweighers_correction_factors_are_global_and_per_package()
         {
-            Assert.Equal(new[] { "Global", "Package" }, CorrectionFactorTypesOf("Checkweigher"));
+            var types = MediatorOver(NewCertificate("Checkweigher")).Send(new GetCorrectionFactorTypesQuery()).GetAwaiter().GetResult();
+
+            Assert.Equal(new[] { "Global", "Package" }, types);
+        }
+
+        [Fact]
+        public void Advancing_a_new_certificate_moves_it_to_as_left()
+        {
+            var certificate = NewCertificate("Catchweigher");
+
+            var result = MediatorOver(certificate).Send(new AdvanceCertificateCommand(Forward: true)).GetAwaiter().GetResult();
+
+            Assert.True(result.IsSuccess);
+            Assert.Equal(CertificateStage.AsLeft, certificate.Stages.Current);
         }
     }
 }

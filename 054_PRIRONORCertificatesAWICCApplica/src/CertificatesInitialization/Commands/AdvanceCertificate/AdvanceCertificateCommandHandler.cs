@@ -5,6 +5,7 @@ using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using System;
+using NorreRo.Common.Domain.Extensions;
 using System.Threading;
 using System.Threading.Tasks;
 using IValidationState = PRIRONOR.Certificates.DDD.Core.Domain.Validation.IValidationState;
@@ -48,7 +49,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
 				{
 					return cert.Advance(request.Forward ? CertificateStageTransition.Forward : CertificateStageTransition.Back);
 				})
-				.Check(cert => _certificatesRepository.AddOrUpdateAsync(cert, cancellationToken, asDraft: true))
+				.Check(cert => _certificatesRepository.AddOrUpdateAsync(cert, cancellationToken, updateStorage: false))
 				.Tap(c => c.DomainEvents.ForEach(a =>
 				{
 					_domainEventDispatcher.Dispatch(a);
