@@ -185,6 +185,9 @@ namespace Ep.Tests
             await _mediator.Send(new SetupEccentricityTestCommand { Stage = CertificateStage.AsFound });
             var point = await _mediator.Send(new GetEccentricityTestPointQuery { TestId = testId });
             Assert.Equal(5, point.TestPoint.Readings.Length);
+            // The common test-load query (038) as the screens send it, answered by EP's handler: the set-up load.
+            var load = await _mediator.Send(new NorreRo.Common.Application.TestLoad.Queries.GetEccentricityTestLoadQuery(point.TestPoint.PointId));
+            Assert.Equal(100m, load.Value.TestLoad.TestLoad.OriginalValue);
             var values = new[] { 100.00m, 100.01m, 99.99m, 100.30m, 100.00m };
             for (var i = 0; i < values.Length; i++)
             {
