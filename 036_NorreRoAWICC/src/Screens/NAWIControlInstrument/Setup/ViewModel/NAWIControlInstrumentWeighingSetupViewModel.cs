@@ -19,7 +19,7 @@ using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.AWICC.Master;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using InstrumentTypeValue = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.InstrumentType;
+using InstrumentTypeValue = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.InstrumentType;
 
 namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
 {
