@@ -65,11 +65,11 @@ namespace NorreRo.AWICC.Master.ViewModel
 
         public IHeaderModel HeaderModel => this.Header.Value;
 
-        public ViewModelProperty<IHeaderModel> Header { get; } = new ViewModelProperty<IHeaderModel>(ViewModelPropertyOptions.Observable);
+        public ViewModelProperty<IHeaderModel> Header { get; } = new ViewModelProperty<IHeaderModel>(ViewModelPropertyOptions.None);
 
         public IHeaderModel DefaultHeaderModel { get; }
 
-        public ViewModelProperty<object> FooterModel { get; } = new ViewModelProperty<object>(ViewModelPropertyOptions.Observable);
+        public ViewModelProperty<object> FooterModel { get; } = new ViewModelProperty<object>(ViewModelPropertyOptions.None);
 
         public ILanguageManager LanguageManager { get; }
 
@@ -88,7 +88,7 @@ namespace NorreRo.AWICC.Master.ViewModel
             }
         }
 
-        public ViewModelProperty<INavigationFooterModel> NavigationModel { get; } = new ViewModelProperty<INavigationFooterModel>(ViewModelPropertyOptions.Observable);
+        public ViewModelProperty<INavigationFooterModel> NavigationModel { get; } = new ViewModelProperty<INavigationFooterModel>(ViewModelPropertyOptions.None);
 
         public IViewInteractionBroker ViewInteractionBroker { get; set; } = new ViewInteractionBroker();
 

@@ -75,9 +75,9 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
             _translations = translations ?? throw new ArgumentNullException(nameof(translations));
             _masterTranslations = masterTranslations ?? throw new ArgumentNullException(nameof(masterTranslations));
 
-            RangeCount = new ViewModelPropertyEx<int?>(nameof(RangeCount), translations, ViewModelPropertyOptions.IsMandatory);
-            InstrumentType = new ViewModelPropertyEx<ChangeableOptionItem<string>>(nameof(InstrumentType), translations, ViewModelPropertyOptions.IsMandatory);
-            UnitOfMeasure = new ViewModelPropertyEx<ChangeableOptionItem<string>>(nameof(UnitOfMeasure), translations, ViewModelPropertyOptions.IsMandatory);
+            RangeCount = new ViewModelPropertyEx<int?>(nameof(RangeCount), translations, ViewModelPropertyOptions.Default);
+            InstrumentType = new ViewModelPropertyEx<ChangeableOptionItem<string>>(nameof(InstrumentType), translations, ViewModelPropertyOptions.Default);
+            UnitOfMeasure = new ViewModelPropertyEx<ChangeableOptionItem<string>>(nameof(UnitOfMeasure), translations, ViewModelPropertyOptions.Default);
         }
 
         /// <summary>
