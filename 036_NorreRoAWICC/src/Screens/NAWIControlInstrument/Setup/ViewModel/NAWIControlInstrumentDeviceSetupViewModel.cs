@@ -82,22 +82,22 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
             // Each property is keyed by its own name so it can find its caption and the validation
             // messages addressed to it.
             SerialNumber =
-                new ViewModelPropertyEx<string>(nameof(SerialNumber), translations, ViewModelPropertyOptions.Validation);
+                new ViewModelPropertyEx<string>(nameof(SerialNumber), translations, ViewModelPropertyOptions.Default);
 
             Manufacturer =
-                new ViewModelPropertyEx<string>(nameof(Manufacturer), translations, ViewModelPropertyOptions.Validation);
+                new ViewModelPropertyEx<string>(nameof(Manufacturer), translations, ViewModelPropertyOptions.Default);
 
             TerminalModel = new ViewModelPropertyEx<string>(nameof(TerminalModel), translations,
-                ViewModelPropertyOptions.Validation);
+                ViewModelPropertyOptions.Default);
 
             TerminalManufacturer = new ViewModelPropertyEx<string>(nameof(TerminalManufacturer), translations,
-                ViewModelPropertyOptions.Validation);
+                ViewModelPropertyOptions.Default);
 
-            Model = new ViewModelPropertyEx<string>(nameof(Model), translations, ViewModelPropertyOptions.Validation);
+            Model = new ViewModelPropertyEx<string>(nameof(Model), translations, ViewModelPropertyOptions.Default);
 
             // Nullable because a device may have no recorded calibration date.
             LastCalibrationDate = new ViewModelPropertyEx<DateTime?>(nameof(LastCalibrationDate), translations,
-                ViewModelPropertyOptions.Validation);
+                ViewModelPropertyOptions.Default);
         }
 
         /// <summary>

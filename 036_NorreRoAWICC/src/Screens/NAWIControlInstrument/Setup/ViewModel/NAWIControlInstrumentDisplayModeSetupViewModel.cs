@@ -61,14 +61,14 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
             _requestCourier = courier ?? throw new ArgumentNullException(nameof(courier));
 
             DisplayMode = new ViewModelPropertyEx<DeviceDisplayMode>(nameof(DisplayMode), translations,
-                ViewModelPropertyOptions.Validation);
+                ViewModelPropertyOptions.Default);
 
             HighResolutionByRange = new ViewModelPropertyEx<bool>(nameof(HighResolutionByRange), translations,
-                ViewModelPropertyOptions.Validation);
+                ViewModelPropertyOptions.Default);
 
             HighResolution =
                 new NumericViewModelPropertyEx<decimal>(nameof(HighResolution), translations,
-                    ViewModelPropertyOptions.Validation);
+                    ViewModelPropertyOptions.Default);
         }
 
         /// <summary>

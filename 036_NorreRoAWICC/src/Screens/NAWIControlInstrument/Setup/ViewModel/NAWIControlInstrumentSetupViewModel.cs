@@ -17,6 +17,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.AddOrUp
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.ConfirmNAWISetupChange;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.GetSpecData;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
