@@ -111,6 +111,11 @@ namespace PRIRONOR.WPF.MVVM
 
         Changed = AfterChange,
 
-        RaiseEvents = All
+        RaiseEvents = All,
+
+        /// <summary>
+        /// The event whose handlers may cancel the change (BeforeChangeEventArgs.CancelChange).
+        /// </summary>
+        Cancel = BeforeChange
     }
 }

@@ -40,5 +40,28 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         Untracked = None,
 
         DoNotTrack = None,
+
+        /// <summary>
+        /// Names of another version for the states every property starts in: enabled and shown, its
+        /// Value raised again whenever its validation messages change, and nothing notified for an
+        /// equal value.
+        /// </summary>
+        Enabled = Default,
+
+        Visible = Default,
+
+        VALIDATION_MESSAGE_CHANGED_EVENT = Default,
+
+        SuppressNotification = Default,
+
+        /// <summary>
+        /// Names of another version for a property the program fills (a shown value, a busy flag, a
+        /// shell's header or navigation slot): it is never dirty, so its changes are not tracked.
+        /// </summary>
+        ReadOnly = None,
+
+        CleanValue = None,
+
+        InitiallyCanceled = None,
     }
 }
