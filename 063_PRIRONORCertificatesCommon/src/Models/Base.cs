@@ -494,7 +494,13 @@ public enum IndicationResult
 		Mandatory = 0x400,
 		/// <summary>USP: the screens of a less-than-full (single) calibration, and of a full one.</summary>
 		LCA = 0x800,
-		FULL = 0x1000
+		FULL = 0x1000,
+		/// <summary>SSTR: the acceptance (final) pass, and the setup pass of the system's one-plus-one-equals-two checks.</summary>
+		Acceptance = 0x2000,
+		OnePlusOneTwo = 0x4000,
+		/// <summary>PSCR: the report's setup pass, and its single (final) option.</summary>
+		PSCR = 0x8000,
+		Option1 = 0x10000
 	}
 
 	public enum RangeOption
@@ -537,7 +543,9 @@ public enum IndicationResult
 		FULL = 5,
 		LESS_THAN_FULL = 6,
 		/// <summary>The calibration pass chosen on a decision screen (after the tests as found).</summary>
-		Calibration = 7
+		Calibration = 7,
+		/// <summary>PSCR: the report's single option (performed as a whole).</summary>
+		Option1 = 8
 	}
 
 	/// <summary>
