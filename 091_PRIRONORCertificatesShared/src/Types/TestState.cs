@@ -15,6 +15,9 @@ namespace PRIRONOR.Certificates.Shared.Types
         OutOfPlan,
         Passed,
         PassedAfterFailures,
+        // The state of a test whose state is not known (the TCC progress screen opens no such
+        // test).
+        Undefined,
         // The names the titrator modules give the same states.
         Free = Open,
         Completed = Finished,

@@ -11,6 +11,11 @@ namespace PRIRONOR.Certificates.Shared.Domain.Device
         /// <summary>
         /// Shows whole numbers in steps of the device's own integer resolution.
         /// </summary>
-        Integer
+        Integer,
+
+        /// <summary>
+        /// The mode a device's configuration names is not one of the above.
+        /// </summary>
+        Unknown
     }
 }

@@ -79,6 +79,14 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain.Validation
         }
 
         /// <summary>
+        /// Critical severity with no attempted value (the same as Error).
+        /// </summary>
+        public static ValidationError Create(string propertyName, string errorMessage, string errorCode)
+        {
+            return Error(propertyName, errorMessage, errorCode);
+        }
+
+        /// <summary>
         /// Critical severity with no attempted value, so equality rests on property name and code
         /// alone.
         /// </summary>
