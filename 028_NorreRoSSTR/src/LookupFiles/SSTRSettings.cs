@@ -112,6 +112,15 @@ namespace NorreRo.SSTR.LookupFiles
         }
 
         /// <summary>
+        /// The range a screen's entered values must fall in: the minimum and maximum of the
+        /// screen's format setting (throws KeyNotFoundException like GetFormatting).
+        /// </summary>
+        public static FormatSetting GetFormatRange(SettingName settingName)
+        {
+            return GetFormatting(settingName, SettingType.Screen);
+        }
+
+        /// <summary>
         /// Throws KeyNotFoundException when no enabled ReadingSetting matches; Readings itself may
         /// still be null if the element is absent.
         /// </summary>

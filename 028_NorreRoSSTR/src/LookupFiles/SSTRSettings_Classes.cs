@@ -87,6 +87,9 @@ namespace NorreRo.SSTR.LookupFiles
         /// </summary>
         public decimal Incrementation { get; set; }
         public decimal Decrementation { get; set; }
+        /// <summary>The smallest and largest value the screen accepts.</summary>
+        public decimal MinimumValue { get; set; }
+        public decimal MaximumValue { get; set; }
 
         [DebuggerHidden]
         protected string DebuggerDisplay => base.DebuggerDisplay + $"{nameof(Incrementation)}: {Incrementation}; {nameof(Decrementation)}: {Decrementation};";

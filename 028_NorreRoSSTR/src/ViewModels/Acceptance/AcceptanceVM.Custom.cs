@@ -123,7 +123,7 @@ namespace NorreRo.SSTR.ViewModels.Acceptance
 
                 // Takes the average of the first measurement whose material matches ReagentWater
                 // by name, ignoring case; yields null when none matches.
-                return measurements.Measurements?.OfType<TOCMeasurementItem>().FirstOrDefault(m => string.Equals(m.Material, BlankMaterial.ReagentWater.ToString(), StringComparison.InvariantCultureIgnoreCase))?.AverageValue.ActualValue;
+                return measurements.Measurements?.OfType<TOCMeasurementItem>().FirstOrDefault(m => string.Equals(m.Material, "ReagentWater", StringComparison.InvariantCultureIgnoreCase))?.AverageValue.ActualValue;
             }
         }
 

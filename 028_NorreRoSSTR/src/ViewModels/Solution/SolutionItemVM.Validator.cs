@@ -10,14 +10,14 @@ namespace NorreRo.SSTR.ViewModels.Solution
     {
         public SolutionItemVMValidator()
         {
-            this.RuleFor(x => x.UseByDate).NotEmpty().WithMessage(ResourceForVms.GetString("RuleReq_UseByDate"));
+            this.RuleFor(x => x.UseByDate).NotEmpty().WithMessage("RuleReq_UseByDate");
             // Lot number is required and may have at most 15 characters.
-            this.RuleFor(x => x.LotNo).NotEmpty().WithMessage(ResourceForVms.GetString("RuleReq_LotNo"))
-                .Length(0, 15).WithMessage(ResourceForVms.GetString("RuleMaxLen_LotNo"));
+            this.RuleFor(x => x.LotNo).NotEmpty().WithMessage("RuleReq_LotNo")
+                .Length(0, 15).WithMessage("RuleMaxLen_LotNo");
             // NotEmpty rejects null and also zero. The range check passes null to NotEmpty and
             // allows -9999.9999 to 9999.9999 inclusive.
-            this.RuleFor(x => x.ConcentrationValue).NotEmpty().WithMessage(ResourceForVms.GetString("RuleReq_Concentration"))
-                .Must((vm, x) => x.HasValue ? x >= -9999.9999M && x <= 9999.9999M : true).WithMessage(ResourceForVms.GetString("RuleRange_Concentration"));
+            this.RuleFor(x => x.ConcentrationValue).NotEmpty().WithMessage("RuleReq_Concentration")
+                .Must((vm, x) => x.HasValue ? x >= -9999.9999M && x <= 9999.9999M : true).WithMessage("RuleRange_Concentration");
         }
     }
 }

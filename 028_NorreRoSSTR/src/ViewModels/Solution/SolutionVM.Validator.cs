@@ -9,7 +9,7 @@ namespace NorreRo.SSTR.ViewModels.Solution
         public SolutionVMValidator()
         {
             // Null comments pass. Keep 500 in step with the counter in CommentsLength.
-            RuleFor(x => x.Comments).Length(0, 500).WithMessage(ResourceForVms.GetString("RuleMaxLen_Comments"));
+            RuleFor(x => x.Comments).Length(0, 500).WithMessage("RuleMaxLen_Comments");
         }
     }
 }

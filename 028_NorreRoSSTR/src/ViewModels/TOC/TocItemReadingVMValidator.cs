@@ -10,9 +10,9 @@ namespace NorreRo.SSTR.ViewModels.TOC
             // NotEmpty rejects null and also zero, so a reading of 0 fails as required before any
             // range check.
             RuleFor(x => x.ReadingValue)
-                .NotEmpty().WithMessage(I18NResources.Security_RequiredField).WithName("RuleReq_Reading")
+                .NotEmpty().WithMessage("Security_RequiredField").WithName("RuleReq_Reading")
                 .Must((vm, x) => x != null && x >= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue && x <= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue)
-                    .WithMessage(I18NResources.RuleRange_Reading.Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_Reading");
+                    .WithMessage("RuleRange_Reading".Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_Reading");
         }
     }
 }

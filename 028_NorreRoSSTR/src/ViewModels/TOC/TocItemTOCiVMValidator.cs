@@ -12,19 +12,19 @@ namespace NorreRo.SSTR.ViewModels.TOC
         public TocItemTOCiVMValidator()
         {
             RuleFor(x => x.TOCValue)
-                .NotEmpty().WithMessage(I18NResources.Security_RequiredField).WithName("RuleReq_TOC")
+                .NotEmpty().WithMessage("Security_RequiredField").WithName("RuleReq_TOC")
                 .Must((vm, x) => x != null && x >= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue && x <= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue)
-                    .WithMessage(I18NResources.RuleRange_TOC.Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_TOC");
+                    .WithMessage("RuleRange_TOC".Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_TOC");
 
             RuleFor(x => x.CompensatedConductivityValue)
-                .NotEmpty().WithMessage(I18NResources.Security_RequiredField).WithName("RuleReq_CompensatedConductivity")
+                .NotEmpty().WithMessage("Security_RequiredField").WithName("RuleReq_CompensatedConductivity")
                 .Must((vm, x) => x != null && x >= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue && x <= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue)
-                    .WithMessage(I18NResources.RuleRange_TOC.Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_CompensatedConductivity");
+                    .WithMessage("RuleRange_TOC".Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_CompensatedConductivity");
 
             RuleFor(x => x.TemperatureValue)
-                .NotEmpty().WithMessage(I18NResources.Security_RequiredField).WithName("RuleReq_Temperature")
+                .NotEmpty().WithMessage("Security_RequiredField").WithName("RuleReq_Temperature")
                 .Must((vm, x) => x != null && x >= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue && x <= SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue)
-                    .WithMessage(I18NResources.RuleRange_TempTOC.Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_Temperature");
+                    .WithMessage("RuleRange_TempTOC".Replace("@@@@", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MaximumValue.ToString()).Replace("####", SSTR.LookupFiles.SSTRSettings.GetFormatRange(SSTR.LookupFiles.SettingName.TOC).MinimumValue.ToString())).WithName("RuleRange_Temperature");
         }
     }
 }
