@@ -37,6 +37,15 @@ namespace NorreRo.Engine.Workflow
         Process = None,
         Next = None,
         Back = MoveBack,
+
+        /// <summary>
+        /// Names of another version for a step's sets: a step that is only looked at moves back and
+        /// cancels (the default); a step where data is entered may also be suspended and resumed;
+        /// the last step may finish.
+        /// </summary>
+        View = MoveBack | Cancel,
+        Edit = View | Suspend,
+        ViewAndFinish = View | Finish,
     }
 
     public enum WorkflowRunMode

@@ -1,4 +1,7 @@
+using System.Linq;
 using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.Shared.Enums;
 using NorreRo.CommonUi.Screens.CancelTestDialog;
 using NorreRo.CommonUi.Screens.CancelTestDialog.ViewModel;
 using NorreRo.Common.Domain.Titrators.Extensions;
@@ -54,6 +57,29 @@ namespace NorreRo.CommonUi.Titrators.Workflow.Restart
             }
 
             return true;
+        }
+
+        public async Task<Result<bool>> AskAndRestart(ValueChangeReason reason)
+        {
+            RestartTestDialogViewModel restartVm = null;
+            try
+            {
+                restartVm = _cancelTestDialogFactory.CreateRestartDialog(true);
+                restartVm.SelectedReason = restartVm.Reasons.FirstOrDefault(r => r.Value == reason);
+                if (!_visualizationService.ShowModalWorkspace(restartVm))
+                {
+                    return Result.Failure<bool>("The restart was declined.");
+                }
+
+                await _wizardNavigationHub.RestartWorkflow(restartVm.SelectedReason?.Value)
+                    .ConfigureAwait(true);
+            }
+            finally
+            {
+                _cancelTestDialogFactory.Release(restartVm);
+            }
+
+            return Result.Success(true);
         }
     }
 }
