@@ -500,7 +500,12 @@ public enum IndicationResult
 		OnePlusOneTwo = 0x4000,
 		/// <summary>PSCR: the report's setup pass, and its single (final) option.</summary>
 		PSCR = 0x8000,
-		Option1 = 0x10000
+		Option1 = 0x10000,
+		/// <summary>VSC: a run with eccentricity or error of indication (a calibration), else a verification.</summary>
+		Calibration = 0x20000,
+		Verification = 0x40000,
+		/// <summary>VSC: tests start empty, without the specification's loads.</summary>
+		StartFresh = 0x80000
 	}
 
 	public enum RangeOption
@@ -508,7 +513,10 @@ public enum IndicationResult
 		FinestRange,
 		CoarsestRange,
 		/// <summary>No range asked for: range look-ups fall back to the finest.</summary>
-		None
+		None,
+		// The VSC screens' names for a (single-range) vehicle scale's first range, the finest.
+		First = FinestRange,
+		SingleRange = FinestRange
 	}
 
 	public enum RangeType
@@ -545,7 +553,12 @@ public enum IndicationResult
 		/// <summary>The calibration pass chosen on a decision screen (after the tests as found).</summary>
 		Calibration = 7,
 		/// <summary>PSCR: the report's single option (performed as a whole).</summary>
-		Option1 = 8
+		Option1 = 8,
+		// The names other screens give values above: VSC saves an as-found-only run as a test;
+		// ACC's names of both passes and of the as-left-only mode.
+		Test = AsFoundOnly,
+		AsFoundAsLeft = AsFoundAndAsLeft,
+		AsLeftOnlyMode = AsLeftOnly
 	}
 
 	/// <summary>
