@@ -20,5 +20,12 @@ namespace PRIRONOR.Certificates.DIM.Models
         RemoteDisplay,
         [StringValue("Other")]
         Other,
+        // Peripherals the system details screen adds as such (with their own description).
+        [StringValue("VendiMate")]
+        VendiMate,
+        [StringValue("Dispenser Handle")]
+        DispenserHandle,
+        [StringValue("Foam Tower")]
+        FoamTower,
     }
 }

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
+using PRIRONOR.Certificates.Common.Utils;
 
 using ISFS.WPF.Core;
 

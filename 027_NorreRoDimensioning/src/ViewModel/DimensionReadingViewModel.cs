@@ -107,7 +107,7 @@ namespace NorreRo.Dimensioning.ViewModel
                     return IndicationResult.Fail;
                 }
 
-                return result == 0 ? IndicationResult.Partial : IndicationResult.Pass;
+                return result == 0 ? IndicationResult.Warn : IndicationResult.Pass;
             }
         }
 

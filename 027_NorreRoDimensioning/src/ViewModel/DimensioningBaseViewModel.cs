@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using NorreRo.Core;
+using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.IoC;
@@ -56,7 +57,7 @@ namespace NorreRo.Dimensioning.ViewModel
                 return true;
             }
 
-            var alertCount = Messages.Count(x => x.Type == MessageType.Alert);
+            var alertCount = Messages.Count(x => x.Type == MessageType.Warning);
             var warningsAccepted = true;
             var message = string.Format(Translations["WarningsAcceptance"], alertCount);
 

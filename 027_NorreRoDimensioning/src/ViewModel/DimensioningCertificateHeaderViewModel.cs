@@ -30,6 +30,12 @@ namespace NorreRo.Dimensioning.ViewModel
 
         #region Constructor
 
+        /// <summary> A header for the option the certificate is in now. </summary>
+        public DimensioningCertificateHeaderViewModel(MiraCalBaseViewModel<DimensioningCertificate> viewModel, string screenName, bool isSetupScreen = false)
+            : this(viewModel, screenName, isSetupScreen, viewModel.CurrentCertificate.CurrentOption)
+        {
+        }
+
         public DimensioningCertificateHeaderViewModel(MiraCalBaseViewModel<DimensioningCertificate> viewModel, string screenName, bool isSetupScreen, Options forOption)
             : base(viewModel, screenName)
         {
@@ -116,7 +122,7 @@ namespace NorreRo.Dimensioning.ViewModel
                     break;
 
                 case Options.AsLeft:
-                case Options.Adjusted:
+                case Options.AdjustedTo:
                     Option = Translations["AsLeft"];
                     break;
 

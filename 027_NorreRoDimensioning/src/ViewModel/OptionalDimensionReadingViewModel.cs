@@ -52,7 +52,7 @@ namespace NorreRo.Dimensioning.ViewModel
             {
                 if (ReadingNotPerformed)
                 {
-                    return IndicationResult.NotTested;
+                    return IndicationResult.NotCollected;
                 }
                 else
                 {

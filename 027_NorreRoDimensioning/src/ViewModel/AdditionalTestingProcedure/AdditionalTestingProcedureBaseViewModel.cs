@@ -19,14 +19,14 @@ namespace NorreRo.Dimensioning.ViewModel.AdditionalTestingProcedure
 
 
         protected AdditionalTestingProcedureBaseViewModel(BaseTestRunViewModel<DimensioningCertificate> baseViewModel, AdditionalTestingProcedure testProcedure)
-            : base(baseViewModel, 1, DimensioningTest.AdditionalTestingProcedure.ToString())
+            : base(baseViewModel, 1, DimensioningTest.AdditionalProcedures.ToString())
         {
             TestingProcedure = testProcedure;
             // One option per PassFailNaOption value, built from the enum's string values; the
             // labels are replaced when translations change.
             PassFailOptions =
                 new ObservableCollection<EnumListItem<PassFailNaOption>>
-                    (Extensions.GetEnumStringValues(typeof(PassFailNaOption)).Select(x => new EnumListItem<PassFailNaOption>((PassFailNaOption)x.Key, x.Value)));
+                    (PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(PassFailNaOption)).Select(x => new EnumListItem<PassFailNaOption>((PassFailNaOption)x.Key, x.Value)));
         }
 
 

@@ -282,7 +282,7 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
             // First throws if no entry is Others. InitializeEnvironmentalIndications creates one
             // entry for every ConditionOption value, so this holds as long as the enum keeps an
             // Others member.
-            var others = EnvironmentalConditionsCollection.First(x => x.EnvironmentCondition == ConditionOption.Others);
+            var others = EnvironmentalConditionsCollection.First(x => x.EnvironmentCondition == ConditionOption.Other);
             // The free-text description is kept only while Others is checked. Unchecking Others
             // clears it from the certificate on save.
             CurrentCertificate.Device.OtherEnvironmentConditionDescription = others.IsChecked ? others.OtherDescription : null;
@@ -313,12 +313,12 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
 
             // initializing YesNoNaOptions collection
             YesNoNaOptionsCollection = new ObservableCollection<EnumListItem<YesNoNaOption>>(
-                                                                                             Extensions.GetEnumStringValues(typeof(YesNoNaOption))
+                                                                                             PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(YesNoNaOption))
                                                                                                        .Select(x => new EnumListItem<YesNoNaOption>((YesNoNaOption)x.Key, x.Value)));
 
             // initializing PackageSplittingOptions collection
             PackageSplittingOptionsCollection = new ObservableCollection<EnumListItem<PackageSplittingOption>>(
-                                                                                                               Extensions.GetEnumStringValues(typeof(PackageSplittingOption))
+                                                                                                               PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(PackageSplittingOption))
                                                                                                                          .Select(
                                                                                                                                  x =>
                                                                                                                                      new EnumListItem<PackageSplittingOption>(
@@ -328,7 +328,7 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
             // environmental indications
             EnvironmentalConditionsCollection = new ObservableCollection<ConditionViewModel>(
                                                                                              InitializeEnvironmentalIndications(CurrentCertificate.Device.EnvironmentCondition
-                                                                                                                                                  .Select(x => x.TranslationKey),
+                                                                                                                                                  .Select(x => x.Value),
                                                                                                                                 CurrentCertificate.Device
                                                                                                                                                   .OtherEnvironmentConditionDescription));
 
@@ -349,11 +349,11 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
             ConveyorSpeed = CurrentCertificate.Device.Configuration.IsStaticDimensioner ? null : CurrentCertificate.Device.ConveyorSpeed;
             SealedEventCounter = CurrentCertificate.Device.SealedEventCounter;
             // A missing stored option leaves the selection null, so the user sees no choice.
-            SelectedHostOnlineOption = CurrentCertificate.Device.HostOnline?.TranslationKey;
-            SelectedSystemSealedOnArrivalOption = CurrentCertificate.Device.SystemSealedOnArrival?.TranslationKey;
-            SelectedPackageSplittingOption = CurrentCertificate.Device.PackageSplitting?.TranslationKey;
-            SelectedSortingOutputOption = CurrentCertificate.Device.SortingOutput?.TranslationKey;
-            SelectedSideBySideDetectionOption = CurrentCertificate.Device.SideBySideDetection?.TranslationKey;
+            SelectedHostOnlineOption = CurrentCertificate.Device.HostOnline?.Value;
+            SelectedSystemSealedOnArrivalOption = CurrentCertificate.Device.SystemSealedOnArrival?.Value;
+            SelectedPackageSplittingOption = CurrentCertificate.Device.PackageSplitting?.Value;
+            SelectedSortingOutputOption = CurrentCertificate.Device.SortingOutput?.Value;
+            SelectedSideBySideDetectionOption = CurrentCertificate.Device.SideBySideDetection?.Value;
 
             // environment
             ApproximateTemperature = CurrentCertificate.Device.ApproximateTemperature;
@@ -368,7 +368,7 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
             // so each entry is checked only if the certificate holds that condition. A condition
             // stored twice yields two entries for that value. Every entry gets the same
             // other-description text.
-            return Extensions.GetEnumStringValues(typeof(ConditionOption))
+            return PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(ConditionOption))
                              .Select(x => x.Key)
                              .Select(condition => new
                              {

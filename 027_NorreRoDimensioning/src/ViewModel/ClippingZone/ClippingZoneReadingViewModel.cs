@@ -29,15 +29,15 @@ namespace NorreRo.Dimensioning.ViewModel.ClippingZone
             // Not applicable is offered only on static dimensioners and only for the two belt
             // clearance checks.
             var includeNa = parentListener.CurrentCertificate.Device.Configuration.IsStaticDimensioner && 
-                (testPoint.TestPointName.TranslationKey == ClippingZoneOption.BeltHorizontalClearance || 
-                testPoint.TestPointName.TranslationKey == ClippingZoneOption.BeltVerticalClearance);
+                (testPoint.TestPointName.TranslationKey == "BeltHorizontalClearance" || 
+                testPoint.TestPointName.TranslationKey == "BeltVerticalClearance");
 
             // A not-performed reading loads as not applicable where that option exists, otherwise
             // as no selection so validation asks for a result; accepted loads as pass and anything
             // else as fail.
-            var screenVM = new ClippingZoneReadingViewModel(parentListener, isAsLeft, testPoint.TestPointOrderNumber, testPoint.TestPointName.TranslationKey, 
-                reading.StatusOfCollectedReadings == IndicationResult.NotPerformed ?
-                    (includeNa ? PassFailNaOption.NotApplicable : (PassFailNaOption?)null) : reading.StatusOfCollectedReadings == IndicationResult.Accepted ? PassFailNaOption.Pass : PassFailNaOption.Fail, includeNa);
+            var screenVM = new ClippingZoneReadingViewModel(parentListener, isAsLeft, testPoint.TestPointOrderNumber, testPoint.TestPointName.Value, 
+                reading.StatusOfCollectedReadings == IndicationResult.NotApplicable ?
+                    (includeNa ? PassFailNaOption.Na : (PassFailNaOption?)null) : reading.StatusOfCollectedReadings == IndicationResult.Pass ? PassFailNaOption.Pass : PassFailNaOption.Fail, includeNa);
             screenVM.AddIsValidListener(parentListener);
             return screenVM;
         }
@@ -51,9 +51,9 @@ namespace NorreRo.Dimensioning.ViewModel.ClippingZone
             SelectedResult = selectedResult;
             PassFailOptions =
                 new ObservableCollection<EnumListItem<PassFailNaOption>>(
-                    Extensions.GetEnumStringValues(typeof (PassFailNaOption)).Select(
+                    PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof (PassFailNaOption)).Select(
                         x => new EnumListItem<PassFailNaOption>((PassFailNaOption) x.Key, x.Value))
-                        .Where(x => x.Value != PassFailNaOption.NotApplicable || includeNa)
+                        .Where(x => x.Value != PassFailNaOption.Na || includeNa)
                 );
 
             translationDictionary = () => parentListener.Translations;
@@ -88,8 +88,8 @@ namespace NorreRo.Dimensioning.ViewModel.ClippingZone
             // Pass saves as accepted, not applicable as not performed, and fail or no selection as
             // rejected.
             return TestPoint<ClippingZoneOption>.InitializeClippingZoneTestPointForOption(IsAsLeft, TestPointOrder,
-                TestPointName, SelectedResult == PassFailNaOption.Pass ? IndicationResult.Accepted :
-                    SelectedResult == PassFailNaOption.NotApplicable ? IndicationResult.NotPerformed : IndicationResult.Rejected);
+                TestPointName, SelectedResult == PassFailNaOption.Pass ? IndicationResult.Pass :
+                    SelectedResult == PassFailNaOption.Na ? IndicationResult.NotApplicable : IndicationResult.Fail);
         }
 
         private void TranslationsUpdated(object sender, EventArgs e)

@@ -39,7 +39,7 @@ namespace NorreRo.Dimensioning.ViewModel.Decision
         /// Accepting without adjustment is only allowed when an as-found test was performed; every
         /// other option is always enabled.
         /// </summary>
-        public bool IsEnabled => DecisionOption != DecisionOption.AcceptWithOutAdjustment || AnyAsFoundTestPerformed;
+        public bool IsEnabled => DecisionOption != DecisionOption.Complete || AnyAsFoundTestPerformed;
 
         public bool Selected
         {

@@ -73,7 +73,7 @@ namespace NorreRo.Dimensioning.ViewModel.Decision
             OnMovingNext += SaveCollectedData;
             // One option view model per DecisionOption enum value, in the order the enum values
             // are listed.
-            DecisionOptionViewModels = new ObservableCollection<DecisionOptionViewModel>(Extensions.GetEnumStringValues(typeof (DecisionOption)).Select(x =>
+            DecisionOptionViewModels = new ObservableCollection<DecisionOptionViewModel>(PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof (DecisionOption)).Select(x =>
                 DecisionOptionViewModel.CreateOptionViewModel(this, (DecisionOption) x.Key, ChildSelectedChanged))
             );
             OnEntering += () =>
@@ -89,16 +89,16 @@ namespace NorreRo.Dimensioning.ViewModel.Decision
             // First throws if nothing is selected; the AnyOptionSelected validation is relied on
             // to block moving next in that case.
             var selectedDecisionOption = DecisionOptionViewModels.First(x => x.Selected).DecisionOption;
-            if (selectedDecisionOption == DecisionOption.AcceptWithOutAdjustment)
+            if (selectedDecisionOption == DecisionOption.Complete)
             {
                 // Accepting as found locks editing and records the normal option on the
                 // certificate; the other choice suspends the certificate for adjustment.
                 CertificateNavigation.Current.DisableEditing();
-                CurrentCertificate.OptionsPerformed = UniqueOption.NORMAL;
-                CurrentCertificate.CurrentOption = Options.NORMAL;
+                CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundOnly;
+                CurrentCertificate.CurrentOption = Options.AsFound;
                 ShowScreen = false;
             }
-            else if (selectedDecisionOption == DecisionOption.AdjustAndConfirmWithNorreRo)
+            else if (selectedDecisionOption == DecisionOption.Suspend)
             {
                 SuspendCertificate();
             }

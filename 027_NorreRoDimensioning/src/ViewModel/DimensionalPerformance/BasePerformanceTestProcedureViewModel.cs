@@ -45,9 +45,8 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
             TestProcedure = testProcedure;
 
             // NA is excluded, so the technician can only pick Yes or No.
-            YesNoCollection = new ObservableCollection<EnumListItem<YesNoNaOption>>(Extensions
-                .GetEnumStringValues(typeof(YesNoNaOption))
-                .Select(x => new EnumListItem<YesNoNaOption>((YesNoNaOption) (object) x.Key, x.Value)).Where(x => x.Value != YesNoNaOption.NA));
+            YesNoCollection = new ObservableCollection<EnumListItem<YesNoNaOption>>(PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(YesNoNaOption))
+                .Select(x => new EnumListItem<YesNoNaOption>((YesNoNaOption) (object) x.Key, x.Value)).Where(x => x.Value != YesNoNaOption.Na));
 
             MaxAssessmentTolerance = ExtendedDimensionViewModel.CreateDimensionViewModel(this, TestProcedure.MaximumObjectTest.Tolerance);
 

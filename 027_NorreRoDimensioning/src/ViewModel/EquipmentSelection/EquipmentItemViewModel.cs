@@ -65,7 +65,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
             get
             {
                 if (!CalibrationDue.HasValue) return IndicationResult.Success;
-                if (CalibrationDue <= DateTime.Now) return IndicationResult.Error;
+                if (CalibrationDue <= DateTime.Now) return IndicationResult.Failure;
                 if (CalibrationDue.Value.AddDays(-30) <= DateTime.Now) return IndicationResult.Warning;
                 return IndicationResult.Success;
             }
@@ -188,7 +188,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
             {
                 var messageIterationNumber = 1;
                 return string.Join(System.Environment.NewLine,
-                    Messages.Select(x => (messageIterationNumber++) + ". " + x.Value));
+                    Messages.Select(x => (messageIterationNumber++) + ". " + x.Key));
             }
         }
         /// <summary>
@@ -200,8 +200,8 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
             get
             {
                 if (Messages.Any()) return Messages.Min(x => x.Type) == MessageType.Error ?
-                        IndicationResult.Critical : IndicationResult.Warning;
-                return IndicationResult.None;
+                        IndicationResult.Failure2 : IndicationResult.Warning;
+                return IndicationResult.NotDefined;
             }
         }
 

@@ -30,8 +30,8 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
                      vm.CalibrationDueResult == IndicationResult.Success)
                     .WithState(x => MessageType.Warning)
                     .WithMessage("{0}", x => {
-                        if (x.CalibrationDueResult == IndicationResult.Error ||
-                            x.CalibrationDueResult == IndicationResult.Critical)
+                        if (x.CalibrationDueResult == IndicationResult.Failure ||
+                            x.CalibrationDueResult == IndicationResult.Failure2)
                         {
                             // This runs only when the result is Error, which requires
                             // CalibrationDue to have a value, so .Value cannot be null here. For

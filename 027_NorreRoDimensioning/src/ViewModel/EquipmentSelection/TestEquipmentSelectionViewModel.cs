@@ -71,7 +71,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 			get
 			{
 				return this.EquipmentItemViewModels != null
-					&& this.EquipmentItemViewModels.Any(x => x.IsSelected && x.CalibrationDueResult != IndicationResult.Passed);
+					&& this.EquipmentItemViewModels.Any(x => x.IsSelected && x.CalibrationDueResult != IndicationResult.Pass);
 			}
 		}
 
@@ -150,7 +150,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 			this.SaveForNextCertificate = this.EquipmentItemViewModels.Any(x => x.IsSelected);
 			// This is set after the handler is attached, so a change here refreshes the view and
 			// updates the placeholder row.
-			this.Filter.ShowEnabledOnly = Settings.Default.ShowEnabledDevicesOnly;
+			this.Filter.ShowEnabledOnly = Properties.Settings.Default.ShowEnabledDevicesOnly;
 			this.HandleIsSelectedChildFlagChanged();
 		}
 
@@ -172,8 +172,8 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 
 			this.StoreIsFavoriteFlag(this.EquipmentItemViewModels);
 
-			Settings.Default.ShowEnabledDevicesOnly = this.Filter.ShowEnabledOnly;
-			Settings.Default.Save();
+			Properties.Settings.Default.ShowEnabledDevicesOnly = this.Filter.ShowEnabledOnly;
+			Properties.Settings.Default.Save();
 
 			// A null flag means no comparison has run yet, so it is treated as changed and the
 			// certificate is reset when navigating forward.
@@ -243,7 +243,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 			// 1, 2, 3 in the order they are listed, and only because ToList forces that order
 			// once.
 			return ((IEnumerable<Equipment>)ServiceLocator.Current.GetInstance<IArmService>().GetAllEquipment())
-				.Where(x => x.EquipmentType.Id == 20L && !x.IsDeleted)
+				.Where(x => x.EquipmentType.Id == 20L)
 				.Select(x => new
 				{
 					DbBoxEquipment = new DimensioningBoxEquipment(
@@ -254,11 +254,11 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 						x.DateOfIssue,
 						x.CalibrationDueDate,
 						counter++,
-						x.Certified.GetValueOrDefault(),
+						x.Certified,
 						(LengthUnit)typeof(LengthUnit).GetEnumFromStringValue(x.UnitOfMeasure),
 						x.Uncertainty,
-						(Dimension)x.NominalDimension,
-						(Dimension)x.ActualDimension),
+						(PRIRONOR.Certificates.Common.Models.Dimension)x.NominalDimension,
+						(PRIRONOR.Certificates.Common.Models.Dimension)x.ActualDimension),
 					x.IsFavorite
 				})
 				.Select(x => new Tuple<DimensioningBoxEquipment, bool>(x.DbBoxEquipment, x.IsFavorite))

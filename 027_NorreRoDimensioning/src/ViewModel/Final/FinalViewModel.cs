@@ -26,10 +26,10 @@ namespace NorreRo.Dimensioning.ViewModel.Final
       public FinalViewModel(DimensioningCertificate certificate, string screenName)
           : base(certificate, screenName)
       {
-         Header = new DimensioningCertificateHeaderViewModel(this, screenName, true, Options.Certificate);
+         Header = new DimensioningCertificateHeaderViewModel(this, screenName, true, Options.None);
          Footer = new DimensioningFinalFooterViewModel(this);
          YesNoNaOptionsCollection = new ObservableCollection<EnumListItem<YesNoNaOption>>(
-             from switchType in Extensions.GetEnumStringValues(typeof(YesNoNaOption))
+             from switchType in PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(YesNoNaOption))
              select new EnumListItem<YesNoNaOption>((YesNoNaOption)switchType.Key, switchType.Value));
       }
 
@@ -48,7 +48,7 @@ namespace NorreRo.Dimensioning.ViewModel.Final
          // chosen yet.
          SelectedSystemSealedOnDepartureOption = 
              CurrentCertificate.Device.SystemSealedOnDeparture != null ? 
-           CurrentCertificate.Device.SystemSealedOnDeparture.TranslationKey : (YesNoNaOption?)null;
+           CurrentCertificate.Device.SystemSealedOnDeparture.Value : (YesNoNaOption?)null;
 
          // default initialization of this screen
          AsFoundCalibrationDate = CurrentCertificate.DefaultAsFoundCalibrationDate.Value;
@@ -94,13 +94,13 @@ namespace NorreRo.Dimensioning.ViewModel.Final
          
          // Completion and report collection happen only when leaving forwards; going back still
          // saves the edited fields.
-         if (NavigationDirection == NavigationDirection.Forward)
+         if (NavigationDirection == NavigationDirection.Next)
          {
              // will be skipped if the user clicks on back
             CurrentCertificate.Complete = true;
 
             //save reportingElementsSync
-            ReportingHandler.CollectAndStoreReportElements<CollectDataAttribute, ReportingItemDefinition>(
+            ReportingHandler.CollectAndStoreReportElements<NorreRo.Core.Reporting.CollectDataAttribute, NorreRo.Core.Reporting.ReportingItemDefinition>(
                                                                          CurrentCertificate, CurrentCertificate.CertificateId);
          }
       }
@@ -151,7 +151,7 @@ namespace NorreRo.Dimensioning.ViewModel.Final
          {
             // The as-left date is shown only for the Calibration option; for Certificate it stays
             // hidden and may be empty.
-            if (CurrentCertificate.CurrentOption == Options.Calibration)
+            if (CurrentCertificate.CurrentOption == Options.AsLeft)
                return Visibility.Visible;
             else
                return Visibility.Collapsed;

@@ -22,7 +22,7 @@ namespace NorreRo.Dimensioning.ViewModel.Final
             .Must((vm, p) => p.Date <= DateTime.Now.Date).WithMessage("AsFoundTestDateRangeValidation");
 
          RuleFor(x => x.AsLeftCalibrationDate)
-             .Must((vm, p) => (p != null || vm.CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Certificate)).WithMessage("AsLeftTestDateEmptyValidation")
+             .Must((vm, p) => (p != null || vm.CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound)).WithMessage("AsLeftTestDateEmptyValidation")
              .Must((vm, p) => p != null && p >= vm.AsFoundCalibrationDate).WithMessage("AsLeftTestDatePriorAsFoundValidation")
              .Must((vm, p) => p != null && p <= DateTime.Now)
              .WithMessage("AsLeftTestDateRangeValidation");

@@ -127,20 +127,20 @@ namespace NorreRo.Dimensioning.ViewModel.ServiceRecommendations
             // enum keys must convert to the option types; a key with no matching member would
             // still be cast without error.
             this.VisitsCollection = new ObservableCollection<EnumListItem<VisitFrequencyOption>>(
-                Extensions.GetEnumStringValues(typeof(VisitFrequencyOption))
+                PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(VisitFrequencyOption))
                     .Select(x => new EnumListItem<VisitFrequencyOption>((VisitFrequencyOption)x.Key, x.Value)));
             // The status list keeps every GoodRepairReplaceNaOption member, including not
             // applicable, unlike the yes/no list.
             this.GoodRepairReplaceCollection = new ObservableCollection<EnumListItem<GoodRepairReplaceNaOption>>(
-                Extensions.GetEnumStringValues(typeof(GoodRepairReplaceNaOption))
+                PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(GoodRepairReplaceNaOption))
                     .Select(x => new EnumListItem<GoodRepairReplaceNaOption>((GoodRepairReplaceNaOption)x.Key, x.Value)));
             // Not applicable is filtered out of the yes/no choices, so the form can only offer Yes
             // or No, while the stored values and nullable properties still use the full
             // YesNoNaOption type.
             this.YesNoCollection = new ObservableCollection<EnumListItem<YesNoNaOption>>(
-                    Extensions.GetEnumStringValues(typeof(YesNoNaOption))
+                    PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(YesNoNaOption))
                               .Select(x => new EnumListItem<YesNoNaOption>((YesNoNaOption)x.Key, x.Value))
-                              .Where(x => x.Value != YesNoNaOption.NotApplicable));
+                              .Where(x => x.Value != YesNoNaOption.Na));
         }
         #endregion
 
@@ -568,7 +568,7 @@ namespace NorreRo.Dimensioning.ViewModel.ServiceRecommendations
             // Answers are written back only when the wizard moves forward; going back or leaving
             // otherwise keeps the certificate's stored values unchanged, so a technician can step
             // back without committing half-filled answers.
-            if (this.NavigationDirection != NavigationDirection.Forward)
+            if (this.NavigationDirection != NavigationDirection.Next)
             {
                 return;
             }

@@ -527,27 +527,27 @@ namespace NorreRo.Dimensioning.ViewModel.SystemCondition
             // left out, for fields where N/A is not offered.
             GoodAcceptablePoorCollection =
                 new ObservableCollection<EnumListItem<GoodAcceptablePoorNaOption>>(
-                    typeof(GoodAcceptablePoorNaOption).GetEnumStringValues().Select(
+                    PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(GoodAcceptablePoorNaOption)).Select(
                             x => new EnumListItem<GoodAcceptablePoorNaOption>((GoodAcceptablePoorNaOption) x.Key, x.Value))
-                        .Where(x => x.Value != GoodAcceptablePoorNaOption.NA));
+                        .Where(x => x.Value != GoodAcceptablePoorNaOption.Na));
             // This list contains every value of GoodAcceptablePoorNaOption, including NA.
             GoodAcceptablePoorNaCollection =
                 new ObservableCollection<EnumListItem<GoodAcceptablePoorNaOption>>(
-                    typeof(GoodAcceptablePoorNaOption).GetEnumStringValues().Select(
+                    PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(GoodAcceptablePoorNaOption)).Select(
                             x => new EnumListItem<GoodAcceptablePoorNaOption>((GoodAcceptablePoorNaOption) x.Key, x.Value))
                         );
             GoodModerateVigorousCollection =
                 new ObservableCollection<EnumListItem<GoodModerateVigorousNaOption>>(
-                    typeof (GoodModerateVigorousNaOption).GetEnumStringValues().Select(
+                    PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(GoodModerateVigorousNaOption)).Select(
                             x => new EnumListItem<GoodModerateVigorousNaOption>((GoodModerateVigorousNaOption) x.Key, x.Value))
                         );
             // This list is built once with ToList and shared by both GoodNeedsAdjustment
             // collections, so both hold the same item instances.
-            var temp = typeof(GoodNeedsAdjustmentNaOption).GetEnumStringValues().Select(
+            var temp = PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(GoodNeedsAdjustmentNaOption)).Select(
                 x => new EnumListItem<GoodNeedsAdjustmentNaOption>((GoodNeedsAdjustmentNaOption)x.Key, x.Value)).ToList();
             // This list contains every value except NA.
             GoodNeedsAdjustmentCollection = new ObservableCollection<EnumListItem<GoodNeedsAdjustmentNaOption>>(
-                    temp.Where(x => x.Value != GoodNeedsAdjustmentNaOption.NA));
+                    temp.Where(x => x.Value != GoodNeedsAdjustmentNaOption.Na));
             // This list contains every value, including NA.
             GoodNeedsAdjustmentNaCollection = new ObservableCollection<EnumListItem<GoodNeedsAdjustmentNaOption>>(temp);
             // This call must come after all the collections are assigned, because

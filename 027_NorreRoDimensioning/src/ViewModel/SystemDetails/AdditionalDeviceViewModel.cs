@@ -39,7 +39,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
             if (device.DeviceId.HasValue)
                 throw new InvalidOperationException("Device must be created using CreateTechnicianDashboardDevice method");
 
-            return new AdditionalDeviceViewModel(parentViewModel, device.Type.TranslationKey, device.SerialNumber,
+            return new AdditionalDeviceViewModel(parentViewModel, device.Type.Value, device.SerialNumber,
                 device.Manufacturer, device.Model, device.AssetNumber, device.OtherTypeDescription);
         }
 
@@ -51,7 +51,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
 
             // The asset number is passed as the base approval number argument, and no other-type
             // description is kept for these devices.
-            return new AdditionalDeviceViewModel(parentViewModel, device.Type.TranslationKey, device.DeviceId.Value, device.SerialNumber,
+            return new AdditionalDeviceViewModel(parentViewModel, device.Type.Value, device.DeviceId.Value, device.SerialNumber,
                 device.Manufacturer, device.Model, device.AssetNumber);
         }
 

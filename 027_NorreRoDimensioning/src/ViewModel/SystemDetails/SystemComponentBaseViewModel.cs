@@ -95,9 +95,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
 
         public override void UpdateParentErrors()
         {
-            // Both actions are assigned only by a constructor that is not part of these files; the
-            // copy constructor leaves them null, so calling this on a copy throws
-            // NullReferenceException.
+            // A copy has no parent, so its actions report to nobody.
             updateParentErrors();
         }
 

@@ -288,7 +288,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
                     AdditionalDimHeads.Remove(viewModel);
                     // Serial numbers are checked again after a removal, because a duplicate clash
                     // may have involved the head that was removed.
-                    AdditionalDimHeads.ForEach(x => x.ValidateSerialNumber());
+                    AdditionalDimHeads.ToList().ForEach(x => x.ValidateSerialNumber());
                     // A mockup is appended so that the list keeps its fixed number of slots. Freed
                     // slots always end up at the end.
                     AdditionalDimHeads.Add(AdditionalDimensioningHeadViewModel.CreateMockup());
@@ -331,7 +331,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
                 CertificateCounterAccess.IncrementCounter();
             }
 
-            Header = new DimensioningCertificateHeaderViewModel(this, screenName, true, Options.Edit);
+            Header = new DimensioningCertificateHeaderViewModel(this, screenName, true, Options.None);
             Footer = new DimensioningGenericCertificateFooterViewModel(this);
 
             // New collection instances replace any earlier ones, so a rebuild never keeps old
@@ -409,7 +409,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
             // regard to case. Types with no translation are left out. If several translation keys
             // differ only in case, the first one wins.
             var translatedTypes =
-                from item in typeof(AdditionalDeviceType).GetEnumStringValues().Select(x => new { x.Key, x.Value })
+                from item in PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(AdditionalDeviceType)).Select(x => new { x.Key, x.Value })
                 where AdditionalDevices.All(device => device.Type != (AdditionalDeviceType)item.Key)
                 join translation in Translations on item.Key.ToString().ToUpperInvariant() equals translation.Key.ToUpperInvariant() into j
                 from joined in j.DefaultIfEmpty()

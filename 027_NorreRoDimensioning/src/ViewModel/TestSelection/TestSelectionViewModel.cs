@@ -164,13 +164,13 @@ namespace NorreRo.Dimensioning.ViewModel.TestSelection
             haveChangesToTestSelectionBeenMade |= otherViewModel.AdditionalTestingProceduresSelection != AdditionalTestingProceduresSelection;
 
 
-            if (NavigationDirection == NavigationDirection.Back)
+            if (NavigationDirection == NavigationDirection.Previous)
             {
                 // Back leaves configurationChanged null, and null counts as changed in Save; Save
                 // only acts on Forwards, so nothing is reset while going back.
                 configurationChanged = null;
             }
-            if (NavigationDirection == NavigationDirection.Forwards)
+            if (NavigationDirection == NavigationDirection.Next)
             {
                 configurationChanged = haveChangesToTestSelectionBeenMade;
             }
@@ -206,7 +206,7 @@ namespace NorreRo.Dimensioning.ViewModel.TestSelection
             if (CurrentCertificate.TestConfiguration.ConfigurationFinished == false ||
                 configurationChanged != false)
             {
-                if (NavigationDirection == NavigationDirection.Forwards)
+                if (NavigationDirection == NavigationDirection.Next)
                 {
                     CurrentCertificate.TestConfiguration.ConfigurationFinished = true;
                     // Runs after ConfigurationFinished is set, so a later unchanged forward Save
@@ -238,8 +238,8 @@ namespace NorreRo.Dimensioning.ViewModel.TestSelection
             // None is left out of the list, so the screen offers only real answers.
             YesNoOptionList =
                    new ObservableCollection<EnumListItem<YesNoNaOption>>(
-                       Extensions.GetEnumStringValues(typeof(YesNoNaOption))
-                           .Where(x => (YesNoNaOption)x.Key != YesNoNaOption.None)
+                       PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(YesNoNaOption))
+                           .Where(x => (YesNoNaOption)x.Key != YesNoNaOption.Na)
                            .Select(x => new EnumListItem<YesNoNaOption>((YesNoNaOption)x.Key, x.Value)));
 
             // The certificate stores bools, so a loaded selection is always Yes or No, never None

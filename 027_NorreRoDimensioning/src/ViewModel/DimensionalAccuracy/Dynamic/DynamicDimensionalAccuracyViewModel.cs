@@ -21,7 +21,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Dynamic
             TestProcedure<LocationOption> testProcedure)
         {
             // The screen name passes the Static test name, although TestType returns Dynamic.
-            return new DynamicDimensionalAccuracyViewModel(baseViewModel, nameof(DimensioningTest.Static), isAsLeft,
+            return new DynamicDimensionalAccuracyViewModel(baseViewModel, nameof(StaticDynamicOption.Static), isAsLeft,
                 testProcedure, TestPoint<LocationOption>.InitializeTestPointForOptionalReadings, OptionalReading.InitializeOptionalReading);
         }
 

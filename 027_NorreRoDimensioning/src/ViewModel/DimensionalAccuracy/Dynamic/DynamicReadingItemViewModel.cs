@@ -35,7 +35,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Dynamic
             var dimensionReadingItemVM = new DynamicReadingItemViewModel(parentListener, testValue,
                 Dimension.CreateDimension(tolerance.Height, tolerance.Width, tolerance.Length), readability, isAsLeft,
                 dimensionTestPoint.TestPointOrderNumber, dimensionTestPoint.UnitOfMeasure,
-                dimensionTestPoint.TestPointName.TranslationKey, !dimensionTestPoint.TestPointPerformed, reading.Width, reading.Length, reading.Height);
+                dimensionTestPoint.TestPointName.Value, !dimensionTestPoint.TestPointPerformed, (Reading)reading.Width, (Reading)reading.Length, (Reading)reading.Height);
 
             // Registers with the parent so the parent's validity is recomputed when this row
             // changes, and subscribes to test value changes so all three readings follow a new

@@ -20,7 +20,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Static
             TestProcedure<LocationOption> testProcedure)
         {
             // The screen name is the Static test name, while TestType also reports Static.
-            return new StaticDimensionalAccuracyViewModel(baseViewModel, nameof(DimensioningTest.Static), isAsLeft,
+            return new StaticDimensionalAccuracyViewModel(baseViewModel, nameof(StaticDynamicOption.Static), isAsLeft,
                 testProcedure, TestPoint<LocationOption>.InitializeTestPointForOption, Reading.InitializeReading);
         }
 
@@ -65,7 +65,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Static
 
         public override string TestName => "Accuracy";
 
-        public override string TestType => nameof(DimensioningTest.Static);
+        public override string TestType => nameof(StaticDynamicOption.Static);
 
         public override void Save()
         {

@@ -35,7 +35,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Dynamic
 			BaseTestRunViewModel<DimensioningCertificate> baseViewModel, bool isAsLeft,
 			PerformanceTestProcedure testProcedure)
 		{
-			return new DynamicDimensionalPerformanceViewModel(baseViewModel, DimensioningTest.Performance.ToString(), isAsLeft,
+			return new DynamicDimensionalPerformanceViewModel(baseViewModel, DimensioningTest.DimensionalPerformance.ToString(), isAsLeft,
 			                                                  testProcedure, TestPoint<LocationOption>.InitializeTestPointForOptionalReadings,
 			                                                  OptionalReading.InitializeOptionalReading);
 		}
@@ -83,10 +83,10 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Dynamic
 		public override string ImageResourcePath => "/NorreRo.Core;component/Resources/Images/Dimensioning/{2}/{0}{1}{3}.png";
 
 		// ReSharper disable once MemberCanBePrivate.Global
-		public override string TestName => DimensioningTest.Performance.ToString();
+		public override string TestName => DimensioningTest.DimensionalPerformance.ToString();
 
 		// ReSharper disable once MemberCanBePrivate.Global
-		public override string TestType => DimensioningScreenType.Dynamic.ToString();
+		public override string TestType => StaticDynamicOption.Dynamic.ToString();
 
 		#endregion
 

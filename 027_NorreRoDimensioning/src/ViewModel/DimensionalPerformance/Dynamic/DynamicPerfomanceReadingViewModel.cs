@@ -50,7 +50,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Dynamic
                 dimensionTestPoint.UnitOfMeasure,
                 isReadingForMinAssessment,
                 asWidth, asFoundReadings.ReadingCollected, asLength,
-                asFoundLength.ReadingCollected, asHeight, asFoundHeight.ReadingCollected, dimensionTestPoint.TestPointName.TranslationKey);
+                asFoundLength.ReadingCollected, asHeight, asFoundHeight.ReadingCollected, dimensionTestPoint.TestPointName.Value);
 
             // Registers the parent so it hears this item's validity changes.
             readingViewModel.AddIsValidListener(parentListener);
@@ -118,7 +118,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Dynamic
             {
                 // The Full location cannot be skipped, so its checkbox is hidden but still takes
                 // up layout space.
-                return LocationOption == LocationOption.Full ? Visibility.Hidden : Visibility.Visible;
+                return LocationOption.ToString() == "Full" ? Visibility.Hidden : Visibility.Visible;
             }       
         }
 

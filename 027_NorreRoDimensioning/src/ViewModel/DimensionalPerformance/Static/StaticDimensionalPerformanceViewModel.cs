@@ -29,7 +29,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Static
 			BaseTestRunViewModel<DimensioningCertificate> baseViewModel, bool isAsLeft,
 			PerformanceTestProcedure testProcedure)
 		{
-			return new StaticDimensionalPerformanceViewModel(baseViewModel, DimensioningTest.Performance.ToString(), isAsLeft,
+			return new StaticDimensionalPerformanceViewModel(baseViewModel, DimensioningTest.DimensionalPerformance.ToString(), isAsLeft,
 			                                                 testProcedure, TestPoint<LocationOption>.InitializeTestPointForOption,
 			                                                 Reading.InitializeReading);
 		}
@@ -71,10 +71,10 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Static
 		#region Properties
 
 		// ReSharper disable once MemberCanBePrivate.Global
-		public override string TestName => DimensioningTest.Performance.ToString();
+		public override string TestName => DimensioningTest.DimensionalPerformance.ToString();
 
 		// ReSharper disable once MemberCanBePrivate.Global
-		public override string TestType => DimensioningScreenType.Static.ToString();
+		public override string TestType => StaticDynamicOption.Static.ToString();
 
 		#endregion
 

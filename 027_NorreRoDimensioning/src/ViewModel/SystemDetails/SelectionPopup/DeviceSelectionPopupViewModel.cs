@@ -63,7 +63,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
                 customerLocationCode: customerLocationCode, mainDeviceConfiguration: mainDeviceConfiguration,
                 additionalDeviceType: null,
                 allowableNumberOfItemsToSelect: allowedNumberOfDevicesToSelect, 
-                allowedModelTypes: new[] {ModelTypes.Dimensioner.GetStringValue()});
+                allowedModelTypes: new[] {ModelTypes.Dimensioning.GetStringValue()});
         }
 
         public static async Task<DeviceSelectionPopupViewModel> CreateDimensionersPopupAsync(
@@ -261,6 +261,11 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
             this.ValidateProperty(() => this.SelectedDevicesCount);
         }
 
+        /// <summary> A device's errors or messages changed: the popup's list follows. </summary>
+        public void UpdateSelectionErrors() => this.RaisePropertyChanged(nameof(this.Messages));
+
+        public void UpdateSelectionMessages() => this.RaisePropertyChanged(nameof(this.Messages));
+
         private void ClearFilter()
         {
             this.Filter.Clear();
@@ -320,18 +325,18 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
                 if (!(device.Item2 is null))
                 {
                     yield return DeviceViewModel.CreateDeviceSpecificationViewModel(
-                        parent: this, device: device.Item1, mainDeviceConfiguration: mainDeviceConfiguration, specification: device.Item2);
+                        parentViewModel: this, device: device.Item1, referenceConfiguration: mainDeviceConfiguration, specification: device.Item2);
                     continue;
                 }
 
                 if (additionalDeviceType.HasValue)
                 {
-                    yield return DeviceViewModel.CreateAdditionalDeviceViewModel(parent: this, device: device.Item1, additionalDeviceType: additionalDeviceType.Value);
+                    yield return DeviceViewModel.CreateAdditionalDeviceViewModel(parentViewModel: this, device: device.Item1, type: additionalDeviceType.Value);
                     continue;
                 }
 
                 yield return DeviceViewModel.CreateDimensionerDeviceViewModel(
-                        parent: this, device: device.Item1, mainDeviceConfiguration: mainDeviceConfiguration);
+                        parentViewModel: this, device: device.Item1, referenceConfiguration: mainDeviceConfiguration);
 
             }
         }
@@ -391,7 +396,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
 
             // Clear the old selection before the list is replaced, so anything observing the old
             // devices sees them deselected.
-            this.Devices.ForEach(x => x.Selected = false);
+            this.Devices.ToList().ForEach(x => x.Selected = false);
             // Loading runs off the UI thread; ToList forces the lazy iterator inside the task so
             // the remote calls happen there and not later on the UI thread.
             var result = await Task.Factory.StartNew(() =>

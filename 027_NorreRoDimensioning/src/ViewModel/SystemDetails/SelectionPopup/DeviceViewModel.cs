@@ -231,7 +231,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
             {
                 if (device != null)
                 {
-                    return device.CustomerId;
+                    return device.Customer?.LocationNumber;
                 }
                 return string.Empty;
             }
@@ -243,7 +243,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
             {
                 if (device != null)
                 {
-                    return device.CustomerName;
+                    return device.Customer?.Name;
                 }
                 return string.Empty;
             }
@@ -516,7 +516,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
             {
                 // Delegates hold the parent rather than copies, so translations and notifications
                 // always reflect the parent's current state.
-                deviceSelectionNotification = () => { parentViewModel.DeviceSelectionUpdated(); };
+                deviceSelectionNotification = () => { parentViewModel.SelectedNumberOfDevicesChanged(); };
                 translations = () => parentViewModel.Translations;
                 ReferenceConfiguration = referenceConfiguration;
                 this.specification = specification;
@@ -531,7 +531,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
                 // Only entries whose key contains "InstrumentType" are kept, and type names are
                 // looked up with spaces removed.
                 typeTranslations = new TranslationDictionary(parentViewModel.Translations.Where(
-                    tr => tr.Key.Contains("InstrumentType")));
+                    tr => tr.Key.Contains("InstrumentType")).ToDictionary(tr => tr.Key, tr => tr.Value));
             }
             // Configuration validation is keyed only on a reference configuration being passed, so
             // dimensioner and specification view models validate while additional devices and the
