@@ -35,7 +35,7 @@ namespace NorreRo.PSCR.MappingProfiles
             // so an empty proposed string replaces the stored value.
             CreateMap<ArmServiceModel.Customer, PSCRCustomer>()
                 .ForMember(dest => dest.Contact, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact))
-                .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.CustomerId))
+                .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.Id))
                 .ForMember(dest => dest.Address1, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address ?? src.Address1))
                 .ForMember(dest => dest.Address2, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address2 ?? src.Address2))
                 .ForMember(dest => dest.Address3, opt => opt.MapFrom((src, dest) => src.ProposedChange?.Address3 ?? src.Address3))

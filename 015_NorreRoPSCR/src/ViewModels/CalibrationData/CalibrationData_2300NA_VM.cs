@@ -146,7 +146,7 @@ namespace NorreRo.PSCR.ViewModels.CalibrationData {
 
                 if (!AutoSlopeValue.HasValue) return null;
 
-                return (AutoSlopeValue >= lowerLimit && AutoSlopeValue <= upperLimit ? IndicationResult.Pass : IndicationResult.OutOfTolerance);
+                return (AutoSlopeValue >= lowerLimit && AutoSlopeValue <= upperLimit ? IndicationResult.Pass : IndicationResult.Fail);
             }
         }
 
@@ -197,7 +197,7 @@ namespace NorreRo.PSCR.ViewModels.CalibrationData {
 
                 if (!AutoOffsetValue.HasValue) return null;
 
-                return (AutoOffsetValue >= lowerLimit && AutoOffsetValue <= upperLimit ? IndicationResult.Pass : IndicationResult.OutOfTolerance);
+                return (AutoOffsetValue >= lowerLimit && AutoOffsetValue <= upperLimit ? IndicationResult.Pass : IndicationResult.Fail);
             }
         }
 
@@ -247,7 +247,7 @@ namespace NorreRo.PSCR.ViewModels.CalibrationData {
 
                 if (!ElectrodeSlopeValue.HasValue) return null;
 
-                return (ElectrodeSlopeValue > threshold ? IndicationResult.Pass : IndicationResult.OutOfTolerance);
+                return (ElectrodeSlopeValue > threshold ? IndicationResult.Pass : IndicationResult.Fail);
             }
         }
 
@@ -298,7 +298,7 @@ namespace NorreRo.PSCR.ViewModels.CalibrationData {
 
                 if (!ElectrodeOffsetValue.HasValue) return null;
 
-                return (ElectrodeOffsetValue >= lowerLimit && ElectrodeOffsetValue <= upperLimit ? IndicationResult.Pass : IndicationResult.OutOfTolerance);
+                return (ElectrodeOffsetValue >= lowerLimit && ElectrodeOffsetValue <= upperLimit ? IndicationResult.Pass : IndicationResult.Fail);
             }
         }
     }

@@ -355,7 +355,7 @@ namespace NorreRo.PSCR.ViewModels.Factories
                 modelOptionFromSettings.Name = optionInfo.Name;
                 // The fallback default comes from whether the action was already done: true gives
                 // Yes and false gives No.
-                modelOptionFromSettings.Default = optionInfo.IsActionDone ? OptionValueName.Yes : !optionInfo.IsActionDone ? OptionValueName.No : OptionValueName.NotSelected;
+                modelOptionFromSettings.Default = optionInfo.IsActionDone ? OptionValueName.Yes : !optionInfo.IsActionDone ? OptionValueName.No : OptionValueName.None;
             }
 
             return CreateOptionInfo(parentVm, modelOptionFromSettings);
@@ -373,7 +373,7 @@ namespace NorreRo.PSCR.ViewModels.Factories
             if (modelOption == null)
                 throw new ArgumentNullException("modelOption");
 
-            // Yes and No carry over as answers. Any other default, such as NotSelected, leaves
+            // Yes and No carry over as answers. Any other default, such as None, leaves
             // IsActionDone null, so the option shows no answer yet.
             OptionInfoVM optionInfoVm = new OptionInfoVM(_certificate, _proxy, _navigation, _language, parentVm.ScreenName,
 		                                                    _dateTimeFormatProvider, _certificateDataFactory, parentVm)
