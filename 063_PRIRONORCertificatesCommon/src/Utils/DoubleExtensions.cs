@@ -29,6 +29,15 @@ namespace PRIRONOR.Certificates.Common.Utils
         public static bool AlmostEqual(this double? l, double r) { return AlmostEqual(r, l.GetValueOrDefault()); }
         public static bool AlmostEqual(this double l, double? r) { return AlmostEqual(l, r.GetValueOrDefault()); }
 
+        public static int AlmostCompare(this double l, double? r) { return AlmostCompare(l, r.GetValueOrDefault()); }
+
+        /// <summary> 0 within the tolerance of AlmostEqual, otherwise the sign of l minus r. </summary>
+        public static int AlmostCompare(this double l, double r)
+        {
+            if (l.AlmostEqual(r)) return 0;
+            return l > r ? 1 : -1;
+        }
+
         public static bool AlmostEqual(this double l, double r)
         {
             if (l == r) return true;
