@@ -88,12 +88,10 @@ namespace NorreRo.TCC.Config
                      .ImplementedBy<CoulometerBoardCalibrationScreenViewModel>()
                      .Named("COULOMETER-BOARD-CALIBRATION-SCREEN")
                      .LifestyleTransient(),
-                 Component.For<IScreenElement>()
-                    .ImplementedBy<MeasuredViewModel>()
+                 Component.For<MeasuredViewModel>()
                     .Named("COULOMETER-BOARD-CALIBRATION-SCREEN-MEASURED")
                     .LifestyleTransient(),
-                 Component.For<IScreenElement>()
-                    .ImplementedBy<CalculatedViewModel>()
+                 Component.For<CalculatedViewModel>()
                     .Named("COULOMETER-BOARD-CALIBRATION-SCREEN-CALCULATED")
                     .LifestyleTransient()
                  );

@@ -52,7 +52,7 @@ namespace NorreRo.TCC.Master.ViewModels.DeviceTests
 		/// <inheritdoc />
 		public override async Task Initialize(CancellationToken cancellationToken)
 		{
-			DeviceInfoQuery query = new DeviceInfoQuery(_componentId, _componentType);
+			GetRegisteredDeviceInfoQuery query = new GetRegisteredDeviceInfoQuery(_componentId, _componentType);
 			// Resumes on the captured context, because the result is written to bound properties.
 			Result<DeviceInfoResponse, IValidationState> result = await _courier.Submit(query, cancellationToken).ConfigureAwait(true);
 			if (result.IsSuccess)

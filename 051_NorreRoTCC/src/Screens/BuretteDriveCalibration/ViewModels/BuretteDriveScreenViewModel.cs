@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands;
 using PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos;
 using PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Queries;
+using PRIRONOR.Certificates.TCC.Application.Common.Calibrations;
 using PRIRONOR.Certificates.TCC.Application.ComponentCalibrationDetails.Commands;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.LARS.Contracts;
@@ -132,7 +133,7 @@ namespace NorreRo.TCC.Screens.BuretteDriveCalibration.ViewModels
 
         private async Task<Result<Unit, IValidationState>> InitializeLarsActionsProvider(CancellationToken cancellationToken)
         {
-            return await this._courier.Send(new CalibrationLarsConfigQuery<BuretteDriveLarsConfig>(), cancellationToken)
+            return await this._courier.Send(new GetBuretteDriveConfigurationQuery(this._testId), cancellationToken)
                 .Tap(this.SetLarsActionsProvider)
                 .Map(_ => Unit.Value)
                 .ConfigureAwait(false);
@@ -160,7 +161,7 @@ namespace NorreRo.TCC.Screens.BuretteDriveCalibration.ViewModels
             // Locked before the restart command is sent so the screen cannot be edited while the
             // calibration is being reset; RefreshData later sets the final value.
             this.IsReadOnly.SetValue(true, ValueChangeEvents.ModelChanged);
-            return await this._courier.Send(new RestartBuretteDrivePiCommand(this._testId, context),
+            return await this._courier.Send(new RestartBuretteDriveCalibrationCommand(this._testId, context.ToDto()),
                 cancellationToken).ConfigureAwait(false);
         }
 

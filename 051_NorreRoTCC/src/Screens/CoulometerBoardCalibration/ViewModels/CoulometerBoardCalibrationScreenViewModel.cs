@@ -16,6 +16,7 @@ using NorreRo.TCC.Lars;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.TCC.Application.Common.Calibrations;
 using PRIRONOR.Certificates.TCC.Application.ComponentCalibrationDetails.Commands;
 using PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Commands;
 using PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos;
@@ -149,7 +150,7 @@ public partial class CoulometerBoardCalibrationScreenViewModel :
         CancellationToken cancellationToken)
     {
         return _courier.Send(
-            new GetCoulometerBoardCalibrationLarsConfigQuery(),
+            new GetCoulometerBoardCalibrationConfigurationQuery(_testId),
             cancellationToken)
             .ShapeResult(config =>
             {
@@ -167,7 +168,7 @@ public partial class CoulometerBoardCalibrationScreenViewModel :
        ValueChangeReason context,
        CancellationToken cancellationToken)
     {
-        return _courier.Send(new ResetCoulometerBoardCalibrationCommand(_testId),
+        return _courier.Send(new RestartCoulometerBoardCalibrationCommand(_testId, context.ToDto()),
             cancellationToken);
     }
 

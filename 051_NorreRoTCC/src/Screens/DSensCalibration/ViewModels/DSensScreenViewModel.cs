@@ -175,7 +175,7 @@ namespace NorreRo.TCC.Screens.DSensCalibration.ViewModels
         private async Task<Result<Unit, IValidationState>> InitializeLarsActionsProvider(CancellationToken cancellationToken)
         {
             return await _courier
-                .Send(new GetDSensLarsConfigQuery(_testId), cancellationToken)
+                .Send(new GetDSensConfigurationQuery(_testId), cancellationToken)
                 .Tap(InitializeLarsActionsProvider)
                 .Map(_ => Unit.Value)
                 .ConfigureAwait(false);
@@ -191,8 +191,8 @@ namespace NorreRo.TCC.Screens.DSensCalibration.ViewModels
             // A failed answer becomes a rejection, which keeps the reload in Restart from running.
             if (answer.IsFailure)
             {
-                return Result.Failure<Unit, IValidationState>(ValidationStateBuilder
-                    .Reject(ValidationError.Create(nameof(ResetCalibration), "Failed to restart", string.Empty)));
+                return ValidationStateBuilder.Zero()
+                    .AppendError(ValidationError.Create(nameof(ResetCalibration), "Failed to restart", string.Empty));
             }
 
             // Clears the stored software version and recalculates with no device data, so the

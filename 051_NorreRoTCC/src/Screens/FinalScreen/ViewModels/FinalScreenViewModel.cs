@@ -12,6 +12,7 @@ namespace NorreRo.TCC.Screens.FinalScreen.ViewModels
     using PRIRONOR.Certificates.Common.Utils;
     using PRIRONOR.Certificates.DDD.Core.Application.Base;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+    using PRIRONOR.Certificates.TCC.Application.Certificate.Commands;
     using PRIRONOR.Certificates.TCC.Application.Certificate.Dtos;
     using PRIRONOR.Certificates.TCC.Application.Certificate.Queries;
     using Common.Application.Titrators.TestProgress.Dtos;
@@ -100,7 +101,7 @@ namespace NorreRo.TCC.Screens.FinalScreen.ViewModels
             // Loading data is skipped when the query fails, so the screen keeps its empty initial
             // state and no error is thrown from here.
             Result<GetCalibrationInfoResponse, IValidationState> result = await _courier.RequestAsync(new GetCalibrationInfoQuery(), cancellationToken).ConfigureAwait(false);
-            result.OnSuccess(this.LoadData);
+            result.Tap(this.LoadData);
         }
 
         /// <summary>
@@ -113,11 +114,10 @@ namespace NorreRo.TCC.Screens.FinalScreen.ViewModels
             // Every as-found and as-left date is sent as locked, together with the next date, the
             // remarks, the staff and the result, in a single command.
             Result<MediatR.Unit, IValidationState> saveResult = await _courier.RequestAsync(
-                new AcceptFinalScreenCommand(
-                    new DeviceTestsCertificationDto(CreateTestSummaryDtos(TestsSummaryVm.Tests), NextCertificateDate.ToLockable().Value),
-                    RemarksVm.Remarks.ToLockable().Value,
-                    RemarksVm.TestStaff,
-                    RemarksVm.Result),
+                new SetCalibrationInfoCommand(
+                    NextCertificateDate.Value,
+                    RemarksVm.Remarks.Value,
+                    CreateTestSummaryDtos(TestsSummaryVm.Tests)),
                 cancellationToken).ConfigureAwait(false);
 
             // Only a failed result blocks the wizard; a success with no payload counts as

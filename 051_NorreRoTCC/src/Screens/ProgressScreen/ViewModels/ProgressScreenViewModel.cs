@@ -18,7 +18,9 @@ using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.TCC.Application.TestProgress.Commands;
 using PRIRONOR.Certificates.TCC.Application.TestProgress.Queries;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.WPF.MVVM;
 /// <summary>
 /// Представляет модель представления для диалогового окна "Прогресс".
@@ -222,7 +224,7 @@ public partial class ProgressScreenViewModel : HubValidableWizardViewModel, IWiz
 
         // AddTests runs only on a successful response. Mapping to Unit leaves callers with just
         // success or the validation state.
-        var checkResult = await result.Check(response => this.AddTests(response, cancellationToken))
+        var checkResult = await result.Tap(response => this.AddTests(response, cancellationToken))
             .ConfigureAwait(true);
 
         return checkResult.Map(_ => Unit.Value);
@@ -281,7 +283,7 @@ public partial class ProgressScreenViewModel : HubValidableWizardViewModel, IWiz
     protected async Task<Result<Unit, IValidationState>> CreateContext(CancellationToken cancellationToken)
     {
         // A new Guid is made on every call, so each context request carries its own id.
-        var result = await this._courier.SendCommand<CreateContextCommand, Result<Unit, IValidationState>>(new CreateContextCommand(Guid.NewGuid()), cancellationToken)
+        var result = await this._courier.SendCommand<CreateTestProgressContextCommand, Result<Unit, IValidationState>>(new CreateTestProgressContextCommand(), cancellationToken)
             .ConfigureAwait(true);
 
         return result;
