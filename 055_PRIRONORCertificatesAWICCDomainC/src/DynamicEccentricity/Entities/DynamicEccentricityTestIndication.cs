@@ -82,7 +82,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Entitie
             if (value > 1.05m * testLoad || value < 0.95m * testLoad)
             {
                 return ValidationErrorCollection.Empty
-                    .WithError(ValidationMessages.IndicationErrors
+                    .WithError(Common.ValidationMessages.IndicationErrors
                         .NotWithin5PercentTestLoadValue("Value", indicationId));
             }
             return ValidationErrorCollection.Empty;

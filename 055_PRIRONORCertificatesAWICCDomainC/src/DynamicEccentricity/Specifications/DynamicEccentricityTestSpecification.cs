@@ -1,6 +1,7 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
@@ -58,7 +59,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Specifi
             // Each Bind runs only if the step before it succeeded, so a failed repository lookup
             // skips validation and its validation state is returned.
             return ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
-                .Bind(_ => _testRepository.GetAsync(candidate.TestId))
+                .Bind(_ => _testRepository.GetAsync(candidate.TestId, default))
                 .Bind(test => DynamicEccentricityTest.Validate(candidate, test.IsOimlClosest3WeighingTest, isUSBSource, _deviceSettingsService, _dynamicNumberOfWeighingsService, _toleranceService, _dynamicReproducibilityIndicationService))
                 .GetAwaiter()
                 .GetResult();

@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.ValueOb
 		/// the async call.
 		/// </summary>
 		internal static Result<Unit, IValidationState> Validate(DynamicEccentricityTestExecutionCandidate dynamicEccentricityTestExecutionCandidate, int conveyorNumber, decimal referenceWeight, bool isUSBSource, IDeviceSettingsService deviceSettingsService, IAWIIndicationService indicationService)
-			=>ValidationStateBuilder.Pure(deviceSettingsService.GetDeviceMaxCapacity().GetAwaiter().GetResult())
+			=>ValidationStateBuilder.Pure(deviceSettingsService.GetDeviceMaxCapacity(default).GetAwaiter().GetResult())
 				.Bind(maxCap => ValidationStateBuilder.Combine(
 					ValidationStateBuilder.Combine(ValidationStateBuilder.Pure(), ValidationStateBuilder.Aggregate(dynamicEccentricityTestExecutionCandidate.LeftIndications
 						.Select(x => DynamicEccentricityTestIndication.Validate(x, referenceWeight, conveyorNumber, isUSBSource, indicationService))), ValidationStateBuilder.Ignore),

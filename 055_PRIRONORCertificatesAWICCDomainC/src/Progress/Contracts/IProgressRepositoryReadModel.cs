@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.Common.Domain.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ValueObjects;
 

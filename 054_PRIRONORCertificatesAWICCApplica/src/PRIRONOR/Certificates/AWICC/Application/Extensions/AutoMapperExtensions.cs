@@ -32,7 +32,7 @@ public static class AutoMapperExtensions
 
         // The destination property name doubles as the constructor parameter name, so both must
         // match by name for records.
-        string destinationPropertyName = destinationMember.FindProperty().Name;
+        string destinationPropertyName = ReflectionHelper.FindProperty(destinationMember).Name;
 
         // Maps the member both as a property and as a constructor argument, so records built
         // through their constructor get the source value either way.
