@@ -23,7 +23,7 @@ namespace NorreRo.Vsc.ViewModels
         public FinalViewModel(IVsCertificate certificate, string screenName) : base(certificate, screenName)
         {
             Header = new VscCertificateHeaderViewModel(this, screenName);
-            Footer = new FinalFooterViewModel(this);
+            Footer = new VscFinalFooterViewModel(this);
         }
 
         public override void InitializeViewModel()
@@ -181,18 +181,18 @@ namespace NorreRo.Vsc.ViewModels
             CurrentCertificate.CustomerContactPhone = this.ContactPhone;
             CurrentCertificate.CustomerContactInustry = this.ContactIndustry?.Value;
             CurrentCertificate.CustomerContactPosition = this.ContactPosition?.Value;
-            // As-found without as-left is saved as a test with ViewType1; every other case,
-            // including neither performed, is saved as a calibration with ViewType2.
+            // As-found without as-left is saved as a test with the as-found summary; every other
+            // case, including neither performed, is saved as a calibration with the as-left one.
             if (CurrentCertificate.AsFoundPerformed && !CurrentCertificate.AsLeftPerformed)
             {
                 //Workaround to save asfound without asleft resultmodels..
                 CurrentCertificate.OptionsPerformed = UniqueOption.Test;
-                CurrentCertificate.SaveSummaryInformation(Options.ViewType1);
+                CurrentCertificate.SaveSummaryInformation(Options.AsFound);
             }
             else
             {
                 CurrentCertificate.OptionsPerformed = UniqueOption.Calibration;
-                CurrentCertificate.SaveSummaryInformation(Options.ViewType2);
+                CurrentCertificate.SaveSummaryInformation(Options.AsLeft);
             }
             // The checksum must be computed last, after every other field is written, so that it
             // matches the saved content; the Checksum field is assigned after serialising, so it

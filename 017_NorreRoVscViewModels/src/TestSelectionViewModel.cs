@@ -259,7 +259,7 @@ namespace NorreRo.Vsc.ViewModels
 
       // The clone taken after saving is the baseline HaveChangesBeenMade compares against, so it
       // must be taken after every field is written.
-      PreviousCopy = Extensions.Clone(this);
+      PreviousCopy = PRIRONOR.Certificates.Common.Utils.Extensions.Clone(this);
     }
 
     public override void Restore(Options option)

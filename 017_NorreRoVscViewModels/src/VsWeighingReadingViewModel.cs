@@ -189,15 +189,15 @@ namespace NorreRo.Vsc.ViewModels
                 // is limit reached and 21 fails.
                 if (AbsDeviation.AlmostCompare(Tolerance) > 0)
                 {
-                    return IndicationResult.Failed;
+                    return IndicationResult.Fail;
                 }
                 else if (AbsDeviation.AlmostEqual(Tolerance))
                 {
-                    return IndicationResult.LimitReached;
+                    return IndicationResult.Warn;
                 }
                 else
                 {
-                    return IndicationResult.Passed;
+                    return IndicationResult.Pass;
                 }
             }
         }

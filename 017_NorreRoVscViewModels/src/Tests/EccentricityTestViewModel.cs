@@ -95,7 +95,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 // load.
                 if (!IsCustomerSpecification)
                 {
-                    Tolerance = CurrentCertificate.GetTolerence(_testLoad, CurrentTest.Current);
+                    Tolerance = CurrentCertificate.GetTolerence(_testLoad, CurrentTest.Eccentricity);
                 }
 
                 // This runs from the constructor before UpdatePlatform, so it works on the empty
@@ -143,7 +143,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
         /// </summary>
         protected sealed override void UpdateReadings()
         {
-            Readings.ForEach(x =>
+            Readings.ToList().ForEach(x =>
             {
                 // Only enabled slots have a ReadingItem; the others are null.
                 if (x.NearEnabled)
@@ -250,7 +250,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 }
                 RemoveMessage("RangeOfResultsFailedExplanation");
                 if (isUnder == 0)
-                    return IndicationResult.Unchanged;
+                    return IndicationResult.Warn;
 
                 return IndicationResult.Pass;
             }
@@ -374,7 +374,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
             // As-found or as-left is chosen from the stored option here, but PositionItem.Save
             // uses the certificate's current option. If the two differ, the summary and the
             // readings go to different slots.
-            if (BaseViewModel.StoredOption.GetValueOrDefault() == Options.FindProblem)
+            if (BaseViewModel.StoredOption.GetValueOrDefault() == Options.AsFound)
             {
                 test.Analysis.AsFound = analysisResult;
             }
@@ -385,7 +385,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
 
             // Each row upserts its own EccentricityPosition by number. A disabled reading writes
             // null to its slot, which clears any earlier value there.
-            Readings.ForEach(x => x.Save(test));
+            Readings.ToList().ForEach(x => x.Save(test));
         }
 
         public override void Restore()
@@ -535,7 +535,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
 
                 // The option is read from the certificate, not from the base view model's stored
                 // option used in the test-level Save.
-                if (TestViewModel.CurrentCertificate.CurrentOption == Options.FindProblem)
+                if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound)
                 {
                     eccentricityPosition.NearAsFound = reading;
                     eccentricityPosition.MidAsFound = reading2;
@@ -603,7 +603,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 // Under a customer specification, the tolerance comes only from the parent; it is
                 // not worked out from the load.
                 if (!TestViewModel.IsCustomerSpecification)
-                    Tolerance = TestViewModel.CurrentCertificate.GetTolerence(TestLoad, CurrentTest.Current);
+                    Tolerance = TestViewModel.CurrentCertificate.GetTolerence(TestLoad, CurrentTest.Eccentricity);
             }
         }
         #endregion

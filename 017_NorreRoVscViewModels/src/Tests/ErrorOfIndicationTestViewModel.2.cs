@@ -263,7 +263,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
             };
             // Each reading updates or adds its stored point by test point number; stored points
             // beyond the current count are not removed here.
-            Readings.ForEach(x => x.Save(repeatTest));
+            Readings.ToList().ForEach(x => x.Save(repeatTest));
         }
 
         #endregion
@@ -440,7 +440,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
             //If User supplied strain load test points, then utilize them to populate the view model.
             if (baseViewModel.CurrentCertificate.Specification.ShouldUse)
             {
-                Readings.ForEach(x =>
+                Readings.ToList().ForEach(x =>
                 {
                     var specificationData = baseViewModel.CurrentCertificate
                         .Specification.StrainLoadTestPoints.FirstOrDefault(y => y.TestPoint == x.TestPoint);
@@ -536,7 +536,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
         {
             CurrentCertificate.StrainLoad.TestPoints = TestPoints;
             var strainLoadTest = CurrentCertificate.StrainLoad.Test;
-            Readings.ForEach(x => x.Save(strainLoadTest));
+            Readings.ToList().ForEach(x => x.Save(strainLoadTest));
         }
 
         /// <summary>
@@ -599,7 +599,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 get
                 {
                     return this.CurrentCertificate.Device.GetMaxCapacity() +
-                           this.CurrentCertificate.Device.GetReadability() * 20;
+                           this.CurrentCertificate.Device.GetReadability(RangeOption.None) * 20;
                 }
             }
 

@@ -63,7 +63,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
             // tolerances come from earlier saved points.
             if (BaseViewModel.StoredOption != Options.AsLeft && baseViewModel.CurrentCertificate.Specification.ShouldUse)
             {
-                IncreasingReadings.ForEach(x =>
+                IncreasingReadings.ToList().ForEach(x =>
                 {
                     var bySpec = baseViewModel.CurrentCertificate.Specification.ErrorOfIndicationPoints.FirstOrDefault(y => y.TestPoint == x.TestPoint);
 
@@ -78,7 +78,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                     }
                 });
 
-                DecreasingReadings.ForEach(x =>
+                DecreasingReadings.ToList().ForEach(x =>
                 {
                     var bySpec = baseViewModel
                                     .CurrentCertificate
@@ -100,7 +100,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 return;
             }
 
-            IncreasingReadings.ForEach(x =>
+            IncreasingReadings.ToList().ForEach(x =>
             {
                 var bySpec = baseViewModel
                                 .CurrentCertificate
@@ -122,7 +122,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 }
             });
 
-            DecreasingReadings.ForEach(x =>
+            DecreasingReadings.ToList().ForEach(x =>
             {
                 var bySpec = baseViewModel
                                 .CurrentCertificate
@@ -284,9 +284,9 @@ namespace NorreRo.Vsc.ViewModels.Tests
             this.CurrentCertificate.ErrorOfIndication.PerformDecreasing = this.PerformDecreasingTest;
             this.CurrentCertificate.ErrorOfIndication.DecreasingTestPoints = this.DecreasingTestPoints;
 
-            this.IncreasingReadings.ForEach(x => x.Save(this.CurrentCertificate.ErrorOfIndication.Test));
+            this.IncreasingReadings.ToList().ForEach(x => x.Save(this.CurrentCertificate.ErrorOfIndication.Test));
             // Falling readings are saved whether or not the falling test is on.
-            this.DecreasingReadings.ForEach(x => x.Save(this.CurrentCertificate.ErrorOfIndication.Test));
+            this.DecreasingReadings.ToList().ForEach(x => x.Save(this.CurrentCertificate.ErrorOfIndication.Test));
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
         public override void Restore()
         {
             base.Restore();
-            this.IncreasingReadings.ForEach(x =>
+            this.IncreasingReadings.ToList().ForEach(x =>
             {
                 var bySpec = this.CurrentCertificate.ErrorOfIndication
                     .Test.TestPoints
@@ -314,7 +314,7 @@ namespace NorreRo.Vsc.ViewModels.Tests
                 }
             });
 
-            this.DecreasingReadings.ForEach(x =>
+            this.DecreasingReadings.ToList().ForEach(x =>
             {
                 var bySpec = this.CurrentCertificate.ErrorOfIndication
                     .Test.TestPoints

@@ -93,7 +93,15 @@ namespace PRIRONOR.Certificates.VSC.Models
         TechnicianContact,
         EndProductUser,
         ProductPurchaser,
-        MainDefaultContact
+        MainDefaultContact,
+        // The positions the final screen lists.
+        CompanyManager,
+        Secretary,
+        PurchasingAgent,
+        Accountant,
+        Bookkeeper,
+        Stockist,
+        Other
     }
 
     public enum CustomerContactInustry
@@ -106,20 +114,41 @@ namespace PRIRONOR.Certificates.VSC.Models
         PulpPaperTexttile,
         RawMaterials,
         Retail,
-        Utilities
-
+        Utilities,
+        // The industries the final screen lists.
+        Fm,
+        Petroleum,
+        MiningBased,
+        Maritime,
+        Pharmaceutic,
+        Food,
+        TradeFacility,
+        Other
     }
 
     public enum VehicleScaleCertificateTypes
     {
-        UnitedStates, Canada, Mexico
+        UnitedStates, Canada, Mexico,
+        // The kinds of certificate the method screen lists (an acceptance certificate is the
+        // maintenance one: both label their tolerances Maintenance/Acceptance).
+        Maintenance, InService, Walkout,
+        // The names other screens give the values above.
+        NtepUs = UnitedStates, NtepCa = Canada, NomMx = Mexico, Acceptance = Maintenance
     }
 
     public enum VehicleScaleApplicableToleranceTypes
     {
         MaintenanceOrInService,
         Acceptance,
-        CustomerSpecification
+        CustomerSpecification,
+        /// <summary>The walk-out tolerance the method screen offers as its third choice.</summary>
+        Walkout,
+        // The names the method screen and the header give the values above (the in-service or
+        // maintenance tolerance, and the initial-inspection or acceptance tolerance).
+        InService = MaintenanceOrInService,
+        MaintenanceTolerance = MaintenanceOrInService,
+        InitialInspection = Acceptance,
+        AcceptanceTolerances = Acceptance
     }
 
     /// <summary>
@@ -128,7 +157,11 @@ namespace PRIRONOR.Certificates.VSC.Models
     public enum PlatformType
     {
         SinglePlatform,
-        MultiAxle
+        MultiAxle,
+        // The names the test selection and eccentricity screens give the values above.
+        Single = SinglePlatform,
+        OneDeck = SinglePlatform,
+        Multi = MultiAxle
     }
 
     public interface IVsCertificate : IWeighingCertificate<CertificateCustomer, Device.VsDevice, VsSpecificationData>

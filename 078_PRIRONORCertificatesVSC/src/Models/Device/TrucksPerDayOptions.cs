@@ -31,6 +31,15 @@ namespace PRIRONOR.Certificates.VSC.Models.Device
         ThreeHundredToFourHundred,
 
         /// <summary>Greater than 400</summary>
-        MoreThanFourHundred
+        MoreThanFourHundred,
+
+        // The bands the device details screen lists: under 10, 11-25, 26-50, 51-99, 100-149,
+        // over 150.
+        Lessthanten,
+        Between11And25,
+        Between26And50,
+        Between51And99,
+        Between100And149,
+        Morethan150
     }
 }
