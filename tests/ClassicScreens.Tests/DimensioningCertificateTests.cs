@@ -20,7 +20,7 @@ namespace ClassicScreens.Tests
     /// </summary>
     public class DimensioningCertificateTests
     {
-        private static Device Dimensioner() => new Device
+        internal static Device Dimensioner() => new Device
         {
             Id = 9, SerialNumber = "DIM-9", ModelName = "CS", ModelType = "Dimensioner", SystemName = "Line 2",
             Customer = new Customer { Id = 4, LocationNumber = "L-4", Name = "Depot" },
@@ -32,6 +32,16 @@ namespace ClassicScreens.Tests
             },
         };
 
+        private static List<DimensioningBoxEquipment> Boxes()
+        {
+            var box = Dimension.CreateDimension(20, 30, 40);
+            return new List<DimensioningBoxEquipment>
+            {
+                new DimensioningBoxEquipment(1, new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = (long)EquipmentType.DimensioningTestBox },
+                    "BOX-1", "C-1", null, null, 0, true, PRIRONOR.Certificates.Common.Utils.LengthUnit.CentyMeter, null, box, box),
+            };
+        }
+
         [Fact]
         public void A_configured_static_dimensioner_certificate_is_saved_and_read_back_with_its_accuracy_tests()
         {
@@ -41,12 +51,7 @@ namespace ClassicScreens.Tests
             Assert.Equal("DIM-F1", certificate.FormNumber);
             Assert.True(certificate.TestConfiguration.DimensionalAccuracyRequired);
 
-            var box = Dimension.CreateDimension(20, 30, 40);
-            certificate.Equipment = new List<DimensioningBoxEquipment>
-            {
-                new DimensioningBoxEquipment(1, new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = (long)EquipmentType.DimensioningTestBox },
-                    "BOX-1", "C-1", null, null, 0, true, PRIRONOR.Certificates.Common.Utils.LengthUnit.CentyMeter, null, box, box),
-            };
+            certificate.Equipment = Boxes();
             certificate.TestConfiguration.DimensionalAccuracyTestCount = 2;
             certificate.TestConfiguration.ConfigurationFinished = true;
             certificate.ResetTests();
@@ -62,6 +67,51 @@ namespace ClassicScreens.Tests
             Assert.Equal(new[] { 1, 2 }, reloaded.TestProcedures.DimensionalAccuracyTests.Select(t => t.ProcedureOrderNumber));
             Assert.Equal("BOX-1", reloaded.TestProcedures.DimensionalAccuracyTests[0].SelectedEquipment.EquipmentNumber);
             Assert.Equal(certificate.TestProcedures.OverallTestStatus, reloaded.TestProcedures.OverallTestStatus);
+        }
+
+        [Fact]
+        public void The_DIM_item_names_the_module_its_certificate_and_screens_the_navigation_builds()
+        {
+            var item = ModuleHost.Item("DIM");
+            var screens = System.Reflection.Assembly.Load(item.CertificateAssembly);
+
+            ModuleHost.Container.Install(new CertificateInstaller());
+            Assert.IsType<DimensioningCertificate>(ModuleHost.Container.Resolve(
+                System.Reflection.Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass)));
+            Assert.All(item.Screens.Items, screen => Assert.NotNull(screens.GetType(screen.ViewModel)?.GetConstructors().SingleOrDefault(c =>
+                c.GetParameters().FirstOrDefault()?.ParameterType == typeof(DimensioningCertificate) && c.GetParameters().Skip(1).FirstOrDefault()?.ParameterType == typeof(string))));
+            Assert.Equal(new[] { "AsFound", "AsLeft" }, item.Screens.Items.Where(x => x.Options != null).Select(x => x.Options));
+        }
+
+        [Fact]
+        public void A_procedure_is_as_bad_as_its_worst_point_and_an_as_left_reading_replaces_the_as_found_one()
+        {
+            var certificate = ModuleHost.Certificate<DimensioningCertificate>(new CertificateInstaller());
+            certificate.Code = certificate.StartCode = "DIM";
+            certificate.LoadDsmDevice(Dimensioner(), true);
+            certificate.Equipment = Boxes();
+            certificate.TestConfiguration.DimensionalAccuracyTestCount = 1;
+            certificate.TestConfiguration.ConfigurationFinished = true;
+            certificate.ResetTests();
+            var test = certificate.TestProcedures.DimensionalAccuracyTests.Single();
+            void Measured(PRIRONOR.Certificates.DIM.Models.Test.BaseTestReading reading, IndicationResult height)
+            {
+                var dimensions = (PRIRONOR.Certificates.DIM.Models.Test.DimensionReading)reading;
+                dimensions.Width.Status = dimensions.Length.Status = IndicationResult.Pass;
+                dimensions.Height.Status = height;
+            }
+
+            Assert.Equal(IndicationResult.Collected, test.TestProcedureStatus);
+            test.TestPoints.ForEach(p => Measured(p.AsFoundReading, IndicationResult.Pass));
+            Assert.Equal(IndicationResult.Pass, test.TestProcedureStatus);
+            Measured(test.TestPoints[0].AsFoundReading, IndicationResult.Fail);
+            Assert.Equal(IndicationResult.Fail, test.TestProcedureStatus);
+
+            var adjusted = new PRIRONOR.Certificates.DIM.Models.Test.TestPoint<LocationOption>(test.TestPoints[0]);
+            Measured(adjusted.AsLeftReading, IndicationResult.Pass);
+            test.TestPoints[0].Update(adjusted, false);
+            test.TestPoints.Skip(1).ToList().ForEach(p => { Measured(p.AsLeftReading, IndicationResult.Pass); p.AsLeftTestPerformed = true; });
+            Assert.Equal(IndicationResult.Pass, test.TestProcedureStatus);
         }
 
         [Fact]

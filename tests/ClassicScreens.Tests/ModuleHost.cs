@@ -105,6 +105,16 @@ namespace ClassicScreens.Tests
             (T)(moduleFactory == null ? Container.Resolve<ICertificateFactory>() : Container.ResolveAll<ICertificateFactory>().Single(f => f.GetType() == moduleFactory))
                 .Deserialize(certificate.Serialize(), typeof(T));
 
+        /// <summary> The certificates.xml item the classic flow picks for a code (the file the program ships). </summary>
+        public static CertificateItem Item(string code)
+        {
+            using (var reader = new StreamReader("certificates.xml"))
+            {
+                var items = ((Certificates)new System.Xml.Serialization.XmlSerializer(typeof(Certificates)).Deserialize(reader)).Items;
+                return Array.Find(items, x => x.AccectableCodes.Contains(code));
+            }
+        }
+
         /// <summary> A registry device of one range (capacity, readability and verification interval in kg). </summary>
         public static Device Device(decimal capacity, decimal readability) => new Device
         {

@@ -52,7 +52,7 @@ namespace NorreRo.Dimensioning.ViewModel
             {
                 if (ReadingNotPerformed)
                 {
-                    return IndicationResult.NotCollected;
+                    return IndicationResult.Na;
                 }
                 else
                 {

@@ -69,7 +69,7 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
                     .Select(r => r?.Status ?? Common.Models.IndicationResult.NotCollected).ToList();
                 if (statuses.Contains(Common.Models.IndicationResult.NotCollected)) return Common.Models.IndicationResult.NotCollected;
                 if (statuses.Contains(Common.Models.IndicationResult.Fail)) return Common.Models.IndicationResult.Fail;
-                return statuses.FirstOrDefault(s => s != Common.Models.IndicationResult.Pass);
+                return statuses.Where(s => s != Common.Models.IndicationResult.Pass).DefaultIfEmpty(Common.Models.IndicationResult.Pass).First();
             }
             set { }
         }

@@ -36,7 +36,7 @@ namespace NorreRo.Dimensioning.ViewModel.ClippingZone
             // as no selection so validation asks for a result; accepted loads as pass and anything
             // else as fail.
             var screenVM = new ClippingZoneReadingViewModel(parentListener, isAsLeft, testPoint.TestPointOrderNumber, testPoint.TestPointName.Value, 
-                reading.StatusOfCollectedReadings == IndicationResult.NotApplicable ?
+                reading.StatusOfCollectedReadings == IndicationResult.Na ?
                     (includeNa ? PassFailNaOption.Na : (PassFailNaOption?)null) : reading.StatusOfCollectedReadings == IndicationResult.Pass ? PassFailNaOption.Pass : PassFailNaOption.Fail, includeNa);
             screenVM.AddIsValidListener(parentListener);
             return screenVM;
@@ -89,7 +89,7 @@ namespace NorreRo.Dimensioning.ViewModel.ClippingZone
             // rejected.
             return TestPoint<ClippingZoneOption>.InitializeClippingZoneTestPointForOption(IsAsLeft, TestPointOrder,
                 TestPointName, SelectedResult == PassFailNaOption.Pass ? IndicationResult.Pass :
-                    SelectedResult == PassFailNaOption.Na ? IndicationResult.NotApplicable : IndicationResult.Fail);
+                    SelectedResult == PassFailNaOption.Na ? IndicationResult.Na : IndicationResult.Fail);
         }
 
         private void TranslationsUpdated(object sender, EventArgs e)
