@@ -15,7 +15,19 @@ using PRIRONOR.Certificates.EP.Domain;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.EP.Application.Eccentricity.Commands;
 using PRIRONOR.Certificates.EP.Application.Eccentricity.Queries;
+using PRIRONOR.Certificates.EP.Application.Linearity.Commands;
+using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
+using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.EP.Application.Repeatability.Queries;
+using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
 using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
+using EpCertificate = PRIRONOR.Certificates.EP.Storage.Models.EpCertificate;
+using PRIRONOR.Certificates.Shared.Application.Linearity.Commands;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Queries;
+using PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
+using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.Eccentricity.Commands;
@@ -137,17 +149,18 @@ namespace Ep.Tests
             Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" },
             DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
             {
-                Capacity1 = 220m, D1 = 0.01m, Ranges = 1, UnitOfMeasure = "g", InstrumentType = "OIMLClassIII", Class = "I"
+                Capacity1 = 6000m, D1 = 0.1m, Ranges = 1, UnitOfMeasure = "g", InstrumentType = "OIMLClassIII", Class = "I"
             }
         };
 
         /// <summary>
-        /// An EP certificate for a 220 g balance: the device, its one range and the customer come from the device
+        /// An EP certificate for a 6 kg balance: the device, its one range and the customer come from the device
         /// record; the as-found tests are chosen, the eccentricity test set up from its setup takes its readings, and
-        /// one reading past the tolerance fails it.
+        /// one reading past the tolerance fails it; the linearity and repeatability tests take theirs and pass; the
+        /// storage handlers keep the certificate file in step, and it loads back from its file.
         /// </summary>
         [Fact]
-        public async Task A_new_certificate_takes_the_device_record_and_its_eccentricity_test_fails_past_the_tolerance()
+        public async Task A_new_certificate_takes_the_readings_of_its_tests_and_is_stored_and_loaded_back()
         {
             await Succeeds(new CreateCertificateCommand
             {
@@ -161,34 +174,53 @@ namespace Ep.Tests
             var certificate = await _container.Resolve<IEntityRepository<EpCertificateModel>>().GetFromRepository(CancellationToken.None);
             Assert.Equal("SO-1", certificate.OrderNumber);
             Assert.Equal(42, certificate.Device.DeviceId);
-            Assert.Equal(220m, certificate.Device.Ranges.Single().Capacity.OriginalValue);
+            Assert.Equal(6000m, certificate.Device.Ranges.Single().Capacity.OriginalValue);
 
-            // Eccentricity as found on a round platform: 100 g at five positions, one reading past the tolerance.
+            // As found: repeatability at 2 kg, eccentricity on a round platform (2 kg at five positions), linearity.
             var testId = TestId.Create(System.Guid.NewGuid(), CertificateStage.AsFound).Value;
+            var repeatabilityId = TestId.Create(System.Guid.NewGuid(), CertificateStage.AsFound).Value;
             await _mediator.Send(new SetTestMethodsCommand
             {
-                Stage = CertificateStage.AsFound, ExecuteEccentricity = true, ExecuteRepeatability = true,
+                Stage = CertificateStage.AsFound, ExecuteEccentricity = true, ExecuteRepeatability = true, ExecuteLinearity = true,
                 RepeatabilityTests = new[]
                 {
                     new RepeatabilityTestSetupDto
                     {
-                        Id = System.Guid.NewGuid(), Source = TestSource.Spec, Title = "R1",
-                        Point = new RepeatabilityTestSetupPointDto { TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null) } }
+                        Id = repeatabilityId.Id, Source = TestSource.Spec, Title = "R1",
+                        Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
                     }
                 },
                 EccentricityTest = new EccentricityTestSetupDto
                 {
                     Id = testId.Id, Source = TestSource.Spec, Shape = PlatformShape.Round, LoadReceptor = Position.Front,
-                    Point = new EccentricityTestSetupPointDto { TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null) } }
+                    Point = new EccentricityTestSetupPointDto { TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
                 }
             });
+            // Repeatability: the set-up test takes its readings.
+            await _mediator.Send(new SetupRepeatabilityTestCommand { TestId = repeatabilityId });
+            var repeatabilityReadings = (await _mediator.Send(new GetRepeatabilityTestIndicationsQuery { TestId = repeatabilityId })).Value.Readings;
+            var repeatabilityValues = new[] { 2000.0m, 2000.1m, 2000.0m, 1999.9m, 2000.0m, 2000.1m, 2000.0m, 1999.9m, 2000.0m, 2000.0m };
+            var index = 0;
+            foreach (var reading in repeatabilityReadings)
+            {
+                await Succeeds(new SetRepeatabilityTestReadingCommand<AuditableRepeatabilityTestReadingCandidate>
+                {
+                    Reading = new AuditableRepeatabilityTestReadingCandidate { ReadingId = reading.Value.ReadingId, Value = RangedNumeric.Create(repeatabilityValues[index++ % repeatabilityValues.Length], null, null, null) }
+                });
+            }
+            var repeatability = await _mediator.Send(new GetRepeatabilityTestResultsQuery { TestId = repeatabilityId });
+            Assert.Equal(TestResult.Passed, repeatability.Result);
+            Assert.True(repeatability.StandardDeviation.OriginalValue > 0m);
+            await Succeeds(new FinishRepeatabilityTestCommand { Test = new FinishRepeatabilityTestCandidate { TestId = repeatabilityId } });
+
+            // Eccentricity: one reading past the tolerance.
             await _mediator.Send(new SetupEccentricityTestCommand { Stage = CertificateStage.AsFound });
             var point = await _mediator.Send(new GetEccentricityTestPointQuery { TestId = testId });
             Assert.Equal(5, point.TestPoint.Readings.Length);
             // The common test-load query (038) as the screens send it, answered by EP's handler: the set-up load.
             var load = await _mediator.Send(new NorreRo.Common.Application.TestLoad.Queries.GetEccentricityTestLoadQuery(point.TestPoint.PointId));
-            Assert.Equal(100m, load.Value.TestLoad.TestLoad.OriginalValue);
-            var values = new[] { 100.00m, 100.01m, 99.99m, 100.30m, 100.00m };
+            Assert.Equal(2000m, load.Value.TestLoad.TestLoad.OriginalValue);
+            var values = new[] { 2000.0m, 2000.1m, 1999.9m, 2003.0m, 2000.0m };
             for (var i = 0; i < values.Length; i++)
             {
                 Assert.True((await _mediator.Send(new SetEccentricityTestReadingCommand<AuditableEccentricityTestReadingCandidate>
@@ -197,8 +229,36 @@ namespace Ep.Tests
                 })).IsSuccess);
             }
             var results = await _mediator.Send(new GetEccentricityTestResultsQuery { TestId = testId });
-            Assert.Equal(0.30m, results.MaximumDeviation.Value.OriginalValue);
+            Assert.Equal(3.0m, results.MaximumDeviation.Value.OriginalValue);
             Assert.Equal(TestResult.Failed, results.Result);
+            await Succeeds(new FinishEccentricityTestCommand { Test = new FinishEccentricityTestCandidate { TestId = testId } });
+
+            // Linearity as found: the default points over the capacity, each read at its load plus 0.1 g.
+            await _mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+            var linearityId = (await _mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
+            var linearityReadings = await _mediator.Send(new GetLinearityIndicationsQuery { Id = linearityId });
+            Assert.Equal(4, linearityReadings.Count);
+            foreach (var reading in linearityReadings)
+            {
+                var pointLoad = (await _mediator.Send(new NorreRo.Common.Application.TestLoad.Queries.GetLinearityTestLoadQuery(reading.ReadingId.PointId))).Value.TestLoad.TestLoad;
+                await Succeeds(new SetLinearityTestPointReadingCommand<AuditableLinearityTestPointReadingCandidate>
+                {
+                    Reading = new AuditableLinearityTestPointReadingCandidate { ReadingId = reading.ReadingId, Value = RangedNumeric.Create(pointLoad.OriginalValue + 0.1m, null, null, null) }
+                });
+            }
+            var linearity = await _mediator.Send(new GetLinearityResultsQuery { Id = linearityId });
+            Assert.All(linearity, point => Assert.Equal(0.1m, point.Deviation.OriginalValue));
+            Assert.All(linearity, point => Assert.Equal(TestResult.Passed, point.Result));
+            await Succeeds(new FinishLinearityTestCommand { Test = new FinishLinearityTestCandidate { TestId = linearityId } });
+
+            // The storage handlers kept the certificate file in step: loaded from its file, it holds every reading.
+            var storage = _container.Resolve<IStorageRegistry>().GetRegisteredResolvers<EpCertificate>().Single();
+            var stored = await (await _container.Resolve<IModelStorageResolverFactory>().CreateResolver<EpCertificate>("TECH-001-121326-EP", "EP",
+                await storage.GetLocation(CancellationToken.None), CancellationToken.None)).Get(CancellationToken.None);
+            Assert.Equal("SO-1", stored.OrderNo);
+            Assert.Single(stored.Tests.AsFound.Eccentricity.Point.Readings, r => r.Indication.Value == 2003.0m);
+            Assert.Equal(4, stored.Tests.AsFound.Linearity.Points.Count(p => p.Reading?.Indication?.Value != null));
+            Assert.Equal(repeatabilityReadings.Count, stored.Tests.AsFound.Repeatability.Single().Point.Readings.Count(r => r.Indication?.Value != null));
         }
     }
 }

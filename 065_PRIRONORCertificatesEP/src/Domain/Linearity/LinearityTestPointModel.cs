@@ -178,9 +178,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             IsSensitivity = isSensitivity;
 
             CanEdit = true;
-            // This constructor accepts only an as-found source.
+            // This constructor accepts the generator's source (Manual, as the linearity test passes
+            // it) and an as-found one.
             Source = source.RequireArgument(nameof(source))
-                .In(TestSource.AsFound);
+                .In(TestSource.Manual, TestSource.AsFound);
 
             PointId = TestPointId
                 .Create(

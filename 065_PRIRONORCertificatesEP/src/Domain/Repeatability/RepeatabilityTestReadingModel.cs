@@ -26,11 +26,12 @@ public class RepeatabilityTestReadingModel : IEditable, ILockable
     private readonly IRoundingService _roundingService;
     private readonly IAnyEventDispatcher _dispatcher;
     private readonly IMachineTimeProvider _timeProvider;
-    /// <summary>
-    /// Never assigned in the shown code, so UpdateValue reaches Contains on a null array when it
-    /// gets that far.
-    /// </summary>
-    private static ValueChangeReason[] _setOriginalValueReasons;
+    // Used to trigger set original value only when change was triggered by these reasons (the
+    // same as a linearity reading's).
+    private static ValueChangeReason[] _setOriginalValueReasons =
+    {
+        ValueChangeReason.NewReadingAddition, ValueChangeReason.Rounding, ValueChangeReason.ReadingExportConfirmation
+    };
 
     // not readonly since it is updated after separation
     public TestReadingId ReadingId { get; private set; }

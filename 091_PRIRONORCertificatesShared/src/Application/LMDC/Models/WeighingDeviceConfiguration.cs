@@ -8,4 +8,15 @@ public sealed record WeighingDeviceConfiguration(
     string ModelName,
     string Manufacturer,
     string UnitOfMeasure
-);
+)
+{
+    /// <summary>
+    /// The configuration used when the device's own cannot be had: every field empty, so the
+    /// connected device is checked against nothing.
+    /// </summary>
+    public static WeighingDeviceConfiguration CreateDefault(Castle.Core.Logging.ILogger logger)
+    {
+        logger?.Warn("No weighing device configuration: an empty one is used.");
+        return new WeighingDeviceConfiguration(string.Empty, string.Empty, string.Empty, string.Empty);
+    }
+}

@@ -75,8 +75,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
                 throw new DomainModelException($"Couldn't find test with Id {request.Reading.ReadingId}");
             }
 
-            // This returns Zero, whereas the confirm, finish and restart handlers return Pure.
-            return ValidationStateBuilder.Zero();
+            return ValidationStateBuilder.Pure();
         }
     }
 }

@@ -73,7 +73,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
                 throw new DomainModelException($"Couldn't find test with Id {request.TestLoad.PointId}");
             }
 
-            return ValidationStateBuilder.Zero();
+            return ValidationStateBuilder.Pure();
         }
     }
 }
