@@ -24,7 +24,7 @@ namespace Classic.Tests
         /// error of indication judged as found and as left, the summary taken (sensitivity from the last
         /// error of indication point, as no sensitivity test was selected), and read back after a reload.
         /// </summary>
-        [Fact(Skip = "046's AutoResolveLazyLoader names each component it adds by the dependency's name: UspCertificate's Customer (UspCustomer) and UspCustomer's customer (the registry's Customer) clash, so the certificate cannot be resolved")]
+        [Fact]
         public void Usp_certificate_sums_up_the_selected_tests_and_keeps_the_summary_through_a_reload()
         {
             var certificate = ClassicHost.Certificate<UspCertificate>(ClassicHost.Item("USPMS"));

@@ -9,5 +9,13 @@ namespace NorreRo.Core.Attributes
     public class MiraCalImportExportAttribute : Attribute
     {
         public int Order { get; set; }
+
+        /// <summary>
+        /// Whether the property is carried into the data that is validated, and into the
+        /// serialized certificate.
+        /// </summary>
+        public bool ExportForValidation { get; set; }
+
+        public bool ExportForSerialization { get; set; }
     }
 }

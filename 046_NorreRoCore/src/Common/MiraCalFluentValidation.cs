@@ -45,6 +45,12 @@ namespace NorreRo.Core.Common
 
             return result;
         }
+
+        /// <summary>
+        /// The message of a rule: its translation key, which the view model keeps as the message
+        /// key (AddValidationError) and the screen shows translated.
+        /// </summary>
+        protected static string LocalizedMessage(string key) => key;
     }
 
     public class MiraCalBaseValidator<T> : BaseValidator<T>

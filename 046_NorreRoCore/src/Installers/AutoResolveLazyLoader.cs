@@ -3,6 +3,7 @@ namespace NorreRo.Core.Installers
     using System;
     using System.Collections;
     using System.Linq;
+    using System.Runtime.Serialization;
     using Castle.Core;
     using Castle.MicroKernel;
     using Castle.MicroKernel.Registration;
@@ -24,8 +25,12 @@ namespace NorreRo.Core.Installers
         {
             // Only concrete classes that are not delegates or collections, and that have at least
             // one constructor taking no value-type or string parameter, are registered. Returning
-            // null leaves the request to other loaders.
+            // null leaves the request to other loaders. Data contracts (the device registry's devices
+            // and customers) are data a service answers with, never components: a certificate's
+            // customer and device are filled from the registry's device (LoadDsmDevice), so their
+            // models are built without one here.
             if (!service.IsClass
+                || service.IsDefined(typeof(DataContractAttribute), false)
                 || typeof(Delegate).IsAssignableFrom(service)
                 || typeof(IEnumerable).IsAssignableFrom(service)
                 || !service.GetConstructors().Any(c => c.GetParameters().All(p => !p.ParameterType.IsValueType && p.ParameterType != typeof(string))))
