@@ -2,6 +2,7 @@ using System;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Sections;
+using NorreRo.OBNEFEN.Screens.PreventativeMaintenance.ViewModel.Sections;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;

@@ -6,7 +6,6 @@ using NorreRo.AWICC.Screens.CommonElements.Indications.Factories;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
-using PRIRONOR.Certificates.Application.Domain;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;

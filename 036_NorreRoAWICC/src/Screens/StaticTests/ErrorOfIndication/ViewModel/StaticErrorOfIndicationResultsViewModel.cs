@@ -1,6 +1,5 @@
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
-using PRIRONOR.Certificates.Application.Domain;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.Shared.Enums;

@@ -3,13 +3,14 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Castle.Core.Logging;
-using NorreRo.OBNEFEN.Screens.CommonElements;
-using NorreRo.OBNEFEN.Screens.Extensions;
+using NorreRo.AWICC.Screens.CommonElements;
+using NorreRo.AWICC.Screens.PreventativeMaintenance;
+using NorreRo.AWICC.Extensions;
 using NorreRo.Common.Application;
 using NorreRo.Engine;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using PRIRONOR.Certificates.OBNEFEN.Application.Context.PreventativeMaintenances.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos;
 using PRIRONOR.WPF.MVVM;
 using System;
 
