@@ -24,6 +24,12 @@ namespace PRIRONOR.Certificates.FLV.Models
         Results,
         StickerPrinting,
         StickergSizeChange,
-        StickerPrintingResults
+        StickerPrintingResults,
+        // The weighing function screens a quick repair may skip (named by the screens' base view model).
+        FLV275_WeighingTest,
+        FLV292_LiquidCrystalDisplay,
+        FLV273_Prints,
+        FLV278_Resolutions,
+        FLV293_WeighbackMode
     }
 }

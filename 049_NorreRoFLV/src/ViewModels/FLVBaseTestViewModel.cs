@@ -145,7 +145,7 @@ namespace NorreRo.FLV.ViewModels {
         /// </summary>
         protected virtual void ResetVerificationTestLoad() {
             Verification = CurrentCertificate.Device.GetVerification(CurrentRange);
-            var newloadRange = CurrentCertificate.Device.GetRange(LastLoad.Value + Verification);
+            var newloadRange = CurrentCertificate.Device.GetRangeByLoad(LastLoad.Value + Verification);
             if (RangeOffset == -1) {
                 newloadRange = newloadRange.Previous ?? newloadRange;
             }
