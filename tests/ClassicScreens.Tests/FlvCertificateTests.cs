@@ -38,6 +38,17 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void The_FLV_item_names_the_module_its_certificate_and_screens_the_navigation_builds()
+        {
+            var item = ModuleHost.Item("FLV");
+            var screens = System.Reflection.Assembly.Load(item.CertificateAssembly);
+            ModuleHost.Container.Install(new CertificateInstaller());
+
+            Assert.IsType<FLVCertificate>(ModuleHost.Container.Resolve(System.Reflection.Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass)));
+            Assert.All(item.Screens.Items, screen => Assert.NotNull(screens.GetType(screen.ViewModel)?.GetConstructor(new[] { typeof(FLVCertificate), typeof(string) })));
+        }
+
+        [Fact]
         public void Over_thirty_kilograms_or_other_uses_are_due_every_year_and_initial_inspections_have_no_default()
         {
             Assert.Equal(InspectionFrequency.OneYear, Frequency(NewCertificate(60, TypeOfInspection.PeriodicInspection), DeviceUsages.DirectSalesToPublic));

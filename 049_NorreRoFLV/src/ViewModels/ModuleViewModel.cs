@@ -44,7 +44,7 @@ namespace NorreRo.FLV.ViewModels
             AddIsValidListener(vm);
             // Only YES and NO are offered, translated with the parent's dictionary, and the
             // Conform setter and LoadModule both pick from this list.
-            YesNo = new[] { PRIRONOR.Certificates.FLV.Models.YesNo.YES, PRIRONOR.Certificates.FLV.Models.YesNo.NO }.EnumListItems(_parent.Translations);
+            YesNo = new[] { PRIRONOR.Certificates.FLV.Models.YesNo.Yes, PRIRONOR.Certificates.FLV.Models.YesNo.No }.EnumListItems(_parent.Translations);
             // The N/A option uses the same string for its key and its value, and the parent is
             // passed along as its translation source.
             NAOptions.Add(new OptionItem<string>(TranslationKeys.Na, _parent, TranslationKeys.Na));
@@ -76,7 +76,7 @@ namespace NorreRo.FLV.ViewModels
                 _conform = value;
                 // A null selection only clears the warning; leaving Conform empty is reported by
                 // the validator's required rule instead.
-                if (value != null && value.Value == PRIRONOR.Certificates.FLV.Models.YesNo.NO)
+                if (value != null && value.Value == PRIRONOR.Certificates.FLV.Models.YesNo.No)
                 {
                     // This is a warning, not an error, so a non-conforming module can still be
                     // recorded.
@@ -177,7 +177,7 @@ namespace NorreRo.FLV.ViewModels
             Checksum = module.Checksum;
             // This inverts the stored flag, so NonConform YES selects the NO item, and any other
             // value, including NO, selects the YES item.
-            Conform = module.NonConform == PRIRONOR.Certificates.FLV.Models.YesNo.YES ? YesNo.FirstOrDefault(x => x.Value == PRIRONOR.Certificates.FLV.Models.YesNo.NO) : YesNo.FirstOrDefault(x => x.Value == PRIRONOR.Certificates.FLV.Models.YesNo.YES);
+            Conform = module.NonConform == PRIRONOR.Certificates.FLV.Models.YesNo.Yes ? YesNo.FirstOrDefault(x => x.Value == PRIRONOR.Certificates.FLV.Models.YesNo.No) : YesNo.FirstOrDefault(x => x.Value == PRIRONOR.Certificates.FLV.Models.YesNo.Yes);
         }
 
         protected override void TranslationsChanged(PRIRONOR.Certificates.Common.Utils.ObservableDictionary<string, string> translations)
@@ -205,7 +205,7 @@ namespace NorreRo.FLV.ViewModels
                 Version = Version,
                 Checksum = Checksum,
                 ChecksumAndVersionVerified = ChecksumAndVersionVerified,
-                NonConform = Conform?.Value == PRIRONOR.Certificates.FLV.Models.YesNo.YES ? PRIRONOR.Certificates.FLV.Models.YesNo.NO : PRIRONOR.Certificates.FLV.Models.YesNo.YES
+                NonConform = Conform?.Value == PRIRONOR.Certificates.FLV.Models.YesNo.Yes ? PRIRONOR.Certificates.FLV.Models.YesNo.No : PRIRONOR.Certificates.FLV.Models.YesNo.Yes
             };
         }
 

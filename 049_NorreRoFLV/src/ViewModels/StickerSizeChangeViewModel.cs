@@ -55,7 +55,7 @@ namespace NorreRo.FLV.ViewModels
 
         private ICommand _cancelCommand;
 
-        public ICommand CancelCommand => _cancelCommand ?? (_cancelCommand = new DelegateCommand(Cancel, CanCancel));
+        public ICommand CancelCommand => _cancelCommand ?? (_cancelCommand = new DelegateCommand(_ => Cancel(), _ => CanCancel()));
 
         /// <summary>
         /// Cancel is enabled only while the parent still shows a dialog.
@@ -77,9 +77,9 @@ namespace NorreRo.FLV.ViewModels
 
         private ICommand _printCommand;
 
-        public ICommand PrintCommand => _printCommand ?? (_printCommand = new DelegateCommand(Print, CanPrint));
+        public ICommand PrintCommand => _printCommand ?? (_printCommand = new DelegateCommand(_ => Print(), _ => CanPrint()));
 
-        public override FLVScreen ScreenType => FLVScreen.StickerSizeChange;
+        public override FLVScreen ScreenType => FLVScreen.StickergSizeChange;
 
         /// <summary>
         /// Printing requires the user to tick the confirmation first. Refreshing the button state
