@@ -29,7 +29,12 @@ namespace PRIRONOR.Certificates.PSCR.Models
     public partial class PSCRCertificate : Certificate, IPSCRCertificate
     {
 
-        public PSCRCertificate() => InitializeUniqueOptionsToOptionsMapping();
+        public PSCRCertificate()
+        {
+            InitializeUniqueOptionsToOptionsMapping();
+            // The final screen marks the report performed as its single option.
+            _uniqueOptionsToOptionsMapping[UniqueOption.Option1] = new[] { Options.Option1 };
+        }
 
         [DebuggerHidden]
         private string DebuggerDisplay => this.GetDebuggerDisplay();
