@@ -72,7 +72,7 @@ namespace NorreRo.BurCalCert.Lars
         /// </summary>
         private async void ExecuteSendConfiguration()
         {
-            Result<BuretteCalibrationLarsConfig, IValidationState> larsConfigResult = await _actionsConfig.PrepareTestOrderForLars(CancellationToken.None).ConfigureAwait(true);
+            Result<BuretteCalibrationLarsConfig, IValidationState> larsConfigResult = await _actionsConfig.GetBuretteLarsConfig(CancellationToken.None).ConfigureAwait(true);
             larsConfigResult.Tap(larsConfig =>
             {
                 // The connection flag is set only from the completion callback, not when the send

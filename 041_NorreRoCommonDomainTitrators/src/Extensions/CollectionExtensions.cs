@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace NorreRo.Common.Domain.Titrators.Extensions;
 
@@ -27,5 +28,14 @@ public static class CollectionExtensions
             if (predicate(node.Value))
                 return node;
         return default;
+    }
+
+    /// <summary>
+    /// Copies the sequence into a new observable collection, in order.
+    /// </summary>
+    public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
+    {
+        if (source == null) throw new ArgumentNullException(nameof(source));
+        return new ObservableCollection<T>(source);
     }
 }

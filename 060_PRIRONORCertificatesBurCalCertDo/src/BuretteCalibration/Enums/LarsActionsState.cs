@@ -35,4 +35,10 @@ public enum LarsActionsState
     /// </summary>
     NotReadyForMeasurement = NotReadyForSendConfig,
     Completed = Succeeded,
+
+    /// <summary>
+    /// The names the LARS actions provider gives the states in which its buttons act.
+    /// </summary>
+    SendConfig = ReadyForSendConfig,
+    FetchResult = ReadyForGetResults,
 }

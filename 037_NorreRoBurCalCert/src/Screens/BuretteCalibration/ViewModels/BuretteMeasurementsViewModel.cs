@@ -1,3 +1,4 @@
+using CSharpFunctionalExtensions;
 using NorreRo.BurCalCert.Lars;
 using NorreRo.Common.Domain.Extensions;
 using NorreRo.CommonUi.Titrators.Workflow.Restart;

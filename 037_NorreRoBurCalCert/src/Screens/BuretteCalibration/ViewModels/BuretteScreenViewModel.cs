@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Castle.Core.Logging;
 using CSharpFunctionalExtensions;
 using MediatR;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.CommonUi.Titrators.Workflow.Restart;
 using NorreRo.Engine.ViewModels.Wizard;
@@ -25,7 +26,7 @@ namespace NorreRo.BurCalCert.Screens.BuretteCalibration.ViewModels {
     /// Wizard page that owns the six measurement groups (reference and series at three levels) plus
     /// the result box, and keeps them in step with application events.
     /// </summary>
-    public class BuretteScreenViewModel : HubValidableWizardViewModel, IRestartableWizardViewModel<ValueChangeReason>
+    public partial class BuretteScreenViewModel : HubValidableWizardViewModel, IRestartableWizardViewModel<ValueChangeReason>
     {
         private readonly IRequestCourier _courier;
         private readonly IApplicationEventSubscriptionManager _subscriptionManager;
