@@ -16,6 +16,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
+using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
@@ -299,6 +300,19 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggrega
             ValidationStateBuilder.Pure()
                 .Map(_ => Execution.LeftIndications.Concat(Execution.RightIndications).FirstOrDefault(i => i.Id.Id == indicationId))
                 .AppendErrors(i => i.RequireArgument(nameof(DynamicEccentricityTestIndication)).NotNull().Errors);
+
+        public const string NotOimlClosestWeighingTestCode = "NotOimlClosestWeighingTest";
+
+        /// <summary>
+        /// A warning when OIML tolerances are chosen but the article is not among the three loads
+        /// closest to a third of the capacity: OIML tolerances and weighings are then not applied.
+        /// </summary>
+        public ValidationErrorCollection AlertNotOimlClosestWeighingTest() =>
+            (Setup.AwiccStandardTolerance == AwiccTolerance.OimlInitial.Name || Setup.AwiccStandardTolerance == AwiccTolerance.OimlInService.Name)
+            && !IsOimlClosest3WeighingTest
+                ? ValidationErrorCollection.Empty.WithError(ValidationError.Create(nameof(Setup.Tolerance), null,
+                    NotOimlClosestWeighingTestCode, default, ErrorSeverity.Warning))
+                : ValidationErrorCollection.Empty;
 
         private bool IsLeft(DynamicEccentricityTestIndication indication) => Execution.LeftIndications.Contains(indication);
 
