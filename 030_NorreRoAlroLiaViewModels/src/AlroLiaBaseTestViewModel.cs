@@ -58,13 +58,13 @@ namespace NorreRo.AlroLia.ViewModels
         {
             get
             {
-                return IsCustomerSpecification && CurrentCertificate.CurrentOption != Options.AsFoundData;
+                return IsCustomerSpecification && CurrentCertificate.CurrentOption != Options.AsFound;
             }
         }
 
         public bool AsFoundPerformed
         {
-            get { return CurrentCertificate.CurrentOption == Options.AsFoundData; }
+            get { return CurrentCertificate.CurrentOption == Options.AsFound; }
         }
 
         /// <summary>
