@@ -23,6 +23,8 @@ namespace PRIRONOR.Certificates.Shared.Types
         Completed = Finished,
         FINISHED = Finished,
         // The name BTR gives a finished test.
-        Accepted = Finished
+        Accepted = Finished,
+        // The name the EP progress summary gives a test that waits to be started.
+        NotStarted = Open
     }
 }

@@ -8,7 +8,6 @@ using NorreRo.EP.ScreenElements;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Candidates;
-using PRIRONOR.Certificates.Shared.Domain.Model;
 using NorreRo.Engine.Extensions;
 using PRIRONOR.Certificates.DDD.Core;
 

@@ -17,7 +17,6 @@ using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.WPF.MVVM;
-using PRIRONOR.WPF.MVVM.Annotations;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using VM = NorreRo.Engine.ViewModels;
 namespace NorreRo.EP.Screens.Eccentricity.ViewModel

@@ -18,8 +18,6 @@ using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
-using PRIRONOR.Certificates.Shared.Utils;
-using PRIRONOR.Certificates.Shared.Utils.Wrappers;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;

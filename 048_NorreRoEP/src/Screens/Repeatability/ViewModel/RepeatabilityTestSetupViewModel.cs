@@ -22,7 +22,6 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
     using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
     using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
     using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
-    using PRIRONOR.Certificates.Shared.Domain.Repeatability.Services;
     using PRIRONOR.Certificates.Shared.Enums;
     using PRIRONOR.Certificates.Shared.Types;
     using PRIRONOR.TD.Contracts.Devices.Enums;

@@ -14,7 +14,6 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Exceptions;
 using NorreRo.Engine.Workflow.Screen;
-using PRIRONOR.Certificates.Shared.Application.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;

@@ -45,6 +45,10 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries
         public Numeric? Tare { get; init; }
         public string? Name { get; init; }
         public bool Cloneable { get; init; }
+        /// <summary>
+        /// The test is recorded (not only set up), so it opens without being set up first.
+        /// </summary>
+        public bool Created { get; init; }
     }
 
     public class AccuracyTestsOverview

@@ -39,8 +39,8 @@ namespace NorreRo.EP.Screens.ProgressSummary.ViewModel.Accuracy
                 (evt, token) =>
                 {
                     // The state changes before the screen opens, so a later ViewTest sees
-                    // Configured rather than Empty.
-                    ChangeState(evt.Test.TestId, TestState.Configured);
+                    // in progress rather than not started.
+                    ChangeState(evt.Test.TestId, TestState.InProgress);
                     // The event handler returns this task, so the sensitivity test opens as part
                     // of handling the event and honours the subscription's cancellation token.
                     return TestsProcessIntegrator.ShowSensitivityTest(Id, token);
@@ -51,17 +51,17 @@ namespace NorreRo.EP.Screens.ProgressSummary.ViewModel.Accuracy
         {
             switch (State)
             {
-                case TestState.Empty:
-                    // An Empty test has nothing to open, so calling ViewTest in this state is
+                case TestState.NotStarted:
+                    // A not-started test has nothing to open, so calling ViewTest in this state is
                     // treated as a caller error.
                     throw new InvalidOperationException();
-                case TestState.Configured:
+                case TestState.InProgress:
                 {
                     // A configured sensitivity test is set up through the linearity setup command
                     // for this view model's certificate stage.
                     return _mediator.Send(new SetupLinearityTestCommand {Stage = _certStage});
                 }
-                case TestState.Current:
+                case TestState.Completed:
                     return TestsProcessIntegrator.ShowSensitivityTest(Id);
                 default:
                     throw new NotSupportedException();

@@ -165,6 +165,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                     TestLoad = test.Point?.TestLoad?.TestLoadValue ?? default(Numeric?),
                     State = test.IsFinished ? TestState.Finished : TestState.Open,
                     Source = test.Point.Source,
+                    Created = true,
                     // Only the last finished repeatability is cloneable
                     Cloneable = test.TestId == lastFinished?.TestId
                                 && tests.RepeatabilityTests.HasManualAvailableSlots()
