@@ -208,6 +208,25 @@ namespace Tcc.Tests
             Assert.All(Tests(next), t => Assert.Equal(device.Id, t.ComponentId));
         }
 
+        /// <summary> Measures the burette drive's open test with the micrometer in the equipment and finishes it (returned). </summary>
+        private static DeviceTestId CalibrateAndFinishTheBuretteDriveTest(TccFixture run)
+        {
+            var testId = Tests(run).First(t => t.State == TestState.InProgress).Id;
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.InitializeTestEquipmentCommand()).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.SetEquipmentCommand(
+                new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.MicrometerEquipmentDto
+                    { Id = 5, EquipmentNumber = "MM-1", Tolerance = 0.002m, Repeatability = 0.001m, Resolution = 0.001m })).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CreateBuretteDriveCalibrationContextCommand(testId)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CalculateBuretteDriveLarsDataCommand(testId,
+                new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsDto(null,
+                    new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementsDto(Enumerable.Range(0, 50)
+                        .Select(i => new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementDto(i + 1, (i % 10 + 1) / 10m, (i % 10 + 1) / 10m, DateTimeOffset.Now)).ToArray()),
+                    new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsCalculationSettingsDto(40, 1)))).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
+            return testId;
+        }
+
         /// <summary>
         /// A finished burette drive calibration is stored with its readings and setup and comes back finished, with
         /// the same result and the micrometer it was measured with, in the next run.
@@ -217,21 +236,7 @@ namespace Tcc.Tests
         {
             using var first = new TccFixture();
             var file = PlanBuretteDriveTests(first);
-            var testId = Tests(first).First(t => t.State == TestState.InProgress).Id;
-            {
-                var mediator = first.Container.Resolve<MediatR.IMediator>();
-                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.InitializeTestEquipmentCommand()).GetAwaiter().GetResult());
-                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.SetEquipmentCommand(
-                    new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.MicrometerEquipmentDto
-                        { Id = 5, EquipmentNumber = "MM-1", Tolerance = 0.002m, Repeatability = 0.001m, Resolution = 0.001m })).GetAwaiter().GetResult());
-                Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CreateBuretteDriveCalibrationContextCommand(testId)).GetAwaiter().GetResult());
-                Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CalculateBuretteDriveLarsDataCommand(testId,
-                    new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsDto(null,
-                        new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementsDto(Enumerable.Range(0, 50)
-                            .Select(i => new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementDto(i + 1, (i % 10 + 1) / 10m, (i % 10 + 1) / 10m, DateTimeOffset.Now)).ToArray()),
-                        new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsCalculationSettingsDto(40, 1)))).GetAwaiter().GetResult());
-                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
-            }
+            var testId = CalibrateAndFinishTheBuretteDriveTest(first);
 
             using var next = new TccFixture();
             Resume(next, file);
@@ -245,6 +250,33 @@ namespace Tcc.Tests
             Assert.True(calibration.IsSuccess);
             Assert.Equal(TestResult.Passed, calibration.Value.TestResult);
             Assert.Equal(1m, calibration.Value.Calculations.Stroke100.Mean.OriginalValue);
+        }
+
+        /// <summary>
+        /// The final screen's job: it shows the tests' summary and stores the next certification date and the remarks
+        /// with the certificate; the next run reads them back.
+        /// </summary>
+        [Fact]
+        public void The_final_screens_remarks_are_stored_with_the_certificate_and_read_by_the_next_run()
+        {
+            using var first = new TccFixture();
+            var file = PlanBuretteDriveTests(first);
+            var testId = CalibrateAndFinishTheBuretteDriveTest(first);
+            {
+                var mediator = first.Container.Resolve<MediatR.IMediator>();
+                Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.FinalizeTestsAsFoundForDeviceCommand(testId.ComponentId, true)).GetAwaiter().GetResult());
+                var shown = mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCalibrationInfoQuery()).GetAwaiter().GetResult();
+                Assert.True(shown.IsSuccess, shown.IsFailure ? string.Join("; ", shown.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
+                Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.SetCalibrationInfoCommand(
+                    new DateTimeOffset(2027, 12, 1, 0, 0, 0, TimeSpan.Zero), "Checked", shown.Value.TestsSummary.Tests)).GetAwaiter().GetResult());
+            }
+
+            using var next = new TccFixture();
+            var info = Resume(next, file).Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCalibrationInfoQuery()).GetAwaiter().GetResult();
+
+            Assert.True(info.IsSuccess);
+            Assert.Equal("Checked", info.Value.Remarks.Remarks.Value);
+            Assert.Single(info.Value.TestsSummary.Tests);
         }
 
         private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId) =>

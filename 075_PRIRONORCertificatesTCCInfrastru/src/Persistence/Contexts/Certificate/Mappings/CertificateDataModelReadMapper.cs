@@ -1,3 +1,4 @@
+using System.Linq;
 using Castle.Core.Logging;
 
 using NorreRo.Common.Domain.Titrators.Devices.Candidates;
@@ -53,7 +54,32 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certific
                 CustomerContact = GetCustomerContactCandidate(source),
                 DeviceLocation = GetDeviceLocationCandidate(source),
                 Memo = GetMemoCandidate(source)
-            }, _certificateIdValidator, _specFactory).Value;
+            }, _certificateIdValidator, _specFactory)
+                .Check(certificate => certificate.SetCalibrationInfo(GetCalibrationInfoCandidate(source)))
+                .Value;
+        }
+
+        /// <summary>
+        /// The final screen's stored remarks, dates and per-device certification dates (the write
+        /// mapper keeps the device dates as local times).
+        /// </summary>
+        private static CalibrationInfoCandidate GetCalibrationInfoCandidate(CertificateDataModel source)
+        {
+            var info = source.CalibrationInfo ?? new CalibrationInfoDataModel();
+            return new CalibrationInfoCandidate
+            {
+                NextCertificationDate = info.NextCertificationDate,
+                IssuedDate = info.IssuedDate,
+                Remarks = info.Remarks,
+                DeviceCalibrationInfo = info.DeviceCalibrationInfo
+                    .Select(d => new DeviceCalibrationInfoCandidate
+                    {
+                        ComponentId = d.ComponentId,
+                        AsFoundCertificationDate = d.AsFoundCertificationDate,
+                        AsLeftCertificationDate = d.AsLeftCertificationDate
+                    })
+                    .ToReadOnlyCollection()
+            };
         }
 
         /// <summary>
