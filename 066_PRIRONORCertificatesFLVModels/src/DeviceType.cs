@@ -8,6 +8,14 @@ namespace PRIRONOR.Certificates.FLV.Models {
         CheckoutScale,
         TruckScale,
         ClassIAndClassII,
-        ClassIIIAndClassIV
+        ClassIIIAndClassIV,
+        // Kinds the device type screen of another version names, added at the end; a point of
+        // sale is a checkout scale, a weighbridge a truck scale.
+        Hopper,
+        Sampling,
+        Static,
+        TaxDevice,
+        Point_of_Sale = CheckoutScale,
+        Weighbridge = TruckScale
     }
 }

@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.FLV.Models
         /// National is zero and is the default.
         /// </summary>
         National = 0,
-        European
+        European,
+        // The name the device type and visual exam screens give it.
+        Europe = European
     }
 }

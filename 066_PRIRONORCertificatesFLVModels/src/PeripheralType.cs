@@ -11,6 +11,12 @@ namespace PRIRONOR.Certificates.FLV.Models
         Software,
         PointOfSaleDevice,
         Repeater,
-        AlibiMemory
+        AlibiMemory,
+        // Kinds the peripherals screen of another version names, added at the end.
+        DAC,
+        OIML,
+        PD,
+        PM,
+        Other
     }   
 }

@@ -18,6 +18,13 @@ namespace PRIRONOR.Certificates.FLV.Models
         Rail3,
         ForkliftPallet2,
         RollingWeight1Way3,
-        RollingWeight2Way6
+        RollingWeight2Way6,
+        // Platter and truck shapes the eccentricity screens of another version name, added at the end.
+        Standard, Round, Oval, LShaped, TShaped, UShaped,
+        Rectangle3x4, Rectangle4x6, Rectangle5x8, Rectangle10x10, Rectangle10x14, Rectangle10x16,
+        Axle, Cat5, Cat6, Forklift, ForkliftCustom, Hydraulic,
+        OrdinaryDigital, OrdinaryMechanical, OrdinaryMechanicalLow, PlatformFloorDigital, PlatformFloorMechanical,
+        PlatformFloorMechanicalEU, PlatformFloorMechanicalHigh, FourTiltingScaleDigital, FourTiltingScaleDigital10o,
+        FourTiltingScaleMechanical, LargeForkliftPalletMechanical, SuspensionMechanical, TankDigital
     }
 }

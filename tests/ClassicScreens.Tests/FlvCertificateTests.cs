@@ -1,6 +1,8 @@
 using NorreRo.FLV.Installers;
 using NorreRo.FLV.ViewModels;
 using PRIRONOR.Certificates.FLV.Models;
+using System.Collections.Generic;
+using Options = PRIRONOR.Certificates.Common.Models.Options;
 using Xunit;
 
 namespace ClassicScreens.Tests
@@ -45,7 +47,36 @@ namespace ClassicScreens.Tests
             ModuleHost.Container.Install(new CertificateInstaller());
 
             Assert.IsType<FLVCertificate>(ModuleHost.Container.Resolve(System.Reflection.Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass)));
-            Assert.All(item.Screens.Items, screen => Assert.NotNull(screens.GetType(screen.ViewModel)?.GetConstructor(new[] { typeof(FLVCertificate), typeof(string) })));
+            Assert.All(item.Screens.Items, screen => Assert.NotNull(
+                screens.GetType(screen.ViewModel)?.GetConstructor(new[] { typeof(FLVCertificate), typeof(string), typeof(int), typeof(IEnumerable<Options>) }) ??
+                screens.GetType(screen.ViewModel)?.GetConstructor(new[] { typeof(FLVCertificate), typeof(string) })));
+        }
+
+        [Fact]
+        public void The_visual_exam_lists_the_non_conform_answers_once_and_the_CE_mark_only_where_it_is_asked()
+        {
+            var certificate = NewCertificate(15, TypeOfInspection.PeriodicInspection);
+            var exam = certificate.VisualExamAsFoundRun;
+            exam.SealStatus = SealStatus.NonConform;
+            exam.DisplayWorking = YesNo.No;
+            exam.MarkConformAndPresent = YesNo.Yes;
+
+            Assert.Equal(new[] { "SealStatus", "DisplayWorking" }, exam.GetNonConformities(certificate));
+
+            exam.MarkConformAndPresent = null;
+            Assert.Equal(new[] { "SealStatus", "DisplayWorking", "CeMarkConformAndPresent" }, exam.GetNonConformities(certificate));
+            certificate.InspectionData.InspectionType = TypeOfInspection.Market;
+            Assert.Equal(new[] { "SealStatus", "DisplayWorking" }, exam.GetNonConformities(certificate));
+        }
+
+        [Fact]
+        public void A_revision_over_seven_years_old_fails_only_a_subsequent_inspection_of_a_device_over_five_kilograms()
+        {
+            var exam = new VisualExam { LastRevisionDateCurrent = LastRevisionDate.MoreThan7Years, MarkConformAndPresent = YesNo.Yes };
+
+            Assert.Contains("LastRevisionDate", exam.GetNonConformities(NewCertificate(15, TypeOfInspection.Subsequent)));
+            Assert.DoesNotContain("LastRevisionDate", exam.GetNonConformities(NewCertificate(3, TypeOfInspection.Subsequent)));
+            Assert.DoesNotContain("LastRevisionDate", exam.GetNonConformities(NewCertificate(15, TypeOfInspection.PeriodicInspection)));
         }
 
         [Fact]

@@ -114,7 +114,7 @@ namespace NorreRo.FLV.ViewModels
                 return UnitConversionInstance.WeightConverter.Convert(
                     fLVCertificate.Device.GetBiggestFromMaxCapacity(),
                     fLVCertificate.Device.UnitOfMeasure,
-                   WeightUnit.Kilogram) > 5;
+                   WeightUnit.KilloGram) > 5;
             }
 
             return false;
