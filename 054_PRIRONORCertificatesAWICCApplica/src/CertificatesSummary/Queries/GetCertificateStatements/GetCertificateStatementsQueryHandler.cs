@@ -47,7 +47,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Qu
         {
             if (asFoundExists && asLeftExists)
                 return new[] { CertificateStatement.Both }
-                    .Select(x => new Lockable<string>(x.Name, isLocked: true));
+                    .Select(x => new Lockable<string>(x.Name, locked: true));
 
             if (asFoundExists && !asLeftExists)
                 return CertificateStatement.AsFoundStatements.Select(x => new Lockable<string>(x.Name));
