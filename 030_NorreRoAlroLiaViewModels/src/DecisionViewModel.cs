@@ -107,7 +107,7 @@ namespace NorreRo.AlroLia.ViewModels
                 SetCertificateOptionPerformed(SelectedOption.Option);
                 // Suspend is stored as Complete, since only as-left maps to its own certificate
                 // option.
-                CurrentCertificate.CurrentOption = SelectedOption.Option == DecisionOption.AsLeft ? PRIRONOR.Certificates.Common.Models.Options.AsLeft : PRIRONOR.Certificates.Common.Models.Options.Complete;
+                CurrentCertificate.CurrentOption = SelectedOption.Option == DecisionOption.AsLeft ? PRIRONOR.Certificates.Common.Models.Options.AsLeft : PRIRONOR.Certificates.Common.Models.Options.AsFound;
 
                 if (SelectedOption.Option == DecisionOption.AsLeft
                     || SelectedOption.Option == DecisionOption.Suspend)
@@ -174,7 +174,7 @@ namespace NorreRo.AlroLia.ViewModels
             if (value == DecisionOption.AsLeft)
             {
                 previousCertificateOption = CurrentCertificate.OptionsPerformed;
-                CurrentCertificate.OptionsPerformed = UniqueOption.Complete;
+                CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
             }
             else if (value != DecisionOption.AsLeft)
             {

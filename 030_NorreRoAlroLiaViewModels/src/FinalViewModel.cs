@@ -30,7 +30,7 @@ namespace NorreRo.AlroLia.ViewModels
       : base(certificate, screenName)
     {
       Header = new OVsCertificateHeaderViewModel(this, screenName);
-      Footer = new FinalFooterViewModel(this);
+      Footer = new AlroLiaFinalFooterViewModel(this);
     }
     #endregion
 
@@ -42,7 +42,7 @@ namespace NorreRo.AlroLia.ViewModels
     {
       // The option is set before the base initialisation runs, so anything the base reads during
       // initialisation already sees the as-left option.
-      CurrentCertificate.CurrentOption = Options.ASLEFT;
+      CurrentCertificate.CurrentOption = Options.AsLeft;
       
       //base initialization method
       base.InitializeViewModel();
@@ -96,8 +96,8 @@ namespace NorreRo.AlroLia.ViewModels
       YesNoOptions.Clear();
       // Labels are looked up by the enum member name, so every member listed here needs a
       // translation key of the same spelling.
-      YesNoOptions.Add(new EnumListItem<YesNoOptions>(YesNoOptions.Yes, Translations[YesNoOptions.Yes.ToString()]));
-      YesNoOptions.Add(new EnumListItem<YesNoOptions>(YesNoOptions.No, Translations[YesNoOptions.No.ToString()]));
+      YesNoOptions.Add(new EnumListItem<YesNoOptions>(PRIRONOR.Certificates.ALROLIA.Models.YesNoOptions.Yes, Translations[PRIRONOR.Certificates.ALROLIA.Models.YesNoOptions.Yes.ToString()]));
+      YesNoOptions.Add(new EnumListItem<YesNoOptions>(PRIRONOR.Certificates.ALROLIA.Models.YesNoOptions.No, Translations[PRIRONOR.Certificates.ALROLIA.Models.YesNoOptions.No.ToString()]));
 
       ContactIndustries.Clear();
       ContactIndustries.Add(new EnumListItem<CustomerContactIndustry>(CustomerContactIndustry.Agricultural, Translations[CustomerContactIndustry.Agricultural.ToString()]));
@@ -111,14 +111,14 @@ namespace NorreRo.AlroLia.ViewModels
       ContactIndustries.Add(new EnumListItem<CustomerContactIndustry>(CustomerContactIndustry.Other, Translations[CustomerContactIndustry.Other.ToString()]));
 
       ContactPositions.Clear();
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.Assistant, Translations[ContactPosition.Assistant.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.CEO, Translations[ContactPosition.CEO.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.QARepresentative, Translations[ContactPosition.QARepresentative.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.ManagingDirector, Translations[ContactPosition.ManagingDirector.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.Manager, Translations[ContactPosition.Manager.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.Operator, Translations[ContactPosition.Operator.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.Official, Translations[ContactPosition.Official.ToString()]));
-      ContactPositions.Add(new EnumListItem<ContactPosition>(ContactPosition.Other, Translations[ContactPosition.Other.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Assistant, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Assistant.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.CEO, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.CEO.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.QARepresentative, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.QARepresentative.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.ManagingDirector, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.ManagingDirector.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Manager, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Manager.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Operator, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Operator.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Official, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Official.ToString()]));
+      ContactPositions.Add(new EnumListItem<ContactPosition>(PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Other, Translations[PRIRONOR.Certificates.ALROLIA.Models.ContactPosition.Other.ToString()]));
 
       // The selection is re-pointed to the freshly translated item with the same enum value; if no
       // item matches, FirstOrDefault sets it to null.
@@ -237,16 +237,16 @@ namespace NorreRo.AlroLia.ViewModels
       CurrentCertificate.CustomerContactPosition = ContactPosition?.Value;
 
       //save summary informations
-      if (CurrentCertificate.OptionsPerformed == UniqueOption.NONE
+      if (CurrentCertificate.OptionsPerformed == UniqueOption.None
         || (CurrentCertificate.AsFoundPerformed && !CurrentCertificate.AsLeftPerformed))
       {
-        CurrentCertificate.OptionsPerformed = UniqueOption.NONE;
-        CurrentCertificate.SaveSummaryInformation(Options.DEFAULT);
+        CurrentCertificate.OptionsPerformed = UniqueOption.None;
+        CurrentCertificate.SaveSummaryInformation(Options.None);
       }
       else
       {
-        CurrentCertificate.OptionsPerformed = UniqueOption.BOTH_OPTIONS;
-        CurrentCertificate.SaveSummaryInformation(Options.BOTH_OPTIONS);
+        CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
+        CurrentCertificate.SaveSummaryInformation(Options.AsFound | Options.AsLeft);
       }
 
       //calculate checksum

@@ -1,3 +1,4 @@
+using FluentValidation;
 using NorreRo.Core.Common;
 using PRIRONOR.Certificates.ALROLIA.Models;
 using System;

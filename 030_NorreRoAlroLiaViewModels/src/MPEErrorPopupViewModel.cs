@@ -26,7 +26,7 @@ namespace NorreRo.AlroLia.ViewModels
             {
                 return new DelegateCommand(() =>
                 {
-                    Result = IndicationResult.Passed;
+                    Result = IndicationResult.Pass;
                     Close();
                 });
             }
@@ -41,7 +41,7 @@ namespace NorreRo.AlroLia.ViewModels
             {
                 return new DelegateCommand(() =>
                 {
-                    Result = IndicationResult.NotPassed;
+                    Result = IndicationResult.Fail;
                     Close();
                 });
             }

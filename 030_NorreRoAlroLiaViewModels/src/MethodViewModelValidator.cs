@@ -34,7 +34,7 @@ namespace NorreRo.AlroLia.ViewModels
             // fails.
             RuleFor(x => x.CertificateType).Must(
                 (vm, type) =>
-                    vm.CurrentCertificate.Device.InstrumentType != RangeType.MultiIntervalMultiDivision
+                    vm.CurrentCertificate.Device.InstrumentType != RangeType.MultiInterval
                 ).WithMessage("OIMLMultiIntervalNotAllowed");
         }
     }

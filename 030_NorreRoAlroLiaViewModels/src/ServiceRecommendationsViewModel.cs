@@ -36,7 +36,7 @@ namespace NorreRo.AlroLia.ViewModels
         public override void InitializeViewModel()
         {
             // The certificate's current option is set to First before base initialization runs.
-            CurrentCertificate.CurrentOption = Options.First;
+            CurrentCertificate.CurrentOption = Options.Persistent;
             base.InitializeViewModel();
 
             this.RepairReplaceOptions = new ObservableCollection<EnumListItem<ServiceRecommendationRepairReplaceOptions>>();

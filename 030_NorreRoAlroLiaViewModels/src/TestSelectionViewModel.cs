@@ -222,7 +222,7 @@ namespace NorreRo.AlroLia.ViewModels
             base.Save();
             // A certificate is produced only when eccentricity or weighing performance is tested;
             // otherwise the result is an initial inspection.
-            this.CurrentCertificate.CurrentOption = (this.PerformEccentricity || this.PerformWeighingPerformanceTest) ? Options.Certificate : Options.InitialInspection;
+            this.CurrentCertificate.CurrentOption = (this.PerformEccentricity || this.PerformWeighingPerformanceTest) ? Options.Calibration : Options.Verification;
 
             // The number is assigned only once. A later save keeps the existing id, and the
             // counter is not advanced again.

@@ -8,6 +8,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         LessThanFive,
         FiveToTen,
         TenToTwenty,
-        MoreThanTwenty
+        MoreThanTwenty,
+        // The device details screen's age bands.
+        LessThanOneYear, OneYear, TwoThreeYears, MoreThanThreeYears
     }
 }

@@ -8,5 +8,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         Concrete,
         Asphalt,
         Aggregate,
+        // The device details screen's choices.
+        Dirt
     }
 }

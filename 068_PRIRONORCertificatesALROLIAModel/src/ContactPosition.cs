@@ -12,6 +12,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         TechnicianContact,
         EndProductUser,
         ProductPurchaser,
-        MainDefaultContact
+        MainDefaultContact,
+        // The final screen's positions.
+        CEO, Assistant, Manager, ManagingDirector, Official, Operator, QARepresentative, Other
     }
 }

@@ -14,5 +14,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         RawMaterials,
         Retail,
         Utilities,
+        // The final screen's industries.
+        Agricultural, Education, Government, Healthcare, HouseholdAndCommercial, Legal, Other, Scrap, Travel
     }
 }

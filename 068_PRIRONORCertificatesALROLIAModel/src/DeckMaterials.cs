@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         Steel,
         Concrete,
-        Timber
+        Timber,
+        // The device details screen's name for timber.
+        Wooden = Timber
     }
 }

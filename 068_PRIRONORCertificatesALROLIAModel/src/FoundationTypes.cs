@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         AboveGround,
         Pit,
-        PartialPit
+        PartialPit,
+        // The device details screen's foundation choices.
+        Concrete, Earth, Tress
     }
 }

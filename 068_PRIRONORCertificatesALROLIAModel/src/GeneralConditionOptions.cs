@@ -8,5 +8,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         Good,
         Acceptable,
         Poor,
+        // The condition report's choices.
+        Fair
     }
 }

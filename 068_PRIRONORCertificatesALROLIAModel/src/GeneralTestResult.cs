@@ -7,7 +7,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         Pass,
         Fail,
-        Na
+        Na,
+        // The test screens' names for the results above.
+        Passed = Pass, Failed = Fail, NotApplicable = Na
     }
 
 }

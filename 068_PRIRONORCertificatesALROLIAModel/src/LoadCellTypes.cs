@@ -12,6 +12,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         AnalogWeighbar,
         Digital,
         Hydraulic,
-        PowerCell
+        PowerCell,
+        // The device screen's load cell choices.
+        DynamicMultiple, FourCorner, Other, PneumaticMechanical, Single, StaticMultiple, Unspecified
     }
 }

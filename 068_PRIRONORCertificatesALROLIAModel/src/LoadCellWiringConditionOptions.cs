@@ -8,6 +8,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         Good,
         Frayed,
         Corroded,
-        Cut
+        Cut,
+        // The condition report's choices.
+        Fair, Poor, NA
     }
 }

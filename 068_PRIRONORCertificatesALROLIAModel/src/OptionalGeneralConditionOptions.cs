@@ -8,6 +8,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         Good,
         Acceptable,
         Poor,
-        Na
+        Na,
+        // The condition report's choices.
+        Fair,
+        NA = Na
     }
 }

@@ -8,6 +8,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         Good,
         Acceptable,
         NeedsRepair,
-        Na
+        Na,
+        // The condition report's choices.
+        Fair, Open, Poor,
+        NA = Na
     }
 }

@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         Scoreboard,
         Printer,
-        Computer
+        Computer,
+        // The device screen's peripheral choices.
+        Other, PrintBack, RemoteDisplay
     }
 }

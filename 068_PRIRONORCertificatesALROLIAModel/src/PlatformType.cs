@@ -6,6 +6,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     public enum PlatformType
     {
         SinglePlatform,
-        MultiAxle
+        MultiAxle,
+        // The test selection screen's name for the multi-axle layout.
+        MultiPlatform = MultiAxle
     }
 }

@@ -13,6 +13,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         FourTimesAYear,
         ThreeTimesAYear,
         TwiceAYear,
-        Annually
+        Annually,
+        // The service recommendation screen's frequencies (names of the same frequency above are aliases).
+        FiveTimesAnnually, YearlyOrBiannually, UnknownOption,
+        Weekly = OnceAWeek, Monthly = OnceAMonth, SixTimesAnnually = EveryOtherMonth, Quarterly = FourTimesAYear, FourTimesAnnually = FourTimesAYear, Triannually = ThreeTimesAYear
     }
 }

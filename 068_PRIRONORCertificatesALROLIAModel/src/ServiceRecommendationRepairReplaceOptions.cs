@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         Repair,
         Replace,
-        Na
+        Na,
+        // The service recommendation screen's unanswered choice.
+        UnknownOption
     }
 }

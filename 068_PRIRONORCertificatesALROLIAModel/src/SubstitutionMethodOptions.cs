@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         A,
         B,
-        Other
+        Other,
+        // The test selection screen's substitution methods.
+        Full, Mixed, Partial
     }
 }

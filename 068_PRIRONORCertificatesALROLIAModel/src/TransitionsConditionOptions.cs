@@ -7,5 +7,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         Good,
         NeedsAdjusting,
+        // The condition report's choices.
+        Level, Uneven
     }
 }

@@ -11,5 +11,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         TwoHundredToThreeHundred,
         ThreeHundredToFourHundred,
         MoreThanFourHundred,
+        // The device details screen's bands (under 50 up to over 1000).
+        _100, _250, _500, _1000, GreaterThan1000,
+        LessThan50 = LessThanFifty
     }
 }

@@ -8,6 +8,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         UnitedStates,
         Canada,
         Mexico,
-        OIML
+        OIML,
+        // The method screen's certificate kinds (names of the countries' kinds above are aliases).
+        Reverification,
+        CanadianVehicle = Canada, NTEP_MX = Mexico, OIMLVehicle = OIML, Oiml = OIML
     }
 }
