@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using NorreRo.Core.Processes;
+using TestLoad = NorreRo.CwPv.Models.TestLoad;
 
 namespace NorreRo.CwPv.ViewModels.Tests
 {
