@@ -516,14 +516,19 @@ public enum IndicationResult
 		None,
 		// The VSC screens' names for a (single-range) vehicle scale's first range, the finest.
 		First = FinestRange,
-		SingleRange = FinestRange
+		SingleRange = FinestRange,
+		// The FLV screens' name for the finest range.
+		Finer = FinestRange
 	}
 
 	public enum RangeType
 	{
 		SingleRange = 0,
 		MultiRange = 1,
-		MultiInterval = 2
+		MultiInterval = 2,
+		// The FLV screens' dual instruments (two ranges shown by one indicator).
+		DualMultiRange = 3,
+		DualSingleRange = 4
 	}
 
 	public enum ScreenValues
