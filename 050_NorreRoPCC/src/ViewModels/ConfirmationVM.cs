@@ -98,7 +98,7 @@ namespace NorreRo.PCC.ViewModels
 			UniqueOption optionPerformed = CurrentCertificate.OptionsPerformed;
 			// Maps the stored option to the phases performed: ASFOUND gives ASFOUND only, ASLEFT
 			// gives ASFOUNDANDLEFT, and any other value gives ASLEFT only.
-			CurrentCertificate.OptionsPerformed = (StoredOption == Options.ASFOUND ? UniqueOption.ASFOUND : (StoredOption == Options.ASLEFT ? UniqueOption.ASFOUNDANDLEFT : UniqueOption.ASLEFT));
+			CurrentCertificate.OptionsPerformed = (StoredOption == Options.AsFound ? UniqueOption.AsFoundOnly : (StoredOption == Options.AsLeft ? UniqueOption.AsFoundAndAsLeft : UniqueOption.AsLeftOnly));
 			// The value already on the certificate must equal the one just derived. A mismatch
 			// throws and stops the save before summaries, Complete and Checksum are written.
 			if (optionPerformed != CurrentCertificate.OptionsPerformed)
@@ -107,13 +107,13 @@ namespace NorreRo.PCC.ViewModels
 			}
 			// Each phase included in OptionsPerformed gets its own summary, so ASFOUNDANDLEFT
 			// saves both.
-			if (CurrentCertificate.OptionsPerformed == UniqueOption.ASFOUND || CurrentCertificate.OptionsPerformed == UniqueOption.ASFOUNDANDLEFT)
+			if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundOnly || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft)
 			{
-				CurrentCertificate.SaveSummaryInformation(Options.ASFOUND);
+				CurrentCertificate.SaveSummaryInformation(Options.AsFound);
 			}
-			if (CurrentCertificate.OptionsPerformed == UniqueOption.ASLEFT || CurrentCertificate.OptionsPerformed == UniqueOption.ASFOUNDANDLEFT)
+			if (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeftOnly || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft)
 			{
-				CurrentCertificate.SaveSummaryInformation(Options.ASLEFT);
+				CurrentCertificate.SaveSummaryInformation(Options.AsLeft);
 			}
 			// Complete is set before the checksum so that the serialized form, and therefore the
 			// checksum, includes it. Any change to the certificate after this line no longer
@@ -211,8 +211,8 @@ namespace NorreRo.PCC.ViewModels
 			// device model, for example "Label_PassTOC" or "Label_Fail2".
 			AllResultTypes = new ObservableCollection<OptionItem<IndicationResult>>()
 			{
-				new OptionItem<IndicationResult>(IndicationResult.PASS, this, "Label_Pass" + GetPassResultTranslationPostfix()),
-				new OptionItem<IndicationResult>(IndicationResult.FAIL, this, "Label_Fail" + GetFailResultTranslationPostfix()),
+				new OptionItem<IndicationResult>(IndicationResult.Pass, this, "Label_Pass" + GetPassResultTranslationPostfix()),
+				new OptionItem<IndicationResult>(IndicationResult.Fail, this, "Label_Fail" + GetFailResultTranslationPostfix()),
 			};
 		}
 
@@ -229,18 +229,18 @@ namespace NorreRo.PCC.ViewModels
 				// Only the data of the current option counts. An empty or missing sensor list, or
 				// an option other than ASLEFT or ASFOUND, gives FAIL.
 				if (
-					(CurrentCertificate.CurrentOption == Options.ASLEFT &&
+					(CurrentCertificate.CurrentOption == Options.AsLeft &&
 						(CurrentCertificate.CalibrationAsLeft as PCCCalibration_Ozone)?.SensorData.Any() == true &&
-						(CurrentCertificate.CalibrationAsLeft as PCCCalibration_Ozone)?.SensorData.All(sd => sd.WithinRange == IndicationResult.PASS) == true)
-					|| (CurrentCertificate.CurrentOption == Options.ASFOUND &&
+						(CurrentCertificate.CalibrationAsLeft as PCCCalibration_Ozone)?.SensorData.All(sd => sd.WithinRange == IndicationResult.Pass) == true)
+					|| (CurrentCertificate.CurrentOption == Options.AsFound &&
 						(CurrentCertificate.CalibrationAsFound as PCCCalibration_Ozone)?.SensorData.Any() == true &&
-						(CurrentCertificate.CalibrationAsFound as PCCCalibration_Ozone)?.SensorData.All(sd => sd.WithinRange == IndicationResult.PASS) == true))
+						(CurrentCertificate.CalibrationAsFound as PCCCalibration_Ozone)?.SensorData.All(sd => sd.WithinRange == IndicationResult.Pass) == true))
 				{
-					CalibrationResult = IndicationResult.PASS;
+					CalibrationResult = IndicationResult.Pass;
 				}
 				else
 				{
-					CalibrationResult = IndicationResult.FAIL;
+					CalibrationResult = IndicationResult.Fail;
 				}
 			}
 		}

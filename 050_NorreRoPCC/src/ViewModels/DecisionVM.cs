@@ -45,7 +45,7 @@ namespace NorreRo.PCC.ViewModels
 			if (value == DecisionType.AsLeft)
 			{
 				previousCertificateOption = CurrentCertificate.OptionsPerformed;
-				CurrentCertificate.OptionsPerformed = UniqueOption.AfterCalibration;
+				CurrentCertificate.OptionsPerformed = UniqueOption.Calibration;
 			}
 			else
 			{

@@ -36,6 +36,17 @@ namespace NorreRo.PCC.ViewModels
 			return null;
 		}
 
+		/// <summary>
+		/// A part's property setter: the new value is stored and the property raised when it differs.
+		/// </summary>
+		protected void SetValue<T>(ref T field, T value, System.Linq.Expressions.Expression<System.Func<T>> property)
+		{
+			if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(field, value))
+				return;
+			field = value;
+			RaisePropertyChanged(property);
+		}
+
 		protected override void TranslationsUpdated()
 		{
 			base.TranslationsUpdated();

@@ -68,7 +68,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement
 
             // OptionA reads the as-found calibration; any other option reads as-left, matching how
             // Save writes them.
-            if (StoredOption == Options.OptionA)
+            if (StoredOption == Options.AsFound)
             {
                 if (CurrentCertificate.CalibrationAsFound != null)
                 {
@@ -93,10 +93,10 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement
             // Only OptionA and OptionB are written; any other option saves nothing.
             switch (StoredOption)
             {
-                case Options.OptionA:
+                case Options.AsFound:
                     CurrentCertificate.CalibrationAsFound = calibration;
                     break;
-                case Options.OptionB:
+                case Options.AsLeft:
                     CurrentCertificate.CalibrationAsLeft = calibration;
                     break;
             }

@@ -57,7 +57,7 @@ namespace NorreRo.PCC.ViewModels.SystemDefinition
             // Saving this screen resets the options performed and the current option, so later
             // option choices start again from none.
             CurrentCertificate.OptionsPerformed = UniqueOption.None;
-            CurrentCertificate.CurrentOption = Options.NoCertificate;
+            CurrentCertificate.CurrentOption = Options.None;
             // Maps onto the existing system definition, or onto a new one from the factory when
             // the certificate has none yet.
             CurrentCertificate.SystemDefinition = _mapper.Map<SystemDefinitionVM, PRIRONOR.Certificates.PCC.Models.SystemDefinitionData>(this,

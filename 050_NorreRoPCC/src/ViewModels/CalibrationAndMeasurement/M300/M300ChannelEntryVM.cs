@@ -120,11 +120,11 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300
 			get
 			{
 				if (EntryError == null)
-					return IndicationResult.Indeterminate;
+					return IndicationResult.NotSet;
 
 				// The comparison is strict, so an error equal to the limit fails: 0.5 against a
 				// limit of 0.5 fails.
-				return Math.Abs(EntryError.Value) < _limit ? IndicationResult.Passed : IndicationResult.Failed;
+				return Math.Abs(EntryError.Value) < _limit ? IndicationResult.Pass : IndicationResult.Fail;
 			}
 		}
 

@@ -69,10 +69,10 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300ISMM800
 			get
 			{
 				if (Deviation == null)
-					return IndicationResult.Indeterminate;
+					return IndicationResult.NotSet;
 
 				// The comparison is strict, so a deviation of exactly 0.05 fails.
-				return Math.Abs(Deviation.Value) < Limit ? IndicationResult.Passed : IndicationResult.Failed;
+				return Math.Abs(Deviation.Value) < Limit ? IndicationResult.Pass : IndicationResult.Fail;
 			}
 		}
 

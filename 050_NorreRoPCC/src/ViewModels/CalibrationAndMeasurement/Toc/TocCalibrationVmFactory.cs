@@ -68,7 +68,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
         private void InitializeTOC126(TocCalibrationVM vm, Options displayOptions)
         {
             // OptionA selects the as-found profile; every other option falls through to as-left.
-            if (displayOptions == Options.OptionA)
+            if (displayOptions == Options.AsFound)
             {
                 _modelConfigProfileFactory.CreateConfigProfile<TocAsFoundAProfile, TocCalibrationVM>().ApplyProfile(vm);
             }
@@ -82,7 +82,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
         private void InitializeTOC126AT(TocCalibrationVM vm, Options displayOptions)
         {
             // Same option split as for TOC126, with the B profile set.
-            if (displayOptions == Options.OptionA)
+            if (displayOptions == Options.AsFound)
             {
                 _modelConfigProfileFactory.CreateConfigProfile<TocAsFoundBProfile, TocCalibrationVM>().ApplyProfile(vm);
             }

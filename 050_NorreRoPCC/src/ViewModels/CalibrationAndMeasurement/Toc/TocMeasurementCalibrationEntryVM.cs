@@ -124,7 +124,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
     {
       decimal? tocdiff = this.TOCdiff;
       if (!tocdiff.HasValue)
-        return IndicationResult.NotTested;
+        return IndicationResult.NotSet;
       tocdiff = this.TOCdiff;
       decimal num = Math.Abs(tocdiff.Value);
       decimal limit = this.Limit;

@@ -52,11 +52,11 @@ namespace NorreRo.PCC.ViewModels.Conductivity.M800M300ISM
                 case "LOWER_1OHM":
                     // The bound is strict: exactly 1 ohm counts as out of tolerance, while 0.99 is
                     // within.
-                    return RelayReadingValue < 1 ? IndicationResult.WithinTolerance : IndicationResult.OutOfTolerance;
+                    return RelayReadingValue < 1 ? IndicationResult.Pass : IndicationResult.Fail;
                 case "GREATER_20OHM":
                     // The bound is strict here too: exactly 20 ohm is out of tolerance, while
                     // 20.01 is within.
-                    return RelayReadingValue > 20 ? IndicationResult.WithinTolerance : IndicationResult.OutOfTolerance;
+                    return RelayReadingValue > 20 ? IndicationResult.Pass : IndicationResult.Fail;
                 default:
                     return null;
             }

@@ -52,13 +52,13 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits.Parts
                     if (!ReadingValue.HasValue)
                         return null;
                     // Both bounds are inclusive: 5 and 50 pass, 4.99 and 50.01 fail.
-                    return ReadingValue >= lowRangeMin && ReadingValue <= lowRangeMax ? IndicationResult.PASS : IndicationResult.FAIL;
+                    return ReadingValue >= lowRangeMin && ReadingValue <= lowRangeMax ? IndicationResult.Pass : IndicationResult.Fail;
 
                 case "FROM_200_TO_500":
                     if (!ReadingValue.HasValue)
                         return null;
                     // Same inclusive test on 200 to 500, e.g. 500 passes, 500.1 fails.
-                    return ReadingValue >= highRangeMin && ReadingValue <= highRangeMax ? IndicationResult.PASS : IndicationResult.FAIL;
+                    return ReadingValue >= highRangeMin && ReadingValue <= highRangeMax ? IndicationResult.Pass : IndicationResult.Fail;
                 
                 default:
                     return null;

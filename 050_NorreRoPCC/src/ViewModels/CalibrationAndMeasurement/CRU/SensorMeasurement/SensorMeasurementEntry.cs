@@ -89,7 +89,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.CRU.SensorMeasurement
             get
             {
                 // A missing reading gives NotRunYet rather than Fail.
-                if (Deviation == null) return IndicationResult.NotRunYet;
+                if (Deviation == null) return IndicationResult.NotSet;
 
                 // The limit is inclusive and applies in both directions: a deviation of exactly -2
                 // passes, -2.01 fails.

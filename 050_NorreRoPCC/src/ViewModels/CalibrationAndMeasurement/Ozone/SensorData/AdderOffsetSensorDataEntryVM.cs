@@ -44,10 +44,10 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone.SensorData
             // whatever the value.
             if (string.IsNullOrEmpty(temperatureSensor?.Model) || Math.Abs(Value.Value) > 1)
             {
-                return IndicationResult.Failed;
+                return IndicationResult.Fail;
             }
 
-            return IndicationResult.Passed;
+            return IndicationResult.Pass;
         }
     }
 }

@@ -43,10 +43,10 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone.SensorData
                 if (Value >= CurrentCertificate.MeasurementUnits.MultiplierFactorFrom.ActualValue
                     && Value <= CurrentCertificate.MeasurementUnits.MultiplierFactorTo.ActualValue)
                 {
-                    return IndicationResult.Passed;
+                    return IndicationResult.Pass;
                 }
 
-                return IndicationResult.Failed;
+                return IndicationResult.Fail;
             }
 
             return IndicationResult.NotApplicable;

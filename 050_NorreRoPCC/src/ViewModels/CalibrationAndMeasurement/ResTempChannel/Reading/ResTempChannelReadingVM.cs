@@ -64,11 +64,11 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.Readin
                 decimal? error = this.GetReadingErrorForPassFailed();
                 if (error == null)
                 {
-                    return IndicationResult.NotTested;
+                    return IndicationResult.NotSet;
                 }
 
                 bool pass = Math.Abs((decimal)error) < this.ReadingLimit;
-                return pass ? IndicationResult.Tested : IndicationResult.OutOfTolerance;
+                return pass ? IndicationResult.Pass : IndicationResult.Fail;
             }
         }
 
