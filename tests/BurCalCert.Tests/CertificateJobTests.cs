@@ -164,14 +164,15 @@ namespace BurCalCert.Tests
         }
 
         /// <summary>
-        /// The job of a resumed certificate: the weighings stored by one run of the program are read back by the next
-        /// (a new container) from the certificate's file, with the same results.
+        /// The job of a resumed certificate: the weighings and the final screen's remarks stored by one run of the
+        /// program are read back by the next (a new container) from the certificate's file, with the same results.
         /// </summary>
         [Fact]
         public async Task A_stored_burette_certificate_is_resumed_by_a_new_run_from_its_file()
         {
             using var first = new BurCalCertFixture();
             await RecordWeighings(first.Container.Resolve<IMediator>());
+            await Succeeds(first.Container.Resolve<IMediator>(), new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.SetRemarksCommand("Checked"));
             var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
                 .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>()
                 .Single().GetLocation(CancellationToken.None);
@@ -183,6 +184,8 @@ namespace BurCalCert.Tests
             Assert.True(calibration.IsSuccess, Errors(calibration));
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
             Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
+            var certificate = await next.Container.Resolve<PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories.ICertificateRepository>().GetAsync(CancellationToken.None);
+            Assert.Equal("Checked", certificate.Value.Remarks.Value);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using Castle.Core.Logging;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using NorreRo.Common.Infrastructure.Titrators.Persistence.Mappings;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate;
+using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Certificate.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
@@ -46,6 +47,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
             if (source.Memo is not null)
             {
                 _ = certificate.SetMemo(new MemoCandidate { InternalMemo = source.Memo }).Value;
+            }
+
+            // The final screen's remarks, which the remarks write mapper stores with the record.
+            if (source.Remarks is not null)
+            {
+                _ = certificate.SetRemarks(new RemarksCandidate { Remarks = source.Remarks }).Value;
             }
 
             return certificate;
