@@ -19,7 +19,10 @@ namespace PRIRONOR.Certificates.FLV.Models
         CalculationOfToll = 0x40,
         ApplicationOfLawsOrRegulations = 0x80,
         PracticeOfMedicine = 0x100,
-        MakingUpMedicinesInPharmacy = 0x200
+        MakingUpMedicinesInPharmacy = 0x200,
+        // The device-use answers the other-tests screen asks about (a printer, price computing), added at the end.
+        Printer = 0x400,
+        PriceComputing = 0x800
 
     }
 }

@@ -2,7 +2,8 @@ using NorreRo.FLV.Installers;
 using NorreRo.FLV.ViewModels;
 using PRIRONOR.Certificates.FLV.Models;
 using System.Collections.Generic;
-using Options = PRIRONOR.Certificates.Common.Models.Options;
+using System.Linq;
+using PRIRONOR.Certificates.Common.Models;
 using Xunit;
 
 namespace ClassicScreens.Tests

@@ -66,7 +66,7 @@ namespace NorreRo.FLV.ViewModels
         {
             get
             {
-                return ManualTare.Result == IndicationResult.FAIL || PresetTare.Result == IndicationResult.FAIL;
+                return ManualTare.Result == IndicationResult.Failed || PresetTare.Result == IndicationResult.Failed;
             }
         }
 

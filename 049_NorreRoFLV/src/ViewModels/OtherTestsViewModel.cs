@@ -235,8 +235,8 @@ namespace NorreRo.FLV.ViewModels
             base.InitializeViewModel();
             // Discrimination and minimum sensitivity default to N/A. These defaults are
             // overwritten when values are imported from another certificate.
-            Discrimination = PassFailNAOptions.First(x => x.Value == OptionalPassFail.NotApplicable);
-            MinSensitivity = PassFailNAOptions.First(x => x.Value == OptionalPassFail.NotApplicable);
+            Discrimination = PassFailNAOptions.First(x => x.Value == OptionalPassFail.Na);
+            MinSensitivity = PassFailNAOptions.First(x => x.Value == OptionalPassFail.Na);
             // For first, periodic and repeat verification, stability defaults to N/A. For other
             // inspection types it stays unset.
             if (CurrentCertificate.InspectionData.InspectionType == TypeOfInspection.FirstVerification 
@@ -245,7 +245,7 @@ namespace NorreRo.FLV.ViewModels
                 )
             {
                 StabilityOfEquilibrium =  PassFailNAOptions
-                    .FirstOrDefault(o => o.Value == OptionalPassFail.NotApplicable);
+                    .FirstOrDefault(o => o.Value == OptionalPassFail.Na);
             }
 
             // Values are copied only when the certificate was imported from another one and not
@@ -290,12 +290,12 @@ namespace NorreRo.FLV.ViewModels
             // earlier. Without the printer usage, print-below-capacity is forced to N/A. With it,
             // the selection is cleared so it must be chosen again.
             PrintBelowCapacity = !CurrentCertificate.DeviceUseRun.Usage.HasFlag(DeviceUsages.Printer) ? 
-                PassFailNAOptions.FirstOrDefault(o => o.Value == OptionalPassFail.NotApplicable):null;
+                PassFailNAOptions.FirstOrDefault(o => o.Value == OptionalPassFail.Na):null;
             // The assignments are chained, so price computing, cancellation and non-weighed
             // articles always get the same value. They are cleared when the price-computing usage
             // is set and forced to N/A otherwise.
             NonWeighedArticles = (CancellationOfArticles = (PriceComputing = CurrentCertificate.DeviceUseRun.Usage.HasFlag(DeviceUsages.PriceComputing) 
-               ? null : PassFailNAOptions.FirstOrDefault(o => o.Value == OptionalPassFail.NotApplicable)));
+               ? null : PassFailNAOptions.FirstOrDefault(o => o.Value == OptionalPassFail.Na)));
         }
 
         protected override void TranslationsUpdated(object sender, EventArgs e)

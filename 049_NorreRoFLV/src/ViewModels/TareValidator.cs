@@ -51,7 +51,7 @@ namespace NorreRo.FLV.ViewModels
                 {
                     // Result Accuracy fault
                     RuleFor(x => x.Result)
-                        .Must(result => result != IndicationResult.AccuracyFault)
+                        .Must(result => result != IndicationResult.Failed)
                         .WithState(state => Severity.Error)
                         .WithMessage("ManualTareAccuracyFailNonConform");
                 });
@@ -62,7 +62,7 @@ namespace NorreRo.FLV.ViewModels
                 {
                     // Result Accuracy fault
                     RuleFor(x => x.Result)
-                        .Must(result => result != IndicationResult.AccuracyFault)
+                        .Must(result => result != IndicationResult.Failed)
                         .WithState(state => Severity.Error)
                         .WithMessage("PresetTareAccuracyFailNonConform");
                 });
