@@ -155,7 +155,7 @@ namespace Tcc.Tests
         /// One run of the program: creates the certificate, picks and confirms the system's burette drive and plans its tests,
         /// each stored in the certificate's file (returned).
         /// </summary>
-        private static string PlanBuretteDriveTests(TccFixture run)
+        private static string PlanBuretteDriveTests(TccFixture run, Action<MediatR.IMediator> selectTests = null)
         {
             System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataFolder, "devices.xml"),
                 "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer><AssetNumber>A-2</AssetNumber></Device></Devices>");
@@ -168,6 +168,7 @@ namespace Tcc.Tests
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.SaveSystemCommand(
                 new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("B", "1", "R"))).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ConfirmSystemCommand()).GetAwaiter().GetResult());
+            selectTests?.Invoke(mediator);
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.CreateTestProgressContextCommand()).GetAwaiter().GetResult());
             return run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
                 .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>()
@@ -225,6 +226,24 @@ namespace Tcc.Tests
                     new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsCalculationSettingsDto(40, 1)))).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
             return testId;
+        }
+
+        /// <summary>
+        /// The test selection screen's job: the options chosen for a burette drive (skip as found, the 40 mm stroke) decide
+        /// the tests planned for it.
+        /// </summary>
+        [Fact]
+        public void The_options_chosen_for_a_burette_drive_decide_its_planned_tests()
+        {
+            using var run = new TccFixture();
+            PlanBuretteDriveTests(run, mediator => Succeeds(mediator.Send(
+                new PRIRONOR.Certificates.TCC.Application.TestInformation.Commands.SetDeviceSettingsCommand(43, true, true, true, false)).GetAwaiter().GetResult()));
+
+            var tests = Tests(run);
+
+            Assert.DoesNotContain(tests, t => t.Id.Stage == TestStage.AsFound);
+            Assert.Contains(tests, t => t.Id.RunOptions == TestRunOptions.StrokeLength40);
+            Assert.Contains(tests, t => t.Id.RunOptions == TestRunOptions.StrokeLength65);
         }
 
         /// <summary>
