@@ -30,7 +30,7 @@ namespace Awicc.Tests
     public sealed class DeviceOfNewCertificateTests : IDisposable
     {
         /// <summary> The host's device service client factory, over the same data folder. </summary>
-        private sealed class DeviceServiceFactory : IServiceClientFactory<IDeviceService>
+        internal sealed class DeviceServiceFactory : IServiceClientFactory<IDeviceService>
         {
             private readonly DataFolder _folder;
             public DeviceServiceFactory(DataFolder folder) => _folder = folder;

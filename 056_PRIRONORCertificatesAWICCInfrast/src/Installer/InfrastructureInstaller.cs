@@ -15,13 +15,14 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Installer
     /// <summary>
     /// Registers the AWICC infrastructure: the repository factory and temporary storage over the
     /// certificate data model, the repositories of each context, the external (file and server)
-    /// services, the audit handlers and the mapping profiles of this assembly.
+    /// services, the audit storages and handlers and the mapping profiles of this assembly.
     /// </summary>
     public class InfrastructureInstaller : IWindsorInstaller
     {
         private const string RepositoriesNamespace = "PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context";
         private const string WcfServicesNamespace = "PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices";
         private const string FileServicesNamespace = "PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices";
+        private const string AuditServicesNamespace = "PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit.Services";
 
         public void Install(IWindsorContainer container, IConfigurationStore store)
         {
@@ -52,6 +53,11 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Installer
             container.Register(Classes.FromThisAssembly().IncludeNonPublicTypes()
                 .InNamespace(FileServicesNamespace)
                 .If(type => type.Name.EndsWith("FileService", StringComparison.Ordinal))
+                .WithServiceAllInterfaces().LifestyleSingleton());
+
+            // The audit storages the application services write the certificate audit through.
+            container.Register(Classes.FromThisAssembly().IncludeNonPublicTypes()
+                .InNamespace(AuditServicesNamespace)
                 .WithServiceAllInterfaces().LifestyleSingleton());
 
             container.Register(Classes.FromThisAssembly().IncludeNonPublicTypes()

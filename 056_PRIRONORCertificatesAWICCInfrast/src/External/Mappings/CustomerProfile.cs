@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.Mappings
             // its handling of trailing blank lines is not settled here.
             CreateMap<Customer, CustomerDto>()
                 .ForMember(c => c.Id, d => d.MapFrom(e => e.Id))
-                .ForMember(c => c.Names, d => d.MapFrom(e => new[]
+                .ForMember(c => c.Names, d => d.MapFrom((e, _) => new[]
                 {
                     e.ProposedChange?.Name ?? e.Name,
                     e.ProposedChange?.Name2 ?? e.Name2,
@@ -23,7 +23,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.Mappings
                     e.ProposedChange?.Name4 ?? e.Name4
                 }.TrimEnd()
                 .ToList()))
-                .ForMember(c => c.Addresses, d => d.MapFrom(e => new[]
+                .ForMember(c => c.Addresses, d => d.MapFrom((e, _) => new[]
                 {
                     e.ProposedChange?.Address ?? e.Address1,
                     e.ProposedChange?.Address2 ?? e.Address2,

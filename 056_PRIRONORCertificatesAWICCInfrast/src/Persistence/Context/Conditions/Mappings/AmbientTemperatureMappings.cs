@@ -17,6 +17,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
             CreateMap<TemperatureEssence, TemperatureDataModel>()
                 .ForMember(d => d.UnitOfMeasure, o => o.MapFrom(s => s.UnitOfMeasure.DisplayName));
 
+            // The reverse of the Temperature map below takes this base map along (AutoMapper reverses
+            // IncludeBase too); the stored form holds no more than the essence's members.
+            CreateMap<TemperatureDataModel, TemperatureEssence>();
+
             // Reverse mapping restores Temperature from the stored form; the base map supplies the
             // unit conversion for the forward direction.
             CreateMap<Temperature, TemperatureDataModel>()

@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Serialization;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.Resolvers.SpecializedResolvers;
+using Castle.Windsor;
+using Castle.Windsor.Installer;
+using MediatR;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
+using PRIRONOR.Certificates.AWICC.Application.Installer;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Installer;
+using PRIRONOR.Certificates.AWICC.Infrastructure.Installer;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.DDD.Core.Windsor.Installers;
+using PRIRONOR.Certificates.Shared.Infrastructure;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.Certificates.Shared.Windsor.Installers;
+using PRIRONOR.Certificates.Common.Models.FsmSettings;
+using PRIRONOR.TD.Contracts.Clients;
+using PRIRONOR.TD.Contracts.Clients.StandIns;
+using PRIRONOR.TD.Contracts.Devices;
+using PRIRONOR.TD.Contracts.Devices.Enums;
+using Xunit;
+using AutomaticWeighing = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing;
+
+namespace Awicc.Tests
+{
+    /// <summary>
+    /// A new certificate created through the AWICC layers as the module installer joins them (DDD core, shared,
+    /// application, infrastructure, domain), stored in its certificate file and read back.
+    /// </summary>
+    public sealed class CertificateStorageTests : IDisposable
+    {
+        /// <summary> The module's storage folder (the module names it under the user's data folder). </summary>
+        private sealed class Folder : ICertificateStoragePathProvider
+        {
+            private readonly string _path;
+            public Folder(string path) => _path = path;
+            public string GetStoragePath(string certificateCode) => _path;
+            public string GetStorageName(string contextName) => contextName;
+        }
+
+        /// <summary> The host's DSM utilities and the user's project and report settings (read through the host's
+        /// service locator), left at their defaults. </summary>
+        private sealed class Defaults : Castle.DynamicProxy.IInterceptor
+        {
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation) => invocation.ReturnValue =
+                invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        private readonly string _folder = Directory.CreateTempSubdirectory("awicc").FullName;
+        private readonly WindsorContainer _container = new WindsorContainer();
+
+        public CertificateStorageTests()
+        {
+            var data = new DataFolder(_folder);
+            var proxies = new Castle.DynamicProxy.ProxyGenerator();
+            var store = Directory.CreateDirectory(Path.Combine(_folder, "certificates")).FullName;
+            _container.AddFacility<TypedFactoryFacility>();
+            _container.Kernel.Resolver.AddSubResolver(new CollectionResolver(_container.Kernel, true));
+            _container.Register(
+                Component.For<IWindsorContainer>().Instance(_container),
+                Component.For<IServiceClientFactory<IArmService>>().Instance(new ArmServiceStandInClientFactory(data)),
+                Component.For<IServiceClientFactory<IDeviceService>>().Instance(new DeviceOfNewCertificateTests.DeviceServiceFactory(data)),
+                Component.For<IDsmUtilitiesWrapper>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Defaults())),
+                Component.For<IAwiccProjectSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccProjectSettings>(new Defaults())),
+                Component.For<IServiceProviderReportSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IServiceProviderReportSettings>(new Defaults())),
+                Component.For<MiracalVersion>().Instance(new MiracalVersion(FileVersionInfo.GetVersionInfo(typeof(CertificateStorageTests).Assembly.Location))),
+                Component.For<ICertificateStoragePathProvider>().Instance(new Folder(store)));
+            _container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
+            _container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            _container.Install(FromAssembly.Containing<RootInstaller>());
+            _container.Install(FromAssembly.Containing<SharedInstaller>());
+            _container.Install(FromAssembly.Containing<ApplicationInstaller>());
+            _container.Install(FromAssembly.Containing<InfrastructureInstaller>());
+            _container.Install(FromAssembly.Containing<DomainInstaller>());
+
+            data.WriteList("customers.xml", "Customers", new[] { new Customer { Id = 7, Name = "Dairy Ltd", City = "Leeds" } });
+            data.WriteList("devices.xml", "Devices", new[]
+            {
+                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C35", SerialNumber = "SN-42" }
+            });
+            Directory.CreateDirectory(Path.Combine(_folder, "automaticWeighing"));
+            using var file = File.Create(Path.Combine(_folder, "automaticWeighing", "42.xml"));
+            new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
+            {
+                AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII(1)",
+                MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
+                Conveyors = new[]
+                {
+                    new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600, DValue = 0.1m } } }
+                }
+            });
+        }
+
+        public void Dispose()
+        {
+            _container.Dispose();
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact(Skip = "AWICC type maps not all given yet: 054 InitialCertificateProfile (command to certificate candidate), "
+            + "056 CustomerProfile (047 NorreRo.Engine.Extensions TrimEnd), 056 CommonProfile (055 test-load calibration entities; "
+            + "the dynamic test profiles include its observed-error map), 055 DeviceUnitOfMeasuresReadModel constructor (mapped as a positional record)")]
+        public async Task A_new_certificate_is_stored_in_its_file_and_read_back()
+        {
+            var created = await _container.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+
+            Assert.True(created.IsSuccess, created.IsFailure ? string.Join("; ", created.Error.ToErrors().Select(e => e.ErrorCode + " " + e.ErrorMessage)) : null);
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(_folder, "certificates")));
+            var stored = (await _container.Resolve<ICertificateReadModelRepository>().GetCertificateReadModel(CancellationToken.None)).Value;
+            Assert.Equal(("C-42", "AWICC", "SP-1"), (stored.Id, stored.CertificateCode, stored.ServiceProvider));
+            Assert.Equal(("SN-42", "C35"), (stored.Device.SerialNumber, stored.Device.ModelName));
+        }
+    }
+}
