@@ -734,8 +734,8 @@ namespace NorreRo.AWICC.Workflow {
             var previousErrors = WorkflowState.InitializationState.Item1?.ToErrors().ToList();
             var ignoredErrors = (previousErrors ?? Enumerable.Empty<ValidationError>()).Where(x => x.ErrorCode == "ResumeScreensInvalid").ToList();
 
-            var filteredErrors = ((previousErrors ?? Enumerable.Empty<ValidationError>()).Except(ignoredErrors) 
-                .Append(AcknowledgeableErrors.ResumeScreensInvalid(ignoredErrors.AsResumeInvalidScreens().Concat(Enumerable.Repeat(errorTarget, 1)).ToArray())))
+            var filteredErrors = Enumerable.Append((previousErrors ?? Enumerable.Empty<ValidationError>()).Except(ignoredErrors), 
+                AcknowledgeableErrors.ResumeScreensInvalid(ignoredErrors.AsResumeInvalidScreens().Concat(Enumerable.Repeat(errorTarget, 1)).ToArray()))
                 .ToList();
 
             // Item2 is set to false, so CurrentViewModelWorkflowAccessible once again applies the

@@ -123,7 +123,7 @@ namespace NorreRo.AWICC.Workflow
                         AssignmentContactData = request.AssignmentContactData,
                         CertificateCode = request.CertificateCode,
                         ServiceProvider = request.ServiceProvider,
-                        CustomerId = request.ArmDevice.CustomerId,
+                        CustomerId = request.ArmDevice.CustomerId.ToString(System.Globalization.CultureInfo.InvariantCulture),
                         CertificateId = state.CertificateId
                     },
                     cancellationToken).TapError(err => { state.InitializationState = (err, false); })

@@ -39,7 +39,7 @@ namespace NorreRo.AWICC.Navigation.ViewModel
 			// Only reachable when CanBeExecuted returned true, so the wizard is set. Default
 			// options are used: Continue and CanDismiss are true and SkipAuditReasonSelection is
 			// false.
-			_restartableWizardViewModel.Restart(new Commands.RestartOptions());
+			_restartableWizardViewModel.Restart(new Commands.RestartOptions(), System.Threading.CancellationToken.None);
 		}
 
 		public override void SetWizardContentModel(IWizardViewModel wizardViewModel)

@@ -17,6 +17,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ISFS.Core;
 using Castle.Core.Logging;
+using NorreRo.Common.Domain.Extensions;
 
 namespace NorreRo.AWICC.Screens.Conditions.ViewModel
 {

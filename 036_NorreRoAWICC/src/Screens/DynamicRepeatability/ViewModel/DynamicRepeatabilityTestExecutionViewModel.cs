@@ -25,6 +25,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Candidates;
 using PRIRONOR.Certificates.Common.Utils;
 using AutomaticWeighingType = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.AutomaticWeighingType;
+using NorreRo.Common.Domain.Extensions;
 
 namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
 {

@@ -17,6 +17,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.PerformanceVerifications.Q
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using NorreRo.Common.Domain.Extensions;
 
 namespace NorreRo.AWICC.Screens.PerformanceVerification.ViewModel
 {

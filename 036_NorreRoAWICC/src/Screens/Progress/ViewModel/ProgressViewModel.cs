@@ -21,6 +21,7 @@ using System.Collections.ObjectModel;
 using NorreRo.AWICC.Master;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Workflow;
+using NorreRo.Common.Domain.Extensions;
 
 namespace NorreRo.AWICC.Screens.Progress.ViewModel
 {
@@ -166,7 +167,7 @@ namespace NorreRo.AWICC.Screens.Progress.ViewModel
         {
             using var deviceInfo = new DeviceInfoViewModel(RequestCourier);
             _masterWizardViewModel.HeaderModel?.SetContent(new AwiccMainHeaderContentModel(deviceInfo, _workflowStateHook.GetState<CertificateWorkflowState>().CertificateId));
-            await deviceInfo.Init().ConfigureAwait(true);
+            await deviceInfo.Init(CancellationToken.None).ConfigureAwait(true);
             AttachObserver(deviceInfo);
 
             if (SelectedConveyor.Value != null)

@@ -24,6 +24,7 @@ using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.CommonUi;
 using NorreRo.CommonUi.ScreenElements.ImageHandler;
+using NorreRo.Common.Domain.Extensions;
 
 namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
 {
