@@ -31,5 +31,21 @@ namespace PRIRONOR.Certificates.PCC.Models
         public DecimalNumberDisplay ReferenceDetectorMeasure { get; set; }
 
         public DecimalNumberDisplay InstrumentReading { get; set; }
+
+        /// <summary>
+        /// A channel's check at one calibration point (M300 and the conductivity channels): the
+        /// point, the allowed limit, the label and measured values, their error and its result.
+        /// </summary>
+        public string Point { get; set; }
+
+        public DecimalNumberDisplay Limit { get; set; }
+
+        public DecimalNumberDisplay LabelVal { get; set; }
+
+        public DecimalNumberDisplay MeasVal { get; set; }
+
+        public DecimalNumberDisplay Error { get; set; }
+
+        public IndicationResult PassFail { get; set; }
     }
 }

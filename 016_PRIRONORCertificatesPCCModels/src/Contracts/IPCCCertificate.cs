@@ -11,6 +11,8 @@ namespace PRIRONOR.Certificates.PCC.Contracts
     /// </summary>
     public interface IPCCCertificate : ICertificate<PCCCustomer, PCCDevice, PCCSpecificationData>
     {
+        /// <summary> Whether the certificate was resumed (the screens keep what it stored). </summary>
+        bool IsResumed { get; set; }
         SystemDefinitionData SystemDefinition { get; set; }
         ReferenceData Reference { get; set; }
         MeasurementUnitsData MeasurementUnits { get; set; }

@@ -53,6 +53,14 @@ namespace PRIRONOR.Certificates.PCC.Models
         public string ModelType { get; set; }
 
         /// <summary>
+        /// The supported model the model name names (case ignored); null for a model the
+        /// calibration screens do not know.
+        /// </summary>
+        [XmlIgnore]
+        public PCCSupportedDeviceModel? DeviceModel =>
+            Enum.TryParse(Model, true, out PCCSupportedDeviceModel model) && Enum.IsDefined(typeof(PCCSupportedDeviceModel), model) ? model : (PCCSupportedDeviceModel?)null;
+
+        /// <summary>
         /// The Manufacturer.
         /// </summary>
         [CanBeNull]

@@ -37,7 +37,7 @@ namespace NorreRo.PCC.MappingProfiles
                     // configuration is the one AutoMapper keeps.
                     opt.MapFrom((src, dest) => src.ProposedChange?.Contact ?? src.Contact);
                 })
-                .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.CustomerId))
+                .ForMember(dest => dest.LocationNumber, opt => opt.MapFrom(src => src.Id))
                 .ForMember(dest => dest.Address1, opt =>
                 {
                     // The proposed field is named Address while the stored one is Address1, so

@@ -8,7 +8,7 @@ namespace NorreRo.PCC.ViewModels
 		public DecisionVMValidator()
 		{
 			// Going forward needs a chosen decision; a null Decision fails this rule.
-			RuleFor(x => x.Decision).NotEmpty().WithMessage(Resource.Instance.RuleReq_Decision);
+			RuleFor(x => x.Decision).NotEmpty().WithMessage("RuleReq_Decision");
 		}
 	}
 }

@@ -18,5 +18,13 @@ namespace NorreRo.PCC.ViewModels
 			foreach (var item in items)
 				collection.Add(item);
 		}
+
+		/// <summary>
+		/// The items given one by one, added in their order.
+		/// </summary>
+		public static void AddRange<TItem>(this ObservableCollection<TItem> collection, params TItem[] items)
+		{
+			AddRange(collection, (IEnumerable<TItem>)items);
+		}
 	}
 }

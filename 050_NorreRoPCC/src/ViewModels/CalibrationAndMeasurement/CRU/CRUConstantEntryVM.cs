@@ -1,3 +1,4 @@
+using FluentValidation;
 using System;
 using NorreRo.Core;
 using NorreRo.Core.ViewModels;

@@ -13,11 +13,11 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300
 		{
 			RuleFor(x => x.LabelVal)
 				.Must((vm, val) => val != null)
-				.WithMessage(x => Language.Translations[LanguageKeys.RuleViolation_Req_LabelVal]);
+				.WithMessage("RuleViolation_Req_LabelVal");
 
 			RuleFor(x => x.MeasVal)
 				.Must((vm, val) => val != null)
-				.WithMessage(x => Language.Translations[LanguageKeys.RuleViolation_Req_MeasVal]);
+				.WithMessage("RuleViolation_Req_MeasVal");
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300ISMM800
 		{
 			RuleFor(x => x.Measured)
 				.Must((vm, val) => val != null)
-				.WithMessage(x => Language.Translations[LanguageKeys.RuleViolation_Req_Measured]);
+				.WithMessage("RuleViolation_Req_Measured");
 		}
 	}
 }

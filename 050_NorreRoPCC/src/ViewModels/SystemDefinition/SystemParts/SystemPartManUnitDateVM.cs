@@ -52,6 +52,13 @@ namespace NorreRo.PCC.ViewModels.SystemDefinition.SystemParts
         [MiraCalImportExport(Order = 6)]
         public OptionItem<string> MeasurementUnits { get => _MeasurementUnits; set => Set(ref _MeasurementUnits, value, "MeasurementUnits"); }
 
+        /// <summary>
+        /// The units the part's screen setting lists for the device model (empty without a setting).
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<OptionItem<string>> AllMeasurementUnits { get; set; } = new System.Collections.ObjectModel.ObservableCollection<OptionItem<string>>();
+
+        private readonly NorreRo.PCC.LookupFiles.GenericSettingValues _genericSettings;
+
         #endregion Properties
 
         #region Contructors
@@ -67,6 +74,33 @@ namespace NorreRo.PCC.ViewModels.SystemDefinition.SystemParts
                                        BaseVM<IPCCCertificate> parentVm)
             : base(certificate, proxy, navigation, language, screenName, dateTimeFormatProvider, mapper, certificateDataFactory, parentVm)
         { }
+
+        /// <summary>
+        /// A named part: its units and default unit come from the part's screen setting for the
+        /// device model, as for the tag/unit/date part.
+        /// </summary>
+        public SystemPartManUnitDateVM(string name, IPCCCertificate certificate, IProxy proxy, ICertificateNavigation navigation, ILanguageInstance language, string screenName,
+                                       IDateTimeFormatProvider dateTimeFormatProvider, ITypeMapper mapper, ICertificateDataFactory certificateDataFactory,
+                                       BaseVM<IPCCCertificate> parentVm)
+            : this(certificate, proxy, navigation, language, screenName, dateTimeFormatProvider, mapper, certificateDataFactory, parentVm)
+        {
+            _genericSettings = NorreRo.PCC.LookupFiles.PCCSettings.GetGenericSetting(name, NorreRo.PCC.LookupFiles.SettingType.Screen, CurrentCertificate.Device.Model);
+            if (_genericSettings != null)
+            {
+                AllMeasurementUnits = new System.Collections.ObjectModel.ObservableCollection<OptionItem<string>>(
+                    _genericSettings.Values.Select(v => new OptionItem<string>(v, this, "Label_MeasurementUnits_" + v.ToUpperInvariant())));
+            }
+        }
+
+        public override void InitializeViewModel()
+        {
+            base.InitializeViewModel();
+            if (_genericSettings == null) return;
+            if (!string.IsNullOrWhiteSpace(_genericSettings.Default))
+            {
+                MeasurementUnits = AllMeasurementUnits.FirstOrDefault(mt => mt.Value.ToString() == _genericSettings.Default);
+            }
+        }
 
         /// <summary>
         /// Updates the model from the current view model

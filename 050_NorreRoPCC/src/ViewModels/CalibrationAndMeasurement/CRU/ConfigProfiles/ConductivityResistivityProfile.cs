@@ -69,7 +69,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.CRU.ConfigProfiles
             viewModel.SensorMeasurements.AddRange(new SensorMeasurementEntry[]
                                                  {
                                                      new CRSensorMeasurementEntity(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, null, _dateTimeFormatProvider, viewModel, CRSensorMeasurementEntity.CRSensorMeasurementType.Compensated), 
-                                                     new TemperatureSensorMeasurementEntry(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, dateTimeFormatProvider: _dateTimeFormatProvider, parentViewObject: viewModel),
+                                                     new TemperatureSensorMeasurementEntry(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, null, _dateTimeFormatProvider, viewModel),
                                                      new CRSensorMeasurementEntity(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, null, _dateTimeFormatProvider, viewModel, CRSensorMeasurementEntity.CRSensorMeasurementType.Uncompensated)
                                                  });
         }

@@ -68,8 +68,8 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.CRU.ConfigProfiles
             // reference and test readings must both have values to pass validation.
             viewModel.SensorMeasurements.AddRange(new SensorMeasurementEntry[]
                                                  {
-                                                     new UniCondSensorMeasurementEntity(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, dateTimeFormatProvider: _dateTimeFormatProvider, parentViewObject: viewModel), 
-                                                     new TemperatureSensorMeasurementEntry(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, dateTimeFormatProvider: _dateTimeFormatProvider, parentViewObject: viewModel)
+                                                     new UniCondSensorMeasurementEntity(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, null, _dateTimeFormatProvider, viewModel), 
+                                                     new TemperatureSensorMeasurementEntry(viewModel.CurrentCertificate, _proxy, _certificateNavigation, _languageInstance, null, _dateTimeFormatProvider, viewModel)
                                                  });
         }
     }

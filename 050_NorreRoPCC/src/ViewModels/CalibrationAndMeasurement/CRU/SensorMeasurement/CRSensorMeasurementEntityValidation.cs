@@ -1,3 +1,4 @@
+using FluentValidation;
 using NorreRo.Core.Common;
 
 namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.CRU.SensorMeasurement
