@@ -505,7 +505,10 @@ public enum IndicationResult
 		Calibration = 0x20000,
 		Verification = 0x40000,
 		/// <summary>VSC: tests start empty, without the specification's loads.</summary>
-		StartFresh = 0x80000
+		StartFresh = 0x80000,
+		/// <summary>CwPv: a pass after a failed test (its test loads are fixed), and the final screen's certificate summary.</summary>
+		Failure = 0x100000,
+		CertificateSummary = 0x200000
 	}
 
 	public enum RangeOption
@@ -563,7 +566,9 @@ public enum IndicationResult
 		// ACC's names of both passes and of the as-left-only mode.
 		Test = AsFoundOnly,
 		AsFoundAsLeft = AsFoundAndAsLeft,
-		AsLeftOnlyMode = AsLeftOnly
+		AsLeftOnlyMode = AsLeftOnly,
+		/// <summary>CwPv: the certificate's single weighing pass.</summary>
+		Weighing = 9
 	}
 
 	/// <summary>

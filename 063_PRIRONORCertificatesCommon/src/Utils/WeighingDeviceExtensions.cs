@@ -13,5 +13,17 @@ namespace PRIRONOR.Certificates.Common.Utils
         /// <summary>The double counterpart of the decimal RoundToNearestPrecision.</summary>
         public static double RoundToNearestPrecision(this double value, double roundTo) =>
             (double)((decimal)value).RoundToNearestPrecision((decimal)roundTo);
+
+        /// <summary>The readability of the range GetRange() gives (the CwPv screens' GetReadability()).</summary>
+        public static double GetReadability(this CertificateWeighingDevice device) => device.GetReadability(RangeOption.None);
+
+        /// <summary>The double counterpart of the decimal RoundToNearest with a format string ("N3").</summary>
+        public static double RoundToNearest(this double value, string formatString) =>
+            (double)((decimal)value).RoundToNearest(formatString);
+
+        /// <summary>Nullable counterparts of the double comparisons (a missing value counts as 0).</summary>
+        public static bool GreaterThanOrAlmostEqual(this double? l, double? r) => l.GetValueOrDefault().GreaterThanOrAlmostEqual(r.GetValueOrDefault());
+
+        public static bool LessThanOrAlmostEqual(this double? l, double? r) => l.GetValueOrDefault().LessThanOrAlmostEqual(r.GetValueOrDefault());
     }
 }
