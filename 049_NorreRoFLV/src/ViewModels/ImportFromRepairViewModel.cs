@@ -211,7 +211,7 @@ namespace NorreRo.FLV.ViewModels
             }
             catch (Exception)
             {
-                Microsoft.Windows.Controls.MessageBox.Show(Translations["ImportError"]);
+                Microsoft.Windows.Controls.MessageBox.Show(Translations["ImportError"], Translations["ImportCaption"], System.Windows.MessageBoxButton.OK);
             }
             // The popup closes on every path, including after the error message.
             Close();
