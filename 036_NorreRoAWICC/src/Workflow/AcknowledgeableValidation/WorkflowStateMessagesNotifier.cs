@@ -9,6 +9,7 @@ using Engine.ViewModels;
 using Engine.Workflow;
 using Master;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.WPF.MVVM;
 
 internal sealed class WorkflowStateMessagesNotifier : IWorkflowMessagesNotifier
 {
