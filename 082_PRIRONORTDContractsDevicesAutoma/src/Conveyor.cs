@@ -11,6 +11,9 @@ namespace PRIRONOR.TD.Contracts.Devices.AutomaticWeighing
         public int Number { get; set; }
 
         [System.Runtime.Serialization.DataMemberAttribute(IsRequired = false)]
+        public PRIRONOR.TD.Contracts.Devices.Enums.InstrumentType InstrumentType { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute(IsRequired = false)]
         public Range[] Ranges { get; set; }
     }
 }

@@ -15,6 +15,10 @@ namespace PRIRONOR.TD.Contracts.Devices.AutomaticWeighing
         [System.Runtime.Serialization.DataMemberAttribute()]
         public decimal DValue { get; set; }
 
+        /// <summary>The verification scale interval e of the range.</summary>
+        [System.Runtime.Serialization.DataMemberAttribute(IsRequired = false)]
+        public decimal? E { get; set; }
+
         [System.Runtime.Serialization.DataMemberAttribute(IsRequired = false)]
         public decimal? Resolution { get; set; }
 

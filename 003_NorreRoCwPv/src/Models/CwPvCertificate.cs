@@ -336,10 +336,10 @@ namespace NorreRo.CwPv.Models
                         Capacity3 = conveyor.Ranges.ElementAtOrDefault(2)?.Capacity,
                         Capacity4 = conveyor.Ranges.ElementAtOrDefault(3)?.Capacity,
                         // D
-                        D1 = conveyor.Ranges[0].D,
-                        D2 = conveyor.Ranges.ElementAtOrDefault(1)?.D,
-                        D3 = conveyor.Ranges.ElementAtOrDefault(2)?.D,
-                        D4 = conveyor.Ranges.ElementAtOrDefault(3)?.D,
+                        D1 = conveyor.Ranges[0].DValue,
+                        D2 = conveyor.Ranges.ElementAtOrDefault(1)?.DValue,
+                        D3 = conveyor.Ranges.ElementAtOrDefault(2)?.DValue,
+                        D4 = conveyor.Ranges.ElementAtOrDefault(3)?.DValue,
                         // E
                         E1 = conveyor.Ranges[0].E,
                         E2 = conveyor.Ranges.ElementAtOrDefault(1)?.E,

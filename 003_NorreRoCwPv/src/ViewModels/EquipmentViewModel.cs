@@ -74,7 +74,7 @@ namespace NorreRo.CwPv.ViewModels
 			// Every listed set is written, so deselected sets, or all of them when
 			// UseSaveForFuture is off, are stored as not favourite. Add throws if two sets share
 			// an Id.
-			AvailableWeights.ForEach(x => weighsetsFavorite.Add(x.Id, x.UseWeight && UseSaveForFuture));
+			AvailableWeights.ToList().ForEach(x => weighsetsFavorite.Add(x.Id, x.UseWeight && UseSaveForFuture));
 			ServiceLocator.Current.GetInstance<IArmService>().SaveFavoriteEquipment(weighsetsFavorite);
 
 			// The certificate and weight set numbers come from the first selected set in list
@@ -485,7 +485,7 @@ namespace NorreRo.CwPv.ViewModels
 			}
 			else if (selectedWeights.Count == 0)
 			{
-				AvailableWeights.ForEach(y =>
+				AvailableWeights.ToList().ForEach(y =>
 				{
 					y.IsAvailable = true;
 				});

@@ -1,3 +1,4 @@
+using FluentValidation;
 using System;
 using System.Linq;
 using System.Collections.Generic;

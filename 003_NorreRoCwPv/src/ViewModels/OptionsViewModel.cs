@@ -28,7 +28,7 @@ namespace NorreRo.CwPv.ViewModels
             ToleranceDivisions = new ObservableCollection<ToleranceDivision>();
 
             // The specification dropdown offers every Specification enum value.
-            typeof(Specification).GetEnumValues().Cast<Specification>().ForEach(x => SpecificationSources.Add(x));
+            typeof(Specification).GetEnumValues().Cast<Specification>().ToList().ForEach(x => SpecificationSources.Add(x));
         }
 
         public override void InitializeViewModel()
@@ -73,7 +73,7 @@ namespace NorreRo.CwPv.ViewModels
                 // The tolerance list is rebuilt with every ToleranceDivision value on each change
                 // of specification.
                 ToleranceDivisions.Clear();
-                typeof(ToleranceDivision).GetEnumValues().Cast<ToleranceDivision>().ForEach(x => ToleranceDivisions.Add(x));
+                typeof(ToleranceDivision).GetEnumValues().Cast<ToleranceDivision>().ToList().ForEach(x => ToleranceDivisions.Add(x));
 
                 RaisePropertyChanged(() => SelectedSpecificationSource);
 

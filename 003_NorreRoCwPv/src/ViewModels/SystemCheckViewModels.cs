@@ -1,6 +1,7 @@
 namespace NorreRo.CwPv.ViewModels
 {
     using CommonServiceLocator;
+    using FluentValidation;
     using ISFS.WPF.Core.ViewModels;
     using Models;
     using NorreRo.Core.Common;

@@ -65,7 +65,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
                 // reset loop there runs over an empty list. Later changes push the new readability
                 // into every row.
                 _readability = value;
-                Readings.ForEach(x => x.ResetReadingReadability());
+                Readings.ToList().ForEach(x => x.ResetReadingReadability());
             }
         }
 
@@ -183,7 +183,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
             _loads = loads;
             Readings = new ObservableCollection<ReadingItem>();
             _unitOfMeasure = baseViewModel.CurrentCertificate.Device.UnitOfMeasure;
-            Readability = CurrentCertificate.Device.GetReadability(0);
+            Readability = CurrentCertificate.Device.GetReadability(0d);
 
             var conversion = Proxy.Current.Factory.CreateProxy<ILengthUnitConversion>();
             // The selected speed unit below depends on whether the device unit is imperial. This
@@ -192,7 +192,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
 
             SpeedUnitOfMeasures = new ObservableDictionary<LengthUnit, string>
             {
-                {LengthUnit.mm, $"{LengthUnit.mm.GetStringValue()}/min"},
+                {LengthUnit.MiliMeter, $"{LengthUnit.MiliMeter.GetStringValue()}/min"},
                 {LengthUnit.Inch, $"{LengthUnit.Inch.GetStringValue()}/min"}
             };
             // FirstOrDefault yields a default pair when no key matches. SpeedUnitOfMeasure would
@@ -290,7 +290,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
         /// </summary>
         public IndicationResult ReadingsResult =>
             Readings.All(reading => reading.Result != IndicationResult.Failed)
-                ? IndicationResult.Passed
+                ? IndicationResult.Pass
                 : IndicationResult.Failed;
 
         public override bool IsValid => base.IsValid && Readings.All(x => x.IsValid);
@@ -392,7 +392,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
             public IndicationResult Result
                 => DeviationResult == IndicationResult.Failed || MeanValueResult == IndicationResult.Failed
                     ? IndicationResult.Failed
-                    : IndicationResult.Passed;
+                    : IndicationResult.Pass;
 
             private int _numberOfWeighings;
             public int NumberOfWeighings
@@ -639,10 +639,10 @@ namespace NorreRo.CwPv.ViewModels.Tests
                     }
                     else if (comparer == 0)
                     {
-                        return IndicationResult.InTolerance;
+                        return IndicationResult.Pass;
                     }
 
-                    return IndicationResult.Passed;
+                    return IndicationResult.Pass;
                 }
             }
 
@@ -660,10 +660,10 @@ namespace NorreRo.CwPv.ViewModels.Tests
                     }
                     else if (comparer == 0)
                     {
-                        return IndicationResult.InTolerance;
+                        return IndicationResult.Pass;
                     }
 
-                    return IndicationResult.Passed;
+                    return IndicationResult.Pass;
                 }
             }
 

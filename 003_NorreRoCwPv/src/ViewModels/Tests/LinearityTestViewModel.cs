@@ -116,7 +116,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
 				_readability = value;
 				// Each reading copies this value in ResetReadability, so rows are refreshed on
 				// every change.
-				Readings.ForEach(x => x.ResetReadingReadability());
+				Readings.ToList().ForEach(x => x.ResetReadingReadability());
 			}
 		}
 		public string UnitOfMeasure
