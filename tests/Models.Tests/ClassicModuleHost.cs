@@ -73,6 +73,9 @@ namespace Models.Tests
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
             container.Register(Component.For<IWindsorContainer>().Instance(container), Component.For<IBootstrap>().Instance(Host),
                 Component.For<IArmService>().ImplementedBy<ArmServiceStandIn>(),
+                Component.For<global::PRIRONOR.TD.Contracts.Devices.IDeviceService>().UsingFactoryMethod(() =>
+                    new global::PRIRONOR.TD.Contracts.Clients.Devices.Impl.DeviceServiceClient(
+                        new System.ServiceModel.Channels.CustomBinding(), new System.ServiceModel.EndpointAddress("http://localhost/devices"))),
                 Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
                 Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new TechnicianProfile())),
                 Component.For<ICertificateFactory>().ImplementedBy<DefaultCertificateFactory>().LifestyleSingleton(),
