@@ -151,6 +151,22 @@ namespace Tcc.Tests
             Assert.Equal(TitratorCertificateMode.Volumetric, info.Value.CertificateMode);
         }
 
+        /// <summary> The LARS screens ask the shared device-configuration request; the module's handler answers it with the certificate's device. </summary>
+        [Fact]
+        public void The_shared_device_configuration_request_is_answered_with_the_certificate_device()
+        {
+            using var run = new TccFixture();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataFolder, "devices.xml"),
+                "<Devices><Device><Id>42</Id><CustomerId>7</CustomerId><ModelName>EVA V1</ModelName><SerialNumber>SN-1</SerialNumber></Device></Devices>");
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            Send(mediator, Id);
+
+            var configuration = mediator.Send(new PRIRONOR.Certificates.Shared.Application.LMDC.Contracts.GetWeighingDeviceConfiguration()).GetAwaiter().GetResult();
+
+            Assert.True(configuration.IsSuccess, configuration.IsFailure ? string.Join("; ", configuration.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
+            Assert.Equal("SN-1", configuration.Value.SerialNumber);
+        }
+
         /// <summary>
         /// One run of the program: creates the certificate, picks and confirms the system's burette drive and plans its tests,
         /// each stored in the certificate's file (returned).

@@ -11,6 +11,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Certificate.Queries
     using PRIRONOR.Certificates.DDD.Core;
     using PRIRONOR.Certificates.DDD.Core.Domain;
     using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+    using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
     using PRIRONOR.Certificates.Shared.Application.LMDC.Models;
 
     /// <summary>
@@ -18,7 +19,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Certificate.Queries
     /// specifications that apply to a weighing device configuration candidate.
     /// </summary>
     public class GetWeighingDeviceConfigurationQueryHandler : IRequestHandler<GetWeighingDeviceConfigurationQuery,
-        Result<WeighingDeviceConfiguration, IValidationState>>
+        Result<WeighingDeviceConfiguration, IValidationState>>,
+        IRequestHandler<GetWeighingDeviceConfiguration, Result<WeighingDeviceConfiguration, IValidationState>>
     {
         private readonly IDevicesQueryRepository _devicesRepository;
         private readonly ISpecificationFactory _specFactory;
@@ -40,5 +42,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Certificate.Queries
                 .Map(candidate => new WeighingDeviceConfiguration(candidate.Titrator.SerialNumber.Value, candidate.Titrator.Model.Value,
                     string.Empty, string.Empty))
                 .ConfigureAwait(false);
+
+        /// <summary>
+        /// The shared request that the module's screens send (the courier's GetDeviceConfiguration) gets the same answer.
+        /// </summary>
+        public Task<Result<WeighingDeviceConfiguration, IValidationState>> Handle(
+            GetWeighingDeviceConfiguration request, CancellationToken cancellationToken) =>
+            Handle(new GetWeighingDeviceConfigurationQuery(), cancellationToken);
     }
 }

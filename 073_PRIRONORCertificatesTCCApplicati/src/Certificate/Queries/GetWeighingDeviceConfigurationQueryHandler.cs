@@ -5,6 +5,7 @@ using MediatR;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Application.SystemInfo.Services;
+using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Models;
 
 namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
@@ -13,7 +14,8 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
     /// Supplies the weighing configuration for the certificate device; a failure from the service
     /// passes through unchanged.
     /// </summary>
-    public class GetWeighingDeviceConfigurationQueryHandler : IRequestHandler<GetWeighingDeviceConfigurationQuery, Result<WeighingDeviceConfiguration, IValidationState>>
+    public class GetWeighingDeviceConfigurationQueryHandler : IRequestHandler<GetWeighingDeviceConfigurationQuery, Result<WeighingDeviceConfiguration, IValidationState>>,
+        IRequestHandler<GetWeighingDeviceConfiguration, Result<WeighingDeviceConfiguration, IValidationState>>
     {
         private readonly IAvailableDevicesService _availableDevicesService;
 
@@ -30,5 +32,12 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
                 await _availableDevicesService.GetCertificateDevice(cancellationToken)
                     .Map(dto => new WeighingDeviceConfiguration(dto.SerialNumber, dto.ModelName, string.Empty, string.Empty))
                     .ConfigureAwait(false);
+
+        /// <summary>
+        /// The shared request that the module's screens send (the courier's GetDeviceConfiguration) gets the same answer.
+        /// </summary>
+        public Task<Result<WeighingDeviceConfiguration, IValidationState>> Handle(
+            GetWeighingDeviceConfiguration request, CancellationToken cancellationToken) =>
+            Handle(new GetWeighingDeviceConfigurationQuery(), cancellationToken);
     }
 }
