@@ -16,6 +16,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public string ModelType { get; set; }
         /// <summary>The dimensioner's configured sizes and speed; null for other devices.</summary>
         [DataMember] public DeviceDimensioningConfiguration DimensioningConfiguration { get; set; }
+        /// <summary>The barcode system's configured reader type; null for other devices.</summary>
+        [DataMember] public DeviceBarcodeConfiguration BarcodeConfiguration { get; set; }
         [DataMember] public string ModelName { get; set; }
         /// <summary>True when the model is a generic one rather than a catalogue model.</summary>
         [DataMember] public bool IsGenericModel { get; set; }
@@ -259,6 +261,17 @@ namespace PRIRONOR.Certificates.Common.ArmService
     {
         [DataMember] public long Id { get; set; }
         [DataMember] public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// A barcode reading system's configuration as the device registry holds it: the instrument
+    /// (reader) type.
+    /// </summary>
+    [Serializable]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
+    public class DeviceBarcodeConfiguration
+    {
+        [DataMember] public string BarcodeInstrumentType { get; set; }
     }
 
     /// <summary>
