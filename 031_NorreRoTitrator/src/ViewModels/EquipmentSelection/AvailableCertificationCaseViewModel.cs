@@ -1,6 +1,5 @@
 using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Models;
-using NorreRo.Core.Properties.Resources;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
