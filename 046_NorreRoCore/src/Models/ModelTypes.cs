@@ -52,7 +52,11 @@ namespace NorreRo.Core.Models
         [StringValue("Vision")]
         Vision,
         [StringValue("Quantos")]
-        Quantos
+        Quantos,
+        [StringValue("Beam Comparator")]
+        BeamComparator,
+        [StringValue("Curved Bar Scanner")]
+        CurvedBarScanner
     }
     /// <summary>
     /// Selects custom validation or FluentValidation.
