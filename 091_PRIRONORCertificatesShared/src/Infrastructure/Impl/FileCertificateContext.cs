@@ -68,13 +68,13 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
 
         public async Task SetContext(string contextName, string certificateCode, CancellationToken cancellationToken, OnFileExistsBehavior onFileExistsBehavior = OnFileExistsBehavior.Throw)
         {
-            // The path is built as the storage path for the certificate code, a backslash, the
-            // storage name and the extension. For example, a folder "C" with name "n" and
-            // extension "json" gives "C\n.json".
+            // The path is the storage path for the certificate code joined with the storage name
+            // and the extension. For example, a folder "C" with name "n" and extension "json"
+            // gives "C/n.json" (the system's separator).
             await SetContext(
                 contextName,
                 certificateCode,
-                $"{_storagePathProvider.GetStoragePath(certificateCode)}\\{_storagePathProvider.GetStorageName(contextName)}.{_storageExtension.Extension}",
+                Path.Combine(_storagePathProvider.GetStoragePath(certificateCode), $"{_storagePathProvider.GetStorageName(contextName)}.{_storageExtension.Extension}"),
                 cancellationToken,
                 onFileExistsBehavior).ConfigureAwait(true);
         }
