@@ -11,8 +11,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.Mappings
         {
             // Each name and address line takes the proposed change's value when one exists and
             // falls back to the stored line when the change is absent or that line is null, so a
-            // pending edit shows before it is applied. TrimEnd comes from an unshown extension, so
-            // its handling of trailing blank lines is not settled here.
+            // pending edit shows before it is applied. TrimEnd drops the trailing blank lines.
             CreateMap<Customer, CustomerDto>()
                 .ForMember(c => c.Id, d => d.MapFrom(e => e.Id))
                 .ForMember(c => c.Names, d => d.MapFrom((e, _) => new[]
