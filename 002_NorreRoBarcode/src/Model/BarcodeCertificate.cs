@@ -119,7 +119,7 @@ namespace NorreRo.Barcode.Model
         /// <summary>
         /// Ties a specification to the current stored device and sets its Id to zero before use.
         /// </summary>
-        public void LoadSpecification(Specification specification)
+        public void LoadSpecification(PRIRONOR.Certificates.Common.ArmService.Specification specification)
         {
             specification.DeviceId = Device.StoredDevice.Id;
             specification.Id = 0;

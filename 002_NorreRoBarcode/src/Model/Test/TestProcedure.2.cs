@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models;
-using Position = NorreRo.Barcode.ViewModels.TestPoints.Position;
 
 namespace NorreRo.Barcode.Model.Test
 {
