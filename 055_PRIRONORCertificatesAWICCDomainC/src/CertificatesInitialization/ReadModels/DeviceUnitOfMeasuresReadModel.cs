@@ -6,6 +6,17 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
     /// </summary>
     public record DeviceUnitOfMeasuresReadModel
     {
+        public DeviceUnitOfMeasuresReadModel()
+        {
+        }
+
+        public DeviceUnitOfMeasuresReadModel(string MassUnitOfMeasure, string SpeedUnitOfMeasure, string LengthUnitOfMeasure)
+        {
+            this.MassUnitOfMeasure = MassUnitOfMeasure;
+            this.SpeedUnitOfMeasure = SpeedUnitOfMeasure;
+            this.LengthUnitOfMeasure = LengthUnitOfMeasure;
+        }
+
         public string MassUnitOfMeasure { get; init; }
 
         public string SpeedUnitOfMeasure { get; init; }
