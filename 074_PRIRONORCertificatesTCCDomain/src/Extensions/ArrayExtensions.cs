@@ -92,15 +92,6 @@ namespace PRIRONOR.Certificates.TCC.Domain.Extensions
 
             return false;
         }
-
-        /// <summary>
-        /// Drops the trailing entries that are null or blank; entries before the last filled one stay.
-        /// </summary>
-        public static string[] TrimEnd(this string[] param)
-        {
-            int count = param.Length;
-            while (count > 0 && string.IsNullOrWhiteSpace(param[count - 1])) count--;
-            return param.Take(count).ToArray();
-        }
+        
     }
 }
