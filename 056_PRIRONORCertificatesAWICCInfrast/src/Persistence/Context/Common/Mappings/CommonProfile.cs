@@ -12,7 +12,6 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
     using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ValueObjects.Enums;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Candidates;
-    using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
     using PRIRONOR.Certificates.AWICC.Persistence.Models.Audit;
     using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
     using PRIRONOR.Certificates.AWICC.Persistence.Models.Device;
