@@ -22,7 +22,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
-using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
