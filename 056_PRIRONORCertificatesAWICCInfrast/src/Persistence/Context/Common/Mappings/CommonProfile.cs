@@ -9,6 +9,8 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
+    using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
+    using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ValueObjects.Enums;
     using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Candidates;
@@ -20,6 +22,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
     using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
     using PRIRONOR.Certificates.Shared.Types;
     using System;
+    using TestId = PRIRONOR.Certificates.AWICC.Persistence.Models.Audit.TestId;
 
     // ReSharper disable once UnusedMember.Global
     public class CommonProfile : Profile
@@ -113,7 +116,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
             CreateMap<int?, WeighingRangeId>()
                 .ConstructUsing(s => (s.HasValue) ? WeighingRangeId.Create(s.Value).Value : null)
                 .ReverseMap()
-                .ConstructUsing(s => s?.Value);
+                .ConstructUsing((s, _) => s?.Value);
 
             CreateMap<string, IndicationCollectMethod>()
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src))
@@ -127,7 +130,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
             // Null passes through as null in both directions. A non-null name that
             // TestResult.Create rejects throws through Value.
             CreateMap<TestResult, string>()
-                .ConstructUsing(s => s?.Name)
+                .ConstructUsing((s, _) => s?.Name)
                 .ReverseMap()
                 .ConstructUsing(s => (s != null) ? TestResult.Create(s).Value : null);
 
@@ -197,7 +200,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
             // Rounded value, format and precision come from Numeric.Create and not from the
             // caller, so every stored number follows that factory's defaults.
             CreateMap<decimal, NumericDataModel>()
-                .ConstructUsing(c =>
+                .ConstructUsing((c, _) =>
                     {
                         var n = Numeric.Create(c);
 
@@ -213,7 +216,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
                 );
 
             CreateMap<decimal?, NumericDataModel>()
-                .ConstructUsing(c =>
+                .ConstructUsing((c, _) =>
                     {
                         if (c.HasValue)
                         {
@@ -238,7 +241,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
                 );
 
             CreateMap<double?, NumericDataModel>()
-                .ConstructUsing(c =>
+                .ConstructUsing((c, _) =>
                     {
                         if (c.HasValue)
                         {
@@ -265,7 +268,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
                 );
 
             CreateMap<double, NumericDataModel>()
-                .ConstructUsing(c =>
+                .ConstructUsing((c, _) =>
                     {
                         // This map has the same conversion limits as the nullable double map
                         // above, but a value is always present here.
@@ -377,7 +380,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
             CreateMap<TestResultDataModel, TestResult>()
                 .ForMember(d => d.Name, opt => opt.MapFrom(s => s))
                 .ReverseMap()
-                .ConstructUsing(d => Enum.TryParse(d.Name, out TestResultDataModel code) ? code : TestResultDataModel.Skipped);
+                .ConstructUsing((d, _) => Enum.TryParse(d.Name, out TestResultDataModel code) ? code : TestResultDataModel.Skipped);
 
             CreateMap<RangeToleranceReadModel, RangeTolerancesDataModel>();
 
