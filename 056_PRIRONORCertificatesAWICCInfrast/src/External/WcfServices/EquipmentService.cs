@@ -50,7 +50,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                                 // Only equipment whose type passes the filter is cached. An
                                 // unknown type id throws from ParseEquipmentType and aborts the
                                 // whole load.
-                                _availiableEquipment = _mapper.Map(eqList.Where(x => func(ParseEquipmentType(x.EquipmentType.Id)))).ToReadOnlyCollection();
+                                _availiableEquipment = _mapper.Map(eqList.Where(x => func(ParseEquipmentType((int)x.EquipmentType.Id)))).ToReadOnlyCollection();
                             }))
                     .Map(x => _availiableEquipment.GroupBy(c => c.Type).Select(d => d.First().Type).ToReadOnlyCollection()).ConfigureAwait(false);
         }
