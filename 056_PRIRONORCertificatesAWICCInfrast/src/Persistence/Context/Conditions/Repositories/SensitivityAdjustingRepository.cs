@@ -59,7 +59,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
         {
             // A stage without an entry yields a default KeyValuePair from FirstOrDefault, which is
             // still passed to the mapper rather than treated as missing.
-            return await GetPropertyValueAsync(property:adj => adj.Adjustments.FirstOrDefault(predicate:x=>x.Key==stage),cancellationToken:cancellationToken)
+            return await GetPropertyValueAsync(func:adj => adj.Adjustments.FirstOrDefault(predicate:x=>x.Key==stage),cancellationToken:cancellationToken)
                 .Map(func:adj =>
                     _mapper.Map<KeyValuePair<CertificateStage, Lockable<Maybe<SensitivityAdjustment>>>, SensitivityAdjustmentReadModel>(adj))
                 .Finally(func:result=> result.IsSuccess?result.Value:null).ConfigureAwait(continueOnCapturedContext:false) ;
