@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Dimensioning.ViewModel
 {
@@ -45,8 +44,5 @@ namespace NorreRo.Dimensioning.ViewModel
 
             return Math.Pow(10, -decimals);
         }
-
-        /// <summary> 0 when both are almost equal, else the sign of l minus r. </summary>
-        public static int AlmostCompare(this double l, double r) => l.AlmostEqual(r) ? 0 : l > r ? 1 : -1;
     }
 }
