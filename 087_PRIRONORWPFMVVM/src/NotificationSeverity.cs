@@ -5,5 +5,10 @@ namespace PRIRONOR.WPF.MVVM
         Info = 1,
         Warning = 2,
         Error = 3,
+
+        /// <summary>
+        /// The name another version gives Info.
+        /// </summary>
+        Information = Info,
     }
 }

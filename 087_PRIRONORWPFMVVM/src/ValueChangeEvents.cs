@@ -116,6 +116,61 @@ namespace PRIRONOR.WPF.MVVM
         /// <summary>
         /// The event whose handlers may cancel the change (BeforeChangeEventArgs.CancelChange).
         /// </summary>
-        Cancel = BeforeChange
+        Cancel = BeforeChange,
+
+        /// <summary>
+        /// Names of another version for a value the program sets (a validated result, a machine
+        /// reading, a value dispatched or filled in by an internal process): its listeners hear of
+        /// it afterwards.
+        /// </summary>
+        ValueController = AfterChange,
+
+        ValueMachineChange = AfterChange,
+
+        HardwareChange = AfterChange,
+
+        FromInternalProcess = AfterChange,
+
+        DispatchWhenValueChanged = AfterChange,
+
+        /// <summary>
+        /// Names of another version for a value that is to be validated again (its element change).
+        /// </summary>
+        TriggerValidation = ElementChange,
+
+        ValueStateValidationManual = ElementChange,
+
+        /// <summary>
+        /// Names of another version for a value committed from the view when it leaves the field:
+        /// the events of TargetPropertyChanged.
+        /// </summary>
+        LostFocus = TargetPropertyChanged,
+
+        OnFocusLost = TargetPropertyChanged,
+
+        AfterLostFocus = TargetPropertyChanged,
+
+        OnlyWhenFocused = TargetPropertyChanged,
+
+        /// <summary>
+        /// Names of another version for a change the operator makes or whose handlers must run: all
+        /// events.
+        /// </summary>
+        UserAction = All,
+
+        HandleChanges = All,
+
+        /// <summary>
+        /// The view is told to show the value set (as SetValueCalled).
+        /// </summary>
+        SetValue = SetValueCalled,
+
+        /// <summary>
+        /// Names of another version for no event: the dirty status is kept by every SetValue, so
+        /// logging the change needs no flag either.
+        /// </summary>
+        DontTrigger = None,
+
+        LogChanges = None
     }
 }

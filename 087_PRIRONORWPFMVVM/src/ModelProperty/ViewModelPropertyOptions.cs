@@ -63,5 +63,100 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         CleanValue = None,
 
         InitiallyCanceled = None,
+
+        /// <summary>
+        /// Names of another version for a result the screen computes again (never dirty).
+        /// </summary>
+        NEEDS_REBUILD = None,
+
+        /// <summary>
+        /// Names of another version for a property whose Value is raised again for an equal value
+        /// too, so the view shows it anew (values refreshed from a device or re-published).
+        /// </summary>
+        NotifyAllChanges = NotifyOnTargetUpdated,
+
+        Republish = NotifyOnTargetUpdated,
+
+        AutoRefresh = NotifyOnTargetUpdated,
+
+        RaisePropertyChanged = NotifyOnTargetUpdated,
+
+        NotifyPropertyChanged = NotifyOnTargetUpdated,
+
+        /// <summary>
+        /// Names of another version for what every tracked property already does: its changes are
+        /// tracked for IsDirty and raised to its listeners, and its validators (with their
+        /// translated messages) run on each change; whether a value is required or may be null is
+        /// the business of the validators attached, not of the options.
+        /// </summary>
+        DeclareForIsDirty = Default,
+
+        LogChanges = Default,
+
+        Monitored = Default,
+
+        UserEntered = Default,
+
+        SetOnlyFromConsumer = Default,
+
+        CrudOperation = Default,
+
+        DatabaseOptions = Default,
+
+        AutoModified = Default,
+
+        RaiseOnChange = Default,
+
+        OnChange = Default,
+
+        RaisableValueChanged = Default,
+
+        NotifyOnModelChange = Default,
+
+        NotifyModelChanged = Default,
+
+        DispatchChanges = Default,
+
+        Instantly = Default,
+
+        AfterChangeReasonOnly = Default,
+
+        Bindable = Default,
+
+        Hub = Default,
+
+        Shared = Default,
+
+        Initialize = Default,
+
+        AllowAlways = Default,
+
+        AutoClearValidationErrorOnChange = Default,
+
+        ShowTranslatedErrors = Default,
+
+        ValidateOnChange = Default,
+
+        ValidateOnlyOnAfterChange = Default,
+
+        LiveValidation = Default,
+
+        Validable = Default,
+
+        HasValidation = Default,
+
+        NoValidation = Default,
+
+        SkipValidation = Default,
+
+        Mandatory = Default,
+
+        IsRequired = Default,
+
+        Required = Default,
+
+        NotNullable = Default,
+
+        Nullable = Default,
     }
 }

@@ -13,6 +13,20 @@ namespace PRIRONOR.WPF.MVVM.Validators
         /// Stops validation like StopValidation, and while the validator's errors stand the
         /// property shows no notifications, so its own errors are not repeated as notices.
         /// </summary>
-        ValidateOwnAndHaltNotification = 2
+        ValidateOwnAndHaltNotification = 2,
+
+        /// <summary>
+        /// Names of another version: a failed validator ends the chain (the first failure, and only
+        /// it, is shown), or the chain goes on after an error is marked.
+        /// </summary>
+        StopOnFirstFailed = StopValidation,
+
+        StopExecuting = StopValidation,
+
+        SkipValidationChain = StopValidation,
+
+        One = StopValidation,
+
+        SetErrorIcon = ContinueValidation
     }
 }
