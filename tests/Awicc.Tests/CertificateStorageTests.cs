@@ -108,9 +108,8 @@ namespace Awicc.Tests
             Directory.Delete(_folder, true);
         }
 
-        [Fact(Skip = "AWICC type maps not all given yet: 054 InitialCertificateProfile (command to certificate candidate), "
-            + "056 CustomerProfile (047 NorreRo.Engine.Extensions TrimEnd), 056 CommonProfile (055 test-load calibration entities; "
-            + "the dynamic test profiles include its observed-error map), 055 DeviceUnitOfMeasuresReadModel constructor (mapped as a positional record)")]
+        [Fact(Skip = "054 InitialCertificateProfile (command to certificate candidate) out: it maps 054 UpdateDeviceCommand, "
+            + "whose DeviceState needs 055 ITestLoadCalibrationRepository over the TestLoadCalibration aggregate, which stands nowhere")]
         public async Task A_new_certificate_is_stored_in_its_file_and_read_back()
         {
             var created = await _container.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
