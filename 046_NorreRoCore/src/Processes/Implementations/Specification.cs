@@ -7,5 +7,8 @@ namespace NorreRo.Core.Processes.Implementations
     {
         OIML = 0,
         HandBook44 = 1,
+        EN45501 = 2,
+        InService = 3,
+        Maintenance = 4,
     }
 }

@@ -7,5 +7,6 @@ namespace NorreRo.Core.Processes.Implementations
     {
         Verify = 0,
         InService = 1,
+        SingleWithoutClassification = 2,
     }
 }
