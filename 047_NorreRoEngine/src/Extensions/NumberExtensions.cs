@@ -266,6 +266,16 @@ namespace NorreRo.Engine.Extensions
             prop.Init(info);
             prop.IsReadonly = locked;
         }
+        /// <summary>
+        /// The counterpart of the Lockable Populate: the value with the property's read-only state
+        /// as its lock.
+        /// </summary>
+        public static Lockable<T> ValueAsLockable<T>(this ViewModelProperty<T> prop)
+        {
+            if (prop == null) throw new ArgumentNullException(nameof(prop));
+            return new Lockable<T>(prop.Value, prop.IsReadonly);
+        }
+
         public static void Populate<T>(this ViewModelProperty<T> prop, Lockable<T> info, ValueChangeEvents eventsToRaise = ValueChangeEvents.None)
         {
             if (prop == null)

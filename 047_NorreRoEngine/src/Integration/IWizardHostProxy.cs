@@ -50,7 +50,12 @@ namespace NorreRo.Engine.Integration
 		/// Skips a device test; the test's workflow handles it (it restarts the screen with the
 		/// operator's reason).
 		/// </summary>
-		SkipTest
+		SkipTest,
+
+		/// <summary>
+		/// The name another version gives Abandon for a test (the cancel-test dialog abandons the test).
+		/// </summary>
+		CancelTest = Abandon
 	}
 
 	/// <summary>

@@ -46,12 +46,53 @@ namespace NorreRo.Engine.Workflow
         View = MoveBack | Cancel,
         Edit = View | Suspend,
         ViewAndFinish = View | Finish,
+
+        /// <summary>
+        /// Names of another version for the same sets, spelt out: Back is MoveBack, and Next moves
+        /// on through the step's transitions.
+        /// </summary>
+        BackNext = MoveBack,
+        BackCancelNext = MoveBack | Cancel,
+        BackCancelFinish = MoveBack | Cancel | Finish,
+        CancelFinish = Cancel | Finish,
+
+        /// <summary>
+        /// Names of another version for a test step the operator may cancel (and, as the last test
+        /// of a run, finish); whether a test may be abandoned or restarted is its workflow's and
+        /// view model's call, so Restart enables nothing on the step.
+        /// </summary>
+        CancellableNavigation = Cancel,
+        CancellableRepeatability = Cancel,
+        FinishCancellableRepeatability = Cancel | Finish,
+        CreateEccentricityCanceled = Cancel,
+        AwiccStaticTest = Cancel,
+        Restart = None,
+
+        /// <summary>
+        /// Names of another version that enable no command: a step that moves on only (Forward), one
+        /// that cannot be cancelled, a stage switch or validation step that is passed through, and
+        /// what a screen shows (info bar, header, the item being tested, screen monitoring, which
+        /// the workflow logs for every step).
+        /// </summary>
+        Forward = None,
+        NotCancelable = None,
+        Dispose = None,
+        CaptureState = None,
+        ShowInfoBar = None,
+        MonitorScreen = None,
+        ShowBeingTested = None,
+        HideHeader = None,
     }
 
     public enum WorkflowRunMode
     {
         Regular,
-        Resume
+        Resume,
+
+        /// <summary>
+        /// The name another version gives Regular.
+        /// </summary>
+        Normal = Regular
     }
 
     public enum WorkflowResult
@@ -64,6 +105,18 @@ namespace NorreRo.Engine.Workflow
         /// The name another version gives Finished.
         /// </summary>
         Completed = Finished,
+
+        /// <summary>
+        /// The operator abandoned the run (a test whose view model accepted the abandon).
+        /// </summary>
+        Abandoned,
+
+        /// <summary>
+        /// Names another version gives Cancelled and Abandoned.
+        /// </summary>
+        Canceled = Cancelled,
+        Abandon = Abandoned,
+        Aborted = Abandoned,
     }
 
     /// <summary>

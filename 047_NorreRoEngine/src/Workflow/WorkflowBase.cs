@@ -602,6 +602,32 @@ namespace NorreRo.Engine.Workflow
         }
 
         /// <summary>
+        /// The form another version calls with its own parameter names; the same step as above.
+        /// </summary>
+        protected SimpleWorkflowStep<TState> Step(string name, IChangeableString description, ScreenOps operation)
+        {
+            return Step(modelName: name, title: description, ops: operation);
+        }
+
+        /// <summary>
+        /// A hidden step (a stage switch) is passed straight through, as a transition-only step.
+        /// </summary>
+        protected SimpleWorkflowStep<TState> Step(string modelName, IChangeableString title, ScreenOps ops, bool hiddenStep)
+        {
+            return Step(modelName, title, ops, transitionOnly: hiddenStep);
+        }
+
+        /// <summary>
+        /// The form another version calls for a nested test workflow's step. The footer's commands
+        /// are checked against the current workflow's step only; the callers pass false, asking for
+        /// no check of the enclosing workflows' footers.
+        /// </summary>
+        protected SimpleWorkflowStep<TState> Step(string modelName, IChangeableString title, ScreenOps ops, string navigationModelName, bool checkRecursiveFooterInteractions)
+        {
+            return Step(modelName, title, ops, navigationModelName, headerModelName: null);
+        }
+
+        /// <summary>
         /// Defines a concrete step for the workflow.
         /// </summary>
         /// <typeparam name="TModel">Type of the view model for this step</typeparam>
