@@ -508,7 +508,10 @@ public enum IndicationResult
 		StartFresh = 0x80000,
 		/// <summary>CwPv: a pass after a failed test (its test loads are fixed), and the final screen's certificate summary.</summary>
 		Failure = 0x100000,
-		CertificateSummary = 0x200000
+		CertificateSummary = 0x200000,
+		/// <summary>Barcode: the header's option of the equipment selection screen (equipment edited) and of the reader details screen (reader uncertainty).</summary>
+		Edit = 0x400000,
+		Uncertainty = 0x800000
 	}
 
 	public enum RangeOption
