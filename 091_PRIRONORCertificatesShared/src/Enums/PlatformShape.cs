@@ -10,6 +10,10 @@ namespace PRIRONOR.Certificates.Shared.Enums
         Long = 2,
         Round = 3,
         Triangular = 4,
-        Custom = 5
+        Custom = 5,
+        // Names EP's eccentricity setup of another version refuses: no shape chosen, or a shape
+        // of its own.
+        Unknown = None,
+        Other = Custom
     }
 }

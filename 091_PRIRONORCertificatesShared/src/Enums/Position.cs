@@ -12,6 +12,8 @@ namespace PRIRONOR.Certificates.Shared.Enums
         /// <summary>The weighing instrument is positioned with its front to the left (if a person looks to the room from the entrance).</summary>
         Left = 3,
         /// <summary>The weighing instrument is positioned with its front to the right (if a person looks to the room from the entrance).</summary>
-        Right = 4
+        Right = 4,
+        /// <summary>The name EP's eccentricity setup of another version gives None.</summary>
+        Unknown = None
     }
 }

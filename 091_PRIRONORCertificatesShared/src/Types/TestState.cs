@@ -25,6 +25,11 @@ namespace PRIRONOR.Certificates.Shared.Types
         // The name BTR gives a finished test.
         Accepted = Finished,
         // The name the EP progress summary gives a test that waits to be started.
-        NotStarted = Open
+        NotStarted = Open,
+        // The names EP's screens of another version give a test (or linearity point) that is
+        // being performed and not yet finished, as EP's queries answer it.
+        Active = InProgress,
+        Started = InProgress,
+        FirstMeasurementPending = InProgress
     }
 }
