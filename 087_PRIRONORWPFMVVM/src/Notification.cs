@@ -54,6 +54,13 @@ namespace PRIRONOR.WPF.MVVM
             Severity = severity;
         }
 
+        /// <summary>
+        /// A notice: a message given without a severity informs.
+        /// </summary>
+        public Notification(IChangeableString message) : this(message, NotificationSeverity.Info)
+        {
+        }
+
         public IChangeableString Message { get; }
         public NotificationSeverity Severity { get; }
 

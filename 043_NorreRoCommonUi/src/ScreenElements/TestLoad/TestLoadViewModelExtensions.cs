@@ -1,0 +1,16 @@
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.WPF.MVVM;
+
+namespace NorreRo.CommonUi.ScreenElements.TestLoad
+{
+	public static class TestLoadViewModelExtensions
+	{
+		/// <summary>
+		/// Sets the load as a plain assignment of a value does: with the default events.
+		/// </summary>
+		public static void SetTestLoad(this ITestLoadViewModelBase testLoad, TestLoadDto value)
+		{
+			testLoad.SetTestLoad(value, ValueChangeEvents.Default);
+		}
+	}
+}
