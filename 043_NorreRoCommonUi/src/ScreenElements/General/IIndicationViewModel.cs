@@ -5,8 +5,11 @@ using PRIRONOR.WPF.MVVM;
 
 namespace NorreRo.CommonUi.ScreenElements.General
 {
-	/// <inheritdoc/>
-	public interface IIndicationViewModel : IIndicationReadingViewModel, IValidable<decimal?>
+	/// <summary>
+	/// An indication row; the screen that removes one disposes it (every indication is a view
+	/// model, which is disposable).
+	/// </summary>
+	public interface IIndicationViewModel : IIndicationReadingViewModel, IValidable<decimal?>, IDisposable
 	{
 		/// <summary>
 		/// Turns editing of the indication on or off.
