@@ -3,6 +3,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using System;
+using Dimension = PRIRONOR.Certificates.Common.Models.Dimension;
 
 namespace NorreRo.Barcode.Model
 {

@@ -21,9 +21,9 @@ namespace NorreRo.Barcode.Model.Specification
                 reader.ReaderModel,
                 reader.SerialNumber,
                 reader.CustomBarcodeType,
-                reader.BarcodeType?.TranslationKey,
-                reader.Position.TranslationKey,
-                reader.BarcodePositions.Select(x => x.TranslationKey).ToList(),
+                reader.BarcodeType?.Value,
+                reader.Position.Value,
+                reader.BarcodePositions.Select(x => x.Value).ToList(),
                 reader.FromDevice);
         }
 

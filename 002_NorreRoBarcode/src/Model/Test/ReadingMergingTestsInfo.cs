@@ -61,7 +61,7 @@ namespace NorreRo.Barcode.Model.Test
         /// </summary>
         private bool IsPositionAvailable(BarcodePosition position)
         {
-            return ReadingMergingTests.Any(tp => tp.TestPoints.Any(p => p.TestPointName.TranslationKey == position));
+            return ReadingMergingTests.Any(tp => tp.TestPoints.Any(p => p.TestPointName.Value == position));
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace NorreRo.Barcode.Model.Test
             BarcodeDevice device)
         {
             var result = new List<TestProcedure<BarcodePosition>>();
-            var barcodePositions = device.Readers.SelectMany(x => x.BarcodePositions.Select(bp => bp.TranslationKey)).Distinct().ToList();
+            var barcodePositions = device.Readers.SelectMany(x => x.BarcodePositions.Select(bp => bp.Value)).Distinct().ToList();
             var locationOptions = new List<LocationOption>
                 {LocationOption.Left, LocationOption.Center, LocationOption.Right};
             var testPoints = new List<TestPoint<BarcodePosition>>();
@@ -33,8 +33,8 @@ namespace NorreRo.Barcode.Model.Test
                     // starts as PassPass.
                     var readersInfo = device.Readers.Select(x =>
                         new BarcodeReaderTestInfo(x.Id, testPointNumber,
-                            x.BarcodePositions.Any(bp => bp.TranslationKey == barcodePosition),
-                            x.Position.TranslationKey, x.NumberAsciiValue, PassAdjustedFailNaOption.PassPass)).ToList();
+                            x.BarcodePositions.Any(bp => bp.Value == barcodePosition),
+                            x.Position.Value, x.NumberAsciiValue, PassAdjustedFailNaOption.PassPass)).ToList();
                     // The post-increment runs after the reader entries were built with the same
                     // number, so both share it.
                     testPoints.Add(TestPoint<BarcodePosition>.InitializeDefaultReadingMergingTestPoint(testPointNumber++,
