@@ -52,8 +52,8 @@ namespace NorreRo.Barcode.ViewModel.ReadingMerging
             var viewModel = new ReadingMergingReadingViewModel(
                 baseViewModel,
                 readingMergingTestPoint.TestPointOrderNumber,
-                readingMergingTestPoint.LocationName.TranslationKey,
-                readingMergingTestPoint.TestPointName.TranslationKey,
+                readingMergingTestPoint.LocationName.Value,
+                readingMergingTestPoint.TestPointName.Value,
                 readingMergingTestPoint.ReadersInfo);
             viewModel.AddIsValidListener(baseViewModel);
 
@@ -79,7 +79,7 @@ namespace NorreRo.Barcode.ViewModel.ReadingMerging
             // One option per PassAdjustedFailNaOption value, labelled with its string value; the
             // labels are retranslated later in TranslationsUpdated.
             PassAdjustedFailOptions = new ObservableCollection<EnumListItem<PassAdjustedFailNaOption>>(
-                Extensions.GetEnumStringValues(typeof(PassAdjustedFailNaOption)).Select(
+                PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(PassAdjustedFailNaOption)).Select(
                     x => new EnumListItem<PassAdjustedFailNaOption>((PassAdjustedFailNaOption)x.Key, x.Value)));
 
             ReadersInfo = InitializeReaderInfoCollection(barcodeReaderTestInfoCollection);
@@ -144,7 +144,7 @@ namespace NorreRo.Barcode.ViewModel.ReadingMerging
                         x.ReaderId,
                         x.TestPointOrder,
                         x.Available,
-                        x.Position.TranslationKey,
+                        x.Position.Value,
                         x.ReaderAsciiNumber,
                         selected);
                     // Focus on any reader is reported as focus on this whole reading, which lets
