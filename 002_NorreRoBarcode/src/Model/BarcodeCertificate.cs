@@ -4,6 +4,7 @@ using NorreRo.Core.Common;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using CollectDataAttribute = NorreRo.Core.Reporting.CollectDataAttribute;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 using CommonServiceLocator;

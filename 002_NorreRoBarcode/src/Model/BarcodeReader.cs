@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using NorreRo.Barcode.Model.Specification;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using CollectDataAttribute = NorreRo.Core.Reporting.CollectDataAttribute;
 
 namespace NorreRo.Barcode.Model
 {

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using NorreRo.Barcode.Model.Specification;
 using NorreRo.Barcode.Model.Test;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using CollectDataAttribute = NorreRo.Core.Reporting.CollectDataAttribute;
 
 namespace NorreRo.Barcode.Model
 {

@@ -1,5 +1,6 @@
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using CollectDataAttribute = NorreRo.Core.Reporting.CollectDataAttribute;
 
 namespace NorreRo.Barcode.Model
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using NorreRo.Barcode.Model.Specification;
 using PRIRONOR.Certificates.Common.DataModels;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using CollectDataAttribute = NorreRo.Core.Reporting.CollectDataAttribute;
 
 namespace NorreRo.Barcode.Model
 {

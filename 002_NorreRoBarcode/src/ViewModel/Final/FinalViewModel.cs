@@ -5,6 +5,8 @@ using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Models.Reporting;
+using CollectDataAttribute = NorreRo.Core.Reporting.CollectDataAttribute;
+using ReportingItemDefinition = NorreRo.Core.Reporting.ReportingItemDefinition;
 
 namespace NorreRo.Barcode.ViewModel.Final
 {
