@@ -12,5 +12,13 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad
 		{
 			testLoad.SetTestLoad(value, ValueChangeEvents.Default);
 		}
+
+		/// <summary>
+		/// The same for the test load of another version (AWICC's dynamic test points clear theirs).
+		/// </summary>
+		public static void SetTestLoad(this ITestLoadViewModel testLoad, TestLoadDto value)
+		{
+			testLoad.SetTestLoad(value, ValueChangeEvents.Default);
+		}
 	}
 }
