@@ -34,6 +34,13 @@ namespace NorreRo.Engine.ViewModels
         /// </summary>
         protected const ValueChangeEvents DefaultRaisedValueChangeEvents = ValueChangeEvents.Default;
 
+        /// <summary>
+        /// A model that logs nothing (AWICC's dynamic test points are built by hand, with no logger).
+        /// </summary>
+        protected HubValidableModel() : this(NullLogger.Instance)
+        {
+        }
+
         protected HubValidableModel(ILogger logger, Translation translation = null, Func<ValidationError, bool> resultFilter = null)
         {
             Logger = logger ?? throw new ArgumentNullException(nameof(logger));
