@@ -43,7 +43,9 @@ namespace Models.Tests
         private sealed class TechnicianProfile : IInterceptor
         {
             public void Intercept(IInvocation invocation) =>
-                invocation.ReturnValue = invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+                invocation.ReturnValue = invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType)
+                    : invocation.Method.ReturnType == typeof(IDimensioningProjectSettings)
+                        ? new ProxyGenerator().CreateInterfaceProxyWithoutTarget(typeof(IDimensioningProjectSettings), this) : null;
         }
 
         private sealed class HostBootstrap : IBootstrap

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using NorreRo.Barcode.Model;
+using NorreRo.Barcode.Model.Test;
+using PRIRONOR.Certificates.Common.ArmService;
+using Xunit;
+
+namespace Models.Tests
+{
+    public class BarcodeCertificateTests
+    {
+        /// <summary>
+        /// The barcode inspection as its certificates.xml item starts it: the readers' code positions
+        /// give the reading merging points (each position at left, center and right), each reader
+        /// marked available where it reads that position; the points are read back from the
+        /// saved certificate.
+        /// </summary>
+        [Fact]
+        public void Reading_merging_points_follow_the_readers_positions_and_are_read_back()
+        {
+            var item = ClassicModuleHost.Item("BARCODE");
+            Assert.Equal(new[] { "SystemCondition", "Tests", "Final" }, item.Screens.Items.Select(x => x.Name));
+            var certificate = ClassicModuleHost.Certificate<BarcodeCertificate>(item);
+            certificate.Name = item.Name;
+            certificate.Code = item.Code;
+            certificate.RegisterStartCode("BARCODE", false);
+            certificate.LoadDsmDevice(new Device
+            {
+                Id = 7, SerialNumber = "BC-7", ModelName = "BCR", ModelType = "Vision",
+                Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Depot" },
+            }, true);
+            var top = BarcodeReader.CreateBarcodeReader(Guid.NewGuid(), 65, "M", "R1", "S1", null, null, Position.Top,
+                new List<BarcodePosition> { BarcodePosition.Top, BarcodePosition.Front }, false);
+            var side = BarcodeReader.CreateBarcodeReader(Guid.NewGuid(), 66, "M", "R2", "S2", null, null, Position.Left,
+                new List<BarcodePosition> { BarcodePosition.Front }, false);
+            certificate.Device.Readers = new List<BarcodeReader> { top, side };
+
+            certificate.TestProcedures.ConfigureTestProcedures(certificate.Device, new List<BarcodeBoxEquipment>(), certificate.Specification);
+
+            var points = certificate.TestProcedures.ReadingMergingTestsInfo.ReadingMergingTests.Single().TestPoints;
+            Assert.Equal(6, points.Count);
+            var topPoints = points.Where(x => x.TestPointName.Value == BarcodePosition.Top).ToList();
+            Assert.Equal(new[] { LocationOption.Left, LocationOption.Center, LocationOption.Right }, topPoints.Select(x => x.LocationName.Value));
+            Assert.All(topPoints, x => Assert.Equal(new[] { true, false }, x.ReadersInfo.Select(r => r.Available)));
+            Assert.All(points.Where(x => x.TestPointName.Value == BarcodePosition.Front), x => Assert.Equal(new[] { true, true }, x.ReadersInfo.Select(r => r.Available)));
+
+            certificate.Complete = true;
+            var reloaded = ClassicModuleHost.Reloaded<BarcodeCertificate>(certificate);
+            Assert.True(reloaded.Complete);
+            Assert.Equal(points.Select(x => x.TestPointName.Value), reloaded.TestProcedures.ReadingMergingTestsInfo.ReadingMergingTests.Single().TestPoints.Select(x => x.TestPointName.Value));
+        }
+    }
+}
