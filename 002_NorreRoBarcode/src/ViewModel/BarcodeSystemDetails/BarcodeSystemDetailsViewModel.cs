@@ -127,7 +127,7 @@ namespace NorreRo.Barcode.ViewModel.BarcodeSystemDetails
             // null when the screen opens or is restored.
             EnvironmentalConditionsCollection =
                 new ObservableCollection<ConditionViewModel>(
-                    InitializeEnvironmentalIndications(CurrentCertificate.Device.Conditions.Select(x => x.TranslationKey),
+                    InitializeEnvironmentalIndications(CurrentCertificate.Device.Conditions.Select(x => x.Value),
                     CurrentCertificate.Device.OtherConditionText));
 
             // These fixed entries are the units offered for temperature. A stored unit outside
@@ -140,24 +140,24 @@ namespace NorreRo.Barcode.ViewModel.BarcodeSystemDetails
             SoftwareReleaseDate = CurrentCertificate.Device.SoftwareReleaseDate;
             BCFirmwareVersion = CurrentCertificate.Device.BCFirmwareVersion;
             BeltSpeed = CurrentCertificate.Device.BeltSpeed;
-            // Selections are matched on the enum value against the stored TranslationKey. An
+            // Selections are matched on the enum value against the stored value. An
             // unknown or missing key leaves the selection null, and Save stores null.
             ApplicationSoftware =
                 ApplicationSoftwareCollection.FirstOrDefault(
-                    x => x.Value == CurrentCertificate.Device.ApplicationSoftware?.TranslationKey);
+                    x => x.Value == CurrentCertificate.Device.ApplicationSoftware?.Value);
             CustomApplicationSoftware = CurrentCertificate.Device.CustomApplicationSoftware;
             CustomBarcodeSample = CurrentCertificate.Device.CustomBarcodeSample;
             SelectedBarcodeSample =
                 BarcodeSampleCollection.FirstOrDefault(
-                    x => x.Value == CurrentCertificate.Device.BarcodeSample?.TranslationKey);
+                    x => x.Value == CurrentCertificate.Device.BarcodeSample?.Value);
 
             SelectedHostOnlineOption =
                 YesNoNaOptionsCollection.FirstOrDefault(
-                    x => x.Value == CurrentCertificate.Device.HostOnline?.TranslationKey);
+                    x => x.Value == CurrentCertificate.Device.HostOnline?.Value);
 
             SelectedResolution =
                 BarcodeResolutionsCollection.FirstOrDefault(
-                    x => x.Value == CurrentCertificate.Device.BarcodeResolution?.TranslationKey);
+                    x => x.Value == CurrentCertificate.Device.BarcodeResolution?.Value);
             Location = CurrentCertificate.Device.Location;
             AssetNumber = CurrentCertificate.Device.AssetNumber;
             ApproximateTemperature = CurrentCertificate.Device.ApproximateTemperature;
