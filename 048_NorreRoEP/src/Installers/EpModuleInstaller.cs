@@ -78,10 +78,10 @@ namespace NorreRo.EP.Installers
 				throw new ArgumentNullException(nameof(container));
 			 // Dependent installers run before this module's own registrations, so shared services
 			 // already exist when the registrations below need them.
-			 container.Install(Installer.FromAssembly.Containing<LarsDefaultWcfClientConfigProvider>());
-			 container.Install(Installer.FromAssembly.Containing<MainInstaller>());
-			container.Install(Installer.FromAssembly.Containing<CommonUiInstaller>());
-			container.Install(Installer.FromAssembly.Containing<RootInstaller>());
+			 container.Install(FromAssembly.Containing<LarsDefaultWcfClientConfigProvider>());
+			 container.Install(FromAssembly.Containing<MainInstaller>());
+			container.Install(FromAssembly.Containing<CommonUiInstaller>());
+			container.Install(FromAssembly.Containing<RootInstaller>());
 			// Every class in the weight set service namespace and its subnamespaces becomes a
 			// singleton under its first interface.
 			string serviceNamespace = typeof(WeightSetStoreService).Namespace;
