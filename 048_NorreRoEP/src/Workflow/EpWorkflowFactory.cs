@@ -56,7 +56,7 @@ namespace NorreRo.EP.Workflow
             // and the device id comes from the arm device. Both results are unwrapped with Value,
             // so a failed id creation surfaces as an exception here.
             return Task.FromResult(new EpWorkflowState(_certificateIdFactory.CreateCertificateId(false, request.CertificateCode).Value!.Value,
-                DeviceId.Create(request.ArmDevice.Id).Value));
+                DeviceId.Create((int)request.ArmDevice.Id).Value));
         }
 
         protected override async Task StartWorkflow(EpWorkflowState state, CreateCertificateRequest request, System.Threading.CancellationToken cancellationToken)
@@ -123,7 +123,7 @@ namespace NorreRo.EP.Workflow
                 Logger.Warn($"Couldn't resume state for {request.CertificateId}, using default one");
             }
 
-            result ??= new EpWorkflowState(request.CertificateId, DeviceId.Create(request.ArmDevice.Id).Value);
+            result ??= new EpWorkflowState(request.CertificateId, DeviceId.Create((int)request.ArmDevice.Id).Value);
             // The state is flagged as resumed in both cases, whether it was restored from storage
             // or newly created.
             result.IsResumed = true;

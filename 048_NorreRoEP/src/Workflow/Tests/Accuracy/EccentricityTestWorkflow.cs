@@ -14,6 +14,7 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Exceptions;
 using NorreRo.Engine.Workflow.Screen;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.EP.Application.Linearity.Commands;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
 using PRIRONOR.Certificates.Shared.Enums;
@@ -116,7 +117,7 @@ namespace NorreRo.EP.Workflow.Tests.Accuracy
         /// </summary>
         protected override Task<IWorkflowStep<TestWorkflowState<TestId>>> BuildWorkflow(CancellationToken cancellationToken)
         {
-            return Task.FromResult(
+            return Task.FromResult<IWorkflowStep<TestWorkflowState<TestId>>>(
                 Step(
                         "ECCENTRICITY",
                         WorkflowState.TestId.Stage == CertificateStage.AsFound

@@ -14,6 +14,7 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Exceptions;
 using NorreRo.Engine.Workflow.Screen;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;

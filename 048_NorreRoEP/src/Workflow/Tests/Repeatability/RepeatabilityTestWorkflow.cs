@@ -14,6 +14,7 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow;
 using NorreRo.Engine.Workflow.Exceptions;
 using NorreRo.Engine.Workflow.Screen;
+using PRIRONOR.Certificates.Shared.Domain.Certificate.Events;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;
@@ -96,8 +97,8 @@ namespace NorreRo.EP.Workflow.Tests.Repeatability
             // left to the base workflow.
             return args.Command switch
             {
-                WorkflowCommand.Cancel => CurrentViewModel is IAbandonableWizardViewModel { CanBeAbandoned: true },
-                WorkflowCommand.Restart => CurrentViewModel is IRestartableDefinedWizardViewModel { CanBeRestarted: true },
+                WorkflowCommand.Cancel => CurrentViewModel is IAbandonableWizardViewModel { CanBeAbandoned.Value: true },
+                WorkflowCommand.Restart => CurrentViewModel is IRestartableDefinedWizardViewModel { CanBeRestarted.Value: true },
                 _ => await base.EvaluateCanExecuteWorkflowCommand(args).ConfigureAwait(true)
             };
         }
