@@ -38,7 +38,7 @@ namespace Classic.Tests
             public string ApplicationRootPath => LocalUserAppDataPath;
         }
 
-        /// <summary> The technician's profile: the titrator form and guideline numbers, no logo. </summary>
+        /// <summary> The technician's profile: the titrator form and guideline numbers, dimensioning settings unset, no logo. </summary>
         private sealed class TechnicianProfile : IInterceptor
         {
             private sealed class TitratorSettings : ITitratorProjectSettings
@@ -52,7 +52,9 @@ namespace Classic.Tests
 
             public void Intercept(IInvocation invocation) =>
                 invocation.ReturnValue = invocation.Method.Name == "get_" + nameof(ITechnicianInfo.TitratorSettings) ? _titrator
-                    : invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+                    : invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType)
+                    : invocation.Method.ReturnType == typeof(IDimensioningProjectSettings)
+                        ? new ProxyGenerator().CreateInterfaceProxyWithoutTarget(typeof(IDimensioningProjectSettings), this) : null;
         }
 
         /// <summary> The host's bootstrap over the container (Startup's own also installs the WPF host, which does not load here). </summary>
@@ -85,6 +87,11 @@ namespace Classic.Tests
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
             container.Register(Component.For<IWindsorContainer>().Instance(container), Component.For<IBootstrap>().Instance(Host),
                 Component.For<IArmService>().ImplementedBy<ArmServiceStandIn>(),
+                Component.For<global::PRIRONOR.TD.Contracts.Devices.IDeviceService>().UsingFactoryMethod(() =>
+                    new global::PRIRONOR.TD.Contracts.Clients.Devices.Impl.DeviceServiceClient(
+                        new System.ServiceModel.Channels.CustomBinding(), new System.ServiceModel.EndpointAddress("http://localhost/devices"))),
+                Component.For<global::PRIRONOR.Certificates.Common.IoC.IContainer>().Instance(new NorreRo.Core.Installers.ContainerProxy()),
+                Component.For<ISFS.Core.IContainer>().Instance(ISFS.Core.Container.Current),
                 Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
                 Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
                 // As the classic flow does: concrete classes that nothing registers are built on demand.

@@ -5,6 +5,7 @@ using System.Linq;
 using NorreRo.Barcode.Model;
 using NorreRo.Barcode.Model.Test;
 using PRIRONOR.Certificates.Common.ArmService;
+using Classic.Tests;
 using Xunit;
 
 namespace Models.Tests
@@ -20,9 +21,9 @@ namespace Models.Tests
         [Fact]
         public void Reading_merging_points_follow_the_readers_positions_and_are_read_back()
         {
-            var item = ClassicModuleHost.Item("BARCODE");
+            var item = ClassicHost.Item("BARCODE");
             Assert.Equal(new[] { "SystemDetails", "SystemCondition", "Tests", "Final" }, item.Screens.Items.Select(x => x.Name));
-            var certificate = ClassicModuleHost.Certificate<BarcodeCertificate>(item);
+            var certificate = ClassicHost.Certificate<BarcodeCertificate>(item);
             certificate.Name = item.Name;
             certificate.Code = item.Code;
             certificate.RegisterStartCode("BARCODE", false);
@@ -47,7 +48,7 @@ namespace Models.Tests
             Assert.All(points.Where(x => x.TestPointName.Value == BarcodePosition.Front), x => Assert.Equal(new[] { true, true }, x.ReadersInfo.Select(r => r.Available)));
 
             certificate.Complete = true;
-            var reloaded = ClassicModuleHost.Reloaded<BarcodeCertificate>(certificate);
+            var reloaded = ClassicHost.Reloaded<BarcodeCertificate>(certificate);
             Assert.True(reloaded.Complete);
             Assert.Equal(points.Select(x => x.TestPointName.Value), reloaded.TestProcedures.ReadingMergingTestsInfo.ReadingMergingTests.Single().TestPoints.Select(x => x.TestPointName.Value));
         }

@@ -10,6 +10,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
+using Classic.Tests;
 using Xunit;
 using AutomaticWeighing = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing;
 
@@ -26,7 +27,7 @@ namespace Models.Tests
         [Fact]
         public void A_completed_verification_is_read_back_and_its_linearity_loads_start_the_next_one()
         {
-            var item = ClassicModuleHost.Item("CWPV");
+            var item = ClassicHost.Item("CWPV");
             Assert.Equal("Final", item.Screens.Items.Last().Name);
             var deviceId = (int)(DateTime.UtcNow.Ticks % 1000000000);
             WriteConveyor(deviceId);
@@ -48,7 +49,7 @@ namespace Models.Tests
             certificate.Complete = true;
             certificate.SaveSpecification();
 
-            var reloaded = ClassicModuleHost.Reloaded<CwPvCertificate>(certificate);
+            var reloaded = ClassicHost.Reloaded<CwPvCertificate>(certificate);
             Assert.True(reloaded.Complete);
             Assert.Equal("Belt worn", reloaded.Remarks);
             var readings = reloaded.Linearity.Tests.Single().Readings;
@@ -88,7 +89,7 @@ namespace Models.Tests
 
         private static CwPvCertificate Start(CertificateItem item, int deviceId)
         {
-            var certificate = ClassicModuleHost.Certificate<CwPvCertificate>(item);
+            var certificate = ClassicHost.Certificate<CwPvCertificate>(item);
             certificate.Name = item.Name;
             certificate.Code = item.Code;
             certificate.RegisterStartCode("CWPV", false);

@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.XrPv.XrPvEnums;
 using PRIRONOR.Certificates.XrPv.XrPvModels;
 using PRIRONOR.Certificates.XrPv.XrPvModels.ProductSpecification;
+using Classic.Tests;
 using Xunit;
 
 namespace Models.Tests
@@ -22,7 +23,7 @@ namespace Models.Tests
         [Fact]
         public void A_completed_verification_is_read_back_and_its_specification_starts_the_next_one()
         {
-            var item = ClassicModuleHost.Item("XRPV");
+            var item = ClassicHost.Item("XRPV");
             Assert.Equal(new[] { "PreTest", "Checklist", "ProductSpecification", "Final" }, item.Screens.Items.Select(s => s.Name));
             var deviceId = (int)(DateTime.UtcNow.Ticks % 1000000000);
             var certificate = Start(item, deviceId);
@@ -37,7 +38,7 @@ namespace Models.Tests
             certificate.Complete = true;
             certificate.SaveSpecification();
 
-            var reloaded = ClassicModuleHost.Reloaded<XrPvCertificate>(certificate);
+            var reloaded = ClassicHost.Reloaded<XrPvCertificate>(certificate);
             Assert.True(reloaded.Complete);
             Assert.Equal("Belt worn", reloaded.Remarks);
             Assert.Equal(PassFailOptions.Fail, reloaded.SystemSafetyChecklist.EmergencyStop);
@@ -61,7 +62,7 @@ namespace Models.Tests
 
         private static XrPvCertificate Start(CertificateItem item, int deviceId)
         {
-            var certificate = ClassicModuleHost.Certificate<XrPvCertificate>(item);
+            var certificate = ClassicHost.Certificate<XrPvCertificate>(item);
             certificate.Name = item.Name;
             certificate.Code = item.Code;
             certificate.RegisterStartCode("XRPV", false);
