@@ -1,7 +1,7 @@
 // Stand-in for the device registry server behind IArmService (not available here): an in-process
 // service over the files of the data folder. devices.xml and customers.xml list the devices and
 // customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
-// service document types and the saved document queue, equipment.xml the equipment, certificationCases.xml the
+// service document types and the saved document queue, equipment.xml the equipment (and its favourites), certificationCases.xml the
 // certification cases, certificateSpecData.xml each certificate's specification data and
 // weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations. Calls the files cannot
 // answer are refused. ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
@@ -135,7 +135,16 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             _folder.WriteList("certificateSpecData.xml", "CertificateSpecData", CertificateSpecData().Where(d => d.Certificate != certificate).ToArray());
         public Equipment[] GetAllEquipment() => _folder.ReadList<Equipment>("equipment.xml", "Equipment");
         public Task<Equipment[]> GetAllEquipmentAsync() => Task.FromResult(GetAllEquipment());
-        public void SaveFavoriteEquipment(Equipment[] equipment) => throw NotServed();
+        public void SaveFavoriteEquipment(Equipment[] equipment)
+        {
+            var all = GetAllEquipment();
+            foreach (var stored in all)
+            {
+                var favorite = equipment?.FirstOrDefault(e => e.Id == stored.Id);
+                if (favorite != null) stored.IsFavorite = favorite.IsFavorite;
+            }
+            SaveEquipment(all);
+        }
         public void SaveEquipment(Equipment[] equipment) => _folder.WriteList("equipment.xml", "Equipment", equipment ?? Array.Empty<Equipment>());
         public CertificationCase[] GetAllCertificationCases(bool includeDeleted) =>
             _folder.ReadList<CertificationCase>("certificationCases.xml", "CertificationCases").Where(c => includeDeleted || !c.IsDeleted).ToArray();
