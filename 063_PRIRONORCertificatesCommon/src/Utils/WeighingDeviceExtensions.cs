@@ -10,6 +10,9 @@ namespace PRIRONOR.Certificates.Common.Utils
         /// <summary>The verification interval of the range GetRange() gives (the FLV screens' GetVerification()).</summary>
         public static double GetVerification(this CertificateWeighingDevice device) => device.GetVerification(RangeOption.None);
 
+        /// <summary>The range a load without tare lies on (the ALROLIA test screens' GetRange(load)).</summary>
+        public static Range GetRange(this CertificateWeighingDevice device, double load) => device.GetRange(load, 0d);
+
         /// <summary>The double counterpart of the decimal RoundToNearestPrecision.</summary>
         public static double RoundToNearestPrecision(this double value, double roundTo) =>
             (double)((decimal)value).RoundToNearestPrecision((decimal)roundTo);
