@@ -2,7 +2,7 @@
 // service over the files of the data folder. devices.xml and customers.xml list the devices and
 // customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
 // service document types and the saved document queue, equipment.xml the equipment (and its favourites), certificationCases.xml the
-// certification cases, certificateSpecData.xml each certificate's specification data and
+// certification cases, reportElements.xml the report elements collected from each certificate, certificateSpecData.xml each certificate's specification data and
 // weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations. Calls the files cannot
 // answer are refused. ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
 using System;
@@ -150,7 +150,12 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             _folder.ReadList<CertificationCase>("certificationCases.xml", "CertificationCases").Where(c => includeDeleted || !c.IsDeleted).ToArray();
         public void SaveCertificationCases(CertificationCase[] certificationCases) =>
             _folder.WriteList("certificationCases.xml", "CertificationCases", certificationCases ?? Array.Empty<CertificationCase>());
-        public void SaveReportElements(ReportElementModel[] reportElements) => throw NotServed();
+        public void SaveReportElements(ReportElementModel[] reportElements)
+        {
+            var files = reportElements.Select(e => e.FileName).Distinct().ToArray();
+            var stored = _folder.ReadList<ReportElementModel>("reportElements.xml", "ReportElements").Where(e => !files.Contains(e.FileName));
+            _folder.WriteList("reportElements.xml", "ReportElements", stored.Concat(reportElements).ToArray());
+        }
         public CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber) => throw NotServed();
         public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) => throw NotServed();
 

@@ -67,6 +67,9 @@ namespace ClassicScreens.Tests
             Assert.Equal(new[] { 1, 2 }, reloaded.TestProcedures.DimensionalAccuracyTests.Select(t => t.ProcedureOrderNumber));
             Assert.Equal("BOX-1", reloaded.TestProcedures.DimensionalAccuracyTests[0].SelectedEquipment.EquipmentNumber);
             Assert.Equal(certificate.TestProcedures.OverallTestStatus, reloaded.TestProcedures.OverallTestStatus);
+            // The final screen reports the fields the models mark for the report.
+            Assert.Contains(NorreRo.Core.Common.DataCollector.FindAllElementsWithAttribute<NorreRo.Core.Reporting.CollectDataAttribute,
+                NorreRo.Core.Reporting.ReportingItemDefinition>(reloaded), e => e.ReportField.Code == "SystemConditionTestPerformed");
         }
 
         [Fact]
