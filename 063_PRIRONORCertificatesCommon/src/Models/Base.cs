@@ -511,7 +511,10 @@ public enum IndicationResult
 		CertificateSummary = 0x200000,
 		/// <summary>Barcode: the header's option of the equipment selection screen (equipment edited) and of the reader details screen (reader uncertainty).</summary>
 		Edit = 0x400000,
-		Uncertainty = 0x800000
+		Uncertainty = 0x800000,
+		/// <summary>PPM: the customer (setup) screen's pass, and the final screen's.</summary>
+		Customer = 0x1000000,
+		PPM = 0x2000000
 	}
 
 	public enum RangeOption
