@@ -668,6 +668,16 @@ namespace NorreRo.Engine.Workflow
             };
         }
 
+        /// <summary>
+        /// The form another version calls for steps that show the same model under different
+        /// footers: the screen id names the step's navigation model (the footer registered under
+        /// that name).
+        /// </summary>
+        protected GenericWorkflowStep<TState, TModel> Step<TModel>(string? modelName, Action<TModel> initAction, IChangeableString title, ScreenOps ops, string screenId) where TModel : IWizardViewModel
+        {
+            return Step(modelName, initAction, title, ops, navigationModelName: screenId);
+        }
+
         protected TransitionBuilder When(Func<TState, CancellationToken, Task<bool>> condition)
         {
             return new TransitionBuilder(condition);
