@@ -47,7 +47,7 @@ namespace NorreRo.PPM.MappingProfiles
                 .ForMember(dest => dest.LocationNumber, opt =>
                 {
                     // The customer id is shown to the technician as the location number.
-                    opt.MapFrom(src => src.CustomerId);
+                    opt.MapFrom(src => src.Id);
                 })
                 .ForMember(dest => dest.Address1, opt =>
                 {

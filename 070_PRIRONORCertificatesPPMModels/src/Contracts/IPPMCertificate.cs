@@ -6,6 +6,9 @@ namespace PRIRONOR.Certificates.PPM.Models.Contracts
 {
     public interface IPPMCertificate : ICertificate<PPMCustomer, PPMDevice, PPMSpecificationData>
     {
+        /// <summary> Whether the certificate was resumed (the screens keep what it stored). </summary>
+        bool IsResumed { get; set; }
+
         SystemDefinitionData SystemDefinition { get; set; }
         TasksPerformedData TasksPerformed { get; set; }
         /// <summary>

@@ -23,6 +23,7 @@ using PRIRONOR.Certificates.PPM.Models;
 using PRIRONOR.Certificates.PPM.Models.Factories;
 using static PRIRONOR.Certificates.Common.Models.IndicationResult;
 using PRIRONOR.TypeMapping;
+using CalibrationData = PRIRONOR.Certificates.PPM.Models.CalibrationData;
 
 namespace NorreRo.PPM.ViewModels.Calibration
 {
@@ -61,7 +62,7 @@ namespace NorreRo.PPM.ViewModels.Calibration
         public override bool ShouldDisplay()
         {
             // Release maintenance never shows this screen, whatever tests are configured.
-            if (CurrentCertificate.Customer.MaintenanceType != MaintenanceType.Release)
+            if (CurrentCertificate.Customer.MaintenanceType != PRIRONOR.Certificates.PPM.Models.MaintenanceType.Release)
             {
                 var tests = GetCalibrationTests(SettingName.CalibrationConductivity, General, CurrentCertificate.Device.Model,
                     CurrentCertificate.Customer.MaintenanceType);

@@ -16,45 +16,45 @@ namespace NorreRo.PPM.ViewModels.Calibration
             // value of a value type, so a default date also fails.
             RuleFor(x => x.NextCalibration)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_NextCalibration"));
+                .WithMessage("RuleReq_NextCalibration");
 
             RuleFor(x => x.TestResult)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TestResult"));
+                .WithMessage("RuleReq_TestResult");
 
             // If these properties are numeric value types, an entered 0 equals the default and is
             // rejected, so a multiplier or adder of zero cannot be saved.
             RuleFor(x => x.TOCCalibrationMultM1Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCCalibrationMultM1Value"));
+                .WithMessage("RuleReq_TOCCalibrationMultM1Value");
 
             RuleFor(x => x.TOCCalibrationMultM2Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCCalibrationMultM2Value"));
+                .WithMessage("RuleReq_TOCCalibrationMultM2Value");
 
             RuleFor(x => x.TOCCalibrationAdderA1Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCCalibrationAdderA1Value"));
+                .WithMessage("RuleReq_TOCCalibrationAdderA1Value");
 
             RuleFor(x => x.TOCCalibrationAdderA2Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCCalibrationAdderA2Value"));
+                .WithMessage("RuleReq_TOCCalibrationAdderA2Value");
 
             RuleFor(x => x.TOCVerificationMultM1Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCVerificationMultM1Value"));
+                .WithMessage("RuleReq_TOCVerificationMultM1Value");
 
             RuleFor(x => x.TOCVerificationMultM2Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCVerificationMultM2Value"));
+                .WithMessage("RuleReq_TOCVerificationMultM2Value");
 
             RuleFor(x => x.TOCVerificationAdderA1Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCVerificationAdderA1Value"));
+                .WithMessage("RuleReq_TOCVerificationAdderA1Value");
 
             RuleFor(x => x.TOCVerificationAdderA2Value)
                 .NotEmpty()
-                .WithMessage(MiraCalLocalisation.Instance.GetLocalizedString("RuleReq_TOCVerificationAdderA2Value"));
+                .WithMessage("RuleReq_TOCVerificationAdderA2Value");
         }
     }
 }

@@ -21,7 +21,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VALTEMEX.WPF.Core.DataModels;
-using VALTEMEX.WPF.Core.ViewModels;
 using NorreRo.PPM.Helpers;
 
 namespace NorreRo.PPM.ViewModels.Calibration

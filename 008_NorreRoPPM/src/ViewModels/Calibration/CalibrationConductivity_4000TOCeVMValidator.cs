@@ -13,18 +13,18 @@ namespace NorreRo.PPM.ViewModels.Calibration
         {
             // The message text is read once, when the validator is built, so a later language
             // change will not show until a new validator is created.
-            RuleFor(x => x.NextCalibration).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_NextCalibration"));
-            RuleFor(x => x.TestResult).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TestResult"));
-            RuleFor(x => x.TOCCalibrationMultM1Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCCalibrationMultM1Value"));
-            RuleFor(x => x.TOCCalibrationMultM2Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCCalibrationMultM2Value"));
+            RuleFor(x => x.NextCalibration).NotEmpty().WithMessage("RuleReq_NextCalibration");
+            RuleFor(x => x.TestResult).NotEmpty().WithMessage("RuleReq_TestResult");
+            RuleFor(x => x.TOCCalibrationMultM1Value).NotEmpty().WithMessage("RuleReq_TOCCalibrationMultM1Value");
+            RuleFor(x => x.TOCCalibrationMultM2Value).NotEmpty().WithMessage("RuleReq_TOCCalibrationMultM2Value");
             // NotEmpty rejects null, blank strings and the type's default value, so a numeric zero
             // counts as missing.
-            RuleFor(x => x.TOCCalibrationAdderA1Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCCalibrationAdderA1Value"));
-            RuleFor(x => x.TOCCalibrationAdderA2Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCCalibrationAdderA2Value"));
-            RuleFor(x => x.TOCVerificationMultM1Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCVerificationMultM1Value"));
-            RuleFor(x => x.TOCVerificationMultM2Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCVerificationMultM2Value"));
-            RuleFor(x => x.TOCVerificationAdderA1Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCVerificationAdderA1Value"));
-            RuleFor(x => x.TOCVerificationAdderA2Value).NotEmpty().WithMessage(StringsReader.GetText("DataModelValidator", "RuleReq_TOCVerificationAdderA2Value"));
+            RuleFor(x => x.TOCCalibrationAdderA1Value).NotEmpty().WithMessage("RuleReq_TOCCalibrationAdderA1Value");
+            RuleFor(x => x.TOCCalibrationAdderA2Value).NotEmpty().WithMessage("RuleReq_TOCCalibrationAdderA2Value");
+            RuleFor(x => x.TOCVerificationMultM1Value).NotEmpty().WithMessage("RuleReq_TOCVerificationMultM1Value");
+            RuleFor(x => x.TOCVerificationMultM2Value).NotEmpty().WithMessage("RuleReq_TOCVerificationMultM2Value");
+            RuleFor(x => x.TOCVerificationAdderA1Value).NotEmpty().WithMessage("RuleReq_TOCVerificationAdderA1Value");
+            RuleFor(x => x.TOCVerificationAdderA2Value).NotEmpty().WithMessage("RuleReq_TOCVerificationAdderA2Value");
         }
     }
 }

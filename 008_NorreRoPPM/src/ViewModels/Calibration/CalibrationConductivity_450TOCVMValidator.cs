@@ -1,9 +1,6 @@
 using FluentValidation;
 using NorreRo.Core.Common;
-using NorreRo.Core.Domain.Model.Calibration;
-using NorreRo.Core.ViewModels.Calibration;
 using PRIRONOR.Certificates.Common;
-using PRIRONOR.Certificates.Service;
 using System.ComponentModel.DataAnnotations;
 
 namespace NorreRo.PPM.ViewModels.Calibration
@@ -19,39 +16,39 @@ namespace NorreRo.PPM.ViewModels.Calibration
             // Each message text is fetched once, when the validator is built, so a later change of
             // resource language is not reflected until a new validator is created.
             RuleFor(x => x.NextCalibration).NotEmpty()
-                .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_NextCalibration"));
+                .WithMessage("RuleReq_NextCalibration");
 
             RuleFor(x => x.TestResult).NotEmpty()
-                .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TestResult"));
+                .WithMessage("RuleReq_TestResult");
 
             // NotEmpty also rejects a type's default value, so if these multiplier and adder
             // values are numeric, an entered zero fails the same way as a blank field.
             RuleFor(x => x.TOCCalibrationMultM1Value).NotEmpty()
-                   .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCCalibrationMultM1Value"));
+                   .WithMessage("RuleReq_TOCCalibrationMultM1Value");
 
             RuleFor(x => x.TOCCalibrationMultM2Value).NotEmpty()
-                .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCCalibrationMultM2Value"));
+                .WithMessage("RuleReq_TOCCalibrationMultM2Value");
 
             RuleFor(x => x.TOCCalibrationAdderA1Value).NotEmpty()
-                .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCCalibrationAdderA1Value"));
+                .WithMessage("RuleReq_TOCCalibrationAdderA1Value");
 
             RuleFor(x => x.TOCCalibrationAdderA2Value).NotEmpty()
-               .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCCalibrationAdderA2Value"));
+               .WithMessage("RuleReq_TOCCalibrationAdderA2Value");
 
 
 
 
             RuleFor(x => x.TOCVerificationMultM1Value).NotEmpty()
-                .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCVerificationMultM1Value"));
+                .WithMessage("RuleReq_TOCVerificationMultM1Value");
 
             RuleFor(x => x.TOCVerificationMultM2Value).NotEmpty()
-                .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCVerificationMultM2Value"));
+                .WithMessage("RuleReq_TOCVerificationMultM2Value");
 
             RuleFor(x => x.TOCVerificationAdderA1Value).NotEmpty()
-               .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCVerificationAdderA1Value"));
+               .WithMessage("RuleReq_TOCVerificationAdderA1Value");
 
             RuleFor(x => x.TOCVerificationAdderA2Value).NotEmpty()
-               .WithMessage(ResourcesExtensions.GetResAsString("RuleReq_TOCVerificationAdderA2Value"));
+               .WithMessage("RuleReq_TOCVerificationAdderA2Value");
 
         }
 

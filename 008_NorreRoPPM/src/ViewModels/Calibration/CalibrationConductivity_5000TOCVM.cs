@@ -1,4 +1,3 @@
-using ISFS.WPF.Core.Validation;
 
 using System;
 using System.Collections.Generic;
@@ -25,7 +24,6 @@ using PRIRONOR.Certificates.PPM.Models.ConductivityTOCTest;
 using PRIRONOR.Certificates.PPM.Models.Contracts;
 using PRIRONOR.Certificates.PPM.Models.Factories;
 using PRIRONOR.TypeMapping;
-using PRIRONOR.TypeMapping.Xaml;
 
 namespace NorreRo.PPM.ViewModels.Calibration
 {

@@ -1,13 +1,10 @@
 using FluentValidation;
 using VALTEMEX.WPF.Core;
-using VALTEMEX.WPF.Core.ViewModels;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
-using NorreRo.Core.ModelsValidator;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
-using NorreRo.Core.ViewModels.BaseViewModels;
 using NorreRo.PPM.LookupFiles;
 using NorreRo.PPM.ViewModels.Calibration.CalibrationInfo;
 using NorreRo.PPM.ViewModels.Factories;

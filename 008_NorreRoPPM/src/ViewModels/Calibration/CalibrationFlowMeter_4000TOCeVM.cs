@@ -2,9 +2,7 @@ using AutoMapper;
 
 using NorreRo.Core;
 using NorreRo.Core.Processes;
-using NorreRo.Core.Transaction;
 using NorreRo.Core.ViewModels;
-using NorreRo.PPM.Messages;
 
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.IoC;
@@ -13,7 +11,6 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PPM.Models.CalibrationData;
 using PRIRONOR.Certificates.PPM.Models.CalibrationInfo;
 using PRIRONOR.Certificates.PPM.Models.Contracts;
-using PRIRONOR.Certificates.PPM.Models.Enums;
 using PRIRONOR.Certificates.PPM.Models.Factories;
 using PRIRONOR.Certificates.PPM.Models.FlowMeterTemperatureTest;
 using PRIRONOR.TypeMapping;

@@ -14,8 +14,6 @@ using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
-using NorreRo.Core.ScreenChildFactory;
-using NorreRo.Core.Utilities;
 using NorreRo.Core.ViewModels;
 using NorreRo.PPM.ViewModels.Calibration.CalibrationInfo;
 using System;

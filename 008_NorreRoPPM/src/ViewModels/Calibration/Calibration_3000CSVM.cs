@@ -8,7 +8,6 @@ using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using NorreRo.PPM.LookupFiles;
-using NorreRo.PPM.Processes;
 using NorreRo.PPM.ViewModels.Calibration.CalibrationInfo;
 using NorreRo.PPM.ViewModels.Factories;
 using PRIRONOR.Certificates.Common.IoC;

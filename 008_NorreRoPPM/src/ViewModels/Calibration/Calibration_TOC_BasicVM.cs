@@ -8,7 +8,6 @@ using NorreRo.PPM.ViewModels.Calibration.CalibrationInfo;
 using NorreRo.PPM.ViewModels.Factories;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Rules;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PPM.Models;
 using PRIRONOR.Certificates.PPM.Models.CalibrationData;
@@ -22,16 +21,6 @@ using System.Linq;
 
 namespace NorreRo.PPM.ViewModels.Calibration
 {
-    /// <summary>
-    /// Declared in the order One, Two, Three, matching the one-, two- and three-factor calibration
-    /// types.
-    /// </summary>
-    public enum EnabledFactors
-    {
-        One,
-        Two,
-        Three
-    }
     public class Calibration_TOC_BasicVM : BaseVM<IPPMCertificate>
     {
         public Calibration_TOC_BasicVM(IPPMCertificate certificate, IProxy proxy, ICertificateNavigation navigation, ILanguageInstance language,

@@ -1,7 +1,6 @@
 using FluentValidation;
-using ISFS.WPF.Core.Extensions;
+using NorreRo.Core;
 using NorreRo.Core.Common;
-using NorreRo.Core.Constant;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
@@ -100,7 +99,7 @@ namespace NorreRo.PPM.ViewModels.TasksPerformed
 		public string Comments { get { return _comments; } set { if (_comments == value)return;_comments = value; RaisePropertyChanged(() => Comments); RaisePropertyChanged(() => CommentsLength); } }
 		/// <summary>
 		/// The counter's limit is fixed at 500, while the validator caps Comments at
-		/// ValidationLimit.MaxLength100 and only when IsCommentsVisible; for example, 120
+		/// 100 and only when IsCommentsVisible; for example, 120
 		/// characters shows "120/500" and still fails validation.
 		/// </summary>
 		public string CommentsLength => $"{(!string.IsNullOrEmpty(Comments) ? Comments.Length : 0)}/{500}";
@@ -113,7 +112,7 @@ namespace NorreRo.PPM.ViewModels.TasksPerformed
 	{
 		public TasksPerformedVMValidator()
 		{
-			RuleFor(x => x.Comments).Length(0, ValidationLimit.MaxLength100).When(vm => vm.IsCommentsVisible).WithMessage("RuleMaxLen100_Comments", ValidationLimit.MaxLength100.ToString(), char.MinValue.ToString()); ;
+			RuleFor(x => x.Comments).Length(0, 100).When(vm => vm.IsCommentsVisible).WithMessage("RuleMaxLen100_Comments", "100", char.MinValue.ToString()); ;
 		}
 	}
 }

@@ -6,7 +6,6 @@ using NorreRo.Core.ViewModels;
 using NorreRo.PPM.LookupFiles;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.PPM.Controllers;
 using PRIRONOR.Certificates.PPM.Models.CalibrationInfo;
 using PRIRONOR.Certificates.PPM.Models.Contracts;
 using PRIRONOR.Certificates.PPM.Models.Factories;
@@ -16,6 +15,8 @@ using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
 {
+    using CalibrationInfo = PRIRONOR.Certificates.PPM.Models.CalibrationInfo.CalibrationInfo;
+
     /// <summary>
     /// Base row for one calibration entry; derived rows override the Calculate methods, and these
     /// defaults return null, meaning no result, no pass verdict and no opinion on activity.

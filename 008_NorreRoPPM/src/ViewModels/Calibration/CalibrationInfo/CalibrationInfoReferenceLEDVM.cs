@@ -1,4 +1,3 @@
-using PRIRONOR.Certificates.PPM.Controllers;
 using PRIRONOR.Certificates.PPM.Models.CalibrationInfo;
 using PRIRONOR.Certificates.PPM.Models.Contracts;
 using NorreRo.Core;
@@ -12,6 +11,8 @@ using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
 {
+    using CalibrationInfo = PRIRONOR.Certificates.PPM.Models.CalibrationInfo.CalibrationInfo;
+
     /// <summary>
     /// Reference light-source row whose result is picked by the formula text in ResultFunc and
     /// judged against the band named in PassFunc.

@@ -1,3 +1,4 @@
+using FluentValidation;
 using System;
 using System.Linq;
 using NorreRo.Core;
@@ -208,7 +209,7 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                     return ResultValue.GreaterThanOrAlmostEqual(-200)
                            && ResultValue.LessThanOrAlmostEqual(200)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-75_TO_75":
                     // This is the only range tested with plain comparisons instead of the
@@ -216,25 +217,25 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                     return ResultValue >= -75
                            && ResultValue <= 75
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-50_TO_50":
                     return ResultValue.GreaterThanOrAlmostEqual(-50)
                            && ResultValue.LessThanOrAlmostEqual(50)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-25_TO_25": //CO2: ±25 mg/l
                     return ResultValue.GreaterThanOrAlmostEqual(-25)
                            && ResultValue.LessThanOrAlmostEqual(25)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_75_TO_125": //Cond: 100 µS/cm ±25 %
                     return ResultValue.GreaterThanOrAlmostEqual(75)
                            && ResultValue.LessThanOrAlmostEqual(125)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_23.5_TO_26.5":
                     // With a formula set the result is judged; with no formula set both raw values
@@ -243,7 +244,7 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                         return ResultValue.GreaterThanOrAlmostEqual(23.5m)
                                && ResultValue.LessThanOrAlmostEqual(26.5m)
                             ? IndicationResult.Ok
-                            : IndicationResult.Out;
+                            : IndicationResult.Fail;
 
                     if (!CalibrationValue.HasValue || !ReferencedValue.HasValue)
                         return null;
@@ -253,43 +254,43 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                            && ReferencedValue.GreaterThanOrAlmostEqual(23.5m)
                            && ReferencedValue.LessThanOrAlmostEqual(26.5m)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_18.5_TO_21.5":
                     return ResultValue.GreaterThanOrAlmostEqual(18.5m)
                            && ResultValue.LessThanOrAlmostEqual(21.5m)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_8_TO_9":
                     return ResultValue.GreaterThanOrAlmostEqual(8)
                            && ResultValue.LessThanOrAlmostEqual(9)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-0.5_TO_0.5":
                     return ResultValue.GreaterThanOrAlmostEqual(-0.5m)
                            && ResultValue.LessThanOrAlmostEqual(0.5m)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-1.0_TO_1.0":
                     return ResultValue.GreaterThanOrAlmostEqual(-1.0m)
                            && ResultValue.LessThanOrAlmostEqual(1.0m)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-2_TO_2":
                     return ResultValue.GreaterThanOrAlmostEqual(-2.0m)
                            && ResultValue.LessThanOrAlmostEqual(2.0m)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-5_TO_5":
                     return ResultValue.GreaterThanOrAlmostEqual(-5.0m)
                            && ResultValue.LessThanOrAlmostEqual(5.0m)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 default:
                     return base.CalculatePass();

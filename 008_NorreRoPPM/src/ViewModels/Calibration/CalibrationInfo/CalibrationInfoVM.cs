@@ -15,6 +15,8 @@ using PRIRONOR.Certificates.PPM.Models.SystemPartInfo;
 
 namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
 {
+    using CalibrationInfo = PRIRONOR.Certificates.PPM.Models.CalibrationInfo.CalibrationInfo;
+
     /// <summary>
     /// Calibration step with a single measured value; its result formula, pass limits and
     /// activation rule come from configuration.
@@ -124,43 +126,43 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                     return ResultValue.GreaterThanOrAlmostEqual(52)
                            && ResultValue.LessThanOrAlmostEqual(62)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_25_TO_85":
                     return ResultValue.GreaterThanOrAlmostEqual(25)
                            && ResultValue.LessThanOrAlmostEqual(85)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 // The limit is inclusive, so a result of exactly 55 also passes.
                 case "GREATER_55":
                     return ResultValue.GreaterThanOrAlmostEqual(55)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_-15_TO_15":
                     return ResultValue.GreaterThanOrAlmostEqual(-15)
                            && ResultValue.LessThanOrAlmostEqual(15)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_225_TO_275": // 250 ± 10 %
                     return ResultValue.GreaterThanOrAlmostEqual(225)
                            && ResultValue.LessThanOrAlmostEqual(275)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_470_TO_530":
                     return ResultValue.GreaterThanOrAlmostEqual(470)
                            && ResultValue.LessThanOrAlmostEqual(530)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 case "FROM_0.160_TO_0.290":
                     return ResultValue.GreaterThanOrAlmostEqual(0.160M)
                            && ResultValue.LessThanOrAlmostEqual(0.290M)
                         ? IndicationResult.Ok
-                        : IndicationResult.Out;
+                        : IndicationResult.Fail;
 
                 default:
                     return base.CalculatePass();

@@ -3,7 +3,6 @@ using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using NorreRo.PPM.Converters;
-using NorreRo.PPM.Core;
 using NorreRo.PPM.LookupFiles;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;

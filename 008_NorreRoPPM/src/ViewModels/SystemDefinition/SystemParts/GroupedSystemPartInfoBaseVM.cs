@@ -7,7 +7,6 @@ using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using NorreRo.PPM.Converters;
-using NorreRo.PPM.Core;
 using NorreRo.PPM.LookupFiles;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Models;
@@ -17,7 +16,6 @@ using PRIRONOR.Certificates.PPM.Models.Contracts;
 using PRIRONOR.Certificates.PPM.Models.Factories;
 using PRIRONOR.TypeMapping;
 using NorreRo.Core.Common;
-using NorreRo.PPM.ViewModels.Common;
 using PRIRONOR.Certificates.PPM.Models.SystemPartInfo;
 
 namespace NorreRo.PPM.ViewModels.SystemDefinition.SystemParts

@@ -145,28 +145,28 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition.SystemParts
             // The same text limits as the 4000 TOCe screen: required, at most 15 characters.
             // Whitespace alone counts as empty.
             RuleFor(x => x.PartNumber)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_PartNumber)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_PartNumber);
+                .NotEmpty().WithMessage("RuleReq_PartNumber")
+                .Length(0, 15).WithMessage("RuleMaxLen_PartNumber");
 
             RuleFor(x => x.SerialNumber)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_SerialNumber)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_SerialNumber);
+                .NotEmpty().WithMessage("RuleReq_SerialNumber")
+                .Length(0, 15).WithMessage("RuleMaxLen_SerialNumber");
 
             RuleFor(x => x.Tag)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_Tag)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_Tag);
+                .NotEmpty().WithMessage("RuleReq_Tag")
+                .Length(0, 15).WithMessage("RuleMaxLen_Tag");
 
             // Both dates are required, but nothing here compares them, so a due date before the
             // last calibration date passes.
             RuleFor(x => x.LastCalibrated)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_LastCalibrated);
+                .NotEmpty().WithMessage("RuleReq_LastCalibrated");
 
             RuleFor(x => x.CalibrationDue)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_CalibrationDue);
+                .NotEmpty().WithMessage("RuleReq_CalibrationDue");
 
             RuleFor(x => x.SoftwareVersion)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_SoftwareVersion)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_SoftwareVersion);
+                .NotEmpty().WithMessage("RuleReq_SoftwareVersion")
+                .Length(0, 15).WithMessage("RuleMaxLen_SoftwareVersion");
         }
     }
 }

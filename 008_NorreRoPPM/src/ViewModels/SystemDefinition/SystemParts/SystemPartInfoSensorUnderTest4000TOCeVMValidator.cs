@@ -14,28 +14,28 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition.SystemParts
             // NotEmpty rejects null, empty and whitespace-only text, so Length only matters above
             // 15 characters; a 16-character value fails only the length rule.
             RuleFor(x => x.PartNumber)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_PartNumber)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_PartNumber);
+                .NotEmpty().WithMessage("RuleReq_PartNumber")
+                .Length(0, 15).WithMessage("RuleMaxLen_PartNumber");
 
             RuleFor(x => x.SerialNumber)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_SerialNumber)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_SerialNumber);
+                .NotEmpty().WithMessage("RuleReq_SerialNumber")
+                .Length(0, 15).WithMessage("RuleMaxLen_SerialNumber");
 
             RuleFor(x => x.Tag)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_Tag)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_Tag);
+                .NotEmpty().WithMessage("RuleReq_Tag")
+                .Length(0, 15).WithMessage("RuleMaxLen_Tag");
 
             // On a nullable DateTime, NotEmpty fails when no date is chosen and also when the
             // value is default(DateTime).
             RuleFor(x => x.LastCalibrated)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_LastCalibrated);
+                .NotEmpty().WithMessage("RuleReq_LastCalibrated");
 
             RuleFor(x => x.CalibrationDue)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_CalibrationDue);
+                .NotEmpty().WithMessage("RuleReq_CalibrationDue");
 
             RuleFor(x => x.SoftwareVersion)
-                .NotEmpty().WithMessage(Language.Strings.RuleReq_SoftwareVersion)
-                .Length(0, 15).WithMessage(Language.Strings.RuleMaxLen_SoftwareVersion);
+                .NotEmpty().WithMessage("RuleReq_SoftwareVersion")
+                .Length(0, 15).WithMessage("RuleMaxLen_SoftwareVersion");
         }
     }
 }

@@ -3,7 +3,6 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition.SystemParts
 	using System;
 	using FluentValidation;
 	using ISFS.WPF.Core.DataModels;
-	using ISFS.WPF.Core.Extensions.ModelExtensions;
 	using NorreRo.Core;
 	using NorreRo.Core.Common;
 	using NorreRo.Core.Processes;
@@ -323,23 +322,23 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition.SystemParts
 			// The software version carries the same required and fifteen-character rules as the
 			// other text fields.
 			RuleFor(x => x.PartNumber)
-				.NotEmpty().WithMessage((string) Prompts.RuleReq_PartNumber)
-				.Length(Constants.Zero, Constants.FIFTEEN).WithMessage((string) Prompts.RuleMaxLen_PartNumber);
+				.NotEmpty().WithMessage("RuleReq_PartNumber")
+				.Length(0, 15).WithMessage("RuleMaxLen_PartNumber");
 			RuleFor(x => x.SerialNumber)
-				.NotEmpty().WithMessage((string) Prompts.RuleReq_SerialNumber)
-				.Length(Constants.Zero, Constants.FIFTEEN).WithMessage((string) Prompts.RuleMaxLen_SerialNumber);
+				.NotEmpty().WithMessage("RuleReq_SerialNumber")
+				.Length(0, 15).WithMessage("RuleMaxLen_SerialNumber");
 			RuleFor(x => x.Tag)
-				.NotEmpty().WithMessage((string) Prompts.RuleReq_Tag)
-				.Length(Constants.Zero, Constants.FIFTEEN).WithMessage((string) Prompts.RuleMaxLen_Tag);
+				.NotEmpty().WithMessage("RuleReq_Tag")
+				.Length(0, 15).WithMessage("RuleMaxLen_Tag");
 			// A null date or the default DateTime value fails this required rule. No rule compares
 			// the last calibration date with the due date.
 			RuleFor(x => x.LastCalibrated).NotEmpty()
-				.WithMessage((string) Prompts.RuleReq_LastCalibrated);
+				.WithMessage("RuleReq_LastCalibrated");
 			RuleFor(x => x.CalibrationDue).NotEmpty()
-				.WithMessage((string) Prompts.RuleReq_CalibrationDue);
+				.WithMessage("RuleReq_CalibrationDue");
 			RuleFor(x => x.SoftwareVersion)
-				.NotEmpty().WithMessage((string) Prompts.RuleReq_SoftwareVersion)
-				.Length(Constants.Zero, Constants.FIFTEEN).WithMessage((string) Prompts.RuleMaxLen_SoftwareVersion);
+				.NotEmpty().WithMessage("RuleReq_SoftwareVersion")
+				.Length(0, 15).WithMessage("RuleMaxLen_SoftwareVersion");
 		}
 		#endregion
 	}

@@ -2,7 +2,6 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition.SystemParts
 {
 	using System;
 	using ISFS.WPF.Core.DataModels;
-	using ISFS.WPF.Core.Extensions.ModelExtensions;
 	using NorreRo.Core;
 	using NorreRo.Core.Common;
 	using NorreRo.Core.Processes;

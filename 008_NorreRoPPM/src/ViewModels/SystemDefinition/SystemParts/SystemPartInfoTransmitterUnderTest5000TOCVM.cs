@@ -1,8 +1,6 @@
 using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
-using NorreRo.PPM.Commands;
-using NorreRo.PPM.ViewModels.PPMMain.Authenticate;
 using PRIRONOR.Certificates.Common.IoC;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PPM.Models.Contracts;

@@ -1,3 +1,4 @@
+using FluentValidation;
 #region Using directives
 
 
