@@ -514,7 +514,9 @@ public enum IndicationResult
 		Uncertainty = 0x800000,
 		/// <summary>PPM: the customer (setup) screen's pass, and the final screen's.</summary>
 		Customer = 0x1000000,
-		PPM = 0x2000000
+		PPM = 0x2000000,
+		// The legal-inspection certificate's name for the as-left pass that follows an as-found one.
+		AsLeftAfterAsFound = AsLeft
 	}
 
 	public enum RangeOption
@@ -527,7 +529,11 @@ public enum IndicationResult
 		First = FinestRange,
 		SingleRange = FinestRange,
 		// The FLV screens' name for the finest range.
-		Finer = FinestRange
+		Finer = FinestRange,
+		// The legal-inspection screens' names for the finest range (the range of the first test
+		// load, the low range).
+		TestLoad1 = FinestRange,
+		Low = FinestRange
 	}
 
 	public enum RangeType
@@ -537,7 +543,9 @@ public enum IndicationResult
 		MultiInterval = 2,
 		// The FLV screens' dual instruments (two ranges shown by one indicator).
 		DualMultiRange = 3,
-		DualSingleRange = 4
+		DualSingleRange = 4,
+		// The legal-inspection results' name for a multi-range instrument (ranges of their own divisions).
+		Divisions = MultiRange
 	}
 
 	public enum ScreenValues

@@ -47,6 +47,7 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         public static bool GreaterThanOrAlmostEqual(this NumberDisplay l, double r) { if (l == null || !l.Actual.HasValue) return false; return GreaterThanOrAlmostEqual(l.Actual.Value, r); }
+        public static bool GreaterThanOrAlmostEqual(this NumberDisplay l, double? r) { if ((l == null || !l.Actual.HasValue) && !r.HasValue) return true; if (l == null || !l.Actual.HasValue || !r.HasValue) return false; return GreaterThanOrAlmostEqual(l.Actual.Value, r.Value); }
         public static bool GreaterThanOrAlmostEqual(this double l, double? r) { return GreaterThanOrAlmostEqual(l, r.GetValueOrDefault()); }
         public static bool GreaterThanOrAlmostEqual(this double? l, double r) { return GreaterThanOrAlmostEqual(l.GetValueOrDefault(), r); }
 
