@@ -144,7 +144,7 @@ namespace NorreRo.AlroLia.ViewModels
 
             // Outside the skip case, as-found and both options also honour the skip flag, while
             // as-left ignores it.
-            if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == Options.Both)
+            if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft))
             {
                 return base.ShouldDisplay() && CurrentCertificate.PerformWeighingPerformance && !CurrentCertificate.SkipToServiceRecommendations && !CurrentCertificate.SkipAsFoundWeighingPerformance;
             }

@@ -9,6 +9,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         B,
         Other,
         // The test selection screen's substitution methods.
-        Full, Mixed, Partial
+        Full, Mixed, Partial,
+        // The test screens' substitution methods (eccentricity; weighing performance per pass).
+        Simple, Complex, HybridMethod, None, AsFoundOption, AsLeftOption
     }
 }

@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
     {
         InitialVerification,
         InService,
-        CustomerSpecification
+        CustomerSpecification,
+        // OIML R76 class tolerance at twice the table values.
+        OIMLR76ClassTolerance2xTable10
     }
 }

@@ -11,6 +11,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         OIML,
         // The method screen's certificate kinds (names of the countries' kinds above are aliases).
         Reverification,
+        // The test screens' report kinds.
+        MultipleReadingReportWithDecriptionForMultipleEquipmentLocations, MasterNTEPAndOIMLCertificates,
         CanadianVehicle = Canada, NTEP_MX = Mexico, OIMLVehicle = OIML, Oiml = OIML
     }
 }

@@ -223,7 +223,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
       /// </summary>
       private void UpdatePlatform()
       {
-         WeighingPlatform = CurrentCertificate.Eccentricity.PlatformType == PRIRONOR.Certificates.ALROLIA.Models.PlatformType.SingleDeck
+         WeighingPlatform = CurrentCertificate.Eccentricity.PlatformType == PRIRONOR.Certificates.ALROLIA.Models.PlatformType.SinglePlatform
              ? new Platform(
                  CurrentCertificate.Eccentricity.NumberOfSections1,
                  UseIndividualLoadCells,
@@ -478,7 +478,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             }
             RemoveMessage("RangeOfResultsFailedExplanation");
             if (Tolerance.AlmostCompare(RangeOfResults) == 0)
-               return IndicationResult.Empty;
+               return IndicationResult.NotSet;
             else
             {
                return IndicationResult.Pass;
@@ -939,7 +939,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             };
 
             // As Received is saved in the as-found slot, like As Found.
-            if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound || TestViewModel.CurrentCertificate.CurrentOption == Options.AsReceived)
+            if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound || TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound)
             {
                eccentricityPosition.NearAsFound = nearAsFound;
                eccentricityPosition.MidAsFound = midAsFound;

@@ -1,9 +1,8 @@
 using FluentValidation;
+using NorreRo.AlroLia.Common;
 using FluentValidation.Results;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.ALROLIA.Models;
-using Resources=PRIRONOR.Certificates.Common.Constants.Messages.Resources;
-using ResourcesWarnings=PRIRONOR.Certificates.ALROLIA.Constants.Messages.Resources;
 
 namespace NorreRo.AlroLia.ViewModels.Tests
 {
@@ -15,36 +14,36 @@ namespace NorreRo.AlroLia.ViewModels.Tests
     {
         public EccentricityTestViewModelValidator()
         {
-            DefaultValidatorOptions.WithMessage(RuleFor(x => x.IsFocusValid).Equal(true), Resources.AllFieldsRequireVerification);
+            DefaultValidatorOptions.WithMessage(RuleFor(x => x.IsFocusValid).Equal(true), "AllFieldsRequireVerification");
 
             // The "almost equal" comparisons let a load at zero or at capacity pass despite
             // floating-point rounding.
-            DefaultValidatorOptions.WithMessage(RuleFor(x => x.TestLoad).Must((vm, load) => load.GreaterThanOrAlmostEqual(0d) && load.LessThanOrAlmostEqual(vm.MaxCapacity)), Resources.TestLoadBetweenZeroAndCapacity);
+            DefaultValidatorOptions.WithMessage(RuleFor(x => x.TestLoad).Must((vm, load) => load.GreaterThanOrAlmostEqual(0d) && load.LessThanOrAlmostEqual(vm.MaxCapacity)), "TestLoadBetweenZeroAndCapacity");
 
             // The three placement rules share one message and each fires only when the other two
             // are off, so having none selected reports that message three times, while any single
             // selection passes all three.
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.UseSections).Must(x => x).When(vm => !vm.UseMidSpans && !vm.UseIndividualLoadCells),
-              Resources.NoOptionsEnabledForSectionsMidspansAndLoadCells);
+              "NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.UseMidSpans).Must(x => x).When(vm => !vm.UseSections && !vm.UseIndividualLoadCells),
-              Resources.NoOptionsEnabledForSectionsMidspansAndLoadCells);
+              "NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.UseIndividualLoadCells).Must(x => x).When(vm => !vm.UseMidSpans && !vm.UseSections),
-              Resources.NoOptionsEnabledForSectionsMidspansAndLoadCells);
+              "NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.SubstitutionMethod).Must((vm, m) => (object)vm.SubstitutionMethod != null)
-                .When(vm => vm.UseSubstitutionMethod), Resources.SubstitutionRequiredEccentricity);
+                .When(vm => vm.UseSubstitutionMethod), "SubstitutionRequiredEccentricity");
 
             // Inclusive on both ends, and applied only under substitution, so the bounds are
             // ignored otherwise.
             DefaultValidatorOptions.WithMessage(
                 RuleFor(x => x.SUBLoadsValue)
                 .Must((vm, value) => value >= vm.MinimumSUBLoads && value <= vm.MaximumSUBLoads)
-                .When(y => y.UseSubstitutionMethod), Resources.NumSubLoads);
+                .When(y => y.UseSubstitutionMethod), "NumSubLoads");
 
             DefaultValidatorOptions.WithMessage(
-                RuleFor(x => x.SUBLoadsValue).NotEmpty().When(y => y.UseSubstitutionMethod), Resources.NumSubLoadsNotNull);
+                RuleFor(x => x.SUBLoadsValue).NotEmpty().When(y => y.UseSubstitutionMethod), "NumSubLoadsNotNull");
 
         }
     }

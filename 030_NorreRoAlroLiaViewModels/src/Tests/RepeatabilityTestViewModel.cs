@@ -318,7 +318,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 test.DisplayNITPStatementAsFound = MPEStatementDisplayed;
                 // Result never returns NA in this class, so this reduces to a Pass check unless a
                 // subclass changes Result.
-                test.AsFoundPassed = Result == IndicationResult.Pass || Result == IndicationResult.NA;
+                test.AsFoundPassed = Result == IndicationResult.Pass || Result == IndicationResult.Na;
                 test.MaximumErrorAsFound = display;
             }
             else
@@ -326,7 +326,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 test.TestLoadAsLeft = TestLoad;
                 test.ToleranceAsLeft = AllowableError;
                 test.DisplayNITPStatementAsLeft = MPEStatementDisplayed;
-                test.AsLeftPassed = Result == IndicationResult.Pass || Result == IndicationResult.NA;
+                test.AsLeftPassed = Result == IndicationResult.Pass || Result == IndicationResult.Na;
                 test.MaximumErrorAsLeft = display;
             }
 

@@ -13,6 +13,7 @@ using FluentValidation;
 using static PRIRONOR.Certificates.Common.Utils.Extensions;
 using PRIRONOR.Certificates.ALROLIA.Models.Specification;
 using System.Windows.Threading;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
 
 namespace NorreRo.AlroLia.ViewModels.Tests
 {
@@ -59,7 +60,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             {
                 // As Left changes are allowed outside the As Found option, either before As Found
                 // is performed or when all options are being performed.
-                return CurrentCertificate.CurrentOption != Options.MaintenanceAsFound && (!AsFoundPerformed || CurrentCertificate.OptionsPerformed == UniqueOption.All);
+                return CurrentCertificate.CurrentOption != Options.AsFound && (!AsFoundPerformed || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft);
             }
         }
 
@@ -242,7 +243,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             // Specification values take precedence unless the stored option is As Left. Skipping
             // the As Found weighing performance also forces the specification path. Otherwise, the
             // saved As Found run is loaded.
-            if ((BaseViewModel.StoredOption != Options.MaintenanceAsLeft && baseViewModel.CurrentCertificate.Specification.ShouldUse) || baseViewModel.CurrentCertificate.SkipAsFoundWeighingPerformance)
+            if ((BaseViewModel.StoredOption != Options.AsLeft && baseViewModel.CurrentCertificate.Specification.ShouldUse) || baseViewModel.CurrentCertificate.SkipAsFoundWeighingPerformance)
             {
                 SubstitutionTestLoad specPoint;
                 IncreasingReadings.ForEach(x =>
@@ -544,7 +545,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             DecreasingReadings.ForEach(x => x.Save(CurrentCertificate.WeighingPerformance.Test));
 
             // The MPE statement flag is stored separately for As Found and As Left.
-            if (CurrentCertificate.CurrentOption == Options.MaintenanceAsFound)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.WeighingPerformance.Test.DisplayNITPStatementAsFound = MPEStatementDisplayed;
             }
@@ -569,7 +570,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                      || (PerformDecreasingTest && DecreasingReadings.Any(y => y.Result == IndicationResult.Fail)))
                     return IndicationResult.Fail;
 
-                return IndicationResult.NT;
+                return IndicationResult.NotSet;
             }
         }
 
@@ -729,7 +730,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             internal void Save(WeighingPerformanceRun test)
             {
 
-                if (TestViewModel.CurrentCertificate.CurrentOption == Options.MaintenanceAsFound)
+                if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound)
                 {
                     // A makeup row is added only when its position number is missing. A row that
                     // already exists for that number is not updated.
@@ -741,7 +742,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                         test.SubstitutionMakeupPoints.Add(testPoint);
                     }
                 }
-                else if (TestViewModel.CurrentCertificate.CurrentOption == Options.MaintenanceAsLeft)
+                else if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsLeft)
                 {
                     var testPoint = test.SubstitutionMakeupPointsAsLeft.FirstOrDefault(x => x.Number == PositionNumber);
                     if (testPoint == null)
@@ -910,7 +911,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                     // result would be the undecided NT. The popup is never shown while the
                     // constructor is loading saved values, which is why the IsInitialized check is
                     // needed.
-                    if (ManualResult == null && Tolerance != 0 && TestLoadIncrement != 0 && Deviation != 0 && DisplayToleranceDeviationPopup && AlmostEqual(Math.Abs(Tolerance), Math.Abs(TestLoadIncrement)) && AlmostEqual(Math.Abs(Deviation), Math.Abs(Tolerance)) && TestViewModel.IsInitialized)
+                    if (ManualResult == null && Tolerance != 0 && TestLoadIncrement != 0 && Deviation != 0 && DisplayToleranceDeviationPopup && (Math.Abs(Tolerance)).AlmostEqual(Math.Abs(TestLoadIncrement)) && (Math.Abs(Deviation)).AlmostEqual(Math.Abs(Tolerance)) && TestViewModel.IsInitialized)
                     {
                         // The popup is queued at background priority, so it opens after the
                         // current property change has finished instead of inside the setter that
@@ -937,7 +938,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                         // A manual result overrides the calculation only while the point still
                         // sits exactly on the tolerance boundary. If the reading later moves off
                         // the boundary, the computed result applies again.
-                        if (ManualResult.HasValue && AlmostEqual(Math.Abs(Tolerance), Math.Abs(TestLoadIncrement)) && AlmostEqual(Math.Abs(Deviation), Math.Abs(Tolerance)))
+                        if (ManualResult.HasValue && (Math.Abs(Tolerance)).AlmostEqual(Math.Abs(TestLoadIncrement)) && (Math.Abs(Deviation)).AlmostEqual(Math.Abs(Tolerance)))
                         {
                             return ManualResult.Value;
                         }
@@ -947,13 +948,13 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                             // as not tested (left for the manual decision), and anything inside it
                             // passes. All comparisons use the almost-equal helpers, so
                             // floating-point noise does not flip the outcome.
-                            if (AlmostCompare(AbsDeviation, Tolerance) > 0)
+                            if (AbsDeviation.AlmostCompare(Tolerance) > 0)
                             {
                                 return IndicationResult.Fail;
                             }
-                            else if (AlmostEqual(AbsDeviation, Tolerance))
+                            else if (AbsDeviation.AlmostEqual(Tolerance))
                             {
-                                return IndicationResult.NT;
+                                return IndicationResult.NotSet;
                             }
                             return IndicationResult.Pass;
                         }
@@ -974,7 +975,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 // For the point whose test load equals the maximum reading, the range is taken
                 // from the last indication plus one increment. For every other point, it comes
                 // from the maximum reading.
-                Range range = !AlmostEqual(maxReading, TestLoad)
+                Range range = !maxReading.AlmostEqual(TestLoad)
                     ? CurrentCertificate.Device.GetRange(maxReading, 0d, false)
                     : CurrentCertificate.Device.GetRange(LastIndicationLoad + TestLoadIncrement, 0d, false);
 
@@ -1032,11 +1033,11 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                     // decimals only when it needs more places than e/10. Otherwise, the limit is e
                     // itself.
                     int decimalPlacesToCompare = TestViewModel.UseSubstitutionMethod && !IsDecreasing
-                        ? GetFullDecimalCount(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1)
-                        : GetFullDecimalCount(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad));
+                        ? (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1).GetFullDecimalCount()
+                        : (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad)).GetFullDecimalCount();
 
-                    if (GetFullDecimalCount(Tolerance) > decimalPlacesToCompare)
-                        toReturn = GetFullFormatString(Tolerance);
+                    if (Tolerance.GetFullDecimalCount() > decimalPlacesToCompare)
+                        toReturn = Tolerance.GetFullFormatString();
 
                     return toReturn;
                 }
@@ -1051,16 +1052,16 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                     {
                         if (IsDecreasing)
                         {
-                            return GetFullFormatString(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1);
+                            return (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1).GetFullFormatString();
                         }
                         else
                         {
-                            return GetFullFormatString(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1);
+                            return (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1).GetFullFormatString();
                         }
                     }
                     else
                     {
-                        return GetFullFormatString(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1);
+                        return (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1).GetFullFormatString();
                     }
                 }
 
@@ -1075,14 +1076,14 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             {
                 string toReturn = FormatString;
                 int decimalPlacesToCompare = TestViewModel.UseSubstitutionMethod && !IsDecreasing
-                    ? GetFullDecimalCount(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1)
-                    : GetFullDecimalCount(TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1);
+                    ? (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1).GetFullDecimalCount()
+                    : (TestViewModel.CurrentCertificate.Device.GetVerification(TestLoad) * 0.1).GetFullDecimalCount();
 
 
                 // Only callers that ask for a custom format, such as the tolerance, may widen the
                 // decimals beyond e/10 of the test load.
-                if (customFormatString && GetFullDecimalCount(value) > decimalPlacesToCompare)
-                    toReturn = GetFullFormatString(value);
+                if (customFormatString && value.GetFullDecimalCount() > decimalPlacesToCompare)
+                    toReturn = value.GetFullFormatString();
 
                 return new NumberDisplay
                 {
@@ -1195,7 +1196,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                     // Entering a substitution load is possible only on rounded-substitution
                     // points. It also requires either performing all options or performing only As
                     // Left.
-                    return SelectedSubstitutionType != null && SelectedSubstitutionType.Value == PRIRONOR.Certificates.ALROLIA.Models.SubstitutionLoadTypes.RoundedSubtitution && (CurrentCertificate.OptionsPerformed == UniqueOption.All || (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeft && IsAsLeftPerforming && !IsAsFoundPerforming));
+                    return SelectedSubstitutionType != null && SelectedSubstitutionType.Value == PRIRONOR.Certificates.ALROLIA.Models.SubstitutionLoadTypes.RoundedSubtitution && (CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft || (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeftOnly && IsAsLeftPerforming && !IsAsFoundPerforming));
                 }
             }
 
@@ -1406,7 +1407,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
 
                 // The same test point object holds separate As Found and As Left readings. The
                 // current option decides which one is overwritten.
-                if (TestViewModel.CurrentCertificate.CurrentOption == Options.MaintenanceAsFound)
+                if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound)
                 {
                     testPoint.AsFound = readingPoint;
                     // The first decreasing load is the test point one past the highest
@@ -1456,13 +1457,13 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 {
                     // The test load must lie between 0 and the point's MaxCapacity, which includes
                     // the 5% allowance for the top increasing point.
-                    return GreaterThanOrAlmostEqual(vm.TestLoad, 0) && LessThanOrAlmostEqual(vm.TestLoad, vm.MaxCapacity);
+                    return vm.TestLoad.GreaterThanOrAlmostEqual(0) && vm.TestLoad.LessThanOrAlmostEqual(vm.MaxCapacity);
                 }), "ValueMustBeInReadabilityOfDevice");
 
 
                 DefaultValidatorOptions.WithMessage(RuleFor(x => x.TestLoad).Must((vm, x) =>
                 {
-                    return GreaterThanOrAlmostEqual(vm.TestLoad, 0) && LessThanOrAlmostEqual(vm.TestLoad, vm.MaxCapacity);
+                    return vm.TestLoad.GreaterThanOrAlmostEqual(0) && vm.TestLoad.LessThanOrAlmostEqual(vm.MaxCapacity);
                 }).When(y => !y.IsDecreasing && y.IsMaxReading), "LastPointLoadApplied");
 
                 // The load makeup text is limited to 40 characters, the same limit as the

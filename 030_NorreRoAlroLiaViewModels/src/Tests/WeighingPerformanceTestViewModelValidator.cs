@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using FluentValidation;
+using NorreRo.AlroLia.Common;
 using NorreRo.Core.Models;
 
 
@@ -19,17 +20,17 @@ namespace NorreRo.AlroLia.ViewModels.Tests
         public WeighingPerformanceTestViewModelValidator()
         {
             // Any unverified field blocks the whole test, whatever the other entries hold.
-            RuleFor(x => x.IsFocusValid).Equal(true).WithMessage(Resources.Resources.AllFieldsRequireVerification);
+            RuleFor(x => x.IsFocusValid).Equal(true).WithMessage("AllFieldsRequireVerification");
             RuleFor(x => x.IncreasingTestPoints).Must((vm, value) => value >= vm.MinIncreasingTestPoints && value <= vm.MaxIncreasingTestPoints)
-                .WithMessage(Resources.Resources.IncreasingTestPointsBetween5And15);
+                .WithMessage("IncreasingTestPointsBetween5And15");
             RuleFor(x => x.DecreasingTestPoints).Must((vm, value) => value >= vm.MinDecreasingTestPoints && value <= vm.MaxDecreasingTestPoints)
-            .When(x => x.PerformDecreasingTest).WithMessage(Resources.Resources.DecreasingTestPointsBetween3And5);
+            .When(x => x.PerformDecreasingTest).WithMessage("DecreasingTestPointsBetween3And5");
             // Both bounds are inclusive and come from the view model, so the allowed range can
             // change without touching this rule.
             RuleFor(x => x.SUBLoadsValue).Must((vm, value) => value >= vm.MinimumSUBLoads && value <= vm.MaximumSUBLoads)
-                .When(y => y.UseSubstitutionMethod).WithMessage(Resources.Resources.NumSubLoads);
+                .When(y => y.UseSubstitutionMethod).WithMessage("NumSubLoads");
             // Runs alongside the range rule, so an empty value can raise both messages.
-            RuleFor(x => x.SUBLoadsValue).NotEmpty().When(y => y.UseSubstitutionMethod).WithMessage(Resources.Resources.NumSubLoadsNotNull);
+            RuleFor(x => x.SUBLoadsValue).NotEmpty().When(y => y.UseSubstitutionMethod).WithMessage("NumSubLoadsNotNull");
 
             //Values in the increasing and decreasing datagrids should only be in ascending and descending order respectively.
             RuleFor(x => x.IncreasingReadings).Must((vm, p) =>
@@ -44,19 +45,19 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 // their order matters.
                 var ordered = p.OrderBy(x => x.TestLoad);
                 return p.SequenceEqual(ordered);
-            }).WithState(x => MessageType.Warning).WithMessage(Resources.Resources.TestLoadsMustBeInAscendingOrder);
+            }).WithState(x => MessageType.Warning).WithMessage("TestLoadsMustBeInAscendingOrder");
             RuleFor(x => x.DecreasingReadings).Must((vm, p) =>
             {
                 var ordered = p.OrderByDescending(x => x.TestLoad);
                 return p.SequenceEqual(ordered);
-            }).WithState(x => MessageType.Warning).WithMessage(Resources.Resources.TestLoadsMustBeInDescendingOrder);
+            }).WithState(x => MessageType.Warning).WithMessage("TestLoadsMustBeInDescendingOrder");
 
             RuleFor(x => x.SubstitutionMethod)
                  .Must((vm, m) =>
                  {
                      return vm.SubstitutionMethod != null;
                  })
-                 .When(x => x.UseSubstitutionMethod).WithMessage(Resources.Resources.SubstitutionRequiredWeighingPerformance);
+                 .When(x => x.UseSubstitutionMethod).WithMessage("SubstitutionRequiredWeighingPerformance");
 
         }
         #endregion

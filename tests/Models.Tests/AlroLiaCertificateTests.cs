@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+using PRIRONOR.Certificates.ALROLIA.Models;
+using PRIRONOR.Certificates.ALROLIA.Models.Eccentricity;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using Classic.Tests;
+using NorreRo.Core;
+using Xunit;
+
+namespace Models.Tests
+{
+    public class AlroLiaCertificateTests
+    {
+        /// <summary>
+        /// The vehicle scale calibration as its certificates.xml item starts it on a 60 t scale
+        /// (d = 20 kg, class IIIL): the tolerance of a load from the lookup, an as-found eccentricity
+        /// and a failed repeatability stored as their screens store them, the summary computed
+        /// (the certificate fails; uncertainty from the eccentricity spread, the readability and
+        /// the test weights), saved and read back.
+        /// </summary>
+        [Fact]
+        public void A_failed_repeatability_fails_the_certificate_and_its_summary_is_read_back()
+        {
+            var item = ClassicHost.Item("ALROLIA");
+            Assert.Equal(new[] { "Method", "Device", "DeviceDetails", "TestSelection", "ScaleConditionReport", "Eccentricity", "WeighingPerformance",
+                "Repeatability", "Decision", "Eccentricity", "WeighingPerformance", "Repeatability", "AdditionalProcedures", "ServiceRecommendations", "Final" },
+                item.Screens.Items.Select(s => s.Name));
+            var certificate = Start(item);
+            Assert.Equal(20, certificate.GetTolerance(10000));
+
+            certificate.PerformEccentricity = true;
+            var eccentricity = certificate.Eccentricity.Test;
+            eccentricity.UseMidSpanPositions = true;
+            foreach (var (position, reading) in new[] { (1, 10000d), (2, 10020d), (3, 9980d) })
+                eccentricity.Positions.Add(new EccentricityPosition { PositionNumber = position, MidAsFound = new EccentricityReading { Reading = reading, Result = IndicationResult.Pass } });
+            eccentricity.Analysis.AsFound = new AnalysisResultReading { RangeOfResults = 20d, Tolerance = 20d, Result = IndicationResult.Pass };
+            certificate.PerformRepeatability = true;
+            certificate.Repeatability.Test.AsFoundPassed = false;
+            certificate.Repeatability.Test.MaximumErrorAsFound = 30d;
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment { Class = "M1" } };
+            certificate.SaveSummaryInformation(Options.AsFound);
+
+            Assert.False(certificate.AllTestsPassed);
+            var reloaded = ClassicHost.Reloaded<AlroLiaCertificate>(certificate);
+            Assert.False(reloaded.AllTestsPassed);
+            Assert.True(reloaded.Eccentricity.Test.Passed);
+            Assert.False(reloaded.Repeatability.Test.Passed);
+            Assert.Equal(new[] { 10000d, 10020, 9980 }, reloaded.Eccentricity.Test.Positions.Select(x => x.MidAsFound.Reading.ActualValue));
+            Assert.Equal(40 / Math.Sqrt(12), reloaded.UncertaintyAsFound.EccentricityComponent, 9);
+            Assert.Equal(20 / Math.Sqrt(12), reloaded.UncertaintyAsFound.ReadabilityComponent, 9);
+            Assert.Equal(Math.Sqrt(1600d / 12 + 400d / 12), reloaded.UncertaintyAsFound.NonLoadDependent, 9);
+        }
+
+        /// <summary>
+        /// Past the lookup's last bounded band one more division is allowed for each further 500
+        /// divisions; twice the table for the OIML R76 "2x table 10" tolerance.
+        /// </summary>
+        [Fact]
+        public void The_tolerance_grows_by_band_and_doubles_for_twice_the_table()
+        {
+            var certificate = Start(ClassicHost.Item("ALROLIA"));
+            Assert.Equal(40, certificate.GetTolerance(20000));
+            Assert.Equal(60, certificate.GetTolerance(20020));
+            Assert.Equal(0, certificate.GetTolerance(-20));
+            certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.OIMLR76ClassTolerance2xTable10;
+            Assert.Equal(120, certificate.GetTolerance(20020));
+        }
+
+        /// <summary>
+        /// The weighing performance loads give the test weights' part: the smallest load the load
+        /// independent uncertainty, the largest the load dependent one, and C the slope between them.
+        /// </summary>
+        [Fact]
+        public void The_uncertainty_slope_runs_from_the_smallest_to_the_largest_weighing_load()
+        {
+            var certificate = Start(ClassicHost.Item("ALROLIA"));
+            var result = certificate.UncertaintyCalculations.GetUncertainty(new[] { 10000d, 10000 }, new[] { 40000d, 10000, 20000 }, 20, new[] { "M1", "M3", "X" });
+            Assert.Equal(0, result.EccentricityComponent);
+            Assert.Equal(5 / Math.Sqrt(3), result.WeightsComponentMin, 9);
+            Assert.Equal(20 / Math.Sqrt(3), result.WeightsComponentMax, 9);
+            Assert.Equal((result.LoadDependent - result.NonLoadDependent) / 40000, result.C, 12);
+        }
+
+        /// <summary>
+        /// A United States certificate's tolerance bands for class IIIL (the lookup's rows are not in
+        /// the tree): one division up to 500 d, then two, one more each further 500 d.
+        /// </summary>
+        private static void WriteTolerances()
+        {
+            Directory.CreateDirectory("LookupFiles");
+            File.WriteAllText(Path.Combine("LookupFiles", "ApplicableTolerances.xml"),
+                "<ApplicableTolerances><Classes Specification=\"UnitedStates\"><Class Name=\"IIIL\"><Tolerances>" +
+                "<Multiplier MinM=\"0\" MaxM=\"500\" MinInclusive=\"true\" MaxInclusive=\"true\" Value=\"1\" />" +
+                "<Multiplier MinM=\"500\" MinInclusive=\"false\" MaxInclusive=\"true\" Value=\"2\" Unbounded=\"true\" Increment=\"500\" />" +
+                "</Tolerances></Class></Classes></ApplicableTolerances>");
+        }
+
+        private static AlroLiaCertificate Start(CertificateItem item)
+        {
+            WriteTolerances();
+            var certificate = ClassicHost.Certificate<AlroLiaCertificate>(item);
+            certificate.Name = item.Name;
+            certificate.Code = item.Code;
+            certificate.RegisterStartCode("ALROLIA", false);
+            var deviceId = (int)(DateTime.UtcNow.Ticks % 1000000000);
+            certificate.LoadDsmDevice(new Device
+            {
+                Id = deviceId, SerialNumber = "VS-" + deviceId, ModelName = "T70", ModelType = "Weighing",
+                Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Quarry" },
+                DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
+                {
+                    Capacity1 = 60000, D1 = 20, E1 = 20, Ranges = 1, Class = "IIIL", InstrumentType = "SR", UnitOfMeasure = "kg",
+                },
+            }, true);
+            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.UnitedStates;
+            certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.InService;
+            return certificate;
+        }
+    }
+}
