@@ -28,6 +28,7 @@ using NorreRo.Engine.Workflow.Screen;
 using NorreRo.CommonUi.ScreenElements.ImportCertificate.Mappers;
 using NorreRo.CommonUi.ScreenElements.ImportCertificate.Factories;
 using NorreRo.EP.Screens.ImportAcc;
+using ICertificateOpinionMapper = NorreRo.CommonUi.ScreenElements.ImportCertificate.Mappers.ICertificateOpinionMapper;
 
 
 namespace NorreRo.EP.Installers

@@ -7,7 +7,7 @@ using PRIRONOR.WPF.MVVM;
 
 namespace NorreRo.EP.Screens.ImportAcc
 {
-   public class ImportCertificateOpinionMapper : ICertificateOpinionMapper
+   public class ImportCertificateOpinionMapper : ICertificateOpinionMapper, NorreRo.CommonUi.ScreenElements.ImportCertificate.Mappers.ICertificateOpinionMapper
    {
       private readonly ImportAccTranslations _translation;
 

@@ -71,7 +71,7 @@ namespace NorreRo.EP.Screens.Repeatability
             _unitOfMeasure = unit;
             // A missing indication is shown as 0 rather than left empty.
             return new RepeatabilityIndicationViewModel(_logger, _dataValidator, _courier, _subscriptionManager, _visualizationService, _auditabilityDialogFactory, _directConnectionService, 
-                _modelStateFactory, _executionTranslation, dto.Indication ?? 0, unit, dto.ReadingId);
+                _modelStateFactory, _executionTranslation, dto.Indication.GetValueOrDefault(), unit, dto.ReadingId);
         }
 
         /// <summary>

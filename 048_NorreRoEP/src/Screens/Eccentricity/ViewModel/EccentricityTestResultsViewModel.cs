@@ -24,7 +24,7 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
     /// Read-only summary of one eccentricity test. Values come from a query in Initialize, then
     /// from point-level change events for that test.
     /// </summary>
-    public class EccentricityTestResultsViewModel : HubValidableModel
+    public class EccentricityTestResultsViewModel : HubValidableModel, IScreenElement
     {
         private bool _isDisposed;
         private readonly IMediator _mediator;

@@ -204,12 +204,12 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
 		{
 			// Control tare setup UX
 			TestExecution.Indications[0].Indication.IsReadonly = isReadonly || TestSetup.UseTare.Value;
-			TestExecution.Indications[0].DirectConnectionEnabled.Populate(b: !isReadonly && !TestSetup.UseTare.Value,
-			 eventMode: ValueChangeEvents.None);    // See #5317
+			TestExecution.Indications[0].DirectConnectionEnabled.Populate(!isReadonly && !TestSetup.UseTare.Value,
+			 ValueChangeEvents.None);    // See #5317
 
 			// The indication is confirmed by default when tare mode is selected 
-			TestExecution.Indications[0].IsConfirmed.Populate(b: TestSetup.UseTare.Value,
-			 eventMode: ValueChangeEvents.OnlyWhenFocused
+			TestExecution.Indications[0].IsConfirmed.Populate(TestSetup.UseTare.Value,
+			 ValueChangeEvents.OnlyWhenFocused
 										| ValueChangeEvents.OnFocusLost);
 		}
 

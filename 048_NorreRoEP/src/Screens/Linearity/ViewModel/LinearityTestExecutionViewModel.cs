@@ -282,7 +282,7 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
             // direct connection disabled, the highest point is skipped. Example: five points with
             // direct connection off means points 1 to 4 must be confirmed and point 5 is ignored.
             // With it on, all five must be confirmed.
-            AllIndicationsConfirmed.SetValue(Indications.Count < 2 || Indications.Reverse().Skip(!dcEnabled ? 1 : 0).All(x => x.IsConfirmed.Value));
+            AllIndicationsConfirmed.SetValue(Indications.Count < 2 || Indications.Reverse().Skip(!dcEnabled ? 1 : 0).All(x => x.IsConfirmed.Value), ValueChangeEvents.Default);
             Validate();
         }
         

@@ -15,6 +15,8 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
 using PRIRONOR.Certificates.Shared.Application.Linearity.Dto;
 using PRIRONOR.Certificates.Shared.Application.Linearity.Events;
+using PRIRONOR.Certificates.Shared.Application.Linearity.Commands;
+using PRIRONOR.Certificates.Shared.Application.Linearity.Queries;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
 using PRIRONOR.Certificates.Shared.Types;
@@ -27,8 +29,8 @@ using PRIRONOR.WPF.MVVM;
 namespace NorreRo.EP.Screens.Linearity.ViewModel
 {
     /// <summary>
-    /// Reading entry for a single linearity test point. Its mode, indication id and starting value
-    /// come from the LinearityTestIndication passed in.
+    /// Reading entry for a single linearity test point, read, previewed and stored through the
+    /// linearity reading requests of its reading id; its starting value is the stored reading.
     /// </summary>
     public sealed class LinearityTestIndicationViewModel : EpBaseIndicationViewModel<AuditableLinearityTestPointReadingCandidate, LinearityTestPointReadingCandidate>
     {
@@ -40,9 +42,9 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
             IAuditabilityDialogFactory auditabilityDialogFactory,
             IDirectConnectionService directConnectionService,
             Translation translations,
-            LinearityTestIndication initialValue,
+            RangedNumeric initialValue,
             MassUnitOfMeasure unitOfMeasure,
-            LinearityTestReadingId readingId) 
+            TestReadingId readingId) 
             : base(logger, 
                 dataValidator, 
                 courier, 
@@ -50,12 +52,13 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
                 visualizationService, 
                 auditabilityDialogFactory, 
                 directConnectionService, 
-                translations, 
-                initialValue.Mode, 
+                initialValue, 
                 unitOfMeasure, 
                 readingId, 
-                initialValue.IndicationId, 
-                initialValue.Indication)
+                new GetLinearityReadingQuery { ReadingId = readingId },
+                new GetLinearityReadingPreviewQuery<LinearityTestPointReadingCandidate> { Reading = new LinearityTestPointReadingCandidate { ReadingId = readingId } },
+                new SetLinearityTestPointReadingCommand<AuditableLinearityTestPointReadingCandidate> { Reading = new AuditableLinearityTestPointReadingCandidate { ReadingId = readingId } },
+                translations)
             {
             }
 
@@ -77,7 +80,7 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
 
             // Only the indication value is taken from the event. Mode and ids stay as they were
             // set at construction.
-            SetIndication(data.Indication);
+            SetIndication(data.Indication, false);
             return Task.CompletedTask;
         }
         

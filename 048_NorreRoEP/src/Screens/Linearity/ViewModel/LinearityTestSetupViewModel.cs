@@ -5,6 +5,7 @@ using NorreRo.CommonUi.ScreenElements.TestLoad;
 using NorreRo.Engine.Extensions;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
+using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
 using PRIRONOR.Certificates.Shared;
@@ -27,7 +28,7 @@ using Notification = PRIRONOR.WPF.MVVM.Notification;
 
 namespace NorreRo.EP.Screens.Linearity.ViewModel
 {
-    public class LinearityTestSetupViewModel : HubValidableModel
+    public class LinearityTestSetupViewModel : HubValidableModel, IScreenElement
     {
         private bool _isDisposed;
         private readonly IMediator _mediator;

@@ -5,6 +5,7 @@ using Castle.Core.Logging;
 using MediatR;
 using NorreRo.CommonUi.ScreenElements.General;
 using NorreRo.Engine.ViewModels;
+using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Workflow.Screen;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NorreRo.Common.Domain.Extensions;
 using System.Threading;
 using System.Threading.Tasks;
 using Castle.Core.Logging;

@@ -30,7 +30,7 @@ using PRIRONOR.WPF.MVVM.ModelProperty;
 
 namespace NorreRo.EP.Screens.Repeatability.ViewModel
 {
-    public class RepeatabilityExecutionViewModel : HubValidableModel, IRestartableScreenElement
+    public class RepeatabilityExecutionViewModel : HubValidableModel, IScreenElement, IRestartableScreenElement
     {
         private readonly IRepeatabilityIndicationViewModelFactory _indicationViewModelFactory;
         private readonly IAnyEventSubscriptionManager _eventSubscriptionManager;

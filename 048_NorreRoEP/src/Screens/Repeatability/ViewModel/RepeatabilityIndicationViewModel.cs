@@ -10,6 +10,19 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
     using PRIRONOR.WPF.MVVM;
     using System.Linq;
     using ScreenElements;
+    using Castle.Core.Logging;
+    using NorreRo.Common.Application;
+    using NorreRo.CommonUi.Screens.AuditabilityDialog;
+    using NorreRo.CommonUi.Services;
+    using NorreRo.Engine.Services;
+    using PRIRONOR.Certificates.DDD.Core;
+    using PRIRONOR.Certificates.DDD.Core.Application.Base;
+    using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+    using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+    using PRIRONOR.Certificates.Shared.Application.Repeatability.Queries;
+    using PRIRONOR.Certificates.Shared.Types;
+    using PRIRONOR.TD.Contracts.Devices.Enums;
+    using PRIRONOR.Translations;
 
     /// <summary>
     /// View model for the indication of a single repeatability test reading.
@@ -17,6 +30,34 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
     public class RepeatabilityIndicationViewModel : EpBaseIndicationViewModel<AuditableRepeatabilityTestReadingCandidate, RepeatabilityTestReadingCandidate>
     {
         private readonly ITestViewModelStateFactory _testViewModelStateFactory;
+
+        /// <summary>
+        /// One repeatability reading: read, previewed and stored through the repeatability reading
+        /// requests of its id (the execution screen points them at the new test when a test is
+        /// separated).
+        /// </summary>
+        public RepeatabilityIndicationViewModel(
+            ILogger logger,
+            IDataValidator<AuditableRepeatabilityTestReadingCandidate> dataValidator,
+            IRequestCourier courier,
+            IAnyEventSubscriptionManager subscriptionManager,
+            IVisualizationService visualizationService,
+            IAuditabilityDialogFactory auditabilityDialogFactory,
+            IDirectConnectionService directConnectionService,
+            ITestViewModelStateFactory testViewModelStateFactory,
+            Translation translation,
+            RangedNumeric indication,
+            MassUnitOfMeasure uom,
+            TestReadingId id)
+            : base(logger, dataValidator, courier, subscriptionManager, visualizationService, auditabilityDialogFactory, directConnectionService, indication, uom, id,
+                new GetRepeatabilityReadingQuery { ReadingId = id },
+                new GetRepeatabilityReadingPreviewQuery<RepeatabilityTestReadingCandidate> { Reading = new RepeatabilityTestReadingCandidate { ReadingId = id } },
+                new SetRepeatabilityTestReadingCommand<AuditableRepeatabilityTestReadingCandidate> { Reading = new AuditableRepeatabilityTestReadingCandidate { ReadingId = id } },
+                translation)
+        {
+            _testViewModelStateFactory = testViewModelStateFactory ?? throw new ArgumentNullException(nameof(testViewModelStateFactory));
+        }
+
         /// <summary>
         /// When the test this reading belongs to is split off into a new test, this view model
         /// follows the reading with the same number into the new test.
