@@ -516,7 +516,13 @@ public enum IndicationResult
 		Customer = 0x1000000,
 		PPM = 0x2000000,
 		// The legal-inspection certificate's name for the as-left pass that follows an as-found one.
-		AsLeftAfterAsFound = AsLeft
+		AsLeftAfterAsFound = AsLeft,
+		// The legal-inspection decision's name for going on to the as-left pass.
+		Option2 = AsLeft,
+		// The legal-inspection test selection: an inspection (eccentricity or error of indication
+		// chosen) or a basic service (repeatability or strain load only).
+		CLVInspectionOption = 0x4000000,
+		BasicServiceOption = 0x8000000
 	}
 
 	public enum RangeOption
@@ -582,7 +588,9 @@ public enum IndicationResult
 		AsFoundAsLeft = AsFoundAndAsLeft,
 		AsLeftOnlyMode = AsLeftOnly,
 		/// <summary>CwPv: the certificate's single weighing pass.</summary>
-		Weighing = 9
+		Weighing = 9,
+		// The legal-inspection decision's name for an as-left pass after the as-found one.
+		OptionAsLeft = AsFoundAndAsLeft
 	}
 
 	/// <summary>
