@@ -453,8 +453,9 @@ public enum IndicationResult
     Collected,
     NotApplicable,
     // The names the equipment and settings screens give the values above: validation errors
-    // (Failure2, Failed) are Invalid, an overdue calibration (Failure) is Fail. No more than 16
-    // names in all, so that a value's name (ToString) stays the first one declared above.
+    // (Failure2, Failed) are Invalid, an overdue calibration (Failure) is Fail. Past 16 names a
+    // value's name (ToString) may come out as an alias: check it stays the first one declared
+    // above whenever a name is added.
     Ok = Pass,
     Success = Pass,
     Warning = Warn,
@@ -462,6 +463,9 @@ public enum IndicationResult
     Failure2 = Invalid,
     Failed = Invalid,
     NotDefined = Na,
+    /// <summary>ACC's guard-banded verdicts: within the uncertainty of the limit; within the limit only by the guard band.</summary>
+    Inconclusive = 9,
+    CompliantByGuard = 10,
 }
 
 /// <summary>
@@ -539,7 +543,13 @@ public enum IndicationResult
 		// The legal-inspection screens' names for the finest range (the range of the first test
 		// load, the low range).
 		TestLoad1 = FinestRange,
-		Low = FinestRange
+		Low = FinestRange,
+		// ACC's names: the first (finest) range and the one of least readability, the range of
+		// largest capacity.
+		Range1 = FinestRange,
+		Min = FinestRange,
+		Max = CoarsestRange,
+		LeftMax = CoarsestRange
 	}
 
 	public enum RangeType
@@ -551,7 +561,14 @@ public enum IndicationResult
 		DualMultiRange = 3,
 		DualSingleRange = 4,
 		// The legal-inspection results' name for a multi-range instrument (ranges of their own divisions).
-		Divisions = MultiRange
+		Divisions = MultiRange,
+		// ACC's balance kinds (a coarse range beside the fine one, a moving fine range, a wide
+		// range, legal for trade, top loading).
+		Coarse = 5,
+		Fine = 6,
+		WideRange = 7,
+		Legal = 8,
+		Toploading = 9
 	}
 
 	public enum ScreenValues
