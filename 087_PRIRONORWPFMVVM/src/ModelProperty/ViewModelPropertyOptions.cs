@@ -41,6 +41,9 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 
         DoNotTrack = None,
 
+        /// <summary> Name of another version (036's electrical component sections): untracked. </summary>
+        Ignore = None,
+
         /// <summary>
         /// Names of another version for the states every property starts in: enabled and shown, its
         /// Value raised again whenever its validation messages change, and nothing notified for an
