@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using NorreRo.Titrator.LookupFiles;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using NorreRo.Titrator.ViewModels.EquipmentSelection;
 using PRIRONOR.Certificates.Titrator.Models;
 using PRIRONOR.Certificates.Titrator.Models.CarrierGasFlow;

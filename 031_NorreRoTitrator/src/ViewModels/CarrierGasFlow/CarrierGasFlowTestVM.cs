@@ -12,7 +12,7 @@ namespace NorreRo.Titrator.ViewModels.CarrierGasFlow
 {
 	public class CarrierGasFlowTestVM : TitratorBaseTestViewModel, IDisposable
 	{
-		public CarrierGasFlowTestVM(TitratorBaseViewModel mainVM, Int32 order, Boolean isAsLeftTest, CarrierGasFlowTestProcedure model) : base(mainVM, order, isAsLeftTest)
+		public CarrierGasFlowTestVM(BaseTestRunViewModel<PRIRONOR.Certificates.Titrator.Models.ITitratorCertificate> mainVM, Int32 order, Boolean isAsLeftTest, CarrierGasFlowTestProcedure model) : base(mainVM, order, isAsLeftTest)
 		{
 			Model = model;
 			// Each point view model registers with this test as its parent, so TestPoints must be
@@ -28,7 +28,7 @@ namespace NorreRo.Titrator.ViewModels.CarrierGasFlow
 		/// Shows NoResult until every point has a result; only then the procedure's stored overall
 		/// result.
 		/// </summary>
-		public IndicationResult Result => TestPoints.Any(tp => tp.Result == IndicationResult.NoResult) ? IndicationResult.NoResult : Model.ProcedureOverallResult;
+		public IndicationResult Result => TestPoints.Any(tp => tp.Result == IndicationResult.NotSet) ? IndicationResult.NotSet : Model.ProcedureOverallResult;
 
 		/// <summary>
 		/// Called by each point after recalculating so bindings re-read Result.

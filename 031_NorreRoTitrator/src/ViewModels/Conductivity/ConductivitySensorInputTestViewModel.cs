@@ -1,5 +1,6 @@
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 using System.Collections.Generic;
@@ -23,7 +24,7 @@ namespace NorreRo.Titrator.ViewModels.Conductivity
                 // below throws.
                 var reading = (IsAsLeftTest ? x.AsLeftReading : x.AsFoundReading) as TestPointReading;
                 // The unit is always microohm, whatever unit the stored point had.
-                return new ConductivitySensorInputReading(this, x.TestPointOrder, x.TestPointValue.ActualValue, x.TestPointValue.Format, x.RealValue.ActualValue, reading.ReadingValue ,reading.ReadingValue.Format, ElectricResistanceUnit.microohm.ToString(), reading.Tolerance, reading.Tolerance.Format);
+                return new ConductivitySensorInputReading(this, x.TestPointOrder, x.TestPointValue.ActualValue, x.TestPointValue.Format, x.RealValue.ActualValue, reading.ReadingValue ,reading.ReadingValue.Format, ElectricResistanceUnit.MicroOhm.ToString(), reading.Tolerance, reading.Tolerance.Format);
             });
             Readings = new ObservableCollection<ConductivitySensorInputReading>(readings);
         }

@@ -4,6 +4,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,7 +16,7 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
             IsOptional = isOptional;
             // The list is copied so that later changes to the caller's sequence do not affect it.
             ReplaceWith = new List<EquipmentType>(replaceWith);
-            Result = IndicationResult.None;
+            Result = IndicationResult.NotSet;
         }
 
         public bool IsOptional
@@ -57,10 +57,10 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
             var canBeReplaced = CanBeReplaced(selectedEquipmentTypes);
             IsEnabled = !canBeReplaced;
             Result = Selected
-                ? IndicationResult.Aceptable
+                ? IndicationResult.Pass
                 : (canBeReplaced
-                    ? IndicationResult.NoAceptable
-                    : IndicationResult.None);
+                    ? IndicationResult.Fail
+                    : IndicationResult.NotSet);
 
         }
 

@@ -1,8 +1,6 @@
 using System;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
-using NorreRo.Titrator.View.Final;
-using NorreRo.Titrator.View.Footer;
 
 namespace NorreRo.Titrator.ViewModels.Final
 {

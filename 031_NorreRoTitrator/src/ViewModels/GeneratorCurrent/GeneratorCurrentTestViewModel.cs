@@ -50,6 +50,29 @@ namespace NorreRo.Titrator.ViewModels.GeneratorCurrent
 
 		public event EventHandler OptionalTestRequiredChanged;
 
+		/// <summary>
+		/// A row per test point of the pass; the optional points are shown when the procedure has any,
+		/// and can be performed when each has its certified resistor.
+		/// </summary>
+		public GeneratorCurrentTestViewModel(NorreRo.Core.ViewModels.BaseTestRunViewModel<ITitratorCertificate> baseViewModel, int position, bool isAsLeftTest, GeneratorCurrentTestProcedure testProcedure)
+			: base(baseViewModel, position, NorreRo.Titrator.LookupFiles.TitratorSettingName.GeneratorCurrent.ToString(), isAsLeftTest, testProcedure)
+		{
+			var points = testProcedure.TestPoints.OfType<GeneratorCurrentTestPoint>().OrderBy(x => x.TestPointOrder).ToList();
+			_showOptionalTests = points.Any(x => x.IsOptional);
+			_optionalTestsHasRequiredValues = points.Where(x => x.IsOptional).All(x => x.CertifiedResistorValue.HasValue);
+			_performOptionalTests = testProcedure.PerformOptionalTests;
+			_readings = new ObservableCollection<GeneratorCurrentReading>(points.Select(x =>
+			{
+				var reading = (GeneratorCurrentTestPointReading)(isAsLeftTest ? x.AsLeftReading : x.AsFoundReading);
+				var row = new GeneratorCurrentReading(this, x.TestPointOrder, x.TestPointValue, x.TestPointValue.Format, reading.ReadingValue,
+					reading.VoltageReading, reading.ReadingValue.Format, x.UnitOfMeasure, reading.Tolerance, reading.Tolerance?.Format, x.IsOptional,
+					x.CertifiedResistorValue, x.IsOptional ? () => PerformOptionalTests : (Func<bool>)null);
+				OptionalTestRequiredChanged += row.FieldRequiredChanged;
+				return row;
+			}));
+			InitializeViews();
+		}
+
 	    public string NonOptionalCertifiedResistorValue { get; private set; }
 	    public string OptionalCertifiedResistorValue { get; private set; }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
-using PRIRONOR.Certificates.Titrator.Models.CannedSolutions;
 using PRIRONOR.Certificates.Titrator.Models.MeasuredOvenTemperatures;
 
 namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
@@ -13,6 +12,23 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
     public class MeasuredOvenTemperaturesTestVM : TitratorBaseTestViewModel, IDisposable
     {
         public bool IsStromboli { get; private set; }
+
+        /// <summary>
+        /// The oven's temperature points and, where the device has one, its stability procedure of the
+        /// same order.
+        /// </summary>
+        public MeasuredOvenTemperaturesTestVM(BaseTestRunViewModel<PRIRONOR.Certificates.Titrator.Models.ITitratorCertificate> baseViewModel,
+            MeasuredOvenTemperaturesTestProcedure model, TemperatureStabilityTestProcedure stabilityModel, bool isAsLeftTest)
+            : base(baseViewModel, 0, isAsLeftTest)
+        {
+            Model = model;
+            StabilityModel = stabilityModel;
+            IsStabilityProcedure = stabilityModel != null;
+            IsStromboli = string.Equals(CurrentCertificate.Device.Model, "Stromboli", StringComparison.InvariantCultureIgnoreCase);
+            TestPoints = new ObservableCollection<MeasuredOvenTemperaturesTestPointVM>(model.TestPoints.Select(x => new MeasuredOvenTemperaturesTestPointVM(this, x, isAsLeftTest)));
+            StabilityTestPoints = new ObservableCollection<TemperatureStabilityTestPointVM>(
+                (stabilityModel?.TestPoints ?? Enumerable.Empty<TemperatureStabilityTestPoint>()).Select(x => new TemperatureStabilityTestPointVM(this, x, isAsLeftTest)));
+        }
 
         public string LabelTestValue { get { return IsStromboli ? Translations["LabelStromboliTestValue"] : Translations["LabelTestValue"]; } }
         public string LabelDisplayValue { get { return IsStromboli ? Translations["LabelStromboliDisplayValue"] : Translations["LabelDisplayValue"]; } }
@@ -42,8 +58,8 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
             {
                 // Any unjudged point keeps the overall result NotAssigned, so the model's overall
                 // result is used only once every point has passed or failed.
-                return TestPoints.Any(tp => tp.Result == IndicationResult.NotAssigned)
-                        ? IndicationResult.NotAssigned
+                return TestPoints.Any(tp => tp.Result == IndicationResult.NotSet)
+                        ? IndicationResult.NotSet
                         : Model.ProcedureOverallResult;
             }
         }
@@ -55,9 +71,9 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
                 var listTestPoints = this.StabilityTestPoints;
                 // With no stability points the result stays NotAssigned; an empty list gives the
                 // model's overall result instead, since Any on nothing is false.
-                return listTestPoints != null && !StabilityTestPoints.Any(tp => tp.Result == IndicationResult.NotAssigned)
+                return listTestPoints != null && !StabilityTestPoints.Any(tp => tp.Result == IndicationResult.NotSet)
                         ? StabilityModel.ProcedureOverallResult
-                        : IndicationResult.NotAssigned;
+                        : IndicationResult.NotSet;
             }
         }
 

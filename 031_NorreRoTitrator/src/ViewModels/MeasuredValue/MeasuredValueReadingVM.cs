@@ -1,7 +1,5 @@
 using ISFS.WPF.Core.DataModels;
-using ISFS.WPF.Core.Extensions;
 using NorreRo.Core.Models;
-using NorreRo.Core.Proxy;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Titrator.Models;
 using PRIRONOR.Certificates.Titrator.Models.MeasuredValue;

@@ -1,7 +1,6 @@
 using ISFS.WPF.Core.DataModels;
-using ISFS.WPF.Core.Extensions;
 using NorreRo.Core.Models;
-using NorreRo.Core.Proxy;
+using NorreRo.Core;
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
 using PRIRONOR.Certificates.Common.Calculations;
@@ -309,7 +308,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredValue {
                     && Math.Pow(StandardDeviation.Value, 2) <= Math.Pow(SpecifiedVolume.StandardDeviation, 2)
                     ? IndicationResult.Pass
                     : IndicationResult.Fail)
-                : IndicationResult.None;
+                : IndicationResult.NotSet;
         }
 
         /// <summary>

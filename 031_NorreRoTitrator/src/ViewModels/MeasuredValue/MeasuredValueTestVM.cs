@@ -1,18 +1,12 @@
-using NorreRo.Core.Proxy;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Titrator.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ISFS.WPF.Core.Services;
 using PRIRONOR.Certificates.Titrator.Models.MeasuredValue;
 using NorreRo.Core.Models;
-using ISFS.WPF.Core.Extensions;
-using NorreRo.Core.DataAccess;
 using System.Xml.Serialization;
-using NorreRo.Core.Services;
-using NorreRo.Core.Input;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
 
@@ -36,6 +30,18 @@ namespace NorreRo.Titrator.ViewModels.MeasuredValue {
         /// The Model of the current Measurement Test
         /// </summary>
         private MeasuredValueTestProcedure Model { get; set; }
+
+        /// <summary>
+        /// The measured value test of a procedure, its uncertainty taken with the selected reference
+        /// burette.
+        /// </summary>
+        public MeasuredValueTestVM(BaseTestRunViewModel<ITitratorCertificate> baseViewModel, MeasuredValueTestProcedure model, bool isAsLeftTest)
+            : base(baseViewModel, 0, isAsLeftTest)
+        {
+            Model = model;
+            Equipment = CurrentCertificate.SelectedCertificationCaseEquipment.Equipments.Select(x => x.Equipment).OfType<ReferenceBuretteEquipment>().FirstOrDefault();
+            TestPoints = new ObservableCollection<MeasuredValueReadingsTestPointVM>(model.TestPoints.Select(x => new MeasuredValueReadingsTestPointVM(this, x, isAsLeftTest)));
+        }
 
         #region Properties
         /// <summary>

@@ -1,5 +1,6 @@
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using PRIRONOR.Certificates.Titrator.Models;
 
 namespace NorreRo.Titrator.ViewModels.NtcTemperature

@@ -1,7 +1,7 @@
 using FluentValidation;
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
-using NorreRo.Titrator.Services.Abstract;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using NorreRo.Titrator.ViewModels.PT1000Temperature;
 using PRIRONOR.Certificates.Titrator.Models;
 

@@ -1,18 +1,12 @@
 using System.Linq.Expressions;
 using FluentValidation;
 using ISFS.WPF.Core.DataModels;
-using NorreRo.Core.CalculationManagement.CalculationValidations;
-using NorreRo.Core.Common.FactoryManager;
-using NorreRo.Core.Resources;
 using NorreRo.Core.ViewModels;
-using NorreRo.Titrator.CalculationManagement;
-using NorreRo.Titrator.CalculationManagement.CalculationLogics;
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 using NorreRo.Titrator.LookupFiles;
-using NorreRo.Titrator.Send;
 
 namespace NorreRo.Titrator.ViewModels.PhSensorInput
 {

@@ -1,5 +1,6 @@
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using PRIRONOR.Certificates.Titrator.Models;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +17,19 @@ namespace NorreRo.Titrator.ViewModels.PhSensorInput
     {
         public ObservableCollection<PhSensorInputReadingItem> Readings { get; set; }
         public PhSensorInputReadingItem ImpedanceInput { get; set; }
+
+        /// <summary>
+        /// A row per test point of the pass (with the second sensor where the procedure has one) and
+        /// the impedance input.
+        /// </summary>
+        public PhSensorInputTestViewModel(BaseTestRunViewModel<ITitratorCertificate> baseViewModel, int position, bool isAsLeftTest, PhSensorInputTestProcedure testProcedure)
+            : base(baseViewModel, position, TitratorSettingName.phSensorInput.ToString(), isAsLeftTest, testProcedure)
+        {
+            Readings = new ObservableCollection<PhSensorInputReadingItem>(testProcedure.TestPoints.OfType<PhSensorInputTestPoint>()
+                .OrderBy(x => x.TestPointOrder).Select(x => InitializeReadingViewModel(x.TestPointOrder, x, testProcedure.Sensor2InputEnabled)));
+            if (testProcedure.ImpedancePhSensorInputTest != null)
+                ImpedanceInput = InitializeReadingViewModel(testProcedure.ImpedancePhSensorInputTest.TestPointOrder, testProcedure.ImpedancePhSensorInputTest, false);
+        }
 
         public override List<BaseValidatingViewModel> Children
         {
@@ -34,7 +48,7 @@ namespace NorreRo.Titrator.ViewModels.PhSensorInput
         {
             // ImpedanceInput is dereferenced here without a check, so saving requires it to be
             // set.
-            TestProcedureModel.StoreTestResult(GetReadingsModel(), IsAsLeftTest, ImpedanceInput.ToModel());
+            TestProcedureModel.StoreTestResult(GetReadingsModel(), IsAsLeftTest, ImpedanceInput?.ToModel());
         }
 
         #region Methods

@@ -1,4 +1,5 @@
 using NorreRo.Titrator.LookupFiles;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using PRIRONOR.Certificates.Titrator.Models;
 using System;
 using System.Collections.Generic;

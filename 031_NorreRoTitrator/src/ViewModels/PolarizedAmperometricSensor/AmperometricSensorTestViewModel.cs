@@ -1,7 +1,7 @@
 using FluentValidation;
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
-using NorreRo.Titrator.Services.Abstract;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using NorreRo.Titrator.ViewModels.PolarizedVoltametricSensor;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
@@ -49,7 +49,7 @@ namespace NorreRo.Titrator.ViewModels.PolarizedAmperometricSensor
                 var deviation = Math.Abs(500 * (Math.Abs(PositiveReading()) + Math.Abs(NegativeReading())) / _certifiedResistorValue - Reading.GetValueOrDefault());
 
                 // Equality with the tolerance passes, and a missing tolerance is treated as 0.
-                return Tolerance.GetValueOrDefault().AlmostCompare(deviation.RoundTo(AbsDeviationDecimalDigistCount)) < 0 ? IndicationResult.OutOfTolerance : IndicationResult.InTolerance;
+                return Tolerance.GetValueOrDefault().AlmostCompare(deviation.RoundTo(AbsDeviationDecimalDigistCount)) < 0 ? IndicationResult.Fail : IndicationResult.Pass;
             }
         }
     }

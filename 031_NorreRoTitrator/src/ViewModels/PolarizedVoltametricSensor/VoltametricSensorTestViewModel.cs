@@ -2,7 +2,7 @@ using FluentValidation;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
-using NorreRo.Titrator.Services.Abstract;
+using TestPoint = PRIRONOR.Certificates.Titrator.Models.TestPoint;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 using System;

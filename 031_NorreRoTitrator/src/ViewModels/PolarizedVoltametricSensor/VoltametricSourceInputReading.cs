@@ -1,7 +1,6 @@
 using FluentValidation;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
-using NorreRo.Titrator.Services.Abstract;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 using System;

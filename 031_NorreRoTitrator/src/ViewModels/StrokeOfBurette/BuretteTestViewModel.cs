@@ -2,8 +2,6 @@ using FluentValidation;
 using ISFS.WPF.Core.DataModels;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
-using NorreRo.Titrator.Models;
-using NorreRo.Titrator.Services.Abstract;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
@@ -23,6 +21,27 @@ namespace NorreRo.Titrator.ViewModels.StrokeOfBurette
     {
         private readonly int _absDeviationDecimalDigistCount;
         private readonly BuretteReadingsTestPoint _testProcedure;
+
+        /// <summary>
+        /// One stroke test point: a row per repeated reading of the pass, judged together.
+        /// </summary>
+        public BuretteTestViewModel(Tests.BuretteTestRunBaseViewModel baseViewModel, bool isAsLeftTest, BuretteReadingsTestPoint testPoint)
+            : base(baseViewModel, testPoint.TestPointOrder, isAsLeftTest)
+        {
+            _testProcedure = testPoint;
+            StrokeValue = testPoint.Stroke;
+            StrokeValueFormatString = testPoint.Stroke?.Format;
+            Tolerance = testPoint.Tolerance;
+            ToleranceFormatString = testPoint.Tolerance?.Format;
+            CalculationsFormatString = testPoint.CalculationsFormatString;
+            _absDeviationDecimalDigistCount = ToleranceFormatString.GetMinValueFromStringFormat().GetFullDecimalCount();
+            Readings = new ObservableCollection<BuretteReading>(testPoint.Readings.OrderBy(x => x.TestPointOrder).Select(x =>
+            {
+                var reading = (BuretteTestPointReading)(isAsLeftTest ? x.AsLeftReading : x.AsFoundReading);
+                return new BuretteReading(this, x.TestPointOrder, x.TestPointValue, x.TestPointValue.Format, reading.ReadingValue,
+                    reading.MaximalValue, Tolerance, ToleranceFormatString, reading.ReadingValue.Format, x.UnitOfMeasure, RefreshCalculations);
+            }));
+        }
 
         public ObservableCollection<BuretteReading> Readings
         {
@@ -131,7 +150,7 @@ namespace NorreRo.Titrator.ViewModels.StrokeOfBurette
         {
             get
             {
-                return Tolerance.AlmostCompare(AbsAverageDeviation.RoundTo(_absDeviationDecimalDigistCount)) < 0 ? IndicationResult.OutOfTolerance : IndicationResult.InTolerance;
+                return Tolerance.AlmostCompare(AbsAverageDeviation.RoundTo(_absDeviationDecimalDigistCount)) < 0 ? IndicationResult.Fail : IndicationResult.Pass;
             }
         }
 

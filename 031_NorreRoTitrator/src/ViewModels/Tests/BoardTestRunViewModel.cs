@@ -10,7 +10,6 @@ using NorreRo.Titrator.ViewModels.PhSensorInput;
 using NorreRo.Titrator.ViewModels.PT1000Temperature;
 using NorreRo.Titrator.ViewModels.PolarizedAmperometricSensor;
 using NorreRo.Titrator.ViewModels.PolarizedVoltametricSensor;
-using NorreRo.Titrator.Viewmodles;
 
 namespace NorreRo.Titrator.ViewModels.Tests
 {

@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.Titrator.Models;
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.LookupFiles;
 using NorreRo.Titrator.ViewModels.StrokeOfBurette;
-using NorreRo.Titrator.Viewmodles;
 using System.Linq;
 
 namespace NorreRo.Titrator.ViewModels.Tests

@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.Titrator.Models;
 using PRIRONOR.Certificates.Titrator.Models.CarrierGasFlow;
 using NorreRo.Core.ViewModels;
 using NorreRo.Titrator.ViewModels.CarrierGasFlow;
-using NorreRo.Titrator.Viewmodles;
 using System.Linq;
 
 namespace NorreRo.Titrator.ViewModels.Tests
@@ -75,7 +74,7 @@ namespace NorreRo.Titrator.ViewModels.Tests
             TestProcedure =
                 CurrentCertificate.TestProcedures.CarrierGasFlowTestProcedures.FirstOrDefault(
                     x => x.TestProcedureOrder == ScreenOrder);
-            AddTest(new CarrierGasFlowTestVM(this, TestProcedure, IsAsLeftTest));
+            AddTest(new CarrierGasFlowTestVM(this, 0, IsAsLeftTest, TestProcedure));
         }
 
         protected override void Save()

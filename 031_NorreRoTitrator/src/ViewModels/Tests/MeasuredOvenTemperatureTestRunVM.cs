@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using NorreRo.Core.ViewModels;
-using NorreRo.Titrator.DataModels;
-using NorreRo.Titrator.MeasuredOvenTemperature;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.CertificateProperties;
 using PRIRONOR.Certificates.Titrator.Models;
 using PRIRONOR.Certificates.Titrator.Models.MeasuredOvenTemperatures;
 
