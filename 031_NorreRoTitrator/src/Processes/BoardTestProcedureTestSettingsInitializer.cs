@@ -112,7 +112,7 @@ namespace NorreRo.Titrator.Processes
                         ResistanceConversion.Convert(x.CertifiedValue.Value, x.CertifiedUnitOfMeasure, ElectricResistanceUnit.Mho), "F4", x.CertifiedUnitOfMeasure,
                         new TestPointReading(
                             ResistanceConversion.Convert(x.CertifiedValue.Value, x.CertifiedUnitOfMeasure, ElectricResistanceUnit.Mho), "F4", tolerance.PercentageTolerance.GetValueOrDefault(), "F2",
-                            IndicationResult.NotSet))));
+                            IndicationResult.Na))));
 
             // Stores clones, so the procedure never shares point instances with the list built
             // here.
@@ -153,7 +153,7 @@ namespace NorreRo.Titrator.Processes
                 .Select(d => new GeneratorCurrentTestPoint(d.d.testPoint.Order, d.d.testPoint is OptionalTestPoint,
                     d.d.testPoint.TestValue, d.d.testPoint.TestValueFormatString, d.d.testPoint.TestValueUnitOfMeasure, d.certifiedResitorValue,
                     new GeneratorCurrentTestPointReading(d.d.testPoint.TestValue, d.d.testPoint.TestValue * d.certifiedResitorValue, d.d.testPoint.ReadingFormatString, d.d.testPoint.Tolerance, d.d.testPoint.ToleranceFormatString,
-                        IndicationResult.NotSet,
+                        IndicationResult.Na,
                         ToleranceMethod: d.d.testPoint.ToleranceFormatString,
                         UnitOfMeasure: d.d.testPoint.ToleranceFormatString)));
 
@@ -202,7 +202,7 @@ namespace NorreRo.Titrator.Processes
                 new TestPointReading(x.TestValue,
                     x.ReadingFormatString, x.Tolerance,
                     x.ToleranceFormatString,
-                    IndicationResult.NotSet))).ToList();
+                    IndicationResult.Na))).ToList();
 
             boardTestProcedure.NtcTemperatureTest = new TestProcedure<TestPoint>(boardTestProcedure.BoardPosition)
             {
@@ -249,7 +249,7 @@ namespace NorreRo.Titrator.Processes
                 {
                     // Nominal and expected values both start at the test value.
                     var reading = new PhSensorInputPointReading(x.TestValue, x.TestValue, x.ReadingFormatString,
-                        x.Tolerance, x.ToleranceFormatString, IndicationResult.NotSet, 0, x.TestValueFormatString);
+                        x.Tolerance, x.ToleranceFormatString, IndicationResult.Na, 0, x.TestValueFormatString);
                     PhSensorInputPointReading readingAt25 = null;
                     // A separate clone, so the second reading can be filled in without changing
                     // the first.
@@ -260,7 +260,7 @@ namespace NorreRo.Titrator.Processes
 
             var impedanceReading = new PhSensorInputPointReading(impedanceTest.TestValue, impedanceTest.TestValue, 
                 impedanceTest.ReadingFormatString, impedanceTest.Tolerance, 
-                impedanceTest.ToleranceFormatString, IndicationResult.NotSet, 0, 
+                impedanceTest.ToleranceFormatString, IndicationResult.Na, 0, 
                 impedanceTest.ReadingFormatString);
 
             PhSensorInputPointReading readingAt25nominal = null; 
@@ -439,7 +439,7 @@ namespace NorreRo.Titrator.Processes
                 new TestPointReading(x.TestValue,
                 x.ReadingFormatString, x.Tolerance,
                 x.ToleranceFormatString,
-                IndicationResult.NotSet))).ToList();
+                IndicationResult.Na))).ToList();
             
             boardTestProcedure.Pt1000TemperatureTest = new TestProcedure<TestPoint>(boardTestProcedure.BoardPosition)
             {

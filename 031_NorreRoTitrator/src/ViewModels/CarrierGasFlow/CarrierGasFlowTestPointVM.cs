@@ -131,7 +131,7 @@ namespace NorreRo.Titrator.ViewModels.CarrierGasFlow
 			Difference = DisplayValue.HasValue && FlowValue.HasValue ? DisplayValue.GetValueOrDefault() - FlowValue.GetValueOrDefault() : (Double?) null;
 			// Pass when |difference| <= limit, e.g. 0.3 with limit 0.5 passes. With no limit the
 			// comparison is false, giving Fail.
-			Model.Result = Difference.HasValue ? (Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail) : IndicationResult.NotSet;
+			Model.Result = Difference.HasValue ? (Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail) : IndicationResult.Na;
 			(ParentVM as CarrierGasFlowTestVM).RefreshResult();
 		}
 		

@@ -28,7 +28,7 @@ namespace NorreRo.Titrator.ViewModels.CarrierGasFlow
 		/// Shows NoResult until every point has a result; only then the procedure's stored overall
 		/// result.
 		/// </summary>
-		public IndicationResult Result => TestPoints.Any(tp => tp.Result == IndicationResult.NotSet) ? IndicationResult.NotSet : Model.ProcedureOverallResult;
+		public IndicationResult Result => TestPoints.Any(tp => tp.Result == IndicationResult.Na) ? IndicationResult.Na : Model.ProcedureOverallResult;
 
 		/// <summary>
 		/// Called by each point after recalculating so bindings re-read Result.

@@ -16,7 +16,7 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
             IsOptional = isOptional;
             // The list is copied so that later changes to the caller's sequence do not affect it.
             ReplaceWith = new List<EquipmentType>(replaceWith);
-            Result = IndicationResult.NotSet;
+            Result = IndicationResult.Na;
         }
 
         public bool IsOptional
@@ -60,7 +60,7 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
                 ? IndicationResult.Pass
                 : (canBeReplaced
                     ? IndicationResult.Fail
-                    : IndicationResult.NotSet);
+                    : IndicationResult.Na);
 
         }
 

@@ -130,7 +130,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
             Difference = (DisplayValue != null && ActualValue != null) ? (double?)(DisplayValue - ActualValue) : null;
             // A null LimitOfError makes the lifted comparison false, so a point with both values
             // but no limit is judged Fail rather than NotAssigned.
-            Model.Result = Difference == null ? IndicationResult.NotSet : Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail;  
+            Model.Result = Difference == null ? IndicationResult.Na : Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail;  
             (ParentVM as MeasuredOvenTemperaturesTestVM).RefreshResult();
         }
 

@@ -58,8 +58,8 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
             {
                 // Any unjudged point keeps the overall result NotAssigned, so the model's overall
                 // result is used only once every point has passed or failed.
-                return TestPoints.Any(tp => tp.Result == IndicationResult.NotSet)
-                        ? IndicationResult.NotSet
+                return TestPoints.Any(tp => tp.Result == IndicationResult.Na)
+                        ? IndicationResult.Na
                         : Model.ProcedureOverallResult;
             }
         }
@@ -71,9 +71,9 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
                 var listTestPoints = this.StabilityTestPoints;
                 // With no stability points the result stays NotAssigned; an empty list gives the
                 // model's overall result instead, since Any on nothing is false.
-                return listTestPoints != null && !StabilityTestPoints.Any(tp => tp.Result == IndicationResult.NotSet)
+                return listTestPoints != null && !StabilityTestPoints.Any(tp => tp.Result == IndicationResult.Na)
                         ? StabilityModel.ProcedureOverallResult
-                        : IndicationResult.NotSet;
+                        : IndicationResult.Na;
             }
         }
 

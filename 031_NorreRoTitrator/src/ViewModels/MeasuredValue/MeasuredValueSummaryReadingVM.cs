@@ -308,7 +308,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredValue {
                     && Math.Pow(StandardDeviation.Value, 2) <= Math.Pow(SpecifiedVolume.StandardDeviation, 2)
                     ? IndicationResult.Pass
                     : IndicationResult.Fail)
-                : IndicationResult.NotSet;
+                : IndicationResult.Na;
         }
 
         /// <summary>
