@@ -1172,7 +1172,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 			// When the flag is set, the uncertainty is shown one unit finer than the device unit.
 			return useOneUnitFiner is false
 				? Device.UnitOfMeasure
-				: WeightDetailProcess.GetOneUnitOfMeasureFiner(Device.UnitOfMeasure, useExtendedFinerList: false);
+				: WeightDetailProcess.GetOneUnitOfMeasureFiner(Device.UnitOfMeasure, false, 0);
 		}
 
 		public void SaveUncertainty(Options option)
@@ -1231,7 +1231,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 				MinimumSampleWeights = new MinimimWeight();
 			}
 
-			MinimumSampleWeights.SafetyFactors = PRIRONOR.Certificates.Common.Models.SafetyFactors.CreataSafetyFactors(safetyFactors.ConvertAll(x => (double?)x));
+			MinimumSampleWeights.SafetyFactors = SafetyFactors.CreataSafetyFactors(safetyFactors.ConvertAll(x => (double?)x));
 
 			// Existing points are reused, so an as-found pass and a later as-left pass fill the
 			// same MinimumWeightMeasurement rows.
@@ -1239,7 +1239,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 
 			// Every range is evaluated only on coarse instruments. Otherwise only the single range
 			// returned by GetRange is used.
-			var ranges = Device.InstrumentType == RangeType.Coarse ? Device.Ranges.Select(r => r as AccRange) : new List<AccRange> { Device.GetRange() };
+			var ranges = Device.InstrumentType == RangeType.Coarse ? Device.Ranges.Select(r => r as AccRange) : new List<AccRange> { (AccRange)Device.GetRange() };
 
 			foreach (AccRange range in ranges)
 			{
@@ -1369,12 +1369,12 @@ namespace PRIRONOR.Certificates.ACC.Models
 				MinimumSampleWeights = new MinimimWeight();
 			}
 
-			MinimumSampleWeights.SafetyFactors = PRIRONOR.Certificates.Common.Models.SafetyFactors.CreataSafetyFactors(safetyFactors.ConvertAll(x => (double?)x));
+			MinimumSampleWeights.SafetyFactors = SafetyFactors.CreataSafetyFactors(safetyFactors.ConvertAll(x => (double?)x));
 
 			var points = MinimumSampleWeights.Points ?? (MinimumSampleWeights.Points = new List<MinimumWeightMeasurement>());
 
 			//run on single range unless the instrument is Coarse
-			var ranges = Device.InstrumentType == RangeType.Coarse ? Device.Ranges.Select(r => r as AccRange) : new List<AccRange> { Device.GetRange() };
+			var ranges = Device.InstrumentType == RangeType.Coarse ? Device.Ranges.Select(r => r as AccRange) : new List<AccRange> { (AccRange)Device.GetRange() };
 
 
 			foreach (AccRange range in ranges)
@@ -1834,7 +1834,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 
 		public List<double> GetSafetyFactors(Options option)
 		{
-			bool asLeft = option == Options.AsLeft || option == Options.AsLeftOnlyMode;
+			bool asLeft = option == Options.AsLeft || option == Options.AsLeftOnly;
 			var safetyFactors = new List<double> { 1, 2, 3, 5 };
 
 			var stageSafetyFactor = asLeft ? SafetyFactorAsLeft : SafetyFactorAsFound;
@@ -2047,7 +2047,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 				// null from the as-cast cannot be converted to double.
 				var toleranceInReadabilityUnit = (double)(tol as ToleranceRepeatabilityTest)?.Tolerance / readability;
 				var lastDecimalOfReadabilityInUom =
-						   UnitConversionInstance.WeightConverter.Convert(readability, Device.UnitOfMeasure, WeightUnit.Kilogram);
+						   UnitConversionInstance.WeightConverter.Convert(readability, Device.UnitOfMeasure, WeightUnit.KilloGram);
 				foreach (var reading in test.Readings)
 				{
 					if (reading.AsFound != null)
@@ -2084,14 +2084,14 @@ namespace PRIRONOR.Certificates.ACC.Models
 				EccentricityReadingPoint centerRdgAsFound = test.Readings.First().AsFound;
 				EccentricityReadingPoint centerRdgAsLeft = test.Readings.First().AsLeft;
 				// On a fine instrument a tared test takes the readability at zero load.
-				NumberDisplay testLoad = test.UsesTare && Device.InstrumentType == RangeType.Fine ? new NumberDisplay(0) : test.TestLoad;
+				NumberDisplay testLoad = test.UsesTare && Device.InstrumentType == RangeType.Fine ? (NumberDisplay)0d : test.TestLoad;
 				double readability = Device.GetReadability(testLoad);
 
 				int? testPointTolerance = test is ToleranceEccentricityTest tolTest && IsAcc
 					? (int)Extensions.RoundTo(tolTest.Tolerance / readability, 0)
 					: (int?)null;
 
-				double lastDecimalOfReadabilityInUom = UnitConversionInstance.WeightConverter.Convert(readability, Device.UnitOfMeasure, WeightUnit.Kilogram);
+				double lastDecimalOfReadabilityInUom = UnitConversionInstance.WeightConverter.Convert(readability, Device.UnitOfMeasure, WeightUnit.KilloGram);
 				foreach (var reading in test.Readings)
 				{
 					if (centerRdgAsFound != null)
@@ -2225,7 +2225,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 				gwpGraphType = safetyFactor == null ? GwpGraphTypes.PassNoSafetyFactor :
 					safetyFactor.ActualValue <= 1 ? GwpGraphTypes.PassLessThanEqualToOneSafetyFactor : GwpGraphTypes.PassGreaterThanOneSafetyFactor;
 			}
-			if (minWeightResult == IndicationResult.Nd && !minWeightExceedsMaxCap)
+			if (minWeightResult == IndicationResult.Na && !minWeightExceedsMaxCap)
 			{
 				gwpGraphType = safetyFactor == null ? GwpGraphTypes.NoDataNoSafetyFactor :
 					safetyFactor.ActualValue <= 1 ? GwpGraphTypes.NoDataLessThanEqualToOneSafetyFactor : GwpGraphTypes.NoDataGreaterThanOneSafetyFactor;

@@ -116,12 +116,12 @@ namespace PRIRONOR.Certificates.ACC.Models
         {
             ActualTolerance   = new NumberDisplay();
             Tolerance         = new NumberDisplay();
-            AsFoundResult     = IndicationResult.NA;
-            AsLeftResult      = IndicationResult.NA;
-            AsFoundMaxDeviationResult = IndicationResult.NA;
-            AsLeftMaxDeviationResult  = IndicationResult.NA;
-            OverallAsFoundTestResult  = IndicationResult.NA;
-            OverallAsLeftTestResult   = IndicationResult.NA;
+            AsFoundResult     = IndicationResult.Na;
+            AsLeftResult      = IndicationResult.Na;
+            AsFoundMaxDeviationResult = IndicationResult.Na;
+            AsLeftMaxDeviationResult  = IndicationResult.Na;
+            OverallAsFoundTestResult  = IndicationResult.Na;
+            OverallAsLeftTestResult   = IndicationResult.Na;
         }
 
         public NumberDisplay ActualTolerance { get; set; }
@@ -203,10 +203,10 @@ namespace PRIRONOR.Certificates.ACC.Models
         {
             InitialVerification = new NumberDisplay();
             InService           = new NumberDisplay();
-            AsFoundInitialVerificationResult = IndicationResult.NA;
-            AsFoundInServiceResult           = IndicationResult.NA;
-            AsLeftInitialVerificationResult  = IndicationResult.NA;
-            AsLeftInServiceResult            = IndicationResult.NA;
+            AsFoundInitialVerificationResult = IndicationResult.Na;
+            AsFoundInServiceResult           = IndicationResult.Na;
+            AsLeftInitialVerificationResult  = IndicationResult.Na;
+            AsLeftInServiceResult            = IndicationResult.Na;
         }
 
         public NumberDisplay InitialVerification { get; set; }

@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.ACC.Models
         /// <summary>
         /// The tolerance starts empty and the result starts as NA until it is evaluated.
         /// </summary>
-        public ToleranceErrorOfIndicationReadingPoint() { Tolerance = new NumberDisplay(); ToleranceResult = IndicationResult.NA; }
+        public ToleranceErrorOfIndicationReadingPoint() { Tolerance = new NumberDisplay(); ToleranceResult = IndicationResult.Na; }
 
         public NumberDisplay    Tolerance       { get; set; }
         public IndicationResult ToleranceResult { get; set; }

@@ -129,7 +129,7 @@ namespace PRIRONOR.Certificates.ACC.Models
         {
             // A new tolerance point starts as NVLD, so a point that was never assessed does not
             // count as a pass.
-            ToleranceResult = IndicationResult.NVLD;
+            ToleranceResult = IndicationResult.Invalid;
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace PRIRONOR.Certificates.ACC.Models
                      (from x in Tests.SelectMany(x => x.Readings)
                         select x.AsFound as ToleranceErrorOfIndicationReadingPoint).Where(x => x != null).ToList();
                 // When there are no tests or no tolerance readings, the result is NA.
-                if (!asFoundReadingTests.Any()) return IndicationResult.NA;
+                if (!asFoundReadingTests.Any()) return IndicationResult.Na;
                 // Returns the reading result with the highest underlying integer value. The
                 // meaning of this depends on how the IndicationResult members are ordered.
                 return (IndicationResult) asFoundReadingTests.Max(x => (int)x.ToleranceResult);

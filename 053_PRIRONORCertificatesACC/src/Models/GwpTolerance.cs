@@ -35,14 +35,14 @@ namespace PRIRONOR.Certificates.ACC.Models
         {
             // The copy only fills a stage that is NVLD from one that holds a result; when both are
             // set, or both are NVLD, nothing changes.
-            if (AsFoundResult == IndicationResult.NVLD && AsLeftResult != IndicationResult.NVLD)
+            if (AsFoundResult == IndicationResult.Invalid && AsLeftResult != IndicationResult.Invalid)
             {
                 AsFoundResult = AsLeftResult;
             }
 
             // This runs after the first check, but the two cases never both apply, because the
             // first needs AsLeftResult to be set and this one needs it to be NVLD.
-            if (AsLeftResult == IndicationResult.NVLD && AsFoundResult != IndicationResult.NVLD)
+            if (AsLeftResult == IndicationResult.Invalid && AsFoundResult != IndicationResult.Invalid)
             {
                 AsLeftResult = AsFoundResult;
             }
@@ -80,12 +80,12 @@ namespace PRIRONOR.Certificates.ACC.Models
         {
             // The fill only goes one way: a stage that is NVLD takes the other stage's result, and
             // a result already set is never overwritten.
-            if (AsFoundResult == IndicationResult.NVLD && AsLeftResult != IndicationResult.NVLD)
+            if (AsFoundResult == IndicationResult.Invalid && AsLeftResult != IndicationResult.Invalid)
             {
                 AsFoundResult = AsLeftResult;
             }
 
-            if (AsLeftResult == IndicationResult.NVLD && AsFoundResult != IndicationResult.NVLD)
+            if (AsLeftResult == IndicationResult.Invalid && AsFoundResult != IndicationResult.Invalid)
             {
                 AsLeftResult = AsFoundResult;
             }

@@ -22,8 +22,8 @@ namespace PRIRONOR.Certificates.ACC.Models
         /// </summary>
         public MinimimWeight()
         {
-            AsFoundGwpMinimumWeightResult = IndicationResult.NVLD;
-            AsLeftGwpMinimumWeightResult = IndicationResult.NVLD;
+            AsFoundGwpMinimumWeightResult = IndicationResult.Invalid;
+            AsLeftGwpMinimumWeightResult = IndicationResult.Invalid;
             SafetyFactors = new SafetyFactors();
             Points = new List<MinimumWeightMeasurement>();
         }

@@ -56,19 +56,19 @@ namespace PRIRONOR.Certificates.ACC.Models
                 // reading and a result that is not NVLD.
                 var filteredTests =
                     Tests.OfType<ToleranceRepeatabilityTest>()
-                        .Where(x => x.Readings.Count(y => y.AsFound != null) > 0 && x.AsFoundToleranceResult != IndicationResult.NVLD).ToList();
+                        .Where(x => x.Readings.Count(y => y.AsFound != null) > 0 && x.AsFoundToleranceResult != IndicationResult.Invalid).ToList();
                 if (!filteredTests.Any())
                 {
-                    return IndicationResult.NVLD;
+                    return IndicationResult.Invalid;
                 }
                 // WARN counts as passing here, so the overall result is OK unless some counted
                 // test is neither OK nor WARN. For example, {OK, WARN} gives OK and {OK, FAIL}
                 // gives FAIL.
-                if (filteredTests.Count(x => x.AsFoundToleranceResult == IndicationResult.OK || x.AsFoundToleranceResult == IndicationResult.WARN) != filteredTests.Count)
+                if (filteredTests.Count(x => x.AsFoundToleranceResult == IndicationResult.Pass || x.AsFoundToleranceResult == IndicationResult.Warn) != filteredTests.Count)
                 {
-                    return IndicationResult.FAIL;
+                    return IndicationResult.Fail;
                 }
-                return IndicationResult.OK;
+                return IndicationResult.Pass;
 
             }
             // The setter does nothing; it exists only so that XmlSerializer includes this computed
@@ -87,16 +87,16 @@ namespace PRIRONOR.Certificates.ACC.Models
                 // readings and AsLeftToleranceResult.
                 var filteredTests =
                     Tests.OfType<ToleranceRepeatabilityTest>()
-                        .Where(x => x.Readings.Count(y => y.AsLeft != null) > 0 && x.AsLeftToleranceResult != IndicationResult.NVLD).ToList();
+                        .Where(x => x.Readings.Count(y => y.AsLeft != null) > 0 && x.AsLeftToleranceResult != IndicationResult.Invalid).ToList();
                 if (!filteredTests.Any())
                 {
-                    return IndicationResult.NVLD;
+                    return IndicationResult.Invalid;
                 }
-                if (filteredTests.Count(x => x.AsLeftToleranceResult == IndicationResult.OK || x.AsLeftToleranceResult == IndicationResult.WARN) != filteredTests.Count)
+                if (filteredTests.Count(x => x.AsLeftToleranceResult == IndicationResult.Pass || x.AsLeftToleranceResult == IndicationResult.Warn) != filteredTests.Count)
                 {
-                    return IndicationResult.FAIL;
+                    return IndicationResult.Fail;
                 }
-                return IndicationResult.OK;
+                return IndicationResult.Pass;
             }
             set { }
         }

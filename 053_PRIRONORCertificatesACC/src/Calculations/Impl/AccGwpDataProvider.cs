@@ -216,7 +216,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             // At the exact maximum capacity of a range that has a following range, the readability
             // of the following range is used, since the reading may be shown with that range's
             // resolution.
-            var boundaryReadability = originalTest.TestLoad.AlmostEqual(nearestRange.GetMaxCapacity()) && certificate.Device.GetNextRange(nearestRange) != null ? certificate.Device.GetReadability(certificate.Device.GetNextRange(nearestRange)) : certificate.Device.GetReadability(nearestRange);
+            var boundaryReadability = originalTest.TestLoad.AlmostEqual(nearestRange.GetMaxCapacity(false)) && certificate.Device.GetNextRange(nearestRange) != null ? certificate.Device.GetReadability(certificate.Device.GetNextRange(nearestRange)) : certificate.Device.GetReadability(nearestRange);
             var eccDevReadability =
                 originalTest.Readings.Any()
                     ? originalTest.Readings.Min(r => ReadingBoundaryReadability(r, option, boundaryReadability)) * (useChangeoverMethod ? 0.1 : 1)
@@ -242,7 +242,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                 // a 200 load at 0.1 accuracy gives a tolerance of 10.
                 existingTolerance.Tolerance = (double)(newGwpTest.TestLoad.ActualValue * accuracy / 2);
                 existingTolerance.Tolerance.Format = eccDevReadability.GetFormatString();
-                var tolerance = existingTolerance.Tolerance.GetValueOrDefault().RoundTo(readabilityDecimalCount);
+                var tolerance = existingTolerance.Tolerance.ActualValue.RoundTo(readabilityDecimalCount);
                 var result = IndicationResult.Pass;
                 if (tolerance.AlmostCompare(maxEccentricity) < 0)
                 {
@@ -530,7 +530,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             var useChangeoverMethod = certificate.SelectedDisplayMode == DisplayMode.Changeover;
             var nearestRange = certificate.Device.GetRange(originalTest.TestLoad);
             var readability = nearestRange.Readability.ActualValue;
-            var boundaryReadability = originalTest.TestLoad.AlmostEqual(nearestRange.GetMaxCapacity()) && certificate.Device.GetNextRange(nearestRange) != null ? certificate.Device.GetReadability(certificate.Device.GetNextRange(nearestRange), false) : certificate.Device.GetReadability(nearestRange, false);
+            var boundaryReadability = originalTest.TestLoad.AlmostEqual(nearestRange.GetMaxCapacity(false)) && certificate.Device.GetNextRange(nearestRange) != null ? certificate.Device.GetReadability(certificate.Device.GetNextRange(nearestRange), false) : certificate.Device.GetReadability(nearestRange, false);
             var repeDevReadability = useChangeoverMethod ? boundaryReadability * 0.1 : boundaryReadability;
             // The estimated standard deviation floor is 0.41 times the range readability. Example:
             // readability 0.1 gives 0.041.

@@ -74,7 +74,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             // Walk forward through the linked ranges until one has a capacity that covers the
             // displayed value. If no later range exists, the loop stops on the last range, even
             // when the value is above its capacity.
-            for (; referenceRange.GetMaxCapacity() < displayValue && referenceRange.Next != null; referenceRange = referenceRange.Next) { }
+            for (; referenceRange.GetMaxCapacity(false) < displayValue && referenceRange.Next != null; referenceRange = referenceRange.Next) { }
 
             double readability = certificate.Device.GetReadability(referenceRange);
 
@@ -754,7 +754,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                 }).Sum(c => c.classAndWeightMpe);
             }
                         
-            result = WeightUnitConversion.Convert(result, WeightUnit.Milligram, certificate.Device.UnitOfMeasure);
+            result = WeightUnitConversion.Convert(result, WeightUnit.MilliGram, certificate.Device.UnitOfMeasure);
             return result;
         }
 

@@ -180,7 +180,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
 
             // A positive explicit readability overrides the range readability; null or zero falls
             // back to the range value.
-            var loadToUse = (loadReadability ?? 0) > 0 ? loadReadability.Value : readability;
+            var loadToUse = (loadReadability ?? 0) > 0 ? loadReadability.Value : (double)readability;
 
             if (ignoreHrv)
             {
