@@ -23,6 +23,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Installer
 
             container.Register(
                 Classes.FromThisAssembly()
+                    .IncludeNonPublicTypes()
                     .Where(type => type.Name.EndsWith("Service", StringComparison.Ordinal))
                     .Unless(type => type.IsAbstract || container.Kernel.HasComponent(type.FullName))
                     .WithServiceDefaultInterfaces()

@@ -88,6 +88,14 @@ public class AwiccIndication : DomainEntity<IndicationId>
         ? throw new ArgumentNullException(nameof(candidate))
         : Validate(candidate, ranges).Map(x => new AwiccIndication(id, candidate.Value, candidate.InitialValue, candidate.Position, candidate.Confirmed, candidate.Timestamp));
 
+    /// <summary>
+    /// Without ranges: only the value rule applies (test load calibration indications).
+    /// </summary>
+    internal static Result<AwiccIndication, IValidationState> Create(IndicationId id, IndicationCandidate candidate) =>
+        candidate is null
+        ? throw new ArgumentNullException(nameof(candidate))
+        : ValidateValue(candidate.Id, candidate.Value).Map(x => new AwiccIndication(id, candidate.Value, candidate.InitialValue, candidate.Position, candidate.Confirmed, candidate.Timestamp));
+
     internal static Result<Unit, IValidationState> Validate(IndicationCandidate candidate, RangeList ranges) =>
         candidate is null
         ? throw new ArgumentNullException(nameof(candidate))
@@ -102,7 +110,10 @@ public class AwiccIndication : DomainEntity<IndicationId>
         Guid id, RangedNumeric value, RangeList ranges) =>
         ranges is null
             ? throw new ArgumentNullException(nameof(ranges))
-            : ValidationStateBuilder.Pure().AppendErrors(ValidateMinValue(value.RoundedValue))
+            : ValidateValue(id, value);
+
+    private static Result<Unit, IValidationState> ValidateValue(Guid id, RangedNumeric value) =>
+        ValidationStateBuilder.Pure().AppendErrors(ValidateMinValue(value.RoundedValue))
             .MapError(state => ValidationStateBuilder.Zero().AppendErrors(IndicationErrors.WithIdAttribute(state.ToErrors(), id)).Error)
             .AsUnit();
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Candidates;

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using System;
 using System.Linq;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.Events;

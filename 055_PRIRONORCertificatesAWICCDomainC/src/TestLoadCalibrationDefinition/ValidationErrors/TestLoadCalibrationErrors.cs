@@ -14,6 +14,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
         /// matching even if the constant name stays.
         /// </summary>
         public const string NominalValueOutOfRangeErrorCode = "NominalValueOutOfRange";
+
+        /// <summary>
+        /// The reference weights' load lies outside the range suggested for the article or the device's capacity.
+        /// </summary>
+        public static ValidationError NominalValueOutOfRange(string propertyName) =>
+            ValidationError.Create(propertyName, string.Empty, NominalValueOutOfRangeErrorCode);
         /// <summary>
         /// Builds an error-severity validation error tied to one indication through its id, with an
         /// empty message and the not-within-expected-value code.

@@ -8,6 +8,8 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.E
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
 
+using IndicationValueAuditRequested = PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Events.IndicationValueAuditRequested;
+
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects
 {
     /// <summary>
