@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Titrator.Models;
+using Xunit;
+
+namespace Classic.Tests
+{
+    public class TitratorTests
+    {
+        private static TestPoint Stroke(int order, double zero, double maximal) =>
+            new TestPoint(order, 10, "F2", "mL", new BuretteTestPointReading(zero, maximal, maximal - zero, "F2", maximal - zero - 10, "F2"));
+
+        /// <summary> A stroke setting (10 mL) read twice, as the built-in burette's screen stores it for a pass. </summary>
+        private static BuretteReadingsTestPoint StrokePoint(bool asLeft, IndicationResult result, params TestPoint[] readings)
+        {
+            var point = new BuretteReadingsTestPoint(1, 0.02, "F2", 1, "F0", "F3", readings);
+            var actual = readings.Average(x => (double)((BuretteTestPointReading)x.AsFoundReading).ActualValue);
+            point.UpdateSummaryValues(asLeft, new BuretteTestPointSummary(0.005, 10.025, actual - 10, actual, 2, "F3", result));
+            return point;
+        }
+
+        /// <summary>
+        /// The titrator certificate as its certificates.xml item starts it (every screen the item
+        /// names is in the screens' assembly): the built-in burette's strokes entered as found,
+        /// the resulting volume and the verdict read back, then kept through a save and reload.
+        /// </summary>
+        [Fact]
+        public void Titrator_burette_strokes_give_the_resulting_volume_and_verdict_and_are_kept_through_a_reload()
+        {
+            var item = ClassicHost.Item("TITR");
+            Assert.All(item.Screens.Items, s => Assert.NotNull(Assembly.Load(s.ViewModelAssembly).GetType(s.ViewModel)));
+            var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
+            certificate.Device = new TitratorDevice(new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } })
+            {
+                BuretteTestEnabled = true
+            };
+            var burette = new BuretteTestProcedure(1, new IntegratedBoardDetail(IntegratedBoardType.Main, true));
+            burette.StoreTestResult(new List<BuretteReadingsTestPoint> { StrokePoint(false, IndicationResult.Fail, Stroke(1, 0.01, 10.02), Stroke(2, 0.0, 10.03)) }, false);
+            certificate.TestProcedures.BuretteTestProcedures.Add(burette);
+
+            Assert.Equal(20.04, burette.TestPoints[0].AsFoundSummary.ResultingVolume.Actual.Value, 6);
+            Assert.Equal(IndicationResult.Fail, certificate.TestProcedures.OverallAsFoundResult);
+            Assert.Equal(IndicationResult.Fail, certificate.TestProcedures.OverallResult);
+
+            var reloaded = ClassicHost.Reloaded<TitratorCertificate>(certificate).TestProcedures.BuretteTestProcedures.Single();
+            Assert.Equal(IndicationResult.Fail, reloaded.ProcedureOverallResult);
+            Assert.Equal(10.03, ((BuretteTestPointReading)reloaded.TestPoints[0].Readings[1].AsFoundReading).ActualValue.Actual.Value, 6);
+            Assert.Equal("Main", reloaded.BuretteBoardDetails.GetBoardType());
+        }
+
+        [Fact]
+        public void Burette_stroke_retested_as_left_keeps_its_as_found_readings_and_is_judged_by_the_as_left_summary()
+        {
+            var burette = new BuretteTestProcedure(1, null);
+            burette.StoreTestResult(new List<BuretteReadingsTestPoint> { StrokePoint(false, IndicationResult.Fail, Stroke(1, 0.01, 10.05)) }, false);
+            burette.StoreTestResult(new List<BuretteReadingsTestPoint> { StrokePoint(true, IndicationResult.Pass, Stroke(1, 0.01, 10.02)) }, true);
+
+            var point = burette.TestPoints.Single();
+            Assert.Equal(10.04, ((BuretteTestPointReading)point.Readings[0].AsFoundReading).ActualValue.Actual.Value, 6);
+            Assert.Equal(10.01, ((BuretteTestPointReading)point.Readings[0].AsLeftReading).ActualValue.Actual.Value, 6);
+            Assert.Equal(IndicationResult.Fail, burette.ProcedureOvarallAsFoundResult);
+            Assert.Equal(IndicationResult.Pass, burette.ProcedureOverallResult);
+        }
+
+        [Fact]
+        public void Board_result_leaves_out_a_test_that_was_not_performed()
+        {
+            var board = new BoardTestProcedure { BoardPosition = 2, NtcTemperatureTest = new TestProcedure<TestPoint>(2), Pt1000TemperatureTest = new TestProcedure<TestPoint>(2) };
+            board.NtcTemperatureTest.TestPoints.Add(new TestPoint(1, 25, "F1", "°C", new TestPointReading(26, "F1", 0.5, "F1", IndicationResult.Fail)));
+            board.Pt1000TemperatureTest.StoreTestResult(new List<TestPoint> { new TestPoint(1, 25, "F1", "°C", new TestPointReading(25.2, "F1", 0.5, "F1", IndicationResult.Pass)) }, false);
+
+            Assert.Equal(IndicationResult.Pass, board.BoardProcedureAsFoundResult);
+        }
+    }
+}
