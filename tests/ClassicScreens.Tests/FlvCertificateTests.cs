@@ -12,6 +12,7 @@ namespace ClassicScreens.Tests
     /// FLV: the certificate its installer registers, the inspection data entered, the inspection
     /// frequency the policy gives, kept through a save and reload by the certificate factory.
     /// </summary>
+    [Collection("FLV")]
     public class FlvCertificateTests
     {
         private static IFLVCertificate NewCertificate(decimal capacityKg, TypeOfInspection inspection)

@@ -20,7 +20,7 @@ namespace NorreRo.FLV.ViewModels
             OnCurrentTestChanged += TestChanged;
         }
 
-        public override FLVScreen ScreenType => FLVScreen.REPEATABILITY;
+        public override FLVScreen ScreenType => FLVScreen.Repeatability;
 
         /// <summary>
         /// Fill inspections never need this screen, whatever the base rules say.
@@ -38,7 +38,7 @@ namespace NorreRo.FLV.ViewModels
             if (certHeader != null && currentTest is RepeatabilityTestViewModel)
             {
                 var repeatabilityPart = currentTest as RepeatabilityTestViewModel;
-                if (CurrentCertificate.Device.InstrumentType == RangeType.TruckScale)
+                if (CurrentCertificate.IsTruck)
                 {
                     certHeader.IsMinorTitleVisible = false;
                     certHeader.Title = string.Empty;
@@ -63,7 +63,7 @@ namespace NorreRo.FLV.ViewModels
                 ClearTests();
 
             int partsCount = CurrentCertificate.Device.Ranges.Count;
-            if (CurrentCertificate.Device.InstrumentType == RangeType.TruckScale)
+            if (CurrentCertificate.IsTruck)
                 partsCount = 1;
             // Positions start at 1, e.g. three ranges give tests 1, 2 and 3.
             for (int i = 1; i <= partsCount; i++)

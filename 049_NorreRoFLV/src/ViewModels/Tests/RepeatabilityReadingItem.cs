@@ -49,6 +49,8 @@ namespace NorreRo.FLV.ViewModels.Tests
             }
         }
 
+        public bool HasIndication => Indication.HasValue;
+
         public double? IndicationIncrement
         {
             get
@@ -102,10 +104,19 @@ namespace NorreRo.FLV.ViewModels.Tests
                 switch (TestViewModel.Method.Value)
                 {
                     case FlvTestMethod.NTEP:
+                    // The repeatability screen's load methods and the error-of-indication methods
+                    // that read in verification intervals (a substitution point's repeatability).
+                    case FlvTestMethod.TwoLoad:
+                    case FlvTestMethod.TwoLoad2:
+                    case FlvTestMethod.FourLoad:
+                    case FlvTestMethod.Scheet:
+                    case FlvTestMethod.EEqualD:
+                    case FlvTestMethod.Quickly:
                         interval = (double?)TestViewModel.RangeVerification;
                         break;
                     case FlvTestMethod.ASTM:
                     case FlvTestMethod.OIML:
+                    case FlvTestMethod.OneTenthE:
                         var readability = IndicationReadability;
                         var verification = IndicationVerification;
                         // A readability smaller than the verification interval is used as the

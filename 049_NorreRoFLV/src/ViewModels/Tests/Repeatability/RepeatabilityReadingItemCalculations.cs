@@ -89,10 +89,10 @@ namespace NorreRo.FLV.ViewModels.Tests.Repeatability
                 }
 
                 // This equality test runs before the comparisons so that an error sitting on the
-                // limit is reported as Pending rather than Pass or Fail.
+                // limit is reported as a warning rather than Pass or Fail.
                 if (AbsWeighError.AlmostEqual(_data.TestViewModel.MPE))
                 {
-                    return IndicationResult.Pending;
+                    return IndicationResult.Warn;
                 }
 
                 if (AbsWeighError < _data.TestViewModel.MPE)

@@ -1,0 +1,126 @@
+using System.Linq;
+using NorreRo.FLV.Installers;
+using NorreRo.FLV.ViewModels.Tests;
+using NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck;
+using NorreRo.FLV.ViewModels.Tests.Repeatability;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.FLV.Models;
+using Xunit;
+using Range = PRIRONOR.Certificates.Common.Models.Range;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// FLV's weighing tests (the screens' view models need WPF, which does not load here, so the
+    /// readings go through the screens' own calculations over the certificate's device): the
+    /// repeatability, eccentricity and error-of-indication verdicts against the MPE of the load,
+    /// kept in the certificate through a save and reload.
+    /// </summary>
+    [Collection("FLV")]
+    public class FlvWeighingTestsTests
+    {
+        /// <summary> Read back from the XML the certificate saves (the factory's resume registers one certificate per type and run). </summary>
+        private static FLVCertificate Reloaded(IFLVCertificate certificate)
+        {
+            using (var reader = new System.Xml.XmlNodeReader(certificate.Serialize()))
+                return (FLVCertificate)new System.Xml.Serialization.XmlSerializer(typeof(FLVCertificate)).Deserialize(reader);
+        }
+
+        private static IFLVCertificate NewCertificate(TypeOfInspection inspection = TypeOfInspection.PeriodicInspection)
+        {
+            var certificate = ModuleHost.Certificate<IFLVCertificate>(new CertificateInstaller());
+            certificate.Code = certificate.StartCode = "FLV";
+            certificate.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
+            certificate.InspectionData.InspectionType = inspection;
+            return certificate;
+        }
+
+        /// <summary> What a test screen of the certificate tells the MPE and reading calculations. </summary>
+        private class Load : IEccentricityMpeCalculationData
+        {
+            private readonly IFLVCertificate _certificate;
+            public Load(IFLVCertificate certificate, double weightApplied) { _certificate = certificate; WeightApplied = weightApplied; }
+            public double WeightApplied { get; }
+            public Range CurrentTestRange => _certificate.Device.Ranges[0];
+            public Range FinestRange => _certificate.Device.GetRange(RangeOption.FinestRange);
+            public Range CurrentWeightRange => GetWeightRange(WeightApplied);
+            public bool IsPeriodicInspection => _certificate.InspectionData.InspectionType == TypeOfInspection.Periodic;
+            public bool IsMultiRange => _certificate.Device.InstrumentType == RangeType.MultiRange;
+            public bool IsMultiInterval => _certificate.Device.InstrumentType == RangeType.MultiInterval;
+            public string CertificateDeviceClass => _certificate.Device.Class;
+            public Range GetWeightRange(double weightApplied) => _certificate.Device.GetRangeByLoad(weightApplied);
+            public double Mpe => new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)this).MPE;
+        }
+
+        private class RepeatabilityTest : IRepeatabilityTestViewModelData
+        {
+            public RepeatabilityTest(Load load, FlvTestMethod method) { Load = load; Method = new EnumListItem<FlvTestMethod>(method, method.ToString()); }
+            public Load Load { get; }
+            public EnumListItem<FlvTestMethod> Method { get; }
+            public double? WeightApplied => Load.WeightApplied;
+            public NumberDisplay RangeVerification => Load.CurrentWeightRange.Verification;
+            public IndicationResult? Result => null;
+            public double MPE => Load.Mpe;
+        }
+
+        private class RepeatabilityReading : IRepeatabilityReadingItemData
+        {
+            public IRepeatabilityTestViewModelData TestViewModel { get; set; }
+            public double? Indication { get; set; }
+            public double? Delta { get; set; }
+        }
+
+        private static RepeatabilityReadingItemCalculations Reading(RepeatabilityTest test, double indication, double? delta = null) =>
+            new RepeatabilityReadingItemCalculations(new RepeatabilityReading { TestViewModel = test, Indication = indication, Delta = delta });
+
+        [Fact]
+        public void Repeatability_readings_at_ten_kilograms_pass_within_two_intervals_and_are_read_back_from_the_saved_certificate()
+        {
+            var certificate = NewCertificate();
+            var test = new RepeatabilityTest(new Load(certificate, 10), FlvTestMethod.TwoLoad);
+            Assert.Equal(0.02, test.MPE, 6);
+
+            var readings = new[] { 10.01, 10.0, 9.99 }.Select(i => Reading(test, i)).ToList();
+            Assert.All(readings, r => Assert.Equal(IndicationResult.Pass, r.Result));
+            certificate.Repeatability.Tests.Add(new PRIRONOR.Certificates.FLV.Models.RepeatabilityTest
+            {
+                Method = FlvTestMethod.TwoLoad, WeightApplied = 10, MPE = test.MPE, NumOfPoints = 3,
+                TestPoints = readings.Select(r => new PRIRONOR.Certificates.FLV.Models.RepeatabilityReading { Error = r.WeighError, Result = r.Result }).ToList(),
+                Result = IndicationResult.Pass,
+            });
+
+            var reloaded = Reloaded(certificate).Repeatability.Tests.Single();
+
+            Assert.Equal(FlvTestMethod.TwoLoad, reloaded.Method);
+            Assert.Equal(new double?[] { 0.01, 0, -0.01 }, reloaded.TestPoints.Select(p => (double?)System.Math.Round(p.Error.ActualValue, 6)));
+            Assert.All(reloaded.TestPoints, p => Assert.Equal(IndicationResult.Pass, p.Result));
+        }
+
+        [Fact]
+        public void A_repeatability_reading_past_its_MPE_fails_and_one_on_it_is_a_warning()
+        {
+            var test = new RepeatabilityTest(new Load(NewCertificate(), 10), FlvTestMethod.TwoLoad2);
+
+            Assert.Equal(IndicationResult.Fail, Reading(test, 10.03).Result);
+            Assert.Equal(IndicationResult.Warn, Reading(test, 9.98).Result);
+        }
+
+        [Fact]
+        public void The_four_load_method_adds_half_an_interval_less_the_delta_and_needs_the_delta()
+        {
+            var test = new RepeatabilityTest(new Load(NewCertificate(), 10), FlvTestMethod.FourLoad);
+
+            Assert.Null(Reading(test, 10.02).WeighError);
+            Assert.Equal(0.018, Reading(test, 10.02, 0.007).WeighError.Value, 6);
+        }
+
+        [Fact]
+        public void The_MPE_grows_by_load_band_and_is_halved_outside_a_periodic_inspection()
+        {
+            var periodic = NewCertificate();
+            Assert.Equal(0.01, new Load(periodic, 5).Mpe, 6);
+            Assert.Equal(0.02, new Load(periodic, 10).Mpe, 6);
+            Assert.Equal(0.005, new Load(NewCertificate(TypeOfInspection.InitialInspection), 5).Mpe, 6);
+        }
+    }
+}
