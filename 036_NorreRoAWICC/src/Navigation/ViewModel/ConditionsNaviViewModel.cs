@@ -83,6 +83,15 @@ namespace NorreRo.AWICC.Navigation.ViewModel
             base.SetWizardContentModel(wizardViewModel);
         }
 
+        /// <summary>
+        /// Leads the workflow on to the next stage (As Left); the workflow's transitions take the
+        /// as-left tests when the certificate allows them.
+        /// </summary>
+        protected Task SetAsLeftStage()
+        {
+            return _wizardNavigationHub.ToNextStage(default, default);
+        }
+
         protected async Task ProceedToFinal()
         {
             // Passes default arguments, advancing the hub to its next stage without extra options.

@@ -66,6 +66,8 @@ namespace NorreRo.AWICC.Screens.MethodSelection
         public string MID { get => this.Get(); set => this.Set(value); }
 
         public string NullEValueInfo { get => this.Get(); set => this.Set(value); }
+        public string StandardToleranceInvalid { get => this.Get(); set => this.Set(value); }
+        public string CustomToleranceInvalid { get => this.Get(); set => this.Set(value); }
 
         protected override void Init()
         {
@@ -133,6 +135,8 @@ namespace NorreRo.AWICC.Screens.MethodSelection
             // Shown when the device has no verification increment 'e', in which case every
             // tolerance check based on 'e' is switched off.
             NullEValueInfo = "Tolerance assessments which are based on the device verification increment 'e' are disabled because this device has no configured 'e' value.";
+            StandardToleranceInvalid = "Select a standard tolerance or custom tolerances.";
+            CustomToleranceInvalid = "Select a standard tolerance or custom tolerances.";
         }
     }
 }

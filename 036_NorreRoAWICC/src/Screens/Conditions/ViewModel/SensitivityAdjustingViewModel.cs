@@ -20,6 +20,7 @@ using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
+using ModelProperty = PRIRONOR.WPF.MVVM.ModelProperty;
 
 namespace NorreRo.AWICC.Screens.Conditions.ViewModel
 {

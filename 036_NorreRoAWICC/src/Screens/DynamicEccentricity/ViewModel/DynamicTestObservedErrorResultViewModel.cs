@@ -37,7 +37,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
         /// <summary>
         /// The test result
         /// </summary>
-        public ViewModelProperty<TestResult> Result { get; } = new ViewModelProperty<TestResult>(TestResult.Unknown, ViewModelPropertyOptions.ReadOnly);
+        public ViewModelProperty<TestResult> Result { get; } = new ViewModelProperty<TestResult>(TestResult.NA, ViewModelPropertyOptions.ReadOnly);
 
         /// <summary>
         /// Title

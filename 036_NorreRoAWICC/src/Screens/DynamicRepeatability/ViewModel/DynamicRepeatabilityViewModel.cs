@@ -236,7 +236,7 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
 
         private async void NumberOfRepeatingWeighingsAfterValueChange(object sender, AfterValueChangeEventArgs<int?> e)
         {
-            (await RequestCourier.Send(new ResetDynamicRepeatabilityTestCommand(TestId, e.Value.GetValueOrDefault())).ConfigureAwait(false))
+            (await RequestCourier.Send(new ResetDynamicRepeatabilityTestCommand(TestId, e.Value.GetValueOrDefault(), AuditReason: null)).ConfigureAwait(false))
                 .Finally(resp =>
                 {
                     TestSetup.NumberOfRepeatingWeighings.RegisterValidatedResult(resp);

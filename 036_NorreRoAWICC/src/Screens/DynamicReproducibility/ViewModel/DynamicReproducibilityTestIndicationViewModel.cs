@@ -114,7 +114,7 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
             IWorkflowStateHook workflowStateHook,
             IAuditabilityDialogFactory auditabilityDialogFactory,
             IVisualizationService visualizationService
-            ) : base(dto, unitOfMEasure, translations: translations,
+            ) : base(dto, unitOfMEasure, label: null, translations: translations,
             logger: logger, mediator: mediator, workflowStateHook: workflowStateHook)
         {
             if (dto == null)

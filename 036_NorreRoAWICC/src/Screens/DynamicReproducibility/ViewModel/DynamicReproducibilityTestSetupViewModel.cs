@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.State;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;

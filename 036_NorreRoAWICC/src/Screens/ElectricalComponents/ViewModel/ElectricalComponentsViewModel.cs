@@ -85,7 +85,7 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel
         {
             // The mapping runs as a callback when the device returns its configuration, not inside
             // this call.
-            _directConnectionService.FetchDeviceElectricalConfiguration(MapDataFromLMDC);
+            _directConnectionService.FetchDeviceElectricalConfiguration(MapDataFromLMDC, CancellationToken.None);
         }
 
         /// <summary>

@@ -79,11 +79,11 @@ namespace NorreRo.AWICC.Screens.ExternalStaticScale.ViewModel
 
             // Readability must be above zero and no coarser than the device's finest range. For
             // example, with a finest readability of 0.01, both 0.005 and 0.01 pass but 0.02 fails.
-            Readability.NotNull(error: ChangeableString.Create(translation, x => x.DeviceResolutionRequired), behavior: OnErrorBehavior.StopOnFirstFailed)
+            Readability.NotNull(ChangeableString.Create(translation, x => x.DeviceResolutionRequired), OnErrorBehavior.StopOnFirstFailed)
                        .Must(readability => readability > 0 &&
                                             readability <= _deviceFinestRange?.Readability,
-                             error: ChangeableString.Create(translation, x => x.DeviceResolutionInvalid),
-                             behavior: OnErrorBehavior.StopOnFirstFailed);
+                             ChangeableString.Create(translation, x => x.DeviceResolutionInvalid),
+                             OnErrorBehavior.StopOnFirstFailed);
 
             Readability.AfterChange += (sender, args) =>
             {

@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Querie
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
+using PRIRONOR.WPF.MVVM.ModelProperty;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

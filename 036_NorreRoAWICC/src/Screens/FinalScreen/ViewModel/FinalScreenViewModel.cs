@@ -112,8 +112,8 @@ namespace NorreRo.AWICC.Screens.FinalScreen.ViewModel
             // Remarks sections that were never loaded in Init are skipped here, because their
             // flags stay false.
             var result = await ValidationStateBuilder.Pure()
-                .CheckIf(ArticleRemarksExists, _ => ArticleCertificateRemarksElementViewModel.Save(cancellationToken))
-                .CheckIf(MethodSelectionRemarksExists, _ => MethodSelectionCertificateRemarksElementViewModel.Save(cancellationToken))
+                .CheckIf(ArticleRemarksExists, async _ => await ArticleCertificateRemarksElementViewModel.Save(cancellationToken).ConfigureAwait(false) ? ValidationStateBuilder.Pure() : ValidationStateBuilder.Zero())
+                .CheckIf(MethodSelectionRemarksExists, async _ => await MethodSelectionCertificateRemarksElementViewModel.Save(cancellationToken).ConfigureAwait(false) ? ValidationStateBuilder.Pure() : ValidationStateBuilder.Zero())
                 .Check(_ => FinalScreenActionDatesViewModel.Save(cancellationToken))
                 .Check(_ => _courier.Send(new SetCertificateSummaryCommand(CreateSummaryDto()), cancellationToken))
                 .Check(_ =>  _courier.Send(new CompleteCertificateCommand(), cancellationToken))

@@ -400,7 +400,7 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
 
                     if (!dto.CurrentState.HasEValue)
                     {
-                        AddManualNotification(_translations.GetChangeable("NullEValueInfo"), PRIRONOR.WPF.MVVM.NotificationSeverity.Information, null);
+                        AddManualNotification(_translations.GetChangeable("NullEValueInfo"), PRIRONOR.WPF.MVVM.NotificationSeverity.Information);
                     }
                 }).ConfigureAwait(false);
         }
@@ -525,7 +525,7 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
                 .MapIf(
                     c => c,
                     c => ServicesViewModel.Save(cancellationToken))
-                .Match(c => c)
+                .Match(c => c, _ => false)
                 .ConfigureAwait(false);
         }
 

@@ -135,15 +135,17 @@ public sealed class PackageCalibrationIndicationViewModel
     public TestLoadCalibrationIndicationSummaryDto ToSummaryDto()
     {
         return new TestLoadCalibrationIndicationSummaryDto(
-            Indication: new TestLoadCalibrationIndicationDto(
-                ValueType: ValueType,
-                Indication: new IndicationDto(
+            Value: new TestLoadCalibrationIndicationDto(
+                ValueType,
+                new IndicationDto(
                     Id: IndicationId,
                     Value: RangedNumeric
                         .Create(
-                            value: Indication.Value,
-                            increment: Indication.Increment,
-                            decrement: Indication.Decrement,
+                            originalValue: Indication.Value,
+                            min: null,
+                            max: null,
+                            incrementDeltaStep: Indication.Increment,
+                            decrementDeltaStep: Indication.Decrement,
                             rangeId: null
                         )
                         .GetValueOrDefault(),
@@ -151,16 +153,17 @@ public sealed class PackageCalibrationIndicationViewModel
                 )
             ),
             State: new IndicationStateDto(
-                ManualEditEnabled: ManualEditEnabled.Value.GetValueOrDefault(),
-                Confirmation: new IndicationConfirmationStateDto(
-                    IsConfirmed: IsConfirmed,
-                    ConfirmationTimestamp: ConfirmTimestamp
+                ManualEditable: ManualEditEnabled.Value.GetValueOrDefault(),
+                ConfirmationState: new IndicationConfirmationStateDto(
+                    Confirmed: IsConfirmed.Value,
+                    Timestamp: ConfirmTimestamp
                 ),
                 RangeSwitchState: new IndicationRangeSwitchStateDto(
-                    CanIncreaseRange: CanIncreaseRange(),
-                    CanDecreaseRange: CanDecreaseRange()
+                    CanUseNextRangeReadability: CanIncreaseRange(),
+                    CanUsePreviousRangeReadability: CanDecreaseRange()
                 )
-            )
+            ),
+            Messages: null
         );
     }
 

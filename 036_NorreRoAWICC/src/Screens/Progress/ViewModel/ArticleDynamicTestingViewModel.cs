@@ -34,8 +34,8 @@ namespace NorreRo.AWICC.Screens.Progress.ViewModel
             // that follows translation changes.
             IList<(int LaneNumber, int ConveyorNumber, IChangeableString)> status = dto.IncompletePositions.Select(x =>
             (
-                x.LaneNumber, x.ConveyorNumber,ChangeableString.Create(translations,
-                t => string.Format(CultureInfo.CurrentCulture, t.LaneConveyorPosition, x.LaneNumber, x.ConveyorNumber))
+                x.Lane, x.Position,ChangeableString.Create(translations,
+                t => string.Format(CultureInfo.CurrentCulture, t.LaneConveyorPosition, x.Lane, x.Position))
             )).ToList();
 
             var groupedByLane = status.GroupBy(x => x.LaneNumber).ToList();

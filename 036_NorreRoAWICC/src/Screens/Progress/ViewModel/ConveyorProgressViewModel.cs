@@ -68,7 +68,7 @@ namespace NorreRo.AWICC.Screens.Progress.ViewModel
         /// </summary>
         private IChangeableString PropertyTranslate(string toTranslate)
         {
-            return ChangeableString.Create(_progressTranslations, x => x[toTranslate] ?? toTranslate);
+            return ChangeableString.Create(_progressTranslations, x => x.GetByKey(toTranslate) ?? toTranslate);
         }
     }
 }

@@ -93,6 +93,23 @@ namespace NorreRo.AWICC.Screens.WeightSet.ViewModel
         }
 
         /// <summary>
+        /// The selection validator's verdict on the current elements and the UseCmv choice.
+        /// </summary>
+        private async Task<bool> CheckSelectionConstraints()
+        {
+            var result = await _selectionValidator.ValidateAsync(CreateSelectionCandidate(), System.Threading.CancellationToken.None).ConfigureAwait(false);
+            return result.IsSuccess;
+        }
+
+        /// <summary>
+        /// Sends the current elements as the certificate's selected weight sets.
+        /// </summary>
+        private void SelectWeightsets()
+        {
+            _ = SetSelectedWeightSets(Elements.Select(x => x.Dto).ToArray(), System.Threading.CancellationToken.None);
+        }
+
+        /// <summary>
         /// Builds the input for the selection validator from the current elements and the UseCmv
         /// choice.
         /// </summary>

@@ -17,6 +17,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.Ge
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetGrossWeight;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetPercentOfCapacity;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.WPF.MVVM;
@@ -65,7 +66,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
         /// else 0. For example, "Yes0" sorts before "Yes1", so within the same option, articles
         /// with an id come before those without one.
         /// </summary>
-        public string OnAWISorter => $"{OnAWI.Value.Name.Value}{Convert.ToInt32(TestLoadId.Value.IsNullOrEmpty())}";
+        public string OnAWISorter => $"{OnAWI.Value.Name.Value}{Convert.ToInt32(string.IsNullOrEmpty(TestLoadId.Value))}";
         public ViewModelPropertyEx<string> NonMeasurableSpeedUnit { get; }
 
         public event EventHandler<AfterChangeEventArgs> AfterChange;
@@ -146,7 +147,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
                         MaxCapacity = _deviceDefaults.Conveyors.First(c => c.Number == conveyor.Number).Ranges.Max(c => c.Capacity)
 
                     },
-                    description: ChangeableString.Create(translation, x => _deviceDefaults.Conveyors.First(c => c.Number == conveyor.Number).SumScale ?
+                    header: ChangeableString.Create(translation, x => _deviceDefaults.Conveyors.First(c => c.Number == conveyor.Number).SumScale ?
                     x.SumScale : string.Format(CultureInfo.CurrentCulture, x.ConveyorFormat, count + 1)),
                     translation: translation,
                     ByPropertyAndConveyorId("IsChecked", conveyor.Number)));
@@ -387,7 +388,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
                     Conveyors.Value.ForEach(x => x.Dispose());
                     UnsubscribeFromAfterChangeEvent();
                     RemoveValidables(Speed, TestLoadId, ArticleName, NominalNetWeight, NominalTareWeight, Length, Width, Height, CorrectionFactor, TargetThroughput, NonMeasurableSpeedUnit);
-                    ImageHandler.Dispose();
+                    (ImageHandler as IDisposable)?.Dispose();
                 }
                 _isDisposed = true;
             }

@@ -38,7 +38,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
             article = article ?? throw new ArgumentNullException(nameof(article));
             
             // Each article gets its own image handler model, cropped to a square.
-            var articleVm = new ArticleViewModel(_logger, _mediator, _imageHandlerModelFactory.CreateModel(Controls.Cropping.CropOrientationType.Square), deviceDefaults, _translation,_commonTranslations);
+            var articleVm = new ArticleViewModel(_logger, _mediator, _imageHandlerModelFactory.CreateModel(Controls.Cropping.CropOrientationType.FreeFlow), deviceDefaults, _translation,_commonTranslations);
             
             // The view model is returned only after Init has finished with the article;
             // ConfigureAwait(false) means the rest may run off the UI thread.

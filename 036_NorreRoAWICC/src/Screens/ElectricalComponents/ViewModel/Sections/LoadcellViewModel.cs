@@ -15,6 +15,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queri
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
+using Translation = NorreRo.AWICC.Screens.ElectricalComponents.ElectricalComponentsTranslation;
 
 namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
 {
@@ -37,20 +38,20 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
             _ = translation ?? throw new ArgumentNullException(nameof(translation));
             _mediator = mediator ?? throw new ArgumentNullException(nameof(mediator));
 
-            Model = new ViewModelPropertyEx<string>(nameof(Translation.LoadCellModel),
-                translation, Ignore);
+            Model = new ViewModelPropertyEx<string>("LoadCellModel",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            Manufacturer = new ViewModelPropertyEx<string>(nameof(Translation.LoadCellManufacturer),
-                translation, Ignore);
+            Manufacturer = new ViewModelPropertyEx<string>("LoadCellManufacturer",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            Type = new ViewModelPropertyEx<string>(nameof(Translation.LoadCellType),
-                translation, Ignore);
+            Type = new ViewModelPropertyEx<string>("LoadCellType",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            SerialNumber = new ViewModelPropertyEx<string>(nameof(Translation.SerialNumber),
-                translation, Ignore);
+            SerialNumber = new ViewModelPropertyEx<string>("SerialNumber",
+                translation, ViewModelPropertyOptions.Ignore);
 
             FirmwareVersion = new ViewModelPropertyEx<string>(nameof(Translation.FirmwareVersion),
-                translation, Ignore);
+                translation, ViewModelPropertyOptions.Ignore);
 
             // Registers the fields for validation. Dispose removes the same five, so a field added
             // here must also be added there.

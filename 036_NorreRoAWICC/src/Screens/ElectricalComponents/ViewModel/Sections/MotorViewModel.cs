@@ -14,6 +14,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queri
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
+using Translation = NorreRo.AWICC.Screens.ElectricalComponents.ElectricalComponentsTranslation;
 
 namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
 {
@@ -36,16 +37,16 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
             _mediator = mediator ?? throw new ArgumentNullException(nameof(mediator));
 
             Model = new ViewModelPropertyEx<string>(nameof(Translation.MotorModel),
-                translation, Ignore);
+                translation, ViewModelPropertyOptions.Ignore);
 
             Manufacturer = new ViewModelPropertyEx<string>(nameof(Translation.MotorManufacturer),
-                translation, Ignore);
+                translation, ViewModelPropertyOptions.Ignore);
 
             VFDModel = new ViewModelPropertyEx<string>(nameof(Translation.VFDModel),
-                translation, Ignore);
+                translation, ViewModelPropertyOptions.Ignore);
 
             VFDManufacturer = new ViewModelPropertyEx<string>(nameof(Translation.VFDManufacturer),
-                translation, Ignore);
+                translation, ViewModelPropertyOptions.Ignore);
 
             // Dispose removes exactly these four; keep both lists in step.
             AddValidables(Manufacturer, Model, VFDManufacturer, VFDModel);

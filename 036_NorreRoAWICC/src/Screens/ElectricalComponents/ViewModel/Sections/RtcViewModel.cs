@@ -15,6 +15,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queri
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
+using Translation = NorreRo.AWICC.Screens.ElectricalComponents.ElectricalComponentsTranslation;
 
 namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
 {
@@ -36,20 +37,20 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
             _ = translation ?? throw new ArgumentNullException(nameof(translation));
             _mediator = mediator ?? throw new ArgumentNullException(nameof(mediator));
 
-            Model = new ViewModelPropertyEx<string>(nameof(Translation.RtcModel),
-                translation, Ignore);
+            Model = new ViewModelPropertyEx<string>("RtcModel",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            Version = new ViewModelPropertyEx<string>(nameof(Translation.RtcVersion),
-                translation, Ignore);
+            Version = new ViewModelPropertyEx<string>("RtcVersion",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            IoExtension = new ViewModelPropertyEx<bool>(nameof(Translation.RtcIoExtension),
-                translation, Ignore);
+            IoExtension = new ViewModelPropertyEx<bool>("RtcIoExtension",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            FimModule = new ViewModelPropertyEx<bool>(nameof(Translation.RtcFimModule),
-                translation, Ignore);
+            FimModule = new ViewModelPropertyEx<bool>("RtcFimModule",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            SerialNumber = new ViewModelPropertyEx<string>(nameof(Translation.RtcSerialNumber),
-                translation, Ignore);
+            SerialNumber = new ViewModelPropertyEx<string>("RtcSerialNumber",
+                translation, ViewModelPropertyOptions.Ignore);
 
             // Dispose removes this same set; change both together.
             AddValidables(Model, Version, IoExtension, FimModule, SerialNumber);

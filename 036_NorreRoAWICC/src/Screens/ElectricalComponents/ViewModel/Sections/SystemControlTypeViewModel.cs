@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queri
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
+using Translation = NorreRo.AWICC.Screens.ElectricalComponents.ElectricalComponentsTranslation;
 
 namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
 {
@@ -33,7 +34,7 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
             _mediator = mediator ?? throw new ArgumentNullException(nameof(mediator));
 
             Type = new ViewModelPropertyEx<string>(nameof(Translation.SystemControlType),
-                translation, Ignore);
+                translation, ViewModelPropertyOptions.Ignore);
 
             // The only validable, removed again in Dispose.
             AddValidables(Type);

@@ -15,6 +15,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queri
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
+using Translation = NorreRo.AWICC.Screens.ElectricalComponents.ElectricalComponentsTranslation;
 
 namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
 {
@@ -42,20 +43,20 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel.Sections
             _ = translation ?? throw new ArgumentNullException(nameof(translation));
             _mediator = mediator ?? throw new ArgumentNullException(nameof(mediator));
 
-            Manufacturer = new ViewModelPropertyEx<string>(nameof(Translation.TerminalManufacturer),
-                translation, Ignore);
+            Manufacturer = new ViewModelPropertyEx<string>("TerminalManufacturer",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            Model = new ViewModelPropertyEx<string>(nameof(Translation.TerminalModel),
-                translation, Ignore);
+            Model = new ViewModelPropertyEx<string>("TerminalModel",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            SoftwareVersion = new ViewModelPropertyEx<string>(nameof(Translation.TerminalSoftwareVersion),
-                translation, Ignore);
+            SoftwareVersion = new ViewModelPropertyEx<string>("TerminalSoftwareVersion",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            SerialNo = new ViewModelPropertyEx<string>(nameof(Translation.TerminalSerialNo),
-                translation, Ignore);
+            SerialNo = new ViewModelPropertyEx<string>("TerminalSerialNo",
+                translation, ViewModelPropertyOptions.Ignore);
 
-            AssetNumber = new ViewModelPropertyEx<string>(nameof(Translation.TerminalAssetNumber),
-                translation, Ignore);
+            AssetNumber = new ViewModelPropertyEx<string>("TerminalAssetNumber",
+                translation, ViewModelPropertyOptions.Ignore);
 
             // Dispose removes the same five fields; keep the two lists matched.
             AddValidables(Manufacturer, Model, SoftwareVersion, SerialNo, AssetNumber);

@@ -52,9 +52,9 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
 			// Keys are unique, so each reason appears once; the list is built once and not
 			// refreshed afterwards.
 			Reasons = new Dictionary<ValueChangeReason, IChangeableString> {
-				{ ValueChangeReason.IncorrectParams, 
+				{ ValueChangeReason.CancelIncorrectTestSetupParams, 
 					ChangeableString.Create<CancelTestDialogTranslations>(_translations,t => t.IncorrectTestSetupParams) },
-				{ ValueChangeReason.TestInterruptedOrAborted,
+				{ ValueChangeReason.CancelInterrupted,
 					ChangeableString.Create<CancelTestDialogTranslations>(_translations,t => t.TestInterrupted) }
 			}.Select(x => new ChangeableOptionItem<ValueChangeReason>(x.Key, x.Value)).ToList();
 

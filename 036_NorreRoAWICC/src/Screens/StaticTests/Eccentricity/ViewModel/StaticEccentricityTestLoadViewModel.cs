@@ -55,7 +55,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
         {
             // If the unit cannot be parsed, the converter's out value is used as it stands and no
             // error is raised.
-            _ = MassUnitOfMeasureConverter.Instance.TryConvertToEnum(uom, out MassUnitOfMeasure massUnitOfMeasure);
+            _ = MassUnitOfMeasureConverter.Instance.TryConvertToEnum(uom, out var massUnitOfMeasure);
 
             // Seeds the base with an empty load candidate; the command is bound to the static test
             // state captured now. Resumes on the captured context, unlike the indication model.

@@ -120,18 +120,18 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
         private Result<Unit, IValidationState> RegisterValidateResult(Result<Unit, IValidationState> result,
             decimal value)
         {
-            // Errors up to Blocker severity become the notified result. Errors of exactly
-            // Validated severity become the validated result, so each kind of error is shown
-            // through its own channel.
+            // Errors below the validation severity (info, warnings) become the notified result.
+            // Errors of the validation severity become the validated result, so each kind of
+            // error is shown through its own channel.
             var notifiedError = result.IsSuccess
                 ? null
-                : result.Error.ToErrors().Where(x => x.Severity <= ErrorSeverity.Blocker);
+                : result.Error.ToErrors().Where(x => x.Severity <= ErrorSeverity.Warning);
             Indication.RegisterNotifiedResult(
                 ValidationStateBuilder.Pure().AppendErrors(notifiedError));
 
             var validatedError = result.IsSuccess
                 ? null
-                : result.Error.ToErrors().Where(x => x.Severity == ErrorSeverity.Validated);
+                : result.Error.ToErrors().Where(x => x.Severity == ErrorSeverity.Validation);
             var validated = ValidationStateBuilder.Pure().AppendErrors(validatedError);
             // The value the user typed is kept as the validated value even when the command fails,
             // so the edit is not lost from the field.

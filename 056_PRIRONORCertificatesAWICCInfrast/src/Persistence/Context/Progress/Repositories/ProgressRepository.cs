@@ -1,15 +1,12 @@
 using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Persistence.Models.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static ISFS.Core.Extensions;
 using NorreRo.Common.Domain.Common.ValueObjects;
-using NorreRo.Common.Domain.Contracts.Utilities;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates;
