@@ -143,7 +143,7 @@ namespace Ep.Tests
             Assert.True(result.IsSuccess, Errors(result));
         }
 
-        private static Device Balance() => new Device
+        internal static Device Balance() => new Device
         {
             Id = 42, CustomerId = 7, ModelName = "XPE205", ModelType = "Balance", SerialNumber = "SN-1",
             Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" },
@@ -157,7 +157,7 @@ namespace Ep.Tests
         /// An EP certificate for a 6 kg balance: the device, its one range and the customer come from the device
         /// record; the as-found tests are chosen, the eccentricity test set up from its setup takes its readings, and
         /// one reading past the tolerance fails it; the linearity and repeatability tests take theirs and pass; the
-        /// storage handlers keep the certificate file in step, and it loads back from its file.
+        /// storage handlers keep the certificate file in step, and it loads back from its file and into the domain.
         /// </summary>
         [Fact]
         public async Task A_new_certificate_takes_the_readings_of_its_tests_and_is_stored_and_loaded_back()
@@ -259,6 +259,13 @@ namespace Ep.Tests
             Assert.Single(stored.Tests.AsFound.Eccentricity.Point.Readings, r => r.Indication.Value == 2003.0m);
             Assert.Equal(4, stored.Tests.AsFound.Linearity.Points.Count(p => p.Reading?.Indication?.Value != null));
             Assert.Equal(repeatabilityReadings.Count, stored.Tests.AsFound.Repeatability.Single().Point.Readings.Count(r => r.Indication?.Value != null));
+
+            // Mapped back from that file into the domain (the restore service a resumed certificate goes through):
+            // each test with its results.
+            var restored = await _container.Resolve<ICertificateRestoreService<EpCertificateModel>>().Restore(CancellationToken.None);
+            Assert.Equal(TestResult.Failed, restored.Tests.AsFound.Eccentricity.Point.Result);
+            Assert.Equal(TestResult.Passed, restored.Tests.AsFound.RepeatabilityTests.Values.Single().Point.Result);
+            Assert.All(restored.Tests.AsFound.Linearity.Points.Values, p => Assert.Equal(p.TestLoad.TestLoadValue.OriginalValue + 0.1m, p.Reading.Value.OriginalValue));
         }
     }
 }

@@ -116,7 +116,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             // The load is built while everything is still unlocked; Lock() at the end of this
             // constructor freezes the state loaded from the stored test, so every assignment must
             // come before it.
-            TestLoad = _loadFactory.CreateTestLoadFromWeightSets(testDto.Point.TestLoad.TestLoad, testDto.Point.TestLoad.UsedWeights).GetAwaiter().GetResult().Value;
+            TestLoad = _loadFactory.CreateTestLoadFromWeightSets(testDto.Point.TestLoad.TestLoad, testDto.Point.TestLoad.UsedWeights, allowUnfilledLoad: true).GetAwaiter().GetResult().Value;
             UseTare = testDto.Point.UseTare;
 
             Shape = testDto.Shape;

@@ -129,7 +129,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             var result = _loadFactory.CreateTestLoadFromWeightSets(
                     pointDto.TestLoad.TestLoad,
                     pointDto.TestLoad.UsedWeights,
-                    Tare
+                    Tare,
+                    allowUnfilledLoad: true
                 ).GetAwaiter().GetResult();
 
             TestLoad = result.Value;

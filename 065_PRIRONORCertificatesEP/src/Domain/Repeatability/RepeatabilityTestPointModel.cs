@@ -154,13 +154,13 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
                 TareVessel = new TareVesselModel(pointDto.TareVessel.Id, pointDto.TareVessel.Desc);
             }
 
-            // The stored load is used without rounding, and the factory is called with false,
-            // unlike the manual and as-found paths, which pass true.
+            // The stored load is used without rounding; it may be stored before its weights
+            // cover it (a set-up or manual load), so an unfilled load is accepted as it was kept.
             TestLoad = _loadFactory.CreateTestLoadFromWeightSets(
                 pointDto.TestLoad.TestLoad,
                 pointDto.TestLoad.UsedWeights,
                 Tare,
-                false
+                true
                 ).GetAwaiter().GetResult().Value;
 
             PopulateReadings(pointDto.Readings);
