@@ -86,6 +86,26 @@ namespace Models.Tests
         }
 
         /// <summary>
+        /// The eccentricity screen stores its substitution pair as a test load and a SUB load; the
+        /// analysis reads the test load as the mass load and keeps both through a reload.
+        /// </summary>
+        [Fact]
+        public void The_substitution_analysis_takes_the_test_load_point_as_the_mass_load()
+        {
+            var certificate = Start(ClassicHost.Item("ALROLIA"));
+            certificate.PerformEccentricity = true;
+            var test = certificate.Eccentricity.Test;
+            test.SubstitutionPointsAnalysis.AsFound.Add(new SubstitutionPointsReading { PointNumber = 1, SubstitutionLoadType = SubstitutionLoadTypes.TestLoad, TestLoad = 20000d, Reading = 20020d });
+            test.SubstitutionPointsAnalysis.AsFound.Add(new SubstitutionPointsReading { PointNumber = 2, SubstitutionLoadType = SubstitutionLoadTypes.SUB, IsSUBLoad = true, SubstitutionLoad = 19990d });
+            test.AssignSubstitutionValues(Options.AsFound);
+
+            var analysis = ClassicHost.Reloaded<AlroLiaCertificate>(certificate).Eccentricity.Test.SubstitutionPointsAnalysis;
+            Assert.Equal(20020d, analysis.MassLoad.ReadingAsFound.ActualValue);
+            Assert.Equal(19990d, analysis.SubLoad.SubstitutionLoadAsFound.ActualValue);
+            Assert.Equal(SubstitutionLoadTypes.TestLoad, analysis.AsFound[0].SubstitutionLoadType);
+        }
+
+        /// <summary>
         /// A United States certificate's tolerance bands for class IIIL (the lookup's rows are not in
         /// the tree): one division up to 500 d, then two, one more each further 500 d.
         /// </summary>
