@@ -24,6 +24,12 @@ namespace PRIRONOR.Certificates.Titrator.Models
             Equipments = equipments.Select(x => new CaseEquipment { Equipment = x }).ToList();
         }
 
+        /// <summary> The selection screen's case, named by its case number. </summary>
+        public CertificationCaseEquipment(string caseNumber, IEnumerable<TitratorEquipmentBase> equipments)
+            : this(new CertificationCase { CaseNumber = caseNumber }, equipments)
+        {
+        }
+
         public CertificationCase CertificationCase { get; set; }
 
         public List<CaseEquipment> Equipments { get; set; }
