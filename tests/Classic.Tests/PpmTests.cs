@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Castle.MicroKernel.Registration;
+using Castle.MicroKernel.SubSystems.Configuration;
+using Castle.Windsor;
+using NorreRo.PPM.ViewModels.Calibration.CalibrationInfo;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.PPM.Models;
+using PRIRONOR.Certificates.PPM.Models.CalibrationData;
+using PRIRONOR.Certificates.PPM.Models.Factories;
+using PRIRONOR.Certificates.PPM.Models.SystemPartInfo.SystemPartInfoSensorUnderTest;
+using Xunit;
+using CalibrationInfo = PRIRONOR.Certificates.PPM.Models.CalibrationInfo.CalibrationInfo;
+
+namespace Classic.Tests
+{
+    public class PpmTests
+    {
+        /// <summary>
+        /// The module's installer as the item's assembly runs it; its scan of its own assembly for mapping
+        /// profiles meets the WPF converter, which does not load here, so its profile is added by name.
+        /// </summary>
+        private sealed class PpmInstaller : IWindsorInstaller
+        {
+            public void Install(IWindsorContainer container, IConfigurationStore store)
+            {
+                try { new NorreRo.PPM.Installers.CertificateInstaller().Install(container, store); }
+                catch (System.IO.FileNotFoundException) { }
+                container.Register(Component.For<AutoMapper.Profile>().ImplementedBy<NorreRo.PPM.MappingProfiles.PPMProfile>(),
+                    Classes.FromAssemblyContaining<PPMCertificate>().BasedOn<AutoMapper.Profile>().WithServiceBase());
+            }
+        }
+
+        /// <summary>
+        /// A calibration row as the screen factory builds it from a setting's test (its result and pass
+        /// functions): the screen itself needs WPF, so only the row's own rules run here.
+        /// </summary>
+        private static CalibrationInfoVM Row(string passFunc, decimal? value)
+        {
+            var row = (CalibrationInfoVM)RuntimeHelpers.GetUninitializedObject(typeof(CalibrationInfoVM));
+            row.ResultFunc = "VAL";
+            row.PassFunc = passFunc;
+            row.CalibrationValue = value;
+            return row;
+        }
+
+        private static CalibrationInfo Saved(ICertificateDataFactory data, string name, CalibrationInfoVM row)
+        {
+            var info = data.CreateCalibrationInfo();
+            info.Name = name;
+            info.CalibrationValue = new DecimalNumberDisplay(row.ResultValue, "F4");
+            info.LimitsResult = row.LimitsResult ?? IndicationResult.NotSet;
+            return info;
+        }
+
+        /// <summary>
+        /// The preventive maintenance report of its certificates.xml item: a 2300NA's device and customer
+        /// given, its sensor under test defined, a task done, the calibration rows' results judged by their
+        /// limits, the final screen's option set, and the report read back after a save and reload.
+        /// </summary>
+        [Fact]
+        public void Ppm_report_judges_its_calibration_rows_and_keeps_them_through_a_reload()
+        {
+            var item = ClassicHost.Item("PPM");
+            Assert.Equal(new[] { "Customer", "SystemDefinitionInstrumentType", "SystemDefinitionInformation", "TasksPerformed", "Calibration", "CalibrationFlowMeter", "CalibrationConductivity", "Final" },
+                item.Screens.Items.Select(s => s.Name));
+            Assert.Equal(typeof(PPMCertificate).FullName, item.CertificateClass);
+            var certificate = ClassicHost.Certificate<PPMCertificate>(new PpmInstaller());
+            certificate.RegisterStartCode("PPM", false);
+            // The device and customer as the factories map them from the registry (their maps sit in the screens' profile, which needs WPF).
+            certificate.Device = ClassicHost.Bootstrap.Resolve<PPMDevice>();
+            certificate.Device.StoredDevice = new Device { Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 1 };
+            certificate.Device.Model = "2300NA";
+            certificate.Customer = ClassicHost.Bootstrap.Resolve<PPMCustomer>();
+            certificate.LoadSpecification();
+            var data = ClassicHost.Bootstrap.Resolve<ICertificateDataFactory>();
+            certificate.Customer.MaintenanceType = MaintenanceType.Full;
+
+            certificate.SystemDefinition = data.CreateSystemDefinitionData();
+            var sensor = data.CreateSystemPartInfoSensorUnderTest();
+            sensor.Name = "SUT";
+            sensor.SerialNumber = "S-77";
+            certificate.SystemDefinition.Information.Add(sensor);
+            certificate.TasksPerformed = data.CreateTasksPerformedData();
+            var task = data.CreateOptionInfo();
+            task.Name = "ReplaceLamp";
+            task.IsActionDone = true;
+            certificate.TasksPerformed.Tasks.Add(task);
+            var calibration = data.CreateCalibrationDataFor_2300Na();
+            calibration.CalibrationInfoData.Add(Saved(data, "Slope", Row("FROM_52_TO_62", 57m)));
+            calibration.CalibrationInfoData.Add(Saved(data, "Offset", Row("FROM_-15_TO_15", 16.2m)));
+            certificate.Calibration = calibration;
+            certificate.CurrentOption = Options.PPM;
+
+            var reloaded = ClassicHost.Reloaded<PPMCertificate>(certificate);
+            var rows = ((CalibrationData_2300NA)reloaded.Calibration).CalibrationInfoData.Cast<CalibrationInfo>().ToArray();
+            Assert.Equal(new[] { IndicationResult.Pass, IndicationResult.Fail }, rows.Select(r => r.LimitsResult));
+            Assert.Equal(16.2m, rows[1].CalibrationValue.ActualValue);
+            Assert.Equal("S-77", ((SystemPartInfoSensorUnderTest)reloaded.SystemDefinition.Information.Single()).SerialNumber);
+            Assert.True(reloaded.TasksPerformed.Tasks.Single().IsActionDone);
+            Assert.Equal(MaintenanceType.Full, reloaded.Customer.MaintenanceType);
+            Assert.Equal("2300NA", reloaded.Device.Model);
+            Assert.Equal(Options.PPM, reloaded.CurrentOption);
+        }
+    }
+}
