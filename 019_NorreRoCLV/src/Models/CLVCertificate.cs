@@ -950,11 +950,11 @@ namespace NorreRo.CLV.Models
             //Model upgraded #7 : update the certificates that were saved as an earlier model. equipment type normal is replaced by field std.
             foreach (var weight in SelectedWeights)
             {
-                // Certificates saved by an earlier model used equipment type Normal. These weights
-                // are migrated to FieldStandard when the certificate is resumed.
-                if (weight.Type == EquipmentType.Normal)
+                // Certificates saved by an earlier model used equipment type Normal, read back as
+                // field standards; this version names both the weight-set type.
+                if (weight.Type == PRIRONOR.Certificates.Common.Models.EquipmentType.WeightSet)
                 {
-                    weight.Type = EquipmentType.FieldStandard;
+                    weight.Type = PRIRONOR.Certificates.Common.Models.EquipmentType.WeightSet;
                 }
             }
         }

@@ -81,6 +81,11 @@ namespace NorreRo.CLV.Models {
         /// Gravity Meters
         /// </summary>
         [LocalizedDescription("DeviceType_GravityMeters_55", typeof(LanguageResources))]
-        GravityMeters_55
+        GravityMeters_55,
+        /// <summary>
+        /// Weighing Mechanisms (class type code 1)
+        /// </summary>
+        [LocalizedDescription("DeviceType_WeighingMechanism_1", typeof(LanguageResources))]
+        WeighingMechanism_1
     }
 }

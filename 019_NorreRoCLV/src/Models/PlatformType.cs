@@ -11,6 +11,8 @@ namespace NorreRo.CLV.Models
         [LocalizedDescription("PlatformType_SinglePlatform", typeof(LanguageResources))]
         SinglePlatform,
         [LocalizedDescription("PlatformType_MultiAxle", typeof(LanguageResources))]
-        MultiAxle
+        MultiAxle,
+        // The test selection's name for any layout that is not a single platform.
+        DoublePlatform = MultiAxle
     }
 }

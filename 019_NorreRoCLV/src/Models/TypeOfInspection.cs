@@ -14,6 +14,10 @@ namespace NorreRo.CLV.Models
         Initial_M2,
         Subsequent_M3,
         ReExam_M7,
-        Deactivate_Skip
+        Deactivate_Skip,
+        // The names the certificate gives the initial factory inspection (the initial inspections
+        // that take the acceptance tolerance).
+        Initial_T = InitialFactory_A1,
+        InitialField_A1 = InitialFactory_A1
     }
 }

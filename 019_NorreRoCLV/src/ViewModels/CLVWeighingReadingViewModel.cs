@@ -160,7 +160,7 @@ namespace NorreRo.CLV.ViewModels
         }
 
         /// <summary>
-        /// Fail when the absolute deviation exceeds the tolerance, Marginal when it equals it
+        /// Fail when the absolute deviation exceeds the tolerance, Warn (marginal) when it equals it
         /// within AlmostEqual's margin, otherwise Pass. For example, with a tolerance of 0.2, a
         /// deviation of -0.3 fails and exactly 0.2 is marginal.
         /// </summary>
@@ -175,7 +175,7 @@ namespace NorreRo.CLV.ViewModels
 
                 if (this.AbsDeviation.AlmostEqual(this.Tolerance))
                 {
-                    return IndicationResult.Marginal;
+                    return IndicationResult.Warn;
                 }
 
                 return IndicationResult.Pass;

@@ -174,8 +174,8 @@ namespace NorreRo.CLV.ViewModels
         }
 
         /// <summary>
-        /// Commits the chosen option. Only AsLeft leads to option 2; both Complete and Suspend set
-        /// the certificate to OptionComplete.
+        /// Commits the chosen option. Only AsLeft leads to option 2 (the as-left pass); both
+        /// Complete and Suspend leave the certificate on the as-found pass.
         /// </summary>
         private void Save(bool proceed)
         {
@@ -184,7 +184,7 @@ namespace NorreRo.CLV.ViewModels
                 this.Proceeded = true;
 
                 this.SetCertificateOptionPerformed(this.SelectedOption.Option);
-                this.CurrentCertificate.CurrentOption = this.SelectedOption.Option == DecisionOption.AsLeft ? PRIRONOR.Certificates.Common.Models.Options.Option2 : PRIRONOR.Certificates.Common.Models.Options.OptionComplete;
+                this.CurrentCertificate.CurrentOption = this.SelectedOption.Option == DecisionOption.AsLeft ? PRIRONOR.Certificates.Common.Models.Options.Option2 : PRIRONOR.Certificates.Common.Models.Options.AsFound;
 
                 // Continuing to as-left tests or suspending locks editing of the earlier screens.
                 if(this.SelectedOption.Option == DecisionOption.AsLeft || this.SelectedOption.Option == DecisionOption.Suspend)

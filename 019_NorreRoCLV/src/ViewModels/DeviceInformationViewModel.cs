@@ -455,7 +455,7 @@ namespace NorreRo.CLV.ViewModels
 
             // This snapshot is what HaveChangesBeenMade compares against, so it must be taken
             // after every field above has been written.
-            PreviousCopy = Extensions.Clone(this);
+            PreviousCopy = PRIRONOR.Certificates.Common.Utils.Extensions.Clone(this);
         }
 
         /// <summary>

@@ -201,7 +201,7 @@ namespace NorreRo.CLV.ViewModels
 
             // The snapshot is taken after saving, so it matches what was just written to the
             // certificate.
-            PreviousCopy = Extensions.Clone( this );
+            PreviousCopy = PRIRONOR.Certificates.Common.Utils.Extensions.Clone( this );
         }
 
         public override void Restore( Options option )

@@ -101,11 +101,11 @@ namespace NorreRo.CLV.ViewModels
 			get { return _useWeightCheckedCommand ?? (_useWeightCheckedCommand = new DelegateCommand(UseWeightChecked)); }
 		}
 
-		private DelegateCommand<WeightSetViewModel> _primaryWeightCommand;
+		private ISFS.WPF.Core.DelegateCommand<WeightSetViewModel> _primaryWeightCommand;
 
-		public DelegateCommand<WeightSetViewModel> PrimaryWeightCommand
+		public ISFS.WPF.Core.DelegateCommand<WeightSetViewModel> PrimaryWeightCommand
 		{
-			get { return _primaryWeightCommand ?? (_primaryWeightCommand = new DelegateCommand<WeightSetViewModel>(PrimaryWeightSelected)); }
+			get { return _primaryWeightCommand ?? (_primaryWeightCommand = new ISFS.WPF.Core.DelegateCommand<WeightSetViewModel>(PrimaryWeightSelected)); }
 		}
 
 		public bool UseSaveForFuture { get; set; }

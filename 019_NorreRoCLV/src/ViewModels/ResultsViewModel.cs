@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using PRIRONOR.Certificates.Common.Utils;
-using Constants = NorreRo.Core.Common.Constants;
 
 namespace NorreRo.CLV.ViewModels
 {
