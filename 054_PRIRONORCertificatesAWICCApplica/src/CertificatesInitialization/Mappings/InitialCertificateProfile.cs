@@ -8,6 +8,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Cand
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ReadModels;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
+using CustomerLocationCandidate = PRIRONOR.Certificates.OBNEFEN.Domain.Context.CertificatesInitialization.Candidates.CustomerLocationCandidate;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Mappings
 {

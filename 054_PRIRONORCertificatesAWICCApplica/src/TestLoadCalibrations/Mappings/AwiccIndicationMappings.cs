@@ -224,15 +224,15 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.M
             // constructor already sets them.
             CreateMap<PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects.TestLoadCalibrationIndication, PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Dto.TestLoadCalibrationIndicationDto>()
                 .ConstructUsing((s, c) => new PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Dto.TestLoadCalibrationIndicationDto(
-                    s.ValueType, c.Mapper.Map<PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities.AwiccIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationDto>(s)))
+                    s.ValueType, c.Mapper.Map<PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities.AwiccIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationDto>(s)))
                 .ForAllOtherMembers(o => o.Ignore());
 
             // Needs maps from AwiccIndication to both IndicationDto and IndicationStateDto to be
             // registered.
             CreateMap<PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects.TestLoadCalibrationIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationSummaryDto>()
                 .ConstructUsing((s, c) => new PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationSummaryDto(
-                    c.Mapper.Map<PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities.AwiccIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationDto>(s),
-                    c.Mapper.Map<PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities.AwiccIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationStateDto>(s)))
+                    c.Mapper.Map<PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities.AwiccIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationDto>(s),
+                    c.Mapper.Map<PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities.AwiccIndication, PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.IndicationStateDto>(s)))
                 .ForAllOtherMembers(o => o.Ignore());
 
             // ReverseMap also registers the DTO-to-read-model direction.

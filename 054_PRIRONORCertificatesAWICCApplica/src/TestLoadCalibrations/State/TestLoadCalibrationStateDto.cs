@@ -25,6 +25,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.S
         public string ArticleId { get; set; }
 
         public bool Completed { get; set; }
+
+        /// <summary> The package test load; errors named after it stop the execution actions. </summary>
+        public decimal? TestLoad { get; set; }
+
+        /// <summary> The reference weights' load; errors named after it stop the execution actions. </summary>
+        public decimal? ReferenceWeightsTestLoad { get; set; }
     }
 
     /// <summary>

@@ -3,6 +3,7 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static CSharpFunctionalExtensions.ResultExtensions;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects
@@ -30,6 +31,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
         /// </summary>
         public static DeviceDescriptor Create(RangeList ranges, AutomaticWeighingClass automaticWeighingClass, MassUnitOfMeasure massUnitOfMeasure) => 
             new DeviceDescriptor(ranges, automaticWeighingClass, massUnitOfMeasure);
+
+        /// <summary>
+        /// From the device settings' names of the weighing class and mass unit; an unknown name fails.
+        /// </summary>
+        public static Result<DeviceDescriptor, IValidationState> Create(RangeList ranges, string automaticWeighingClass, string massUnitOfMeasure) =>
+            AutomaticWeighingClass.Create(automaticWeighingClass)
+                .Bind(weighingClass => MassUnitOfMeasure.Create(massUnitOfMeasure)
+                    .Map(unit => new DeviceDescriptor(ranges, weighingClass, unit)));
 
         protected override IEnumerable<object> GetEqualityComponents()
         {

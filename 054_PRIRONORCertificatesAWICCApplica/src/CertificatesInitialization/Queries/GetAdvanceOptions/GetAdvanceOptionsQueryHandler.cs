@@ -60,6 +60,6 @@ public sealed class GetAdvanceOptionsQueryHandler : IRequestHandler<GetAdvanceOp
                                              .Finally( result => result.IsSuccess && !result.Value )
                                              .ConfigureAwait( false );
 
-        return new AdvanceOptionsResult( ToAsLeft: toAsLeftAvailable, ToAsRight: toAsRightAvailable );
+        return new AdvanceOptionsResult( ToAsLeft: toAsLeftAvailable, ToFinalDirectly: toAsRightAvailable );
     }
 }

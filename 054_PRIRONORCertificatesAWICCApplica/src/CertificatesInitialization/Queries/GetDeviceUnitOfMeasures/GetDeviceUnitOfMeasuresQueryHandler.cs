@@ -46,8 +46,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
             var settings = await _deviceSettingsService.GetDeviceSettings(cancellationToken).ConfigureAwait(false);
 
             // Mass and speed units are passed through as they are, while the dimension unit
-            // contributes only its display name. The last argument is always an empty string.
-            return new DeviceUnitOfMeasuresReadModel(settings.MassUnitOfMeasure, settings.SpeedUnitOfMeasure, settings.DimensionUnitOfMeasure.DisplayName, "");
+            // contributes only its display name.
+            return new DeviceUnitOfMeasuresReadModel(settings.MassUnitOfMeasure, settings.SpeedUnitOfMeasure, settings.DimensionUnitOfMeasure.DisplayName);
         }
 
         #endregion IRequestHandler implementation

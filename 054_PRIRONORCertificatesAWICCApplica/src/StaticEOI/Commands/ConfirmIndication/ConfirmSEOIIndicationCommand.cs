@@ -1,7 +1,6 @@
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.State;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Validators;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Candidates;

@@ -6,6 +6,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects;
 using 
@@ -20,6 +21,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Services;
+using Range = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.Range;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.PerformTestLoadCalibration
 {

@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects;
 using PRIRONOR.Certificates.Common.Utils;

@@ -28,6 +28,9 @@ using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using DeviceDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.DeviceDescriptor;
+using MethodDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.MethodDescriptor;
+using IDeviceSettingsService = PRIRONOR.Certificates.AWICC.Domain.Services.Devices.IDeviceSettingsService;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.PerformStaticRepeatability
 {
@@ -105,7 +108,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 								.Map(unit => _deviceSettingsService.GetDeviceSettings(cancellationToken))
 								.Bind(settings => _certRepository.GetRangeListForConveyor(request.State.ConveyorNumber, cancellationToken)
 									.Map(ranges => (ranges, settings.AutomaticWeighingClass, settings.MassUnitOfMeasure)))
-								.Map((x) => DeviceDescriptor.Create(x.ranges, x.AutomaticWeighingClass, x.MassUnitOfMeasure))
+								.Bind((x) => DeviceDescriptor.Create(x.ranges, x.AutomaticWeighingClass, x.MassUnitOfMeasure))
 								.Bind(device => _methodSelectionRepository
 									.GetAsync(cancellationToken)
 									.Bind(methods => LegalServices.Create(methods.LegalServices.Value)
@@ -172,7 +175,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 					{
 						TestLoad = new TestLoadDto
 						{
-							TestLoad = Shared.Types.Numeric.Create(loadFromSpec.TestLoad).AsRangedNumeric(),
+							TestLoad = Shared.Types.RangedNumeric.Create(Shared.Types.Numeric.Create(loadFromSpec.TestLoad)),
 							UsedWeights = Array.Empty<Shared.Types.WeightId>()
 						}
 					}, deviceDescriptor, methodDescriptor.Services.LegalCertification, methodDescriptor.Services.LegalVerification,
@@ -280,7 +283,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 					{
 						TestLoad = new TestLoadDto()
 						{
-							TestLoad = Shared.Types.Numeric.Create(loadFromSpec.TestLoad).AsRangedNumeric(),
+							TestLoad = Shared.Types.RangedNumeric.Create(Shared.Types.Numeric.Create(loadFromSpec.TestLoad)),
 							UsedWeights = Array.Empty<Shared.Types.WeightId>()
 						}
 					}

@@ -162,5 +162,8 @@ public class ApplicationInstaller : IWindsorInstaller
         // Registered as a concrete type without an interface, so consumers depend on
         // AwiccIndicationMappings directly.
         container.Register(Component.For<AwiccIndicationMappings>().LifestyleTransient());
+
+        // The package calibration's own indication mappings read the control instrument's ranges when it is used.
+        container.Register(Component.For<Context.TestLoadCalibrations.Mappings.AwiccIndicationMappings>().LifestyleTransient());
     }
 }
