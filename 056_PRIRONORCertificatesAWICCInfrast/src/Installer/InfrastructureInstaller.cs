@@ -4,6 +4,8 @@ using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
+using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Storage;
@@ -35,7 +37,8 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Installer
                 Component.For(typeof(IAwiccTemporaryStorageService<,>)).ImplementedBy(typeof(AwiccTemporaryStorageService<,>)).LifestyleTransient(),
                 Component.For<ICertificateStorageExtension>().ImplementedBy<JsonStorageExtension>().LifestyleSingleton(),
                 Component.For<IStorageRegistry>().ImplementedBy<PRIRONOR.Certificates.Shared.Infrastructure.Impl.StorageRegistry>().LifestyleSingleton(),
-                Component.For<IModelStorageResolverFactory>().ImplementedBy<JsonModelStorageResolverFactory>().LifestyleSingleton());
+                Component.For<IModelStorageResolverFactory>().ImplementedBy<JsonModelStorageResolverFactory>().LifestyleSingleton(),
+                Component.For<IAwiccSpecDataService>().ImplementedBy<AwiccSpecDataService>().LifestyleSingleton());
 
             // One repository instance serves every contract it implements (a certificate
             // repository is also its read-model and configuration repository).

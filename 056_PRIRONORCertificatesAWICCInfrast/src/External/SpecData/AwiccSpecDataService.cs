@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
+using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ReadModels;
+using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Models;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.TypeMapping;
+
+namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
+{
+    /// <summary>
+    /// The spec data of the current certificate's device: what the device's last AWICC certificate
+    /// left (<see cref="AwiccSpecData"/>, kept by the device registry under the device and the
+    /// certificate code), loaded once and read section by section through the spec-data maps
+    /// (AwiccSpecDataProfile). A device with no stored spec data, or spec data set aside, answers
+    /// no section. Saving writes the current certificate's device and customer contact back.
+    /// </summary>
+    internal sealed class AwiccSpecDataService : IAwiccSpecDataService
+    {
+        private readonly ICertificateReadModelRepository _certificate;
+        private readonly ITypeMapper _mapper;
+        private AwiccSpecData _specData;
+        private bool _ignored;
+
+        public AwiccSpecDataService(ICertificateReadModelRepository certificate, ITypeMapper mapper)
+        {
+            _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
+            _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
+        }
+
+        public void IgnoreSpecData() => _ignored = true;
+
+        public async Task SaveSpecDataAsync(CancellationToken cancellationToken)
+        {
+            var specData = await LoadAsync(cancellationToken).ConfigureAwait(false);
+            var certificate = await _certificate.GetCertificateReadModel(cancellationToken).ConfigureAwait(false);
+            if (certificate.IsFailure)
+                return;
+
+            specData.Device = _mapper.Map<DeviceReadModel, DeviceSpecData>(certificate.Value.Device);
+            specData.Customer = _mapper.Map<CertificateReadModel, CustomerSpecData>(certificate.Value);
+            specData.Save();
+        }
+
+        public Task<DeviceReadModel> GetDeviceAsync(CancellationToken cancellationToken) =>
+            Read(s => s.Device, (DeviceSpecData d) => _mapper.Map<DeviceSpecData, DeviceReadModel>(d), cancellationToken);
+
+        public Task<CustomerContactReadModel> GetCustomerContactAsync(CancellationToken cancellationToken) =>
+            Read(s => s.Customer, (CustomerSpecData c) => _mapper.Map<CustomerSpecData, CustomerContactReadModel>(c), cancellationToken);
+
+        public Task<string> GetInternalMemo(CancellationToken cancellationToken) =>
+            Read(s => s.Customer, (CustomerSpecData c) => c.InternalMemo, cancellationToken);
+
+        public Task<ElectricalComponentReadModel> GetElectricalComponentsAsync(CancellationToken cancellationToken) =>
+            Read(s => s.ElectricalComponents, (ElectricalComponentsSpecData e) => _mapper.Map<ElectricalComponentsSpecData, ElectricalComponentReadModel>(e), cancellationToken);
+
+        public Task<MethodSelectionReadModel> GetMethodSelectionAsync(CancellationToken cancellationToken) =>
+            Read(s => s.MethodSelection, (MethodSelectionSpecData m) => _mapper.Map<MethodSelectionSpecData, MethodSelectionReadModel>(m), cancellationToken);
+
+        public Task<MethodSelectionCertificateRemarksReadModel> GetMethodSelectionCertificateRemarks(CancellationToken cancellationToken) =>
+            Read(s => s.MethodSelectionCertificateRemarks, (MethodSelectionCertificateRemarksSpecData r) => _mapper.Map<MethodSelectionCertificateRemarksSpecData, MethodSelectionCertificateRemarksReadModel>(r), cancellationToken);
+
+        public Task<MIDOptionsDto> GetMIDOptionsAsync(CancellationToken cancellationToken) =>
+            Read(s => s.MIDOptions, (MIDOptionsSpecData m) => _mapper.Map<MIDOptionsSpecData, MIDOptionsDto>(m), cancellationToken);
+
+        public Task<ConditionsReadModel> GetConditions(CancellationToken cancellationToken) =>
+            Read(s => s.Conditions, (ConditionsSpecData c) => _mapper.Map<ConditionsSpecData, ConditionsReadModel>(c), cancellationToken);
+
+        public Task<PerformanceVerificationQuestionsReadModel> GetPerformanceVerification(CancellationToken cancellationToken) =>
+            Read(s => s.PerformanceVerification, (PerformanceVerificationSpecData p) => _mapper.Map<PerformanceVerificationSpecData, PerformanceVerificationQuestionsReadModel>(p), cancellationToken);
+
+        public Task<PreventativeMaintenanceReadModel> GetPreventativeMaintenanceAsync(CancellationToken cancellationToken) =>
+            Read(s => s.PreventativeMaintenance, (PreventativeMaintenanceSpecData p) => _mapper.Map<PreventativeMaintenanceSpecData, PreventativeMaintenanceReadModel>(p), cancellationToken);
+
+        public Task<NAWIControlInstrumentSetupReadModel> GetNAWISetupAsync(CancellationToken cancellationToken) =>
+            Read(s => s.NAWISetup, (NAWISetupSpecData n) => _mapper.Map<NAWISetupSpecData, NAWIControlInstrumentSetupReadModel>(n), cancellationToken);
+
+        public Task<IReadOnlyCollection<PhotoEyeReadModel>> GetPhotoEyes(CancellationToken cancellationToken) =>
+            Read(s => s.PhotoEyes, (ICollection<PhotoEyeSpecData> p) => (IReadOnlyCollection<PhotoEyeReadModel>)p.Select(_mapper.Map<PhotoEyeSpecData, PhotoEyeReadModel>).ToList(), cancellationToken);
+
+        public Task<IReadOnlyCollection<WeightSetSpecDataReadModel>> GetWeightSetsAsync(CancellationToken cancellationToken) =>
+            Read(s => s.WeightSets, (ICollection<WeightSetSpecData> w) => (IReadOnlyCollection<WeightSetSpecDataReadModel>)w.Select(_mapper.Map<WeightSetSpecData, WeightSetSpecDataReadModel>).ToList(), cancellationToken);
+
+        public Task<IEnumerable<CorrectionFactorSpecDataReadModel>> GetCorrectionFactorsAsync(bool isGlobal, CancellationToken cancellationToken) =>
+            Read(s => s.CorrectionFactors, (ICollection<CorrectionFactorSpecData> c) => (IEnumerable<CorrectionFactorSpecDataReadModel>)c.Where(f => f.IsGlobal == isGlobal).Select(_mapper.Map<CorrectionFactorSpecData, CorrectionFactorSpecDataReadModel>).ToList(), cancellationToken);
+
+        public Task<StaticRepeatabilityTestLoadReadModel> GetStaticRepeatability(int lane, int conveyor, int rangeNo, CancellationToken cancellationToken) =>
+            Read(s => s.StaticRepeatability.FirstOrDefault(t => t.LaneNumber == lane && t.ConveyorNumber == conveyor && t.RangeNo == rangeNo),
+                (StaticRepeatabilitySpecData t) => _mapper.Map<StaticRepeatabilitySpecData, StaticRepeatabilityTestLoadReadModel>(t), cancellationToken);
+
+        public Task<StaticEccentricitySpecDataReadModel> GetStaticEccentricity(int laneNumber, int conveyorNumber, CancellationToken cancellationToken) =>
+            Read(s => s.StaticEccentricity.FirstOrDefault(t => t.LaneNumber == laneNumber && t.ConveyorNumber == conveyorNumber),
+                (StaticEccentricitySpecData t) => _mapper.Map<StaticEccentricitySpecData, StaticEccentricitySpecDataReadModel>(t), cancellationToken);
+
+        public Task<SEOITestSpecDataReadModel> GetSEOIAsync(int laneNumber, int conveyorNumber, CancellationToken cancellationToken) =>
+            Read(s => s.SEOI.FirstOrDefault(t => t.LaneNumber == laneNumber && t.ConveyorNumber == conveyorNumber),
+                (SEOISpecData t) => _mapper.Map<SEOISpecData, SEOITestSpecDataReadModel>(t), cancellationToken);
+
+        public Task<DynamicReproducibilitySpecDataReadModel> GetDynamicReproducibilityAsync(string articleId, int laneNumber, int conveyorNumber, CancellationToken cancellationToken) =>
+            Read(s => s.DynamicReproducibility.FirstOrDefault(t => IsTest(t, articleId, laneNumber, conveyorNumber)),
+                (DynamicReproducibilitySpecData t) => _mapper.Map<DynamicReproducibilitySpecData, DynamicReproducibilitySpecDataReadModel>(t), cancellationToken);
+
+        public Task<DynamicRepeatabilitySpecDataReadModel> GetDynamicRepeatibilityAsync(string articleId, int laneNumber, int conveyorNumber, CancellationToken cancellationToken) =>
+            Read(s => s.DynamicRepeatability.FirstOrDefault(t => IsTest(t, articleId, laneNumber, conveyorNumber)),
+                (DynamicRepeatabilitySpecData t) => _mapper.Map<DynamicRepeatabilitySpecData, DynamicRepeatabilitySpecDataReadModel>(t), cancellationToken);
+
+        public Task<DynamicEccentricitySpecDataReadModel> GetDynamicEccentricityAsync(string articleId, int laneNumber, int conveyorNumber, CancellationToken cancellationToken) =>
+            Read(s => s.DynamicEccentricity.FirstOrDefault(t => IsTest(t, articleId, laneNumber, conveyorNumber)),
+                (DynamicEccentricitySpecData t) => _mapper.Map<DynamicEccentricitySpecData, DynamicEccentricitySpecDataReadModel>(t), cancellationToken);
+
+        /// <summary>
+        /// The articles, their certificate remarks and the additional equipment have no spec-data
+        /// section here (their section models are not in the tree): a device answers none.
+        /// </summary>
+        public Task<IEnumerable<ArticleReadModel>> GetArticles(CancellationToken cancellationToken) =>
+            Task.FromResult(Enumerable.Empty<ArticleReadModel>());
+
+        public Task<ArticleCertificateRemarksReadModel> GetArticleCertificateRemarks(CancellationToken cancelToken) =>
+            Task.FromResult<ArticleCertificateRemarksReadModel>(null);
+
+        public Task<AdditionaEquipmentSetSpecDataReadModel> GetAdditionalEquipmentAsync(CancellationToken cancellationToken) =>
+            Task.FromResult<AdditionaEquipmentSetSpecDataReadModel>(null);
+
+        private static bool IsTest(DynamicTestBaseSpecData test, string articleId, int laneNumber, int conveyorNumber) =>
+            test.DynamicTestId != null && test.DynamicTestId.ArticleId == articleId
+            && test.DynamicTestId.LaneNumber == laneNumber && test.DynamicTestId.ConveyorNumber == conveyorNumber;
+
+        /// <summary>
+        /// A section of stored spec data that is used and not set aside, mapped; else the default.
+        /// </summary>
+        private async Task<TResult> Read<TSection, TResult>(Func<AwiccSpecData, TSection> section, Func<TSection, TResult> map, CancellationToken cancellationToken)
+            where TSection : class
+        {
+            var specData = await LoadAsync(cancellationToken).ConfigureAwait(false);
+            if (_ignored || !specData.ShouldUse)
+                return default;
+
+            var value = section(specData);
+            return value == null ? default : map(value);
+        }
+
+        private async Task<AwiccSpecData> LoadAsync(CancellationToken cancellationToken)
+        {
+            if (_specData != null)
+                return _specData;
+
+            var deviceId = await _certificate.GetDeviceId(cancellationToken).ConfigureAwait(false);
+            var certificate = await _certificate.GetCertificateReadModel(cancellationToken).ConfigureAwait(false);
+            if (deviceId.IsFailure || certificate.IsFailure)
+                throw new InvalidOperationException("The spec data is read for the current certificate's device, and no certificate is stored.");
+
+            return _specData = SpecificationData.Load<AwiccSpecData>(deviceId.Value, certificate.Value.CertificateCode);
+        }
+    }
+}
