@@ -13,4 +13,4 @@ public record AuditReason(ValueChangeReason Value);
 /// </summary>
 /// <param name="Limit">The limit which was exceeded.</param>
 public sealed record LimitExceededAuditReason(int Limit) :
-    AuditReason(ValueChangeReason.LimitExceeded);
+    AuditReason(ValueChangeReason.DataPointUpdateLimitExceeded);
