@@ -108,10 +108,10 @@ namespace NorreRo.Titrator.Processes
             var conductivityTestPoints = new List<TestPoint>(
                 kitEquipments.Select(x => 
                     new ConductivityTestPoint(testPoint++,
-                        ResistanceConversion.Convert(x.NominalValue, x.NominalUnitOfMeasure, ElectricResistanceUnit.Mho), "F0",
-                        ResistanceConversion.Convert(x.CertifiedValue.Value, x.CertifiedUnitOfMeasure, ElectricResistanceUnit.Mho), "F4", x.CertifiedUnitOfMeasure,
+                        ResistanceConversion.Convert(x.NominalValue, x.NominalUnitOfMeasure, ElectricResistanceUnit.Ohm), "F0",
+                        ResistanceConversion.Convert(x.CertifiedValue.Value, x.CertifiedUnitOfMeasure, ElectricResistanceUnit.Ohm), "F4", x.CertifiedUnitOfMeasure,
                         new TestPointReading(
-                            ResistanceConversion.Convert(x.CertifiedValue.Value, x.CertifiedUnitOfMeasure, ElectricResistanceUnit.Mho), "F4", tolerance.PercentageTolerance.GetValueOrDefault(), "F2",
+                            ResistanceConversion.Convert(x.CertifiedValue.Value, x.CertifiedUnitOfMeasure, ElectricResistanceUnit.Ohm), "F4", tolerance.PercentageTolerance.GetValueOrDefault(), "F2",
                             IndicationResult.Na))));
 
             // Stores clones, so the procedure never shares point instances with the list built
@@ -153,9 +153,8 @@ namespace NorreRo.Titrator.Processes
                 .Select(d => new GeneratorCurrentTestPoint(d.d.testPoint.Order, d.d.testPoint is OptionalTestPoint,
                     d.d.testPoint.TestValue, d.d.testPoint.TestValueFormatString, d.d.testPoint.TestValueUnitOfMeasure, d.certifiedResitorValue,
                     new GeneratorCurrentTestPointReading(d.d.testPoint.TestValue, d.d.testPoint.TestValue * d.certifiedResitorValue, d.d.testPoint.ReadingFormatString, d.d.testPoint.Tolerance, d.d.testPoint.ToleranceFormatString,
-                        IndicationResult.Na,
-                        ToleranceMethod: d.d.testPoint.ToleranceFormatString,
-                        UnitOfMeasure: d.d.testPoint.ToleranceFormatString)));
+                        IndicationResult.Na, null, d.d.testPoint.ToleranceFormatString,
+                        null, d.d.testPoint.ToleranceFormatString)));
 
             boardTestProcedure.GeneratorCurrentTest = new GeneratorCurrentTestProcedure(boardTestProcedure.BoardPosition)
             {

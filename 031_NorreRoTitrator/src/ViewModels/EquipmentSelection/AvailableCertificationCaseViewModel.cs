@@ -32,8 +32,7 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
                    new CertificationCase
                    {
                        CaseNumber = other.CertificationCase,
-                       IsDefault = other.IsDefault,
-                       EquiupmentList = other.AvailableEquipment.Select(x => x.Equipment).ToArray()
+                       IsDefault = other.IsDefault
                    },
                    null)
         {

@@ -8,6 +8,7 @@ using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PRIRONOR.WPF.MVVM;
 using System.Windows;
 
 namespace NorreRo.Titrator.ViewModels.EquipmentSelection
