@@ -108,8 +108,7 @@ namespace Awicc.Tests
             Directory.Delete(_folder, true);
         }
 
-        [Fact(Skip = "054 InitialCertificateProfile (command to certificate candidate) out: it maps 054 UpdateDeviceCommand, "
-            + "whose DeviceState needs 055 ITestLoadCalibrationRepository over the TestLoadCalibration aggregate, which stands nowhere")]
+        [Fact]
         public async Task A_new_certificate_is_stored_in_its_file_and_read_back()
         {
             var created = await _container.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
