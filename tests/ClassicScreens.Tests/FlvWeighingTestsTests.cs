@@ -1,7 +1,9 @@
 using System.Linq;
 using NorreRo.FLV.Installers;
 using NorreRo.FLV.ViewModels.Tests;
+using NorreRo.FLV.ViewModels;
 using NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck;
+using NorreRo.FLV.ViewModels.Tests.ErrorOfIndication;
 using NorreRo.FLV.ViewModels.Tests.Repeatability;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.FLV.Models;
@@ -73,6 +75,27 @@ namespace ClassicScreens.Tests
         private static RepeatabilityReadingItemCalculations Reading(RepeatabilityTest test, double indication, double? delta = null) =>
             new RepeatabilityReadingItemCalculations(new RepeatabilityReading { TestViewModel = test, Indication = indication, Delta = delta });
 
+        private class EoiReading : IErrorOfIndicationReadingViewModelData
+        {
+            public Load Load { get; set; }
+            public FlvTestMethod? Method { get; set; }
+            public double? Indication { get; set; }
+            public double? Delta { get; set; }
+            public double? ErrorAoZ { get; set; }
+            public double WeightApplied => Load.WeightApplied;
+            public bool IsDeltaRangeRule => false;
+            public bool IsMultiRange => Load.IsMultiRange;
+            public bool IsMultiInterval => Load.IsMultiInterval;
+            public Range CurrentRange => Load.CurrentTestRange;
+            public Range CurrentWeightRange => Load.CurrentWeightRange;
+            public double ErrorReadability => Load.CurrentWeightRange.Verification.ActualValue / 10;
+            IErrorOfIndicationTestModelData ITestReadingViewModelData<IErrorOfIndicationTestModelData>.TestViewModel => null;
+        }
+
+        private static ErrorOfIndicationReadingCalculations Eoi(Load load, FlvTestMethod method, double indication, double? delta = null, double? errorAtZero = null) =>
+            new ErrorOfIndicationReadingCalculations(new EoiReading { Load = load, Method = method, Indication = indication, Delta = delta, ErrorAoZ = errorAtZero },
+                new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)load));
+
         [Fact]
         public void Repeatability_readings_at_ten_kilograms_pass_within_two_intervals_and_are_read_back_from_the_saved_certificate()
         {
@@ -94,6 +117,24 @@ namespace ClassicScreens.Tests
             Assert.Equal(FlvTestMethod.TwoLoad, reloaded.Method);
             Assert.Equal(new double?[] { 0.01, 0, -0.01 }, reloaded.TestPoints.Select(p => (double?)System.Math.Round(p.Error.ActualValue, 6)));
             Assert.All(reloaded.TestPoints, p => Assert.Equal(IndicationResult.Pass, p.Result));
+        }
+
+        [Fact]
+        public void An_error_of_indication_past_its_MPE_fails_and_one_within_it_passes()
+        {
+            var load = new Load(NewCertificate(), 10);
+
+            Assert.Equal(IndicationResult.Pass, Eoi(load, FlvTestMethod.Scheet, 10.01).Result);
+            Assert.Equal(IndicationResult.Fail, Eoi(load, FlvTestMethod.OneTenthE, 9.97).Result);
+        }
+
+        [Fact]
+        public void The_e_equals_d_method_takes_the_change_point_less_the_error_at_zero_and_needs_the_delta()
+        {
+            var load = new Load(NewCertificate(), 10);
+
+            Assert.Null(Eoi(load, FlvTestMethod.EEqualD, 10.02).WeighError);
+            Assert.Equal(0.018, Eoi(load, FlvTestMethod.EEqualD, 10.02, 0.004, 0.003).WeighError.Value, 6);
         }
 
         [Fact]

@@ -62,7 +62,7 @@ namespace NorreRo.FLV.ViewModels {
                 if (currentTest is ErrorOfIndicationTestViewModel test) {
                     // A single range with boundary shows no range title; other types show "Range
                     // n", where n is the test position.
-                    if (this.CurrentCertificate.Device.InstrumentType == RangeType.SingleRangeWithBoundary) {
+                    if (this.CurrentCertificate.Device.InstrumentType == RangeType.SingleRange) {
                         vm.IsMinorTitleVisible = false;
                         vm.Title = string.Empty;
                     } else {
@@ -75,7 +75,7 @@ namespace NorreRo.FLV.ViewModels {
 
         public override FLVScreen ScreenType {
             get {
-                return FLVScreen.ErrorOfIndications;
+                return FLVScreen.ErrorOfindication;
             }
         }
 
@@ -89,7 +89,7 @@ namespace NorreRo.FLV.ViewModels {
             }
             // Multiple-range devices get one test per range, numbered from 1 to Ranges.Count;
             // every other type gets a single test at position 1.
-            if (this.CurrentCertificate.Device.InstrumentType == RangeType.MultipleRange) {
+            if (this.CurrentCertificate.Device.InstrumentType == RangeType.MultiRange) {
                 for (int i = 1; i <= this.CurrentCertificate.Device.Ranges.Count; i++) {
                     this.AddTest(new ErrorOfIndicationTestViewModel(this, i));
                 }

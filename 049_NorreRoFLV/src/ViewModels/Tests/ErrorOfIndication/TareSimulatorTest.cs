@@ -83,7 +83,7 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication
                     if (!incSegment.CrossesWith(tunnelSegment))
                         continue;
                     Point? cross = null;
-                    Calc.TryGetCrossPoint(incSegment.ToStandardLinearForm(), tunnelSegment.ToStandardLinearForm(), ref cross);
+                    Calc.TryGetCrossPoint(incSegment.ToStandardLinearForm(), tunnelSegment.ToStandardLinearForm(), out cross);
                     if (!cross.HasValue)
                         continue;
                     // A crossing that lands exactly on the joint of two band segments is skipped
@@ -146,7 +146,7 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication
                 // Coefficients (1, 0, TareValue) describe the vertical line x = TareValue.
                 var tareValuePoint = new LinearEquationStandardForm(1,0, TareValue);
                 var readingLinear = readingSegment.ToStandardLinearForm();
-                Calc.TryGetCrossPoint(readingLinear, tareValuePoint, ref cross);
+                Calc.TryGetCrossPoint(readingLinear, tareValuePoint, out cross);
                 if (cross != null)
                 {
                     break;

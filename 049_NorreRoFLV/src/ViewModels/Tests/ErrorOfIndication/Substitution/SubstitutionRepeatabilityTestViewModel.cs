@@ -63,7 +63,7 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution
 
         /// <summary>
         /// Example: a verification interval of 0.5 gives a limit of 0.15; a range of exactly 0.15
-        /// grades Caution and 0.16 grades Fail.
+        /// grades a warning and 0.16 grades Fail.
         /// </summary>
         public double MaxIndicationError => SubstitutionPoint.Verification * MaxIndicationErrorMultiplier;
 
@@ -106,7 +106,7 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution
 
         /// <summary>
         /// Returns null until a range exists. AlmostEqual is tested before the comparison, so a
-        /// value at the limit is graded Caution and never Pass or Fail because of rounding.
+        /// value at the limit is graded a warning and never Pass or Fail because of rounding.
         /// </summary>
         private IndicationResult? CalculateResult()
         {
@@ -117,7 +117,7 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution
 
             if (AbsIndicationError.AlmostEqual(MaxIndicationError))
             {
-                return IndicationResult.Caution;
+                return IndicationResult.Warn;
             }
 
             return AbsIndicationError > MaxIndicationError ? IndicationResult.Fail : IndicationResult.Pass;
