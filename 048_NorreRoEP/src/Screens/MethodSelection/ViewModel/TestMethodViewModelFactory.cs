@@ -17,15 +17,15 @@ namespace NorreRo.EP.Screens.MethodSelection.ViewModel
 
         public ITestMethodViewModel Create(TestSource source, decimal? load, decimal? tare, decimal? smallestNetWeight, TestType testType, Lockable<bool> selected, TestId testId)
         {
-            // The name lambdas look up the enum member names as translation keys, so each
-            // TestSource and TestType value needs a matching translation entry.
+            // The names look up the enum member names as translation keys; a value without a
+            // translation entry shows its member name.
             var viewModel = new TestMethodViewModel
             {
                 Load = load,
                 Tare = tare,
                 SmallestNetWeight = smallestNetWeight,
-                TestSourceName = ChangeableString.Create(_translations, x => x.GetByKey(source.ToString())),
-                TestTypeName = ChangeableString.Create(_translations, x => x.GetByKey(testType.ToString())),
+                TestSourceName = _translations.GetChangeable(source.ToString()),
+                TestTypeName = _translations.GetChangeable(testType.ToString()),
                 TestType = testType,
                 TestSource = source,
                 GroupName = ChangeableString.Create(_translations, x => testType == TestType.Repeatability ? x.RepeatabilityTests : x.AccuracyTests),
