@@ -12,9 +12,17 @@ using Castle.Windsor;
 using Castle.Windsor.Installer;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.CompleteTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.ConfirmIndication;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.PerformStaticRepeatability;
 using PRIRONOR.Certificates.AWICC.Application.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
+using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Installer;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
@@ -122,5 +130,39 @@ namespace Awicc.Tests
             Assert.Equal(("C-42", "AWICC", "SP-1"), (stored.Id, stored.CertificateCode, stored.ServiceProvider));
             Assert.Equal(("SN-42", "C35"), (stored.Device.SerialNumber, stored.Device.ModelName));
         }
+
+        [Fact(Skip = "056 implements neither 055 IMethodSelectionRepository/IMethodSelectionReadModelRepository (method selection "
+            + "mappings out, repository nowhere) nor registers an ITestLoadSeriesService (its two file services are out): "
+            + "InitializeMethodSelectionCommand and PerformStaticRepeatabilityCommand cannot be resolved")]
+        public async Task A_static_repeatability_test_records_its_readings_and_its_result_is_read_back_from_the_store()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var state = new StaticTestProgressStateDto("AsFound", 1, 1);
+            Assert.True((await mediator.Send(new InitializeMethodSelectionCommand())).IsSuccess);
+            var performed = await mediator.Send(new PerformStaticRepeatabilityCommand(state, 1));
+            Assert.True(performed.IsSuccess, Errors(performed));
+
+            var id = StaticRepeatabilityTestId.Create(CertificateStage.AsFound, 1, 1, 1).Value;
+            var test = (await _container.Resolve<IStaticRepeatabilityRepository>().GetAsync(id, CancellationToken.None)).Value;
+            var load = test.Setup.TestLoad.Value.RoundedValue;
+            foreach (var (indication, i) in test.Execution.Indications.Select((x, i) => (x, i)))
+            {
+                var confirmed = await mediator.Send(new ConfirmStaticRepeatabilityTestIndicationCommand(state, 1, indication.Id.Id, load + (i % 2) * 0.2m));
+                Assert.True(confirmed.IsSuccess, Errors(confirmed));
+            }
+            Assert.True((await mediator.Send(new CompleteStaticRepeatabilityCommand(state, 1))).IsSuccess);
+
+            var stored = (await _container.Resolve<IStaticRepeatabilityRepository>().GetAsync(id, CancellationToken.None)).Value;
+            Assert.True(stored.IsCompleted);
+            Assert.All(stored.Execution.Indications, x => Assert.True(x.Confirmed));
+            Assert.Equal(0.2m, stored.Results.Range);
+        }
+
+        private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
+            result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + " " + e.ErrorCode + " " + e.ErrorMessage)) : null;
     }
 }

@@ -7,6 +7,7 @@ using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -24,16 +25,20 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
     {
         private readonly IStaticRepeatabilityRepository _testRepository;
         private readonly IAWIIndicationService _indicationService;
+        private readonly IStaticRepeatabilityCalculationsService _calculations;
 
         /// <summary>
         /// Constructor de la clase <see cref="SetStaticRepeatabilityTestIndicationValueCommandHandler"/>.
         /// </summary>
         /// <param name="testRepository">Repositorio de las pruebas.</param>
         /// <param name="indicationService">Servicio de indicaciones.</param>
+        /// <param name="calculations">The results' calculations.</param>
         public SetStaticRepeatabilityTestIndicationValueCommandHandler(
             IStaticRepeatabilityRepository testRepository,
-            IAWIIndicationService indicationService)
+            IAWIIndicationService indicationService,
+            IStaticRepeatabilityCalculationsService calculations)
         {
+            _calculations = calculations ?? throw new ArgumentNullException(nameof(calculations));
             // Dependencies are checked once here so Handle can use them without null checks.
             _testRepository = testRepository ?? throw new ArgumentNullException(nameof(testRepository));
             _indicationService = indicationService ?? throw new ArgumentNullException(nameof(indicationService));
@@ -56,7 +61,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
                     request.RangeId)).Bind(testId =>
                     _testRepository.GetAsync(testId, cancellationToken)
                         .Check(test => test.SetIndicationValue(request.IndicationId, request.Value,
-                            request.State.ConveyorNumber, _indicationService)
+                            null, _indicationService, _calculations)
                         ).Check(c => _testRepository.AddOrUpdateElementAsync(c, cancellationToken, false)
                         )
                 ).AsUnit();
