@@ -568,7 +568,9 @@ public enum IndicationResult
 		Fine = 6,
 		WideRange = 7,
 		Legal = 8,
-		Toploading = 9
+		Toploading = 9,
+		// FLV's delta-range instrument: two ranges of one verification interval, one read at e.
+		Delta = 10
 	}
 
 	public enum ScreenValues

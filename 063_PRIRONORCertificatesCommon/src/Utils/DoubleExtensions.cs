@@ -102,6 +102,12 @@ namespace PRIRONOR.Certificates.Common.Utils
             return (double)((decimal)value).CeilingToNearest((decimal)roundTo);
         }
 
+        /// <summary>The FLV screens' default loads: rounded up to a whole step (see the decimal one).</summary>
+        public static double RoundToNearestCeiling(this double value, double roundTo)
+        {
+            return (double)((decimal)value).RoundToNearestCeiling((decimal)roundTo);
+        }
+
         public static double RoundToNearest(this double value, double roundTo)
         {
             return (double)((decimal)value).RoundToNearest((decimal)roundTo);
