@@ -138,7 +138,7 @@ namespace NorreRo.AWICC.Installers
                 WindsorInstallerExtender.LifestylePerWorkflow<ITestViewModelStateFactory>(
                     Component.For<ITestViewModelStateFactory>().ImplementedBy<TestViewModelStateFactory>()),
 
-                Component.For<NorreRo.AWICC.Screens.Progress.Services.ISubWorkflowService>().ImplementedBy<Screens.Progress.Services.SubWorkflowService>().LifestyleTransient(),
+                Component.For<NorreRo.AWICC.Screens.Progress.Services.ISubWorkflowService>().ImplementedBy<NorreRo.AWICC.Screens.Progress.Services.SubWorkflowService>().LifestyleTransient(),
 
                 Component.For<IWorkflow<ProgressScreenSubWorkflowState>>().ImplementedBy<ArticleCalibrationWorkflow>().LifestyleTransient().Named("CALIBRATION"),
                 Component.For<IWorkflow<ProgressScreenSubWorkflowState>>().ImplementedBy<DynamicTestWorkflow>().LifestyleTransient().Named("DYNAMIC-TESTS"),

@@ -107,7 +107,7 @@ public sealed class PackageCalibrationTestLoadViewModel
         // The conversion result is ignored; an unknown unit string leaves uomEnum at its default
         // value.
         MassUnitOfMeasureConverter.Instance
-            .TryConvertToEnum(uom, out MassUnitOfMeasure uomEnum);
+            .TryConvertToEnum(uom, out var uomEnum);
 
         // ConfigureAwait(true) brings execution back to the UI thread, because the caller
         // continues to work with bound WPF state.

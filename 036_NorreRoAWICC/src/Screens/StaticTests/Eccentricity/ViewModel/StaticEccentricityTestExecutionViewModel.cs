@@ -1,6 +1,7 @@
 namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
 {
     using System;
+    using NorreRo.Common.Domain.Extensions;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Globalization;

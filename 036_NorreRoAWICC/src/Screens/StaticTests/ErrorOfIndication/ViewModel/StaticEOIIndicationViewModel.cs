@@ -143,7 +143,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
         }
         /// <summary>
         /// The errors are split in two. Those with severity at or below Error are registered as
-        /// notified results, and only those with severity Model are registered as the validated
+        /// notified results, and only those of the validation severity are registered as the validated
         /// result for the value. On success both sets are null, which leaves a pure, empty state.
         /// </summary>
         private Result<Unit, IValidationState> RegisterValidateResult(Result<Unit, IValidationState> result, decimal value)
@@ -158,7 +158,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
 
             var lowErrors = result.IsSuccess
                 ? null
-                : result.Error.ToErrors().Where(x => x.Severity == LaynetModel.Model);
+                : result.Error.ToErrors().Where(x => x.Severity == LaynetModel.Validation);
 
             var r = ValidationStateBuilder.AppendErrors(
                 ValidationStateBuilder.Pure(),
@@ -211,7 +211,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
         protected override async Task Confirm(decimal? value)
         {
             await SendConfirmValueCommand(value)
-                .TapErrorIf(c => c.ToErrors().Any(d => d.ErrorCode == ValidationMessages.GeneralErrors.ReasonRequired().ErrorCode),
+                .TapErrorIf(c => c.ToErrors().Any(d => d.ErrorCode == PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages.GeneralErrors.ReasonRequired().ErrorCode),
                     async x =>
                     {
                         var auditVM = _auditabilityDialogFactory.Create();
