@@ -81,6 +81,71 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
         /// Smallest net weight not specified safety factor not one.
         /// </summary>
         [Description("SmallestNetWeightNotSpecifiedSafetyFactorNotOne")]
-        SmallestNetWeightNotSpecifiedSafetyFactorNotOne
+        SmallestNetWeightNotSpecifiedSafetyFactorNotOne,
+        /// <summary>
+        /// Minimum weight failed, no safety factor given.
+        /// </summary>
+        [Description("FailNoSafetyFactor")]
+        FailNoSafetyFactor,
+        /// <summary>
+        /// Minimum weight passed, no safety factor given.
+        /// </summary>
+        [Description("PassNoSafetyFactor")]
+        PassNoSafetyFactor,
+        /// <summary>
+        /// No minimum weight data, no safety factor given.
+        /// </summary>
+        [Description("NoDataNoSafetyFactor")]
+        NoDataNoSafetyFactor,
+        /// <summary>
+        /// No minimum weight data, safety factor at most one.
+        /// </summary>
+        [Description("NoDataLessThanEqualToOneSafetyFactor")]
+        NoDataLessThanEqualToOneSafetyFactor,
+        /// <summary>
+        /// No minimum weight data, safety factor above one.
+        /// </summary>
+        [Description("NoDataGreaterThanOneSafetyFactor")]
+        NoDataGreaterThanOneSafetyFactor,
+        /// <summary>
+        /// Smallest net weight and good weighing practice determined, safety factor at most one.
+        /// </summary>
+        [Description("SNWAndGwpDetermined")]
+        SNWAndGwpDetermined,
+        /// <summary>
+        /// Smallest net weight and good weighing practice determined, safety factor above one.
+        /// </summary>
+        [Description("SNWAndGwpDeterminedWithGreaterThanOneSafetyFactor")]
+        SNWAndGwpDeterminedWithGreaterThanOneSafetyFactor,
+        /// <summary>
+        /// Minimum weight passed, safety factor at most one.
+        /// </summary>
+        [Description("PassLessThanEqualToOneSafetyFactor")]
+        PassLessThanEqualToOneSafetyFactor,
+        /// <summary>
+        /// Minimum weight passed but exceeds the max capacity.
+        /// </summary>
+        [Description("ExcedesMaxCap")]
+        ExcedesMaxCap,
+        /// <summary>
+        /// Minimum weight failed, safety factor at most one.
+        /// </summary>
+        [Description("FailLessThanEqualToOneSafetyFactor")]
+        FailLessThanEqualToOneSafetyFactor,
+        /// <summary>
+        /// Minimum weight failed, safety factor above one.
+        /// </summary>
+        [Description("FailGreaterThanOneSafetyFactor")]
+        FailGreaterThanOneSafetyFactor,
+        /// <summary>
+        /// Minimum weight passed, safety factor above one.
+        /// </summary>
+        [Description("PassGreaterThanOneSafetyFactor")]
+        PassGreaterThanOneSafetyFactor,
+        /// <summary>
+        /// Smallest net weight not determined (no required accuracy or safety factor).
+        /// </summary>
+        [Description("SNWNotDetermined")]
+        SNWNotDetermined
     }
 }
