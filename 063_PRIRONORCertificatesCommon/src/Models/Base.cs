@@ -66,6 +66,9 @@ public enum CalibrationWeightSetType
 		// in the tree: they show their names).
 		Setr = 33, Setit = 34, Mitit = 35, Ditit = 36, Mthwm = 37, Aldvd = 38, Vd = 39, VdLt = 40,
 		Vftum = 41, VftumR = 42, VftumOr = 43, VftumOld = 44, Vftub = 45, Ptme = 46, Vflev = 47, Vfldv = 48,
+		// A weight set's use in the ACC certificate: as found only, or as found and as left (a resumed
+		// certificate turns the first into the second).
+		AsFoundWeight = 49, BothWeight = 50,
 		// The names the titrator modules give two of the types above.
 		// (Past 16 names a value's name may come out as its alias: the aliases carry the same text.)
 		[StringValue("Generator Interface Tester")] HipotTester = GeneratorInterfaceTester,
