@@ -24,6 +24,7 @@ using PRIRONOR.ISFS.Drawings.Contracts.Output;
 using PRIRONOR.TypeMapping;
 using Customer = PRIRONOR.Certificates.Common.ArmService.Customer;
 using Device = PRIRONOR.Certificates.Common.ArmService.Device;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 using WeightUnit = PRIRONOR.Certificates.Common.Utils.WeightUnit;
 
 namespace PRIRONOR.Certificates.ACC.Models
