@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using TitratorSettings = NorreRo.Titrator.LookupFiles.TitratorSettings;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Titrator.Models;
@@ -24,7 +27,8 @@ namespace Classic.Tests
 
         /// <summary>
         /// The titrator certificate as its certificates.xml item starts it (every screen the item
-        /// names is in the screens' assembly): the built-in burette's strokes entered as found,
+        /// names is in the screens' assembly), its device set up by the installer's initializer from
+        /// the shipped settings, the built-in burette's strokes entered as found,
         /// the resulting volume and the verdict read back, then kept through a save and reload.
         /// </summary>
         [Fact]
@@ -33,10 +37,13 @@ namespace Classic.Tests
             var item = ClassicHost.Item("TITR");
             Assert.All(item.Screens.Items, s => Assert.NotNull(Assembly.Load(s.ViewModelAssembly).GetType(s.ViewModel)));
             var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
-            certificate.Device = new TitratorDevice(new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } })
-            {
-                BuretteTestEnabled = true
-            };
+            certificate.Device = new TitratorDevice(new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } });
+            // The shipped settings list no model yet: the device's boards and tests stay off.
+            TitratorSettings.AdditionalLookupFolder = Path.Combine(AppContext.BaseDirectory, "LookupFiles");
+            certificate.TitratorDeviceInitializer.InitializeDeviceDetails(certificate.Device);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, certificate.Device.InterchangeableBoardDetails.Where(x => !x.Enabled).Select(x => x.Slot));
+            Assert.False(certificate.Device.BuretteTestEnabled);
+            certificate.Device.BuretteTestEnabled = true;
             var burette = new BuretteTestProcedure(1, new IntegratedBoardDetail(IntegratedBoardType.Main, true));
             burette.StoreTestResult(new List<BuretteReadingsTestPoint> { StrokePoint(false, IndicationResult.Fail, Stroke(1, 0.01, 10.02), Stroke(2, 0.0, 10.03)) }, false);
             certificate.TestProcedures.BuretteTestProcedures.Add(burette);
