@@ -573,7 +573,9 @@ public enum IndicationResult
 		Legal = 8,
 		Toploading = 9,
 		// FLV's delta-range instrument: two ranges of one verification interval, one read at e.
-		Delta = 10
+		Delta = 10,
+		// The FLV step rules' instrument read below its MPE (its own step rules; no registry code maps to it).
+		MpeBelow = 11
 	}
 
 	public enum ScreenValues
