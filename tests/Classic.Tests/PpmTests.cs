@@ -104,5 +104,61 @@ namespace Classic.Tests
             Assert.Equal("2300NA", reloaded.Device.Model);
             Assert.Equal(Options.PPM, reloaded.CurrentOption);
         }
+        private static CalibrationInfoReferenceVM Reference(string resultFunc, string passFunc, decimal? value, decimal? reference)
+        {
+            var row = (CalibrationInfoReferenceVM)RuntimeHelpers.GetUninitializedObject(typeof(CalibrationInfoReferenceVM));
+            row.ResultFunc = resultFunc;
+            row.PassFunc = passFunc;
+            row.CalibrationValue = value;
+            row.ReferencedValue = reference;
+            return row;
+        }
+
+        [Fact]
+        public void Row_without_a_measured_value_has_no_verdict()
+        {
+            Assert.Null(Row("FROM_52_TO_62", null).LimitsResult);
+        }
+
+        [Fact]
+        public void Reference_row_judges_the_difference_between_value_and_reference()
+        {
+            var row = Reference("VAL-REF", "FROM_-0.5_TO_0.5", 7.3m, 7.0m);
+            Assert.Equal(0.3m, row.ResultValue);
+            Assert.Equal(IndicationResult.Pass, row.LimitsResult);
+        }
+
+        [Fact]
+        public void Reference_row_with_its_reference_missing_has_no_result_and_no_verdict()
+        {
+            var row = Reference("VAL-REF", "FROM_-0.5_TO_0.5", 7.3m, null);
+            Assert.Null(row.ResultValue);
+            Assert.Null(row.LimitsResult);
+        }
+
+        [Fact]
+        public void Toc_recovery_of_a_zero_measured_value_is_zero_rather_than_a_division_by_zero()
+        {
+            Assert.Equal(0m, Reference("(REF-VAL)/VAL*100", null, 0m, 500m).ResultValue);
+        }
+
+        [Fact]
+        public void Reference_row_without_a_formula_fails_when_the_reference_itself_is_out_of_range()
+        {
+            Assert.Equal(IndicationResult.Fail, Reference(null, "FROM_23.5_TO_26.5", 25m, 27m).LimitsResult);
+        }
+
+        /// <summary> A row its setting ties to the 750 ppb TOC selection counts only on a system defined with that selection. </summary>
+        [Fact]
+        public void Row_for_the_750ppb_selection_is_inactive_on_a_system_of_another_selection()
+        {
+            var certificate = new PPMCertificate { SystemDefinition = new SystemDefinitionData() };
+            certificate.SystemDefinition.Information.Add(new PRIRONOR.Certificates.PPM.Models.SystemPartInfo.SystemPartInfoTOCSelect { Value = "2000ppb" });
+            var row = Row(null, 1m);
+            row.IsActiveFunc = "SystemDefinition.Information.TOCSelect.Value=750ppb";
+            typeof(NorreRo.Core.ViewModels.MiraCalBaseViewModel<PRIRONOR.Certificates.PPM.Models.Contracts.IPPMCertificate>)
+                .GetProperty("CurrentCertificate").SetValue(row, certificate);
+            Assert.False(row.IsActive);
+        }
     }
 }
