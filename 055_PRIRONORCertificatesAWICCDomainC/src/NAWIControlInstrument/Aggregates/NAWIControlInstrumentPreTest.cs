@@ -190,7 +190,7 @@ public class NAWIControlInstrumentPreTest
                     .Pure()
                     .AppendErrors(reason
                         .RequireArgument(nameof(reason))
-                        .NotNullOrEmpty(GeneralErrors.ReasonRequired())
+                        .NotNullOrEmpty(GeneralErrors.IndicationChangeReason)
                         .Errors)
                     .Check(_ => AuditReason.Validate(reason))
                     .Tap(c =>
@@ -204,7 +204,7 @@ public class NAWIControlInstrumentPreTest
                         f => ValidationStateBuilder
                             .Pure(Execution.Indications.First())
                             .Tap(x => Execution.Indications
-                                .ForEach(i => i.SetValue(x.Value.Value, x.Value.RangeId?.Value, indicationService))
+                                .ForEach(i => i.SetValue(x.Value.RoundedValue, x.Value.RangeId?.Value, indicationService))
                             ))
                     .Tap(_ =>
                         Results.RecalculateResults(Execution.Indications, Setup.TestLoad.Value.IncrementDeltaStep ?? 0)));
@@ -230,7 +230,7 @@ public class NAWIControlInstrumentPreTest
         ValidationStateBuilder.Pure()
             .AppendErrors(reason
                 .RequireArgument(nameof(reason))
-                .NotNullOrEmpty(GeneralErrors.ReasonRequired())
+                .NotNullOrEmpty(GeneralErrors.IndicationChangeReason)
                 .Errors)
             .Tap(c => AddDomainEvent(
                     new NAWITestRestartedEvent(

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using CSharpFunctionalExtensions;
@@ -40,7 +42,7 @@ public class NAWIControlInstrumentPreTestExecution : Entity
     {
         return
             NumberOfIndications
-                .EnumeratedFromOne()
+                .EnumeratedFromOne<int>()
                 .Select(position => NAWIIndication.Create(new NAWIIndicationCandidate
                 {
                     Id = Guid.NewGuid(),
@@ -70,7 +72,7 @@ public class NAWIControlInstrumentPreTestExecution : Entity
         INAWIIndicationService nAWIIndicationService)
     {
         return Indications
-            .Select(c => c.SetValue(testLoad, nWAIRangeId: null, nAWIIndicationService))
+            .Select(c => c.SetValue(testLoad.RoundedValue, null, nAWIIndicationService))
             .Aggregate()
             .AsUnit();
     }

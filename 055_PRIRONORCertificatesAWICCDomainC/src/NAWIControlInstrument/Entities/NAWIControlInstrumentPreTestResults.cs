@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;

@@ -178,6 +178,16 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Entit
         }
 
         /// <summary>
+        /// Confirms an earlier reading as it stands (its value becomes the confirmed one) at the given time.
+        /// </summary>
+        public void ConfirmPreviousValue(DateTimeOffset confirmationTime)
+        {
+            InitialValue = Value;
+            Confirmed = true;
+            Timestamp = confirmationTime;
+        }
+
+        /// <summary>
         /// Calculates a new value for the indication after confirmation, but doesn't modify the init value, meaning the indication is not confirmed
         /// </summary>
         /// <param name="value">The new value for the indication</param>
