@@ -196,7 +196,7 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
         protected override IndicationResult? CalculatePass()
         {
             // No verdict while a formula is configured but the result is still missing, which
-            // keeps an empty step from being marked Out.
+            // keeps an empty step from being marked Fail.
             if (ResultValue == null
                 && !string.IsNullOrWhiteSpace(ResultFunc))
                 return null;
@@ -213,7 +213,7 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
 
                 case "FROM_-75_TO_75":
                     // This is the only range tested with plain comparisons instead of the
-                    // almost-equal helpers, so values just outside 75 count as Out.
+                    // almost-equal helpers, so values just outside 75 count as Fail.
                     return ResultValue >= -75
                            && ResultValue <= 75
                         ? IndicationResult.Ok
