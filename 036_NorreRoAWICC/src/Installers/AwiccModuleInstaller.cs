@@ -7,7 +7,6 @@ using Castle.Windsor.Installer;
 
 using NorreRo.AWICC.Master.ViewModel;
 using NorreRo.AWICC.Navigation.ViewModel;
-using NorreRo.AWICC.Screens.CommonElements.Indications.Factories;
 using NorreRo.AWICC.Services;
 using NorreRo.AWICC.Workflow;
 using NorreRo.AWICC.Workflow.AcknowledgeableValidation;

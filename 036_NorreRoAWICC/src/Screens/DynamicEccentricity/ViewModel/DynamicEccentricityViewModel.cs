@@ -318,9 +318,9 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                 .ConfigureAwait(false);
 
             // && binds tighter than ||. The screen is accepted when completion and recalculation
-            // succeeded, or when they failed with no hard-severity error and all three sections
+            // succeeded, or when they failed with no error-severity error and all three sections
             // are valid.
-            return result.IsSuccess || !result.Error.ToErrors().Any(x => x.Severity == ErrorSeverity.Hard) && IsValid;
+            return result.IsSuccess || !result.Error.ToErrors().Any(x => x.Severity == ErrorSeverity.Error) && IsValid;
         }
 
         /// <summary>
@@ -745,7 +745,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
         private void LoadLeftFromLMDC()
         {
             _directConnectionService
-                .FetchTestOrderResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder, TestOrderDto>((testOrder) => SaveLeftDataFromLMDC(testOrder, default));
+                .FetchTestOrderResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder, TestOrderDto>((testOrder) => SaveLeftDataFromLMDC(testOrder, default), CancellationToken.None);
         }
 
         private async Task SendLeftTestToAWI(CancellationToken cancellationToken)
@@ -762,7 +762,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                             .SendTestOrder<TestOrderDto, PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder>(testOrder, async (to) =>
                             {
                                 await RequestCourier.Send(new SendLeftDynamicEccentricityTestToAWICommand(TestId.ConveyorNumber, TestId.LaneNumber, TestId.ArticleId, TestId.Stage.Name), cancellationToken).ConfigureAwait(false);
-                            });
+                            }, cancellationToken);
                     });
 
             // Runs even when the test order query fails.
@@ -773,7 +773,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
         private void LoadRightFromLMDC()
         {
             _directConnectionService
-              .FetchTestOrderResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder, TestOrderDto>((testOrder) => SaveRightDataFromLMDC(testOrder, default));
+              .FetchTestOrderResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder, TestOrderDto>((testOrder) => SaveRightDataFromLMDC(testOrder, default), CancellationToken.None);
         }
 
         private async Task SendRightTestToAWI(CancellationToken cancellationToken)
@@ -786,7 +786,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                             .SendTestOrder<TestOrderDto, PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder>(testOrder, async (to) =>
                             {
                                 await RequestCourier.Send(new SendRightDynamicEccentricityTestToAWICommand(TestId.ConveyorNumber, TestId.LaneNumber, TestId.ArticleId, TestId.Stage.Name), cancellationToken).ConfigureAwait(false);
-                            });
+                            }, cancellationToken);
                     });
             await Refresh(cancellationToken).ConfigureAwait(true);
         }
@@ -839,8 +839,8 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                 _dialogService
                     .ShowOkDialog(
                         title: ChangeableString.Create(_translations, t => t.LMDCErrorTitle),
-                        content: ChangeableString.Create(_translations, t => t.LMDCFileCorruptedError),
-                        additionnalInfo: ChangeableString.Create(string.Empty));
+                        description: ChangeableString.Create(_translations, t => t.LMDCFileCorruptedError),
+                        okDescription: ChangeableString.Create(string.Empty));
             }
         }
 
@@ -858,8 +858,8 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                 _dialogService
                     .ShowOkDialog(
                         title: ChangeableString.Create(_translations, t => t.USBErrorTitle),
-                        content: ChangeableString.Create(_translations, t => t.USBFileCorruptedError),
-                        additionnalInfo: ChangeableString.Create(string.Empty));
+                        description: ChangeableString.Create(_translations, t => t.USBFileCorruptedError),
+                        okDescription: ChangeableString.Create(string.Empty));
             }
         }
 

@@ -157,7 +157,7 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
                     })
                     .Tap(dto => ValidateAndCalculateTestState(dto, cancellationToken))
                     .Tap(d => TestSetup.SetData(d))
-                    .Check(dto => CalculateIndicationsState(dto, position: default)
+                    .Check(dto => CalculateIndicationsState(dto, currentPosition: default)
                         .Check(d => TestExecution.SetData(d.Indications, dto.CurrentState.ExecutionState.Enabled))))
                 .ConfigureAwait(false);
         }
@@ -290,7 +290,7 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
             // This returns immediately. SaveDataFromLMDC runs from the service callback once a
             // test order response arrives.
             _directConnectionService.FetchTestOrderResponse<TestOrder, TestOrderDto>(
-                 testOrder => SaveDataFromLMDC(testOrder, CancellationToken.None));
+                 testOrder => SaveDataFromLMDC(testOrder, CancellationToken.None), CancellationToken.None);
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
                     {
                         await RequestCourier.Send(new SendDynamicReproducibilityTestToAWICommand(TestId), cancellationToken)
                         .ConfigureAwait(false);
-                    }));
+                    }, cancellationToken));
 
             // This refresh runs whether the query succeeded or failed, and it does not wait for
             // the device callback. Flags may therefore only show the sent state on a later

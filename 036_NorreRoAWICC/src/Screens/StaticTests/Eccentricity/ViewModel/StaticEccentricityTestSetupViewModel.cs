@@ -3,6 +3,7 @@ using MediatR;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.AWICC.Screens.CommonElements.Factories;
 using NorreRo.AWICC.Workflow.ProgressScreenWorkflows;
+using NorreRo.CommonUi.ScreenElements.TestLoad;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
@@ -109,9 +110,9 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
 			// A null or empty ranged value is shown as an empty MPE rather than zero.
 			RegisterValidatedMpeValue((RangedNumeric?)dto.Setup.Mpe);
 			CustomMPE = dto.IsCustomTolerance;
-			// The test load is set again with setLoad, after initialization with the unit has
+			// The test load is set again, with the default events, after initialization with the unit has
 			// finished.
-			TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, setLoad: true);
+			TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ValueChangeEvents.Default);
 		}
 
 		internal Result<Unit, IValidationState> RegisterValidatedMpeValue(Result<RangedNumeric?, IValidationState> result)

@@ -9,6 +9,7 @@ using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.SetTestLoad;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Dto;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Types;
@@ -168,7 +169,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
 
             // The test load is written without validation here, and then validated once explicitly
             // below, after the load view model has been initialized with its unit and command.
-            TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ignoreValidation: true);
+            TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ValueChangeEvents.NoEvents);
             await TestLoadViewModel.ValidateDataAsync(cancellationToken).ConfigureAwait(true);
             RangeNumber.Value = dto.RangeNumber;
             // The cast drops any fraction, e.g. a capacity of 15.7 is shown as 15.
@@ -186,7 +187,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
             // enabled flag from the current setup state decides the final read-only and
             // weight-change state.
             TestLoadViewModel.IsReadonly = false;
-            TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ignoreValidation: true);
+            TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ValueChangeEvents.NoEvents);
             TestLoadViewModel.Load.IsEnabled = dto.CurrentState.SetupState.TestLoadEnabled;
             TestLoadViewModel.IsReadonly = !dto.CurrentState.SetupState.TestLoadEnabled;
             TestLoadViewModel.IsWeightChangeAvailable = dto.CurrentState.SetupState.TestLoadEnabled;

@@ -39,6 +39,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
+using TestLoadDto = PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
@@ -357,7 +358,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
         {
             _directConnectionService.FetchTestOrderResponse<TestOrder, TestOrderDto>(testOrder =>
                      SaveDataFromLMDC(testOrder,
-                        CancellationToken.None));
+                        CancellationToken.None), CancellationToken.None);
         }
 
         /// <summary>
