@@ -9,6 +9,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using NorreRo.AWICC.Master.Interfaces;
 using NorreRo.Engine.Extensions;
+using PRIRONOR.WPF.MVVM;
 using NorreRo.Engine.ViewModels;
 
 namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel

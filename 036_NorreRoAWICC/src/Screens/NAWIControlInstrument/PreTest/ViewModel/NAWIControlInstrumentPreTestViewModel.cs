@@ -1,5 +1,6 @@
 using Castle.Core.Internal;
 using CSharpFunctionalExtensions;
+using NorreRo.Common.Domain.Extensions;
 using MediatR;
 using NorreRo.AWICC.Master.Interfaces;
 using NorreRo.AWICC.Navigation.Commands;
