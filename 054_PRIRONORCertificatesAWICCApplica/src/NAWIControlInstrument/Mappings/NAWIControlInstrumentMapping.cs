@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Candidates;
@@ -68,7 +69,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
             // The candidate's TestLoad is a newly built TestLoadDto that holds the source's
             // TestLoad and UsedWeights, not the source instance itself.
             CreateMap<TestLoadDto, SEOITestLoadCandidate>()
-                .ForMember(dest => dest.TestLoad, opt => opt.ResolveUsing(src => new TestLoadDto
+                .ForMember(dest => dest.TestLoad, opt => opt.MapFrom(src => new TestLoadDto
                 {
                     TestLoad = src.TestLoad,
                     UsedWeights = src.UsedWeights

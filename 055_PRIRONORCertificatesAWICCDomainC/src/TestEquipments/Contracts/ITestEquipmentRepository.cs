@@ -16,6 +16,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts
         /// <summary>
         /// Failures arrive as IValidationState.
         /// </summary>
-        Task<Result<WeightSetsEquipment, IValidationState>> GetWeightSetsEquipmentAsync(CancellationToken cancellationToken);
+        Task<Result<WeightSetsEquipment, IValidationState>> GetWeightSetsEquipmentAsync(CancellationToken cancellationToken = default);
     }
 }
