@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using NorreRo.Core;
 using TitratorSettings = NorreRo.Titrator.LookupFiles.TitratorSettings;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
@@ -36,6 +37,7 @@ namespace Classic.Tests
         {
             var item = ClassicHost.Item("TITR");
             Assert.All(item.Screens.Items, s => Assert.NotNull(Assembly.Load(s.ViewModelAssembly).GetType(s.ViewModel)));
+            Assert.Equal(new int?[] { 1, 2, 3, 4 }, item.Screens.Items.Where(s => s.Name == "BuretteTest" && s.GetOptions().Contains(Options.AsFound)).Select(s => s.Order));
             var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
             certificate.Device = new TitratorDevice(new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } });
             // The shipped settings list no model yet: the device's boards and tests stay off.
