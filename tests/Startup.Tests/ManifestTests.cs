@@ -31,8 +31,8 @@ namespace Startup.Tests
         {
             var resolver = Resolver("Modules");
 
-            Assert.Equal("NorreRo.AWICC", resolver.TryResolveModuleManifest("awicc", "any", "any").EntryAssemblyName);
-            Assert.Equal("NorreRo.BTR", resolver.TryResolveModuleManifest("BTRM").EntryAssemblyName);
+            Assert.Equal("NorreRo.AWICC.dll", resolver.TryResolveModuleManifest("awicc", "any", "any").EntryAssemblyName);
+            Assert.Equal("NorreRo.BTR.dll", resolver.TryResolveModuleManifest("BTRM").EntryAssemblyName);
             Assert.Null(resolver.TryResolveModuleManifest("DK"));
         }
 
