@@ -3,6 +3,7 @@ using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
