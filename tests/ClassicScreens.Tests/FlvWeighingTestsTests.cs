@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Linq;
 using NorreRo.FLV.Installers;
 using NorreRo.FLV.ViewModels.Tests;
@@ -95,6 +96,82 @@ namespace ClassicScreens.Tests
         private static ErrorOfIndicationReadingCalculations Eoi(Load load, FlvTestMethod method, double indication, double? delta = null, double? errorAtZero = null) =>
             new ErrorOfIndicationReadingCalculations(new EoiReading { Load = load, Method = method, Indication = indication, Delta = delta, ErrorAoZ = errorAtZero },
                 new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)load));
+
+        /// <summary> The zero check entered before the points: its error and verdict. </summary>
+        private class Zero : IAccuracyOfZero
+        {
+            public double? ErrorAoz { get; set; }
+            public IndicationResult? ResultAoz { get; set; } = IndicationResult.Pass;
+            public bool NaChecked { get; set; }
+            public bool IsNaCheckVisible => false;
+            public string Title => "Zero";
+            public PRIRONOR.Certificates.Common.Utils.TranslationDictionary Translations => null;
+            public double WeightAppliedAoz { get; set; }
+            public double WeightAppliedAozInterval => 0;
+            public bool IsEditingEnabled => true;
+            public double WeightAppliedAozMax => 0;
+            public double WeightAppliedAozMin => 0;
+            public string Unit => "kg";
+            public double MpeAoz => 0;
+            public string MpeAozFormat => null;
+            public bool DeltaVisible => false;
+            public double? IndicationAoz { get; set; }
+            public double IndicationAozMin => 0;
+            public double IndicationAozInterval => 0;
+            public string IndicationAozFormat => null;
+            public double IndicationAozIncrement => 0;
+            public double IndicationAozDecrement => 0;
+            public double? DeltaAoz { get; set; }
+            public double DeltaAozInterval => 0;
+            public string DeltaAozFormat => null;
+            public double DeltaAozMinimum => 0;
+            public string ErrorAozFormat => null;
+        }
+
+        /// <summary> A truck scale's eccentricity test as its points and verdict read it. </summary>
+        private class EccentricityTest : Load, IEccentricityTruckTestViewModelData
+        {
+            public EccentricityTest(IFLVCertificate certificate, double weightApplied, FlvTestMethod method) : base(certificate, weightApplied) =>
+                Method = new EnumListItem<FlvTestMethod>(method, method.ToString());
+            public EnumListItem<FlvTestMethod> Method { get; }
+            public double? Range => null;
+            public double MPE => Mpe;
+            public void OnReadingChanged() { }
+            public Zero AccuracyOfZero { get; } = new Zero();
+            IAccuracyOfZero IEccentricityTestViewModel.AccuracyOfZero => AccuracyOfZero;
+            public ObservableCollection<EccentricityReadingItem> Readings { get; } = new ObservableCollection<EccentricityReadingItem>();
+            public bool AnyReadingsWithEmptyResult => Readings.Any(r => r.Result == null);
+            public EccentricityReadingItem Point(double indication, double? delta = null)
+            {
+                var reading = new EccentricityReadingItem(this, Readings.Count + 1) { Indication = indication, Delta = delta };
+                Readings.Add(reading);
+                return reading;
+            }
+        }
+
+        [Fact]
+        public void An_eccentricity_point_past_the_MPE_fails_the_truck_scale_test()
+        {
+            var test = new EccentricityTest(NewCertificate(), 10, FlvTestMethod.Shift);
+            var verdict = new EccentricityTruckViewModelCalculations(test);
+
+            Assert.Equal(IndicationResult.Pass, test.Point(10.01).Result);
+            test.Point(9.99);
+            Assert.Equal(IndicationResult.Pass, verdict.Result);
+            Assert.Equal(IndicationResult.Fail, test.Point(10.03).Result);
+            Assert.Equal(IndicationResult.Fail, verdict.Result);
+            Assert.Equal(IndicationResult.Fail, test.Readings[2].GetReading().Result);
+        }
+
+        [Fact]
+        public void The_substitution_method_reads_an_eccentricity_point_at_its_change_point_less_the_error_at_zero()
+        {
+            var test = new EccentricityTest(NewCertificate(), 10, FlvTestMethod.SubstitutionMethod);
+            test.AccuracyOfZero.ErrorAoz = 0.002;
+
+            Assert.Null(test.Point(10.01).WeighError);
+            Assert.Equal(0.010, test.Point(10.01, 0.003).WeighError.Value, 6);
+        }
 
         [Fact]
         public void Repeatability_readings_at_ten_kilograms_pass_within_two_intervals_and_are_read_back_from_the_saved_certificate()

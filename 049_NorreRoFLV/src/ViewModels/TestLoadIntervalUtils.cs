@@ -23,7 +23,7 @@ namespace NorreRo.FLV.ViewModels
             // single range, whatever the range type or test method.
             if (isDeltaRangeRule)
             {
-                var readability = device.GetRange(RangeOption.Single).Readability;
+                var readability = device.GetRange(RangeOption.SingleRange).Readability;
                 return ((double)readability, (double)readability);
             }
             decrement = 0;
@@ -108,7 +108,7 @@ namespace NorreRo.FLV.ViewModels
         {
             if (isDeltaRangeRule)
             {
-                return (double)device.GetRange(RangeOption.Single).Readability;
+                return (double)device.GetRange(RangeOption.SingleRange).Readability;
             }
 
 

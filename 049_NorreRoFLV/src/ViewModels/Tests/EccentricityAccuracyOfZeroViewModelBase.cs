@@ -383,10 +383,10 @@ namespace NorreRo.FLV.ViewModels.Tests
                 }
 
                 // An error whose size equals the permitted error is tested first and gives
-                // Attention, not Ok or Failed.
+                // a warning, not a pass or a failure.
                 if (Math.Abs(this.ErrorAoz.Value).AlmostEqual(this.MpeAoz))
                 {
-                    return IndicationResult.Attention;
+                    return IndicationResult.Warn;
                 }
 
                 if (Math.Abs(this.ErrorAoz.Value) < this.MpeAoz)
@@ -395,7 +395,7 @@ namespace NorreRo.FLV.ViewModels.Tests
                 }
                 else
                 {
-                    return IndicationResult.Failed;
+                    return IndicationResult.Fail;
                 }
             }
         }

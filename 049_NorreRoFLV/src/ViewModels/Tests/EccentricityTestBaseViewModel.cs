@@ -60,7 +60,7 @@ namespace NorreRo.FLV.ViewModels.Tests
         public Range CurrentTestRange { get; protected set; }
 
         public Range CurrentWeightRange => GetWeightRange(WeightApplied);
-        public Range FinestRange => CurrentCertificate.Device.GetRange(RangeOption.Finest);
+        public Range FinestRange => CurrentCertificate.Device.GetRange(RangeOption.FinestRange);
 
         public override Range CurrentRange
         {
@@ -80,7 +80,7 @@ namespace NorreRo.FLV.ViewModels.Tests
             {
                 CurrentTestRange = CurrentCertificate.Device.Ranges[Position - 1];
             }
-            LastRange = CurrentCertificate.Device.GetRange(RangeOption.Coarsest);
+            LastRange = CurrentCertificate.Device.GetRange(RangeOption.CoarsestRange);
             // The default load is a third of the coarsest range's capacity, rounded up to that
             // load's verification step; for example capacity 30 with step 0.5 gives 10, and
             // capacity 10 with step 0.5 gives 3.33 rounded up to 3.5.
@@ -152,7 +152,7 @@ namespace NorreRo.FLV.ViewModels.Tests
 
         #region Weight applied
 
-        public virtual double WeightAppliedMin => CurrentCertificate.Device.GetVerification(RangeOption.Finest);
+        public virtual double WeightAppliedMin => CurrentCertificate.Device.GetVerification(RangeOption.FinestRange);
 
         public virtual double WeightAppliedMax => LastRange.MaxCapacity;
 
@@ -171,7 +171,7 @@ namespace NorreRo.FLV.ViewModels.Tests
                 // Readings that still equal the old load count as untouched and simply follow the
                 // new load; any edited indication means a change of load must first clear the
                 // readings.
-                if (Readings.Any(x=> !Extensions.AlmostEqual(x.Indication, _weightApplied)))
+                if (Readings.Any(x=> !PRIRONOR.Certificates.Common.Utils.Extensions.AlmostEqual(x.Indication, _weightApplied)))
                 {
                     if (_skipResetWeightAppliedWarning)
                     {
@@ -380,8 +380,8 @@ namespace NorreRo.FLV.ViewModels.Tests
 
         private void Reading_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals(nameof(ReadingCalibrated.Result), StringComparison.InvariantCultureIgnoreCase)
-                || e.PropertyName.Equals(nameof(ReadingCalibrated.RangeResult),
+            if (e.PropertyName.Equals(nameof(EccentricityReadingItem.Result), StringComparison.InvariantCultureIgnoreCase)
+                || e.PropertyName.Equals("RangeResult",
                     StringComparison.InvariantCultureIgnoreCase))
             {
                 RaisePropertyChanged(nameof(IsTestFailed));

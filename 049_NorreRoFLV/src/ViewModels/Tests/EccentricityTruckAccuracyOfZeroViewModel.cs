@@ -25,9 +25,9 @@ namespace NorreRo.FLV.ViewModels.Tests
                 // Rejects a weight with more precision than the readability.
                 RuleFor(x => x.WeightAppliedAoz).Must((vm, x) => !vm.IsFinerThanReadability(x)).WithMessage("WeightAppliedAozTooFine");
                 RuleFor(x => x.WeightAppliedAoz).Must((vm, x) => vm.WeightAppliedInRange(vm.WeightAppliedAoz)).WithMessage("WeightAppliedAozNotInRange");
-                // A Fail result raises a Critical state rather than blocking; the message asks
+                // A Fail result raises a warning rather than blocking; the message asks
                 // whether to proceed.
-                RuleFor(x => x.ResultAoz).Must((vm, x) => x != IndicationResult.Fail).WithState(x => Severity.Critical).WithMessage("AOZFailedProceed");
+                RuleFor(x => x.ResultAoz).Must((vm, x) => x != IndicationResult.Fail).WithState(x => MessageType.Warning).WithMessage("AOZFailedProceed");
                 // The difference is required only for the Standard method.
                 RuleFor(x => x.DeltaAoz).NotEmpty().When(x => x.Method == FlvTestMethod.Standard).WithMessage("DeltaAozRequired");
                 RuleFor(x => x.IndicationAoz).NotEmpty().WithMessage("IndicationAozRequired");

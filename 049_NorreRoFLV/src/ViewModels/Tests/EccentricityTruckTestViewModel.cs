@@ -27,7 +27,7 @@ namespace NorreRo.FLV.ViewModels.Tests
             {
                 // Only a warning: any non-zero zero-error adds the accuracy-of-zero message but
                 // does not block saving.
-                RuleFor(x => x.IsFocusValid).Must((vm, x) => vm.AccuracyOfZero.ErrorAoz.AlmostEqual(0)).WithState(x => MessageType.Warn)
+                RuleFor(x => x.IsFocusValid).Must((vm, x) => vm.AccuracyOfZero.ErrorAoz.AlmostEqual(0)).WithState(x => MessageType.Warning)
                     .WithMessage("AccuracyOfZeroAdded");
 
                 // Skipped once the test has already failed, so a failed test need not have every
@@ -50,11 +50,11 @@ namespace NorreRo.FLV.ViewModels.Tests
                 // Must(false) always fires when the message is non-empty, turning the point-count
                 // hint into a standing warning.
                 RuleFor(x => x.WeightAppliedMessage).Must(a => false).When(x => !string.IsNullOrWhiteSpace(x.WeightAppliedMessage))
-                    .WithState(x => MessageType.Warn)
+                    .WithState(x => MessageType.Warning)
                     .WithMessage("{0}", x => x.WeightAppliedMessage);
 
                 // Has no condition, so this warning is raised on every validation run.
-                RuleFor(x => x.WeightAppliedMessage).Must(a => false).WithState(x => MessageType.Warn).WithMessage("WeightBetween1And10E");
+                RuleFor(x => x.WeightAppliedMessage).Must(a => false).WithState(x => MessageType.Warning).WithMessage("WeightBetween1And10E");
             }
         }
 
@@ -96,7 +96,7 @@ namespace NorreRo.FLV.ViewModels.Tests
             // Multi-range scales use the current range; otherwise the largest capacity and the
             // first range's verification interval are used.
             var maxCapacity = IsMultiRange ? CurrentRange.MaxCapacity.ActualValue : CurrentCertificate.Device.GetBiggestFromMaxCapacity();
-            var verification = IsMultiRange ? CurrentRange.Verification.ActualValue : CurrentCertificate.Device.GetRange(RangeOption.RangeOne).Verification.ActualValue;
+            var verification = IsMultiRange ? CurrentRange.Verification.ActualValue : CurrentCertificate.Device.GetRange(RangeOption.FinestRange).Verification.ActualValue;
 
             // Set around the assignment so the proposed value does not reset the weight-applied
             // warning; cleared right after.
@@ -178,7 +178,7 @@ namespace NorreRo.FLV.ViewModels.Tests
             }
         }
 
-        public override bool IsTestFailed => base.IsTestFailed || Result == IndicationResult.Failed;
+        public override bool IsTestFailed => base.IsTestFailed || Result == IndicationResult.Fail;
 
         protected override void UpdatePlatterImage()
         {

@@ -18,16 +18,16 @@ namespace NorreRo.FLV.ViewModels.Tests
                 if(!_data.Readings.Any()) return null;
 
                 // A failure wins even while other readings are still empty.
-                if (_data.Readings.Any(x => x.Result == IndicationResult.Failed) || AccuracyOfZeroFailed) 
-                    return IndicationResult.Failed;
+                if (_data.Readings.Any(x => x.Result == IndicationResult.Fail) || AccuracyOfZeroFailed) 
+                    return IndicationResult.Fail;
 
                 // Passed only once every reading has a result.
                 if(_data.Readings.Any(r => r.Result == null)) return null;
 
-                return IndicationResult.Passed;
+                return IndicationResult.Pass;
             }
         }
 
-        protected virtual bool AccuracyOfZeroFailed => _data.AccuracyOfZero.ResultAoz == IndicationResult.Failed;
+        protected virtual bool AccuracyOfZeroFailed => _data.AccuracyOfZero.ResultAoz == IndicationResult.Fail;
     }
 }

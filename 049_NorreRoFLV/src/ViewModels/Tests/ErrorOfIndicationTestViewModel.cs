@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
+using NorreRo.FLV.Common;
 using NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck;
 using NorreRo.FLV.ViewModels.Tests.ErrorOfIndication;
 using NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution;
@@ -529,7 +530,7 @@ namespace NorreRo.FLV.ViewModels.Tests
 
             public string IndicationFormat => (CurrentWeightRange?.Readability?.ActualValue ?? 1).GetFormatString();
 
-            public bool IsDeltaRangeRule => false; // no device of this program is a delta-range instrument (063's range types have none)
+            public bool IsDeltaRangeRule => CurrentCertificate.Device.IsDeltaRange();
 
             public bool IsMultiRange => TestViewModel.IsMultiRange;
 
