@@ -1,5 +1,8 @@
 using PRIRONOR.Certificates.Common.Models;
 using System.Collections.Generic;
+using EccentricityTestSpecification = PRIRONOR.Certificates.ACC.Models.EccentricityTestSpecification;
+using RepeatabilityTestSpecification = PRIRONOR.Certificates.ACC.Models.RepeatabilityTestSpecification;
+using TemperatureTestSpecification = PRIRONOR.Certificates.ACC.Models.TemperatureTestSpecification;
 
 namespace NorreRo.Dkd
 {

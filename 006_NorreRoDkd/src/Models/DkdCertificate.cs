@@ -15,6 +15,10 @@ namespace NorreRo.Dkd.Models
     using System.Linq;
     using System.Text;
     using System.Xml;
+    using EccentricityTestSpecification = PRIRONOR.Certificates.ACC.Models.EccentricityTestSpecification;
+    using RepeatabilityTestSpecification = PRIRONOR.Certificates.ACC.Models.RepeatabilityTestSpecification;
+    using TemperatureTestSpecification = PRIRONOR.Certificates.ACC.Models.TemperatureTestSpecification;
+    using CustomerToleranceAnnexConfiguration = PRIRONOR.Certificates.ACC.Models.CustomerToleranceAnnexConfiguration;
 
     [Serializable, System.Xml.Serialization.XmlInclude(typeof (DkdCustomer)), System.Xml.Serialization.XmlInclude(typeof (DkdDevice))]
     public class DkdCertificate : WeighingCertificate<DkdCustomer, DkdDevice, DkdSpecificationData>, IDkdCertificate
@@ -860,7 +864,7 @@ namespace NorreRo.Dkd.Models
             Temperature.Tests.Clear();
         }
 
-        public override IEnumerable<Screen> RestoreCertificate()
+        public override IEnumerable<PRIRONOR.Certificates.Common.Models.Screen> RestoreCertificate()
         {
             // Tests are cleared, then replaced with clones from the stored certificate, so the
             // restored tests do not share objects with the deserialized copy.

@@ -3,6 +3,7 @@ using Castle.Core;
 
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared;
+using CustomerToleranceAnnexConfiguration = PRIRONOR.Certificates.ACC.Models.CustomerToleranceAnnexConfiguration;
 
 namespace NorreRo.Dkd.Models
 {

@@ -12,6 +12,7 @@ namespace NorreRo.Dkd.ViewModels
 
     using PRIRONOR.Certificates.Common.Models;
     using PRIRONOR.Certificates.Common.Utils;
+    using CustomerToleranceAnnexConfiguration = PRIRONOR.Certificates.ACC.Models.CustomerToleranceAnnexConfiguration;
 
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     public class CustomerToleranceViewModel : DkdBaseViewModel

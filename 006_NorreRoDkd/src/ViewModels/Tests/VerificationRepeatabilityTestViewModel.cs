@@ -56,7 +56,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
         /// </param>
         /// <param name="position">The test position</param>
         /// <param name="defaultLoad">A default load definition. This is mostly used with the user did not define loads for the test</param>
-        public VerificationRepeatabilityTestViewModel(BaseTestRunViewModel<IDkdCertificate> baseViewModel, int position, TestLoad defaultLoad) : base(baseViewModel, position, defaultLoad)
+        public VerificationRepeatabilityTestViewModel(BaseTestRunViewModel<IDkdCertificate> baseViewModel, int position, NorreRo.Dkd.Models.TestLoad defaultLoad) : base(baseViewModel, position, defaultLoad)
         {
             // Readings are counted one at a time.
             Increment = 1;
