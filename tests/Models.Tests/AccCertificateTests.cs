@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using Castle.DynamicProxy;
+using Classic.Tests;
+using PRIRONOR.Certificates.ACC.Installers;
+using PRIRONOR.Certificates.ACC.Models;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Processes;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.ISFS.Drawings.Contracts.Input;
+using Xunit;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
+
+namespace Models.Tests
+{
+    /// <summary>
+    /// ACC: the certificate as its installer joins it (the screens' layer, 035, is not in the tree).
+    /// </summary>
+    public class AccCertificateTests
+    {
+        /// <summary> The technician's profile, no logo; its ACC settings: each text setting gives its own name. </summary>
+        private sealed class AccProfile : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) =>
+                invocation.ReturnValue = invocation.Method.Name == "get_" + nameof(ITechnicianInfo.AccSettings)
+                    ? new ProxyGenerator().CreateInterfaceProxyWithoutTarget(typeof(IAccProjectSettings), this)
+                    : invocation.Method.ReturnType == typeof(string) && invocation.Method.DeclaringType == typeof(IAccProjectSettings) ? invocation.Method.Name.Substring(4)
+                    : invocation.Method.ReturnType.IsValueType ? System.Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        /// <summary>
+        /// A worksheet started for a 6.2 kg balance (d = 0.01 g): the as-found minimum weight failed
+        /// at a safety factor of 2, the as-left stage waived by the customer; saved and read back,
+        /// then resumed as the final certificate, its as-found weights counting for both stages.
+        /// </summary>
+        [Fact]
+        public void A_worksheet_keeps_its_gwp_verdict_through_a_reload_and_resumes_as_final()
+        {
+            var certificate = Start("ACC-D1W");
+            Assert.True(certificate.IsWorksheet);
+            Assert.Equal("D1", certificate.AccreditationCode);
+            Assert.Equal("AccreditedWorkInstructionNumber", certificate.WorkInstructionNumber);
+            Assert.Equal("ACC-D1W Certificate of Calibration", Texts.Translations["en"]["CertificateName"][0].Item2);
+
+            certificate.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
+            certificate.SelectedToleranceAnnex = ToleranceType.Gwp;
+            certificate.RequiredWeighingAccuracy = 0.1;
+            certificate.SafetyFactorAsFound = 2;
+            certificate.SmallestNetWeight = 1;
+            certificate.MinimumSampleWeights.AsFoundGwpMinimumWeightResult = IndicationResult.Fail;
+            certificate.GwpNoAsLeftCustomerDemand = true;
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment { Type = EquipmentType.AsFoundWeight } };
+
+            var reloaded = ClassicHost.Reloaded<AccCertificate>(certificate);
+            var (asFound, asLeft) = reloaded.ConvertToGwpGraphData();
+            Assert.Equal(GwpGraphTypes.FailGreaterThanOneSafetyFactor, asFound.Data.GwpGraphType);
+            Assert.Equal(GwpGraphTypes.None, asLeft.Data.GwpGraphType);
+
+            reloaded.Resume();
+            Assert.Equal("ACC-D1", reloaded.DocumentTypeCode);
+            Assert.Equal(EquipmentType.BothWeight, reloaded.SelectedWeights[0].Type);
+        }
+
+        /// <summary> The language texts (the program reads them from its translation files). </summary>
+        private sealed class LanguageTexts : ITranslationManager
+        {
+            public IDictionary<string, Dictionary<string, List<System.Tuple<string, string>>>> Translations { get; } =
+                new Dictionary<string, Dictionary<string, List<System.Tuple<string, string>>>>
+                {
+                    ["en"] = new Dictionary<string, List<System.Tuple<string, string>>>
+                    {
+                        ["CertificateName"] = new List<System.Tuple<string, string>> { System.Tuple.Create("Header", "{0} Certificate of Calibration") },
+                    },
+                };
+
+            public TranslationDictionary GetTranslations(string languageCode, string screenName) => null;
+        }
+
+        private static readonly LanguageTexts Texts = new LanguageTexts();
+
+        private static AccCertificate Start(string code)
+        {
+            var certificate = ClassicHost.Certificate<AccCertificate>(new WindsorInstaller());
+            certificate.TechnicianInfo = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new AccProfile());
+            certificate.TranslationManager = Texts;
+            certificate.InitializeData(false);
+            certificate.RegisterStartCode(code, false);
+            var deviceId = (int)(System.DateTime.UtcNow.Ticks % 1000000000);
+            certificate.LoadDsmDevice(new Device
+            {
+                Id = deviceId, SerialNumber = "B-" + deviceId, ModelName = "XS6002", ModelType = "Balance",
+                Customer = new Customer { Id = 4, LocationNumber = "L-4", Name = "Lab" },
+                DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
+                {
+                    Capacity1 = 6200, D1 = 0.01m, E1 = 0.1m, Ranges = 1, Class = "II", InstrumentType = "SR", UnitOfMeasure = "g",
+                },
+            }, true);
+            return certificate;
+        }
+    }
+}
