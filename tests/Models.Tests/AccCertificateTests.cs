@@ -61,6 +61,42 @@ namespace Models.Tests
             Assert.Equal(EquipmentType.BothWeight, reloaded.SelectedWeights[0].Type);
         }
 
+        /// <summary>
+        /// Without a safety factor (and no HB44 or SCC tolerance) the smallest net weight counts as not
+        /// determined, whatever the minimum weight's verdict; with a HB44 tolerance and a safety factor
+        /// of at most one it and the GWP are determined.
+        /// </summary>
+        [Fact]
+        public void The_gwp_graph_type_follows_the_safety_factor_and_the_tolerance()
+        {
+            var certificate = Start("ACC");
+            certificate.SelectedToleranceAnnex = ToleranceType.Gwp;
+            certificate.RequiredWeighingAccuracy = 0.1;
+            certificate.SmallestNetWeight = 1;
+            certificate.MinimumSampleWeights.AsFoundGwpMinimumWeightResult = IndicationResult.Fail;
+            Assert.Equal(GwpGraphTypes.SNWNotDetermined, certificate.ConvertToGwpGraphData(Options.AsFound).GwpGraphType);
+
+            certificate.SafetyFactorAsFound = 1;
+            certificate.UseHb44AcceptanceTolerance = true;
+            certificate.MinimumSampleWeights.AsFoundGwpMinimumWeightResult = IndicationResult.Pass;
+            Assert.Equal(GwpGraphTypes.SNWAndGwpDetermined, certificate.ConvertToGwpGraphData(Options.AsFound).GwpGraphType);
+        }
+
+        /// <summary>
+        /// A CTR code takes the CTR work instruction and keeps its accreditation in the final code; a
+        /// worksheet's code is the ACC worksheet code whatever it started from.
+        /// </summary>
+        [Fact]
+        public void A_ctr_sample_keeps_its_accreditation_and_a_worksheet_code_replaces_it()
+        {
+            var certificate = Start("CTR-77-S");
+            Assert.False(certificate.IsAcc);
+            Assert.True(certificate.IsSample);
+            Assert.Equal("CtrWorkInstructionNumber", certificate.WorkInstructionNumber);
+            Assert.Equal("CTR-77-S", certificate.CreateCertificateCode(true, false));
+            Assert.Equal("ACCW", certificate.CreateCertificateCode(true, true));
+        }
+
         /// <summary> The language texts (the program reads them from its translation files). </summary>
         private sealed class LanguageTexts : ITranslationManager
         {
