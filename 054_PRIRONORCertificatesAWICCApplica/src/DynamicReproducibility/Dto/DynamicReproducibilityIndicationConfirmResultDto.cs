@@ -37,7 +37,7 @@ public record DynamicReproducibilityTestIndicationDto(
     bool Confirmed,
     DateTimeOffset TimeStamp,
     bool CanUsePreviousRange,
-    bool CanUseNextRange) : PositionBasedIndicationDto(Value, Position)
+    bool CanUseNextRange) : IndicationDto(Guid.Empty, Value, Position)
 {
     /// <summary>
     /// Gets a value indicating whether the indication is confirmed.

@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;

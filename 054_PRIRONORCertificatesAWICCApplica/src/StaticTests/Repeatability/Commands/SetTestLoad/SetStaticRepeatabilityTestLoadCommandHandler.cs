@@ -22,6 +22,7 @@ using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.TypeMapping;
+using DeviceDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.DeviceDescriptor;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -154,16 +155,17 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 				.Bind(async testId =>
 					await _certificateRepository
 						.GetRangeListForConveyor(request.State.ConveyorNumber, cancellationToken)
-						.Bind(async ranges => await _methodSelectionRepository
+						.Bind(async ranges => await DeviceDescriptor.Create(
+								ranges,
+								deviceSettings.AutomaticWeighingClass,
+								deviceSettings.MassUnitOfMeasure)
+						.Bind(async device => await _methodSelectionRepository
 							.GetAsync(cancellationToken)
 							.Bind(async methodSelection => await GetRepeatability(testId, cancellationToken)
 								.Bind(rep =>
 									rep.SetTestLoadValue(
 										candidate,
-										DeviceDescriptor.Create(
-											ranges,
-											deviceSettings.AutomaticWeighingClass,
-											deviceSettings.MassUnitOfMeasure),
+										device,
 										methodSelection.LegalServices.Value.LegalCertification,
 										methodSelection.LegalServices.Value.LegalVerification,
 										methodSelection.TolerancesToApply.Value.ToAwiccTolerance(),
@@ -173,7 +175,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 										_staticRepeatabilityCalculationService,
 										_specificationFactory)
 									.Check(_ => _repository.AddOrUpdateElementAsync(rep, cancellationToken, true))
-										.Finally(result => { rep.ClearDomainEvents(); return result; })))))
+										.Finally(result => { rep.ClearDomainEvents(); return result; }))))))
 		.ConfigureAwait(false);
 			// A test that is not found becomes an error result, so SetTestLoadValue is never
 			// called on null.
