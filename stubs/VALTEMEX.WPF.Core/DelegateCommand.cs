@@ -16,6 +16,12 @@ namespace VALTEMEX.WPF.Core
             _canExecute = canExecute;
         }
 
+        public DelegateCommand(Action execute, Func<bool> canExecute = null)
+            : this(_ => execute(), canExecute == null ? null : _ => canExecute())
+        {
+            if (execute == null) throw new ArgumentNullException(nameof(execute));
+        }
+
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);

@@ -30,6 +30,7 @@ namespace NorreRo.Core.Models
         private bool? _isCustomSet;
         private bool _searchForEmptyCalibrationDate;
         private bool _searchForEmptyDateOfIssue;
+        private bool _showEnabledOnly;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -54,6 +55,9 @@ namespace NorreRo.Core.Models
         public bool SearchForEmptyCalibrationDate { get => _searchForEmptyCalibrationDate; set => Set(ref _searchForEmptyCalibrationDate, value); }
         /// <summary>Only equipment without a date of issue matches.</summary>
         public bool SearchForEmptyDateOfIssue { get => _searchForEmptyDateOfIssue; set => Set(ref _searchForEmptyDateOfIssue, value); }
+
+        /// <summary>Only equipment that is available (enabled) matches.</summary>
+        public bool ShowEnabledOnly { get => _showEnabledOnly; set => Set(ref _showEnabledOnly, value); }
 
         /// <summary>Blanks every field, so everything matches again.</summary>
         public void Clear()
