@@ -629,6 +629,10 @@ public enum IndicationResult
 		[StringValue("FR National Weight")] FR_NATIONAL_WEIGHT = 4,
 		/// <summary>A set that always takes the default nominal values.</summary>
 		[StringValue("Leader")] Leader = 5,
+		/// <summary>A band set, which CLV's weight set list leaves out.</summary>
+		[StringValue("Band")] Band = 6,
+		/// <summary>The type a set that is available for use reports.</summary>
+		[StringValue("Available")] Available = 7,
 		// The names the weight set screens give two of the types above (Class: the type whose
 		// classes include Seuil).
 		[StringValue("OIML Weight Basket")] WeightBasket = OIML_WEIGHT_BASKET,
