@@ -529,7 +529,11 @@ public enum IndicationResult
 		// The legal-inspection test selection: an inspection (eccentricity or error of indication
 		// chosen) or a basic service (repeatability or strain load only).
 		CLVInspectionOption = 0x4000000,
-		BasicServiceOption = 0x8000000
+		BasicServiceOption = 0x8000000,
+		/// <summary>The legal-inspection certificate's non-scale-only pass, and the on-scale pass a
+		/// non-vehicle device moves to once its weight sets are chosen.</summary>
+		Nonscaleonly = 0x10000000,
+		Onscale = 0x20000000
 	}
 
 	public enum RangeOption
