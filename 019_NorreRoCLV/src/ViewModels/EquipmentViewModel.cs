@@ -8,6 +8,7 @@ using VALTEMEX.WPF.Core;
 using VALTEMEX.WPF.Core.DataModels;
 using CommonServiceLocator;
 using NorreRo.CLV.Models;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Core;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
