@@ -14,6 +14,12 @@ namespace NorreRo.Barcode.ViewModel
     /// </summary>
     public abstract class BarcodeBaseViewModel : MiraCalBaseViewModel<BarcodeCertificate>
     {
+        /// <summary>
+        /// Whether the last change check found the screen's configuration changed; unknown (null)
+        /// counts as changed.
+        /// </summary>
+        protected bool? configurationChanged;
+
         protected BarcodeBaseViewModel()
         {
             NumberFormatBase = "F";

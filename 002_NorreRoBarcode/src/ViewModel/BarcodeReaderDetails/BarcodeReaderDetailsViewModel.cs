@@ -105,7 +105,7 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
 
             // An unknown change state counts as changed; the certificate is reset only when
             // leaving backwards.
-            if (configurationChanged.GetValueOrDefault(true) && NavigationDirection == NavigationDirection.Prev)
+            if (configurationChanged.GetValueOrDefault(true) && NavigationDirection == NavigationDirection.Previous)
             {
                 CurrentCertificate.ResetAfterConfigurationChange();
             }

@@ -167,14 +167,14 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
         public static BarcodeReaderViewModel CreateEmptyBarcodeReader(BarcodeBaseViewModel parentViewModel, int asciiValue) =>
             new BarcodeReaderViewModel(parentViewModel, Guid.NewGuid(), asciiValue, string.Empty, string.Empty, string.Empty, string.Empty, null, null, new List<BarcodePosition>(), false);
         public static BarcodeReaderViewModel CreateBarcodeReader(BarcodeBaseViewModel parentViewModel, Model.BarcodeReader barcodeReader) =>
-            new BarcodeReaderViewModel(parentViewModel, barcodeReader.Id, barcodeReader.NumberAsciiValue, barcodeReader.ReaderManufacturer, barcodeReader.ReaderModel, barcodeReader.SerialNumber, barcodeReader.CustomBarcodeType, barcodeReader.BarcodeType?.TranslationKey, barcodeReader.Position.TranslationKey, barcodeReader.BarcodePositions.Select(x => x.TranslationKey).ToList(), barcodeReader.FromDevice);
+            new BarcodeReaderViewModel(parentViewModel, barcodeReader.Id, barcodeReader.NumberAsciiValue, barcodeReader.ReaderManufacturer, barcodeReader.ReaderModel, barcodeReader.SerialNumber, barcodeReader.CustomBarcodeType, barcodeReader.BarcodeType?.Value, barcodeReader.Position.Value, barcodeReader.BarcodePositions.Select(x => x.Value).ToList(), barcodeReader.FromDevice);
 
         /// <summary>
         /// Manufacturer, model and serial number come from the connected device rather than the
         /// stored reader. Id, number, types and positions come from the stored reader.
         /// </summary>
         public static BarcodeReaderViewModel CreateBarcodeReaderFromDevice(BarcodeBaseViewModel parentViewModel, BarcodeReader barcodeReader, BarcodeDevice device) =>
-            new BarcodeReaderViewModel(parentViewModel, barcodeReader.Id, barcodeReader.NumberAsciiValue, device.Manufacturer, device.Model, device.SerialNumber, barcodeReader.CustomBarcodeType, barcodeReader.BarcodeType?.TranslationKey, barcodeReader.Position.TranslationKey, barcodeReader.BarcodePositions.Select(x => x.TranslationKey).ToList(), barcodeReader.FromDevice);
+            new BarcodeReaderViewModel(parentViewModel, barcodeReader.Id, barcodeReader.NumberAsciiValue, device.Manufacturer, device.Model, device.SerialNumber, barcodeReader.CustomBarcodeType, barcodeReader.BarcodeType?.Value, barcodeReader.Position.Value, barcodeReader.BarcodePositions.Select(x => x.Value).ToList(), barcodeReader.FromDevice);
 
         /// <summary>
         /// A reader created straight from a device gets a fresh Guid and no selections, and is
@@ -192,8 +192,8 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
         {
             // The choice lists are built from the enum string values, so their order and labels
             // follow GetEnumStringValues.
-            BarcodeTypesCollection = new ObservableCollection<EnumListItem<BarcodeType>>(typeof(BarcodeType).GetEnumStringValues().Select(x => new EnumListItem<BarcodeType>((BarcodeType)x.Key, x.Value)).ToList());
-            PositionsCollection = new ObservableCollection<EnumListItem<Position>>(typeof(Position).GetEnumStringValues().Select(x => new EnumListItem<Position>((Position)x.Key, x.Value)).ToList());
+            BarcodeTypesCollection = new ObservableCollection<EnumListItem<BarcodeType>>(Extensions.GetEnumStringValues(typeof(BarcodeType)).Select(x => new EnumListItem<BarcodeType>((BarcodeType)x.Key, x.Value)).ToList());
+            PositionsCollection = new ObservableCollection<EnumListItem<Position>>(Extensions.GetEnumStringValues(typeof(Position)).Select(x => new EnumListItem<Position>((Position)x.Key, x.Value)).ToList());
 
             BarcodePositionsDictionary = new ObservableDictionary<BarcodePosition, bool>();
             // The handler is attached before the dictionary is filled, so each Add in the loop
