@@ -34,7 +34,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
             BarcodeBoxEquipment equipment,
             bool isSelected,
             bool isMockUp,
-            bool isNew) : base(parent)
+            bool isNew)
         {
             this.isMockUp = isMockUp;
             this.isNew = isNew;
@@ -48,8 +48,8 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
             // mock-ups and clones can raise changes and update errors without a null check.
             translations = parent == null ? (Func<TranslationDictionary>)(() => { return new TranslationDictionary(); }) :
                 () => { return parent.Translations; };
-            updateParentErrors = parent == null ? () => { } : (Action)parent.UpdateErrors;
-            updateParentMessages = parent == null ? () => { } : (Action)parent.UpdateMessages;
+            updateParentErrors = parent == null ? () => { } : (Action)parent.UpdateParentErrors;
+            updateParentMessages = parent == null ? () => { } : (Action)parent.UpdateParentMessages;
         }
 
         #endregion
@@ -217,7 +217,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
 
             return () =>
             {
-                parent.TryNotifyWhenIsSelectedChanged();
+                parent.HandleIsSelectedChildFlagChanged();
             };
         }
 
@@ -228,7 +228,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
                 return () => { };
             }
 
-            return () => { parent.TryNotifyWhenEquipmentItemValuesChanged(); };
+            return () => { parent.HandleNewEquipmentItemValuesChanged(); };
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
                 // numbering messages from 1 in order, for example "1. ...", "2. ...".
                 var messageIterationNumber = 1;
                 return string.Join(System.Environment.NewLine,
-                   Messages.Select(x => messageIterationNumber++ + ". " + x.Value));
+                   Messages.Select(x => messageIterationNumber++ + ". " + x.Key));
             }
         }
 
@@ -440,7 +440,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
                 // No messages means no indication, which is different from Warning or Error.
                 if (!Messages.Any())
                 {
-                    return IndicationResult.None;
+                    return IndicationResult.NotDefined;
                 }
 
                 // Takes the lowest MessageType present, so the result depends on the enum's
@@ -451,7 +451,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
 
                 if (isErrorMessage)
                 {
-                    return IndicationResult.Error;
+                    return IndicationResult.Failure2;
                 }
                 else
                 {
@@ -470,21 +470,17 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
         {
             // Each dimension and the unit are required only for a new item that is also selected.
             // Unselected new rows and existing rows are never flagged.
-            When(RuleFor(x => x.NewHeight).Must(
-                (vm, p) => p.HasValue).WithMessage("NewHeightValidation"),
-                (vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
+            RuleFor(x => x.NewHeight).Must(
+                (vm, p) => p.HasValue).WithMessage("NewHeightValidation").When((vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
 
-            When(RuleFor(x => x.NewLength).Must(
-                (vm, p) => p.HasValue).WithMessage("NewLengthValidation"),
-                (vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
+            RuleFor(x => x.NewLength).Must(
+                (vm, p) => p.HasValue).WithMessage("NewLengthValidation").When((vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
 
-            When(RuleFor(x => x.NewWidth).Must(
-                (vm, p) => p.HasValue).WithMessage("NewWidthValidation"),
-                (vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
+            RuleFor(x => x.NewWidth).Must(
+                (vm, p) => p.HasValue).WithMessage("NewWidthValidation").When((vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
 
-            When(RuleFor(x => x.NewUnitOfMeasure).Must(
-                (vm, p) => p != null).WithMessage("UnitOfMeasureValidation"),
-                (vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
+            RuleFor(x => x.NewUnitOfMeasure).Must(
+                (vm, p) => p != null).WithMessage("UnitOfMeasureValidation").When((vm) => vm.IsNew && vm.IsSelected, ApplyConditionTo.AllValidators);
         }
     }
 

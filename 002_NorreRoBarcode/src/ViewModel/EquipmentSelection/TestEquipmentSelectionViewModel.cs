@@ -63,7 +63,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
             {
                 // Only registry boxes carry a calibration due result, and anything other than
                 // Green counts as overdue. Custom boxes never trigger this warning.
-                return EquipmentItemViewModels != null && EquipmentItemViewModels.Any(x => x.IsSelected && x.CalibrationDueResult != IndicationResult.Green);
+                return EquipmentItemViewModels != null && EquipmentItemViewModels.Any(x => x.IsSelected && x.CalibrationDueResult != IndicationResult.Pass);
             }
         }
 
