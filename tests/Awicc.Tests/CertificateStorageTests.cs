@@ -19,6 +19,9 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.PerformStaticRepeatability;
 using PRIRONOR.Certificates.AWICC.Application.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
@@ -66,31 +69,12 @@ namespace Awicc.Tests
         }
 
         private readonly string _folder = Directory.CreateTempSubdirectory("awicc").FullName;
-        private readonly WindsorContainer _container = new WindsorContainer();
+        private readonly WindsorContainer _container;
 
         public CertificateStorageTests()
         {
+            _container = NewContainer();
             var data = new DataFolder(_folder);
-            var proxies = new Castle.DynamicProxy.ProxyGenerator();
-            var store = Directory.CreateDirectory(Path.Combine(_folder, "certificates")).FullName;
-            _container.AddFacility<TypedFactoryFacility>();
-            _container.Kernel.Resolver.AddSubResolver(new CollectionResolver(_container.Kernel, true));
-            _container.Register(
-                Component.For<IWindsorContainer>().Instance(_container),
-                Component.For<IServiceClientFactory<IArmService>>().Instance(new ArmServiceStandInClientFactory(data)),
-                Component.For<IServiceClientFactory<IDeviceService>>().Instance(new DeviceOfNewCertificateTests.DeviceServiceFactory(data)),
-                Component.For<IDsmUtilitiesWrapper>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Defaults())),
-                Component.For<IAwiccProjectSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccProjectSettings>(new Defaults())),
-                Component.For<IServiceProviderReportSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IServiceProviderReportSettings>(new Defaults())),
-                Component.For<MiracalVersion>().Instance(new MiracalVersion(FileVersionInfo.GetVersionInfo(typeof(CertificateStorageTests).Assembly.Location))),
-                Component.For<ICertificateStoragePathProvider>().Instance(new Folder(store)));
-            _container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            _container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
-            _container.Install(FromAssembly.Containing<RootInstaller>());
-            _container.Install(FromAssembly.Containing<SharedInstaller>());
-            _container.Install(FromAssembly.Containing<ApplicationInstaller>());
-            _container.Install(FromAssembly.Containing<InfrastructureInstaller>());
-            _container.Install(FromAssembly.Containing<DomainInstaller>());
 
             data.WriteList("customers.xml", "Customers", new[] { new Customer { Id = 7, Name = "Dairy Ltd", City = "Leeds" } });
             data.WriteList("devices.xml", "Devices", new[]
@@ -108,6 +92,37 @@ namespace Awicc.Tests
                     new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600, DValue = 0.1m } } }
                 }
             });
+        }
+
+        /// <summary> The module's layers joined as its installers join them, over the test's data folder, with the
+        /// service locator pointed at them as the host does. </summary>
+        private WindsorContainer NewContainer()
+        {
+            var container = new WindsorContainer();
+            var data = new DataFolder(_folder);
+            var proxies = new Castle.DynamicProxy.ProxyGenerator();
+            var store = Directory.CreateDirectory(Path.Combine(_folder, "certificates")).FullName;
+            container.AddFacility<TypedFactoryFacility>();
+            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+            container.Register(
+                Component.For<IWindsorContainer>().Instance(container),
+                Component.For<IServiceClientFactory<IArmService>>().Instance(new ArmServiceStandInClientFactory(data)),
+                Component.For<IArmService>().UsingFactoryMethod(k => k.Resolve<IServiceClientFactory<IArmService>>().CreateClient()).LifestyleTransient(),
+                Component.For<IServiceClientFactory<IDeviceService>>().Instance(new DeviceOfNewCertificateTests.DeviceServiceFactory(data)),
+                Component.For<IDsmUtilitiesWrapper>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Defaults())),
+                Component.For<IAwiccProjectSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccProjectSettings>(new Defaults())),
+                Component.For<IServiceProviderReportSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IServiceProviderReportSettings>(new Defaults())),
+                Component.For<MiracalVersion>().Instance(new MiracalVersion(FileVersionInfo.GetVersionInfo(typeof(CertificateStorageTests).Assembly.Location))),
+                Component.For<ICertificateStoragePathProvider>().Instance(new Folder(store)));
+            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
+            container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
+            container.Install(FromAssembly.Containing<RootInstaller>());
+            container.Install(FromAssembly.Containing<SharedInstaller>());
+            container.Install(FromAssembly.Containing<ApplicationInstaller>());
+            container.Install(FromAssembly.Containing<InfrastructureInstaller>());
+            container.Install(FromAssembly.Containing<DomainInstaller>());
+            NorreRo.Core.WindsorServiceLocator.Setup(container);
+            return container;
         }
 
         public void Dispose()
@@ -131,9 +146,28 @@ namespace Awicc.Tests
             Assert.Equal(("SN-42", "C35"), (stored.Device.SerialNumber, stored.Device.ModelName));
         }
 
-        [Fact(Skip = "056 implements neither 055 IMethodSelectionRepository/IMethodSelectionReadModelRepository (method selection "
-            + "mappings out, repository nowhere) nor registers an ITestLoadSeriesService (its two file services are out): "
-            + "InitializeMethodSelectionCommand and PerformStaticRepeatabilityCommand cannot be resolved")]
+        [Fact]
+        public async Task A_method_selection_is_stored_with_the_certificate_and_read_through_its_read_models()
+        {
+            await _container.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var device = (await _container.Resolve<ICertificateRepository>().GetAsync(CancellationToken.None)).Value.Device;
+            var methods = MethodSelectionEssence.Create(DeviceDescriptor.Create(device.AutomaticWeighingType, device.NumberOfLanes, device.Conveyors));
+            methods.SetMID(true);
+            Assert.True((await _container.Resolve<IMethodSelectionRepository>().AddOrUpdateAsync(methods, CancellationToken.None, true, true)).IsSuccess);
+
+            var repository = _container.Resolve<IMethodSelectionReadModelRepository>();
+            Assert.True((await repository.GetReadModelAsync()).Services.MID);
+            Assert.Equal(1, (await repository.GetTestMethodsReadModelAsync(CancellationToken.None)).ConveyorTestLoad);
+            Assert.Contains("\"MID\":true", File.ReadAllText(Directory.GetFiles(Path.Combine(_folder, "certificates"), "C-42.json").Single()));
+        }
+
+        [Fact(Skip = "055 gaps: nothing implements IDynamicTestLoadReadModelRepository (the DynamicTestLoadDefinition aggregate that 056 "
+            + "DynamicTestLoadRepository stores is nowhere) and StaticEccentricityTest.DispatchDomainEvents is missing (056 "
+            + "StaticEccentricityRepository stays out), so ProgressRepository, which InitializeMethodSelectionCommand takes, cannot be built; "
+            + "063 double.ConvertToGramsOrPounds/ConvertFromGramsOrPounds are missing, so no ITestLoadSeriesService for PerformStaticRepeatabilityCommand")]
         public async Task A_static_repeatability_test_records_its_readings_and_its_result_is_read_back_from_the_store()
         {
             var mediator = _container.Resolve<IMediator>();

@@ -439,49 +439,6 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MethodS
 
             CreateMap<TestMethodsReadModel, TestMethodsCandidate>();
             #endregion
-            
-            #region METHOD SELECTION CERTIFICATE REMARKS: Domain -> Candidate Mapping(s)
-
-            // Remarks are read straight from the certificate's own member, without building a new
-            // object.
-            CreateMap<CertificateDataModel, MethodSelectionCertificateRemarksDataModel>().ConvertUsing(s => s.MethodSelectionCertificateRemarks);
-
-            // Reason types are stored by their Name. ReverseMap relies on the string-to-reason
-            // maps further down to turn each stored name back into a reason object.
-            CreateMap<MethodSelectionCertificateRemarks, MethodSelectionCertificateRemarksDataModel>()
-                .ForMember(src => src.EccentricityTestReason,
-                    opt => opt.MapFrom(dest => dest.EccentricityTestReason.Name))
-                .ForMember(src => src.ReproducibilityTestReason,
-                    opt => opt.MapFrom(dest => dest.ReproducibilityTestReason.Name))
-                .ForMember(src => src.NotAllConveyorsSelectedReason,
-                    opt => opt.MapFrom(dest => dest.NotAllConveyorsSelectedReason.Name))
-                
-                .ReverseMap();
-            
-            // Writes only the remarks member of the certificate; all other members are ignored so
-            // the rest of an existing certificate is kept.
-            CreateMap<MethodSelectionCertificateRemarks, CertificateDataModel>()
-                .ForMember(dest => dest.MethodSelectionCertificateRemarks, opt => opt
-                    .MapFrom(src => src))
-                .ForAllOtherMembers(c=>c.Ignore());
-            #endregion
-
-            #region CERTIFICATE REMARKS: Strings => LegalReasons
-
-            // Used when reversing the remarks map: each stored name becomes a reason object whose
-            // Name is that string.
-            CreateMap<string, NoEccentricityTestReason>()
-                .ForMember(dest => dest.Name,
-                    o => o.MapFrom(src => src));
-
-            CreateMap<string, NoReproducibilityTestReason>()
-                .ForMember(dest => dest.Name,
-                    o => o.MapFrom(src => src));
-
-            CreateMap<string, NotAllConveyorsSelectedReason>()
-                .ForMember(dest => dest.Name,
-                    o => o.MapFrom(src => src));
-            #endregion
         }
     }
 }
