@@ -3,6 +3,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Dto
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Mappings
 {

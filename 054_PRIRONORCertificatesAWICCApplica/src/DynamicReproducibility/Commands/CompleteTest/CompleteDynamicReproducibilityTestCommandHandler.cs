@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -36,7 +37,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                 .Bind(req => CertificateTestId.Create(req.TestId.Stage, req.TestId.ArticleId,req.TestId.LaneNumber, req.TestId.ConveyorNumber))
                 .Bind(certId => _reproducibilityTestRepository.GetAsync(certId, cancellationToken))
                 .Check(c => c.Complete())
-                .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c,cancellationToken:cancellationToken,saveChanges:true))
+                .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c,cancellationToken:cancellationToken,updateStorage: true))
                 .Tap(dtl => dtl.DomainEvents.ForEach(c => _domainEventDispatcher.DispatchAsync(c, cancellationToken)))
                 .Tap(dtl => dtl.ClearDomainEvents())
                 .AsUnit().ConfigureAwait(false);

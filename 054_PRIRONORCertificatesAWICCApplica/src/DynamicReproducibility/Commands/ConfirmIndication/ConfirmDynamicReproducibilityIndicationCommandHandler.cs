@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -48,7 +49,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                 .Bind(certId => _reproducibilityTestRepository.GetAsync(certId,cancellationToken))
                 .Check(c => c.ConfirmValue(request.IndicationId, request.Value, request.TestId.ConveyorNumber, _indicationService, reason: request.Reason))
                 .Check(c => c.RecalculateResults())
-                .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c, cancellationToken: cancellationToken, saveChanges: true))
+                .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c, cancellationToken: cancellationToken, updateStorage: true))
                 .Tap(c => c.DomainEvents.ForEach(a =>_domainEventDispatcher.Dispatch(a)))
                 .Tap(c => c.ClearDomainEvents())
                 .AsUnit().ConfigureAwait(false);

@@ -33,7 +33,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                 .Bind(certId => _reproducibilityTestRepository.GetAsync(certId,cancellationToken))
                 .Check(c => c.ConfirmPreviousIndications(request.IndicationId))
                 .Check(c => c.RecalculateResults())
-                .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c, cancellationToken: cancellationToken, saveChanges: true))
+                .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c, cancellationToken: cancellationToken, updateStorage: true))
                 .AsUnit().ConfigureAwait(false);
         }
     }
