@@ -13,6 +13,8 @@ namespace NorreRo.Dkd.ViewModels
     using PRIRONOR.Certificates.Common.Models;
     using PRIRONOR.Certificates.Common.Utils;
     using CustomerToleranceAnnexConfiguration = PRIRONOR.Certificates.ACC.Models.CustomerToleranceAnnexConfiguration;
+    using CustomerToleranceErrorOfIndicationPoint = PRIRONOR.Certificates.ACC.Models.CustomerToleranceErrorOfIndicationPoint;
+    using CustomerToleranceRepeatabilityPoint = PRIRONOR.Certificates.ACC.Models.CustomerToleranceRepeatabilityPoint;
 
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     public class CustomerToleranceViewModel : DkdBaseViewModel
