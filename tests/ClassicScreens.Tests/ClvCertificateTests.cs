@@ -4,6 +4,8 @@ using Castle.MicroKernel.Registration;
 using NorreRo.CLV.Installers;
 using NorreRo.CLV.LookupFiles;
 using NorreRo.CLV.Models;
+using NorreRo.CLV.ViewModels;
+using NorreRo.Core.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using Xunit;
@@ -170,6 +172,19 @@ namespace ClassicScreens.Tests
 
             Assert.False(certificate.InspectionData.UseInspectionData);
             Assert.Null(certificate.InspectionData.EstablishmentNumber);
+        }
+        [Fact]
+        public void Showing_enabled_sets_only_hides_a_weight_set_that_is_not_available()
+        {
+            WeightEquipment Set(string type) => new WeightEquipment { WeightSetType = type, Class = "F1", WeightSystem = "Metric", Details = new() };
+            var available = new EquipmentViewModel.WeightSetViewModel(Set("Available"), null);
+            var other = new EquipmentViewModel.WeightSetViewModel(Set("OIML"), null);
+            var filter = new EquipmentFilter { ShowEnabledOnly = true };
+
+            Assert.True(available.MatchFilter(filter));
+            Assert.False(other.MatchFilter(filter));
+            filter.ShowEnabledOnly = false;
+            Assert.True(other.MatchFilter(filter));
         }
     }
 
