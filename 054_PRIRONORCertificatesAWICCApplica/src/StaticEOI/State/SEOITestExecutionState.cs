@@ -39,7 +39,7 @@ public class SEOITestExecutionState : ValidatableAbstractState<SEOITestDto>, IEq
     {
         // Errors on test load or number of test points force execution off. This method never sets
         // it to true, so other errors leave Enabled unchanged.
-        if (validationErrors.Any(c => c.PropertyName == nameof(CalibrationProcessError.TestLoad) || c.PropertyName == nameof(CalibrationProcessError.NumberOfTestPoints)))
+        if (validationErrors.Any(c => c.PropertyName == nameof(PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Candidates.SEOITestLoadCandidate.TestLoad) || c.PropertyName == nameof(PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects.SEOITestSetup.NumberOfTestPoints)))
         {
             Enabled = false;
         }

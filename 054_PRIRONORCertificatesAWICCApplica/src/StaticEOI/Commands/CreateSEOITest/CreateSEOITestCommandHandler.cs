@@ -199,7 +199,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Cre
 
             loadToCreate.TestLoad = new TestLoadDto
             {
-                TestLoad = Shared.Types.RangedNumeric.Create(Shared.Types.Numeric.Create(testLoadValue)).Value,
+                TestLoad = Shared.Types.RangedNumeric.Create(Shared.Types.Numeric.Create(testLoadValue)),
                 UsedWeights = weightIds is null ? Array.Empty<Shared.Types.WeightId>() : weightIds.ToArray()
             };
 

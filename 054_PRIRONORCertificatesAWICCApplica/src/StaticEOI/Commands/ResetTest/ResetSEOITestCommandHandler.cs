@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;

@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using Castle.Core.Internal;
 using CSharpFunctionalExtensions;
 using MediatR;
@@ -54,7 +55,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Set
 
             // The stage comes from the stored certificate's current stage, not from the request,
             // so the request's stage value is never used here.
-            return AsUnit(_certificatesInitializationRepository.GetAsync(cancellationToken)
+            return ValidationStateBuilder.AsUnit(_certificatesInitializationRepository.GetAsync(cancellationToken)
                                                                .Bind(cert => StaticTestId.Create(cert.Stages.Current, request.State.LaneNumber, request.State.ConveyorNumber))
                                                                .Bind(testId => _seoiTestRepository.GetAsync(testId, cancellationToken)
                                                                 .Bind(test => test.SetLMDCIndications(indicationsCandidate)

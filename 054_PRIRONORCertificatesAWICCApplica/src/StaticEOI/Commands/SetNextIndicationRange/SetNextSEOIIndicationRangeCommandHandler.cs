@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Set
             // before the repository is touched.
             return CertificateStage.Create(request.State.Stage)
                     .Bind(stage => StaticTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber))
-                    .Bind(testId => AsUnit(_sEOITestRepository.GetAsync(testId, cancellationToken)
+                    .Bind(testId => ValidationStateBuilder.AsUnit(_sEOITestRepository.GetAsync(testId, cancellationToken)
                         .Check(test => test.SetNextIndicationRange(request.IndicationId, _indicationsService))
                         .Check(test => _sEOITestRepository.AddOrUpdateElementAsync(test, cancellationToken))));
         }

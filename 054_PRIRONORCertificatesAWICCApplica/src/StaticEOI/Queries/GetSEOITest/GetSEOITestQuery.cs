@@ -62,7 +62,7 @@ public class GetSEOITestQueryHandler(
                            .Bind(certId => _seoiRepository.GetAsync(certId, cancellationToken))
                            .Bind(test =>
                            {
-                               return _methodSelectionRepository.GetAsync()
+                               return _methodSelectionRepository.GetAsync(cancellationToken)
                                 .Bind(methodSelection =>
                                 {
                                     var dtoResult = ValidationStateBuilder
