@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using System;
 using System.Linq;
 using System.Threading;
@@ -7,6 +8,7 @@ using NorreRo.Common.Domain.Common.ValueObjects;
 using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Entities;
 using PRIRONOR.Certificates.Shared.Types;
 

@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.State
 {

@@ -1,9 +1,11 @@
+using NorreRo.Common.Domain.Extensions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -57,7 +59,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Comm
             // code of null or 0.
             return
                     await _repository.GetAllAsync(cancellationToken).Map(
-                        cfs => Linq.Enumerable.Where(cfs, x => x.CorrectionFactorIndications.IsNullOrEmpty() &&
+                        cfs => Linq.Enumerable.Where(cfs, x => (x.CorrectionFactorIndications == null || x.CorrectionFactorIndications.Count == 0) &&
                                                                (x.VerificationCode == 0 || x.VerificationCode == null)))
                                                               .Tap(cfs => cfs.ForEach(x => _repository.RemoveAsync(x.Id, cancellationToken)))
                                                               .AsUnit().ConfigureAwait(false);

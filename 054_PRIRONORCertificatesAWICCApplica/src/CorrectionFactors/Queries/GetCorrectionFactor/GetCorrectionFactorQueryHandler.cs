@@ -56,7 +56,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Quer
                                     // The type is matched by its Name string. For types other than
                                     // Package and Matrix, ArticleName and
                                     // IsMatchingMatrixIndication are left as mapped.
-                                    if (cert.Device.CorrectionFactorType == PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.CorrectionFactorType.Package.Name)
+                                    if (cert.Device.CorrectionFactorType == PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects.CorrectionFactorType.Package.Name)
                                     {
                                         foreach (var cfIndication in dto.CorrectionFactorListItems)
                                         {
@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Quer
                                             cfIndication.ArticleName = dyn.Articles.Single(d => d.TestLoadId == cfIndication.ArticleId).Name;
                                         }
                                     }
-                                    if (cert.Device.CorrectionFactorType == PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.CorrectionFactorType.Matrix.Name)
+                                    if (cert.Device.CorrectionFactorType == PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects.CorrectionFactorType.Matrix.Name)
                                     {
                                         foreach (var cfIndication in dto.CorrectionFactorListItems)
                                         {
