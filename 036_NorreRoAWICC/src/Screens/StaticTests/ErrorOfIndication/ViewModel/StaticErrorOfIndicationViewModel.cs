@@ -26,7 +26,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Complet
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.CreateSEOITest;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.ResetTest;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SendTestToAWI;
-using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SendTestToAWI.Send;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SendTestToAWI;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SetLMDCData;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SetNumberOfTestPoints;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.SetTestLoadValue;
