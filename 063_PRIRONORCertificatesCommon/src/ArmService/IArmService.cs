@@ -46,6 +46,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [OperationContract] void SaveCertificationCases(CertificationCase[] certificationCases);
         [OperationContract] void SaveReportElements(ReportElementModel[] reportElements);
         [OperationContract] CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber);
+        /// <summary>The best measurement capabilities of the service providers (a registry that keeps none has none).</summary>
+        [OperationContract] BestMeasurementCapability[] GetAllBestMeasurementCapabilitys() => Array.Empty<BestMeasurementCapability>();
         [OperationContract] string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName);
     }
 }
