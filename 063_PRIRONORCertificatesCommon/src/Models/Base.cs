@@ -556,7 +556,9 @@ public enum IndicationResult
 		Range1 = FinestRange,
 		Min = FinestRange,
 		Max = CoarsestRange,
-		LeftMax = CoarsestRange
+		LeftMax = CoarsestRange,
+		// The FLV point providers' name for the finest range (a multi-interval instrument's smallest interval).
+		Minimum = FinestRange
 	}
 
 	public enum RangeType
@@ -579,7 +581,12 @@ public enum IndicationResult
 		// FLV's delta-range instrument: two ranges of one verification interval, one read at e.
 		Delta = 10,
 		// The FLV step rules' instrument read below its MPE (its own step rules; no registry code maps to it).
-		MpeBelow = 11
+		MpeBelow = 11,
+		// The FLV screens' and point providers' names of a single-range and a multi-range instrument.
+		Single = SingleRange,
+		Multirange = MultiRange,
+		// FLV's vehicle scale (its 80 % capacity substitution point takes the range under test; no registry code maps to it).
+		VehicleScale = 12
 	}
 
 	public enum ScreenValues
