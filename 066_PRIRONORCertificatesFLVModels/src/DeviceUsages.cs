@@ -22,7 +22,10 @@ namespace PRIRONOR.Certificates.FLV.Models
         MakingUpMedicinesInPharmacy = 0x200,
         // The device-use answers the other-tests screen asks about (a printer, price computing), added at the end.
         Printer = 0x400,
-        PriceComputing = 0x800
+        PriceComputing = 0x800,
+        // The usage the error-of-indication 1 kg point rule reads (an instrument in its initial use;
+        // the unused first bit; the device-use screen does not set it).
+        Initial = 0x1
 
     }
 }
