@@ -79,20 +79,6 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain.Validation
         }
 
         /// <summary>
-        /// No attempted value, with the severity and attributes given (Critical when omitted).
-        /// </summary>
-        public static ValidationError Create(
-            string propertyName,
-            string errorMessage,
-            string errorCode,
-            ErrorSeverity severity = ErrorSeverity.Critical,
-            params object[] attributes
-        )
-        {
-            return new ValidationError(propertyName, errorMessage, errorCode, null, severity, attributes);
-        }
-
-        /// <summary>
         /// Critical severity with no attempted value (the same as Error).
         /// </summary>
         public static ValidationError Create(string propertyName, string errorMessage, string errorCode)
