@@ -22,7 +22,7 @@ namespace Models.Tests
         public void Reading_merging_points_follow_the_readers_positions_and_are_read_back()
         {
             var item = ClassicHost.Item("BARCODE");
-            Assert.Equal(new[] { "SystemDetails", "ReaderDetails", "SystemCondition", "Tests", "Final" }, item.Screens.Items.Select(x => x.Name));
+            Assert.Equal(new[] { "SystemDetails", "ReaderDetails", "TestEquipmentSelection", "SystemCondition", "Tests", "Final" }, item.Screens.Items.Select(x => x.Name));
             var certificate = ClassicHost.Certificate<BarcodeCertificate>(item);
             certificate.Name = item.Name;
             certificate.Code = item.Code;

@@ -245,6 +245,8 @@ namespace PRIRONOR.Certificates.Common.ArmService
         [DataMember] public string UnitOfMeasure { get; set; }
         [DataMember] public Dimension NominalDimension { get; set; }
         [DataMember] public Dimension ActualDimension { get; set; }
+        /// <summary>Equipment the registry keeps but marks removed (equipment lists leave it out).</summary>
+        [DataMember] public bool IsDeleted { get; set; }
     }
 
     [Serializable]

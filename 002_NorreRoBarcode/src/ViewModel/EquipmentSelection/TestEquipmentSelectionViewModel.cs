@@ -236,11 +236,11 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
                        x.DateOfIssue,
                        x.CalibrationDueDate,
                        i++,
-                       x.Certified.GetValueOrDefault(),
+                       x.Certified,
                        (LengthUnit)PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumFromStringValue(typeof(LengthUnit), x.UnitOfMeasure),
                        x.Uncertainty,
-                       x.NominalDimension,
-                       x.ActualDimension
+                       (PRIRONOR.Certificates.Common.Models.Dimension)x.NominalDimension,
+                       (PRIRONOR.Certificates.Common.Models.Dimension)x.ActualDimension
                    )
                ), x.IsFavorite
                )).ToList();
