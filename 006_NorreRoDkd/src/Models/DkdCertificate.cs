@@ -19,6 +19,8 @@ namespace NorreRo.Dkd.Models
     using RepeatabilityTestSpecification = PRIRONOR.Certificates.ACC.Models.RepeatabilityTestSpecification;
     using TemperatureTestSpecification = PRIRONOR.Certificates.ACC.Models.TemperatureTestSpecification;
     using CustomerToleranceAnnexConfiguration = PRIRONOR.Certificates.ACC.Models.CustomerToleranceAnnexConfiguration;
+    using CalculationStorage = PRIRONOR.Certificates.Common.Calculations.CalculationStorage;
+    using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 
     [Serializable, System.Xml.Serialization.XmlInclude(typeof (DkdCustomer)), System.Xml.Serialization.XmlInclude(typeof (DkdDevice))]
     public class DkdCertificate : WeighingCertificate<DkdCustomer, DkdDevice, DkdSpecificationData>, IDkdCertificate
@@ -351,14 +353,14 @@ namespace NorreRo.Dkd.Models
             {
                 if (RequiredWeighingAccuracy == null)
                 {
-                    ProcessAnnexSummary.AsFoundEccentricityResult = IndicationResult.Null;
-                    ProcessAnnexSummary.AsFoundErrorOfIndicationResult = IndicationResult.Null;
-                    ProcessAnnexSummary.AsFoundRepeatabilityResult = IndicationResult.Null;
-                    ProcessAnnexSummary.AsFoundResult = IndicationResult.Null;
+                    ProcessAnnexSummary.AsFoundEccentricityResult = IndicationResult.Na;
+                    ProcessAnnexSummary.AsFoundErrorOfIndicationResult = IndicationResult.Na;
+                    ProcessAnnexSummary.AsFoundRepeatabilityResult = IndicationResult.Na;
+                    ProcessAnnexSummary.AsFoundResult = IndicationResult.Na;
                 }
                 else
                 {
-                    IndicationResult eccResult = IndicationResult.Null;
+                    IndicationResult eccResult = IndicationResult.Na;
                     // With no eccentricity tests the result stays Null, which forces the overall
                     // as-found result to Null as well.
                     if (eccTests.Count > 0)
@@ -367,7 +369,7 @@ namespace NorreRo.Dkd.Models
                         // Any unfinished tolerance gives Null; otherwise Pass only when no
                         // tolerance failed. An empty filtered list gives Pass, since All is true
                         // on an empty set.
-                        eccResult = eccTestsFiltered.Any(x => x.AsFoundResult == IndicationResult.Null) ? IndicationResult.Null : (eccTestsFiltered.All(x => x.AsFoundResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                        eccResult = eccTestsFiltered.Any(x => x.AsFoundResult == IndicationResult.Na) ? IndicationResult.Na : (eccTestsFiltered.All(x => x.AsFoundResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                     }
 
                     ProcessAnnexSummary.AsFoundEccentricityResult = eccResult;
@@ -375,62 +377,62 @@ namespace NorreRo.Dkd.Models
                     // Only tolerances matching the selected required weighing accuracy count,
                     // compared with AlmostEqual so rounding does not drop a match.
                     var eoiTestsFiltered = eoiTests.SelectMany(x => x.Tolerances).Where(x => x.RequiredWeighingAccuracy.AlmostEqual(RequiredWeighingAccuracy)).ToList();
-                    var eoiResult = eoiTestsFiltered.Any(x => x.AsFoundResult == IndicationResult.Null) ? IndicationResult.Null : (eoiTestsFiltered.All(x => x.AsFoundResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                    var eoiResult = eoiTestsFiltered.Any(x => x.AsFoundResult == IndicationResult.Na) ? IndicationResult.Na : (eoiTestsFiltered.All(x => x.AsFoundResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                     ProcessAnnexSummary.AsFoundErrorOfIndicationResult = eoiResult;
 
                     var repTestsFiltered = repTests.SelectMany(x => x.Tolerances).Where(x => x.RequiredWeighingAccuracy.AlmostEqual(RequiredWeighingAccuracy)).ToList();
-                    var repResult = repTestsFiltered.Any(x => x.AsFoundResult == IndicationResult.Null) ? IndicationResult.Null : (repTestsFiltered.All(x => x.AsFoundResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                    var repResult = repTestsFiltered.Any(x => x.AsFoundResult == IndicationResult.Na) ? IndicationResult.Na : (repTestsFiltered.All(x => x.AsFoundResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                     ProcessAnnexSummary.AsFoundRepeatabilityResult = repResult;
 
                     var results = new[] { eccResult, eoiResult, repResult };
                     // Overall result is Null if any part is Null, Fail if any part failed,
                     // otherwise Pass.
-                    ProcessAnnexSummary.AsFoundResult = results.Any(x => x == IndicationResult.Null) ? IndicationResult.Null : (results.All(x => x != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                    ProcessAnnexSummary.AsFoundResult = results.Any(x => x == IndicationResult.Na) ? IndicationResult.Na : (results.All(x => x != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                 }
             }
             else
             {
                 if (RequiredWeighingAccuracy == null)
                 {
-                    ProcessAnnexSummary.AsLeftEccentricityResult = IndicationResult.Null;
-                    ProcessAnnexSummary.AsLeftErrorOfIndicationResult = IndicationResult.Null;
-                    ProcessAnnexSummary.AsLeftRepeatabilityResult = IndicationResult.Null;
-                    ProcessAnnexSummary.AsLeftResult = IndicationResult.Null;
+                    ProcessAnnexSummary.AsLeftEccentricityResult = IndicationResult.Na;
+                    ProcessAnnexSummary.AsLeftErrorOfIndicationResult = IndicationResult.Na;
+                    ProcessAnnexSummary.AsLeftRepeatabilityResult = IndicationResult.Na;
+                    ProcessAnnexSummary.AsLeftResult = IndicationResult.Na;
                 }
                 else
                 {
-                    IndicationResult eccResult = IndicationResult.Null;
+                    IndicationResult eccResult = IndicationResult.Na;
                     // Same rule as the as-found branch, applied to the as-left results.
                     if (eccTests.Count > 0)
                     {
                         var eccTestsFiltered = eccTests.SelectMany(x => x.Tolerances).Where(x => x.RequiredWeighingAccuracy.AlmostEqual(RequiredWeighingAccuracy)).ToList();
-                        eccResult = eccTestsFiltered.Any(x => x.AsLeftResult == IndicationResult.Null) ? IndicationResult.Null : (eccTestsFiltered.All(x => x.AsLeftResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                        eccResult = eccTestsFiltered.Any(x => x.AsLeftResult == IndicationResult.Na) ? IndicationResult.Na : (eccTestsFiltered.All(x => x.AsLeftResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                     }
 
                     ProcessAnnexSummary.AsLeftEccentricityResult = eccResult;
 
                     var eoiTestsFiltered = eoiTests.SelectMany(x => x.Tolerances).Where(x => x.RequiredWeighingAccuracy.AlmostEqual(RequiredWeighingAccuracy)).ToList();
-                    var eoiResult = eoiTestsFiltered.Any(x => x.AsLeftResult == IndicationResult.Null) ? IndicationResult.Null : (eoiTestsFiltered.All(x => x.AsLeftResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                    var eoiResult = eoiTestsFiltered.Any(x => x.AsLeftResult == IndicationResult.Na) ? IndicationResult.Na : (eoiTestsFiltered.All(x => x.AsLeftResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                     ProcessAnnexSummary.AsLeftErrorOfIndicationResult = eoiResult;
 
                     var repTestsFiltered = repTests.SelectMany(x => x.Tolerances).Where(x => x.RequiredWeighingAccuracy.AlmostEqual(RequiredWeighingAccuracy)).ToList();
-                    var repResult = repTestsFiltered.Any(x => x.AsLeftResult == IndicationResult.Null) ? IndicationResult.Null : (repTestsFiltered.All(x => x.AsLeftResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                    var repResult = repTestsFiltered.Any(x => x.AsLeftResult == IndicationResult.Na) ? IndicationResult.Na : (repTestsFiltered.All(x => x.AsLeftResult != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
                     ProcessAnnexSummary.AsLeftRepeatabilityResult = repResult;
 
                     var results = new[] { eccResult, eoiResult, repResult };
-                    ProcessAnnexSummary.AsLeftResult = results.Any(x => x == IndicationResult.Null) ? IndicationResult.Null : (results.All(x => x != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
+                    ProcessAnnexSummary.AsLeftResult = results.Any(x => x == IndicationResult.Na) ? IndicationResult.Na : (results.All(x => x != IndicationResult.Fail) ? IndicationResult.Pass : IndicationResult.Fail);
 
                 }
             }
 
             //execute at end to see if there are any unfinished eoi readings/sets which define a result as null
-            ProcessAnnexSummary.EccentricityNaExists = eccTests.Count > 0 && eccTests.SelectMany(x => x.Tolerances).Any(x => x.AsFoundResult == IndicationResult.Null || x.AsLeftResult == IndicationResult.Null);
+            ProcessAnnexSummary.EccentricityNaExists = eccTests.Count > 0 && eccTests.SelectMany(x => x.Tolerances).Any(x => x.AsFoundResult == IndicationResult.Na || x.AsLeftResult == IndicationResult.Na);
 
             // The NA flags cover both as-found and as-left regardless of the option, so they
             // reflect any unfinished reading in the whole certificate.
-            ProcessAnnexSummary.ErrorOfIndicationNaExists = eoiTests.SelectMany(x => x.Tolerances).Any(x => x.AsFoundResult == IndicationResult.Null || x.AsLeftResult == IndicationResult.Null);
+            ProcessAnnexSummary.ErrorOfIndicationNaExists = eoiTests.SelectMany(x => x.Tolerances).Any(x => x.AsFoundResult == IndicationResult.Na || x.AsLeftResult == IndicationResult.Na);
 
-            ProcessAnnexSummary.RepeatabilityNaExists = repTests.SelectMany(x => x.Tolerances).Any(x => x.AsFoundResult == IndicationResult.Null || x.AsLeftResult == IndicationResult.Null);
+            ProcessAnnexSummary.RepeatabilityNaExists = repTests.SelectMany(x => x.Tolerances).Any(x => x.AsFoundResult == IndicationResult.Na || x.AsLeftResult == IndicationResult.Na);
         }
 
         /// <summary>
@@ -554,7 +556,7 @@ namespace NorreRo.Dkd.Models
 
                 uncValues.Beta.Actual = approxValues.Item2;
                 // Beta is shown with two more decimals than its first significant decimal.
-                uncValues.Beta.Format = (uncValues.Beta.ActualValue.GetFirstDecimalCount() + 2).GetFormatStringByNumberOfDecimals();
+                uncValues.Beta.Format = PRIRONOR.Certificates.Common.Utils.Extensions.GetFormatStringByNumberOfDecimals(uncValues.Beta.ActualValue.GetFirstDecimalCount() + 2);
 
                 CalculationStorage.CalculatedUncertanity.Instance.StoreUncertanityComponent(x => x.Beta, approxValues.Item2, range, option, Device.GetMinLoad(range.Number));
 
@@ -829,12 +831,12 @@ namespace NorreRo.Dkd.Models
             this.WaterMarkText = null; // Clear the watermark text if any. ARM7 should not restore the original watermark but should let the next report to retrieve it.
             DocumentTypeCode = DkdCertificate.NormalDocumentTypeCode;
 
-            // Process weights become standard weights when the certificate is resumed.
+            // Weights used as found only become weights of both passes when the certificate is resumed.
             foreach (var wght in SelectedWeights)
             {
-                if (wght.Type == EquipmentType.Process)
+                if (wght.Type == EquipmentType.AsFoundWeight)
                 {
-                    wght.Type = EquipmentType.Standard;
+                    wght.Type = EquipmentType.BothWeight;
                 }
             }
         }

@@ -112,11 +112,11 @@ namespace NorreRo.Dkd.ViewModels
             switch (value)
             {
                 case DecisionOption.AsLeft:
-                    // The current value is kept before switching to ReducedTests. Any other choice
+                    // The current value is kept before switching to both passes. Any other choice
                     // writes back the value saved by the last AsLeft save; before any such save,
                     // the field holds the type's default.
                     previousCertificateOption = CurrentCertificate.OptionsPerformed;
-                    CurrentCertificate.OptionsPerformed = UniqueOption.ReducedTests;
+                    CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
                     break;
                 default:
                     CurrentCertificate.OptionsPerformed = previousCertificateOption;

@@ -146,9 +146,9 @@ namespace NorreRo.Dkd.ViewModels
                 IsSingleRange = true;
             }
 
-            IsSingleRange = CurrentCertificate.Device.InstrumentType == RangeType.Single;
-            IsMultipleRange = CurrentCertificate.Device.InstrumentType == RangeType.MultipleRange;
-            IsMultipleInterval = CurrentCertificate.Device.InstrumentType == RangeType.MultipleInterval;
+            IsSingleRange = CurrentCertificate.Device.InstrumentType == RangeType.SingleRange;
+            IsMultipleRange = CurrentCertificate.Device.InstrumentType == RangeType.MultiRange;
+            IsMultipleInterval = CurrentCertificate.Device.InstrumentType == RangeType.MultiInterval;
             // Each extra range is editable only when the device has that many ranges. The getters
             // also require editing to be enabled and the worksheet not to be resumed.
             Range2Enabled = NumberOfRanges > 1;
@@ -281,7 +281,7 @@ namespace NorreRo.Dkd.ViewModels
                 double largestRange = (double)bmcs.Max(x => x.Maximum);
                 // The capability maximum is converted from milligrams into the certificate's unit
                 // before the comparison, so both sides are in the same unit.
-                double rangeInCurrentUom = this.UnitConversion.Convert(largestRange, WeightUnit.Milligrams, this.UnitOfMeasure);
+                double rangeInCurrentUom = this.UnitConversion.Convert(largestRange, WeightUnit.mg, this.UnitOfMeasure);
                 IsDeviceGreaterThanBestMeasurementCapability = rangeInCurrentUom < CurrentCertificate.Device.GetMaxCapacity(0); 
             } 
         }
@@ -885,15 +885,15 @@ namespace NorreRo.Dkd.ViewModels
 
         protected override void Save()
         {
-            // Single calibration maps to AdjustmentBeforeTest and the SingleCalibration option;
-            // otherwise it maps to NoAdjustments and Class.
+            // A single calibration (adjusted before its one test pass) runs as left only; otherwise
+            // the calibration starts as found (the decision may add the as-left pass).
             CurrentCertificate.OptionsPerformed =
                 this.IsSingleCalibration
-                    ? UniqueOption.AdjustmentBeforeTest
-                    : UniqueOption.NoAdjustments;
+                    ? UniqueOption.AsLeftOnly
+                    : UniqueOption.AsFoundOnly;
 
             CurrentCertificate.Device.IsSingleCalibration = IsSingleCalibration;
-            CurrentCertificate.CurrentOption = (IsSingleCalibration) ? Options.SingleCalibration : Options.Class;
+            CurrentCertificate.CurrentOption = (IsSingleCalibration) ? Options.AsLeftOnly : Options.AsFound;
             CurrentCertificate.Device.IsDryer = IsDryer;
 
             CurrentCertificate.Device.AlternateModelName = this.AlternateModelName;

@@ -75,7 +75,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 
 			// When changing tester or resuming a worksheet, the existing tests are copied as
 			// locked loads and nothing is recalculated.
-			if (certificate.CurrentOption == Options.ChangeTester || certificate.IsResumedWorksheet)
+			if (certificate.CurrentOption == Options.AsLeft || certificate.IsResumedWorksheet)
 			{
                 foreach (var item in certificate.Eccentricity.Tests)
                 {
@@ -86,7 +86,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 					{
 						IsEuramet = item.IsEuramet,
 						IsAnnex = item.IsAnnex,
-						AssociatedTolerance = item.IsAnnex ? certificate.SelectedToleranceAnnex : ToleranceType.Default,
+						AssociatedTolerance = item.IsAnnex ? certificate.SelectedToleranceAnnex : ToleranceType.None,
 						Load = item.TestLoad,
 						IsLocked = true,
 						Tolerance = itemTolerance
@@ -156,7 +156,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 			{
 				// Annex only for Verification or Process, or for another non-default annex with a
 				// tolerance; Customer qualifies only when its tolerance is not null.
-				var isAnnex = ((certificate.SelectedToleranceAnnex != ToleranceType.Default) && tolerance != null)
+				var isAnnex = ((certificate.SelectedToleranceAnnex != ToleranceType.None) && tolerance != null)
 					|| certificate.SelectedToleranceAnnex == ToleranceType.Verification
 					|| certificate.SelectedToleranceAnnex == ToleranceType.Process;
 
@@ -164,7 +164,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 				{
 					IsEuramet = true,
 					IsAnnex = isAnnex,
-					AssociatedTolerance = isAnnex ? certificate.SelectedToleranceAnnex : ToleranceType.Default,
+					AssociatedTolerance = isAnnex ? certificate.SelectedToleranceAnnex : ToleranceType.None,
 					Load = specs.Count > 0 ? specs[0] : testLoad,
 					Min = min,
 					Max = max,

@@ -47,7 +47,7 @@ namespace NorreRo.Dkd.Calculations.Impl
                 case "II":
                     // For class II the multiplier depends on whether the readability is at least
                     // 0.1 mg.
-                    if (_conversion.Convert(readability, certificate.Device.UnitOfMeasure, WeightUnit.Milligram) >= 0.1)
+                    if (_conversion.Convert(readability, certificate.Device.UnitOfMeasure, WeightUnit.mg) >= 0.1)
                     {
                         point = 50.0 * readability;
                     }
@@ -99,7 +99,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 
             // Viewing or resuming rebuilds the list from the recorded readings and generates
             // nothing new.
-            if (certificate.CurrentOption == Options.View || certificate.IsResumedWorksheet)
+            if (certificate.CurrentOption == Options.AsLeft || certificate.IsResumedWorksheet)
             {
                 foreach (var test in certificate.ErrorOfIndication.Tests)
                 {
@@ -222,7 +222,7 @@ namespace NorreRo.Dkd.Calculations.Impl
                     var leastLoad = double.MaxValue;
                     foreach (var f in found)
                     {
-                        var schainLoad = _conversion.Convert(f.Load.GetValueOrDefault(), certificate.Device.UnitOfMeasure, WeightUnit.Milligram);
+                        var schainLoad = _conversion.Convert(f.Load.GetValueOrDefault(), certificate.Device.UnitOfMeasure, WeightUnit.mg);
                         var bestSchain = this._weightSelection.SelectAppropriateWeights(certificate.SelectedWeights, schainLoad, certificate.UseCmv);
 
                         if (bestSchain.Count < leastWeights ||(bestSchain.Count == leastWeights && f.Load < leastLoad))

@@ -33,7 +33,7 @@ namespace NorreRo.Dkd.Calculations.Impl
         /// </summary>
         private double GetMaxTestLoad(PRIRONOR.Certificates.Common.Models.ICertificateWeighingDevice device)
         {
-            return device.NumberOfRanges == 1 ? device.GetMaxCapacity(0) : device.GetMaxCapacity(PRIRONOR.Certificates.Common.Models.RangeOption.FirstRange);
+            return device.NumberOfRanges == 1 ? device.GetMaxCapacity(0) : device.GetMaxCapacity(PRIRONOR.Certificates.Common.Models.RangeOption.FinestRange);
         }
 
         private double GetMinTestLoad(PRIRONOR.Certificates.Common.Models.ICertificateWeighingDevice device, double max)
@@ -57,7 +57,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 
             // Process runs and resumed worksheets rebuild the list from the stored tests, locked,
             // so saved loads are never recomputed from the device.
-            if (certificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Process || certificate.IsResumedWorksheet)
+            if (certificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsLeft || certificate.IsResumedWorksheet)
             {
                 foreach (var point in certificate.Repeatability.Tests)
                 {

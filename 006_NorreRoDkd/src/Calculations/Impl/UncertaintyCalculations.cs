@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.Common.Models;
 using Range = PRIRONOR.Certificates.Common.Models.Range;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
+using CalculationStorage = PRIRONOR.Certificates.Common.Calculations.CalculationStorage;
 
 namespace NorreRo.Dkd.Calculations.Impl
 {

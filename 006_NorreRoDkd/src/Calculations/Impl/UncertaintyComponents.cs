@@ -78,7 +78,7 @@ namespace NorreRo.Dkd.Calculations.Impl
 
         public double GetRoundingErrorOfNoLoadIndication(IDkdCertificate certificate, bool ignoreHrv = false)
         {
-            double readability = certificate.Device.GetReadability(RangeOption.Disp1, ignoreHrv);
+            double readability = certificate.Device.GetReadability(RangeOption.FinestRange, ignoreHrv);
 
             if (certificate.SelectedDisplayMode == DisplayMode.Changeover && !ignoreHrv)
             {
@@ -149,7 +149,7 @@ namespace NorreRo.Dkd.Calculations.Impl
             // converted first and the sum converted back afterwards.
             double convertedLoad = WeightUnitConversion.Convert(load, certificate.Device.UnitOfMeasure, WeightUnit.g);
 
-            WeightEquipment.Detail[] weights = WeightSelection.SelectAppropriateWeights(certificate.SelectedWeights, convertedLoad, certificate.UseCmv);
+            IList<WeightEquipment.Detail> weights = WeightSelection.SelectAppropriateWeights(certificate.SelectedWeights, convertedLoad, certificate.UseCmv);
 
             double correction = weights.Select(weight => ChangeInMassProcess.GetChangeByDifferenceAndMass(TemperatureDifference, (double)weight.Nominal)).Sum();
 

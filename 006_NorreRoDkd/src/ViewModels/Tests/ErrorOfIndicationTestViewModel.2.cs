@@ -1,8 +1,6 @@
 using PRIRONOR.Certificates.Common;
 using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Dkd.Models;
-using static PRIRONOR.Certificates.Shared.CalibrationSetupDescription;
-using static NorreRo.Dkd.CalibrationTestDescriptions;
 using System.Windows;
 using MT.CastleWindsor.Extensions;
 using NorreRo.Core.ViewModels;
