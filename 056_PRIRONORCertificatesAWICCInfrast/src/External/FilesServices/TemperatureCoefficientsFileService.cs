@@ -21,7 +21,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
         }
 
         private Lazy<Task<TemperatureCoefficients>> TemperatureCoefficientsData { get; }
-        private readonly string _xmlFilePath = "LookupFiles\\TemperatureCoefficient.xml";
+        private readonly string _xmlFilePath = Path.Combine("LookupFiles", "TemperatureCoefficient.xml");
 
         /// <summary>
         /// Awaits the cached load, then picks the entry for the given resolution from the loaded

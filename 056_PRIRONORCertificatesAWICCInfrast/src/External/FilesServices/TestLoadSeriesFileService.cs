@@ -37,7 +37,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
         }
 
         private Lazy<Task<TestLoadSeries>> TestLoadSeries { get; }
-        private readonly string _xmlFilePath = "LookupFiles\\TestLoadSeries.xml";
+        private readonly string _xmlFilePath = Path.Combine("LookupFiles", "TestLoadSeries.xml");
 
         /// <inheritdoc/>
         public async Task<(decimal DefaultTestLoad, decimal MinValue, decimal MaxValue)> GetSuggestedTestLoadRange(
