@@ -1,5 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain;
@@ -31,7 +32,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Specificati
         public Result<Unit, IValidationState> IsSatisfiedBy(DynamicTestLoadCandidate candidate)
         => ValidationStateBuilder.AsUnit(
                             Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
-                        .Bind(_ => _methodSelection.GetAsync()
+                        .Bind(_ => _methodSelection.GetAsync(System.Threading.CancellationToken.None)
                         .GetAwaiter()
                         .GetResult()
                         .Map(res => res.TestMethods.ConveyorTestLoad.Value))

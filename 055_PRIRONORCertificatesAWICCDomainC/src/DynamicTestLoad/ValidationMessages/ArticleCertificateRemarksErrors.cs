@@ -21,7 +21,8 @@ public static class ArticleCertificateRemarksErrors
     public static ValidationError CertificateRemarksNotAllowed(string propertyName)
         => ValidationError.Create(
             propertyName: propertyName,
-            value: string.Empty,
+            errorMessage: null,
             errorCode: OpenRemarksNotAllowedErrorCode,
-            errorSeverity: ErrorSeverity.Error);
+            attemptedValue: string.Empty,
+            severity: ErrorSeverity.Error);
 }

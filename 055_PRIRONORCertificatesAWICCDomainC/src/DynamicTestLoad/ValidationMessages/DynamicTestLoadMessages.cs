@@ -60,7 +60,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
         public static ValidationError RecommendedArticleMaximumCount(int articlesCount)
         {
             return
-            ValidationError.Create("DynamicTestLoadDefinition", $"The recommended maximum number of Test Loads that can be defined is {articlesCount}", RecommendedArticleCountWarning, severity: ErrorSeverity.Warning);
+            ValidationError.Create("DynamicTestLoadDefinition", $"The recommended maximum number of Test Loads that can be defined is {articlesCount}", RecommendedArticleCountWarning, null, severity: ErrorSeverity.Warning);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
             get
             {
                 return
-                ValidationError.Create("DynamicTestLoadDefinition", $"No Test Load has been configured to test the Sum Scale on this device.", "testLoad.no.sumscale", severity: ErrorSeverity.Warning);
+                ValidationError.Create("DynamicTestLoadDefinition", $"No Test Load has been configured to test the Sum Scale on this device.", "testLoad.no.sumscale", null, severity: ErrorSeverity.Warning);
             }
         }
         public static ValidationError TestLoadNotNearMaxCapacity
@@ -79,7 +79,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
             get
             {
                 return
-                ValidationError.Create("DynamicTestLoadDefinition", $"No Test Load is defined near the device max capacity, re-labeling may be required.", "testload.not.neat.max.capacity", severity: ErrorSeverity.Warning);
+                ValidationError.Create("DynamicTestLoadDefinition", $"No Test Load is defined near the device max capacity, re-labeling may be required.", "testload.not.neat.max.capacity", null, severity: ErrorSeverity.Warning);
             }
         }
 
@@ -89,7 +89,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
         public static ValidationError TestLoadMaxCapacityExceeded(string articleName)
         {
             return
-            ValidationError.Create("DynamicTestLoadDefinition", $"The Gross Weight of the {(!string.IsNullOrEmpty(articleName) ? articleName : "package")} exceeds the Maximum Capacity of the device.", "gross.weight.exceeded", severity: ErrorSeverity.Warning);
+            ValidationError.Create("DynamicTestLoadDefinition", $"The Gross Weight of the {(!string.IsNullOrEmpty(articleName) ? articleName : "package")} exceeds the Maximum Capacity of the device.", "gross.weight.exceeded", null, severity: ErrorSeverity.Warning);
         }
 
 
@@ -98,7 +98,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportCertificateOnlyArticlesFoundErrorCode, severity: ErrorSeverity.Warning);
+                ImportCertificateOnlyArticlesFoundErrorCode, null, severity: ErrorSeverity.Warning);
         }
 
         /// <summary>
@@ -110,42 +110,42 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportArticleAlreadyCalibratedErrorCode, severity: ErrorSeverity.Error, attributes: attributes);
+                ImportArticleAlreadyCalibratedErrorCode, null, severity: ErrorSeverity.Error, attributes: attributes);
         }
         public static ValidationError ImportNewArticleInvalidDimensionUoM(params object[] attributes)
         {
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportNewArticleInvalidDimensionUoMErrorCode, severity: ErrorSeverity.Error, attributes: attributes);
+                ImportNewArticleInvalidDimensionUoMErrorCode, null, severity: ErrorSeverity.Error, attributes: attributes);
         }
         public static ValidationError ImportNewArticleInvalidMassUoM(params object[] attributes)
         {
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportNewArticleInvalidMassUoMErrorCode, severity: ErrorSeverity.Error, attributes: attributes);
+                ImportNewArticleInvalidMassUoMErrorCode, null, severity: ErrorSeverity.Error, attributes: attributes);
         }
         public static ValidationError ImportExistingArticleInvalidMassUoM(params object[] attributes)
         {
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportExistingArticleInvalidMassUoMErrorCode, severity: ErrorSeverity.Error, attributes: attributes);
+                ImportExistingArticleInvalidMassUoMErrorCode, null, severity: ErrorSeverity.Error, attributes: attributes);
         }
         public static ValidationError ImportArticleMissingTargetConveyors(params object[] attributes)
         {
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportArticleMissingTargetConveyorsErrorCode, severity: ErrorSeverity.Error, attributes: attributes);
+                ImportArticleMissingTargetConveyorsErrorCode, null, severity: ErrorSeverity.Error, attributes: attributes);
         }
         public static ValidationError ImportArticleConflictingTargetConveyors(params object[] attributes)
         {
             return
             ValidationError.Create("DynamicTestLoadDefinition",
                 string.Empty,
-                ImportArticleConflictingTargetConveyorsErrorCode, severity: ErrorSeverity.Error, attributes: attributes);
+                ImportArticleConflictingTargetConveyorsErrorCode, null, severity: ErrorSeverity.Error, attributes: attributes);
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
         public static ValidationError GrossWeightGreaterThanMaxConveyorCapacityError(params object[] attributes)
         {
             return
-            ValidationError.Create(IsCheckedName, string.Empty, GrossWeightGreaterThanMaxConveyorCapacityErrorCode, attributes: attributes);
+            ValidationError.Create(IsCheckedName, string.Empty, GrossWeightGreaterThanMaxConveyorCapacityErrorCode, null, attributes: attributes);
         }
 
         /// <summary>
@@ -222,14 +222,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationM
             {
                 return
                 ValidationError.Create("DynamicTestLoadDefinition",
-                    $"The length {(string.IsNullOrEmpty(articleName) ? "of the package" : $"of {articleName}")} exceeds the length of the selected conveyor(s).", "package.exceeds.length.of.selected.conveyors", severity: ErrorSeverity.Warning);
+                    $"The length {(string.IsNullOrEmpty(articleName) ? "of the package" : $"of {articleName}")} exceeds the length of the selected conveyor(s).", "package.exceeds.length.of.selected.conveyors", null, severity: ErrorSeverity.Warning);
             }
 
             public static ValidationError ConveyorWidthExceeded(string articleName)
             {
                 return
                 ValidationError.Create("DynamicTestLoadDefinition",
-                    $"The width {(string.IsNullOrEmpty(articleName) ? "of the package" : $"of {articleName}")} exceeds the width of the selected conveyor(s).", "package.exceeds.width.of.selected.conveyors", severity: ErrorSeverity.Warning);
+                    $"The width {(string.IsNullOrEmpty(articleName) ? "of the package" : $"of {articleName}")} exceeds the width of the selected conveyor(s).", "package.exceeds.width.of.selected.conveyors", null, severity: ErrorSeverity.Warning);
             }
 
             public static ValidationError ArticleAlreadyCalibratedUpdateError(string articleId)
