@@ -4,7 +4,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels;
+using CommonServiceLocator;
 using NorreRo.FLV.Common;
+using NorreRo.FLV.Installers.Services.ReadingRules;
+using NorreRo.FLV.Services;
 using NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck;
 using NorreRo.FLV.ViewModels.Tests.ErrorOfIndication;
 using NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution;
@@ -194,35 +197,49 @@ namespace NorreRo.FLV.ViewModels.Tests
         private IEnumerable<ErrorOfIndicationReadingViewModel> AllReadings => IncreasingReadings.Concat(DecreasingReadings);
 
         /// <summary>
-        /// The loads of the increasing points: near the minimum (20 e), at 500 e and 2000 e (where
-        /// the MPE steps), half the capacity and the capacity, each rounded to the interval of its
-        /// load; the decreasing points go back down over the same loads.
+        /// The minimum load of the range: the one stored for the test, else 20 e (the minimum
+        /// capacity of a class III instrument).
         /// </summary>
-        public IList<double> DefaultLoads()
-        {
-            var e = (IsMultiRange ? CurrentRange : CurrentCertificate.Device.GetRange(RangeOption.FinestRange)).Verification?.ActualValue ?? 1;
-            return new[] { 20 * e, 500 * e, 2000 * e, MaxCapacity / 2, MaxCapacity }
-                .Where(l => l.LessThanOrAlmostEqual(MaxCapacity))
-                .Select(l => l.RoundToNearest(CurrentCertificate.Device.GetVerification(l)))
-                .Distinct().OrderBy(l => l).ToList();
-        }
+        public double MinWeight => CurrentTest.MinWeightPerRange?.MinWeight
+            ?? 20 * ((IsMultiRange ? CurrentRange : CurrentCertificate.Device.GetRange(RangeOption.FinestRange)).Verification?.ActualValue ?? 1);
 
+        /// <summary>What the points providers read: the range under test, the zero point and the substitution loads.</summary>
+        public IncreasingDecreasingPointsArgs PointsArgs() => new IncreasingDecreasingPointsArgs
+        {
+            Certificate = CurrentCertificate,
+            RangePosition = Math.Max(0, CurrentCertificate.Device.Ranges.IndexOf(CurrentRange)),
+            MinWeight = MinWeight,
+            AozWeightApplied = WeightAppliedAoz,
+            AozIndication = IndicationAoz ?? 0,
+            AozDelta = DeltaAoz,
+            IsSubstitutionEnabled = UseSubstitution == YesNo.Yes,
+            SubstitutionWeights = SubstitutionPoints.Select(p => p.WeightApplied).ToList(),
+        };
+
+        /// <summary>
+        /// The load points come from the points provider (the zero point, which the test shows on
+        /// its own, left out): the increasing readings in order of load, the decreasing ones back
+        /// down over the points that have a decreasing load; the readings rules are applied to each.
+        /// </summary>
         protected void ResetReadings()
         {
             IncreasingReadings.Clear();
             DecreasingReadings.Clear();
             if (Method != null)
             {
-                var loads = DefaultLoads();
+                var points = ServiceLocator.Current.GetInstance<IIncreasingDecreasingPointsProvider>().MakePoints(PointsArgs())
+                    .Where(p => !p.IncreasingPoint.Locked).ToList();
                 var point = 1;
-                foreach (var load in loads)
+                foreach (var pair in points)
                 {
-                    IncreasingReadings.Add(new ErrorOfIndicationReadingViewModel(this, point++, load, false));
+                    IncreasingReadings.Add(new ErrorOfIndicationReadingViewModel(this, point++, pair.IncreasingPoint.Weight, false));
                 }
-                foreach (var load in loads.Reverse().Skip(1))
+                foreach (var pair in points.Where(p => p.DecreasingPoint.HasValue).Reverse())
                 {
-                    DecreasingReadings.Add(new ErrorOfIndicationReadingViewModel(this, point++, load, true));
+                    DecreasingReadings.Add(new ErrorOfIndicationReadingViewModel(this, point++, pair.DecreasingPoint.Value.Weight, true));
                 }
+                var rules = ServiceLocator.Current.GetInstance<IReadingsRulesApplier<ErrorOfIndicationReadingViewModel>>(ReadingsRulesAppliers.ErrorOfIndicationReadingsRulesApplier).UseDefaultRules();
+                AllReadings.ForEach(rules.Apply);
             }
             RaisePropertyChanged(() => IncreasingReadings);
             RaisePropertyChanged(() => DecreasingReadings);

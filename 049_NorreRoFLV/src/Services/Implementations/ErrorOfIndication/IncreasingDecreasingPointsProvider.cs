@@ -333,9 +333,9 @@ namespace NorreRo.FLV.Services.Implementations.ErrorOfIndication
         /// </summary>
         private PointDtoPair GenerateMinWeightPoint(IIncreasingDecreasingPointsArgs args, double readability, ref int position)
         {
-            double minValueOfWeighingMg = UnitConversionInstance.WeightConverter.Convert(_minMinWeightValueMg, PRIRONOR.Certificates.Common.Utils.WeightUnit.Milligram, args.Certificate.Device.UnitOfMeasure);
-            double maxValueOfWeighingMg = UnitConversionInstance.WeightConverter.Convert(args.Certificate.Device.GetMaxCapacity(args.RangePosition + 1), args.Certificate.Device.UnitOfMeasure, WeightUnit.Milligram);
-            double minMinWeightMg = UnitConversionInstance.WeightConverter.Convert(args.MinWeight, args.Certificate.Device.UnitOfMeasure, WeightUnit.Milligram);
+            double minValueOfWeighingMg = UnitConversionInstance.WeightConverter.Convert(_minMinWeightValueMg, PRIRONOR.Certificates.Common.Utils.WeightUnit.MilliGram, args.Certificate.Device.UnitOfMeasure);
+            double maxValueOfWeighingMg = UnitConversionInstance.WeightConverter.Convert(args.Certificate.Device.GetMaxCapacity(args.RangePosition + 1), args.Certificate.Device.UnitOfMeasure, WeightUnit.MilliGram);
+            double minMinWeightMg = UnitConversionInstance.WeightConverter.Convert(args.MinWeight, args.Certificate.Device.UnitOfMeasure, WeightUnit.MilliGram);
 
             double minWeight = Round((maxValueOfWeighingMg < _minMinWeightValueMg || minMinWeightMg.GreaterThanOrAlmostEqual(_minMinWeightValueMg)) ? args.MinWeight : minValueOfWeighingMg, readability);
 

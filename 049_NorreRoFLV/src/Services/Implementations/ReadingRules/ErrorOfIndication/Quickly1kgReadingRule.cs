@@ -35,11 +35,11 @@ namespace NorreRo.FLV.Services.Implementations.ReadingRules.ErrorOfIndication
                 RangePosition = reading.TestViewModel.Position - 1
             };
 
-            // All three must hold: the certificate qualifies, the test uses DynamicRestart, and
+            // All three must hold: the certificate qualifies, the test uses the quickly method, and
             // the applied weight matches 1 kg converted to the device unit within AlmostEqual
             // tolerance.
             if(_extra1KgRulePointProvider.IsRuleApplicable(pointProviderArgs)
-                && reading.TestViewModel.Method?.Value == DynamicRestart
+                && reading.TestViewModel.Method?.Value == Quickly
                 && reading.WeightApplied.AlmostEqual(_extra1KgRulePointProvider.Rule1kgPointConvertedWeight))
             {
                 // Rule has to be appended onto an increasing point
@@ -49,7 +49,7 @@ namespace NorreRo.FLV.Services.Implementations.ReadingRules.ErrorOfIndication
         }
 
         public bool IsRuleApplied(ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel reading)
-            => IsRuleApplicable(reading) && reading.Method == Interpolation;
+            => IsRuleApplicable(reading) && reading.Method == EEqualD;
 
         public void Apply(ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel reading)
         {
@@ -60,7 +60,7 @@ namespace NorreRo.FLV.Services.Implementations.ReadingRules.ErrorOfIndication
                 return;
             }
 
-            reading.Method = Interpolation;
+            reading.Method = EEqualD;
         }
 
         public void Remove(ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel reading)
