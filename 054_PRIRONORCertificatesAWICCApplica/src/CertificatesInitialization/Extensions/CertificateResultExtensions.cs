@@ -22,7 +22,7 @@ internal static class CertificateResultExtensions
         // 3 passes and 4 fails. Zero or a negative number also passes.
         return await result.Ensure(certificate => certificate.Device.NumberOfLanes >= laneNumber,
             certificate => ValidationStateBuilder.Zero<Unit>()
-                .AppendError(ValidationMessages.GeneralErrors.CollectionElementNotFound<int, int>(laneNumber, string.Empty,
+                .AppendError(PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages.GeneralErrors.CollectionElementNotFound<int, int>(laneNumber, string.Empty,
                     nameof(InitialCertificate.Device.NumberOfLanes))).Error);
     }
 
@@ -33,7 +33,7 @@ internal static class CertificateResultExtensions
         // have gaps. An empty conveyor list always fails.
         return await result.Ensure(certificate => certificate.Device.Conveyors.Any(x => x.Number == conveyorNumber),
             certificate => ValidationStateBuilder.Zero<Unit>()
-                .AppendError(ValidationMessages.GeneralErrors.CollectionElementNotFound<int, Conveyor>(conveyorNumber, string.Empty,
+                .AppendError(PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages.GeneralErrors.CollectionElementNotFound<int, Conveyor>(conveyorNumber, string.Empty,
                     nameof(InitialCertificate.Device.Conveyors))).Error);
     }
 }

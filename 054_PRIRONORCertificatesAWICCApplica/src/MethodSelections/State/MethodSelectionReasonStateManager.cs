@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Application;
 using System;
 using System.Collections.Generic;

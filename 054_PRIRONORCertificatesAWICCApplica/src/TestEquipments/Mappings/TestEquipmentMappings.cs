@@ -7,7 +7,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
     using Domain.Context.TestEquipments.ReadModels;
     using NorreRo.Common.Application.AdditionalEquipment.Dtos;
     using Shared.Application.Equipment.Dtos;
-    using Shared.Context.Equipments.ValueObjects;
 
     public class TestEquipmentMappings : Profile
     {

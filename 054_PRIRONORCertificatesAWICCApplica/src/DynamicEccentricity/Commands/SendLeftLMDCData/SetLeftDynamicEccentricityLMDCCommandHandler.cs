@@ -1,5 +1,6 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Commands.SendLeftLMDCData
 {
+    using NorreRo.Common.Domain.Extensions;
     using System;
     using System.Collections.Generic;
     using System.Threading;

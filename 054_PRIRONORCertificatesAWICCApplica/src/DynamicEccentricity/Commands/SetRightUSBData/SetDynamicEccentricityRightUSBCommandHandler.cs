@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using Castle.Core.Internal;
 using CSharpFunctionalExtensions;
 using MediatR;

@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Threading;

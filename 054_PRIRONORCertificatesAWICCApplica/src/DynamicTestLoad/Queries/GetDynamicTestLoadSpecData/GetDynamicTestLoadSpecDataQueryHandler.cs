@@ -1,5 +1,6 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetDynamicTestLoadSpecData
 {
+    using NorreRo.Common.Domain.Extensions;
     using Domain.Context.Common.ValueObjects;
     using Domain.Context.CorrectionFactors.Aggregates;
     using Domain.Context.CorrectionFactors.ReadModels;

@@ -28,6 +28,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggr
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetTestsResults
 {

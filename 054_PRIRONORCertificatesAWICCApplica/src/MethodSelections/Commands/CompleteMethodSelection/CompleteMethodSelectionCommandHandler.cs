@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

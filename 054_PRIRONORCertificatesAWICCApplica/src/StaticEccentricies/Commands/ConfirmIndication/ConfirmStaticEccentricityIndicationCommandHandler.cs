@@ -4,6 +4,7 @@ using MediatR;
 
 using NorreRo.Common.Domain.Common.ValueObjects;
 
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;

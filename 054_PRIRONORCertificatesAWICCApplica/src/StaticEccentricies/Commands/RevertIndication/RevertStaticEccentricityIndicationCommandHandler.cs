@@ -1,5 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Aggregates;

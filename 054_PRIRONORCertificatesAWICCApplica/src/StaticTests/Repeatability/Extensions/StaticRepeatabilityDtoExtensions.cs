@@ -17,8 +17,11 @@ internal static class StaticRepeatabilityDtoExtensions
         new(context, values);
 
     /// <summary>
-    /// This does the same wrapping for the indication summary.
+    /// This does the same wrapping for the indication summary, which carries the error and the
+    /// result (a name that is no result reads as not applicable).
     /// </summary>
     public static StaticRepeatabilityIndicationSummaryDto InStaticRepeatabilityContext(
-        this IndicationSummaryDto context, StaticRepeatabilityIndicationValuesDto values) => new(context, values);
+        this IndicationSummaryDto context, StaticRepeatabilityIndicationValuesDto values) =>
+        new(context, values.ErrorFromLoad,
+            Enum.TryParse<Shared.Enums.TestResult>(values.Result, out var result) ? result : Shared.Enums.TestResult.NA);
 }

@@ -84,7 +84,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 
             //Map StaticRepeatabilityIndicationSummaryDto to TestIndicationCandidate (Domain)
             CreateMap<StaticRepeatabilityIndicationSummaryDto, StaticRepeatabilityTestIndicationCandidate>()
-                .ConstructUsing(s =>
+                .ConstructUsing((s, _) =>
                 {
                     // The candidate is filled by hand because the summary nests value,
                     // confirmation state and range-switch state while the candidate is flat.

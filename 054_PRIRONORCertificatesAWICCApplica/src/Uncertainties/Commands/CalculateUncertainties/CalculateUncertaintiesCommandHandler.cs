@@ -38,6 +38,7 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
+using CertificateDevice = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities.CertificateDevice;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands.CalculateUncertainties
 {
@@ -262,7 +263,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                                                     .AddOrUpdateAsync(
                                                                          uncertainty,
                                                                          cancellationToken,
-                                                                         saveChanges: true,
+                                                                         updateStorage: true,
                                                                          clearDomainEvents: false
                                                                      )
                                                            )
@@ -286,7 +287,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                                                _ => _uncertainty.AddOrUpdateAsync(
                                                                    uncertainty,
                                                                    cancellationToken,
-                                                                   saveChanges: true,
+                                                                   updateStorage: true,
                                                                    clearDomainEvents: false
                                                                )
                                                            )
@@ -303,7 +304,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                                                  .AddOrUpdateAsync(
                                                                       uncertainty,
                                                                       cancellationToken,
-                                                                      saveChanges: true,
+                                                                      updateStorage: true,
                                                                       clearDomainEvents: false
                                                                   )
                                         )

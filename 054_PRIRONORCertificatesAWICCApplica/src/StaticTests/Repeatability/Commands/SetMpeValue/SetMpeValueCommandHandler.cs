@@ -1,6 +1,7 @@
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Extensions;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
@@ -56,7 +57,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 						_repository.GetAsync(id, cancellationToken)
 						.EnsureNotNull(ValidationStateBuilder.Zero().Error)
 						.Check(rep => rep.SetMpeValue(request.Value, _toleranceService, methodSelection.TolerancesToApply.Value.ToAwiccTolerance()))
-						.Check(rep => _repository.AddOrUpdateElementAsync(rep, cancellationToken, saveChanges: true))
+						.Check(rep => _repository.AddOrUpdateElementAsync(rep, cancellationToken, updateStorage: true))
 					)
 				)
 				.AsUnit();

@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 				.Bind(stage => StaticRepeatabilityTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber, request.RangeNo))
 				.Bind(testId => _testRepository.GetAsync(testId, cancellationToken)
 					.Check(test => test.SetNextIndicationRange(request.IndicationId, _indicationsService))
-					.Check(test => _testRepository.AddOrUpdateElementAsync(test, cancellationToken, saveChanges: true))
+					.Check(test => _testRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true))
 					.AsUnit()
 				);
 		}

@@ -11,7 +11,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Queries
     using System;
     using System.Threading;
     using System.Threading.Tasks;
-    using Shared.Context.Equipments.ValueObjects;
     using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 
     /// <summary>
