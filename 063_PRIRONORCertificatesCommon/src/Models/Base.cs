@@ -644,6 +644,10 @@ public enum IndicationResult
 		[StringValue("Band")] Band = 6,
 		/// <summary>The type a set that is available for use reports.</summary>
 		[StringValue("Available")] Available = 7,
+		/// <summary>FLV's weight sets: the permanent and secondary sets that may be used while calibrated, and the mass reference sets its list leaves out.</summary>
+		[StringValue("Permanent")] Permanent = 8,
+		[StringValue("Secondary")] Secondary = 9,
+		[StringValue("MassReferenceV2")] MassReferenceV2 = 10,
 		// The names the weight set screens give two of the types above (Class: the type whose
 		// classes include Seuil).
 		[StringValue("OIML Weight Basket")] WeightBasket = OIML_WEIGHT_BASKET,
