@@ -30,6 +30,12 @@ namespace PRIRONOR.Certificates.FLV.Models
         FLV292_LiquidCrystalDisplay,
         FLV273_Prints,
         FLV278_Resolutions,
-        FLV293_WeighbackMode
+        FLV293_WeighbackMode,
+        // The names the device-use, equipment and additional non-conformities screens give the
+        // screens above.
+        FieldVerification = DeviceUse,
+        Equipment = Equipement,
+        AsFoundNonConformities = AdditionalQuestionsAsFound,
+        AsLeftNonConformities = AdditionalQuestionsAsLeft
     }
 }

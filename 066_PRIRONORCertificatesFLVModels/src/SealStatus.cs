@@ -7,6 +7,8 @@ namespace PRIRONOR.Certificates.FLV.Models
         /// Conform is zero and is the default.
         /// </summary>
         Conform = 0,
-        NonConform
+        NonConform,
+        // The results screen's name: the seal question answered yes (a seal remark to report).
+        Yes = NonConform
     }
 }
