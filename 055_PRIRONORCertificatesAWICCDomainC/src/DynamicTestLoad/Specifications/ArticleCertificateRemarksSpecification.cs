@@ -1,5 +1,7 @@
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.DDD.Core.Domain;
@@ -34,7 +36,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Specificati
             if (candidate == null) throw new ArgumentNullException(nameof(candidate));
 
             return
-        _dynamicTestLoadRepository.GetAsync().
+        _dynamicTestLoadRepository.GetAsync(System.Threading.CancellationToken.None).
         Bind(x => ArticleCertificateRemarks.Validate(candidate, x, _awiccProjectSettings.DisableFixedAndOpenRemarks)).GetAwaiter().GetResult();
         }
     }

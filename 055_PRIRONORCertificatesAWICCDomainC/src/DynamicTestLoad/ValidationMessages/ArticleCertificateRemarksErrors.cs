@@ -14,6 +14,12 @@ public static class ArticleCertificateRemarksErrors
     public const string ReasonExplanationMinCharsErrorCode = "ReasonExplanationMinChars";
     public const string ReasonExplanationMaxCharsErrorCode = "ReasonExplanationMaxChars";
 
+    public static ValidationError ReasonRequired(string propertyName)
+        => ValidationError.Create(propertyName, null, ReasonRequiredErrorCode, null, ErrorSeverity.Error);
+
+    public static ValidationError ReasonExplanationRequired(string propertyName)
+        => ValidationError.Create(propertyName, null, ReasonExplanationRequiredErrorCode, null, ErrorSeverity.Error);
+
     /// <summary>
     /// The reported value is always an empty string; the error carries only the property name and
     /// the OpenRemarksNotAllowed code.
