@@ -49,14 +49,15 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicTestLoad
         public int PercentOfDeviceCapacity { get; set; }
 
         /// <summary>
-        /// Private setter; Newtonsoft.Json does not fill private setters by default, so without
-        /// other handling these values are not read back.
+        /// Private setter, filled back from the file through JsonProperty.
         /// </summary>
+        [Newtonsoft.Json.JsonProperty]
         public bool UsedInNAWIPreTest { get; private set; }
 
         /// <summary>
         /// Nullable, so null means no gross weight was recorded for the pre-test.
         /// </summary>
+        [Newtonsoft.Json.JsonProperty]
         public decimal? UsedInNAWIPreTestWithGrossWeight { get; private set; }
 
         public string NonMeasurableSpeedUnit { get; set; }
