@@ -533,7 +533,10 @@ public enum IndicationResult
 		/// <summary>The legal-inspection certificate's non-scale-only pass, and the on-scale pass a
 		/// non-vehicle device moves to once its weight sets are chosen.</summary>
 		Nonscaleonly = 0x10000000,
-		Onscale = 0x20000000
+		Onscale = 0x20000000,
+		/// <summary>FLV: a temporary certificate, and one the device-use screen has saved (the last two bits).</summary>
+		Temp = 0x40000000,
+		Save = unchecked((int)0x80000000)
 	}
 
 	public enum RangeOption

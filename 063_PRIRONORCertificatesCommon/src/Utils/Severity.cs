@@ -5,6 +5,8 @@ namespace PRIRONOR.Certificates.Common.Utils {
     public enum Severity {
         Error,
         Warning,
-        Info
+        Info,
+        // FLV's equipment screen: too few weights for an instrument over a tonne is only a warning.
+        Warning1ton = Warning
     }
 }
