@@ -10,7 +10,10 @@ namespace NorreRo.Core.Models
     {
         Error,
         Warning,
-        Info
+        Info,
+        // FLV's device type screen tags its department-address rule with it (told apart from the
+        // plain required-field errors).
+        ExtendedValidation
     }
     /// <summary>
     /// Model categories. The StringValue text is the external name, so it must match stored data
