@@ -10,13 +10,13 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Base;
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Extensions;
 
 /// <summary>
-/// Re-tags generic audit events on indications as static eccentricity audit events carrying the
-/// test id and collect method.
+/// Re-tags generic audit events on the test's indications as static eccentricity audit events
+/// carrying the test id (the collect method is not part of the event).
 /// </summary>
 public static class AuditExtensions
 {
-    public static StaticEccentricityEssence WithAuditEventsInStaticEccentricityContext(
-        this StaticEccentricityEssence entity,
+    public static StaticEccentricityTest WithAuditEventsInStaticEccentricityContext(
+        this StaticEccentricityTest entity,
         StaticTestId testId,
         IndicationCollectMethod indicationCollectMethod)
     {
@@ -25,16 +25,16 @@ public static class AuditExtensions
         if (testId == null)
             throw new ArgumentNullException(nameof(testId));
 
-        // Every indication of the essence is visited; an indication with no audit events is left
+        // Every indication of the test is visited; an indication with no audit events is left
         // unchanged.
-        foreach (var indication in entity.Indications)
+        foreach (var indication in entity.Execution?.Indications ?? Array.Empty<Entities.StaticEccentricityIndication>())
         {
             // ToList snapshots the matching events, because removing and adding events while
             // enumerating DomainEvents directly would change the sequence being read.
-            foreach (var auditEvent in indication.DomainEvents.OfType<IndicationValueAuditCompleted>().ToList())
+            foreach (var auditEvent in indication.DomainEvents.OfType<IndicationValueAuditCompleted>()
+                         .Where(x => x is not StaticEccentricityIndicationValueAuditCompleted).ToList())
             {
-                var eccentricityEvent = new StaticEccentricityIndicationValueAuditCompleted(
-                    testId, indicationCollectMethod, auditEvent);
+                var eccentricityEvent = new StaticEccentricityIndicationValueAuditCompleted(testId, auditEvent);
 
                 // Removal comes first so each audit event appears once, in its tagged form only.
                 indication.RemoveDomainEvent(auditEvent);

@@ -61,7 +61,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
             // rounds down to it. Example: with a largest capacity of 30, a load of 30 passes and
             // 30.5 fails.
             return value
-                .RequireArgument(nameof(TestLoad))
+                .RequireArgument("TestLoad")
                 .GreaterThan(TestLoadMinimum, "TestLoadMinimumValue")
                 .LessThanOrEqualTo(ranges.GetMaxCapacityRange().Capacity, "TestLoadMaximumValue")
                 .Errors;
