@@ -11,7 +11,7 @@ namespace NorreRo.FLV.Common
     {
         /// <summary>RequiredWeightProperty Dependency Property</summary>
         public static readonly DependencyProperty RequiredWeightProperty =
-            DependencyProperty.RegisterAttached(nameof(RequiredWeight), typeof(double), typeof(WeightSelection),
+            DependencyProperty.RegisterAttached("RequiredWeight", typeof(double), typeof(WeightSelection),
                 new UIPropertyMetadata(0.0, RequiredWeightChanged));
 
         /// <summary>

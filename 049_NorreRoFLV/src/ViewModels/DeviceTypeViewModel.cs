@@ -67,7 +67,7 @@ namespace NorreRo.FLV.ViewModels
             // Maximum capacity converted to tonnes drives IsPerformPeriodicVisible. For example,
             // 6000 kg gives 6.0, which is above 5.0, so the question is shown during a periodic
             // inspection.
-            _weightInTonnes = UnitConversionInstance.WeightConverter.Convert(CurrentCertificate.Device.GetMaxCapacity(), CurrentCertificate.Device.UnitOfMeasure, WeightUnit.tonnes);
+            _weightInTonnes = UnitConversionInstance.WeightConverter.Convert(CurrentCertificate.Device.GetMaxCapacity(), CurrentCertificate.Device.UnitOfMeasure, WeightUnit.Ton);
 
             // An unset national-or-European value defaults to Europe, so the CE fields start
             // visible.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using FluentValidation;
+using Severity = PRIRONOR.Certificates.Common.Utils.Severity;
 using ISFS.WPF.Core;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
@@ -40,7 +41,7 @@ namespace NorreRo.FLV.ViewModels
 
             // Converted once at construction; a later change of the device's capacity or unit is
             // not reflected here.
-            _maxCapacityInKg = UnitConversionInstance.WeightConverter.Convert(CurrentCertificate.Device.GetBiggestFromMaxCapacity(), CurrentCertificate.Device.UnitOfMeasure, WeightUnit.Kilogram);
+            _maxCapacityInKg = UnitConversionInstance.WeightConverter.Convert(CurrentCertificate.Device.GetBiggestFromMaxCapacity(), CurrentCertificate.Device.UnitOfMeasure, WeightUnit.KilloGram);
 
             YesNo = this.ListItems(PRIRONOR.Certificates.FLV.Models
                 .YesNo.Yes, PRIRONOR.Certificates.FLV.Models.YesNo.No);

@@ -123,7 +123,7 @@ namespace NorreRo.FLV.ViewModels
             {
                 var chosenCapacity = UnitConversionInstance.WeightConverter.Convert(CurrentCertificate.Device.GetMaxCapacity(0),
                     CurrentCertificate.Device.UnitOfMeasure,
-                    WeightUnit.metricTon);
+                    WeightUnit.Ton);
                 // Strictly above one metric ton; a capacity of exactly 1 t gives false.
                 return 1 < chosenCapacity;
             }

@@ -1,6 +1,7 @@
 namespace NorreRo.FLV.ViewModels {
     using FluentValidation;
     using PRIRONOR.Certificates.Common.Utils;
+    using Severity = PRIRONOR.Certificates.Common.Utils.Severity;
     using NorreRo.Core.Common;
     using System;
     using System.Linq;

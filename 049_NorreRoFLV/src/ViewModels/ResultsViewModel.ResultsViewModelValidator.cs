@@ -4,6 +4,7 @@ using FluentValidation;
 using FluentValidation.Results;
 using NorreRo.Core.Common;
 using PRIRONOR.Certificates.Common.Utils;
+using Severity = PRIRONOR.Certificates.Common.Utils.Severity;
 
 namespace NorreRo.FLV.ViewModels
 {
@@ -29,7 +30,7 @@ namespace NorreRo.FLV.ViewModels
                 RuleFor(x => x.StickerSize).NotEmpty().When(x => x.IsStickerSizeVisible).WithMessage("StickerSizeRequired");
                 When(x => x.IsStickerSerialNumberVisible, () =>
                 {
-                    Custom(vm =>
+                    this.Custom(vm =>
                     {
                         var formatException = new ValidationFailure("StickerSerialNumber", "StickerSerialNumberInvalidFormat");
                         

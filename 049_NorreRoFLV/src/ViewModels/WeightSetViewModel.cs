@@ -265,7 +265,7 @@ namespace NorreRo.FLV.ViewModels
                     this.CalibrationDue.Value.AddDays(-CalibrationDueWarningDateRange) <= DateTime.Now)
                 {
                     // A date already past also lands here; an empty CalibrationDue is always Ok.
-                    return IndicationResult.Attention;
+                    return IndicationResult.Warn;
                 }
 
                 return IndicationResult.Ok;
