@@ -15,6 +15,7 @@ namespace NorreRo.CLV.ViewModels
         private bool _isFocusValid;
         private ICommand _resetFocusCommand;
         private string _unitOfMeasure;
+        private double _verification;
 
         protected CLVBaseTestViewModel(BaseTestRunViewModel<ICLVCertificate> baseViewModel, int position)
             : base(baseViewModel, position)
@@ -67,6 +68,36 @@ namespace NorreRo.CLV.ViewModels
         public override List<BaseValidatingViewModel> Children
         {
             get { return new List<BaseValidatingViewModel>(); }
+        }
+
+        /// <summary> The verification interval (e) at the test's load. </summary>
+        public virtual double Verification
+        {
+            get { return _verification; }
+            set
+            {
+                _verification = value;
+                RaisePropertyChanged(() => Verification);
+            }
+        }
+
+        /// <summary> The load as entered, before it is rounded to the verification interval. </summary>
+        public double? LastLoad { get; set; }
+
+        /// <summary> The device's range the entered load falls in. </summary>
+        public Range ReadingRange { get; set; }
+
+        /// <summary> The tolerance the spread of the readings (the range of results) is judged by. </summary>
+        public double RangeOfResultTolerance { get; set; }
+
+        /// <summary>
+        /// Takes the verification interval of the range the entered load falls in (a multi-range
+        /// device's load may lie in a range of coarser interval than its rounded value).
+        /// </summary>
+        protected void ResetVerificationTestLoad()
+        {
+            if (ReadingRange != null)
+                Verification = CurrentCertificate.Device.GetVerification(ReadingRange);
         }
 
         /// <summary> Marks the screen failed; a screen whose failure skips other tests says which. </summary>

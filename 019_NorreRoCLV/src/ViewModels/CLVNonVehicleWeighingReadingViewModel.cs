@@ -13,6 +13,9 @@ namespace NorreRo.CLV.ViewModels
         {
         }
 
+        /// <summary> A reading can be entered while its screen is editable. </summary>
+        public bool IsEnabled => IsEditingEnabled;
+
         protected override void UpdateTolerance()
         {
             Tolerance = CurrentCertificate.GetNonVehicleTolerance(TestLoad, CurrentCertificate.UseAcceptanceTolerance);

@@ -15,7 +15,6 @@ namespace NorreRo.CLV.ViewModels
         private double _tolerance;
         private double _testLoad;
         private double _readability;
-        private double _verification;
 
         protected CLVTestLoadBaseTestViewModel(BaseTestRunViewModel<ICLVCertificate> baseViewModel, int position)
             : base(baseViewModel, position)
@@ -48,7 +47,9 @@ namespace NorreRo.CLV.ViewModels
                 RaisePropertyChanged(() => TestLoad);
                 Readability = CurrentCertificate.Device.GetReadability(_testLoad);
                 Verification = CurrentCertificate.Device.GetVerification(_testLoad);
-                Tolerance = CurrentCertificate.GetTolerence(_testLoad, CurrentCertificate.UseAcceptanceTolerance);
+                // The spread of the readings is judged by the same tolerance as each reading.
+                RangeOfResultTolerance = CurrentCertificate.GetTolerence(_testLoad, CurrentCertificate.UseAcceptanceTolerance);
+                Tolerance = RangeOfResultTolerance;
                 UpdateReadings();
             }
         }
@@ -61,16 +62,6 @@ namespace NorreRo.CLV.ViewModels
                 _readability = value;
                 RaisePropertyChanged(() => Readability);
                 RaisePropertyChanged(() => FormatString);
-            }
-        }
-
-        public virtual double Verification
-        {
-            get { return _verification; }
-            set
-            {
-                _verification = value;
-                RaisePropertyChanged(() => Verification);
             }
         }
 

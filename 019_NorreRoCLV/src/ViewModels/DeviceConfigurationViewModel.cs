@@ -12,6 +12,8 @@ using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 
+using static NorreRo.CLV.Models.DeviceConfiguration;
+
 namespace NorreRo.CLV.ViewModels
 {
     public class DeviceConfigurationViewModel : CLVBaseViewModel
@@ -248,7 +250,7 @@ namespace NorreRo.CLV.ViewModels
             {
                 if (CurrentCertificate.Device.TypeOfInspection.HasValue)
                 {
-                    return CurrentCertificate.Device.TypeOfInspection.Value == TypeOfInspection.InitialCert_1 ||
+                    return CurrentCertificate.Device.TypeOfInspection.Value == TypeOfInspection.InitialFactory_A1 ||
                         CurrentCertificate.Device.TypeOfInspection.Value == TypeOfInspection.InitialField_A2;
                 }                
                 return false;
@@ -305,7 +307,7 @@ namespace NorreRo.CLV.ViewModels
 
             // For Both, the screen is preloaded from the stored as-found results, including the
             // six tare flags.
-            if (CurrentCertificate.CurrentOption == Options.BothOptions && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null)
+            if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null)
             {
                 ZeroSettingManual = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingManual != null
                         ? PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingManual.Value) : null;
@@ -386,7 +388,7 @@ namespace NorreRo.CLV.ViewModels
 
             // Left, or Right when more than the initial found run was performed, writes the
             // as-found slot. Every other case writes as-left.
-            if (CurrentCertificate.CurrentOption == Options.LeftOption || (CurrentCertificate.CurrentOption == Options.RightOption && CurrentCertificate.OptionsPerformed != UniqueOption.InitialFoundOnly))
+            if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.OptionsPerformed != UniqueOption.AsFoundOnly))
             {
                 CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound = results;
                 // The Passed value of the stored results decides whether the later as-found tests
@@ -417,7 +419,7 @@ namespace NorreRo.CLV.ViewModels
         {
             CurrentCertificate.SkipAsLeftTests = true;
             CurrentCertificate.SkipAsLeftStrainLoad = CurrentCertificate.SkipAsLeftPerformance = CurrentCertificate.SkipAsLeftErrorOfIndicationStrain = CurrentCertificate.SkipAsLeftTests;
-            if (CurrentCertificate.CurrentOption == Options.LeftOption)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.SkipAsFoundTests = true;
                 CurrentCertificate.SkipAsFoundStrainLoad = CurrentCertificate.SkipAsFoundPerformance = CurrentCertificate.SkipAsFoundErrorOfIndicationStrain = CurrentCertificate.SkipAsFoundTests;
@@ -521,7 +523,7 @@ namespace NorreRo.CLV.ViewModels
             // For Left or Right the fallback is the stored as-found result, and for Both it is the
             // stored as-left result. A selection already made on the screen always wins over the
             // stored one.
-            if (CurrentCertificate.CurrentOption == Options.LeftOption || CurrentCertificate.CurrentOption == Options.RightOption)
+            if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == Options.AsLeft)
             {
                 currentZeroSettingManual = ZeroSettingManual != null ? ZeroSettingManual.Value : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingManual : null;
                 currentZeroSettingSemiAuto = ZeroSettingSemiAuto != null ? ZeroSettingSemiAuto.Value : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingSemiAuto : null;
@@ -532,7 +534,7 @@ namespace NorreRo.CLV.ViewModels
                 currentTareWorking = TareWorking != null ? TareWorking.Value : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.TareWorking : null;
                 currentFloatingWeight = FloatingWeight != null ? FloatingWeight.Value : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.FloatingWeight : null;
             }
-            else if (CurrentCertificate.CurrentOption == Options.BothOptions)
+            else if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft))
             {
                 currentZeroSettingManual = ZeroSettingManual != null ? ZeroSettingManual.Value : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsLeft != null ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsLeft.ZeroSettingManual : null;
                 currentZeroSettingSemiAuto = ZeroSettingSemiAuto != null ? ZeroSettingSemiAuto.Value : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsLeft != null ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsLeft.ZeroSettingSemiAuto : null;
@@ -582,8 +584,8 @@ namespace NorreRo.CLV.ViewModels
             // on the first registered screen.
             if (CurrentCertificate.SkipAsFoundDeviceConfiguration)
             {
-                if (CurrentCertificate.CurrentOption == Options.LeftOption ||
-                   (CurrentCertificate.CurrentOption == Options.BothOptions && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.First() == ScreenId))
+                if (CurrentCertificate.CurrentOption == Options.AsFound ||
+                   (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.First() == ScreenId))
                 {
                     return false;
                 }
@@ -593,8 +595,8 @@ namespace NorreRo.CLV.ViewModels
             // hidden. This does not apply when OptionsPerformed is RightOnly.
             if (CurrentCertificate.SkipAsLeftDeviceConfiguration)
             {
-                if ((CurrentCertificate.CurrentOption == Options.RightOption || CurrentCertificate.CurrentOption == Options.BothOptions) &&
-                   CurrentCertificate.OptionsPerformed != UniqueOption.RightOnly && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.First() != ScreenId)
+                if ((CurrentCertificate.CurrentOption == Options.AsLeft || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft)) &&
+                   CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.First() != ScreenId)
                 {
                     return false;
                 }
@@ -602,14 +604,14 @@ namespace NorreRo.CLV.ViewModels
 
             // For Both with more than one screen registered and as-found not skipped, the screen
             // must pass the base rules and also be registered.
-            if (CurrentCertificate.CurrentOption == Options.BothOptions &&
+            if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) &&
                 CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.Count > 1 &&
                 !CurrentCertificate.SkipAsFoundDeviceConfiguration)
             {
                 return base.ShouldDisplay() && CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.Contains(ScreenId);
             }
 
-            if (CurrentCertificate.CurrentOption == Options.LeftOption || CurrentCertificate.CurrentOption == Options.RightOption)
+            if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == Options.AsLeft)
             {
                 // Index 1 needs at least two registered screens. It is only reached when the base
                 // rules pass and as-found is skipped.

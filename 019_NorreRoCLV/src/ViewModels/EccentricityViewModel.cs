@@ -27,7 +27,7 @@ namespace NorreRo.CLV.ViewModels
         {
             // OptionA marks the as-found pass as performed. Any other option, including
             // OptionNotSet, marks as-left.
-            if (CurrentCertificate.CurrentOption == Options.OptionA)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.AsFoundPerformed = true;
             }
@@ -46,9 +46,9 @@ namespace NorreRo.CLV.ViewModels
             {
                 // A non-vehicle device with no option chosen defaults to OptionA before its first
                 // test.
-                if (CurrentCertificate.CurrentOption == Options.OptionNotSet)
+                if (CurrentCertificate.CurrentOption == Options.None)
                 {
-                    CurrentCertificate.CurrentOption = Options.OptionA;
+                    CurrentCertificate.CurrentOption = Options.AsFound;
                 }
                 AddTest(new EccentricityNonVehicleViewModel(this, 1));
             }
@@ -185,14 +185,14 @@ namespace NorreRo.CLV.ViewModels
                 }
 
                 // we're A/F with repeatable tests
-                if ((CurrentCertificate.CurrentOption == Options.OptionAF &&
+                if ((CurrentCertificate.CurrentOption == Options.AsFound &&
                      CurrentCertificate.Eccentricity.NumberOfTests > CurrentTestPosition))
                 {
                     // go ahead and add another test
                     NewTest(this);
                     return;
                 }
-                else if ((CurrentCertificate.CurrentOption == Options.OptionAF || CurrentCertificate.CurrentOption == Options.OptionNotSet)
+                else if ((CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == Options.None)
                         && CurrentCertificate.Eccentricity.Tests.All(x => x.Passed))
                 {
                     // don't show the popup if the tests all pass

@@ -49,17 +49,17 @@ namespace NorreRo.CLV.ViewModels
 			}
 			// If ErrorOfIndicationStrain is null, the id list is never filled and this First()
 			// call throws.
-			if (base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == Options.Final && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.First<int>() == base.ScreenId)))
+			if (base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.First<int>() == base.ScreenId)))
 			{
 				return false;
 			}
-			if (base.CurrentCertificate.SkipAsLeftErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == Options.Final || base.CurrentCertificate.CurrentOption == Options.AsLeft) && base.CurrentCertificate.OptionsPerformed != UniqueOption.NotSet && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.First<int>() != base.ScreenId)
+			if (base.CurrentCertificate.SkipAsLeftErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) || base.CurrentCertificate.CurrentOption == Options.AsLeft) && base.CurrentCertificate.OptionsPerformed != UniqueOption.None && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.First<int>() != base.ScreenId)
 			{
 				return false;
 			}
 			// With two or more screens registered in Final, each registered screen defers to the
 			// base rule.
-			if (base.CurrentCertificate.CurrentOption == Options.Final && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.Count > 1 && !base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain)
+			if (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.Count > 1 && !base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain)
 			{
 				return base.ShouldDisplay() && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.Contains(base.ScreenId);
 			}

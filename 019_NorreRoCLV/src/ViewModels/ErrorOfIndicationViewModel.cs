@@ -43,17 +43,17 @@ namespace NorreRo.CLV.ViewModels
 			}
 			// The skip flags read are the strain ones, so this screen is skipped by the same
 			// choices as the strain screen.
-			if (base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == Options.Final && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.First<int>() == base.ScreenId)))
+			if (base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.First<int>() == base.ScreenId)))
 			{
 				return false;
 			}
 			// Once a stage has been performed, later screens are hidden in AsLeft or Final when
 			// as-left is skipped, and the first screen stays eligible.
-			if (base.CurrentCertificate.SkipAsLeftErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == Options.Final || base.CurrentCertificate.CurrentOption == Options.AsLeft) && base.CurrentCertificate.OptionsPerformed != UniqueOption.NotSet && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.First<int>() != base.ScreenId)
+			if (base.CurrentCertificate.SkipAsLeftErrorOfIndicationStrain && (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) || base.CurrentCertificate.CurrentOption == Options.AsLeft) && base.CurrentCertificate.OptionsPerformed != UniqueOption.None && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.First<int>() != base.ScreenId)
 			{
 				return false;
 			}
-			if (base.CurrentCertificate.CurrentOption == Options.Final && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.Count > 1 && !base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain)
+			if (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.Count > 1 && !base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain)
 			{
 				return base.ShouldDisplay() && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.Contains(base.ScreenId);
 			}

@@ -100,7 +100,7 @@ namespace NorreRo.CLV.ViewModels
                 // offered.
                 if (CurrentDeviceType.HasValue && CurrentDeviceSubType.HasValue)
                 {
-                    if (CurrentDeviceType.Value == DeviceType.Analytical && CurrentDeviceSubType.Value == DeviceSubType.NonAutoPOS_20)
+                    if (CurrentDeviceType.Value == DeviceType.WeighingMechanism_1 && CurrentDeviceSubType.Value == DeviceSubType.NonAutoPOS_20)
                     {
                         return false;
                     }
@@ -414,7 +414,7 @@ namespace NorreRo.CLV.ViewModels
                 // && binds tighter than ||, so Calibration hides whenever as-found tests are
                 // skipped. Performance hides only on the first registered screen.
                 if (CurrentCertificate.CurrentOption == Options.Calibration ||
-                    CurrentCertificate.CurrentOption == Options.Performance &&
+                    CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) &&
                     CurrentCertificate.PendingQuestionsScreenIds.Count > 0 &&
                     CurrentCertificate.PendingQuestionsScreenIds.First() == ScreenId)
                 {
@@ -423,7 +423,7 @@ namespace NorreRo.CLV.ViewModels
             }
             if(CurrentCertificate.SkipAsLeftTests)
             {
-                if ((CurrentCertificate.CurrentOption == Options.Performance || CurrentCertificate.CurrentOption == Options.Maintenance) && CurrentCertificate.OptionsPerformed != UniqueOption.None)
+                if ((CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) || CurrentCertificate.CurrentOption == Options.AsLeft) && CurrentCertificate.OptionsPerformed != UniqueOption.None)
                 {
                     return false;
                 }
@@ -432,15 +432,15 @@ namespace NorreRo.CLV.ViewModels
             // Performance run where more than one screen has registered and the questions have not
             // yet been shown: any registered instance may display, provided the base rules allow
             // it.
-            if (CurrentCertificate.CurrentOption == Options.Performance && CurrentCertificate.PendingQuestionsScreenIds.Count > 1 && !CurrentCertificate.SkipAsFoundTests && ShouldPendingQuestionsBeDisplayed && !CurrentCertificate.PendingQuestionsDisplayed)
+            if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.PendingQuestionsScreenIds.Count > 1 && !CurrentCertificate.SkipAsFoundTests && ShouldPendingQuestionsBeDisplayed && !CurrentCertificate.PendingQuestionsDisplayed)
             {
                 return base.ShouldDisplay() && CurrentCertificate.PendingQuestionsScreenIds.Contains(ScreenId);
             }
-            else if (CurrentCertificate.CurrentOption == Options.Calibration && (ShouldPendingQuestionsBeDisplayed || CurrentCertificate.PendingQuestionsDisplayed) || CurrentCertificate.CurrentOption == Options.Performance && CurrentCertificate.PendingQuestionsDisplayed)
+            else if (CurrentCertificate.CurrentOption == Options.Calibration && (ShouldPendingQuestionsBeDisplayed || CurrentCertificate.PendingQuestionsDisplayed) || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.PendingQuestionsDisplayed)
             {
                 return base.ShouldDisplay() && CurrentCertificate.PendingQuestionsScreenIds.First() == ScreenId;
             }
-            else if (CurrentCertificate.CurrentOption == Options.Maintenance && CurrentCertificate.PendingQuestionsDisplayed)
+            else if (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.PendingQuestionsDisplayed)
             {
                 // Maintenance with the as-found performance skipped uses the second registered
                 // screen. The index assumes at least two ids were registered, otherwise it throws.

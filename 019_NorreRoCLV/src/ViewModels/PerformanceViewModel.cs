@@ -11,6 +11,9 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using NorreRo.Core.ViewModels;
 using ISFS.WPF.Core.DataModels;
+using FluentValidation;
+using static NorreRo.CLV.Models.Performance;
+using Extensions = PRIRONOR.Certificates.Common.Utils.Extensions;
 
 
 
@@ -192,7 +195,7 @@ namespace NorreRo.CLV.ViewModels
             // In Test with an as-found result present, the as-left entries start from the as-found
             // values. Otherwise zero, tare, disturbance and print default to NA, and
             // MotionDetection stays empty because PassFail has no NA.
-            if (CurrentCertificate.CurrentOption == Options.Test &&
+            if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) &&
                 CurrentCertificate.PerformanceRun.PerformanceAsFound != null)
             {
                 DisturbanceTest = CurrentCertificate.PerformanceRun.PerformanceAsFound.DisturbanceTest.HasValue
@@ -268,12 +271,12 @@ namespace NorreRo.CLV.ViewModels
             // Load writes the as-found result and Test writes the as-left result. Any other option
             // saves nothing here. A failed result sets the matching skip flag so the later tests
             // of that pass are bypassed.
-            if (CurrentCertificate.CurrentOption == Options.Load)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.PerformanceRun.PerformanceAsFound = performance;
                 CurrentCertificate.SkipAsFoundTests = !CurrentCertificate.PerformanceRun.PerformanceAsFound.Passed;
             }
-            else if (CurrentCertificate.CurrentOption == Options.Test)
+            else if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft))
             {
                 CurrentCertificate.PerformanceRun.PerformanceAsLeft = performance;
                 CurrentCertificate.SkipAsLeftTests = !CurrentCertificate.PerformanceRun.PerformanceAsLeft.Passed;
@@ -297,8 +300,8 @@ namespace NorreRo.CLV.ViewModels
             // registered screen (the as-found one) is hidden.
             if (CurrentCertificate.SkipAsFoundPerformance)
             {
-                if (CurrentCertificate.CurrentOption == Options.Load ||
-                    CurrentCertificate.CurrentOption == Options.Test &&
+                if (CurrentCertificate.CurrentOption == Options.AsFound ||
+                    CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) &&
                     CurrentCertificate.PerformanceRun.PerformanceScreenIds.First() == ScreenId)
                     return false;
             }
@@ -306,21 +309,21 @@ namespace NorreRo.CLV.ViewModels
             // option has been performed.
             if (CurrentCertificate.SkipAsLeftPerformance)
             {
-                if ((CurrentCertificate.CurrentOption == Options.Test ||
-                     CurrentCertificate.CurrentOption == Options.NA) &&
-                    CurrentCertificate.OptionsPerformed != UniqueOption.NA &&
+                if ((CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) ||
+                     CurrentCertificate.CurrentOption == Options.AsLeft) &&
+                    CurrentCertificate.OptionsPerformed != UniqueOption.None &&
                     CurrentCertificate.PerformanceRun.PerformanceScreenIds.First() != ScreenId)
                     return false;
             }
             // In Test with more than one screen registered and as-found not skipped, a screen
             // shows only if the base allows it and its id is in the list.
-            if (CurrentCertificate.CurrentOption == Options.Test &&
+            if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) &&
                 CurrentCertificate.PerformanceRun.PerformanceScreenIds.Count > 1 &&
                 !CurrentCertificate.SkipAsFoundPerformance)
             {
                 return base.ShouldDisplay() && CurrentCertificate.PerformanceRun.PerformanceScreenIds.Contains(ScreenId);
             }
-            if (CurrentCertificate.CurrentOption == Options.Load || CurrentCertificate.CurrentOption == Options.NA)
+            if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == Options.AsLeft)
             {
                 // This parses as (base.ShouldDisplay() && SkipAsFoundPerformance) ? ... : ..., so
                 // when the base check is false the screen is still shown if its id is registered.
@@ -397,8 +400,8 @@ namespace NorreRo.CLV.ViewModels
             PassFailNA? currentTryToZero = null;
             PassFailNA? currentTryToTare = null;
             PassFailNA? currentTryToPrint = null;
-            if (CurrentCertificate.CurrentOption == Options.Load ||
-                CurrentCertificate.CurrentOption == Options.NA)
+            if (CurrentCertificate.CurrentOption == Options.AsFound ||
+                CurrentCertificate.CurrentOption == Options.AsLeft)
             {
                 currentMotionDetection = MotionDetection == null
                                              ? CurrentCertificate.PerformanceRun.PerformanceAsFound == null
@@ -426,7 +429,7 @@ namespace NorreRo.CLV.ViewModels
                                               : CurrentCertificate.PerformanceRun.PerformanceAsFound.TryToPrint
                                         : TryToPrint.Value;
             }
-            else if (CurrentCertificate.CurrentOption == Options.Test)
+            else if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft))
             {
                 currentMotionDetection = MotionDetection == null
                                              ? CurrentCertificate.PerformanceRun.PerformanceAsLeft == null

@@ -76,13 +76,13 @@ namespace NorreRo.CLV.ViewModels
             if(CurrentCertificate.SkipAsFoundRepeatability)
             {
                 // In Both mode, only the first registered screen is the as-found one to skip.
-                if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == Options.Both && CurrentCertificate.Repeatability.RepeatabilityScreenIds.First() == ScreenId) //We don't care if there are two NTORvm in both mode on selection, we only want to skip the case when it's the first one
+                if (CurrentCertificate.CurrentOption == Options.AsFound || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.Repeatability.RepeatabilityScreenIds.First() == ScreenId) //We don't care if there are two NTORvm in both mode on selection, we only want to skip the case when it's the first one
                     return false;
             }
 
             if (CurrentCertificate.SkipAsLeftRepeatability)
             {
-                if (CurrentCertificate.CurrentOption == Options.Both || CurrentCertificate.CurrentOption == Options.AsLeft)
+                if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) || CurrentCertificate.CurrentOption == Options.AsLeft)
                 {
                     // Once any pass is recorded as performed, every repeatability screen except
                     // the first is hidden.
@@ -93,7 +93,7 @@ namespace NorreRo.CLV.ViewModels
 
             // In Both mode with several registered screens, a screen shows only if the base rules
             // allow it and its id is registered.
-            if (CurrentCertificate.CurrentOption == Options.Both && CurrentCertificate.Repeatability.RepeatabilityScreenIds.Count > 1 && !CurrentCertificate.SkipAsFoundRepeatability)
+            if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.Repeatability.RepeatabilityScreenIds.Count > 1 && !CurrentCertificate.SkipAsFoundRepeatability)
             {
                 return base.ShouldDisplay() && CurrentCertificate.Repeatability.RepeatabilityScreenIds.Contains(ScreenId);
             }

@@ -55,14 +55,14 @@ namespace NorreRo.CLV.ViewModels
                 // Skipping as-found hides the screen in Calibration, and in Adjustment hides only
                 // the first-registered screen.
                 if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Calibration ||
-                    (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Adjustment &&
+                    (CurrentCertificate.CurrentOption == (PRIRONOR.Certificates.Common.Models.Options.AsFound | PRIRONOR.Certificates.Common.Models.Options.AsLeft) &&
                      CurrentCertificate.StrainLoad.StrainLoadScreenIds.First() == ScreenId))
                     return false;
             }
 
             if (CurrentCertificate.SkipAsLeftStrainLoad)
             {
-                if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Adjustment ||
+                if (CurrentCertificate.CurrentOption == (PRIRONOR.Certificates.Common.Models.Options.AsFound | PRIRONOR.Certificates.Common.Models.Options.AsLeft) ||
                     CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound)
                 {
                     // Skipping as-left hides every screen except the first-registered one, but
@@ -75,7 +75,7 @@ namespace NorreRo.CLV.ViewModels
 
 
             //if this is the second time through in adjustment mode and as found is not skipped
-            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Adjustment &&
+            if (CurrentCertificate.CurrentOption == (PRIRONOR.Certificates.Common.Models.Options.AsFound | PRIRONOR.Certificates.Common.Models.Options.AsLeft) &&
                 CurrentCertificate.StrainLoad.StrainLoadScreenIds.Count > 1 && !CurrentCertificate.SkipAsFoundStrainLoad)
                 return base.ShouldDisplay() && CurrentCertificate.StrainLoad.StrainLoadScreenIds.Contains(ScreenId);
 

@@ -257,9 +257,9 @@ namespace NorreRo.CLV.ViewModels
         {
             base.Save();
 
-            // Either eccentricity or error of indication puts the certificate on the inspection
-            // option. Repeatability or strain load alone leaves it on the basic service option.
-            CurrentCertificate.CurrentOption = (PerformEccentricity || PerformErrorOfIndication) ? Options.CLVInspectionOption : Options.BasicServiceOption;
+            // The tests selected start on the as-found pass, the option the test screens read
+            // (an inspection, with eccentricity or error of indication, or a basic service alike).
+            CurrentCertificate.CurrentOption = Options.AsFound;
 
             // An identifier is generated only once. After that, CertificateId is non-null and
             // later saves keep it.

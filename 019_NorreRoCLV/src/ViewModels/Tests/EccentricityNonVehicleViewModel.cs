@@ -76,7 +76,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 
             // Loads and indications may go up to twice the Range2 capacity. MaximumIndication and
             // the reading validator use the same limit.
-            Maximum = CurrentCertificate.Device.GetMaxCapacity(RangeOption.Range2) * 2; //Double the max range
+            Maximum = CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2; //Double the max range
             ReadingRange = CurrentCertificate.Device.GetRange(testLoad);
 
             TestLoad = testLoad;
@@ -91,7 +91,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             ShowTestResult = true;
 
             //if this test has been stored and we are editing the values then show it
-            if (BaseViewModel.StoredOption == Options.Both)
+            if (BaseViewModel.StoredOption == (Options.AsFound | Options.AsLeft))
             {
                 // When the test is already stored, the shape is locked. The shape and load are
                 // taken from the first stored test.
@@ -489,7 +489,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                 if (compareResult == 0)
                     return IndicationResult.Pass;
 
-                return IndicationResult.NoTest;
+                return IndicationResult.NotSet;
             }
         }
 
@@ -568,7 +568,7 @@ namespace NorreRo.CLV.ViewModels.Tests
         {
             // Kept equal to Maximum, twice the Range2 capacity. The validator bounds each reading
             // with it.
-            get { return CurrentCertificate.Device.GetMaxCapacity(RangeOption.Range2) * 2; }
+            get { return CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2; }
         }
 
         private void UpdateTranslationsLocal()
@@ -685,7 +685,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                 // As-found results are written during the as-found pass, and also during as-left
                 // unless both passes were done as found. This is the same rule ReadingItem.Save
                 // uses.
-                if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.OptionsPerformed != UniqueOption.BothFound))
+                if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.OptionsPerformed != UniqueOption.AsFoundAndAsLeft))
                 {
                     // A fail in the spread or in any reading makes the remaining as-found tests be
                     // skipped. A pass clears those flags again.
@@ -978,7 +978,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                     if (compareResult == 0)
                         return IndicationResult.Pass;
 
-                    return IndicationResult.NoTest;
+                    return IndicationResult.NotSet;
                 }
             }
 
@@ -1068,7 +1068,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                 var readingPoint = GetReadingPoint();
 
                 //if this is the first time performing the as found test...or we previously failed...support "as left"
-                if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.OptionsPerformed != UniqueOption.BothFound))
+                if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.OptionsPerformed != UniqueOption.AsFoundAndAsLeft))
                 {
                     readingItem.AsFound = readingPoint;
                 }

@@ -7,6 +7,7 @@ using FluentValidation;
 
 using NorreRo.CLV.Models;
 using NorreRo.CLV.Common;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using System.Windows.Input;
@@ -37,9 +38,9 @@ namespace NorreRo.CLV.ViewModels.Tests
         {
             get
             {
-                return Readings.Where(x => x.FarReading != null).Any(x => x.FarReading.Result == IndicationResult.FAIL)
-                    || Readings.Where(x => x.MidReading != null).Any(x => x.MidReading.Result == IndicationResult.FAIL)
-                    || Readings.Where(x => x.NearReading != null).Any(x => x.NearReading.Result == IndicationResult.FAIL);
+                return Readings.Where(x => x.FarReading != null).Any(x => x.FarReading.Result == IndicationResult.Fail)
+                    || Readings.Where(x => x.MidReading != null).Any(x => x.MidReading.Result == IndicationResult.Fail)
+                    || Readings.Where(x => x.NearReading != null).Any(x => x.NearReading.Result == IndicationResult.Fail);
             }
         }
 
@@ -56,16 +57,16 @@ namespace NorreRo.CLV.ViewModels.Tests
             TestLoad = 0;
             // The upper bound is twice the single-range capacity. ReadingItemValidator uses the
             // same limit for each reading.
-            MaxCapacity = CurrentCertificate.Device.GetMaxCapacity(RangeOption.SINGLE) * 2;
+            MaxCapacity = CurrentCertificate.Device.GetMaxCapacity(RangeOption.SingleRange) * 2;
             // The test load comes from the first matching source. Inspection data is checked
             // first, then the specification test point for this position, and for as-left the
             // stored test. The stored test is also the only source that overrides the load-cell,
             // section and mid-span choices and the tolerance.
-            if (CurrentCertificate.CurrentOption != Options.AS_LEFT && baseViewModel.CurrentCertificate.InspectionData.UseInspectionData)
+            if (CurrentCertificate.CurrentOption != Options.AsLeft && baseViewModel.CurrentCertificate.InspectionData.UseInspectionData)
             {
                 TestLoad = baseViewModel.CurrentCertificate.InspectionData.EccentricityVSCTestLoad;
             }
-            else if (CurrentCertificate.CurrentOption != Options.AS_LEFT && baseViewModel.CurrentCertificate.Specification.ShouldUse)
+            else if (CurrentCertificate.CurrentOption != Options.AsLeft && baseViewModel.CurrentCertificate.Specification.ShouldUse)
             {
                 var testPoint = baseViewModel.CurrentCertificate.Specification.EccentricityTestPoints.FirstOrDefault(x => x.TestPoint == position);
                 if (testPoint != null)
@@ -199,7 +200,7 @@ namespace NorreRo.CLV.ViewModels.Tests
         {
             // A single-axle platform uses only the first section count. Every other platform type
             // uses all three counts.
-            if (CurrentCertificate.Eccentricity.PlatformType == PlatformType.SingleAxle)
+            if (CurrentCertificate.Eccentricity.PlatformType == PlatformType.SinglePlatform)
             {
                 WeighingPlatform = new Platform(CurrentCertificate.Eccentricity.NumberOfSections1, UseIndividualLoadCells, UseSections, UseMidSpans, Translations);
             }
@@ -308,14 +309,14 @@ namespace NorreRo.CLV.ViewModels.Tests
                 {
                     RangeOfResults = new NumberDisplay(RangeOfResults, Verification.GetFormatString()),
                     Tolerance = Tolerance,
-                    Result = RangeOfResultsResult == IndicationResult.FAIL || ReadingsFail ? IndicationResult.FAIL : IndicationResult.PASS
+                    Result = RangeOfResultsResult == IndicationResult.Fail || ReadingsFail ? IndicationResult.Fail : IndicationResult.Pass
                 };
 
             // A certificate with no current option counts as as-found unless only as-left was
             // performed. This same condition appears in PositionItem.Save, and both must stay in
             // step, or the summary and the per-position points will be stored under different
             // sides.
-            if (CurrentCertificate.CurrentOption == Options.AS_FOUND || (CurrentCertificate.CurrentOption == Options.NONE && CurrentCertificate.OptionsPerformed != UniqueOption.AS_LEFT_ONLY))
+            if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.None && CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly))
             {
                 test.Analysis.AsFound = reading;
             }
@@ -328,14 +329,14 @@ namespace NorreRo.CLV.ViewModels.Tests
             // same side the reading was stored under. A fail on either the spread or any single
             // reading sets the group-wide skip flag, and the per-test skip flags are then copied
             // from that one value.
-            if (CurrentCertificate.CurrentOption == Options.AS_FOUND || (CurrentCertificate.CurrentOption == Options.NONE && CurrentCertificate.OptionsPerformed != UniqueOption.AS_LEFT_ONLY))
+            if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.None && CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly))
             {
-                CurrentCertificate.SkipAsFoundTests = RangeOfResultsResult == IndicationResult.FAIL || ReadingsFail;
+                CurrentCertificate.SkipAsFoundTests = RangeOfResultsResult == IndicationResult.Fail || ReadingsFail;
                 CurrentCertificate.SkipAsFoundDeviceConfiguration = CurrentCertificate.SkipAsFoundRepeatability = CurrentCertificate.SkipAsFoundStrainLoad = CurrentCertificate.SkipAsFoundErrorOfIndicationStrain = CurrentCertificate.SkipAsFoundPerformance = CurrentCertificate.SkipAsFoundTests;
             }
             else
             {
-                CurrentCertificate.SkipAsLeftTests = RangeOfResultsResult == IndicationResult.FAIL || ReadingsFail;
+                CurrentCertificate.SkipAsLeftTests = RangeOfResultsResult == IndicationResult.Fail || ReadingsFail;
                 CurrentCertificate.SkipAsLeftDeviceConfiguration = CurrentCertificate.SkipAsLeftRepeatability = CurrentCertificate.SkipAsLeftStrainLoad = CurrentCertificate.SkipAsLeftErrorOfIndicationStrain = CurrentCertificate.SkipAsLeftPerformance = CurrentCertificate.SkipAsLeftTests;
             }
             // Each position writes its own near, mid and far points into the test's position list.
@@ -352,7 +353,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             Save();
             CurrentCertificate.SkipAsLeftTests = true;
             CurrentCertificate.SkipAsLeftDeviceConfiguration = CurrentCertificate.SkipAsLeftRepeatability = CurrentCertificate.SkipAsLeftStrainLoad = CurrentCertificate.SkipAsLeftErrorOfIndicationStrain = CurrentCertificate.SkipAsLeftPerformance = CurrentCertificate.SkipAsLeftTests;
-            if (CurrentCertificate.CurrentOption == Options.AS_FOUND)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.SkipAsFoundTests = true;
                 CurrentCertificate.SkipAsFoundDeviceConfiguration = CurrentCertificate.SkipAsFoundRepeatability = CurrentCertificate.SkipAsFoundStrainLoad = CurrentCertificate.SkipAsFoundErrorOfIndicationStrain = CurrentCertificate.SkipAsFoundPerformance = CurrentCertificate.SkipAsFoundTests;
@@ -426,14 +427,14 @@ namespace NorreRo.CLV.ViewModels.Tests
                 {
                     AddInfo("RangeOfResultsFailedExplanation");
                     UpdateParentMessages();
-                    return IndicationResult.FAIL;
+                    return IndicationResult.Fail;
                 }
                 RemoveMessage("RangeOfResultsFailedExplanation");
                 if (compare == 0)
                 {
-                    return IndicationResult.NA;
+                    return IndicationResult.Na;
                 }
-                return IndicationResult.PASS;
+                return IndicationResult.Pass;
             }
         }
 
@@ -542,7 +543,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                                                Result = FarReading.Result
                                            } : null;
 
-                if (TestViewModel.CurrentCertificate.CurrentOption == Options.AS_FOUND || (TestViewModel.CurrentCertificate.CurrentOption == Options.NONE && TestViewModel.CurrentCertificate.OptionsPerformed != UniqueOption.AS_LEFT_ONLY))
+                if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound || (TestViewModel.CurrentCertificate.CurrentOption == Options.None && TestViewModel.CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly))
                 {
                     pos.NearAsFound = near;
                     pos.MidAsFound = mid;
@@ -610,7 +611,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                 // A reading must lie between 0 and twice the single-range capacity. The rule is
                 // checked only while the point is editable.
                 RuleFor(x => x.Reading)
-                    .Must((vm, f) => f >= 0 && f <= vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.SINGLE) * 2)
+                    .Must((vm, f) => f >= 0 && f <= vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.SingleRange) * 2)
                     .When(x => x.IsEditingEnabled)
                     .WithMessage("Indication0To2Max");
             }

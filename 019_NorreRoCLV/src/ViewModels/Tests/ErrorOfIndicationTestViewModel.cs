@@ -12,6 +12,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using PRIRONOR.Certificates.Common;
+using NorreRo.Common.Domain.Extensions;
 
 namespace NorreRo.CLV.ViewModels.Tests
 {
@@ -37,7 +38,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 		/// As-left changes are allowed only after an as-found run that was not skipped, and when
 		/// the run is not as-found only.
 		/// </summary>
-		public bool AlllowAsLeftChanges => AsFoundPerformed && !base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain && base.CurrentCertificate.OptionsPerformed != UniqueOption.AsFound;
+		public bool AlllowAsLeftChanges => AsFoundPerformed && !base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain && base.CurrentCertificate.OptionsPerformed != UniqueOption.AsFoundOnly;
 
 		public ObservableCollection<ReadingItem> IncreasingReadings
 		{
@@ -403,7 +404,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 				x.Save(base.CurrentCertificate.ErrorOfIndication.Test);
 			});
 			// Both counts as as-found until OptionsPerformed reaches AsLeft.
-			if (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == Options.Both && base.CurrentCertificate.OptionsPerformed != UniqueOption.AsLeft))
+			if (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && base.CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly))
 			{
 				base.CurrentCertificate.ErrorOfIndication.Test.SensivityAtZeroAsFound = ((SensivityAtZero != null) ? new PassFail?(SensivityAtZero.Value) : null);
 				base.CurrentCertificate.SkipAsFoundTests = !base.CurrentCertificate.ErrorOfIndication.Test.Passed;
@@ -477,11 +478,11 @@ namespace NorreRo.CLV.ViewModels.Tests
 				{
 					// The reading must lie between 0 and twice the secondary-range maximum
 					// capacity. It is only checked while the reading is editable.
-					base.RuleFor((Expression<Func<ReadingItem, double>>)((ReadingItem x) => x.Reading)).Must((ReadingItem vm, double f) => f >= 0.0 && f <= vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.Secondary) * 2.0).When((Func<ReadingItem, bool>)((ReadingItem x) => x.IsEditingEnabled)).WithMessage<ReadingItem, double>("Indication0To2Max");
+					base.RuleFor((Expression<Func<ReadingItem, double>>)((ReadingItem x) => x.Reading)).Must((ReadingItem vm, double f) => f >= 0.0 && f <= vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2.0).When((Func<ReadingItem, bool>)((ReadingItem x) => x.IsEditingEnabled)).WithMessage<ReadingItem, double>("Indication0To2Max");
 					// The test load is always checked, using almost-equal comparisons so rounding
 					// at the bounds does not fail it. For a secondary capacity of 30 the load may
 					// be 0 to 60.
-					base.RuleFor((Expression<Func<ReadingItem, double>>)((ReadingItem x) => x.TestLoad)).Must((ReadingItem vm, double x) => ((double)vm.TestLoad).GreaterThanOrAlmostEqual(0.0) && ((double)vm.TestLoad).LessThanOrAlmostEqual(vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.Secondary) * 2.0)).WithMessage<ReadingItem, double>("WeightAppliedBetweenZeroAndCapacity");
+					base.RuleFor((Expression<Func<ReadingItem, double>>)((ReadingItem x) => x.TestLoad)).Must((ReadingItem vm, double x) => ((double)vm.TestLoad).GreaterThanOrAlmostEqual(0.0) && ((double)vm.TestLoad).LessThanOrAlmostEqual(vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2.0)).WithMessage<ReadingItem, double>("WeightAppliedBetweenZeroAndCapacity");
 				}
 			}
 
@@ -560,7 +561,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 					Tolerance = GetReadingPoint(base.Tolerance, customFormatString: true),
 					Result = base.Result
 				};
-				if (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == Options.Both && base.CurrentCertificate.OptionsPerformed != UniqueOption.AsLeft))
+				if (base.CurrentCertificate.CurrentOption == Options.AsFound || (base.CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && base.CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly))
 				{
 					errorOfIndicationTestPoint.AsFound = errorOfIndicationReading;
 				}

@@ -8,6 +8,7 @@ using NorreRo.CLV.Models;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using Castle.Core;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using Expression = System.Linq.Expressions.Expression;
@@ -49,7 +50,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 
 
             //Check to make sure that the current cert's option is pass and inspection data is present
-            if (CurrentCertificate.CurrentOption == Options.Pass && CurrentCertificate.InspectionData.UseInspectionData)
+            if (CurrentCertificate.CurrentOption == Options.AsFound && CurrentCertificate.InspectionData.UseInspectionData)
             {
 
                 //if its true, then we set the test load to be the inspection data's test load
@@ -76,19 +77,19 @@ namespace NorreRo.CLV.ViewModels.Tests
             UpdateReadings();
             // In the Adjust option a previously saved test load overrides the specification and
             // inspection values.
-            if (CurrentCertificate.CurrentOption == Options.Adjust && CurrentCertificate.Repeatability.Test != null && CurrentCertificate.Repeatability.Test.TestLoad != null)
+            if (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.Repeatability.Test != null && CurrentCertificate.Repeatability.Test.TestLoad != null)
                 TestLoad = CurrentCertificate.Repeatability.Test.TestLoad;
 
             //if we are moving between Options, and we have no value then clear values
             if ((!CurrentCertificate.Device.IsVehicleDevice &&
-                    CurrentCertificate.CurrentOption == Options.Pass) &&
+                    CurrentCertificate.CurrentOption == Options.AsFound) &&
                 (!CurrentCertificate.Specification.ShouldUse) &&
                 (!CurrentCertificate.InspectionData.UseInspectionData))
                 TestLoad = null;
 
             // The load can be edited only in the Pass option. The getter also requires
             // IsEditingEnabled.
-            TestLoadEnabled = CurrentCertificate.CurrentOption == Options.Pass;
+            TestLoadEnabled = CurrentCertificate.CurrentOption == Options.AsFound;
             isInitialized = true;
         }
 
@@ -102,7 +103,7 @@ namespace NorreRo.CLV.ViewModels.Tests
         /// As-left changes need an as-found run that was not skipped and an option performed other
         /// than Fail.
         /// </summary>
-        public Boolean AlllowAsLeftChanges => AsFoundPerformed && !CurrentCertificate.SkipAsFoundRepeatability && CurrentCertificate.OptionsPerformed != UniqueOption.Fail;
+        public Boolean AlllowAsLeftChanges => AsFoundPerformed && !CurrentCertificate.SkipAsFoundRepeatability && CurrentCertificate.OptionsPerformed != UniqueOption.AsFoundOnly;
 
         public string RangeOfResultsFormatString
         {
@@ -146,7 +147,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 
         public override double MaxCapacity =>
             //The max capacity is doubled
-            CurrentCertificate.Device.GetMaxCapacity(RangeOption.Secondary)*2;
+            CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange)*2;
 
         public double RangeOfResult
         {
@@ -154,7 +155,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             set
             {
                 _rangeOfResult = value;
-                RangeOfResultsFormatString = CurrentCertificate.Device.GetVerification(RangeOption.Primary).GetFormatString();
+                RangeOfResultsFormatString = CurrentCertificate.Device.GetVerification(RangeOption.FinestRange).GetFormatString();
                 RaisePropertyChanged(() => RangeOfResult);
                 RaisePropertyChanged(() => Result);
                 // The test fails if the overall spread fails or if any single reading fails, so a
@@ -180,7 +181,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                 //If the rangeOfResult is equal to the rangeOfResultTolerance
                 if (Math.Abs(RangeOfResult).AlmostCompare(RangeOfResultTolerance) == 0)
                     //Edge case
-                    return IndicationResult.Edge;
+                    return IndicationResult.Warn;
 
                 //If the rangeOfResult is greater than the rangeOfResultTolerance
                 if (Math.Abs(RangeOfResult).AlmostCompare(RangeOfResultTolerance) > 0)
@@ -354,7 +355,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             //Set how many test points were used here
             CurrentCertificate.Repeatability.TestPoints = TestPoints;
             //If the current certificate's option is set to pass, or if it is fail and the option performed is not a pass, then we will set the as found attributes
-            if ((CurrentCertificate.CurrentOption == Options.Pass || (CurrentCertificate.CurrentOption == Options.Fail && CurrentCertificate.OptionsPerformed != UniqueOption.Pass)))
+            if ((CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.None && CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly)))
             {
                 // The Pass or Fail-without-prior-Pass condition matches the as-found branch of
                 // RepeatabilityReadingItem.Save. Keep the two in step so that the skip flags and
@@ -379,10 +380,10 @@ namespace NorreRo.CLV.ViewModels.Tests
             testModel.Tolerance = Tolerance;
             testModel.RangeOfResultTolerance = RangeOfResultTolerance;
             //If we're in pass, then save it to asFound
-            if (CurrentCertificate.CurrentOption == Options.Pass)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
                 testModel.AsFoundRangeOfResult = new NumberDisplay(RangeOfResult, RangeOfResultsFormatString);
             //Otherwise if adjusted, set it to asLeft
-            else if (CurrentCertificate.CurrentOption == Options.Adjust)
+            else if (CurrentCertificate.CurrentOption == Options.AsLeft)
                 testModel.AsLeftRangeOfResult = new NumberDisplay(RangeOfResult, RangeOfResultsFormatString);
 
             //Save the readings
@@ -401,7 +402,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             //Either asLeftTests or asLeftStrainLoad will do the same thing since both check to see which is used to skip the tests respectively
             CurrentCertificate.SkipAsLeftStrainLoad = CurrentCertificate.SkipAsLeftPerformance = CurrentCertificate.SkipAsLeftErrorOfIndicationStrain = CurrentCertificate.SkipAsLeftDeviceConfiguration = CurrentCertificate.SkipAsLeftTests;
             //If we're on the pass screen then we should also set the as found skips to true (since this is a failed test)
-            if (CurrentCertificate.CurrentOption == Options.Pass)
+            if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.SkipAsFoundTests = true;
 
@@ -508,7 +509,7 @@ namespace NorreRo.CLV.ViewModels.Tests
                 //Set the result
                 reading.Result = Result;
                 //If the current certificate's option is set to pass, or if it is fail and the option performed is not a pass, then save it as found
-                if (CurrentCertificate.CurrentOption == Options.Pass || (CurrentCertificate.CurrentOption == Options.Fail && CurrentCertificate.OptionsPerformed != UniqueOption.Pass))
+                if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.None && CurrentCertificate.OptionsPerformed != UniqueOption.AsLeftOnly))
                     readingPosition.AsFound = reading;
                 else
                     readingPosition.AsLeft = reading;

@@ -19,23 +19,23 @@ namespace NorreRo.CLV.ViewModels.Tests
       RuleFor(x => x.IsFocusValid)
         .Equal(true)
         .When(y => y.IsEditingEnabled && !y.RepeatabilityFailed)
-        .WithMessage(Localization.GetMessage("AllFieldsRequireVerification"));
+        .WithMessage("AllFieldsRequireVerification");
 
       RuleFor(x => x.TestPoints)
         .Must((vm, value) => value >= vm.MinTestPoints && value <= vm.MaxTestPoints)
-        .WithMessage(Localization.GetMessage("TestPointsBetween3And10"));
+        .WithMessage("TestPointsBetween3And10");
 
       // Range check applies only while editing; both bounds use almost-equal comparison, so a
       // value a hair below zero or above capacity still passes.
       RuleFor(x => x.TestLoad)
         .Must((vm,x) => x.GreaterThanOrAlmostEqual(0)
                      && x.LessThanOrAlmostEqual(vm.MaxCapacity))
-        .WithMessage(Localization.GetMessage("TestLoadBetweenZeroAndCapacity"))
+        .WithMessage("TestLoadBetweenZeroAndCapacity")
         .When(y => y.IsEditingEnabled);
       // Null check has no condition, so it runs even when editing is disabled.
       RuleFor(x => x.TestLoad)
         .NotNull()
-        .WithMessage(Localization.GetMessage("TestLoadOutsideRange"));
+        .WithMessage("TestLoadOutsideRange");
 
     }
   }

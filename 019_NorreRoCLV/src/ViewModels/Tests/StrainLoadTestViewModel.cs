@@ -9,6 +9,7 @@ namespace NorreRo.CLV.ViewModels.Tests
     using System.Collections.Generic;
     using PRIRONOR.Certificates.Common.Utils;
     using ISFS.WPF.Core.DataModels;
+    using NorreRo.Common.Domain.Extensions;
 
     public class StrainLoadTestViewModel: CLVBaseTestViewModel
     {
@@ -58,7 +59,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 
             // When adjusting, the saved weights and reference loads of each point take precedence
             // over specification or inspection values.
-            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Adjust && CurrentCertificate.StrainLoad.Test != null)
+            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsLeft && CurrentCertificate.StrainLoad.Test != null)
             {
                 Readings.ForEach(x =>
                 {
@@ -359,9 +360,9 @@ namespace NorreRo.CLV.ViewModels.Tests
             // As-found when the option is Default, or is unset and no Adjust has been performed.
             // Otherwise the results go to as-left. ReadingItem.Save uses the same rule, so both
             // must change together.
-            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Default ||
+            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound ||
                 (CurrentCertificate.CurrentOption == default(PRIRONOR.Certificates.Common.Models.Options) &&
-                 CurrentCertificate.OptionsPerformed != PRIRONOR.Certificates.Common.Models.UniqueOption.Adjust))
+                 CurrentCertificate.OptionsPerformed != PRIRONOR.Certificates.Common.Models.UniqueOption.AsLeftOnly))
             {
                 CurrentCertificate.StrainLoad.Test.AsFoundResults = results;
                 // A failed as-found strain load test skips the remaining as-found tests and
@@ -408,7 +409,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             CurrentCertificate.SkipAsLeftTests = true;
             CurrentCertificate.SkipAsLeftPerformance = this.CurrentCertificate.SkipAsLeftTests;
 
-            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Default)
+            if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound)
             {
                 CurrentCertificate.SkipAsFoundTests = true;
                 CurrentCertificate.SkipAsFoundPerformance = this.CurrentCertificate.SkipAsFoundTests;
@@ -540,9 +541,9 @@ namespace NorreRo.CLV.ViewModels.Tests
 
                 // Same as-found/as-left rule as StrainLoadTestViewModel.Save. Readings and
                 // reference loads go to the matching set of fields.
-                if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Default ||
+                if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound ||
                     (CurrentCertificate.CurrentOption == default(PRIRONOR.Certificates.Common.Models.Options) &&
-                     CurrentCertificate.OptionsPerformed != PRIRONOR.Certificates.Common.Models.UniqueOption.Adjust))
+                     CurrentCertificate.OptionsPerformed != PRIRONOR.Certificates.Common.Models.UniqueOption.AsLeftOnly))
                 {
                     testPoint.AsFoundStrainLoadReading = strainLoadReading;
                     // The reference load is stored separately for as-found and as-left.
