@@ -1,6 +1,9 @@
 using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
+using ConveyorCandidate = PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates.ConveyorCandidate;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;

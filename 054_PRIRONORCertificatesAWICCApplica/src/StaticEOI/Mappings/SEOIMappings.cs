@@ -75,7 +75,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Mappings
             // becoming an empty array.
             CreateMap<SEOITestLoadDto, SEOITestLoadCandidate>()
                 .ForMember(dest => dest.TestLoad
-                    , opt => opt.MapFrom(src => new TestLoadDto
+                    , opt => opt.MapFrom((src, _) => new TestLoadDto
                     {
                         TestLoad = src.Value,
                         UsedWeights = src.WeightIds?.ToArray()

@@ -17,9 +17,22 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Ext
             new(context, values, messages);
 
 
+        /// <summary>
+        /// Spreads the indication, its confirmation and range-switch state and the static
+        /// eccentricity values into the one summary record.
+        /// </summary>
         public static StaticEccentricityIndicationSummaryDto InStaticEccentricityContext(this IndicationSummaryDto context,
             StaticEccentricityIndicationValuesDto values) =>
-            new(context, values);
+            new(context.Value.Id,
+                context.Value.Value,
+                context.Value.Position,
+                context.State.ConfirmationState.Confirmed,
+                context.State.ConfirmationState.Timestamp,
+                context.State.RangeSwitchState.CanUseNextRangeReadability,
+                context.State.RangeSwitchState.CanUsePreviousRangeReadability,
+                values.DeviationFromCenter,
+                values.ErrorFromLoad,
+                values.Result);
 
         /// <summary>
         /// A null input gives null, so an unset tolerance stays unset. Only the numeric value is

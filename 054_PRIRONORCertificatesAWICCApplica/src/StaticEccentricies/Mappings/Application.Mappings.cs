@@ -25,7 +25,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Map
             CreateMap<StaticEccentricityDto, StaticEccentricityCandidate>()
             .ForMember(
                 d => d.TestLoad,
-                o => o.ResolveUsing(s => s.Setup.TestLoad)
+                o => o.MapFrom((s, _) => s.Setup.TestLoad)
             )
             .ForMember(
                 d => d.Mpe,
@@ -33,35 +33,35 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Map
             )
             .ForMember(
                 d => d.MpeMaintenance,
-                o => o.ResolveUsing(s => s.Results.MpeMaintenance)
+                o => o.MapFrom((s, _) => s.Results.MpeMaintenance)
             )
             .ForMember(
                 d => d.Indications,
-                o => o.ResolveUsing(s => s.Execution.Indications)
+                o => o.MapFrom((s, _) => s.Execution.Indications)
             )
             .ForMember(
                 d => d.MaximumDeviation,
-                o => o.ResolveUsing(s => s.Results.MaximumDeviation)
+                o => o.MapFrom((s, _) => s.Results.MaximumDeviation)
             )
             .ForMember(
                 d => d.RangeOfErrorFromLoad,
-                o => o.ResolveUsing(s => s.Results.RangeOfErrorFromLoad)
+                o => o.MapFrom((s, _) => s.Results.RangeOfErrorFromLoad)
             )
             .ForMember(
                 d => d.RangeResult,
-                o => o.ResolveUsing(s => s.Results.RangeResult)
+                o => o.MapFrom((s, _) => s.Results.RangeResult)
             )
             .ForMember(
                 d => d.ConveyorNumber,
-                o => o.ResolveUsing(s => s.TestId.ConveyorNumber)
+                o => o.MapFrom((s, _) => s.TestId.ConveyorNumber)
             )
             .ForMember(
                 d => d.LaneNumber,
-                o => o.ResolveUsing(s => s.TestId.LaneNumber)
+                o => o.MapFrom((s, _) => s.TestId.LaneNumber)
             )
             .ForMember(
                 d => d.Result,
-                o => o.ResolveUsing(s => s.Results.Result)
+                o => o.MapFrom((s, _) => s.Results.Result)
             );
 
             CreateMap<StaticEccentricityIndicationSummaryDto, StaticEccentricityIndicationCandidate>()

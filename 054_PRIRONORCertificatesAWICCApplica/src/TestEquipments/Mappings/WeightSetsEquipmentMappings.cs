@@ -27,13 +27,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
             CreateMap<
                 Domain.Context.TestEquipments.ValueObjects.WeightSetItem,
                 Shared.Domain.WeightSets.Dto.WeightSetItemDto>()
-                .ForMember(d => d.WeightId, o => o.ResolveUsing(s =>
+                .ForMember(d => d.WeightId, o => o.MapFrom((s, _) =>
                     Shared.Types.WeightId
                         .Create(s.WeightSetNumber, s.NominalInGrams, s.Number)
                         .Value))
                 .ForMember(d => d.NominalInUoM, o => o.MapFrom(s => s.Nominal))
                 .ForMember(d => d.NominalInGrams, o => o.MapFrom(s => s.NominalInGrams))
-                .ForMember(d => d.NominalUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.NominalUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     // The success flag from TryConvertToEnum is dropped. Whatever the converter
                     // leaves in the out value is mapped, including when the DisplayName is not
@@ -45,12 +45,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.CmvInGrams, o => o.MapFrom(s => s.ConventionalInGrams))
                 .ForMember(d => d.UncertaintyInUoM, o => o.MapFrom(s => s.Uncertainty))
                 .ForMember(d => d.UncertaintyInGrams, o => o.MapFrom(s => s.UncertaintyInGrams))
-                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure.DisplayName, out var unit);
                     return unit;
                 }))
-                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure.DisplayName, out var unit);
                     return unit;
@@ -63,13 +63,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
             #region Mapping From Read Model
             CreateMap<Domain.Context.TestEquipments.ReadModels.WeightSetItemReadModel,
                     Shared.Domain.WeightSets.Dto.WeightSetItemDto>()
-                .ForMember(d => d.WeightId, o => o.ResolveUsing(s =>
+                .ForMember(d => d.WeightId, o => o.MapFrom((s, _) =>
                     Shared.Types.WeightId
                         .Create(s.WeightSetNumber, s.NominalInGrams, s.Number)
                         .Value))
                 .ForMember(d => d.NominalInUoM, o => o.MapFrom(s => s.Nominal))
                 .ForMember(d => d.NominalInGrams, o => o.MapFrom(s => s.NominalInGrams))
-                .ForMember(d => d.NominalUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.NominalUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     // The read model holds the unit as the DisplayName text written by the map at
                     // line 160. This converts the same strings as the domain map above.
@@ -80,12 +80,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.CmvInGrams, o => o.MapFrom(s => s.ConventionalInGrams))
                 .ForMember(d => d.UncertaintyInUoM, o => o.MapFrom(s => s.Uncertainty))
                 .ForMember(d => d.UncertaintyInGrams, o => o.MapFrom(s => s.UncertaintyInGrams))
-                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure, out var unit);
                     return unit;
                 }))
-                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure, out var unit);
                     return unit;
@@ -104,7 +104,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.WeightSetNumber, o => o.MapFrom(s => s.WeightId.WeightSetNumber.Value))
                 .ForMember(d => d.Nominal, o => o.MapFrom(s => s.NominalInUoM))
                 .ForMember(d => d.NominalInGrams, o => o.MapFrom(s => s.NominalInGrams))
-                .ForMember(d => d.MassUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.MassUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     // Candidates carry units as text. The success flag is ignored, so an enum
                     // value the converter cannot name yields whatever it leaves in unitName.
@@ -112,12 +112,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                     return unitName;
                 }))
                 .ForMember(d => d.Conventional, o => o.MapFrom(s => s.CmvInUoM))
-                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     weightUnitConverter.TryConvertToString(s.ToleranceUnitOfMeasure, out var unitName);
                     return unitName;
                 }))
-                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.ResolveUsing(s =>
+                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
                     weightUnitConverter.TryConvertToString(s.UncertaintyUnitOfMeasure, out var unitName);
                     return unitName;
@@ -136,19 +136,19 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
             // Number. TotalNominal and TotalCmv are taken as already being in grams.
             CreateMap<Domain.Context.TestEquipments.Entities.WeightSet, Shared.Domain.WeightSets.Dto.WeightSetDto>()
                 .ForMember(d => d.WeightSetNumber, o => o.MapFrom(s => s.Id))
-                .ForMember(d => d.Type, o => o.ResolveUsing(s =>
+                .ForMember(d => d.Type, o => o.MapFrom((s, _) =>
                 {
                     // Type and Class travel by Name and are converted by the same converters used
                     // in reverse at lines 146 and 151. Their conversion flags are ignored as well.
                     weightSetTypeConverter.TryConvertToEnum(s.Type.Name, out var type);
                     return type;
                 }))
-                .ForMember(d => d.Class, o => o.ResolveUsing(s =>
+                .ForMember(d => d.Class, o => o.MapFrom((s, _) =>
                 {
                     weightSetClassConverter.TryConvertToEnum(s.Class.Name, out var @class);
                     return @class;
                 }))
-                .ForMember(d => d.WeightSystem, o => o.ResolveUsing(s =>
+                .ForMember(d => d.WeightSystem, o => o.MapFrom((s, _) =>
                     Enum.TryParse(s.WeightSystem.Name, out Common.Models.WeightSystem ws) ? ws : default))
                 .ForMember(d => d.TotalNominalInGrams, o => o.MapFrom(s => s.TotalNominal))
                 .ForMember(d => d.TotalCmvInGrams, o => o.MapFrom(s => s.TotalCmv));
@@ -160,12 +160,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 Shared.Domain.WeightSets.Dto.WeightSetDto,
                 Domain.Context.TestEquipments.Candidates.WeightSetCandidate>()
                 .ForMember(d => d.Number, o => o.MapFrom(s => s.WeightSetNumber))
-                .ForMember(d => d.Type, o => o.ResolveUsing(s =>
+                .ForMember(d => d.Type, o => o.MapFrom((s, _) =>
                 {
                     weightSetTypeConverter.TryConvertToString(s.Type, out var typeName);
                     return typeName;
                 }))
-                .ForMember(d => d.Class, o => o.ResolveUsing(s =>
+                .ForMember(d => d.Class, o => o.MapFrom((s, _) =>
                 {
                     weightSetClassConverter.TryConvertToString(s.Class, out var className);
                     return className;

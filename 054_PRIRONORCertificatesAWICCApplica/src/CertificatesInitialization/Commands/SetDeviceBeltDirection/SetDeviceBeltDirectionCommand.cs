@@ -42,9 +42,7 @@ public record SetDeviceBeltDirectionCommandHandler :
             _certificateRepository.AddOrUpdateAsync
             (
                 cert, 
-                cancellationToken, 
-                ignoreDomainValidation: true, 
-                ignoreBusinessRuleValidation: false
+                cancellationToken
                 )
         )
         .AsUnit();

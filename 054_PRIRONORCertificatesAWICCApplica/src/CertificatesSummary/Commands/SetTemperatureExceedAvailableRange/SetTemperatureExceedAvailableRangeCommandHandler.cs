@@ -42,7 +42,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Co
                 .Check(async cert =>
                         (await _temperatureRepository.GetTemperatureAsync(cancellationToken).ConfigureAwait(false))
                         .Match(temp => temp.GetTemperatureDifference()
-                                .Match(diff => cert.SetTemperatureRangeExceedsAvailableValue(diff, _settings)))
+                                .Match(diff => cert.SetTemperatureRangeExceedsAvailableValue(diff, _settings),
+                                    () => ValidationStateBuilder.Pure()),
+                            () => ValidationStateBuilder.Pure())
                 ).Check(x => _certificateRepository.AddOrUpdateAsync(x, cancellationToken))
                 .AsUnit().ConfigureAwait(false);
         }

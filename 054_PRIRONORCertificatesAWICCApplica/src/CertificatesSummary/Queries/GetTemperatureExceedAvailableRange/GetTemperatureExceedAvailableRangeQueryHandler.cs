@@ -27,7 +27,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Qu
         public Task<Result<bool, IValidationState>> Handle(GetTemperatureExceedAvailableRangeQuery request, CancellationToken cancellationToken)
         {
             return _certificateRepository.GetAsync(cancellationToken)
-                .Map(cert => cert.TemperatureRangeExceedsAvailableValue);
+                .Map(cert => cert.TemperatureRangeExceedsAvailableValue == true);
         }
     }
 }

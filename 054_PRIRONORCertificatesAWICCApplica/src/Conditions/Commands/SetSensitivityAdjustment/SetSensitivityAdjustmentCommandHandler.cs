@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.Se
                                     () => ValidationStateBuilder.Zero<SensitivityAdjusting>()))
                                 .Check(adj => adj.RegisterAdjustment(candidate))
                                 .Check(adj => _repository.AddOrUpdateAsync(
-                                                        aggregate: adj, 
+                                                        entity: adj, 
                                                         cancellationToken))
                                     );
         }

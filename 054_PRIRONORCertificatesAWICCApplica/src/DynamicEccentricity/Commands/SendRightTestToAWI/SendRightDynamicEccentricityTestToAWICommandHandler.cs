@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
 
                     // The returned task is not awaited, so the result is returned before the save
                     // finishes and a failed save never reaches the caller.
-                    _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, saveImmediately: true);
+                    _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true);
                 })
                 .AsUnit();
 	    }

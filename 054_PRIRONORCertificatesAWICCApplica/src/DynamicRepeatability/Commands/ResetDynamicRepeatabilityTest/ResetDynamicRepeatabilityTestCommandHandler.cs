@@ -101,7 +101,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                       .Check(automaticWeighingType => test.RecreateIndications(setupCandidate, request.TestId.ConveyorNumber, automaticWeighingType, 
                           initialData.ConfiguredBeltSpeed, _dynamicReproducibilityIndicationService, 
                           _dynamicRepeatabilityCalculationsService, request.AuditReason)
-                      .Check(_ => _dynamicRepeatabilityRepository.AddOrUpdateElementAsync(test, cancellationToken, concurrencyCheck: true))
+                      .Check(_ => _dynamicRepeatabilityRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true))
                       .Tap(() =>
                       {
                           // Audit events go out only after a successful save, so a rejected

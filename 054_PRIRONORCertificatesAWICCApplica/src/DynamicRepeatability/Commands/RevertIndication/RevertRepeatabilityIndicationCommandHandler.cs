@@ -80,7 +80,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                         AutomaticWeighingType.Create(testSetupData.AutomaticWeighingType)
                             .Check(automaticweighingType =>
                                 test.RevertValue(request.IndicationId, _indicationService, request.CertificateTestId.ConveyorNumber, _calculationService, automaticweighingType, testSetupData.ConfiguredBeltSpeed))
-                            .Check(_=> _repeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, concurrencyCheck: true))
+                            .Check(_=> _repeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true))
                             .AsUnit()))
                 .ConfigureAwait(false);
         }

@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                     .Bind(stage => CertificateTestId.Create(stage, request.ArticleId, request.LaneNumber, request.ConveyorNumber))
                     .Bind(testId => _dynamicRepeatabilityTestRepository.GetAsync(testId, cancellationToken)
                     .Check(test => test.SetStandardDeviationTolerance(request.StandardDeviationTolerance, _dynamicRepeatabilityCalculationsService, weighingType, initialData.ConfiguredBeltSpeed))
-                    .Check(test => _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, overrideExisting: true)))
+                    .Check(test => _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true)))
                     .AsUnit())
                 .ConfigureAwait(false);
         }

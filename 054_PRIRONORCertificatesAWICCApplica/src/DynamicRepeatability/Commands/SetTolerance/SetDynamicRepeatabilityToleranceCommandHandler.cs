@@ -51,7 +51,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                    .Bind(stage => CertificateTestId.Create(stage, request.ArticleId, request.LaneNumber, request.ConveyorNumber))
                    .Bind(testId => _dynamicRepeatabilityTestRepository.GetAsync(testId, cancellationToken)
                    .Check(test => test.SetTolerance(request.TestCandidate, _dynamicRepeatabilityCalculationsService, weighingType, initialData.ConfiguredBeltSpeed))
-                   .Check(test => _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, overrideExisting: true)))
+                   .Check(test => _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true)))
                    .AsUnit())
                 .ConfigureAwait(false);
         }

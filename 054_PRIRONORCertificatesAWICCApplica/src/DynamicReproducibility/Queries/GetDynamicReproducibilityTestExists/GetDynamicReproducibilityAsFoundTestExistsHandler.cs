@@ -39,7 +39,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                 .Pure(request ?? throw new ArgumentNullException(nameof(request)))
                 .Bind(req => CertificateTestId.Create(CertificateStage.AsFound.Name, req.TestId.ArticleId, req.TestId.LaneNumber, req.TestId.ConveyorNumber)
                 .Bind(certId => _dynamicReproducibilityTestRepository.ExistsAsync(certId, cancellationToken)))
-                .Match(result => result);
+                .Match(result => result, _ => false);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Que
             // lookups that follow, so the mapping and the taps run only for a test that exists.
             return StaticTestId.Create(request.State.Stage, request.State.LaneNumber, request.State.ConveyorNumber)
                 .Bind(certId => _testRepository.GetAsync(certId, cancellationToken))
-                .Bind(test => _methodSelectionRepository.GetAsync()
+                .Bind(test => _methodSelectionRepository.GetAsync(cancellationToken)
                     .Bind(methodSelection => ValidationStateBuilder.Pure()
                         .Map(_ => _typeMapper.Map<StaticEccentricityTest, StaticEccentricityDto>(test))
                         .Tap(async dto =>

@@ -67,7 +67,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
                                                                            _indicationService, 
                                                                            _staticRepeatabilityCalculationsService)
                                                       .Bind(_ => GetIndicationValueChangeResults(request, rep, cancellationToken))
-                                                      .Check(a => _repository.AddOrUpdateElementAsync(rep, cancellationToken, publishInitiated: true))
+                                                      .Check(a => _repository.AddOrUpdateElementAsync(rep, cancellationToken, updateStorage: true))
                                                       .Tap(() => rep.DispatchDomainEvents<StaticRepeatabilityIndicationValuesChanged>(_domainEventDispatcher))
                                                       .Tap(a => rep.DispatchDomainEvents<IndicationConfirmed>(_domainEventDispatcher))
                                                       .TapError(() => rep.DispatchDomainEvents<IndicationValueAuditRequested>(_domainEventDispatcher))
