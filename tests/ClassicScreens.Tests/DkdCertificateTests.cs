@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Linq;
+using NorreRo.Dkd.Installers;
+using NorreRo.Dkd.Models;
+using PRIRONOR.Certificates.Common.Models;
+using Xunit;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// Dkd: the accredited calibration certificate its installer registers, a balance calibrated
+    /// as found under the process tolerance annex, its summary (process verdict, uncertainty of the
+    /// weighing range, minimum weights) kept through a save and reload by the certificate factory.
+    /// The readings' tolerance verdicts are the test screens' (not in the build): the tests give them.
+    /// </summary>
+    [Collection("Dkd")]
+    public class DkdCertificateTests
+    {
+        /// <summary> A 30 kg balance read in grams, with a required weighing accuracy of 1 % and a safety factor of 2. </summary>
+        private static IDkdCertificate NewCertificate()
+        {
+            var certificate = ModuleHost.Certificate<IDkdCertificate>(new CertificateInstaller());
+            // The module's certificate is one per program: each test starts it over.
+            certificate.ResetTests();
+            certificate.ProcessAnnexSummary = null;
+            certificate.RangeUncertainties = null;
+            certificate.UncertaintyRanges = null;
+            certificate.MinimumSampleWeights = null;
+            certificate.IsWorksheet = certificate.StartedAsWorksheet = false;
+            certificate.Code = certificate.StartCode = "DK";
+            certificate.LoadDsmDevice(ModuleHost.Device(30, 0.001m), true);
+            certificate.SelectedWeights = new List<WeightEquipment>();
+            certificate.SelectedAnnexes = new List<Annex> { Annex.MinimumWeight, Annex.Tolerance };
+            certificate.SelectedToleranceAnnex = ToleranceType.Process;
+            certificate.RequiredWeighingAccuracy = 0.01;
+            certificate.SafetyFactor = 2;
+            certificate.SmallestNetWeight = 1;
+            return certificate;
+        }
+
+        private static ProcessTolerance Tolerance(double tolerance, IndicationResult result) =>
+            new ProcessTolerance { RequiredWeighingAccuracy = 0.01, Tolerance = tolerance, AsFoundResult = result };
+
+        private static ProcessErrorOfIndicationReading Reading(int point, double load, double indication, IndicationResult result) => new ProcessErrorOfIndicationReading
+        {
+            TestPoint = point, TestLoad = load, Tare = 0, Cmv = load, IsEuramet = true, IsAnnex = true,
+            AsFound = new ErrorOfIndicationReadingPoint { Value = indication, Deviation = indication - load },
+            Tolerances = new List<ProcessTolerance> { Tolerance(load * 0.005, result) },
+        };
+
+        /// <summary> Error of indication at 10, 20 and 30 kg, repeatability at 15 kg, eccentricity at 10 kg. </summary>
+        private static void Calibrate(IDkdCertificate certificate, IndicationResult secondPoint)
+        {
+            var test = new ProcessErrorOfIndicationTest();
+            test.Readings.Add(Reading(1, 10, 10.001, IndicationResult.Pass));
+            test.Readings.Add(Reading(2, 20, 20.002, secondPoint));
+            test.Readings.Add(Reading(3, 30, 30.002, IndicationResult.Pass));
+            certificate.ErrorOfIndication.Tests.Add(test);
+
+            var repeatability = new ProcessRepeatabilityTest { TestLoad = 15, Cmv = 15, IsEuramet = true, IsAnnex = true, AsFoundSd = 0.0005 };
+            foreach (var value in new[] { 15.000, 15.001, 15.000, 15.001, 15.000 })
+                repeatability.Readings.Add(new RepeatabilityReading { TestPoint = repeatability.Readings.Count + 1, AsFound = new RepeatabilityReadingPoint { Value = value } });
+            repeatability.Tolerances.Add(Tolerance(0.005, IndicationResult.Pass));
+            certificate.Repeatability.Tests.Add(repeatability);
+
+            var eccentricity = new ProcessEccentricityTest { TestLoad = 10, Cmv = 10, IsEuramet = true, IsAnnex = true, AsFoundMaxDeviation = 0.001 };
+            eccentricity.Tolerances.Add(Tolerance(0.05, IndicationResult.Pass));
+            certificate.Eccentricity.Tests.Add(eccentricity);
+        }
+
+        private static MinimumWeightMeasurement MinimumWeight(IDkdCertificate certificate, double accuracy, double safetyFactor) =>
+            certificate.MinimumSampleWeights.Points.Single(x => x.Accuracy.Actual == accuracy && x.SafetyFactor.Actual == safetyFactor);
+
+        [Fact]
+        public void A_balance_calibrated_as_found_passes_its_process_tolerances_and_is_read_back()
+        {
+            var certificate = NewCertificate();
+            Assert.Same(certificate, ModuleHost.Container.Resolve<DkdCertificate>());
+            Calibrate(certificate, IndicationResult.Pass);
+
+            certificate.SaveSummaryInformation(Options.AsFound);
+
+            Assert.Equal(IndicationResult.Pass, certificate.ProcessAnnexSummary.AsFoundResult);
+            Assert.All(certificate.ErrorOfIndication.Tests.SelectMany(x => x.Readings), x => Assert.True(x.AsFound.ExpandedUncertainty.Actual > 0));
+            var range = certificate.RangeUncertainties.Single().AsFound;
+            var minimumWeight = MinimumWeight(certificate, 0.01, 2).AsFound.Actual.Value;
+            // Where twice the uncertainty of the weighing (alpha + beta m) is 1 % of the weight m.
+            Assert.Equal(2 * range.Alpha.ActualValue / (0.01 - 2 * range.Beta.ActualValue), minimumWeight, 9);
+            Assert.InRange(minimumWeight, 0.001, 30);
+
+            var reloaded = ModuleHost.Reloaded<DkdCertificate>(certificate);
+
+            Assert.Equal(IndicationResult.Pass, reloaded.ProcessAnnexSummary.AsFoundResult);
+            Assert.Equal(minimumWeight, MinimumWeight(reloaded, 0.01, 2).AsFound.Actual.Value, 9);
+            Assert.Equal(certificate.UncertaintyRanges.Select(x => x.AsFound.Uncertainty.Actual), reloaded.UncertaintyRanges.Select(x => x.AsFound.Uncertainty.Actual));
+        }
+
+        [Fact]
+        public void A_reading_over_its_process_tolerance_fails_the_process_annex()
+        {
+            var certificate = NewCertificate();
+            Calibrate(certificate, IndicationResult.Fail);
+
+            certificate.SaveSummaryInformation(Options.AsFound);
+
+            Assert.Equal(IndicationResult.Fail, certificate.ProcessAnnexSummary.AsFoundErrorOfIndicationResult);
+            Assert.Equal(IndicationResult.Pass, certificate.ProcessAnnexSummary.AsFoundRepeatabilityResult);
+            Assert.Equal(IndicationResult.Fail, certificate.ProcessAnnexSummary.AsFoundResult);
+        }
+
+        [Fact]
+        public void A_reading_not_judged_or_no_required_accuracy_leaves_the_process_annex_without_a_verdict()
+        {
+            var certificate = NewCertificate();
+            Calibrate(certificate, IndicationResult.Na);
+            certificate.SaveSummaryInformation(Options.AsFound);
+            Assert.Equal(IndicationResult.Na, certificate.ProcessAnnexSummary.AsFoundResult);
+            Assert.True(certificate.ProcessAnnexSummary.ErrorOfIndicationNaExists);
+
+            var unknown = NewCertificate();
+            Calibrate(unknown, IndicationResult.Pass);
+            unknown.RequiredWeighingAccuracy = null;
+            unknown.SaveSummaryInformation(Options.AsFound);
+            Assert.Equal(IndicationResult.Na, unknown.ProcessAnnexSummary.AsFoundResult);
+        }
+
+        [Fact]
+        public void A_minimum_weight_beyond_the_capacity_is_not_given_and_a_chosen_accuracy_gets_its_own_row()
+        {
+            var certificate = NewCertificate();
+            certificate.RequiredWeighingAccuracy = 0.015;
+            Calibrate(certificate, IndicationResult.Pass);
+
+            certificate.SaveSummaryInformation(Options.AsFound);
+
+            Assert.Null(MinimumWeight(certificate, 0.001, 10).AsFound);
+            Assert.NotNull(MinimumWeight(certificate, 0.015, 2).AsFound);
+            Assert.True(MinimumWeight(certificate, 0.015, 2).AsFound.Actual < MinimumWeight(certificate, 0.01, 2).AsFound.Actual);
+        }
+
+        [Fact]
+        public void A_resumed_worksheet_becomes_a_certificate_and_its_as_found_weights_serve_both_passes()
+        {
+            var certificate = NewCertificate();
+            certificate.IsWorksheet = certificate.StartedAsWorksheet = true;
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment { Type = EquipmentType.AsFoundWeight } };
+
+            ((DkdCertificate)certificate).Resume();
+
+            Assert.True(certificate.IsResumedWorksheet);
+            Assert.Equal(DkdCertificate.NormalDocumentTypeCode, certificate.DocumentTypeCode);
+            Assert.Equal(EquipmentType.BothWeight, certificate.SelectedWeights.Single().Type);
+        }
+    }
+
+    /// <summary> The Dkd tests share the program's container and its one certificate: they run alone. </summary>
+    [CollectionDefinition("Dkd", DisableParallelization = true)]
+    public class DkdCollection
+    {
+    }
+}
