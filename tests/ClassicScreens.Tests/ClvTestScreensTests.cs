@@ -20,7 +20,7 @@ namespace ClassicScreens.Tests
             Assert.Equal("Equipment", screens[screens.FindIndex(x => x.Name == "TestSelection") + 1].Name);
             var asFound = screens.Take(decision).Where(x => x.Type == NorreRo.Core.ScreenType.Test).ToList();
             var asLeft = screens.Skip(decision + 1).Where(x => x.Options == "AsLeft").ToList();
-            Assert.Equal(new[] { "Eccentricity", "Repeatability", "ErrorOfIndication", "StrainLoad", "Performance", "DeviceConfiguration", "PendingQuestions" },
+            Assert.Equal(new[] { "Eccentricity", "Repeatability", "ErrorOfIndication", "ErrorOfIndicationStrain", "StrainLoad", "Performance", "DeviceConfiguration", "PendingQuestions" },
                 asFound.Select(x => x.Name));
             Assert.All(asFound, x => Assert.Equal("AsFound", x.Options));
             Assert.Equal(asFound.Select(x => x.ViewModel), asLeft.Select(x => x.ViewModel));
