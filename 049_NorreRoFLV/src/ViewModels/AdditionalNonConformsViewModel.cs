@@ -23,6 +23,21 @@ namespace NorreRo.FLV.ViewModels
 		}
 
 		/// <summary>
+		/// The screen as the certificate's item builds it: the as-found screen names one option,
+		/// the as-left one none; its rows are matched to the stored entries as it opens.
+		/// </summary>
+		public AdditionalNonConformsViewModel(IFLVCertificate certificate, string screenName, int order, IEnumerable<Options> options)
+			: base(certificate, screenName)
+		{
+			_options = options ?? Enumerable.Empty<Options>();
+			Header = new FLVCertificateHeaderViewModel(this, screenName);
+			Footer = new FooterViewModel(this);
+			Types = ListItems(AdditionalNonConformType.NotConform, AdditionalNonConformType.Remark, AdditionalNonConformType.Measurement,
+				AdditionalNonConformType.Outside920412).ToList();
+			OnEntering += AdditionalNonConformsViewModel_OnEntering;
+		}
+
+		/// <summary>
 		/// A single option marks the as-found run; any other count, including none, is treated as
 		/// as-left.
 		/// </summary>
