@@ -29,6 +29,7 @@ using NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition;
 using NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel;
 using NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel;
 using NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Sections;
+using NorreRo.OBNEFEN.Screens.PreventativeMaintenance.ViewModel.Sections;
 using NorreRo.AWICC.Screens.Utils.ViewModel;
 using NorreRo.AWICC.Screens.PerformanceVerification;
 using NorreRo.AWICC.Screens.FinalScreen.ViewModel;

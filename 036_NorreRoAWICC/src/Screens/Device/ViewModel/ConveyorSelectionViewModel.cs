@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Castle.Core.Logging;
 using MediatR;
 using NorreRo.Engine.ViewModels;
+using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetDeviceInfo;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.WPF.MVVM.ModelProperty;
@@ -15,7 +16,7 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel;
 /// <summary>
 /// Represents SH conveyors and their capacities
 /// </summary>
-public class ConveyorSelectionViewModel : HubValidableModel
+public class ConveyorSelectionViewModel : HubValidableModel, IScreenElement
 {
     private readonly IMediator _mediator;
 

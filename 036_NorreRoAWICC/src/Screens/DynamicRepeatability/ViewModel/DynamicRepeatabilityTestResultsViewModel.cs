@@ -19,7 +19,7 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
     /// It recalculates nothing; every value comes from the DTO passed to Initialize or
     /// SetResultData.
     /// </summary>
-    public class DynamicRepeatabilityTestResultsViewModel : HubValidableModel
+    public class DynamicRepeatabilityTestResultsViewModel : HubValidableModel, IScreenElement
     {
         private bool _isDisposed;
         private readonly IRequestCourier _requestCourier;

@@ -29,7 +29,7 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
     /// <summary>
     /// Allows for the selection of all available services to be performed.
     /// </summary>
-    public class ServicesToPerformViewModel : HubValidableModel, IInitializable
+    public class ServicesToPerformViewModel : HubValidableModel, IScreenElement, IInitializable
     {
         private readonly IRequestCourier _mediator;
         private readonly IDialogService _dialogService;

@@ -11,6 +11,7 @@ using NorreRo.AWICC.Master.Interfaces;
 using NorreRo.Engine.Extensions;
 using PRIRONOR.WPF.MVVM;
 using NorreRo.Engine.ViewModels;
+using NorreRo.Engine.Workflow.Screen;
 
 namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
 {
@@ -18,7 +19,7 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
     /// Pre-test execution step: holds one indication entry per recorded position, each shown in the
     /// chosen unit of measure.
     /// </summary>
-    public class NAWIControlInstrumentPreTestExecutionViewModel : HubValidableModel
+    public class NAWIControlInstrumentPreTestExecutionViewModel : HubValidableModel, IScreenElement
     {
         private readonly INAWIIndicationPreTestViewModelFactory _nAWIIndicationPreTestViewModelFactory;
         public ObservableCollection<NAWIControlInstrumentPreTestIndicationViewModel> Indications { get; }

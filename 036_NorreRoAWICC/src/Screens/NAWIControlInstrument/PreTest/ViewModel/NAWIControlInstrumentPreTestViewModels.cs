@@ -308,7 +308,7 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
         }
     }
 
-    public class NAWIControlInstrumentPreTestResultsViewModel : HubValidableModel
+    public class NAWIControlInstrumentPreTestResultsViewModel : HubValidableModel, IScreenElement
     {
         public NumericViewModelPropertyEx<decimal> RoundedMeanValue { get; }
         public NumericViewModelPropertyEx<decimal> StandardDeviation { get; }
@@ -374,7 +374,7 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
         }
     }
 
-    public class NAWIControlInstrumentPreTestSetupViewModel : HubValidableModel
+    public class NAWIControlInstrumentPreTestSetupViewModel : HubValidableModel, IScreenElement
     {
         private bool _isDisposed;
         private readonly IRequestCourier _requestCourier;

@@ -17,7 +17,7 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
     /// <summary>
     /// NAWI Control Instrument Device Setup View Model
     /// </summary>
-    public class NAWIControlInstrumentDeviceSetupViewModel : HubValidableModel
+    public class NAWIControlInstrumentDeviceSetupViewModel : HubValidableModel, IScreenElement
     {
         /// <summary>
         /// Screen Element Builder

@@ -18,7 +18,7 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
     /// <summary>
     /// 	NAWI Control Instrument Display Mode Setup View Model
     /// </summary>
-    public class NAWIControlInstrumentDisplayModeSetupViewModel : HubValidableModel
+    public class NAWIControlInstrumentDisplayModeSetupViewModel : HubValidableModel, IScreenElement
     {
         /// <summary>
         /// Screen Element Builder

@@ -37,7 +37,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
     /// This is the execution part of the static eccentricity screen. It holds one view model per
     /// load position and counts as valid only when every indication is both valid and confirmed.
     /// </summary>
-    public class StaticEccentricityTestExecutionViewModel : HubValidableModel, IRestartableScreenElement
+    public class StaticEccentricityTestExecutionViewModel : HubValidableModel, IScreenElement, IRestartableScreenElement
     {
         #region private fields
         private readonly IMediator _mediator;

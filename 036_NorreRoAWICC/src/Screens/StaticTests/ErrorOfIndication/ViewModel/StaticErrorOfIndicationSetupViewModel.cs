@@ -15,6 +15,7 @@ using Castle.Core.Logging;
 using PRIRONOR.TD.Contracts.Devices.Converters;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 
+using NorreRo.CommonUi.ScreenElements.TestLoad;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
@@ -122,9 +123,9 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
                 // on the captured context, which matters because TestLoadList is bound to the UI.
                 await testLoadVM.Initialize(_uomEnum, new SetSEOITestLoadValueCommand(stateDto, testLoad.Position) { TestLoad = new LoadCandidate() }, new GetSelectedWeightSetsQuery(), cancellationToken).ConfigureAwait(true);
                 // Weights are pushed with ValueChangeEvents.None so loading existing data raises
-                // no host events. init is true only when the load has no weight ids, e.g. an empty
-                // or null list gives init true, while two ids give false.
-                testLoadVM.SetTestLoad(new TestLoadDto { UsedWeights = testLoad.WeightIds.ToArray(), TestLoad = testLoad.Value }, hostEvents: ValueChangeEvents.None, init: !(testLoad.WeightIds?.Any() ?? false));
+                // no host events. fillWeights is true only when the load has no weight ids, e.g. an empty
+                // or null list gives true, while two ids give false.
+                testLoadVM.SetTestLoad(new TestLoadDto { UsedWeights = testLoad.WeightIds.ToArray(), TestLoad = testLoad.Value }, events: ValueChangeEvents.None, fillWeights: !(testLoad.WeightIds?.Any() ?? false));
 
                 this.TestLoadList.Value.Add(testLoadVM);
 

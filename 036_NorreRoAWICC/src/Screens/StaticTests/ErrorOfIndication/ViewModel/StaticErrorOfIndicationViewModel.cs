@@ -48,6 +48,7 @@ using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC;
+using TestLoadDto = PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto;
 using PRIRONOR.WPF.MVVM;
 using StateExtensions = NorreRo.AWICC.Workflow.ProgressScreenWorkflows.Extensions.StateExtensions;
 
@@ -490,7 +491,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
         private void LoadFromLMDC()
         {
             _directConnectionService.FetchTestOrderResponse<TestOrder, TestOrderDto>(
-                                        testOrder => SaveDataFromLMDC(testOrder, default));
+                                        testOrder => SaveDataFromLMDC(testOrder, default), CancellationToken.None);
         }
 
         /// <summary>
