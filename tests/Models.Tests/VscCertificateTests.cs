@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Classic.Tests;
 using NorreRo.Core;
 using PRIRONOR.Certificates.Common.ArmService;
@@ -29,6 +30,8 @@ namespace Models.Tests
             var item = ClassicHost.Item("VSC");
             Assert.Equal(new[] { "Method", "Device", "DeviceDetails", "TestSelection", "Eccentricity", "ErrorOfIndication", "StrainLoad", "Repeatability", "Final" },
                 item.Screens.Items.Select(s => s.Name));
+            Assert.All(item.Screens.Items, s => Assert.NotNull(
+                Assembly.Load(s.ViewModelAssembly).GetType(s.ViewModel)?.GetConstructor(new[] { typeof(IVsCertificate), typeof(string) })));
             var certificate = Start(item, 20);
             Assert.Equal(20, certificate.GetTolerence(10000));
             Assert.Equal(60, certificate.GetTolerence(20020, CurrentTest.Eccentricity));
