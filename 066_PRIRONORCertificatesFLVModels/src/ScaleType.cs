@@ -25,6 +25,9 @@ namespace PRIRONOR.Certificates.FLV.Models
         Axle, Cat5, Cat6, Forklift, ForkliftCustom, Hydraulic,
         OrdinaryDigital, OrdinaryMechanical, OrdinaryMechanicalLow, PlatformFloorDigital, PlatformFloorMechanical,
         PlatformFloorMechanicalEU, PlatformFloorMechanicalHigh, FourTiltingScaleDigital, FourTiltingScaleDigital10o,
-        FourTiltingScaleMechanical, LargeForkliftPalletMechanical, SuspensionMechanical, TankDigital
+        FourTiltingScaleMechanical, LargeForkliftPalletMechanical, SuspensionMechanical, TankDigital,
+        // The hanging and suspended scales the accuracy-of-zero eccentricity screen names: hook and
+        // yield positions, bridges and suspensions.
+        NonMonoRailHookPosition, YieldPosition, NonMonoRailHook, YieldBridge, YieldSuspension, SuspensionBridge
     }
 }
