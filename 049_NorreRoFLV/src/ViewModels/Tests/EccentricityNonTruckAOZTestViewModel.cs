@@ -43,7 +43,7 @@ namespace NorreRo.FLV.ViewModels.Tests
                 FlvTestMethod.NonSubstitutionMethod
             );
 
-            ScaleTypeOptions = EnumListItems(typeof(ScaleType).GetEnumStringValues().Select(d => (ScaleType)d.Key));
+            ScaleTypeOptions = EnumListItems(PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(ScaleType)).Select(d => (ScaleType)d.Key));
             _currentRange = IsMultiRange
                 ? CurrentCertificate.Device.Ranges[position - 1]
                 : CurrentCertificate.Device.GetRange();
@@ -123,7 +123,7 @@ namespace NorreRo.FLV.ViewModels.Tests
             // removed.
             CurrentCertificate.Failures.RemoveAll(x => x.Screen == TestScreenName);
 
-            if (ReadingItems.Any(x => x.EccentricityResult.GetValueOrDefault() == IndicationResult.Failed))
+            if (ReadingItems.Any(x => x.EccentricityResult.GetValueOrDefault() == IndicationResult.Fail))
             {
                 CurrentCertificate.Failures.Add(new Failure { Screen = TestScreenName, Message = "EccentricityTestPointFailed" });
             }
@@ -253,7 +253,7 @@ namespace NorreRo.FLV.ViewModels.Tests
         }
 
         internal bool AnyReadingsWithEmptyResult => ReadingItems.Any(x => !x.EccentricityResult.HasValue);
-        internal bool AnyReadingsFailed => ReadingItems.Any(x => x.EccentricityResult.GetValueOrDefault() == IndicationResult.Failed);
+        internal bool AnyReadingsFailed => ReadingItems.Any(x => x.EccentricityResult.GetValueOrDefault() == IndicationResult.Fail);
 
         private IndicationResult? GetIndicationResult()
         {
@@ -266,9 +266,9 @@ namespace NorreRo.FLV.ViewModels.Tests
             }
             if (AnyReadingsFailed)
             {
-                return IndicationResult.Failed;
+                return IndicationResult.Fail;
             }
-            return IndicationResult.Passed;
+            return IndicationResult.Pass;
         }
 
         private void Reading_EccentricityResultChanged(object sender, IndicationResult? e) =>
@@ -391,9 +391,9 @@ namespace NorreRo.FLV.ViewModels.Tests
             }
         }
 
-        public bool IsHangerSelected => ScaleType?.Value == SType.Hanger;
+        public bool IsHangerSelected => ScaleType?.Value == SType.Hanger0Skip;
 
-        public override bool IsFailed => ReadingItems.Any(d => d.EccentricityResult.GetValueOrDefault() == IndicationResult.Failed);
+        public override bool IsFailed => ReadingItems.Any(d => d.EccentricityResult.GetValueOrDefault() == IndicationResult.Fail);
 
         /// <summary>
         /// Returns true when val is not a whole multiple of the readability that applies to it. For
@@ -524,7 +524,7 @@ namespace NorreRo.FLV.ViewModels.Tests
                 RuleFor(x => x.WeightAppliedMessage)
                     .Must((vm, _) => false)
                     .WithMessage("{0}", vm => vm.WeightAppliedMessage)
-                    .WithState(x => MessageType.Information)
+                    .WithState(x => MessageType.Info)
                     .When(x => !string.IsNullOrWhiteSpace(x.WeightAppliedMessage));
 
                 // This rule also fails on purpose, showing the load hint as information for every
@@ -532,7 +532,7 @@ namespace NorreRo.FLV.ViewModels.Tests
                 RuleFor(x => x.WeightAppliedMessage)
                     .Must((vm, _) => false)
                     .WithMessage("WeightBetween1And10E")
-                    .WithState(x => MessageType.Information)
+                    .WithState(x => MessageType.Info)
                     .When(x => !x.IsHangerSelected);
             }
         }

@@ -34,8 +34,8 @@ namespace NorreRo.FLV.ViewModels.Tests.EccentricityNonTruckAOZ
             RangeTestPosition = rangeTestPosition;
             // RangeTestPosition is 1-based, so position 1 maps to Ranges[0]; any other instrument
             // type always uses the lower range.
-            CurrentTestRange = IsMultiRange ? CurrentCertificate.Device.Ranges[RangeTestPosition -1] : CurrentCertificate.Device.GetRange(RangeOption.Lower);
-            FinestRange = CurrentCertificate.Device.GetRange(RangeOption.Lower);
+            CurrentTestRange = IsMultiRange ? CurrentCertificate.Device.Ranges[RangeTestPosition -1] : CurrentCertificate.Device.GetRange(RangeOption.FinestRange);
+            FinestRange = CurrentCertificate.Device.GetRange(RangeOption.FinestRange);
             // This must run last, because setting WeightApplied reads the ranges assigned above
             // and notifies observers.
             InitializeWeight();
@@ -205,7 +205,7 @@ namespace NorreRo.FLV.ViewModels.Tests.EccentricityNonTruckAOZ
             // A multi-interval instrument may be loaded up to the capacity of its upper range, not
             // only the range under test.
             WeightAppliedMaxValue = CurrentCertificate.Device.InstrumentType == RangeType.MultiInterval
-                ? CurrentCertificate.Device.GetRange(RangeOption.Upper).MaxCapacity
+                ? CurrentCertificate.Device.GetRange(RangeOption.CoarsestRange).MaxCapacity
                 : CurrentTestRange.MaxCapacity;
         }
 

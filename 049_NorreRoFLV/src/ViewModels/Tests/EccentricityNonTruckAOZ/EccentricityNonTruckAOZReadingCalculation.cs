@@ -101,7 +101,7 @@ namespace NorreRo.FLV.ViewModels.Tests.EccentricityNonTruckAOZ
             // pass or fail.
             if(aboluteResult.AlmostEqual(eccentricityMpe))
             {
-                return IndicationResult.EqualsLimit;
+                return IndicationResult.Warn;
             }
 
             return aboluteResult < eccentricityMpe ? IndicationResult.Pass : IndicationResult.Fail;

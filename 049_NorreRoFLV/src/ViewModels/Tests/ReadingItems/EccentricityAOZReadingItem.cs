@@ -142,10 +142,10 @@ namespace NorreRo.FLV.ViewModels.Tests.ReadingItems
                 }
 
                 // The almost-equal check comes before the less-than check, so an error at the
-                // limit is reported as Pending instead of falling through to Fail.
+                // limit is reported as a warning instead of falling through to Fail.
                 if (Math.Abs(IndicationError.Value).AlmostEqual(MpeAoz))
                 {
-                    return IndicationResult.Pending;
+                    return IndicationResult.Warn;
                 }
 
                 if (Math.Abs(IndicationError.Value) < MpeAoz)
