@@ -55,10 +55,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Entities
         /// </summary>
         internal static Result<Unit, IValidationState> Validate(PhotoEyeCandidate photoEyeCandidate, bool isCompleted, string dimensionUnitOfMeasure) => ValidationStateBuilder
             .Pure(photoEyeCandidate ?? throw new ArgumentNullException(nameof(photoEyeCandidate)))
-            .Combine(ValidateRequiredEntryPhotoEye(photoEyeCandidate, isCompleted))
-            .Combine(ValidateEntryEyeMeasurementMaxValue(photoEyeCandidate))
-            .Combine(ValidateEntryEyeMeasurementRequired(photoEyeCandidate, isCompleted))
-            .Combine(ValidateEntryEyeMeasurementDimensions(photoEyeCandidate, dimensionUnitOfMeasure));
+            .Combine(ValidateRequiredEntryPhotoEye(photoEyeCandidate, isCompleted), ValidationStateBuilder.Ignore)
+            .Combine(ValidateEntryEyeMeasurementMaxValue(photoEyeCandidate), ValidationStateBuilder.Ignore)
+            .Combine(ValidateEntryEyeMeasurementRequired(photoEyeCandidate, isCompleted), ValidationStateBuilder.Ignore)
+            .Combine(ValidateEntryEyeMeasurementDimensions(photoEyeCandidate, dimensionUnitOfMeasure), ValidationStateBuilder.Ignore);
 
         private static Result<Unit, IValidationState> ValidateRequiredEntryPhotoEye(PhotoEyeCandidate candidate, bool isCompleted)
         {

@@ -39,7 +39,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Specifications
             if (candidate == null) throw new ArgumentNullException(nameof(candidate));
             // Blocks on the async call because the specification interface is synchronous; the
             // certificate is loaded first so a failure returns before device settings are fetched.
-            var certificateResult = _certificateRepository.GetAsync().GetAwaiter().GetResult();
+            var certificateResult = _certificateRepository.GetAsync(System.Threading.CancellationToken.None).GetAwaiter().GetResult();
       
             // A missing or failed certificate is returned as the validation result, converted to
             // the Unit result shape.

@@ -22,12 +22,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ValidationErrors
         /// </summary>
         public  static ValidationError PhotoEyesAsFoundStageRule()
             => ValidationError.Create(
-                "Id", 
+                "Id", null,
                 errorCode: PhotoEyesAsFoundStageRuleCode);
         
         public  static ValidationError PhotoEyesAsleftStageRule()
             => ValidationError.Create(
-                "Id", 
+                "Id", null,
                 errorCode: PhotoEyesAsLeftStageRuleCode);
         
         /// <summary>
