@@ -22,7 +22,7 @@ namespace Models.Tests
         /// from the lookup, an as-found eccentricity, error of indication (its second point out of
         /// tolerance) and repeatability stored as their screens store them, the summary computed (the
         /// certificate fails; uncertainty from the eccentricity spread, the readability and the test
-        /// weights at the error-of-indication loads), saved and read back.
+        /// weights at the error-of-indication loads), saved and read back (the tolerance lookup wired again).
         /// </summary>
         [Fact]
         public void A_failed_error_of_indication_fails_the_certificate_and_its_summary_is_read_back()
@@ -69,6 +69,7 @@ namespace Models.Tests
             Assert.False(reloaded.ErrorOfIndication.Test.Passed);
             Assert.Equal(new[] { 0d, 60 }, reloaded.ErrorOfIndication.Test.TestPoints.Select(x => x.AsFound.Deviation.ActualValue));
             Assert.Equal(VehicleScaleCertificateTypes.Maintenance, reloaded.VehicleScaleCertificateType);
+            Assert.Equal(20, reloaded.GetTolerence(10000));
             Assert.Equal(40 / Math.Sqrt(12), reloaded.UncertaintyAsFound.EccentricityComponent, 9);
             Assert.Equal(20 / Math.Sqrt(12), reloaded.UncertaintyAsFound.ReadabilityComponent, 9);
             Assert.Equal(5 / Math.Sqrt(3), reloaded.UncertaintyAsFound.WeightsComponentMin, 9);
