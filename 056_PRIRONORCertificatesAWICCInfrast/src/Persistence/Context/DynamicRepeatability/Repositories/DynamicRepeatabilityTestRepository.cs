@@ -19,7 +19,7 @@ using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.DynamicRepeatability.Repositories
 {
-    internal class DynamicRepeatabilityTestRepository : AwiccDataCollectionRepositoryBase<DynamicRepeatabilityTest, DynamicRepeatabilityTestDataModel, CertificateTestId>, IDynamicRepeatabilityTestRepository
+    internal class DynamicRepeatabilityTestRepository : AwiccDataCollectionRepositoryBase<DynamicRepeatabilityTest, DynamicRepeatabilityTestDataModel, CertificateTestId>, IDynamicRepeatabilityTestRepository, IDynamicRepeatabilityTestReadModelRepository
     {
         private ITypeMapper _typeMapper;
 

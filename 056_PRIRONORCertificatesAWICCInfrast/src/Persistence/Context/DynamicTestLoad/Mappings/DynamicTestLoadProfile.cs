@@ -1,6 +1,5 @@
 using System.Linq;
 using AutoMapper;
-using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceCalibration;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;

@@ -24,7 +24,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestLoa
     /// <summary>
     /// A repository for managing <see cref="TestLoadCalibration"/> instances.
     /// </summary>
-    internal sealed class TestLoadCalibrationRepository : AwiccDataCollectionRepositoryBase<TestLoadCalibration, TestLoadCalibrationObjectModel, string>, ITestLoadCalibrationRepository
+    internal sealed class TestLoadCalibrationRepository : AwiccDataCollectionRepositoryBase<TestLoadCalibration, TestLoadCalibrationObjectModel, string>, ITestLoadCalibrationRepository, ITestLoadCalibrationReadModelRepository
     {
         private readonly ITypeMapper _mapper;
         private readonly IDomainEventDispatcher _domainEventDispatcher;
