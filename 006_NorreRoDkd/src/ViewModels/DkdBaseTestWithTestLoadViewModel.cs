@@ -84,12 +84,12 @@ namespace NorreRo.Dkd.ViewModels
             _testLoad = value;
             // The load is always converted from the device unit to kilograms before weights are
             // suggested, e.g. 500 g becomes 0.5 kg.
-            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.Kilogram), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
+            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.kg), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
         }
 
         public void RefreshWeights()
         {
-            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.Kilogram), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
+            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.kg), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
         }
     }
 }

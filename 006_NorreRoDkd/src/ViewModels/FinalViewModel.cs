@@ -15,6 +15,7 @@ using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
+using CalculationStorage = PRIRONOR.Certificates.Common.Calculations.CalculationStorage;
 
 namespace NorreRo.Dkd.ViewModels
 {
@@ -200,7 +201,7 @@ namespace NorreRo.Dkd.ViewModels
             get
             {
                 // Hidden only when just as-left was performed; visible for AsFound and Both.
-                return CurrentCertificate.OptionsPerformed == UniqueOption.AsLeft ? Visibility.Hidden : Visibility.Visible;
+                return CurrentCertificate.OptionsPerformed == UniqueOption.AsLeftOnly ? Visibility.Hidden : Visibility.Visible;
             }
         }
         #endregion
@@ -225,8 +226,8 @@ namespace NorreRo.Dkd.ViewModels
 
             var oldOptionsPerformed = CurrentCertificate.OptionsPerformed;
             CurrentCertificate.OptionsPerformed = StoredOption == Options.AsFound
-   ? UniqueOption.AsFound
-   : (StoredOption == Options.AsLeft ? UniqueOption.Both : UniqueOption.AsLeft);
+   ? UniqueOption.AsFoundOnly
+   : (StoredOption == Options.AsLeft ? UniqueOption.AsFoundAndAsLeft : UniqueOption.AsLeftOnly);
             // Save requires OptionsPerformed to already hold the value implied by StoredOption.
             // AsFound maps to AsFound, AsLeft maps to Both, and any other option maps to AsLeft. A
             // mismatch throws, and by then the mapped value has already been written to the
@@ -237,12 +238,12 @@ namespace NorreRo.Dkd.ViewModels
             }
 
             // For Both, the as-found summary is saved before the as-left one.
-            if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFound || CurrentCertificate.OptionsPerformed == UniqueOption.Both)
+            if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundOnly || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft)
             {
                 CurrentCertificate.SaveSummaryInformation(Options.AsFound);
             }
 
-            if (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeft || CurrentCertificate.OptionsPerformed == UniqueOption.Both)
+            if (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeftOnly || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft)
             {
                 CurrentCertificate.SaveSummaryInformation(Options.AsLeft);
             }
@@ -285,7 +286,7 @@ namespace NorreRo.Dkd.ViewModels
             if (CurrentCertificate.AsFoundCalibrationDate != null && CurrentCertificate.AsFoundCalibrationDate > DateTime.MinValue)
             {
                 AsFoundCalibrationDate = (DateTime)CurrentCertificate.AsFoundCalibrationDate;
-                if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFound)
+                if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundOnly)
                 {
                     CalibrationDate = AsFoundCalibrationDate;
                 }
@@ -396,7 +397,7 @@ namespace NorreRo.Dkd.ViewModels
 
             // Uses the uncertainty in the device unit, before conversion, relative to the 1 % test
             // load. For example, a 200 g capacity gives a 2 g load, and an uncertainty of 0.15 g
-            // gives 0.075. That is Partial for a coarse balance and False, with a message, for a
+            // gives 0.075. That is a warning for a coarse balance and a failure, with a message, for a
             // fine one.
             var relativeUncertainty = uncertainty / factor;
             var range = CurrentCertificate.Device.GetRange();
@@ -408,26 +409,26 @@ namespace NorreRo.Dkd.ViewModels
             {
                 if (relativeUncertainty > 0.1)
                 {
-                    UncertaintyResult = IndicationResult.False;
+                    UncertaintyResult = IndicationResult.Fail;
                     ScreenEventManager.RaiseMessage(Translations["UncertaintyGreaterThanTenPercent"]);
                     return;
                 }
                 if (relativeUncertainty > 0.05)
                 {
-                    UncertaintyResult = IndicationResult.Partial;
+                    UncertaintyResult = IndicationResult.Warn;
                 }
             }
             else
             {
                 if (relativeUncertainty > 0.05)
                 {
-                    UncertaintyResult = IndicationResult.False;
+                    UncertaintyResult = IndicationResult.Fail;
                     ScreenEventManager.RaiseMessage(Translations["UncertaintyGreaterThanFivePercent"]);
                     return;
                 }
                 if (relativeUncertainty > UncertaintyFactor)
                 {
-                    UncertaintyResult = IndicationResult.Partial;
+                    UncertaintyResult = IndicationResult.Warn;
                 }
             }
         }
