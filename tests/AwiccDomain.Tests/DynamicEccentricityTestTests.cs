@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Events;
 using System.Linq;
 using System.Threading.Tasks;
 using Castle.DynamicProxy;
@@ -150,6 +151,27 @@ namespace AwiccDomain.Tests
             Assert.Equal(99.8m, test.Results.MinimumIndication);
             Assert.Equal(100.3m, test.Results.MaximumIndication);
             Assert.Equal(0.5m, test.Results.IndicationSpan);
+        }
+
+        [Fact]
+        public void Changing_a_confirmed_reproducibility_reading_needs_a_reason_and_is_told()
+        {
+            var test = DynamicReproducibilityTest.Create(new DynamicReproducibilityTestCandidate
+            {
+                TestId = new() { Stage = CertificateStage.AsFound.Name, ArticleId = "A1", LaneNumber = 1, ConveyorNumber = 1 },
+                Setup = new DynamicReproducibilityTestSetupCandidate
+                {
+                    ReferenceNetWeight = 100m, ReferenceGrossWeight = 120m, AutomaticWeighingType = AutomaticWeighingType.Checkweigher.Name
+                }
+            }, Device, Device).Value;
+            var reading = test.Execution.Indications.First().Id.Id;
+            test.ConfirmValue(reading, 99.8m, 1, Device);
+            Assert.Empty(test.DomainEvents);
+
+            Assert.True(test.ConfirmValue(reading, 99.9m, 1, Device).IsFailure);
+            Assert.True(test.ConfirmValue(reading, 99.9m, 1, Device, "misread").IsSuccess);
+            var change = Assert.IsType<ConfirmedIndicationValueChanged>(Assert.Single(test.DomainEvents));
+            Assert.Equal(("misread", 99.9m), (change.Indication.Reason, (decimal)change.Indication.Value));
         }
     }
 }

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
@@ -61,6 +62,11 @@ namespace AwiccDomain.Tests
             certificate.SetMIDWorkInstructionNumber("WI-MID", true);
             Assert.Equal("WI-MID", certificate.FormNumbers.MIDWorkInstructionNumber);
             Assert.Equal(CertificateStage.AsFound, Create(skipAsFound: false).Stages.Current);
+
+            var asFound = Create(skipAsFound: false);
+            asFound.SetSkipAsFound(true);
+            Assert.IsType<SkipAsFoundSelectedEvent>(Assert.Single(asFound.DomainEvents));
+            Assert.Equal(CertificateStage.AsLeft, asFound.Stages.Current);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Events;
 using System.Linq;
 using System;
 using System.Collections.Generic;
@@ -93,6 +94,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entitie
             return Temperature.Create(candidate, _rounding)
                 .Tap(x => _temperatures.Add(x))
                 .Tap(() => SetCaptureMoment(stage))
+                .Tap(() => AddDomainEvent(new TemperatureConfirmedEvent()))
                 .AsUnit();
         }
 

@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using System;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValueObjects;
@@ -132,7 +133,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         public Result<Unit, IValidationState> UpdateDeviceFromSpecData(DeviceCandidate candidate) => Device.Update(candidate);
 
         public Result<Unit, IValidationState> UpdateConfiguredSpeed(bool configuredSpeedNotInSpeedUnits) =>
-            Pure(() => Device.SetConfiguredSpeedNotInSpeedUnits(configuredSpeedNotInSpeedUnits));
+            Pure(() =>
+            {
+                if (Device.ConfiguredSpeedNotInSpeedUnits != configuredSpeedNotInSpeedUnits)
+                    AddDomainEvent(new ConfiguredSpeedUnitsChanged(configuredSpeedNotInSpeedUnits));
+                Device.SetConfiguredSpeedNotInSpeedUnits(configuredSpeedNotInSpeedUnits);
+            });
 
         public Result<Unit, IValidationState> SetBeltDirection(string beltDirection) => Device.SetBeltDirection(beltDirection);
 
@@ -157,6 +163,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         public Result<Unit, IValidationState> SetSkipAsFound(bool skipAsFound) =>
             Pure(() =>
             {
+                if (skipAsFound && !Device.SkipAsFound)
+                    AddDomainEvent(new SkipAsFoundSelectedEvent());
                 Device.SetSkipAsFound(skipAsFound);
                 Stages = CertificateStageTransitions.Start(skipAsFound);
             });

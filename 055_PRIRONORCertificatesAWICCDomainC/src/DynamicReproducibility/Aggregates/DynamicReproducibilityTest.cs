@@ -104,7 +104,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggr
                 .Bind(i => i.Confirmed && value != i.InitialValue.RoundedValue && reason == null
                     ? ValidationStateBuilder.Zero<DynamicReproducibilityTestIndication>().AppendError(GeneralErrors.ReasonRequired())
                     : ValidationStateBuilder.Pure(i))
-                .Bind(i => i.ConfirmValue(value, conveyorNumber, indicationService));
+                .Bind(i =>
+                {
+                    var changesConfirmed = i.Confirmed && value != i.Value.RoundedValue;
+                    return i.ConfirmValue(value, conveyorNumber, indicationService)
+                        .TapIf(changesConfirmed, () => AddDomainEvent(new ConfirmedIndicationValueChanged(Id,
+                            new IndicationEvent(i.Value, i.Value.RangeId?.Value ?? 0, i.Timestamp, i.Position, reason))));
+                });
 
         public Result<Unit, IValidationState> ConfirmPreviousIndications(Guid indicationId) =>
             IndicationExists(indicationId)

@@ -174,6 +174,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
                         UnitOfMeasure = DeviceDescriptor?.UnitOfMeasure?.Name
                     }))
                 .Tap(_ => NominalWeight = AwiccTestLoad.Create(rounded, weights.ToArray()))
+                .Tap(_ => AddDomainEvent(new TestLoadSetOnPackageCalibrationEvent(NominalWeight)))
                 .Map(_ => rounded.RoundedValue);
         }
 
