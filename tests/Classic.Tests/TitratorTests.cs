@@ -83,5 +83,27 @@ namespace Classic.Tests
 
             Assert.Equal(IndicationResult.Pass, board.BoardProcedureAsFoundResult);
         }
+
+        /// <summary>
+        /// The device screen's interchangeable board slot (its validator, which reports through WPF, asks
+        /// these): a fitted slot left blank requires nothing; once its type is chosen, its chip id and
+        /// firmware version are required; an unfitted slot requires nothing; the slot saves its type.
+        /// </summary>
+        [Fact]
+        public void A_fitted_board_slot_with_a_type_needs_its_chip_id_and_firmware()
+        {
+            NorreRo.Titrator.ViewModels.Device.InterchangeableBoardDetailsViewModel Slot(bool fitted) =>
+                new(null, new InterchangeableBoardDetail(1, fitted), Enum.GetNames(typeof(InterchangeableBoardType)), null);
+
+            var slot = Slot(true);
+            Assert.False(slot.ChipIdRequired || slot.FirmwareVersionRequired || slot.TypeRequired);
+            slot.SelectedType = nameof(InterchangeableBoardType.Burette);
+            Assert.True(slot.ChipIdRequired && slot.FirmwareVersionRequired);
+            Assert.Equal(InterchangeableBoardType.Burette, slot.ToModel().InterchangeableBoardType);
+
+            var unfitted = Slot(false);
+            unfitted.SelectedType = nameof(InterchangeableBoardType.Burette);
+            Assert.False(unfitted.ChipIdRequired || unfitted.FirmwareVersionRequired);
+        }
     }
 }

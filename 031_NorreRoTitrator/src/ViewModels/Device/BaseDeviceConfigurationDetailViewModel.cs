@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using NorreRo.Core.Events;
 using NorreRo.Core.Models;
-using NorreRo.Core.Region;
 using NorreRo.Core.ViewModels;
-using NorreRo.Titrator.Models.Devices;
-using NorreRo.Titrator.Resources;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 

@@ -4,9 +4,6 @@ using System.Linq;
 using NorreRo.Core.Common;
 using NorreRo.Titrator.LookupFiles;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.Certificates.Common.Models.Device;
-using PRIRONOR.Certificates.Titrator.Utils.Program;
-using PRIRONOR.Certificates.Titrator.Resources;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 
@@ -62,7 +59,7 @@ namespace NorreRo.Titrator.ViewModels.Device
                 // When interchangeable boards are enabled, at least one slot must have a type
                 // selected.
                 return !vm.InterchangeableBoardDetailsEnabled || p.Any(x => x.Selected);
-            }).WithMessage(nameof(ResourceStrings.AtLeastOneInterchangeableBoardDetailsMustBeSelected));
+            }).WithMessage("AtLeastOneInterchangeableBoardDetailsMustBeSelected");
 
             // Contact fields and memo are optional; only their maximum length is checked, with
             // null counting as zero.

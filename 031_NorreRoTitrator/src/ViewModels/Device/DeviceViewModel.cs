@@ -1,0 +1,109 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using PRIRONOR.Certificates.Titrator.Models;
+
+namespace NorreRo.Titrator.ViewModels.Device
+{
+    /// <summary>
+    /// The titrator's device screen: the work order, the instrument's firmware, its burette, its
+    /// integrated and interchangeable boards, dosing units and titrator details, the customer's
+    /// contact and the memo. Which fields show follows the flags the device initializer set from
+    /// the model's settings; saving writes the entries back to the certificate's device, customer
+    /// and remarks.
+    /// </summary>
+    public class DeviceViewModel : TitratorBaseViewModel
+    {
+        public DeviceViewModel(ITitratorCertificate certificate, string screenName)
+            : base(certificate, screenName)
+        {
+            Header = new TitratorGenericHeaderViewModel(this, screenName);
+            Footer = new TitratorGenericFooterViewModel(this);
+            Load();
+        }
+
+        private TitratorDevice Device => CurrentCertificate.Device;
+
+        public string Model => Device.Model;
+
+        public string WorkOrderNumber { get; set; }
+
+        public string InstrumentFirmwareVersion { get; set; }
+
+        public string BuretteType { get; set; }
+
+        public double? SpecifiedVolume { get; set; }
+
+        public bool IsSerialNoOnGlass { get; set; }
+
+        public string ContactName { get; set; }
+
+        public string ContactEmail { get; set; }
+
+        public string ContactPhone { get; set; }
+
+        public string Memo { get; set; }
+
+        public bool IsBuretteTypeComboVisible => Device.IsBuretteTypeComboVisible;
+
+        public bool IsSpecifiedVolumeEnabled => Device.IsSpecifiedVolumeEnabled;
+
+        public bool IsSerialNoOnGlassEnabled => Device.IsSerialNoOnGlassEnabled;
+
+        /// <summary> The burette fields of the titrator details apply when the model takes a burette test. </summary>
+        public bool IsBuretteFieldsEnabled => Device.BuretteTestEnabled;
+
+        /// <summary> The titrator details are entered while the screen can be edited. </summary>
+        public bool IsTitratorFieldsReadOnly => !IsEditingEnabled;
+
+        public bool InterchangeableBoardDetailsEnabled => Device.InterchangeableBoardEnabled;
+
+        public bool DosingUnitsEnabled => Device.DosingUnitEnabled;
+
+        public ObservableCollection<IntegratedBoardDetailViewModel> IntegratedBoardDetails { get; private set; }
+
+        public ObservableCollection<InterchangeableBoardDetailsViewModel> InterchangeableBoardDetails { get; private set; }
+
+        public ObservableCollection<DosingUnitViewModel> DosingUnits { get; private set; }
+
+        public TitratorDetailVM TitratorDetail { get; private set; }
+
+        private void Load()
+        {
+            WorkOrderNumber = CurrentCertificate.ServiceOrderNumber;
+            InstrumentFirmwareVersion = Device.InstrumentFirmwareVersion;
+            BuretteType = Device.BuretteType;
+            SpecifiedVolume = Device.SpecifiedVolume;
+            IsSerialNoOnGlass = Device.IsSerialNoOnGlass;
+            ContactName = CurrentCertificate.Customer.ContactName;
+            ContactEmail = CurrentCertificate.Customer.ContactEmail;
+            ContactPhone = CurrentCertificate.Customer.ContactPhone;
+            Memo = CurrentCertificate.Remarks;
+            var boardTypes = Enum.GetNames(typeof(InterchangeableBoardType));
+            IntegratedBoardDetails = new ObservableCollection<IntegratedBoardDetailViewModel>(
+                Device.IntegratedBoardDetails.Select(x => new IntegratedBoardDetailViewModel(this, x)));
+            InterchangeableBoardDetails = new ObservableCollection<InterchangeableBoardDetailsViewModel>(
+                Device.InterchangeableBoardDetails.Select(x => new InterchangeableBoardDetailsViewModel(this, x, boardTypes, () => RaisePropertyChanged(() => InterchangeableBoardDetails))));
+            DosingUnits = new ObservableCollection<DosingUnitViewModel>(Device.DosingUnits.Select(x => new DosingUnitViewModel(this, x)));
+            TitratorDetail = new TitratorDetailVM(this, Device.TitratorDetail ?? new PRIRONOR.Certificates.Titrator.Models.TitratorDetail());
+        }
+
+        protected override void Save()
+        {
+            base.Save();
+            CurrentCertificate.ServiceOrderNumber = WorkOrderNumber;
+            Device.InstrumentFirmwareVersion = InstrumentFirmwareVersion;
+            Device.BuretteType = BuretteType;
+            Device.SpecifiedVolume = SpecifiedVolume;
+            Device.IsSerialNoOnGlass = IsSerialNoOnGlass;
+            CurrentCertificate.Customer.ContactName = ContactName;
+            CurrentCertificate.Customer.ContactEmail = ContactEmail;
+            CurrentCertificate.Customer.ContactPhone = ContactPhone;
+            CurrentCertificate.Remarks = Memo;
+            Device.IntegratedBoardDetails = IntegratedBoardDetails.Select(x => x.ToModel()).ToList();
+            Device.InterchangeableBoardDetails = InterchangeableBoardDetails.Select(x => x.ToModel()).ToList();
+            Device.DosingUnits = DosingUnits.Select(x => x.ToModel()).ToList();
+            Device.TitratorDetail = TitratorDetail.ToModel();
+        }
+    }
+}
