@@ -43,6 +43,36 @@ namespace NorreRo.Core.LookupFiles
                 .ToList();
         }
 
+        /// <summary>
+        /// The limits of each of the device's ranges as load bands: each band of the class's table
+        /// (in intervals) times the interval that <paramref name="intervalOf"/> gives for the range,
+        /// with the multiplier times that interval as the limit (doubled in service). With
+        /// <paramref name="limitToCapacity"/> the bands end at the range's capacity.
+        /// </summary>
+        public static IEnumerable<RangeTolerance> GetToleranceRanges(Specification specification, bool inService, string className,
+            ICertificateWeighingDevice device, Func<PRIRONOR.Certificates.Common.Models.Range, double> intervalOf, bool limitToCapacity)
+        {
+            var rows = Rows(className, specification).OrderBy(x => x.LowerValueSpecified ? x.LowerValue : 0d).ToList();
+            foreach (var range in device.Ranges)
+            {
+                var e = intervalOf(range);
+                double capacity = range.MaxCapacity;
+                foreach (var row in rows)
+                {
+                    var start = (row.LowerValueSpecified ? row.LowerValue : 0d) * e;
+                    var end = row.UpperValueSpecified ? row.UpperValue * e : capacity;
+                    if (limitToCapacity)
+                    {
+                        if (start >= capacity)
+                            break;
+                        end = Math.Min(end, capacity);
+                    }
+
+                    yield return new RangeTolerance(start, end, row.Multiplier * e * (inService ? 2 : 1));
+                }
+            }
+        }
+
         private static IEnumerable<VerificationTolerance> Rows(string className, Specification specification) =>
             Instance.Tolerances.Where(x => x.Specification == specification &&
                                            string.Equals(x.Class, className, StringComparison.OrdinalIgnoreCase));
