@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Repeatability;
 using PRIRONOR.Certificates.AWICC.Repositories;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.TD.Contracts.Devices.Enums;
+using static PRIRONOR.Certificates.Shared.Enums.MassUnitOfMeasureExtender;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Validations
 {

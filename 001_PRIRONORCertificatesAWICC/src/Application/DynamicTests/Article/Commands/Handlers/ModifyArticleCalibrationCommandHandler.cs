@@ -63,7 +63,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.DynamicTests.Article.Commands.
                 // either skip the test load or pass null along with the pre-weight.
                 if (!(testLoadDto is null))
                 {
-                    var testLoadResult = await _testLoadFactory.CreateTestLoadFromWeightSets(testLoadDto.TestLoad, testLoadDto.UsedWeights, cancellationToken: cancellationToken).ConfigureAwait(true);
+                    var testLoadResult = await _testLoadFactory.CreateTestLoadFromWeightSets(testLoadDto.TestLoad, testLoadDto.UsedWeights, null, false, cancellationToken).ConfigureAwait(true);
                     // The factory result's Value is read without checking whether the result
                     // succeeded.
                     testLoad = testLoadResult.Value;

@@ -46,7 +46,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Commands.R
                 request.TestLoad.TestLoad,
                 request.TestLoad.UsedWeights,
                 request.Tare,
-                cancellationToken: cancellationToken).ConfigureAwait(true);
+                false,
+                cancellationToken).ConfigureAwait(true);
             await test.SetTestLoad(result.Value, cancellationToken).ConfigureAwait(true);
             await uow.AcceptChanges(cancellationToken).ConfigureAwait(true);
         }
