@@ -413,7 +413,7 @@ namespace NorreRo.CLV.ViewModels
             {
                 // && binds tighter than ||, so Calibration hides whenever as-found tests are
                 // skipped. Performance hides only on the first registered screen.
-                if (CurrentCertificate.CurrentOption == Options.Calibration ||
+                if (CurrentCertificate.CurrentOption == Options.AsFound ||
                     CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) &&
                     CurrentCertificate.PendingQuestionsScreenIds.Count > 0 &&
                     CurrentCertificate.PendingQuestionsScreenIds.First() == ScreenId)
@@ -436,7 +436,7 @@ namespace NorreRo.CLV.ViewModels
             {
                 return base.ShouldDisplay() && CurrentCertificate.PendingQuestionsScreenIds.Contains(ScreenId);
             }
-            else if (CurrentCertificate.CurrentOption == Options.Calibration && (ShouldPendingQuestionsBeDisplayed || CurrentCertificate.PendingQuestionsDisplayed) || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.PendingQuestionsDisplayed)
+            else if (CurrentCertificate.CurrentOption == Options.AsFound && (ShouldPendingQuestionsBeDisplayed || CurrentCertificate.PendingQuestionsDisplayed) || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft) && CurrentCertificate.PendingQuestionsDisplayed)
             {
                 return base.ShouldDisplay() && CurrentCertificate.PendingQuestionsScreenIds.First() == ScreenId;
             }

@@ -54,7 +54,7 @@ namespace NorreRo.CLV.ViewModels
             {
                 // Skipping as-found hides the screen in Calibration, and in Adjustment hides only
                 // the first-registered screen.
-                if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Calibration ||
+                if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound ||
                     (CurrentCertificate.CurrentOption == (PRIRONOR.Certificates.Common.Models.Options.AsFound | PRIRONOR.Certificates.Common.Models.Options.AsLeft) &&
                      CurrentCertificate.StrainLoad.StrainLoadScreenIds.First() == ScreenId))
                     return false;
@@ -63,7 +63,7 @@ namespace NorreRo.CLV.ViewModels
             if (CurrentCertificate.SkipAsLeftStrainLoad)
             {
                 if (CurrentCertificate.CurrentOption == (PRIRONOR.Certificates.Common.Models.Options.AsFound | PRIRONOR.Certificates.Common.Models.Options.AsLeft) ||
-                    CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound)
+                    CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsLeft)
                 {
                     // Skipping as-left hides every screen except the first-registered one, but
                     // only once some option has been performed.
@@ -79,8 +79,8 @@ namespace NorreRo.CLV.ViewModels
                 CurrentCertificate.StrainLoad.StrainLoadScreenIds.Count > 1 && !CurrentCertificate.SkipAsFoundStrainLoad)
                 return base.ShouldDisplay() && CurrentCertificate.StrainLoad.StrainLoadScreenIds.Contains(ScreenId);
 
-            else if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.Calibration ||
-                     CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound)
+            else if (CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsFound ||
+                     CurrentCertificate.CurrentOption == PRIRONOR.Certificates.Common.Models.Options.AsLeft)
             {
 
                 // With as-found skipped, only the second registered screen stays visible in this
