@@ -11,6 +11,7 @@ using NorreRo.Core.LookupFiles;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Calculations;
 using NorreRo.Dkd.Models;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Calculations;
 using PRIRONOR.Certificates.Common.Models;

@@ -123,7 +123,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             }
 
             //Continue
-            if (BaseViewModel.StoredOption == Options.Continue)
+            if (BaseViewModel.StoredOption == Options.AsLeft)
             {
                 ValuesEntered = false;
                 UseTareEnabled = false;
@@ -157,7 +157,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
         {
             _noEccentricityTest = value;
 
-            if (BaseViewModel.StoredOption == Options.New || BaseViewModel.StoredOption == Options.End)
+            if (BaseViewModel.StoredOption == Options.AsFound || BaseViewModel.StoredOption == Options.AsLeftOnly)
             {
                 if (_noEccentricityTest)
                 {
@@ -296,7 +296,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             {
                 var processTest = test as ProcessEccentricityTest;
 
-                string format = CurrentCertificate.Device.GetReadability(RangeOption.Initial).GetFormatString();
+                string format = CurrentCertificate.Device.GetReadability(RangeOption.FinestRange).GetFormatString();
 
                 foreach (double weighingAccuracy in CurrentCertificate.GetRequiredWeighingAccuracies())
                 {
@@ -316,25 +316,25 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     tolerance.Tolerance = TestLoad * weighingAccuracy / 2;
                     tolerance.Tolerance.Format = format;
 
-                    IndicationResult result = IndicationResult.Tolerance;
+                    IndicationResult result = IndicationResult.Pass;
 
                     int nCompare = tolerance.Tolerance.ActualValue.AlmostCompare(MaximumDeviation);
 
                     if (nCompare < 0)
-                        result = IndicationResult.Failed;
+                        result = IndicationResult.Fail;
 
                     if (nCompare == 0)
                         result = IndicationResult.Warning;
 
                     // A tolerance below the readability cannot be resolved, so it overrides the
-                    // failed or warning result and is marked untested.
+                    // failed or warning result and is left without a verdict (Na).
                     if (tolerance.Tolerance < Readability)
-                        result = IndicationResult.Untested;
+                        result = IndicationResult.Na;
 
                     // A new run stores its results as found; every other option stores them as
                     // left. The same split applies to the maximum deviation and to each reading
                     // point.
-                    if (this.BaseViewModel.StoredOption == Options.New)
+                    if (this.BaseViewModel.StoredOption == Options.AsFound)
                     {
                         tolerance.AsFoundResult = result;
                     }
@@ -345,7 +345,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 }
             }
 
-            if (BaseViewModel.StoredOption == Options.New)
+            if (BaseViewModel.StoredOption == Options.AsFound)
             {
                 test.AsFoundMaxDeviation = MaximumDeviation;
                 test.AsFoundMaxDeviation.Format = MaximumDeviationFormatString;
@@ -815,12 +815,12 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 int nCompare = Tolerance.GetValueOrDefault().AlmostCompare(MaximumDeviation);
 
                 if (nCompare < 0)
-                    return IndicationResult.Failed;
+                    return IndicationResult.Fail;
 
                 if (nCompare == 0)
                     return IndicationResult.Warning;
 
-                return IndicationResult.Tolerance;
+                return IndicationResult.Pass;
             }
         }
 
@@ -1176,12 +1176,12 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     int nCompare = Tolerance.GetValueOrDefault(0).AlmostCompare(AbsDeviation);
 
                     if (nCompare < 0)
-                        return IndicationResult.Failed;
+                        return IndicationResult.Fail;
 
                     if (nCompare == 0)
                         return IndicationResult.Warning;
 
-                    return IndicationResult.Tolerance;
+                    return IndicationResult.Pass;
                 }
             }
 
@@ -1248,7 +1248,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
 
                 EccentricityReadingPoint point = GetReadingPoint();
 
-                if (TestViewModel.BaseViewModel.StoredOption == Options.New)
+                if (TestViewModel.BaseViewModel.StoredOption == Options.AsFound)
                 {
                     reading.AsFound = point;
                 }
@@ -1269,7 +1269,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
 
                 // The stored point must exist for the current option. A test saved only as found
                 // has no as-left point.
-                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.New ? reading.AsFound : reading.AsLeft);
+                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.AsFound ? reading.AsFound : reading.AsLeft);
             }
 
             protected virtual void RestoreReadingPoint(EccentricityReadingPoint point)

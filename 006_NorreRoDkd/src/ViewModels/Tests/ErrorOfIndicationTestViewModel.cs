@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Calculations;
@@ -43,7 +44,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
 
             // Test loads are fixed once the certificate has started, and each row's
             // TestLoadCanChange respects this.
-            TestLoadEnabled = BaseViewModel.StoredOption != Options.CertStarted;
+            TestLoadEnabled = BaseViewModel.StoredOption != Options.AsLeft;
             IsSecondZeroEnabled = true;
 
             // Results are shown only for customer tolerances where at least one load defines its
@@ -70,8 +71,8 @@ namespace NorreRo.Dkd.ViewModels.Tests
             }
 
             //Second Zero Reading
-            if ((BaseViewModel.StoredOption == Options.CertStarted) ||
-                (CurrentCertificate.IsResumedWorksheet && BaseViewModel.StoredOption == Options.ResumeWorksheet))
+            if ((BaseViewModel.StoredOption == Options.AsLeft) ||
+                (CurrentCertificate.IsResumedWorksheet && BaseViewModel.StoredOption == Options.AsFound))
             {
                 var lastReadingPointReading = CurrentCertificate.ErrorOfIndication.Tests.SelectMany(t => t.Readings.Select(x => x.TestLoad)).LastOrDefault();
                 // When a started certificate is reopened, the last saved reading decides the
@@ -381,13 +382,13 @@ namespace NorreRo.Dkd.ViewModels.Tests
                                      };
                         processTest.Tolerances.Add(result);
                     }
-                    // Per accuracy, any NotNeeded reading makes the summary NotNeeded. Otherwise
-                    // the result is Pass unless some reading failed, so Limit counts as Pass here.
-                    if (BaseViewModel.StoredOption == Options.CertEdit)
+                    // Per accuracy, any reading without a verdict (Na) makes the summary Na. Otherwise
+                    // the result is Pass unless some reading failed, so a Warn (on the limit) counts as Pass here.
+                    if (BaseViewModel.StoredOption == Options.AsFound)
                     {
                         result.AsFoundResult =
-                            accuracy.Any(x => x.AsFoundResult == IndicationResult.NotNeeded)
-                                ? IndicationResult.NotNeeded
+                            accuracy.Any(x => x.AsFoundResult == IndicationResult.Na)
+                                ? IndicationResult.Na
                                 : accuracy.All(x => x.AsFoundResult != IndicationResult.Fail)
                                       ? IndicationResult.Pass
                                       : IndicationResult.Fail;
@@ -395,8 +396,8 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     else
                     {
                         result.AsLeftResult =
-                           accuracy.Any(x => x.AsLeftResult == IndicationResult.NotNeeded)
-                               ? IndicationResult.NotNeeded
+                           accuracy.Any(x => x.AsLeftResult == IndicationResult.Na)
+                               ? IndicationResult.Na
                                : accuracy.All(x => x.AsLeftResult != IndicationResult.Fail)
                                      ? IndicationResult.Pass
                                      : IndicationResult.Fail;
@@ -602,7 +603,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 get
                 {
                     // A missing tolerance counts as 0. Any non-zero error then compares as Fail,
-                    // and a zero error as Limit. Limit means the error equals the tolerance within
+                    // and a zero error as Warn. Warn means the error equals the tolerance within
                     // AlmostCompare's margin.
                     var result = Tolerance.GetValueOrDefault().AlmostCompare(AbsErrorOfIndication);
                     if (result < 0)
@@ -611,7 +612,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     }
                     if (result == 0)
                     {
-                        return IndicationResult.Limit;
+                        return IndicationResult.Warn;
                     }
                     return IndicationResult.Pass;
                 }
@@ -725,16 +726,16 @@ namespace NorreRo.Dkd.ViewModels.Tests
                             }
                             if (compare == 0)
                             {
-                                pr = IndicationResult.Limit;
+                                pr = IndicationResult.Warn;
                             }
                             //less than readability
                             if (result.Tolerance < Readability)
                             {
-                                pr = IndicationResult.NotNeeded;
+                                pr = IndicationResult.Na;
                             }
                             // Editing a certificate stores as-found results; otherwise as-left
                             // results are stored. Save and Restore use the same split.
-                            if (TestViewModel.BaseViewModel.StoredOption == Options.CertEdit)
+                            if (TestViewModel.BaseViewModel.StoredOption == Options.AsFound)
                             {
                                 result.AsFoundResult = pr;
                             }
@@ -780,7 +781,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 StoreReadingValues(reading);
                 // Only one side is written per save. The other side keeps whatever was stored
                 // before.
-                if (TestViewModel.BaseViewModel.StoredOption == Options.CertEdit)
+                if (TestViewModel.BaseViewModel.StoredOption == Options.AsFound)
                 {
                     reading.AsFound = GetReadingPoint();
                 }
@@ -802,7 +803,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 // readability and the reading update. That setter also resets Reading to Cmv, so
                 // the saved reading point has to be restored after it.
                 TestLoad = reading.TestLoad;
-                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.CertEdit
+                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.AsFound
                                         ? reading.AsFound
                                         : reading.AsLeft);
             }

@@ -1,5 +1,6 @@
 namespace NorreRo.Dkd.ViewModels.Tests
 {
+    using FluentValidation;
     using NorreRo.Core;
     using NorreRo.Core.Common;
     using NorreRo.Dkd.Models;

@@ -73,7 +73,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             // For an as-left check the count is fixed to the readings already stored for this test
             // so that as-found and as-left points line up. This assumes a stored test exists at
             // position minus one.
-            if (BaseViewModel.StoredOption == Options.AsLeftCheck || (CurrentCertificate.IsResumedWorksheet && BaseViewModel.StoredOption == Options.AsLeftCheckResumed))
+            if (BaseViewModel.StoredOption == Options.AsLeft || (CurrentCertificate.IsResumedWorksheet && BaseViewModel.StoredOption == Options.AsFound))
             {
                 NumberOfReadings = CurrentCertificate.Repeatability.Tests[position - 1].Readings.Count;
                 NumberOfReadingsEnabled = false;
@@ -195,7 +195,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 customerTest.Tolerance = Tolerance ?? 0;
                 customerTest.Tolerance.Format = ChangeoverFormatString;
 
-                if (BaseViewModel.StoredOption == Options.AsFoundCheck)
+                if (BaseViewModel.StoredOption == Options.AsFound)
                 {
                     customerTest.AsFoundToleranceResult = StandardDeviationResult;
                 }
@@ -210,7 +210,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 manufacturerTest.Tolerance = Tolerance ?? 0;
                 manufacturerTest.Tolerance.Format = ChangeoverFormatString;
 
-                if (BaseViewModel.StoredOption == Options.AsFoundCheck)
+                if (BaseViewModel.StoredOption == Options.AsFound)
                 {
                     manufacturerTest.AsFoundToleranceResult = StandardDeviationResult;
                 }
@@ -238,7 +238,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     }
 
                     tolerance.RequiredWeighingAccuracy = accuracy;
-                    tolerance.RequiredWeighingAccuracy.Format = Extensions.GetPercentFormatString(accuracy);
+                    tolerance.RequiredWeighingAccuracy.Format = PRIRONOR.Certificates.Common.Utils.Extensions.GetPercentFormatString(accuracy);
 
                     double? processTolerance = null;
                     if (CurrentCertificate.SmallestNetWeight != null)
@@ -256,14 +256,14 @@ namespace NorreRo.Dkd.ViewModels.Tests
                         tolerance.Tolerance = processTolerance;
                     }
 
-                    var asFoundResult = IndicationResult.Incomplete;
+                    var asFoundResult = IndicationResult.Na;
                     if (tolerance.Tolerance != null)
                     {
                         tolerance.Tolerance.Format = formatString;
                         asFoundResult = IndicationResult.Pass;
                         // Comparison runs tolerance against the rounded standard deviation:
-                        // tolerance smaller fails, almost equal gives Condition, larger passes.
-                        // Without a tolerance the result stays Incomplete.
+                        // tolerance smaller fails, almost equal gives Warn, larger passes.
+                        // Without a tolerance the result stays Na.
                         var comparison = tolerance.Tolerance.ActualValue.AlmostCompare(StandardDeviationResultCompare);
 
                         if (comparison < 0)
@@ -272,11 +272,11 @@ namespace NorreRo.Dkd.ViewModels.Tests
                         }
                         if (comparison == 0)
                         {
-                            asFoundResult = IndicationResult.Condition;
+                            asFoundResult = IndicationResult.Warn;
                         }
                     }
 
-                    if (BaseViewModel.StoredOption == Options.AsFoundCheck)
+                    if (BaseViewModel.StoredOption == Options.AsFound)
                     {
                         tolerance.AsFoundResult = asFoundResult;
                     }
@@ -292,7 +292,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 // tolerance.
                 var rule4D = StandardDeviation < (0.4*readability);
 
-                if (BaseViewModel.StoredOption == Options.AsFoundCheck)
+                if (BaseViewModel.StoredOption == Options.AsFound)
                 {
                     processTest.AsFoundIs4DRuleApplied = rule4D;
                 }
@@ -302,7 +302,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 }
             }
 
-            if (BaseViewModel.StoredOption == Options.AsFoundCheck)
+            if (BaseViewModel.StoredOption == Options.AsFound)
             {
                 test.AsFoundSd = StandardDeviation;
                 test.AsFoundSd.Format = StandardDeviationFormatString;
@@ -406,8 +406,8 @@ namespace NorreRo.Dkd.ViewModels.Tests
             RaisePropertyChanged(() => Cmv);
             RaisePropertyChanged(() => CmvIsValid);
 
-            var load1 = WeightConversion.Convert(value, UnitOfMeasure, WeightUnit.Kg);
-            var load2 = WeightConversion.Convert(old, UnitOfMeasure, WeightUnit.Kg);
+            var load1 = WeightConversion.Convert(value, UnitOfMeasure, WeightUnit.kg);
+            var load2 = WeightConversion.Convert(old, UnitOfMeasure, WeightUnit.kg);
 
             // The reading-count choices only change when the load crosses 100 kg, in either
             // direction, or when no count is set yet. Otherwise the existing readings are
@@ -512,7 +512,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             get
             {
                 // A missing tolerance counts as zero, so any standard deviation above zero fails
-                // and zero gives Condition.
+                // and zero gives Warn.
                 var comparison = (Tolerance ?? 0).AlmostCompare(StandardDeviationResultCompare);
 
                 if (comparison < 0)
@@ -521,7 +521,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 }
                 if (comparison == 0)
                 {
-                    return IndicationResult.Condition;
+                    return IndicationResult.Warn;
                 }
 
                 return IndicationResult.Pass;
@@ -817,7 +817,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
 
                 var readingPoint = GetReadingPoint();
 
-                if (TestViewModel.BaseViewModel.StoredOption == Options.AsFoundCheck)
+                if (TestViewModel.BaseViewModel.StoredOption == Options.AsFound)
                 {
                     readingItem.AsFound = readingPoint;
                 }
@@ -838,7 +838,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
 
                 // Restores the as-found or as-left point depending on the current option; the
                 // point is used as given.
-                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.AsFoundCheck ? repeatabilityReading.AsFound : repeatabilityReading.AsLeft);
+                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.AsFound ? repeatabilityReading.AsFound : repeatabilityReading.AsLeft);
             }
 
             protected virtual void RestoreReadingPoint(RepeatabilityReadingPoint point)

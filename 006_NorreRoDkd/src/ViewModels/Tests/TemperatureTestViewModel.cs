@@ -6,6 +6,7 @@ using NorreRo.Core;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Calculations;
 using NorreRo.Dkd.Models;
+using NorreRo.Common.Domain.Extensions;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 
@@ -81,7 +82,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             UnitOfMeasure = "°C";
             // Stored data wins over both: the count comes from the stored readings, so every
             // stored point gets a row.
-            if (BaseViewModel.StoredOption == Options.StoredData)
+            if (BaseViewModel.StoredOption == Options.AsLeft)
             {
                 var temperatureTest = CurrentCertificate.Temperature.Tests[position - 1];
                 NumberOfReadingsEnabled = true;
@@ -123,7 +124,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             }
 
             // Both boxes unchecked also stores Both.
-            temperatureTest.OptionsPerformed = UniqueOption.Both;
+            temperatureTest.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
             if (PerformAsFound && !PerformAsLeft)
             {
                 temperatureTest.OptionsPerformed = UniqueOption.AsFoundOnly;
@@ -302,7 +303,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     }
                 }
             }
-            if (BaseViewModel.StoredOption == Options.StoredData)
+            if (BaseViewModel.StoredOption == Options.AsLeft)
             {
                 for (var ctr = 0; ctr < CurrentCertificate.Temperature.Tests[Position - 1].Readings.Count; ctr++)
                 {
@@ -563,10 +564,10 @@ namespace NorreRo.Dkd.ViewModels.Tests
             {
                 get
                 {
-                    // Without a tolerance the result is Unknown rather than pass.
+                    // Without a tolerance the result is Na rather than pass.
                     if (!Tolerance.HasValue)
                     {
-                        return IndicationResult.Unknown;
+                        return IndicationResult.Na;
                     }
                     // AlmostCompare of the tolerance against |deviation| gives: below zero means
                     // the deviation exceeds the tolerance (fail), zero means they are nearly equal
@@ -577,7 +578,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     {
                         return IndicationResult.Fail;
                     }
-                    return result == 0 ? IndicationResult.Borderline : IndicationResult.Pass;
+                    return result == 0 ? IndicationResult.Warn : IndicationResult.Pass;
                 }
             }
 
@@ -587,14 +588,14 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 {
                     if (!Tolerance.HasValue)
                     {
-                        return IndicationResult.Unknown;
+                        return IndicationResult.Na;
                     }
                     var result = Tolerance.Value.AlmostCompare(AbsAsLeftDeviation);
                     if (result < 0)
                     {
                         return IndicationResult.Fail;
                     }
-                    return result == 0 ? IndicationResult.Borderline : IndicationResult.Pass;
+                    return result == 0 ? IndicationResult.Warn : IndicationResult.Pass;
                 }
             }
 
@@ -716,7 +717,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     {
                         manufacturerPoint.Tolerance.Format = FormatString;
                     }
-                    manufacturerPoint.ToleranceResult = option == Options.AsFoundOnly ? AsFoundDeviationResult : AsLeftDeviationResult;
+                    manufacturerPoint.ToleranceResult = option == Options.AsFound ? AsFoundDeviationResult : AsLeftDeviationResult;
                 }
                 else if (TestViewModel.BaseViewModel.CurrentCertificate.SelectedToleranceAnnex == ToleranceType.Customer)
                 {
@@ -727,14 +728,14 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     {
                         customerPoint.Tolerance.Format = FormatString;
                     }
-                    customerPoint.ToleranceResult = option == Options.AsFoundOnly ? AsFoundDeviationResult : AsLeftDeviationResult;
+                    customerPoint.ToleranceResult = option == Options.AsFound ? AsFoundDeviationResult : AsLeftDeviationResult;
                 }
                 else
                 {
                     point = new TemperatureReadingPoint();
                 }
 
-                if (option == Options.AsFoundOnly)
+                if (option == Options.AsFound)
                 {
                     point.Value = AsFoundReading;
                     point.Deviation = AsFoundDeviation;
@@ -768,7 +769,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     reading.Ctv.Format = FormatString;
                     temperatureTest.Readings.Add(reading);
                 }
-                reading.AsFound = TestViewModel.PerformAsFound ? GetReadingPoint(Options.AsFoundOnly) : null;
+                reading.AsFound = TestViewModel.PerformAsFound ? GetReadingPoint(Options.AsFound) : null;
                 reading.AsLeft = TestViewModel.PerformAsLeft ? GetReadingPoint(Options.AsLeftOnly) : null;
             }
 

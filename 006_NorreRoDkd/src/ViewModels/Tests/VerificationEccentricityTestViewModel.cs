@@ -6,6 +6,7 @@ using PRIRONOR.Certificates.Common.Utils;
 using NorreRo.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Processes;
+using NorreRo.Core.Processes.Implementations;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Models;
 
@@ -38,7 +39,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             var loadMultiplier = verification == 0 ? 0 : TestLoad / CurrentCertificate.Device.GetVerification(TestLoad);
             // The tolerance table returns a multiple of the verification value for this load and
             // accuracy class, so Mpe is in load units.
-            Mpe = Tolerances.GetMultiplier(loadMultiplier, CurrentCertificate.Device.Class) * verification;
+            Mpe = Tolerances.GetMultiplier(loadMultiplier, CurrentCertificate.Device.Class, Specification.EN45501) * verification;
         }
 
 		#region Properties
@@ -113,7 +114,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 // are nearly equal, so an equal value reports Limit rather than Pass or Fail.
                 var result = InitialVerification.AlmostCompare(MaximumDeviationFromLoad);
                 if (result < 0) return IndicationResult.Fail;
-                if (result == 0) return IndicationResult.Limit;
+                if (result == 0) return IndicationResult.Warn;
                 return IndicationResult.Pass;
             }
         }
@@ -124,7 +125,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             {
                 var result = InService.AlmostCompare(MaximumDeviationFromLoad);
                 if (result < 0) return IndicationResult.Fail;
-                if (result == 0) return IndicationResult.Limit;
+                if (result == 0) return IndicationResult.Warn;
                 return IndicationResult.Pass;
             }
         }
@@ -290,7 +291,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     // are judged by size.
                     var result = InitialVerification.AlmostCompare(AbsDeviationFromLoad);
                     if (result < 0) return IndicationResult.Fail;
-                    if (result == 0) return IndicationResult.Limit;
+                    if (result == 0) return IndicationResult.Warn;
                     return IndicationResult.Pass;
                 }
             }
@@ -301,7 +302,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 {
                     var result = InService.AlmostCompare(AbsDeviationFromLoad);
                     if (result < 0) return IndicationResult.Fail;
-                    if (result == 0) return IndicationResult.Limit;
+                    if (result == 0) return IndicationResult.Warn;
                     return IndicationResult.Pass;
                 }
             }

@@ -108,7 +108,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
 
                 // The tolerance is the multiplier for this load ratio and device class, scaled
                 // back to the gross load.
-                Mpe = _model.Tolerances.GetMultiplier(tl, TestViewModel.CurrentCertificate.Device.Class, Specification.Old)
+                Mpe = _model.Tolerances.GetMultiplier(tl, TestViewModel.CurrentCertificate.Device.Class, Specification.EN45501)
                       * grossLoad;
 
                 // Both limits derive from Mpe but are not raised by its setter, so bindings are

@@ -4,6 +4,7 @@ using ISFS.WPF.Core.DataModels;
 using ISFS.WPF.Core.ViewModels;
 using NorreRo.Core.Models;
 using NorreRo.Core.Processes;
+using NorreRo.Core.Processes.Implementations;
 using NorreRo.Core.ViewModels;
 using NorreRo.Dkd.Models;
 using PRIRONOR.Certificates.Common.Models;
@@ -105,7 +106,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
             // Mpe is the tolerance multiplier for n intervals and the device class, scaled back
             // into load units. For example, a multiplier of 1.5 with an interval of 0.01 gives an
             // Mpe of 0.015.
-            Mpe = Tolerances.GetMultiplier(n, CurrentCertificate.Device.Class) * verificationInterval;
+            Mpe = Tolerances.GetMultiplier(n, CurrentCertificate.Device.Class, Specification.EN45501) * verificationInterval;
 
         }
 
@@ -240,7 +241,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 if (sr < 0) return IndicationResult.Fail;
                 if (sr == 0) return IndicationResult.Pass;
 
-                return IndicationResult.NA;
+                return IndicationResult.Na;
             }
         }
 
@@ -258,7 +259,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 if (sr < 0) return IndicationResult.Fail;
                 if (sr == 0) return IndicationResult.Pass;
 
-                return IndicationResult.NA;
+                return IndicationResult.Na;
             }
         }
 
