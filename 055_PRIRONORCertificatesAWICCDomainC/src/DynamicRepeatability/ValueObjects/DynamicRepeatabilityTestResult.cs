@@ -47,6 +47,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ValueO
 
         public TestResult MinMaxResult { get; private set; } = TestResult.NA;
 
+        /// <summary> The smallest and largest errors of the readings and their result. </summary>
+        public DynamicTestObservedError ObservedError => DynamicTestObservedError.Create(MinError, MaxError, MinMaxResult);
+
         public decimal? RecommendedCorrectionFactor { get; private set; }
 
         private DynamicRepeatabilityTestResult() { }
