@@ -277,7 +277,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Ag
             // Runs the setter only when the value differs, then reports whether it did. Assignment
             // happens inside Map, so it executes as each section's Create result is mapped, before
             // the whole chain's combined outcome is known.
-            bool ChangeIfChanged(bool changed, Action setAction)
+            bool ChangeIfChanged(bool changed, System.Action setAction)
             {
                 // Without this guard an unchanged section would still be reassigned. The result
                 // would still be correct, but the returned flag is what drives SetCompleted, so
