@@ -85,7 +85,7 @@ namespace Awicc.Tests
             using var file = File.Create(Path.Combine(_folder, "automaticWeighing", "42.xml"));
             new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
             {
-                AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII(1)",
+                AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
                 MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
                 Conveyors = new[]
                 {

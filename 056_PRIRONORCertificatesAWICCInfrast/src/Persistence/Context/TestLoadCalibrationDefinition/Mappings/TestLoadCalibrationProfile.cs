@@ -1,0 +1,53 @@
+using System.Collections.ObjectModel;
+using AutoMapper;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
+using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
+using PRIRONOR.Certificates.AWICC.Persistence.Models.TestLoadCalibration;
+
+namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestLoadCalibrationDefinition.Mappings
+{
+    /// <summary>
+    /// The package (test load) calibrations, stored in the certificate data as TestLoadCalibrationTests, one per
+    /// article (the calibration's id is the article id), with their A-B-B-A indications and results.
+    /// </summary>
+    public class TestLoadCalibrationProfile : Profile
+    {
+        public TestLoadCalibrationProfile()
+        {
+            CreateMap<TestLoadCalibrationIndication, TestLoadCalibrationIndicationDataModel>()
+                .IncludeBase<AwiccIndication, AwiccIndicationDataModel>()
+                .ForMember(d => d.ValueType, o => o.MapFrom(s => s.ValueType.Name));
+
+            // The indication is rebuilt through its constructor: the stored value type and the stored indication.
+            CreateMap<TestLoadCalibrationIndicationDataModel, TestLoadCalibrationIndication>()
+                .IncludeBase<AwiccIndicationDataModel, AwiccIndication>()
+                .ForCtorParam("valueType", o => o.MapFrom(s => IndicationValueType.Create(s.ValueType).Value))
+                .ForCtorParam("indication", o => o.MapFrom(s => (AwiccIndicationDataModel)s));
+
+            CreateMap<TestLoadCalibrationResults, TestLoadCalibrationResultsDataModel>()
+                .ReverseMap()
+                .ConvertUsing((s, _, ctx) => TestLoadCalibrationResults.Create(ctx.Mapper.Map<decimal>(s.ReferenceNetWeight),
+                    ctx.Mapper.Map<decimal>(s.ReferenceGrossWeight), ctx.Mapper.Map<decimal>(s.MeasurementUncertainty)));
+
+            CreateMap<TestLoadCalibration, TestLoadCalibrationDataModel>()
+                .ForMember(d => d.ArticleId, o => o.MapFrom(s => s.Id))
+                .ForMember(d => d.IndicationCollectMethod, o => o.Ignore());
+
+            CreateMap<TestLoadCalibrationDataModel, TestLoadCalibration>()
+                .ForMember(d => d.Id, o => o.MapFrom(s => s.ArticleId))
+                .ForMember("_indications", o => o.MapFrom(s => s.Indications));
+
+            CreateMap<TestLoadCalibration, TestLoadCalibrationResultsReadModel>();
+
+            CreateMap<ReadOnlyCollection<TestLoadCalibration>, CertificateDataModel>()
+                .ForMember(d => d.TestLoadCalibrationTests, o => o.MapFrom(s => s));
+
+            CreateMap<CertificateDataModel, ReadOnlyCollection<TestLoadCalibrationDataModel>>()
+                .ConstructUsing(c => c.TestLoadCalibrationTests);
+        }
+    }
+}
