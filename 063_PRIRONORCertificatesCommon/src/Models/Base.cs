@@ -561,7 +561,9 @@ public enum IndicationResult
 		Max = CoarsestRange,
 		LeftMax = CoarsestRange,
 		// The FLV point providers' name for the finest range (a multi-interval instrument's smallest interval).
-		Minimum = FinestRange
+		Minimum = FinestRange,
+		// ACC's tolerances: the whole weighing range, up to the largest capacity.
+		Bulk = CoarsestRange
 	}
 
 	public enum RangeType
