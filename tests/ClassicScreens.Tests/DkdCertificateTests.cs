@@ -96,6 +96,29 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void The_Dkd_item_names_the_module_its_certificate_and_screens_the_navigation_builds()
+        {
+            var item = ModuleHost.Item("DK");
+            Assert.Equal(item.CertificateClass, ModuleHost.Item("DKW").CertificateClass);
+            var screens = System.Reflection.Assembly.Load(item.CertificateAssembly);
+            ModuleHost.Container.Install(new CertificateInstaller());
+
+            Assert.IsType<DkdCertificate>(ModuleHost.Container.Resolve(screens.GetType(item.CertificateClass)));
+            // Read from the module's metadata: a screen that holds a WPF value (the decision's
+            // visibilities) does not load here.
+            using (var file = System.IO.File.OpenRead(screens.Location))
+            using (var pe = new System.Reflection.PortableExecutable.PEReader(file))
+            {
+                var metadata = System.Reflection.Metadata.PEReaderExtensions.GetMetadataReader(pe);
+                var defined = metadata.TypeDefinitions.Select(metadata.GetTypeDefinition)
+                    .Select(x => metadata.GetString(x.Namespace) + "." + metadata.GetString(x.Name)).ToList();
+                Assert.All(item.Screens.Items, screen => Assert.Contains(screen.ViewModel, defined));
+            }
+            Assert.All(item.Screens.Items.Select(x => screens.GetType(x.ViewModel)).Where(x => x != null), type =>
+                Assert.NotNull(type.GetConstructor(new[] { typeof(IDkdCertificate), typeof(string) })));
+        }
+
+        [Fact]
         public void A_reading_over_its_process_tolerance_fails_the_process_annex()
         {
             var certificate = NewCertificate();
