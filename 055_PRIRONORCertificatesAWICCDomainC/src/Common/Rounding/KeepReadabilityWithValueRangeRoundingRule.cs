@@ -33,8 +33,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Rounding
                    var valueRange = ranges.GetValueRange(value);
                    return RangedNumeric.Create(value,
                        value,
-                       incrementDeltaStep: valueRange.D,
-                       decrementDeltaStep: valueRange.D);
+                       null, null, valueRange.D, valueRange.D);
                },
                err => RangedNumeric.Create(Numeric.Create(value)))
                .GetAwaiter().GetResult();

@@ -37,7 +37,7 @@ internal sealed class ValueRangeConveyorHighResolutionRoundingRule : IRoundingRu
                var roundedValue = value.RoundIncludeLastRepeatabilityDigit(resolution);
                
                // If the lookup fails, the value is returned unrounded and without a resolution.
-               return RangedNumeric.Create(value, roundedValue, createdFromRound:resolution, resolution: resolution);
+               return RangedNumeric.Create(value, roundedValue, null, null, resolution, resolution);
            }, err => RangedNumeric.Create(Numeric.Create(value)))
            .GetAwaiter().GetResult();
     }

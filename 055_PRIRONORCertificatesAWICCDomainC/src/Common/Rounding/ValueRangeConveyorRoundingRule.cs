@@ -32,8 +32,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Rounding
                         // The rounding keeps the last repeatability digit of the range's D.
                         decimal roundedValue = value.RoundIncludeLastRepeatabilityDigit(valueRange.D);
                         return RangedNumeric.Create(value, roundedValue,
-                            incrementDeltaStep: valueRange.D,
-                            decrementDeltaStep: valueRange.D);
+                            null, null, valueRange.D, valueRange.D);
                     },
                     err => RangedNumeric.Create(Numeric.Create(value)))
                 .GetAwaiter().GetResult();

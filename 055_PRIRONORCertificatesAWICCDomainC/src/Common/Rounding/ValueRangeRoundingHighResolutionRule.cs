@@ -30,6 +30,6 @@ internal sealed class ValueRangeRoundingHighResolutionRule : IRoundingRule<HighR
                
         // The result keeps the raw value next to the rounded one, together with the resolution
         // used.
-        return RangedNumeric.Create(value, roundedValue, createdFromRound:resolution, resolution: resolution);
+        return RangedNumeric.Create(value, roundedValue, null, null, resolution, resolution);
     }
 }

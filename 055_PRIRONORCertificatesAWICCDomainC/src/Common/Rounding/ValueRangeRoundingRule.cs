@@ -24,7 +24,6 @@ internal sealed class ValueRangeRoundingRule : IRoundingRule<RangeList>
         decimal roundedValue = value.RoundIncludeLastRepeatabilityDigit(valueRange.D);
         // E is given the same value as D, so both report the range's scale interval.
         return RangedNumeric.Create(value, roundedValue,
-            incrementDeltaStep: valueRange.D,
-            decrementDeltaStep: valueRange.D);
+            null, null, valueRange.D, valueRange.D);
     }
 }
