@@ -162,6 +162,26 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void The_repeatability_load_is_half_the_capacity_rounded_up_to_ten_and_the_as_left_pass_keeps_the_as_found_tests()
+        {
+            var certificate = NewCertificate();
+            certificate.CurrentOption = Options.AsFound;
+            var calculations = NorreRo.Core.Proxy.Current.Get<NorreRo.Dkd.Calculations.IRepeatabilityCalculations>();
+
+            var load = calculations.GetDefaultTestLoads(certificate).Single();
+            Assert.Equal(20, load.Load.Value, 9);
+            Assert.Equal(15, load.Min.Value, 9);
+            Assert.True(load.IsEuramet);
+            Assert.False(load.IsLocked);
+
+            Calibrate(certificate, IndicationResult.Pass);
+            certificate.CurrentOption = Options.AsLeft;
+            var asLeft = calculations.GetDefaultTestLoads(certificate).Single();
+            Assert.Equal(15, asLeft.Load.Value, 9);
+            Assert.True(asLeft.IsLocked);
+        }
+
+        [Fact]
         public void A_resumed_worksheet_becomes_a_certificate_and_its_as_found_weights_serve_both_passes()
         {
             var certificate = NewCertificate();
