@@ -364,5 +364,26 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggrega
 
         private void CalculateResults(IStaticRepeatabilityCalculationsService calculations) =>
             Results.Calculate(Execution.Indications, Setup.Mpe, calculations);
+
+        /// <summary>
+        /// Dispatches the events of type T raised on the test or its readings and removes them; events of other
+        /// types stay for their own dispatch.
+        /// </summary>
+        public void DispatchDomainEvents<T>(IDomainEventDispatcher dispatcher) where T : PRIRONOR.Certificates.DDD.Core.Domain.Base.DomainEvent
+        {
+            if (dispatcher == null) throw new ArgumentNullException(nameof(dispatcher));
+
+            var owners = new List<(IReadOnlyCollection<PRIRONOR.Certificates.DDD.Core.Domain.Base.DomainEvent> Events, Action<PRIRONOR.Certificates.DDD.Core.Domain.Base.DomainEvent> Remove)>
+                { (DomainEvents, RemoveDomainEvent) };
+            owners.AddRange((Execution?.Indications ?? Enumerable.Empty<StaticRepeatabilityIndication>())
+                .Select(i => (i.DomainEvents, (Action<PRIRONOR.Certificates.DDD.Core.Domain.Base.DomainEvent>)i.RemoveDomainEvent)));
+
+            foreach (var (events, remove) in owners)
+                foreach (var domainEvent in events.OfType<T>().ToList())
+                {
+                    remove(domainEvent);
+                    dispatcher.Dispatch(domainEvent);
+                }
+        }
     }
 }
