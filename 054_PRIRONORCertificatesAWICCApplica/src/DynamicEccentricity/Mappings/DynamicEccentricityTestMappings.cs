@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Dto;
@@ -40,9 +41,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Ma
                    new DynamicEccentricityIndicationSummaryDto(
                        new DynamicEccentricityTestIndicationDto(s.Id.Id, s.Value, s.Position, s.Error, s.Result.ToEnum()),
                        new IndicationStateDto(
-                           hasBeenSet: true,
-                           confirmationState: new IndicationConfirmationStateDto(s.Confirmed, s.Timestamp),
-                           rangeSwitchState: new IndicationRangeSwitchStateDto(s.CanUseNextRange, s.CanUsePreviousRange))))
+                           ManualEditable: true,
+                           ConfirmationState: new IndicationConfirmationStateDto(s.Confirmed, s.Timestamp),
+                           RangeSwitchState: new IndicationRangeSwitchStateDto(s.CanUseNextRange, s.CanUsePreviousRange))))
                 .ForAllOtherMembers(o => o.Ignore());
 
             // IncludeBase reuses the base observed-error map, so the shared members are configured

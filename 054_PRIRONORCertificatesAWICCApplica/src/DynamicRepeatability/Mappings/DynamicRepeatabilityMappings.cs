@@ -39,7 +39,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.M
                 .ForMember(dest => dest.Execution, x => x.MapFrom(src => src.Execution))
                 ;
             // The aggregate's Id becomes TestId; other members map by name.
-            CreateMap<Aggregates.DynamicRepeatabilityTest, DynamicRepeatabilityDto>()
+            CreateMap<PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates.DynamicRepeatabilityTest, DynamicRepeatabilityDto>()
             .ForMember(d => d.TestId, o => o.MapFrom(src => src.Id));
 
             // -- Test Setup

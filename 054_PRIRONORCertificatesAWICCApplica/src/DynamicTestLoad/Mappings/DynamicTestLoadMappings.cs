@@ -1,3 +1,6 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
 using System.Linq;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Mappings

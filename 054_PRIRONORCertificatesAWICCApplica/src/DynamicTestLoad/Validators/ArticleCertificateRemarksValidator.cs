@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
 using PRIRONOR.Certificates.DDD.Core.Domain;

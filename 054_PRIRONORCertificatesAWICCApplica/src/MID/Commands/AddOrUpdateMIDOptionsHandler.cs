@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Candidates;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;

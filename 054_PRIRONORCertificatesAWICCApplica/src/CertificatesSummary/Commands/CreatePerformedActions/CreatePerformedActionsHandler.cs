@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Contracts;
 using AutoMapper;
 using CSharpFunctionalExtensions;
 using MediatR;

@@ -1,3 +1,4 @@
+using NorreRo.Common.Domain.Extensions;
 using CSharpFunctionalExtensions;
 
 using MediatR;

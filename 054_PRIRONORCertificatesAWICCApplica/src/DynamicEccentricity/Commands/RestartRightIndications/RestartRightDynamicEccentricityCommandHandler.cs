@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using System;
 using System.Linq;
 using System.Threading;
@@ -7,6 +8,7 @@ using CSharpFunctionalExtensions;
 
 using MediatR;
 
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;

@@ -1,3 +1,9 @@
+using NorreRo.Common.Domain.Extensions;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using CSharpFunctionalExtensions;
 using ISFS.Core;
 using MediatR;

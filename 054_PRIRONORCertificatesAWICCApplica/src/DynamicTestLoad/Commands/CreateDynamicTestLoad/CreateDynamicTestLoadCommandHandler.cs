@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using System;
 using System.Linq;
 using System.Threading;

@@ -1,3 +1,5 @@
+using NorreRo.Common.Domain.Extensions;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -69,7 +69,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Querie
             // factor lookup.
             if ((await _certificate
                 .GetAsync(cancellationToken).ConfigureAwait(false))
-                .Value.Device.CorrectionFactorType != CorrectionFactorType.Package)
+                .Value.Device.CorrectionFactorType != Domain.Context.CorrectionFactors.ValueObjects.CorrectionFactorType.Package)
             {
                 return new DynamicTestLoadDefinitionResult(dtl, ValidationErrorCollection.Empty);
             }

@@ -1,5 +1,7 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetProposedArticlesImport
 {
+    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+    using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
     using CSharpFunctionalExtensions;
     using MediatR;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;

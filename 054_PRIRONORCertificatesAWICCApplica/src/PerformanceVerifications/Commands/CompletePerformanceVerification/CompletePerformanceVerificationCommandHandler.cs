@@ -52,7 +52,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.PerformanceVerificatio
             // A stored verification is updated in place. When the repository returns null, a new
             // one is created from the candidate, and only that new record is marked completed. A
             // failing step skips the rest, so nothing is saved.
-            return AsUnit(_repository.GetAsync(cancellationToken)
+            return ValidationStateBuilder.AsUnit(_repository.GetAsync(cancellationToken)
                 .CheckIf(pv => pv != null,
                     pv => pv!.Update(candidate))
                 .BindIf(pv => pv is null,

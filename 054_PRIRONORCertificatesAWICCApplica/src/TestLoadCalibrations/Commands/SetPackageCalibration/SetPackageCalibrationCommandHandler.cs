@@ -1,3 +1,6 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

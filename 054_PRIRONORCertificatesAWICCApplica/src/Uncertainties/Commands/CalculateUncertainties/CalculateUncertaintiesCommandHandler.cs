@@ -1,3 +1,10 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.InUse.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.MeanError.ValueObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
