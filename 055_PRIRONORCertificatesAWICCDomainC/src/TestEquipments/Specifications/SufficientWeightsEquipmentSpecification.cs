@@ -45,7 +45,7 @@ public sealed partial class SufficientWeightsEquipmentSpecification : ISpecifica
         _specParams = new(async () =>
         {
             var device = await ValidationStateBuilder.Pure()
-                                     .Bind (x => certificate.GetAsync())
+                                     .Bind (x => certificate.GetAsync(System.Threading.CancellationToken.None))
                                      .Finally(result => result is { IsSuccess: true, Value.Device: not null }
                                               ? result.Value.Device
                                               : null)
@@ -99,4 +99,8 @@ public sealed partial class SufficientWeightsEquipmentSpecification : ISpecifica
                                  .AppendError<Unit>(TestEquipmentErrors.SufficientWeightsNotSelected());
 
     private sealed record SpecificationParams(decimal? SufficientWeightsSum, string UoM);
+
+    /// <summary> The device gave both the weight needed and its unit. </summary>
+    private static bool IsComplete(SpecificationParams specParams) =>
+        specParams?.SufficientWeightsSum is not null && !string.IsNullOrEmpty(specParams.UoM);
 }
