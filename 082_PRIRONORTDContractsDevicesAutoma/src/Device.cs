@@ -26,5 +26,9 @@ namespace PRIRONOR.TD.Contracts.Devices.AutomaticWeighing
 
         [System.Runtime.Serialization.DataMemberAttribute(IsRequired = false)]
         public Conveyor[] Conveyors { get; set; }
+
+        /// <summary>The device's lanes (the product streams its conveyors carry).</summary>
+        [System.Runtime.Serialization.DataMemberAttribute(IsRequired = false)]
+        public Lane[] Lanes { get; set; }
     }
 }

@@ -90,7 +90,8 @@ namespace Awicc.Tests
                 Conveyors = new[]
                 {
                     new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600, DValue = 0.1m } } }
-                }
+                },
+                Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
             });
         }
 

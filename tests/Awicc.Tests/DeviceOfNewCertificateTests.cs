@@ -80,7 +80,8 @@ namespace Awicc.Tests
                         Number = 1,
                         Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600, DValue = 0.1m }, new AutomaticWeighing.Range { Number = 2, Capacity = 3000, DValue = 0.5m } }
                     }
-                }
+                },
+                Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 }, new AutomaticWeighing.Lane { Number = 2 } }
             });
         }
 
@@ -97,6 +98,7 @@ namespace Awicc.Tests
 
             Assert.Equal(("SN-42", "C35", "Hall 2"), (device.SerialNumber, device.ModelName, device.Location.Building));
             Assert.Equal(("Checkweigher", "XIII(1)", "g"), (device.AutomaticWeighingType, device.Class, device.MassUnitOfMeasure));
+            Assert.Equal(2, device.NumberOfLanes);
             var conveyor = Assert.Single(device.Conveyors);
             Assert.Equal("MultipleRange", conveyor.InstrumentType);
             Assert.Equal(new decimal?[] { 0.1m, 0.5m }, new[] { conveyor.Ranges[0].D, conveyor.Ranges[1].D });

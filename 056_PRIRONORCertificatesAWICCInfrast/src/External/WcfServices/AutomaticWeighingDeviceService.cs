@@ -81,6 +81,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                     SpeedUnitOfMeasure = UnitText(SpeedUnitOfMeasureConverter.Instance, weighing.SpeedUnitOfMeasure),
                     LengthUnitOfMeasure = UnitText(LengthUnitOfMeasureConverter.Instance, weighing.LengthUnitOfMeasure),
                     Location = new DeviceLocationDto { Building = device.Building, Floor = device.Floor, Room = device.Room },
+                    NumberOfLanes = weighing.Lanes?.Length ?? 0,
                     // a conveyor of one range is a single-range instrument, one of more a multiple-range one
                     Conveyors = (weighing.Conveyors ?? Array.Empty<TD.Contracts.Devices.AutomaticWeighing.Conveyor>())
                         .Select(c => new ConveyorDto
