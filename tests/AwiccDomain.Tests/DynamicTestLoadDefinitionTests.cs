@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Events;
@@ -137,6 +138,27 @@ namespace AwiccDomain.Tests
                 Codes(ArticleCertificateRemarks.Create(new ArticleCertificateRemarksCandidate { Reason = "Other", ReasonExplanation = "Guided" }, definition, true)));
             Assert.Equal("PhysicalGuides",
                 ArticleCertificateRemarks.Create(new ArticleCertificateRemarksCandidate { Reason = "PhysicalGuides" }, definition, true).Value.Reason.Name);
+        }
+        [Fact]
+        public void An_inventory_import_proposes_packages_in_the_device_units_and_keeps_calibrated_ones()
+        {
+            var gram = MassUnitOfMeasure.Create("Gram").Value;
+            var millimeter = DimensionUnitOfMeasure.Create("Millimeter").Value;
+            ArticleImportCandidate Offered(string id, string mass) =>
+                new() { Id = id, Name = id, MassUnitOfMeasure = mass, DimensionsUnitOfMeasure = "Millimeter", NominalGrossWeight = 200m, TargetConveyors = new[] { 1 } };
+
+            var first = DynamicTestLoadDefinition.AnalyzeNewImportInventory(new[] { Offered("A", "Gram"), Offered("B", "Pound") }, gram, millimeter);
+            Assert.Equal("A", Assert.Single(first.ToImport).Article.Id);
+            Assert.Equal("B", Assert.Single(first.ToDiscard).Article.Id);
+            Assert.Contains(DynamicTestLoadMessages.ImportNewArticleInvalidMassUoMErrorCode, first.Messages.Select(x => x.ErrorCode));
+
+            var definition = Define(Package("A", 200m, 1), Package("C", 300m, 1));
+            typeof(DynamicTestLoadDefinition).GetProperty(nameof(DynamicTestLoadDefinition.CalibratedTestLoads)).SetValue(definition, new[] { "A" });
+            definition.RecalculateArticlesState();
+            var again = definition.CompareImportInventoryWithCurrent(new[] { Offered("A", "Gram") }, gram, millimeter);
+            Assert.Contains(DynamicTestLoadMessages.ImportArticleAlreadyCalibratedErrorCode, Assert.Single(again.ToDiscard).Messages.Select(x => x.ErrorCode));
+            Assert.Empty(again.ToImport);
+            Assert.Equal(DynamicTestLoadMessages.ImportCertificateOnlyArticlesFoundErrorCode, Assert.Single(again.Messages).ErrorCode);
         }
     }
 }

@@ -9,6 +9,8 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationMessages;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -173,6 +175,71 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate
             _articles.ForEach(x => x.SetState(
                 CalibratedTestLoads?.Contains(x.Id) == true,
                 DynamicallyTestedTestLoads?.Any(t => t.Key == x.Id) == true));
+        }
+
+        /// <summary>
+        /// An inventory offered while no package is defined: a package is proposed unless it has no target
+        /// conveyor or its mass or dimension unit is not the device's. The findings are the overview's messages.
+        /// </summary>
+        public static ArticlesImportOverview AnalyzeNewImportInventory(IReadOnlyCollection<ArticleImportCandidate> inventory,
+            MassUnitOfMeasure mass, DimensionUnitOfMeasure length)
+        {
+            var proposed = (inventory ?? Array.Empty<ArticleImportCandidate>())
+                .Select(x => new ProposedArticleImportCandidate(x, new ValidationErrorCollection(ImportErrors(x, null, mass, length))))
+                .ToList();
+            return ArticlesImportOverview.Create(
+                proposed.Where(x => !Blocking(x.Messages).Any()).ToList(),
+                proposed.Where(x => Blocking(x.Messages).Any()).ToList(),
+                new ValidationErrorCollection(proposed.SelectMany(x => x.Messages)));
+        }
+
+        /// <summary>
+        /// An inventory offered over the defined packages: a package already calibrated is not overwritten, a
+        /// dynamically tested one keeps its conveyors, and packages defined only on the certificate are warned about.
+        /// Each proposal carries its own findings.
+        /// </summary>
+        public ArticlesImportOverview CompareImportInventoryWithCurrent(IReadOnlyCollection<ArticleImportCandidate> inventory,
+            MassUnitOfMeasure mass, DimensionUnitOfMeasure length)
+        {
+            var offered = (inventory ?? Array.Empty<ArticleImportCandidate>()).ToList();
+            var proposed = offered
+                .Select(x => new ProposedArticleImportCandidate(x, new ValidationErrorCollection(
+                    ImportErrors(x, _articles.FirstOrDefault(a => a.Id == x.Id), mass, length))))
+                .ToList();
+            var certificateOnly = _articles.Any(a => offered.All(x => x.Id != a.Id));
+            return ArticlesImportOverview.Create(
+                proposed.Where(x => !Blocking(x.Messages).Any()).ToList(),
+                proposed.Where(x => Blocking(x.Messages).Any()).ToList(),
+                certificateOnly
+                    ? new ValidationErrorCollection(DynamicTestLoadMessages.ImportCertificateOnlyArticlesFound())
+                    : ValidationErrorCollection.Empty);
+        }
+
+        private static IEnumerable<ValidationError> ImportErrors(ArticleImportCandidate offered, Article existing,
+            MassUnitOfMeasure mass, DimensionUnitOfMeasure length)
+        {
+            var errors = new List<ValidationError>();
+            var conveyors = (offered.TargetConveyors ?? Enumerable.Empty<int>()).ToList();
+            if (!conveyors.Any())
+                errors.Add(DynamicTestLoadMessages.ImportArticleMissingTargetConveyors(offered.Id, offered.Name));
+
+            var sameMass = MassUnitOfMeasure.Create(offered.MassUnitOfMeasure).Match(x => x == mass, _ => false);
+            if (existing == null)
+            {
+                if (!sameMass)
+                    errors.Add(DynamicTestLoadMessages.ImportNewArticleInvalidMassUoM(offered.Id, offered.Name, offered.MassUnitOfMeasure));
+                if (!DimensionUnitOfMeasure.Create(offered.DimensionsUnitOfMeasure).Match(x => x == length, _ => false))
+                    errors.Add(DynamicTestLoadMessages.ImportNewArticleInvalidDimensionUoM(offered.Id, offered.Name, offered.DimensionsUnitOfMeasure));
+                return errors;
+            }
+
+            if (!sameMass)
+                errors.Add(DynamicTestLoadMessages.ImportExistingArticleInvalidMassUoM(offered.Id, offered.Name, offered.MassUnitOfMeasure));
+            if (existing.Calibrated)
+                errors.Add(DynamicTestLoadMessages.ImportArticleAlreadyCalibrated(offered.Id, offered.Name));
+            if (existing.DynamicallyTested && conveyors.Any() && !conveyors.OrderBy(x => x).SequenceEqual(existing.Conveyors.OrderBy(x => x)))
+                errors.Add(DynamicTestLoadMessages.ImportArticleConflictingTargetConveyors(offered.Id, offered.Name));
+            return errors;
         }
 
         private static IEnumerable<ValidationError> Blocking(IEnumerable<ValidationError> errors) =>
