@@ -1,6 +1,7 @@
 // Stand-in for the counter server (not available here): counters are kept in the data folder, one
 // file per counter under counters/ holding "minimum maximum current"; a lease takes the next value
-// and writes it back only when accepted.
+// and writes it back only when accepted. A lease holds its value for LeaseTime; it can be renewed
+// while it runs and nothing has used the value up, and a cancelled lease gives the value back.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
 {
     public class CounterServiceStandIn : ICounterManager
     {
+        private static readonly TimeSpan LeaseTime = TimeSpan.FromMinutes(30);
         private readonly DataFolder _folder;
 
         public CounterServiceStandIn() : this(DataFolder.FromSettings()) { }
@@ -73,17 +75,42 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
                 File.WriteAllText(_file, $"{MinimumValue} {MaximumValue} {value}");
                 CurrentValue = value;
             }
+
+            /// <summary>The current value as the counter's file holds it now.</summary>
+            public int StoredValue() => int.Parse(File.ReadAllText(_file).Split((char[]) null, StringSplitOptions.RemoveEmptyEntries)[2]);
         }
 
         private sealed class CounterLease : ICounterLease
         {
             private readonly CounterInfo _info;
+            private bool _cancelled;
 
-            public CounterLease(CounterInfo info, int value) { _info = info; Value = value; }
+            public CounterLease(CounterInfo info, int value) { _info = info; Value = value; LeaseUntil = DateTime.UtcNow + LeaseTime; }
 
             public int Value { get; }
 
-            public void Accept() => _info.SetValue(Value, "lease accepted");
+            public DateTime LeaseUntil { get; private set; }
+
+            public void Accept()
+            {
+                if (_cancelled)
+                    throw new InvalidOperationException($"The lease of {_info.CounterName} value {Value} was cancelled.");
+                _info.SetValue(Value, "lease accepted");
+            }
+
+            public bool Renew()
+            {
+                if (_cancelled || LeaseUntil <= DateTime.UtcNow || _info.StoredValue() >= Value)
+                    return false;
+                LeaseUntil = DateTime.UtcNow + LeaseTime;
+                return true;
+            }
+
+            public void Cancel()
+            {
+                _cancelled = true;
+                LeaseUntil = DateTime.UtcNow;
+            }
 
             public void Dispose() { }
         }

@@ -53,6 +53,7 @@ namespace PRIRONOR.TD.Contracts.Printing
     public class PrinterInfo
     {
         public string Name { get; set; }
+        public bool IsDefault { get; set; }
         public PrinterResolutionCapability[] ResolutionCapabilities { get; set; }
         public PrinterPageSize[] PageSizes { get; set; }
         public bool IsNotAvailable { get; set; }

@@ -108,6 +108,12 @@ namespace PRIRONOR.TD.Contracts.Counters
     {
         int Value { get; }
         void Accept();
+        /// <summary>Until when (UTC) the value is held for this lease.</summary>
+        DateTime LeaseUntil { get; }
+        /// <summary>Extends the lease; false when the value is no longer held for it.</summary>
+        bool Renew();
+        /// <summary>Gives the value back; the lease no longer holds it.</summary>
+        void Cancel();
     }
 
     public interface ICounterLease : ICounterValueLease
