@@ -22,7 +22,9 @@ using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Domain.General;
 using PRIRONOR.Certificates.Shared.Infrastructure.WeightSets;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.WPF.MVVM;
 using PRIRONOR.TD.Contracts.Devices.Converters;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using Unit = MediatR.Unit;
@@ -155,6 +157,17 @@ public sealed class PackageCalibrationTestLoadViewModel
 
     protected override string TestType
         => AwiccTestType.PackageCalibration.Name;
+
+    /// <summary>
+    /// Shows the given load, then locks or unlocks it: a locked load refuses a set, so the load is
+    /// set while unlocked.
+    /// </summary>
+    public void SetTestLoad(TestLoadDto dto, bool isReadOnly)
+    {
+        IsReadonly = false;
+        SetTestLoad(dto, ValueChangeEvents.Default);
+        IsReadonly = isReadOnly;
+    }
 
     /// <summary>
     /// Sends both the chosen load with its weights and the suggested nominal load, plus the

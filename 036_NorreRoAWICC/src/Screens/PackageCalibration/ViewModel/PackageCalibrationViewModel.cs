@@ -7,7 +7,6 @@ using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.AWICC.Screens.CommonElements.Factories;
 using NorreRo.Common.Application;
 using NorreRo.CommonUi.Services;
-using NorreRo.Controls.Dialogs.CaptionBar.Models;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.ViewModels;
@@ -28,12 +27,10 @@ using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Queri
 using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Queries.GetTestLoadCalibration;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Queries.GetTestLoadCalibrationTestOrder;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.State;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Entities;
-using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Enums;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.TestLoadCalibrations.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain;
@@ -47,7 +44,6 @@ using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
-using PRIRONOR.WPF.MVVM.Statesable;
 
 using System;
 using System.Collections.Generic;
@@ -58,6 +54,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 
 using ILogger = Castle.Core.Logging.ILogger;
+using TestLoadDto = PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto;
+using NominalValueIndicationValueChanged = PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects.NominalValueIndicationValueChanged;
 using StateExtensions = NorreRo.AWICC.Workflow.ProgressScreenWorkflows.Extensions.StateExtensions;
 
 namespace NorreRo.AWICC.Screens.PackageCalibration.ViewModel;
@@ -492,7 +490,7 @@ public sealed class PackageCalibrationViewModel :
     private void LoadFromLMDC()
     {
         _directConnectionService.FetchTestOrderResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder,
-            TestOrderDto>(testOrder => SaveDataFromLMDC(testOrder, cancellationToken: CancellationToken.None));
+            TestOrderDto>(testOrder => SaveDataFromLMDC(testOrder, cancellationToken: CancellationToken.None), CancellationToken.None);
     }
 
     private async Task SendTestToAWI(CancellationToken cancellationToken)
@@ -548,8 +546,8 @@ public sealed class PackageCalibrationViewModel :
         {
             _dialogService.ShowOkDialog(
                 ChangeableString.Create(_packageCalibrationTranslations, t => t.LMDCErrorTitle),
-                message: ChangeableString.Create(_packageCalibrationTranslations, t => t.LMDCFileCorruptedError),
-                reason: ChangeableString.Create(string.Empty));
+                description: ChangeableString.Create(_packageCalibrationTranslations, t => t.LMDCFileCorruptedError),
+                okDescription: ChangeableString.Create(string.Empty));
         }
     }
 
@@ -561,9 +559,9 @@ public sealed class PackageCalibrationViewModel :
     {
         await RequestCourier.Send(
                 new RestartTestLoadCalibrationTestCommand(ArticleId: State.TestId.ArticleId,
-                    ReasonCode: context?.ToString(), State.TestId.ConveyorNumber), cancellationToken)
+                    AuditReason: context?.ToString(), State.TestId.ConveyorNumber), cancellationToken)
             .Bind(
-                () => RequestCourier.Send(new GetTestLoadCalibrationQuery(ArticleId: State.TestId.ArticleId),
+                _ => RequestCourier.Send(new GetTestLoadCalibrationQuery(ArticleId: State.TestId.ArticleId),
                     cancellationToken))
             .Tap(
                 () => { SetSetupReadOnly(false); })
