@@ -5,7 +5,7 @@ namespace PRIRONOR.Certificates.Common.ArmService
 {
     /// <summary>
     /// A service provider's best measurement capability for the weights of one class: the
-    /// relative uncertainty (coefficient) it reaches up to a maximum load (in milligrams).
+    /// relative uncertainty (coefficient) it reaches up to a maximum load.
     /// </summary>
     [Serializable]
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/DSMApplication.Service.V1.Models")]
