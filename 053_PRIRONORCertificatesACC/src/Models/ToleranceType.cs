@@ -18,5 +18,8 @@ namespace PRIRONOR.Certificates.ACC.Models
         Hb44 = 0x0080,
         Gwp = 0x0100,
         Usp = 0x0200,
+        // No limit under the Maryland rules, or under classes I-III of annex 9 (a tolerance without a value).
+        MarylandTolerance = 0x0400,
+        Class123Annex9 = 0x0800,
     }
 }

@@ -75,7 +75,7 @@ namespace NorreRo.Acc.Models.Tolerance
             // This must run after the flag is stored. The base constructor has already set
             // ToleranceValue through the virtual GetTolerance(double, int), so only the
             // maintenance limit is still missing at this point.
-            this.MaintenanceTolerance = this.GetTolerance(this.TestLoad, ToleranceDivision.Maintenance);
+            this.MaintenanceTolerance = this.GetTolerance(this.TestLoad, ToleranceDivision.InService);
         }
 
         #endregion
@@ -154,14 +154,14 @@ namespace NorreRo.Acc.Models.Tolerance
         {
             get
             {
-                if (base.Type.HasFlag(ToleranceType.Custom))
-                    return ToleranceType.Custom | ToleranceType.Hb44Tolerance;
+                if (base.Type.HasFlag(ToleranceType.Customer))
+                    return ToleranceType.Customer | ToleranceType.Hb44;
 
-                return ToleranceType.Hb44Tolerance;
+                return ToleranceType.Hb44;
             }
         }
 
-        protected override Specification Specification => Specification.IntegralPredetermined;
+        protected override Specification Specification => Specification.HandBook44;
 
         #endregion
 
@@ -196,7 +196,7 @@ namespace NorreRo.Acc.Models.Tolerance
         {
             // Instruments in service get the looser maintenance limit, and others get the
             // verification limit. The testPoint argument plays no part here.
-            return this.GetTolerance(testLoad, this.InServiceTolerance ? ToleranceDivision.Maintenance : ToleranceDivision.Verification);
+            return this.GetTolerance(testLoad, this.InServiceTolerance ? ToleranceDivision.InService : ToleranceDivision.Verify);
         }
 
         #endregion
@@ -245,7 +245,7 @@ namespace NorreRo.Acc.Models.Tolerance
             base.UpdateTestLoad(testLoad, testPoint);
             // This runs after the base update so that the maintenance limit follows the new load
             // too.
-            this.MaintenanceTolerance = this.GetTolerance(testLoad, ToleranceDivision.Maintenance);
+            this.MaintenanceTolerance = this.GetTolerance(testLoad, ToleranceDivision.InService);
         }
 
         protected override double? GetToleranceValue(bool ignoreFormatting)

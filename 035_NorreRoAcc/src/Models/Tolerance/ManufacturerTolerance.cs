@@ -69,10 +69,10 @@ namespace NorreRo.Acc.Models.Tolerance
         {
             get
             {
-                if (base.Type.HasFlag(ToleranceType.Custom))
-                    return ToleranceType.Custom | ToleranceType.ManufacturerTolerance;
+                if (base.Type.HasFlag(ToleranceType.Customer))
+                    return ToleranceType.Customer | ToleranceType.Manufacturer;
 
-                return ToleranceType.ManufacturerTolerance;
+                return ToleranceType.Manufacturer;
             }
         }
         #endregion

@@ -65,8 +65,8 @@ namespace NorreRo.Acc.Models.Tolerance
             {
                 // Custom is checked first, so it wins when several flags are set. Anything that is
                 // not Maryland falls back to Class123Annex9.
-                if (this.certificateToleranceAnnex.HasFlag(ToleranceType.Custom))
-                    return ToleranceType.Custom;
+                if (this.certificateToleranceAnnex.HasFlag(ToleranceType.Customer))
+                    return ToleranceType.Customer;
 
                 if (this.certificateToleranceAnnex.HasFlag(ToleranceType.MarylandTolerance))
                     return ToleranceType.MarylandTolerance;

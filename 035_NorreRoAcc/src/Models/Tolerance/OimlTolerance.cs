@@ -62,7 +62,7 @@ namespace NorreRo.Acc.Models.Tolerance
             this.deviation = deviation;
             // An exact equality check, so Custom combined with other flags does not count as a
             // custom annex here.
-            this._isCustomAnnexSelected = certificateTolerance == ToleranceType.CustomTolerance;
+            this._isCustomAnnexSelected = certificateTolerance == ToleranceType.Customer;
             // This is fixed at false, so the standard deviation branch in CompareTolerance is
             // never taken.
             this._customAnnexUseStandardDeviationAssessment = false;
@@ -132,10 +132,10 @@ namespace NorreRo.Acc.Models.Tolerance
         {
             get
             {
-                if (base.Type.HasFlag(ToleranceType.Custom))
-                    return ToleranceType.Custom | ToleranceType.OimlTolerance;
+                if (base.Type.HasFlag(ToleranceType.Customer))
+                    return ToleranceType.Customer | ToleranceType.Oiml;
 
-                return ToleranceType.OimlTolerance;
+                return ToleranceType.Oiml;
             }
         }
 
@@ -144,7 +144,7 @@ namespace NorreRo.Acc.Models.Tolerance
         /// </summary>
         public virtual double Verification { get; protected set; }
 
-        protected virtual Specification Specification => Specification.Integral;
+        protected virtual Specification Specification => Specification.OIML;
 
         #endregion
 
