@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ValueObjects;

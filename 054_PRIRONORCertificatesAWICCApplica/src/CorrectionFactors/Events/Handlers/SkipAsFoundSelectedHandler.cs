@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

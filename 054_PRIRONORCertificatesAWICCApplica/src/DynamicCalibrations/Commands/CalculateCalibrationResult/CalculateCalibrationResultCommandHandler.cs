@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Contracts;
 using System;
 using CSharpFunctionalExtensions;
 using MediatR;

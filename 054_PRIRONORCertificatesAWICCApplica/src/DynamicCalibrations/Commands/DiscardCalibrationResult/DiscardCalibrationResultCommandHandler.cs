@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Contracts;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.Extensions;

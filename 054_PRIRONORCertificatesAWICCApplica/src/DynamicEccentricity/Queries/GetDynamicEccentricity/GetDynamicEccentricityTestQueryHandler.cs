@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicCalibrations.Contracts;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;

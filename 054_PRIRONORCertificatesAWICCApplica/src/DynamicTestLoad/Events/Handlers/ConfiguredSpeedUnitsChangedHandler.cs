@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using CSharpFunctionalExtensions;
 using MediatR;

@@ -25,6 +25,7 @@ using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
+using DeviceDescriptor = PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects.DeviceDescriptor;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.PerformStaticEccentricity
 {

@@ -64,7 +64,7 @@ public class SetNextStaticEccentricityIndicationRangeCommandHandler(
 			.Bind(testId => ValidationStateBuilder.AsUnit(_seccRepository.GetAsync(testId, cancellationToken)
 				.Check(test => test.SetNextIndicationRange(
 					indicationId: request.IndicationId,
-					indicationsService: _indicationsService)
+					indicationService: _indicationsService)
 			).Check(
 					test => _seccRepository.AddOrUpdateElementAsync(test, cancellationToken, true)
 				)));

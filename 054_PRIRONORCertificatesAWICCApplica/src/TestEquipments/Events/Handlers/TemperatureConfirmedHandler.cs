@@ -1,3 +1,4 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Events;
 using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
