@@ -1,12 +1,13 @@
 namespace NorreRo.AWICC.Master.ViewModel.Tests
 {
     using NorreRo.Engine.ViewModels;
+    using NorreRo.Engine.Workflow.Screen;
     using PRIRONOR.WPF.MVVM.ModelProperty;
 
     /// <summary>
     /// Header for static tests. The conveyor starts at 1; the lane is fixed at construction.
     /// </summary>
-    public class StaticTestsHeaderContentModel : ViewModel
+    public class StaticTestsHeaderContentModel : ViewModel, IInitializable
     {
         public StaticTestsHeaderContentModel(int laneNo)
         {

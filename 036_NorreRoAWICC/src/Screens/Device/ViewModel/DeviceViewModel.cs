@@ -48,6 +48,7 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
     using PRIRONOR.Certificates.Shared.Enums;
     using PRIRONOR.Certificates.Shared.Types;
     using PRIRONOR.TD.Contracts.Devices.Enums;
+    using AutomaticWeighingType = PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects.AutomaticWeighingType;
     using PRIRONOR.Translations;
     using PRIRONOR.WPF.MVVM;
     using PRIRONOR.WPF.MVVM.ModelProperty;
@@ -434,14 +435,14 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
             this.HighResolution.Decrement = 1;
             this.Class.Value = device.ClassName;
             // This Enum.TryParse overload is case-sensitive; a null, empty or unknown display mode
-            // falls back to Digital.
+            // falls back to Normal.
             if (Enum.TryParse(device.DisplayMode, out DeviceDisplayMode mode))
             {
                 this.DisplayMode.SetValue(mode);
             }
             else
             {
-                this.DisplayMode.SetValue(DeviceDisplayMode.Digital);
+                this.DisplayMode.SetValue(DeviceDisplayMode.Normal);
             }
 
             this.Floor.Value = device.Location.Floor;
@@ -469,26 +470,26 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
                 .Value,
                 UseHighResolutionForStaticTests = this.UseHighResolutionForStaticTests.Value,
                 UseHighResolutionForDynamicTests = this.UseHighResolutionForDynamicTests.Value,
-                SkipAsFound = this.SkipAsFound.Value
+                SkipAsFound = this.SkipAsFound.Value,
+                TemperatureRange = new TemperatureRangeDto
+                {
+                    TemperatureUnitOfMeasure = TemperatureUnitsOfMeasureConverter.Instance.ConvertToString(this.TemperatureUnitOfMeasure.Value),
+                    TemperatureCoefficient = this.TemperatureCoefficient.Value,
+                    TemperatureRangeOnSite = this.TemperatureRangeOnSite.Value == null
+                    ? (RangedNumeric?)null
+                    : RangedNumeric.Create(Numeric.Create(this.TemperatureRangeOnSite.Value.Value))
+                },
+                DeviceLocation = new DeviceLocationDto
+                {
+                    Building = this.Building.Value,
+                    Floor = this.Floor.Value,
+                    Room = this.Room.Value,
+                    LocationNotes = this.Notes.Value
+                }
             };
             // The flag is set only for a device that is both bidirectional and a catchweigher.
             result.IsBiDirectionalCatchWeigher = this.IsBiDirectional && this.IsCatchweigher;
             result.ConfiguredSpeedNotInSpeedUnits = this.ConfiguredSpeedNotInSpeedUnits.Value;
-            result.TemperatureRange = new TemperatureRangeDto
-            {
-                TemperatureUnitOfMeasure = TemperatureUnitsOfMeasureConverter.Instance.ConvertToString(this.TemperatureUnitOfMeasure.Value),
-                TemperatureCoefficient = this.TemperatureCoefficient.Value,
-                TemperatureRangeOnSite = this.TemperatureRangeOnSite.Value == null
-                ? (RangedNumeric?)null
-                : RangedNumeric.Create(Numeric.Create(this.TemperatureRangeOnSite.Value.Value))
-            };
-            result.DeviceLocation = new DeviceLocationDto
-            {
-                Building = this.Building.Value,
-                Floor = this.Floor.Value,
-                Room = this.Room.Value,
-                LocationNotes = this.Notes.Value
-            };
             // Conveyors and their ranges are copied into new read-only lists, so the command holds
             // its own list of them.
             result.Conveyors = this.ConveyorSelectionViewModel.Conveyors.Select(
