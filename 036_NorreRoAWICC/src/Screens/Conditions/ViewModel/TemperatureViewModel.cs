@@ -3,7 +3,6 @@ using Castle.Core.Logging;
 using NorreRo.Common.Application;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
-using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Common;
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.CaptureTemperature;
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.SetTemperature;
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.UseFinalTemperature;
