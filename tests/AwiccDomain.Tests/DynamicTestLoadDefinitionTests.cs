@@ -78,9 +78,7 @@ namespace AwiccDomain.Tests
         public void A_package_a_dynamic_test_ran_with_cannot_be_deleted_nor_another_added()
         {
             var definition = Define(Package("A", 200m, 1, 2));
-            typeof(DynamicTestLoadDefinition).GetProperty(nameof(DynamicTestLoadDefinition.DynamicallyTestedTestLoads))
-                .SetValue(definition, new[] { new KeyValuePair<string, string>("A", "AsFound") });
-            definition.RecalculateArticlesState();
+            Assert.True(definition.UpdateDynamicTestList("A", "AsFound").IsSuccess);
 
             Assert.Contains(DynamicTestLoadMessages.DynamicatllyTestedArticleDeleteError, Codes(definition.DeleteArticle("A", true)));
             Assert.Contains(DynamicTestLoadMessages.ArticleErrors.PackageCannotBeAdded,
@@ -153,8 +151,7 @@ namespace AwiccDomain.Tests
             Assert.Contains(DynamicTestLoadMessages.ImportNewArticleInvalidMassUoMErrorCode, first.Messages.Select(x => x.ErrorCode));
 
             var definition = Define(Package("A", 200m, 1), Package("C", 300m, 1));
-            typeof(DynamicTestLoadDefinition).GetProperty(nameof(DynamicTestLoadDefinition.CalibratedTestLoads)).SetValue(definition, new[] { "A" });
-            definition.RecalculateArticlesState();
+            definition.UpdateCalibratedArticlesList("A");
             var again = definition.CompareImportInventoryWithCurrent(new[] { Offered("A", "Gram") }, gram, millimeter);
             Assert.Contains(DynamicTestLoadMessages.ImportArticleAlreadyCalibratedErrorCode, Assert.Single(again.ToDiscard).Messages.Select(x => x.ErrorCode));
             Assert.Empty(again.ToImport);

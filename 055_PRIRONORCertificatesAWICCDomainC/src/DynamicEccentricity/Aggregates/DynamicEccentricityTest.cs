@@ -351,5 +351,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggrega
             Value = i.Value.RoundedValue,
             Confirmed = i.Confirmed
         };
+
+        /// <summary>
+        /// The package was given another id: the test keeps its stage, lane and conveyor under the new id.
+        /// </summary>
+        public void UpdateTestLoadId(string testLoadId) =>
+            Id = CertificateTestId.Create(Id.Stage, testLoadId, Id.LaneNumber, Id.ConveyorNumber).Value;
     }
 }

@@ -353,5 +353,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggreg
             ValidationStateBuilder.Pure()
                 .Map(_ => Execution.Indications.FirstOrDefault(i => i.Id.Id == indicationId))
                 .AppendErrors(i => i.RequireArgument(nameof(DynamicRepeatabilityTestIndication)).NotNull().Errors);
+
+        /// <summary>
+        /// The package was given another id: the test keeps its stage, lane and conveyor under the new id.
+        /// </summary>
+        public void UpdateTestLoadId(string testLoadId) =>
+            Id = CertificateTestId.Create(Id.Stage, testLoadId, Id.LaneNumber, Id.ConveyorNumber).Value;
     }
 }

@@ -203,5 +203,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggr
             ValidationStateBuilder.Pure()
                 .Map(_ => Execution.Indications.FirstOrDefault(i => i.Id.Id == indicationId))
                 .AppendErrors(i => i.RequireArgument(nameof(DynamicReproducibilityTestIndication)).NotNull().Errors);
+
+        /// <summary>
+        /// The package was given another id: the test keeps its stage, lane and conveyor under the new id.
+        /// </summary>
+        public void UpdateTestLoadId(string testLoadId) =>
+            Id = CertificateTestId.Create(Id.Stage, testLoadId, Id.LaneNumber, Id.ConveyorNumber).Value;
     }
 }

@@ -168,6 +168,29 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate
         }
 
         /// <summary>
+        /// The package's reference weights were calibrated: its net and tare weights are fixed from now on.
+        /// </summary>
+        public Result<Unit, IValidationState> UpdateCalibratedArticlesList(string articleId)
+        {
+            if (!CalibratedTestLoads.Contains(articleId))
+                CalibratedTestLoads = CalibratedTestLoads.Append(articleId).ToList();
+            RecalculateArticlesState();
+            return ValidationStateBuilder.Pure();
+        }
+
+        /// <summary>
+        /// A dynamic test with the package was completed in the stage: the package keeps its dynamic values.
+        /// </summary>
+        public Result<Unit, IValidationState> UpdateDynamicTestList(string articleId, string stage)
+        {
+            var tested = new KeyValuePair<string, string>(articleId, stage);
+            if (!DynamicallyTestedTestLoads.Contains(tested))
+                DynamicallyTestedTestLoads = DynamicallyTestedTestLoads.Append(tested).ToList();
+            RecalculateArticlesState();
+            return ValidationStateBuilder.Pure();
+        }
+
+        /// <summary>
         /// Marks each package calibrated or dynamically tested from the stored calibrations and dynamic tests.
         /// </summary>
         public void RecalculateArticlesState()

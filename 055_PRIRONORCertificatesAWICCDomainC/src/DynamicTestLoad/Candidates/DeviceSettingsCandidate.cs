@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates
 {
@@ -13,5 +14,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates
         public bool HasSumScale { get; set; }
         public decimal? FinestDValue { get; set; }
         public decimal LaneWidth { get; set; }
+        public string SpeedUnitOfMeasure { get; set; }
+        public DimensionUnitOfMeasureCandidate DimensionUnitOfMeasure { get; set; }
+        public string BeltDirection { get; set; }
+        public decimal DefaultSpeed { get; set; }
+        public decimal MaxBeltSpeed { get; set; }
+        public bool IsBidirectional { get; set; }
+        public int NumberOfLanes { get; set; }
+        public bool ConfiguredSpeedNotInSpeedUnits { get; set; }
     }
 }

@@ -268,5 +268,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
                     }
                 });
         }
+
+        /// <summary>
+        /// The package was given another id; the calibration is keyed by the new one.
+        /// </summary>
+        public void UpdateTestLoadId(string testLoadId) => Id = testLoadId;
     }
 }
