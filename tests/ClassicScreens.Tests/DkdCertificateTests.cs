@@ -182,6 +182,30 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void The_error_of_indication_loads_spread_over_the_capacity_and_an_additional_point_takes_its_window()
+        {
+            var certificate = NewCertificate();
+            certificate.CurrentOption = Options.AsFound;
+            certificate.NumberOfErrorOfIndicationPoints = 5;
+            certificate.AdditionalPoints.Clear();
+            var calculations = NorreRo.Core.Proxy.Current.Get<NorreRo.Dkd.Calculations.IErrorOfIndicationCalculations>();
+
+            var loads = calculations.GetDefaultTestLoads(certificate);
+            Assert.Equal(6, loads.Count);
+            Assert.Equal(0, loads[0].Load.Value, 9);
+            Assert.Equal(30, loads[5].Load.Value, 9);
+            // Point i of 5 lies within half an interval (3 kg) of i x 6 kg.
+            Assert.All(Enumerable.Range(1, 5), i => Assert.InRange(loads[i].Load.Value, i * 6 - 3, i * 6 + 3));
+
+            certificate.AdditionalPoints.Add(new ErrorOfIndicationPoint { Load = 7 });
+            var withPoint = calculations.GetDefaultTestLoads(certificate);
+            Assert.Equal(6, withPoint.Count);
+            Assert.Equal(7, withPoint[1].Load.Value, 9);
+            Assert.True(withPoint[1].IsLocked);
+            certificate.AdditionalPoints.Clear();
+        }
+
+        [Fact]
         public void A_resumed_worksheet_becomes_a_certificate_and_its_as_found_weights_serve_both_passes()
         {
             var certificate = NewCertificate();
