@@ -36,6 +36,12 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Dynamic
                 });
             
 
+            // The base map the subtype maps include: the test id and result (only a catchweigher has an
+            // observed error).
+            CreateMap<DynamicCalibration, DynamicCalibrationDataModel>()
+                .ForMember(d => d.ObservedError, o => o.Ignore())
+                .ReverseMap();
+
             // Both subtype maps include the DynamicCalibration base map, so shared members only
             // need to be configured once.
             CreateMap<DynamicCheckweigherCalibration, DynamicCalibrationDataModel>()
