@@ -41,9 +41,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Ma
                    new DynamicEccentricityIndicationSummaryDto(
                        new DynamicEccentricityTestIndicationDto(s.Id.Id, s.Value, s.Position, s.Error, s.Result.ToEnum()),
                        new IndicationStateDto(
-                           ManualEditable: true,
-                           ConfirmationState: new IndicationConfirmationStateDto(s.Confirmed, s.Timestamp),
-                           RangeSwitchState: new IndicationRangeSwitchStateDto(s.CanUseNextRange, s.CanUsePreviousRange))))
+                           true,
+                           new IndicationConfirmationStateDto(s.Confirmed, s.Timestamp),
+                           new IndicationRangeSwitchStateDto(s.CanUseNextRange, s.CanUsePreviousRange))))
                 .ForAllOtherMembers(o => o.Ignore());
 
             // IncludeBase reuses the base observed-error map, so the shared members are configured

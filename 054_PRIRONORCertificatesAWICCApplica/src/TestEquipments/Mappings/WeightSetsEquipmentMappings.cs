@@ -149,7 +149,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                     return @class;
                 }))
                 .ForMember(d => d.WeightSystem, o => o.MapFrom((s, _) =>
-                    Enum.TryParse(s.WeightSystem.Name, out Common.Models.WeightSystem ws) ? ws : default))
+                    Enum.TryParse(s.WeightSystem.Name, out PRIRONOR.Certificates.Common.Models.WeightSystem ws) ? ws : default))
                 .ForMember(d => d.TotalNominalInGrams, o => o.MapFrom(s => s.TotalNominal))
                 .ForMember(d => d.TotalCmvInGrams, o => o.MapFrom(s => s.TotalCmv));
             #endregion

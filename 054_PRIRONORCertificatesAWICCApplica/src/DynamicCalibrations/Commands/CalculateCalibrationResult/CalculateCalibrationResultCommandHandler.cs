@@ -81,9 +81,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicCalibrations.Co
             DynamicCatchweigherCalibration catchW,
             CancellationToken cancellationToken)
             => ValidationStateBuilder.Pure()
-                .Bind (_ => _repeatability.GetAsync(id:id, cancellationToken:cancellationToken))
+                .Bind (_ => _repeatability.GetAsync(key: id, cancellationToken:cancellationToken))
                 .Check(rep =>
-                    _eccentricity.GetAsMaybeAsync(id:id, cancellationToken: cancellationToken)
+                    _eccentricity.GetAsMaybeAsync(key: id, cancellationToken: cancellationToken)
                     .Check(ecc => catchW.CalculateCalibrationResult(observedError: rep.Results.ObservedError, ecc: ecc, service: _results)))
                 .AsUnit();
 
@@ -96,9 +96,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicCalibrations.Co
             DynamicCheckweigherCalibration checkW,
             CancellationToken cancellationToken)
             => ValidationStateBuilder.Pure()
-                .Bind(_ => _repeatability.GetAsync(id: id, cancellationToken: cancellationToken))
+                .Bind(_ => _repeatability.GetAsync(key: id, cancellationToken: cancellationToken))
                 .Check(rep =>
-                    _eccentricity.GetAsMaybeAsync(id: id, cancellationToken: cancellationToken)
+                    _eccentricity.GetAsMaybeAsync(key: id, cancellationToken: cancellationToken)
                     .Check(ecc => checkW.CalculateCalibrationResult(results: rep.Results, ecc: ecc, service: _results)))
                 .AsUnit();
 
