@@ -13,7 +13,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggr
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
-using static PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValidationMessages;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValidationMessages;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.CancelCertificate
 {
