@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
         /// </summary>
         public async Task<Maybe< ConditionsReadModel >> GetConditionReadModel(CertificateStage stage,
                                                                              CancellationToken cancellationToken) =>
-            await GetAsync(stage:stage,cancellationToken:cancellationToken)
+            await GetAsync(stage, cancellationToken)
                 .Map(func:
                     essence => essence == null ? null : _mapper.Map<ConditionEssence, ConditionsReadModel>(source: essence)).Map(func:model=>Maybe.From(model))
                 .Finally(func:result=>result.IsSuccess?result.Value:Maybe<ConditionsReadModel>.None)
