@@ -1,5 +1,6 @@
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.CompleteTestLoadCalibration
 {
+    using NorreRo.Common.Domain.Extensions;
     using System;
     using System.Threading;
     using System.Threading.Tasks;
