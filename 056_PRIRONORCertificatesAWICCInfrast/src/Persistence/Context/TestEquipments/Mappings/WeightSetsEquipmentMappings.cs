@@ -114,7 +114,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
             CreateMap<WeightSetsEquipmentDataModel, Result<WeightSetsEquipment, IValidationState>>()
                 .ConstructUsing((s, c) => WeightSetsEquipment.Create(c.Mapper.Map<WeightSetsEquipmentCandidate>(s)));
 
-            CreateMap<Persistence.Models.TestEquipment.TestEquipmentDataModel, Domain.Context.TestEquipments.Aggregates.TestEquipment>();
+            CreateMap<AWICC.Persistence.Models.TestEquipment.TestEquipmentDataModel, Domain.Context.TestEquipments.Aggregates.TestEquipment>();
         }
     }
 }
