@@ -3,6 +3,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Querie
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValidationMessages;
 using PRIRONOR.TypeMapping;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Extensions;

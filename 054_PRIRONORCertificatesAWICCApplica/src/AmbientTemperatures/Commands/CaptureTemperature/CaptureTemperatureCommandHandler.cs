@@ -10,6 +10,7 @@ using CSharpFunctionalExtensions;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
@@ -50,7 +51,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Co
 			// validation error rather than thrown.
 			if(uncaptured is null)
 			{
-				return ValidationStateBuilder.Zero().AppendError<Unit>(ValidationMessages.TemperatureErrors.MissingTemperatureConfigurationFailed());
+				return ValidationStateBuilder.Zero().AppendError<Unit>(TemperatureErrors.MissingTemperatureConfigurationFailed());
 			}
 
 			// An unconfirmed pending record ends the command with a plain success and nothing is

@@ -9,6 +9,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.ValidationMessages;
 using PRIRONOR.TypeMapping;
 using System;
 using System.Threading;
