@@ -165,9 +165,7 @@ namespace Awicc.Tests
             Assert.Contains("\"MID\":true", File.ReadAllText(Directory.GetFiles(Path.Combine(_folder, "certificates"), "C-42.json").Single()));
         }
 
-        [Fact(Skip = "055 gap: DynamicRepeatabilityObservedError (the observed error of DynamicRepeatabilityTestResult that the first "
-            + "commit's read model and 056 DynamicRepeatabilityProfile map) is nowhere, so the stored dynamic repeatability tests, which the "
-            + "progress repository reads when the method selection is initialized, cannot be read")]
+        [Fact]
         public async Task A_static_repeatability_test_records_its_readings_and_its_result_is_read_back_from_the_store()
         {
             var mediator = _container.Resolve<IMediator>();

@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ValueO
         public TestResult MinMaxResult { get; private set; } = TestResult.NA;
 
         /// <summary> The smallest and largest errors of the readings and their result. </summary>
-        public DynamicTestObservedError ObservedError => DynamicTestObservedError.Create(MinError, MaxError, MinMaxResult);
+        public DynamicRepeatabilityObservedError ObservedError => DynamicRepeatabilityObservedError.Create(MinError, MaxError, MinMaxResult);
 
         public decimal? RecommendedCorrectionFactor { get; private set; }
 
