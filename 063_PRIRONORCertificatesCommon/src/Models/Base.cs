@@ -653,6 +653,8 @@ public enum IndicationResult
 		[StringValue("Permanent")] Permanent = 8,
 		[StringValue("Secondary")] Secondary = 9,
 		[StringValue("MassReferenceV2")] MassReferenceV2 = 10,
+		/// <summary>A set put together from pieces of other sets, which Dkd's weight set list leaves out.</summary>
+		[StringValue("Combined Weight Set")] CombinedWeightSet = 11,
 		// The names the weight set screens give two of the types above (Class: the type whose
 		// classes include Seuil).
 		[StringValue("OIML Weight Basket")] WeightBasket = OIML_WEIGHT_BASKET,
