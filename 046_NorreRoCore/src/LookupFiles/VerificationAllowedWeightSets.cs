@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Core.LookupFiles
@@ -8,48 +10,13 @@ namespace NorreRo.Core.LookupFiles
     /// <summary>
     /// The weight classes that may verify an instrument (OIML R 76: the error of the standard weights
     /// is at most a third of the instrument's maximum permissible error for the applied load). The
-    /// weights' error is that of OIML R 111 for the pieces that make up the load; the instrument's is
-    /// that of its accuracy class at verification.
+    /// weights' error is that of OIML R 111 (the weight details process) for the pieces that make up
+    /// the load; the instrument's is that of its accuracy class at verification.
     /// </summary>
     public static class VerificationAllowedWeightSets
     {
-        private static readonly string[] Classes = { "E1", "E2", "F1", "F2", "M1", "M2", "M3" };
-
-        // OIML R 111 maximum permissible errors in mg per nominal value in g (null: the class has no
-        // such piece), columns in the order of Classes.
-        private static readonly (double Nominal, double?[] Mpe)[] WeightErrors =
-        {
-            (5000000, new double?[] { null, null, 25000, 80000, 250000, 800000, 2500000 }),
-            (2000000, new double?[] { null, null, 10000, 30000, 100000, 300000, 1000000 }),
-            (1000000, new double?[] { null, 1600, 5000, 16000, 50000, 160000, 500000 }),
-            (500000, new double?[] { null, 800, 2500, 8000, 25000, 80000, 250000 }),
-            (200000, new double?[] { null, 300, 1000, 3000, 10000, 30000, 100000 }),
-            (100000, new double?[] { null, 160, 500, 1600, 5000, 16000, 50000 }),
-            (50000, new double?[] { 25, 80, 250, 800, 2500, 8000, 25000 }),
-            (20000, new double?[] { 10, 30, 100, 300, 1000, 3000, 10000 }),
-            (10000, new double?[] { 5, 16, 50, 160, 500, 1600, 5000 }),
-            (5000, new double?[] { 2.5, 8, 25, 80, 250, 800, 2500 }),
-            (2000, new double?[] { 1, 3, 10, 30, 100, 300, 1000 }),
-            (1000, new double?[] { 0.5, 1.6, 5, 16, 50, 160, 500 }),
-            (500, new double?[] { 0.25, 0.8, 2.5, 8, 25, 80, 250 }),
-            (200, new double?[] { 0.1, 0.3, 1, 3, 10, 30, 100 }),
-            (100, new double?[] { 0.05, 0.16, 0.5, 1.6, 5, 16, 50 }),
-            (50, new double?[] { 0.03, 0.1, 0.3, 1, 3, 10, 30 }),
-            (20, new double?[] { 0.025, 0.08, 0.25, 0.8, 2.5, 8, 25 }),
-            (10, new double?[] { 0.02, 0.06, 0.2, 0.6, 2, 6, 20 }),
-            (5, new double?[] { 0.016, 0.05, 0.16, 0.5, 1.6, 5, 16 }),
-            (2, new double?[] { 0.012, 0.04, 0.12, 0.4, 1.2, 4, 12 }),
-            (1, new double?[] { 0.01, 0.03, 0.1, 0.3, 1, 3, 10 }),
-            (0.5, new double?[] { 0.008, 0.025, 0.08, 0.25, 0.8, 2.5, null }),
-            (0.2, new double?[] { 0.006, 0.02, 0.06, 0.2, 0.6, 2, null }),
-            (0.1, new double?[] { 0.005, 0.016, 0.05, 0.16, 0.5, 1.6, null }),
-            (0.05, new double?[] { 0.004, 0.012, 0.04, 0.12, 0.4, null, null }),
-            (0.02, new double?[] { 0.003, 0.01, 0.03, 0.1, 0.3, null, null }),
-            (0.01, new double?[] { 0.003, 0.008, 0.025, 0.08, 0.25, null, null }),
-            (0.005, new double?[] { 0.003, 0.006, 0.02, 0.06, 0.2, null, null }),
-            (0.002, new double?[] { 0.003, 0.006, 0.02, 0.06, 0.2, null, null }),
-            (0.001, new double?[] { 0.003, 0.006, 0.02, 0.06, 0.2, null, null }),
-        };
+        // The classes of OIML R 111, finest first.
+        private static readonly string[] Classes = { "E1", "E2", "F1", "F2", "M1", "M1-2", "M2", "M2-3", "M3" };
 
         // OIML R 76 at verification: up to each bound (in verification intervals) the error limit is
         // 0.5 e, 1 e, then 1.5 e.
@@ -76,7 +43,8 @@ namespace NorreRo.Core.LookupFiles
             var loads = bounds.Where(b => b < nld).Select(b => (Load: b * e, Limit: LimitAt(b, bounds)))
                 .Concat(new[] { (Load: nld * e, Limit: LimitAt(nld, bounds)) }).ToList();
 
-            return Classes.Where((c, i) => loads.All(x => WeightError(x.Load, i) <= x.Limit * e / 3)).ToList();
+            var weights = Proxy.Current.Get<IWeightDetailsProcess>();
+            return Classes.Where(c => loads.All(x => WeightError(weights, c, x.Load).LessThanOrAlmostEqual(x.Limit * e / 3))).ToList();
         }
 
         private static double LimitAt(double intervals, double[] bounds) =>
@@ -84,24 +52,22 @@ namespace NorreRo.Core.LookupFiles
 
         /// <summary>
         /// The error (in g) of the pieces of a class that make up the load, the largest first; a
-        /// class with no piece for some part of the load cannot make it up.
+        /// class with no piece for some part of the load (more than 1 mg left over) cannot make it up.
         /// </summary>
-        private static double WeightError(double grams, int classIndex)
+        private static double WeightError(IWeightDetailsProcess weights, string weightClass, double grams)
         {
-            var pieces = WeightErrors.Where(x => x.Mpe[classIndex].HasValue).ToList();
+            var system = WeightSystem.Metric.ToString();
             double error = 0;
             var remaining = grams;
-            foreach (var piece in pieces)
+            foreach (var nominal in weights.GetNominalsInGrams(weightClass, system).Select(x => x.Item1))
             {
-                while (remaining >= piece.Nominal * (1 - 1e-9))
+                while (remaining >= nominal * (1 - 1e-9))
                 {
-                    error += piece.Mpe[classIndex].Value / 1000;
-                    remaining -= piece.Nominal;
+                    error += weights.GetClassAndWeightMpeInGrams(weightClass, nominal, system);
+                    remaining -= nominal;
                 }
             }
 
-            // More than 1 mg (the smallest piece) is left over only when the class has no piece
-            // small enough.
             return remaining > 0.001 ? double.PositiveInfinity : error;
         }
     }
