@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Component = Castle.MicroKernel.Registration.Component;
 using System.Linq;
 
 using AutoMapper;

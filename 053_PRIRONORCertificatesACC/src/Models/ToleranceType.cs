@@ -21,5 +21,8 @@ namespace PRIRONOR.Certificates.ACC.Models
         // No limit under the Maryland rules, or under classes I-III of annex 9 (a tolerance without a value).
         MarylandTolerance = 0x0400,
         Class123Annex9 = 0x0800,
+        // The uncertainty annexes a method may pick instead of a tolerance: a class II uncertainty budget, or U(acc) added to U(sample).
+        Class_II_Uncertainty_Budget = 0x1000,
+        Add_U_acc_to_U_Sample = 0x2000,
     }
 }
