@@ -76,6 +76,12 @@ namespace ClassicScreens.Tests
         {
             var certificate = NewCertificate();
             Assert.Same(certificate, ModuleHost.Container.Resolve<DkdCertificate>());
+            // The weight set chosen on the equipment screen.
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment
+            {
+                EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
+                Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
+            } };
             Calibrate(certificate, IndicationResult.Pass);
 
             certificate.SaveSummaryInformation(Options.AsFound);
@@ -91,6 +97,8 @@ namespace ClassicScreens.Tests
             var reloaded = ModuleHost.Reloaded<DkdCertificate>(certificate);
 
             Assert.Equal(IndicationResult.Pass, reloaded.ProcessAnnexSummary.AsFoundResult);
+            Assert.Equal(("W-F1", "F1", 30000d), (reloaded.SelectedWeights.Single().EquipmentNumber, reloaded.SelectedWeights.Single().Class,
+                reloaded.SelectedWeights.Single().Details.Sum(x => (double)x.Nominal)));
             Assert.Equal(minimumWeight, MinimumWeight(reloaded, 0.01, 2).AsFound.Actual.Value, 9);
             Assert.Equal(certificate.UncertaintyRanges.Select(x => x.AsFound.Uncertainty.Actual), reloaded.UncertaintyRanges.Select(x => x.AsFound.Uncertainty.Actual));
         }
