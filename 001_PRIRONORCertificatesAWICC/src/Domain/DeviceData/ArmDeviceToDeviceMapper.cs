@@ -124,14 +124,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
 
         /// <summary>
         /// Lazily yields ranges keyed by conveyor and range number, carrying capacity, d value,
-        /// unit and both resolutions.
+        /// high-resolution d and e.
         /// </summary>
         private static IEnumerable<ConveyorRange> GetRanges(IEnumerable<Range> ranges, ConveyorId conveyorId)
         {
             foreach (var range in ranges)
             {
                 yield return new ConveyorRange(new RangeId(conveyorId, range.Number), range.Capacity,
-                    range.DValue, range.Unit, range.Resolution, range.ResolutionHiRes);
+                    range.DValue, range.ResolutionHiRes, range.E);
             }
         }
     }

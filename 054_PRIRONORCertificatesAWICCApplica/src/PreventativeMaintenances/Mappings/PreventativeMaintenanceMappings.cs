@@ -48,12 +48,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenanc
             // Answer value objects map to plain strings through their Name, so any answer
             // collection on a source type arrives in the DTO as a list of names.
             CreateMap<PreventativeMaintenanceAnswer, string>().ConstructUsing(d => d.Name);
-            CreateMap<PMCareContractAnswer, string>().ConstructUsing(d => d.Name);
-            CreateMap<PMListYesNoAnswer, string>().ConstructUsing(d => d.Name);
-            CreateMap<PMListFrequencyAnswer, string>().ConstructUsing(d => d.Name);
-            CreateMap<PMListSparePartsAnswer, string>().ConstructUsing(d => d.Name);
-            CreateMap<PMListUserTrainingAnswer, string>().ConstructUsing(d => d.Name);
-            CreateMap<PMRecommendationsFrequencyAnswer, string>().ConstructUsing(d => d.Name);
+            // Care contract, spare part kits and user training take the care answers; the
+            // frequencies are plain text.
+            CreateMap<RecommendationsAnswer, string>().ConstructUsing(d => d.Name);
+            CreateMap<ServiceRecommendationAnswer, string>().ConstructUsing(d => d.Name);
 
             // DTO-to-candidate maps carry user input back toward the domain. The answer-list
             // properties on the DTO have no candidate maps here.

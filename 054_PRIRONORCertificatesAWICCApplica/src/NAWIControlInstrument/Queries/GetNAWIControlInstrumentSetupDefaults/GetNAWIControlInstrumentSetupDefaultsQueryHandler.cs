@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 
@@ -25,7 +27,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
 
             // Only the allowed mass units depend on device settings; the instrument types and the
             // numbers 2 and 3 are fixed.
-            return (InstrumentType.GetAll, 2, 3, MassUnitOfMeasure.GetAllowedValues(deviceSettings.MassUnitOfMeasure));
+            return (InstrumentType.GetAll.Select(t => t.Name).ToList(), 2, 3, MassUnitOfMeasure.GetAllowedValues(deviceSettings.MassUnitOfMeasure));
         }
     }
 }

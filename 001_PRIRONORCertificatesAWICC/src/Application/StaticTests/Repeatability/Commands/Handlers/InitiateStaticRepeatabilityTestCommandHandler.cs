@@ -5,6 +5,7 @@ using PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Services;
 using PRIRONOR.Certificates.AWICC.Repositories;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
+using PRIRONOR.Certificates.Shared;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
 using PRIRONOR.Certificates.Shared.Repositories;
