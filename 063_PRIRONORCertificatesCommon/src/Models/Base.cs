@@ -658,6 +658,7 @@ public enum IndicationResult
 		// The names the weight set screens give two of the types above (Class: the type whose
 		// classes include Seuil).
 		[StringValue("OIML Weight Basket")] WeightBasket = OIML_WEIGHT_BASKET,
+		[StringValue("OIML Weight Basket")] Basket = OIML_WEIGHT_BASKET,
 		[StringValue("FR National Weight")] Class = FR_NATIONAL_WEIGHT
 	}
 
