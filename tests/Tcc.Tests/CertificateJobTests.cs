@@ -228,6 +228,14 @@ namespace Tcc.Tests
         /// <summary> Measures the burette drive's open test with the micrometer in the equipment and finishes it (returned). </summary>
         private static DeviceTestId CalibrateAndFinishTheBuretteDriveTest(TccFixture run)
         {
+            var testId = MeasureTheBuretteDriveTest(run);
+            Succeeds(run.Container.Resolve<MediatR.IMediator>().Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
+            return testId;
+        }
+
+        /// <summary> Measures the burette drive's open test with the micrometer in the equipment (returned). </summary>
+        private static DeviceTestId MeasureTheBuretteDriveTest(TccFixture run)
+        {
             var testId = Tests(run).First(t => t.State == TestState.InProgress).Id;
             var mediator = run.Container.Resolve<MediatR.IMediator>();
             Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.InitializeTestEquipmentCommand()).GetAwaiter().GetResult());
@@ -240,8 +248,45 @@ namespace Tcc.Tests
                     new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementsDto(Enumerable.Range(0, 50)
                         .Select(i => new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementDto(i + 1, (i % 10 + 1) / 10m, (i % 10 + 1) / 10m, DateTimeOffset.Now)).ToArray()),
                     new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsCalculationSettingsDto(40, 1)))).GetAwaiter().GetResult());
-            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
             return testId;
+        }
+
+        /// <summary>
+        /// The burette drive screen's restart job: the test's readings go into the certificate's audit log under the restart
+        /// reason and the calibration starts over with no readings.
+        /// </summary>
+        [Fact]
+        public void A_restarted_burette_drive_calibration_keeps_its_readings_in_the_audit_under_the_reason_and_starts_over()
+        {
+            using var run = new TccFixture();
+            PlanBuretteDriveTests(run);
+            var testId = MeasureTheBuretteDriveTest(run);
+            var reason = PRIRONOR.Certificates.TCC.Domain.Common.ValueObjects.RestartTestReason.NeedSystemLeakStep;
+
+            Succeeds(run.Container.Resolve<MediatR.IMediator>().Send(
+                new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.RestartBuretteDriveCalibrationCommand(testId, reason)).GetAwaiter().GetResult());
+
+            var calibration = run.Container.Resolve<IBuretteDriveCalibrationRepository>().GetAsync(testId, default).GetAwaiter().GetResult().Value;
+            var audit = run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Audit.AuditLog>().Single().Get(default).GetAwaiter().GetResult();
+            var readings = audit.TestExecution.BuretteDriveTests.Single().Readings;
+            Assert.False(calibration.IsCalibrationCompleted);
+            Assert.DoesNotContain(calibration.Measurements.Items, m => m.Value != null);
+            Assert.Equal(50, readings.Count);
+            Assert.All(readings, r => Assert.Equal(reason.ToString(), r.Reason));
+        }
+
+        /// <summary>
+        /// The restart dialog (044's reasons provider, which the TCC module installs through InstallRestartTest) hands
+        /// the screens the reason that they pass to the restart command through TCC's reason mapping.
+        /// </summary>
+        [Fact(Skip = "waits on 074: RestartTestReason holds none of the six reasons the dialog offers, so 073's ToDto refuses them")]
+        public void Every_reason_the_restart_dialog_offers_is_a_tcc_restart_reason()
+        {
+            var reasons = new NorreRo.CommonUi.Titrators.Workflow.Restart.RestartTestReasonsProvider(
+                new NorreRo.CommonUi.Screens.CancelTestDialog.CancelTestDialogTranslations()).GetReasons();
+
+            Assert.Equal(6, reasons.Select(r => PRIRONOR.Certificates.TCC.Application.Common.Calibrations.CalibrationMapExtensions.ToDto(r.Value)).Distinct().Count());
         }
 
         /// <summary>

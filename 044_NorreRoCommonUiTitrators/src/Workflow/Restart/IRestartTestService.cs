@@ -13,8 +13,8 @@ namespace NorreRo.CommonUi.Titrators.Workflow.Restart
         Task<bool> RestartTest(CancellationToken cancellationToken);
 
         /// <summary>
-        /// Asks the user to confirm a restart for the given reason (which the user may change) and
-        /// restarts the workflow with the reason confirmed; a declined restart is a failure.
+        /// Asks the user to confirm the restart of the current test for the given reason (which the
+        /// user may change); a declined restart is a failure. The caller restarts its own test.
         /// </summary>
         Task<Result<bool>> AskAndRestart(ValueChangeReason reason);
     }

@@ -59,7 +59,12 @@ namespace NorreRo.CommonUi.Titrators.Workflow.Restart
             return true;
         }
 
-        public async Task<Result<bool>> AskAndRestart(ValueChangeReason reason)
+        /// <summary>
+        /// Its caller is the screen that the workflow restart already reached (the restart command
+        /// runs the screen's Restart), so it only asks: raising the workflow restart again would
+        /// bring the same screen back here.
+        /// </summary>
+        public Task<Result<bool>> AskAndRestart(ValueChangeReason reason)
         {
             RestartTestDialogViewModel restartVm = null;
             try
@@ -68,18 +73,15 @@ namespace NorreRo.CommonUi.Titrators.Workflow.Restart
                 restartVm.SelectedReason = restartVm.Reasons.FirstOrDefault(r => r.Value == reason);
                 if (!_visualizationService.ShowModalWorkspace(restartVm))
                 {
-                    return Result.Failure<bool>("The restart was declined.");
+                    return Task.FromResult(Result.Failure<bool>("The restart was declined."));
                 }
-
-                await _wizardNavigationHub.RestartWorkflow(restartVm.SelectedReason?.Value)
-                    .ConfigureAwait(true);
             }
             finally
             {
                 _cancelTestDialogFactory.Release(restartVm);
             }
 
-            return Result.Success(true);
+            return Task.FromResult(Result.Success(true));
         }
     }
 }

@@ -92,9 +92,9 @@ namespace NorreRo.TCC.Workflow.Tests
                 throw new ArgumentNullException(nameof(args));
             }
 
-            // Skip is always allowed during a device test, whatever the base class would decide
+            // Restart is always allowed during a device test, whatever the base class would decide
             // for the current step.
-            if (args.Command == WorkflowCommand.SkipTest)
+            if (args.Command == WorkflowCommand.Restart)
             {
                 return true.ToCompletedTask();
             }
@@ -109,10 +109,10 @@ namespace NorreRo.TCC.Workflow.Tests
                 throw new ArgumentNullException(nameof(args));
             }
 
-            // Skip is handled here instead of by the base class: it restarts the current screen
-            // with the operator's reason, and a skip without a reason throws in
+            // Restart is handled here instead of by the base class: it restarts the current screen
+            // with the operator's reason, and a restart without a reason throws in
             // AsReasonedCommandArgs.
-            if (args.ExecutedCommand == WorkflowCommand.SkipTest)
+            if (args.ExecutedCommand == WorkflowCommand.Restart)
             {
                 return Restart(AsReasonedCommandArgs(args));
             }
