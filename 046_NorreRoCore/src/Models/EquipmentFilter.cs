@@ -31,6 +31,7 @@ namespace NorreRo.Core.Models
         private bool _searchForEmptyCalibrationDate;
         private bool _searchForEmptyDateOfIssue;
         private bool _showEnabledOnly;
+        private bool _showIsCmvDefinedF1WeightSetsOnly;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -58,6 +59,9 @@ namespace NorreRo.Core.Models
 
         /// <summary>Only equipment that is available (enabled) matches.</summary>
         public bool ShowEnabledOnly { get => _showEnabledOnly; set => Set(ref _showEnabledOnly, value); }
+
+        /// <summary>An F1 weight set matches only when every weight of it has a conventional mass (CMV).</summary>
+        public bool ShowIsCmvDefinedF1WeightSetsOnly { get => _showIsCmvDefinedF1WeightSetsOnly; set => Set(ref _showIsCmvDefinedF1WeightSetsOnly, value); }
 
         /// <summary>Blanks every field, so everything matches again.</summary>
         public void Clear()
