@@ -57,6 +57,7 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         public static bool LessThanOrAlmostEqual(this NumberDisplay l, double r) { if (l == null || !l.Actual.HasValue) return false; return LessThanOrAlmostEqual(l.Actual.Value, r); }
+        public static bool LessThanOrAlmostEqual(this NumberDisplay l, double? r) { if ((l == null || !l.Actual.HasValue) && !r.HasValue) return true; if (l == null || !l.Actual.HasValue || !r.HasValue) return false; return LessThanOrAlmostEqual(l.Actual.Value, r.Value); }
         public static bool LessThanOrAlmostEqual(this double l, double? r) { return LessThanOrAlmostEqual(l, r.GetValueOrDefault()); }
         public static bool LessThanOrAlmostEqual(this double? l, double r) { return LessThanOrAlmostEqual(l.GetValueOrDefault(), r); }
 

@@ -14,6 +14,9 @@ namespace PRIRONOR.Certificates.Common.Utils
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>True once something listens to PropertyChanged (screens subscribe a detail only once).</summary>
+        public bool IsPropertyChangedEventAssigned => PropertyChanged != null;
+
         protected virtual void RaisePropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
