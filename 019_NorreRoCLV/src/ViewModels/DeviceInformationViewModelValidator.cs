@@ -47,11 +47,11 @@ namespace NorreRo.CLV.ViewModels
                 .Length(0, 3)
                 .WithMessage("GeoCodeLength");
 
-                // GeoCode is required only for NTEP inspections; otherwise it may be empty but
-                // still at most 3 characters.
+                // GeoCode is required only for the inspection type that shows it (the initial
+                // factory inspection); otherwise it may be empty but still at most 3 characters.
                 this.RuleFor(x => x.GeoCode)
                 .NotEmpty()
-                .When(x => x.TypeOfInspection?.Value == CertLaunch.InspectionType.NTEP);
+                .When(x => x.TypeOfInspection?.Value == TypeOfInspection.InitialFactory_A1);
 
                 this.RuleFor(x => x.DeviceType)
                 .NotNull()
