@@ -75,7 +75,11 @@ public enum CalibrationWeightSetType
 		[StringValue("Micrometer")] MicrometerCalipers = Micrometer,
 		// The names the equipment selection screens give the ambient and the device's own thermometer.
 		[StringValue("Ambient Thermometer")] Thermometer = AmbientThermometer,
-		[StringValue("Temperature Sensor")] InternalThermometer = TemperatureSensor
+		[StringValue("Temperature Sensor")] InternalThermometer = TemperatureSensor,
+		// The names AWICC's additional equipment gives the multimeter and the barometer that also
+		// reads the house (ambient) temperature.
+		[StringValue("Digital Multimeter")] Multimeter = DigitalMultimeter,
+		[StringValue("Thermo Baro Hygrometer")] BarometerHouseTemperature = ThermoBaroHygrometer
 	}
 
 	/// <summary>
