@@ -24,8 +24,9 @@ namespace NorreRo.Core.Processes.Implementations
       windsorContainer.ResolveDependencies(cert);
       var certType = cert.GetType();
       // The instance is registered under every interface it implements and under its own type.
-      // OnlyNewServices skips services that already have a registration, and the name is fixed per
-      // type, so a second certificate of the same type may clash.
+      // OnlyNewServices skips services that already have a registration: a second certificate of the
+      // same type (FLV's import from a repair certificate) finds them all taken and is not
+      // registered, so the fixed name never clashes and the open certificate stays registered.
       windsorContainer.Register(Component.For(certType.GetInterfaces().Concat(new[] {certType})).Instance(cert).Named(certType.FullName + "-DESERIALIZED").OnlyNewServices().IsDefault());
       return cert;
     }
