@@ -10,7 +10,10 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -159,6 +162,23 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate
         {
             _articles.ForEach(x => x.SetUsedInNAWIPreTest(x.Id == articleId ? nominalGrossWeight : null));
             return ValidationStateBuilder.Pure();
+        }
+
+        /// <summary>
+        /// The package was calibrated with a test load: it keeps the reference weights test load
+        /// suggested for it and the weights the test load was built from (the reference load carries its
+        /// own rounding, so the resolution service is not asked).
+        /// </summary>
+        public Result<Unit, IValidationState> UpdatePackageReferenceTestLoad(PackageCalibrationCandidate candidate,
+            IAwiccHighResolutionService highResolutionService)
+        {
+            if (candidate == null) throw new ArgumentNullException(nameof(candidate));
+
+            var article = _articles.FirstOrDefault(x => x.Id == candidate.TestLoadId);
+            return ValidationStateBuilder.Pure()
+                .AppendErrorIf(article == null, GeneralErrors.ElementNotFound(candidate.TestLoadId, nameof(PackageCalibrationCandidate.TestLoadId)))
+                .Tap(() => article.SetReferenceTestLoad(candidate.ReferenceWeightsTestLoad.RoundedValue,
+                    (candidate.TestLoad?.UsedWeights ?? Array.Empty<WeightId>()).ToList()));
         }
 
         public Result<Unit, IValidationState> SetArticleConfiguredSpeedUnits(bool configuredSpeedNotInSpeedUnits)

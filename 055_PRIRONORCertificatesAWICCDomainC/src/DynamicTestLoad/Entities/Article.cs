@@ -41,6 +41,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities
         /// <summary> The reference weights the package's test load was built from. </summary>
         public IReadOnlyCollection<WeightId> WeightIds { get; private set; }
 
+        /// <summary> The reference weights test load suggested for the package's calibration. </summary>
+        public decimal? ReferenceWeightsTestLoad { get; private set; }
+
         /// <summary> The package is the one the NAWI control instrument's pre-test was run with. </summary>
         public bool UsedInNAWIPreTest { get; private set; }
 
@@ -81,6 +84,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities
         {
             Calibrated = calibrated;
             DynamicallyTested = dynamicallyTested;
+        }
+
+        internal void SetReferenceTestLoad(decimal? referenceWeightsTestLoad, IReadOnlyCollection<WeightId> weightIds)
+        {
+            ReferenceWeightsTestLoad = referenceWeightsTestLoad;
+            WeightIds = weightIds;
         }
 
         internal void SetUsedInNAWIPreTest(decimal? grossWeight)

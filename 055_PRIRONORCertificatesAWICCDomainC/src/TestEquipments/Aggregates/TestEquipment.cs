@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -43,6 +45,21 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Aggregates
             WeightSetsEquipment.Create(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Tap(equipment => WeightSetsEquipment = equipment)
                 .Map(_ => Unit.Value);
+
+        private const string NAWIPreTestUse = "NAWIPreTest";
+        private const string PackageCalibrationUse = "PackageCalibration";
+
+        /// <summary>The weight sets the NAWI control instrument's pre-test load is built from.</summary>
+        public Result<Unit, IValidationState> SetUsedWeightSetsOnNAWI(IReadOnlyCollection<string> weightSetNumbers) =>
+            WeightSetsEquipment.SetUsedWeightSets(NAWIPreTestUse, weightSetNumbers);
+
+        /// <summary>The weight sets the package calibration's load is built from.</summary>
+        public Result<Unit, IValidationState> SetUsedWeightSetsOnPackageCalibration(IReadOnlyCollection<string> weightSetNumbers) =>
+            WeightSetsEquipment.SetUsedWeightSets(PackageCalibrationUse, weightSetNumbers);
+
+        /// <summary>The weight sets the static test's load is built from.</summary>
+        public Result<Unit, IValidationState> SetUsedWeightSetsOnStaticTests(IReadOnlyCollection<string> weightSetNumbers, StaticTestId staticTestId) =>
+            WeightSetsEquipment.SetUsedWeightSets(staticTestId ?? throw new ArgumentNullException(nameof(staticTestId)), weightSetNumbers);
 
         /// <summary>
         /// Takes the reviewed list: new sets are added, sets no longer listed are dropped unless in

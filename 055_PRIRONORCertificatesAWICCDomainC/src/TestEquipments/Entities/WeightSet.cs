@@ -39,6 +39,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities
         /// <summary>
         /// Type, class and weight system must be known names; every weight must be valid.
         /// </summary>
+        internal void SetInUse(bool inUse) => InUse = inUse;
+
         public static Result<WeightSet, IValidationState> Create(WeightSetCandidate candidate) =>
             ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Combine(WeightSetType.Create(candidate.Type), (_, type) => type)

@@ -22,6 +22,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities
 
         public bool StoreForNextCertificate { get; private set; }
 
+        // The weight sets each use (the NAWI pre-test, the package calibration, each static test) has
+        // its test loads built from.
+        private readonly Dictionary<object, IReadOnlyCollection<string>> _usedWeightSets = new();
+
         private WeightSetsEquipment()
         {
         }
@@ -41,6 +45,19 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities
 
         private static Result<WeightSetsEquipmentCandidate, IValidationState> Validate(WeightSetsEquipmentCandidate candidate) =>
             ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)));
+
+        /// <summary>
+        /// The weight sets the given use builds its test loads from (replacing what it used before): they
+        /// are in use; a set the use no longer takes stays in use only while another use takes it.
+        /// </summary>
+        internal Result<Unit, IValidationState> SetUsedWeightSets(object use, IReadOnlyCollection<string> weightSetNumbers)
+        {
+            var before = _usedWeightSets.TryGetValue(use, out var previous) ? previous : Array.Empty<string>();
+            _usedWeightSets[use] = weightSetNumbers ?? Array.Empty<string>();
+            foreach (var set in _weightSets.Where(x => before.Contains(x.Id) || _usedWeightSets[use].Contains(x.Id)))
+                set.SetInUse(_usedWeightSets.Values.Any(numbers => numbers.Contains(set.Id)));
+            return ValidationStateBuilder.Pure();
+        }
 
         /// <summary>
         /// Adds candidates whose Number matches no existing set Id, then drops sets absent from the
