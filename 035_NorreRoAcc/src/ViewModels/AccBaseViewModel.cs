@@ -16,7 +16,7 @@ namespace NorreRo.Acc.ViewModels
         protected AccBaseViewModel(IAccCertificate certificate, string screenName) : base(certificate, screenName)
         {
             NumberFormatBase = "F";
-            Header = new GenericHeaderViewModel<IAccCertificate>(this, screenName);
+            Header = new AccGenericHeaderViewModel(this, screenName);
             Footer = new AccGenericFooterViewModel(this);
             OnMovingNext += () => CurrentCertificate.Specification?.VerifyChanges(this);
         }
@@ -43,6 +43,13 @@ namespace NorreRo.Acc.ViewModels
 
         private void UpdateWaterMark() =>
             WaterMarkText = CurrentCertificate.IsSample ? Translations["Sample"] : CurrentCertificate.IsWorksheet ? Translations["Worksheet"] : null;
+    }
+
+    public class AccGenericHeaderViewModel : GenericHeaderViewModel<IAccCertificate>
+    {
+        public AccGenericHeaderViewModel(MiraCalBaseViewModel<IAccCertificate> viewModel, string screenName) : base(viewModel, screenName)
+        {
+        }
     }
 
     public class AccGenericFooterViewModel : GenericFooterViewModel

@@ -6,7 +6,7 @@ using PRIRONOR.Certificates.Common.Models;
 namespace NorreRo.Acc.ViewModels
 {
     /// <summary>
-    /// Method screen: the tolerance annex the tests are judged by, the minimum weight inputs
+    /// Method screen: the stages performed, the tolerance annex the tests are judged by, the minimum weight inputs
     /// (required weighing accuracy, safety factors, smallest net weight), the number of error of
     /// indication points and the SmartCal test. A stored specification (SCC file) fills it on
     /// entry when it is to be used, which marks its data as imported.
@@ -23,6 +23,7 @@ namespace NorreRo.Acc.ViewModels
         private bool _useUnknownSmallestNetWeight;
         private int _numberOfErrorOfIndicationPoints;
         private bool _useSmartCalTest;
+        private UniqueOption _optionsPerformed;
 
         public MethodViewModel(IAccCertificate certificate, string screenName) : base(certificate, screenName)
         {
@@ -79,9 +80,17 @@ namespace NorreRo.Acc.ViewModels
             set { _useSmartCalTest = value; RaisePropertyChanged(() => UseSmartCalTest); }
         }
 
+        /// <summary> The stages the tests run in: as found, as left, or both. </summary>
+        public UniqueOption OptionsPerformed
+        {
+            get => _optionsPerformed;
+            set { _optionsPerformed = value; RaisePropertyChanged(() => OptionsPerformed); }
+        }
+
         public override void InitializeViewModel()
         {
             base.InitializeViewModel();
+            OptionsPerformed = CurrentCertificate.OptionsPerformed;
             var specification = CurrentCertificate.Specification;
             ImportSccDataSelected = specification != null && specification.ShouldUse;
             if (ImportSccDataSelected)
@@ -114,6 +123,7 @@ namespace NorreRo.Acc.ViewModels
             CurrentCertificate.SmallestNetWeight = UseUnknownSmallestNetWeight ? null : SmallestNetWeight;
             CurrentCertificate.NumberOfErrorOfIndicationPoints = NumberOfErrorOfIndicationPoints;
             CurrentCertificate.UseSmartCalTest = UseSmartCalTest;
+            CurrentCertificate.OptionsPerformed = OptionsPerformed;
 
             // The tolerance annex is listed among the annexes when one is chosen.
             var annexes = (CurrentCertificate.SelectedAnnexes ?? new List<Annex>()).Where(x => x != Annex.Tolerance).ToList();

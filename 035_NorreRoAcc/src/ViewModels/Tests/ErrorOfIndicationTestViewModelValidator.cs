@@ -16,7 +16,7 @@ namespace NorreRo.Acc.ViewModels.Tests
 			// and no reading has a tolerance value; a null Readings list fails Must.
 			RuleFor(x => x.Readings)
 				.Must((vm, p) => p != null && p.Count(x => x.ToleranceComponent.ToleranceValue.HasValue) > 0)
-				.When(vm => vm.CurrentCertificate.SelectedToleranceAnnex.HasFlag(PRIRONOR.Certificates.ACC.Models.ToleranceType.Custom) && vm.Readings.Count(x => x.ToleranceComponent.IsToleranceEditable) > 0)
+				.When(vm => vm.CurrentCertificate.SelectedToleranceAnnex.HasFlag(PRIRONOR.Certificates.ACC.Models.ToleranceType.Customer) && vm.Readings.Count(x => x.ToleranceComponent.IsToleranceEditable) > 0)
 				.WithState(x => NorreRo.Core.Models.MessageType.Error)
 				.WithMessage("NoCustomToleranceEntered");
 

@@ -1,0 +1,27 @@
+using NorreRo.Acc.Models;
+using NorreRo.Acc.ViewModels.Tests;
+using PRIRONOR.Certificates.ACC.Models;
+
+namespace NorreRo.Acc.ViewModels
+{
+    /// <summary>
+    /// Error of indication screen: one test over the method's points (the manufacturer's test
+    /// under the manufacturer annex).
+    /// </summary>
+    public class ErrorOfIndicationViewModel : AccBaseTestRunViewModel
+    {
+        public ErrorOfIndicationViewModel(IAccCertificate certificate, string screenName) : base(certificate, screenName)
+        {
+        }
+
+        public override void InitializeViewModel()
+        {
+            base.InitializeViewModel();
+            ClearTests();
+            var loads = AccTestLoads.ErrorOfIndication(CurrentCertificate);
+            AddTest(CurrentCertificate.SelectedToleranceAnnex.HasFlag(ToleranceType.Manufacturer)
+                ? new ManufacturerErrorOfIndicationTestViewModel(this, 1, loads)
+                : new ErrorOfIndicationTestViewModel(this, 1, loads));
+        }
+    }
+}
