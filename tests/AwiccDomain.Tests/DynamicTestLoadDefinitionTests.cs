@@ -157,5 +157,23 @@ namespace AwiccDomain.Tests
             Assert.Empty(again.ToImport);
             Assert.Equal(DynamicTestLoadMessages.ImportCertificateOnlyArticlesFoundErrorCode, Assert.Single(again.Messages).ErrorCode);
         }
+
+        [Fact]
+        public void A_calibrated_package_keeps_its_reference_load_and_weights_and_an_unknown_package_is_refused()
+        {
+            var definition = Define(Package("A", 200m, 1));
+            var weights = new[] { PRIRONOR.Certificates.Shared.Types.WeightId.Create("WS1", 200m, 1).Value };
+            var candidate = new PackageCalibrationCandidate
+            {
+                TestLoadId = "A",
+                ReferenceWeightsTestLoad = PRIRONOR.Certificates.Shared.Types.RangedNumeric.Create(200m, 180m, 220m, 0.1m),
+                TestLoad = new PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto { UsedWeights = weights }
+            };
+
+            Assert.True(definition.UpdatePackageReferenceTestLoad(candidate, null).IsSuccess);
+            Assert.Equal(200m, definition.Articles.Single().ReferenceWeightsTestLoad);
+            Assert.Equal(weights, definition.Articles.Single().WeightIds);
+            Assert.True(definition.UpdatePackageReferenceTestLoad(candidate with { TestLoadId = "B" }, null).IsFailure);
+        }
     }
 }
