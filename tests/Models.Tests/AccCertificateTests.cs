@@ -19,7 +19,7 @@ namespace Models.Tests
     public class AccCertificateTests
     {
         /// <summary> The technician's profile, no logo; its ACC settings: each text setting gives its own name. </summary>
-        private sealed class AccProfile : IInterceptor
+        internal sealed class AccProfile : IInterceptor
         {
             public void Intercept(IInvocation invocation) =>
                 invocation.ReturnValue = invocation.Method.Name == "get_" + nameof(ITechnicianInfo.AccSettings)
@@ -98,7 +98,7 @@ namespace Models.Tests
         }
 
         /// <summary> The language texts (the program reads them from its translation files). </summary>
-        private sealed class LanguageTexts : ITranslationManager
+        internal sealed class LanguageTexts : ITranslationManager
         {
             public IDictionary<string, Dictionary<string, List<System.Tuple<string, string>>>> Translations { get; } =
                 new Dictionary<string, Dictionary<string, List<System.Tuple<string, string>>>>
@@ -112,7 +112,7 @@ namespace Models.Tests
             public TranslationDictionary GetTranslations(string languageCode, string screenName) => null;
         }
 
-        private static readonly LanguageTexts Texts = new LanguageTexts();
+        internal static readonly LanguageTexts Texts = new LanguageTexts();
 
         private static AccCertificate Start(string code)
         {
@@ -121,8 +121,15 @@ namespace Models.Tests
             certificate.TranslationManager = Texts;
             certificate.InitializeData(false);
             certificate.RegisterStartCode(code, false);
+            certificate.LoadDsmDevice(Balance(), true);
+            return certificate;
+        }
+
+        /// <summary> A 6.2 kg class II balance (d = 0.01 g, e = 0.1 g) of the registry, new each time. </summary>
+        internal static Device Balance()
+        {
             var deviceId = (int)(System.DateTime.UtcNow.Ticks % 1000000000);
-            certificate.LoadDsmDevice(new Device
+            return new Device
             {
                 Id = deviceId, SerialNumber = "B-" + deviceId, ModelName = "XS6002", ModelType = "Balance",
                 Customer = new Customer { Id = 4, LocationNumber = "L-4", Name = "Lab" },
@@ -130,8 +137,7 @@ namespace Models.Tests
                 {
                     Capacity1 = 6200, D1 = 0.01m, E1 = 0.1m, Ranges = 1, Class = "II", InstrumentType = "SR", UnitOfMeasure = "g",
                 },
-            }, true);
-            return certificate;
+            };
         }
     }
 }

@@ -38,20 +38,19 @@ namespace NorreRo.Acc.Models.Tolerance
             var load = testLoad?.Load;
             var display = certificate.SelectedDisplayMode;
             double? safetyFactor = option == Options.AsLeft ? certificate.SafetyFactorAsLeft?.Actual : certificate.SafetyFactorAsFound?.Actual;
-            var tolerances = Proxy.Current.Get<IVerificationTolerancesProcess>();
 
             if (annex.HasFlag(ToleranceType.Manufacturer))
                 return new ManufacturerTolerance(certificate, annex, option, updateMaximumDeviation, updateDeviation, deviation, load, false, device,
-                    null, safetyFactor, display, testType, testPoint, tolerances);
+                    null, safetyFactor, display, testType, testPoint, Proxy.Current.Get<IVerificationTolerancesProcess>());
             if (annex.HasFlag(ToleranceType.Hb44))
                 return new Hb44Tolerance(certificate, annex, option, updateMaximumDeviation, updateDeviation, deviation, stdDeviation, load,
                     certificate.UseHb44MaintenanceTolerance, device, null, safetyFactor, display,
                     assessOnlyForMaintenanceTolerance || (certificate.UseHb44MaintenanceTolerance && !certificate.UseHb44AcceptanceTolerance),
-                    testType, testPoint, tolerances);
+                    testType, testPoint, Proxy.Current.Get<IVerificationTolerancesProcess>());
             if (annex.HasFlag(ToleranceType.Oiml))
                 return new OimlTolerance(certificate, annex, option, updateMaximumDeviation, updateDeviation, deviation, load,
                     certificate.UseOimlInServiceToleranceType, device, null, safetyFactor, display, certificate.UseOIMLBothToleranceTypes,
-                    testType, testPoint, tolerances);
+                    testType, testPoint, Proxy.Current.Get<IVerificationTolerancesProcess>());
             if (annex.HasFlag(ToleranceType.Customer) && isToleranceEditable)
                 return new CustomTolerance(certificate, annex, option, updateMaximumDeviation, deviation, load, device, display, testType, testPoint);
             return new NoTolerance(certificate, annex, option, updateMaximumDeviation, load, null, safetyFactor, display, device, testPoint);

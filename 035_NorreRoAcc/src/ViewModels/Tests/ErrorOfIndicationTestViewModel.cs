@@ -45,6 +45,8 @@ namespace NorreRo.Acc.ViewModels.Tests
                 WeightsSelectedForTest = new List<WeightEquipment>();
                 ToleranceComponent = Proxy.Current.Get<IToleranceProvider>().GetToleranceComponent(CurrentCertificate, null, null, () => Deviation, null,
                     load, TestType.ErrorOfIndication, CurrentCertificate.SelectedToleranceAnnex.HasFlag(ToleranceType.Customer), false, TestPoint);
+                if (ToleranceComponent is CustomTolerance custom)
+                    custom.ToleranceValue = CurrentCertificate.CustomerTolerances?.ErrorOfIndicationPoints.FirstOrDefault(x => x.TestPoint == TestPoint)?.Tolerance?.Actual;
                 ReadingUpdated(_testLoad, _tare.GetValueOrDefault());
                 HasReading = false;
             }
