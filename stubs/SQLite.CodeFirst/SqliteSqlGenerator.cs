@@ -20,10 +20,12 @@ namespace SQLite.CodeFirst
                 var keys = set.ElementType.KeyMembers.Select(k => k.Name).ToList();
                 foreach (var property in set.ElementType.Properties)
                 {
-                    var column = $"[{property.Name}] {property.TypeName}";
+                    // SQLite generates a key only for a column declared exactly INTEGER PRIMARY KEY (the
+                    // provider names it int), and EF leaves an identity key out of its inserts.
+                    var identity = keys.Count == 1 && keys[0] == property.Name && property.IsStoreGeneratedIdentity;
+                    var column = $"[{property.Name}] {(identity ? "INTEGER" : property.TypeName)}";
                     if (keys.Count == 1 && keys[0] == property.Name)
-                        column += property.IsStoreGeneratedIdentity && property.TypeName.ToLowerInvariant() == "integer"
-                            ? " PRIMARY KEY AUTOINCREMENT" : " PRIMARY KEY";
+                        column += identity ? " PRIMARY KEY AUTOINCREMENT" : " PRIMARY KEY";
                     if (!property.Nullable) column += " NOT NULL";
                     columns.Add(column);
                 }

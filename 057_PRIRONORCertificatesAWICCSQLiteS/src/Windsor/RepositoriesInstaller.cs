@@ -4,9 +4,11 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Windsor {
     using Castle.Windsor;
 
     using PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters;
+    using PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping;
     using PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories;
     using PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories.Mapping;
     using PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories.Mapping.Impl;
+    using PRIRONOR.TypeMapping;
 
     /// <summary>
     /// Registers the calibration mappers and every class in the repositories namespace as
@@ -25,7 +27,10 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Windsor {
 
             // Each scanned class is exposed under its first interface only. A class with several
             // interfaces is resolvable only through that first one.
-            container.Register(Classes.FromThisAssembly().InNamespace(nsForTypeRepo, true).WithServiceFirstInterface().LifestyleSingleton());
+            // The weight sets repository takes the type mapper deferred: the mapper's profiles need
+            // that repository.
+            container.Register(Classes.FromThisAssembly().InNamespace(nsForTypeRepo, true).WithServiceFirstInterface().LifestyleSingleton()
+                .ConfigureFor<SelectedWeightSetsRepository>(c => c.DependsOn(Dependency.OnValue<ITypeMapper>(new DeferredTypeMapper(container.Kernel)))));
         }
     }
 }

@@ -32,7 +32,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.Impl
     
     /// <summary>
     /// Records the certificate and applies onFileExistsBehavior to an existing file at path. Only
-    /// Open keeps the schema as it is; a new or overwritten file is flagged for initialization.
+    /// Open keeps the schema as it is; a new, overwritten or replaced file is flagged for initialization.
     /// </summary>
     public Task SetContext(string contextName, string certificateCode, string path, CancellationToken cancellationToken, OnFileExistsBehavior onFileExistsBehavior = OnFileExistsBehavior.Fail)
     {
@@ -49,6 +49,10 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.Impl
             throw new ArgumentException($"File {path} for this certificate already exists");
           case OnFileExistsBehavior.Overwrite:
             File.Delete(path);
+            break;
+          case OnFileExistsBehavior.ReplaceAndBackupExisting:
+            // The previous file is kept beside the new one as <file>.bak (an older backup is replaced).
+            File.Move(path, path + ".bak", true);
             break;
           default:
             throw new ArgumentOutOfRangeException(nameof(onFileExistsBehavior), onFileExistsBehavior, null);

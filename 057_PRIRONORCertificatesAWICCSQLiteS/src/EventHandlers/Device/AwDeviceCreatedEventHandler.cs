@@ -97,6 +97,8 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.Device
                 yield return new LaneModel
                 {
                     No = ++laneNo,
+                    ScaleWidth = laneInfo.ScaleWidth,
+                    ScaleLength = laneInfo.ScaleLength,
                     PEDEntry = laneInfo.EntryPed,
                     PEDExit = laneInfo.ExitPed,
                     Conveyors = MapConveyors(laneInfo.Conveyors, laneNo).ToList()
