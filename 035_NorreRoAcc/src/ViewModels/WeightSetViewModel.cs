@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Common.Models;
 using System.Xml.Serialization;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
 
 namespace NorreRo.Acc.ViewModels
 {
@@ -282,7 +283,7 @@ namespace NorreRo.Acc.ViewModels
                 WeightSetType = model.Type,
                 WeightSystem = model.WeightSystem,
                 Order = model.Order ?? 0,
-                Type = EquipmentType.Weights,
+                Type = EquipmentType.WeightSet,
                 SortOrder = model.SortOrder,
                 Details = new List<WeightEquipment.Detail>()
             };
