@@ -11,7 +11,15 @@ using Castle.MicroKernel.Resolvers.SpecializedResolvers;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.CaptureTemperature;
+using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.SetTemperature;
+using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.UseUncapturedTemperature;
+using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetTemperature;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.CreateCorrectionFactor;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.CompleteTest;
@@ -19,6 +27,11 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.PerformStaticRepeatability;
 using PRIRONOR.Certificates.AWICC.Application.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
+using NorreRo.Common.Application.AdditionalEquipment.Commands.SetAdditionaEquipmentSet;
+using NorreRo.Common.Application.AdditionalEquipment.Dtos;
+using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
@@ -129,7 +142,13 @@ namespace Awicc.Tests
         public void Dispose()
         {
             _container.Dispose();
-            Directory.Delete(_folder, true);
+            // The repositories write the certificate file in the background: a write may still be
+            // finishing when the test ends.
+            for (var attempt = 0; ; attempt++)
+            {
+                try { Directory.Delete(_folder, true); return; }
+                catch (IOException) when (attempt < 20) { Thread.Sleep(100); }
+            }
         }
 
         [Fact]
@@ -192,6 +211,50 @@ namespace Awicc.Tests
             Assert.True(stored.IsCompleted);
             Assert.All(stored.Execution.Indications, x => Assert.True(x.Confirmed));
             Assert.Equal(0.2m, stored.Results.Range);
+        }
+
+        [Fact]
+        public async Task Skipping_as_found_removes_the_stored_correction_factors()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var created = await mediator.Send(new CreateCorrectionFactorCommand(new CreateCorrectionFactorDto(1, 1), "AsFound"));
+            Assert.True(created.IsSuccess, Errors(created));
+            var factors = _container.Resolve<ICorrectionFactorRepository>();
+            Assert.Single((await factors.GetAllAsync(CancellationToken.None)).Value);
+
+            var skipped = await mediator.Send(new SetSkipAsFoundCommand(true));
+
+            Assert.True(skipped.IsSuccess, Errors(skipped));
+            Assert.True((await _container.Resolve<ICertificateReadModelRepository>().GetSkipAsFound(CancellationToken.None)).Value);
+            Assert.Empty((await factors.GetAllAsync(CancellationToken.None)).Value);
+        }
+
+        [Fact]
+        public async Task A_confirmed_temperature_marks_the_ambient_thermometer_in_use()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var thermometer = new EquipmentDto { Id = 5, EquipmentNumber = "T-5", Type = PRIRONOR.Certificates.Common.Models.EquipmentType.AmbientThermometer };
+            var set = await mediator.Send(new SetAdditionalEquipmentSetCommand(new AdditionalEquipmentSetDto { EquipmentSet = new[] { thermometer } }));
+            Assert.True(set.IsSuccess, Errors(set));
+            Assert.True((await mediator.Send(new SetTemperatureRangeCommand(new TemperatureRangeDto { TemperatureUnitOfMeasure = "°C" }))).IsSuccess);
+            Assert.True((await mediator.Send(new UseUncapturedTemperatureCommand())).IsSuccess);
+            var temperature = new TemperatureDto { Degrees = 20.5m, UnitOfMeasure = "°C" };
+            Assert.True((await mediator.Send(new SetTemperatureCommand(temperature))).IsSuccess);
+            Assert.True((await mediator.Send(new CaptureTemperatureCommand(temperature))).IsSuccess);
+
+            var captured = await mediator.Send(new CaptureTemperatureCommand(temperature));
+
+            Assert.True(captured.IsSuccess, Errors(captured));
+            var equipment = (await _container.Resolve<IAdditionalEquipmentSetRepository>().GetAsync(CancellationToken.None)).Value;
+            Assert.True(equipment.EquipmentSet.Single().IsInUse);
         }
 
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>

@@ -29,5 +29,15 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicRepeatability
 
         [JsonConverter(typeof(StringEnumConverter))]
         public TestResultDataModel SystematicErrorResult { get; set; }
+
+        /// <summary>
+        /// The smallest and largest reading error against the reference, and their verdict.
+        /// </summary>
+        public decimal MinError { get; set; }
+
+        public decimal MaxError { get; set; }
+
+        [JsonConverter(typeof(StringEnumConverter))]
+        public TestResultDataModel MinMaxResult { get; set; }
     }
 }

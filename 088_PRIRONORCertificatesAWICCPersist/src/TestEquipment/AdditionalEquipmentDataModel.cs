@@ -21,5 +21,10 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.TestEquipment
         public string? Description1 { get; set; }
         public string? Description2 { get; set; }
         public string? EquipmentType { get; set; }
+
+        /// <summary>
+        /// Set once a test used the equipment (a confirmed temperature marks the thermometers).
+        /// </summary>
+        public bool IsInUse { get; set; }
     }
 }

@@ -15,7 +15,9 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
+using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using MediatR;
 using CertificateStageTransition = NorreRo.Common.Domain.Common.ValueObjects.CertificateStageTransition;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.CertificatesInitialization.Repositories
@@ -32,11 +34,34 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
         IWeighingDeviceConfigurationRepository,
         ICertificateConfigurationRepository
     {
+        private readonly IDomainEventDispatcher _domainEventDispatcher;
+
         public CertificateRepository(
+            IDomainEventDispatcher domainEventDispatcher,
             IAwiccRepositoryFactory<Certificate, CertificateDataModel> repositoryFactory
             )
             : base(repositoryFactory)
         {
+            _domainEventDispatcher = domainEventDispatcher ?? throw new ArgumentNullException(nameof(domainEventDispatcher));
+        }
+
+        /// <summary>
+        /// Saves the certificate, then dispatches the events it raised (skip as found selected,
+        /// configured speed units changed); they are cleared first, so a handler that saves the
+        /// same certificate does not send them again.
+        /// </summary>
+        public override async Task<Result<Unit, IValidationState>> AddOrUpdateAsync(Certificate entity,
+            CancellationToken cancellationToken, bool updateStorage = true, bool waitForStorage = false)
+        {
+            if (entity == null) throw new ArgumentNullException(nameof(entity));
+            return await base.AddOrUpdateAsync(entity, cancellationToken, updateStorage, waitForStorage)
+                .Tap(() =>
+                {
+                    var events = entity.DomainEvents.ToList();
+                    entity.ClearDomainEvents();
+                    events.ForEach(ev => _domainEventDispatcher.Dispatch(ev));
+                })
+                .ConfigureAwait(false);
         }
 
         public async Task<Result<string, IValidationState>> GetCurrentStage(

@@ -7,6 +7,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entities;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Conditions;
+using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 using PRIRONOR.Certificates.Shared.Repositories;
@@ -23,14 +24,34 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
         public TemperatureRepository(
             IEntityRepository<UncapturedAmbientTemperature> uncapturedTemperatureRepository,
             ITypeMapper mapper,
-            IAwiccRepositoryFactory<AmbientTemperature, AmbientTemperatureDataModel> repositoryFactory)
+            IAwiccRepositoryFactory<AmbientTemperature, AmbientTemperatureDataModel> repositoryFactory,
+            IDomainEventDispatcher domainEventDispatcher)
             : base(repositoryFactory)
         {
-            // Both dependencies are required; null arguments fail at construction rather than on
+            // Every dependency is required; null arguments fail at construction rather than on
             // first use.
             this._uncapturedTemperatureRepository = uncapturedTemperatureRepository 
                 ?? throw new ArgumentNullException(nameof(uncapturedTemperatureRepository));
             this._mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
+            this._domainEventDispatcher = domainEventDispatcher ?? throw new ArgumentNullException(nameof(domainEventDispatcher));
+        }
+
+        /// <summary>
+        /// Saves the temperatures, then dispatches the events they raised (a captured temperature
+        /// confirmed), cleared first so that a later save does not send them again.
+        /// </summary>
+        public override async Task<Result<Unit, IValidationState>> AddOrUpdateAsync(AmbientTemperature entity,
+            CancellationToken cancellationToken, bool updateStorage = true, bool waitForStorage = false)
+        {
+            if (entity == null) throw new ArgumentNullException(nameof(entity));
+            return await base.AddOrUpdateAsync(entity, cancellationToken, updateStorage, waitForStorage)
+                .Tap(() =>
+                {
+                    var events = entity.DomainEvents.ToList();
+                    entity.ClearDomainEvents();
+                    events.ForEach(ev => this._domainEventDispatcher.Dispatch(ev));
+                })
+                .ConfigureAwait(false);
         }
 
         /// <summary>
@@ -105,5 +126,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Conditi
         private readonly IEntityRepository<UncapturedAmbientTemperature> _uncapturedTemperatureRepository;
 
         private readonly ITypeMapper _mapper;
+
+        private readonly IDomainEventDispatcher _domainEventDispatcher;
     }
 }

@@ -100,8 +100,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
                     .ReverseMap()
                     .ForAllOtherMembers(x => x.Ignore());
 
+            // A certificate without test equipment has no additional equipment yet.
             CreateMap<CertificateDataModel, AdditionalEquipmentSetDataModel>()
-                    .ConvertUsing(c => c.TestEquipment.AdditionalEquipment ?? null);
+                    .ConvertUsing(c => c.TestEquipment == null ? null : c.TestEquipment.AdditionalEquipment);
 
             // ForPath creates TestEquipment and AdditionalEquipment on the certificate when they
             // are missing. Only EquipmentSet and StoreForNextCertificate are set on them.
