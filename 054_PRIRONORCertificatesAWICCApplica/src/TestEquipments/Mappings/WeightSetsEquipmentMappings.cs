@@ -25,7 +25,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
             // nominal mass in grams and the item number, and line 88 takes the set number and item
             // number back out of it.
             CreateMap<
-                Domain.Context.TestEquipments.ValueObjects.WeightSetItem,
+                Domain.Context.TestEquipments.Entities.WeightSetItem,
                 Shared.Domain.WeightSets.Dto.WeightSetItemDto>()
                 .ForMember(d => d.WeightId, o => o.MapFrom((s, _) =>
                     Shared.Types.WeightId
@@ -47,12 +47,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.UncertaintyInGrams, o => o.MapFrom(s => s.UncertaintyInGrams))
                 .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
-                    weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure.DisplayName, out var unit);
+                    weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure, out var unit);
                     return unit;
                 }))
                 .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
-                    weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure.DisplayName, out var unit);
+                    weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure, out var unit);
                     return unit;
                 }))
                 .ForMember(d => d.ToleranceInUoM, o => o.MapFrom(s => s.Tolerance))
@@ -150,8 +150,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 }))
                 .ForMember(d => d.WeightSystem, o => o.MapFrom((s, _) =>
                     Enum.TryParse(s.WeightSystem.Name, out PRIRONOR.Certificates.Common.Models.WeightSystem ws) ? ws : default))
-                .ForMember(d => d.TotalNominalInGrams, o => o.MapFrom(s => s.TotalNominal))
-                .ForMember(d => d.TotalCmvInGrams, o => o.MapFrom(s => s.TotalCmv));
+                .ForMember(d => d.TotalNominalInGrams, o => o.MapFrom(s => s.TotalNominalInGrams))
+                .ForMember(d => d.TotalCmvInGrams, o => o.MapFrom(s => s.TotalCmvInGrams));
             #endregion
 
             #region Mapping To Domain
@@ -181,11 +181,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
             // WeightSetItem properties, so renaming a property on either side drops that value
             // silently.
             CreateMap<
-                Domain.Context.TestEquipments.ValueObjects.WeightSetItem,
+                Domain.Context.TestEquipments.Entities.WeightSetItem,
                 Domain.Context.TestEquipments.ReadModels.WeightSetItemReadModel>()
                 .ForMember(d => d.MassUnitOfMeasure, o => o.MapFrom(s => s.MassUnitOfMeasure.DisplayName))
-                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom(s => s.ToleranceUnitOfMeasure.DisplayName))
-                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom(s => s.UncertaintyUnitOfMeasure.DisplayName));
+                .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom(s => s.ToleranceUnitOfMeasure))
+                .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom(s => s.UncertaintyUnitOfMeasure));
 
             #endregion
         }

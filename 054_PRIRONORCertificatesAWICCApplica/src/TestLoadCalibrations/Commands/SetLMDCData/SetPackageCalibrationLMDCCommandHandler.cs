@@ -25,6 +25,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.SetLMDCData
 {

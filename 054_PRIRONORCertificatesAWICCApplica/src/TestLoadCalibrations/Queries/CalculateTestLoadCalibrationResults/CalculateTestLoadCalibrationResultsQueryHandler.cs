@@ -20,6 +20,7 @@ using TestEquipments = PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments
 using Dtos = PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Queries.CalculateTestLoadCalibrationResults
 {

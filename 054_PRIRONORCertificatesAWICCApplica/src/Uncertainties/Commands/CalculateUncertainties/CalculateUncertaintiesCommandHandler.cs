@@ -46,6 +46,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
 using CertificateDevice = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities.CertificateDevice;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands.CalculateUncertainties
 {

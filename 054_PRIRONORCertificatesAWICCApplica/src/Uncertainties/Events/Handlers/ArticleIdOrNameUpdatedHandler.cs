@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Events;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Events.Handlers
 {
