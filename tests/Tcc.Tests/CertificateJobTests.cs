@@ -261,7 +261,7 @@ namespace Tcc.Tests
             using var run = new TccFixture();
             PlanBuretteDriveTests(run);
             var testId = MeasureTheBuretteDriveTest(run);
-            var reason = PRIRONOR.Certificates.TCC.Domain.Common.ValueObjects.RestartTestReason.NeedSystemLeakStep;
+            var reason = PRIRONOR.Certificates.TCC.Application.Common.Calibrations.CalibrationMapExtensions.ToDto(ValueChangeReason.EnvDisturbance);
 
             Succeeds(run.Container.Resolve<MediatR.IMediator>().Send(
                 new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.RestartBuretteDriveCalibrationCommand(testId, reason)).GetAwaiter().GetResult());
@@ -280,7 +280,7 @@ namespace Tcc.Tests
         /// The restart dialog (044's reasons provider, which the TCC module installs through InstallRestartTest) hands
         /// the screens the reason that they pass to the restart command through TCC's reason mapping.
         /// </summary>
-        [Fact(Skip = "waits on 074: RestartTestReason holds none of the six reasons the dialog offers, so 073's ToDto refuses them")]
+        [Fact]
         public void Every_reason_the_restart_dialog_offers_is_a_tcc_restart_reason()
         {
             var reasons = new NorreRo.CommonUi.Titrators.Workflow.Restart.RestartTestReasonsProvider(

@@ -5,10 +5,29 @@ using PRIRONOR.Certificates.TCC.Domain.Common.ValueObjects;
 namespace PRIRONOR.Certificates.TCC.Application.Common.Calibrations {
   public static class CalibrationMapExtensions {
     /// <summary>
-    /// Maps each value-change reason one-to-one onto the restart reason with the same name.
+    /// Maps the restart dialog's reasons onto the restart reasons of the same meaning, and each
+    /// Need* value-change reason one-to-one onto the restart reason with the same name.
     /// </summary>
     public static RestartTestReason ToDto(this ValueChangeReason valueChangeReason) {
       switch (valueChangeReason) {
+        case ValueChangeReason.CancelInterrupted:
+          return RestartTestReason.TestWasInterruptedExternally;
+
+        case ValueChangeReason.CancelTechnicalSoftwareDeviceMalfunction:
+          return RestartTestReason.TechnicalMalfunctionOfDeviceOrSoftware;
+
+        case ValueChangeReason.CancelIncorrectTestSetupParams:
+          return RestartTestReason.IncorrectTestSetup;
+
+        case ValueChangeReason.EnvDisturbance:
+          return RestartTestReason.EnvironmentalDisturbanceCausedAnIssueWithTheReadings;
+
+        case ValueChangeReason.HandlingError:
+          return RestartTestReason.HandlingError;
+
+        case ValueChangeReason.FailureRequiresTroubleshooting:
+          return RestartTestReason.FailureOfTestsRequiresTroubleShooting;
+
         case ValueChangeReason.NeedSystemLeakStep:
           return RestartTestReason.NeedSystemLeakStep;
 
