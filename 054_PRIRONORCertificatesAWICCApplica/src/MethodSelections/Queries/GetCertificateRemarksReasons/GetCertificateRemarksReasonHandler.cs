@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
 using PRIRONOR.Certificates.Shared.Types;
 
