@@ -305,7 +305,13 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Uncerta
                 .ForMember(d => d.InUseReading, o => o.MapFrom(s => s.InUseReading.SelectMany(x => x.Value.Select(v => new KeyValuePair<CertificateStage, UncertaintyInUse>(x.Key, v)))))
                 .ForMember(d => d.AtCalibration, o => o.MapFrom(s => s.AtCalibration.SelectMany(x => x.Value.Select(v => new KeyValuePair<CertificateStage, UncertaintyAtCalibration>(x.Key, v)))))
                 .ReverseMap()
-                .ForMember(d => d.ReferenceMass, o => o.MapFrom(s => s));
+                .ForMember(d => d.ReferenceMass, o => o.MapFrom(s => s))
+                // The stage rows have no map back to stage-keyed pairs (see above): only the
+                // reference masses are read back, the calculation fills the rest again.
+                .ForMember(d => d.MeanError, o => o.Ignore())
+                .ForMember(d => d.InUseWeighing, o => o.Ignore())
+                .ForMember(d => d.InUseReading, o => o.Ignore())
+                .ForMember(d => d.AtCalibration, o => o.Ignore());
 
             // Rebuilds the reference-mass dictionary keyed by ArticleId. ToDictionary throws if
             // two stored rows share an ArticleId, and a null ArticleId also throws, so stored rows
