@@ -252,8 +252,9 @@ namespace Tcc.Tests
         }
 
         /// <summary>
-        /// The burette drive screen's restart job: the test's readings go into the certificate's audit log under the restart
-        /// reason and the calibration starts over with no readings.
+        /// The burette drive screen's restart job: the restart service raises the dialog's reason on the navigation hub of
+        /// the device test workflow's scope (the engine opens one per workflow) and the certificate workflow around it hears
+        /// nothing; the test's readings go into the certificate's audit log under the reason and the calibration starts over.
         /// </summary>
         [Fact]
         public void A_restarted_burette_drive_calibration_keeps_its_readings_in_the_audit_under_the_reason_and_starts_over()
@@ -261,7 +262,22 @@ namespace Tcc.Tests
             using var run = new TccFixture();
             PlanBuretteDriveTests(run);
             var testId = MeasureTheBuretteDriveTest(run);
-            var reason = PRIRONOR.Certificates.TCC.Application.Common.Calibrations.CalibrationMapExtensions.ToDto(ValueChangeReason.EnvDisturbance);
+            run.Container.Install(new NorreRo.Engine.Installers.EngineInstaller());
+            var scopes = run.Container.Resolve<NorreRo.Engine.Services.IWorkflowScopeFactory>();
+            using var certificateWorkflowScope = scopes.CreateContainerScope();
+            var certificateWorkflowReached = false;
+            run.Container.Resolve<NorreRo.Engine.Navigation.IWizardNavigationHub>().QueryCanExecuteCommand += (_, _) => certificateWorkflowReached = true;
+            using var testWorkflowScope = scopes.CreateContainerScope();
+            var testHub = run.Container.Resolve<NorreRo.Engine.Navigation.IWizardNavigationHub>();
+            ValueChangeReason? restartedFor = null;
+            testHub.NavigationCommandExecuted += (_, e) =>
+            {
+                restartedFor = ((NorreRo.Engine.Navigation.WorkflowCommandExecutedEventArgs<ValueChangeReason?>)e).Context;
+                return System.Threading.Tasks.Task.CompletedTask;
+            };
+
+            testHub.RestartWorkflow<ValueChangeReason?>(ValueChangeReason.EnvDisturbance).GetAwaiter().GetResult();
+            var reason = PRIRONOR.Certificates.TCC.Application.Common.Calibrations.CalibrationMapExtensions.ToDto(restartedFor.Value);
 
             Succeeds(run.Container.Resolve<MediatR.IMediator>().Send(
                 new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.RestartBuretteDriveCalibrationCommand(testId, reason)).GetAwaiter().GetResult());
@@ -270,6 +286,7 @@ namespace Tcc.Tests
             var audit = run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
                 .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Audit.AuditLog>().Single().Get(default).GetAwaiter().GetResult();
             var readings = audit.TestExecution.BuretteDriveTests.Single().Readings;
+            Assert.False(certificateWorkflowReached);
             Assert.False(calibration.IsCalibrationCompleted);
             Assert.DoesNotContain(calibration.Measurements.Items, m => m.Value != null);
             Assert.Equal(50, readings.Count);

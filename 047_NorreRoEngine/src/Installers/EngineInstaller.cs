@@ -26,7 +26,8 @@ namespace NorreRo.Engine.Installers
     /// Registers the engine's module discovery and loading: manifest readers (picked by XML
     /// namespace), the enumerator and resolver of module manifests, the module installer proxy, the
     /// workflow runtime with its per-workflow state hook and the file store of workflow states, the
-    /// dialog contexts, the wizard's navigation hub with the navigation commands its modules create,
+    /// dialog contexts, the wizard's navigation hub (one per workflow scope, so a nested test
+    /// workflow's commands reach only that workflow) with the navigation commands its modules create,
     /// and the wizard host with the factories (by name) of steps, headers, footers and screen
     /// elements that the modules' workflows use.
     /// </summary>
@@ -59,7 +60,7 @@ namespace NorreRo.Engine.Installers
                 Component.For<INavigationFooterModel>().ImplementedBy<DefaultNavigationFooterModel>().LifestyleTransient(),
                 Component.For(typeof(IScreenMonitorService<>)).ImplementedBy(typeof(ScreenMonitorService<>)).LifestyleTransient(),
                 Component.For<IScreenMonitorService>().ImplementedBy<ScreenMonitorService>().LifestyleTransient(),
-                Component.For<IWizardNavigationHub>().ImplementedBy<WizardNavigationHub>().LifestyleSingleton(),
+                Component.For<IWizardNavigationHub>().ImplementedBy<WizardNavigationHub>().LifestylePerWorkflow(),
                 Component.For<ICommandsFactory>().AsFactory(),
                 Component.For<CancelWorkflowCommand>().LifestyleTransient(),
                 Component.For<FinishWorkflowCommand>().LifestyleTransient(),
