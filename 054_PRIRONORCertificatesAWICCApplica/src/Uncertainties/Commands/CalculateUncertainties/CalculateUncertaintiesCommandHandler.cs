@@ -271,8 +271,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                                                     .AddOrUpdateAsync(
                                                                          uncertainty,
                                                                          cancellationToken,
-                                                                         updateStorage: true,
-                                                                         clearDomainEvents: false
+                                                                         updateStorage: true
                                                                      )
                                                            )
                                          )
@@ -295,8 +294,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                                                _ => _uncertainty.AddOrUpdateAsync(
                                                                    uncertainty,
                                                                    cancellationToken,
-                                                                   updateStorage: true,
-                                                                   clearDomainEvents: false
+                                                                   updateStorage: true
                                                                )
                                                            )
                                          )
@@ -312,8 +310,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                                                  .AddOrUpdateAsync(
                                                                       uncertainty,
                                                                       cancellationToken,
-                                                                      updateStorage: true,
-                                                                      clearDomainEvents: false
+                                                                      updateStorage: true
                                                                   )
                                         )
                           )
@@ -449,5 +446,15 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands
                                    );
             }
         }
+
+        /// <summary>
+        /// Whether a stored uncertainty of the given stage holds a value for the article on that lane and conveyor.
+        /// </summary>
+        private static bool IsCalculated<T>((CertificateStage Stage, T Uncertainty) entry, CertificateStage stage, int laneNumber, int conveyorNumber)
+            where T : UncertaintyArticle =>
+            entry.Stage == stage
+            && entry.Uncertainty.TestedArticle.LaneNumber == laneNumber
+            && entry.Uncertainty.TestedArticle.ConveyorNumber == conveyorNumber
+            && entry.Uncertainty.Value.HasValue;
     }
 }
