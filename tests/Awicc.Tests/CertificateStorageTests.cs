@@ -22,6 +22,11 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.CreateCorrectionFactor;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Commands.Complete;
+using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Queries.GetPreventativeMaintenance;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Aggregates;
+using PRIRONOR.Certificates.Shared.Repositories.Impl;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.CompleteTest;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.ConfirmIndication;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.PerformStaticRepeatability;
@@ -255,6 +260,29 @@ namespace Awicc.Tests
             Assert.True(captured.IsSuccess, Errors(captured));
             var equipment = (await _container.Resolve<IAdditionalEquipmentSetRepository>().GetAsync(CancellationToken.None)).Value;
             Assert.True(equipment.EquipmentSet.Single().IsInUse);
+        }
+
+        [Fact]
+        public async Task A_completed_maintenance_checklist_is_loaded_back_from_the_certificate_file()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var completed = await mediator.Send(new CompletePreventativeMaintenanceCommand(new PreventativeMaintenanceDto
+            {
+                Safety = new SafetyDto { EmergencyStop = "Pass with Adjustments", Controls = "Pass" },
+                Recommendations = new RecommendationsDto { CareContract = "Standard care", SystemUpgrade = "Yes" }
+            }));
+            Assert.True(completed.IsSuccess, Errors(completed));
+            var file = Path.Combine(_folder, "certificates", "C-42.json");
+            for (var wait = 0; wait < 50 && !File.ReadAllText(file).Contains("Standard care"); wait++) await Task.Delay(100);
+            await _container.Resolve<IDataRepositoryCache<PreventativeMaintenance>>().RemoveAsync(CancellationToken.None);
+
+            var read = await mediator.Send(new GetPreventativeMaintenanceQuery());
+
+            Assert.Equal(("Pass with Adjustments", "Standard care", "Yes"), (read.Safety.EmergencyStop, read.Recommendations.CareContract, read.Recommendations.SystemUpgrade));
         }
 
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>

@@ -2,7 +2,6 @@ using AutoMapper;
 
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ValueObjects.PMAnswers;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.PreventativeMaintenance;
 
@@ -34,10 +33,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                 .ConvertUsing(s => s.PreventativeMaintenance);
 
             // Each answer value object is stored as its Name string and is rebuilt from that
-            // string alone, so a Name must round-trip unchanged. Renaming an answer breaks the
-            // reading of rows that hold the old name.
+            // string alone (an unanswered question stays empty), so a Name must round-trip
+            // unchanged. Renaming an answer breaks the reading of rows that hold the old name.
             CreateMap<PreventativeMaintenanceAnswer, string>()
-                .ConvertUsing(s => s.Name);
+                .ConvertUsing(s => s == null ? null : s.Name);
 
             CreateMap<string, PreventativeMaintenanceAnswer>()
                 .ForMember(d => d.Name, o =>
@@ -45,60 +44,26 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
                     o.MapFrom(s => s);
                 });
 
-            CreateMap<PMCareContractAnswer, string>()
-                .ConvertUsing(s => s.Name);
+            // Care contract, spare part kits and user training take the care answers, the yes/no
+            // lists the service-recommendation answers; the frequencies are plain text.
+            CreateMap<RecommendationsAnswer, string>()
+                .ConvertUsing(s => s == null ? null : s.Name);
 
-            CreateMap<string, PMCareContractAnswer>()
+            CreateMap<string, RecommendationsAnswer>()
                 .ForMember(d => d.Name, o =>
                 {
                     o.MapFrom(s => s);
                 });
 
-            CreateMap<PMListYesNoAnswer, string>()
-                .ConvertUsing(s => s.Name);
+            CreateMap<ServiceRecommendationAnswer, string>()
+                .ConvertUsing(s => s == null ? null : s.Name);
 
-            CreateMap<string, PMListYesNoAnswer>()
+            CreateMap<string, ServiceRecommendationAnswer>()
                 .ForMember(d => d.Name, o =>
                 {
                     o.MapFrom(s => s);
                 });
 
-
-            CreateMap<PMListFrequencyAnswer, string>()
-                .ConvertUsing(s => s.Name);
-
-            CreateMap<string, PMListFrequencyAnswer>()
-                .ForMember(d => d.Name, o =>
-                {
-                    o.MapFrom(s => s);
-                });
-
-            CreateMap<PMListSparePartsAnswer, string>()
-                .ConvertUsing(s => s.Name);
-
-            CreateMap<string, PMListSparePartsAnswer>()
-                .ForMember(d => d.Name, o =>
-                {
-                    o.MapFrom(s => s);
-                });
-
-            CreateMap<PMListUserTrainingAnswer, string>()
-                .ConvertUsing(s => s.Name);
-
-            CreateMap<string, PMListUserTrainingAnswer>()
-                .ForMember(d => d.Name, o =>
-                {
-                    o.MapFrom(s => s);
-                });
-
-            CreateMap<PMRecommendationsFrequencyAnswer, string>()
-                .ConvertUsing(s => s.Name);
-
-            CreateMap<string, PMRecommendationsFrequencyAnswer>()
-                .ForMember(d => d.Name, o =>
-                {
-                    o.MapFrom(s => s);
-                });
 
             // The section mappings below rely on matching member names in both directions. A
             // property added on only one side is left unmapped in the reverse direction.
