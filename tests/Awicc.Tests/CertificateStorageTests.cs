@@ -33,6 +33,8 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.
 using PRIRONOR.Certificates.AWICC.Application.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using NorreRo.Common.Application.AdditionalEquipment.Commands.SetAdditionaEquipmentSet;
 using NorreRo.Common.Application.AdditionalEquipment.Dtos;
@@ -283,6 +285,25 @@ namespace Awicc.Tests
             var read = await mediator.Send(new GetPreventativeMaintenanceQuery());
 
             Assert.Equal(("Pass with Adjustments", "Standard care", "Yes"), (read.Safety.EmergencyStop, read.Recommendations.CareContract, read.Recommendations.SystemUpgrade));
+        }
+
+        [Fact]
+        public async Task Saving_the_weight_sets_keeps_the_stored_additional_equipment()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var candidate = _container.Resolve<PRIRONOR.TypeMapping.ITypeMapper>().Map<AdditionalEquipmentSetDto, AdditionalEquipmentSetCandidate>(new AdditionalEquipmentSetDto
+            {
+                EquipmentSet = new[] { new EquipmentDto { Id = 5, EquipmentNumber = "T-5", Type = PRIRONOR.Certificates.Common.Models.EquipmentType.AmbientThermometer } }
+            });
+            await _container.Resolve<IAdditionalEquipmentSetRepository>().AddOrUpdateAsync(AdditionalEquipmentSet.Create(candidate).Value, CancellationToken.None, true, true);
+
+            await _container.Resolve<ITestEquipmentRepository>().AddOrUpdateAsync(TestEquipment.Create(new TestEquipmentCandidate { Id = 42 }).Value, CancellationToken.None, true, true);
+
+            Assert.Contains("\"EquipmentNumber\":\"T-5\"", File.ReadAllText(Path.Combine(_folder, "certificates", "C-42.json")));
         }
 
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>

@@ -22,7 +22,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
             // not be null.
             AllowNullCollections = true;
 
-            CreateMap<TestEquipment, TestEquipmentDataModel>();
+            // The additional equipment is stored by its own repository (AdditionalEquipmentSet):
+            // saving the weight sets keeps it.
+            CreateMap<TestEquipment, TestEquipmentDataModel>()
+                .ForMember(d => d.AdditionalEquipment, o => o.Ignore());
 
             // Built by hand so that each item's WeightSetNumber is copied from its parent set's
             // Number, which the stored item does not carry. Every other member is ignored, so new
