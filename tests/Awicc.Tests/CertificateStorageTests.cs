@@ -306,6 +306,25 @@ namespace Awicc.Tests
             Assert.Contains("\"EquipmentNumber\":\"T-5\"", File.ReadAllText(Path.Combine(_folder, "certificates", "C-42.json")));
         }
 
+        [Fact]
+        public async Task A_test_load_weight_is_found_by_its_set_and_number_among_the_stored_weight_sets()
+        {
+            await _container.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            WeightSetItemCandidate Weight(int number, decimal nominal) => new() { Number = number, Nominal = nominal, MassUnitOfMeasure = "g" };
+            var set = new WeightSetCandidate { Number = "WS-1", Type = "OIML", Class = "F1", WeightSystem = "Metric", Items = new[] { Weight(1, 200), Weight(2, 200), Weight(3, 500) } };
+            var equipment = TestEquipment.Create(new TestEquipmentCandidate { Id = 42, WeightSetsEquipment = new WeightSetsEquipmentCandidate { WeightSets = new[] { set } } });
+            Assert.True(equipment.IsSuccess, Errors(equipment));
+            await _container.Resolve<ITestEquipmentRepository>().AddOrUpdateAsync(equipment.Value, CancellationToken.None);
+
+            var weights = await _container.Resolve<IWeightSetItemRepository>().GetWeightSetItemsAsync(
+                new[] { WeightId.Create("WS-1", 200, 2).Value, WeightId.Create("WS-2", 500, 3).Value }, CancellationToken.None);
+
+            Assert.Equal(("WS-1", 2, 200m), (weights.Single().WeightSetNumber, weights.Single().Number, weights.Single().Nominal));
+        }
+
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
             result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + " " + e.ErrorCode + " " + e.ErrorMessage)) : null;
     }
