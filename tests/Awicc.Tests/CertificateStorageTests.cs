@@ -47,6 +47,8 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObject
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Installer;
+using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Models;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
@@ -323,6 +325,23 @@ namespace Awicc.Tests
                 new[] { WeightId.Create("WS-1", 200, 2).Value, WeightId.Create("WS-2", 500, 3).Value }, CancellationToken.None);
 
             Assert.Equal(("WS-1", 2, 200m), (weights.Single().WeightSetNumber, weights.Single().Number, weights.Single().Nominal));
+        }
+
+        [Fact]
+        public async Task The_additional_equipment_left_by_the_last_certificate_is_read_from_the_spec_data()
+        {
+            var last = PRIRONOR.Certificates.Common.Models.SpecificationData.Load<AwiccSpecData>(42, "AWICC");
+            last.AdditionalEquipment = new AdditionalEquipmentSetSpecData();
+            last.AdditionalEquipment.EquipmentSet.Add(new AdditionalEquipmentSpecData { Id = 5, EquipmentNumber = "T-5", EquipmentType = "AmbientThermometer" });
+            last.Save();
+            await _container.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+
+            var equipment = await _container.Resolve<IAwiccSpecDataService>().GetAdditionalEquipmentAsync(CancellationToken.None);
+
+            Assert.Equal(("T-5", "AmbientThermometer"), (equipment.EquipmentSet.Single().EquipmentNumber, equipment.EquipmentSet.Single().EquipmentType));
         }
 
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>

@@ -127,18 +127,18 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             Read(s => s.DynamicEccentricity.FirstOrDefault(t => IsTest(t, articleId, laneNumber, conveyorNumber)),
                 (DynamicEccentricitySpecData t) => _mapper.Map<DynamicEccentricitySpecData, DynamicEccentricitySpecDataReadModel>(t), cancellationToken);
 
+        public Task<AdditionaEquipmentSetSpecDataReadModel> GetAdditionalEquipmentAsync(CancellationToken cancellationToken) =>
+            Read(s => s.AdditionalEquipment, (AdditionalEquipmentSetSpecData a) => _mapper.Map<AdditionalEquipmentSetSpecData, AdditionaEquipmentSetSpecDataReadModel>(a), cancellationToken);
+
         /// <summary>
-        /// The articles, their certificate remarks and the additional equipment have no spec-data
-        /// section here (their section models are not in the tree): a device answers none.
+        /// The articles and their certificate remarks have no spec-data section here (their
+        /// section models are not in the tree): a device answers none.
         /// </summary>
         public Task<IEnumerable<ArticleReadModel>> GetArticles(CancellationToken cancellationToken) =>
             Task.FromResult(Enumerable.Empty<ArticleReadModel>());
 
         public Task<ArticleCertificateRemarksReadModel> GetArticleCertificateRemarks(CancellationToken cancelToken) =>
             Task.FromResult<ArticleCertificateRemarksReadModel>(null);
-
-        public Task<AdditionaEquipmentSetSpecDataReadModel> GetAdditionalEquipmentAsync(CancellationToken cancellationToken) =>
-            Task.FromResult<AdditionaEquipmentSetSpecDataReadModel>(null);
 
         private static bool IsTest(DynamicTestBaseSpecData test, string articleId, int laneNumber, int conveyorNumber) =>
             test.DynamicTestId != null && test.DynamicTestId.ArticleId == articleId

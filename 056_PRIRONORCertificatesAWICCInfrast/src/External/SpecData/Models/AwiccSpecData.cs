@@ -47,6 +47,8 @@ public class AwiccSpecData : SpecificationData
 
     public Collection<WeightSetSpecData> WeightSets { get; set; } = new Collection<WeightSetSpecData>();
 
+    public AdditionalEquipmentSetSpecData AdditionalEquipment { get; set; }
+
     public Collection<CorrectionFactorSpecData> CorrectionFactors { get; set; } = new Collection<CorrectionFactorSpecData>();
 
     public Collection<StaticRepeatabilitySpecData> StaticRepeatability { get; set; } = new Collection<StaticRepeatabilitySpecData>();
