@@ -16,6 +16,7 @@ namespace Models.Tests
     /// <summary>
     /// ACC: the certificate as its installer joins it (the screens' layer, 035, is not in the tree).
     /// </summary>
+    [Collection("Acc")]
     public class AccCertificateTests
     {
         /// <summary> The technician's profile, no logo; its ACC settings: each text setting gives its own name. </summary>

@@ -27,6 +27,7 @@ namespace Models.Tests
     /// certificate resolved, a 6.2 kg balance calibrated under the customer's tolerance annex (the
     /// test screens' view models need WPF, which does not load here: their results' rules run).
     /// </summary>
+    [Collection("Acc")]
     public class AccJobTests
     {
         /// <summary>
