@@ -180,7 +180,7 @@ namespace Models.Tests
             var certificate = ClassicHost.Certificate<AccCertificate>(new AccInstaller());
             Assert.Equal(item.CertificateClass, certificate.GetType().FullName);
             certificate.TechnicianInfo = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new AccCertificateTests.AccProfile());
-            certificate.TranslationManager = AccCertificateTests.Texts;
+            certificate.TranslationManager = new AccCertificateTests.LanguageTexts();
             certificate.InitializeData(false);
             certificate.RegisterStartCode(item.Code, false);
             certificate.LoadDsmDevice(AccCertificateTests.Balance(), true);
