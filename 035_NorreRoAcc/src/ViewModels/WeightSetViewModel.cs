@@ -448,7 +448,7 @@ namespace NorreRo.Acc.ViewModels
 
         #region Public methods
         /// <summary>
-        /// True when overdue, or when Attention falls within 10 days; for example, due in 8 days
+        /// True when overdue, or when Warning falls within 10 days; for example, due in 8 days
         /// gives true, due in 20 days gives false.
         /// </summary>
         public bool CalibrationDuePastOrNearOverdue
@@ -457,10 +457,10 @@ namespace NorreRo.Acc.ViewModels
             {
                 switch (CalibrationDueResult)
                 {
-                    case IndicationResult.Unacceptable:
+                    case IndicationResult.Failure:
                         return true;
-                    case IndicationResult.Attention:
-                        // Value is safe to read here because Attention is only returned when a due
+                    case IndicationResult.Warning:
+                        // Value is safe to read here because Warning is only returned when a due
                         // date exists.
                         return CalibrationDue.Value <= DateTime.Now.AddDays(10);
                     default:
@@ -470,9 +470,9 @@ namespace NorreRo.Acc.ViewModels
         }
 
         /// <summary>
-        /// Missing due date yields Warning. A date now or past yields Unacceptable. A date within
-        /// 30 days yields Attention; for example, due in 20 days gives Attention, due in 40 gives
-        /// Warning.
+        /// Missing due date yields Ok. A date now or past yields Failure. A date within
+        /// 30 days yields Warning; for example, due in 20 days gives Warning, due in 40 gives
+        /// Ok.
         /// </summary>
         public IndicationResult CalibrationDueResult
         {
@@ -480,20 +480,20 @@ namespace NorreRo.Acc.ViewModels
             {
                 if (!CalibrationDue.HasValue)
                 {
-                    return IndicationResult.Warning;
+                    return IndicationResult.Ok;
                 }
                 
                 if (CalibrationDue <= DateTime.Now)
                 {
-                    return IndicationResult.Unacceptable;
+                    return IndicationResult.Failure;
                 }
 
-                return CalibrationDue.Value.AddDays(-30) <= DateTime.Now ? IndicationResult.Attention : IndicationResult.Warning;
+                return CalibrationDue.Value.AddDays(-30) <= DateTime.Now ? IndicationResult.Warning : IndicationResult.Ok;
             }
         }
 
         /// <summary>
-        /// Only Unacceptable and Attention produce text. The translated tooltip needs the parent
+        /// Only Failure and Warning produce text. The translated tooltip needs the parent
         /// view model, so sets built without one throw here for those results.
         /// </summary>
         public string CalibrationDueResultTooltip
@@ -502,11 +502,11 @@ namespace NorreRo.Acc.ViewModels
             {
                 switch (CalibrationDueResult)
                 {
-                    case IndicationResult.Warning:
-                    case IndicationResult.Success:
+                    case IndicationResult.Ok:
+                    case IndicationResult.NotDefined:
                         return string.Empty;
-                    case IndicationResult.Undefined:
-                    case IndicationResult.Unacceptable:
+                    case IndicationResult.Failure2:
+                    case IndicationResult.Failure:
                         // Days overdue, rounded to whole days; a date 2.6 days past shows 3.
                         var days = (DateTime.Now - CalibrationDue.Value).TotalDays.RoundToNearest(1d);
                         if (ParentViewModel == null)
@@ -514,7 +514,7 @@ namespace NorreRo.Acc.ViewModels
                             throw new InvalidOperationException("Parent view model has not been initialized, please use diferent constructor.");
                         }
                         return string.Format(ParentViewModel.Translations["CalibrationOver"], days);
-                    case IndicationResult.Attention:
+                    case IndicationResult.Warning:
                         if (ParentViewModel == null)
                         {
                             throw new InvalidOperationException("Parent view model has not been initialized, please use diferent constructor.");

@@ -19,8 +19,8 @@ namespace NorreRo.Acc.ViewModels.Tests
 				.Must((x, l) =>
 				{
 					if (x.NotPerformed) return true;
-					// Out-of-range loads are accepted when the stored option is substitution.
-					if (x.TestViewModel.BaseViewModel.StoredOption == Options.Substitution) return true;
+					// (A substitution pass, whose loads may leave the range, is no ACC screen's option
+					// here: its screens run as found and as left, and Options has no bit left for one.)
 					if (x.Min.HasValue && !l.GreaterThanOrAlmostEqual(x.Min.Value)) return false;
 					if (x.Max.HasValue && !l.LessThanOrAlmostEqual(x.Max.Value)) return false;
 					return true;
