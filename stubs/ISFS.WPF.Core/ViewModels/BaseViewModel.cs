@@ -89,7 +89,7 @@ namespace ISFS.WPF.Core.ViewModels
         {
             for (var type = GetType(); type != null && type != typeof(BaseViewModel); type = type.BaseType)
             {
-                var name = (type.IsGenericType ? type.FullName.Substring(0, type.FullName.IndexOf('`')) : type.FullName) + "Validator";
+                var name = (type.IsGenericType ? type.FullName.Substring(0, type.FullName.IndexOf('`')) : type.FullName).Replace("+", "") + "Validator";
                 var validatorType = type.Assembly.GetType(name);
                 if (validatorType != null && !validatorType.IsAbstract && typeof(IValidator).IsAssignableFrom(validatorType))
                 {
