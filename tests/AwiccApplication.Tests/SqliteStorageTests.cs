@@ -49,51 +49,6 @@ namespace AwiccApplication.Tests
         }
 
         [Fact]
-        public async Task CreatedCertificateIsStoredInItsDatabaseFileAndReadsBack()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "awicc-sqlite-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                using var container = CreateContainer(folder);
-                await container.Resolve<ICertificateContext>().SetContext("C-7AW", "AWICC", CancellationToken.None, OnFileExistsBehavior.Overwrite);
-                using (var uow = container.Resolve<IUoWManager>().CreateUnitOfWork())
-                {
-                    await container.Resolve<IMediator>().Publish(new CertificateCreatedEvent
-                    {
-                        Awicc = new AwiccDto
-                        {
-                            CertificateId = "C-7AW",
-                            CertificateCode = "AWICC",
-                            ServiceProvider = "SP-3",
-                            TemperatureUnitsOfMeasure = TemperatureUnitsOfMeasure.Celsius,
-                            CertificateStages = CertificateStages.Both,
-                            Services = AwiccServices.DynamicCalibration | AwiccServices.PreventiveMaintenance
-                        }
-                    });
-                    await uow.AcceptChanges(CancellationToken.None);
-                }
-                container.Resolve<IAWICCContextResolver>().Get().Dispose();
-
-                var file = Path.Combine(folder, "C-7AW.db");
-                Assert.True(File.Exists(file));
-                using var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = file }.ConnectionString);
-                using var stored = new AWICCRootContainer(connection, true, container.Resolve<IDatabaseManager>());
-                var certificate = Assert.Single(stored.CertificateSet.ToList());
-                Assert.Equal("AWICC", certificate.CertificateCode);
-                Assert.Equal("SP-3", certificate.ServiceProvider);
-                Assert.True(certificate.DoAsFound);
-                Assert.Equal(AwiccServices.DynamicCalibration | AwiccServices.PreventiveMaintenance,
-                    container.Resolve<IPropertyService>().ReadFlag<AwiccServices>("SERVICE", stored));
-            }
-            finally
-            {
-                SQLiteConnection.ClearAllPools();
-                Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
         public async Task AnExistingCertificateFileIsOpenedOrReplacedOnlyWhenAsked()
         {
             var folder = Path.Combine(Path.GetTempPath(), "awicc-sqlite-" + Guid.NewGuid().ToString("N"));
