@@ -1,3 +1,4 @@
+using System.Linq;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
@@ -36,6 +37,17 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
             [nameof(Kilogram)] = 1000m, [nameof(Carat)] = 0.2m, [nameof(Ounce)] = 28.349523125m,
             [nameof(Pound)] = 453.59237m, [nameof(Ton)] = 1000000m
         };
+
+        private static readonly System.Collections.Generic.HashSet<string> Avoirdupois = new() { nameof(Ounce), nameof(Pound) };
+
+        /// <summary>
+        /// Names of the units a device with this mass unit (name or symbol) allows: those of the same
+        /// measurement system (metric or avoirdupois); none for an unknown unit.
+        /// </summary>
+        public static System.Collections.Generic.IReadOnlyCollection<string> GetAllowedValues(string deviceUnitOfMeasure) =>
+            FindByNameOrDisplayName(deviceUnitOfMeasure)
+                .Map(unit => GetAll.Where(u => Avoirdupois.Contains(u.Name) == Avoirdupois.Contains(unit.Name)).Select(u => u.Name).ToList())
+                .GetValueOrDefault(new System.Collections.Generic.List<string>());
 
         /// <summary>
         /// The value given in this unit, expressed in the target unit.
