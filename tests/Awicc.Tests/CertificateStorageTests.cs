@@ -21,7 +21,9 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.CreateCorrectionFactor;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.CreateMethodSelectionsCertificateRemarks;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetMathodSelectionCertificateRemarks;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Commands.Complete;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Queries.GetPreventativeMaintenance;
@@ -342,6 +344,32 @@ namespace Awicc.Tests
             var equipment = await _container.Resolve<IAwiccSpecDataService>().GetAdditionalEquipmentAsync(CancellationToken.None);
 
             Assert.Equal(("T-5", "AmbientThermometer"), (equipment.EquipmentSet.Single().EquipmentNumber, equipment.EquipmentSet.Single().EquipmentType));
+        }
+
+        [Fact]
+        public async Task Certificate_remarks_saved_on_the_method_selection_are_read_back()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            Assert.True((await mediator.Send(new InitializeMethodSelectionCommand())).IsSuccess);
+
+            var saved = await mediator.Send(new CreateMethodSelectionsCertificateRemarksCommand(new MethodSelectionCertificateRemarksDto
+            {
+                EccentricityTestReason = "PhysicalGuides", ReproducibilityTestReason = "Other", ReproducibilityTestReasonExplanation = "One product only",
+                NotAllConveyorsSelectedReason = "ConveyorsInaccessible"
+            }));
+
+            Assert.True(saved.IsSuccess, Errors(saved));
+            var file = Path.Combine(_folder, "certificates", "C-42.json");
+            for (var wait = 0; wait < 50 && !File.ReadAllText(file).Contains("One product only"); wait++) await Task.Delay(100);
+            await _container.Resolve<IDataRepositoryCache<MethodSelectionCertificateRemarks>>().RemoveAsync(CancellationToken.None);
+            var read = await mediator.Send(new GetMethodSelectionCertificateRemarksQuery());
+            Assert.True(read.IsSuccess, Errors(read));
+            Assert.Equal(("PhysicalGuides", "Other", "One product only"),
+                (read.Value.EccentricityTestReason, read.Value.ReproducibilityTestReason, read.Value.ReproducibilityTestReasonExplanation));
         }
 
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
