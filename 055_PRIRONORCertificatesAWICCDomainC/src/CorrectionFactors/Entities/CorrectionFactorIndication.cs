@@ -84,7 +84,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Entities
         /// <summary>
         /// El identificador del artículo de la indicación.
         /// </summary>
-        public string ArticleId { get; }
+        public string ArticleId { get; private set; }
         
         /// <summary>
         /// Valor indicado.
