@@ -97,5 +97,21 @@ namespace AwiccDomain.Tests
             Assert.All(test.Execution.Indications, i => Assert.False(i.Confirmed));
             Assert.Single(test.DomainEvents.OfType<DynamicRepeatabilityIndicationsResetEvent>());
         }
+
+        [Fact]
+        public void The_observed_error_holds_the_smallest_and_largest_reading_error_and_their_mpe_verdict()
+        {
+            var (test, calculations) = Create();
+            var readings = test.Execution.Indications.ToList();
+
+            Assert.True(test.ConfirmValue(readings[0].Id.Id, 100.3m, 1, Device, null).IsSuccess);
+            Assert.True(test.ConfirmValue(readings[1].Id.Id, 99.8m, 1, Device, null).IsSuccess);
+            test.RecalculateResults(calculations, AutomaticWeighingType.Checkweigher, null);
+            Assert.Equal(((-0.2m, 0.3m), TestResult.Passed), (test.Results.ObservedError.Value, test.Results.ObservedError.Result));
+
+            Assert.True(test.ConfirmValue(readings[2].Id.Id, 99.5m, 1, Device, null).IsSuccess);
+            test.RecalculateResults(calculations, AutomaticWeighingType.Checkweigher, null);
+            Assert.Equal(((-0.5m, 0.3m), TestResult.Warning), (test.Results.ObservedError.Value, test.Results.ObservedError.Result));
+        }
     }
 }
