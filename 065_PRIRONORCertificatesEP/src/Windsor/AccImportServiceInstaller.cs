@@ -42,6 +42,10 @@ namespace PRIRONOR.Certificates.EP.Windsor
                          .ImplementedBy<ServiceDocumentWeightSetReadService>()
                          .LifestyleSingleton(),
 
+                Component.For<IAccTestsLoadService>()
+                         .ImplementedBy<AccTestsLoadService>()
+                         .LifestyleSingleton(),
+
                 // Validation
                 Component.For<IAccTestImportValidator<LinearityLinTest>>()
                          .ImplementedBy<LinearityTestImportValidator>()

@@ -16,7 +16,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl
         /// Path of the cached import document.
         /// </summary>
         string GetDocPath();
-        (IEnumerable<WeightSetEntity> WeightSets, bool IsEmpty) GetWeightSets();
+        (IEnumerable<WeightSetEntity> WeightSets, bool UseMiraCal) GetWeightSets();
         AccTests GetTests();
         /// <summary>
         /// Loaded and checked setups are stored separately for each stage.

@@ -85,8 +85,8 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
 
             try
             {
-                var certificateSetups = this._accImportService.CheckTestSetups(context.CertificateId, CertificateStage.Certificate, CancellationToken.None).GetAwaiter().GetResult();
-                var calibrationSetups = this._accImportService.CheckTestSetups(context.CertificateId, CertificateStage.Certificate, CancellationToken.None).GetAwaiter().GetResult();
+                var certificateSetups = this._accImportService.CheckTestSetups(context.CertificateId, CertificateStage.AsFound, CancellationToken.None).GetAwaiter().GetResult();
+                var calibrationSetups = this._accImportService.CheckTestSetups(context.CertificateId, CertificateStage.AsLeft, CancellationToken.None).GetAwaiter().GetResult();
 
                 // Union drops duplicate weight ids, so a weight used by several points is counted
                 // once. A missing test list adds nothing.
@@ -171,12 +171,12 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Reviewers
             {
                 var certificateSetups = this._accImportService.LoadTestSetups(
                     context.CertificateId,
-                    CertificateStage.Certificate,
+                    CertificateStage.AsFound,
                     CancellationToken.None).GetAwaiter().GetResult();
 
                 var calibrationSetups = this._accImportService.LoadTestSetups(
                     context.CertificateId,
-                    CertificateStage.Certificate,
+                    CertificateStage.AsLeft,
                     CancellationToken.None).GetAwaiter().GetResult();
 
                 // Every test point must have at least one weight. A null or empty UsedWeights list

@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.EP.Application.AccImporting.Commands.Handlers
 			}
 
 			// If the tests model refuses the change, nothing further is imported.
-			if (!await certificate.Tests.SetImportedCertificateId(request.ImportedCertificateId, useEditPermission: true, cancellationToken).ConfigureAwait(true))
+			if (!await certificate.Tests.SetImportedCertificateId(request.ImportedCertificateId, clearImportedWeightSets: true, cancellationToken).ConfigureAwait(true))
 			{
 				return;
 			}
@@ -56,7 +56,7 @@ namespace PRIRONOR.Certificates.EP.Application.AccImporting.Commands.Handlers
 
 			// Weight sets are applied before the CMV setting, and useEditPermission is false here,
 			// unlike when the id itself is set.
-			await certificate.Tests.AvailableWeightSets.SetImportedWeightSets(import.Item1, useEditPermission: false, cancellationToken).ConfigureAwait(true);
+			await certificate.Tests.AvailableWeightSets.SetImportedWeightSets(import.Item1, used: false, cancellationToken).ConfigureAwait(true);
 			
 			await certificate.Tests.AvailableWeightSets.SetUseCmvAsync(import.Item2, cancellationToken).ConfigureAwait(true);
 		}

@@ -84,7 +84,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
 
             // Repeated calls append, so spec data from several calls is merged rather than
             // replaced.
-            _specData.AddRange(specData);
+            _specData.Add(specData);
             return this;
         }
 
@@ -233,7 +233,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
             // Points whose source is Calibration are left out. As-found repeatability entries are
             // never locked, unlike the single-setup tests below, which lock once any as-found test
             // is done.
-            response.Repeatability.AvailableTests.AddRange(asFoundModel.RepeatabilityTests.Values.Where(x => x.Point.Source != TestSource.Manual)
+            response.Repeatability.AvailableTests.Add(asFoundModel.RepeatabilityTests.Values.Where(x => x.Point.Source != TestSource.Manual)
                 .Select(x => new Lockable<RepeatabilityTestSetupDto>(_typeMapper.Map<RepeatabilityTestModel, RepeatabilityTestSetupDto>(x, new RepeatabilityTestSetupDto { Source = TestSource.AsFound }), false)));
             if (asFoundModel.Eccentricity != null)
             {
@@ -259,20 +259,20 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
         {
             // Unlike the other three tests, repeatability spec rows are not made distinct by Id
             // before mapping. Duplicates are removed only by the DTO comparer after mapping.
-            response.Repeatability.AvailableTests.AddRange(specDataTests.Where(x => !response.Repeatability.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Repeatability)
+            response.Repeatability.AvailableTests.Add(specDataTests.Where(x => !response.Repeatability.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Repeatability)
                 .Select(x => _typeMapper.Map<TestSetupSpec, RepeatabilityTestSetupDto>(x)).Distinct(new TestSetupDtoEqualityComparer<RepeatabilityTestSetupDto>())
                 .Select(x => new Lockable<RepeatabilityTestSetupDto>(x, locked)));
             // Rows are made distinct by Id before mapping and again by the DTO comparer after, so
             // one spec Id yields at most one candidate.
-            response.Eccentricity.AvailableTests.AddRange(specDataTests.Where(x => !response.Eccentricity.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Eccentricity)
+            response.Eccentricity.AvailableTests.Add(specDataTests.Where(x => !response.Eccentricity.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Eccentricity)
                 .Distinct((x, y) => x.Id == y.Id, x => x.Id.GetHashCode())
                 .Select(x => _typeMapper.Map<TestSetupSpec, EccentricityTestSetupDto>(x)).Distinct(new TestSetupDtoEqualityComparer<EccentricityTestSetupDto>())
                 .Select(x => new Lockable<EccentricityTestSetupDto>(x, locked)));
-            response.Linearity.AvailableTests.AddRange(specDataTests.Where(x => !response.Linearity.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Linearity)
+            response.Linearity.AvailableTests.Add(specDataTests.Where(x => !response.Linearity.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Linearity)
                 .Distinct((x, y) => x.Id == y.Id, x => x.Id.GetHashCode())
                 .Select(x => _typeMapper.Map<TestSetupSpec, LinearityTestSetupDto>(x)).Distinct(new TestSetupDtoEqualityComparer<LinearityTestSetupDto>())
                 .Select(x => new Lockable<LinearityTestSetupDto>(x, locked)));
-            response.Sensitivity.AvailableTests.AddRange(specDataTests.Where(x => !response.Sensitivity.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Sensitivity)
+            response.Sensitivity.AvailableTests.Add(specDataTests.Where(x => !response.Sensitivity.AvailableTests.Any(t => t.Value.Id == x.Id) && x.Type == TestTypeSpec.Sensitivity)
                 .Distinct((x, y) => x.Id == y.Id, x => x.Id.GetHashCode())
                 .Select(x => _typeMapper.Map<TestSetupSpec, SensitivityTestSetupDto>(x)).Distinct(new TestSetupDtoEqualityComparer<SensitivityTestSetupDto>())
                 .Select(x => new Lockable<SensitivityTestSetupDto>(x, locked)));
@@ -284,10 +284,10 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
         /// </summary>
         private void AddImportedSource(TestSetupsResponse response, bool locked)
         {
-            response.Repeatability.AvailableTests.AddRange(_accRepTests.Select(x => new Lockable<RepeatabilityTestSetupDto>(x, locked)));
-            response.Eccentricity.AvailableTests.AddRange(_accEccTests.Select(x => new Lockable<EccentricityTestSetupDto>(x, locked)));
-            response.Linearity.AvailableTests.AddRange(_accLinTests.Select(x => new Lockable<LinearityTestSetupDto>(x, locked)));
-            response.Sensitivity.AvailableTests.AddRange(_accSensTests.Select(x => new Lockable<SensitivityTestSetupDto>(x, locked)));
+            response.Repeatability.AvailableTests.Add(_accRepTests.Select(x => new Lockable<RepeatabilityTestSetupDto>(x, locked)));
+            response.Eccentricity.AvailableTests.Add(_accEccTests.Select(x => new Lockable<EccentricityTestSetupDto>(x, locked)));
+            response.Linearity.AvailableTests.Add(_accLinTests.Select(x => new Lockable<LinearityTestSetupDto>(x, locked)));
+            response.Sensitivity.AvailableTests.Add(_accSensTests.Select(x => new Lockable<SensitivityTestSetupDto>(x, locked)));
         }
 
         /// <summary>

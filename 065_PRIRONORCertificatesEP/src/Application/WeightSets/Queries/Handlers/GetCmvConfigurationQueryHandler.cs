@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
@@ -21,14 +22,14 @@ public class GetCmvConfigurationQueryHandler : IRequestHandler<GetPharmaCmvConfi
     private readonly IWeighingDeviceRepository _deviceRepository;
     private readonly ICertificateWeightSetsRepository _weightSetsRepository;
     /// <summary>
-    /// These groups depend on the enum order: ASTM classes up to ClassF5 and OIML classes up to
-    /// ClassM2 are kept.
+    /// These groups depend on the enum order: ASTM classes up to Astm5 and OIML classes up to
+    /// M2 are kept.
     /// </summary>
     private readonly IReadOnlyCollection<WeightSetClass> mostAccurateAtsmClasses = WeightSetClasses.Astm
-        .Where(x => x <= WeightSetClass.ClassF5)
+        .Where(x => x <= WeightSetClass.Astm5)
         .ToList().AsReadOnly();
     private readonly IReadOnlyCollection<WeightSetClass> mostAccurateOimlClasses = WeightSetClasses.Oiml
-        .Where(x => x <= WeightSetClass.ClassM2)
+        .Where(x => x <= WeightSetClass.M2)
         .ToList().AsReadOnly();
 
     public GetCmvConfigurationQueryHandler(IWeighingDeviceRepository deviceRepository, ICertificateWeightSetsRepository weightSetsRepository)
@@ -84,9 +85,9 @@ public class GetCmvConfigurationQueryHandler : IRequestHandler<GetPharmaCmvConfi
                 UseCmv = new Lockable<bool>(true, true)
             };
         }
-        // When every class is Placeholder, the response leaves UseCmv unset rather than giving it
+        // When every class is NotSpecified, the response leaves UseCmv unset rather than giving it
         // a value.
-        if (incomingWeightSetClasses.All(x => x.Equals(WeightSetClass.Placeholder)))
+        if (incomingWeightSetClasses.All(x => x.Equals(WeightSetClass.NotSpecified)))
         {
             return new CmvConfigurationResponse
             {

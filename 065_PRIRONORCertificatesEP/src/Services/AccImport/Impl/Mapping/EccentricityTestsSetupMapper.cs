@@ -24,16 +24,16 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl.Mapping
 	internal class EccentricityTestsSetupMapper : IAccTestsMapper<EccentricityTestSetupDto>
 	{
 		/// <summary>
-		/// Keys are compared ignoring case. "top" maps to Far and "bottom" to Near; any other
+		/// Keys are compared ignoring case. "top" maps to Back (far side) and "bottom" to Front (near side); any other
 		/// receptor value becomes Position.Unknown.
 		/// </summary>
 		private static readonly Dictionary<string, Position> LoadReceptorMap
 			= new Dictionary<string, Position>(StringComparer.InvariantCultureIgnoreCase)
 			{
 				["left"] = Position.Left,
-				["top"] = Position.Far,
+				["top"] = Position.Back,
 				["right"] = Position.Right,
-				["bottom"] = Position.Near
+				["bottom"] = Position.Front
 			};
 
 		private readonly IAccTestImportValidator<EccentricityEccTest> _eccValidator;
@@ -80,7 +80,7 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl.Mapping
 					CertificateId = accTests.CertificateId,
 					Id = testId,
 					Source = TestSource.Import,
-					Shape = PlatformShapeEnumConverter.Instance.TryConvertToEnum(accTest.Shape, ref shape)
+					Shape = PlatformShapeEnumConverter.Instance.TryConvertToEnum(accTest.Shape, out shape)
 						? shape
 						: PlatformShape.None,
 					LoadReceptor = LoadReceptorMap.TryGetValue(accTest.Receptor, out var position)

@@ -53,15 +53,15 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl.Mapping
 				// instead of aborting the import.
 				if (!Guid.TryParse(item.Id, out var guid)) continue;
 				IEnumerable<LinearityLinTestPoint> pointsSrc;
-				// FirstVerification uses the as-found indications and SecondVerification the
+				// AsFound uses the as-found indications and AsLeft the
 				// as-left ones. Points lacking the chosen value are excluded here, so the
 				// indication read later is never null. Any other stage throws.
 				switch (stage)
 				{
-					case CertificateStage.FirstVerification:
+					case CertificateStage.AsFound:
 						pointsSrc = item.Points.Where(x => x.AsFound != null);
 						break;
-					case CertificateStage.SecondVerification:
+					case CertificateStage.AsLeft:
 						pointsSrc = item.Points.Where(x => x.AsLeft != null);
 						break;
 					default: throw new NotSupportedException();
@@ -100,10 +100,10 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl.Mapping
 				DataXml.Numeric indication;
 				switch (stage)
 				{
-					case CertificateStage.FirstVerification:
+					case CertificateStage.AsFound:
 						indication = point.AsFound;
 						break;
-					case CertificateStage.SecondVerification:
+					case CertificateStage.AsLeft:
 						indication = point.AsLeft;
 						break;
 					default: throw new NotSupportedException();
