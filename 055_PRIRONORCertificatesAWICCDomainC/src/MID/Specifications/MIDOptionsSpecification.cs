@@ -4,6 +4,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MID.Specifications
     using CSharpFunctionalExtensions;
     using MediatR;
     using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
+    using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Candidates;
     using PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValidationErrors;
     using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
     using PRIRONOR.Certificates.DDD.Core.Application;

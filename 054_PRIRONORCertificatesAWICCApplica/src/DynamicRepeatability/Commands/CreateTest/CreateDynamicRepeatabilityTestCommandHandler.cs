@@ -17,6 +17,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Extensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using PRIRONOR.TypeMapping;
 using NorreRo.Common.Domain.Common.ValueObjects;
 
@@ -80,13 +81,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                     {
                         var testResult = _dynamicRepeatabilityTestRepository
                             .GetAsync(certId, cancellationToken)
-                            .Tap(test =>
+                            .Tap(async test =>
                             {
                                 // A test is added only when none exists for this certificate test
                                 // id. An existing test is left as it is.
                                 if (test == null)
                                 {
-                                    AddNewDynamicRepeatabilityTest(certId, cancellationToken).ConfigureAwait(false);
+                                    await AddNewDynamicRepeatabilityTest(certId, cancellationToken).ConfigureAwait(false);
                                 }
                             });
                         return testResult;
@@ -207,12 +208,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                                                      // test reflects the real calculations and not only
                                                      // the initial Passed or NA values.
                                                      test.RecalculateResults(_dynamicRepeatabilityCalculationsService, weighingType, initialSetupData.ConfiguredBeltSpeed);
-                                                     _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken).ConfigureAwait(false);
-
                                                  });
                                     });
                         });
-                    }).ConfigureAwait(false);
+                    })
+                    .Check(test => _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken))
+                    .ConfigureAwait(false);
             }
         }
 

@@ -43,7 +43,8 @@ public record ConfirmedSetupInUseChangedHandler
             .Tap(() => _controlInstrumentPreTestRepository.RemoveAsync(cancellationToken))
             .Tap(() => _nAWIAuditService.ClearAudit(cancellationToken))
             .Tap(() => _testEquipmentRepository.GetAsync(cancellationToken)
-                    .Check(te => te.SetUsedWeightSetsOnNAWI(Enumerable.Empty<string>().ToReadOnlyCollection())))
+                    .CheckIf(te => te != null, te => te.SetUsedWeightSetsOnNAWI(Enumerable.Empty<string>().ToReadOnlyCollection()))
+                    .CheckIf(te => te != null, te => _testEquipmentRepository.AddOrUpdateAsync(te, cancellationToken)))
             .ConfigureAwait(false);
     }
 }

@@ -24,7 +24,7 @@ public record TestLoadSetOnNAWIPreTestHandler : INotificationHandler<TestLoadSet
     /// </summary>
     public async Task Handle(TestLoadSetOnNAWIPreTestEvent notification, CancellationToken cancellationToken) 
         => await _testEquipmentRepository.GetAsync(cancellationToken)
-        .Check(eq 
-        => eq.SetUsedWeightSetsOnNAWI(notification.AwiicTestLoad.WeightIds.GroupBy(x => x.WeightSetNumber).Select(x => x.Key.Value).ToReadOnlyCollection()))
+        .CheckIf(eq => eq != null, eq => eq.SetUsedWeightSetsOnNAWI(notification.AwiicTestLoad.WeightIds.GroupBy(x => x.WeightSetNumber).Select(x => x.Key.Value).ToReadOnlyCollection()))
+        .CheckIf(eq => eq != null, eq => _testEquipmentRepository.AddOrUpdateAsync(eq, cancellationToken))
         .ConfigureAwait(false);
 }

@@ -24,6 +24,7 @@ public record TestLoadSetOnPackageCalibrationHandler : INotificationHandler<Test
     /// </summary>
     public async Task Handle(TestLoadSetOnPackageCalibrationEvent notification, CancellationToken cancellationToken)
         => await _testEquipmentRepository.GetAsync(cancellationToken)
-        .Check(eq => eq.SetUsedWeightSetsOnPackageCalibration(notification.AwiicTestLoad.WeightIds.GroupBy(x => x.WeightSetNumber).Select(x => x.Key.Value).ToReadOnlyCollection()))
+        .CheckIf(eq => eq != null, eq => eq.SetUsedWeightSetsOnPackageCalibration(notification.AwiicTestLoad.WeightIds.GroupBy(x => x.WeightSetNumber).Select(x => x.Key.Value).ToReadOnlyCollection()))
+        .CheckIf(eq => eq != null, eq => _testEquipmentRepository.AddOrUpdateAsync(eq, cancellationToken))
         .ConfigureAwait(false);
 }

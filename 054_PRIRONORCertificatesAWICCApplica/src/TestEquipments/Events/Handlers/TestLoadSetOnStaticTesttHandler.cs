@@ -24,6 +24,7 @@ public record TestLoadSetOnStaticTesttHandler : INotificationHandler<TestLoadSet
     /// </summary>
     public async Task Handle(TestLoadSetOnStaticTestEvent notification, CancellationToken cancellationToken)
         => await _testEquipmentRepository.GetAsync(cancellationToken)
-        .Check(eq => eq.SetUsedWeightSetsOnStaticTests(notification.AwiicTestLoad.WeightIds.GroupBy(x => x.WeightSetNumber).Select(x => x.Key.Value).ToReadOnlyCollection(), notification.StaticTestId))
+        .CheckIf(eq => eq != null, eq => eq.SetUsedWeightSetsOnStaticTests(notification.AwiicTestLoad.WeightIds.GroupBy(x => x.WeightSetNumber).Select(x => x.Key.Value).ToReadOnlyCollection(), notification.StaticTestId))
+        .CheckIf(eq => eq != null, eq => _testEquipmentRepository.AddOrUpdateAsync(eq, cancellationToken))
         .ConfigureAwait(false);
 }
