@@ -55,7 +55,12 @@
             <xsl:for-each select="ErrorOfIndicationReadings/*">
               <Point IsDecreasing="{IsDecreasing = 'true'}">
                 <xsl:apply-templates select="TestLoad|Tare[string(Actual) != '']|Cmv" mode="value"/>
-                <xsl:apply-templates select="AsFound[string(Value/Actual) != '']|AsLeft[string(Value/Actual) != '']" mode="indication"/>
+                <xsl:apply-templates select="ErrorOfIndicationAsFound[string(Value/Actual) != '']" mode="indication">
+                  <xsl:with-param name="name">AsFound</xsl:with-param>
+                </xsl:apply-templates>
+                <xsl:apply-templates select="ErrorOfIndicationAsLeft[string(Value/Actual) != '']" mode="indication">
+                  <xsl:with-param name="name">AsLeft</xsl:with-param>
+                </xsl:apply-templates>
                 <xsl:apply-templates select="ErrorOfIndicationWeightsSelected/*/WeightDetails/*" mode="weight"/>
               </Point>
             </xsl:for-each>
@@ -75,7 +80,8 @@
   </xsl:template>
 
   <xsl:template match="*" mode="indication">
-    <xsl:element name="{local-name()}">
+    <xsl:param name="name"/>
+    <xsl:element name="{$name}">
       <xsl:call-template name="numeric">
         <xsl:with-param name="value" select="Value"/>
       </xsl:call-template>
