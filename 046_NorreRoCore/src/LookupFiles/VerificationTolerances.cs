@@ -30,13 +30,14 @@ namespace NorreRo.Core.LookupFiles
 
         /// <summary>
         /// The loads where the error limit of the device's class changes: each band's upper bound
-        /// (in e) times the device's e, ascending.
+        /// (in e) times the device's e, ascending. The bands are EN 45501's, the verification its
+        /// caller (Dkd) asks for; the table's other specifications band otherwise.
         /// </summary>
         public static IList<double> GetVerificationPoints(IWeighingCertificate<ICertificateCustomer, ICertificateWeighingDevice, IWeighingSpecificationData> certificate)
         {
             var e = certificate.Device.GetReadability(0d);
-            return Instance.Tolerances
-                .Where(x => string.Equals(x.Class, certificate.Device.Class, StringComparison.OrdinalIgnoreCase) && x.UpperValueSpecified)
+            return Rows(certificate.Device.Class, Specification.EN45501)
+                .Where(x => x.UpperValueSpecified)
                 .Select(x => x.UpperValue * e)
                 .Distinct()
                 .OrderBy(x => x)
