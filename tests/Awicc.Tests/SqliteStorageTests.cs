@@ -10,11 +10,13 @@ using Castle.MicroKernel.Resolvers.SpecializedResolvers;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
 using MediatR;
+using PRIRONOR.Certificates.AWICC.Application.Certificate.Queries;
 using PRIRONOR.Certificates.AWICC.Application.Device.Events;
 using PRIRONOR.Certificates.AWICC.Application.Device.Queries;
 using PRIRONOR.Certificates.AWICC.Application.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Device;
 using PRIRONOR.Certificates.AWICC.Application.Events.General;
+using PRIRONOR.Certificates.AWICC.Application.Tests.Queries;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Enums;
@@ -38,6 +40,25 @@ namespace Awicc.Tests
             public string GetStorageName(string contextName) => contextName;
         }
 
+        /// <summary> The host's DSM utilities (a server here): the signed-in technician, whose certificate ids 001 accepts. </summary>
+        private sealed class SignedInTechnician : PRIRONOR.Certificates.Common.Utils.IDsmUtilitiesWrapper
+        {
+            public SignedInTechnician(string folder) => LocalUserAppDataPath = folder;
+            public string GetDsmUserName() => "TECH";
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string LocalUserAppDataPath { get; }
+            public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
+            public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
+            public string LocalDataRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => LocalUserAppDataPath;
+        }
+
+        /// <summary> The running program (the host registers itself as the app). </summary>
+        private sealed class App : IAppInfo
+        {
+            public string AppName => "NorreRo";
+        }
+
         private const string CertificateId = "TECH-001-121426-AW";
 
         private readonly string _folder = Directory.CreateTempSubdirectory("awicc-sqlite").FullName;
@@ -49,7 +70,10 @@ namespace Awicc.Tests
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
             container.Register(
                 Component.For<IWindsorContainer>().Instance(container),
-                Component.For<ICertificateStoragePathProvider>().Instance(new Folder(_folder)));
+                Component.For<ICertificateStoragePathProvider>().Instance(new Folder(_folder)),
+                Component.For<PRIRONOR.Certificates.Common.Utils.IDsmUtilitiesWrapper>().Instance(new SignedInTechnician(_folder)),
+                Component.For<IAppInfo>().Instance(new App()),
+                Component.For<PRIRONOR.TD.Contracts.Counters.ICounterManager>().Instance(new PRIRONOR.TD.Contracts.Clients.StandIns.CounterServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(_folder))));
             container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
             container.Install(FromAssembly.Containing<PRIRONOR.Certificates.AWICC.Windsor.MainInstaller>());
@@ -65,8 +89,8 @@ namespace Awicc.Tests
 
         /// <summary>
         /// What 001's create handler does with a new certificate: sets the context (replacing an existing file), then
-        /// publishes the device and the certificate and accepts the unit of work (its registry device mapper is out of
-        /// the build, so the device comes as the mapped DTO).
+        /// publishes the device and the certificate and accepts the unit of work (the registry gives no maximum belt
+        /// speed, which 001's device requires, so the handler cannot run and the device comes as the mapped DTO).
         /// </summary>
         private static async Task Create(IWindsorContainer container)
         {
@@ -102,7 +126,7 @@ namespace Awicc.Tests
         }
 
         [Fact]
-        public async Task A_new_certificate_is_stored_in_its_sqlite_file_and_its_device_loads_back_through_the_awicc_query()
+        public async Task A_new_certificate_is_stored_in_its_sqlite_file_and_loads_back_through_the_awicc_queries()
         {
             using (var container = NewContainer())
             {
@@ -119,6 +143,11 @@ namespace Awicc.Tests
             var lane = Assert.Single(device.Lanes);
             Assert.Equal((300m, 450m, null, "2"), (lane.ScaleWidth, lane.ScaleLength, lane.EntryPed, lane.ExitPed));
             Assert.Equal(600m, Assert.Single(Assert.Single(lane.Conveyors).Ranges).Capacity);
+
+            var services = await reopened.Resolve<IMediator>().Send(new GetAwiccServicesAndTolerancesQuery());
+            Assert.Equal(AwiccServices.DynamicCalibration, services.Services);
+            var status = await reopened.Resolve<IMediator>().Send(new GetTestsStatusQuery { Stage = CertificateStage.AsFound });
+            Assert.Single(status.StaticLanesStatuses);
         }
 
         [Fact]

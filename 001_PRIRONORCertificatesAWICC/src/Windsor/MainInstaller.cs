@@ -37,6 +37,9 @@ namespace PRIRONOR.Certificates.AWICC.Windsor
             container.Install(
                 Castle.Windsor.Installer.FromAssembly.Containing<SharedInstaller>()
             );
+            container.Install(
+                Castle.Windsor.Installer.FromAssembly.Containing<NorreRo.Common.Domain.Installers.DomainInstaller>()
+            );
 
             // These conventions scan only this assembly, so a class placed elsewhere is not picked
             // up. Reviewers and command validators are singletons and must keep no per-call state.
@@ -99,6 +102,11 @@ namespace PRIRONOR.Certificates.AWICC.Windsor
 
                 Component.For<ICustomerFactory>()
                     .ImplementedBy<CustomerFactory>()
+                    .LifestyleSingleton(),
+
+                Component.For<PRIRONOR.Certificates.Shared.Repositories.ICertificateIdValidator>()
+                    .ImplementedBy<PRIRONOR.Certificates.Shared.Repositories.Impl.DefaultCertificateIdValidator>()
+                    .IsFallback()
                     .LifestyleSingleton()
                 );
         }

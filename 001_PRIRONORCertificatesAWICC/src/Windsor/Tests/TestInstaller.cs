@@ -13,10 +13,11 @@ namespace PRIRONOR.Certificates.AWICC.Windsor.Tests
         {
             if (container == null) throw new ArgumentNullException(nameof(container));
 
-            // Both are singletons shared by all callers. CombinedLaneTestsStatusMapper serves
+            // All are singletons shared by all callers. CombinedLaneTestsStatusMapper serves
             // every ILaneStatusMapper request.
             container.Register(
                     Component.For<ITestFactory>().ImplementedBy<TestFactory>().LifestyleSingleton(),
+                    Component.For<PRIRONOR.Certificates.Shared.Domain.TestLoadData.ITestLoadCmvService>().ImplementedBy<TestLoadCmvService>().LifestyleSingleton(),
                     Component.For<ILaneStatusMapper>().ImplementedBy<CombinedLaneTestsStatusMapper>().LifestyleSingleton()
                 );
         }
