@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Candidates;
 using CSharpFunctionalExtensions;
 using MediatR;

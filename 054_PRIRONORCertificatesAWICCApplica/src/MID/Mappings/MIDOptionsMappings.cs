@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Entities;
 using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValueObjects;

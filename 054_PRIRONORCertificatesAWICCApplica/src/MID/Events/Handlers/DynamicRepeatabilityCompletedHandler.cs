@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -24,8 +26,7 @@ public record DynamicRepeatabilityCompletedHandler : INotificationHandler<Dynami
     /// set first so the saved options carry it; if setting it fails, the save is skipped.
     /// </summary>
     public async Task Handle(DynamicRepeatabilityCompletedEvent notification, CancellationToken cancellationToken) =>
-        await (notification ?? throw new ArgumentNullException(nameof(notification)))
-            .Pure()
+        await ValidationStateBuilder.Pure(notification ?? throw new ArgumentNullException(nameof(notification)))
             .Bind(_ =>
                 _mIDOptionsRepository
                     .GetAsync(cancellationToken))

@@ -1,3 +1,5 @@
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
