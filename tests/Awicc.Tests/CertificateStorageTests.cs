@@ -21,6 +21,21 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.CreateCorrectionFactor;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Commands.CreateTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Queries.GetDynamicReproducibility;
+using System.Collections.Generic;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Services;
+using PRIRONOR.Certificates.AWICC.Domain.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetTestMethods;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TestMethods;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.CreateMethodSelectionsCertificateRemarks;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetMathodSelectionCertificateRemarks;
@@ -370,6 +385,80 @@ namespace Awicc.Tests
             Assert.True(read.IsSuccess, Errors(read));
             Assert.Equal(("PhysicalGuides", "Other", "One product only"),
                 (read.Value.EccentricityTestReason, read.Value.ReproducibilityTestReason, read.Value.ReproducibilityTestReasonExplanation));
+        }
+
+        [Fact]
+        public async Task A_dynamic_reproducibility_test_is_set_up_from_the_package_and_the_method_selection()
+        {
+            var mediator = await WithPackage();
+            var tolerances = await mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false),
+                new TolerancesToApplyDto(false, false, false, false, true, false), false));
+            Assert.True(tolerances.IsSuccess, Errors(tolerances));
+            var id = new CertificateTestIdDto { Stage = "AsFound", ArticleId = "P-1", LaneNumber = 1, ConveyorNumber = 1 };
+
+            var created = await mediator.Send(new CreateTestCommand { TestId = id });
+
+            Assert.True(created.IsSuccess, Errors(created));
+            var read = await mediator.Send(new GetDynamicReproducibilityQuery(id));
+            Assert.True(read.IsSuccess, Errors(read));
+            var setup = read.Value.Setup;
+            Assert.Equal(("Soup", 250m, 262m, 12m, 40m), (setup.ArticleName, setup.ReferenceNetWeight, setup.ReferenceGrossWeight, setup.TareWeight, setup.ConfiguredBeltSpeed));
+            Assert.Equal(("NistAcceptance", "Checkweigher", true, true), (setup.AwiccStandardTolerance, setup.AutomaticWeighingType, setup.UseNominalNetWeight, setup.IsManualEntry));
+        }
+
+        [Fact]
+        public async Task The_setup_takes_the_correction_factor_stored_for_the_stage_else_the_packages_own()
+        {
+            var mediator = await WithPackage();
+            var setups = _container.Resolve<IDynamicTestInitialSetupDataReadModelRepository>();
+            Assert.Equal(1.01m, (await setups.GetInitialSetupData("AsFound", "P-1", 1, 1, "DRPR", CancellationToken.None)).CurrentCorrectionFactor);
+
+            Assert.True((await mediator.Send(new CreateCorrectionFactorCommand(new CreateCorrectionFactorDto(1, 1), "AsFound"))).IsSuccess);
+
+            Assert.Equal(1m, (await setups.GetInitialSetupData("AsFound", "P-1", 1, 1, "DRPR", CancellationToken.None)).CurrentCorrectionFactor);
+            Assert.Equal(1.01m, (await setups.GetInitialSetupData("AsLeft", "P-1", 1, 1, "DRPR", CancellationToken.None)).CurrentCorrectionFactor);
+        }
+
+        [Fact]
+        public async Task Indications_collected_over_LMDC_are_not_typed_in()
+        {
+            var mediator = await WithPackage();
+
+            var set = await mediator.Send(new SetTestMethodsCommand(new TestMethodsDto("LMDC", false, 1, 1)));
+
+            Assert.True(set.IsSuccess, Errors(set));
+            var setup = await _container.Resolve<IDynamicTestInitialSetupDataReadModelRepository>().GetInitialSetupData("AsFound", "P-1", 1, 1, "DREP", CancellationToken.None);
+            Assert.Equal((false, true, false), (setup.IsManualEntry, setup.IsLMDCEntry, setup.IsUSBEntry));
+        }
+
+        /// <summary> A certificate with its method selection and one package (P-1) on conveyor 1. </summary>
+        private async Task<IMediator> WithPackage()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            Assert.True((await mediator.Send(new InitializeMethodSelectionCommand())).IsSuccess);
+            var device = await _container.Resolve<PRIRONOR.Certificates.AWICC.Application.Context.Common.Services.IDeviceSettingsService>().GetDeviceSettings(CancellationToken.None);
+            // As AddOrUpdateArticleCommand's handler defines it (its tolerance validator is not registered by 055's installer).
+            var mapper = _container.Resolve<PRIRONOR.TypeMapping.ITypeMapper>();
+            var article = new ArticleDto
+            {
+                TestLoadId = "P-1", Name = "Soup", NominalNetWeight = 250, NominalGrossweight = 262, NominalTareWeight = 12, Speed = 40,
+                CorrectionFactor = 1.01m, Length = 100, Width = 80, Height = 50, Conveyors = new[] { 1 }.ToList().AsReadOnly()
+            };
+            var validator = new ToleranceValidator(_container.Resolve<IAwiccToleranceService>(),
+                _container.Resolve<PRIRONOR.Certificates.AWICC.Domain.Services.Devices.IDeviceSettingsService>(), _container.Resolve<IMethodSelectionReadModelRepository>());
+            var definition = DynamicTestLoadDefinition.Create(new DynamicTestLoadCandidate
+            {
+                Articles = new List<ArticleCandidate> { mapper.Map<ArticleDto, ArticleCandidate>(article) },
+                DeviceSettings = mapper.Map<DeviceSettingsDto, DeviceSettingsCandidate>(device)
+            }, validator, 1);
+            Assert.True(definition.IsSuccess, Errors(definition));
+            var added = await _container.Resolve<IDynamicTestLoadRepository>().AddOrUpdateAsync(definition.Value, CancellationToken.None, true, false);
+            Assert.True(added.IsSuccess, Errors(added));
+            return mediator;
         }
 
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
