@@ -10,8 +10,21 @@ using NorreRo.Engine.Application.Commands;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.EP.Application.Eccentricity.Commands;
+using PRIRONOR.Certificates.EP.Application.Linearity.Commands;
+using PRIRONOR.Certificates.Shared.Application.Eccentricity.Commands;
+using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Candidates;
+using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
+using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
+using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
+using PRIRONOR.Certificates.EP.Application.WeightSets.Queries;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.EP.Services.AccImport;
+using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
 using PRIRONOR.TD.Contracts.Documents;
@@ -112,6 +125,7 @@ namespace Ep.Tests
             Extensions.NumberFormatBase = numberFormat;
             certificate.CertificateId = certificateId;
             certificate.Complete = true;
+            certificate.UseCmv = true;
             certificate.SmallestNetWeight = Value(200);
             certificate.SelectedWeights = new List<WeightEquipment> { WeightSet() };
             certificate.ErrorOfIndicationOptions.PerformDecreasingMeasurements = decreasingMeasurements;
@@ -147,8 +161,9 @@ namespace Ep.Tests
 
         /// <summary>
         /// The technician picks a finished ACC certificate of the balance on the EP import screen: its weight sets
-        /// come into the EP certificate, and the as-found method selection offers the ACC certificate's tests, set up
-        /// from its readings, test loads and weights, ahead of the specification's.
+        /// come into the EP certificate with its CMV use, the as-found method selection offers the ACC certificate's
+        /// tests, set up from its readings, test loads and weights, ahead of the specification's, and the imported
+        /// linearity test, once taken, shows its points on the linearity screen.
         /// </summary>
         [Fact]
         public async Task An_ACC_certificate_s_tests_are_offered_as_imported_setups_of_the_EP_certificate()
@@ -189,6 +204,25 @@ namespace Ep.Tests
 
             var sensitivity = Assert.Single(setups.Sensitivity.AvailableTests).Value;
             Assert.Equal(3000m, sensitivity.Point.TestLoad.TestLoad.OriginalValue);
+
+            // The weight sets screen: the imported sets decide the CMV use, which the ACC certificate used.
+            var cmv = await _mediator.Send(new GetPharmaCmvConfigurationQuery { WeightSets = new WeightSetDto[0] });
+            Assert.True(cmv.Value.UseCmv.Value);
+            Assert.True(cmv.Value.UseCmv.Locked);
+
+            // The technician takes the imported tests; the linearity screen shows the imported points.
+            await _mediator.Send(new SetTestMethodsCommand { Stage = CertificateStage.AsFound, ExecuteRepeatability = true, RepeatabilityTests = new[] { repeatability }, ExecuteEccentricity = true, EccentricityTest = eccentricity, ExecuteLinearity = true, LinearityTest = linearity });
+            // The imported repeatability and eccentricity tests come with their readings, so they are finished as they are.
+            var repeatabilityId = TestId.Create(repeatability.Id, CertificateStage.AsFound).Value;
+            await _mediator.Send(new SetupRepeatabilityTestCommand { TestId = repeatabilityId });
+            Assert.True((await _mediator.Send(new FinishRepeatabilityTestCommand { Test = new FinishRepeatabilityTestCandidate { TestId = repeatabilityId } })).IsSuccess);
+            await _mediator.Send(new SetupEccentricityTestCommand { Stage = CertificateStage.AsFound });
+            Assert.True((await _mediator.Send(new FinishEccentricityTestCommand { Test = new FinishEccentricityTestCandidate { TestId = TestId.Create(eccentricity.Id, CertificateStage.AsFound).Value } })).IsSuccess);
+            await _mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+            var linearityId = (await _mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
+            var points = await _mediator.Send(new GetLinearityTestPointsQuery { Id = linearityId });
+            Assert.All(points, p => Assert.Equal(TestSource.Import, p.Source));
+            Assert.Equal(new[] { 1000m, 2000m, 3000m }, points.Select(p => p.TestLoad.TestLoad.OriginalValue).OrderBy(v => v));
         }
 
         /// <summary>

@@ -10,6 +10,16 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity.Setup.Impl;
 /// </summary>
 public class EccentricityImportedTestSetupInfo: IEccentricityImportedTestSetupInfo
 {
+    // The setup resolver's CreateImportedEccentricitySetup passes these arguments by name.
+    public EccentricityImportedTestSetupInfo(string certificateId, PlatformShape shape, Position loadReceptor, Guid id, EccentricityImportedTestSetupPointInfo point)
+    {
+        CertificateId = certificateId;
+        Shape = shape;
+        LoadReceptor = loadReceptor;
+        Id = id;
+        Point = point;
+    }
+
     public Guid Id { get; }
     public TestType Type => TestType.Eccentricity;
     public TestSource Source => TestSource.Import;
