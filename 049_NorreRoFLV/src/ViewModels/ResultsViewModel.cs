@@ -224,7 +224,10 @@ namespace NorreRo.FLV.ViewModels
             }
         }
 
-        public override bool IsFinalViewModel => true;
+        /// <summary>
+        /// Final only when no sticker applies; otherwise the sticker printing screen follows and saves.
+        /// </summary>
+        public override bool IsFinalViewModel => !AnySticker;
 
         /// <summary>
         /// Parameterless constructor creates no header or footer and does not hook OnEntering.
@@ -301,7 +304,8 @@ namespace NorreRo.FLV.ViewModels
             // Conformity is computed before the inspection date is set, because
             // SetDefaultInspectionDate reads IsConform.
             CurrentCertificate.IsCertificateFailed = CurrentCertificate.IsNonConform = IsCertificateNonConform();
-            Footer = new FinalFooterViewModel(this);
+            // With a sticker to print the footer moves on to sticker printing instead of closing.
+            Footer = AnySticker ? new FooterViewModel(this) : (BaseFooterViewModel)new FinalFooterViewModel(this);
             SetDefaultInspectionDate();
             RaisePropertyChanged("IsConform");
         }

@@ -425,7 +425,7 @@ namespace NorreRo.FLV.ViewModels
                 var isConform = CurrentCertificate.IsNonConform;
                 // Green and red differ only in the IsNonConform flag. Red is the case where
                 // IsNonConform is true.
-                return inspectionType.HasValue && inspectionType.Value == TypeOfInspection.EncryptionOnly && !isConform;
+                return inspectionType.HasValue && inspectionType.Value == TypeOfInspection.PeriodicInspection && !isConform;
             }
         }
 
@@ -435,7 +435,7 @@ namespace NorreRo.FLV.ViewModels
             {
                 var inspectionType = CurrentCertificate.InspectionData.InspectionType;
                 var isConform = CurrentCertificate.IsNonConform;
-                return inspectionType.HasValue && inspectionType.Value == TypeOfInspection.EncryptionOnly && isConform;
+                return inspectionType.HasValue && inspectionType.Value == TypeOfInspection.PeriodicInspection && isConform;
             }
         }
 
@@ -447,8 +447,8 @@ namespace NorreRo.FLV.ViewModels
                 var isConform = CurrentCertificate.IsNonConform;
                 return inspectionType.HasValue &&
                     (
-                        (inspectionType == TypeOfInspection.Full && !isConform) ||
-                        (inspectionType == TypeOfInspection.Partial && !isConform)
+                        (inspectionType == TypeOfInspection.Repair && !isConform) ||
+                        (inspectionType == TypeOfInspection.QuickRepair && !isConform)
                     );
 
             }
@@ -462,8 +462,8 @@ namespace NorreRo.FLV.ViewModels
                 var isConform = CurrentCertificate.IsNonConform;
                 return inspectionType.HasValue &&
                     (
-                        (inspectionType == TypeOfInspection.TypeMI && !isConform) ||
-                        (inspectionType == TypeOfInspection.ClassI && !isConform)
+                        (inspectionType == TypeOfInspection.InitialInspection && !isConform) ||
+                        (inspectionType == TypeOfInspection.QuickInitialInspection && !isConform)
                     );
             }
         }
@@ -560,11 +560,11 @@ namespace NorreRo.FLV.ViewModels
                 // digits of the technician number. With the four-digit counter this gives the 11
                 // characters IsStickerValid requires. For example, "1" + "yy" + "0042" + "0007"
                 // gives an 11-digit number.
-                case TypeOfInspection.EncryptionOnly: sb.Append(1); break;
-                case TypeOfInspection.Full:
-                case TypeOfInspection.Partial: sb.Append(2); break;
-                case TypeOfInspection.ClassI:
-                case TypeOfInspection.TypeMI: sb.Append(3); break;
+                case TypeOfInspection.PeriodicInspection: sb.Append(1); break;
+                case TypeOfInspection.Repair:
+                case TypeOfInspection.QuickRepair: sb.Append(2); break;
+                case TypeOfInspection.InitialInspection:
+                case TypeOfInspection.QuickInitialInspection: sb.Append(3); break;
                 // An unknown inspection type gives a "-" prefix. A sticker number with that prefix
                 // never passes IsStickerValid, because every character must be a digit.
                 default: sb.Append("-"); break;
@@ -660,9 +660,12 @@ namespace NorreRo.FLV.ViewModels
             return Enumerable.Empty<NorreRo.Core.Models.Message>();
         }
 
+        /// <summary>
+        /// Shown after the results only when a sticker applies (the blue fallback has none).
+        /// </summary>
         public override bool ShouldDisplay()
         {
-            return false;
+            return StickerType != StickerType.Blue;
         }
     }
 }
