@@ -176,7 +176,7 @@ namespace NorreRo.AWICC.Workflow {
 
             var finalMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
 
-            var finalScreen = Step("FINAL-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.FinalScreen.FinalScreenTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Cancel);
+            var finalScreen = Step("FINAL-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.FinalScreen.FinalScreenTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Cancel | ScreenOps.Finish);
 
             // Each stage switch is its own step instance, so each keeps its own forward/back
             // toggle. Sharing one instance would mix the toggles of different stage boundaries.
@@ -640,10 +640,10 @@ namespace NorreRo.AWICC.Workflow {
             // options are not queried again.
             if (RunMode == WorkflowRunMode.Resume && !(await IsSkipAsFound(cancellationToken).ConfigureAwait(false))) return true;
 
-            // If the advance-options query fails, as-left counts as not allowed and the flow falls
-            // through to the final screen.
-            return await _mediator.Send(new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetAdvanceOptions.GetAdvanceOptionsQuery(), cancellationToken)
-                .Match(x => x.ToAsLeft, _ => false).ConfigureAwait(false);
+            // The handler answers no as-left when the certificate cannot be read, and the flow then
+            // falls through to the final screen.
+            return (await _mediator.SendCommand<PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetAdvanceOptions.GetAdvanceOptionsQuery, PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetAdvanceOptions.AdvanceOptionsResult>(
+                new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetAdvanceOptions.GetAdvanceOptionsQuery(), cancellationToken).ConfigureAwait(false)).ToAsLeft;
         }
 
         private async Task<bool> UseNAWICI(CertificateWorkflowState state, CancellationToken cancellationToken) {
