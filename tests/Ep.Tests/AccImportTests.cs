@@ -160,7 +160,8 @@ namespace Ep.Tests
         };
 
         /// <summary>
-        /// The technician picks a finished ACC certificate of the balance on the EP import screen: its weight sets
+        /// The technician picks a finished ACC certificate of the balance on the EP import screen, which lists it with
+        /// no objection of the import's reviewers: its weight sets
         /// come into the EP certificate with its CMV use, the as-found method selection offers the ACC certificate's
         /// tests, set up from its readings, test loads and weights, ahead of the specification's, and the imported
         /// linearity test, once taken, shows its points on the linearity screen.
@@ -172,7 +173,13 @@ namespace Ep.Tests
             var acc = AccCertificate("TECH-002-121326-ACC");
             var path = _fixture.Save(acc);
 
-            await _mediator.Send(new ImportCommand { ImportedCertificateId = acc.CertificateId, CertificateDataFilePath = path });
+            // The import screen lists the balance's ACC certificates with the reviewers' opinions: this one has none.
+            var importable = (await _mediator.Send(new NorreRo.Common.Application.CertificatesImport.Queries.GetImportableCertificatesQuery(DateTime.UtcNow.AddDays(-30)))).Value;
+            var listed = Assert.Single(importable, c => c.CertificateId == acc.CertificateId);
+            Assert.Equal(path, listed.DataFilePath);
+            Assert.Empty(listed.Opinions);
+
+            await _mediator.Send(new ImportCommand { ImportedCertificateId = acc.CertificateId, CertificateDataFilePath = listed.DataFilePath });
             var setups = await _mediator.Send(new GetTestSetupsQuery { Stage = CertificateStage.AsFound });
 
             var repeatability = Assert.Single(setups.Repeatability.AvailableTests, t => t.Value.Source == TestSource.Import).Value;
@@ -226,7 +233,8 @@ namespace Ep.Tests
         }
 
         /// <summary>
-        /// The import's validators: a certificate of the substitution method gives no tests; with decreasing
+        /// The import's validators: a certificate of the substitution method gives no tests (and the import screen
+        /// lists it with an objection); with decreasing
         /// measurements, an error of indication test with a decreasing point is refused while its other tests stay;
         /// an error of indication test of more than ten points is refused.
         /// </summary>
@@ -243,6 +251,9 @@ namespace Ep.Tests
             Assert.Empty(none.RepeatabilityTests);
             Assert.Empty(none.EccentricityTests);
             Assert.Empty(none.LinearityTests);
+            // The import screen lists it with the reviewers' objection (no valid tests).
+            var importable = (await _mediator.Send(new NorreRo.Common.Application.CertificatesImport.Queries.GetImportableCertificatesQuery(DateTime.UtcNow.AddDays(-30)))).Value;
+            Assert.NotEmpty(Assert.Single(importable, c => c.CertificateId == substitution.CertificateId).Opinions);
 
             var decreasing = AccCertificate("TECH-004-121326-ACC", decreasingMeasurements: true);
             decreasing.ErrorOfIndication.Tests[0].Readings[2].IsDecreasing = true;

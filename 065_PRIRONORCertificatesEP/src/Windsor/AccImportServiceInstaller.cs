@@ -15,6 +15,7 @@ using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Repositories;
+using PRIRONOR.Certificates.Shared.Services.CertificateImport;
 
 namespace PRIRONOR.Certificates.EP.Windsor
 {
@@ -37,6 +38,14 @@ namespace PRIRONOR.Certificates.EP.Windsor
             }
 
             container.Register(
+                // The importable certificates of the import screen
+                Component.For<ICertificateImportQueryService>()
+                         .ImplementedBy<AccImportQueryService>()
+                         .LifestyleSingleton(),
+                Component.For<ICertImportDataReader<CertificateImportSummary>>()
+                         .ImplementedBy<EpAccCertImportDataReader>()
+                         .LifestyleSingleton(),
+
                 // Weightsets
                 Component.For<IServiceDocumentWeightSetReadService>()
                          .ImplementedBy<ServiceDocumentWeightSetReadService>()

@@ -42,8 +42,8 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport
 
             // Forced to false so this query is always carried out, whatever state it arrived in.
             query.Cancelled = false;
-            //filter on scala certs, excluding worksheets and samples
-            var certCodes = CertificateTypeProvider.Default.GetAllCertificateTypes().Where(x => x.Family == CertificateFamily.Scala && !x.IsWorksheet && !x.IsSample)
+            //filter on ACC certs (the family the imported certificate id must have), excluding worksheets and samples
+            var certCodes = CertificateTypeProvider.Default.GetAllCertificateTypes().Where(x => x.Family == CertificateFamily.ACC && !x.IsWorksheet && !x.IsSample)
                 .Select(x => x.Code);
             // Codes are appended to whatever the query already holds; duplicates are not filtered
             // here.
