@@ -17,21 +17,21 @@ namespace ClassicScreens.Tests
         {
             var in2031 = new DateTime(2031, 5, 1);
 
-            Assert.Equal(new[] { 7 }, StickerSerialNumberValidationUtils.CalculateAllowedLengths(TypeOfInspection.IVGP, true, in2031));
-            Assert.Equal('1', StickerSerialNumberValidationUtils.CalculateExpectedA(TypeOfInspection.IVGP, in2031));
-            Assert.Equal('2', StickerSerialNumberValidationUtils.CalculateExpectedB(TypeOfInspection.IVGP, true, StickerSize.Normal));
-            Assert.Equal('2', StickerSerialNumberValidationUtils.CalculateB("1234567", TypeOfInspection.IVGP, true));
+            Assert.Equal(new[] { 7 }, StickerSerialNumberValidationUtils.CalculateAllowedLengths(TypeOfInspection.PeriodicInspection, true, in2031));
+            Assert.Equal('1', StickerSerialNumberValidationUtils.CalculateExpectedA(TypeOfInspection.PeriodicInspection, in2031));
+            Assert.Equal('2', StickerSerialNumberValidationUtils.CalculateExpectedB(TypeOfInspection.PeriodicInspection, true, StickerSize.Normal));
+            Assert.Equal('2', StickerSerialNumberValidationUtils.CalculateB("1234567", TypeOfInspection.PeriodicInspection, true));
 
-            Assert.Equal(new[] { 6 }, StickerSerialNumberValidationUtils.CalculateAllowedLengths(TypeOfInspection.IVGP, true, new DateTime(2030, 5, 1)));
-            Assert.Null(StickerSerialNumberValidationUtils.CalculateExpectedA(TypeOfInspection.IVGP, new DateTime(2030, 5, 1)));
+            Assert.Equal(new[] { 6 }, StickerSerialNumberValidationUtils.CalculateAllowedLengths(TypeOfInspection.PeriodicInspection, true, new DateTime(2030, 5, 1)));
+            Assert.Null(StickerSerialNumberValidationUtils.CalculateExpectedA(TypeOfInspection.PeriodicInspection, new DateTime(2030, 5, 1)));
         }
 
         [Fact]
-        public void A_non_conform_periodic_sticker_takes_a_3_whatever_its_size_and_a_failed_first_verification_gets_no_number()
+        public void A_non_conform_periodic_sticker_takes_a_3_whatever_its_size_and_a_failed_initial_inspection_gets_no_number()
         {
-            Assert.Equal('3', StickerSerialNumberValidationUtils.CalculateExpectedB(TypeOfInspection.IVGP, false, StickerSize.Special));
-            Assert.Equal('3', StickerSerialNumberValidationUtils.CalculateExpectedB(TypeOfInspection.IVGP, false, null));
-            Assert.Null(StickerSerialNumberValidationUtils.CalculateAllowedLengths(TypeOfInspection.NGV, false, null));
+            Assert.Equal('3', StickerSerialNumberValidationUtils.CalculateExpectedB(TypeOfInspection.PeriodicInspection, false, StickerSize.Special));
+            Assert.Equal('3', StickerSerialNumberValidationUtils.CalculateExpectedB(TypeOfInspection.PeriodicInspection, false, null));
+            Assert.Null(StickerSerialNumberValidationUtils.CalculateAllowedLengths(TypeOfInspection.InitialInspection, false, null));
         }
     }
 }

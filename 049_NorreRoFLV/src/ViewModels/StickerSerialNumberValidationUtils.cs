@@ -7,7 +7,7 @@ namespace NorreRo.FLV.ViewModels
     public static class StickerSerialNumberValidationUtils
     {
         /// <summary>
-        /// Throws if the serial number is null, and also if it is empty for BC or BCGP, since the
+        /// Throws if the serial number is null, and also if it is empty for a repair, since the
         /// index is used without a bounds check.
         /// </summary>
         public static char? CalculateB(string stickerSerialNumber, TypeOfInspection typeOfInspection, bool isConform)
@@ -24,7 +24,7 @@ namespace NorreRo.FLV.ViewModels
 
         /// <summary>
         /// Returns null when the combination has no B position. Length checks come first, so a
-        /// 7-character BC number still gets index 0 from the later checks.
+        /// 7-character repair number still gets index 0 from the later checks.
         /// </summary>
         public static int? CalculateBIndex(string stickerSerialNumber, TypeOfInspection typeOfInspection, bool isConform)
         {
@@ -34,8 +34,8 @@ namespace NorreRo.FLV.ViewModels
             {
                 switch (typeOfInspection)
                 {
-                    case TypeOfInspection.NGV:
-                    case TypeOfInspection.NFV:
+                    case TypeOfInspection.InitialInspection:
+                    case TypeOfInspection.QuickInitialInspection:
                     {
                         if (isConform)
                         {
@@ -45,9 +45,9 @@ namespace NorreRo.FLV.ViewModels
                         break;
                     }
 
-                    // IVGP with 6 characters yields index 0 even when not conform, unlike NGV and
-                    // NFV.
-                    case TypeOfInspection.IVGP:
+                    // A periodic number of 6 characters yields index 0 even when not conform, unlike
+                    // an initial one.
+                    case TypeOfInspection.PeriodicInspection:
                     {
                         return 0;
                     }
@@ -58,8 +58,8 @@ namespace NorreRo.FLV.ViewModels
             {
                 switch (typeOfInspection)
                 {
-                    case TypeOfInspection.NGV:
-                    case TypeOfInspection.NFV:
+                    case TypeOfInspection.InitialInspection:
+                    case TypeOfInspection.QuickInitialInspection:
                     {
                         if (isConform)
                         {
@@ -69,7 +69,7 @@ namespace NorreRo.FLV.ViewModels
                         break;
                     }
 
-                    case TypeOfInspection.IVGP:
+                    case TypeOfInspection.PeriodicInspection:
                     {
                         if (isConform)
                         {
@@ -81,7 +81,7 @@ namespace NorreRo.FLV.ViewModels
                 }
             }
 
-            if (typeOfInspection == TypeOfInspection.BC)
+            if (typeOfInspection == TypeOfInspection.Repair)
             {
                 if (isConform)
                 {
@@ -89,7 +89,7 @@ namespace NorreRo.FLV.ViewModels
                 }
             }
 
-            if (typeOfInspection == TypeOfInspection.BCGP)
+            if (typeOfInspection == TypeOfInspection.QuickRepair)
             {
                 if (isConform)
                 {
@@ -109,14 +109,14 @@ namespace NorreRo.FLV.ViewModels
             bool isConform,
             DateTime? nextInspectionDate)
         {
-            // A year ending in 0 drops the year digit, for example 2030 gives a 6-character IVGP
+            // A year ending in 0 drops the year digit, for example 2030 gives a 6-character periodic
             // number while 2031 gives 7. A null date counts as no jump.
             var is10YearJump = nextInspectionDate?.Year % 10 == 0;
 
             switch (typeOfInspection)
             {
-                case TypeOfInspection.NGV:
-                case TypeOfInspection.NFV:
+                case TypeOfInspection.InitialInspection:
+                case TypeOfInspection.QuickInitialInspection:
                 {
                     if (!isConform)
                     {
@@ -126,7 +126,7 @@ namespace NorreRo.FLV.ViewModels
                     return new List<int>{6, 7};
                 }
 
-                case TypeOfInspection.IVGP:
+                case TypeOfInspection.PeriodicInspection:
                 {
                     if (!isConform)
                     {
@@ -141,7 +141,7 @@ namespace NorreRo.FLV.ViewModels
                     return new List<int>{7};
                 }
 
-                case TypeOfInspection.BC:
+                case TypeOfInspection.Repair:
                 {
                     if (!isConform)
                     {
@@ -150,7 +150,7 @@ namespace NorreRo.FLV.ViewModels
 
                     return new List<int>{6};
                 }
-                case TypeOfInspection.BCGP:
+                case TypeOfInspection.QuickRepair:
                 {
                     if (isConform)
                     {
@@ -165,7 +165,7 @@ namespace NorreRo.FLV.ViewModels
         }
 
         /// <summary>
-        /// Only IVGP numbers carry a year digit, for example a next inspection in 2027 expects '7'.
+        /// Only periodic numbers carry a year digit, for example a next inspection in 2027 expects '7'.
         /// Years ending in 0 and null dates give null.
         /// </summary>
         public static char? CalculateExpectedA(TypeOfInspection typeOfInspection, DateTime? nextInspectionDate)
@@ -181,7 +181,7 @@ namespace NorreRo.FLV.ViewModels
             char? expectedA = null;
 
             // This also covers a null date, because null differs from '0' and simply copies null.
-            if (typeOfInspection == TypeOfInspection.IVGP && lastDigitOfYearChar != '0')
+            if (typeOfInspection == TypeOfInspection.PeriodicInspection && lastDigitOfYearChar != '0')
             {
                 expectedA = lastDigitOfYearChar;
             }
@@ -190,7 +190,7 @@ namespace NorreRo.FLV.ViewModels
         }
 
         /// <summary>
-        /// Small sticker sizes map to '6' or '1' and large ones to '7' or '2'. Non-conform IVGP is
+        /// Small sticker sizes map to '6' or '1' and large ones to '7' or '2'. Non-conform periodic is
         /// '3' regardless of size, including when no size is set.
         /// </summary>
         public static char? CalculateExpectedB(TypeOfInspection typeOfInspection, bool isConform, StickerSize? stickerSize)
@@ -199,8 +199,8 @@ namespace NorreRo.FLV.ViewModels
             {
                 switch (typeOfInspection)
                 {
-                    case TypeOfInspection.NGV:
-                    case TypeOfInspection.NFV:
+                    case TypeOfInspection.InitialInspection:
+                    case TypeOfInspection.QuickInitialInspection:
                     {
                         if (isConform)
                         {
@@ -210,7 +210,7 @@ namespace NorreRo.FLV.ViewModels
                         break;
                     }
 
-                    case TypeOfInspection.IVGP:
+                    case TypeOfInspection.PeriodicInspection:
                     {
                         if (isConform)
                         {
@@ -226,8 +226,8 @@ namespace NorreRo.FLV.ViewModels
             {
                 switch (typeOfInspection)
                 {
-                    case TypeOfInspection.NGV:
-                    case TypeOfInspection.NFV:
+                    case TypeOfInspection.InitialInspection:
+                    case TypeOfInspection.QuickInitialInspection:
                     {
                         if (isConform)
                         {
@@ -237,7 +237,7 @@ namespace NorreRo.FLV.ViewModels
                         break;
                     }
 
-                    case TypeOfInspection.IVGP:
+                    case TypeOfInspection.PeriodicInspection:
                     {
                         if (isConform)
                         {
@@ -249,8 +249,8 @@ namespace NorreRo.FLV.ViewModels
                 }
             }
 
-            // Reached when the size is null, so non-conform IVGP still gets '3'.
-            if (typeOfInspection == TypeOfInspection.IVGP)
+            // Reached when the size is null, so non-conform periodic still gets '3'.
+            if (typeOfInspection == TypeOfInspection.PeriodicInspection)
             {
                 if (!isConform)
                 {
@@ -258,7 +258,7 @@ namespace NorreRo.FLV.ViewModels
                 }
             }
 
-            if (typeOfInspection == TypeOfInspection.BC)
+            if (typeOfInspection == TypeOfInspection.Repair)
             {
                 if (isConform)
                 {
@@ -266,7 +266,7 @@ namespace NorreRo.FLV.ViewModels
                 }
             }
 
-            if (typeOfInspection == TypeOfInspection.BCGP)
+            if (typeOfInspection == TypeOfInspection.QuickRepair)
             {
                 if (isConform)
                 {
