@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ServiceModel;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
@@ -59,8 +60,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
                     return null;
                 }
 
-                // maxBeltSpeed is passed as zero and lanes as null, while the AwDevice constructor
-                // requires a positive speed and a non-null list of 1 to 16 lanes.
+                // maxBeltSpeed is passed as zero (neither the registry record nor the weighing data
+                // carries one), while the AwDevice constructor requires a positive speed. A lane
+                // without conveyors of its own takes the device's conveyors.
                 return new AwDevice((int)source.Id,
                     source.SerialNumber,
                     source.ModelName,
@@ -74,7 +76,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
                     maxBeltSpeed: decimal.Zero,
                     location: new DeviceLocationModel(source.Building, source.Floor, source.Room, null),
                     unitsOfMeasure: GetUnitsOfMeasure(ad),
-                    lanes: null)
+                    lanes: ad.Lanes?.Select(l => new AwDeviceLane(l.Number, l.ScaleWidth, l.ScaleLength,
+                        GetConveyors(l.Number, l.Conveyors ?? ad.Conveyors))))
                 {
                     TerminalSerialNumber = source.TerminalSerialNumber
                 };
