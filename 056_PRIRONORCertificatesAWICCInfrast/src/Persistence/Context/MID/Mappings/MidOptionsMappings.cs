@@ -63,7 +63,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MID.Map
                .ForMember(d => d.Frequency, o => o.MapFrom(s => s.Frequency.Name))
                .ForMember(d => d.TemperatureLimits, o => o.MapFrom(s => s.TemperatureLimit.Name))
                .ForMember(d => d.TareValue, o => o.MapFrom(
-                   x =>
+                   (x, _) =>
                    {
                        // Only the tare weight is optional: when it has no value the stored tare
                        // stays null rather than becoming a numeric record of zero.
@@ -118,7 +118,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MID.Map
             CreateMap<MIDVerificationsResultDataModel, VerificationsResult>()
                 .ForMember(o => o.Name, opt => opt.MapFrom(s => s))
                 .ReverseMap()
-                .ConstructUsing(d => Enum.TryParse<MIDVerificationsResultDataModel>(d.Name, out var name) ? name : default(MIDVerificationsResultDataModel));
+                .ConstructUsing((d, _) => Enum.TryParse<MIDVerificationsResultDataModel>(d.Name, out var name) ? name : default(MIDVerificationsResultDataModel));
 
             #endregion
 
