@@ -92,8 +92,8 @@ namespace AwiccApplication.Tests
             return container.Resolve<IMediator>();
         }
 
-        private static CreateDynamicRepeatabilityTestCommand Create() =>
-            new(new CertificateTestIdDto { Stage = "AsFound", ArticleId = "A1", LaneNumber = 1, ConveyorNumber = 1 });
+        private static CreateDynamicRepeatabilityTestCommand Create(string stage = "AsFound") =>
+            new(new CertificateTestIdDto { Stage = stage, ArticleId = "A1", LaneNumber = 1, ConveyorNumber = 1 });
 
         [Fact]
         public void The_test_is_created_once_with_the_spec_datas_weighings_and_a_fifth_of_the_mid_tare_as_its_mid_limit()
@@ -109,6 +109,23 @@ namespace AwiccApplication.Tests
 
             var test = Assert.Single(certificate.Stored);
             Assert.Equal((0.5m, 20m, 3), (test.Setup.MPESystematicError, test.Setup.MIDMPE, test.Execution.Indications.Count));
+        }
+
+        [Fact]
+        public void The_as_left_test_keeps_the_as_found_tests_limits_and_weighings_under_a_custom_tolerance()
+        {
+            var certificate = new Certificate
+            {
+                Mid = MIDOptions.Create(new MIDOptionsCandidate { Conformity = new MIDConformityCandidate { TareValue = 100m } }, 1000m, "Gram").Value
+            };
+            var mediator = MediatorOver(certificate);
+            Assert.True(mediator.Send(Create()).GetAwaiter().GetResult().IsSuccess);
+            certificate.Mid = null;
+
+            Assert.True(mediator.Send(Create("AsLeft")).GetAwaiter().GetResult().IsSuccess);
+
+            var asLeft = certificate.Stored.Single(t => t.Id.Stage.Name == "AsLeft");
+            Assert.Equal((0.5m, 20m, 3), (asLeft.Setup.MPESystematicError, asLeft.Setup.MIDMPE, asLeft.Execution.Indications.Count));
         }
     }
 }
