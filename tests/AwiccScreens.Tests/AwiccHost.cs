@@ -66,7 +66,7 @@ namespace AwiccScreens.Tests
             public Task<string> GetStoragePath(CancellationToken cancellationToken) => Task.FromResult(_path);
         }
 
-        /// <summary> The host's DSM utilities and the user's project and report settings, left at their defaults. </summary>
+        /// <summary> The user's project and report settings, left at their defaults. </summary>
         private sealed class Defaults : Castle.DynamicProxy.IInterceptor
         {
             public void Intercept(Castle.DynamicProxy.IInvocation invocation) => invocation.ReturnValue =
@@ -83,6 +83,25 @@ namespace AwiccScreens.Tests
             public IDeviceService CreateClient() => new PRIRONOR.TD.Contracts.Clients.Devices.Impl.DeviceServiceClient(
                 new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress("http://localhost/devices"), _folder);
             public void ReleaseClient(IDeviceService client) { }
+        }
+
+        /// <summary> The signed-in technician and the program's folders (the host's DSM utilities). </summary>
+        private sealed class SignedInTechnician : IDsmUtilitiesWrapper
+        {
+            public SignedInTechnician(string folder) => LocalUserAppDataPath = folder;
+            public string GetDsmUserName() => "TECH";
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string LocalUserAppDataPath { get; }
+            public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
+            public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
+            public string LocalDataRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => LocalUserAppDataPath;
+        }
+
+        /// <summary> The running program (the host registers itself as the app). </summary>
+        private sealed class App : IAppInfo
+        {
+            public string AppName => "NorreRo";
         }
 
         private readonly string _folder = Directory.CreateTempSubdirectory("awicc-screens").FullName;
@@ -108,7 +127,8 @@ namespace AwiccScreens.Tests
             }
 
             var proxies = new Castle.DynamicProxy.ProxyGenerator();
-            var store = new Folder(Directory.CreateDirectory(Path.Combine(_folder, "certificates")).FullName);
+            CertificatesFolder = Directory.CreateDirectory(Path.Combine(_folder, "certificates")).FullName;
+            var store = new Folder(CertificatesFolder);
             Container.AddFacility<TypedFactoryFacility>();
             Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
             Container.Register(
@@ -116,7 +136,10 @@ namespace AwiccScreens.Tests
                 Component.For<IServiceClientFactory<IArmService>>().Instance(new ArmServiceStandInClientFactory(data)),
                 Component.For<IArmService>().UsingFactoryMethod(k => k.Resolve<IServiceClientFactory<IArmService>>().CreateClient()).LifestyleTransient(),
                 Component.For<IServiceClientFactory<IDeviceService>>().Instance(new DeviceServiceFactory(data)),
-                Component.For<IDsmUtilitiesWrapper>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Defaults())),
+                Component.For<PRIRONOR.TD.Contracts.Counters.ICounterManager>().Instance(new CounterServiceStandIn(data)),
+                Component.For<IAppInfo>().Instance(new App()),
+                Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
+                Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician(_folder)),
                 Component.For<IAwiccProjectSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccProjectSettings>(new Defaults())),
                 Component.For<IServiceProviderReportSettings>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IServiceProviderReportSettings>(new Defaults())),
                 Component.For<MiracalVersion>().Instance(Version),
@@ -129,10 +152,16 @@ namespace AwiccScreens.Tests
             Container.Install(FromAssembly.Containing<InfrastructureInstaller>());
             Container.Install(FromAssembly.Containing<DomainInstaller>());
             Container.Install(new TranslationsInstaller(), new EngineInstaller());
+            // As AwiccModuleInstaller registers it (the module installer itself scans its WPF assembly).
+            Container.Register(Component.For<PRIRONOR.Certificates.Shared.Repositories.ICertificateIdValidator>()
+                .ImplementedBy<PRIRONOR.Certificates.Shared.Repositories.Impl.DefaultCertificateIdValidator>().IsFallback().LifestyleSingleton());
             NorreRo.Core.WindsorServiceLocator.Setup(Container);
         }
 
         public WindsorContainer Container { get; } = new WindsorContainer();
+
+        /// <summary> Where the module keeps its certificate files. </summary>
+        public string CertificatesFolder { get; }
 
         public MiracalVersion Version { get; } = new MiracalVersion(FileVersionInfo.GetVersionInfo(typeof(AwiccHost).Assembly.Location));
 

@@ -131,6 +131,8 @@ namespace NorreRo.AWICC.Installers
                 Component.For<IWorkflow<AwiccWorkflowState>>().ImplementedBy<AwiccValidationWorkflow>().Named("AWICC-VALIDATION").LifestyleSingleton(),
                 Component.For<INavigationAutomation>().ImplementedBy<NavigationAutomation>().LifestyleSingleton(),
                 Component.For<ICertificateWorkflowService>().ImplementedBy<AwiccWorkflowFactory>().LifestyleTransient(),
+                // The shared certificate id factory that AwiccWorkflowFactory takes checks ids through this.
+                Component.For<PRIRONOR.Certificates.Shared.Repositories.ICertificateIdValidator>().ImplementedBy<PRIRONOR.Certificates.Shared.Repositories.Impl.DefaultCertificateIdValidator>().IsFallback().LifestyleSingleton(),
 
                 Component.For<IWorkflow<AwiccWorkflowState>>().ImplementedBy<AwiccWorkflow>().LifestyleTransient(),
 
