@@ -21,6 +21,9 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.CreateCorrectionFactor;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Commands.CreateTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Queries.GetDynamicEccentricity;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Commands.CreateTest;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Commands.CreateTest;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Queries.GetDynamicReproducibility;
 using System.Collections.Generic;
@@ -404,6 +407,25 @@ namespace Awicc.Tests
             var setup = read.Value.Setup;
             Assert.Equal(("Soup", 250m, 262m, 12m, 40m), (setup.ArticleName, setup.ReferenceNetWeight, setup.ReferenceGrossWeight, setup.TareWeight, setup.ConfiguredBeltSpeed));
             Assert.Equal(("NistAcceptance", "Checkweigher", true, true), (setup.AwiccStandardTolerance, setup.AutomaticWeighingType, setup.UseNominalNetWeight, setup.IsManualEntry));
+        }
+
+        [Fact]
+        public async Task A_dynamic_eccentricity_test_is_set_up_after_the_packages_repeatability_test()
+        {
+            var mediator = await WithPackage();
+            Assert.True((await mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false),
+                new TolerancesToApplyDto(false, true, false, false, false, false), false))).IsSuccess);
+            var repeatability = await mediator.Send(new CreateDynamicRepeatabilityTestCommand(
+                new CertificateTestIdDto { Stage = "AsFound", ArticleId = "P-1", LaneNumber = 1, ConveyorNumber = 1 }));
+            Assert.True(repeatability.IsSuccess, Errors(repeatability));
+
+            var created = await mediator.Send(new CreateDynamicEccentricityTestCommand("AsFound", "P-1", 1, 1));
+
+            Assert.True(created.IsSuccess, Errors(created));
+            var read = await mediator.Send(new GetDynamicEccentricityTestQuery("P-1", 1, 1, "AsFound"));
+            Assert.True(read.IsSuccess, Errors(read));
+            var setup = read.Value.Dto.Setup;
+            Assert.Equal(("Soup", 250m, 262m, "CustomTolerance", 1.01m), (setup.ArticleName, setup.ReferenceNetWeight, setup.ReferenceGrossWeight, setup.AwiccStandardTolerance, setup.CurrentCorrectionFactor));
         }
 
         [Fact]
