@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Castle.DynamicProxy;
 using Castle.Facilities.TypedFactory;
@@ -7,6 +9,7 @@ using Castle.Windsor;
 using Castle.Windsor.Installer;
 using CSharpFunctionalExtensions;
 using MediatR;
+using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.SpecData;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Commands;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
@@ -17,6 +20,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefault
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MID.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
@@ -72,11 +76,15 @@ namespace AwiccApplication.Tests
                 Component.For<IMIDOptionsRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IMIDOptionsRepository>(certificate)),
                 Component.For<IAdditionalEquipmentSetRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAdditionalEquipmentSetRepository>(certificate)),
                 Component.For<IAwiccSpecDataService>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccSpecDataService>(certificate)),
+                Component.For<INAWIControlInstrumentSetupRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<INAWIControlInstrumentSetupRepository>(certificate)),
                 Component.For<IDependencyProvider>().AsFactory());
             container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller(), new PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller(), new DomainInstaller());
+            Container = container;
             return container.Resolve<IMediator>();
         }
+
+        private static IWindsorContainer Container;
 
         private static MIDOptionsDto Options(decimal tare) => new()
         {
@@ -103,6 +111,21 @@ namespace AwiccApplication.Tests
             Assert.Equal(("Wrong", true, "2.1"), (read.Verifications.OverloadTest, read.Verifications.InstrumentSealed, read.Software.SortwareVersionHMI));
             Assert.True(mediator.Send(new AddOrUpdateMIDOptionsCommand(Options(90m))).GetAwaiter().GetResult().IsFailure);
             Assert.Equal(100m, certificate.Mid.Conformity.TareValue);
+        }
+
+        [Fact]
+        public void The_screens_validation_refuses_a_tare_above_the_devices_capacity_and_an_answer_other_than_right_or_wrong()
+        {
+            MediatorOver(new Certificate());
+            var validator = Container.Resolve<IDataValidator<MIDOptionsDto>>();
+
+            Assert.True(validator.ValidateAsync(Options(1000m), CancellationToken.None).GetAwaiter().GetResult().IsSuccess);
+            var refused = validator.ValidateAsync(Options(1000.1m), CancellationToken.None).GetAwaiter().GetResult();
+            Assert.Equal(new[] { "ValueGreaterThenMaxDeviceCapacity" }, refused.Error.ToErrors().Select(e => e.ErrorCode));
+
+            var unanswered = Options(10m);
+            unanswered.Verifications.OverloadTest = "Maybe";
+            Assert.True(validator.ValidateAsync(unanswered, CancellationToken.None).GetAwaiter().GetResult().IsFailure);
         }
     }
 }
