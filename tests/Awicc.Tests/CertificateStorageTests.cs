@@ -453,6 +453,26 @@ namespace Awicc.Tests
             Assert.Equal((false, true, false), (setup.IsManualEntry, setup.IsLMDCEntry, setup.IsUSBEntry));
         }
 
+        [Fact]
+        public async Task The_setup_tells_a_tolerance_other_than_the_last_certificates()
+        {
+            var last = PRIRONOR.Certificates.Common.Models.SpecificationData.Load<AwiccSpecData>(42, "AWICC");
+            last.MethodSelection = new MethodSelectionSpecData
+            {
+                Services = new ServicesToPerformSpecData { DynamicCalibration = true }, Tolerances = new TolerancesToApplySpecData { CustomTolerance = true },
+                TestMethods = new TestMethodsSpecData { IndicationCollectMethod = "Manual", LaneTestLoad = 1, ConveyorTestLoad = 1 }
+            };
+            last.Save();
+            var mediator = await WithPackage();
+            var setups = _container.Resolve<IDynamicTestInitialSetupDataReadModelRepository>();
+            Assert.False((await setups.GetInitialSetupData("AsFound", "P-1", 1, 1, "DREP", CancellationToken.None)).ToleranceTypeChanged);
+
+            Assert.True((await mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false),
+                new TolerancesToApplyDto(false, false, false, false, true, false), false))).IsSuccess);
+
+            Assert.True((await setups.GetInitialSetupData("AsFound", "P-1", 1, 1, "DREP", CancellationToken.None)).ToleranceTypeChanged);
+        }
+
         /// <summary> A certificate with its method selection and one package (P-1) on conveyor 1. </summary>
         private async Task<IMediator> WithPackage()
         {
