@@ -21,9 +21,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
 {
     /// <summary>
     /// The setup a dynamic test starts from, joined from what the certificate file holds: the article (package) of
-    /// the test load definition, its reference weights from the package's calibration (its nominal weights while it
+    /// the test load definition with its configured belt speed, its reference weights from the package's calibration (its nominal weights while it
     /// is not calibrated), the correction factor stored for the lane and conveyor at the stage, the device's type and
-    /// class, and the method selection's tolerance, MID and indication collect method.
+    /// class, and the method selection's tolerance (and whether it differs from the one the device's last certificate
+    /// applied), MID and indication collect method.
     /// </summary>
     internal sealed class DynamicTestInitialSetupDataReadModelRepository : IDynamicTestInitialSetupDataReadModelRepository
     {
