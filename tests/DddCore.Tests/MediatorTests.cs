@@ -9,6 +9,7 @@ using Castle.Windsor;
 using Castle.Windsor.Installer;
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Application.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -68,8 +69,10 @@ namespace DddCore.Tests
             container.Register(Component.For<IRequestHandler<Ping, string>>().ImplementedBy<PingHandler>());
 
             var answer = await container.Resolve<IMediator>().Send(new Ping("ping"));
+            var courierAnswer = await container.Resolve<IRequestCourier>().Send(new Ping("ping"));
 
             Assert.Equal("ping pong", answer);
+            Assert.Equal("ping pong", courierAnswer.Value);
         }
 
         [Fact]

@@ -25,15 +25,12 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Base
             return _mediator.Publish(notification, cancellationToken);
         }
         /// <summary>
-        /// For requests without a validation-state response the handler's value is discarded and a
-        /// success with the default response is returned.
+        /// For requests without a validation-state response the handler's value is wrapped in a success.
         /// </summary>
         public async Task<Result<TResponse, IValidationState>> Send<TResponse>(IRequest<TResponse> request, CancellationToken cancellationToken = default(CancellationToken))
         {
             // Exceptions here are not caught, unlike the result-returning overload.
-            await _mediator.Send(request, cancellationToken).ConfigureAwait(false);
-            return ValidationStateBuilder.Pure()
-                .Map(c => default(TResponse));
+            return ValidationStateBuilder.Pure(await _mediator.Send(request, cancellationToken).ConfigureAwait(false));
         }
         public Task<TResponse> SendCommand<TCommand, TResponse>(TCommand command, CancellationToken cancellationToken = default(CancellationToken))
             where TCommand : IRequest<TResponse>
