@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Installer
     using PRIRONOR.Certificates.Shared.Domain.Services.Rounding;
 
     /// <summary>
-    /// Registers the AWICC domain: its services (each under its own interfaces), its
+    /// Registers the AWICC domain: its services and validators (each under its own interfaces), its
     /// specifications and its rounding rule set. A service the application installer has already
     /// registered is left as it is.
     /// </summary>
@@ -24,7 +24,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Installer
             container.Register(
                 Classes.FromThisAssembly()
                     .IncludeNonPublicTypes()
-                    .Where(type => type.Name.EndsWith("Service", StringComparison.Ordinal))
+                    .Where(type => type.Name.EndsWith("Service", StringComparison.Ordinal) || type.Name.EndsWith("Validator", StringComparison.Ordinal))
                     .Unless(type => type.IsAbstract || container.Kernel.HasComponent(type.FullName))
                     .WithServiceDefaultInterfaces()
                     .LifestyleTransient());
