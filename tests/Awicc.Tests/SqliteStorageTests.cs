@@ -15,12 +15,19 @@ using PRIRONOR.Certificates.AWICC.Application.Device.Events;
 using PRIRONOR.Certificates.AWICC.Application.Device.Queries;
 using PRIRONOR.Certificates.AWICC.Application.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Dtos.Device;
+using PRIRONOR.Certificates.AWICC.Application.DynamicTests.Article.Commands;
+using PRIRONOR.Certificates.AWICC.Application.DynamicTests.Article.Queries;
 using PRIRONOR.Certificates.AWICC.Application.Events.General;
 using PRIRONOR.Certificates.AWICC.Application.Tests.Queries;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.Certificates.Shared.Application.WeightSets.Commands;
+using PRIRONOR.Certificates.Shared.Domain.WeightSetData.WeightSets;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Infrastructure;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using Xunit;
 
@@ -128,9 +135,17 @@ namespace Awicc.Tests
         [Fact]
         public async Task A_new_certificate_is_stored_in_its_sqlite_file_and_loads_back_through_the_awicc_queries()
         {
+            var weight = WeightId.Create("WS-1", 200m, 1).Value;
+            var article = Guid.NewGuid();
             using (var container = NewContainer())
             {
                 await Create(container);
+                var mediator = container.Resolve<IMediator>();
+                await mediator.Send(new SetSelectedWeightSetsCommand { WeightSets = new SelectWeightSetsCandidate { WeightSets = new[] { new WeightSetDto { WeightSetNumber = "WS-1", Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML, WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric, Items = new[] { new WeightSetItemDto { WeightId = weight, NominalInGrams = 200m, NominalUnitOfMeasure = MassUnitOfMeasure.Gram } } } } } });
+                await mediator.Send(new AddDynamicTestArticleCommand { Id = article, ArticleId = "A-1", ArticleName = "Box", NominalMass = 200m });
+                await mediator.Send(new CreateArticleCalibrationCommand { ArticleId = article, TargetConveyorId = new ConveyorId(1, 1) });
+                await mediator.Send(new ModifyArticleCalibrationCommand { ArticleId = article, CorrectionFactor = 1m, PreWeight = 200m, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(200m, null, null, null), UsedWeights = new[] { weight } }, StaticReading1 = 200m, StaticReading2 = 200m, DynamicReading1 = 201m, DynamicReading2 = 201m });
+                await mediator.Send(new AcceptArticleCalibrationCommand { ArticleId = article });
                 container.Resolve<PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.IAWICCContextResolver>().Get().Dispose();
             }
 
@@ -148,6 +163,8 @@ namespace Awicc.Tests
             Assert.Equal(AwiccServices.DynamicCalibration, services.Services);
             var status = await reopened.Resolve<IMediator>().Send(new GetTestsStatusQuery { Stage = CertificateStage.AsFound });
             Assert.Single(status.StaticLanesStatuses);
+            var calibration = Assert.Single((await reopened.Resolve<IMediator>().Send(new GetDynamicTestArticlesQuery())).Articles).Calibration;
+            Assert.Equal((200m, weight), (calibration.TestLoad.TestLoad.RoundedValue, Assert.Single(calibration.TestLoad.UsedWeights)));
         }
 
         [Fact]

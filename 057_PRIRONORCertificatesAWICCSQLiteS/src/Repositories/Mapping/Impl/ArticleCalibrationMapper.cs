@@ -67,6 +67,26 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories.Mapping.Impl
                 calibration.SetCorrectionFactor(corrFactorNumVal.OriginalValue);
             }
 
+            // The test load and pre-weight come before the readings (a new pre-weight clears them).
+            // They are touched only when a test load reference is stored.
+            // With an empty reference, the pre-weight value is ignored even if it resolves.
+            if (!string.IsNullOrEmpty(calibrationDto.TestLoadRefId))
+            {
+                var testLoad = await tls.GetTestLoadModel(calibrationDto.TestLoadRefId, cancellationToken).ConfigureAwait(true);
+
+                // A stored pre-weight is applied only while the calibration's pre-weight is not
+                // locked. If it is locked or unresolved, only the test load is set.
+                if (!calibration.PreWeightLocked &&
+                    numRefViews.TryGetValue(calibrationDto.PreWeightNumRefId, out Numeric preWeightNumVal))
+                {
+                    await calibration.SetPreWeightAndTestLoad(preWeightNumVal.OriginalValue, testLoad);
+                }
+                else
+                {
+                    await calibration.SetTestLoad(testLoad);
+                }
+            }
+
             // The readings are awaited one at a time in this order: dynamic 1, dynamic 2, static
             // 1, static 2. Each setter finishes before the next one starts.
             if(numRefViews.TryGetValue(calibrationDto.DynReading1NumRefId, out Numeric dynReading1NumVal))
@@ -87,25 +107,6 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Repositories.Mapping.Impl
             if (numRefViews.TryGetValue(calibrationDto.StaticReading2NumRefId, out Numeric staticReading2NumVal))
             {
                 await calibration.SetStaticReading2(staticReading2NumVal.OriginalValue);
-            }
-
-            // The test load and pre-weight are touched only when a test load reference is stored.
-            // With an empty reference, the pre-weight value is ignored even if it resolves.
-            if (!string.IsNullOrEmpty(calibrationDto.TestLoadRefId))
-            {
-                var testLoad = await tls.GetTestLoadModel(calibrationDto.TestLoadRefId, cancellationToken).ConfigureAwait(true);
-
-                // A stored pre-weight is applied only while the calibration's pre-weight is not
-                // locked. If it is locked or unresolved, only the test load is set.
-                if (!calibration.PreWeightLocked &&
-                    numRefViews.TryGetValue(calibrationDto.PreWeightNumRefId, out Numeric preWeightNumVal))
-                {
-                    await calibration.SetPreWeightAndTestLoad(preWeightNumVal.OriginalValue, testLoad);
-                }
-                else
-                {
-                    await calibration.SetTestLoad(testLoad);
-                }
             }
 
             return calibration;
