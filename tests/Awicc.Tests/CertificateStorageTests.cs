@@ -16,6 +16,8 @@ using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Comman
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Commands.UseUncapturedTemperature;
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ApplySpecData;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificationCompletion.Commands;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetTemperature;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
@@ -149,6 +151,7 @@ namespace Awicc.Tests
             container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
             container.Register(
                 Component.For<IWindsorContainer>().Instance(container),
+                Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
                 Component.For<IServiceClientFactory<IArmService>>().Instance(new ArmServiceStandInClientFactory(data)),
                 Component.For<IArmService>().UsingFactoryMethod(k => k.Resolve<IServiceClientFactory<IArmService>>().CreateClient()).LifestyleTransient(),
                 Component.For<IServiceClientFactory<IDeviceService>>().Instance(new DeviceOfNewCertificateTests.DeviceServiceFactory(data)),
@@ -471,6 +474,29 @@ namespace Awicc.Tests
                 new TolerancesToApplyDto(false, false, false, false, true, false), false))).IsSuccess);
 
             Assert.True((await setups.GetInitialSetupData("AsFound", "P-1", 1, 1, "DREP", CancellationToken.None)).ToleranceTypeChanged);
+        }
+
+        [Fact]
+        public async Task A_completed_certificate_leaves_its_device_to_the_next_certificate_of_the_device()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            Assert.True((await mediator.Send(new SetSkipAsFoundCommand(true))).IsSuccess);
+
+            var completed = await mediator.Send(new CompleteCertificateCommand());
+
+            Assert.True(completed.IsSuccess, Errors(completed));
+            using var next = NewContainer();
+            await next.Resolve<IMediator>().Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-43", ServiceProvider = "SP-1"
+            });
+            var applied = await next.Resolve<IMediator>().Send(new ApplySpecDataCommand());
+            Assert.True(applied.IsSuccess, Errors(applied));
+            Assert.True((await next.Resolve<ICertificateReadModelRepository>().GetSkipAsFound(CancellationToken.None)).Value);
         }
 
         /// <summary> A certificate with its method selection and one package (P-1) on conveyor 1. </summary>
