@@ -53,20 +53,17 @@ namespace AwiccDomain.Tests
         }
 
         [Fact]
-        public void A_catchweigher_gets_its_forms_and_skipping_as_found_starts_as_left()
+        public void A_catchweigher_gets_its_forms_and_skipping_as_found_is_announced()
         {
             var certificate = Create(skipAsFound: true);
 
-            Assert.Equal(CertificateStage.AsLeft, certificate.Stages.Current);
             Assert.Equal(("WI-CATCH", "F-CATCH"), (certificate.FormNumbers.WorkInstructionNumber, certificate.FormNumbers.FormNumber));
             certificate.SetMIDWorkInstructionNumber("WI-MID", true);
             Assert.Equal("WI-MID", certificate.FormNumbers.MIDWorkInstructionNumber);
-            Assert.Equal(CertificateStage.AsFound, Create(skipAsFound: false).Stages.Current);
 
             var asFound = Create(skipAsFound: false);
             asFound.SetSkipAsFound(true);
             Assert.IsType<SkipAsFoundSelectedEvent>(Assert.Single(asFound.DomainEvents));
-            Assert.Equal(CertificateStage.AsLeft, asFound.Stages.Current);
         }
 
         [Fact]
@@ -85,16 +82,32 @@ namespace AwiccDomain.Tests
         }
     
         [Fact]
-        public void Advancing_goes_as_found_as_left_final_and_no_further()
+        public void A_new_certificate_starts_initial_and_advances_as_found_as_left_final_and_no_further()
         {
             var certificate = Create(skipAsFound: false);
+            Assert.Equal(CertificateStage.Initial, certificate.Stages.Current);
 
+            Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsSuccess);
+            Assert.Equal(CertificateStage.AsFound, certificate.Stages.Current);
             Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsSuccess);
             Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsSuccess);
 
             Assert.Equal(CertificateStage.Final, certificate.Stages.Current);
             Assert.True(certificate.PeekAdvance(CertificateStageTransition.Forward).HasNoValue);
             Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsFailure);
+        }
+
+        [Fact]
+        public void Skipping_as_found_advances_from_initial_straight_to_as_left_and_back()
+        {
+            var certificate = Create(skipAsFound: false);
+            certificate.SetSkipAsFound(true);
+
+            Assert.Equal(CertificateStage.AsLeft, certificate.PeekAdvance(CertificateStageTransition.Forward).Value);
+            Assert.True(certificate.Advance(CertificateStageTransition.Forward).IsSuccess);
+            Assert.Equal(CertificateStage.AsLeft, certificate.Stages.Current);
+            Assert.True(certificate.Advance(CertificateStageTransition.Back).IsSuccess);
+            Assert.Equal(CertificateStage.Initial, certificate.Stages.Current);
         }
 }
 }

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.AWICC.Workflow;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AdvanceCertificate;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetAdditionalServices;
@@ -20,7 +21,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class AwiccWorkflowTests : IDisposable
     {
-        private static readonly string[] Stages = { "Initial", "AsFound", "AsLeft", "Final" };
         private readonly AwiccHost _host = new AwiccHost();
 
         public void Dispose() => _host.Dispose();
@@ -48,10 +48,9 @@ namespace AwiccScreens.Tests
         }
 
         [Fact]
-        public async Task A_new_certificate_walks_from_the_customer_screen_to_the_progress_screen_moving_one_stage_on()
+        public async Task A_new_certificate_walks_from_the_customer_screen_to_an_as_found_progress_round_and_then_an_as_left_round()
         {
             await NewCertificate();
-            var start = await Stage();
             var run = _host.NewWorkflow();
 
             await run.Workflow.Run(new AwiccWorkflowState("C-42"), CancellationToken.None);
@@ -62,7 +61,32 @@ namespace AwiccScreens.Tests
                 "CUSTOMER", "ELECTRICAL-COMPONENTS", "METHOD-SELECTION", "WEIGHING-INSTRUMENT", "WEIGHTSET-SELECTION", "TEST-EQUIPMENT",
                 "DYNAMIC-TEST-LOAD-DEFINITION", "STAGE-SWITCH", "CONDITIONS-SCREEN", "CORRECTION-FACTOR", "PROGRESS"
             }, run.Wizard.Shown);
-            Assert.Equal(Stages[Array.IndexOf(Stages, start) + 1], await Stage());
+            Assert.Equal("AsFound", await Stage());
+
+            var firstRound = run.Wizard.Shown.Count;
+            await Next(run, 3);
+
+            Assert.Equal(new[] { "STAGE-SWITCH", "CONDITIONS-SCREEN", "CORRECTION-FACTOR", "PROGRESS" }, run.Wizard.Shown.Skip(firstRound));
+            Assert.Equal("AsLeft", await Stage());
+        }
+
+        [Fact]
+        public async Task With_as_found_skipped_the_first_progress_round_runs_as_left_and_then_the_final_stage_follows()
+        {
+            await NewCertificate();
+            AwiccHost.Ok(await _host.Mediator.Send(new SetSkipAsFoundCommand(true)));
+            var run = _host.NewWorkflow();
+
+            await run.Workflow.Run(new AwiccWorkflowState("C-42"), CancellationToken.None);
+            await Next(run, 9);
+            Assert.Equal("PROGRESS", run.Wizard.Current);
+            Assert.Equal("AsLeft", await Stage());
+
+            var firstRound = run.Wizard.Shown.Count;
+            await Next(run);
+
+            Assert.Equal(new[] { "STAGE-SWITCH", "CONDITIONS-SCREEN" }, run.Wizard.Shown.Skip(firstRound));
+            Assert.Equal("Final", await Stage());
         }
 
         [Fact]

@@ -41,8 +41,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         public string CalibrationProcedureForDynamicTest { get; private set; }
 
         /// <summary>
-        /// The device and the contact must be valid; the certificate starts with the AsFound tests,
-        /// or the AsLeft tests when the device skips AsFound.
+        /// The device and the contact must be valid; the certificate starts Initial, before its
+        /// first stage switch.
         /// </summary>
         public static Result<InitialCertificate, IValidationState> Create(CertificateCandidate candidate,
             IWeightConversionService weightConversionService, IAwiccProjectSettings settings)
@@ -63,7 +63,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
                     Device = x.Item1,
                     Customer = CertCustomer.Create(candidate.CustomerCandidate ?? new CustomerCandidate(), x.Item2),
                     InternalMemo = new InternalMemo(candidate.InternalMemo?.InternalMemo),
-                    Stages = CertificateStageTransitions.Start(x.Item1.SkipAsFound)
+                    Stages = CertificateStageTransitions.Start()
                 });
         }
 
@@ -151,14 +151,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         public Result<Unit, IValidationState> SetDisplayModeDefaultValues(bool useNonAWIControlInstrument) =>
             Pure(() => Device.SetDisplayModeDefaultValues(useNonAWIControlInstrument));
 
-        /// <summary>
-        /// Skipping AsFound starts the certificate with the AsLeft tests.
-        /// </summary>
-        /// <summary> The stage the certificate would move to, without moving it. </summary>
-        public Maybe<CertificateStage> PeekAdvance(CertificateStageTransition transition) => Stages.Peek(transition);
+        /// <summary> The stage the certificate would move to, without moving it (As Found passed over when the device skips it). </summary>
+        public Maybe<CertificateStage> PeekAdvance(CertificateStageTransition transition) => Stages.Peek(transition, Device.SkipAsFound);
 
         /// <summary> Moves the certificate to the next or previous stage; fails past either end. </summary>
-        public Result<Unit, IValidationState> Advance(CertificateStageTransition transition) => Stages.Move(transition);
+        public Result<Unit, IValidationState> Advance(CertificateStageTransition transition) => Stages.Move(transition, Device.SkipAsFound);
 
         public Result<Unit, IValidationState> SetSkipAsFound(bool skipAsFound) =>
             Pure(() =>
@@ -166,7 +163,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
                 if (skipAsFound && !Device.SkipAsFound)
                     AddDomainEvent(new SkipAsFoundSelectedEvent());
                 Device.SetSkipAsFound(skipAsFound);
-                Stages = CertificateStageTransitions.Start(skipAsFound);
             });
 
         public Result<Unit, IValidationState> SetLocation(DeviceLocationCandidate candidate) =>

@@ -6,8 +6,8 @@ using NorreRo.Common.Domain.Common.ValueObjects;
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects
 {
     /// <summary>
-    /// The stage the certificate is in: a new certificate starts with the AsFound tests, or with
-    /// the AsLeft tests when the device skips AsFound.
+    /// The stage the certificate is in: a new certificate starts Initial, and its first stage switch
+    /// moves it to the AsFound tests, or to the AsLeft tests when the device skips AsFound.
     /// </summary>
     public class CertificateStageTransitions
     {
@@ -16,24 +16,25 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
 
         public CertificateStage Current { get; protected set; }
 
-        public static CertificateStageTransitions Start(bool skipAsFound) =>
-            new(skipAsFound ? CertificateStage.AsLeft : CertificateStage.AsFound);
+        public static CertificateStageTransitions Start() => new(CertificateStage.Initial);
 
-        private static readonly CertificateStage[] Order = { CertificateStage.AsFound, CertificateStage.AsLeft, CertificateStage.Final };
+        private static readonly CertificateStage[] Order = { CertificateStage.Initial, CertificateStage.AsFound, CertificateStage.AsLeft, CertificateStage.Final };
 
         /// <summary>
-        /// The stage a transition leads to (As Found, As Left, Final in that order), or none past either end.
+        /// The stage a transition leads to (Initial, As Found, As Left, Final in that order; As Found
+        /// passed over when skipped), or none past either end.
         /// </summary>
-        public Maybe<CertificateStage> Peek(CertificateStageTransition transition)
+        public Maybe<CertificateStage> Peek(CertificateStageTransition transition, bool skipAsFound = false)
         {
-            var index = Array.IndexOf(Order, Current);
+            var order = skipAsFound ? Array.FindAll(Order, s => s != CertificateStage.AsFound) : Order;
+            var index = Array.IndexOf(order, Current);
             var next = index < 0 ? -1 : index + (transition == CertificateStageTransition.Forward ? 1 : -1);
-            return next >= 0 && next < Order.Length ? Order[next] : Maybe<CertificateStage>.None;
+            return next >= 0 && next < order.Length ? order[next] : Maybe<CertificateStage>.None;
         }
 
-        internal Result<MediatR.Unit, IValidationState> Move(CertificateStageTransition transition) =>
-            Peek(transition).HasValue
-                ? ValidationStateBuilder.Pure().Tap(() => Current = Peek(transition).Value)
+        internal Result<MediatR.Unit, IValidationState> Move(CertificateStageTransition transition, bool skipAsFound = false) =>
+            Peek(transition, skipAsFound).HasValue
+                ? ValidationStateBuilder.Pure().Tap(() => Current = Peek(transition, skipAsFound).Value)
                 : ValidationStateBuilder.Pure().AppendError(
                     ValidationError.Create(nameof(Current), null, "StageTransitionNotAllowed", Current.Name));
     }
