@@ -17,7 +17,11 @@ using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Comman
 using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ApplySpecData;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ResumeCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificationCompletion.Commands;
+using PRIRONOR.Certificates.AWICC.Application.Context.MID.Commands;
+using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetMIDOptions;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetTemperature;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
@@ -497,6 +501,33 @@ namespace Awicc.Tests
             var applied = await next.Resolve<IMediator>().Send(new ApplySpecDataCommand());
             Assert.True(applied.IsSuccess, Errors(applied));
             Assert.True((await next.Resolve<ICertificateReadModelRepository>().GetSkipAsFound(CancellationToken.None)).Value);
+        }
+
+        [Fact]
+        public async Task MID_options_saved_in_the_certificate_file_are_read_back_when_it_is_resumed()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            var saved = await mediator.Send(new AddOrUpdateMIDOptionsCommand(new MIDOptionsDto { Conformity = new MiDConformityDto
+            {
+                ApprovalNumber = "T10234", PowerSupply = "230 V", Frequency = "50 Hz", TemperatureLimit = "-10 / +40", TareValue = 12
+            } }));
+            Assert.True(saved.IsSuccess, Errors(saved));
+            var file = Path.Combine(_folder, "certificates", "C-42.json");
+            for (var wait = 0; wait < 50 && !File.ReadAllText(file).Contains("T10234"); wait++) await Task.Delay(100);
+
+            using var next = NewContainer();
+            Assert.True((await next.Resolve<IMediator>().Send(new ResumeCertificateCommand("C-42", file, "AWICC"))).IsSuccess);
+
+            var read = await next.Resolve<IMediator>().Send(new GetMIDOptionsQuery());
+
+            Assert.True(read.IsSuccess, Errors(read));
+            var conformity = read.Value.Conformity;
+            Assert.Equal(("T10234", "230 V", "50 Hz", "-10 / +40", 12m),
+                (conformity.ApprovalNumber, conformity.PowerSupply, conformity.Frequency, conformity.TemperatureLimit, conformity.TareValue));
         }
 
         /// <summary> A certificate with its method selection and one package (P-1) on conveyor 1. </summary>
