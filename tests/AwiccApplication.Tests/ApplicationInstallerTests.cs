@@ -80,14 +80,14 @@ namespace AwiccApplication.Tests
         }
 
         [Fact]
-        public void Advancing_a_new_certificate_moves_it_to_as_left()
+        public void Advancing_a_new_certificate_moves_it_to_as_found()
         {
             var certificate = NewCertificate("Catchweigher");
 
             var result = MediatorOver(certificate).Send(new AdvanceCertificateCommand(Forward: true)).GetAwaiter().GetResult();
 
             Assert.True(result.IsSuccess);
-            Assert.Equal(CertificateStage.AsLeft, certificate.Stages.Current);
+            Assert.Equal(CertificateStage.AsFound, certificate.Stages.Current);
         }
     }
 }
