@@ -39,6 +39,10 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.CreateDynamicTestLoad;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.CreateArticleCertificateRemarks;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetArticleCertificateRemarks;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetDynamicTestLoadDefinition;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetTestMethods;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
@@ -481,14 +485,11 @@ namespace Awicc.Tests
         }
 
         [Fact]
-        public async Task A_completed_certificate_leaves_its_device_to_the_next_certificate_of_the_device()
+        public async Task A_completed_certificate_leaves_its_device_and_packages_to_the_next_certificate_of_the_device()
         {
-            var mediator = _container.Resolve<IMediator>();
-            await mediator.Send(new AddInitialCertificateDataCommand
-            {
-                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
-            });
+            var mediator = await WithPackage();
             Assert.True((await mediator.Send(new SetSkipAsFoundCommand(true))).IsSuccess);
+            Assert.True((await mediator.Send(new AddOrUpdateArticleCertificateRemarksCommand(new ArticleCertificateRemarksDto { Reason = "PackageWideEnough" }))).IsSuccess);
 
             var completed = await mediator.Send(new CompleteCertificateCommand());
 
@@ -501,6 +502,15 @@ namespace Awicc.Tests
             var applied = await next.Resolve<IMediator>().Send(new ApplySpecDataCommand());
             Assert.True(applied.IsSuccess, Errors(applied));
             Assert.True((await next.Resolve<ICertificateReadModelRepository>().GetSkipAsFound(CancellationToken.None)).Value);
+            Assert.True((await next.Resolve<IMediator>().Send(new InitializeMethodSelectionCommand())).IsSuccess);
+            var defined = await next.Resolve<IMediator>().Send(new CreateDynamicTestLoadCommand());
+            Assert.True(defined.IsSuccess, Errors(defined));
+            var article = (await next.Resolve<IMediator>().Send(new GetDynamicTestLoadDefinitionQuery())).Value.Articles.Single();
+            Assert.Equal(("P-1", "Soup", (decimal?)250, (decimal?)262, (decimal?)1.01m, 1),
+                (article.TestLoadId, article.Name, article.NominalNetWeight.Value, article.NominalGrossweight, article.CorrectionFactor.Value, article.Conveyors.Single().Value));
+            var remarks = await next.Resolve<IMediator>().Send(new AddOrUpdateArticleCertificateRemarksCommand(new ArticleCertificateRemarksDto()));
+            Assert.True(remarks.IsSuccess, Errors(remarks));
+            Assert.Equal("PackageWideEnough", (await next.Resolve<IMediator>().Send(new GetArticleCertificateRemarksQuery())).Value.Reason);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,6 +12,9 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
@@ -32,18 +36,24 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// left (<see cref="AwiccSpecData"/>, kept by the device registry under the device and the
     /// certificate code), loaded once and read section by section through the spec-data maps
     /// (in the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
-    /// no section. Saving writes the current certificate's device and customer contact back.
+    /// no section. Saving writes the current certificate's device, customer contact, packages and
+    /// package remarks back.
     /// </summary>
     internal sealed class AwiccSpecDataService : IAwiccSpecDataService
     {
         private readonly ICertificateReadModelRepository _certificate;
+        private readonly IDynamicTestLoadRepository _dynamicTestLoad;
+        private readonly IArticleCertificateRemarksRepository _articleRemarks;
         private readonly ITypeMapper _mapper;
         private AwiccSpecData _specData;
         private bool _ignored;
 
-        public AwiccSpecDataService(ICertificateReadModelRepository certificate, ITypeMapper mapper)
+        public AwiccSpecDataService(ICertificateReadModelRepository certificate, IDynamicTestLoadRepository dynamicTestLoad,
+            IArticleCertificateRemarksRepository articleRemarks, ITypeMapper mapper)
         {
             _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
+            _dynamicTestLoad = dynamicTestLoad ?? throw new ArgumentNullException(nameof(dynamicTestLoad));
+            _articleRemarks = articleRemarks ?? throw new ArgumentNullException(nameof(articleRemarks));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
         }
 
@@ -58,6 +68,12 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
 
             specData.Device = _mapper.Map<DeviceReadModel, DeviceSpecData>(certificate.Value.Device);
             specData.Customer = _mapper.Map<CertificateReadModel, CustomerSpecData>(certificate.Value);
+            var definition = await _dynamicTestLoad.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (definition.IsSuccess && definition.Value != null)
+                specData.Articles = new Collection<ArticleSpecData>(definition.Value.Articles.Select(_mapper.Map<Article, ArticleSpecData>).ToList());
+            var remarks = await _articleRemarks.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (remarks.IsSuccess && remarks.Value != null)
+                specData.ArticleCertificateRemarks = _mapper.Map<ArticleCertificateRemarks, ArticleCertificateRemarksSpecData>(remarks.Value);
             specData.Save();
         }
 
@@ -131,14 +147,14 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             Read(s => s.AdditionalEquipment, (AdditionalEquipmentSetSpecData a) => _mapper.Map<AdditionalEquipmentSetSpecData, AdditionaEquipmentSetSpecDataReadModel>(a), cancellationToken);
 
         /// <summary>
-        /// The articles and their certificate remarks have no spec-data section here (their
-        /// section models are not in the tree): a device answers none.
+        /// No stored packages (or spec data set aside) answer an empty list.
         /// </summary>
-        public Task<IEnumerable<ArticleReadModel>> GetArticles(CancellationToken cancellationToken) =>
-            Task.FromResult(Enumerable.Empty<ArticleReadModel>());
+        public async Task<IEnumerable<ArticleReadModel>> GetArticles(CancellationToken cancellationToken) =>
+            await Read(s => s.Articles, (ICollection<ArticleSpecData> a) => a.Select(_mapper.Map<ArticleSpecData, ArticleReadModel>).ToList(), cancellationToken).ConfigureAwait(false)
+            ?? Enumerable.Empty<ArticleReadModel>();
 
         public Task<ArticleCertificateRemarksReadModel> GetArticleCertificateRemarks(CancellationToken cancelToken) =>
-            Task.FromResult<ArticleCertificateRemarksReadModel>(null);
+            Read(s => s.ArticleCertificateRemarks, (ArticleCertificateRemarksSpecData r) => _mapper.Map<ArticleCertificateRemarksSpecData, ArticleCertificateRemarksReadModel>(r), cancelToken);
 
         private static bool IsTest(DynamicTestBaseSpecData test, string articleId, int laneNumber, int conveyorNumber) =>
             test.DynamicTestId != null && test.DynamicTestId.ArticleId == articleId

@@ -52,6 +52,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Models;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Device;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.TestEquipment;
+using Range = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.Range;
 
 namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Mappings
 {
@@ -156,7 +157,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Mappings
                 .ForPath(dest => dest.Configuration.NumberOfLanes, opt => opt.MapFrom(src => src.NumberOfLanes))
                 .ForPath(dest => dest.Configuration.Conveyors, opt => opt.MapFrom(src => src.Conveyors))
                 .ReverseMap()
-                .ForMember(dest => dest.Conveyors, opt => opt.MapFrom(src => src.Configuration?.Conveyors ?? new Collection<ConveyorSpecData>()))
+                .ForMember(dest => dest.Conveyors, opt => opt.MapFrom((src, _) => src.Configuration?.Conveyors ?? new Collection<ConveyorSpecData>()))
                 ;
 
             // Weight sets are mapped from stored records to exchange records and then to read

@@ -62,4 +62,8 @@ public class AwiccSpecData : SpecificationData
     public Collection<DynamicRepeatabilitySpecData> DynamicRepeatability { get; set; } = new Collection<DynamicRepeatabilitySpecData>();
 
     public Collection<DynamicEccentricitySpecData> DynamicEccentricity { get; set; } = new Collection<DynamicEccentricitySpecData>();
+
+    public Collection<ArticleSpecData> Articles { get; set; } = new Collection<ArticleSpecData>();
+
+    public ArticleCertificateRemarksSpecData ArticleCertificateRemarks { get; set; }
 }

@@ -12,7 +12,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Enti
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Models;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Customer;
@@ -326,28 +325,6 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // names.
             CreateMap<ConveyorHeaderConfigurationReadModel, ConveyorHeaderConfigurationDto>();
             CreateMap<ConveyorHeaderRangeInfoReadModel, ConveyorHeaderRangeInfoDto>();
-
-            // The spec data the certificate leaves for the device's next one: the device's layout
-            // (type, class, lanes, conveyors) sits under Configuration there, and the customer
-            // record takes the certificate's memo and contact.
-            CreateMap<DeviceLocationReadModel, DeviceLocationSpecData>().ReverseMap();
-            CreateMap<ConveyorReadModel, ConveyorSpecData>().ReverseMap();
-            CreateMap<RangeReadModel, RangeSpecData>()
-                .ForMember(dest => dest.HighResolution, opt => opt.MapFrom(src => src.HighResolutionValue))
-                .ReverseMap();
-            CreateMap<DeviceReadModel, DeviceSpecData>()
-                .ForPath(dest => dest.Configuration.AwiType, opt => opt.MapFrom(src => src.AutomaticWeighingType))
-                .ForPath(dest => dest.Configuration.ClassName, opt => opt.MapFrom(src => src.ClassName))
-                .ForPath(dest => dest.Configuration.NumberOfLanes, opt => opt.MapFrom(src => src.NumberOfLanes))
-                .ForPath(dest => dest.Configuration.Conveyors, opt => opt.MapFrom(src => src.Conveyors))
-                .ReverseMap();
-            CreateMap<CertificateReadModel, CustomerSpecData>()
-                .ForMember(dest => dest.InternalMemo, opt => opt.MapFrom(src => src.Memo))
-                .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.Customer.Contact.Name))
-                .ForMember(dest => dest.Phone, opt => opt.MapFrom(src => src.Customer.Contact.Phone))
-                .ForMember(dest => dest.ServiceOrderNo, opt => opt.MapFrom(src => src.Customer.Contact.ServiceOrderNo))
-                .ForMember(dest => dest.Email, opt => opt.MapFrom(src => src.Customer.Contact.Email));
-            CreateMap<CustomerSpecData, CustomerContactReadModel>();
         }
     }
 }

@@ -4,7 +4,6 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ValueObjects;
-using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Models;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.TestEquipment;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -55,9 +54,6 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
                 .ForMember(d => d.WeightSystem, o => o.MapFrom(s => s.WeightSystem.Name))
                 .ReverseMap()
                 .ForPath(d => d.Items, o => o.MapFrom(s => s.Items.Select(x => Tuple.Create(s.Number, x))));
-
-            CreateMap<WeightSet, WeightSetSpecData>()
-                .ReverseMap();
 
             // Items are built inline here instead of through the item map, so each candidate takes
             // its WeightSetNumber straight from the parent row. A null Items collection throws.
