@@ -35,7 +35,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// The spec data of the current certificate's device: what the device's last AWICC certificate
     /// left (<see cref="AwiccSpecData"/>, kept by the device registry under the device and the
     /// certificate code), loaded once and read section by section through the spec-data maps
-    /// (in the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
+    /// (AwiccSpecDataProfile and the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
     /// no section. Saving writes the current certificate's device, customer contact, packages and
     /// package remarks back.
     /// </summary>
