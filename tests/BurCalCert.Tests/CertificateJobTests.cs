@@ -19,6 +19,7 @@ using MediatR;
 using NorreRo.Engine.Application.Commands;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.TD.Contracts.Windsor;
 using Xunit;
 
 namespace BurCalCert.Tests
@@ -63,6 +64,12 @@ namespace BurCalCert.Tests
                 };
         }
 
+        /// <summary> The program (the host registers itself). </summary>
+        private sealed class App : PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo
+        {
+            public string AppName => "NorreRo";
+        }
+
         public IWindsorContainer Container { get; } = new WindsorContainer();
 
         public BurCalCertFixture()
@@ -71,7 +78,10 @@ namespace BurCalCert.Tests
             Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
             Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
                 Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
-                Component.For<IArmService>().Instance(new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(new DeviceRegistry())));
+                Component.For<IArmService>().Instance(new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(new DeviceRegistry())),
+                Component.For<PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo>().Instance(new App()),
+                Component.For<PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder>().Instance(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(System.IO.Directory.CreateTempSubdirectory("burcalcert-data").FullName)));
+            Container.InstallCounterServiceClient().InstallDocumentRepositoryServiceClient();
             Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
             Container.Install(new PRIRONOR.Certificates.BurCalCert.Domain.Config.DependencyInstaller());
@@ -208,6 +218,33 @@ namespace BurCalCert.Tests
 
             Assert.True(info.IsSuccess, Errors(info));
             Assert.Equal(new[] { "T-1", "D-1", "SN-1" }, info.Value.Devices.Select(d => d.SerialNumber.Value));
+        }
+
+        /// <summary>
+        /// The import screen's job: the import context is created for the titrator and burette drive picked, its
+        /// configuration is updated (no balance, values imported from an earlier certificate) and the screen's query
+        /// reads it back.
+        /// </summary>
+        [Fact]
+        public async Task The_import_configuration_updated_is_read_back_by_the_import_screen()
+        {
+            using var run = new BurCalCertFixture();
+            var mediator = run.Container.Resolve<IMediator>();
+            await Succeeds(mediator, NewCertificate());
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
+            {
+                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("T-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator),
+                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("D-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.BuretteDrive)
+            }));
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.CreateImportContextCommand());
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.UpdateImportCommand(false, true, "TECH-000-121326-BurCalCert"));
+
+            var data = await mediator.Send(new PRIRONOR.Certificates.BurCalCert.Application.Import.Queries.GetImportDataQuery());
+
+            Assert.True(data.IsSuccess, Errors(data));
+            Assert.False(data.Value.IsBalanceConnected);
+            Assert.True(data.Value.CanImportReferenceBuretteValues);
+            Assert.Equal("TECH-000-121326-BurCalCert", data.Value.Certificates.SelectedCertificateId.Value);
         }
 
         /// <summary>

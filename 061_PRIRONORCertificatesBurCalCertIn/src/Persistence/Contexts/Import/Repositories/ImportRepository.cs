@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.Import.Repositories
 {
-    public class ImportRepository : BurCalCertDataRepositoryBase<ImportAggregate, ImportDataModel>, IImportRepository
+    public class ImportRepository : BurCalCertDataRepositoryBase<ImportAggregate, ImportDataModel>, IImportRepository, IImportQueryRepository
     {
         public ImportRepository(IBurCalCertDataRepositoryFactory<ImportAggregate, ImportDataModel> repositoryFactory) : base(repositoryFactory)
         {
