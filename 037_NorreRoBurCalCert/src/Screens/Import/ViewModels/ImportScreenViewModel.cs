@@ -124,12 +124,14 @@ namespace NorreRo.BurCalCert.Screens.Import.ViewModels
         }
 
         /// <summary>
-        /// Recreates the context and reloads everything from scratch, then re-runs the state
-        /// evaluation.
+        /// Recreates the context, stores the screen's choices in it and reloads everything from
+        /// scratch, then re-runs the state evaluation.
         /// </summary>
         private async Task<Result<Unit, IValidationState>> UpdateImportData(CancellationToken cancellationToken)
         {
             Result<Unit, IValidationState> updateResult = await (await CreateContext(cancellationToken))
+                .Bind(c => _courier.Send(new UpdateImportCommand(IsBalanceConnected.Value, CanImportReferenceBuretteValues.Value,
+                                                                 ImportCertificateVm.SelectedModel?.Value?.CertificateId), cancellationToken))
                 .Bind(c => LoadData(cancellationToken))
                 .Bind(c => UpdateImportState())
                 .ConfigureAwait(false);
