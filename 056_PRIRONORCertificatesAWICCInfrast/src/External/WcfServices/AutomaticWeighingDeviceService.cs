@@ -89,7 +89,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                             Number = c.Number,
                             InstrumentType = (c.Ranges?.Length ?? 0) > 1 ? "MultipleRange" : "SingleRange",
                             Ranges = (c.Ranges ?? Array.Empty<TD.Contracts.Devices.AutomaticWeighing.Range>())
-                                .Select(r => new RangeDto { Number = r.Number, Capacity = r.Capacity, D = r.DValue, HighResolutionValue = r.ResolutionHiRes })
+                                .Select(r => new RangeDto { Number = r.Number, Capacity = r.Capacity, D = r.DValue, E = r.E, HighResolutionValue = r.ResolutionHiRes })
                                 .ToList().AsReadOnly()
                         }).ToList().AsReadOnly()
                 };
