@@ -90,7 +90,7 @@ namespace AwiccScreens.Tests
         {
             public SignedInTechnician(string folder) => LocalUserAppDataPath = folder;
             public string GetDsmUserName() => "TECH";
-            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
+            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => attributeName == "FirstName" ? "Ann" : attributeName == "LastName" ? "Lee" : null;
             public string LocalUserAppDataPath { get; }
             public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
             public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
@@ -121,7 +121,7 @@ namespace AwiccScreens.Tests
                 {
                     AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
                     MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600, DValue = 0.1m } } } },
+                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600, DValue = 0.1m, E = 0.1m } } } },
                     Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
                 });
             }

@@ -1,15 +1,20 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using NorreRo.AWICC.Workflow;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AdvanceCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetAdditionalServices;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetMID;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using Xunit;
 
@@ -90,9 +95,10 @@ namespace AwiccScreens.Tests
         }
 
         [Fact]
-        public async Task A_certificate_resumed_as_left_goes_on_from_its_conditions_through_the_final_stage_to_the_final_screen_which_may_finish()
+        public async Task A_certificate_resumed_as_left_goes_on_from_its_conditions_through_the_final_stage_to_the_final_screen_and_finishes_with_its_printout_data()
         {
             await NewCertificate();
+            AwiccHost.Ok(await _host.Mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false), new TolerancesToApplyDto(false, false, true, false, false, false), false)));
             await StoredAt("AsLeft");
             var run = _host.NewWorkflow();
 
@@ -104,6 +110,15 @@ namespace AwiccScreens.Tests
             Assert.Equal(new[] { "CORRECTION-FACTOR", "PROGRESS", "STAGE-SWITCH", "CONDITIONS-SCREEN", "FINAL-SCREEN" }, run.Wizard.Shown.Skip(resumedAt));
             Assert.Equal("Final", await Stage());
             Assert.True(run.Wizard.Commands.HasFlag(NorreRo.Engine.Integration.WorkflowCommands.Finish));
+
+            await run.Navigation.Finish();
+
+            Assert.True(run.Wizard.Closed);
+            Assert.Contains("\"Completed\":\"", File.ReadAllText(Path.Combine(_host.CertificatesFolder, "C-42_Audit.json")));
+            var printout = JsonConvert.DeserializeObject<CertificateDataModel>(File.ReadAllText(Path.Combine(_host.CertificatesFolder, "C-42.json")));
+            Assert.Equal(("C-42", "Ann Lee"), (printout.Id, printout.TechnicianFullName));
+            Assert.All(printout.RangeTolerances, t => Assert.Equal((1, 1), (t.ConveyorNumber, t.RangeNumber)));
+            Assert.Equal(600m, printout.RangeTolerances.Last().MaximumDivisionNumber);
         }
 
         [Fact]

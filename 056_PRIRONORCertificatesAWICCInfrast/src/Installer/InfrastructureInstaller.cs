@@ -38,7 +38,8 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Installer
                 Component.For<ICertificateStorageExtension>().ImplementedBy<JsonStorageExtension>().LifestyleSingleton(),
                 Component.For<IStorageRegistry>().ImplementedBy<PRIRONOR.Certificates.Shared.Infrastructure.Impl.StorageRegistry>().LifestyleSingleton(),
                 Component.For<IModelStorageResolverFactory>().ImplementedBy<JsonModelStorageResolverFactory>().LifestyleSingleton(),
-                Component.For<IAwiccSpecDataService>().ImplementedBy<AwiccSpecDataService>().LifestyleSingleton());
+                Component.For<IAwiccSpecDataService>().ImplementedBy<AwiccSpecDataService>().LifestyleSingleton(),
+                Component.For<IPrintoutAdjustmentService>().ImplementedBy<PrintoutAdjustmentService>().LifestyleTransient());
 
             // One repository instance serves every contract it implements (a certificate
             // repository is also its read-model and configuration repository).

@@ -1,4 +1,5 @@
 using AutoMapper;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesSummary.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
@@ -53,6 +54,12 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
 
             CreateMap<CertificateDataModel, PerformedActionDatesDataModel>()
                 .ReverseMap();
+
+            // The printout's technician and service tool: the technician's id is not the
+            // certificate's, which stays.
+            CreateMap<TechnicianInfoDto, CertificateDataModel>()
+                .ForMember(dest => dest.Id, opt => opt.Ignore())
+                .ForMember(dest => dest.TechnicianFullName, opt => opt.MapFrom(src => (src.FirstName + " " + src.LastName).Trim()));
         }
     }
 }
