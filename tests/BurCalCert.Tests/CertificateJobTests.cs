@@ -45,7 +45,7 @@ namespace BurCalCert.Tests
 
         /// <summary>
         /// The device registry server (a WCF client the host registers): no specification stored for the device yet;
-        /// the customer has a titrator and a burette drive.
+        /// the customer has a titrator and a burette drive, the lab a reference burette.
         /// </summary>
         private sealed class DeviceRegistry : Castle.DynamicProxy.IInterceptor
         {
@@ -55,11 +55,23 @@ namespace BurCalCert.Tests
                 new Device { Id = 51, CustomerId = 7, ModelType = "Scale", ModelName = "dDrive", SerialNumber = "D-1", Manufacturer = "M", AssetNumber = "A-D" }
             };
 
+            /// <summary> The lab's reference burette (10 mL), its certified volumes and uncertainties as the registry stores them. </summary>
+            private static readonly Equipment[] LabEquipment =
+            {
+                new Equipment
+                {
+                    Id = 2, EquipmentNumber = "RB-1", EquipmentType = new EquipmentType { Id = 8, Name = "Reference Burette" }, BuretteVolume = 10, Uncertainty = 0.01,
+                    Details = "<ReferenceBuretteDetails>" + string.Concat(new[] { ("0.1", 1), ("0.5", 5), ("1", 10) }.Select(p =>
+                        $"<ReferenceBuretteEquipmentDetail VolumePercentage=\"{p.Item1}\" CertifiedVolume=\"{p.Item2}\" /><ReferenceBuretteUncertaintyDetail VolumePercentage=\"{p.Item1}\" CertifiedVolume=\"2\" />")) + "</ReferenceBuretteDetails>"
+                }
+            };
+
             public void Intercept(Castle.DynamicProxy.IInvocation invocation) =>
                 invocation.ReturnValue = invocation.Method.Name switch
                 {
                     nameof(IArmService.GetSpecification) => null,
                     nameof(IArmService.GetDevicesByCustomerIdAsync) => Task.FromResult(CustomerDevices),
+                    nameof(IArmService.GetAllEquipmentAsync) => Task.FromResult(LabEquipment),
                     _ => throw new System.NotSupportedException(invocation.Method.Name)
                 };
         }
@@ -116,12 +128,12 @@ namespace BurCalCert.Tests
             Assert.True(result.IsSuccess, Errors(result));
         }
 
-        private static CreateCertificateCommand NewCertificate() =>
+        private static CreateCertificateCommand NewCertificate(string id = "TECH-001-121326-BurCalCert") =>
             new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate
                 {
-                    CertificateId = "TECH-001-121326-BurCalCert", CertificateCode = "BurCalCert", ServiceProvider = "SP", ServiceOrder = "SO",
+                    CertificateId = id, CertificateCode = "BurCalCert", ServiceProvider = "SP", ServiceOrder = "SO",
                     ArmDevice = new Device
                     {
                         Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1",
@@ -208,11 +220,7 @@ namespace BurCalCert.Tests
             using var run = new BurCalCertFixture();
             var mediator = run.Container.Resolve<IMediator>();
             await Succeeds(mediator, NewCertificate());
-            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
-            {
-                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("T-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator),
-                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("D-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.BuretteDrive)
-            }));
+            await PickDevices(mediator);
 
             var info = await mediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery());
 
@@ -221,30 +229,60 @@ namespace BurCalCert.Tests
         }
 
         /// <summary>
-        /// The import screen's job: the import context is created for the titrator and burette drive picked, its
-        /// configuration is updated (no balance, values imported from an earlier certificate) and the screen's query
-        /// reads it back.
+        /// The device screen's pick: the customer's titrator and burette drive.
         /// </summary>
-        [Fact]
-        public async Task The_import_configuration_updated_is_read_back_by_the_import_screen()
-        {
-            using var run = new BurCalCertFixture();
-            var mediator = run.Container.Resolve<IMediator>();
-            await Succeeds(mediator, NewCertificate());
-            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
+        private static Task PickDevices(IMediator mediator) =>
+            Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
             {
                 new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("T-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator),
                 new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("D-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.BuretteDrive)
             }));
-            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.CreateImportContextCommand());
-            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.UpdateImportCommand(false, true, "TECH-000-121326-BurCalCert"));
 
+        /// <summary>
+        /// The import screen's job: a certificate finished today for the same burette, customer, titrator and burette
+        /// drive is listed; the configuration picked (no balance, its values imported) is stored and read back by the
+        /// screen's query, and accepting it brings that certificate's reference burette into the new certificate.
+        /// </summary>
+        [Fact]
+        public async Task An_accepted_import_brings_the_reference_burette_of_a_certificate_finished_today()
+        {
+            using var first = new BurCalCertFixture();
+            await Succeeds(first.Container.Resolve<IMediator>(), NewCertificate());
+            await PickDevices(first.Container.Resolve<IMediator>());
+            await Succeeds(first.Container.Resolve<IMediator>(), new AcceptTestEquipmentCommand(new EquipmentDto[]
+            {
+                new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
+                new ReferenceBuretteEquipmentDto { Id = 2, EquipmentNumber = "RB-1", Volume = 10m, Uncertainty = 0.01, CertifiedVolumeAt10 = 1m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m }
+            }));
+            var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>()
+                .Single().GetLocation(CancellationToken.None);
+
+            using var next = new BurCalCertFixture();
+            next.Container.Resolve<PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder>().WriteList("documents.xml", "Documents", new[]
+            {
+                new PRIRONOR.TD.Contracts.Documents.CertificateDocumentInfo
+                {
+                    CertificateId = "TECH-001-121326-BurCalCert", Status = PRIRONOR.TD.Contracts.Documents.ServiceDocumentStatus.Finished, ModifiedDate = System.DateTime.Now,
+                    FilesInfo = new PRIRONOR.TD.Contracts.Documents.CertificateDocumentFilesInfo { MainDataFilePath = file.ToString() },
+                    DeviceInfo = new PRIRONOR.TD.Contracts.Documents.ServiceDocumentDeviceInfo { Id = 42, ModelName = "Burette 10 mL", SerialNumber = "SN-1" },
+                    CustomerInfo = new PRIRONOR.TD.Contracts.Documents.ServiceDocumentCustomerInfo { LocationNumber = "7", Name = "Lab" }
+                }
+            });
+            var mediator = next.Container.Resolve<IMediator>();
+            await Succeeds(mediator, NewCertificate("TECH-002-121326-BurCalCert"));
+            await PickDevices(mediator);
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.CreateImportContextCommand());
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.UpdateImportCommand(false, true, "TECH-001-121326-BurCalCert"));
             var data = await mediator.Send(new PRIRONOR.Certificates.BurCalCert.Application.Import.Queries.GetImportDataQuery());
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.AcceptImportCommand());
 
             Assert.True(data.IsSuccess, Errors(data));
-            Assert.False(data.Value.IsBalanceConnected);
-            Assert.True(data.Value.CanImportReferenceBuretteValues);
-            Assert.Equal("TECH-000-121326-BurCalCert", data.Value.Certificates.SelectedCertificateId.Value);
+            Assert.Equal(new[] { "TECH-001-121326-BurCalCert" }, data.Value.Certificates.Certificates.Select(c => c.CertificateId));
+            Assert.Equal((false, true, "TECH-001-121326-BurCalCert"),
+                (data.Value.IsBalanceConnected, data.Value.CanImportReferenceBuretteValues, data.Value.Certificates.SelectedCertificateId.Value));
+            var equipment = await next.Container.Resolve<PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.Repositories.ITestEquipmentSetRepository>().GetAsync(CancellationToken.None);
+            Assert.Equal(2, equipment.Value.ReferenceBuretteId.Value);
         }
 
         /// <summary>

@@ -42,7 +42,9 @@ public class BurCalCertImportQueryService : CertificateImportService<Certificate
         // Clears any device filter, so certificates for all devices are returned.
         query.DeviceId = null;
 
-        query.Finished = false;
+        // Only finished certificates can be imported (CertificateStatusReviewer gives the others an
+        // opinion, and Filter drops them), so the suspended ones are not asked for.
+        query.Suspended = false;
     }
 
     /// <inheritdoc />
