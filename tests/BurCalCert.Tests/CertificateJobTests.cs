@@ -286,6 +286,25 @@ namespace BurCalCert.Tests
         }
 
         /// <summary>
+        /// The import screen's check (UpdateImportSpecification, through the screen's state manager): importing values
+        /// without a certificate is refused and leaves the balance choice to the technician; without importing no
+        /// certificate is needed.
+        /// </summary>
+        [Fact]
+        public async Task The_import_screen_refuses_importing_values_without_a_certificate()
+        {
+            var states = _container.Resolve<NorreRo.Common.Application.IValidatableStateManager<PRIRONOR.Certificates.BurCalCert.Application.Import.StateManagment.ImportDataSnapshot>>();
+            var withoutCertificate = new PRIRONOR.Certificates.BurCalCert.Application.Import.StateManagment.ImportDataSnapshot { CanImportReferenceBuretteValues = true };
+
+            var refused = await states.ValidateWithObjectStateEvaluation(withoutCertificate);
+            var manual = await states.ValidateWithObjectStateEvaluation(new PRIRONOR.Certificates.BurCalCert.Application.Import.StateManagment.ImportDataSnapshot());
+
+            Assert.Equal("CertificateIsRequired", Assert.Single(refused.Error.ToErrors()).ErrorCode);
+            Assert.True(withoutCertificate.CurrentState.IsBalanceConnectedEnabled);
+            Assert.True(manual.IsSuccess, Errors(manual));
+        }
+
+        /// <summary>
         /// A calibration stored while its first group waited for its weighings is resumed waiting: the next run takes
         /// the weighings.
         /// </summary>
