@@ -62,7 +62,9 @@ namespace Tcc.Tests
                 Component.For<TechnicianRecord>().Instance(new TechnicianRecord("TECH", "Tech Nician")),
                 Component.For<MiracalVersion>().Instance(new MiracalVersion(System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(TccFixture).Assembly.Location))),
                 Component.For<PRIRONOR.Certificates.Common.ArmService.IArmService>().Instance(
-                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(DataFolder))));
+                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(DataFolder))),
+                Component.For<PRIRONOR.TD.Contracts.Clients.IServiceClientFactory<PRIRONOR.Certificates.Common.ArmService.IArmService>>().Instance(
+                    new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandInClientFactory(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(DataFolder))));
             Container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
             Container.Install(FromAssembly.Containing<PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller>());
             NorreRo.Core.WindsorServiceLocator.Setup(Container);
@@ -374,6 +376,29 @@ namespace Tcc.Tests
             Assert.True(info.IsSuccess);
             Assert.Equal("Checked", info.Value.Remarks.Remarks.Value);
             Assert.Single(info.Value.TestsSummary.Tests);
+        }
+
+        /// <summary>
+        /// The system workflow's finish and suspend: the certificate's file is filed with the device registry's document
+        /// queue, open while suspended and completed once finished.
+        /// </summary>
+        [Fact]
+        public void A_suspended_then_finished_certificate_is_filed_with_the_device_registry()
+        {
+            using var run = new TccFixture();
+            var file = PlanBuretteDriveTests(run);
+            var testId = CalibrateAndFinishTheBuretteDriveTest(run);
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            var registry = new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(run.DataFolder));
+
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.SuspendCertificateCommand()).GetAwaiter().GetResult());
+            var suspended = registry.GetServiceDocumentQueue(1);
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.FinalizeTestsAsFoundForDeviceCommand(testId.ComponentId, true)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.CompleteCertificateCommand()).GetAwaiter().GetResult());
+            var completed = registry.GetServiceDocumentQueue(1);
+
+            Assert.Equal((Id, file, "Open"), (suspended.DocumentId, suspended.FilePath, suspended.Status));
+            Assert.Equal((Id, "Completed"), (completed.DocumentId, completed.Status));
         }
 
         private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId) =>
