@@ -66,10 +66,15 @@ namespace BurCalCert.Tests
                 }
             };
 
+            /// <summary> The service documents filed: id, file, completed, cancelled. </summary>
+            public System.Collections.Generic.List<object[]> Filed { get; } = new();
+
             public void Intercept(Castle.DynamicProxy.IInvocation invocation) =>
                 invocation.ReturnValue = invocation.Method.Name switch
                 {
                     nameof(IArmService.GetSpecification) => null,
+                    nameof(IArmService.SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync) => Task.Run(() => Filed.Add(invocation.Arguments[..4])),
+                    nameof(IArmService.SaveSpecification) => null,
                     nameof(IArmService.GetDevicesByCustomerIdAsync) => Task.FromResult(CustomerDevices),
                     nameof(IArmService.GetAllEquipmentAsync) => Task.FromResult(LabEquipment),
                     _ => throw new System.NotSupportedException(invocation.Method.Name)
@@ -82,15 +87,34 @@ namespace BurCalCert.Tests
             public string AppName => "NorreRo";
         }
 
+        /// <summary> The host's client factory of the device registry (022's CoreInstaller registers it). </summary>
+        private sealed class RegistryClients : PRIRONOR.TD.Contracts.Clients.IServiceClientFactory<IArmService>
+        {
+            private readonly IArmService _registry;
+            public RegistryClients(IArmService registry) => _registry = registry;
+            public PRIRONOR.TD.Contracts.Tokens.IResourceSnapshot<PRIRONOR.TD.Contracts.Tokens.IValidationToken> TokenSnapshot { get; set; }
+            public Castle.Core.Logging.ILogger Logger { get; set; }
+            public IArmService CreateClient(System.Uri serviceUri, System.ServiceModel.Channels.Binding binding = null) => _registry;
+            public IArmService CreateClient() => _registry;
+            public void ReleaseClient(IArmService client) { }
+        }
+
         public IWindsorContainer Container { get; } = new WindsorContainer();
+
+        /// <summary> The service documents the device registry was given. </summary>
+        public System.Collections.Generic.List<object[]> Filed => _registry.Filed;
+
+        private readonly DeviceRegistry _registry = new();
 
         public BurCalCertFixture()
         {
             Container.AddFacility<TypedFactoryFacility>();
             Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
+            var registry = new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(_registry);
             Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new SignedInTechnician()),
                 Component.For<Castle.Core.Logging.ILogger>().Instance(Castle.Core.Logging.NullLogger.Instance),
-                Component.For<IArmService>().Instance(new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>(new DeviceRegistry())),
+                Component.For<IArmService>().Instance(registry),
+                Component.For<PRIRONOR.TD.Contracts.Clients.IServiceClientFactory<IArmService>>().Instance(new RegistryClients(registry)),
                 Component.For<PRIRONOR.Certificates.Shared.Infrastructure.IAppInfo>().Instance(new App()),
                 Component.For<PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder>().Instance(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(System.IO.Directory.CreateTempSubdirectory("burcalcert-data").FullName)));
             Container.InstallCounterServiceClient().InstallDocumentRepositoryServiceClient();
@@ -183,6 +207,26 @@ namespace BurCalCert.Tests
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
             Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
             Assert.Equal(TestResult.Passed, calibration.Value.Calculations.Value.WeightAt50.SystematicError.Result);
+        }
+
+        /// <summary>
+        /// Finishing the certificate (the workflow's finish): its file is filed with the device registry as completed.
+        /// </summary>
+        [Fact]
+        public async Task A_finished_burette_certificate_is_filed_with_the_device_registry_as_completed()
+        {
+            using var run = new BurCalCertFixture();
+            var mediator = run.Container.Resolve<IMediator>();
+            await RecordWeighings(mediator);
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SaveDeviceLocationCommand(
+                new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("B", "1", "R")));
+
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.CompleteCertificateCommand());
+
+            var file = await run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>()
+                .Single().GetLocation(CancellationToken.None);
+            Assert.Equal(new object[] { "TECH-001-121326-BurCalCert", file, true, false }, Assert.Single(run.Filed));
         }
 
         /// <summary>

@@ -31,6 +31,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Config
                     .InstallTypeMappers(GetType().Assembly)
                     .InstallServices(GetType().Assembly);
 
+            // The certificate's end state filed with the device registry (InstallServices gives the service as IService
+            // only: 039's ICertificateStateService is no IService); the complete and cancel handlers take it.
+            container.Register(Component.For<NorreRo.Common.Application.Titrators.Certificate.Services.ICertificateStateService>()
+                .ImplementedBy<PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Certificate.CertificateStateService>()
+                .Named("BurCalCertCertificateStateService").LifestyleSingleton());
+
             // The device registry's model types, read when the customer's devices are listed (as the
             // weighing modules register it).
             container.Register(Component.For<PRIRONOR.ValueMap.EnumConverting.IEnumConverter<PRIRONOR.TD.Contracts.Devices.Enums.DeviceType>>()
