@@ -117,6 +117,35 @@ namespace NorreRo.CommonUi.Titrators.Screens.TestEquipment.ViewModels
                 .ToArray();
 
         /// <summary>
+        /// A titrator module keeps one item per equipment type: the item chosen is set, a type left empty is removed
+        /// (SetEquipmentCommand / RemoveEquipmentCommand); the step is validated again.
+        /// </summary>
+        public override async Task EquipmentSelectionChanged(EquipmentViewModel vm)
+        {
+            var equipment = vm.SelectedEquipment.FirstOrDefault();
+            RegisterNotifiedResult(equipment == null
+                ? await _courier.Send(new RemoveEquipmentCommand(vm.EquipmentType), CancellationToken.None).ConfigureAwait(true)
+                : await _courier.Send(new SetEquipmentCommand(equipment), CancellationToken.None).ConfigureAwait(true));
+            await Validate(CancellationToken.None).ConfigureAwait(true);
+        }
+
+        public override async Task SingleEquipmentDiscarded(EquipmentViewModel vm, PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.EquipmentDto discardedElement)
+        {
+            RegisterNotifiedResult(await _courier.Send(new RemoveEquipmentCommand(vm.EquipmentType), CancellationToken.None).ConfigureAwait(true));
+            await Validate(CancellationToken.None).ConfigureAwait(true);
+        }
+
+        /// <summary>
+        /// Accepting the step hands the equipment chosen to the module (AcceptTestEquipmentCommand); a refusal keeps the step.
+        /// </summary>
+        protected override async Task<bool> Accept(CancellationToken cancellationToken)
+        {
+            var result = await _courier.Send(new AcceptTestEquipmentCommand(CreateDto().EquipmentSet), cancellationToken).ConfigureAwait(true);
+            RegisterNotifiedResult(result);
+            return result.IsSuccess;
+        }
+
+        /// <summary>
         /// Sent with no cancellation token, so a pending screen cancellation cannot abort it.
         /// </summary>
         protected override async Task ExecuteStoreForNextCertificate()
