@@ -4,11 +4,15 @@ using MediatR;
 using PRIRONOR.Certificates.BTR.Application.BasicTest.Commands;
 using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Application.WeightSets.Commands;
+using PRIRONOR.Certificates.BTR.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Candidates;
 using PRIRONOR.Certificates.BTR.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.Certificates.Shared.Application.Customer.Commands;
+using PRIRONOR.Certificates.Shared.Application.Customer.Queries;
+using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Infrastructure;
@@ -26,6 +30,8 @@ namespace Btr.Tests
         public CertificateJobTests(BtrFixture fixture) => _fixture = fixture;
 
         private static readonly DeviceId Device = DeviceId.Create(4711).Value;
+
+        private static readonly WeightId Weight = WeightId.Create("WS-1", 100000m, 1).Value;
 
         private static T Ok<T>(Result<T, IValidationState> result)
         {
@@ -62,19 +68,21 @@ namespace Btr.Tests
                 WeightSets = new DeviceWeightSetsCandidate
                 {
                     DeviceId = Device, UseCmv = false,
-                    WeightSets = new[] { new WeightSetDto { WeightSetNumber = "WS-1", Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML, WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric } }
+                    WeightSets = new[] { new WeightSetDto { WeightSetNumber = "WS-1", Items = new[] { new WeightSetItemDto { WeightId = Weight, NominalInGrams = 100000m, NominalInUoM = 100m, NominalUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram } }, Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML, WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric } }
                 }
             }));
+            Ok(Send(new SetInternalMemoCommand { Memo = new MemoCandidate { InternalMemo = "Gate 3" } }));
             Ok(Send(new SetDeviceTestConditionsCommand(new BasicTestConditionsCandidate { UsePercentError = true })));
             var point = Ok(Send(new GetBasicTestPointListQuery(Device))).Single().Value.PointId;
             Ok(Send(new SetBasicTestPointTestLoadCommand
             {
-                TestLoad = new BasicTestPointLoadCandidate { DeviceId = Device, PointNo = 1, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null), UsedWeights = new WeightId[0] } }
+                TestLoad = new BasicTestPointLoadCandidate { DeviceId = Device, PointNo = 1, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null), UsedWeights = new[] { Weight } } }
             }));
             Read(point.TestId.Id, CertificateStage.AsFound, 100.05m);
             Read(point.TestId.Id, CertificateStage.AsLeft, 100.01m);
 
             var result = Ok(Send(new GetBasicTestIndicationsQuery(Device))).Single();
+            Assert.Equal("WS-1", Assert.Single(Ok(Send(new GetDeviceSelectedWeightSetsQuery { DeviceId = Device })).WeightSets.Value).WeightSetNumber);
             Ok(Send(new FinishBasicTestCommand { Finish = new BasicTestFinishCandidate { DeviceId = Device } }));
             var stored = _fixture.Container.Resolve<IStorageRegistry>().GetRegisteredResolvers<BtrCertificateStorage>().Single()
                 .Get(default).GetAwaiter().GetResult();
@@ -83,11 +91,15 @@ namespace Btr.Tests
             Assert.Equal(0.05m, result.AsFound.PercentError.Value.RoundedValue);
             Assert.Equal(0.01m, result.AsLeft.PercentError.Value.RoundedValue);
             Assert.Equal(TestState.Finished, Ok(Send(new GetBasicTestStateQuery(Device))));
+            Assert.True(Ok(Send(new GetDeviceSelectedWeightSetsQuery { DeviceId = Device })).WeightSets.Locked);
+            Assert.Equal(PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram, Ok(Send(new GetDeviceUnitOfMeasureQuery(Device))));
+            Assert.Equal("Gate 3", Ok(Send(new GetCustomerInternalMemoQuery())).Value);
             Assert.Equal("TECH-001-121326-BTRM", stored.CertificateId);
             var device = Assert.Single(stored.Devices);
             Assert.Equal(Device.Value, device.DeviceId);
             Assert.Equal("WS-1", Assert.Single(device.Tests.SelectedWeightSets).EquipNo);
             Assert.Equal(100.05m, Assert.Single(device.Tests.Test.Points).AsFound.Value);
+            Assert.Equal("WS-1", Assert.Single(Assert.Single(device.Tests.Test.Points).Load.UsedWeightIds).EquipNo);
         }
 
         private void Read(System.Guid testId, CertificateStage stage, decimal value) =>
