@@ -8,6 +8,8 @@ using NorreRo.AWICC.Workflow;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AdvanceCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetGrossWeight;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Queries.GetPercentOfCapacity;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetAdditionalServices;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
@@ -67,6 +69,9 @@ namespace AwiccScreens.Tests
                 "DYNAMIC-TEST-LOAD-DEFINITION", "STAGE-SWITCH", "CONDITIONS-SCREEN", "CORRECTION-FACTOR", "PROGRESS"
             }, run.Wizard.Shown);
             Assert.Equal("AsFound", await Stage());
+            // What the dynamic test load definition screen's article asks: its gross weight at the finest range's places and its share of the capacity.
+            Assert.Equal(125.1m, await _host.Mediator.Send(new GetGrossWeigthQuery { NominalNetWeight = 100m, NominalTareWeight = 25.05m, DecimalPlaces = 1 }));
+            Assert.Equal(21, await _host.Mediator.Send(new GetPercentOfCapacityQuery { MaxCapacity = 600m, NominalGrossWeight = 125.1m }));
 
             var firstRound = run.Wizard.Shown.Count;
             await Next(run, 3);

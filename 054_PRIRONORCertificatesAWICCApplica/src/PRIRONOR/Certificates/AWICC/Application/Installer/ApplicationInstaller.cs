@@ -47,6 +47,8 @@ public class ApplicationInstaller : IWindsorInstaller
         // Installed first so the common installers' components are registered before this assembly
         // adds its own.
         container.Install(FromAssemblyOrdered.Containing<NorreRo.Common.Application.Installers.ApplicationInstaller>());
+        // The common domain's math services (IMathService<decimal>), which the dynamic test load handlers round through.
+        container.Install(FromAssemblyOrdered.Containing<NorreRo.Common.Domain.Installers.DomainInstaller>());
 
         //
         // Domain Services
