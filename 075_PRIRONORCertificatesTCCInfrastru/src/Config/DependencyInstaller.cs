@@ -31,13 +31,13 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Config
                 .InstallRepositories(this.GetType().Assembly)
                 .InstallServices(this.GetType().Assembly);
 
-            // Open generic singleton: one in-memory repository per closed type pair, shared for
-            // the whole container lifetime.
             // The certificate's end state filed with the device registry (InstallServices gives no ICertificateStateService:
             // 039's interface is no IService); the suspend, complete and cancel handlers take it.
             container.Register(Component.For<NorreRo.Common.Application.Titrators.Certificate.Services.ICertificateStateService>()
                 .ImplementedBy<PRIRONOR.Certificates.TCC.Infrastructure.External.Services.CertificateStateService>().LifestyleSingleton());
 
+            // Open generic singleton: one in-memory repository per closed type pair, shared for
+            // the whole container lifetime.
             container.Register(Component.For(typeof(IAggregateCollectionRepository<,>)).ImplementedBy(typeof(InMemoryAggregateCollectionRepository<,>)).LifestyleSingleton());
 
             // The device registry's model types, read when the customer's devices are listed (as the

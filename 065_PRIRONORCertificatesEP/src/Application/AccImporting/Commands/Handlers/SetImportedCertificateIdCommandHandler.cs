@@ -54,8 +54,7 @@ namespace PRIRONOR.Certificates.EP.Application.AccImporting.Commands.Handlers
 			// Item1 holds the normalized weight sets and Item2 the value passed to SetUseCmvAsync.
 			var import = _serviceDocumentWeightSetReadService.ImportWeightsetsNormalizedFromDocument(request.CertificateDataFilePath);
 
-			// Weight sets are applied before the CMV setting, and useEditPermission is false here,
-			// unlike when the id itself is set.
+			// Weight sets are applied before the CMV setting, and not marked used here.
 			await certificate.Tests.AvailableWeightSets.SetImportedWeightSets(import.Item1, used: false, cancellationToken).ConfigureAwait(true);
 			
 			await certificate.Tests.AvailableWeightSets.SetUseCmvAsync(import.Item2, cancellationToken).ConfigureAwait(true);
