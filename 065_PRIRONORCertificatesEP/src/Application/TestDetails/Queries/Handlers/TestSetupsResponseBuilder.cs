@@ -84,7 +84,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
 
             // Repeated calls append, so spec data from several calls is merged rather than
             // replaced.
-            _specData.Add(specData);
+            _specData.AddRange(specData);
             return this;
         }
 
