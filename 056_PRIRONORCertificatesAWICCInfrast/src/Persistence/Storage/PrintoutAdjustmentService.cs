@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Storage
         }
 
         /// <summary>
-        /// The given tolerances replace the stored ones; with no certificate stored nothing is written.
+        /// The given tolerances replace the stored ones.
         /// </summary>
         public async Task<Result<Unit, IValidationState>> AdjustPrintOutDataFile(TechnicianInfoDto technicianInfo, IEnumerable<RangeToleranceReadModel> rangeToleranceReadModels, CancellationToken cancellationToken)
         {
