@@ -35,12 +35,7 @@ namespace AwiccApplication.Tests
         [Fact]
         public void Only_a_barometer_and_a_multimeter_are_offered_and_both_may_be_picked()
         {
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(Component.For<IEquipmentService>().Instance(new AnyEquipment()));
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { Component.For<IEquipmentService>().Instance(new AnyEquipment()) });
 
             var config = container.Resolve<IMediator>().Send(new GetEquipmentConfigurationQuery()).GetAwaiter().GetResult().Value;
 

@@ -62,15 +62,8 @@ namespace AwiccApplication.Tests
 
         public AmbientTemperatureTests()
         {
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(
-                Component.For<IAmbientTemperatureRepository>().Instance(_temperatures),
-                Component.For<ICertificateReadModelRepository>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ICertificateReadModelRepository>(new Certificate())));
-            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { Component.For<IAmbientTemperatureRepository>().Instance(_temperatures),
+                ApplicationHost.Answered<ICertificateReadModelRepository>(new Certificate()) });
             _mediator = container.Resolve<IMediator>();
         }
 

@@ -74,18 +74,10 @@ namespace AwiccApplication.Tests
             var factors = new Factors();
             var stored = CorrectionFactor.Create(new CorrectionFactorCandidate { LaneNumber = 1, ConveyorNumber = 1, GlobalCorrectionFactorAsFound = 1.05m }, "Global", "AsFound").Value;
             factors.Stored[stored.Id] = stored;
-            var proxies = new ProxyGenerator();
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(
-                Component.For<ICorrectionFactorRepository>().Instance(factors),
-                Component.For<ICertificateReadModelRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<ICertificateReadModelRepository>(new Certificate())),
-                Component.For<IDeviceSettingsService>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDeviceSettingsService>(new Certificate())),
-                Component.For<ICorrectionFactorCalculationsService>().Instance(proxies.CreateInterfaceProxyWithoutTarget<ICorrectionFactorCalculationsService>(new Certificate())));
-            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { Component.For<ICorrectionFactorRepository>().Instance(factors),
+                ApplicationHost.Answered<ICertificateReadModelRepository>(new Certificate()),
+                ApplicationHost.Answered<IDeviceSettingsService>(new Certificate()),
+                ApplicationHost.Answered<ICorrectionFactorCalculationsService>(new Certificate()) });
 
             var result = container.Resolve<IMediator>().Send(new InitializeCorrectionFactorsCommand()).GetAwaiter().GetResult();
 

@@ -75,21 +75,15 @@ namespace AwiccApplication.Tests
 
         private static IMediator MediatorOver(Certificate certificate)
         {
-            var proxies = new ProxyGenerator();
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(
-                Component.For<ICertificateReadModelRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<ICertificateReadModelRepository>(certificate)),
-                Component.For<IDynamicTestInitialSetupDataReadModelRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDynamicTestInitialSetupDataReadModelRepository>(certificate)),
-                Component.For<IAwiccSpecDataService>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccSpecDataService>(certificate)),
-                Component.For<IMIDOptionsRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IMIDOptionsRepository>(certificate)),
-                Component.For<IDynamicRepeatabilityTestRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDynamicRepeatabilityTestRepository>(certificate)),
-                Component.For<IDependencyProvider>().AsFactory());
-            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller(), new PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller(), new DomainInstaller());
-            return container.Resolve<IMediator>();
+            return ApplicationHost.Container(new[]
+            {
+                ApplicationHost.Answered<ICertificateReadModelRepository>(certificate),
+                ApplicationHost.Answered<IDynamicTestInitialSetupDataReadModelRepository>(certificate),
+                ApplicationHost.Answered<IAwiccSpecDataService>(certificate),
+                ApplicationHost.Answered<IMIDOptionsRepository>(certificate),
+                ApplicationHost.Answered<IDynamicRepeatabilityTestRepository>(certificate),
+                Component.For<IDependencyProvider>().AsFactory()
+            }, new PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller(), new DomainInstaller()).Resolve<IMediator>();
         }
 
         private static CreateDynamicRepeatabilityTestCommand Create(string stage = "AsFound") =>

@@ -66,22 +66,16 @@ namespace AwiccApplication.Tests
 
         private static IMediator MediatorOver(Certificate certificate)
         {
-            var proxies = new ProxyGenerator();
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(
-                Component.For<ICertificateReadModelRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<ICertificateReadModelRepository>(certificate)),
-                Component.For<IMIDOptionsRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IMIDOptionsRepository>(certificate)),
-                Component.For<IAdditionalEquipmentSetRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAdditionalEquipmentSetRepository>(certificate)),
-                Component.For<IAwiccSpecDataService>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAwiccSpecDataService>(certificate)),
-                Component.For<INAWIControlInstrumentSetupRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<INAWIControlInstrumentSetupRepository>(certificate)),
-                Component.For<IDependencyProvider>().AsFactory());
-            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller(), new PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller(), new DomainInstaller());
-            Container = container;
-            return container.Resolve<IMediator>();
+            Container = ApplicationHost.Container(new[]
+            {
+                ApplicationHost.Answered<ICertificateReadModelRepository>(certificate),
+                ApplicationHost.Answered<IMIDOptionsRepository>(certificate),
+                ApplicationHost.Answered<IAdditionalEquipmentSetRepository>(certificate),
+                ApplicationHost.Answered<IAwiccSpecDataService>(certificate),
+                ApplicationHost.Answered<INAWIControlInstrumentSetupRepository>(certificate),
+                Component.For<IDependencyProvider>().AsFactory()
+            }, new PRIRONOR.Certificates.Common.Windsor.Installers.WindsorInstaller(), new DomainInstaller());
+            return Container.Resolve<IMediator>();
         }
 
         private static IWindsorContainer Container;

@@ -35,13 +35,7 @@ namespace AwiccApplication.Tests
         [Fact]
         public void The_setup_offers_the_instrument_types_and_the_units_of_the_devices_measurement_system()
         {
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(Component.For<ICertificateReadModelRepository>().Instance(
-                new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ICertificateReadModelRepository>(new PoundDevice())));
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller(), new DomainInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { ApplicationHost.Answered<ICertificateReadModelRepository>(new PoundDevice()) }, new DomainInstaller());
 
             var (types, first, count, units) = container.Resolve<IMediator>().Send(new GetNAWIControlInstrumentSetupDefaultsQuery()).GetAwaiter().GetResult();
 

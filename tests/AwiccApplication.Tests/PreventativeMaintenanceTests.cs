@@ -47,15 +47,8 @@ namespace AwiccApplication.Tests
 
         public PreventativeMaintenanceTests()
         {
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(
-                Component.For<IPreventativeMaintenanceRepository>().Instance(_checklists),
-                Component.For<IAwiccSpecDataService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IAwiccSpecDataService>()));
-            container.Install(FromAssembly.Containing<PRIRONOR.TypeMapping.Windsor.TypeMappingWindsorInstaller>());
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { Component.For<IPreventativeMaintenanceRepository>().Instance(_checklists),
+                ApplicationHost.Answered<IAwiccSpecDataService>() });
             _mediator = container.Resolve<IMediator>();
         }
 

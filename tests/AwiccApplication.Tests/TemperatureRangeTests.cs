@@ -81,15 +81,9 @@ namespace AwiccApplication.Tests
                 : AmbientTemperature.Create(System.Array.ConvertAll(celsius, c => new TemperatureCandidate { Degrees = c, UnitOfMeasure = "Celsius" }), new Whole()).Value;
             var returns = new Returns(certificate, temperature);
 
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(
-                Component.For<ICertificateRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<ICertificateRepository>(returns)),
-                Component.For<IAmbientTemperatureRepository>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IAmbientTemperatureRepository>(returns)),
-                Component.For<IAwiccProjectSettings>().Instance(settings));
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { ApplicationHost.Answered<ICertificateRepository>(returns),
+                ApplicationHost.Answered<IAmbientTemperatureRepository>(returns),
+                Component.For<IAwiccProjectSettings>().Instance(settings) });
             var mediator = container.Resolve<IMediator>();
 
             Assert.True(mediator.Send(new SetTemperatureExceedAvailableRangeCommand()).GetAwaiter().GetResult().IsSuccess);

@@ -43,12 +43,7 @@ namespace AwiccApplication.Tests
         private static Equipment Publish(TestEquipment stored)
         {
             var equipment = new Equipment { Stored = stored };
-            var container = new WindsorContainer();
-            container.AddFacility<TypedFactoryFacility>();
-            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
-            container.Register(Component.For<IWindsorContainer>().Instance(container));
-            container.Register(Component.For<ITestEquipmentRepository>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITestEquipmentRepository>(equipment)));
-            container.Install(new MediatRInstaller(), new RootInstaller(), new ApplicationInstaller());
+            var container = ApplicationHost.Container(new IRegistration[] { ApplicationHost.Answered<ITestEquipmentRepository>(equipment) });
 
             var load = AwiccTestLoad.Create(RangedNumeric.Create(500m, null, null, null), new[] { WeightId.Create("A", 500m, 1).Value });
             container.Resolve<IMediator>().Publish(new TestLoadSetOnPackageCalibrationEvent(load)).GetAwaiter().GetResult();
