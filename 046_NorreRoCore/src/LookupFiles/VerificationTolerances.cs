@@ -20,13 +20,17 @@ namespace NorreRo.Core.LookupFiles
 
         /// <summary>The multiplier of the band that holds m; throws when the file lists no such band.</summary>
         public static double GetMultiplier(double m, string className, Specification specification) =>
-            Rows(className, specification)
+            GetMultiplier(m, className, specification.ToString());
+
+        /// <summary>
+        /// The rows are named by their specification, so a table the screens do not offer as a
+        /// Specification (CwPv's mean values ask "R51") is reached by its name.
+        /// </summary>
+        public static double GetMultiplier(double m, string className, string specificationName) =>
+            Rows(className, specificationName)
                 .First(x => Match(x.LowerValueSpecified ? x.LowerValue : (double?)null, x.InclusiveLowerValue,
                                   x.UpperValueSpecified ? x.UpperValue : (double?)null, x.InclusiveUpperValue, m))
                 .Multiplier;
-
-        public static double GetMultiplier(double m, string className, string specificationName) =>
-            GetMultiplier(m, className, (Specification)Enum.Parse(typeof(Specification), specificationName, true));
 
         /// <summary>
         /// The loads where the error limit of the device's class changes: each band's upper bound
@@ -36,7 +40,7 @@ namespace NorreRo.Core.LookupFiles
         public static IList<double> GetVerificationPoints(IWeighingCertificate<ICertificateCustomer, ICertificateWeighingDevice, IWeighingSpecificationData> certificate)
         {
             var e = certificate.Device.GetReadability(0d);
-            return Rows(certificate.Device.Class, Specification.EN45501)
+            return Rows(certificate.Device.Class, Specification.EN45501.ToString())
                 .Where(x => x.UpperValueSpecified)
                 .Select(x => x.UpperValue * e)
                 .Distinct()
@@ -53,7 +57,7 @@ namespace NorreRo.Core.LookupFiles
         public static IEnumerable<RangeTolerance> GetToleranceRanges(Specification specification, bool inService, string className,
             ICertificateWeighingDevice device, Func<PRIRONOR.Certificates.Common.Models.Range, double> intervalOf, bool limitToCapacity)
         {
-            var rows = Rows(className, specification).OrderBy(x => x.LowerValueSpecified ? x.LowerValue : 0d).ToList();
+            var rows = Rows(className, specification.ToString()).OrderBy(x => x.LowerValueSpecified ? x.LowerValue : 0d).ToList();
             foreach (var range in device.Ranges)
             {
                 var e = intervalOf(range);
@@ -74,15 +78,15 @@ namespace NorreRo.Core.LookupFiles
             }
         }
 
-        private static IEnumerable<VerificationTolerance> Rows(string className, Specification specification) =>
-            Instance.Tolerances.Where(x => x.Specification == specification &&
+        private static IEnumerable<VerificationTolerance> Rows(string className, string specificationName) =>
+            Instance.Tolerances.Where(x => string.Equals(x.Specification, specificationName, StringComparison.OrdinalIgnoreCase) &&
                                            string.Equals(x.Class, className, StringComparison.OrdinalIgnoreCase));
     }
 
     public class VerificationTolerance
     {
         [XmlAttribute]
-        public Specification Specification { get; set; }
+        public string Specification { get; set; }
 
         [XmlAttribute]
         public string Class { get; set; }
