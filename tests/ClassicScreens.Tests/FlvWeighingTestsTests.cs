@@ -149,6 +149,15 @@ namespace ClassicScreens.Tests
             }
         }
 
+        /// <summary> A platform (non-truck) scale's eccentricity test: the same points under a scale type. </summary>
+        private class PlatformTest : EccentricityTest, IEccentricityNonTruckTestViewModelData
+        {
+            public PlatformTest(IFLVCertificate certificate) : base(certificate, 10, FlvTestMethod.Shift) { }
+            public EnumListItem<ScaleType> ScaleType { get; } =
+                new EnumListItem<ScaleType>(PRIRONOR.Certificates.FLV.Models.ScaleType.OrdinaryDigital, "OrdinaryDigital");
+            public bool AnyReadingsFailed => Readings.Any(r => r.Result == IndicationResult.Fail);
+        }
+
         [Fact]
         public void An_eccentricity_point_past_the_MPE_fails_the_truck_scale_test()
         {
@@ -161,6 +170,18 @@ namespace ClassicScreens.Tests
             Assert.Equal(IndicationResult.Fail, test.Point(10.03).Result);
             Assert.Equal(IndicationResult.Fail, verdict.Result);
             Assert.Equal(IndicationResult.Fail, test.Readings[2].GetReading().Result);
+        }
+
+        [Fact]
+        public void An_eccentricity_point_past_the_MPE_fails_and_gives_the_platform_scale_test_a_warning()
+        {
+            var test = new PlatformTest(NewCertificate());
+            var verdict = new EccentricityNonTruckViewModelCalculations(test);
+
+            test.Point(10.01);
+            Assert.Equal(IndicationResult.Pass, verdict.Result);
+            Assert.Equal(IndicationResult.Fail, test.Point(10.03).Result);
+            Assert.Equal(IndicationResult.Warn, verdict.Result);
         }
 
         [Fact]
