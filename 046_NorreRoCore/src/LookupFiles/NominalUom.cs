@@ -7,8 +7,9 @@ using NorreRo.Core.Common;
 namespace NorreRo.Core.LookupFiles
 {
     /// <summary>
-    /// For a unit of measure of a weight system, the next lower unit and how many of it make one
-    /// of the unit, read from LookupFiles\NominalUom.xml.
+    /// For a unit of measure of a weight system, the next lower unit and its size in the unit (for
+    /// g: mg, 0.001; Dkd divides a readability in the unit by it to count in the lower unit), read
+    /// from LookupFiles\NominalUom.xml.
     /// </summary>
     [XmlRoot("NominalUoms", Namespace = "", IsNullable = false)]
     public class NominalUom : LookupFilesDeserilizer<NominalUom>
