@@ -35,6 +35,15 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
 
         public Color Gray => Color.Gray;
 
+        public Color LightGray => Color.LightGray;
+
+        /// <summary>
+        /// Half-transparent light gray, so layers drawn beneath stay visible.
+        /// </summary>
+        public Color TransparentLightGray => Color.FromArgb(128, Color.LightGray);
+
+        public Color White => Color.White;
+
         public Color DarkGreen => Color.DarkGreen;
 
         public Color MtCyan => Color.DarkCyan;
