@@ -79,6 +79,9 @@ namespace NorreRo.BTR.Installers
                     .ImplementedBy<BtrMasterWizardViewModel>()
                     .LifestyleTransient(),
                 Component.For<IHeaderModel>()
+                    .ImplementedBy<BtrCertificateHeaderViewModel>()
+                    .LifestyleTransient(),
+                Component.For<IHeaderModel>()
                     .ImplementedBy<BtrDeviceHeaderViewModel>()
                     .Named(Names.Screen.Headers.DeviceInfoHeader)
                     .LifestyleTransient(),
