@@ -19,9 +19,9 @@ namespace PRIRONOR.Certificates.Common.DataModels
             return new TranslatableItem { TranslationKey = translationKey };
         }
 
-        public void ResolveTranslation(ITranslate translation)
+        public string ResolveTranslation(ITranslate translation)
         {
-            TranslationValue = translation?.TryTranslate(TranslationKey) ?? TranslationKey;
+            return TranslationValue = translation?.TryTranslate(TranslationKey) ?? TranslationKey;
         }
 
         public virtual object Clone()
