@@ -195,9 +195,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         public Color ForeColor { get; set; } = Color.Black;
 
-        /// <summary>
-        /// A .NET format: "{0}d" is a composite format, "{G10}" or "G10" a numeric one.
-        /// </summary>
         public string Format { get; set; } = string.Empty;
 
         public double Interval { get; set; }
@@ -205,17 +202,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public bool IsEndLabelVisible { get; set; } = true;
 
         public bool TruncatedLabels { get; set; }
-
-        internal string ToText(double value)
-        {
-            if (Format.Contains("{0"))
-            {
-                return string.Format(CultureInfo.CurrentCulture, Format, value);
-            }
-
-            var format = Format.Trim('{', '}');
-            return value.ToString(format.Length == 0 ? "G" : format, CultureInfo.CurrentCulture);
-        }
     }
 
     public class Grid
