@@ -14,6 +14,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValueObjects
 
         public static ApprovalNumber Create(string value) => new ApprovalNumber { Name = value };
 
+        // no list of values is in the tree, so none is offered (the technician enters the text)
+        public static IEnumerable<ApprovalNumber> ApprovalNumbers => new ApprovalNumber[0];
+
         public override string ToString() => Name;
 
         protected override IEnumerable<object> GetEqualityComponents()
