@@ -4,8 +4,23 @@ using System.Linq;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.ReferenceMass.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
+using PRIRONOR.Certificates.Common.Models;
+using CertificateDevice = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities.CertificateDevice;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
@@ -37,6 +52,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties
         public IReadOnlyDictionary<CertificateStage, IReadOnlyCollection<UncertaintyAtCalibration>> AtCalibration { get; private set; } =
             new Dictionary<CertificateStage, IReadOnlyCollection<UncertaintyAtCalibration>>();
 
+        /// <summary>
+        /// The in-use results that tell which articles are calculated: weighing and reading are
+        /// calculated together, and the weighing one also needs the mean error.
+        /// </summary>
+        public IReadOnlyDictionary<CertificateStage, IReadOnlyCollection<UncertaintyInUse>> InUse => InUseWeighing;
+
         /// <summary>No uncertainty calculated yet.</summary>
         public static Uncertainty Create() => new() { Id = Guid.NewGuid() };
 
@@ -62,6 +83,68 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties
             InUseReading = Rename(InUseReading, originalArticleId, x => x.ForArticle(newArticleId));
             return ValidationStateBuilder.Pure();
         }
+
+        /// <summary>
+        /// Not calculated: how the contributions become variances is not known here, so each stage
+        /// gets a failed result for the article and nothing is stored.
+        /// </summary>
+        public IReadOnlyCollection<Result<UncertaintyMeanError, IValidationState>> CalculateMeanError(Article article,
+            CertificateStage[] stages, CertificateDevice device, UncertaintyReferenceMass referenceMass,
+            DynamicRepeatabilityTest[] repeatability, DynamicReproducibilityTest[] reproducibility,
+            DynamicEccentricityTest[] eccentricity, IAwiccHighResolutionService highResolution, IAwiccProjectSettings settings) =>
+            NotCalculated<UncertaintyMeanError>(article, stages);
+
+        /// <summary>
+        /// Not calculated, as the mean error: each stage gets a failed result for the article and
+        /// nothing is stored.
+        /// </summary>
+        public IReadOnlyCollection<Result<UncertaintyInUse, IValidationState>> CalculateInUse(Article article,
+            CertificateStage[] stages, CertificateDevice device, DynamicReproducibilityTest[] reproducibility,
+            DynamicRepeatabilityTest[] repeatability, DynamicEccentricityTest[] eccentricity) =>
+            NotCalculated<UncertaintyInUse>(article, stages);
+
+        private static IReadOnlyCollection<Result<T, IValidationState>> NotCalculated<T>(Article article, CertificateStage[] stages) =>
+            stages.Select(s => ValidationStateBuilder.Zero<T>().AppendError(ValidationError.Create(typeof(T).Name,
+                $"The uncertainty of article {article.Id} in stage {s.Name} cannot be calculated", "UncertaintyNotCalculable"))).ToList();
+
+        /// <summary>
+        /// The uncertainty at calibration of each load of the stages' static error-of-indication
+        /// tests, with the eccentricity and repeatability tests of the same stage, lane and conveyor;
+        /// a stage whose loads all succeed has its results stored in place of the earlier ones.
+        /// </summary>
+        public Result<IReadOnlyCollection<UncertaintyAtCalibration>, IValidationState> CalculateAtCalibration(
+            CertificateStage[] stages, CertificateDevice device, IReadOnlyCollection<SEOITest> errorOfIndication,
+            IReadOnlyCollection<StaticEccentricityTest> eccentricity, IReadOnlyCollection<StaticRepeatabilityTest> repeatability,
+            IReadOnlyCollection<WeightSet> weightSets, IReadOnlyDictionary<CertificateStage, bool> adjustmentsMade,
+            IWeightConversionService weightConversion, IUncertaintyAtCalibrationFactory factory)
+        {
+            var atCalibration = AtCalibration.ToDictionary(x => x.Key, x => x.Value);
+            var results = stages.Select(stage => ValidationStateBuilder.Aggregate(
+                    (errorOfIndication ?? new List<SEOITest>()).Where(t => t.Id.Stage == stage).SelectMany(test =>
+                    {
+                        var id = test.Id;
+                        var conveyor = device.Conveyors.FirstOrDefault(c => c.Number == id.ConveyorNumber);
+                        var ecc = eccentricity?.FirstOrDefault(e => SameLane(e.Id, id));
+                        var rep = repeatability?.Where(r => SameLane(r.Id, id)).ToList();
+                        if (conveyor == null || ecc == null || rep == null || rep.Count == 0)
+                            return new[] { ValidationStateBuilder.Zero<UncertaintyAtCalibration>().AppendError(ValidationError.Create(
+                                nameof(AtCalibration), $"Static tests of lane {id.LaneNumber}, conveyor {id.ConveyorNumber} in stage {stage.Name} are missing",
+                                "UncertaintyAtCalibrationTestsMissing")) };
+                        return test.Setup.TestLoadList.Select(load => TestLoad
+                            .Create(id, load, test.Execution.Indications.Single(i => i.Position == load.Position),
+                                weightSets ?? new List<WeightSet>(), weightConversion, device.UnitsOfMeasure.MassUnitOfMeasure)
+                            .Bind(l => factory.Calculate(id.LaneNumber, conveyor, l, device, ecc, rep,
+                                adjustmentsMade.TryGetValue(stage, out var adjusted) && adjusted)));
+                    }))
+                    .Tap(x => atCalibration[stage] = x.ToList()))
+                .ToList();
+            AtCalibration = atCalibration;
+            return ValidationStateBuilder.Aggregate(results)
+                .Map(x => (IReadOnlyCollection<UncertaintyAtCalibration>)x.SelectMany(y => y).ToList());
+        }
+
+        private static bool SameLane(StaticTestId test, StaticTestId other) =>
+            test.Stage == other.Stage && test.LaneNumber == other.LaneNumber && test.ConveyorNumber == other.ConveyorNumber;
 
         private static IReadOnlyDictionary<CertificateStage, IReadOnlyCollection<T>> Rename<T>(
             IReadOnlyDictionary<CertificateStage, IReadOnlyCollection<T>> results, string articleId, Func<T, T> rename)
