@@ -6,6 +6,7 @@ using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggregates;
@@ -109,8 +110,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties
 
         /// <summary>
         /// The uncertainty at calibration of each load of the stages' static error-of-indication
-        /// tests, with the eccentricity and repeatability tests of the same stage, lane and conveyor;
-        /// a stage whose loads all succeed has its results stored in place of the earlier ones.
+        /// tests, with the eccentricity and repeatability tests of the same stage, lane and conveyor (a
+        /// test without them fails); a stage whose loads all succeed has its results stored in place
+        /// of the earlier ones.
         /// </summary>
         public Result<IReadOnlyCollection<UncertaintyAtCalibration>, IValidationState> CalculateAtCalibration(
             CertificateStage[] stages, CertificateDevice device, IReadOnlyCollection<SEOITest> errorOfIndication,
@@ -123,13 +125,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties
                     (errorOfIndication ?? new List<SEOITest>()).Where(t => t.Id.Stage == stage).SelectMany(test =>
                     {
                         var id = test.Id;
-                        var conveyor = device.Conveyors.FirstOrDefault(c => c.Number == id.ConveyorNumber);
+                        var conveyor = device.Conveyors.First(c => c.Number == id.ConveyorNumber);
                         var ecc = eccentricity?.FirstOrDefault(e => SameLane(e.Id, id));
                         var rep = repeatability?.Where(r => SameLane(r.Id, id)).ToList();
-                        if (conveyor == null || ecc == null || rep == null || rep.Count == 0)
-                            return new[] { ValidationStateBuilder.Zero<UncertaintyAtCalibration>().AppendError(ValidationError.Create(
-                                nameof(AtCalibration), $"Static tests of lane {id.LaneNumber}, conveyor {id.ConveyorNumber} in stage {stage.Name} are missing",
-                                "UncertaintyAtCalibrationTestsMissing")) };
+                        if (ecc == null || rep == null || rep.Count == 0)
+                            return new[] { ValidationStateBuilder.Zero<UncertaintyAtCalibration>().AppendError(GeneralErrors.ElementNotFound(
+                                $"{stage.Name}, lane {id.LaneNumber}, conveyor {id.ConveyorNumber}",
+                                ecc == null ? nameof(StaticEccentricityTest) : nameof(StaticRepeatabilityTest))) };
                         return test.Setup.TestLoadList.Select(load => TestLoad
                             .Create(id, load, test.Execution.Indications.Single(i => i.Position == load.Position),
                                 weightSets ?? new List<WeightSet>(), weightConversion, device.UnitsOfMeasure.MassUnitOfMeasure)
