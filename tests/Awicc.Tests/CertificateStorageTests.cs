@@ -20,6 +20,11 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ResumeCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificationCompletion.Commands;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Commands;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.PrepareSensitivityAdjusting;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.SetSensitivityAdjustment;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Queries.GetSensitivityAdjustment;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Aggregates;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetMIDOptions;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetSkipAsFound;
@@ -511,6 +516,27 @@ namespace Awicc.Tests
             var remarks = await next.Resolve<IMediator>().Send(new AddOrUpdateArticleCertificateRemarksCommand(new ArticleCertificateRemarksDto()));
             Assert.True(remarks.IsSuccess, Errors(remarks));
             Assert.Equal("PackageWideEnough", (await next.Resolve<IMediator>().Send(new GetArticleCertificateRemarksQuery())).Value.Reason);
+        }
+
+        [Fact]
+        public async Task A_sensitivity_adjustment_set_on_the_conditions_screen_is_stored_and_read_back()
+        {
+            var mediator = _container.Resolve<IMediator>();
+            await mediator.Send(new AddInitialCertificateDataCommand
+            {
+                ArmDeviceId = 42, CustomerId = "7", CertificateCode = "AWICC", CertificateId = "C-42", ServiceProvider = "SP-1"
+            });
+            Assert.True((await mediator.Send(new PrepareSensitivityAdjustingCommand("AsFound"))).IsSuccess);
+
+            var set = await mediator.Send(new SetSensitivityAdjustmentCommand(new SensitivityAdjustingDto { Stage = "AsFound", AdjustmentMade = true, External = true, WeightNote = "W-7" }));
+
+            Assert.True(set.IsSuccess, Errors(set));
+            var file = Path.Combine(_folder, "certificates", "C-42.json");
+            for (var wait = 0; wait < 50 && !File.ReadAllText(file).Contains("W-7"); wait++) await Task.Delay(100);
+            await _container.Resolve<IDataRepositoryCache<SensitivityAdjusting>>().RemoveAsync(CancellationToken.None);
+            var read = await mediator.Send(new GetSensitivityAdjustmentQuery("AsFound"));
+            Assert.True(read.IsSuccess, Errors(read));
+            Assert.Equal(("AsFound", true, true, "W-7"), (read.Value.Stage, read.Value.AdjustmentMade, read.Value.External, read.Value.WeightNote));
         }
 
         [Fact]

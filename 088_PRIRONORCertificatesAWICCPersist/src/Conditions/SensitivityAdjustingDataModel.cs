@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+
 namespace PRIRONOR.Certificates.AWICC.Persistence.Models.Conditions
 {
     /// <summary>
-    /// Stored section of the certificate; no caller reads or writes a member of it by name.
+    /// The sensitivity adjustment of every stage the certificate performs.
     /// </summary>
     public sealed class SensitivityAdjustingDataModel
     {
+        public IReadOnlyCollection<SensitivityAdjustmentDataModel> Adjustments { get; set; }
     }
 }
