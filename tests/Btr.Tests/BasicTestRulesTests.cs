@@ -64,6 +64,18 @@ namespace Btr.Tests
             Assert.False(tests.AsFound[1].Indication.Confirmed);
         }
 
+        /// <summary> The point screen's load query (its test load element's first request) answers a point without a load with an empty load. </summary>
+        [Fact]
+        public void The_load_of_a_point_without_a_load_is_shown_empty()
+        {
+            var tests = NewTests();
+
+            var load = _fixture.Container.Resolve<IMediator>().Send(new PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.GetDeviceTestLoadQuery(tests.AsFound[1].Id) { DeviceId = tests.Id }).GetAwaiter().GetResult();
+
+            Assert.True(load.IsSuccess);
+            Assert.Equal(0m, load.Value.TestLoad.TestLoad.OriginalValue);
+        }
+
         [Fact]
         public void A_load_above_the_device_capacity_or_not_above_zero_is_refused()
         {

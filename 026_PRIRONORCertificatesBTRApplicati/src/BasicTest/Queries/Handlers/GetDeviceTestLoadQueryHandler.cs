@@ -40,7 +40,8 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.Handlers
             // An AsFound stage reads AsFound, and every other stage reads AsLeft. The `!` only
             // silences the nullable warning and adds no check, so the chosen stage must exist. A
             // repository failure skips both Maps. ToArray copies the used weight ids into a new
-            // array. The fields match what BasitTestProfile maps.
+            // array. The fields match what BasitTestProfile maps; a point without a test load gets an
+            // empty TestLoadDto, as the point list gives it.
             return (await _deviceTestsRepository.GetDeviceTest(request.DeviceId, cancellationToken)
                                                 .ConfigureAwait(false)).Map(deviceTest =>
                                                     (request.PointId.TestId.Stage == CertificateStage.AsFound
@@ -50,7 +51,7 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.Handlers
                                                                             new TestLoadResponse
                                                                             {
                                                                                 PointId   = request.PointId,
-                                                                                TestLoad = new TestLoadDto
+                                                                                TestLoad = tl is null ? new TestLoadDto() : new TestLoadDto
                                                                                 {
                                                                                     TestLoad
                                                                                         = tl.TestLoadValue,
