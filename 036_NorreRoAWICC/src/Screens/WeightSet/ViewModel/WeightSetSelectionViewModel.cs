@@ -14,6 +14,7 @@ using NorreRo.Engine.Services;
 using NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetDeviceUnitOfMeasures;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ReadModels;
+using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.PrepareWeightSetsEquipment;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Queries.WeightSets.GetSelectedEquipmentWeightSets;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
@@ -44,6 +45,9 @@ namespace NorreRo.AWICC.Screens.WeightSet.ViewModel
 
         protected override async Task Init(System.Threading.CancellationToken cancellationToken)
         {
+            // The certificate's test equipment is created (seeded from the spec data) on first use;
+            // the selection is read from and stored into it.
+            await _mediator.Send(new PrepareWeightSetsEquipmentCommand(), cancellationToken).ConfigureAwait(false);
             await base.Init(cancellationToken).ConfigureAwait(false);
         }
 
