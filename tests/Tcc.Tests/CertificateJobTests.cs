@@ -401,7 +401,7 @@ namespace Tcc.Tests
             Assert.Equal((Id, "Completed"), (completed.DocumentId, completed.Status));
         }
 
-        private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId) =>
+        private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId, string modelName = "EVA V1") =>
             mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
             {
                 CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
@@ -409,7 +409,7 @@ namespace Tcc.Tests
                     CertificateId = certificateId, CertificateCode = "TCC", ServiceOrder = "SO", ServiceProvider = "SP",
                     ArmDevice = new PRIRONOR.Certificates.Common.ArmService.Device
                     {
-                        Id = 42, CustomerId = 7, ModelName = "EVA V1", SerialNumber = "SN-1", SystemName = "Lab",
+                        Id = 42, CustomerId = 7, ModelName = modelName, SerialNumber = "SN-1", SystemName = "Lab",
                         Customer = new PRIRONOR.Certificates.Common.ArmService.Customer { Id = 7, LocationNumber = "L1", Name = "Customer", Address1 = "Street 1" }
                     }
                 }
@@ -475,6 +475,25 @@ namespace Tcc.Tests
         public void A_coulometric_device_gives_a_coulometric_certificate()
         {
             Assert.Equal(TitratorCertificateMode.Coulometric, NewCertificate("EVA C1").CertificateMode);
+        }
+
+        /// <summary>
+        /// The coulometric job's first screens: a certificate for a coulometric titrator is created and stored, and the
+        /// test information screen's coulometer board is created, stored and read back.
+        /// </summary>
+        [Fact]
+        public void A_coulometric_certificate_is_stored_with_its_coulometer_board()
+        {
+            using var run = new TccFixture();
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+
+            Succeeds(Send(mediator, Id, "EVA C1"));
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Commands.CreateCoulometerBoardCommand()).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Commands.SetCoulometerBoardCommand(true, false)).GetAwaiter().GetResult());
+            var board = mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Queries.GetCoulometerBoard.GetCoulometerBoardQuery()).GetAwaiter().GetResult();
+
+            Assert.True(board.Value.GeneratorInterfaceCalibration);
+            Assert.Equal(TitratorCertificateMode.Coulometric, mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCertificateInfoQuery()).GetAwaiter().GetResult().Value.CertificateMode);
         }
 
         [Fact]

@@ -17,10 +17,10 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certific
         {
             switch (mode)
             {
-                // Only these two modes have a stored form; any other value, including an undefined
-                // cast, throws below.
+                // Each mode has its stored form; an undefined cast throws below.
                 case TitratorCertificateMode.Full: return TitratorCertificateModeDataModel.Full;
                 case TitratorCertificateMode.Volumetric: return TitratorCertificateModeDataModel.Volumetric;
+                case TitratorCertificateMode.Coulometric: return TitratorCertificateModeDataModel.Coulometric;
                 default: throw new ArgumentException($"Invalid Titrator Certificate mode: {mode}");
             }
         }

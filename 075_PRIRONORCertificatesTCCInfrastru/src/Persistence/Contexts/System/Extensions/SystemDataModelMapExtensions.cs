@@ -25,6 +25,8 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.E
                     return ComponentTypeDataModel.Buret;
                 case ComponentType.DSens:
                     return ComponentTypeDataModel.DSens;
+                case ComponentType.CoulometerBoard:
+                    return ComponentTypeDataModel.CoulometerBoard;
                 case ComponentType.Pc:
                     return ComponentTypeDataModel.Pc;
                 case ComponentType.Unknown:
@@ -54,6 +56,8 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.E
                     return ComponentType.BuretteDrive;
                 case ComponentTypeDataModel.DSens:
                     return ComponentType.DSens;
+                case ComponentTypeDataModel.CoulometerBoard:
+                    return ComponentType.CoulometerBoard;
                 case ComponentTypeDataModel.Pc:
                     return ComponentType.Pc;
                 case ComponentTypeDataModel.Unknown:
