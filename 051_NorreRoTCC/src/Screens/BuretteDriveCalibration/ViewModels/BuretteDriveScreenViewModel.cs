@@ -141,8 +141,10 @@ namespace NorreRo.TCC.Screens.BuretteDriveCalibration.ViewModels
 
         private async Task<Result<Unit, IValidationState>> InitializeData(CancellationToken cancellationToken)
         {
+            // The test's calibration is created on its first opening (the command keeps one already there).
             return await this._courier
-                .Send(new GetInitBuretteDriveCalibrationDataQuery(this._testId), cancellationToken)
+                .Send(new CreateBuretteDriveCalibrationContextCommand(this._testId), cancellationToken)
+                .Bind(_ => this._courier.Send(new GetInitBuretteDriveCalibrationDataQuery(this._testId), cancellationToken))
                 .Tap(this.RefreshData)
                 .Map(_ => Unit.Value)
                 .ConfigureAwait(false);

@@ -138,7 +138,9 @@ namespace NorreRo.TCC.Screens.DSensCalibration.ViewModels
 
         private async Task<Result<Unit, IValidationState>> InitializeData(CancellationToken cancellationToken)
         {
+            // The test's calibration is created on its first opening (the command keeps one already there).
             return await ValidationStateBuilder.Pure()
+                .Check(_ => _courier.Send(new CreateDSensCalibrationContextCommand(_testId), cancellationToken))
                 .Bind(_ => _courier.Send(new GetInitDSensCalibrationDataQuery(_testId), cancellationToken))
                 .Tap(RefreshData)
                 .Map(_ => Unit.Value)
