@@ -193,7 +193,8 @@ namespace PRIRONOR.Certificates.EP.Domain
         public LinearityTestModel Linearity { get; private set; }
         /// <summary>
         /// Unselected means NotSelected and a finished test means Finished. Otherwise linearity
-        /// opens once eccentricity is finished.
+        /// opens once eccentricity is finished, or without eccentricity once the repeatability
+        /// group can be finished.
         /// </summary>
         public TestStatus LinearityStatus
         {
@@ -212,7 +213,7 @@ namespace PRIRONOR.Certificates.EP.Domain
                 {
                     return TestStatus.Open;
                 }
-                if (EccentricityStatus == TestStatus.Pending 
+                if (EccentricityStatus == TestStatus.NotSelected 
                     && RepeatabilityTests.CanBeFinished)
                 {
                     return TestStatus.Open;
@@ -259,7 +260,8 @@ namespace PRIRONOR.Certificates.EP.Domain
         public ISensitivityTestSetupInfo SensitivityTestSetup { get; }
         public SensitivityTestModel Sensitivity { get; private set; }
         /// <summary>
-        /// Follows the same ordering as linearity: it opens once eccentricity is finished.
+        /// Follows the same ordering as linearity: it opens once eccentricity is finished (or,
+        /// without eccentricity, once the repeatability group can be finished).
         /// </summary>
         public TestStatus SensitivityStatus
         {
@@ -278,7 +280,7 @@ namespace PRIRONOR.Certificates.EP.Domain
                 {
                     return TestStatus.Open;
                 }
-                if (EccentricityStatus == TestStatus.Pending
+                if (EccentricityStatus == TestStatus.NotSelected
                     && RepeatabilityTests.CanBeFinished)
                 {
                     return TestStatus.Open;

@@ -268,8 +268,9 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
                 Lock();
             }
             else {
-                // Non-imported points may have neither an Imported nor an as-found source.
-                Source = source.RequireArgument(nameof(source)).NotIn(TestSource.Import, TestSource.AsFound);
+                // Non-imported points may not have an Imported source (an As Left test set up from
+                // the As Found one brings the as-found source).
+                Source = source.RequireArgument(nameof(source)).NotIn(TestSource.Import);
 
                 // As-found setup points build the load from their listed weights; other points let
                 // the factory choose without a weight list.
@@ -495,9 +496,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
             CalculateValues();
 
             // Manual or other user-driven reading changes freeze the setup, so load and tare can
-            // no longer be edited once a real reading exists.
+            // no longer be edited once a real reading exists; a tare change moves the reading
+            // without freezing it.
             if (!args.Value.Item3.In(ValueChangeReason.UpdatedBySetup,
-                ValueChangeReason.Rounding)) {
+                ValueChangeReason.Rounding, ValueChangeReason.TareChanged)) {
                 LockSetup();
             }
         }

@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
 
             // Linearity is matched first. Sensitivity is checked only when the linearity condition
             // fails.
-            if (tests.Linearity != null && tests.Linearity.TestId == request.TestLoad.PointId)
+            if (tests.Linearity != null && tests.Linearity.TestId == request.TestLoad.PointId.TestId)
             {
                 // The load's original value is stored along with the weights used to build it, and
                 // the reason is passed for the audit trail.
@@ -59,7 +59,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
                     request.TestLoad.Reason);
             }
             else
-            if (tests.Sensitivity != null && tests.Sensitivity.TestId == request.TestLoad.PointId && tests.Sensitivity.Point.PointId == request.TestLoad.PointId)
+            if (tests.Sensitivity != null && tests.Sensitivity.TestId == request.TestLoad.PointId.TestId && tests.Sensitivity.Point.PointId == request.TestLoad.PointId)
             {
                 tests.Sensitivity.Point.UpdateLoad(
                     request.TestLoad.TestLoad.TestLoad.OriginalValue, 

@@ -1,0 +1,134 @@
+using System.Linq;
+using System.Threading.Tasks;
+using MediatR;
+using NorreRo.Common.Application.TestLoad.Queries;
+using NorreRo.Engine.Application.Commands;
+using PRIRONOR.Certificates.EP.Application.Linearity.Commands;
+using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
+using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Queries;
+using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
+using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
+using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
+using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.Certificates.Shared.Application.Linearity.Commands;
+using PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Types;
+using Xunit;
+
+namespace Ep.Tests
+{
+    /// <summary>
+    /// The linearity screens' requests through the module's container, each on a new certificate whose As Found
+    /// repeatability test is finished (linearity comes after it).
+    /// </summary>
+    public class LinearitySetupTests
+    {
+        private static async Task<IMediator> NewCertificateWithLinearity(EpFixture fixture)
+        {
+            var mediator = fixture.Container.Resolve<IMediator>();
+            Assert.True((await mediator.Send(new CreateCertificateCommand
+            {
+                CreateCertificateData = new CreateCertificateCandidate
+                {
+                    CertificateId = "TECH-007-121326-EP", CertificateCode = "EP", ServiceProvider = "SP", ServiceOrder = "SO-7",
+                    ArmDevice = CertificateJobTests.Balance()
+                }
+            })).IsSuccess);
+            await mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
+                RepeatabilityTests = new[]
+                {
+                    new RepeatabilityTestSetupDto
+                    {
+                        Id = RepeatabilityId.Id, Source = TestSource.Spec, Title = "R1",
+                        Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
+                    }
+                }
+            });
+            await FinishRepeatability(mediator, RepeatabilityId);
+            await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+            return mediator;
+        }
+
+        private static readonly TestId RepeatabilityId = TestId.Create(System.Guid.NewGuid(), CertificateStage.AsFound).Value;
+
+        /// <summary> The repeatability screen: the set-up test takes its ten readings and is finished. </summary>
+        private static async Task FinishRepeatability(IMediator mediator, TestId testId)
+        {
+            await mediator.Send(new SetupRepeatabilityTestCommand { TestId = testId });
+            foreach (var reading in (await mediator.Send(new GetRepeatabilityTestIndicationsQuery { TestId = testId })).Value.Readings)
+            {
+                await mediator.Send(new SetRepeatabilityTestReadingCommand<AuditableRepeatabilityTestReadingCandidate>
+                {
+                    Reading = new AuditableRepeatabilityTestReadingCandidate { ReadingId = reading.Value.ReadingId, Value = RangedNumeric.Create(2000m, null, null, null) }
+                });
+            }
+            Assert.True((await mediator.Send(new FinishRepeatabilityTestCommand { Test = new FinishRepeatabilityTestCandidate { TestId = testId } })).IsSuccess);
+        }
+
+        private static async Task<TestId> LinearityId(IMediator mediator, CertificateStage stage) =>
+            (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = stage })).Accuracy.Linearity.Id;
+
+        /// <summary>
+        /// The linearity setup screen: the technician tares one point and changes the load of another; each point
+        /// takes what was set.
+        /// </summary>
+        [Fact]
+        public async Task A_linearity_point_takes_the_tare_and_the_load_its_setup_sets()
+        {
+            using var fixture = new EpFixture();
+            var mediator = await NewCertificateWithLinearity(fixture);
+            var points = (await mediator.Send(new GetLinearityTestPointsQuery { Id = await LinearityId(mediator, CertificateStage.AsFound) })).ToList();
+
+            await mediator.Send(new SetLinearityPointTareCommand { PointId = points[0].PointId, Tare = 100m });
+            Assert.Equal(100m, (await mediator.Send(new GetLinearityTestPointSetupQuery { Id = points[0].PointId })).Tare.Value.Value.OriginalValue);
+
+            Assert.True((await mediator.Send(new SetLinearityTestPointTestLoadCommand<AuditableLinearityTestPointTestLoadCandidate>
+            {
+                TestLoad = new AuditableLinearityTestPointTestLoadCandidate { PointId = points[1].PointId, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2500m, null, null, null), UsedWeights = new WeightId[0] } }
+            })).IsSuccess);
+            Assert.Equal(2500m, (await mediator.Send(new GetLinearityTestLoadQuery(points[1].PointId))).Value.TestLoad.TestLoad.OriginalValue);
+        }
+
+        /// <summary>
+        /// As Left, the method selection offers the finished As Found linearity test; taken, it is set up with the
+        /// As Found test's loads.
+        /// </summary>
+        [Fact]
+        public async Task The_as_left_linearity_test_is_set_up_from_the_as_found_one()
+        {
+            using var fixture = new EpFixture();
+            var mediator = await NewCertificateWithLinearity(fixture);
+            var asFoundId = await LinearityId(mediator, CertificateStage.AsFound);
+            foreach (var reading in await mediator.Send(new GetLinearityIndicationsQuery { Id = asFoundId }))
+            {
+                var load = (await mediator.Send(new GetLinearityTestLoadQuery(reading.ReadingId.PointId))).Value.TestLoad.TestLoad.OriginalValue;
+                await mediator.Send(new SetLinearityTestPointReadingCommand<AuditableLinearityTestPointReadingCandidate>
+                {
+                    Reading = new AuditableLinearityTestPointReadingCandidate { ReadingId = reading.ReadingId, Value = RangedNumeric.Create(load, null, null, null) }
+                });
+            }
+            Assert.True((await mediator.Send(new FinishLinearityTestCommand { Test = new FinishLinearityTestCandidate { TestId = asFoundId } })).IsSuccess);
+
+            var setups = await mediator.Send(new GetTestSetupsQuery { Stage = CertificateStage.AsLeft });
+            var setup = Assert.Single(setups.Linearity.AvailableTests).Value;
+            Assert.Equal(TestSource.AsFound, setup.Source);
+            await mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsLeft, ExecuteRepeatability = true, ExecuteLinearity = true,
+                RepeatabilityTests = setups.Repeatability.AvailableTests.Select(t => t.Value).ToList(), LinearityTest = setup
+            });
+            await FinishRepeatability(mediator, TestId.Create(RepeatabilityId.Id, CertificateStage.AsLeft).Value);
+            await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsLeft });
+
+            var asFoundLoads = (await mediator.Send(new GetLinearityTestPointsQuery { Id = asFoundId })).Select(p => p.TestLoad.TestLoad.OriginalValue);
+            var asLeftLoads = (await mediator.Send(new GetLinearityTestPointsQuery { Id = await LinearityId(mediator, CertificateStage.AsLeft) })).Select(p => p.TestLoad.TestLoad.OriginalValue);
+            Assert.Equal(asFoundLoads, asLeftLoads);
+        }
+    }
+}
