@@ -75,11 +75,10 @@ namespace Ep.Tests
             (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = stage })).Accuracy.Linearity.Id;
 
         /// <summary>
-        /// The linearity setup screen: the technician tares one point and changes the load of another; each point
-        /// takes what was set.
+        /// The linearity setup screen: the technician tares a point, then changes its load; the point takes both.
         /// </summary>
         [Fact]
-        public async Task A_linearity_point_takes_the_tare_and_the_load_its_setup_sets()
+        public async Task A_linearity_point_takes_the_tare_and_then_the_load_its_setup_sets()
         {
             using var fixture = new EpFixture();
             var mediator = await NewCertificateWithLinearity(fixture);
@@ -90,9 +89,9 @@ namespace Ep.Tests
 
             Assert.True((await mediator.Send(new SetLinearityTestPointTestLoadCommand<AuditableLinearityTestPointTestLoadCandidate>
             {
-                TestLoad = new AuditableLinearityTestPointTestLoadCandidate { PointId = points[1].PointId, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2500m, null, null, null), UsedWeights = new WeightId[0] } }
+                TestLoad = new AuditableLinearityTestPointTestLoadCandidate { PointId = points[0].PointId, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2500m, null, null, null), UsedWeights = new WeightId[0] } }
             })).IsSuccess);
-            Assert.Equal(2500m, (await mediator.Send(new GetLinearityTestLoadQuery(points[1].PointId))).Value.TestLoad.TestLoad.OriginalValue);
+            Assert.Equal(2500m, (await mediator.Send(new GetLinearityTestLoadQuery(points[0].PointId))).Value.TestLoad.TestLoad.OriginalValue);
         }
 
         /// <summary>

@@ -463,10 +463,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
                 Tare,
                 NumericTypeKinds.GeneralCmv);
 
-            // This nested UpdateLoad is marked CalculatedBySystem so that the reading change it
-            // causes does not lock the setup.
+            // This nested UpdateLoad is marked as a tare change so that the reading change it
+            // causes neither confirms the reading nor locks the setup.
             if (newCmv != TestLoad.Cmv)
-                UpdateLoad(TestLoad.TestLoadValue.OriginalValue, TestLoad.UsedWeightIds, ValueChangeReason.Rounding);
+                UpdateLoad(TestLoad.TestLoadValue.OriginalValue, TestLoad.UsedWeightIds, ValueChangeReason.TareChanged);
 
             CalculateValues();
         }
