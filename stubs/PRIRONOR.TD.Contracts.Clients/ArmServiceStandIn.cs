@@ -3,7 +3,8 @@
 // customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
 // service document types and the saved document queue, equipment.xml the equipment (and its favourites), certificationCases.xml the
 // certification cases, reportElements.xml the report elements collected from each certificate, certificateSpecData.xml each certificate's specification data and
-// weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations. Calls the files cannot
+// weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations; a view's rights elements are read
+// from drm.txt as the utilities stand-in reads a view's attributes. Calls the files cannot
 // answer are refused. ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
 using System;
 using System.IO;
@@ -157,7 +158,8 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             _folder.WriteList("reportElements.xml", "ReportElements", stored.Concat(reportElements).ToArray());
         }
         public CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber) => throw NotServed();
-        public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) => throw NotServed();
+        public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) =>
+            new UtilitiesServiceStandIn(_folder).GetUserAttributeFromDrm(userName, serviceTool + "|" + viewName + "|" + elementName);
 
         private static NotSupportedException NotServed() => new NotSupportedException("The device registry stand-in keeps no data for this call.");
     }
