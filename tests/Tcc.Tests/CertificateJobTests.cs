@@ -235,7 +235,7 @@ namespace Tcc.Tests
             return testId;
         }
 
-        /// <summary> Measures the burette drive's open test with the micrometer in the equipment (returned). </summary>
+        /// <summary> Measures the burette drive's open test with the micrometer in the equipment, storing the drive's software version as the screen does (returned). </summary>
         private static DeviceTestId MeasureTheBuretteDriveTest(TccFixture run)
         {
             var testId = Tests(run).First(t => t.State == TestState.InProgress).Id;
@@ -245,6 +245,7 @@ namespace Tcc.Tests
                 new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.MicrometerEquipmentDto
                     { Id = 5, EquipmentNumber = "MM-1", Tolerance = 0.002m, Repeatability = 0.001m, Resolution = 0.001m })).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CreateBuretteDriveCalibrationContextCommand(testId)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.ComponentCalibrationDetails.Commands.SetSystemDeviceCalibrationDetailsCommand(testId.ComponentId.Value, "2.0")).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CalculateBuretteDriveLarsDataCommand(testId,
                 new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsDto(null,
                     new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementsDto(Enumerable.Range(0, 50)
@@ -478,22 +479,66 @@ namespace Tcc.Tests
         }
 
         /// <summary>
-        /// The coulometric job's first screens: a certificate for a coulometric titrator is created and stored, and the
-        /// test information screen's coulometer board is created, stored and read back.
+        /// The coulometric job: a certificate for a coulometric titrator with a dSens, its coulometer board created by
+        /// the test information screen, the digital multimeter and generator interface tester accepted, and the board's
+        /// calibration measured (its details as the board reports them) and finished after the dSens test; the next run
+        /// resumes the certificate from its file with the finished calibration and its result.
         /// </summary>
         [Fact]
-        public void A_coulometric_certificate_is_stored_with_its_coulometer_board()
+        public void A_coulometric_certificate_is_resumed_with_its_finished_coulometer_board_calibration()
         {
-            using var run = new TccFixture();
-            var mediator = run.Container.Resolve<MediatR.IMediator>();
-
+            using var first = new TccFixture();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(first.DataFolder, "devices.xml"),
+                "<Devices><Device><Id>44</Id><CustomerId>7</CustomerId><ModelName>dSens M143</ModelName><SerialNumber>SN-S</SerialNumber><Manufacturer>M</Manufacturer></Device></Devices>");
+            var mediator = first.Container.Resolve<MediatR.IMediator>();
             Succeeds(Send(mediator, Id, "EVA C1"));
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ChangeDevicesCommand(new[]
+            {
+                new PRIRONOR.Certificates.TCC.Application.SystemInfo.Dtos.SaveDeviceDto(44, ComponentType.DSens, "SN-S", "dSens M143")
+            })).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.SaveSystemCommand(
+                new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("B", "1", "R"))).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ConfirmSystemCommand()).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Commands.CreateCoulometerBoardCommand()).GetAwaiter().GetResult());
-            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Commands.SetCoulometerBoardCommand(true, false)).GetAwaiter().GetResult());
-            var board = mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Queries.GetCoulometerBoard.GetCoulometerBoardQuery()).GetAwaiter().GetResult();
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.InitializeTestEquipmentCommand()).GetAwaiter().GetResult());
+            var equipment = new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.EquipmentDto[]
+            {
+                new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.DigitalMultimeterEquipmentDto
+                {
+                    Id = 7, EquipmentNumber = "DMM-1", DateOfIssue = DateTime.Today, ModelType = "DMM", VoltageValue = 1m, AccuracySpecification = 0.1m,
+                    ReadingPercent = 0.01m, RangePercent = 0.01m, RangeCurrentAt1A = 1m, RangeCurrentAt100mA = 0.1m, RangeCurrentAt10mA = 0.01m,
+                    ReadingCurrentPercentAt1A = 0.1m, ReadingCurrentPercentAt100mA = 0.1m, ReadingCurrentPercentAt10mA = 0.1m,
+                    RangeCurrentPercentAt1A = 0.1m, RangeCurrentPercentAt100mA = 0.1m, RangeCurrentPercentAt10mA = 0.1m
+                },
+                new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.GeneratorInterfaceTesterEquipmentDto { Id = 8, EquipmentNumber = "GIT-1", DateOfIssue = DateTime.Today }
+            };
+            foreach (var picked in equipment)
+                Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.SetEquipmentCommand(picked)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.AcceptTestEquipmentCommand(equipment)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.CreateTestProgressContextCommand()).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(Tests(first).Single(t => t.State == TestState.InProgress).Id)).GetAwaiter().GetResult());
+            var board = Tests(first).Single(t => t.ComponentType == ComponentType.CoulometerBoard && t.Stage == TestStage.AsFound).Id;
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Commands.CreateCoulometerBoardCalibrationCommand(board)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.ComponentCalibrationDetails.Commands.SetCoulometerBoardCalibrationDetailsCommand(board.ComponentId.Value, "SN-B", "3.0")).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Commands.SetCoulometerBoardCalibrationMesurementsCommand(board,
+                new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationLarsDto(null,
+                    Enum.GetValues<PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.ElectricCurrentSet>().Distinct().Select(current =>
+                        new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationElectricCurrentSetDto(current, Enumerable.Range(1, 10)
+                            .Select(i => new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationMeasurementValueDto(i, 50m * (int)current, DateTimeOffset.Now)).ToArray())).ToArray()),
+                true)).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(board)).GetAwaiter().GetResult());
+            var measured = mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queries.GetCoulometerBoardCalibrationDataQuery(board)).GetAwaiter().GetResult().Value;
+            var file = first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>()
+                .Single().GetLocation(default).GetAwaiter().GetResult();
 
-            Assert.True(board.Value.GeneratorInterfaceCalibration);
-            Assert.Equal(TitratorCertificateMode.Coulometric, mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Queries.GetCertificateInfoQuery()).GetAwaiter().GetResult().Value.CertificateMode);
+            using var next = new TccFixture();
+            var resumed = Resume(next, file).Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queries.GetCoulometerBoardCalibrationDataQuery(board)).GetAwaiter().GetResult();
+
+            Assert.True(resumed.IsSuccess);
+            Assert.True(resumed.Value.IsCalibrationCompleted);
+            Assert.Equal(TestState.Finished, Tests(next).Single(t => t.Id == board).State);
+            Assert.Equal(measured.Data.Measurements.SelectMany(m => m.Values).Select(v => v.Value), resumed.Value.Data.Measurements.SelectMany(m => m.Values).Select(v => v.Value));
         }
 
         [Fact]

@@ -114,5 +114,15 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Coulomet
                     throw new global::System.ArgumentException("Unknown component " + source.GetType().Name);
             }
         }
+
+        // Each component's details as HasDetails validated them.
+        private static ComponentCalibrationDetailsAggregate Map(DeviceDataModel device) =>
+            SystemDeviceCalibrationDetailsAggregate.Create(new SystemDeviceCalibrationDetailsCandidate(device.ComponentId, device.SoftwareVersion)).Value;
+
+        private static ComponentCalibrationDetailsAggregate Map(CoulometerBoardDataModel device) =>
+            CoulometerBoardCalibrationDetailsAggregate.Create(new CoulometerBoardCalibrationDetailsCandidate(device.ComponentId, device.SerialNumber, device.SoftwareVersion)).Value;
+
+        private static ComponentCalibrationDetailsAggregate Map(CertificateDeviceDataModel device) =>
+            TitratorCalibrationDetailsAggregate.Create(new TitratorCalibrationDetailsCandidate(device.ComponentId, device.SoftwareVersion)).Value;
     }
 }
