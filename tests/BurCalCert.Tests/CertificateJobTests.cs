@@ -273,6 +273,32 @@ namespace BurCalCert.Tests
         }
 
         /// <summary>
+        /// The device screen's edit: a burette drive that is not among the customer's devices is entered by hand; the
+        /// details typed for it, sent with every row the screen lists (the burette's too), are stored and listed.
+        /// </summary>
+        [Fact]
+        public async Task The_details_typed_for_a_device_entered_by_hand_are_stored()
+        {
+            using var run = new BurCalCertFixture();
+            var mediator = run.Container.Resolve<IMediator>();
+            await Succeeds(mediator, NewCertificate());
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
+            {
+                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("T-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator),
+                new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("D-9", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.BuretteDrive)
+            }));
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.CreateDevicesInformationCommand());
+            var listed = (await mediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery())).Value.Devices;
+
+            await Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.UpdateDevicesInformationCommand(listed
+                .Select(d => new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.DeviceInfoDto(d.SerialNumber.Value, d.ComponentType,
+                    d.SerialNumber.Value == "D-9" ? "dDrive" : d.Model.Value, d.AssetNumber.Value, d.Manufacturer.Value)).ToList().AsReadOnly()));
+            var info = await mediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery());
+
+            Assert.Equal("dDrive", info.Value.Devices.Single(d => d.SerialNumber.Value == "D-9").Model.Value);
+        }
+
+        /// <summary>
         /// The device screen's pick: the customer's titrator and burette drive.
         /// </summary>
         private static Task PickDevices(IMediator mediator) =>

@@ -40,10 +40,11 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands
             CancellationToken cancellationToken)
         {
             request.ThrowIfNull(nameof(request));
-            // Manipulator entries are dropped before lookup, so they are never fetched, validated
+            // Manipulator and burette entries are dropped before lookup (the burette is the
+            // certificate's device, not a selected one), so they are never fetched, validated
             // or saved. A null device list stays null here.
             var filteredDtos = request.Devices?
-                .Where(d => d.ComponentType != ComponentType.Manipulator)
+                .Where(d => d.ComponentType != ComponentType.Manipulator && d.ComponentType != ComponentType.Burette)
                 .ToReadOnlyCollection();
             return await UpdateDevices(filteredDtos, cancellationToken).ConfigureAwait(false);
         }
