@@ -68,7 +68,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Aggregates
                 .Bind(stage => (candidate.AdjustmentMade
                         ? SensitivityAdjustment.Create(candidate.Adjustment ?? new SensitivityAdjustmentCandidate()).Map(Maybe.From)
                         : ValidationStateBuilder.Pure(Maybe<SensitivityAdjustment>.None))
-                    .Tap(adjustment =>
+                    // Only a change is stored and raised: the screen registers each raised change
+                    // back into its fields, which send it again unchanged.
+                    .TapIf(adjustment => !_adjustments[stage].Value.Equals(adjustment), adjustment =>
                     {
                         _adjustments[stage] = Lockable.Create(adjustment);
                         AddDomainEvent(new SensitivityAdjustmentChanged(stage, adjustment));
