@@ -272,6 +272,33 @@ namespace BurCalCert.Tests
             Assert.Equal(new[] { "T-1", "D-1", "SN-1" }, info.Value.Devices.Select(d => d.SerialNumber.Value));
         }
 
+        /// <summary> The final screen's remarks box (044's typed factory in the program). </summary>
+        private sealed class FinalScreenParts : NorreRo.CommonUi.Titrators.Screens.FinalScreen.Factories.IFinalScreenViewModelFactory
+        {
+            public NorreRo.CommonUi.Titrators.Screens.FinalScreen.ViewModels.RemarksViewModel CreateRemarksVm() =>
+                new(Castle.Core.Logging.NullLogger.Instance, new NorreRo.CommonUi.Titrators.Screens.FinalScreen.FinalScreenTranslations());
+            public NorreRo.CommonUi.Titrators.Screens.FinalScreen.ViewModels.TestsSummaryViewModel CreateTestsSummaryVm() => throw new System.NotSupportedException();
+        }
+
+        /// <summary>
+        /// The final screen's job: opened on a certificate, it shows the certificate's calibration date (today) and its
+        /// next certification date after it.
+        /// </summary>
+        [Fact]
+        public async Task The_final_screen_shows_the_calibration_date_and_the_next_certification_date()
+        {
+            using var run = new BurCalCertFixture();
+            await Succeeds(run.Container.Resolve<IMediator>(), NewCertificate());
+            var screen = new NorreRo.BurCalCert.Screens.FinalScreen.ViewModels.FinalScreenViewModel(
+                run.Container.Resolve<PRIRONOR.Certificates.DDD.Core.Application.Base.IRequestCourier>(), Castle.Core.Logging.NullLogger.Instance,
+                new FinalScreenParts(), new NorreRo.BurCalCert.Screens.FinalScreen.FinalScreenTranslations());
+
+            await screen.Initialize(CancellationToken.None);
+
+            Assert.Equal(System.DateTime.Today, screen.CalibrationDate.Value.Date);
+            Assert.True(screen.NextAssessmentDate.Value > System.DateTime.Today);
+        }
+
         /// <summary>
         /// The device screen's edit: a burette drive that is not among the customer's devices is entered by hand; the
         /// details typed for it, sent with every row the screen lists (the burette's too), are stored and listed.

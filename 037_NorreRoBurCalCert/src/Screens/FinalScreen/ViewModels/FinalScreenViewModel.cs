@@ -54,8 +54,10 @@ namespace NorreRo.BurCalCert.Screens.FinalScreen.ViewModels
 
         protected override async Task Init(CancellationToken cancellationToken)
         {
-            // Data is loaded only when the query succeeds; on failure the fields keep their
-            // defaults.
+            // The certificate's calibration info (today's date and the next certification date) is
+            // set first; a certificate no longer open keeps the one it has. Data is loaded only when
+            // the query succeeds; on failure the fields keep their defaults.
+            await _courier.Send(new SetCalibrationInfoCommand(), cancellationToken).ConfigureAwait(false);
             await _courier.Send(new GetCalibrationInfoQuery(), cancellationToken)
                           .Tap(LoadData)
                           .ConfigureAwait(false);
