@@ -254,6 +254,43 @@ namespace Tcc.Tests
             return testId;
         }
 
+        /// <summary> Takes no call: the screen only hands it on to its LARS actions. </summary>
+        private sealed class Unused : Castle.DynamicProxy.IInterceptor
+        {
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation) => throw new NotSupportedException(invocation.Method.Name);
+        }
+
+        /// <summary>
+        /// The burette drive screen's job: opened on the planned test of the burette drive (the device test workflow's
+        /// state) with the micrometer in the equipment, it loads the test's calibration, which it creates on first opening.
+        /// </summary>
+        [Fact]
+        public void The_burette_drive_screen_opened_on_a_planned_test_loads_its_calibration()
+        {
+            using var run = new TccFixture();
+            PlanBuretteDriveTests(run);
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.InitializeTestEquipmentCommand()).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.SetEquipmentCommand(
+                new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.MicrometerEquipmentDto
+                    { Id = 5, EquipmentNumber = "MM-1", Tolerance = 0.002m, Repeatability = 0.001m, Resolution = 0.001m })).GetAwaiter().GetResult());
+            var test = Tests(run).First(t => t.State == TestState.InProgress);
+            var hook = new NorreRo.Engine.Integration.WorkflowStateHook();
+            hook.SetState(new NorreRo.TCC.Workflow.Tests.DeviceTestWorkflowState(new NorreRo.Common.Application.Titrators.TestProgress.Dtos.DeviceTestDto(
+                test.ComponentId, test.State, test.Stage, test.ComponentType, test.RunOptions, new Lockable<DateTime?>(null, false)), Id));
+            var proxies = new Castle.DynamicProxy.ProxyGenerator();
+            var screen = new NorreRo.TCC.Screens.BuretteDriveCalibration.ViewModels.BuretteDriveScreenViewModel(
+                run.Container.Resolve<PRIRONOR.Certificates.DDD.Core.Application.Base.IRequestCourier>(),
+                proxies.CreateInterfaceProxyWithoutTarget<NorreRo.CommonUi.Services.IDirectConnectionService>(new Unused()),
+                proxies.CreateInterfaceProxyWithoutTarget<NorreRo.CommonUi.Titrators.Workflow.Restart.IRestartTestService>(new Unused()),
+                Castle.Core.Logging.NullLogger.Instance, new NorreRo.TCC.Screens.BuretteDriveCalibration.BuretteDriveScreenTranslations(), hook);
+
+            screen.Initialize(default).GetAwaiter().GetResult();
+
+            Assert.NotNull(screen.Measurements);
+            Assert.True(run.Container.Resolve<IBuretteDriveCalibrationRepository>().GetAsync(test.Id, default).GetAwaiter().GetResult().IsSuccess);
+        }
+
         /// <summary>
         /// The burette drive screen's restart job: the restart service raises the dialog's reason on the navigation hub of
         /// the device test workflow's scope (the engine opens one per workflow) and the certificate workflow around it hears
