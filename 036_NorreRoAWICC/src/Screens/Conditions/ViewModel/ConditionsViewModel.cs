@@ -187,6 +187,26 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
         }
 
         /// <summary>
+        /// Loads the stage, the temperature, the stage's sensitivity adjustment, the photo eyes and the
+        /// belt speeds; the change handlers are attached only after loading, so the loaded values send
+        /// no save back.
+        /// </summary>
+        protected override async Task Init(CancellationToken cancellationToken)
+        {
+            await base.Init(cancellationToken).ConfigureAwait(true);
+            _eventSubscriptionManager.Subscribe<AwiccCertificateSuspendedEvent>(this, OnSuspend);
+            ConfiguredSpeedNotInSpeedUnits.Value = (await _deviceSettingsService.GetDeviceSettings(cancellationToken).ConfigureAwait(true)).ConfiguredSpeedNotInSpeedUnits;
+            SensitivityAdjustmentViewModel.SetStage(Stage);
+            await TemperatureViewModel.Initialize(cancellationToken).ConfigureAwait(true);
+            await SensitivityAdjustmentViewModel.Initialize(cancellationToken).ConfigureAwait(true);
+            await PhotoEyeViewModel.Initialize(cancellationToken).ConfigureAwait(true);
+            await RefreshData(cancellationToken).ConfigureAwait(true);
+            await CalculateState(CreateDto()).ConfigureAwait(true);
+            ElementChanged += ConditionsViewModel_ElementChanged;
+            ProceedToFinal.BeforeChange += ProceedToFinal_BeforeChange;
+        }
+
+        /// <summary>
         /// Only the two belt speeds and the non-measurable unit receive the validator result here.
         /// The method always returns true, so callers cannot use its return value to decide
         /// validity.
