@@ -68,25 +68,25 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ValueO
             if (string.IsNullOrEmpty(controType) || controType == SystemControlType.IpcRtc.Name)
             {
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    ipcCandidate.Manufacturer.RequireArgument(nameof(IpcManufacturer))
+                    ipcCandidate.Manufacturer.RequireArgument(nameof(IpcManufacturer), false)
                         .NotNullOrEmpty()
                         .NotLongerThan(255).Errors);
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    ipcCandidate.Model.RequireArgument(nameof(IpcModel))
+                    ipcCandidate.Model.RequireArgument(nameof(IpcModel), false)
                         .NotNullOrEmpty()
                         .NotLongerThan(255).Errors);
                 // The operating system name is capped at 50 characters, unlike the 255 used for
                 // the other IPC fields.
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    ipcCandidate.OperatingSystem.RequireArgument(nameof(IpcOperatingSystem)).NotNullOrEmpty()
+                    ipcCandidate.OperatingSystem.RequireArgument(nameof(IpcOperatingSystem), false).NotNullOrEmpty()
                         .NotLongerThan(50).Errors);
                 validationErrorCollection = validationErrorCollection.WithErrors(
                     ipcCandidate.OperationSystemRevision
-                        .RequireArgument(nameof(IpcOperationSystemRevision)).NotNullOrEmpty()
+                        .RequireArgument(nameof(IpcOperationSystemRevision), false).NotNullOrEmpty()
                         .NotLongerThan(255)
                         .Errors);
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    ipcCandidate.AppSoftVersion.RequireArgument(nameof(IpcAppSoftVersion)).NotNullOrEmpty()
+                    ipcCandidate.AppSoftVersion.RequireArgument(nameof(IpcAppSoftVersion), false).NotNullOrEmpty()
                         .NotLongerThan(255)
                         .Errors);
             }

@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ValueO
         /// </summary>
         internal static Result<Unit, IValidationState> Validate(JunctionBoxCandidate junctionBoxCandidate) =>
             Pure(junctionBoxCandidate ?? throw new ArgumentNullException(nameof(junctionBoxCandidate)))
-                .AppendErrors(junctionBoxCandidate.Type.RequireArgument(nameof(JunctionBoxType))
+                .AppendErrors(junctionBoxCandidate.Type.RequireArgument(nameof(JunctionBoxType), false)
                     .NotNullOrEmpty()
                     .NotLongerThan(255)
                     .Errors)

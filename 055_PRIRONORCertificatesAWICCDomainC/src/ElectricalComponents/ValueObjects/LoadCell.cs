@@ -44,23 +44,23 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ValueO
         internal static Result<Unit, IValidationState> Validate(LoadCellCandidate loadCellCandidate) =>
             Pure(loadCellCandidate ?? throw new ArgumentNullException(nameof(loadCellCandidate)))
                 .AppendErrors(loadCellCandidate.Manufacturer
-                    .RequireArgument(nameof(LoadCellManufacturer))
+                    .RequireArgument(nameof(LoadCellManufacturer), false)
                     .NotNullOrEmpty()
                     .NotLongerThan(255)
                     .Errors)
-                .AppendErrors(loadCellCandidate.Model.RequireArgument(nameof(LoadCellModel)).NotNullOrEmpty()
+                .AppendErrors(loadCellCandidate.Model.RequireArgument(nameof(LoadCellModel), false).NotNullOrEmpty()
                     .NotLongerThan(255)
                     .Errors)
-                .AppendErrors(loadCellCandidate.Type.RequireArgument(nameof(LoadCellType)).NotNullOrEmpty()
+                .AppendErrors(loadCellCandidate.Type.RequireArgument(nameof(LoadCellType), false).NotNullOrEmpty()
                     .NotLongerThan(255)
                     .Errors)
                 .AppendErrors(loadCellCandidate.SerialNumber
-                    .RequireArgument(nameof(loadCellCandidate.SerialNumber))
+                    .RequireArgument(nameof(loadCellCandidate.SerialNumber), false)
                     .NotNullOrEmpty()
                     .NotLongerThan(255)
                     .Errors)
                 .AppendErrors(loadCellCandidate.FirmwareVersion
-                    .RequireArgument(nameof(loadCellCandidate.FirmwareVersion))
+                    .RequireArgument(nameof(loadCellCandidate.FirmwareVersion), false)
                     .NotNullOrEmpty()
                     .NotLongerThan(255)
                     .Errors)

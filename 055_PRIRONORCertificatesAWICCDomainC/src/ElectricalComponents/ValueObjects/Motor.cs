@@ -53,16 +53,16 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ValueO
                 throw new ArgumentNullException(nameof(motorCandidate));
             var validationErrorCollection = ValidationErrorCollection.Empty;
             validationErrorCollection = validationErrorCollection.WithErrors(
-                motorCandidate.Manufacturer.RequireArgument(nameof(MotorManufacturer)).NotNullOrEmpty()
+                motorCandidate.Manufacturer.RequireArgument(nameof(MotorManufacturer), false).NotNullOrEmpty()
                     .NotLongerThan(255).Errors);
             validationErrorCollection = validationErrorCollection.WithErrors(
-                motorCandidate.Model.RequireArgument(nameof(MotorModel)).NotNullOrEmpty().NotLongerThan(255)
+                motorCandidate.Model.RequireArgument(nameof(MotorModel), false).NotNullOrEmpty().NotLongerThan(255)
                     .Errors);
             validationErrorCollection = validationErrorCollection.WithErrors(
-                motorCandidate.VFDManufacturer.RequireArgument(nameof(motorCandidate.VFDManufacturer)).NotNullOrEmpty()
+                motorCandidate.VFDManufacturer.RequireArgument(nameof(motorCandidate.VFDManufacturer), false).NotNullOrEmpty()
                     .NotLongerThan(255).Errors);
             validationErrorCollection = validationErrorCollection.WithErrors(
-                motorCandidate.VFDModel.RequireArgument(nameof(motorCandidate.VFDModel)).NotNullOrEmpty()
+                motorCandidate.VFDModel.RequireArgument(nameof(motorCandidate.VFDModel), false).NotNullOrEmpty()
                     .NotLongerThan(255).Errors);
             return Pure().AppendErrors(validationErrorCollection);
         }

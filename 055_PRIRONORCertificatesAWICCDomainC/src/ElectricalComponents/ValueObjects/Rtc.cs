@@ -74,14 +74,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ValueO
                     validationErrorCollection.WithErrors(
                         rtcCandidate.FimModule.RequireArgument(nameof(RtcFimModule)).Errors);
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    rtcCandidate.Version.RequireArgument(nameof(RtcVersion)).NotNullOrEmpty().NotLongerThan(255)
+                    rtcCandidate.Version.RequireArgument(nameof(RtcVersion), false).NotNullOrEmpty().NotLongerThan(255)
                         .Errors);
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    rtcCandidate.Model.RequireArgument(nameof(RtcModel)).NotNullOrEmpty()
+                    rtcCandidate.Model.RequireArgument(nameof(RtcModel), false).NotNullOrEmpty()
                         .NotLongerThan(255)
                         .Errors);
                 validationErrorCollection = validationErrorCollection.WithErrors(
-                    rtcCandidate.SerialNumber.RequireArgument(nameof(RtcSerialNumber)).NotNullOrEmpty()
+                    rtcCandidate.SerialNumber.RequireArgument(nameof(RtcSerialNumber), false).NotNullOrEmpty()
                         .NotLongerThan(255).Errors);
             }
 

@@ -136,11 +136,17 @@ namespace NorreRo.AWICC.Screens.ElectricalComponents.ViewModel
         }
         protected override async Task Init(CancellationToken cancellationToken)
         {
+            // The sections' option lists are loaded first, so the stored values find their options.
+            await Task.WhenAll(SystemControlTypeViewModel.Initialize(cancellationToken), IpcViewModel.Initialize(cancellationToken),
+                RtcViewModel.Initialize(cancellationToken), TerminalViewModel.Initialize(cancellationToken), MotorViewModel.Initialize(cancellationToken),
+                LoadcellViewModel.Initialize(cancellationToken), JunctionBoxViewModel.Initialize(cancellationToken)).ConfigureAwait(true);
             // Loads the stored components and runs validation on them. Validation saves them again
             // when they are valid.
             await _mediator.Send(new GetElectricalComponentsQuery(), cancellationToken)
                 .Map(ecData => ValidateAndSetDataAsync(ecData, cancellationToken))
                 .Tap(() => { }).ConfigureAwait(false);
+            // Attached after loading, so the loaded values are not saved back as edits.
+            ElementChanged += ElectricalComponentsViewModel_ElementChanged;
         }
         public async Task<bool> ValidateAndSetDataAsync(ElectricalComponentDto electricalComponents, CancellationToken cancellationToken)
         {
