@@ -51,11 +51,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Value
         /// </summary>
         public static Result<Unit, IValidationState> Validate(NAWIControlInstrumentSetupDeviceCandidate candidate) =>
             ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
-                                  .AppendErrors(candidate.SerialNumber.RequireArgument(nameof(candidate.SerialNumber)).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
-                                  .AppendErrors(candidate.Manufacturer.RequireArgument(nameof(candidate.Manufacturer)).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
-                                  .AppendErrors(candidate.Model.RequireArgument(nameof(candidate.Model)).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
-                                  .AppendErrors(candidate.TerminalManufacturer.RequireArgument(nameof(candidate.TerminalManufacturer)).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
-                                  .AppendErrors(candidate.TerminalModel.RequireArgument(nameof(candidate.TerminalModel)).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
+                                  .AppendErrors(candidate.SerialNumber.RequireArgument(nameof(candidate.SerialNumber), false).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
+                                  .AppendErrors(candidate.Manufacturer.RequireArgument(nameof(candidate.Manufacturer), false).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
+                                  .AppendErrors(candidate.Model.RequireArgument(nameof(candidate.Model), false).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
+                                  .AppendErrors(candidate.TerminalManufacturer.RequireArgument(nameof(candidate.TerminalManufacturer), false).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
+                                  .AppendErrors(candidate.TerminalModel.RequireArgument(nameof(candidate.TerminalModel), false).NotNullOrEmpty().NotLongerThan(MaxTextLength).Errors)
                                   .AsUnit();
 
         /// <summary>
