@@ -21,7 +21,13 @@ public sealed class PreventativeMaintenanceDefaultsService : IPreventativeMainte
         CareContractAnswers = GetCareContractAnswers(),
         SparePartAnswers = GetSparePartAnswers(),
         UserTrainingAnswers = GetUserTrainingAnswers(),
-        RecommendationsFrequencyAnswerItems = GetRecommendationFrequencyAnswers()
+        RecommendationsFrequencyAnswerItems = GetRecommendationFrequencyAnswers(),
+        // Each section starts unanswered; the screen's sections read their answers from these.
+        CoversGuards = new CoversGuardsDto(), ElectricalSystem = new ElectricalSystemDto(), EquipmentSafety = new EquipmentSafetyDto(),
+        Pneumatics = new PneumaticsDto(), ProductHandling = new ProductHandlingDto(), Recommendations = new RecommendationsDto(),
+        Safety = new SafetyDto(), SensorsAlarms = new SensorsAlarmsDto(), ServiceRecommendation = new ServiceRecommendationDto(),
+        Software = new SoftwareDto(), SortingDevice = new SortingDeviceDto(), SupportFrame = new SupportFrameDto(),
+        WeighingComponents = new WeighingComponentsDto()
     };
 
     public IReadOnlyCollection<string> GetAnswers() => PreventativeMaintenanceAnswer.GetAll.Select(a => a.Name).ToList();

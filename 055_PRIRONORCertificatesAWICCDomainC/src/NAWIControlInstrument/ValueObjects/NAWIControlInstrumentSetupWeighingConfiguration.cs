@@ -171,7 +171,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Value
         private static Result<Unit, IValidationState> ValidateRangeCount(string instrumentType, int? rangeCount)
             => instrumentType == InstrumentType.SingleRange.Name ? ValidationStateBuilder.Pure() : ValidationStateBuilder.Pure()
             .AppendErrors(rangeCount
-                            .RequireArgument(RangeCount)
+                            .RequireArgument(RangeCount, false)
                             .NotNull()
                             .GreaterThan(1)
                             .LessThanOrEqualTo(4)
