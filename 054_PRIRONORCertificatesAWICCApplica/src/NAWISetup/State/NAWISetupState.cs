@@ -44,6 +44,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.State
             return base.EvaluateValidState(cancellationToken);
         }
 
+        /// <summary>
+        /// A setup not yet valid (a new one lacks its device's entries) gets its fields' enablement as a
+        /// valid one does, so the technician can complete it.
+        /// </summary>
+        public override Task EvaluateInvalidState(ValidationErrorCollection validationErrors, CancellationToken cancellationToken)
+            => EvaluateValidState(cancellationToken);
+
         public override bool Equals(object? obj)
         {
             return Equals(obj as NAWISetupState);
