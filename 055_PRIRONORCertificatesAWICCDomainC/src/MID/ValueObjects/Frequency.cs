@@ -14,7 +14,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValueObjects
 
         public static Frequency Create(string value) => new Frequency { Name = value };
 
-        // no list of values is in the tree, so none is offered (the technician enters the text)
+        // no list of values is in the tree, so none is offered
         public static IEnumerable<Frequency> Frequencies => new Frequency[0];
 
         public override string ToString() => Name;

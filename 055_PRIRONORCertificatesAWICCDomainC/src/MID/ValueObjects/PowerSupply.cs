@@ -14,7 +14,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MID.ValueObjects
 
         public static PowerSupply Create(string value) => new PowerSupply { Name = value };
 
-        // no list of values is in the tree, so none is offered (the technician enters the text)
+        // no list of values is in the tree, so none is offered
         public static IEnumerable<PowerSupply> PowerSupplies => new PowerSupply[0];
 
         public override string ToString() => Name;

@@ -409,7 +409,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity {
                 _roundingService.RoundValue(cmv, NumericTypeKinds.General105PercentDeviceMaximumCapacity);
 
             // Passing the caller's reason through matters: OnReadingValueChanged locks the setup
-            // for any reason other than UpdatedBySetup or CalculatedBySystem.
+            // for any reason other than UpdatedBySetup, Rounding or TareChanged.
             Reading.UpdateValue(
                 recalculatedCmv,
                 null,
