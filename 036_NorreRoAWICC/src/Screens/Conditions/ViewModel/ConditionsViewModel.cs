@@ -188,8 +188,8 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
 
         /// <summary>
         /// Loads the stage, the temperature, the stage's sensitivity adjustment, the photo eyes and the
-        /// belt speeds; the change handlers are attached only after loading, so the loaded values send
-        /// no save back.
+        /// belt speeds; the change handlers are attached only after loading, so the loaded values are
+        /// not validated again through them (the state is evaluated once, here).
         /// </summary>
         protected override async Task Init(CancellationToken cancellationToken)
         {
