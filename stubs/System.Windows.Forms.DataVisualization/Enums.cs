@@ -1,28 +1,24 @@
 // Stand-in for System.Windows.Forms.DataVisualization.Charting (no registry serves it): the
 // enumerations that the report graph drawings set.
-using System;
-
 namespace System.Windows.Forms.DataVisualization.Charting
 {
     public enum SeriesChartType { Point, FastLine, Line, Area, ErrorBar, Radar }
 
-    public enum ChartDashStyle { NotSet, Dash, DashDot, DashDotDot, Dot, Solid }
+    public enum ChartDashStyle { NotSet, Dash, Dot, Solid }
 
-    public enum MarkerStyle { None, Square, Circle, Diamond, Triangle, Cross }
+    public enum MarkerStyle { None, Diamond, Triangle, Cross }
 
-    public enum AxisType { Primary, Secondary }
+    public enum AxisType { Primary }
 
-    public enum IntervalAutoMode { FixedCount, VariableCount }
+    public enum IntervalAutoMode { FixedCount }
 
-    [Flags]
-    public enum GridTickTypes { None = 0, TickMark = 1, Gridline = 2, All = TickMark | Gridline }
+    public enum GridTickTypes { All }
 
-    public enum BreakLineStyle { None, Straight, Wave, Ragged }
+    public enum BreakLineStyle { Straight }
 
-    public enum StartFromZero { Auto, Yes, No }
+    public enum StartFromZero { Auto }
 
-    [Flags]
-    public enum LabelAutoFitStyles { None = 0 }
+    public enum LabelAutoFitStyles { None }
 
-    public enum Docking { Top, Right, Bottom, Left }
+    public enum Docking { Left }
 }
