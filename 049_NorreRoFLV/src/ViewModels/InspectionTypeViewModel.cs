@@ -177,6 +177,16 @@ namespace NorreRo.FLV.ViewModels
             Data.ModelOfSparePartAndSerialNumber = IsModelOfSparePartAndSerialNumberVisible ? ModelOfSparePartAndSerialNumber : null;
             Data.TypeOfRepair = repair ? TypeOfRepair?.Value : null;
             base.Save();
+
+            // Numbered once, from the certificate counter, as the other classic modules' first screens do:
+            // user-counter-date-code; the counter advances after the id is built.
+            if (CurrentCertificate.CertificateId == null)
+            {
+                var user = ProxyAccess.Get<PRIRONOR.Certificates.Common.Utils.IDsmUtilitiesWrapper>().GetDsmUserName();
+                CurrentCertificate.CertificateId = string.Format("{0}-{1:000}-{2}-{3}", user,
+                    NorreRo.Core.Common.CertificateCounterAccess.GetCounter(), System.DateTime.Now.ToString("MMddyy"), CurrentCertificate.Code);
+                NorreRo.Core.Common.CertificateCounterAccess.IncrementCounter();
+            }
         }
 
         public override void UpdateParentErrors()

@@ -91,6 +91,15 @@ namespace NorreRo.Titrator.ViewModels.Device
         protected override void Save()
         {
             base.Save();
+            // Numbered once, from the certificate counter, as the other classic modules' first screens do:
+            // user-counter-date-code; the counter advances after the id is built.
+            if (CurrentCertificate.CertificateId == null)
+            {
+                var user = ProxyAccess.Get<PRIRONOR.Certificates.Common.Utils.IDsmUtilitiesWrapper>().GetDsmUserName();
+                CurrentCertificate.CertificateId = string.Format("{0}-{1:000}-{2}-{3}", user,
+                    NorreRo.Core.Common.CertificateCounterAccess.GetCounter(), DateTime.Now.ToString("MMddyy"), CurrentCertificate.Code);
+                NorreRo.Core.Common.CertificateCounterAccess.IncrementCounter();
+            }
             CurrentCertificate.ServiceOrderNumber = WorkOrderNumber;
             Device.InstrumentFirmwareVersion = InstrumentFirmwareVersion;
             Device.BuretteType = BuretteType;
