@@ -12,7 +12,8 @@ namespace ISFS.WPF.Core.ViewModels
     /// <summary>
     /// Base of the view models: change notification and validation. Validate runs the validator
     /// named after the view model's class or one of its base classes ("XViewModel" →
-    /// "XViewModelValidator", same namespace and assembly); a view model without one is valid.
+    /// "XViewModelValidator", same namespace and assembly), else the one validator of that class in its
+    /// assembly; a view model without one is valid.
     /// </summary>
     [Serializable]
     public abstract class BaseViewModel : INotifyPropertyChanged
@@ -90,7 +91,7 @@ namespace ISFS.WPF.Core.ViewModels
             for (var type = GetType(); type != null && type != typeof(BaseViewModel); type = type.BaseType)
             {
                 var name = (type.IsGenericType ? type.FullName.Substring(0, type.FullName.IndexOf('`')) : type.FullName).Replace("+", "") + "Validator";
-                var validatorType = type.Assembly.GetType(name);
+                var validatorType = type.Assembly.GetType(name) ?? ValidatorOf(type);
                 if (validatorType != null && !validatorType.IsAbstract && typeof(IValidator).IsAssignableFrom(validatorType))
                 {
                     return (IValidator)Activator.CreateInstance(validatorType);
@@ -98,6 +99,36 @@ namespace ISFS.WPF.Core.ViewModels
             }
 
             return null;
+        }
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, Type> ValidatorsByType =
+            new System.Collections.Concurrent.ConcurrentDictionary<Type, Type>();
+
+        /// <summary>
+        /// A validator named otherwise ("XValidation", "XVMValidation", ...) is the one validator in the view
+        /// model's assembly that validates exactly that type.
+        /// </summary>
+        private static Type ValidatorOf(Type type) => ValidatorsByType.GetOrAdd(type, t =>
+        {
+            Type[] types;
+            try { types = t.Assembly.GetTypes(); }
+            catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+            var found = types.Where(v => Validates(v, t)).ToList();
+            return found.Count == 1 ? found[0] : null;
+        });
+
+        private static bool Validates(Type validator, Type type)
+        {
+            try
+            {
+                return !validator.IsAbstract && !validator.ContainsGenericParameters
+                    && validator.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IValidator<>) && i.GetGenericArguments()[0] == type)
+                    && validator.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (Exception e) when (e is TypeLoadException || e is System.IO.FileNotFoundException)
+            {
+                return false; // a type built on an assembly that is not here (WPF on Linux) is no validator
+            }
         }
     }
 }
