@@ -35,7 +35,7 @@ namespace Classic.Tests
             public string LocalUserAppDataConfigPath => LocalUserAppDataPath;
             public string LocalUserAppDataSetupPath => LocalUserAppDataPath;
             public string LocalDataRootPath => LocalUserAppDataPath;
-            public string ApplicationRootPath => LocalUserAppDataPath;
+            public string ApplicationRootPath => Directory.GetCurrentDirectory();
         }
 
         /// <summary> The technician's profile: the titrator form and guideline numbers, dimensioning settings unset, no logo. </summary>
