@@ -1,4 +1,10 @@
 using System.Linq;
+using System.Reflection;
+using NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300;
+using NorreRo.PCC.ViewModels.Customer;
+using NorreRo.PCC.ViewModels.MeasurementUnits;
+using NorreRo.PCC.ViewModels.Reference;
+using NorreRo.PCC.ViewModels.SystemDefinition;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.PCC.Models;
 using PRIRONOR.Certificates.PCC.Models.Calibration;
@@ -8,31 +14,55 @@ namespace Classic.Tests
 {
     public class PccCertificateTests
     {
-        private static PointChannelEntry Point(string point, decimal error, IndicationResult result) =>
-            new PointChannelEntry { Point = point, Limit = new DecimalNumberDisplay(0.5m, "F1"), LabelVal = new DecimalNumberDisplay(10m, "F1"), MeasVal = new DecimalNumberDisplay(10m + error, "F2"), Error = new DecimalNumberDisplay(error, "F2"), PassFail = result };
+        /// <summary> A resistance point of the M300 calibration screen, whose screen gives it a 0.5 % limit. </summary>
+        private static M300ChannelEntryVM Channel(PCCCertificate certificate, decimal reference, decimal measured)
+        {
+            var entry = ClassicScreen.Of<M300ChannelEntryVM>(certificate);
+            typeof(M300ChannelEntryVM).GetField("_limit", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entry, 0.5m);
+            entry.LabelVal = reference;
+            entry.MeasVal = measured;
+            return entry;
+        }
+
+        private static PointChannelEntry Point(M300ChannelEntryVM entry) =>
+            new PointChannelEntry { Point = "10.0 M", Limit = new DecimalNumberDisplay(0.5m, "0.0"), LabelVal = new DecimalNumberDisplay(entry.LabelVal, "F1"), MeasVal = new DecimalNumberDisplay(entry.MeasVal, "F1"), Error = new DecimalNumberDisplay(entry.EntryError, "F2"), PassFail = entry.PassFail };
 
         /// <summary>
-        /// The analyser calibration as its certificates.xml item starts it: an M300's channel checked as
-        /// found (out of its limit) and again as left after the decision, read back after a save and reload.
+        /// The analyser calibration as its certificates.xml item starts it, through the shipped settings:
+        /// the customer screen accepts the item's model type, an M300 (no parts in the settings) skips
+        /// the system definition, reference and measurement unit screens, its channel is judged against
+        /// the calibration screen's limit as found (out) and as left (in) after the decision, and read
+        /// back after a save and reload.
         /// </summary>
         [Fact]
-        public void Pcc_certificate_keeps_the_channel_checks_of_both_passes_through_a_reload()
+        public void Pcc_certificate_judges_the_channel_checks_of_both_passes_and_keeps_them_through_a_reload()
         {
             var item = ClassicHost.Item("PCC");
             Assert.Equal("Calibration", item.Screens.Items.Last(s => s.Name == "Calibration").UniqueOption);
             var certificate = ClassicHost.Certificate<PCCCertificate>(item);
             certificate.Device = ClassicHost.Bootstrap.Resolve<PCCDevice>();
             certificate.Device.Model = "m300";
+            certificate.Device.ModelType = item.AccectableModelTypes.Single();
+            certificate.Device.Manufacturer = "OEM";
             Assert.Equal(PCCSupportedDeviceModel.M300, certificate.Device.DeviceModel);
+            Assert.DoesNotContain("RuleValid_ModelType", ClassicScreen.Failures(new CustomerVMValidator(), ClassicScreen.Of<CustomerVM>(certificate)));
+            Assert.False(ClassicScreen.Of<SystemDefinitionVM>(certificate).ShouldDisplay());
+            Assert.False(ClassicScreen.Of<ReferenceVM>(certificate).ShouldDisplay());
+            Assert.False(ClassicScreen.Of<MeasurementUnitsVM>(certificate).ShouldDisplay());
 
-            certificate.CalibrationAsFound = new PCCCalibration_M300 { ChannelA = new[] { Point("P1", 0.8m, IndicationResult.Fail) } };
+            var asFound = Channel(certificate, 100m, 100.8m);
+            Assert.Equal(0.8m, asFound.EntryError);
+            Assert.Equal(IndicationResult.Fail, asFound.PassFail);
+            certificate.CalibrationAsFound = new PCCCalibration_M300 { ChannelA = new[] { Point(asFound) } };
             certificate.OptionsPerformed = UniqueOption.Calibration;
-            certificate.CalibrationAsLeft = new PCCCalibration_M300 { ChannelA = new[] { Point("P1", 0.1m, IndicationResult.Pass) } };
+            var asLeft = Channel(certificate, 100m, 100.1m);
+            Assert.Equal(IndicationResult.Pass, asLeft.PassFail);
+            certificate.CalibrationAsLeft = new PCCCalibration_M300 { ChannelA = new[] { Point(asLeft) } };
 
             var reloaded = ClassicHost.Reloaded<PCCCertificate>(certificate);
-            var asFound = ((PCCCalibration_M300)reloaded.CalibrationAsFound).ChannelA.Single();
-            Assert.Equal(IndicationResult.Fail, asFound.PassFail);
-            Assert.Equal(0.8m, asFound.Error.ActualValue);
+            var found = ((PCCCalibration_M300)reloaded.CalibrationAsFound).ChannelA.Single();
+            Assert.Equal(IndicationResult.Fail, found.PassFail);
+            Assert.Equal(0.8m, found.Error.ActualValue);
             Assert.Equal(IndicationResult.Pass, ((PCCCalibration_M300)reloaded.CalibrationAsLeft).ChannelA.Single().PassFail);
             Assert.Equal(UniqueOption.Calibration, reloaded.OptionsPerformed);
             Assert.Equal(PCCSupportedDeviceModel.M300, reloaded.Device.DeviceModel);
