@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 using PRIRONOR.Certificates.ALROLIA.Models;
@@ -17,7 +16,7 @@ namespace Models.Tests
     {
         /// <summary>
         /// The vehicle scale calibration as its certificates.xml item starts it on a 60 t scale
-        /// (d = 20 kg, class IIIL): the tolerance of a load from the lookup, an as-found eccentricity
+        /// (d = 20 kg, class III, reverification): the tolerance of a load from the shipped lookup (R 76's 0.5 d up to 500 d), an as-found eccentricity
         /// and a failed repeatability stored as their screens store them, the summary computed
         /// (the certificate fails; uncertainty from the eccentricity spread, the readability and
         /// the test weights), saved and read back.
@@ -30,7 +29,7 @@ namespace Models.Tests
                 "Repeatability", "Decision", "Eccentricity", "WeighingPerformance", "Repeatability", "AdditionalProcedures", "ServiceRecommendations", "Final" },
                 item.Screens.Items.Select(s => s.Name));
             var certificate = Start(item);
-            Assert.Equal(20, certificate.GetTolerance(10000));
+            Assert.Equal(10, certificate.GetTolerance(10000));
 
             certificate.PerformEccentricity = true;
             var eccentricity = certificate.Eccentricity.Test;
@@ -56,18 +55,18 @@ namespace Models.Tests
         }
 
         /// <summary>
-        /// Past the lookup's last bounded band one more division is allowed for each further 500
-        /// divisions; twice the table for the OIML R76 "2x table 10" tolerance.
+        /// The shipped R 76 bands of class III: 1 d from 501 d to 2000 d, 1.5 d past it; twice the table for the
+        /// OIML R76 "2x table 10" tolerance.
         /// </summary>
         [Fact]
-        public void The_tolerance_grows_by_band_and_doubles_for_twice_the_table()
+        public void The_tolerance_steps_by_band_and_doubles_for_twice_the_table()
         {
             var certificate = Start(ClassicHost.Item("ALROLIA"));
-            Assert.Equal(40, certificate.GetTolerance(20000));
-            Assert.Equal(60, certificate.GetTolerance(20020));
+            Assert.Equal(20, certificate.GetTolerance(20000));
+            Assert.Equal(30, certificate.GetTolerance(40020));
             Assert.Equal(0, certificate.GetTolerance(-20));
             certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.OIMLR76ClassTolerance2xTable10;
-            Assert.Equal(120, certificate.GetTolerance(20020));
+            Assert.Equal(60, certificate.GetTolerance(40020));
         }
 
         /// <summary>
@@ -105,23 +104,8 @@ namespace Models.Tests
             Assert.Equal(SubstitutionLoadTypes.TestLoad, analysis.AsFound[0].SubstitutionLoadType);
         }
 
-        /// <summary>
-        /// A United States certificate's tolerance bands for class IIIL (the lookup's rows are not in
-        /// the tree): one division up to 500 d, then two, one more each further 500 d.
-        /// </summary>
-        private static void WriteTolerances()
-        {
-            Directory.CreateDirectory("LookupFiles");
-            File.WriteAllText(Path.Combine("LookupFiles", "ApplicableTolerances.xml"),
-                "<ApplicableTolerances><Classes Specification=\"UnitedStates\"><Class Name=\"IIIL\"><Tolerances>" +
-                "<Multiplier MinM=\"0\" MaxM=\"500\" MinInclusive=\"true\" MaxInclusive=\"true\" Value=\"1\" />" +
-                "<Multiplier MinM=\"500\" MinInclusive=\"false\" MaxInclusive=\"true\" Value=\"2\" Unbounded=\"true\" Increment=\"500\" />" +
-                "</Tolerances></Class></Classes></ApplicableTolerances>");
-        }
-
         private static AlroLiaCertificate Start(CertificateItem item)
         {
-            WriteTolerances();
             var certificate = ClassicHost.Certificate<AlroLiaCertificate>(item);
             certificate.Name = item.Name;
             certificate.Code = item.Code;
@@ -133,10 +117,10 @@ namespace Models.Tests
                 Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Quarry" },
                 DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
                 {
-                    Capacity1 = 60000, D1 = 20, E1 = 20, Ranges = 1, Class = "IIIL", InstrumentType = "SR", UnitOfMeasure = "kg",
+                    Capacity1 = 60000, D1 = 20, E1 = 20, Ranges = 1, Class = "III", InstrumentType = "SR", UnitOfMeasure = "kg",
                 },
             }, true);
-            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.UnitedStates;
+            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Reverification;
             certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.InService;
             return certificate;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Classic.Tests;
@@ -19,7 +18,7 @@ namespace Models.Tests
     {
         /// <summary>
         /// A maintenance certificate of a 60 t scale (d = 20 kg, class IIIL): the tolerance of a load
-        /// from the lookup, an as-found eccentricity, error of indication (its second point out of
+        /// from the shipped lookup (Handbook 44: 1 d up to 500 d, 3 d from 1001 d to 1500 d), an as-found eccentricity, error of indication (its second point out of
         /// tolerance) and repeatability stored as their screens store them, the summary computed (the
         /// certificate fails; uncertainty from the eccentricity spread, the readability and the test
         /// weights at the error-of-indication loads), saved and read back (the tolerance lookup wired again).
@@ -86,35 +85,46 @@ namespace Models.Tests
             Assert.Equal(20, certificate.GetTolerence(20000));
         }
 
-        /// <summary> A Mexican certificate counts the load in verification intervals (e = 50 kg), not in divisions. </summary>
+        /// <summary>
+        /// The technician may untick the eccentricity test: the summary then leaves its part out of the uncertainty
+        /// (readability 20 / sqrt 12, M1 weights at 10 t 5 / sqrt 3) and the certificate passes on its error of indication.
+        /// </summary>
+        [Fact]
+        public void A_summary_without_an_eccentricity_test_leaves_its_part_out_of_the_uncertainty()
+        {
+            var certificate = Start(ClassicHost.Item("VSC"), 20);
+            certificate.PerformEccentricity = false;
+            certificate.PerformErrorOfIndication = true;
+            certificate.ErrorOfIndication.Test.TestPoints.Add(new ErrorOfIndicationTestPoint
+            {
+                TestPoint = 1, TestLoad = 10000d,
+                AsFound = new ErrorOfIndicationReading { Reading = 10000d, Deviation = 0d, Tolerance = certificate.GetTolerence(10000d), Result = IndicationResult.Pass },
+                AsLeft = new ErrorOfIndicationReading { Reading = 10000d, Deviation = 0d, Tolerance = certificate.GetTolerence(10000d), Result = IndicationResult.Pass },
+            });
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment { Class = "M1" } };
+            certificate.SaveSummaryInformation(Options.AsLeft);
+
+            Assert.True(certificate.AllTestsPassed);
+            Assert.Equal(0, certificate.UncertaintyAsFound.EccentricityComponent);
+            Assert.Equal(Math.Sqrt(400d / 12 + 25d / 3), certificate.UncertaintyAsFound.NonLoadDependent, 9);
+            Assert.Equal(Math.Sqrt(400d / 12 + 25d / 3), certificate.UncertaintyAsLeft.NonLoadDependent, 9);
+        }
+
+        /// <summary>
+        /// A Mexican certificate counts the load in verification intervals (e = 50 kg), not in divisions: a class III
+        /// scale's 20 t are 1000 d (Handbook 44's 2 d = 40 kg) or 400 e (R 76's 1 e in service = 50 kg).
+        /// </summary>
         [Fact]
         public void A_mexican_certificate_counts_the_load_in_verification_intervals()
         {
-            var certificate = Start(ClassicHost.Item("VSC"), 50);
+            var certificate = Start(ClassicHost.Item("VSC"), 50, "III");
             Assert.Equal(40, certificate.GetTolerence(20000));
             certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Mexico;
             Assert.Equal(50, certificate.GetTolerence(20000));
         }
 
-        /// <summary>
-        /// Maintenance and Mexican tolerance bands for class IIIL (the lookup's rows are not in the
-        /// tree): one interval up to 500, then two, one more each further 500.
-        /// </summary>
-        private static void WriteTolerances()
+        private static VsCertificate Start(CertificateItem item, double verificationInterval, string deviceClass = "IIIL")
         {
-            const string bands = "<Class Name=\"IIIL\"><Tolerances>" +
-                "<Multiplier MinM=\"0\" MaxM=\"500\" MinInclusive=\"true\" MaxInclusive=\"true\" Value=\"1\" />" +
-                "<Multiplier MinM=\"500\" MinInclusive=\"false\" MaxInclusive=\"true\" Value=\"2\" Unbounded=\"true\" Increment=\"500\" />" +
-                "</Tolerances></Class>";
-            Directory.CreateDirectory("LookupFiles");
-            File.WriteAllText(Path.Combine("LookupFiles", "ApplicableTolerances.xml"),
-                "<ApplicableTolerances><Classes Specification=\"UnitedStates\">" + bands + "</Classes><Classes Specification=\"Maintenance\">" + bands +
-                "</Classes><Classes Specification=\"Mexico\">" + bands + "</Classes></ApplicableTolerances>");
-        }
-
-        private static VsCertificate Start(CertificateItem item, double verificationInterval)
-        {
-            WriteTolerances();
             var certificate = ClassicHost.Certificate<VsCertificate>(item);
             certificate.Name = item.Name;
             certificate.Code = item.Code;
@@ -126,7 +136,7 @@ namespace Models.Tests
                 Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Quarry" },
                 DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
                 {
-                    Capacity1 = 60000, D1 = 20, E1 = (decimal)verificationInterval, Ranges = 1, Class = "IIIL", InstrumentType = "SR", UnitOfMeasure = "kg",
+                    Capacity1 = 60000, D1 = 20, E1 = (decimal)verificationInterval, Ranges = 1, Class = deviceClass, InstrumentType = "SR", UnitOfMeasure = "kg",
                 },
             }, true);
             // As the method screen stores them.

@@ -298,8 +298,8 @@ namespace PRIRONOR.Certificates.VSC.Models
         }
 
         /// <summary>
-        /// Works out measurement uncertainty from the lowest-load eccentricity readings and, when
-        /// performed, the as-found error-of-indication readings. The as-left value is only
+        /// Works out measurement uncertainty from the lowest-load eccentricity readings (left out
+        /// when no eccentricity test is performed) and, when performed, the as-found error-of-indication readings. The as-left value is only
         /// recalculated for Options.AsLeft; otherwise UncertaintyAsLeft keeps whatever it held
         /// before.
         /// </summary>
@@ -307,15 +307,16 @@ namespace PRIRONOR.Certificates.VSC.Models
         {
             var _readability = Device.GetReadability(RangeOption.None);
             // Picks the first eccentricity test with the lowest test load; only its position
-            // readings feed the uncertainty. If Tests is empty, Min throws, so this method needs
-            // eccentricity performed with at least one test.
-            var _valueAtMinLoad = Eccentricity.Tests.FirstOrDefault(x => x.TestLoad == Eccentricity.Tests.Min(y => y.TestLoad));
+            // readings feed the uncertainty. Without one, the eccentricity part is left out.
+            var _valueAtMinLoad = PerformEccentricity && Eccentricity.Tests.Count > 0
+                ? Eccentricity.Tests.FirstOrDefault(x => x.TestLoad == Eccentricity.Tests.Min(y => y.TestLoad)) : null;
             var _weightClasses = SelectedWeights.Select(x => x.Class).ToList();
 
             // Mid-span or section layouts have one reading per position, so MidAsFound is used.
             // Otherwise each position gives two readings, near and far, so two positions yield
             // four values. Positions missing a reading are skipped rather than counted as zero.
             UncertaintyAsFound = UncertaintyCalculations.GetUncertainty(
+                _valueAtMinLoad == null ? new List<double>() :
                 _valueAtMinLoad.UseMidSpanPositions || _valueAtMinLoad.UseSectionPositions ? 
                 _valueAtMinLoad.Positions.Where(x => x.MidAsFound != null).Select(x => x.MidAsFound.Reading.ActualValue).ToList() :
                 _valueAtMinLoad.Positions.Where(x => x.NearAsFound != null && x.FarAsFound != null).SelectMany(x => new List<double>() {x.NearAsFound.Reading.ActualValue, x.FarAsFound.Reading.ActualValue }).ToList(),
@@ -324,7 +325,8 @@ namespace PRIRONOR.Certificates.VSC.Models
                 
             if (option == Options.AsLeft)
             {
-                var positionReadings = _valueAtMinLoad.UseMidSpanPositions || _valueAtMinLoad.UseSectionPositions ?
+                var positionReadings = _valueAtMinLoad == null ? new List<double>() :
+                _valueAtMinLoad.UseMidSpanPositions || _valueAtMinLoad.UseSectionPositions ?
                 _valueAtMinLoad.Positions.Where(x => x.MidAsLeft != null).Select(x => x.MidAsLeft.Reading.ActualValue).ToList() :
                 _valueAtMinLoad.Positions.Where(x => x.NearAsLeft != null && x.FarAsLeft != null).SelectMany(x => new List<double>() { x.NearAsLeft.Reading.ActualValue, x.FarAsLeft.Reading.ActualValue }).ToList();
 
@@ -336,9 +338,9 @@ namespace PRIRONOR.Certificates.VSC.Models
                     : null;
 
 
-                // No as-left eccentricity readings means no as-left uncertainty is calculated, and
-                // the previous UncertaintyAsLeft value stays in place.
-                if (positionReadings.Count > 0)
+                // No as-left eccentricity readings of a performed eccentricity test means no as-left
+                // uncertainty is calculated, and the previous UncertaintyAsLeft value stays in place.
+                if (_valueAtMinLoad == null || positionReadings.Count > 0)
                 {
                     UncertaintyAsLeft = UncertaintyCalculations.GetUncertainty(positionReadings, errorDeflection, _readability, _weightClasses);
                 }
