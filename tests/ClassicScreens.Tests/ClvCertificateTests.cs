@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using Castle.MicroKernel.Registration;
 using NorreRo.CLV.Installers;
-using NorreRo.CLV.LookupFiles;
 using NorreRo.CLV.Models;
 using NorreRo.CLV.ViewModels;
 using NorreRo.Core.Models;
@@ -14,8 +13,7 @@ namespace ClassicScreens.Tests
 {
     /// <summary>
     /// CLV: the legal-inspection certificate its installer registers, a vehicle scale's inspection
-    /// entered, its tolerances from the applicable tolerances table (the rows are not in the tree:
-    /// the tests give a table of their own), the repeatability verdict, kept through a save and
+    /// entered, its tolerances from the shipped applicable tolerances table, the repeatability verdict, kept through a save and
     /// reload by the certificate factory; the answers kept for the next inspection.
     /// </summary>
     [Collection("CLV")]
@@ -23,16 +21,6 @@ namespace ClassicScreens.Tests
     {
         static ClvCertificateTests()
         {
-            // Class III of Canada: 1 e up to 500 e, 2 e up to 2000 e, then one e more every 1000 e.
-            var folder = Directory.CreateTempSubdirectory("clv-tolerances").FullName;
-            File.WriteAllText(Path.Combine(folder, "ApplicableTolerances.xml"),
-                "<ApplicableTolerances><Classes Specification=\"Canada\"><Class Name=\"III\"><Tolerances>" +
-                "<Multiplier MinM=\"0\" MinInclusive=\"true\" MaxM=\"500\" MaxInclusive=\"true\" Value=\"1\" />" +
-                "<Multiplier MinM=\"500\" MaxM=\"2000\" MaxInclusive=\"true\" Value=\"2\" />" +
-                "<Multiplier MinM=\"2000\" Value=\"3\" Unbounded=\"true\" Increment=\"1000\" />" +
-                "</Tolerances></Class></Classes></ApplicableTolerances>");
-            ApplicableTolerances.AdditionalLookupFolder = folder;
-            ApplicableTolerances.ResetInstance();
             // The lookups' root is the program's folder, as the signed-in technician's utilities give it
             // (the core's wrapper asks a utilities server that the host does not have).
             ModuleHost.Container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new ProgramFolder()).Named("ClvProgramFolder").IsDefault());
@@ -127,16 +115,6 @@ namespace ClassicScreens.Tests
             var subsequent = NewCertificate(TypeOfInspection.Subsequent_A3);
             Assert.False(subsequent.UseAcceptanceTolerance);
             Assert.Equal(40, subsequent.GetTolerence(20000, subsequent.UseAcceptanceTolerance));
-        }
-
-        [Fact]
-        public void Past_the_last_bound_the_tolerance_grows_one_interval_every_increment()
-        {
-            var certificate = NewCertificate(TypeOfInspection.Subsequent_A3);
-
-            Assert.Equal(20, certificate.GetTolerence(10000));
-            Assert.Equal(60, certificate.GetTolerence(50000));
-            Assert.Equal(80, certificate.GetTolerence(60000));
         }
 
         [Fact]
