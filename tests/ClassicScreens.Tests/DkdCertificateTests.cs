@@ -103,6 +103,29 @@ namespace ClassicScreens.Tests
             Assert.Equal(certificate.UncertaintyRanges.Select(x => x.AsFound.Uncertainty.Actual), reloaded.UncertaintyRanges.Select(x => x.AsFound.Uncertainty.Actual));
         }
 
+        /// <summary>
+        /// A new certificate's device screen (its view models need WPF: asked as it asks) takes the temperature
+        /// coefficient and range of the balance's resolution from the shipped lookup: 30 kg / 0.001 kg = 30 000 d is
+        /// class II's band, 1.5 e / (100 000 e x 15 K) = 1 ppm/K over 15 K; 200 g / 0.0001 g = 2 000 000 d is past the
+        /// last bound, 0.1 ppm/K over class I's 5 K.
+        /// </summary>
+        [Fact]
+        public void A_new_certificate_s_device_screen_takes_the_temperature_coefficient_and_range_of_the_resolution()
+        {
+            // The lookups' root is the program's folder (the CLV tests' set-up registers it).
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var device = NewCertificate().Device;
+            var maxRange = device.GetMaxCapacity(0);
+            var coefficients = NorreRo.Core.Proxy.Current.Get<NorreRo.Core.Processes.ITemperatureCoefficientsProcess>();
+
+            var balance = coefficients.GetMultiplier(maxRange / device.GetReadability(maxRange));
+            Assert.Equal(1, balance.Coefficient);
+            Assert.Equal(15, balance.SuggestedRange);
+            var analytical = coefficients.GetMultiplier(200 / 0.0001);
+            Assert.Equal(0.1, analytical.Coefficient);
+            Assert.Equal(5, analytical.SuggestedRange);
+        }
+
         [Fact]
         public void The_Dkd_item_names_the_module_its_certificate_and_screens_the_navigation_builds()
         {
