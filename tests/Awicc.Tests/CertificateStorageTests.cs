@@ -89,6 +89,9 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Windsor.Installers;
+using PRIRONOR.Certificates.Shared.Application.Customer.Commands;
+using PRIRONOR.Certificates.Shared.Application.Customer.Queries;
+using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Installers;
@@ -209,6 +212,20 @@ namespace Awicc.Tests
             var stored = (await _container.Resolve<ICertificateReadModelRepository>().GetCertificateReadModel(CancellationToken.None)).Value;
             Assert.Equal(("C-42", "AWICC", "SP-1"), (stored.Id, stored.CertificateCode, stored.ServiceProvider));
             Assert.Equal(("SN-42", "C35"), (stored.Device.SerialNumber, stored.Device.ModelName));
+
+            // What the customer screen saves; the certificate is then resumed from its file in a new session.
+            var contact = await _container.Resolve<IMediator>().Send(new SetCustomerContactCommand
+            {
+                Contact = new CustomerContactCandidate { Name = "Jo Hart", Email = "jo@dairy.example", Phone = "0113 496 0000" }
+            });
+            Assert.True(contact.IsSuccess, Errors(contact));
+            var file = Path.Combine(_folder, "certificates", "C-42.json");
+            for (var wait = 0; wait < 50 && !File.ReadAllText(file).Contains("jo@dairy.example"); wait++) await Task.Delay(100);
+            using var next = NewContainer();
+            Assert.True((await next.Resolve<IMediator>().Send(new ResumeCertificateCommand("C-42", file, "AWICC"))).IsSuccess);
+            var read = await next.Resolve<IMediator>().Send(new GetCustomerContactQuery());
+            Assert.True(read.IsSuccess, Errors(read));
+            Assert.Equal(("Jo Hart", "jo@dairy.example"), (read.Value.Name.Value, read.Value.Email.Value));
         }
 
         [Fact]

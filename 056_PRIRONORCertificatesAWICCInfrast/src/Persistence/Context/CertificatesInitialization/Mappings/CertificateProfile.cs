@@ -127,9 +127,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                 .ForMember(dest => dest.Name, m => m.MapFrom(v => v))
                 .ReverseMap();
             // One-way only: storage keeps the address text, and the contact maps read Email.Value
-            // when saving.
+            // when saving. The text is read back as the contact creates it: none gives none.
             CreateMap<string, Email>()
-                .ForMember(dest => dest.Value, m => m.MapFrom(v => v));
+                .ConvertUsing(v => string.IsNullOrEmpty(v) ? null : Email.Create(v).Value);
             CreateMap<DimensionUnitOfMeasure, DimensionUnitOfMeasureDataModel>()
                 .ForMember(dest => dest.IncrementValue, opt => opt.MapFrom(src => src.IncrementDecrementValue))
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.DisplayName))
