@@ -54,7 +54,7 @@ namespace AwiccScreens.Tests
         public void Dispose() => _host.Dispose();
 
         [Fact]
-        public async Task The_as_found_conditions_screen_loads_its_elements_and_saves_the_stage_sensitivity_adjustment_once()
+        public async Task On_a_new_certificate_the_as_found_conditions_screen_creates_its_conditions_loads_its_elements_and_saves_the_stage_sensitivity_adjustment_once()
         {
             await _host.CreateCertificate();
             AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
@@ -69,6 +69,8 @@ namespace AwiccScreens.Tests
             await screen.Initialize(CancellationToken.None);
 
             Assert.Equal("°C", screen.TemperatureViewModel.UnitOfMeasure.Value);
+            // The stage's conditions, created as the screen opens, with the device's belt settings.
+            Assert.Equal((true, "m/min"), (screen.IsCheckweigher.Value, screen.SpeedUnitOfMeasure.Value));
             Assert.Single(screen.PhotoEyeViewModel.PhotoEyesItems.Value);
             Assert.Equal("AsFound", screen.SensitivityAdjustmentViewModel.Stage);
             Assert.True(await screen.SensitivityAdjustmentViewModel.Save(CancellationToken.None));

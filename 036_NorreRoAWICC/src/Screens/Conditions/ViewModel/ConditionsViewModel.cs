@@ -17,6 +17,7 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.Initialize;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.SetConditions;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Queries.GetConditions;
@@ -188,7 +189,7 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
 
         /// <summary>
         /// Loads the stage, the temperature, the stage's sensitivity adjustment, the photo eyes and the
-        /// belt speeds; the change handlers are attached only after loading, so the loaded values are
+        /// belt speeds (the stage's conditions created first); the change handlers are attached only after loading, so the loaded values are
         /// not validated again through them (the state is evaluated once, here).
         /// </summary>
         protected override async Task Init(CancellationToken cancellationToken)
@@ -200,6 +201,9 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
             await TemperatureViewModel.Initialize(cancellationToken).ConfigureAwait(true);
             await SensitivityAdjustmentViewModel.Initialize(cancellationToken).ConfigureAwait(true);
             await PhotoEyeViewModel.Initialize(cancellationToken).ConfigureAwait(true);
+            // The stage's conditions are created the first time the screen opens; a stored record
+            // is kept as it is.
+            await _requestCourier.Send(new InitializeConditionsCommand(), cancellationToken).ConfigureAwait(true);
             await RefreshData(cancellationToken).ConfigureAwait(true);
             await CalculateState(CreateDto()).ConfigureAwait(true);
             ElementChanged += ConditionsViewModel_ElementChanged;
