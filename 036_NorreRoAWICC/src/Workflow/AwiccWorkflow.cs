@@ -304,17 +304,21 @@ namespace NorreRo.AWICC.Workflow {
                 When((c, ct) => IsNextStepFinal(ct)).GoTo(finalStageSwitchStep)
             );
 
+            // With as-found skipped the stage has already moved to as-left before maintenance, so
+            // maintenance leads on to verification or to the conditions screen, never to a stage
+            // switch.
             preventativeMaitenanceStep.SetTransitions(
 
                 When((c, ct) => PerformanceVerificationAsFound(ct)).GoTo(performanceVerificationStep),
-                When((c, ct) => PerformanceVerificationAsLeft(ct)).GoTo(preProgressConditionsStep),
+                When((c, ct) => PerformanceVerificationAsLeft(ct)).GoTo(performanceVerificationStep),
+                When((c, ct) => PreventativeMaitenanceAsLeft(ct)).GoTo(preProgressConditionsStep),
                 When((c, ct) => IsNextStepAsLeft(ct)).GoTo(asLeftStageSwitchStep),
                 WhenDefault().GoTo(postInitialStageSwitchStep)
             );
 
             performanceVerificationStep.SetTransitions(
 
-                When((c, ct) => PreventativeMaitenanceAsLeft(ct)).GoTo(preProgressConditionsStep),
+                When((c, ct) => PerformanceVerificationAsLeft(ct)).GoTo(preProgressConditionsStep),
                 When((c, ct) => IsNextStepAsLeft(ct)).GoTo(asLeftStageSwitchStep),
                 WhenDefault().GoTo(postInitialStageSwitchStep)
             );
