@@ -58,7 +58,6 @@ namespace NorreRo.TCC.Config
             // are registered and checked.
             container.Install(
                 FromAssembly.Containing<LarsDefaultWcfClientConfigProvider>(),
-                FromAssembly.Containing<TccInfrastructureAssemblyMarker>(),
                 FromAssembly.Containing<TccDomainAssemblyMarker>(),
                 FromAssembly.Containing<TccApplicationAssemblyMarker>(),
                 FromAssembly.Containing<CommonUiInstaller>()
