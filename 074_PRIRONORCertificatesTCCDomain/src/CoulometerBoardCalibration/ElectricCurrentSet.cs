@@ -1,16 +1,16 @@
 namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration
 {
     /// <summary>
-    /// The generator currents a coulometer board is calibrated at, lowest first.
+    /// The generator currents a coulometer board is calibrated at, lowest first; each member's number is its current in mA (the systematic error takes the nominal current from it).
     /// </summary>
     public enum ElectricCurrentSet
     {
-        ElectricCurrent000,
-        ElectricCurrent050,
-        ElectricCurrent100,
-        ElectricCurrent200,
-        ElectricCurrent300,
-        ElectricCurrent400,
+        ElectricCurrent000 = 0,
+        ElectricCurrent050 = 50,
+        ElectricCurrent100 = 100,
+        ElectricCurrent200 = 200,
+        ElectricCurrent300 = 300,
+        ElectricCurrent400 = 400,
 
         /// <summary>The names the LARS result mapping gives the same currents.</summary>
         I0 = ElectricCurrent000,
