@@ -58,12 +58,13 @@ public sealed class BuretteDriveStrokeCalculations : ValueObject
 			decimal span = max - min;
 			decimal randomError = StandardDeviation(values, mean);
 			// The systematic error is the mean minus the smallest nominal value. With a mean of
-			// 1.02 and nominals of 1.00 it is 0.02, and it can be negative.
+			// 1.02 and nominals of 1.00 it is 0.02, and it can be negative: its size is
+			// compared with the limit.
 			decimal systematicError = mean - intermediateValues.Items.Min((BuretteDriveIntermediateValue m) => m.NominalValue);
 			// A value equal to the limit counts as not conforming. Both comparisons use the
 			// unrounded values.
 			TestResult randomErrorResult = ((randomError >= testSetup.MaxRandomError) ? TestResult.Failed : TestResult.Passed);
-			TestResult systematicErrorResult = ((systematicError >= testSetup.MaxSystematicError) ? TestResult.Failed : TestResult.Passed);
+			TestResult systematicErrorResult = ((Math.Abs(systematicError) >= testSetup.MaxSystematicError) ? TestResult.Failed : TestResult.Passed);
 			// The uncertainty is derived from the unrounded random error. Only the stored results
 			// are rounded, and the uncertainty uses its own rounding rule.
 			return BuretteDriveUncertaintyCalculations.Create(randomError, nominalStroke, testSetup).Map((BuretteDriveUncertaintyCalculations uncertaintyCalcs) => new BuretteDriveStrokeCalculations
