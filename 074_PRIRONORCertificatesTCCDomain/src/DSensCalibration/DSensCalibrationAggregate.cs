@@ -80,8 +80,8 @@ public sealed class DSensCalibrationAggregate : TccAggregateRoot<DeviceTestId>
             .AsUnit();
 
     /// <summary>
-    /// Always builds exactly three polarizations in the fixed order 2000, 0, -2000; candidates with
-    /// other values are ignored, and the result fails if any of the three fails.
+    /// Always builds exactly three polarizations in the fixed order 2000, 0, -2000; a candidate of
+    /// another value is refused (WrongPolarizationValue), and the result fails if any of the three fails.
     /// </summary>
     private Result<Unit, IValidationState> SetPolarizations(IReadOnlyCollection<DSensPolarizationCandidate> candidates)
     {
@@ -97,10 +97,10 @@ public sealed class DSensCalibrationAggregate : TccAggregateRoot<DeviceTestId>
                     _dSensRoundingService)
             };
 
-        // Polarizations is assigned only when all three succeed; on failure the previous set
-        // stays.
-        return polarizations
-            .Aggregate()
+        // Polarizations is assigned only when every value is one of the three and all three
+        // succeed; on failure the previous set stays.
+        return candidates.Select(c => _specificationFactory.IsSatisfiedBy(c.PolarizationValue)).Aggregate()
+            .Bind(_ => polarizations.Aggregate())
             .Map(collection => collection.AsReadOnlyCollection())
             .Tap(polarizations => { Polarizations = polarizations; })
             .AsUnit();
