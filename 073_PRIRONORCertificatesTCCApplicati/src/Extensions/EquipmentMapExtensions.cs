@@ -67,12 +67,12 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
                 throw new ArgumentNullException(nameof(dto));
             }
 
-            // Uncertainty is read through .Value, so a transfer object without an uncertainty
-            // throws InvalidOperationException here.
+            // A box without a stated uncertainty keeps none: the dSens calculation then takes the
+            // domain's default.
             return CreateBaseCandidate<ResistorBoxCandidate>(dto) with
                    {
                        CertifiedValue = dto.CertifiedValue,
-                       Uncertainty = (decimal)dto.Uncertainty.Value,
+                       Uncertainty = dto.Uncertainty,
                        TemperatureCoefficient = dto.TemperatureCoefficient
                    };
         }

@@ -108,7 +108,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipmen
                 Supplier = dataModel.Supplier,
                 DateOfIssue = dataModel.DateOfIssue,
                 CertifiedValue = dataModel.CertifiedValue.OriginalValue,
-                Uncertainty = dataModel.Uncertainty.OriginalValue,
+                Uncertainty = dataModel.Uncertainty?.OriginalValue,
                 TemperatureCoefficient = dataModel.TemperatureCoefficient
             };
         }
@@ -123,7 +123,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipmen
             // Uncertainty is unwrapped to its OriginalValue, while the temperature coefficient is
             // passed as stored.
             return new ResistorBoxCalculationsCandidate(
-                dataModel.Uncertainty.OriginalValue,
+                dataModel.Uncertainty?.OriginalValue,
                 dataModel.TemperatureCoefficient);
         }
 
