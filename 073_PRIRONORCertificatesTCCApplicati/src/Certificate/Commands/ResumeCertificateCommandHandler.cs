@@ -145,17 +145,16 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Commands
                 .Check(_ => _equipmentRepository.RegisterExisting(cancellationToken))
                 .Check(_ => _testProgressRepository.RegisterExisting(cancellationToken))
                 .Check(_ => _dSensCalibrationRepository.RegisterExisting(cancellationToken))
+                // A coulometric certificate's system may hold burette drives too: their finished
+                // calibrations come back in either mode, as the dSens ones do.
+                .Check(_ => _buretteDriveCalibrationRepository.RegisterExisting(cancellationToken))
                 .Check(a => _certificateRepository
                         .GetAsync(cancellationToken)
                         .CheckIf(
                             cert => cert.CertificateMode == TitratorCertificateMode.CoulometryModeAnalyzer,
                             p => ValidationStateBuilder.Pure()
                                 .Check(_ => _coulometerBoardCalibrationRepository.RegisterExisting(cancellationToken))
-                                .Check(_ => _coulometerBoardRepository.RegisterExisting(cancellationToken)))
-                        .CheckIf(
-                            cert => cert.CertificateMode == TitratorCertificateMode.VolumetricModeAnalyzer,
-                            r => ValidationStateBuilder.Pure()
-                                .Check(_ => _buretteDriveCalibrationRepository.RegisterExisting(cancellationToken))))
+                                .Check(_ => _coulometerBoardRepository.RegisterExisting(cancellationToken))))
                 .Check(_ => _componentCalibrationDetails.RegisterExisting(cancellationToken))
                 .ConfigureAwait(false);
         }
