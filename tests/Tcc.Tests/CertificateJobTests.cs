@@ -118,21 +118,29 @@ namespace Tcc.Tests
                 new CreateBuretteDriveCalibrationCandidate(new DeviceTestId(ComponentId.Create(Guid.NewGuid()).Value, TestStage.AsFound, TestRunOptions.StrokeLength40)),
                 _container.Resolve<IBuretteDriveRoundingService>()).Value;
 
-        [Fact]
-        public void A_certificate_for_a_device_and_its_burette_drive_readings_give_the_calibration_result()
+        /// <summary>
+        /// A drive whose every reading is the nominal position times the factor: its full stroke's systematic error is
+        /// the factor less one (mean of five readings of the factor, less the nominal 1), judged by its size against
+        /// the 0.065 limit: 1 % short passes, 8 % short or 8 % long fails.
+        /// </summary>
+        [Theory]
+        [InlineData(0.99, -0.01, TestResult.Passed)]
+        [InlineData(0.92, -0.08, TestResult.Failed)]
+        [InlineData(1.08, 0.08, TestResult.Failed)]
+        public void A_certificate_for_a_device_and_its_burette_drive_readings_give_the_calibration_result(decimal factor, decimal fullStrokeError, TestResult result)
         {
             var certificate = NewCertificate("EVA V1");
             var calibration = NewCalibration();
 
-            var set = calibration.SetCalibrationData(Readings(_ => 0m));
+            var set = calibration.SetCalibrationData(Readings(i => (i % 10 + 1) / 10m * (factor - 1)));
 
             Assert.Equal(TitratorCertificateMode.Volumetric, certificate.CertificateMode);
             Assert.Equal(CertificateState.Unapproved, certificate.State);
             Assert.True(set.IsSuccess);
             Assert.True(calibration.IsCalibrationCompleted);
-            Assert.Equal(TestResult.Passed, calibration.TestResult);
-            Assert.Equal(0.1m, calibration.Calculations.Stroke10.Mean.OriginalValue);
-            Assert.Equal(1m, calibration.Calculations.Stroke100.Mean.OriginalValue);
+            Assert.Equal(result, calibration.TestResult);
+            Assert.Equal((factor / 10, factor), (calibration.Calculations.Stroke10.Mean.OriginalValue, calibration.Calculations.Stroke100.Mean.OriginalValue));
+            Assert.Equal((fullStrokeError, result), (calibration.Calculations.Stroke100.SystematicError.OriginalValue, calibration.Calculations.Stroke100.SystematicErrorResult));
         }
 
         /// <summary>
@@ -173,12 +181,12 @@ namespace Tcc.Tests
         /// One run of the program: creates the certificate, picks and confirms the system's burette drive and plans its tests,
         /// each stored in the certificate's file (returned).
         /// </summary>
-        private static string PlanBuretteDriveTests(TccFixture run, Action<MediatR.IMediator> selectTests = null)
+        private static string PlanBuretteDriveTests(TccFixture run, Action<MediatR.IMediator> selectTests = null, string modelName = "EVA V1")
         {
             System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataFolder, "devices.xml"),
                 "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer><AssetNumber>A-2</AssetNumber></Device></Devices>");
             var mediator = run.Container.Resolve<MediatR.IMediator>();
-            Send(mediator, Id);
+            Send(mediator, Id, modelName);
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.SystemInfo.Commands.ChangeDevicesCommand(new[]
             {
                 new PRIRONOR.Certificates.TCC.Application.SystemInfo.Dtos.SaveDeviceDto(43, ComponentType.BuretteDrive, "SN-D", "dDrive")
@@ -235,7 +243,10 @@ namespace Tcc.Tests
             return testId;
         }
 
-        /// <summary> Measures the burette drive's open test with the micrometer in the equipment, storing the drive's software version as the screen does (returned). </summary>
+        /// <summary>
+        /// Measures the burette drive's open test with the micrometer in the equipment, storing the drive's software version as
+        /// the screen does (returned): the first, third and fifth repetitions read 0.002 long, the others 0.001 short.
+        /// </summary>
         private static DeviceTestId MeasureTheBuretteDriveTest(TccFixture run)
         {
             var testId = Tests(run).First(t => t.State == TestState.InProgress).Id;
@@ -249,7 +260,7 @@ namespace Tcc.Tests
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Commands.CalculateBuretteDriveLarsDataCommand(testId,
                 new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsDto(null,
                     new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementsDto(Enumerable.Range(0, 50)
-                        .Select(i => new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementDto(i + 1, (i % 10 + 1) / 10m, (i % 10 + 1) / 10m, DateTimeOffset.Now)).ToArray()),
+                        .Select(i => new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsMeasurementDto(i + 1, (i % 10 + 1) / 10m + (i / 10 % 2 == 0 ? 0.002m : -0.001m), (i % 10 + 1) / 10m, DateTimeOffset.Now)).ToArray()),
                     new PRIRONOR.Certificates.TCC.Application.BuretteDriveCalibration.Dtos.BuretteDriveLarsCalculationSettingsDto(40, 1)))).GetAwaiter().GetResult());
             return testId;
         }
@@ -366,13 +377,14 @@ namespace Tcc.Tests
 
         /// <summary>
         /// A finished burette drive calibration is stored with its readings and setup and comes back finished, with
-        /// the same result and the micrometer it was measured with, in the next run.
+        /// the same result and the micrometer it was measured with, in the next run, in a coulometric certificate's
+        /// system too: its full stroke's mean is (3 x 1.002 + 2 x 0.999) / 5 = 1.0008.
         /// </summary>
         [Fact]
         public void A_finished_burette_drive_calibration_is_resumed_with_its_result()
         {
             using var first = new TccFixture();
-            var file = PlanBuretteDriveTests(first);
+            var file = PlanBuretteDriveTests(first, modelName: "EVA C1");
             var testId = CalibrateAndFinishTheBuretteDriveTest(first);
 
             using var next = new TccFixture();
@@ -386,7 +398,7 @@ namespace Tcc.Tests
             Assert.Equal("MM-1", micrometer.EquipmentNumber);
             Assert.True(calibration.IsSuccess);
             Assert.Equal(TestResult.Passed, calibration.Value.TestResult);
-            Assert.Equal(1m, calibration.Value.Calculations.Stroke100.Mean.OriginalValue);
+            Assert.Equal(1.0008m, calibration.Value.Calculations.Stroke100.Mean.OriginalValue);
         }
 
         /// <summary>
@@ -517,9 +529,12 @@ namespace Tcc.Tests
 
         /// <summary>
         /// The coulometric job: a certificate for a coulometric titrator with a dSens, its coulometer board created by
-        /// the test information screen, the digital multimeter and generator interface tester accepted, and the board's
-        /// calibration measured (its details as the board reports them) and finished after the dSens test; the next run
-        /// resumes the certificate from its file with the finished calibration and its result.
+        /// the test information screen, the digital multimeter, a resistor box without a stated uncertainty and the
+        /// generator interface tester accepted; the dSens measured (a first polarization of 1500 mV refused) and finished,
+        /// then the board's calibration measured (its details as the board reports them, each current's ten readings off
+        /// nominal by the offset below) and finished. Each current's systematic error is its offset, judged by its size
+        /// against the current's limit (0.05, 0.15, 0.3, 0.6, 0.9, 1.2 mA). The next run resumes the certificate from its
+        /// file with the finished calibration and its result.
         /// </summary>
         [Fact]
         public void A_coulometric_certificate_is_resumed_with_its_finished_coulometer_board_calibration()
@@ -547,21 +562,35 @@ namespace Tcc.Tests
                     ReadingCurrentPercentAt1A = 0.1m, ReadingCurrentPercentAt100mA = 0.1m, ReadingCurrentPercentAt10mA = 0.1m,
                     RangeCurrentPercentAt1A = 0.1m, RangeCurrentPercentAt100mA = 0.1m, RangeCurrentPercentAt10mA = 0.1m
                 },
+                new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.ResistorBoxEquipmentDto { Id = 9, EquipmentNumber = "RB-1", DateOfIssue = DateTime.Today, CertifiedValue = 10m },
                 new PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.GeneratorInterfaceTesterEquipmentDto { Id = 8, EquipmentNumber = "GIT-1", DateOfIssue = DateTime.Today }
             };
             foreach (var picked in equipment)
                 Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.SetEquipmentCommand(picked)).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.Equipment.Commands.AcceptTestEquipmentCommand(equipment)).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.CreateTestProgressContextCommand()).GetAwaiter().GetResult());
-            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(Tests(first).Single(t => t.State == TestState.InProgress).Id)).GetAwaiter().GetResult());
+            var dSens = Tests(first).Single(t => t.State == TestState.InProgress).Id;
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Commands.CreateDSensCalibrationContextCommand(dSens)).GetAwaiter().GetResult());
+            PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsDataDto Polarizations(params decimal[] values) => new(null, values
+                .Select(v => new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsPolarizationDto(v, Enumerable.Range(1, 10)
+                    .Select(i => new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsMeasurementDto(i, v + (i % 2 == 0 ? 0.1m : -0.1m), DateTimeOffset.Now)).ToArray(),
+                    Enumerable.Range(1, 10).Select(i => new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsMeasurementDto(i, v, DateTimeOffset.Now)).ToArray())).ToArray());
+            var wrong = mediator.Send(new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Commands.CalculateDSensLarsDataCommand(dSens, Polarizations(1500m, 0m, -2000m))).GetAwaiter().GetResult();
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Commands.CalculateDSensLarsDataCommand(dSens, Polarizations(2000m, 0m, -2000m))).GetAwaiter().GetResult());
+            Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(dSens)).GetAwaiter().GetResult());
             var board = Tests(first).Single(t => t.ComponentType == ComponentType.CoulometerBoard && t.Stage == TestStage.AsFound).Id;
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Commands.CreateCoulometerBoardCalibrationCommand(board)).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.ComponentCalibrationDetails.Commands.SetCoulometerBoardCalibrationDetailsCommand(board.ComponentId.Value, "SN-B", "3.0")).GetAwaiter().GetResult());
+            var offsets = new System.Collections.Generic.Dictionary<int, (decimal Offset, TestResult Result)>
+            {
+                [0] = (0.01m, TestResult.Passed), [50] = (0.1m, TestResult.Passed), [100] = (-0.2m, TestResult.Passed),
+                [200] = (0.7m, TestResult.Failed), [300] = (-0.5m, TestResult.Passed), [400] = (-1.5m, TestResult.Failed)
+            };
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Commands.SetCoulometerBoardCalibrationMesurementsCommand(board,
                 new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationLarsDto(null,
                     Enum.GetValues<PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.ElectricCurrentSet>().Distinct().Select(current =>
                         new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationElectricCurrentSetDto(current, Enumerable.Range(1, 10)
-                            .Select(i => new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationMeasurementValueDto(i, 50m * (int)current, DateTimeOffset.Now)).ToArray())).ToArray()),
+                            .Select(i => new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Dtos.CoulometerBoardCalibrationMeasurementValueDto(i, (int)current + offsets[(int)current].Offset, DateTimeOffset.Now)).ToArray())).ToArray()),
                 true)).GetAwaiter().GetResult());
             Succeeds(mediator.Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(board)).GetAwaiter().GetResult());
             var measured = mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queries.GetCoulometerBoardCalibrationDataQuery(board)).GetAwaiter().GetResult().Value;
@@ -572,6 +601,9 @@ namespace Tcc.Tests
             using var next = new TccFixture();
             var resumed = Resume(next, file).Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queries.GetCoulometerBoardCalibrationDataQuery(board)).GetAwaiter().GetResult();
 
+            Assert.Contains("WrongPolarizationValue", wrong.Error.ToErrors().Select(e => e.ErrorCode));
+            Assert.Equal(offsets.OrderBy(o => o.Key).Select(o => o.Value),
+                measured.Data.Calculations.ElectricCurrentCalculations.OrderBy(c => c.ElectricCurrentSet).Select(c => (c.SystematicError.Value, c.SystematicErrorStatus)));
             Assert.True(resumed.IsSuccess);
             Assert.True(resumed.Value.IsCalibrationCompleted);
             Assert.Equal(TestState.Finished, Tests(next).Single(t => t.Id == board).State);
