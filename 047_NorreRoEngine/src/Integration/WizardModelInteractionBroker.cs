@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.Engine.Services;
@@ -12,7 +13,9 @@ namespace NorreRo.Engine.Integration
     /// The wizard host of the module flow: puts each step, with the header and footer it names
     /// (made by their factories, the master's default header when none is named), into the
     /// module's master wizard, and shows the master through the visualization service. ShowWizard
-    /// ends when the master's window closes; a dialog step shows the master modally.
+    /// ends when the master's window closes; a dialog step shows the master modally. A run started
+    /// while the master is shown (a test's sub-workflow) is nested: its Close puts the step of the run
+    /// around it back into the master and ends the nested ShowWizard, and the window stays open.
     /// </summary>
     public class WizardModelInteractionBroker : IWizardModelInteractionBroker
     {
@@ -21,6 +24,11 @@ namespace NorreRo.Engine.Integration
         private readonly INavigationModelFactory _navigationModelFactory;
         private readonly IVisualizationService _visualizationService;
         private bool _shown;
+        private Screen _current;
+        private Screen _previous;
+        private readonly Stack<(Screen Outer, TaskCompletionSource<object> Run)> _nested = new Stack<(Screen, TaskCompletionSource<object>)>();
+
+        private sealed record Screen(IWizardViewModel Model, IChangeableString Title, WorkflowCommands Commands, string NavigationModelName, string HeaderModelName);
 
         public WizardModelInteractionBroker(IMasterWizardViewModel master, IHeaderModelFactory headerModelFactory,
             INavigationModelFactory navigationModelFactory, IVisualizationService visualizationService)
@@ -33,8 +41,28 @@ namespace NorreRo.Engine.Integration
 
         public void Close()
         {
+            if (_nested.Count > 0)
+            {
+                var (outer, run) = _nested.Pop();
+                _ = GiveBack(outer, run);
+                return;
+            }
             if (!_master.WasClosed)
                 _master.CloseCommand.Execute(null);
+        }
+
+        private async Task GiveBack(Screen outer, TaskCompletionSource<object> run)
+        {
+            try
+            {
+                if (outer != null)
+                    await ShowScreen(outer, default).ConfigureAwait(true);
+                run.TrySetResult(null);
+            }
+            catch (Exception e)
+            {
+                run.TrySetException(e);
+            }
         }
 
         public void SetHeaderContent(IInitializable headerContent)
@@ -57,12 +85,12 @@ namespace NorreRo.Engine.Integration
             WizardStepMode stepMode = WizardStepMode.Regular, string navigationModelName = null, string headerModelName = null,
             CancellationToken cancellationToken = default)
         {
-            var header = headerModelName == null ? _master.DefaultHeaderModel : _headerModelFactory.CreateHeaderModel(headerModelName);
-            var navigation = _navigationModelFactory.CreateNavigationModel(navigationModelName, commands);
-            navigation.SetWorkflowCommands(commands);
-            navigation.SetWizardContentModel(model);
-
-            await _master.SetWizardScreen(new WizardScreen(model, title, header, navigation), cancellationToken).ConfigureAwait(true);
+            // A dialog run started on the shown master is nested as a run is in ShowWizard.
+            if (stepMode == WizardStepMode.Dialog && _shown && !_master.WasClosed)
+                _nested.Push((_current, new TaskCompletionSource<object>()));
+            _previous = _current;
+            _current = new Screen(model, title, commands, navigationModelName, headerModelName);
+            await ShowScreen(_current, cancellationToken).ConfigureAwait(true);
 
             if (stepMode == WizardStepMode.Dialog && !_shown)
             {
@@ -71,10 +99,27 @@ namespace NorreRo.Engine.Integration
             }
         }
 
+        private Task ShowScreen(Screen screen, CancellationToken cancellationToken)
+        {
+            var header = screen.HeaderModelName == null ? _master.DefaultHeaderModel : _headerModelFactory.CreateHeaderModel(screen.HeaderModelName);
+            var navigation = _navigationModelFactory.CreateNavigationModel(screen.NavigationModelName, screen.Commands);
+            navigation.SetWorkflowCommands(screen.Commands);
+            navigation.SetWizardContentModel(screen.Model);
+            _current = screen;
+            return _master.SetWizardScreen(new WizardScreen(screen.Model, screen.Title, header, navigation), cancellationToken);
+        }
+
         public Task ShowWizard()
         {
             if (_master.WasClosed)
                 return Task.CompletedTask;
+            if (_shown)
+            {
+                // The run's first step already replaced the step of the run around it.
+                var run = new TaskCompletionSource<object>();
+                _nested.Push((_previous, run));
+                return run.Task;
+            }
             _shown = true;
             return _visualizationService.ShowWorkspace(_master);
         }

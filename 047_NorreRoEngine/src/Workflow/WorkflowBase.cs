@@ -171,9 +171,10 @@ namespace NorreRo.Engine.Workflow
         }
 
         /// <summary>
-        /// Replays Next while the current view model is valid and each move succeeds, stopping on
-        /// the first suspendable step reached. A null or invalid model stops at once, and the
-        /// starting step's CanSuspend is not checked before the first move.
+        /// Replays Next while the current view model is valid and each move reaches another step,
+        /// stopping on the first suspendable step reached. A null or invalid model, or a move the
+        /// hub refuses (MoveNext still answers true), stops at once, and the starting step's
+        /// CanSuspend is not checked before the first move.
         /// </summary>
         protected virtual async Task TraverseResumeSteps()
         {
@@ -183,7 +184,8 @@ namespace NorreRo.Engine.Workflow
                 doneNav = CurrentViewModel?.IsValid ?? false;
                 if (doneNav)
                 {
-                    doneNav = await NavigationAutomation.MoveNext().ConfigureAwait(true);
+                    var from = CurrentStep;
+                    doneNav = await NavigationAutomation.MoveNext().ConfigureAwait(true) && !ReferenceEquals(from, CurrentStep);
                 }
             } while (doneNav && !CurrentStep.CanSuspend);
         }
