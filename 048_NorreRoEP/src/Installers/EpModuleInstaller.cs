@@ -39,6 +39,7 @@ using PRIRONOR.Certificates.Shared.Infrastructure.Equipment;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Extensions;
 using PRIRONOR.LARS.Contracts.Clients;
+using PRIRONOR.Certificates.DDD.Core.Windsor;
 using PRIRONOR.Certificates.EP.Windsor;
 using PRIRONOR.Certificates.EP.Storage.Installers;
 using PRIRONOR.Translations;
@@ -108,7 +109,7 @@ namespace NorreRo.EP.Installers
 				Component.For<IWorkflow<TestWorkflowState<TestId>>>().ImplementedBy<LinearityTestWorkflow>()
 					.Named("LINEARITY-TEST").LifestyleTransient(),
 				Component.For<ITestViewModelStateFactory>().ImplementedBy<TestViewModelStateFactory>()
-					.LifestylePerWorkflow());
+					.LifestylePerWorkflow()).InstallValidationBehavior();
 
 			// Takes rounding rules from an assembly loaded by name, which throws if that assembly
 			// cannot be found.

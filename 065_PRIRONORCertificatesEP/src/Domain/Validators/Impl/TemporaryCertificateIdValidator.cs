@@ -33,7 +33,8 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
             // The technician part must match the signed-in user name, ignoring case.
             var technician = _dsmUtilitiesWrapper.GetDsmUserName();
             // A null Id becomes an empty token array so the split-based rules produce errors
-            // instead of throwing.
+            // instead of throwing; the parts are checked only when there are four of them (the
+            // count check has refused any other id).
             var split = certificateId?.Split('-') ?? Array.Empty<string>();
             return Task.FromResult(ValidationStateBuilder.Pure()
                 .AppendErrors(ValidationExtensions
@@ -43,16 +44,16 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
                 .AppendErrors(ValidationExtensions
                     .RequireArgument(split, nameof(certificateId), false)
                     .MustHaveExactlyElements<string[], string>(4)
-                    .Must(tokens => string.Equals(tokens[0], technician, StringComparison.OrdinalIgnoreCase),
+                    .Must(tokens => tokens.Length != 4 || string.Equals(tokens[0], technician, StringComparison.OrdinalIgnoreCase),
                         $"Incorrect technician id Certificate Id: {certificateId}")
-                    .Must(tokens => tokens[1].Length == 3 && int.TryParse(tokens[1], out _),
+                    .Must(tokens => tokens.Length != 4 || tokens[1].Length == 3 && int.TryParse(tokens[1], out _),
                         $"Incorrect counter value Certificate Id: {certificateId}")
-                    .Must(tokens => tokens[2].Length == 6 && DateTime.TryParseExact(
+                    .Must(tokens => tokens.Length != 4 || tokens[2].Length == 6 && DateTime.TryParseExact(
                                         tokens[2],
                                         "MMddyy", CultureInfo.InvariantCulture, DateTimeStyles.None,
                                         out _),
                         $"Incorrect date value Certificate Id: {certificateId}")
-                    .Must(tokens => tokens[3].Length >= 2,
+                    .Must(tokens => tokens.Length != 4 || tokens[3].Length >= 2,
                         $"Incorrect certificate code value Certificate Id: {certificateId}")
                     .Errors));
         }
