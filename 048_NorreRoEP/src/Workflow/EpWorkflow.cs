@@ -90,26 +90,27 @@ public class EpWorkflow(
         #region Screens
 
         // The first screen has no Back operation because it is the entry point returned by
-        // BuildWorkflow.
+        // BuildWorkflow. The data steps are not suspendable, so a resume replays them up to the
+        // summary it was suspended on.
         var customerInfo = Step("CUSTOMER", ChangeableString.Create(
             _translationFactory.CreateTranslation<CustomerTranslations>(),
             t => t.Header),
-            ScreenOps.Forward);
+            ScreenOps.Cancel);
 
         var weightSetSelection = Step("WEIGHTSET-SELECTION", ChangeableString.Create(
             _translationFactory.CreateTranslation<SelectWeightSetTranslations>(),
             t => t.Title),
-            ScreenOps.Back | ScreenOps.Forward);
+            ScreenOps.View);
 
         var deviceInfo = Step("DEVICE", ChangeableString.Create(
             _translationFactory.CreateTranslation<DeviceTranslations>(),
             t => t.Header),
-            ScreenOps.Back | ScreenOps.Forward);
+            ScreenOps.View);
 
         var importAccInfo = Step("IMPORT-ACC", ChangeableString.Create(
             _translationFactory.CreateTranslation<ImportAccTranslations>(),
             t => t.StepHeader),
-            ScreenOps.Back | ScreenOps.Forward);
+            ScreenOps.View);
 
 
         // The same METHOD-SELECTION screen is used for both stages. The initializer sets the stage
@@ -119,23 +120,24 @@ public class EpWorkflow(
             x => x.SetStage(CertificateStage.AsFound),
             ChangeableString.Create(_translationFactory.CreateTranslation<MethodSelectionTranslations>(),
                 t => t.Header + " (" + t.AsFound + ")"),
-            ScreenOps.Back | ScreenOps.Forward);
+            ScreenOps.View);
 
         var methodAsLeftStage = Step<IStagedWizardViewModel>(
             "METHOD-SELECTION",
             x => x.SetStage(CertificateStage.AsLeft),
             ChangeableString.Create(_translationFactory.CreateTranslation<MethodSelectionTranslations>(),
                 t => t.Header + " (" + t.AsLeft + ")"),
-            ScreenOps.Back | ScreenOps.Forward);
+            ScreenOps.View);
 
-        // Both summaries share one screen key, so distinct screenIds keep them apart. They allow
-        // Forward only, so a finished stage cannot be re-entered with Back.
+        // Both summaries share one screen key, so distinct screenIds (their footers) keep them apart.
+        // They have no Back, so a finished stage cannot be re-entered with Back; as their footers
+        // offer, the As Found summary may be suspended and cancelled, the As Left one cancelled.
         var summaryAsFoundStage = Step<IStagedWizardViewModel>(
             "PROGRESS-SUMMARY",
             x => x.SetStage(CertificateStage.AsFound),
             ChangeableString.Create(_translationFactory.CreateTranslation<ProgressSummaryTranslations>(),
                 t => t.Header + " (" + t.AsFound + ")"),
-            ScreenOps.Forward | ScreenOps.ShowBeingTested,
+            ScreenOps.Cancel | ScreenOps.Suspend,
             screenId: "SUMMARY_AF");
 
         var summaryAsLeftStage = Step<IStagedWizardViewModel>(
@@ -143,15 +145,14 @@ public class EpWorkflow(
             x => x.SetStage(CertificateStage.AsLeft),
             ChangeableString.Create(_translationFactory.CreateTranslation<ProgressSummaryTranslations>(),
                 t => t.Header + " (" + t.AsLeftTitle + ")"),
-            ScreenOps.Forward,
+            ScreenOps.Cancel,
             screenId: "SUMMARY_AL");
 
-        // Falls back to an empty string so the title is never null. The header is hidden on this
-        // screen.
+        // Falls back to an empty string so the title is never null.
         var finalScreen = Step("FINALSCREEN", ChangeableString.Create(
             _translationFactory.CreateTranslation<FinalScreenTranslations>(),
             t => t.Header ?? ""),
-            ScreenOps.Forward | ScreenOps.HideHeader);
+            ScreenOps.ViewAndFinish);
 
         #endregion
 
