@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.Contracts.Common;
 using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace NorreRo.Core
 {
@@ -179,11 +180,9 @@ namespace NorreRo.Core
         {
             _initialized = false;
             var firstScreen = new ScreenItem(_cert.Screens.Items.First(), 0);
-            Action initialize = InitializeScreens;
-            // The Action is passed as the async state so that the callback can call EndInvoke on
-            // it. An exception thrown in InitializeScreens is rethrown there and _initialized
-            // stays false.
-            initialize.BeginInvoke(InitializeScreensCallback, initialize);
+            // The continuation rethrows an exception thrown in InitializeScreens, and _initialized
+            // then stays false.
+            Task.Run(InitializeScreens).ContinueWith(InitializeScreensCallback);
             OnNavigating(null, firstScreen);
         }
 
@@ -227,10 +226,9 @@ namespace NorreRo.Core
             }
         }
 
-        private void InitializeScreensCallback(IAsyncResult ar)
+        private void InitializeScreensCallback(Task initialize)
         {
-            var caller = ((Action) ar.AsyncState);
-            caller.EndInvoke(ar);
+            initialize.GetAwaiter().GetResult();
             _initialized = true;
         }
 
