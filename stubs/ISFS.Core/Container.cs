@@ -16,11 +16,12 @@ namespace ISFS.Core
 
         public static IContainer Current { get; } = new Container();
 
+        /// <summary>A dependency without a type (one Windsor knows only by its key) cannot be resolved here.</summary>
         public bool CanResolve(Type parameterType)
         {
             lock (_factories)
             {
-                return _factories.ContainsKey(parameterType);
+                return parameterType != null && _factories.ContainsKey(parameterType);
             }
         }
 
