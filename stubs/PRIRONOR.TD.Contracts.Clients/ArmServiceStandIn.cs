@@ -86,7 +86,8 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         public ServiceDocumentType GetServiceDocumentType(string systemName) =>
             DocumentTypes().FirstOrDefault(t => string.Equals(t.SystemName, systemName, StringComparison.OrdinalIgnoreCase));
 
-        public Task SaveServiceDocumentQueueWithAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, string alternateId, string serviceProvider)
+        /// <summary>A document saved neither completed nor cancelled is suspended: it can be resumed.</summary>
+        public Task SaveServiceDocumentQueueWithAlternateIdAsync(string documentId, string filePath, bool completed, bool canceled, string serviceDocumentType, ServiceTools serviceTool, long deviceId, string alternateId, string serviceProvider)
         {
             var queue = Queue().Where(q => q.DocumentId != documentId).ToList();
             queue.Add(new ServiceDocumentQueue
@@ -95,15 +96,15 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
                 DocumentId = documentId,
                 DeviceId = deviceId,
                 FilePath = filePath,
-                Status = completed ? "Completed" : suspended ? "Suspended" : "Open",
+                Status = completed ? "Completed" : canceled ? "Canceled" : "Suspended",
                 ServiceDocumentType = GetServiceDocumentType(serviceDocumentType) ?? new ServiceDocumentType { SystemName = serviceDocumentType }
             });
             _folder.WriteList("queue.xml", "ServiceDocumentQueues", queue.ToArray());
             return Task.CompletedTask;
         }
 
-        public Task SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(string documentId, string filePath, bool completed, bool suspended, string serviceDocumentType, ServiceTools serviceTool, long deviceId, long[] secondaryDeviceIds, string alternateId, string serviceProvider) =>
-            SaveServiceDocumentQueueWithAlternateIdAsync(documentId, filePath, completed, suspended, serviceDocumentType, serviceTool, deviceId, alternateId, serviceProvider);
+        public Task SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync(string documentId, string filePath, bool completed, bool canceled, string serviceDocumentType, ServiceTools serviceTool, long deviceId, long[] secondaryDeviceIds, string alternateId, string serviceProvider) =>
+            SaveServiceDocumentQueueWithAlternateIdAsync(documentId, filePath, completed, canceled, serviceDocumentType, serviceTool, deviceId, alternateId, serviceProvider);
 
         public void DeleteServiceDocumentQueue(string documentId) =>
             _folder.WriteList("queue.xml", "ServiceDocumentQueues", Queue().Where(q => q.DocumentId != documentId).ToArray());
