@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Application.SystemInfo.Services;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Contracts;
@@ -18,19 +19,22 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
         IRequestHandler<GetWeighingDeviceConfiguration, Result<WeighingDeviceConfiguration, IValidationState>>
     {
         private readonly IAvailableDevicesService _availableDevicesService;
+        private readonly IArmService _armService;
 
-        public GetWeighingDeviceConfigurationQueryHandler(IAvailableDevicesService availableDevicesService)
+        public GetWeighingDeviceConfigurationQueryHandler(IAvailableDevicesService availableDevicesService, IArmService armService)
         {
             _availableDevicesService = availableDevicesService ?? throw new ArgumentNullException(nameof(availableDevicesService));
+            _armService = armService ?? throw new ArgumentNullException(nameof(armService));
         }
 
         /// <summary>
-        /// Only serial number and model come from the device; the last two configuration values are
-        /// always empty strings.
+        /// The certificate's device as the connected device must report it: serial number, model and
+        /// manufacturer, and the unit of its configuration in the device registry.
         /// </summary>
         public async Task<Result<WeighingDeviceConfiguration, IValidationState>> Handle(GetWeighingDeviceConfigurationQuery request, CancellationToken cancellationToken) =>
                 await _availableDevicesService.GetCertificateDevice(cancellationToken)
-                    .Map(dto => new WeighingDeviceConfiguration(dto.SerialNumber, dto.ModelName, string.Empty, string.Empty))
+                    .Map(dto => new WeighingDeviceConfiguration(dto.SerialNumber, dto.ModelName, dto.Manufacturer,
+                        _armService.GetDeviceById(dto.Id)?.DeviceConfigurationWeighingData?.UnitOfMeasure))
                     .ConfigureAwait(false);
 
         /// <summary>
