@@ -4,7 +4,8 @@
 // connectedDevice.xml describes the connected device and indication.xml its current indication;
 // electricalConfiguration.xml and testLoadsConfiguration.xml are the device's configuration files;
 // test orders sent are written to testOrders/, and the device's results are read from
-// testResults/<certificate id or test name>.xml. Without the folder no proxy is reachable.
+// testResults/<certificate id or test name>.xml; while the device has written no result for a
+// certificate, its result request gets no reply. Without the folder no proxy is reachable.
 using System;
 using System.IO;
 using System.ServiceModel.Channels;
@@ -127,8 +128,10 @@ namespace PRIRONOR.TD.Contracts.Clients.DirectConnectProxy
         public Task<TestOrderMessageReply> SendTestOrderFileExAsync(TestOrderMessageEx message, CancellationToken cancellationToken) =>
             Store(message.Header.TestName, message.DataStream, cancellationToken);
 
+        /// <summary>No reply (null) while the result file is not there yet: there is no result to send.</summary>
         public Task<MiracalMessageReply> GetTestResultsFileAsync(MiracalTestResultMessageInput input, CancellationToken cancellationToken) =>
-            Answer(() => FileReply(Path.Combine("testResults", input.CertificateId + ".xml")), cancellationToken);
+            Answer(() => File.Exists(FilePath(Path.Combine("testResults", input.CertificateId + ".xml")))
+                ? FileReply(Path.Combine("testResults", input.CertificateId + ".xml")) : null, cancellationToken);
 
         public Task<MiracalMessageReply> DiscardTestOrderAsync(SingleStringParam testName, CancellationToken cancellationToken) =>
             Answer(() =>
