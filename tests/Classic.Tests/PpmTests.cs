@@ -4,7 +4,10 @@ using System.Runtime.CompilerServices;
 using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
+using NorreRo.PPM.LookupFiles;
+using NorreRo.PPM.ViewModels.Calibration;
 using NorreRo.PPM.ViewModels.Calibration.CalibrationInfo;
+using NorreRo.PPM.ViewModels.Customer;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.PPM.Models;
@@ -56,12 +59,14 @@ namespace Classic.Tests
         }
 
         /// <summary>
-        /// The preventive maintenance report of its certificates.xml item: a 2300NA's device and customer
-        /// given, its sensor under test defined, a task done, the calibration rows' results judged by their
-        /// limits, the final screen's option set, and the report read back after a save and reload.
+        /// The preventive maintenance report of its certificates.xml item, through the shipped settings: a
+        /// 2300NA's customer screen accepts the item's model type and offers the full maintenance, its
+        /// sensor under test defined as the settings name it, the task the settings give for that
+        /// maintenance done, the calibration rows the settings give judged by their limits over the
+        /// entered values, the final screen's option set, and the report read back after a save and reload.
         /// </summary>
         [Fact]
-        public void Ppm_report_judges_its_calibration_rows_and_keeps_them_through_a_reload()
+        public void Ppm_report_judges_its_calibration_rows_from_the_settings_and_keeps_them_through_a_reload()
         {
             var item = ClassicHost.Item("PPM");
             Assert.Equal(new[] { "Customer", "SystemDefinitionInstrumentType", "SystemDefinitionInformation", "TasksPerformed", "Calibration", "CalibrationFlowMeter", "CalibrationConductivity", "Final" },
@@ -73,37 +78,56 @@ namespace Classic.Tests
             certificate.Device = ClassicHost.Bootstrap.Resolve<PPMDevice>();
             certificate.Device.StoredDevice = new Device { Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 1 };
             certificate.Device.Model = "2300NA";
+            certificate.Device.ModelType = item.AccectableModelTypes.Last();
+            certificate.Device.Manufacturer = "OEM";
             certificate.Customer = ClassicHost.Bootstrap.Resolve<PPMCustomer>();
+            Assert.DoesNotContain("RuleValid_ModelType", ClassicScreen.Failures(new CustomerVMValidator(), ClassicScreen.Of<CustomerVM>(certificate)));
             certificate.LoadSpecification();
             var data = ClassicHost.Bootstrap.Resolve<ICertificateDataFactory>();
+            Assert.Contains("Full", PPMSettings.GetGenericSetting(SettingName.MaintenanceType, SettingType.Screen, certificate.Device.Model).Values);
             certificate.Customer.MaintenanceType = MaintenanceType.Full;
 
             certificate.SystemDefinition = data.CreateSystemDefinitionData();
             var sensor = data.CreateSystemPartInfoSensorUnderTest();
-            sensor.Name = "SUT";
+            sensor.Name = PPMSettings.GetSystemParts(SettingName.SystemDefinition_Information, SettingType.General, certificate.Device.Model).Single().Name;
             sensor.SerialNumber = "S-77";
             certificate.SystemDefinition.Information.Add(sensor);
             certificate.TasksPerformed = data.CreateTasksPerformedData();
             var task = data.CreateOptionInfo();
-            task.Name = "ReplaceLamp";
+            task.Name = PPMSettings.GetOptions(SettingName.TasksPerformed, SettingType.General, certificate.Device.Model, MaintenanceType.Full).Single().Name;
             task.IsActionDone = true;
             certificate.TasksPerformed.Tasks.Add(task);
+
+            Assert.True(ClassicScreen.Of<Calibration_2300NAVM>(certificate).ShouldDisplay());
+            var entered = new System.Collections.Generic.Dictionary<string, decimal> { ["AutoSlope"] = 57m, ["AutoOffset"] = 40m, ["ElectrodeSlope"] = 58m, ["ElectrodeOffset"] = 16.2m };
+            var rows = PPMSettings.GetCalibrationTests(SettingName.CalibrationData, SettingType.General, certificate.Device.Model, MaintenanceType.Full)
+                .SelectMany(m => m.CalibrationTests).Select(test =>
+                {
+                    var row = ClassicScreen.Of<CalibrationInfoVM>(certificate);
+                    row.Name = test.Name;
+                    row.ResultFunc = test.ResultFunc;
+                    row.PassFunc = test.PassFunc;
+                    row.CalibrationValue = entered[test.Name];
+                    return row;
+                }).ToList();
+            Assert.Equal(new IndicationResult?[] { IndicationResult.Pass, IndicationResult.Pass, IndicationResult.Pass, IndicationResult.Fail }, rows.Select(r => r.LimitsResult));
             var calibration = data.CreateCalibrationDataFor_2300Na();
-            calibration.CalibrationInfoData.Add(Saved(data, "Slope", Row("FROM_52_TO_62", 57m)));
-            calibration.CalibrationInfoData.Add(Saved(data, "Offset", Row("FROM_-15_TO_15", 16.2m)));
+            foreach (var row in rows)
+                calibration.CalibrationInfoData.Add(Saved(data, row.Name, row));
             certificate.Calibration = calibration;
             certificate.CurrentOption = Options.PPM;
 
             var reloaded = ClassicHost.Reloaded<PPMCertificate>(certificate);
-            var rows = ((CalibrationData_2300NA)reloaded.Calibration).CalibrationInfoData.Cast<CalibrationInfo>().ToArray();
-            Assert.Equal(new[] { IndicationResult.Pass, IndicationResult.Fail }, rows.Select(r => r.LimitsResult));
-            Assert.Equal(16.2m, rows[1].CalibrationValue.ActualValue);
+            var saved = ((CalibrationData_2300NA)reloaded.Calibration).CalibrationInfoData.Cast<CalibrationInfo>().ToArray();
+            Assert.Equal(new[] { IndicationResult.Pass, IndicationResult.Pass, IndicationResult.Pass, IndicationResult.Fail }, saved.Select(r => r.LimitsResult));
+            Assert.Equal(16.2m, saved.Single(r => r.Name == "ElectrodeOffset").CalibrationValue.ActualValue);
             Assert.Equal("S-77", ((SystemPartInfoSensorUnderTest)reloaded.SystemDefinition.Information.Single()).SerialNumber);
             Assert.True(reloaded.TasksPerformed.Tasks.Single().IsActionDone);
             Assert.Equal(MaintenanceType.Full, reloaded.Customer.MaintenanceType);
             Assert.Equal("2300NA", reloaded.Device.Model);
             Assert.Equal(Options.PPM, reloaded.CurrentOption);
         }
+
         private static CalibrationInfoReferenceVM Reference(string resultFunc, string passFunc, decimal? value, decimal? reference)
         {
             var row = (CalibrationInfoReferenceVM)RuntimeHelpers.GetUninitializedObject(typeof(CalibrationInfoReferenceVM));
