@@ -29,6 +29,20 @@ namespace Classic.Tests
             return (T)vm;
         }
 
+        /// <summary> A value the view model's constructor takes from what its screen factory hands it. </summary>
+        public static T With<T>(this T vm, string member, object value)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (var type = vm.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(member, flags) ?? type.GetField($"<{member}>k__BackingField", flags);
+                if (field == null) continue;
+                field.SetValue(vm, value);
+                return vm;
+            }
+            throw new MissingMemberException(vm.GetType().Name, member);
+        }
+
         /// <summary> A list the view model's constructor would have made (a field of a WPF type is none). </summary>
         private static bool IsList(FieldInfo field)
         {

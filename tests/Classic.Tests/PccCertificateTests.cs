@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300;
 using NorreRo.PCC.ViewModels.Customer;
 using NorreRo.PCC.ViewModels.MeasurementUnits;
@@ -17,8 +16,7 @@ namespace Classic.Tests
         /// <summary> A resistance point of the M300 calibration screen, whose screen gives it a 0.5 % limit. </summary>
         private static M300ChannelEntryVM Channel(PCCCertificate certificate, decimal reference, decimal measured)
         {
-            var entry = ClassicScreen.Of<M300ChannelEntryVM>(certificate);
-            typeof(M300ChannelEntryVM).GetField("_limit", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entry, 0.5m);
+            var entry = ClassicScreen.Of<M300ChannelEntryVM>(certificate).With("_limit", 0.5m);
             entry.LabelVal = reference;
             entry.MeasVal = measured;
             return entry;

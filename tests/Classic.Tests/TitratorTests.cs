@@ -3,7 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Collections.ObjectModel;
 using NorreRo.Core;
+using NorreRo.Titrator.Processes;
+using NorreRo.Titrator.ViewModels.EquipmentSelection;
+using NorreRo.Titrator.ViewModels.StrokeOfBurette;
+using NorreRo.Titrator.ViewModels.Tests;
+using PRIRONOR.Certificates.Common.Utils;
 using TitratorSettings = NorreRo.Titrator.LookupFiles.TitratorSettings;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
@@ -26,38 +32,71 @@ namespace Classic.Tests
             return point;
         }
 
+        /// <summary> The built-in burette's stroke screen over a stroke point, as its test run screen builds it. </summary>
+        private static BuretteTestViewModel StrokeScreen(TitratorCertificate certificate, BuretteReadingsTestPoint point, params (double zero, double maximal)[] entered)
+        {
+            var screen = ClassicScreen.Of<BuretteTestViewModel>(certificate)
+                .With("_baseViewModel", ClassicScreen.Of<BuretteTestRunBaseViewModel>(certificate)).With("_testProcedure", point)
+                .With("Tolerance", point.Tolerance.Actual.Value).With("ToleranceFormatString", point.Tolerance.Format)
+                .With("CalculationsFormatString", point.CalculationsFormatString)
+                .With("_absDeviationDecimalDigistCount", point.Tolerance.Format.GetMinValueFromStringFormat().GetFullDecimalCount());
+            screen.Readings = new ObservableCollection<BuretteReading>(point.Readings.Select((x, i) =>
+            {
+                var reading = ClassicScreen.Of<BuretteReading>(certificate).With("OrderNbr", x.TestPointOrder).With("TestValue", x.TestPointValue.Actual.Value)
+                    .With("TestValueFormatString", x.TestPointValue.Format).With("UnitOfMeasure", x.UnitOfMeasure)
+                    .With("ReadingFormatString", ((BuretteTestPointReading)x.AsFoundReading).ReadingValue.Format);
+                reading.Reading = entered[i].zero;
+                reading.MaximalValue = entered[i].maximal;
+                return reading;
+            }));
+            return screen;
+        }
+
         /// <summary>
         /// The titrator certificate as its certificates.xml item starts it (every screen the item
-        /// names is in the screens' assembly), its device set up by the installer's initializer from
-        /// the shipped settings, the built-in burette's strokes entered as found,
-        /// the resulting volume and the verdict read back, then kept through a save and reload.
+        /// names is in the screens' assembly), through the shipped settings: a new device set up by the
+        /// installer's initializer (its board slots, main board and burette test on), the equipment
+        /// selection creating the procedures from the test details (the built-in burette's 10 mL stroke
+        /// read three times, the measured value test), the stroke screen judging the entered readings
+        /// by the stroke's tolerance and summing the strokes as the summary setting says, the
+        /// certificate's verdict, then kept through a save and reload.
         /// </summary>
         [Fact]
-        public void Titrator_burette_strokes_give_the_resulting_volume_and_verdict_and_are_kept_through_a_reload()
+        public void Titrator_burette_strokes_from_the_settings_give_the_resulting_volume_and_verdict_and_are_kept_through_a_reload()
         {
             var item = ClassicHost.Item("TITR");
             Assert.All(item.Screens.Items, s => Assert.NotNull(Assembly.Load(s.ViewModelAssembly).GetType(s.ViewModel)));
             Assert.Equal(new int?[] { 1, 2, 3, 4 }, item.Screens.Items.Where(s => s.Name == "BuretteTest" && s.GetOptions().Contains(Options.AsFound)).Select(s => s.Order));
             var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
             certificate.Device = new TitratorDevice(new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } });
-            // The shipped settings list no model yet: the device's boards and tests stay off.
-            TitratorSettings.AdditionalLookupFolder = Path.Combine(AppContext.BaseDirectory, "LookupFiles");
             certificate.TitratorDeviceInitializer.InitializeDeviceDetails(certificate.Device);
-            Assert.Equal(new[] { 1, 2, 3, 4 }, certificate.Device.InterchangeableBoardDetails.Where(x => !x.Enabled).Select(x => x.Slot));
-            Assert.False(certificate.Device.BuretteTestEnabled);
-            certificate.Device.BuretteTestEnabled = true;
-            var burette = new BuretteTestProcedure(1, new IntegratedBoardDetail(IntegratedBoardType.Main, true));
-            burette.StoreTestResult(new List<BuretteReadingsTestPoint> { StrokePoint(false, IndicationResult.Fail, Stroke(1, 0.01, 10.02), Stroke(2, 0.0, 10.03)) }, false);
-            certificate.TestProcedures.BuretteTestProcedures.Add(burette);
+            Assert.All(certificate.Device.InterchangeableBoardDetails, x => Assert.True(x.Enabled));
+            Assert.Equal(IntegratedBoardType.Main, certificate.Device.IntegratedBoardDetails.Single().IntegratedBoardType);
+            Assert.True(certificate.Device.BuretteTestEnabled && certificate.Device.IsMeasuredValueTestEnabled);
 
-            Assert.Equal(20.04, burette.TestPoints[0].AsFoundSummary.ResultingVolume.Actual.Value, 6);
+            // The equipment selection screen lists what the device's tests require.
+            Assert.Equal(new[] { PRIRONOR.Certificates.Common.Models.EquipmentType.Balance, PRIRONOR.Certificates.Common.Models.EquipmentType.ThermoBaroHygrometer }, NorreRo.Titrator.LookupFiles.TitratorEquipmentRequirements
+                .GetRequiredEquipment(certificate.Device.Model, certificate.Device.InterchangeableBoardDetails.Select(x => x.InterchangeableBoardType.ToString())).Select(x => x.EquipmentType).Distinct());
+            TestSettingsInitializer.RefreshTestSettings(ClassicScreen.Of<EquipmentSelectionViewModel>(certificate), certificate.Device, new CertificationCaseEquipment());
+            Assert.Equal(3, certificate.TestProcedures.MeasuredValueTestProcedures.Single().TestPoints.Single().Readings.Count);
+            var burette = certificate.TestProcedures.BuretteTestProcedures.Single();
+            Assert.Equal("Main", burette.BuretteBoardDetails.GetBoardType());
+            var point = burette.TestPoints.Single();
+            Assert.Equal(3, point.Readings.Count);
+
+            var screen = StrokeScreen(certificate, point, (0.01, 10.05), (0.0, 10.04), (0.02, 10.06));
+            Assert.Equal(0.04, screen.DeviationAverage, 6);
+            Assert.Equal(IndicationResult.Fail, screen.Result);
+            screen.Save();
+            burette.StoreTestResult(false);
+            Assert.Equal(20.08, point.AsFoundSummary.ResultingVolume.Actual.Value, 6);
             Assert.Equal(IndicationResult.Fail, certificate.TestProcedures.OverallAsFoundResult);
             Assert.Equal(IndicationResult.Fail, certificate.TestProcedures.OverallResult);
 
             var reloaded = ClassicHost.Reloaded<TitratorCertificate>(certificate).TestProcedures.BuretteTestProcedures.Single();
             Assert.Equal(IndicationResult.Fail, reloaded.ProcedureOverallResult);
-            Assert.Equal(10.03, ((BuretteTestPointReading)reloaded.TestPoints[0].Readings[1].AsFoundReading).ActualValue.Actual.Value, 6);
-            Assert.Equal("Main", reloaded.BuretteBoardDetails.GetBoardType());
+            Assert.Equal(10.04, ((BuretteTestPointReading)reloaded.TestPoints[0].Readings[1].AsFoundReading).ActualValue.Actual.Value, 6);
+            Assert.Equal(20.08, reloaded.TestPoints[0].AsFoundSummary.ResultingVolume.Actual.Value, 6);
         }
 
         [Fact]
