@@ -109,7 +109,7 @@ namespace Awicc.Tests
     /// A new certificate created through the AWICC layers as the module installer joins them (DDD core, shared,
     /// application, infrastructure, domain), stored in its certificate file and read back.
     /// </summary>
-    public sealed class CertificateStorageTests : IDisposable
+    public sealed partial class CertificateStorageTests : IDisposable
     {
         /// <summary> The module's storage folder (the module names it under the user's data folder). </summary>
         private sealed class Folder : ICertificateStoragePathProvider

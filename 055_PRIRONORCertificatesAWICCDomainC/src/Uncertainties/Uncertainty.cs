@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Domain.Common.ValueObjects;
@@ -83,6 +84,53 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties
             InUseWeighing = Rename(InUseWeighing, originalArticleId, x => x.ForArticle(newArticleId));
             InUseReading = Rename(InUseReading, originalArticleId, x => x.ForArticle(newArticleId));
             return ValidationStateBuilder.Pure();
+        }
+
+        /// <summary>
+        /// The uncertainty of an article's reference mass, weighed on the conveyor against reference weights of the
+        /// given MPE sum (package calibration): the readings at the nominal weight are rounded to the conveyor's
+        /// package calibration resolution there, those at zero load to the device's finest; the repeatability is
+        /// the static repeatability test's. Stored under the article in place of an earlier one.
+        /// </summary>
+        public Result<UncertaintyReferenceMass, IValidationState> CalculateReferenceMass(string articleId, decimal mpeSum,
+            decimal standardDeviation, int indicationCount, int conveyorNumber, IEnumerable<decimal> indications,
+            decimal nominalWeight, IDeviceSettingsService deviceSettings)
+        {
+            if (deviceSettings == null) throw new ArgumentNullException(nameof(deviceSettings));
+
+            var atLoad = deviceSettings.GetResolution(conveyorNumber, nominalWeight, AwiccTestType.PackageCalibration).GetAwaiter().GetResult();
+            var atZero = deviceSettings.GetDeviceFinestResolution(AwiccTestType.PackageCalibration, CancellationToken.None).GetAwaiter().GetResult();
+            return SetReferenceMass(articleId, UncertaintyReferenceMass.Create(mpeSum, standardDeviation, indicationCount, atLoad, atZero));
+        }
+
+        /// <summary>
+        /// As <see cref="CalculateReferenceMass"/>, weighed on the non-automatic control instrument: its resolution
+        /// at the nominal weight and its finest, and the standard deviation of its pre-test, are in its unit and
+        /// are converted to the checkweigher's, in which the MPE sum and the result are.
+        /// </summary>
+        public Result<UncertaintyReferenceMass, IValidationState> CalculateNAWIReferenceMass(string articleId, decimal mpeSum,
+            decimal standardDeviation, int indicationCount, IEnumerable<decimal> indications, decimal nominalWeight,
+            MassUnitOfMeasure awiUnitOfMeasure, MassUnitOfMeasure nawiUnitOfMeasure, INAWIIndicationService nawiIndicationService)
+        {
+            if (nawiUnitOfMeasure == null) throw new ArgumentNullException(nameof(nawiUnitOfMeasure));
+            if (nawiIndicationService == null) throw new ArgumentNullException(nameof(nawiIndicationService));
+
+            var finest = nawiIndicationService.GetFinestResolution(CancellationToken.None).GetAwaiter().GetResult();
+            return nawiUnitOfMeasure.ConvertTo(awiUnitOfMeasure, nawiIndicationService.GetResolution(nominalWeight))
+                .Bind(atLoad => nawiUnitOfMeasure.ConvertTo(awiUnitOfMeasure, finest)
+                    .Bind(atZero => nawiUnitOfMeasure.ConvertTo(awiUnitOfMeasure, standardDeviation)
+                        .Bind(deviation => SetReferenceMass(articleId,
+                            UncertaintyReferenceMass.Create(mpeSum, deviation, indicationCount, atLoad, atZero)))));
+        }
+
+        private Result<UncertaintyReferenceMass, IValidationState> SetReferenceMass(string articleId, UncertaintyReferenceMass referenceMass)
+        {
+            if (articleId == null) throw new ArgumentNullException(nameof(articleId));
+            ReferenceMass = new Dictionary<string, UncertaintyReferenceMass>(ReferenceMass.Where(x => x.Key != articleId))
+            {
+                [articleId] = referenceMass
+            };
+            return referenceMass;
         }
 
         /// <summary>

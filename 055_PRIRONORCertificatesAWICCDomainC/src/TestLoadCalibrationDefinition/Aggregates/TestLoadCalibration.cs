@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
@@ -14,7 +16,9 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.E
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValidationErrors;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
+using PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration;
 using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
@@ -208,6 +212,58 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
             return indication.Value.RoundedValue < expected.Minimum || indication.Value.RoundedValue > expected.Maximum
                 ? messages.WithError(TestLoadCalibrationErrors.NotWithinExpectedValue(nameof(Indications), indication.Id.Id))
                 : messages;
+        }
+
+        /// <summary>
+        /// Readings read back from the AWI: a file of readings must hold one for each position; audit records also
+        /// set the value and are audited with their code as the reason. Once read, the reference weights' (1 and 4)
+        /// and the package's (2 and 3) indications give the article's reference mass uncertainty (stored in the
+        /// uncertainty) and its reference gross and net weights. Answers each indication's warnings.
+        /// </summary>
+        public Result<IReadOnlyDictionary<IndicationCandidate, ValidationErrorCollection>, IValidationState> SetLMDCIndications(
+            Uncertainty uncertainty, LMDCIndicationCandidate[] lmdcIndications, decimal mpeSum, decimal standardDeviation,
+            int indicationCount, int conveyorNumber, decimal nominalTareWeight,
+            IPackageCalibrationCalculationService packageCalibration, IDeviceSettingsService deviceSettings)
+        {
+            if (uncertainty == null) throw new ArgumentNullException(nameof(uncertainty));
+            if (packageCalibration == null) throw new ArgumentNullException(nameof(packageCalibration));
+
+            var rows = lmdcIndications ?? Array.Empty<LMDCIndicationCandidate>();
+            var filled = rows.Where(r => r.IndicationTS != DateTime.MinValue).ToList();
+            var collected = filled.Any(r => !r.IsAuditRecord);
+            var readings = filled.Where(r => !r.IsAuditRecord).ToList();
+            if (filled.Any(r => _indications.All(i => i.Position != r.Number))
+                || collected && (readings.Count != _indications.Count || _indications.Any(i => readings.All(r => r.Number != i.Position))))
+                return ValidationStateBuilder.Zero<IReadOnlyDictionary<IndicationCandidate, ValidationErrorCollection>>()
+                    .AppendError(GeneralErrors.LMDCFileCorruptedError(nameof(Indications)));
+
+            foreach (var indication in _indications)
+                foreach (var row in rows.Where(r => r.Number == indication.Position))
+                {
+                    indication.SetLMDCIndication(row.Indication);
+                    if (row.IsAuditRecord)
+                        AuditReason.Create(row.AuditCode).Tap(reason => AddDomainEvent(new TestLoadCalibrationIndicationValueAuditCompleted(Id,
+                            IndicationCollectMethod.LMDC, new IndicationValueAuditCompleted(indication.Position, indication.Value, reason, row.IndicationTS))));
+                }
+
+            decimal At(int position) => _indications.Single(i => i.Position == position).Value.RoundedValue;
+            var nominal = NominalWeight.Value.RoundedValue;
+            return ValidationStateBuilder.Pure()
+                .BindIf(collected, _ => uncertainty
+                    .CalculateReferenceMass(Id, mpeSum, standardDeviation, indicationCount, conveyorNumber,
+                        new[] { At(1), At(4), At(2), At(3) }, nominal, deviceSettings)
+                    .Map(referenceMass => packageCalibration.GetPackageCalibrationResults(referenceMass, nominalTareWeight, nominal,
+                        At(1), At(4), At(2), At(3)))
+                    .Tap(results =>
+                    {
+                        Results = TestLoadCalibrationResults.Create(results.ReferenceNetWeight, results.ReferenceGrossWeight,
+                            results.MeasurementUncertainty);
+                        TestResultsCollected = true;
+                    })
+                    .AsUnit())
+                .Map(_ => (IReadOnlyDictionary<IndicationCandidate, ValidationErrorCollection>)_indications.ToDictionary(
+                    i => new IndicationCandidate { Id = i.Id.Id, Value = i.Value, Position = i.Position, Confirmed = i.Confirmed, Timestamp = i.Timestamp },
+                    AlertNotWithinExpectedValue));
         }
 
         /// <summary> Marks the test as sent to the device (true) or taken back from it (false). </summary>
