@@ -69,15 +69,16 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetMIDOpti
                 TestResultsList = CreateLaneConveyorList(deviceSettings.NumberOfLanes, deviceSettings.Conveyors.Count).ToReadOnlyCollection()
             };
 
-            // Tap runs only when the lookup succeeds; on failure the conformity load cell, type
-            // and HMI software version are left unset and the options are still returned without
-            // an error.
+            // Tap runs only when the lookup succeeds; on failure, or when no components were
+            // stored (the electrical components screen moves on even when saving them failed), the
+            // conformity load cell, type and HMI software version are left unset and the options
+            // are still returned without an error.
             await _electricalComponentsReadModelRepository.GetElectricalComponentsAsync(cancellationToken)
             .Tap(components =>
             {
-                midOptions.ConformityWeightCell = components.LoadcellModel;
-                midOptions.ConformityMIDType = components.LoadcellType;
-                midOptions.HMISoftwareVersion = components.IpcAppSoftVersion;
+                midOptions.ConformityWeightCell = components?.LoadcellModel;
+                midOptions.ConformityMIDType = components?.LoadcellType;
+                midOptions.HMISoftwareVersion = components?.IpcAppSoftVersion;
             })
             .ConfigureAwait(false);
 

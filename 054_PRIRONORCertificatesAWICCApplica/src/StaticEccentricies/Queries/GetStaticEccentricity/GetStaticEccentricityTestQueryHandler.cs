@@ -57,9 +57,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Que
             }
 
             // The chain stops at the first failure. An invalid id or a missing test skips the
-            // lookups that follow, so the mapping and the taps run only for a test that exists.
+            // lookups that follow, so the mapping and the taps run only for a test that exists (the
+            // screen reads the test back on accepting even when performing it failed).
             return StaticTestId.Create(request.State.Stage, request.State.LaneNumber, request.State.ConveyorNumber)
                 .Bind(certId => _testRepository.GetAsync(certId, cancellationToken))
+                .EnsureNotNull(ValidationStateBuilder.Zero<StaticEccentricityTest>().Error)
                 .Bind(test => _methodSelectionRepository.GetAsync(cancellationToken)
                     .Bind(methodSelection => ValidationStateBuilder.Pure()
                         .Map(_ => _typeMapper.Map<StaticEccentricityTest, StaticEccentricityDto>(test))
