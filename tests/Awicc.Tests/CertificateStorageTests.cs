@@ -121,11 +121,12 @@ namespace Awicc.Tests
         }
 
         /// <summary> The host's DSM utilities and the user's project and report settings (read through the host's
-        /// service locator), left at their defaults. </summary>
+        /// service locator), left at their defaults; the program's folder (with its lookup files) is the test's. </summary>
         private sealed class Defaults : Castle.DynamicProxy.IInterceptor
         {
             public void Intercept(Castle.DynamicProxy.IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+                invocation.Method.Name == "get_ApplicationRootPath" ? AppContext.BaseDirectory
+                : invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
         private readonly string _folder = Directory.CreateTempSubdirectory("awicc").FullName;
