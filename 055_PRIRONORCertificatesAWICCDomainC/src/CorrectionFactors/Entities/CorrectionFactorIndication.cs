@@ -156,22 +156,22 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Entities
 
             // The stage name is validated first, and the checks below only add errors to its
             // result. All failing checks are gathered together rather than stopping at the first
-            // one.
+            // one: each check collects its errors instead of throwing at the next one.
             return CertificateStage.Validate(indicationCandidate.CertificateStage)
                 .AsUnit()
-                .AppendErrorsIf(correctionFactorType != CorrectionFactorType.Package.Name, indicationCandidate.Weight.RequireArgument(nameof(indicationCandidate.Weight))
+                .AppendErrorsIf(correctionFactorType != CorrectionFactorType.Package.Name, indicationCandidate.Weight.RequireArgument(nameof(indicationCandidate.Weight), false)
                     .NotNull()
                     .GreaterThan(decimal.Zero)
                     .LessThanOrEqualTo(deviceMaxCapacity)
                     .MustNot(c => indicationCandidate.Weight.HasValue && indicationCandidate.Weight.Value.GetLastSignificantNonZeroFractionalDigitPosition() > WeightPrecision, GeneralErrors.MaxiumumAllowedDecimalPlaces(WeightPrecision, nameof(indicationCandidate.Weight))).Errors)
-                .AppendErrorsIf(correctionFactorType == CorrectionFactorType.Matrix.Name && indicationCandidate.AsLeftRequired && indicationCandidate.CertificateStage == CertificateStage.AsLeft.Name, indicationCandidate.AsLeftValue.RequireArgument(nameof(AsLeft))
+                .AppendErrorsIf(correctionFactorType == CorrectionFactorType.Matrix.Name && indicationCandidate.AsLeftRequired && indicationCandidate.CertificateStage == CertificateStage.AsLeft.Name, indicationCandidate.AsLeftValue.RequireArgument(nameof(AsLeft), false)
                     .NotNull().Errors)
-                .AppendErrorsIf(indicationCandidate.CertificateStage == CertificateStage.AsFound.Name && !HasOnlyAsLeftValue(indicationCandidate), indicationCandidate.AsFoundValue.RequireArgument(nameof(AsFound))
+                .AppendErrorsIf(indicationCandidate.CertificateStage == CertificateStage.AsFound.Name && !HasOnlyAsLeftValue(indicationCandidate), indicationCandidate.AsFoundValue.RequireArgument(nameof(AsFound), false)
                     .NotNull()
                     .GreaterOrEqualTo(_minCorrectionFactorValue)
                     .LessThanOrEqualTo(_maxCorrectionFactorValue)
                     .MustNot(c => indicationCandidate.AsFoundValue.HasValue && indicationCandidate.AsFoundValue.Value.GetLastSignificantNonZeroFractionalDigitPosition() > IndicationPrecision, GeneralErrors.MaxiumumAllowedDecimalPlaces(IndicationPrecision, nameof(AsFound))).Errors)
-                .AppendErrorsIf(indicationCandidate.CertificateStage == CertificateStage.AsLeft.Name && indicationCandidate.AsLeftValue.HasValue, indicationCandidate.AsLeftValue.GetValueOrDefault().RequireArgument(nameof(AsLeft))
+                .AppendErrorsIf(indicationCandidate.CertificateStage == CertificateStage.AsLeft.Name && indicationCandidate.AsLeftValue.HasValue, indicationCandidate.AsLeftValue.GetValueOrDefault().RequireArgument(nameof(AsLeft), false)
                     .GreaterOrEqualTo(_minCorrectionFactorValue)
                     .LessThanOrEqualTo(_maxCorrectionFactorValue)
                     .MustNot(c => indicationCandidate.AsLeftValue.HasValue && indicationCandidate.AsLeftValue.Value.GetLastSignificantNonZeroFractionalDigitPosition() > IndicationPrecision, GeneralErrors.MaxiumumAllowedDecimalPlaces(IndicationPrecision, nameof(AsLeft))).Errors)
