@@ -48,11 +48,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Mapp
                 .ForMember(dest => dest.Id, opt => opt.MapFrom(src => src.Id))
                 .ReverseMap();
 
-            // Default read models carry no as-found or as-left readings, so both start from the
-            // recommended correction factor, each wrapped in a new Lockable alongside the weight.
+            // A default read model carries the stage's as-found and as-left values (an as-found of
+            // 1 and no as-left at As Found), each wrapped in a new Lockable alongside the weight.
             CreateMap<DefaultCorrectionFactorIndicationReadModel, CorrectionFactorIndicationDto>()
-                .ForMember(dest => dest.AsLeftValue, opt => opt.MapFrom(src => new Shared.Types.Lockable<Shared.Types.Numeric?>(src.RecommendedCorrectionFactor)))
-                .ForMember(dest => dest.AsFoundValue, opt => opt.MapFrom(src => new Shared.Types.Lockable<Shared.Types.Numeric?>(src.RecommendedCorrectionFactor)))
+                .ForMember(dest => dest.AsLeftValue, opt => opt.MapFrom(src => new Shared.Types.Lockable<Shared.Types.Numeric?>(src.AsLeftValue)))
+                .ForMember(dest => dest.AsFoundValue, opt => opt.MapFrom(src => new Shared.Types.Lockable<Shared.Types.Numeric?>(src.AsFoundValue)))
                 .ForMember(dest => dest.RecommendedCorrectionFactor, opt => opt.MapFrom(src => src.RecommendedCorrectionFactor))
                 .ForMember(dest => dest.Weight, opt => opt.MapFrom(src => new Shared.Types.Lockable<Shared.Types.Numeric?>(src.Weight)))
                 ;
