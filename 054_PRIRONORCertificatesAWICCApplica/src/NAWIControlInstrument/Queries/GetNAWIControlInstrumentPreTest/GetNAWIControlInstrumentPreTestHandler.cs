@@ -45,13 +45,15 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
         }
 
         /// <summary>
-        /// If the stored pre-test cannot be loaded, mapping and amending are skipped and that
-        /// failure is returned. Otherwise the same DTO instance comes back after AmmendData has
-        /// changed it.
+        /// If the stored pre-test cannot be loaded, or none is stored yet (the screen creates it
+        /// first), mapping and amending are skipped and that failure is returned. Otherwise the
+        /// same DTO instance comes back after AmmendData has changed it.
         /// </summary>
         public async Task<Result<NAWIControlInstrumentPreTestDto, IValidationState>> Handle(GetNAWIControlInstrumentPreTestQuery request, CancellationToken cancellationToken) =>
             await _controlInstrumentPreTestRepository
                 .GetAsync(cancellationToken)
+                .Ensure(nawi => nawi != null, _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(Domain.Context.NAWIControlInstrument.Aggregates.NAWIControlInstrumentPreTest), string.Empty)).Error)
                 .Map(nawi => _typeMapper.Map(nawi))
                 .Tap(async mappedNawi => await AmmendData(mappedNawi, cancellationToken))
                 .ConfigureAwait(false);
