@@ -37,7 +37,8 @@ public class ExactDecimalPlacesConverter : JsonConverter
         }
         
         // The token value goes through invariant text before parsing, so a value already read as a
-        // double or an integer still ends up as a decimal.
-        return decimal.Parse(Convert.ToString(reader.Value, CultureInfo.InvariantCulture)!, CultureInfo.InvariantCulture);
+        // double or an integer still ends up as a decimal; a small double's text is in exponent
+        // form (-3.92E-05), which the float style reads.
+        return decimal.Parse(Convert.ToString(reader.Value, CultureInfo.InvariantCulture)!, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
 }
