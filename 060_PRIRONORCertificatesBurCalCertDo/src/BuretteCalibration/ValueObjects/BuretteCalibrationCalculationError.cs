@@ -20,9 +20,10 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObject
         {
             Error = error;
             MPE = mpe;
-            // Compares the unrounded values; an error exactly equal to the limit passes, only a
-            // strictly larger one fails.
-            Result = Error.OriginalValue > MPE.OriginalValue ? TestResult.Failed : TestResult.Passed;
+            // Compares the unrounded error's size (it is negative for a burette dispensing too
+            // much) with the limit; an error exactly equal to the limit passes, only a strictly
+            // larger one fails.
+            Result = System.Math.Abs(Error.OriginalValue) > MPE.OriginalValue ? TestResult.Failed : TestResult.Passed;
         }
 
         public Numeric Error { get; }
