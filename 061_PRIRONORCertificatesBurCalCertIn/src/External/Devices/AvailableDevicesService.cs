@@ -109,8 +109,9 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Devices
         }
 
         /// <summary>
-        /// Only scale devices are requested; a null reply becomes CouldNotLoadCustomerDevices
-        /// instead of failing later in ToDictionary.
+        /// All the customer's devices are requested (the titrators and burette drives are picked by
+        /// their model names; the registry does not give them the scale model type); a null reply
+        /// becomes CouldNotLoadCustomerDevices instead of failing later in ToDictionary.
         /// </summary>
         private async Task<Result<IEnumerable<DeviceDto>, IValidationState>> LoadTitratorDevices(
             CustomerId customerId,
@@ -120,8 +121,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Devices
                 .Map(_ =>
                     _availableDevicesService.GetAllCustomerDevices(
                         customerId.Value,
-                        cancellationToken,
-                        DeviceType.Scale
+                        cancellationToken
                     )
                 )
                 .Ensure(NorreRo.Common.Domain.Titrators.Extensions.ValidationStateBuilder.IsNotNull, DeviceErrors.CouldNotLoadCustomerDevices().ToValidationState())
