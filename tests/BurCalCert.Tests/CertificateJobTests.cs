@@ -45,14 +45,14 @@ namespace BurCalCert.Tests
 
         /// <summary>
         /// The device registry server (a WCF client the host registers): no specification stored for the device yet;
-        /// the customer has a titrator and a burette drive, the lab a reference burette.
+        /// the customer has a titrator and a burette drive (of the titrator model type, not scales), the lab a reference burette.
         /// </summary>
         private sealed class DeviceRegistry : Castle.DynamicProxy.IInterceptor
         {
             private static readonly Device[] CustomerDevices =
             {
-                new Device { Id = 50, CustomerId = 7, ModelType = "Scale", ModelName = "EVA V1", SerialNumber = "T-1", Manufacturer = "M", AssetNumber = "A-T" },
-                new Device { Id = 51, CustomerId = 7, ModelType = "Scale", ModelName = "dDrive", SerialNumber = "D-1", Manufacturer = "M", AssetNumber = "A-D" }
+                new Device { Id = 50, CustomerId = 7, ModelType = "Titrator", ModelName = "EVA V3", SerialNumber = "T-1", Manufacturer = "M", AssetNumber = "A-T" },
+                new Device { Id = 51, CustomerId = 7, ModelType = "Titrator", ModelName = "dDrive", SerialNumber = "D-1", Manufacturer = "M", AssetNumber = "A-D" }
             };
 
             /// <summary> The lab's reference burette (10 mL), its certified volumes and uncertainties as the registry stores them. </summary>
@@ -152,6 +152,7 @@ namespace BurCalCert.Tests
             Assert.True(result.IsSuccess, Errors(result));
         }
 
+        /// <summary> A certificate for the customer's burette; the customer has no state or province (the registry gives none). </summary>
         private static CreateCertificateCommand NewCertificate(string id = "TECH-001-121326-BurCalCert") =>
             new CreateCertificateCommand
             {
@@ -161,14 +162,16 @@ namespace BurCalCert.Tests
                     ArmDevice = new Device
                     {
                         Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1",
-                        Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH", StateProvince = "ZH" }
+                        Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH" }
                     }
                 }
             };
 
         /// <summary>
         /// A certificate for a 10 mL burette, the reference burette that serves it, then the six weighed groups
-        /// (reference and series burette at 10, 50 and 100 % of the volume) recorded one after another.
+        /// (reference and series burette at 10, 50 and 100 % of the volume) recorded one after another: both burettes read
+        /// the nominal volumes but the series burette 5.028 and 5.032 in turn at 50 % and 9.97 at 100 %; the reference
+        /// burette's volume certified at 10 % is 1.00008 mL.
         /// </summary>
         private static async Task RecordWeighings(IMediator mediator)
         {
@@ -179,7 +182,7 @@ namespace BurCalCert.Tests
                 new ReferenceBuretteEquipmentDto
                 {
                     Id = 2, EquipmentNumber = "RB-1", Volume = 10m, Uncertainty = 0.01,
-                    CertifiedVolumeAt10 = 1m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m,
+                    CertifiedVolumeAt10 = 1.00008m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m,
                     UncertaintyAt10 = 2m, UncertaintyAt50 = 2m, UncertaintyAt100 = 2m
                 }
             }));
@@ -191,11 +194,22 @@ namespace BurCalCert.Tests
                 {
                     await Succeeds(mediator, new MoveToNextLarsActionStateCommand());
                     var weighings = Enumerable.Range(1, BuretteMeasurementsGroup.GetMeasurementsCountByCategory(at))
-                        .Select(i => new BuretteCalibrationMeasurementDto(i, volume)).ToArray();
+                        .Select(i => new BuretteCalibrationMeasurementDto(i, type == BuretteCalibrationType.RefBurette ? volume
+                            : at == BuretteCalibrationCategory.WeightAt10 ? 1m : at == BuretteCalibrationCategory.WeightAt50 ? 5.03m + (i % 2 == 0 ? 0.002m : -0.002m) : 9.97m)).ToArray();
                     await Succeeds(mediator, new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(LarsActionsState.ReadyForGetResults, at, type, false, weighings)));
                 }
             }
         }
+
+        /// <summary>
+        /// Each volume's systematic error, the nominal volume less the series burette's mean (normalised by the reference
+        /// burette's certified over read volume), judged by its size against the 10 mL burette's 0.02: 1 - 1 x 1.00008 / 1 passes,
+        /// 5 - 5.03 (too much) and 10 - 9.97 (too little) fail.
+        /// </summary>
+        private static readonly (decimal, TestResult)[] SystematicErrors = { (-0.00008m, TestResult.Passed), (-0.03m, TestResult.Failed), (0.03m, TestResult.Failed) };
+
+        private static (decimal, TestResult)[] SystematicErrorsOf(PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.ValueObjects.BuretteCalibrationCalculations calculations) =>
+            new[] { calculations.WeightAt10, calculations.WeightAt50, calculations.WeightAt100 }.Select(c => (c.SystematicError.Error.OriginalValue, c.SystematicError.Result)).ToArray();
 
         [Fact]
         public async Task A_burette_certificate_records_its_weighings_and_gives_the_volumes()
@@ -205,8 +219,8 @@ namespace BurCalCert.Tests
             var calibration = await _container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None);
             Assert.True(calibration.IsSuccess, Errors(calibration));
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
-            Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
-            Assert.Equal(TestResult.Passed, calibration.Value.Calculations.Value.WeightAt50.SystematicError.Result);
+            Assert.Equal(5.03m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
+            Assert.Equal(SystematicErrors, SystematicErrorsOf(calibration.Value.Calculations.Value));
         }
 
         /// <summary>
@@ -231,7 +245,8 @@ namespace BurCalCert.Tests
 
         /// <summary>
         /// The job of a resumed certificate: the weighings and the final screen's remarks stored by one run of the
-        /// program are read back by the next (a new container) from the certificate's file, with the same results.
+        /// program are read back by the next (a new container) from the certificate's file, with the same results
+        /// (the error below 1e-4 among them).
         /// </summary>
         [Fact]
         public async Task A_stored_burette_certificate_is_resumed_by_a_new_run_from_its_file()
@@ -249,13 +264,13 @@ namespace BurCalCert.Tests
 
             Assert.True(calibration.IsSuccess, Errors(calibration));
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
-            Assert.Equal(5m, calibration.Value.Calculations.Value.WeightAt50.MeanNormalized.OriginalValue);
+            Assert.Equal(SystematicErrors, SystematicErrorsOf(calibration.Value.Calculations.Value));
             var certificate = await next.Container.Resolve<PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories.ICertificateRepository>().GetAsync(CancellationToken.None);
             Assert.Equal("Checked", certificate.Value.Remarks.Value);
         }
 
         /// <summary>
-        /// The device screen's job: the titrator and the burette drive picked from the customer's devices are stored
+        /// The device screen's job: it offers the customer's titrator and burette drive; those picked are stored
         /// with the certificate and listed with the burette by the devices query.
         /// </summary>
         [Fact]
@@ -264,10 +279,12 @@ namespace BurCalCert.Tests
             using var run = new BurCalCertFixture();
             var mediator = run.Container.Resolve<IMediator>();
             await Succeeds(mediator, NewCertificate());
+            var offered = await mediator.Send(new PRIRONOR.Certificates.BurCalCert.Application.Devices.Queries.GetAvailableDevicesQuery());
             await PickDevices(mediator);
 
             var info = await mediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery());
 
+            Assert.Equal(("T-1", "D-1"), (Assert.Single(offered.Value.Titrators).SerialNumber, Assert.Single(offered.Value.BuretteDrives).SerialNumber));
             Assert.True(info.IsSuccess, Errors(info));
             Assert.Equal(new[] { "T-1", "D-1", "SN-1" }, info.Value.Devices.Select(d => d.SerialNumber.Value));
         }
