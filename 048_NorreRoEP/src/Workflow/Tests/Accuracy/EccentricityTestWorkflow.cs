@@ -127,7 +127,7 @@ namespace NorreRo.EP.Workflow.Tests.Accuracy
                             : ChangeableString.Create(
                                 _translationFactory.CreateTranslation<EccentricityTranslations>(),
                                 translation => translation.Header + " (" + translation.AsLeftTitle + ")"),
-                        ScreenOps.CancellableNavigation,
+                        ScreenOps.Cancel | ScreenOps.Finish,
                         "CANCELLABLE-TEST-NAVIGATION"
                     )
                     .AfterStep(

@@ -126,7 +126,7 @@ namespace NorreRo.EP.Workflow.Tests.Accuracy
                         : ChangeableString.Create(
                             _translationFactory.CreateTranslation<LinearityTranslations>(),
                             translation => translation.LinearityHeader + " (" + translation.AsLeftTitle + ")"),
-                    ScreenOps.CancellableNavigation,
+                    ScreenOps.Cancel | ScreenOps.Finish,
                     "CANCELLABLE-TEST-NAVIGATION"
                 )
                 : Step(
@@ -138,7 +138,7 @@ namespace NorreRo.EP.Workflow.Tests.Accuracy
                         : ChangeableString.Create(
                             _translationFactory.CreateTranslation<LinearityTranslations>(),
                             translation => translation.SensitivityHeader + " (" + translation.AsLeftTitle + ")"),
-                    ScreenOps.CancellableNavigation,
+                    ScreenOps.Cancel | ScreenOps.Finish,
                     "CANCELLABLE-TEST-NAVIGATION"
                 );
         }

@@ -81,7 +81,7 @@ namespace NorreRo.EP.Workflow.Tests.Repeatability
                         translation => translation.Header + " (" + translation.AsFoundTitle + ")")
                     : ChangeableString.Create(_translationFactory.CreateTranslation<RepeatabilityTranslations>(),
                         translation => translation.Header + " (" + translation.AsLeftTitle + ")"),
-                ScreenOps.Cancel | ScreenOps.Restart, "CANCELLABLE-TEST-NAVIGATION", null, false));
+                ScreenOps.Cancel | ScreenOps.Finish, "CANCELLABLE-TEST-NAVIGATION", null, false));
         }
 
 

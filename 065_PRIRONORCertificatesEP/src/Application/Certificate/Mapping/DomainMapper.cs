@@ -355,8 +355,10 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Mapping
                 _domainModelBroker.ChangeCalibrationDate(asFoundModel, asFound.CalibDate);
 
                 // Repeatability tests are added one by one in stored order through the broker,
-                // using the dispatcher that was passed in.
-                foreach (var test in asFound.Repeatability)
+                // using the dispatcher that was passed in. A test added but not set up has no load
+                // (nor title or smallest net weight) stored, which a restored test needs: it is
+                // left out, and the summary offers to add it again.
+                foreach (var test in asFound.Repeatability.Where(t => t.Point?.Load != null))
                 {
                     _domainModelBroker.AddRepeatabilityTest(asFoundModel, MapRepeatability(test, Shared.Enums.CertificateStage.AsFound), dispatcher);
                 }

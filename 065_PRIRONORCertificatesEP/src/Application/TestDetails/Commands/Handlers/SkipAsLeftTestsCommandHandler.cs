@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Commands.Handlers
                 var model = await _certificateRepository.GetCertificateModel(cancellationToken).ConfigureAwait(false);
                 // The change is made on the loaded model and nothing is saved here, so it depends
                 // on how the repository tracks that model.
-                model.ChangeStages(CertificateStages.Both);
+                model.ChangeStages(CertificateStages.AsFound);
             }
         }
     }
