@@ -447,7 +447,7 @@ namespace Tcc.Tests
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.CompleteCertificateCommand()).GetAwaiter().GetResult());
             var completed = registry.GetServiceDocumentQueue(1);
 
-            Assert.Equal((Id, file, "Open"), (suspended.DocumentId, suspended.FilePath, suspended.Status));
+            Assert.Equal((Id, file, "Suspended"), (suspended.DocumentId, suspended.FilePath, suspended.Status));
             Assert.Equal((Id, "Completed"), (completed.DocumentId, completed.Status));
         }
 
