@@ -244,7 +244,9 @@ namespace Awicc.Tests
             var repository = _container.Resolve<IMethodSelectionReadModelRepository>();
             Assert.True((await repository.GetReadModelAsync()).Services.MID);
             Assert.Equal(1, (await repository.GetTestMethodsReadModelAsync(CancellationToken.None)).ConveyorTestLoad);
-            Assert.Contains("\"MID\":true", File.ReadAllText(Directory.GetFiles(Path.Combine(_folder, "certificates"), "C-42.json").Single()));
+            var file = Directory.GetFiles(Path.Combine(_folder, "certificates"), "C-42.json").Single();
+            for (var wait = 0; wait < 50 && !File.ReadAllText(file).Contains("\"MID\":true"); wait++) await Task.Delay(100);
+            Assert.Contains("\"MID\":true", File.ReadAllText(file));
         }
 
         [Fact]
