@@ -68,7 +68,10 @@ namespace Classic.Tests
             Assert.All(item.Screens.Items, s => Assert.NotNull(Assembly.Load(s.ViewModelAssembly).GetType(s.ViewModel)));
             Assert.Equal(new int?[] { 1, 2, 3, 4 }, item.Screens.Items.Where(s => s.Name == "BuretteTest" && s.GetOptions().Contains(Options.AsFound)).Select(s => s.Order));
             var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
-            certificate.Device = new TitratorDevice(new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } });
+            Assert.Equal("TF-2", certificate.FormNumber);
+            var device = new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab", Contact = "Ann" } };
+            certificate.Device = new TitratorDevice(device);
+            certificate.Customer = new TitratorCustomer(device.Customer, device);
             certificate.TitratorDeviceInitializer.InitializeDeviceDetails(certificate.Device);
             Assert.All(certificate.Device.InterchangeableBoardDetails, x => Assert.True(x.Enabled));
             Assert.Equal(IntegratedBoardType.Main, certificate.Device.IntegratedBoardDetails.Single().IntegratedBoardType);
@@ -93,7 +96,10 @@ namespace Classic.Tests
             Assert.Equal(IndicationResult.Fail, certificate.TestProcedures.OverallAsFoundResult);
             Assert.Equal(IndicationResult.Fail, certificate.TestProcedures.OverallResult);
 
-            var reloaded = ClassicHost.Reloaded<TitratorCertificate>(certificate).TestProcedures.BuretteTestProcedures.Single();
+            var resumed = ClassicHost.Reloaded<TitratorCertificate>(certificate);
+            Assert.Equal("Ann", resumed.Customer.ContactName);
+            Assert.Equal("T-9", resumed.Device.SerialNumber);
+            var reloaded = resumed.TestProcedures.BuretteTestProcedures.Single();
             Assert.Equal(IndicationResult.Fail, reloaded.ProcedureOverallResult);
             Assert.Equal(10.04, ((BuretteTestPointReading)reloaded.TestPoints[0].Readings[1].AsFoundReading).ActualValue.Actual.Value, 6);
             Assert.Equal(20.08, reloaded.TestPoints[0].AsFoundSummary.ResultingVolume.Actual.Value, 6);
