@@ -52,5 +52,44 @@ namespace Models.Tests
             Assert.True(reloaded.Complete);
             Assert.Equal(points.Select(x => x.TestPointName.Value), reloaded.TestProcedures.ReadingMergingTestsInfo.ReadingMergingTests.Single().TestPoints.Select(x => x.TestPointName.Value));
         }
+
+        /// <summary>
+        /// The program stores the spec data on leaving each screen: leaving the first (system details), before the
+        /// reader details screen builds the readers' conditions, stores the system's data; once built, a reader's
+        /// condition once the condition screen has rated it.
+        /// </summary>
+        [Fact]
+        public void Leaving_the_first_screen_stores_the_spec_data_before_the_conditions_are_built()
+        {
+            var item = ClassicHost.Item("BARCODE");
+            var certificate = ClassicHost.Certificate<BarcodeCertificate>(item);
+            certificate.Name = item.Name;
+            certificate.Code = item.Code;
+            certificate.RegisterStartCode("BARCODE", false);
+            certificate.LoadDsmDevice(new Device
+            {
+                Id = 8, SerialNumber = "BC-8", ModelName = "BCR", ModelType = "Vision",
+                Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Depot" },
+            }, true);
+            Assert.Null(certificate.TestProcedures.SystemConditions);
+
+            certificate.SaveSpecification();
+            Assert.NotNull(certificate.Specification.SystemSpecification);
+            Assert.NotNull(certificate.Specification.CustomerSpecification);
+
+            certificate.Device.Readers = new List<BarcodeReader>
+            {
+                BarcodeReader.CreateBarcodeReader(Guid.NewGuid(), 65, "M", "R1", "S1", null, null, Position.Top, new List<BarcodePosition> { BarcodePosition.Top }, false),
+            };
+            certificate.TestProcedures.ConfigureTestProcedures(certificate.Device, new List<BarcodeBoxEquipment>(), certificate.Specification);
+            certificate.SaveSpecification();
+            Assert.Empty(certificate.Specification.SystemCondictionSpecifications);
+
+            var condition = certificate.TestProcedures.SystemConditions.Single();
+            condition.BarcodeReadersDevice = condition.BarcodeReadersCables = condition.BarcodeReadersWindowGlass = GoodAcceptablePoorNaOption.Good;
+            condition.BarcodeReadersMirror = condition.BarcodeReadersCameraLighting = condition.BarcodeReadersSupportStructure = GoodAcceptablePoorNaOption.Poor;
+            certificate.SaveSpecification();
+            Assert.Equal(GoodAcceptablePoorNaOption.Poor, certificate.Specification.SystemCondictionSpecifications.Single().BarcodeReadersMirror);
+        }
     }
 }

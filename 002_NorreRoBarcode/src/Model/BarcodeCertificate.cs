@@ -100,7 +100,9 @@ namespace NorreRo.Barcode.Model
 
         /// <summary>
         /// Keeps the base data, then records system, customer and per-condition data for later
-        /// reuse.
+        /// reuse. Until the reader details screen builds the conditions (from the stored ones),
+        /// the stored conditions stay; a reader's condition not rated yet (before the condition
+        /// screen) is left out.
         /// </summary>
         public override void StoreSpecificationData()
         {
@@ -109,7 +111,11 @@ namespace NorreRo.Barcode.Model
             Specification.SystemSpecification = SystemSpecificationData.CreateSystemSpecificationData(Device);
             Specification.CustomerSpecification = CustomerSpecificationData.CreateCustomerSpecificationData(Customer);
 
-            Specification.SystemCondictionSpecifications = TestProcedures.SystemConditions.Select(SystemConditionSpecificationData.CreateConditionSpecificationData).ToList();
+            if (TestProcedures.SystemConditions != null)
+                Specification.SystemCondictionSpecifications = TestProcedures.SystemConditions
+                    .Where(x => x.BarcodeReadersDevice.HasValue && x.BarcodeReadersCables.HasValue && x.BarcodeReadersWindowGlass.HasValue &&
+                                x.BarcodeReadersMirror.HasValue && x.BarcodeReadersCameraLighting.HasValue && x.BarcodeReadersSupportStructure.HasValue)
+                    .Select(SystemConditionSpecificationData.CreateConditionSpecificationData).ToList();
         }
 
         public override void LoadSpecification()
