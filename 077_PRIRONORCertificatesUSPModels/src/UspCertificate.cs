@@ -262,7 +262,8 @@ namespace PRIRONOR.Certificates.USP.Models
         }
         /// <summary>
         /// Resets every result to NotSet first, so tests that were not selected or not performed
-        /// never keep an old result.
+        /// never keep an old result; a selected test that has not run (no test or reading point yet)
+        /// is left out.
         /// </summary>
         public override void SaveSummaryInformation(Options option)
         {
@@ -273,7 +274,7 @@ namespace PRIRONOR.Certificates.USP.Models
             this.AccuracySummary.AsFoundSensitivityResult = IndicationResult.NotSet;
             this.AccuracySummary.AsLeftSensitivityResult = IndicationResult.NotSet;
 
-            if (this.SelectedAccuracyTests.Contains(Test.Eccentricity))
+            if (this.SelectedAccuracyTests.Contains(Test.Eccentricity) && this.Eccentricity.EccentricityTest != null)
             {
                 // A side is filled unless only the other side was performed; e.g. AsFound-only
                 // leaves every AsLeft result as NotSet.
@@ -283,7 +284,7 @@ namespace PRIRONOR.Certificates.USP.Models
                     this.AccuracySummary.AsLeftEccentricityResult = this.Eccentricity.EccentricityTest.AsLeftDeviationResult;
             }
 
-            if (this.SelectedAccuracyTests.Contains(Test.ErrorOfIndication))
+            if (this.SelectedAccuracyTests.Contains(Test.ErrorOfIndication) && this.ErrorOfIndication.ErrorOfIndicationTest != null)
             {
                 if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
                     this.AccuracySummary.AsFoundErrorOfIndicationResult = this.ErrorOfIndication.ErrorOfIndicationTest.AsFoundToleranceResult;
@@ -294,20 +295,19 @@ namespace PRIRONOR.Certificates.USP.Models
             if (this.SelectedAccuracyTests.Contains(Test.Sensitivity))
             {
                 if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
-                    this.AccuracySummary.AsFoundSensitivityResult = this.Sensitivity.SensitivityTest.AsFound.DeviationResult;
+                    this.AccuracySummary.AsFoundSensitivityResult = this.Sensitivity.SensitivityTest.AsFound?.DeviationResult ?? IndicationResult.NotSet;
                 if (this.OptionsPerformed != UniqueOption.AsFoundOnly)
-                    this.AccuracySummary.AsLeftSensitivityResult = this.Sensitivity.SensitivityTest.AsLeft.DeviationResult;
+                    this.AccuracySummary.AsLeftSensitivityResult = this.Sensitivity.SensitivityTest.AsLeft?.DeviationResult ?? IndicationResult.NotSet;
             }
-            else
+            else if (this.ErrorOfIndication.ErrorOfIndicationTest?.Readings.Count > 0)
             {
                 // Without a sensitivity test, the last EoI reading serves as the sensitivity
-                // result. That reading's AsFound/AsLeft point must exist for each side performed,
-                // and Readings must not be empty, or last - 1 is -1.
+                // result, where the error of indication has run.
                 int last = this.ErrorOfIndication.ErrorOfIndicationTest.Readings.Count;
                 if (this.OptionsPerformed != UniqueOption.AsLeftOnly)
-                    this.AccuracySummary.AsFoundSensitivityResult = this.ErrorOfIndication.ErrorOfIndicationTest.Readings[last - 1].AsFound.ToleranceResult;
+                    this.AccuracySummary.AsFoundSensitivityResult = this.ErrorOfIndication.ErrorOfIndicationTest.Readings[last - 1].AsFound?.ToleranceResult ?? IndicationResult.NotSet;
                 if (this.OptionsPerformed != UniqueOption.AsFoundOnly)
-                    this.AccuracySummary.AsLeftSensitivityResult = this.ErrorOfIndication.ErrorOfIndicationTest.Readings[last - 1].AsLeft.ToleranceResult;
+                    this.AccuracySummary.AsLeftSensitivityResult = this.ErrorOfIndication.ErrorOfIndicationTest.Readings[last - 1].AsLeft?.ToleranceResult ?? IndicationResult.NotSet;
             }
         }
 

@@ -56,5 +56,23 @@ namespace Classic.Tests
             Assert.Equal(IndicationResult.NotSet, certificate.AccuracySummary.AsLeftSensitivityResult);
             Assert.Equal(IndicationResult.NotSet, certificate.AccuracySummary.AsFoundEccentricityResult);
         }
+
+        /// <summary>
+        /// USP's test screens are not in the tree: a selected error of indication that has not run is left out of the
+        /// summary (and so is the sensitivity it would stand in for), the eccentricity that has run is summed up.
+        /// </summary>
+        [Fact]
+        public void Usp_summary_leaves_out_a_selected_test_that_has_not_run()
+        {
+            var certificate = new UspCertificate { OptionsPerformed = UniqueOption.AsFoundAndAsLeft };
+            certificate.SelectedAccuracyTests.AddRange(new[] { Test.Eccentricity, Test.ErrorOfIndication });
+            certificate.Eccentricity.EccentricityTest = new EccentricityTest { AsFoundDeviationResult = IndicationResult.Fail, AsLeftDeviationResult = IndicationResult.Pass };
+
+            certificate.SaveSummaryInformation(Options.AsLeft);
+            Assert.Equal(IndicationResult.Fail, certificate.AccuracySummary.AsFoundEccentricityResult);
+            Assert.Equal(IndicationResult.Pass, certificate.AccuracySummary.AsLeftEccentricityResult);
+            Assert.Equal(IndicationResult.NotSet, certificate.AccuracySummary.AsFoundErrorOfIndicationResult);
+            Assert.Equal(IndicationResult.NotSet, certificate.AccuracySummary.AsLeftSensitivityResult);
+        }
     }
 }
