@@ -21,12 +21,12 @@ namespace ClassicScreens.Tests
             ModuleHost.Certificate<NorreRo.Dkd.Models.IDkdCertificate>(new NorreRo.Dkd.Installers.CertificateInstaller());
             var tolerances = Proxy.Current.Get<IStandardDeviationTolerancesProcess>();
 
-            // OIML, class X(1), in g: 300 g < 500 g <= 500 g takes 0.16 % of the load, 0.8 g (not a fixed value).
-            var oiml = tolerances.GetMaxDeviation(500, "g", "X(1)", Specification.OIML);
+            // OIML, class XIII(1), in g: 300 g < 500 g <= 500 g takes 0.16 % of the load, 0.8 g (not a fixed value).
+            var oiml = tolerances.GetMaxDeviation(500, "g", "XIII(1)", Specification.OIML);
             Assert.False(oiml.Item3);
             Assert.Equal(0.8, oiml.Item2 / 100 * 500, 9);
             // 60 g is in the fixed band 50 g < m <= 100 g: 0.24 g.
-            Assert.Equal(0.24, tolerances.GetMaxDeviation(60, "g", "X(1)", Specification.OIML).Item2, 9);
+            Assert.Equal(0.24, tolerances.GetMaxDeviation(60, "g", "XIII(1)", Specification.OIML).Item2, 9);
 
             // EN 45501 counts the load in d (500 g / 0.5 g = 1000 d, class III's 1 d band): 0.5 g.
             Assert.Equal(0.5, tolerances.GetMaxDeviation(500 / 0.5, "III", Specification.EN45501).Item2 * 0.5, 9);
