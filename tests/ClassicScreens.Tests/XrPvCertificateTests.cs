@@ -12,6 +12,7 @@ namespace ClassicScreens.Tests
     /// X-ray performance verification: the certificate and the module's processes its installer
     /// registers, the safety checklist entered, kept through a save and reload.
     /// </summary>
+    [Collection("XR")]
     public class XrPvCertificateTests
     {
         /// <summary> The module installed once (its installer registers its components). </summary>

@@ -14,6 +14,7 @@ namespace ClassicScreens.Tests
     /// X-ray inspection: the certificate its installer registers, the cabinet checks and radiation
     /// readings entered, kept through a save and reload by the certificate factory.
     /// </summary>
+    [Collection("XR")]
     public class XrScCertificateTests
     {
         /// <summary> The module installed once (its installer registers its components). </summary>
@@ -72,5 +73,11 @@ namespace ClassicScreens.Tests
             Assert.Equal(8, diagrams.GetDiagramDetails(diagrams.GetDiagram("Tunnel cabinet")).Item2);
             Assert.Null(diagrams.GetDiagram("M7"));
         }
+    }
+
+    /// <summary> The X-ray modules install into the shared container on their own, away from the others' installers. </summary>
+    [CollectionDefinition("XR", DisableParallelization = true)]
+    public class XrCollection
+    {
     }
 }
