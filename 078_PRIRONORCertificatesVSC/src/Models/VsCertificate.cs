@@ -299,9 +299,9 @@ namespace PRIRONOR.Certificates.VSC.Models
 
         /// <summary>
         /// Works out measurement uncertainty from the lowest-load eccentricity readings (left out
-        /// when no eccentricity test is performed) and, when performed, the as-found error-of-indication readings. The as-left value is only
-        /// recalculated for Options.AsLeft; otherwise UncertaintyAsLeft keeps whatever it held
-        /// before.
+        /// when no eccentricity test is performed) and, when performed, the as-found
+        /// error-of-indication readings. The as-left value is only recalculated for
+        /// Options.AsLeft; otherwise UncertaintyAsLeft keeps whatever it held before.
         /// </summary>
         private void SaveUncertainty(Options option)
         {
