@@ -20,6 +20,13 @@ using PRIRONOR.Certificates.AWICC.Domain.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Installers;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties;
+using PRIRONOR.Certificates.AWICC.Domain.Services.PackageCalibration;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using Xunit;
 using Range = PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects.Range;
 
@@ -87,6 +94,47 @@ namespace AwiccDomain.Tests
             Assert.Equal(500.0m, first.Value.RoundedValue);
             Assert.True(first.Confirmed);
             Assert.Equal("IndicationNotWithingExpectedValue", Assert.Single(outside).ErrorCode);
+        }
+
+        /// <summary>
+        /// The certificate's services as the package calibration reads them: the certified device (no control
+        /// instrument), a resolution of 0.1 g everywhere, and no certificate device to raise the results to its d.
+        /// </summary>
+        private sealed class Certificate : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.Name switch
+            {
+                nameof(IMethodSelectionReadModelRepository.GetTestMethodsReadModelAsync) => Task.FromResult(new TestMethodsReadModel()),
+                nameof(IDeviceSettingsService.GetResolution) or nameof(IDeviceSettingsService.GetDeviceFinestResolution) => Task.FromResult(0.1m),
+                _ => Task.FromResult(CSharpFunctionalExtensions.Result.Failure<InitialCertificate, IValidationState>(ValidationStateBuilder.Zero().Error))
+            };
+        }
+
+        [Fact]
+        public void Readings_collected_over_LMDC_give_the_reference_weights_and_a_file_missing_a_position_is_refused()
+        {
+            var (calibration, _) = Create();
+            var proxies = new ProxyGenerator();
+            T Answered<T>() where T : class => proxies.CreateInterfaceProxyWithoutTarget<T>(new Certificate());
+            var device = Answered<IDeviceSettingsService>();
+            var calculation = new PackageCalibrationCalculationService(Answered<INAWIControlInstrumentSetupRepository>(),
+                Answered<IMethodSelectionReadModelRepository>(), device, Answered<ICertificateRepository>());
+            LMDCIndicationCandidate Row(int number, decimal value) => new() { Number = number, Indication = value, IndicationTS = new System.DateTime(2026, 5, 4) };
+            var uncertainty = Uncertainty.Create();
+
+            var missing = calibration.SetLMDCIndications(uncertainty, new[] { Row(1, 500.0m), Row(2, 512.3m), Row(4, 500.2m) },
+                0.0042m, 0.11m, 10, 1, 12.3m, calculation, device);
+            // A, B, B, A as read: 500 + (512.3 + 512.5 - 500.0 - 500.2) / 2 = 512.3 g; U as the package screen's hand calculation.
+            var read = calibration.SetLMDCIndications(uncertainty, new[] { Row(1, 500.0m), Row(2, 512.3m), Row(3, 512.5m), Row(4, 500.2m) },
+                0.0042m, 0.11m, 10, 1, 12.3m, calculation, device);
+
+            Assert.Equal("LMDCFileCorruptedError", missing.Error.ToErrors().Single().ErrorCode);
+            Assert.True(read.IsSuccess);
+            Assert.All(calibration.Indications, i => Assert.True(i.Confirmed));
+            Assert.Equal((512.3m, 500.0m, 0.11m), (calibration.ReferenceGrossWeight, calibration.ReferenceNetWeight, calibration.MeasurementUncertainty));
+            Assert.True(calibration.TestResultsCollected);
+            Assert.Equal(4, read.Value.Count);
+            Assert.True(uncertainty.ReferenceMass.ContainsKey("A1"));
         }
 
         [Fact]
