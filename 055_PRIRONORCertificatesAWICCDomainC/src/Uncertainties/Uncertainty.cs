@@ -90,7 +90,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties
         /// The uncertainty of an article's reference mass, weighed on the conveyor against reference weights of the
         /// given MPE sum (package calibration): the readings at the nominal weight are rounded to the conveyor's
         /// package calibration resolution there, those at zero load to the device's finest; the repeatability is
-        /// the static repeatability test's. Stored under the article in place of an earlier one.
+        /// the static repeatability test's. Stored under the article in place of an earlier one. The four
+        /// indications give the reference mass itself, which the package calibration calculation works out.
         /// </summary>
         public Result<UncertaintyReferenceMass, IValidationState> CalculateReferenceMass(string articleId, decimal mpeSum,
             decimal standardDeviation, int indicationCount, int conveyorNumber, IEnumerable<decimal> indications,
