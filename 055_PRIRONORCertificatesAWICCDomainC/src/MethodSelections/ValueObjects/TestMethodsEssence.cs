@@ -62,7 +62,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjec
 
         /// <summary>
         /// The candidate's choices: a known collect method, a lane and a usable conveyor of the
-        /// device. A choice locked in the previous methods keeps its value.
+        /// device. A choice locked in the previous methods keeps its value; a candidate that
+        /// changes it is refused, as the method selection refuses it.
         /// </summary>
         public static Result<TestMethodsEssence, IValidationState> Create(TestMethodsCandidate candidate,
             DeviceDescriptor deviceDescriptor, TestMethodsEssence previous)
@@ -78,6 +79,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjec
                 .AppendErrors(ValidateChoice(candidate.ConveyorTestLoad,
                     conveyors.Where(c => !c.Locked).Select(c => c.Value).ToList(), nameof(ConveyorTestLoad),
                     MethodSelectionErrors.ConveyorTestLoadSelectionRequired, MethodSelectionErrors.InvalidConveyorTestLoadSelection))
+                .AppendErrors(new[]
+                    {
+                        Changed(previous.IndicationCollectMethod, method => method?.Name, candidate.IndicationCollectMethod, nameof(IndicationCollectMethod)),
+                        Changed(previous.UseNonAWIControlInstrument, x => x, candidate.UseNonAWIControlInstrument, nameof(UseNonAWIControlInstrument)),
+                        Changed(previous.LaneTestLoad, x => x, candidate.LaneTestLoad, nameof(LaneTestLoad)),
+                        Changed(previous.ConveyorTestLoad, x => x, candidate.ConveyorTestLoad, nameof(ConveyorTestLoad))
+                    }.Where(error => error != null))
                 .Map(method => new TestMethodsEssence(
                     Keep(previous.IndicationCollectMethod, method),
                     Keep(previous.UseNonAWIControlInstrument, candidate.UseNonAWIControlInstrument),
@@ -105,6 +113,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjec
         private static Lockable<T> Lock<T>(Lockable<T> value) => new(value.Value, true);
 
         private static Lockable<T> Keep<T>(Lockable<T> previous, T value) => previous.Locked ? previous : new Lockable<T>(value, false);
+
+        private static ValidationError Changed<T, TValue>(Lockable<T> previous, Func<T, TValue> value, TValue candidate, string propertyName) =>
+            previous.Locked && !Equals(value(previous.Value), candidate) ? MethodSelectionErrors.TestMethodsModificationNotAllowed(propertyName) : null;
 
         private static Lockable<int?> Only(IReadOnlyCollection<int?> options) =>
             options.Count == 1 ? new Lockable<int?>(options.First(), true) : new Lockable<int?>(null, false);
