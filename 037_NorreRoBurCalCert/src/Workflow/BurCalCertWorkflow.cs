@@ -90,6 +90,15 @@ namespace NorreRo.BurCalCert.Workflow
         }
 
         /// <summary>
+        /// Suspending tells the registry, as TCC's workflow does, so the certificate's queue entry
+        /// says Suspended and it can be resumed.
+        /// </summary>
+        protected override async Task OnSuspend(CancellationToken cancellationToken)
+        {
+            await _courier.Send(new SuspendCertificateCommand(), cancellationToken).ConfigureAwait(true);
+        }
+
+        /// <summary>
         /// Suspend and Restart are decided here; every other command is left to the base.
         /// </summary>
         protected override async Task<bool> EvaluateCanExecuteWorkflowCommand(QueryCanExecuteWorkflowCommandEventArgs args)
