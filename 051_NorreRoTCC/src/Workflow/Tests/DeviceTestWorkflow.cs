@@ -149,15 +149,16 @@ namespace NorreRo.TCC.Workflow.Tests
         }
 
         /// <summary>
-        /// All three steps share the navigation model name and offer cancel and suspend; only the
-        /// screen name and header text differ.
+        /// All three steps share the navigation model name and offer cancel, suspend and finish (the
+        /// footer's finish button ends the test; without it a test ended only by cancelling, which
+        /// cancels the certificate); only the screen name and header text differ.
         /// </summary>
         protected IWorkflowStep<DeviceTestWorkflowState> GetCoulometerBoardTestStep()
         {
             return Step(
                 "COULOMETER-BOARD-CALIBRATION-SCREEN",
                 ChangeableString.Create(_translationFactory.CreateTranslation<CoulometerBoardCalibrationScreenTranslations>(), x => x.Header),
-                ScreenOps.Cancel | ScreenOps.Suspend,
+                ScreenOps.Cancel | ScreenOps.Suspend | ScreenOps.Finish,
                 "DeviceTestNavigationModel");
         }
 
@@ -166,7 +167,7 @@ namespace NorreRo.TCC.Workflow.Tests
             return Step(
                 "BURETTE-DRIVE-CALIBRATION-SCREEN",
                 ChangeableString.Create(_translationFactory.CreateTranslation<BuretteDriveScreenTranslations>(), x => x.Header),
-                ScreenOps.Cancel | ScreenOps.Suspend,
+                ScreenOps.Cancel | ScreenOps.Suspend | ScreenOps.Finish,
                 "DeviceTestNavigationModel");
         }
 
@@ -175,7 +176,7 @@ namespace NorreRo.TCC.Workflow.Tests
             return Step(
                 "DSENS-CALIBRATION-SCREEN",
                 ChangeableString.Create(_translationFactory.CreateTranslation<DSensScreenTranslations>(), x => x.Header),
-                ScreenOps.Cancel | ScreenOps.Suspend,
+                ScreenOps.Cancel | ScreenOps.Suspend | ScreenOps.Finish,
                 "DeviceTestNavigationModel");
         }
 
