@@ -19,13 +19,15 @@ namespace EngineWalk
     /// The module's wizard window as the engine's broker (047 WizardModelInteractionBroker) drives it: the master
     /// records the screen it holds with the commands its footer offers, and the window (the visualization service)
     /// stays open until the master closes, as the WPF window does. Each step's screen is a placeholder that is
-    /// valid and saves (the screens' own view models need WPF); a test sends the requests a screen would send.
+    /// valid, saves and may be suspended (the screens' own view models need WPF); a test sends the requests a screen
+    /// would send. (Ep.Tests holds this file; the other modules' test projects compile it too.)
     /// </summary>
     internal sealed class WizardWindow : WorkspaceModel, IMasterWizardViewModel, IVisualizationService, INavigationModelFactory,
         IHeaderModelFactory, IWizardViewModelFactory
     {
-        internal sealed class Screen : IStagedWizardViewModel
+        internal sealed class Screen : IStagedWizardViewModel, IWizardCanSuspend
         {
+            public bool CanSuspend => true;
             public Screen(string name) => Name = name;
             public string Name { get; }
             public CertificateStage Stage { get; private set; }
@@ -110,7 +112,10 @@ namespace EngineWalk
             System.Reflection.Emit.AssemblyBuilder wpf = null;
             AppDomain.CurrentDomain.AssemblyResolve += (_, args) =>
             {
-                if (new System.Reflection.AssemblyName(args.Name).Name != "PresentationFramework")
+                // Only the engine's service (and the tests) are answered: the modules' types keep failing to load as
+                // before, which the container's type scans pass over.
+                if (new System.Reflection.AssemblyName(args.Name).Name != "PresentationFramework"
+                    || args.RequestingAssembly != null && args.RequestingAssembly != typeof(NoWpf).Assembly && args.RequestingAssembly != typeof(IVisualizationService).Assembly)
                     return null;
                 if (wpf == null)
                 {
