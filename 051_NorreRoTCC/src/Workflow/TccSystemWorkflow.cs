@@ -110,8 +110,9 @@ namespace NorreRo.TCC.Workflow
         /// </summary>
         protected override Task<IWorkflowStep<TccWorkflowState>> BuildWorkflow(CancellationToken cancellationToken)
         {
-            // Only the customer step lacks Suspend, so a certificate cannot be suspended before a
-            // system is chosen.
+            // Only the progress screen suspends (its view model decides, as the Suspend query
+            // asks; no other screen here can), so it alone is suspendable: a resume replays the
+            // data steps up to it.
             var customerStep = Step(
                 "CUSTOMER",
                 ChangeableString.Create(_translationFactory.CreateTranslation<CustomerTranslations>(), x => x.Header),
@@ -119,22 +120,21 @@ namespace NorreRo.TCC.Workflow
             var systemScreenStep = Step(
                 "SystemScreenViewModel",
                 ChangeableString.Create(_translationFactory.CreateTranslation<SystemScreenTranslations>(), x => x.Header),
-                ScreenOps.Process | ScreenOps.Suspend);
+                ScreenOps.Process);
             var testInformationScreenStep = Step(
                 "TestInformationScreenViewModel",
                 ChangeableString.Create(_translationFactory.CreateTranslation<TestInformationScreenTranslations>(), x => x.Header),
-                ScreenOps.Process | ScreenOps.Suspend);
+                ScreenOps.Process);
             var testEquipmentScreenStep = Step(
                 "TEST-EQUIPMENT",
                 ChangeableString.Create(_translationFactory.CreateTranslation<TestEquipmentScreenTranslations>(), x => x.Header),
-                ScreenOps.Process | ScreenOps.Suspend);
+                ScreenOps.Process);
 
-            // The progress screen swaps Suspend for Cancel: from here the work can be abandoned
-            // but not parked.
+            // From the progress screen the work can be abandoned or parked.
             var testPointsScreenStep = Step(
                 "PROGRESS-SCREEN",
                 ChangeableString.Create(_translationFactory.CreateTranslation<ProgressScreenTranslations>(), x => x.Header),
-                ScreenOps.Process | ScreenOps.Cancel);
+                ScreenOps.Process | ScreenOps.Cancel | ScreenOps.Suspend);
             
             var finalScreenStep = Step(
                 "FinalScreenViewModel",
