@@ -71,8 +71,8 @@ namespace Models.Tests
             Assert.Equal(20, reloaded.GetTolerence(10000));
             Assert.Equal(40 / Math.Sqrt(12), reloaded.UncertaintyAsFound.EccentricityComponent, 9);
             Assert.Equal(20 / Math.Sqrt(12), reloaded.UncertaintyAsFound.ReadabilityComponent, 9);
-            Assert.Equal(5 / Math.Sqrt(3), reloaded.UncertaintyAsFound.WeightsComponentMin, 9);
-            Assert.Equal(Math.Sqrt(1600d / 12 + 400d / 12 + 25d / 3), reloaded.UncertaintyAsFound.NonLoadDependent, 9);
+            Assert.Equal(0.5 / Math.Sqrt(3), reloaded.UncertaintyAsFound.WeightsComponentMin, 9);
+            Assert.Equal(Math.Sqrt(1600d / 12 + 400d / 12 + 0.25d / 3), reloaded.UncertaintyAsFound.NonLoadDependent, 9);
         }
 
         /// <summary> The acceptance (initial inspection) tolerance is half the maintenance one. </summary>
@@ -87,7 +87,7 @@ namespace Models.Tests
 
         /// <summary>
         /// The technician may untick the eccentricity test: the summary then leaves its part out of the uncertainty
-        /// (readability 20 / sqrt 12, M1 weights at 10 t 5 / sqrt 3) and the certificate passes on its error of indication.
+        /// (readability 20 / sqrt 12, M1 weights at 10 t 0.5 / sqrt 3) and the certificate passes on its error of indication.
         /// </summary>
         [Fact]
         public void A_summary_without_an_eccentricity_test_leaves_its_part_out_of_the_uncertainty()
@@ -106,8 +106,8 @@ namespace Models.Tests
 
             Assert.True(certificate.AllTestsPassed);
             Assert.Equal(0, certificate.UncertaintyAsFound.EccentricityComponent);
-            Assert.Equal(Math.Sqrt(400d / 12 + 25d / 3), certificate.UncertaintyAsFound.NonLoadDependent, 9);
-            Assert.Equal(Math.Sqrt(400d / 12 + 25d / 3), certificate.UncertaintyAsLeft.NonLoadDependent, 9);
+            Assert.Equal(Math.Sqrt(400d / 12 + 0.25d / 3), certificate.UncertaintyAsFound.NonLoadDependent, 9);
+            Assert.Equal(Math.Sqrt(400d / 12 + 0.25d / 3), certificate.UncertaintyAsLeft.NonLoadDependent, 9);
         }
 
         /// <summary>

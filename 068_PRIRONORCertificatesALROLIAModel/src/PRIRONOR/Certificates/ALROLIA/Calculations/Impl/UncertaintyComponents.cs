@@ -15,8 +15,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Calculations.Impl
         // Maximum permissible error of a weight class, relative to the nominal value.
         private static readonly Dictionary<string, double> RelativeClassErrors = new Dictionary<string, double>
         {
-            { "E1", 5e-7 }, { "E2", 1.5e-6 }, { "F1", 5e-5 }, { "F2", 1.5e-5 },
-            { "M1", 5e-4 }, { "M2", 1.5e-3 }, { "M3", 5e-4 }, { "NIST-F", 1e-4 },
+            { "E1", 5e-7 }, { "E2", 1.6e-6 }, { "F1", 5e-6 }, { "F2", 1.6e-5 },
+            { "M1", 5e-5 }, { "M2", 1.6e-4 }, { "M3", 5e-4 }, { "NIST-F", 1e-4 },
         };
 
         public double GetUFromComponentResults(double uEcc, double uD, double uCal)
