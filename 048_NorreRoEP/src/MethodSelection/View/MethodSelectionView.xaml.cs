@@ -4,9 +4,6 @@ namespace NorreRo.EP.MethodSelection.View
 {
     public partial class MethodSelectionView : UserControl
     {
-        /// <summary>
-        /// The markup declares no content, so this control renders empty.
-        /// </summary>
         public MethodSelectionView()
         {
             InitializeComponent();
