@@ -61,7 +61,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
 
         /// <summary>
         /// The article and device settings are read before the setup lookup. A failed setup lookup
-        /// is returned as is, and no candidate is built.
+        /// is returned as is, and no candidate is built; so is a setup not stored yet (the setup
+        /// screen stores it before this screen).
         /// </summary>
         private async Task<Result<NAWIControlInstrumentPreTestCandidate, IValidationState>> CreateCandidate(CancellationToken cancellationToken)
         {
@@ -71,6 +72,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
                 .ConfigureAwait(false);
 
             var candidate = await _nAWIControlInstrumentSetupRepository.GetAsync(cancellationToken)
+                .Ensure(setup => setup != null, _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(NAWIControlInstrumentSetup), string.Empty)).Error)
                 .Map(setup => new NAWIControlInstrumentPreTestCandidate()
                 {
                     Setup = new NAWIControlInstrumentPreTestSetupCandidate()
