@@ -15,6 +15,12 @@ using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetDynamicReproducibilityTestPlanMatrix;
 using PRIRONOR.Certificates.AWICC.Application.Context.Progress.Queries;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Commands.CompleteTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Commands.ConfirmDynamicRepeatabilityIndication;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Commands.CreateTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Queries.GetDynamicRepeatability;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Candidates;
 using Xunit;
 
 namespace AwiccScreens.Tests
@@ -35,7 +41,7 @@ namespace AwiccScreens.Tests
         }
 
         [Fact]
-        public async Task A_dynamic_reproducibility_test_chosen_on_the_test_plan_reads_not_started_then_completed_and_not_chosen_reads_NA()
+        public async Task A_dynamic_reproducibility_test_reads_NA_until_the_test_plan_chooses_it_then_not_started_and_completed_and_the_lane_is_done_once_repeatability_completes_too()
         {
             await _host.CreateCertificate();
             AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
@@ -66,6 +72,14 @@ namespace AwiccScreens.Tests
 
             // Reproducibility has no verdict: Completed; the lane's dynamic testing waits for its repeatability test.
             Assert.Equal(("Completed", "Not started", "NA", false), await Progress());
+
+            AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicRepeatabilityTestCommand(id)));
+            foreach (var indication in (await _host.Mediator.Send(new GetDynamicRepeatabilityQuery("A-1", 1, 1, "AsFound"))).Value.Execution.Indications)
+                AwiccHost.Ok(await _host.Mediator.Send(new ConfirmDynamicRepeatabilityIndicationCommand(id, indication.Value.Id, 125.1m)));
+            AwiccHost.Ok(await _host.Mediator.Send(new CompleteDynamicRepeatabilityTestCommand(new DynamicRepeatabilityTestCandidate { TestId = CertificateTestId.Create("AsFound", "A-1", 1, 1).Value })));
+
+            // With no tolerance chosen there is no systematic error MPE to judge against: Completed; the lane's dynamic testing is done.
+            Assert.Equal(("Completed", "Completed", "NA", true), await Progress());
         }
     }
 }
