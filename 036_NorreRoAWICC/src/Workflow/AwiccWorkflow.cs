@@ -136,45 +136,48 @@ namespace NorreRo.AWICC.Workflow {
 
         protected override async Task<IWorkflowStep<AwiccWorkflowState>> BuildWorkflow(CancellationToken cancellationToken) {
 
-            var customerStep = Step("CUSTOMER", ChangeableString.Create(_translationFactory.CreateTranslation<CustomerTranslations>(), x => x.Header), ScreenOps.Next);
+            // The data steps move back and may be cancelled; the stage screens (conditions, progress,
+            // maintenance, verification) cannot be cancelled but may be suspended, and a resume goes on
+            // from the conditions screen of the stored stage.
+            var customerStep = Step("CUSTOMER", ChangeableString.Create(_translationFactory.CreateTranslation<CustomerTranslations>(), x => x.Header), ScreenOps.Cancel);
 
-            var electricalComponentsStep = Step("ELECTRICAL-COMPONENTS", ChangeableString.Create(_translationFactory.CreateTranslation<ElectricalComponentsTranslation>(), x => x.Header), ScreenOps.Back | ScreenOps.Next);
+            var electricalComponentsStep = Step("ELECTRICAL-COMPONENTS", ChangeableString.Create(_translationFactory.CreateTranslation<ElectricalComponentsTranslation>(), x => x.Header), ScreenOps.View);
 
-            var methodSelectionStep = Step("METHOD-SELECTION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MethodSelection.MethodSelectionTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var methodSelectionStep = Step("METHOD-SELECTION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MethodSelection.MethodSelectionTranslations>(), x => x.Title), ScreenOps.View);
 
-            var weighingInstrumentStep = Step("WEIGHING-INSTRUMENT", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Device.DeviceTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var weighingInstrumentStep = Step("WEIGHING-INSTRUMENT", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Device.DeviceTranslations>(), x => x.Title), ScreenOps.View);
 
-            var weightSetSelectionStep = Step("WEIGHTSET-SELECTION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.CommonUi.Screens.SelectWeightSets.SelectWeightSetTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var weightSetSelectionStep = Step("WEIGHTSET-SELECTION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.CommonUi.Screens.SelectWeightSets.SelectWeightSetTranslations>(), x => x.Title), ScreenOps.View);
 
-            var equipmentStep = Step("TEST-EQUIPMENT", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.CommonUi.Screens.AdditionalEquipment.EquipmentTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var equipmentStep = Step("TEST-EQUIPMENT", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.CommonUi.Screens.AdditionalEquipment.EquipmentTranslations>(), x => x.Title), ScreenOps.View);
 
-            var dynamicLoadStep = Step("DYNAMIC-TEST-LOAD-DEFINITION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.DynamicTestLoadTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var dynamicLoadStep = Step("DYNAMIC-TEST-LOAD-DEFINITION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.DynamicTestLoadTranslations>(), x => x.Title), ScreenOps.View);
 
-            var NAWIControlInstrumentSetupStep = Step("NAWI-CONTROL-INSTRUMENT-TEST-SETUP", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.NAWIControlInstrumentSetupTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var NAWIControlInstrumentSetupStep = Step("NAWI-CONTROL-INSTRUMENT-TEST-SETUP", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.NAWIControlInstrumentSetupTranslations>(), x => x.Title), ScreenOps.View);
 
-            var NAWIControlInstrumentPreTestStep = Step("NAWI-CONTROL-INSTRUMENT-PRE-TEST", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.NAWIControlInstrumentPreTestTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next, "NAWI-PRETEST-NAVIGATION");
+            var NAWIControlInstrumentPreTestStep = Step("NAWI-CONTROL-INSTRUMENT-PRE-TEST", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.NAWIControlInstrumentPreTestTranslations>(), x => x.Title), ScreenOps.View, "NAWI-PRETEST-NAVIGATION");
 
-            var preProgressConditionsStep = Step("CONDITIONS-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Conditions.ConditionsTranslations>(), x => x.Title), ScreenOps.NotCancelable | ScreenOps.Next);
+            var preProgressConditionsStep = Step("CONDITIONS-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Conditions.ConditionsTranslations>(), x => x.Title), ScreenOps.Suspend);
 
-            var preProgressMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var preProgressMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.View);
 
-            var correctionFactorStep = Step("CORRECTION-FACTOR", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.CorrectionFactors.CorrectionFactorTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var correctionFactorStep = Step("CORRECTION-FACTOR", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.CorrectionFactors.CorrectionFactorTranslations>(), x => x.Title), ScreenOps.View);
 
-            var progressStep = Step("PROGRESS", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Progress.ProgressTranslations>(), x => x.Title), ScreenOps.NotCancelable | ScreenOps.Next);
+            var progressStep = Step("PROGRESS", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Progress.ProgressTranslations>(), x => x.Title), ScreenOps.Suspend);
 
-            var preventativeMaitenanceStep = Step("PREVENTATIVE-MAINTENANCE", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.PreventativeMaintenance.PreventativeMaintenanceTranslations>(), x => x.Title), ScreenOps.NotCancelable | ScreenOps.Next);
+            var preventativeMaitenanceStep = Step("PREVENTATIVE-MAINTENANCE", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.PreventativeMaintenance.PreventativeMaintenanceTranslations>(), x => x.Title), ScreenOps.Suspend);
 
-            var performanceVerificationStep = Step("PERFORMANCE-VERIFICATION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.PerformanceVerification.PerformanceVerificationTranslations>(), x => x.Title), ScreenOps.NotCancelable | ScreenOps.Next);
+            var performanceVerificationStep = Step("PERFORMANCE-VERIFICATION", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.PerformanceVerification.PerformanceVerificationTranslations>(), x => x.Title), ScreenOps.Suspend);
 
             // This screen uses the same model name as the pre-progress conditions screen, but it
             // is a separate step with its own navigation group and its own transitions.
-            var asLeftOrFinalConditionsStep = Step("CONDITIONS-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Conditions.ConditionsTranslations>(), x => x.Title), ScreenOps.NotCancelable | ScreenOps.Next, "TESTS-CONDITIONS-NAVIGATION");
+            var asLeftOrFinalConditionsStep = Step("CONDITIONS-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Conditions.ConditionsTranslations>(), x => x.Title), ScreenOps.Suspend, "TESTS-CONDITIONS-NAVIGATION");
 
-            var asLeftOrFinalMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var asLeftOrFinalMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.View);
 
-            var finalConditionsStep = Step("CONDITIONS-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Conditions.ConditionsTranslations>(), x => x.Title), ScreenOps.NotCancelable | ScreenOps.Next, "TESTS-CONDITIONS-NAVIGATION");
+            var finalConditionsStep = Step("CONDITIONS-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.Conditions.ConditionsTranslations>(), x => x.Title), ScreenOps.Suspend, "TESTS-CONDITIONS-NAVIGATION");
 
-            var finalMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Next);
+            var finalMIDStep = Step("MID", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.MID.MIDTranslations>(), x => x.Title), ScreenOps.View);
 
             var finalScreen = Step("FINAL-SCREEN", ChangeableString.Create(_translationFactory.CreateTranslation<NorreRo.AWICC.Screens.FinalScreen.FinalScreenTranslations>(), x => x.Title), ScreenOps.Back | ScreenOps.Cancel | ScreenOps.Finish);
 
