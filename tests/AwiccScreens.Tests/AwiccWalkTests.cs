@@ -87,6 +87,10 @@ namespace AwiccScreens.Tests
 
         private static PRIRONOR.Certificates.Common.ArmService.Device Checkweigher => new PRIRONOR.Certificates.Common.ArmService.Device { Id = 42, CustomerId = 7 };
 
+        /// <summary> The certificate's entry in the device registry's service document queue. </summary>
+        private PRIRONOR.Certificates.Common.ArmService.ServiceDocumentQueue Queued() => Assert.Single(_host.Container.Resolve<PRIRONOR.Certificates.Common.ArmService.IArmService>()
+            .GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
+
         private async Task<string> Stage() => (await _host.Mediator.Send(new GetCertificateStageQuery())).Value;
 
         /// <summary> What the dynamic test load definition screen sends for one article on the conveyor. </summary>
@@ -108,8 +112,8 @@ namespace AwiccScreens.Tests
         /// A new certificate with two articles: the walk reaches the As Found progress screen, which may be suspended
         /// but not cancelled; each article's dynamic tests run as a nested sub-workflow in the same window and,
         /// finished, give the progress screen back with the window open; on the As Left conditions screen the
-        /// certificate is suspended, resumed there from its file, and finished from the final screen, its file
-        /// completed.
+        /// certificate is suspended (the registry's queue says so), resumed there from the file the queue names, and
+        /// finished from the final screen, its audit file completed.
         /// </summary>
         [Fact]
         public async Task A_new_certificate_runs_two_tests_from_its_progress_is_suspended_resumed_on_the_same_screen_and_finished()
@@ -136,6 +140,7 @@ namespace AwiccScreens.Tests
             {
                 var test = tests.ShowDynamicTests(new ProgressSubWorkflowParameter("AsFound", article.ArticleId, 1, 1));
                 Assert.StartsWith("DYNAMIC-", window.Current);
+                Assert.True(_runtime.Last.Hub.CanFinish());
                 await _runtime.Last.Hub.FinishWorkflow();
                 Assert.Equal(WorkflowResult.Finished, await (Task<WorkflowResult>)test);
                 Assert.Equal("PROGRESS", window.Current);
@@ -145,16 +150,19 @@ namespace AwiccScreens.Tests
 
             await navigation.Next();
             Assert.Equal(("CONDITIONS-SCREEN", "TESTS-CONDITIONS-NAVIGATION", "AsLeft"), (window.Current, window.FooterName, await Stage()));
+            Assert.True(navigation.Hub.CanSuspend());
             await navigation.Hub.SuspendWorkflow();
             Assert.Equal(WorkflowResult.Suspended, await _runtime.Certificate);
             await run;
             Assert.False(window.Open);
+            var queued = Queued();
+            Assert.Equal((state.CertificateId, "Suspended"), (queued.DocumentId, queued.Status));
 
-            // Resumed: the certificate is loaded back from its file and the saved path replayed up to the stage's conditions.
+            // Resumed from the registry's queue: the certificate is loaded back from its file and the saved path replayed up to the stage's conditions.
             window = _runtime.Window = new WizardWindow();
             run = Factory().ResumeAndRunCertificate(new ResumeCertificateRequest
             {
-                ArmDevice = Checkweigher, CertificateId = state.CertificateId, CertificateCode = "AWICC", CertificatePath = Path.Combine(_host.CertificatesFolder, state.CertificateId + ".json")
+                ArmDevice = Checkweigher, CertificateId = state.CertificateId, CertificateCode = "AWICC", CertificatePath = queued.FilePath
             }, CancellationToken.None);
             navigation = _runtime.Last;
             Assert.Equal(("CONDITIONS-SCREEN", "TESTS-CONDITIONS-NAVIGATION", "AsLeft"), (window.Current, window.FooterName, await Stage()));
@@ -162,6 +170,7 @@ namespace AwiccScreens.Tests
             for (var moves = 0; window.Current != "FINAL-SCREEN" && moves < 10; moves++)
                 await navigation.Next();
             Assert.Equal(("FINAL-SCREEN", "Final"), (window.Current, await Stage()));
+            Assert.True(navigation.Hub.CanFinish());
             await navigation.Hub.FinishWorkflow();
             Assert.Equal(WorkflowResult.Finished, await _runtime.Certificate);
             await run;
