@@ -177,6 +177,7 @@ namespace AwiccScreens.Tests
 
             Assert.False(window.Open);
             Assert.Contains("\"Completed\":\"", File.ReadAllText(Path.Combine(_host.CertificatesFolder, state.CertificateId + "_Audit.json")));
+            Assert.Equal((state.CertificateId, "Completed"), (Queued().DocumentId, Queued().Status));
         }
     }
 }
