@@ -8,12 +8,13 @@ namespace Tcc.Tests
 {
     /// <summary>
     /// A module certificate in the device registry's document queue: the resume flow (034's
-    /// ModuleResumeFlow, a WPF window's host) resumes only a document whose status is Suspended.
+    /// ModuleResumeFlow, a WPF window's host) resumes only a document whose status is Suspended, so a
+    /// cancelled one is filed Canceled (the job test files a suspended then finished one).
     /// </summary>
     public class CertificateQueueTests
     {
         [Fact]
-        public async Task A_suspended_certificate_is_queued_as_resumable_and_a_cancelled_one_is_not()
+        public async Task A_cancelled_certificate_is_queued_as_not_resumable()
         {
             using var run = new TccFixture();
             File.WriteAllText(Path.Combine(run.DataFolder, "devices.xml"),
@@ -22,12 +23,10 @@ namespace Tcc.Tests
             var mediator = run.Container.Resolve<MediatR.IMediator>();
             var registry = new ArmServiceStandIn(new DataFolder(run.DataFolder));
 
-            Assert.True((await mediator.Send(new SuspendCertificateCommand())).IsSuccess);
-            var suspended = registry.GetServiceDocumentQueue(1);
             Assert.True((await mediator.Send(new CancelCertificateCommand())).IsSuccess);
 
-            Assert.Equal((DirectConnectionJobTests.Id, "Suspended"), (suspended.DocumentId, suspended.Status));
-            Assert.Equal("Canceled", registry.GetServiceDocumentQueue(1).Status);
+            var queued = registry.GetServiceDocumentQueue(1);
+            Assert.Equal((DirectConnectionJobTests.Id, "Canceled"), (queued.DocumentId, queued.Status));
         }
     }
 }
