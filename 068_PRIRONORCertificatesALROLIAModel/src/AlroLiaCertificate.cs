@@ -36,6 +36,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
             DocumentTypeCode = NormalDocumentTypeCode;
             CalibrationDate = DateTime.Now.Date;
             MPEChangePoints = new List<MPEChangePoint>();
+            SelectedWeights = new List<WeightEquipment>();
             SkipToServiceRecommendations = false;
             SkipAsFoundWeighingPerformance = false;
         }
@@ -382,7 +383,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
             var readability = Device.GetReadability(RangeOption.FinestRange);
             List<string> classifications;
 
-            var eccentricityTest = Eccentricity.Test;
+            // Without an eccentricity test, its part is left out.
+            var eccentricityTest = PerformEccentricity ? Eccentricity.Test : null;
 
             // The class of every selected weight is passed on, one entry per weight, duplicates
             // included.
@@ -390,6 +392,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
 
             // as found
             UncertaintyAsFound = UncertaintyCalculations.GetUncertainty(
+                eccentricityTest == null ? new List<double>() :
                 eccentricityTest.UseMidSpanPositions || eccentricityTest.UseSectionPositions
                     ? eccentricityTest.Positions.Where(x => x.MidAsFound != null).Select(x => x.MidAsFound.Reading.ActualValue).ToList()
                     : eccentricityTest.Positions.Where(x => x.NearAsFound != null && x.FarAsFound != null).SelectMany(x => new List<double> { x.NearAsFound.Reading.ActualValue, x.FarAsFound.Reading.ActualValue }).ToList(),
@@ -404,7 +407,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
             if (option == Options.AsLeft)
             {
                 // as left
-                var eccentricityReadingsAsLeft = eccentricityTest.UseMidSpanPositions || eccentricityTest.UseSectionPositions
+                var eccentricityReadingsAsLeft = eccentricityTest == null ? new List<double>() :
+                    eccentricityTest.UseMidSpanPositions || eccentricityTest.UseSectionPositions
                         ? eccentricityTest.Positions.Where(x => x.MidAsLeft != null).Select(x => x.MidAsLeft.Reading.ActualValue).ToList()
                         : eccentricityTest.Positions.Where(x => x.NearAsLeft != null && x.FarAsLeft != null).SelectMany(x => new List<double> { x.NearAsLeft.Reading.ActualValue, x.FarAsLeft.Reading.ActualValue }).ToList();
 
@@ -415,9 +419,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
                             x => (x.AsLeft.SubstitutionLoadType != null && x.AsLeft.SubstitutionLoadType == "SUB") ? x.AsLeft.Reading.ActualValue : x.AsLeft.TestLoad.ActualValue).ToList()
                         : null;
 
-                // With no as-left eccentricity readings, no as-left uncertainty is calculated and
-                // any previous value stays in place.
-                if (eccentricityReadingsAsLeft.Count > 0)
+                // With no as-left eccentricity readings of a performed eccentricity test, no as-left
+                // uncertainty is calculated and any previous value stays in place.
+                if (eccentricityTest == null || eccentricityReadingsAsLeft.Count > 0)
                 {
                     UncertaintyAsLeft = UncertaintyCalculations.GetUncertainty(
                         eccentricityReadingsAsLeft,

@@ -123,7 +123,7 @@ namespace Models.Tests
             Assert.Equal(50, certificate.GetTolerence(20000));
         }
 
-        private static VsCertificate Start(CertificateItem item, double verificationInterval, string deviceClass = "IIIL")
+        internal static VsCertificate Start(CertificateItem item, double verificationInterval, string deviceClass = "IIIL")
         {
             var certificate = ClassicHost.Certificate<VsCertificate>(item);
             certificate.Name = item.Name;

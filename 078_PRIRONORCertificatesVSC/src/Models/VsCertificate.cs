@@ -83,12 +83,13 @@ namespace PRIRONOR.Certificates.VSC.Models
 
         /// <summary>
         /// The parameterless constructor is needed for XML deserialization. It sets the document
-        /// type code and today's date, with the time of day removed.
+        /// type code, today's date, with the time of day removed, and an empty list of weights.
         /// </summary>
         public VsCertificate()
         {
             DocumentTypeCode = NormalDocumentTypeCode;
             CalibrationDate = DateTime.Now.Date;
+            SelectedWeights = new List<WeightEquipment>();
         }
 
         /// <summary>
