@@ -8,7 +8,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
         InitialVerification,
         InService,
         CustomerSpecification,
-        // OIML R76 class tolerance at twice the table values.
-        OIMLR76ClassTolerance2xTable10
+        // OIML R76 class tolerance at twice the table values: the in-service tolerance.
+        OIMLR76ClassTolerance2xTable10 = InService
     }
 }

@@ -16,7 +16,7 @@ namespace Models.Tests
     {
         /// <summary>
         /// The vehicle scale calibration as its certificates.xml item starts it on a 60 t scale
-        /// (d = 20 kg, class III, reverification): the tolerance of a load from the shipped lookup (R 76's 0.5 d up to 500 d), an as-found eccentricity
+        /// (d = 20 kg, class III, reverification, in service): the tolerance of a load from the shipped lookup (R 76's 0.5 d up to 500 d, doubled in service), an as-found eccentricity
         /// and a failed repeatability stored as their screens store them, the summary computed
         /// (the certificate fails; uncertainty from the eccentricity spread, the readability and
         /// the test weights), saved and read back.
@@ -29,7 +29,7 @@ namespace Models.Tests
                 "Repeatability", "Decision", "Eccentricity", "WeighingPerformance", "Repeatability", "AdditionalProcedures", "ServiceRecommendations", "Final" },
                 item.Screens.Items.Select(s => s.Name));
             var certificate = Start(item);
-            Assert.Equal(10, certificate.GetTolerance(10000));
+            Assert.Equal(20, certificate.GetTolerance(10000));
 
             certificate.PerformEccentricity = true;
             var eccentricity = certificate.Eccentricity.Test;
@@ -55,17 +55,18 @@ namespace Models.Tests
         }
 
         /// <summary>
-        /// The shipped R 76 bands of class III: 1 d from 501 d to 2000 d, 1.5 d past it; twice the table for the
-        /// OIML R76 "2x table 10" tolerance.
+        /// The shipped R 76 bands of class III on initial verification: 1 d from 501 d to 2000 d, 1.5 d past it; in
+        /// service (the method screen's choice, also named OIML R76 "2x table 10") twice the table.
         /// </summary>
         [Fact]
-        public void The_tolerance_steps_by_band_and_doubles_for_twice_the_table()
+        public void The_tolerance_steps_by_band_and_doubles_in_service()
         {
             var certificate = Start(ClassicHost.Item("ALROLIA"));
+            certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.InitialVerification;
             Assert.Equal(20, certificate.GetTolerance(20000));
             Assert.Equal(30, certificate.GetTolerance(40020));
             Assert.Equal(0, certificate.GetTolerance(-20));
-            certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.OIMLR76ClassTolerance2xTable10;
+            certificate.VehicleScaleApplicableOimlToleranceType = VehicleScaleApplicableOIMLToleranceTypes.InService;
             Assert.Equal(60, certificate.GetTolerance(40020));
         }
 
@@ -104,7 +105,7 @@ namespace Models.Tests
             Assert.Equal(SubstitutionLoadTypes.TestLoad, analysis.AsFound[0].SubstitutionLoadType);
         }
 
-        private static AlroLiaCertificate Start(CertificateItem item)
+        internal static AlroLiaCertificate Start(CertificateItem item)
         {
             var certificate = ClassicHost.Certificate<AlroLiaCertificate>(item);
             certificate.Name = item.Name;

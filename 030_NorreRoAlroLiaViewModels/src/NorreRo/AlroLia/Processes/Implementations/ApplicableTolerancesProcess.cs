@@ -7,8 +7,8 @@ namespace NorreRo.AlroLia.Processes.Implementations
     {
         
         /// <summary>
-        /// Returns the looked-up multiplier, doubled only for OIMLR76ClassTolerance2xTable10; any
-        /// other tolerance type returns the table value unchanged.
+        /// Returns the looked-up multiplier, doubled only for OIMLR76ClassTolerance2xTable10 (another
+        /// name of InService); any other tolerance type returns the table value unchanged.
         /// </summary>
         public double GetMultiplier(double m, string className, VehicleScaleCertificateTypes specification, VehicleScaleApplicableOIMLToleranceTypes oimlToleranceType)
         {
