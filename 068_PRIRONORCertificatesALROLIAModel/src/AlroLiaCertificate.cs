@@ -402,9 +402,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
                 readability,
                 classifications);
 
-            // As-left uncertainty is computed only on the second pass. On the first pass
+            // As-left uncertainty is computed only when the final screen saves both passes. Otherwise
             // UncertaintyAsLeft keeps any earlier value.
-            if (option == Options.AsLeft)
+            if ((option & Options.AsLeft) != 0)
             {
                 // as left
                 var eccentricityReadingsAsLeft = eccentricityTest == null ? new List<double>() :

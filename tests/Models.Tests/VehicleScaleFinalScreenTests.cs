@@ -20,7 +20,8 @@ namespace Models.Tests
     public class VehicleScaleFinalScreenTests
     {
         /// <summary>
-        /// ALROLIA with repeatability only (eccentricity unticked): uncertainty from the readability alone (20 / √12).
+        /// ALROLIA with repeatability only (eccentricity unticked), as found and as left: both uncertainties from the
+        /// readability alone (20 / √12).
         /// </summary>
         [Fact]
         public void Alrolia_final_screen_saves_a_certificate_without_eccentricity()
@@ -29,6 +30,7 @@ namespace Models.Tests
             certificate.PerformRepeatability = true;
             certificate.Repeatability.Test.AsFoundPassed = true;
             certificate.AsFoundPerformed = true;
+            certificate.AsLeftPerformed = true;
 
             var final = Final<NorreRo.AlroLia.ViewModels.FinalViewModel>(certificate);
             final.CalibrationDate = certificate.CalibrationDate;
@@ -41,6 +43,7 @@ namespace Models.Tests
             Assert.True(reloaded.AllTestsPassed);
             Assert.Empty(reloaded.SelectedWeights);
             Assert.Equal(20 / Math.Sqrt(12), reloaded.UncertaintyAsFound.NonLoadDependent, 9);
+            Assert.Equal(20 / Math.Sqrt(12), reloaded.UncertaintyAsLeft.NonLoadDependent, 9);
         }
 
         /// <summary>
