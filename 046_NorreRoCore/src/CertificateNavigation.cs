@@ -28,6 +28,7 @@ namespace NorreRo.Core
         private LinkedListNode<ScreenItem> _currentScreen;
         private DateTime _screenStart;
         private bool _initialized;
+        private Task _initializing;
         private LinkedList<ScreenItem> Screens { get; set; }
         private readonly IDictionary<Screen, MiraCalBaseViewModel> _screenEntities;
 
@@ -174,15 +175,16 @@ namespace NorreRo.Core
         /// <summary>
         /// Builds the view models on a pool thread while showing the first defined screen.
         /// OnNavigating waits on _initialized, so the first screen appears only after every entity
-        /// exists.
+        /// exists; a failed build is thrown there instead, to the program's handling.
         /// </summary>
         public void StartCertificate()
         {
             _initialized = false;
             var firstScreen = new ScreenItem(_cert.Screens.Items.First(), 0);
-            // The continuation rethrows an exception thrown in InitializeScreens, and _initialized
-            // then stays false.
-            Task.Run(InitializeScreens).ContinueWith(InitializeScreensCallback);
+            // An exception thrown in InitializeScreens faults the task and _initialized then stays
+            // false.
+            _initializing = Task.Run(InitializeScreens);
+            _initializing.ContinueWith(InitializeScreensCallback);
             OnNavigating(null, firstScreen);
         }
 
@@ -361,9 +363,13 @@ namespace NorreRo.Core
         private void OnNavigating(LinkedListNode<ScreenItem> existing = null, ScreenItem newScreen = null)
         {
             // Blocks the calling thread, polling every 300 ms until the background
-            // InitializeScreens has finished.
+            // InitializeScreens has finished; its exception, if it failed, is rethrown here.
             while (!_initialized)
+            {
+                if (_initializing.IsFaulted)
+                    _initializing.GetAwaiter().GetResult();
                 System.Threading.Thread.Sleep(300);
+            }
 
             if (newScreen != null)
             {
