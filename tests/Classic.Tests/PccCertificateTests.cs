@@ -27,10 +27,10 @@ namespace Classic.Tests
 
         /// <summary>
         /// The analyser calibration as its certificates.xml item starts it, through the shipped settings:
-        /// the customer screen accepts the item's model type, an M300 (no parts in the settings) skips
-        /// the system definition, reference and measurement unit screens, its channel is judged against
-        /// the calibration screen's limit as found (out) and as left (in) after the decision, and read
-        /// back after a save and reload.
+        /// the customer screen accepts the device (the item's model type and allowable models), an M300
+        /// (no parts in the settings) skips the system definition, reference and measurement unit
+        /// screens, its channel is judged against the calibration screen's limit as found (out) and as
+        /// left (in) after the decision, and read back after a save and reload.
         /// </summary>
         [Fact]
         public void Pcc_certificate_judges_the_channel_checks_of_both_passes_and_keeps_them_through_a_reload()
@@ -42,8 +42,9 @@ namespace Classic.Tests
             certificate.Device.Model = "m300";
             certificate.Device.ModelType = item.AccectableModelTypes.Single();
             certificate.Device.Manufacturer = "OEM";
+            certificate.CertificateSettings = item.Settings;
             Assert.Equal(PCCSupportedDeviceModel.M300, certificate.Device.DeviceModel);
-            Assert.DoesNotContain("RuleValid_ModelType", ClassicScreen.Failures(new CustomerVMValidator(), ClassicScreen.Of<CustomerVM>(certificate)));
+            Assert.Empty(ClassicScreen.Failures(new CustomerVMValidator(), ClassicScreen.Of<CustomerVM>(certificate)));
             Assert.False(ClassicScreen.Of<SystemDefinitionVM>(certificate).ShouldDisplay());
             Assert.False(ClassicScreen.Of<ReferenceVM>(certificate).ShouldDisplay());
             Assert.False(ClassicScreen.Of<MeasurementUnitsVM>(certificate).ShouldDisplay());
