@@ -1,6 +1,9 @@
 using AutoMapper;
+using NorreRo.Core;
+using NorreRo.Core.Common;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.XrSc.Models;
 using System;
 using System.Collections.Generic;
@@ -45,8 +48,17 @@ namespace NorreRo.XrSc.ViewModels
         private string _alarmAndBeaconOperationComments;
         private string _radiationLevelsComments;
         private string _runningStatusComments;
+        private IDsmUtilitiesWrapper _utilitiesWrapper;
 
         #endregion //Fields
+
+        /// <summary>
+        /// The wrapper is fetched from the proxy on first use and reused after that.
+        /// </summary>
+        private IDsmUtilitiesWrapper UtilitiesWrapper
+        {
+            get { return _utilitiesWrapper ?? (_utilitiesWrapper = Proxy.Current.Get<IDsmUtilitiesWrapper>()); }
+        }
 
         #region Constructor
         public InitialTestsViewModel(IXrScCertificate certificate, string screenName) : base(certificate, screenName)
@@ -68,6 +80,15 @@ namespace NorreRo.XrSc.ViewModels
             // base.Save runs first. The certificate's InitialTests is then overwritten from this
             // screen's values.
             base.Save();
+            // A number is given only once, on the first save, as XrPv's pre-test screen gives its
+            // own: user name, counter padded to three digits, date as MMddyy and the document type
+            // code. The certificate is saved and queued under that number.
+            if (CurrentCertificate.CertificateId == null)
+            {
+                CurrentCertificate.CertificateId = string.Format("{0}-{1:000}-{2:MMddyy}-{3}", UtilitiesWrapper.GetDsmUserName(),
+                    CertificateCounterAccess.GetCounter(), DateTime.Now, CurrentCertificate.DocumentTypeCode);
+                CertificateCounterAccess.IncrementCounter();
+            }
             // The map has to be configured before Mapper.Map below. The static Mapper cannot map
             // these two types without a configuration.
             InitializeAutoMapper();
