@@ -126,9 +126,9 @@ namespace NorreRo.CLV.ViewModels
             }
             set
             {
-                // Order matters: Reading is reset to the load first, then tolerance, readability
-                // and verification. Readability is rounded against the verification value still
-                // held from the previous load, because UpdateVerification runs last.
+                // Order matters: Reading is reset to the load first (which sets the verification
+                // interval and readability of the load's range), then tolerance, readability and
+                // verification. Readability is rounded against the interval that reset set.
                 this._testLoad = value;
 
                 this.RaisePropertyChanged(() => this.TestLoad);

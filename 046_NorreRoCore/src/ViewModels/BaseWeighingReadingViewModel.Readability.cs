@@ -1,4 +1,5 @@
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Core.ViewModels
 {
@@ -16,13 +17,14 @@ namespace NorreRo.Core.ViewModels
             CurrentCertificate.Device.GetVerification(CurrentCertificate.Device.GetBoundaryRangeByLoad(LastLoad));
 
         /// <summary>
-        /// Readability and verification interval of the current range; a step up or down is one
-        /// readability.
+        /// Verification interval and readability of the current range; a step up or down is one
+        /// readability. The interval comes first: a reading may round its readability to it (CLV).
         /// </summary>
         public virtual void ResetReadability()
         {
-            Readability = CurrentCertificate.Device.GetReadability(CurrentRange);
             Verification = CurrentCertificate.Device.GetVerification(CurrentRange);
+            Readability = CurrentCertificate.Device.GetReadability(CurrentRange);
+            ReadabilityFormatString = Readability.GetFormatString();
             Increment = Readability;
             Decrement = Readability;
             IncreaseRangeCommand.RaiseCanExecuteChanged();
