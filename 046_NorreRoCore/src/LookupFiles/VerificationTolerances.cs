@@ -39,7 +39,7 @@ namespace NorreRo.Core.LookupFiles
         /// </summary>
         public static IList<double> GetVerificationPoints(IWeighingCertificate<ICertificateCustomer, ICertificateWeighingDevice, IWeighingSpecificationData> certificate)
         {
-            var e = certificate.Device.GetReadability(0d);
+            var e = certificate.Device.GetVerification(0d, 0d);
             return Rows(certificate.Device.Class, Specification.EN45501.ToString())
                 .Where(x => x.UpperValueSpecified)
                 .Select(x => x.UpperValue * e)
