@@ -37,7 +37,7 @@ namespace NorreRo.CLV.Calculations.Impl {
 
         /// <summary>
         /// Takes the worst class in the set, then divides by sqrt(3). Example: {"F1","M1"} at 1000
-        /// gives 0.5 / 1.732 = 0.289.
+        /// gives 0.05 / 1.732 = 0.0289 (OIML R 111: M1 5e-5 of the nominal value).
         /// </summary>
         public double GetUncertaintyOfTestWeights(IList<string> weightSetClasses, double nominalValue) {
             var uncertainty = new List<double>();
@@ -50,19 +50,19 @@ namespace NorreRo.CLV.Calculations.Impl {
                         uncertainty.Add(nominalValue*5*Math.Pow(10, -7));
                         break;
                     case "E2":
-                        uncertainty.Add(nominalValue*1.5*Math.Pow(10, -6));
+                        uncertainty.Add(nominalValue*1.6*Math.Pow(10, -6));
                         break;
                     case "F1":
-                        uncertainty.Add(nominalValue*5*Math.Pow(10, -5));
+                        uncertainty.Add(nominalValue*5*Math.Pow(10, -6));
                         break;
                     case "F2":
-                        uncertainty.Add(nominalValue*1.5*Math.Pow(10, -5));
+                        uncertainty.Add(nominalValue*1.6*Math.Pow(10, -5));
                         break;
                     case "M1":
-                        uncertainty.Add(nominalValue*5*Math.Pow(10, -4));
+                        uncertainty.Add(nominalValue*5*Math.Pow(10, -5));
                         break;
                     case "M2":
-                        uncertainty.Add(nominalValue*1.5*Math.Pow(10, -3));
+                        uncertainty.Add(nominalValue*1.6*Math.Pow(10, -4));
                         break;
                     case "M3":
                         uncertainty.Add(nominalValue*5*Math.Pow(10, -4));

@@ -56,19 +56,19 @@ namespace NorreRo.FLV.Calculations.Impl
                         result = nominalValue * 5d * System.Math.Pow(10, -7);
                         break;
                     case "E2":
-                        result = nominalValue * 1.5d * System.Math.Pow(10, -6);
+                        result = nominalValue * 1.6d * System.Math.Pow(10, -6);
                         break;
                     case "F1":
-                        result = nominalValue * 5d * System.Math.Pow(10, -5);
+                        result = nominalValue * 5d * System.Math.Pow(10, -6);
                         break;
                     case "F2":
-                        result = nominalValue * 1.5d * System.Math.Pow(10, -5);
+                        result = nominalValue * 1.6d * System.Math.Pow(10, -5);
                         break;
                     case "M1":
-                        result = nominalValue * 5d * System.Math.Pow(10, -4);
+                        result = nominalValue * 5d * System.Math.Pow(10, -5);
                         break;
                     case "M2":
-                        result = nominalValue * 1.5d * System.Math.Pow(10, -3);
+                        result = nominalValue * 1.6d * System.Math.Pow(10, -4);
                         break;
                     case "M3":
                         result = nominalValue * 5d * System.Math.Pow(10, -4);
@@ -86,7 +86,7 @@ namespace NorreRo.FLV.Calculations.Impl
                 temporaryResults.Add(result);
             }
 
-            // An empty class list throws here. Example: "M1" at 1000 gives 0.5 / 1.732 ≈ 0.2887.
+            // An empty class list throws here. Example: "M1" at 1000 gives 0.05 / 1.732 ≈ 0.02887 (OIML R 111: M1 5e-5).
             return temporaryResults.Max() / System.Math.Sqrt(3);
         }
 
