@@ -62,7 +62,8 @@ namespace Models.Tests
             Assert.Equal(new double?[] { 200, 500, 0, 0, 0 }, loads.Select(x => x.Load));
         }
 
-        private static void WriteConveyor(int deviceId)
+        /// <summary> The device service's checkweigher of class XIII(1) in g: one conveyor of the given ranges (1000 g / 0.5 g / e 5 g and 3000 g / 1 g / e 10 g when none). </summary>
+        internal static void WriteConveyor(int deviceId, params AutomaticWeighing.Range[] ranges)
         {
             var file = DataFolder.FromSettings().File(Path.Combine("automaticWeighing", deviceId + ".xml"));
             Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -77,7 +78,7 @@ namespace Models.Tests
                         {
                             Number = 1,
                             InstrumentType = PRIRONOR.TD.Contracts.Devices.Enums.InstrumentType.OIMLClassIII,
-                            Ranges = new[]
+                            Ranges = ranges.Length > 0 ? ranges : new[]
                             {
                                 new AutomaticWeighing.Range { Number = 1, Capacity = 1000, DValue = 0.5m, E = 5 },
                                 new AutomaticWeighing.Range { Number = 2, Capacity = 3000, DValue = 1, E = 10 },
@@ -87,7 +88,7 @@ namespace Models.Tests
                 });
         }
 
-        private static CwPvCertificate Start(CertificateItem item, int deviceId)
+        internal static CwPvCertificate Start(CertificateItem item, int deviceId)
         {
             var certificate = ClassicHost.Certificate<CwPvCertificate>(item);
             certificate.Name = item.Name;
