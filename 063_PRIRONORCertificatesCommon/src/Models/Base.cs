@@ -460,7 +460,7 @@ public enum IndicationResult
     Collected,
     NotApplicable,
     // The names the equipment and settings screens give the values above: validation errors
-    // (Failure2, Failed) are Invalid, an overdue calibration (Failure) is Fail. Past 16 names a
+    // (Failure2) are Invalid, an overdue calibration (Failure) and a failed test (Failed) are Fail. Past 16 names a
     // value's name (ToString) may come out as an alias: check it stays the first one declared
     // above whenever a name is added.
     Ok = Pass,
@@ -468,7 +468,7 @@ public enum IndicationResult
     Warning = Warn,
     Failure = Fail,
     Failure2 = Invalid,
-    Failed = Invalid,
+    Failed = Fail,
     NotDefined = Na,
     /// <summary>ACC's guard-banded verdicts: within the uncertainty of the limit; within the limit only by the guard band.</summary>
     Inconclusive = 9,
