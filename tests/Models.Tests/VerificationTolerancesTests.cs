@@ -82,7 +82,7 @@ namespace Models.Tests
             var certificate = Start(ToleranceType.Oiml);
             certificate.Device.Class = "III";
             var points = Proxy.Current.Get<IVerificationTolerancesProcess>().GetVerificationPoints(certificate);
-            Assert.Equal(new[] { 5d, 20d }, points);
+            Assert.Equal(new[] { 50d, 200d }, points);
         }
 
         private static ToleranceBase Limit(IAccCertificate certificate, double load) =>

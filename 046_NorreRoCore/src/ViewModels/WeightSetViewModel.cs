@@ -87,8 +87,8 @@ namespace NorreRo.Core.ViewModels {
                 // Errors from the set or any weight take precedence over warnings. OK is returned
                 // only when neither exists.
                 bool errorsExist = Details.Any(x => x.IsValid == false);
-                if (base.ValidationResult == IndicationResult.Failed || errorsExist)
-                    return IndicationResult.Failed;
+                if (base.ValidationResult == IndicationResult.Failure2 || errorsExist)
+                    return IndicationResult.Failure2;
                 bool warningsExist = (Details.Any(x => x.HasWarnings));
                 if (base.ValidationResult == IndicationResult.Warn || warningsExist)
                     return IndicationResult.Warn;
