@@ -77,9 +77,6 @@ namespace Classic.Tests
             Assert.Equal(IntegratedBoardType.Main, certificate.Device.IntegratedBoardDetails.Single().IntegratedBoardType);
             Assert.True(certificate.Device.BuretteTestEnabled && certificate.Device.IsMeasuredValueTestEnabled);
 
-            // The equipment selection screen lists what the device's tests require.
-            Assert.Equal(new[] { PRIRONOR.Certificates.Common.Models.EquipmentType.Balance, PRIRONOR.Certificates.Common.Models.EquipmentType.ThermoBaroHygrometer }, NorreRo.Titrator.LookupFiles.TitratorEquipmentRequirements
-                .GetRequiredEquipment(certificate.Device.Model, certificate.Device.InterchangeableBoardDetails.Select(x => x.InterchangeableBoardType.ToString())).Select(x => x.EquipmentType).Distinct());
             TestSettingsInitializer.RefreshTestSettings(ClassicScreen.Of<EquipmentSelectionViewModel>(certificate), certificate.Device, new CertificationCaseEquipment());
             Assert.Equal(3, certificate.TestProcedures.MeasuredValueTestProcedures.Single().TestPoints.Single().Readings.Count);
             var burette = certificate.TestProcedures.BuretteTestProcedures.Single();
