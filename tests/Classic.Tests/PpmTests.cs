@@ -128,6 +128,41 @@ namespace Classic.Tests
             Assert.Equal(Options.PPM, reloaded.CurrentOption);
         }
 
+        /// <summary>
+        /// A TOC model's calibration, through the shipped settings: the customer screen offers a 5000TOC
+        /// the Calibration maintenance, for which alone its calibration screen shows; the rows the
+        /// settings give it, a 250 ppb and a 500 ppb standard, judged by their limits over readings under
+        /// and over the standards (226.5 and 529.0 within 225-275 and 470-530, 224.8 and 531.2 out).
+        /// </summary>
+        [Fact]
+        public void Toc_calibration_is_offered_and_judges_its_standards_from_the_settings()
+        {
+            var certificate = ClassicHost.Certificate<PPMCertificate>(new PpmInstaller());
+            certificate.Device = ClassicHost.Bootstrap.Resolve<PPMDevice>();
+            certificate.Device.Model = "5000TOC";
+            certificate.Customer = ClassicHost.Bootstrap.Resolve<PPMCustomer>();
+            certificate.Customer.MaintenanceType = MaintenanceType.Full;
+            Assert.False(ClassicScreen.Of<Calibration_TOC_BasicVM>(certificate).ShouldDisplay());
+            Assert.Contains("Calibration", PPMSettings.GetGenericSetting(SettingName.MaintenanceType, SettingType.Screen, certificate.Device.Model).Values);
+            certificate.Customer.MaintenanceType = MaintenanceType.Calibration;
+            Assert.True(ClassicScreen.Of<Calibration_TOC_BasicVM>(certificate).ShouldDisplay());
+
+            var rows = PPMSettings.GetCalibrationTests(SettingName.CalibrationData, SettingType.General, certificate.Device.Model, MaintenanceType.Calibration)
+                .SelectMany(m => m.CalibrationTests).Select(test =>
+                {
+                    var row = ClassicScreen.Of<CalibrationInfoVM>(certificate);
+                    row.ResultFunc = test.ResultFunc;
+                    row.PassFunc = test.PassFunc;
+                    return row;
+                }).ToList();
+            rows[0].CalibrationValue = 226.5m;
+            rows[1].CalibrationValue = 529.0m;
+            Assert.Equal(new IndicationResult?[] { IndicationResult.Pass, IndicationResult.Pass }, rows.Select(r => r.LimitsResult));
+            rows[0].CalibrationValue = 224.8m;
+            rows[1].CalibrationValue = 531.2m;
+            Assert.Equal(new IndicationResult?[] { IndicationResult.Fail, IndicationResult.Fail }, rows.Select(r => r.LimitsResult));
+        }
+
         private static CalibrationInfoReferenceVM Reference(string resultFunc, string passFunc, decimal? value, decimal? reference)
         {
             var row = (CalibrationInfoReferenceVM)RuntimeHelpers.GetUninitializedObject(typeof(CalibrationInfoReferenceVM));
