@@ -30,11 +30,12 @@ namespace Classic.Tests
         /// 20 mL specified volume; the equipment screen over the registry's equipment of the default
         /// certification case lists the balance and the reference burette the shipped requirements name,
         /// refuses to move on until both are chosen, and its save creates the measured value test; the
-        /// test's screen then computes over the chosen burette's certified 20 mL point: reference
-        /// 19.9712/19.9734/19.9690 g (mean 19.9712), series 19.9528/19.9572/19.9550 g (mean 19.9550), so
-        /// the absolute volume is 19.994 x 19.9550 / 19.9712 = 19.97778 mL, 22.2 uL under 20 mL
-        /// (within the shipped 40), the series' standard deviation 2.2 (within 20): Pass; a series of
-        /// mean 20.0245 g gives 19.994 x 20.0245 / 19.9712 = 20.04736 mL, 47.4 uL over: Fail.
+        /// test's screen, on the certificate read back, computes over the chosen burette's certified
+        /// 20 mL point: reference 19.9712/19.9734/19.9690 g (mean 19.9712), series 19.9528/19.9572/
+        /// 19.9550 g (mean 19.9550), so the absolute volume is 19.994 x 19.9550 / 19.9712 = 19.97778 mL,
+        /// 22.2 uL under 20 mL (within the shipped 40), the series' standard deviation 2.2 (within 20):
+        /// Pass; a series of mean 20.0245 g gives 19.994 x 20.0245 / 19.9712 = 20.04736 mL, 47.4 uL
+        /// over: Fail.
         /// </summary>
         [Fact]
         public void Titrator_measured_value_runs_on_the_reference_burette_chosen_on_the_equipment_screen()
@@ -74,12 +75,14 @@ namespace Classic.Tests
                 // Save's steps (its snapshot to compare later edits with, an XML copy of the screen, is refused here and on Windows alike: reported).
                 certificate.SelectedCertificationCaseEquipment = screen.SelectedCertificationCase.ToModel();
                 TestSettingsInitializer.RefreshTestSettings(screen, certificate.Device, certificate.SelectedCertificationCaseEquipment);
-                var procedure = certificate.TestProcedures.MeasuredValueTestProcedures.Single();
-                Assert.Equal("RB-20", certificate.SelectedCertificationCaseEquipment.Equipments.Select(x => x.Equipment).OfType<ReferenceBuretteEquipment>().Single().EquipmentNumber);
 
-                // The measured value screen as its run screen opens it; the readings entered (the test's
-                // own refresh after each, its uncertainty, reports through WPF, so the point stands alone).
-                var point = new MeasuredValueTestVM(ClassicScreen.Of<MeasuredValueTestRunVM>(certificate), procedure, false).TestPoints.Single();
+                // The measured value screen as its run screen opens it on the certificate read back (as
+                // resumed); the readings entered (the test's own refresh after each, its uncertainty,
+                // reports through WPF, so the point stands alone).
+                var resumed = ClassicHost.Reloaded<TitratorCertificate>(certificate);
+                Assert.Equal("RB-20", resumed.SelectedCertificationCaseEquipment.Equipments.Select(x => x.Equipment).OfType<ReferenceBuretteEquipment>().Single().EquipmentNumber);
+                var procedure = resumed.TestProcedures.MeasuredValueTestProcedures.Single();
+                var point = new MeasuredValueTestVM(ClassicScreen.Of<MeasuredValueTestRunVM>(resumed), procedure, false).TestPoints.Single();
                 point.ParentVM = null;
                 Assert.Equal(20, point.Summary.VolumeTested);
                 void Enter(params double[] series)
