@@ -45,7 +45,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 .ForMember(x => x.NominalInGrams, opt => opt.MapFrom(src => src.NominalInGrams))
                 .ForMember(x => x.CmvInGrams, opt => opt.MapFrom(src => src.CmvInGrams))
                 .ForMember(x => x.EquipNo, opt => opt.MapFrom(src => src.WeightId.WeightSetNumber.Value))
-                .ForMember(x => x.UoM, opt => opt.MapFrom(src => src.NominalUnitOfMeasure))
+                // The unit is stored through the mass unit mapper, which 065's domain mapper reads it back with.
+                .ForMember(x => x.UoM, opt => opt.MapFrom(src => MUoMMapper.Instance.Convert(src.NominalUnitOfMeasure)))
                 .ForMember(x => x.WeightNo, opt => opt.MapFrom(src => src.WeightId.WeightNo))
                 .ForMember(x => x.Nominal, opt => opt.MapFrom(src => src.WeightId.Nominal))
                 .ForMember(x => x.Tags, opt => opt.MapFrom(src => src.IsWeightBasket ? WeightTags.WeightBasket : WeightTags.None))
