@@ -246,7 +246,7 @@ namespace BurCalCert.Tests
         /// <summary>
         /// The job of a resumed certificate: the weighings and the final screen's remarks stored by one run of the
         /// program are read back by the next (a new container) from the certificate's file, with the same results
-        /// (the error below 1e-4 among them).
+        /// (the error below 1e-4 among them); the final screen opened again shows the remarks and accepting it keeps them.
         /// </summary>
         [Fact]
         public async Task A_stored_burette_certificate_is_resumed_by_a_new_run_from_its_file()
@@ -265,6 +265,10 @@ namespace BurCalCert.Tests
             Assert.True(calibration.IsSuccess, Errors(calibration));
             Assert.All(calibration.Value.MeasurementGroups, g => Assert.True(g.IsSucceeded));
             Assert.Equal(SystematicErrors, SystematicErrorsOf(calibration.Value.Calculations.Value));
+            var screen = FinalScreen(next);
+            await screen.Initialize(CancellationToken.None);
+            Assert.Equal("Checked", screen.RemarksVm.Remarks.Value);
+            Assert.True(await screen.Save(CancellationToken.None));
             var certificate = await next.Container.Resolve<PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories.ICertificateRepository>().GetAsync(CancellationToken.None);
             Assert.Equal("Checked", certificate.Value.Remarks.Value);
         }
@@ -297,23 +301,29 @@ namespace BurCalCert.Tests
             public NorreRo.CommonUi.Titrators.Screens.FinalScreen.ViewModels.TestsSummaryViewModel CreateTestsSummaryVm() => throw new System.NotSupportedException();
         }
 
+        private static NorreRo.BurCalCert.Screens.FinalScreen.ViewModels.FinalScreenViewModel FinalScreen(BurCalCertFixture run) => new(
+            run.Container.Resolve<PRIRONOR.Certificates.DDD.Core.Application.Base.IRequestCourier>(), Castle.Core.Logging.NullLogger.Instance,
+            new FinalScreenParts(), new NorreRo.BurCalCert.Screens.FinalScreen.FinalScreenTranslations());
+
         /// <summary>
-        /// The final screen's job: opened on a certificate, it shows the certificate's calibration date (today) and its
-        /// next certification date after it.
+        /// The final screen's job: opened on a calibrated certificate, it shows the certificate's calibration date (today)
+        /// and its next certification date after it, and stores the serial numbers of the burette calibrated and of the
+        /// reference burette in the certificate's file.
         /// </summary>
         [Fact]
         public async Task The_final_screen_shows_the_calibration_date_and_the_next_certification_date()
         {
             using var run = new BurCalCertFixture();
-            await Succeeds(run.Container.Resolve<IMediator>(), NewCertificate());
-            var screen = new NorreRo.BurCalCert.Screens.FinalScreen.ViewModels.FinalScreenViewModel(
-                run.Container.Resolve<PRIRONOR.Certificates.DDD.Core.Application.Base.IRequestCourier>(), Castle.Core.Logging.NullLogger.Instance,
-                new FinalScreenParts(), new NorreRo.BurCalCert.Screens.FinalScreen.FinalScreenTranslations());
+            await RecordWeighings(run.Container.Resolve<IMediator>());
+            var screen = FinalScreen(run);
 
             await screen.Initialize(CancellationToken.None);
 
             Assert.Equal(System.DateTime.Today, screen.CalibrationDate.Value.Date);
             Assert.True(screen.NextAssessmentDate.Value > System.DateTime.Today);
+            var stored = await run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().Get(CancellationToken.None);
+            Assert.Equal(("SN-1", "RB-1"), (stored.CalibrationInfo.SeriesBurette.SerialNumber, stored.CalibrationInfo.ReferenceBurette.SerialNumber));
         }
 
         /// <summary>

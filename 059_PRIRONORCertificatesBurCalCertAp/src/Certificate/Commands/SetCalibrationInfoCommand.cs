@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
+using PRIRONOR.Certificates.BurCalCert.Domain.TestEquipment.Repositories;
 using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
 
 public sealed record SetCalibrationInfoCommand : IRequest<Result<Unit, IValidationState>>
@@ -23,35 +24,41 @@ public sealed record SetCalibrationInfoCommand : IRequest<Result<Unit, IValidati
 public sealed class SetCalibrationInfoCommandHandler : IRequestHandler<SetCalibrationInfoCommand, Result<Unit, IValidationState>>
 {
     private readonly ICertificateRepository _certificateRepository;
+    private readonly ITestEquipmentRepository _testEquipment;
     private readonly ITemporaryStorageUpdateService _temporaryStorage;
 
     public SetCalibrationInfoCommandHandler(ICertificateRepository certificateRepository,
+                                            ITestEquipmentRepository testEquipment,
                                             ITemporaryStorageUpdateService temporaryStorage)
     {
         _certificateRepository = certificateRepository.ThrowIfNull(nameof(certificateRepository));
+        _testEquipment = testEquipment.ThrowIfNull(nameof(testEquipment));
         _temporaryStorage = temporaryStorage.ThrowIfNull(nameof(temporaryStorage));
     }
 
     public async Task<Result<Unit, IValidationState>> Handle(SetCalibrationInfoCommand request, CancellationToken cancellationToken)
     {
+        // The serial numbers are those of the certificate's burette and of the reference burette
+        // among its test equipment (its equipment number, as the burette calibration sends it).
+        var equipment = await _testEquipment.GetAsync(cancellationToken).ConfigureAwait(false);
         // Check makes the result fail when the certificate rejects the candidate. Tap runs only on
         // success, so storage never receives details the certificate did not accept.
         return await ValidationStateBuilder.AsUnit(_certificateRepository.GetAsync(cancellationToken)
-                                                             .Check(cert => cert.SetCalibrationInfo(new CalibrationInfoCandidate
+                                                             .Check(cert => equipment.Bind(eq => cert.SetCalibrationInfo(new CalibrationInfoCandidate
                                                              {
                                                                  ReferenceBurette = new BuretteCalibrationInfoCandidate
                                                                  {
-                                                                     SerialNumber = "Ref-Burette-SerialNumber-TODO",
+                                                                     SerialNumber = eq.ReferenceBurette?.EquipmentNumber,
                                                                      AsFoundCertificationDate = DateTimeOffset.Now,
                                                                      AsLeftCertificationDate = DateTimeOffset.Now
                                                                  },
                                                                  SeriesBurette = new BuretteCalibrationInfoCandidate
                                                                  {
-                                                                     SerialNumber = "Series-Burette-SerialNumber-TODO",
+                                                                     SerialNumber = cert.Device.SerialNumber.Value,
                                                                      AsFoundCertificationDate = DateTimeOffset.Now,
                                                                      AsLeftCertificationDate = DateTimeOffset.Now
                                                                  }
-                                                             }))
+                                                             })))
                                                              .Tap(cert => _temporaryStorage.UpdateStorage<DevicesCalibrationInfo>(cert.CalibrationInfo, cancellationToken)))
                                                              .ConfigureAwait(false);
     }
