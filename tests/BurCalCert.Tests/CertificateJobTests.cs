@@ -77,6 +77,7 @@ namespace BurCalCert.Tests
                     nameof(IArmService.SaveSpecification) => null,
                     nameof(IArmService.GetDevicesByCustomerIdAsync) => Task.FromResult(CustomerDevices),
                     nameof(IArmService.GetAllEquipmentAsync) => Task.FromResult(LabEquipment),
+                    nameof(IArmService.GetDeviceById) => null,
                     _ => throw new System.NotSupportedException(invocation.Method.Name)
                 };
         }
@@ -146,14 +147,14 @@ namespace BurCalCert.Tests
         private static string Errors<T>(CSharpFunctionalExtensions.Result<T, IValidationState> result) =>
             result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.ErrorCode + " " + e.ErrorMessage)) : null;
 
-        private static async Task Succeeds(IMediator mediator, IRequest<CSharpFunctionalExtensions.Result<Unit, IValidationState>> request)
+        internal static async Task Succeeds(IMediator mediator, IRequest<CSharpFunctionalExtensions.Result<Unit, IValidationState>> request)
         {
             var result = await mediator.Send(request);
             Assert.True(result.IsSuccess, Errors(result));
         }
 
         /// <summary> A certificate for the customer's burette; the customer has no state or province (the registry gives none). </summary>
-        private static CreateCertificateCommand NewCertificate(string id = "TECH-001-121326-BurCalCert") =>
+        internal static CreateCertificateCommand NewCertificate(string id = "TECH-001-121326-BurCalCert") =>
             new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate
@@ -355,7 +356,7 @@ namespace BurCalCert.Tests
         /// <summary>
         /// The device screen's pick: the customer's titrator and burette drive.
         /// </summary>
-        private static Task PickDevices(IMediator mediator) =>
+        internal static Task PickDevices(IMediator mediator) =>
             Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SetDevicesCommand(new[]
             {
                 new PRIRONOR.Certificates.BurCalCert.Application.Devices.Dtos.SelectedDeviceDto("T-1", NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator),

@@ -165,6 +165,15 @@ namespace NorreRo.CommonUi.Services
 					return _translations.Overload;
 				case NotWeihableOrUnreliableValueException _:
 					return _translations.NotWeighableOrUnreliableValue;
+				case DirectConnectUnavailableException _:
+					// No proxy, or no reply (a result asked for before the device has it).
+					return _translations.LarsIsUnavailable;
+				case DeviceNotMatchDeviceUnderTestException _:
+					return _translations.DeviceConfigurationDoesNotMatch;
+				case MessageNotRecognizedException _:
+					return _translations.LarsMessageNotRecognized;
+				case TimeoutException _:
+					return _translations.LarsDidNotRespondInTime;
 				default:
 					return _translations.UnknownFatalError;
 			}
