@@ -177,22 +177,53 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         /// <summary>
-        /// A deep copy through an XML round trip of the object's own type, so later changes to
-        /// the source do not reach the copy.
+        /// A deep copy of the object's own type, field by field as the screens' [Serializable] marks
+        /// allow, so later changes to the source do not reach the copy: arrays and serializable objects
+        /// are copied (each once, so shared and circular references stay so), events are not carried,
+        /// and what is not serializable (services, navigation, commands) is shared.
         /// </summary>
         public static object ObjectClone(this object source)
         {
-            var serializer = new XmlSerializer(source.GetType());
-            using (var stream = new MemoryStream())
+            return source == null ? null : CopyGraph(source, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), true);
+        }
+
+        private static object CopyGraph(object source, Dictionary<object, object> copies, bool root = false)
+        {
+            if (source == null || source is string || source is Delegate || source is MemberInfo)
+                return source is Delegate ? null : source;
+            var type = source.GetType();
+            if (type.IsPrimitive || type.IsEnum || (!root && !type.IsArray && !type.IsValueType && !type.IsSerializable))
+                return source;
+            if (copies.TryGetValue(source, out var done))
+                return done;
+            if (source is Array array)
             {
-                serializer.Serialize(stream, source);
-                stream.Position = 0;
-                return serializer.Deserialize(stream);
+                var copiedArray = (Array)array.Clone();
+                copies[source] = copiedArray;
+                if (!type.GetElementType().IsPrimitive)
+                {
+                    var index = new int[array.Rank];
+                    for (var i = 0; i < array.Length; i++)
+                    {
+                        for (int d = array.Rank - 1, rest = i; d >= 0; rest /= array.GetLength(d), d--)
+                            index[d] = array.GetLowerBound(d) + rest % array.GetLength(d);
+                        copiedArray.SetValue(CopyGraph(array.GetValue(index), copies), index);
+                    }
+                }
+                return copiedArray;
             }
+            var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(source, null);
+            if (!type.IsValueType)
+                copies[source] = copy;
+            for (var t = type; t != null; t = t.BaseType)
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!field.FieldType.IsPrimitive && !field.FieldType.IsEnum && !field.IsNotSerialized)
+                        field.SetValue(copy, CopyGraph(field.GetValue(source), copies));
+            return copy;
         }
 
         /// <summary>
-        /// A deep copy of the source's own type (the XML round trip of ObjectClone); screens keep
+        /// A deep copy of the source's own type (ObjectClone); screens keep
         /// it as the copy they compare their edits against.
         /// </summary>
         public static T Clone<T>(this T source)
