@@ -72,9 +72,11 @@ namespace Classic.Tests
                 var chosen = screen.SelectedCertificationCase.AvailableEquipment.Select(x => x.EquipmentType).ToList();
                 foreach (var row in screen.RequiredEquipments) row.ChangeEquipmentSelection(chosen.Contains(row.EquipmentType), chosen);
                 Assert.Empty(ClassicScreen.Failures(new EquipmentSelectionViewModelValidator(), screen));
-                // Save's steps (its snapshot to compare later edits with, an XML copy of the screen, is refused here and on Windows alike: reported).
-                certificate.SelectedCertificationCaseEquipment = screen.SelectedCertificationCase.ToModel();
-                TestSettingsInitializer.RefreshTestSettings(screen, certificate.Device, certificate.SelectedCertificationCaseEquipment);
+                // The screen's save, then its copy to compare later edits with: a row unticked is a change.
+                Call(screen, "Save");
+                Assert.False(screen.HaveChangesBeenMade(screen.PreviousCopy));
+                screen.SelectedCertificationCase.AvailableEquipment[0].Selected = false;
+                Assert.True(screen.HaveChangesBeenMade(screen.PreviousCopy));
 
                 // The measured value screen as its run screen opens it on the certificate read back (as
                 // resumed); the readings entered (the test's own refresh after each, its uncertainty,

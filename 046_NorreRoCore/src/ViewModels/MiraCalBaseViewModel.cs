@@ -32,6 +32,7 @@ namespace NorreRo.Core.ViewModels
         public event VoidDelegate OnEntering;
         public event VoidDelegate OnLeaving;
 
+        [field: NonSerialized]
         public event KeyboardFocusChangedEventHandler OnKeyboardFocusChanged;
 
         public event VoidDelegate IsValidChanged;
@@ -45,6 +46,7 @@ namespace NorreRo.Core.ViewModels
         private bool _previousIsValid = false;
         private bool _isEditingEnabled;
         private bool _isModal;
+        [NonSerialized]
         private IInputElement _lastFocus;
         private bool isBusy;
         private NorreRo.Core.Common.IKeyboard _keybaord;

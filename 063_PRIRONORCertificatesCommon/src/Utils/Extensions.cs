@@ -217,7 +217,7 @@ namespace PRIRONOR.Certificates.Common.Utils
                 copies[source] = copy;
             for (var t = type; t != null; t = t.BaseType)
                 foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!field.FieldType.IsPrimitive && !field.FieldType.IsEnum && !field.IsNotSerialized)
+                    if (!field.IsNotSerialized && !field.FieldType.IsPrimitive && !field.FieldType.IsEnum)
                         field.SetValue(copy, CopyGraph(field.GetValue(source), copies));
             return copy;
         }
