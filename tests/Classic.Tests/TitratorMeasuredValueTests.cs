@@ -54,7 +54,14 @@ namespace Classic.Tests
                 certificate.Customer = new TitratorCustomer(device.Customer, device);
                 certificate.TitratorDeviceInitializer.InitializeDeviceDetails(certificate.Device);
                 Assert.True(certificate.Device.IsSpecifiedVolumeEnabled);
-                certificate.Device.SpecifiedVolume = 20;
+                // The device screen as its constructor loads it: one slot given a board, the others left blank.
+                var deviceScreen = ClassicScreen.Of<NorreRo.Titrator.ViewModels.Device.DeviceViewModel>(certificate).With("ProxyAccess", NorreRo.Core.Proxy.Current);
+                Call(deviceScreen, "Load");
+                deviceScreen.SpecifiedVolume = 20;
+                var slot = deviceScreen.InterchangeableBoardDetails[0];
+                (slot.SelectedType, slot.ChipId, slot.FirmwareVersion) = (slot.AvailableTypes.Keys.First(), "C-1", "1.0");
+                Call(deviceScreen, "Save");
+                Assert.Equal(1, certificate.Device.InterchangeableBoardDetails.Count(x => x.InterchangeableBoardType.HasValue));
 
                 // The screen as its constructor and entering build it: the registry's stored cases, the
                 // default one chosen, the rows the device's model requires (the selection handler's

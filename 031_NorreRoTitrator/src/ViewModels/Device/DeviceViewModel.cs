@@ -110,7 +110,9 @@ namespace NorreRo.Titrator.ViewModels.Device
             CurrentCertificate.Customer.ContactPhone = ContactPhone;
             CurrentCertificate.Remarks = Memo;
             Device.IntegratedBoardDetails = IntegratedBoardDetails.Select(x => x.ToModel()).ToList();
-            Device.InterchangeableBoardDetails = InterchangeableBoardDetails.Select(x => x.ToModel()).ToList();
+            // A slot left without a type (which its rules allow) is kept without one; ToModel refuses it.
+            Device.InterchangeableBoardDetails = InterchangeableBoardDetails.Select(x => x.Selected ? x.ToModel()
+                : new PRIRONOR.Certificates.Titrator.Models.InterchangeableBoardDetail(x.Slot, x.IsEnabled, null, x.ChipId, x.FirmwareVersion)).ToList();
             Device.DosingUnits = DosingUnits.Select(x => x.ToModel()).ToList();
             Device.TitratorDetail = TitratorDetail.ToModel();
         }
