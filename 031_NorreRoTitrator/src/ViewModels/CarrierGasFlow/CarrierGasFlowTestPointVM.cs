@@ -132,6 +132,7 @@ namespace NorreRo.Titrator.ViewModels.CarrierGasFlow
 			// Pass when |difference| <= limit, e.g. 0.3 with limit 0.5 passes. With no limit the
 			// comparison is false, giving Fail.
 			Model.Result = Difference.HasValue ? (Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail) : IndicationResult.Na;
+			RaisePropertyChanged(() => Result);
 			(ParentVM as CarrierGasFlowTestVM).RefreshResult();
 		}
 		

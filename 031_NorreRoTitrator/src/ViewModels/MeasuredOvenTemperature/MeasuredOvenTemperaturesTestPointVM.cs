@@ -131,6 +131,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
             // A null LimitOfError makes the lifted comparison false, so a point with both values
             // but no limit is judged Fail rather than NotAssigned.
             Model.Result = Difference == null ? IndicationResult.Na : Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail;  
+            RaisePropertyChanged(() => Result);
             (ParentVM as MeasuredOvenTemperaturesTestVM).RefreshResult();
         }
 

@@ -136,6 +136,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
             // With a null LimitOfError the comparison is false, so a point that has a difference
             // fails. With no difference the result is NotApplicable.
             Model.Result = Difference.HasValue ? Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail : IndicationResult.NotApplicable;
+            RaisePropertyChanged(() => Result);
 
             (ParentVM as MeasuredOvenTemperaturesTestVM).RefreshResult();
         }
