@@ -104,10 +104,14 @@ namespace AwiccScreens.Tests
             public string AppName => "NorreRo";
         }
 
-        private readonly string _folder = Directory.CreateTempSubdirectory("awicc-screens").FullName;
+        private readonly string _folder;
+        private readonly bool _ownsFolder;
 
-        public AwiccHost()
+        /// <summary> A host over a new folder, or over the folder of a host that ran before (a new process of the program). </summary>
+        public AwiccHost(string folder = null)
         {
+            _ownsFolder = folder == null;
+            _folder = folder ?? Directory.CreateTempSubdirectory("awicc-screens").FullName;
             var data = new DataFolder(_folder);
             data.WriteList("customers.xml", "Customers", new[] { new Customer { Id = 7, Name = "Dairy Ltd", City = "Leeds" } });
             data.WriteList("devices.xml", "Devices", new[]
@@ -160,6 +164,9 @@ namespace AwiccScreens.Tests
 
         public WindsorContainer Container { get; } = new WindsorContainer();
 
+        /// <summary> The folder the host's data and certificates live in. </summary>
+        public string Root => _folder;
+
         /// <summary> Where the module keeps its certificate files. </summary>
         public string CertificatesFolder { get; }
 
@@ -202,6 +209,8 @@ namespace AwiccScreens.Tests
         public void Dispose()
         {
             Container.Dispose();
+            if (!_ownsFolder)
+                return;
             // The repositories write the certificate file in the background: a write may still be finishing.
             for (var attempt = 0; ; attempt++)
             {

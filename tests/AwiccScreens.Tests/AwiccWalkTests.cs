@@ -11,6 +11,8 @@ using NorreRo.AWICC.Workflow.ProgressScreenWorkflows;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.Workflow;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetTemperature;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
@@ -39,8 +41,10 @@ namespace AwiccScreens.Tests
         /// <summary> The engine's runtime: each workflow it starts shows in the current window, with its own navigation. </summary>
         private sealed class Runtime : IWorkflowRuntime
         {
-            private readonly AwiccHost _host;
+            private AwiccHost _host;
             public Runtime(AwiccHost host) => _host = host;
+            /// <summary> The program's process: a resume runs in a new one. </summary>
+            public AwiccHost Host { set => _host = value; }
             public WizardWindow Window { get; set; } = new WizardWindow();
             public Navigation Last { get; private set; }
             public WorkflowStateHook Hook { get; } = new WorkflowStateHook();
@@ -75,12 +79,18 @@ namespace AwiccScreens.Tests
             private T Resolve<T>() => _host.Container.Resolve<T>();
         }
 
-        private readonly AwiccHost _host = new AwiccHost();
+        private readonly AwiccHost _first = new AwiccHost();
+        private AwiccHost _host;
         private readonly Runtime _runtime;
 
-        public AwiccWalkTests() => _runtime = new Runtime(_host);
+        public AwiccWalkTests() => _runtime = new Runtime(_host = _first);
 
-        public void Dispose() => _host.Dispose();
+        public void Dispose()
+        {
+            if (_host != _first)
+                _host.Dispose();
+            _first.Dispose();
+        }
 
         private AwiccWorkflowFactory Factory() => new AwiccWorkflowFactory(_runtime, _host.Container.Resolve<ICertificateIdFactory>(),
             _host.Mediator, _host.Container.Resolve<IAwiccProjectSettings>());
@@ -112,7 +122,8 @@ namespace AwiccScreens.Tests
         /// A new certificate with two articles: the walk reaches the As Found progress screen, which may be suspended
         /// but not cancelled; each article's dynamic tests run as a nested sub-workflow in the same window and,
         /// finished, give the progress screen back with the window open; on the As Left conditions screen the
-        /// certificate is suspended (the registry's queue says so), resumed there from the file the queue names, and
+        /// certificate (its temperature range stored, its contact without e-mail) is suspended (the registry's queue
+        /// says so), resumed there in a new container from the file the queue names, and
         /// finished from the final screen, its audit file completed.
         /// </summary>
         [Fact]
@@ -124,6 +135,11 @@ namespace AwiccScreens.Tests
             var state = _runtime.Hook.GetState<AwiccWorkflowState>();
             Assert.Equal(("CUSTOMER", WorkflowCommands.Cancel | WorkflowCommands.Next), (window.Current, window.Commands));
             AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
+            // The device screen stores the temperature range; the customer's contact keeps no e-mail.
+            AwiccHost.Ok(await _host.Mediator.Send(new SetTemperatureRangeCommand(new TemperatureRangeDto
+            {
+                TemperatureUnitOfMeasure = "°C", TemperatureCoefficient = 0.5m, TemperatureRangeOnSite = RangedNumeric.Create(Numeric.Create(10m))
+            })));
             AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicTestLoadCommand()));
             await AddArticle("A-1");
             await AddArticle("A-2");
@@ -158,7 +174,9 @@ namespace AwiccScreens.Tests
             var queued = Queued();
             Assert.Equal((state.CertificateId, "Suspended"), (queued.DocumentId, queued.Status));
 
-            // Resumed from the registry's queue: the certificate is loaded back from its file and the saved path replayed up to the stage's conditions.
+            // Resumed from the registry's queue in a new process: the certificate is read back from its file and the saved path replayed up to the stage's conditions.
+            _host = new AwiccHost(_first.Root);
+            _runtime.Host = _host;
             window = _runtime.Window = new WizardWindow();
             run = Factory().ResumeAndRunCertificate(new ResumeCertificateRequest
             {

@@ -43,13 +43,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
 			}
 
 			// Each Check stops the chain on failure, so events are dispatched only after the stage
-			// change and the draft save both succeed.
+			// change and the draft save both succeed. The draft is the certificate file, which a
+			// resume reads the stage from, so the save waits for it.
 			return await _certificatesRepository.GetAsync(cancellationToken)
 				.Check(cert =>
 				{
 					return cert.Advance(request.Forward ? CertificateStageTransition.Forward : CertificateStageTransition.Back);
 				})
-				.Check(cert => _certificatesRepository.AddOrUpdateAsync(cert, cancellationToken, updateStorage: false))
+				.Check(cert => _certificatesRepository.AddOrUpdateAsync(cert, cancellationToken, waitForStorage: true))
 				.Tap(c => c.DomainEvents.ForEach(a =>
 				{
 					_domainEventDispatcher.Dispatch(a);

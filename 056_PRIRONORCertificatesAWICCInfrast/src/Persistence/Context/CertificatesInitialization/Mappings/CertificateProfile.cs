@@ -56,8 +56,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             .ReverseMap();
 
             CreateMap<CustomerContact, CustomerContactDataModel>()
-                .ForMember(dest => dest.Email, x => x.MapFrom(c => c.Email.Value))
-            .ReverseMap();
+                .ForMember(dest => dest.Email, x => x.MapFrom(c => c.Email.Value));
+            // The e-mail is read back through the string map: none gives none.
+            CreateMap<CustomerContactDataModel, CustomerContact>()
+                .ForMember(dest => dest.Email, x => x.MapFrom(c => c.Email));
 
             // The customer record stores at most five address lines and four name lines in fixed
             // columns; ElementAtOrDefault leaves a column null when the list is shorter, and any
@@ -316,10 +318,17 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                 .ForMember(dest => dest.CorrectionFactorType, s => s.MapFrom(src => src.CorrectionFactorType.Name))
                 .ForMember(dest => dest.NumberOfLanes, s => s.MapFrom(src => src.NumberOfLanes));
 
-            // The temperature unit is stored by display name only.
+            // The temperature unit is stored by display name only; the range is read back as it was
+            // created, its unit found by that name.
             CreateMap<TemperatureRange, TemperatureRangeDataModel>()
-                .ForMember(dest => dest.TemperatureUnitOfMeasure, opt => opt.MapFrom(src => src.UnitOfMeasure.DisplayName))
-                .ReverseMap();
+                .ForMember(dest => dest.TemperatureUnitOfMeasure, opt => opt.MapFrom(src => src.UnitOfMeasure.DisplayName));
+            CreateMap<TemperatureRangeDataModel, TemperatureRange>()
+                .ConvertUsing(src => TemperatureRange.Create(new TemperatureRangeCandidate
+                {
+                    TemperatureCoefficient = src.TemperatureCoefficient,
+                    TemperatureRangeOnSite = src.TemperatureRangeOnSite,
+                    TemperatureUnitOfMeasure = src.TemperatureUnitOfMeasure
+                }).Value);
 
             // Header read models are copied as they are into the query DTOs by matching member
             // names.
