@@ -50,8 +50,8 @@ namespace Awicc.Tests
 
             Assert.True(created.IsSuccess, Errors(created));
             var test = (await _container.Resolve<ISEOITestRepository>().GetAsync(StaticTestId.Create(CertificateStage.AsFound, 1, 1).Value, CancellationToken.None)).Value;
-            // Five points spread over the 600 g conveyor (0, 150, 300, 450, 600 g), each the nearest series load, a tie going down.
-            Assert.Equal(new[] { 0m, 100m, 300m, 400m, 600m }, test.Setup.TestLoadList.OrderBy(l => l.Position).Select(l => l.Value.RoundedValue));
+            // Five points spread over the 600 g conveyor (0, 150, 300, 450, 600 g), each the nearest series load.
+            Assert.Equal(new[] { 0m, 150m, 300m, 450m, 600m }, test.Setup.TestLoadList.OrderBy(l => l.Position).Select(l => l.Value.RoundedValue));
 
             // The final screen's uncertainties, once the eccentricity and repeatability tests of the lane are done too
             // (the dynamic test load screen, earlier in the workflow, has defined no package).

@@ -7,8 +7,8 @@ using NorreRo.Engine.ViewModels.Wizard.Navigation.Commands;
 namespace NorreRo.AWICC.Navigation.ViewModel
 {
     /// <summary>
-    /// Footer of a test stage: cancel, and next to the following step. The commands come from the
-    /// factory and go back to it on dispose.
+    /// Footer of a test stage: cancel, and next to the following step; suspend and cancel show as the
+    /// step offers them. The commands come from the factory and go back to it on dispose.
     /// </summary>
     public class TestNavigationViewModel : INavigationFooterModel
     {
@@ -24,10 +24,19 @@ namespace NorreRo.AWICC.Navigation.ViewModel
         {
             _commandsFactory = commandsFactory ?? throw new ArgumentNullException(nameof(commandsFactory));
             CancelCommand = commandsFactory.CreateCancelCommand();
+            SuspendCommand = commandsFactory.CreateSuspendCommand();
             _nextCommand = nextCommand;
         }
 
         public ICommand CancelCommand { get; }
+
+        public ICommand SuspendCommand { get; }
+
+        /// <summary> Whether the step offers cancel (a stage screen does not). </summary>
+        public bool CanCancel { get; private set; }
+
+        /// <summary> Whether the step offers suspend. </summary>
+        public bool CanSuspend { get; private set; }
 
         public virtual ICommand NextCommand => _nextCommand;
 
@@ -37,6 +46,8 @@ namespace NorreRo.AWICC.Navigation.ViewModel
 
         public virtual void SetWorkflowCommands(WorkflowCommands workflowCommands)
         {
+            CanCancel = workflowCommands.HasFlag(WorkflowCommands.Cancel);
+            CanSuspend = workflowCommands.HasFlag(WorkflowCommands.Suspend);
         }
 
         protected virtual void Dispose(bool disposing)
@@ -44,6 +55,7 @@ namespace NorreRo.AWICC.Navigation.ViewModel
             if (disposing)
             {
                 _commandsFactory.Release(CancelCommand);
+                _commandsFactory.Release(SuspendCommand);
                 _commandsFactory.Release(_nextCommand);
             }
         }

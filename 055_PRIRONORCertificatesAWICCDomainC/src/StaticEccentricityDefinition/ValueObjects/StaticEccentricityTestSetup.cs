@@ -56,7 +56,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
             var capacity = deviceDescriptor.Ranges.GetMaxCapacityRange().Capacity;
             var value = testLoad ?? Math.Ceiling(capacity / 3);
             var resolution = highResolutionService.GetResolution(value, id.ConveyorNumber, AwiccTestType.Static);
-            var load = AwiccTestLoad.Create(RangedNumeric.Create(value, capacity / 3, capacity, resolution, resolution),
+            // The minimum is passed as a limit (decimal?): a plain decimal there binds to the overload
+            // that takes it as the rounded value.
+            var load = AwiccTestLoad.Create(RangedNumeric.Create(value, (decimal?)(capacity / 3), capacity, resolution, resolution),
                 weightIds ?? Array.Empty<WeightId>());
             load.RemoveTrailingZeroes();
 

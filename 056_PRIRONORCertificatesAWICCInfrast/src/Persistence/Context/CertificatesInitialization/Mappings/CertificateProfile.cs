@@ -319,11 +319,11 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                 .ForMember(dest => dest.NumberOfLanes, s => s.MapFrom(src => src.NumberOfLanes));
 
             // The temperature unit is stored by display name only; the range is read back as it was
-            // created, its unit found by that name.
+            // created, its unit found by that name (none stored reads back as none).
             CreateMap<TemperatureRange, TemperatureRangeDataModel>()
                 .ForMember(dest => dest.TemperatureUnitOfMeasure, opt => opt.MapFrom(src => src.UnitOfMeasure.DisplayName));
             CreateMap<TemperatureRangeDataModel, TemperatureRange>()
-                .ConvertUsing(src => TemperatureRange.Create(new TemperatureRangeCandidate
+                .ConvertUsing(src => src == null ? null : TemperatureRange.Create(new TemperatureRangeCandidate
                 {
                     TemperatureCoefficient = src.TemperatureCoefficient,
                     TemperatureRangeOnSite = src.TemperatureRangeOnSite,
