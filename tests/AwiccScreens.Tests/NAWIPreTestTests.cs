@@ -82,8 +82,8 @@ namespace AwiccScreens.Tests
             AwiccHost.Ok(await _host.Mediator.Send(new CreateNAWIControlInstrumentPreTestCommand()));
             var preTest = (await _host.Mediator.Send(new GetNAWIControlInstrumentPreTestQuery())).Value;
 
-            // The heaviest article's 125 g gross weight takes the nearest load of the shipped series, 100 g.
-            Assert.Equal(("A-1", 125m, "g", 100m), (preTest.Setup.ArticleName, preTest.Setup.NominalGrossWeight, preTest.Setup.MassUnitOfMeasure, preTest.Setup.TestLoad.TestLoad.RoundedValue));
+            // The heaviest article's 125 g gross weight takes the nearest load of the shipped series, 120 g (a tie goes down).
+            Assert.Equal(("A-1", 125m, "g", 120m), (preTest.Setup.ArticleName, preTest.Setup.NominalGrossWeight, preTest.Setup.MassUnitOfMeasure, preTest.Setup.TestLoad.TestLoad.RoundedValue));
             Assert.Equal(6, preTest.Execution.Indications.Count);
         }
     }
