@@ -184,6 +184,7 @@ namespace AwiccScreens.Tests
             }, CancellationToken.None);
             navigation = _runtime.Last;
             Assert.Equal(("CONDITIONS-SCREEN", "TESTS-CONDITIONS-NAVIGATION", "AsLeft"), (window.Current, window.FooterName, await Stage()));
+            Assert.Equal(2, (await _host.Container.Resolve<IRequestCourier>().Send(new GetProgressDataQuery("AsLeft"))).Value.ArticleItems.Count);
 
             for (var moves = 0; window.Current != "FINAL-SCREEN" && moves < 10; moves++)
                 await navigation.Next();
