@@ -425,8 +425,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
                     testLoadSeries, massUnitOfMeasure).ConfigureAwait(false);
 
             // The entered value is used as-is. The suggested range only supplies the lower and
-            // upper limits.
-            RangedNumeric rangedValue = RangedNumeric.Create(testLoadValue, lowerLimit, upperLimit,
+            // upper limits (passed as limits: a plain decimal there is taken as the rounded value).
+            RangedNumeric rangedValue = RangedNumeric.Create(testLoadValue, (decimal?)lowerLimit, upperLimit,
                 resolution.GetLastSignificantNonZeroFractionalDigitPosition(),
                 resolution.GetLastSignificantNonZeroFractionalDigitPosition());
 
