@@ -212,6 +212,24 @@ namespace PRIRONOR.Certificates.Common.Utils
                 }
                 return copiedArray;
             }
+            // A collection that writes its own serialization data (Dictionary, HashSet: their items
+            // filed under hash codes, which copied keys do not share) is copied through that data.
+            if (source is ISerializable serializable && source is IDeserializationCallback &&
+                type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                    new[] { typeof(SerializationInfo), typeof(StreamingContext) }, null) is ConstructorInfo constructor)
+            {
+                var context = new StreamingContext(StreamingContextStates.Clone);
+                var data = new SerializationInfo(type, new FormatterConverter());
+                serializable.GetObjectData(data, context);
+                var copiedData = new SerializationInfo(type, new FormatterConverter());
+                var copied = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                copies[source] = copied;
+                foreach (var entry in data)
+                    copiedData.AddValue(entry.Name, CopyGraph(entry.Value, copies), entry.ObjectType);
+                constructor.Invoke(copied, new object[] { copiedData, context });
+                ((IDeserializationCallback)copied).OnDeserialization(null);
+                return copied;
+            }
             var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(source, null);
             if (!type.IsValueType)
                 copies[source] = copy;
