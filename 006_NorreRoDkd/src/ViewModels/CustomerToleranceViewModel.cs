@@ -406,6 +406,7 @@ namespace NorreRo.Dkd.ViewModels
             }
         }
 
+        [System.Serializable]
         public class EccentricityToleranceItem : ToleranceItem
         {
             public EccentricityToleranceItem(CustomerToleranceViewModel model)
@@ -460,6 +461,7 @@ namespace NorreRo.Dkd.ViewModels
             }
         }
 
+        [System.Serializable]
         public class RepeatabilityToleranceItem : ToleranceItem
         {
             public RepeatabilityToleranceItem(CustomerToleranceViewModel model)
@@ -532,6 +534,7 @@ namespace NorreRo.Dkd.ViewModels
             }
         }
 
+        [System.Serializable]
         public class ErrorOfIndicationToleranceItem : ToleranceItem
         {
             public ErrorOfIndicationToleranceItem(CustomerToleranceViewModel model)
