@@ -18,6 +18,7 @@ namespace NorreRo.PCC.ViewModels
 	/// Groups system parts under one section; validity and messages cover the group and all of its
 	/// parts.
 	/// </summary>
+	[System.Serializable]
 	public class GroupedSystemPartInfoBaseVM : BaseChildVM<IPCCCertificate,BaseVM<IPCCCertificate>>
 	{
 		protected readonly ICertificateDataFactory _certificateDataFactory;

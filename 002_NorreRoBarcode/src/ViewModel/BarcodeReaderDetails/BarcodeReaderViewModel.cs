@@ -12,6 +12,7 @@ using System.Linq;
 
 namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
 {
+    [Serializable]
     public partial class BarcodeReaderViewModel : BaseValidatingViewModel, ICloneable
     {
         private readonly Action updateParentErrors;

@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.DIM.Models;
 namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 {
     [DebuggerDisplay("BoxId: {BoxId}, IsSelected: {IsSelected}")]
+    [Serializable]
     public partial class EquipmentItemViewModel : BaseValidatingViewModel, ICloneable
     {
         private readonly Func<DimensioningConfiguration> deviceConfiguration;

@@ -17,6 +17,7 @@ namespace NorreRo.PCC.ViewModels.SystemDefinition.SystemParts
     /// <summary>
     ///   Instrument information with sensor tag unit and date due minimum fields input list
     /// </summary>
+    [System.Serializable]
     public class SystemPartManTagUnitDateVM : SystemPartInfoBaseVM
     {
 

@@ -19,6 +19,7 @@ namespace NorreRo.PCC.ViewModels.SystemDefinition.SystemParts
     /// View model for a system part screen that records manufacturer, model, part and serial
     /// numbers, calibration due date and measurement units.
     /// </summary>
+    [System.Serializable]
     public class SystemPartManUnitDateVM : SystemPartInfoBaseVM
     {
         #region Properties
