@@ -82,6 +82,7 @@ namespace NorreRo.CLV.ViewModels
 			}
 		}
 
+		[NonSerialized]
 		private ICollectionView _weightSetView;
 
 		#endregion Filtering

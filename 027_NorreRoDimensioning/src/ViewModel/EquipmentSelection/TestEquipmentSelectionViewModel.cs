@@ -53,6 +53,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 
 		public ObservableCollection<EquipmentItemViewModel> EquipmentItemViewModels { get; set; }
 
+		[field: NonSerialized]
 		public ICollectionView EquipmentsView { get; set; }
 
 		public EquipmentFilterViewModel Filter { get; set; }
