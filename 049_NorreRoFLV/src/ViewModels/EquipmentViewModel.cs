@@ -28,6 +28,7 @@ namespace NorreRo.FLV.ViewModels
         DelegateCommand<WeightSetViewModel> _primaryWeightCommand;
         DelegateCommand _useWeightCheckedCommand;
         IWeightSelection _weightSelection;
+        [NonSerialized]
         ICollectionView _weightSetView;
 
         DelegateCommand clearWeightSetFilterCommand;

@@ -7,6 +7,7 @@ namespace PRIRONOR.Certificates.Common.Utils
     /// <summary>
     /// Dictionary that tells bound views when its content changes.
     /// </summary>
+    [System.Serializable]
     public class ObservableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, INotifyCollectionChanged, INotifyPropertyChanged
     {
         public ObservableDictionary() { }

@@ -45,6 +45,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
         public ObservableCollection<EquipmentItemViewModel> NewEquipmentItemViewModels { get; set; }
         public ObservableCollection<EnumListItem<LengthUnit>> EquipmentUnitOfMeasureCollection { get; set; }
 
+        [field: NonSerialized]
         public ICollectionView EquipmentsView { get; set; }
 
         public EquipmentFilterViewModel Filter { get; set; }
