@@ -40,7 +40,7 @@ namespace NorreRo.CLV.ViewModels
             : base(certificate, screenName)
         {
             Header = new CLVCertificateHeaderViewModel(this, screenName);
-            Footer = new FooterViewModel(this);
+            Footer = new FinalFooterViewModel(this);
 
             InspectionResultsOptions = new ObservableCollection<EnumListItem<InspectionResults>>();
             AsFoundOptions = new ObservableCollection<EnumListItem<AsFoundResults>>();
@@ -48,6 +48,8 @@ namespace NorreRo.CLV.ViewModels
             TradeSubSectorOptions = new ObservableCollection<EnumListItem<TradeSector>>();
             SealStatuses = new ObservableCollection<EnumListItem<SealStatusOption>>();
         }
+
+        public override bool IsFinalViewModel => true;
 
         /// <summary>
         /// AsFoundOption and InspectionResult notify each other because the two rules that
