@@ -13,7 +13,8 @@ namespace ISFS.WPF.Core.ViewModels
     /// Base of the view models: change notification and validation. Validate runs the validator
     /// named after the view model's class or one of its base classes ("XViewModel" →
     /// "XViewModelValidator", same namespace and assembly), else the one validator of that class in its
-    /// assembly; a view model without one is valid.
+    /// assembly; a view model without one is valid. A change told to a listening view runs the rules
+    /// again, so the screen's entries gate its Next.
     /// </summary>
     [Serializable]
     public abstract class BaseViewModel : INotifyPropertyChanged
@@ -76,7 +77,10 @@ namespace ISFS.WPF.Core.ViewModels
 
         protected void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            var handler = PropertyChanged;
+            handler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            if (handler != null && propertyName != nameof(IsValid) && propertyName != nameof(HasWarnings))
+                Validate();
         }
 
         protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
