@@ -170,9 +170,9 @@ namespace NorreRo.FLV.ViewModels
             // failure twice.
             CurrentCertificate.Failures.RemoveAll(x => x.Screen == ScreenName);
 
-            // A module with no answer, or one answered Yes, adds a single MarkedNonConform failure
-            // for this screen.
-            if (Modules.Any(x => x.Conform == null || x.Conform.Value == YesNo.Yes))
+            // A module with no answer, or one answered No (not conform, as its row warns), adds a
+            // single MarkedNonConform failure for this screen.
+            if (Modules.Any(x => x.Conform == null || x.Conform.Value == YesNo.No))
             {
                 CurrentCertificate.Failures.Add(new Failure()
                 {
