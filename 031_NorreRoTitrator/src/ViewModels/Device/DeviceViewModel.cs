@@ -14,6 +14,16 @@ namespace NorreRo.Titrator.ViewModels.Device
     /// </summary>
     public class DeviceViewModel : TitratorBaseViewModel
     {
+        private string _workOrderNumber;
+        private string _instrumentFirmwareVersion;
+        private string _buretteType;
+        private double? _specifiedVolume;
+        private bool _isSerialNoOnGlass;
+        private string _contactName;
+        private string _contactEmail;
+        private string _contactPhone;
+        private string _memo;
+
         public DeviceViewModel(ITitratorCertificate certificate, string screenName)
             : base(certificate, screenName)
         {
@@ -26,23 +36,23 @@ namespace NorreRo.Titrator.ViewModels.Device
 
         public string Model => Device.Model;
 
-        public string WorkOrderNumber { get; set; }
+        public string WorkOrderNumber { get => _workOrderNumber; set { _workOrderNumber = value; RaisePropertyChanged(() => WorkOrderNumber); } }
 
-        public string InstrumentFirmwareVersion { get; set; }
+        public string InstrumentFirmwareVersion { get => _instrumentFirmwareVersion; set { _instrumentFirmwareVersion = value; RaisePropertyChanged(() => InstrumentFirmwareVersion); } }
 
-        public string BuretteType { get; set; }
+        public string BuretteType { get => _buretteType; set { _buretteType = value; RaisePropertyChanged(() => BuretteType); } }
 
-        public double? SpecifiedVolume { get; set; }
+        public double? SpecifiedVolume { get => _specifiedVolume; set { _specifiedVolume = value; RaisePropertyChanged(() => SpecifiedVolume); } }
 
-        public bool IsSerialNoOnGlass { get; set; }
+        public bool IsSerialNoOnGlass { get => _isSerialNoOnGlass; set { _isSerialNoOnGlass = value; RaisePropertyChanged(() => IsSerialNoOnGlass); } }
 
-        public string ContactName { get; set; }
+        public string ContactName { get => _contactName; set { _contactName = value; RaisePropertyChanged(() => ContactName); } }
 
-        public string ContactEmail { get; set; }
+        public string ContactEmail { get => _contactEmail; set { _contactEmail = value; RaisePropertyChanged(() => ContactEmail); } }
 
-        public string ContactPhone { get; set; }
+        public string ContactPhone { get => _contactPhone; set { _contactPhone = value; RaisePropertyChanged(() => ContactPhone); } }
 
-        public string Memo { get; set; }
+        public string Memo { get => _memo; set { _memo = value; RaisePropertyChanged(() => Memo); } }
 
         public bool IsBuretteTypeComboVisible => Device.IsBuretteTypeComboVisible;
 
