@@ -78,6 +78,10 @@ namespace NorreRo.Titrator.ViewModels.Device
 
         public TitratorDetailVM TitratorDetail { get; private set; }
 
+        /// <summary>The screen moves on only when its boards, dosing units and titrator details pass their own rules too.</summary>
+        public override bool IsValid => base.IsValid && IntegratedBoardDetails.All(x => x.IsValid) && InterchangeableBoardDetails.All(x => x.IsValid)
+            && DosingUnits.All(x => x.IsValid) && TitratorDetail.IsValid;
+
         private void Load()
         {
             WorkOrderNumber = CurrentCertificate.ServiceOrderNumber;
