@@ -89,6 +89,23 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
             return epivm;
         }
 
+        /// <summary>
+        /// A custom box stored on the certificate, shown again as a selected row for manual entry.
+        /// </summary>
+        public static EquipmentItemViewModel CreateNewEquipmentItemViewModel
+            (TestEquipmentSelectionViewModel parent, BarcodeBoxEquipment custom, EnumListItem<LengthUnit> unitOfMeasure)
+        {
+            var epivm = new EquipmentItemViewModel(parent, null, true, false, true)
+            {
+                newHeight = custom.NominalDimension.Height,
+                newWidth = custom.NominalDimension.Width,
+                newLength = custom.NominalDimension.Length,
+                newUnitOfMeasure = unitOfMeasure
+            };
+            epivm.AddIsValidListener(parent);
+            return epivm;
+        }
+
         public static EquipmentItemViewModel CreateMockUp()
         {
             var epivm = new EquipmentItemViewModel(

@@ -105,11 +105,12 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
         {
             base.InitializeViewModel();
 
-            // Custom boxes stored on the certificate are left out of this list, and
-            // NewEquipmentItemViewModels starts empty.
+            // Custom boxes stored on the certificate are left out of this list; they come back
+            // (on a resume) as selected new rows.
             EquipmentItemViewModels = new ObservableCollection<EquipmentItemViewModel>(InitializeEquipmentList(CurrentCertificate.Equipment.Where(e => !e.IsCustom)).ToList());
             EquipmentUnitOfMeasureCollection = new ObservableCollection<EnumListItem<LengthUnit>>(PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumStringValues(typeof(LengthUnit)).Select(x => new EnumListItem<LengthUnit>((LengthUnit)x.Key, x.Value)));
-            NewEquipmentItemViewModels = new ObservableCollection<EquipmentItemViewModel>();
+            NewEquipmentItemViewModels = new ObservableCollection<EquipmentItemViewModel>(CurrentCertificate.Equipment.Where(e => e.IsCustom)
+                .Select(e => EquipmentItemViewModel.CreateNewEquipmentItemViewModel(this, e, EquipmentUnitOfMeasureCollection.FirstOrDefault(u => u.Value == e.UnitOfMeasure))));
             Filter = new EquipmentFilterViewModel();
 
             EquipmentsView = CollectionViewSource.GetDefaultView(EquipmentItemViewModels);
@@ -153,7 +154,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
             // set, because .Value on an empty nullable throws InvalidOperationException.
             CurrentCertificate.Equipment.AddRange(new List<BarcodeBoxEquipment>(NewEquipmentItemViewModels
                 .Where(x => x.IsSelected)
-                .Select(x => new BarcodeBoxEquipment(++maxOrder, x.NewHeight.Value, x.NewWidth.Value, x.NewLength.Value, x.NewUnitOfMeasure.Value))));
+                .Select(x => new BarcodeBoxEquipment(++maxOrder, x.NewHeight.Value, x.NewLength.Value, x.NewWidth.Value, x.NewUnitOfMeasure.Value))));
         }
 
         private void AddTestBox()
