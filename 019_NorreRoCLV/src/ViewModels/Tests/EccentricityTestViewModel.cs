@@ -558,28 +558,32 @@ namespace NorreRo.CLV.ViewModels.Tests
             }
 
             /// <summary>
-            /// Values are read only from the as-found side. A position missing from the stored test
-            /// leaves its row unchanged.
+            /// Values are read from the side of the pass the screen runs (as found, or as left on the
+            /// as-left screen). A position missing from the stored test leaves its row unchanged.
             /// </summary>
             public virtual void Restore(EccentricityTest eccentricityTest)
             {
                 var eccentricityPosition = eccentricityTest.Positions.FirstOrDefault(x => x.PositionNumber == PositionNumber);
                 if (eccentricityPosition == null)
                     return;
-                if (eccentricityPosition.NearAsFound != null)
+                var asFound = TestViewModel.BaseViewModel.StoredOption != Options.AsLeft;
+                var near = asFound ? eccentricityPosition.NearAsFound : eccentricityPosition.NearAsLeft;
+                var mid = asFound ? eccentricityPosition.MidAsFound : eccentricityPosition.MidAsLeft;
+                var far = asFound ? eccentricityPosition.FarAsFound : eccentricityPosition.FarAsLeft;
+                if (near != null)
                 {
-                    NearReading.Reading = eccentricityPosition.NearAsFound.Reading;
-                    NearReading.Tolerance = eccentricityPosition.NearAsFound.Tolerance;
+                    NearReading.Reading = near.Reading;
+                    NearReading.Tolerance = near.Tolerance;
                 }
-                if (eccentricityPosition.FarAsFound != null)
+                if (far != null)
                 {
-                    FarReading.Reading = eccentricityPosition.FarAsFound.Reading;
-                    FarReading.Tolerance = eccentricityPosition.FarAsFound.Tolerance;
+                    FarReading.Reading = far.Reading;
+                    FarReading.Tolerance = far.Tolerance;
                 }
-                if (eccentricityPosition.MidAsFound != null)
+                if (mid != null)
                 {
-                    MidReading.Reading = eccentricityPosition.MidAsFound.Reading;
-                    MidReading.Tolerance = eccentricityPosition.MidAsFound.Tolerance;
+                    MidReading.Reading = mid.Reading;
+                    MidReading.Tolerance = mid.Tolerance;
                 }
             }
         }

@@ -435,22 +435,25 @@ namespace NorreRo.CLV.ViewModels.Tests
 		}
 
 		/// <summary>
-		/// Reloads from the saved as-found readings only. A point without an as-found result keeps
-		/// its current reading and tolerance.
+		/// Reloads the saved readings of the pass this screen runs (as found, or as left on the
+		/// as-left screen). A point without a result of that pass keeps its current reading and
+		/// tolerance.
 		/// </summary>
 		public override void Restore()
 		{
 			base.Restore();
+			bool asFound = base.BaseViewModel.StoredOption != Options.AsLeft;
 			((IEnumerable<ReadingItem>)IncreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
 			{
 				ErrorOfIndicationTestPoint errorOfIndicationTestPoint = base.CurrentCertificate.ErrorOfIndication.Test.TestPoints.FirstOrDefault((ErrorOfIndicationTestPoint y) => y.TestPoint == x.TestPoint);
 				if (errorOfIndicationTestPoint != null)
 				{
 					x.TestLoad = (double)errorOfIndicationTestPoint.TestLoad;
-					if (errorOfIndicationTestPoint.AsFound != null)
+					ErrorOfIndicationReading reading = asFound ? errorOfIndicationTestPoint.AsFound : errorOfIndicationTestPoint.AsLeft;
+					if (reading != null)
 					{
-						x.Reading = (double)errorOfIndicationTestPoint.AsFound.Reading;
-						x.Tolerance = (double)errorOfIndicationTestPoint.AsFound.Tolerance;
+						x.Reading = (double)reading.Reading;
+						x.Tolerance = (double)reading.Tolerance;
 					}
 				}
 			});
@@ -460,14 +463,15 @@ namespace NorreRo.CLV.ViewModels.Tests
 				if (errorOfIndicationTestPoint != null)
 				{
 					x.TestLoad = (double)errorOfIndicationTestPoint.TestLoad;
-					if (errorOfIndicationTestPoint.AsFound != null)
+					ErrorOfIndicationReading reading = asFound ? errorOfIndicationTestPoint.AsFound : errorOfIndicationTestPoint.AsLeft;
+					if (reading != null)
 					{
-						x.Reading = (double)errorOfIndicationTestPoint.AsFound.Reading;
-						x.Tolerance = (double)errorOfIndicationTestPoint.AsFound.Tolerance;
+						x.Reading = (double)reading.Reading;
+						x.Tolerance = (double)reading.Tolerance;
 					}
 				}
 			});
-			SensivityAtZero = PassFailOptions.FirstOrDefault((EnumListItem<PassFail> x) => x.Value == base.CurrentCertificate.ErrorOfIndication.Test.SensivityAtZeroAsFound);
+			SensivityAtZero = PassFailOptions.FirstOrDefault((EnumListItem<PassFail> x) => x.Value == (asFound ? base.CurrentCertificate.ErrorOfIndication.Test.SensivityAtZeroAsFound : base.CurrentCertificate.ErrorOfIndication.Test.SensivityAtZeroAsLeft));
 		}
 
 		public class ReadingItem : CLVWeighingReadingViewModel<ErrorOfIndicationTestViewModel>
