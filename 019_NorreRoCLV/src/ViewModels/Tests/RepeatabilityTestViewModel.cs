@@ -476,8 +476,8 @@ namespace NorreRo.CLV.ViewModels.Tests
                 //Check if the reading position is null
                 if (readingPosition == null)
                     return;
-                //Otherwise we can assign the reading value from the as found reading
-                Reading = readingPosition.AsFound.Reading;
+                //Otherwise we can assign the reading value of the screen's pass (as left on the as-left screen, once saved), else the as found reading
+                Reading = (TestViewModel.BaseViewModel.StoredOption == Options.AsLeft && readingPosition.AsLeft != null ? readingPosition.AsLeft : readingPosition.AsFound).Reading;
             }
 
             //Return the format string for the increment

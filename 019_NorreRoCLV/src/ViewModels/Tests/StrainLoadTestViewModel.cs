@@ -300,15 +300,18 @@ namespace NorreRo.CLV.ViewModels.Tests
             // can then find its test point by number.
             TestPoints = test.TestPoints.Count;
 
+            // The as-left screen restores the as-left values once they are saved.
+            var asLeft = BaseViewModel.StoredOption == PRIRONOR.Certificates.Common.Models.Options.AsLeft && test.AsLeftResults != null;
             foreach (var reading in Readings)
             {
-                reading.Restore(test);
+                reading.Restore(test, asLeft);
             }
             
-            // Restoring the selections also takes them from the as-found results.
-            this.SensitivityAtMax = PassFailOptions.FirstOrDefault(x => x.Value == CurrentCertificate.StrainLoad.Test.AsFoundResults.SensitivityAtMax);
-            this.ScaleBlanksSTP18Option = PassFailOptions.FirstOrDefault(x => x.Value == CurrentCertificate.StrainLoad.Test.AsFoundResults.ScaleBlanksSTP18Option);
-            this.ScaleBlanksSTP18Text = CurrentCertificate.StrainLoad.Test.AsFoundResults.ScaleBlanksSTP18Text;
+            // Restoring the selections also takes them from the results of that pass.
+            var results = asLeft ? test.AsLeftResults : test.AsFoundResults;
+            this.SensitivityAtMax = PassFailOptions.FirstOrDefault(x => x.Value == results.SensitivityAtMax);
+            this.ScaleBlanksSTP18Option = PassFailOptions.FirstOrDefault(x => x.Value == results.ScaleBlanksSTP18Option);
+            this.ScaleBlanksSTP18Text = results.ScaleBlanksSTP18Text;
         }
 
         private void UpdateReadings()
@@ -558,7 +561,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             }
 
 
-            internal void Restore(StrainLoadTest test)
+            internal void Restore(StrainLoadTest test, bool asLeft)
             {
                 var testPoint = test.TestPoints.FirstOrDefault(x => x.TestPoint == this.TestPoint);
 
@@ -568,9 +571,8 @@ namespace NorreRo.CLV.ViewModels.Tests
                 }
 
                 WeightsApplied = testPoint.WeightsApplied;
-                ReferenceTestLoad = testPoint.ReferenceLoad;
-                // Only the as-found reading is restored into the reading value.
-                Reading = testPoint.AsFoundStrainLoadReading.Reading;
+                ReferenceTestLoad = asLeft ? testPoint.ReferenceLoadAsLeft : testPoint.ReferenceLoad;
+                Reading = (asLeft ? testPoint.AsLeftStrainLoadReading : testPoint.AsFoundStrainLoadReading).Reading;
             }
         }
     }
