@@ -34,6 +34,10 @@ namespace NorreRo.XrSc.ViewModels
         public override void InitializeViewModel()
         {
             base.InitializeViewModel();
+            // The answers stored in the certificate (a resumed one's) are shown again, so that the
+            // next save keeps them.
+            InitializeAutoMapper();
+            Mapper.Map(CurrentCertificate.GeneralTestingProcedures, this);
         }
         protected override void Save()
         {
@@ -48,6 +52,8 @@ namespace NorreRo.XrSc.ViewModels
 
         private void InitializeAutoMapper()
         {
+            // AutoMapper 8 refuses a second Initialize until the static configuration is reset.
+            Mapper.Reset();
             Mapper.Initialize(cfg =>
             {
                 cfg.CreateMap<GeneralTestingProceduresViewModel, GeneralTestingProcedures>().ReverseMap();

@@ -73,6 +73,10 @@ namespace NorreRo.XrSc.ViewModels
         public override void InitializeViewModel()
         {
             base.InitializeViewModel();
+            // The answers stored in the certificate (a resumed one's) are shown again, so that the
+            // next save keeps them.
+            InitializeAutoMapper();
+            Mapper.Map(this.CurrentCertificate.InitialTests, this);
         }
 
         protected override void Save()
@@ -100,10 +104,12 @@ namespace NorreRo.XrSc.ViewModels
 
         private void InitializeAutoMapper()
         {
+            // AutoMapper 8 refuses a second Initialize until the static configuration is reset.
+            Mapper.Reset();
             Mapper.Initialize(cfg =>
             {
-                // ReverseMap also registers the InitialTests-to-view-model direction. Save itself
-                // only uses view model to certificate.
+                // ReverseMap also registers the InitialTests-to-view-model direction, which
+                // InitializeViewModel loads through; Save maps view model to certificate.
                 cfg.CreateMap<InitialTestsViewModel, InitialTests>().ReverseMap();
             });
         }

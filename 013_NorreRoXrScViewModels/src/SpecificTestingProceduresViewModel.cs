@@ -217,14 +217,13 @@ namespace NorreRo.XrSc.ViewModels
 
             base.InitializeViewModel();
 
-            // With no certificate the meter fields keep their defaults.
+            // With no certificate the fields keep their defaults. Otherwise every stored answer is
+            // shown (a resumed certificate's, or the meter fields a specification filled in), so
+            // that the next save keeps them.
             if (CurrentCertificate != null)
             {
-                SerialNumber = CurrentCertificate.SpecificTestingProcedures.SerialNumber;
-                Manufacturer = CurrentCertificate.SpecificTestingProcedures.Manufacturer;
-                Model = CurrentCertificate.SpecificTestingProcedures.Model;
-                CalibrationDueDate = CurrentCertificate.SpecificTestingProcedures.CalibrationDueDate;
-                ExposureRate = CurrentCertificate.SpecificTestingProcedures.ExposureRate;
+                InitializeAutoMapper();
+                Mapper.Map(CurrentCertificate.SpecificTestingProcedures, this);
             }
         }
 
@@ -262,7 +261,9 @@ namespace NorreRo.XrSc.ViewModels
 
         private void InitializeAutoMapper()
         {
-            // Runs again on every save; ReverseMap makes the map usable in both directions.
+            // Runs again on every save and load; ReverseMap makes the map usable in both directions.
+            // AutoMapper 8 refuses a second Initialize until the static configuration is reset.
+            Mapper.Reset();
             Mapper.Initialize(cfg =>
             {
                 cfg.CreateMap<SpecificTestingProceduresViewModel, SpecificTestingProcedures>().ReverseMap();

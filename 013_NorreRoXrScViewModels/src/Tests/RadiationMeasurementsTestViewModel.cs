@@ -205,6 +205,8 @@ namespace NorreRo.XrSc.ViewModels.Tests
 
         void InitializeAutoMapper()
         {
+            // AutoMapper 8 refuses a second Initialize until the static configuration is reset.
+            Mapper.Reset();
             Mapper.Initialize(cfg =>
             {
                 cfg.CreateMap<RadiationMeasurementsTestViewModel, RadiationMeasurements>().ReverseMap();

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using System.Runtime.Loader;
+using Castle.MicroKernel.Registration;
+using NorreRo.Core.ViewModels;
+using NorreRo.XrSc.Installers;
+using NorreRo.XrSc.ViewModels;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.XrSc.Models;
+using Xunit;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// XrSc's answer screens on a resume: answered and saved, the certificate read back as a new process reads it,
+    /// the screens restored as the navigation restores each logged screen, then saved again.
+    /// </summary>
+    [Collection("XR")]
+    public class XrScResumeTests
+    {
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// The screens' base names WPF types only in signatures (a visibility, a keyboard focus event, an input element),
+        /// which the screens' own code never calls; the WPF runtime does not load here, so those names are given by an
+        /// empty assembly of the same name.
+        /// </summary>
+        private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
+        {
+            var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
+            var module = assembly.DefineDynamicModule("PresentationCore");
+            var visibility = module.DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int));
+            visibility.DefineLiteral("Visible", 0);
+            visibility.CreateType();
+            module.DefineType("System.Windows.IInputElement", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
+            var args = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventArgs", TypeAttributes.Public, typeof(EventArgs)).CreateType();
+            var handler = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
+            handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard, new[] { typeof(object), typeof(IntPtr) })
+                .SetImplementationFlags(MethodImplAttributes.Runtime);
+            handler.DefineMethod("Invoke", MethodAttributes.Public | MethodAttributes.NewSlot | MethodAttributes.Virtual, typeof(void), new[] { typeof(object), args })
+                .SetImplementationFlags(MethodImplAttributes.Runtime);
+            handler.CreateType();
+            var image = new MemoryStream();
+            assembly.Save(image);
+            image.Position = 0;
+            var loaded = AssemblyLoadContext.Default.LoadFromStream(image);
+            AssemblyLoadContext.Default.Resolving += (context, name) => name.Name == "PresentationCore" ? loaded : null;
+            ModuleHost.Container.Register(Component.For<ITranslationManager>().Instance(new NoTexts()));
+            return true;
+        });
+
+        private sealed class NoTexts : ITranslationManager
+        {
+            public IDictionary<string, Dictionary<string, List<Tuple<string, string>>>> Translations => null;
+            public TranslationDictionary GetTranslations(string languageCode, string screenName) => new TranslationDictionary();
+        }
+
+        private sealed class English : ILanguageInstance
+        {
+            public void Initialize(string certificateCode) { }
+            public string TranslationPath => null;
+            public TranslationLanguage CurrentLanguage { get; set; } = new TranslationLanguage("ENU");
+            public IList<TranslationLanguage> AvailableLanguages => new[] { CurrentLanguage };
+        }
+
+        /// <summary> A screen of the certificate (its constructor needs WPF: built without it, as far as its restore and save need). </summary>
+        private static T Screen<T>(IXrScCertificate certificate) where T : XrScBaseViewModel
+        {
+            var screen = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            typeof(MiraCalBaseViewModel<IXrScCertificate>).GetField("<CurrentCertificate>k__BackingField", Members).SetValue(screen, certificate);
+            typeof(BaseValidatingViewModel).GetField("localMessages", Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
+            screen.Language = new English();
+            return screen;
+        }
+
+        private static void Save(XrScBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
+
+        [Fact]
+        public void A_resumed_inspection_shows_and_keeps_its_stored_answers()
+        {
+            _ = Wpf.Value;
+            var module = ModuleHost.Certificate<IXrScCertificate>(new CertificateInstaller());
+            module.Code = module.StartCode = "XRSC";
+            module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
+            var first = ModuleHost.Reloaded<XrScCertificate>(module);
+            first.CertificateId = "TECH-001-XRSC";
+            var initial = Screen<InitialTestsViewModel>(first);
+            var general = Screen<GeneralTestingProceduresViewModel>(first);
+            var specific = Screen<SpecificTestingProceduresViewModel>(first);
+            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+                screen.InitializeViewModel();
+            initial.CabinetInitialCondition = PassFailOptions.Fail;
+            initial.CabinetComments = "Door seal worn";
+            general.KeyActuatedControl = YesNoOptions.No;
+            specific.Kv = "160";
+            specific.CurtainCondition = CurtainConditionOptions.Unsatisfactory;
+            specific.UnsatisfactoryDescription = "Torn curtain";
+            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+                Save(screen);
+
+            var resumed = ModuleHost.Reloaded<XrScCertificate>(first);
+            initial = Screen<InitialTestsViewModel>(resumed);
+            general = Screen<GeneralTestingProceduresViewModel>(resumed);
+            specific = Screen<SpecificTestingProceduresViewModel>(resumed);
+            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+                screen.Restore(Options.None);
+
+            Assert.Equal(PassFailOptions.Fail, initial.CabinetInitialConditionItem?.Value);
+            Assert.Equal("Door seal worn", initial.CabinetComments);
+            Assert.Equal(YesNoOptions.No, general.KeyActuatedControlItem?.Value);
+            Assert.Equal("160", specific.Kv);
+            Assert.Equal(CurtainConditionOptions.Unsatisfactory, specific.CurtainConditionItem?.Value);
+            Assert.True(specific.UnsatisfactorySelected);
+            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+                Save(screen);
+            Assert.Equal(PassFailOptions.Fail, resumed.InitialTests.CabinetInitialCondition);
+            Assert.Equal("Door seal worn", resumed.InitialTests.CabinetComments);
+            Assert.Equal(YesNoOptions.No, resumed.GeneralTestingProcedures.KeyActuatedControl);
+            Assert.Equal("Torn curtain", resumed.SpecificTestingProcedures.UnsatisfactoryDescription);
+        }
+    }
+}
