@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
@@ -10,6 +11,7 @@ using Castle.MicroKernel.Registration;
 using NorreRo.Core.ViewModels;
 using NorreRo.XrSc.Installers;
 using NorreRo.XrSc.ViewModels;
+using NorreRo.XrSc.ViewModels.Tests;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.XrSc.Models;
@@ -70,21 +72,24 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> A screen of the certificate (its constructor needs WPF: built without it, as far as its restore and save need). </summary>
-        private static T Screen<T>(IXrScCertificate certificate) where T : XrScBaseViewModel
+        private static T Screen<T>(IXrScCertificate certificate) where T : MiraCalBaseViewModel<IXrScCertificate>
         {
             var screen = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            typeof(T).GetProperty("Tests", Members)?.SetValue(screen, new List<BaseTestViewModel<IXrScCertificate>>());
             typeof(MiraCalBaseViewModel<IXrScCertificate>).GetField("<CurrentCertificate>k__BackingField", Members).SetValue(screen, certificate);
             typeof(BaseValidatingViewModel).GetField("localMessages", Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
             screen.Language = new English();
             return screen;
         }
 
-        private static void Save(XrScBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
+        private static void Save(MiraCalBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
 
         [Fact]
         public void A_resumed_inspection_shows_and_keeps_its_stored_answers()
         {
             _ = Wpf.Value;
+            // The diagrams' lookups' root is the program's folder (the CLV tests' set-up registers it).
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
             var module = ModuleHost.Certificate<IXrScCertificate>(new CertificateInstaller());
             module.Code = module.StartCode = "XRSC";
             module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
@@ -93,7 +98,8 @@ namespace ClassicScreens.Tests
             var initial = Screen<InitialTestsViewModel>(first);
             var general = Screen<GeneralTestingProceduresViewModel>(first);
             var specific = Screen<SpecificTestingProceduresViewModel>(first);
-            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+            var radiation = Screen<RadiationMeasurementsViewModel>(first);
+            foreach (var screen in new MiraCalBaseViewModel[] { initial, general, specific, radiation })
                 screen.InitializeViewModel();
             initial.CabinetInitialCondition = PassFailOptions.Fail;
             initial.CabinetComments = "Door seal worn";
@@ -101,15 +107,20 @@ namespace ClassicScreens.Tests
             specific.Kv = "160";
             specific.CurtainCondition = CurtainConditionOptions.Unsatisfactory;
             specific.UnsatisfactoryDescription = "Torn curtain";
-            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+            var readings = (RadiationMeasurementsTestViewModel)radiation.GetTests().Single();
+            readings.SelectedDiagram = "Cabinet";
+            readings.Measurements[1].Reading = 0.3;
+            foreach (var screen in new MiraCalBaseViewModel[] { initial, general, specific, radiation })
                 Save(screen);
 
             var resumed = ModuleHost.Reloaded<XrScCertificate>(first);
             initial = Screen<InitialTestsViewModel>(resumed);
             general = Screen<GeneralTestingProceduresViewModel>(resumed);
             specific = Screen<SpecificTestingProceduresViewModel>(resumed);
-            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+            radiation = Screen<RadiationMeasurementsViewModel>(resumed);
+            foreach (var screen in new MiraCalBaseViewModel[] { initial, general, specific, radiation })
                 screen.Restore(Options.None);
+            readings = (RadiationMeasurementsTestViewModel)radiation.GetTests().Single();
 
             Assert.Equal(PassFailOptions.Fail, initial.CabinetInitialConditionItem?.Value);
             Assert.Equal("Door seal worn", initial.CabinetComments);
@@ -117,12 +128,14 @@ namespace ClassicScreens.Tests
             Assert.Equal("160", specific.Kv);
             Assert.Equal(CurtainConditionOptions.Unsatisfactory, specific.CurtainConditionItem?.Value);
             Assert.True(specific.UnsatisfactorySelected);
-            foreach (var screen in new XrScBaseViewModel[] { initial, general, specific })
+            Assert.Equal(new double?[] { null, 0.3 }, readings.Measurements.Take(2).Select(m => m.Reading));
+            foreach (var screen in new MiraCalBaseViewModel[] { initial, general, specific, radiation })
                 Save(screen);
             Assert.Equal(PassFailOptions.Fail, resumed.InitialTests.CabinetInitialCondition);
             Assert.Equal("Door seal worn", resumed.InitialTests.CabinetComments);
             Assert.Equal(YesNoOptions.No, resumed.GeneralTestingProcedures.KeyActuatedControl);
             Assert.Equal("Torn curtain", resumed.SpecificTestingProcedures.UnsatisfactoryDescription);
+            Assert.Equal(0.3, resumed.RadiationMeasurements.Measurements[1].Reading);
         }
     }
 }

@@ -56,6 +56,11 @@ namespace NorreRo.XrSc.ViewModels.Tests
             if (CurrentCertificate != null)
             {
                 SelectedDiagram = CurrentCertificate.RadiationMeasurements.SelectedDiagram ?? SelectedDiagram;
+                // The readings stored for that diagram (a resumed certificate's) are shown again in
+                // their order, so that the next save keeps them.
+                var stored = CurrentCertificate.RadiationMeasurements.Measurements;
+                for (var i = 0; stored != null && i < stored.Count && i < Measurements.Count; i++)
+                    Measurements[i].Reading = stored[i].Reading;
             }
         }
 
