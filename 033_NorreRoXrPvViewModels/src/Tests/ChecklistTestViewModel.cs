@@ -79,6 +79,8 @@ namespace NorreRo.XrPv.ViewModels.Tests
         private void InitializeAutoMapper()
         {
 
+            // AutoMapper 8 refuses a second Initialize until the static configuration is reset.
+            Mapper.Reset();
             Mapper.Initialize(cfg =>
             {
             // An unanswered item, with a null list item, maps to a null PassFailOptions? on the

@@ -109,6 +109,8 @@ namespace NorreRo.XrPv.ViewModels.Tests {
         /// option lists, so those lists must already be filled.
         /// </summary>
         private void InitializeAutoMapper() {
+            // AutoMapper 8 refuses a second Initialize until the static configuration is reset.
+            Mapper.Reset();
             Mapper.Initialize(cfg => {
                 cfg.CreateMap<EnumListItem<PassFailOptions>, PassFailOptions?>().ConvertUsing(new EnumListItemToEnumConverter<PassFailOptions>());
                 cfg.CreateMap<PassFailOptions, EnumListItem<PassFailOptions>>().ConvertUsing(new EnumToEnumListItemConverter<PassFailOptions>(PassFailOptions));
