@@ -33,7 +33,7 @@ namespace ClassicScreens.Tests
         /// which the screens' own code never calls; the WPF runtime does not load here, so those names are given by an
         /// empty assembly of the same name.
         /// </summary>
-        private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
+        internal static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
         {
             var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
             var module = assembly.DefineDynamicModule("PresentationCore");
@@ -72,17 +72,20 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> A screen of the certificate (its constructor needs WPF: built without it, as far as its restore and save need). </summary>
-        private static T Screen<T>(IXrScCertificate certificate) where T : MiraCalBaseViewModel<IXrScCertificate>
+        internal static T Screen<T, TCertificate>(TCertificate certificate) where T : MiraCalBaseViewModel<TCertificate>
+            where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
         {
             var screen = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-            typeof(T).GetProperty("Tests", Members)?.SetValue(screen, new List<BaseTestViewModel<IXrScCertificate>>());
-            typeof(MiraCalBaseViewModel<IXrScCertificate>).GetField("<CurrentCertificate>k__BackingField", Members).SetValue(screen, certificate);
+            typeof(T).GetProperty("Tests", Members)?.SetValue(screen, new List<BaseTestViewModel<TCertificate>>());
+            typeof(MiraCalBaseViewModel<TCertificate>).GetField("<CurrentCertificate>k__BackingField", Members).SetValue(screen, certificate);
             typeof(BaseValidatingViewModel).GetField("localMessages", Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
             screen.Language = new English();
             return screen;
         }
 
-        private static void Save(MiraCalBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
+        private static T Screen<T>(IXrScCertificate certificate) where T : MiraCalBaseViewModel<IXrScCertificate> => Screen<T, IXrScCertificate>(certificate);
+
+        internal static void Save(MiraCalBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
 
         [Fact]
         public void A_resumed_inspection_shows_and_keeps_its_stored_answers()

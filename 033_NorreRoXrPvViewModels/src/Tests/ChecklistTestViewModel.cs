@@ -28,6 +28,11 @@ namespace NorreRo.XrPv.ViewModels.Tests
             FunctionalChecklist.AttachToParent();
 
             InitializeAutoMapper();
+            // The answers stored in the certificate (a resumed one's) are shown again, so that the
+            // next save keeps them.
+            Mapper.Map(CurrentCertificate.FunctionalChecklist, FunctionalChecklist);
+            Mapper.Map(CurrentCertificate.GeneralVisualInspection, GeneralVisualInspection);
+            Mapper.Map(CurrentCertificate.SystemSafetyChecklist, SystemSafetyChecklist);
         }
         /// <summary>
         /// Runs a round trip: the answers are copied into fresh model objects, the base refresh

@@ -13,10 +13,9 @@ using PRIRONOR.Certificates.XrPv.XrPvModels.Contracts;
 namespace NorreRo.XrPv.ViewModels.Tests
 {
     /// <summary>
-    /// Has no rules of its own and takes ProductSpecificationTestViewModel as its type argument,
-    /// not ChecklistTestViewModel.
+    /// Has no rules of its own.
     /// </summary>
-    public class ChecklistTestViewModelValidator : MiraCalBaseTestValidator<ProductSpecificationTestViewModel, IXrPvCertificate>
+    public class ChecklistTestViewModelValidator : MiraCalBaseTestValidator<ChecklistTestViewModel, IXrPvCertificate>
     {
 
         public ChecklistTestViewModelValidator()

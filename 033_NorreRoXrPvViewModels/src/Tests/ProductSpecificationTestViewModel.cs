@@ -13,6 +13,7 @@ using NorreRo.Core.Common;
 using System.Windows;
 using System.Linq;
 using PRIRONOR.Certificates.Common;
+using System;
 
 namespace NorreRo.XrPv.ViewModels.Tests {
 
@@ -34,6 +35,25 @@ namespace NorreRo.XrPv.ViewModels.Tests {
 
             if (CurrentCertificate != null) {
                 NumberOfProducts = CurrentCertificate.ProductSpecification.NumberOfProducts;
+                // The products stored in the certificate (a resumed one's) are shown again, their
+                // named other contaminants in slot order, so that the next save keeps them.
+                InitializeAutoMapper();
+                var stored = CurrentCertificate.ProductSpecification.Products;
+                for (int i = 0; i < stored.Count && i < Products.Count; i++) {
+                    Product p = stored[i];
+                    Mapper.Map(p, Products[i]);
+                    foreach (var other in new[] {
+                                 Tuple.Create(p.OtherContaminantName1, p.OtherResult1, p.OtherSphereSize1),
+                                 Tuple.Create(p.OtherContaminantName2, p.OtherResult2, p.OtherSphereSize2),
+                                 Tuple.Create(p.OtherContaminantName3, p.OtherResult3, p.OtherSphereSize3),
+                                 Tuple.Create(p.OtherContaminantName4, p.OtherResult4, p.OtherSphereSize4),
+                                 Tuple.Create(p.OtherContaminantName5, p.OtherResult5, p.OtherSphereSize5) }.Where(x => !string.IsNullOrEmpty(x.Item1))) {
+                        ContaminantViewModel contaminant = Products[i].OtherContaminants.Last();
+                        contaminant.Name = other.Item1;
+                        contaminant.Result = Mapper.Map<PassFailOptions?, EnumListItem<PassFailOptions>>(other.Item2);
+                        contaminant.SphereSize = other.Item3;
+                    }
+                }
             }
         }
 
