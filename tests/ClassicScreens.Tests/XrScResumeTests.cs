@@ -26,14 +26,14 @@ namespace ClassicScreens.Tests
     [Collection("XR")]
     public class XrScResumeTests
     {
-        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
+        internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
         /// <summary>
         /// The screens' base names WPF types only in signatures (a visibility, a keyboard focus event, an input element),
         /// which the screens' own code never calls; the WPF runtime does not load here, so those names are given by an
         /// empty assembly of the same name.
         /// </summary>
-        private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
+        internal static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
         {
             var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
             var module = assembly.DefineDynamicModule("PresentationCore");
@@ -63,7 +63,7 @@ namespace ClassicScreens.Tests
             public TranslationDictionary GetTranslations(string languageCode, string screenName) => new TranslationDictionary();
         }
 
-        private sealed class English : ILanguageInstance
+        internal sealed class English : ILanguageInstance
         {
             public void Initialize(string certificateCode) { }
             public string TranslationPath => null;
@@ -82,7 +82,7 @@ namespace ClassicScreens.Tests
             return screen;
         }
 
-        private static void Save(MiraCalBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
+        internal static void Save(MiraCalBaseViewModel screen) => screen.GetType().GetMethod("Save", Members).Invoke(screen, null);
 
         [Fact]
         public void A_resumed_inspection_shows_and_keeps_its_stored_answers()

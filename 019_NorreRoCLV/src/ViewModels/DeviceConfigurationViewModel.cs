@@ -386,9 +386,9 @@ namespace NorreRo.CLV.ViewModels
                 CurrentCertificate.DeviceCommentsRun.TareWorkingNotMeetsReq = false;
             }
 
-            // Left, or Right when more than the initial found run was performed, writes the
-            // as-found slot. Every other case writes as-left.
-            if (CurrentCertificate.CurrentOption == Options.AsFound || (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.OptionsPerformed != UniqueOption.AsFoundOnly))
+            // The screen's own pass picks the slot: the as-left screen writes as-left, every other
+            // one the as-found slot.
+            if (StoredOption != Options.AsLeft)
             {
                 CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound = results;
                 // The Passed value of the stored results decides whether the later as-found tests
@@ -427,29 +427,30 @@ namespace NorreRo.CLV.ViewModels
         }
 
         /// <summary>
-        /// Selections are matched by value against the current options. A stored null, or no match,
-        /// gives a null selection.
+        /// Selections are matched by value against the current options, from the results of the
+        /// screen's own pass. A stored null, or no match, gives a null selection.
         /// </summary>
         public override void Restore(Options option)
         {
             base.Restore(option);
 
-            if (CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound != null)
+            var stored = StoredOption != Options.AsLeft ? CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound : CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsLeft;
+            if (stored != null)
             {
-                ZeroSettingManual = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingManual);
-                ZeroSettingSemiAuto = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingSemiAuto);
-                ZeroSettingAuto = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingAuto);
-                ZeroSettingInitial = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ZeroSettingInitial);
-                ManualEntries = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ManualEntries);
-                SleepMode = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.SleepMode);
-                FloatingWeight = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.FloatingWeight);
-                TareWorking = PassFailNAOptions.FirstOrDefault(x => x.Value == CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.TareWorking);
-                AdditiveTare = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.AdditiveTare;
-                AutoTare = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.AutoTare;
-                KeyboardTare = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.KeyboardTare;
-                PercentageTare = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.PercentageTare;
-                PlatterTare = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.PlatterTare;
-                ProgrammedTare = CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationAsFound.ProgrammedTare;
+                ZeroSettingManual = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.ZeroSettingManual);
+                ZeroSettingSemiAuto = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.ZeroSettingSemiAuto);
+                ZeroSettingAuto = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.ZeroSettingAuto);
+                ZeroSettingInitial = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.ZeroSettingInitial);
+                ManualEntries = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.ManualEntries);
+                SleepMode = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.SleepMode);
+                FloatingWeight = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.FloatingWeight);
+                TareWorking = PassFailNAOptions.FirstOrDefault(x => x.Value == stored.TareWorking);
+                AdditiveTare = stored.AdditiveTare;
+                AutoTare = stored.AutoTare;
+                KeyboardTare = stored.KeyboardTare;
+                PercentageTare = stored.PercentageTare;
+                PlatterTare = stored.PlatterTare;
+                ProgrammedTare = stored.ProgrammedTare;
             }
         }
 

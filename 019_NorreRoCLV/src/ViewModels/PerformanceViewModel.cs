@@ -268,15 +268,15 @@ namespace NorreRo.CLV.ViewModels
             };
             // This snapshot is taken after the base save and before the certificate is updated.
             PreviousCopy = Extensions.Clone(this);
-            // Load writes the as-found result and Test writes the as-left result. Any other option
-            // saves nothing here. A failed result sets the matching skip flag so the later tests
-            // of that pass are bypassed.
+            // The as-found pass writes the as-found result and the as-left pass (the decision's
+            // AsLeft, or both) the as-left result. Any other option saves nothing here. A failed
+            // result sets the matching skip flag so the later tests of that pass are bypassed.
             if (CurrentCertificate.CurrentOption == Options.AsFound)
             {
                 CurrentCertificate.PerformanceRun.PerformanceAsFound = performance;
                 CurrentCertificate.SkipAsFoundTests = !CurrentCertificate.PerformanceRun.PerformanceAsFound.Passed;
             }
-            else if (CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft))
+            else if (CurrentCertificate.CurrentOption == Options.AsLeft || CurrentCertificate.CurrentOption == (Options.AsFound | Options.AsLeft))
             {
                 CurrentCertificate.PerformanceRun.PerformanceAsLeft = performance;
                 CurrentCertificate.SkipAsLeftTests = !CurrentCertificate.PerformanceRun.PerformanceAsLeft.Passed;
@@ -347,28 +347,30 @@ namespace NorreRo.CLV.ViewModels
         }
 
         /// <summary>
-        /// This always reads the as-found result, whatever the option. A stored null matches no
-        /// item, since every item carries a value, so that field is cleared.
+        /// This reads the result of the pass the screen runs (as found, or as left on the as-left
+        /// screen). A stored null matches no item, since every item carries a value, so that field
+        /// is cleared.
         /// </summary>
         private void RestorePerformance()
         {
-            if (CurrentCertificate.PerformanceRun.PerformanceAsFound != null)
+            var stored = StoredOption != Options.AsLeft ? CurrentCertificate.PerformanceRun.PerformanceAsFound : CurrentCertificate.PerformanceRun.PerformanceAsLeft;
+            if (stored != null)
             {
                 MotionDetection =
                     PassFailOptions.FirstOrDefault(
-                            x => x.Value == CurrentCertificate.PerformanceRun.PerformanceAsFound.MotionDetection);
+                            x => x.Value == stored.MotionDetection);
                 DisturbanceTest =
                     PassFailNAOptions.FirstOrDefault(
-                            x => x.Value == CurrentCertificate.PerformanceRun.PerformanceAsFound.DisturbanceTest);
+                            x => x.Value == stored.DisturbanceTest);
                 TryToZero =
                     PassFailNAOptions.FirstOrDefault(
-                            x => x.Value == CurrentCertificate.PerformanceRun.PerformanceAsFound.TryToZero);
+                            x => x.Value == stored.TryToZero);
                 TryToTare =
                     PassFailNAOptions.FirstOrDefault(
-                            x => x.Value == CurrentCertificate.PerformanceRun.PerformanceAsFound.TryToTare);
+                            x => x.Value == stored.TryToTare);
                 TryToPrint =
                     PassFailNAOptions.FirstOrDefault(
-                            x => x.Value == CurrentCertificate.PerformanceRun.PerformanceAsFound.TryToPrint);
+                            x => x.Value == stored.TryToPrint);
             }
         }
 

@@ -90,8 +90,8 @@ namespace NorreRo.CLV.ViewModels.Tests
             ShowMaxDeviation = true;
             ShowTestResult = true;
 
-            //if this test has been stored and we are editing the values then show it
-            if (BaseViewModel.StoredOption == (Options.AsFound | Options.AsLeft))
+            //if this test has been stored and we are editing the values then show it (the as-left pass)
+            if (BaseViewModel.StoredOption == Options.AsLeft || BaseViewModel.StoredOption == (Options.AsFound | Options.AsLeft))
             {
                 // When the test is already stored, the shape is locked. The shape and load are
                 // taken from the first stored test.
