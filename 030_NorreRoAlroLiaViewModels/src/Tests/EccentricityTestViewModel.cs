@@ -957,9 +957,9 @@ namespace NorreRo.AlroLia.ViewModels.Tests
 
 
          /// <summary>
-         /// Only as-found values are restored, whatever the current option is. Readings are set
-         /// after ManualResult so the result worked out from the reading takes the restored manual
-         /// state into account.
+         /// The values of the pass the screen runs are restored (as found, or as left on the as-left
+         /// screen). Readings are set after ManualResult so the result worked out from the reading
+         /// takes the restored manual state into account.
          /// </summary>
          public virtual void Restore(EccentricityTest eccentricityTest)
          {
@@ -968,26 +968,30 @@ namespace NorreRo.AlroLia.ViewModels.Tests
 
             if (eccentricityPosition == null)
                return;
+            var asLeft = TestViewModel.BaseViewModel.StoredOption == Options.AsLeft;
+            var near = asLeft ? eccentricityPosition.NearAsLeft : eccentricityPosition.NearAsFound;
+            var far = asLeft ? eccentricityPosition.FarAsLeft : eccentricityPosition.FarAsFound;
+            var mid = asLeft ? eccentricityPosition.MidAsLeft : eccentricityPosition.MidAsFound;
 
-            if (eccentricityPosition.NearAsFound != null)
+            if (near != null)
             {
-               NearReading.ManualResult = eccentricityPosition.NearAsFound.ManualResult;
-               NearReading.Reading = eccentricityPosition.NearAsFound.Reading;
-               NearReading.Tolerance = eccentricityPosition.NearAsFound.Tolerance;
+               NearReading.ManualResult = near.ManualResult;
+               NearReading.Reading = near.Reading;
+               NearReading.Tolerance = near.Tolerance;
             }
 
-            if (eccentricityPosition.FarAsFound != null)
+            if (far != null)
             {
-               FarReading.ManualResult = eccentricityPosition.FarAsFound.ManualResult;
-               FarReading.Reading = eccentricityPosition.FarAsFound.Reading;
-               FarReading.Tolerance = eccentricityPosition.FarAsFound.Tolerance;
+               FarReading.ManualResult = far.ManualResult;
+               FarReading.Reading = far.Reading;
+               FarReading.Tolerance = far.Tolerance;
             }
 
-            if (eccentricityPosition.MidAsFound != null)
+            if (mid != null)
             {
-               MidReading.ManualResult = eccentricityPosition.MidAsFound.ManualResult;
-               MidReading.Reading = eccentricityPosition.MidAsFound.Reading;
-               MidReading.Tolerance = eccentricityPosition.MidAsFound.Tolerance;
+               MidReading.ManualResult = mid.ManualResult;
+               MidReading.Reading = mid.Reading;
+               MidReading.Tolerance = mid.Tolerance;
             }
 
          }

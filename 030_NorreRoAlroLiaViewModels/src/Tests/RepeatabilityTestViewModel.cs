@@ -380,8 +380,8 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 var point = test.TestPoints.FirstOrDefault(x => x.TestPoint == TestPoint);
                 if (point == null)
                     return;
-                // Only the as-found part of the stored point is restored.
-                RestoreReadingPoint(point.AsFound);
+                // The part of the stored point of the pass the screen runs (as left on the as-left screen).
+                RestoreReadingPoint(TestViewModel.BaseViewModel.StoredOption == Options.AsLeft && point.AsLeft != null ? point.AsLeft : point.AsFound);
             }
 
             protected virtual void RestoreReadingPoint(RepeatabilityReading point)

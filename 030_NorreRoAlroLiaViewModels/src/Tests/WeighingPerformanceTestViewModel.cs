@@ -577,28 +577,32 @@ namespace NorreRo.AlroLia.ViewModels.Tests
         public override void Restore()
         {
             base.Restore();
+            // The readings of the pass the screen runs (as found, or as left on the as-left screen).
+            var asLeft = BaseViewModel.StoredOption == Options.AsLeft;
 
             IncreasingReadings.ForEach(x =>
             {
                 var runPoint = CurrentCertificate.WeighingPerformance.Test.TestPoints.FirstOrDefault(y => y.TestPoint == x.TestPoint);
-                if (runPoint != null && runPoint.AsFound != null)
+                var stored = runPoint == null ? null : asLeft ? runPoint.AsLeft : runPoint.AsFound;
+                if (stored != null)
                 {
-                    x.TestLoad = (double)runPoint.AsFound.TestLoad;
-                    x.ManualResult = runPoint.AsFound.ManualResult;
-                    x.Reading = (double)runPoint.AsFound.Reading;
-                    x.Tolerance = (double)runPoint.AsFound.Tolerance;
-                    x.DeltaL = (double?)runPoint.AsFound.DeltaL;
+                    x.TestLoad = (double)stored.TestLoad;
+                    x.ManualResult = stored.ManualResult;
+                    x.Reading = (double)stored.Reading;
+                    x.Tolerance = (double)stored.Tolerance;
+                    x.DeltaL = (double?)stored.DeltaL;
                 }
             });
             DecreasingReadings.ForEach(x =>
             {
                 var runPoint = CurrentCertificate.WeighingPerformance.Test.TestPoints.FirstOrDefault(y => y.TestPoint == x.TestPoint);
-                if (runPoint != null && runPoint.AsFound != null)
+                var stored = runPoint == null ? null : asLeft ? runPoint.AsLeft : runPoint.AsFound;
+                if (stored != null)
                 {
-                    x.TestLoad = (double)runPoint.AsFound.TestLoad;
-                    x.ManualResult = runPoint.AsFound.ManualResult;
-                    x.Reading = (double)runPoint.AsFound.Reading;
-                    x.Tolerance = (double)runPoint.AsFound.Tolerance;
+                    x.TestLoad = (double)stored.TestLoad;
+                    x.ManualResult = stored.ManualResult;
+                    x.Reading = (double)stored.Reading;
+                    x.Tolerance = (double)stored.Tolerance;
                 }
             });
 
