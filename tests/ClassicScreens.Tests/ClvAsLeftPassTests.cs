@@ -20,6 +20,7 @@ namespace ClassicScreens.Tests
     [Collection("XR")]
     public class ClvAsLeftPassTests
     {
+        /// <summary> A screen of the certificate (its constructor needs WPF: built without it, its lists empty). </summary>
         private static T Screen<T>(ICLVCertificate certificate) where T : CLVBaseViewModel
         {
             _ = XrScResumeTests.Wpf.Value;
@@ -27,7 +28,8 @@ namespace ClassicScreens.Tests
             typeof(MiraCalBaseViewModel<ICLVCertificate>).GetField("<CurrentCertificate>k__BackingField", XrScResumeTests.Members).SetValue(screen, certificate);
             typeof(BaseValidatingViewModel).GetField("localMessages", XrScResumeTests.Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
             screen.Language = new XrScResumeTests.English();
-            (screen as PerformanceViewModel)?.GetType().GetProperty("PassFailOptions").SetValue(screen, new ObservableCollection<EnumListItem<PassFail>>());
+            if (screen is PerformanceViewModel performance)
+                performance.PassFailOptions = new ObservableCollection<EnumListItem<PassFail>>();
             typeof(T).GetProperty("PassFailNAOptions").SetValue(screen, new ObservableCollection<EnumListItem<PassFailNA>>());
             return screen;
         }
