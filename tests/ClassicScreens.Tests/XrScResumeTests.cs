@@ -26,7 +26,7 @@ namespace ClassicScreens.Tests
     [Collection("XR")]
     public class XrScResumeTests
     {
-        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
+        internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
         /// <summary>
         /// The screens' base names WPF types only in signatures (a visibility, a keyboard focus event, an input element),
@@ -63,7 +63,7 @@ namespace ClassicScreens.Tests
             public TranslationDictionary GetTranslations(string languageCode, string screenName) => new TranslationDictionary();
         }
 
-        private sealed class English : ILanguageInstance
+        internal sealed class English : ILanguageInstance
         {
             public void Initialize(string certificateCode) { }
             public string TranslationPath => null;
