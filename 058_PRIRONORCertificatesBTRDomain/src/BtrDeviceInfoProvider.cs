@@ -41,7 +41,9 @@ namespace PRIRONOR.Certificates.BTR.Domain
 
         public Numeric GetMaxCapacity() => _device.Ranges.GetCoarsestRangeByCapacity().Capacity;
 
-        public WeighingRangeDto GetRangeForValueIfExists(decimal value) => ToDto(_device.Ranges.GetValueRange(value));
+        /// <summary> The range a value is read in: above every capacity (a reading past Max), the coarsest. </summary>
+        public WeighingRangeDto GetRangeForValueIfExists(decimal value) =>
+            ToDto(_device.Ranges.GetValueRange(value) ?? _device.Ranges.GetCoarsestRangeByCapacity());
 
         public WeighingRangeDto GetRangeByReadabilityValueIfExists(decimal readabiilty) =>
             Ranges.FirstOrDefault(r => r.DValue.OriginalValue == readabiilty);

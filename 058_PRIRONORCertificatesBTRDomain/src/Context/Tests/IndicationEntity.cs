@@ -116,8 +116,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
 
         private void UseValueRangePrecision(RangedNumeric value)
         {
-            // Dereferences the lookup result directly, so a value that no range contains throws
-            // here.
+            // A value above every capacity is read in the coarsest range (the device info's answer).
             UseRangePrecision(value, DeviceInfo.GetRangeForValueIfExists(value).RangeId);
         }
 
