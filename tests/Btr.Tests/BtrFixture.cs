@@ -47,7 +47,9 @@ namespace Btr.Tests
 
         public IWindsorContainer Container { get; } = new WindsorContainer();
 
-        public string DataFolder { get; } = System.IO.Directory.CreateTempSubdirectory("btr").FullName;
+        public string DataFolder { get; }
+
+        private readonly bool _ownsFolder;
 
         /// <summary> What the host program registers before a module is installed. </summary>
         public static void RegisterHost(IWindsorContainer container, string dataFolder)
@@ -69,8 +71,13 @@ namespace Btr.Tests
             NorreRo.Core.WindsorServiceLocator.Setup(container);
         }
 
-        public BtrFixture()
+        public BtrFixture() : this(null) { }
+
+        /// <summary> A new container (a new process) over the given data folder, which it leaves in place. </summary>
+        internal BtrFixture(string dataFolder)
         {
+            _ownsFolder = dataFolder == null;
+            DataFolder = dataFolder ?? System.IO.Directory.CreateTempSubdirectory("btr").FullName;
             RegisterHost(Container, DataFolder);
             // what the engine gives the module: a workflow's state
             Container.Register(
@@ -114,7 +121,8 @@ namespace Btr.Tests
         public void Dispose()
         {
             Container.Dispose();
-            System.IO.Directory.Delete(DataFolder, true);
+            if (_ownsFolder)
+                System.IO.Directory.Delete(DataFolder, true);
         }
     }
 }

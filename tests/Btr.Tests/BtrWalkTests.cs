@@ -133,5 +133,120 @@ namespace Btr.Tests
             var stored = await Resolve<IStorageRegistry>().GetRegisteredResolvers<BtrCertificateStorage>().Single().Get(CancellationToken.None);
             Assert.NotNull(stored.Completed);
         }
+
+        /// <summary>
+        /// A new user's certificate for a new 200 kg balance: a weight set of several pieces, two points whose loads
+        /// are made of weights (50 kg of 20 + 20 + 10, 150 kg of 100 + 50), readings below and above the loads, no
+        /// location, remarks or next test date; finished, the certificate a new container reads back from the same
+        /// data folder is completed with the readings and their percent errors.
+        /// </summary>
+        [Fact]
+        public async Task A_new_device_tested_with_loads_of_weights_is_read_back_completed_by_a_new_container()
+        {
+            var device = DeviceId.Create(5001).Value;
+            Assert.True((await Mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
+            {
+                CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
+                {
+                    CertificateId = Id, CertificateCode = "BTRM", ServiceProvider = "SP",
+                    ArmDevice = new ArmDevice
+                    {
+                        Id = device.Value, CustomerId = 8, ModelType = "Balance", ModelName = "ICS", SerialNumber = "N-1",
+                        Customer = new PRIRONOR.Certificates.Common.ArmService.Customer { Id = 8, Name = "New customer" },
+                        DeviceConfigurationWeighingData = new PRIRONOR.Certificates.Common.ArmService.DeviceConfigurationWeighing
+                        {
+                            Ranges = 1, Capacity1 = 200m, D1 = 0.01m, E1 = 0.1m, UnitOfMeasure = "kg", InstrumentType = "SR"
+                        }
+                    }
+                }
+            })).IsSuccess);
+            var state = new BtrWorkflowState(Id, device);
+            Resolve<IWorkflowStateHook>().SetState(state);
+            var window = new WizardWindow();
+            var navigation = new Navigation();
+            var run = Certificate(window, navigation).Run(state, CancellationToken.None);
+            await navigation.Next();
+            Assert.False(Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.ProgressSummary.Queries.GetDevicesWithTestsOverviewQuery())).AllTestsFinished);
+
+            var testNavigation = new Navigation();
+            var testRun = BasicTest(window, testNavigation).Run(new DeviceTestWorkflowState(Id, device), CancellationToken.None);
+            WeightId Piece(decimal kg, int no) => WeightId.Create("WS-9", kg * 1000m, no).Value;
+            var pieces = new[] { Piece(100m, 1), Piece(50m, 1), Piece(20m, 1), Piece(20m, 2), Piece(10m, 1) };
+            var set = new PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto.WeightSetDto
+            {
+                WeightSetNumber = "WS-9", Class = PRIRONOR.Certificates.Shared.Enums.WeightSetClass.M1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML,
+                WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric,
+                Items = pieces.Select(p => new PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto.WeightSetItemDto
+                {
+                    WeightId = p, NominalInGrams = p.Nominal, NominalInUoM = p.Nominal / 1000m, NominalUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram
+                }).ToArray()
+            };
+            var cmv = Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.WeightSets.Queries.GetDeviceCmvConfigurationQuery { DeviceId = device, WeightSets = new[] { set } }));
+            Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.WeightSets.Commands.SetDeviceSelectedWeightSetsCommand
+            {
+                WeightSets = new PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Candidates.DeviceWeightSetsCandidate { DeviceId = device, UseCmv = cmv.UseCmv.Value, WeightSets = new[] { set } }
+            }));
+            await testNavigation.Next();
+            Assert.Equal("BASIC-TEST-REPORT", window.Current);
+
+            Ok(await Mediator.Send(new SetDeviceTestConditionsCommand(new BasicTestConditionsCandidate { UsePercentError = true })));
+            Ok(await Mediator.Send(new SetNumberOfPointsCommand(device, 2)));
+            var points = Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.GetBasicTestPointListQuery(device))).Select(p => p.Value).OrderBy(p => p.PointId.PointNo).ToArray();
+            Assert.Equal(2, points.Length);
+            async Task Load(int point, decimal kg, params WeightId[] weights) => Ok(await Mediator.Send(new SetBasicTestPointTestLoadCommand
+            {
+                TestLoad = new BasicTestPointLoadCandidate { DeviceId = device, PointNo = point, TestLoad = new PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto { TestLoad = RangedNumeric.Create(kg, null, null, null), UsedWeights = weights } }
+            }));
+            await Load(1, 50m, pieces[2], pieces[3], pieces[4]);
+            await Load(2, 150m, pieces[0], pieces[1]);
+            async Task Read(int point, PRIRONOR.Certificates.Shared.Enums.CertificateStage stage, decimal value) => Ok(await Mediator.Send(new SetBasicTestReadingCommand
+            {
+                Reading = new BasicTestPointIndicationCandidate
+                {
+                    DeviceId = device, Value = RangedNumeric.Create(value, null, null, null),
+                    ReadingId = TestReadingId.Create(TestPointId.Create(TestId.Create(points[0].PointId.TestId.Id, stage).Value, point).Value, 1).Value
+                }
+            }));
+            await Read(1, PRIRONOR.Certificates.Shared.Enums.CertificateStage.AsFound, 49.98m);
+            await Read(2, PRIRONOR.Certificates.Shared.Enums.CertificateStage.AsFound, 150.03m);
+            await Read(1, PRIRONOR.Certificates.Shared.Enums.CertificateStage.AsLeft, 50.01m);
+            await Read(2, PRIRONOR.Certificates.Shared.Enums.CertificateStage.AsLeft, 149.99m);
+            // the report screen's accept: an empty location and no remarks, then the test is finished
+            Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.Devices.Commands.SetRegisteredDeviceLocatonCommand { DeviceId = device, Location = new PRIRONOR.Certificates.Shared.Domain.Device.Candidates.DeviceLocationCandidate() }));
+            Ok(await Mediator.Send(new SetRemarksCommand(new BasicTestRemarksCandidate { DeviceId = device })));
+            Ok(await Mediator.Send(new FinishBasicTestCommand { Finish = new BasicTestFinishCandidate { DeviceId = device } }));
+            await testNavigation.Hub.FinishWorkflow();
+            Assert.Equal(WorkflowResult.Finished, await testRun);
+            Assert.True(Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.ProgressSummary.Queries.GetDevicesWithTestsOverviewQuery())).AllTestsFinished);
+
+            await navigation.Next();
+            Assert.Equal("FINAL-SCREEN", window.Current);
+            var info = Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.Certificate.Queries.GetCalibrationInfoQuery()));
+            Ok(await Mediator.Send(new PRIRONOR.Certificates.BTR.Application.Certificate.Commands.SetCalibrationInfoCommand
+            {
+                CalibrationInfo = new PRIRONOR.Certificates.BTR.Domain.Context.Certificate.Candidates.CalibrationInfoCandidate { CurrentTestDate = info.CurrentTestDate.Value }
+            }));
+            await navigation.Hub.FinishWorkflow();
+            Assert.Equal(WorkflowResult.Finished, await run);
+
+            var location = await Resolve<IStorageRegistry>().GetRegisteredResolvers<BtrCertificateStorage>().Single().GetLocation(CancellationToken.None);
+            using var next = new BtrFixture(_fixture.DataFolder);
+            var stored = await (await next.Container.Resolve<IModelStorageResolverFactory>()
+                .CreateResolver<BtrCertificateStorage>(Id, "BTRM", location, CancellationToken.None)).Get(CancellationToken.None);
+            Assert.NotNull(stored.Completed);
+            var tested = Assert.Single(stored.Devices);
+            Assert.Equal((5001, true), (tested.DeviceId, tested.IsPrimary));
+            var read = tested.Tests.Test.Points.OrderBy(p => p.PointNumber).Select(p => (p.Load.Load.Value, p.Load.UsedWeightIds.Count,
+                p.AsFound.Value, p.AsFound.PercentError.Display.Single().Value, p.AsLeft.Value, p.AsLeft.PercentError.Display.Single().Value)).ToArray();
+            Assert.Equal(new[] { (50m, 3, 49.98m, -0.04m, 50.01m, 0.02m), (150m, 2, 150.03m, 0.02m, 149.99m, -0.01m) }, read);
+            Assert.Null(stored.CalibNotes.NextCalibDate);
+        }
+
+
+        private static T Ok<T>(CSharpFunctionalExtensions.Result<T, PRIRONOR.Certificates.DDD.Core.Domain.Validation.IValidationState> result)
+        {
+            Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
+            return result.Value;
+        }
     }
 }
