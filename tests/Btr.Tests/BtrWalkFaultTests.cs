@@ -1,8 +1,15 @@
+using System.Linq;
 using System.Threading;
+using MediatR;
+using PRIRONOR.Certificates.BTR.Application.BasicTest.Commands;
+using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Types;
 using Xunit;
+
+// The spec data is saved through the program's one service locator, which each fixture points at its own container.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Btr.Tests
 {
@@ -30,5 +37,49 @@ namespace Btr.Tests
             }).IsSuccess);
             Assert.Equal(200.02m, tests.AsFound[1].Indication.Value.RoundedValue);
         }
+
+        /// <summary>
+        /// What a certificate saves for the device's next certificate (its points' loads) is read by the next
+        /// certificate in a new container over the same data folder; the save threw on a spec data without its
+        /// specification record, and was only logged.
+        /// </summary>
+        [Fact]
+        public void The_next_certificate_of_a_device_starts_with_the_loads_its_last_certificate_saved()
+        {
+            using var first = new BtrFixture();
+            Create(first, "TECH-001-121326-BTRM");
+            var device = DeviceId.Create(6001).Value;
+            Send(first, new SetNumberOfPointsCommand(device, 2));
+            foreach (var (point, load) in new[] { (1, 50m), (2, 150m) })
+                Send(first, new SetBasicTestPointTestLoadCommand
+                {
+                    TestLoad = new BasicTestPointLoadCandidate { DeviceId = device, PointNo = point, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(load, null, null, null) } }
+                });
+            first.Container.Resolve<PRIRONOR.Certificates.BTR.Domain.Repositories.ICertificateSpecDataRepository>().SaveSpecificationData(device, default).GetAwaiter().GetResult();
+
+            using var next = new BtrFixture(first.DataFolder);
+            Create(next, "TECH-002-121426-BTRM");
+
+            Assert.Equal(new decimal?[] { 50m, 150m }, Send(next, new GetBasicTestPointListQuery(device)).Value.Select(p => (decimal?)p.Value.TestLoad.TestLoad.OriginalValue));
+        }
+
+        private static void Create(BtrFixture fixture, string id) => Assert.True(Send(fixture, new NorreRo.Engine.Application.Commands.CreateCertificateCommand
+        {
+            CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
+            {
+                CertificateId = id, CertificateCode = "BTRM", ServiceProvider = "SP",
+                ArmDevice = new PRIRONOR.Certificates.Common.ArmService.Device
+                {
+                    Id = 6001, CustomerId = 8, ModelType = "Balance", ModelName = "ICS", SerialNumber = "N-1",
+                    Customer = new PRIRONOR.Certificates.Common.ArmService.Customer { Id = 8, Name = "Customer" },
+                    DeviceConfigurationWeighingData = new PRIRONOR.Certificates.Common.ArmService.DeviceConfigurationWeighing
+                    {
+                        Ranges = 1, Capacity1 = 200m, D1 = 0.01m, E1 = 0.1m, UnitOfMeasure = "kg", InstrumentType = "SR"
+                    }
+                }
+            }
+        }).IsSuccess);
+
+        private static T Send<T>(BtrFixture fixture, IRequest<T> request) => fixture.Container.Resolve<IMediator>().Send(request).GetAwaiter().GetResult();
     }
 }

@@ -18,8 +18,11 @@ namespace PRIRONOR.Certificates.BTR.Domain.SpecData
 
         public override string Version => CurrentVersion;
 
-        public int DeviceId { get; set; }
-        public string CertificateCode { get; set; }
+        /// <summary> Data built for a device (not loaded) is filed under its own device and certificate code. </summary>
+        public BtrSpecData() => Specification = new PRIRONOR.Certificates.Common.ArmService.Specification();
+
+        public int DeviceId { get => (int)Specification.DeviceId; set => Specification.DeviceId = value; }
+        public string CertificateCode { get => Specification.Certificate; set => Specification.Certificate = value; }
         public string Memo { get; set; }
         public DeviceLocationSpec Location { get; set; }
         public BasicTestSpec BasicTest { get; set; }
