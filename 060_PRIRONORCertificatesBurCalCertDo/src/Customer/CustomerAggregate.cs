@@ -27,11 +27,11 @@ public class CustomerAggregate : BurCalCertAggregateRoot<CustomerId>
         this.Id = customerId.ThrowIfNull(nameof(customerId));
         Names = names.ThrowIfNull(nameof(names)).ToList().AsReadOnly();
         Addresses = addresses.ThrowIfNull(nameof(addresses)).ToList().AsReadOnly();
-        City = city.ThrowIfNull(nameof(city));
-        PostalCode = postalCode.ThrowIfNull(nameof(postalCode));
-        // The device registry gives no state for a customer without one (null).
+        // The device registry gives no city, postal code, state or country for a customer without one (null).
+        City = city;
+        PostalCode = postalCode;
         StateProvince = stateProvince;
-        Country = country.ThrowIfNull(nameof(country));
+        Country = country;
    }
 
     public ReadOnlyCollection<string> Names { get; }
@@ -61,8 +61,8 @@ public class CustomerAggregate : BurCalCertAggregateRoot<CustomerId>
 
     /// <summary>
     /// Each check appends its errors rather than stopping, so one call reports all failures: 1 to 4
-    /// names, 1 to 5 addresses, city, postal code and country each required, and each of them and
-    /// the state (which may be missing) at most 50 characters.
+    /// names, 1 to 5 addresses, and city, postal code, state and country (each may be missing) at
+    /// most 50 characters.
     /// </summary>
     internal static Result<Unit, IValidationState> Validate(CustomerCandidate candidate)
     {
