@@ -4,12 +4,39 @@ using System.Threading.Tasks;
 using MediatR;
 using NorreRo.Engine.Application.Commands;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Shared.Application.Customer.Queries;
 using Xunit;
 
 namespace BurCalCert.Tests
 {
-    public class BurCalCertResumeTests
+    public sealed class BurCalCertResumeTests : System.IDisposable
     {
+        private readonly BurCalCertFixture _first = new(), _next = new();
+
+        public void Dispose()
+        {
+            _first.Dispose();
+            _next.Dispose();
+        }
+
+        /// <summary> One run creates the certificate for the customer (service order SO); the next run resumes it from its file. </summary>
+        private async Task<IMediator> CreateAndResume(Customer customer)
+        {
+            await CertificateJobTests.Succeeds(_first.Container.Resolve<IMediator>(), new CreateCertificateCommand
+            {
+                CreateCertificateData = new CreateCertificateCandidate
+                {
+                    CertificateId = "TECH-001-121326-BurCalCert", CertificateCode = "BurCalCert", ServiceProvider = "SP", ServiceOrder = "SO",
+                    ArmDevice = new Device { Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1", Customer = customer }
+                }
+            });
+            var file = await _first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
+            var mediator = _next.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.ResumeCertificateCommand(42, "TECH-001-121326-BurCalCert", file, "BurCalCert"));
+            return mediator;
+        }
+
         /// <summary>
         /// A customer that the registry gives with a name and one address line only (no city, postal code, state or
         /// country): the certificate is created and the next run resumes it with that customer.
@@ -17,24 +44,19 @@ namespace BurCalCert.Tests
         [Fact]
         public async Task A_certificate_for_a_customer_without_city_postal_code_or_country_is_created_and_resumed()
         {
-            using var first = new BurCalCertFixture();
-            await CertificateJobTests.Succeeds(first.Container.Resolve<IMediator>(), new CreateCertificateCommand
-            {
-                CreateCertificateData = new CreateCertificateCandidate
-                {
-                    CertificateId = "TECH-001-121326-BurCalCert", CertificateCode = "BurCalCert", ServiceProvider = "SP", ServiceOrder = "SO",
-                    ArmDevice = new Device { Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1", Customer = new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" } }
-                }
-            });
-            var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
-                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
-
-            using var next = new BurCalCertFixture();
-            var mediator = next.Container.Resolve<IMediator>();
-            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.ResumeCertificateCommand(42, "TECH-001-121326-BurCalCert", file, "BurCalCert"));
-            var customer = await mediator.Send(new PRIRONOR.Certificates.Shared.Application.Customer.Queries.GetCustomerDataQuery());
+            var customer = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" })).Send(new GetCustomerDataQuery());
 
             Assert.Equal(("Street 1", null), (customer.Value.Addresses.Single(), customer.Value.City));
+        }
+
+        /// <summary> The customer contact's service order number, stored with the certificate, comes back in the next run. </summary>
+        [Fact]
+        public async Task The_service_order_number_comes_back_with_the_resumed_certificate()
+        {
+            var contact = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH" }))
+                .Send(new GetCustomerContactQuery());
+
+            Assert.Equal("SO", contact.Value.OrderNo.Value);
         }
     }
 }

@@ -70,7 +70,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
             {
                 Name = source.Name,
                 Phone = source.Phone,
-                Email = source.Email
+                Email = source.Email,
+                ServiceOrderNo = source.ServiceOrderNo
             };
         }
     }
