@@ -19,10 +19,14 @@ namespace BurCalCert.Tests
             _next.Dispose();
         }
 
-        /// <summary> One run creates the certificate for the customer (service order SO); the next run resumes it from its file. </summary>
-        private async Task<IMediator> CreateAndResume(Customer customer)
+        /// <summary>
+        /// One run creates the certificate for the customer (service order SO) and the customer screen sets its memo; the next
+        /// run resumes it from its file.
+        /// </summary>
+        private async Task<IMediator> CreateAndResume(Customer customer, string memo = null)
         {
-            await CertificateJobTests.Succeeds(_first.Container.Resolve<IMediator>(), new CreateCertificateCommand
+            var mediator = _first.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate
                 {
@@ -30,9 +34,12 @@ namespace BurCalCert.Tests
                     ArmDevice = new Device { Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1", Customer = customer }
                 }
             });
+            if (memo != null)
+                await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.Shared.Application.Customer.Commands.SetInternalMemoCommand
+                    { Memo = new PRIRONOR.Certificates.Shared.Domain.Customer.Candidates.MemoCandidate { InternalMemo = memo } });
             var file = await _first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
                 .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
-            var mediator = _next.Container.Resolve<IMediator>();
+            mediator = _next.Container.Resolve<IMediator>();
             await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.ResumeCertificateCommand(42, "TECH-001-121326-BurCalCert", file, "BurCalCert"));
             return mediator;
         }
@@ -53,10 +60,18 @@ namespace BurCalCert.Tests
         [Fact]
         public async Task The_service_order_number_comes_back_with_the_resumed_certificate()
         {
-            var contact = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1", City = "Town", PostalCode = "1000", Country = "CH" }))
-                .Send(new GetCustomerContactQuery());
+            var contact = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" })).Send(new GetCustomerContactQuery());
 
             Assert.Equal("SO", contact.Value.OrderNo.Value);
+        }
+    
+        /// <summary> The internal memo that the customer screen sets comes back with the resumed certificate. </summary>
+        [Fact]
+        public async Task The_internal_memo_comes_back_with_the_resumed_certificate()
+        {
+            var memo = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" }, "Call first")).Send(new GetCustomerInternalMemoQuery());
+
+            Assert.Equal("Call first", memo.Value.Value);
         }
     }
 }

@@ -1,5 +1,6 @@
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.BurCalCert.Domain.Abstractions.TemporaryStorage;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -13,10 +14,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Customer.Commands
     public class SetInternalMemoCommandHandler : IRequestHandler<SetInternalMemoCommand, Result<Unit, IValidationState>>
     {
         private readonly ICertificateRepository _certificateRepository;
+        private readonly ITemporaryStorageUpdateService _temporaryStorage;
 
-        public SetInternalMemoCommandHandler(ICertificateRepository certificateRepository)
+        public SetInternalMemoCommandHandler(ICertificateRepository certificateRepository, ITemporaryStorageUpdateService temporaryStorage)
         {
             _certificateRepository = certificateRepository ?? throw new ArgumentNullException(nameof(certificateRepository));
+            _temporaryStorage = temporaryStorage ?? throw new ArgumentNullException(nameof(temporaryStorage));
         }
 
         public async Task<Result<Unit, IValidationState>> Handle(
@@ -29,13 +32,13 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Customer.Commands
             {
                 throw new ArgumentNullException(nameof(request));
             }
-            // Only the memo change on the loaded aggregate is performed here; no save call appears
-            // in this handler.
-            return ValidationStateBuilder.AsUnit((await _certificateRepository.GetAsync(cancellationToken).ConfigureAwait(false))
+            // The memo is set on the loaded certificate, which is then stored, so a resumed certificate keeps it.
+            return ValidationStateBuilder.AsUnit(await (await _certificateRepository.GetAsync(cancellationToken).ConfigureAwait(false))
                 .Check<BurCalCertCertificateAggregate, Unit, IValidationState>((cert) =>
                 {
                     return cert.SetMemo(request.Memo);
-                }));
+                })
+                .Tap(cert => _temporaryStorage.UpdateStorage<BurCalCertCertificateAggregate>(cert, cancellationToken)).ConfigureAwait(false));
         }
     }
 }
