@@ -144,6 +144,32 @@ namespace NorreRo.CwPv.ViewModels
             systemFunctionalTest.RemarkAndRecommendation = this.RemarkAndRecommendation;
         }
 
+        /// <summary>
+        /// The answers stored in the certificate (a resumed one's) are shown again, so that the next
+        /// save keeps them.
+        /// </summary>
+        public override void Restore(PRIRONOR.Certificates.Common.Models.Options option)
+        {
+            base.Restore(option);
+            var systemFunctionalTest = this.CurrentCertificate.SystemFunctionalTest;
+            this.ChangesReceivedByMD = systemFunctionalTest.ChangesReceivedByMD;
+            this.ChangesReceivedByXRay = systemFunctionalTest.ChangesReceivedByXRay;
+            this.LearningProductByMD = systemFunctionalTest.LearningProductByMD;
+            this.LearningProductByXRay = systemFunctionalTest.LearningProductByXRay;
+            this.Feedback = systemFunctionalTest.Feedback;
+            this.MeanValueMonitor = systemFunctionalTest.MeanValueMonitor;
+            this.AskewDetection = systemFunctionalTest.AskewDetection;
+            this.LightBarriers = systemFunctionalTest.LightBarriers;
+            this.ProductLengthCheck = systemFunctionalTest.ProductLengthCheck;
+            this.Interface = systemFunctionalTest.Interface;
+            this.AirPressureMonitoring = systemFunctionalTest.AirPressureMonitoring;
+            this.SuccessiveErrorDetection = systemFunctionalTest.SuccessiveErrorDetection;
+            this.RezeroFaultyOutput = systemFunctionalTest.RezeroFaultyOutput;
+            this.Rejection = systemFunctionalTest.Rejection;
+            this.OtherEquipment = systemFunctionalTest.OtherEquipment;
+            this.RemarkAndRecommendation = systemFunctionalTest.RemarkAndRecommendation;
+        }
+
         public IList<SystemCheck> SystemChecks { get; private set; }
 
         public IList<EmptyConfirmationCheck> EmptyConfirmationChecks { get; set; }

@@ -170,6 +170,31 @@ namespace NorreRo.CwPv.ViewModels
             PreviousCopy = this.Clone();
         }
 
+        /// <summary>
+        /// The answers stored in the certificate (a resumed one's) are shown again, so that the next
+        /// save keeps them.
+        /// </summary>
+        public override void Restore(PRIRONOR.Certificates.Common.Models.Options option)
+        {
+            base.Restore(option);
+            var systemChecks = CurrentCertificate.SystemChecks;
+            ACPowerInput = systemChecks.ACPowerInput;
+            DCPowerSupply = systemChecks.DCPowerSupply;
+            EmergencyStop = systemChecks.EmergencyStop;
+            BeltTrack = systemChecks.BeltTrack;
+            ConveyerSpeed = systemChecks.ConveyerSpeed;
+            BeltSpeed = systemChecks.BeltSpeed;
+            RezeroFunction = systemChecks.RezeroFunction;
+            MinProductSpacing = systemChecks.MinProductSpacing;
+            LightBarrier = systemChecks.LightBarrier;
+            ControlInterface = systemChecks.ControlInterface;
+            MetalDetector = systemChecks.MetalDetector;
+            XRay = systemChecks.XRay;
+            Printer = systemChecks.Printer;
+            OtherEquipment = systemChecks.OtherEquipment;
+            RemarkAndRecommendation = systemChecks.RemarkAndRecommendation;
+        }
+
         #endregion
 
         #region Collections

@@ -304,6 +304,26 @@ namespace NorreRo.CwPv.ViewModels.Tests
 
 
 
+        /// <summary>
+        /// The load and readings stored in the certificate (a resumed one's) are shown again, so
+        /// that the next save keeps them; the load goes first, as setting it resets the readings.
+        /// </summary>
+        public override void Restore()
+        {
+            base.Restore();
+            var test = CurrentCertificate.CornerLoad.Tests.FirstOrDefault(x => x.Order == Position);
+            if (test == null)
+                return;
+
+            TestLoad = test.TestLoad;
+            foreach (var item in Readings)
+            {
+                var reading = test.Readings.FirstOrDefault(x => x.TestPoint == item.TestPoint);
+                if (reading != null)
+                    item.Reading = reading.Value;
+            }
+        }
+
         public virtual CornerLoadTest GetInitializedCornerLoadTest()
         {
             return new CornerLoadTest();

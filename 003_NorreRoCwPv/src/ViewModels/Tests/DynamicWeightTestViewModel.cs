@@ -99,6 +99,35 @@ namespace NorreRo.CwPv.ViewModels.Tests
             }
         }
 
+        /// <summary>
+        /// The rows stored in the certificate (a resumed one's) are shown again, so that the next
+        /// save keeps them; a row's nominal weight goes first, as setting it resets its mean value.
+        /// </summary>
+        public override void Restore()
+        {
+            base.Restore();
+            var test = CurrentCertificate.DynamicWeight.Tests.FirstOrDefault(x => x.Order == Position);
+            if (test == null || test.Readings.Count == 0)
+                return;
+
+            if (SpeedUnitOfMeasures.Any(x => x.Value == test.SpeedUnitOfMeasure))
+                SelectedSpeedUnitOfMeasure = SpeedUnitOfMeasures.First(x => x.Value == test.SpeedUnitOfMeasure);
+            NumberOfReadings = test.Readings.Count;
+            foreach (var item in Readings)
+            {
+                var reading = test.Readings.FirstOrDefault(x => x.TestPoint == item.TestPoint);
+                if (reading == null)
+                    continue;
+                item.NominalWeight = reading.NominalWeight;
+                item.MeanValue = reading.MeanValue;
+                item.Deviation = reading.StandardDeviation;
+                item.Product = reading.Product;
+                item.ProductNumber = reading.ProductNumber;
+                item.Speed = reading.Speed;
+                item.NumberOfWeighings = (int)(double)reading.NumberOfWeighings;
+            }
+        }
+
         public ObservableDictionary<LengthUnit, string> SpeedUnitOfMeasures { get; set; }
 
         private KeyValuePair<LengthUnit, string> _selectedSpeedUnitOfMeasure;
