@@ -406,14 +406,18 @@ namespace NorreRo.Usp.ViewModels
         }
 
         /// <summary>
-        /// Puts back the single-calibration choice and alternate model name from the certificate
-        /// after the base restore.
+        /// Puts back the single-calibration choice, alternate model name and terminal details from
+        /// the certificate after the base restore (the initialization prefers the specification's
+        /// terminal details, which are the last completed certificate's, not this one's).
         /// </summary>
         public override void Restore(Options option)
         {
             base.Restore(option);
             IsSingleCalibration = ((CertificateWeighingDevice)CurrentCertificate.Device).IsSingleCalibration;
             AlternateModelName = ((CertificateDevice)CurrentCertificate.Device).AlternateModelName;
+            TerminalModel = ((CertificateDevice)CurrentCertificate.Device).TerminalModel;
+            TerminalAssetNumber = ((CertificateDevice)CurrentCertificate.Device).TerminalAssetNumber;
+            TerminalSerialNumber = ((CertificateDevice)CurrentCertificate.Device).TerminalSerialNumber;
         }
 
         /// <summary>
