@@ -19,7 +19,12 @@ namespace ClassicScreens.Tests
         {
             _ = XrScResumeTests.Wpf.Value;
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
-            var module = ModuleHost.Certificate<IUspCertificate>(new NorreRo.Usp.Installers.CertificateInstaller());
+            // Installed as the program installs it, in a container of its own under the host's (another module's
+            // installer here registers its certificate under the same name).
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.Usp.Installers.CertificateInstaller());
+            var module = container.Resolve<IUspCertificate>();
             module.Code = module.StartCode = "USPM";
             module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
             module.Device.TerminalModel = "IND570";
