@@ -62,6 +62,22 @@ namespace NorreRo.GALRITIA.ViewModels.ConditionReport
         }
 
         /// <summary>
+        /// The answers stored in the certificate (a resumed one's) are shown again, so that the
+        /// next save keeps them.
+        /// </summary>
+        public override void InitializeViewModel()
+        {
+            base.InitializeViewModel();
+            foreach (var entry in CurrentCertificate.ConditionReportEntries.Where(x => x != null))
+            {
+                var report = entry.ReportType == ConditionReportType.Sensor ? SensorReport : TransmitterReport;
+                var item = report.FirstOrDefault(x => x.EntryKey == entry.EntryKey);
+                if (item != null)
+                    item.Condition = entry.IsConditionGood;
+            }
+        }
+
+        /// <summary>
         /// Replaces all condition report entries on the certificate, sensors first and then
         /// transmitters, each tagged with its report type.
         /// </summary>
