@@ -66,6 +66,7 @@ namespace ClassicScreens.Tests
 
             var resumed = ModuleHost.Reloaded<CwPvCertificate>(first);
             resumed.LoadDsmDevice(ModuleHost.Device(15, 0.01m), false);
+            resumed.Resume();
             screens = Screens(resumed);
             foreach (var screen in screens)
                 screen.Restore(Options.None);

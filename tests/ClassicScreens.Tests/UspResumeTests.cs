@@ -40,6 +40,7 @@ namespace ClassicScreens.Tests
 
             var resumed = ModuleHost.Reloaded<UspCertificate>(first);
             resumed.LoadDsmDevice(ModuleHost.Device(15, 0.01m), false);
+            resumed.Resume();
             device = XrScResumeTests.Screen<DeviceViewModel, IUspCertificate>(resumed);
             device.Restore(Options.None);
 
