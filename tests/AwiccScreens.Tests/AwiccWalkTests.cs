@@ -36,7 +36,7 @@ namespace AwiccScreens.Tests
     /// through the main workflow and the progress screen's test sub-workflows (through the module's sub-workflow
     /// service), all in one wizard window through the engine's broker.
     /// </summary>
-    public sealed class AwiccWalkTests : IDisposable
+    public sealed partial class AwiccWalkTests : IDisposable
     {
         /// <summary> The engine's runtime: each workflow it starts shows in the current window, with its own navigation. </summary>
         private sealed class Runtime : IWorkflowRuntime

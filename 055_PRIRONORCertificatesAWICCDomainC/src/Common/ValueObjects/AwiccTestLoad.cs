@@ -73,8 +73,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
         }
 
         /// <summary>
-        /// Above zero and not above the conveyor's maximum capacity; optionally within the
-        /// suggested range and a whole number of resolution steps.
+        /// Not above the conveyor's maximum capacity, and above zero or (where it is checked) within
+        /// the suggested range, as a static error-of-indication series' zero point is; optionally a
+        /// whole number of resolution steps.
         /// </summary>
         public static Result<Unit, IValidationState> Validate(
             AwiccTestLoadCandidate candidate,
@@ -91,11 +92,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects
             var value = candidate.TestLoad.TestLoad;
             var valueErrors = value.RoundedValue
                 .RequireArgument("TestLoad", false)
-                .GreaterThan(decimal.Zero, TestLoadErrors.TestLoadMinimumValueErrorCode)
                 .LessThanOrEqualTo(maxCapacity, TestLoadErrors.TestLoadMaximumValueErrorCode)
                 .Errors;
 
             return ValidationStateBuilder.Pure()
+                .AppendErrorsIf(!validateSuggestedRange, value.RoundedValue
+                    .RequireArgument("TestLoad", false)
+                    .GreaterThan(decimal.Zero, TestLoadErrors.TestLoadMinimumValueErrorCode)
+                    .Errors)
                 .AppendErrors(valueErrors)
                 .AppendErrorsIf(validateSuggestedRange, value.RoundedValue
                     .RequireArgument("TestLoad", false)
