@@ -31,6 +31,8 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.SetTestLoad;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Queries.GetStaticRepeatabilityTest;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.PrepareWeightSetsEquipment;
+using PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands.CalculateUncertainties;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
@@ -200,6 +202,14 @@ namespace AwiccScreens.Tests
             AwiccHost.Ok(await _host.Mediator.Send(new CompleteStaticRepeatabilityCommand(Lane1, 1)));
             var done = (await _host.Mediator.Send(new GetStaticRepeatabilityTestQuery(Lane1, 1))).Value;
             Assert.Equal((true, 0.4m, 0.12m, TestResult.Failed), (done.IsCompleted, done.Results.Range, done.Results.StandardDeviation, done.Results.Result));
+
+            // The final screen's uncertainties at calibration (the temperature difference setting unset: no convection term).
+            // At 300 g: d/sqrt(12) at load and at zero, eccentricity 0.2/(2 sqrt(3)), repeatability s = 0.1247, weights'
+            // MPE (1 + 0.5 mg)/sqrt(3) and buoyancy; combined 0.1434, k = 2: 0.29 g.
+            AwiccHost.Ok(await _host.Mediator.Send(new CalculateUncertaintiesCommand()));
+            var uncertainties = (await _host.Container.Resolve<IUncertaintyRepository>().GetAsMaybeAsync(CancellationToken.None)).Value.Value
+                .AtCalibration[NorreRo.Common.Domain.Common.ValueObjects.CertificateStage.AsFound];
+            Assert.Equal((5, 0.29m), (uncertainties.Count, uncertainties.Single(u => u.LoadPosition == 3).ExpandedUncertainty.Value));
         }
     }
 }

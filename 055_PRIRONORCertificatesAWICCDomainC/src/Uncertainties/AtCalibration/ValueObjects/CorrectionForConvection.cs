@@ -57,8 +57,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
                     classes.Contains(x.Item1) &&
                     x.Item2 >= 10m &&
                     x.Item2 <= 50000m)
+                // An unset temperature difference setting is no difference: no convection change.
                 .Select(x => (double)changeInApparentMass.GetChangeByDifferenceAndMass(
-                    (double)awiccProjectSettings.TemperatureDifferenceInKelvin.Value,
+                    (double)awiccProjectSettings.TemperatureDifferenceInKelvin.GetValueOrDefault(),
                     (double)x.Item2
                 ))
                 .Sum();
