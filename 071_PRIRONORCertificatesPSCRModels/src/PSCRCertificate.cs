@@ -177,8 +177,10 @@ namespace PRIRONOR.Certificates.PSCR.Models
             Customer?.ApplySpecification(Specification);
 
             // System Definition Data. Need to clone the data to avoid saving modified data
-            // to the persistent store when the certificate is modified.
-            SystemDefinitionData = (SystemDefinitionDataBase)Specification?.SystemDefinition?.ObjectClone();
+            // to the persistent store when the certificate is modified. A resumed certificate
+            // keeps the one it stored, which its screens read back.
+            if (!IsResumed)
+                SystemDefinitionData = (SystemDefinitionDataBase)Specification?.SystemDefinition?.ObjectClone();
         }
 
         /// <summary>
