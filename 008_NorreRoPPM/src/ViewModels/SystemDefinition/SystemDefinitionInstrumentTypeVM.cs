@@ -70,8 +70,8 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition
                 _mapper.Map(CurrentCertificate.SystemDefinition, this);
 
                 // If SystemDefinition is null the chain yields null and the fallback adds no
-                // groups; a null Information list is not covered by that fallback.
-                SystemParts.AddRange(CurrentCertificate.SystemDefinition?.Information
+                // groups; a null InstrumentType list is not covered by that fallback.
+                SystemParts.AddRange(CurrentCertificate.SystemDefinition?.InstrumentType
                     .Select(si => _mapper.Map<SystemPartInfoBase, SystemPartInfoBaseVM>(si, _screenChildFactory.CreateSystemPart(this, si, SettingName.SystemDefinition_InstrumentType)))
                     .GroupBy(sp => sp.Section)
                     .Select(grp => _screenChildFactory.CreateSystemPartGroup(this, grp.Key, grp)) ?? Enumerable.Empty<GroupedSystemPartInfoBaseVM>());
