@@ -51,6 +51,16 @@ namespace NorreRo.PCC.ViewModels.Reference
             base.InitializeViewModel();
 
             SystemParts.Clear();
+            // A resumed certificate rebuilds the screen from the reference it saved.
+            if (CurrentCertificate.IsResumed && CurrentCertificate.Reference != null)
+            {
+                _mapper.Map(CurrentCertificate.Reference, this);
+                SystemParts.AddRange(CurrentCertificate.Reference.SystemParts
+                    .Select(si => _mapper.Map<SystemPartInfoBase, SystemPartInfoBaseVM>(si, _screenChildFactory.CreateSystemPart(this, si, SettingName.Reference)))
+                    .GroupBy(sp => sp.Section)
+                    .Select(grp => _screenChildFactory.CreateSystemPartGroup(this, grp.Key, grp)));
+            }
+            else
             // GetParts may return null; the empty fallback keeps the screen with no groups instead
             // of throwing. Each part is mapped onto a VM built by the factory, then grouped by
             // Section, one group VM per section.
