@@ -466,11 +466,12 @@ namespace NorreRo.FLV.ViewModels
         }
 
         /// <summary>
-        /// Reloads every field from the certificate. The first call also keeps a snapshot used for
-        /// later change detection.
+        /// Reloads every field from the certificate once the screen is initialized (its lists built,
+        /// its defaults set), and keeps a snapshot used for later change detection.
         /// </summary>
         public override void Restore(Options option)
         {
+            base.Restore(option);
             DeviceType = DeviceTypes.FirstOrDefault(x => x.Value == CurrentCertificate.Device.DeviceType);
             PerformPeriodicRevision = YesNo.FirstOrDefault(x => x.Value == CurrentCertificate.Device.PerformPeriodicRevision);
             PlatformModel = CurrentCertificate.Device.PlatformModel;
@@ -484,14 +485,16 @@ namespace NorreRo.FLV.ViewModels
             RevisionOfTypeApproval = CurrentCertificate.Device.RevisionOfTypeApproval;
             ChecksumAndVersionVerified = CurrentCertificate.Device.ChecksumAndVersionVerified;
             MtaIdDid = CurrentCertificate.Device.MtaIdDid;
+            // The flag's setter clears the number, so it is set first.
+            CustomerNotLocatedInDepartment = CurrentCertificate.Device.CustomerNotLocatedInDepartment;
             DepartmentNumber = CurrentCertificate.Device.DepartmentNumber;
             Comment = CurrentCertificate.Device.Comment;
-            // The snapshot is created only once, so later restores do not replace the baseline.
+            ModelOfIndicator = CurrentCertificate.Device.ModelOfIndicator;
+            SerialNumberOfIndicator = CurrentCertificate.Device.SerialNumberOfIndicator;
             if (PreviousCopy == null)
             {
                 PreviousCopy = (DeviceTypeViewModel)Clone();
             }
-            base.Restore(option);
         }
 
         protected override void Save()

@@ -27,11 +27,15 @@ namespace NorreRo.FLV.ViewModels
         public override void InitializeViewModel()
         {
             base.InitializeViewModel();
-            // Tests carried over from an imported certificate are kept; otherwise the run starts empty.
+            // Tests carried over from an imported certificate are kept; otherwise the run starts empty,
+            // unless the screen is restored (a resumed certificate's) with the run it stored.
             if (!CurrentCertificate.ImportedFromOtherCert || CurrentCertificate.Eccentricity == null)
             {
                 ClearTests();
-                CurrentCertificate.Eccentricity = new EccentricityRun();
+                if (!IsCompleted || CurrentCertificate.Eccentricity == null)
+                {
+                    CurrentCertificate.Eccentricity = new EccentricityRun();
+                }
             }
             if (CurrentCertificate.IsTruck)
             {

@@ -82,10 +82,13 @@ namespace NorreRo.FLV.ViewModels {
         public override void InitializeViewModel() {
             base.InitializeViewModel();
             // A fresh or quick-repair certificate starts an empty run; otherwise tests and run
-            // data imported from the other certificate are kept.
+            // data imported from the other certificate are kept. A restored screen (a resumed
+            // certificate's) keeps the run it stored.
             if (!CurrentCertificate.ImportedFromOtherCert || CurrentCertificate.ImportedFromQuickRepair) {
                 this.ClearTests();
-                this.CurrentCertificate.ErrorOfIndication = new PRIRONOR.Certificates.FLV.Models.ErrorOfIndicationRun();
+                if (!IsCompleted) {
+                    this.CurrentCertificate.ErrorOfIndication = new PRIRONOR.Certificates.FLV.Models.ErrorOfIndicationRun();
+                }
             }
             // Multiple-range devices get one test per range, numbered from 1 to Ranges.Count;
             // every other type gets a single test at position 1.

@@ -403,6 +403,8 @@ namespace NorreRo.FLV.ViewModels
             if (CurrentCertificate?.OtherTests != null)
             {
                 InitValuesFromAsFound();
+                // The stored stability answer is shown again, so that the next save keeps it.
+                StabilityOfEquilibrium = PassFailNAOptions.FirstOrDefault(y => y.Value == CurrentCertificate.OtherTests.StabilityOfEquilibrium);
             }
         }
 

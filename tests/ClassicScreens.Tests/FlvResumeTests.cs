@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Castle.DynamicProxy;
+using Castle.MicroKernel.Registration;
+using NorreRo.Core.Common;
+using NorreRo.FLV.Installers;
+using NorreRo.FLV.Installers.Services;
+using NorreRo.FLV.Installers.Services.PointsProviders;
+using NorreRo.FLV.Installers.Services.ReadingRules;
+using NorreRo.FLV.ViewModels;
+using NorreRo.FLV.ViewModels.Tests;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.FLV.Models;
+using Xunit;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// FLV's device type, other tests and error-of-indication screens on a resume: built as the navigation builds
+    /// them, answered and saved, the certificate read back as a new process reads it, the screens restored as the
+    /// navigation restores each logged screen, then saved again.
+    /// </summary>
+    [Collection("FLV")]
+    public class FlvResumeTests
+    {
+        /// <summary> The technician's machine as far as the screens' constructors ask it (a folder for reports, no user). </summary>
+        private sealed class Machine : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
+                : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        private sealed class English : ILanguageInstance
+        {
+            public void Initialize(string certificateCode) { }
+            public string TranslationPath => null;
+            public TranslationLanguage CurrentLanguage { get; set; } = new TranslationLanguage("ENU");
+            public System.Collections.Generic.IList<TranslationLanguage> AvailableLanguages => new[] { CurrentLanguage };
+        }
+
+        private static T Screen<T>(IFLVCertificate certificate, string name) => (T)Activator.CreateInstance(typeof(T), certificate, name);
+
+        [Fact]
+        public void A_resumed_inspection_shows_and_keeps_its_device_type_other_tests_and_error_of_indication_readings()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            var container = ModuleHost.Container;
+            container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Machine())).IsDefault());
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new English());
+            container.Install(new CertificateInstaller(), new DeduplicationRulesInstaller(), new RulePointsProvidersInstaller(),
+                new PointsProvidersInstallers(), new ReadingsRulesInstaller(), new ReadingsRulesAppliersInstaller(), new ServicesInstaller());
+            var module = container.Resolve<IFLVCertificate>();
+            module.Code = module.StartCode = "FLV";
+            module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
+            // A copy of the module's certificate (the container's one is shared by the FLV tests), its device joined again.
+            var first = ModuleHost.Reloaded<FLVCertificate>(module);
+            first.LoadDsmDevice(ModuleHost.Device(15, 0.01m), false);
+            first.CertificateId = "TECH-001-FLV";
+            var deviceType = Screen<DeviceTypeViewModel>(first, "DeviceType");
+            var other = Screen<OtherTestsViewModel>(first, "OtherTests");
+            var errors = Screen<ErrorOfIndicationViewModel>(first, "ErrorOfIndication");
+            deviceType.InitializeViewModel();
+            other.InitializeViewModel();
+            errors.InitializeViewModel();
+            deviceType.DeviceType = deviceType.DeviceTypes.Single(x => x.Value == DeviceType.Static);
+            deviceType.ModelOfIndicator = "IND-5";
+            deviceType.SerialNumberOfIndicator = "SN-I";
+            other.StabilityOfEquilibrium = other.PassFailNAOptions.Single(x => x.Value == OptionalPassFail.Fail);
+            var test = (ErrorOfIndicationTestViewModel)errors.GetTests().Single();
+            test.Method = test.MethodOptions.Single(x => x.Value == FlvTestMethod.Scheet);
+            test.IncreasingReadings[1].Indication = 5.01;
+            foreach (var screen in new NorreRo.Core.ViewModels.MiraCalBaseViewModel[] { deviceType, other, errors })
+                XrScResumeTests.Save(screen);
+
+            var resumed = ModuleHost.Reloaded<FLVCertificate>(first);
+            resumed.IsResumed = true;
+            resumed.LoadDsmDevice(ModuleHost.Device(15, 0.01m), false);
+            deviceType = Screen<DeviceTypeViewModel>(resumed, "DeviceType");
+            other = Screen<OtherTestsViewModel>(resumed, "OtherTests");
+            errors = Screen<ErrorOfIndicationViewModel>(resumed, "ErrorOfIndication");
+            foreach (var screen in new NorreRo.Core.ViewModels.MiraCalBaseViewModel[] { deviceType, other, errors })
+                screen.Restore(Options.None);
+            test = (ErrorOfIndicationTestViewModel)errors.GetTests().Single();
+
+            Assert.Equal(DeviceType.Static, deviceType.DeviceType?.Value);
+            Assert.Equal("SN-I", deviceType.SerialNumberOfIndicator);
+            Assert.Equal(OptionalPassFail.Fail, other.StabilityOfEquilibrium?.Value);
+            Assert.Equal(5.01, test.IncreasingReadings[1].Indication);
+            foreach (var screen in new NorreRo.Core.ViewModels.MiraCalBaseViewModel[] { deviceType, other, errors })
+                XrScResumeTests.Save(screen);
+            Assert.Equal(DeviceType.Static, resumed.Device.DeviceType);
+            Assert.Equal("IND-5", resumed.Device.ModelOfIndicator);
+            Assert.Equal(OptionalPassFail.Fail, resumed.OtherTests.StabilityOfEquilibrium);
+            Assert.Contains(resumed.Failures, f => f.Message == "StabilityOfEquilibrium");
+            Assert.Equal(5.01, resumed.ErrorOfIndication.Tests[0].IncreasingReadings[1].Indication.ActualValue);
+        }
+    }
+}
