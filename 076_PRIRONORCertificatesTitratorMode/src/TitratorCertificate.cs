@@ -140,11 +140,16 @@ namespace PRIRONOR.Certificates.Titrator.Models
 
         /// <summary>
         /// Both Device and Customer must already be set; the loaded specification is applied to
-        /// both.
+        /// both, unless the certificate is resumed.
         /// </summary>
         public override void LoadSpecification()
         {
             Specification = SpecificationData.Load<TitratorSpecificationData>(Device, StartCode);
+            // A resumed certificate keeps its own entries; the stored specification fills a new one.
+            if (IsResumed)
+            {
+                return;
+            }
             Device.ApplySpecification(Specification);
             Customer.ApplySpecification(Specification);
         }
