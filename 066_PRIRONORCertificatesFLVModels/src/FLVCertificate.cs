@@ -320,9 +320,13 @@ namespace PRIRONOR.Certificates.FLV.Models
         public override void LoadSpecification()
         {
             // Loads the specification for this device and code, then copies it into the
-            // certificate, so the device must be set first.
+            // certificate, so the device must be set first. A resumed certificate keeps its own
+            // entries.
             Specification = WeighingSpecificationData.Load<FLVSpecificationData>(Device, Code);
-            Specification.MapCertificateData(this);
+            if (!IsResumed)
+            {
+                Specification.MapCertificateData(this);
+            }
         }
 
         public override void StoreSpecificationData()

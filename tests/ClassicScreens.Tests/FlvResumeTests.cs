@@ -19,8 +19,9 @@ namespace ClassicScreens.Tests
 {
     /// <summary>
     /// FLV's device type, other tests and error-of-indication screens on a resume: built as the navigation builds
-    /// them, answered and saved, the certificate read back as a new process reads it, the screens restored as the
-    /// navigation restores each logged screen, then saved again.
+    /// them, answered and saved, the certificate read back as a new process reads it (its device loaded again, with
+    /// the device's stored specification), the screens restored as the navigation restores each logged screen, then
+    /// saved again.
     /// </summary>
     [Collection("FLV")]
     public class FlvResumeTests
@@ -54,9 +55,17 @@ namespace ClassicScreens.Tests
             var module = container.Resolve<IFLVCertificate>();
             module.Code = module.StartCode = "FLV";
             module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
-            // A copy of the module's certificate (the container's one is shared by the FLV tests), its device joined again.
+            // Copies of the module's certificate (the container's one is shared by the FLV tests) for a scale whose last
+            // finished certificate stored its specification (a weighbridge, indicator OLD).
+            var scale = ModuleHost.Device(15, 0.01m);
+            scale.Id = 71;
+            var finished = ModuleHost.Reloaded<FLVCertificate>(module);
+            finished.LoadDsmDevice(scale, true);
+            (finished.Device.DeviceType, finished.Device.ModelOfIndicator) = (DeviceType.Weighbridge, "OLD");
+            finished.SaveSpecification();
             var first = ModuleHost.Reloaded<FLVCertificate>(module);
-            first.LoadDsmDevice(ModuleHost.Device(15, 0.01m), false);
+            first.LoadDsmDevice(scale, true);
+            Assert.Equal("OLD", first.Device.ModelOfIndicator);
             first.CertificateId = "TECH-001-FLV";
             var deviceType = Screen<DeviceTypeViewModel>(first, "DeviceType");
             var other = Screen<OtherTestsViewModel>(first, "OtherTests");
@@ -76,7 +85,7 @@ namespace ClassicScreens.Tests
 
             var resumed = ModuleHost.Reloaded<FLVCertificate>(first);
             resumed.IsResumed = true;
-            resumed.LoadDsmDevice(ModuleHost.Device(15, 0.01m), false);
+            resumed.LoadDsmDevice(scale, false);
             deviceType = Screen<DeviceTypeViewModel>(resumed, "DeviceType");
             other = Screen<OtherTestsViewModel>(resumed, "OtherTests");
             errors = Screen<ErrorOfIndicationViewModel>(resumed, "ErrorOfIndication");
