@@ -40,13 +40,25 @@ namespace ISFS.WPF.Core.ViewModels
 
         public virtual bool HasWarnings => _failures.Any(GetValidationResultWarnings);
 
+        private bool _validating;
+
+        /// <summary>A change raised while the rules run (a message list cleared) does not run them again.</summary>
         public void Validate()
         {
-            var validator = FindValidator();
-            _failures = validator == null
-                ? new List<ValidationFailure>()
-                : validator.Validate(new ValidationContext<object>(this)).Errors.ToList();
-            NotifyIsValidUpdated(this, EventArgs.Empty);
+            if (_validating) return;
+            _validating = true;
+            try
+            {
+                var validator = FindValidator();
+                _failures = validator == null
+                    ? new List<ValidationFailure>()
+                    : validator.Validate(new ValidationContext<object>(this)).Errors.ToList();
+                NotifyIsValidUpdated(this, EventArgs.Empty);
+            }
+            finally
+            {
+                _validating = false;
+            }
         }
 
         /// <summary>Validation covers the whole view model, so a property's rules run with all the others.</summary>
