@@ -323,6 +323,15 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 RaisePropertyChanged(() => InServiceResult);
             }
 
+            protected override void RestoreReadingPoint(EccentricityReadingPoint point)
+            {
+                base.RestoreReadingPoint(point);
+                // The additive weight of the changeover method is read back with its reading (the test load set
+                // before it reset the additive to half a division).
+                if (point is VerificationEccentricityReadingPoint verification && verification.Additive != null)
+                    Additive = verification.Additive;
+            }
+
             protected override EccentricityReadingPoint GetReadingPoint()
             {
                 var point =  new VerificationEccentricityReadingPoint

@@ -268,6 +268,15 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 }
             }
 
+            protected override void RestoreReadingPoint(ErrorOfIndicationReadingPoint point)
+            {
+                base.RestoreReadingPoint(point);
+                // The additive weight of the changeover method is read back with its reading (the test load set
+                // before it reset the additive to half a division).
+                if (point is VerificationErrorOfIndicationReadingPoint verification && verification.Additive != null)
+                    Additive = verification.Additive;
+            }
+
             protected override ErrorOfIndicationReadingPoint GetReadingPoint()
             {
                 var readingPoint = new VerificationErrorOfIndicationReadingPoint

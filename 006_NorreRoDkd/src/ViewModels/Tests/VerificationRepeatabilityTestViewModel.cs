@@ -465,6 +465,15 @@ namespace NorreRo.Dkd.ViewModels.Tests
             /// Gets the reading point for this result
             /// </summary>
             /// <returns>A verification reading point for this result</returns>
+            protected override void RestoreReadingPoint(RepeatabilityReadingPoint point)
+            {
+                base.RestoreReadingPoint(point);
+                // The additive weight of the changeover method is read back with its reading (the test load set
+                // before it reset the additive to half a division).
+                if (point is VerificationRepeatabilityReadingPoint verification && verification.Additive != null)
+                    Additive = verification.Additive;
+            }
+
             protected override RepeatabilityReadingPoint GetReadingPoint()
             {
                 var point = new VerificationRepeatabilityReadingPoint();
