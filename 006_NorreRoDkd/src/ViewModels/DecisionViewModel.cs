@@ -322,7 +322,8 @@ namespace NorreRo.Dkd.ViewModels
                 referenceTemperature - CurrentCertificate.TemperatureRange/2.0,
                 referenceTemperature + CurrentCertificate.TemperatureRange/2.0);
 
-            ActualTemperature = referenceTemperature;
+            // The ending temperature this screen stored (a suspended certificate resumed), else the reference.
+            ActualTemperature = CurrentCertificate.AsFoundEndingTemperature ?? referenceTemperature;
             // The validator bounds are ±5 around the reference temperature, independent of
             // TemperatureRange. For example, 20 gives 15 to 25, inclusive.
             MinTemperature = referenceTemperature - 5;

@@ -154,6 +154,9 @@ namespace NorreRo.Dkd.ViewModels.Tests
             }
 
             NumberOfReadings = temperatureTest.Readings.Count;
+            // The passes chosen for the test, as Save stores them.
+            PerformAsFound = temperatureTest.OptionsPerformed != UniqueOption.AsLeftOnly;
+            PerformAsLeft = temperatureTest.OptionsPerformed != UniqueOption.AsFoundOnly;
             foreach (var readingItem in Readings)
             {
                 readingItem.Restore(temperatureTest);
