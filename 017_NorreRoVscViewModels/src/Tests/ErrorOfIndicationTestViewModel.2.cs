@@ -266,6 +266,30 @@ namespace NorreRo.Vsc.ViewModels.Tests
             Readings.ToList().ForEach(x => x.Save(repeatTest));
         }
 
+        /// <summary>
+        /// Reloads the load, tolerance and readings Save stored, readings matched by test point number.
+        /// </summary>
+        public override void Restore()
+        {
+            base.Restore();
+            var repeatTest = CurrentCertificate.Repeatability.Test;
+            if (repeatTest.TestLoad == null)
+            {
+                return;
+            }
+
+            TestLoad = repeatTest.TestLoad;
+            Tolerance = repeatTest.Tolerance;
+            foreach (var x in Readings)
+            {
+                var point = repeatTest.TestPoints.FirstOrDefault(y => y.TestPoint == x.TestPoint);
+                if (point != null)
+                {
+                    x.Reading = point.Reading;
+                }
+            }
+        }
+
         #endregion
 
         #region Validation
@@ -537,6 +561,25 @@ namespace NorreRo.Vsc.ViewModels.Tests
             CurrentCertificate.StrainLoad.TestPoints = TestPoints;
             var strainLoadTest = CurrentCertificate.StrainLoad.Test;
             Readings.ToList().ForEach(x => x.Save(strainLoadTest));
+        }
+
+        /// <summary>
+        /// Reloads each point's loads, reading and tolerance that Save stored, matched by test point number.
+        /// </summary>
+        public override void Restore()
+        {
+            base.Restore();
+            foreach (var x in Readings)
+            {
+                var point = CurrentCertificate.StrainLoad.Test.TestPoints.FirstOrDefault(y => y.TestPoint == x.TestPoint);
+                if (point != null)
+                {
+                    x.WeightsApplied = point.WeightsApplied;
+                    x.ReferenceTestLoad = point.ReferenceLoad;
+                    x.Reading = point.Reading;
+                    x.Tolerance = point.Tolerance;
+                }
+            }
         }
 
         /// <summary>
