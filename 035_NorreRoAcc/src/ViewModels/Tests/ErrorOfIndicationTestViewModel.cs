@@ -179,7 +179,13 @@ namespace NorreRo.Acc.ViewModels.Tests
             foreach (var reading in _readings)
             {
                 var stored = test.Readings.FirstOrDefault(x => x.TestPoint == reading.TestPoint);
-                reading.Load(Option == Options.AsLeft ? stored?.AsLeft : stored?.AsFound);
+                if (stored == null)
+                    continue;
+                // The row's load, tare and calibrated mass value as Save stored them.
+                reading.TestLoad = stored.TestLoad?.Actual ?? reading.TestLoad;
+                reading.Tare = stored.Tare?.Actual;
+                reading.Cmv = stored.Cmv?.Actual;
+                reading.Load(Option == Options.AsLeft ? stored.AsLeft : stored.AsFound);
             }
         }
 
