@@ -26,10 +26,11 @@ namespace ClassicScreens.Tests
     [Collection("FLV")]
     public class FlvResumeTests
     {
-        /// <summary> The technician's machine as far as the screens' constructors ask it (a folder for reports, no user). </summary>
+        /// <summary> The technician's machine as far as the screens' constructors ask it (a folder for reports, no user; the program's own folder for the lookup files). </summary>
         private sealed class Machine : IInterceptor
         {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.Name == "get_ApplicationRootPath" ? System.IO.Directory.GetCurrentDirectory()
+                : invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
                 : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
