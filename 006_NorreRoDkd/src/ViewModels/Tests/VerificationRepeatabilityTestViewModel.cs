@@ -461,10 +461,6 @@ namespace NorreRo.Dkd.ViewModels.Tests
             /// </summary>
             public bool UseChangeoverMethod => _model.UseChangeoverMethod;
 
-            /// <summary>
-            /// Gets the reading point for this result
-            /// </summary>
-            /// <returns>A verification reading point for this result</returns>
             protected override void RestoreReadingPoint(RepeatabilityReadingPoint point)
             {
                 base.RestoreReadingPoint(point);
@@ -474,6 +470,10 @@ namespace NorreRo.Dkd.ViewModels.Tests
                     Additive = verification.Additive;
             }
 
+            /// <summary>
+            /// Gets the reading point for this result
+            /// </summary>
+            /// <returns>A verification reading point for this result</returns>
             protected override RepeatabilityReadingPoint GetReadingPoint()
             {
                 var point = new VerificationRepeatabilityReadingPoint();
