@@ -168,7 +168,7 @@ namespace NorreRo.Core.ViewModels
                 _readability = value;
                 RaisePropertyChanged(() => Readability);
                 // FormatString follows every readability change. ReadabilityFormatString does not,
-                // because it is only recomputed when Verification is set.
+                // because it is only recomputed when Verification is set (and by ResetReadability).
                 FormatString = Readability.GetFormatString();
             }
         }
