@@ -467,7 +467,7 @@ namespace NorreRo.FLV.ViewModels
 
         /// <summary>
         /// Reloads every field from the certificate once the screen is initialized (its lists built,
-        /// its defaults set), and keeps a snapshot used for later change detection.
+        /// its defaults set). The first call also keeps a snapshot used for later change detection.
         /// </summary>
         public override void Restore(Options option)
         {
