@@ -8,26 +8,28 @@ using System.Reflection;
 namespace PRIRONOR.Certificates.FLV.Models.Mapping
 {
     /// <summary>
-    /// Converts between certificate models and specification data through the AutoMapper static
-    /// mapper.
+    /// Converts between certificate models and specification data through a mapper of its own (AutoMapper 8's
+    /// static mapper can be initialized once per process, and other screens set it up for themselves).
     /// </summary>
     internal static class SpecDataMappingExtensions
     {
+        private static readonly IMapper Mapper;
+
         #region Static Constructor
 
         /// <summary>
         /// Runs once before first use and loads every Profile in this assembly, including
-        /// SpecDataProfile; a static initialisation elsewhere in the process would be replaced.
+        /// SpecDataProfile.
         /// </summary>
         static SpecDataMappingExtensions()
         {
-            Mapper.Initialize(config =>
+            Mapper = new MapperConfiguration(config =>
             {
                 // .NET 7+ gives Enumerable private generic helpers that AutoMapper 8 would close over
                 // any element type and fail on: only the public extension methods are mapped from.
                 ((List<MethodInfo>)((AutoMapper.Configuration.IProfileConfiguration)config).SourceExtensionMethods).RemoveAll(m => !m.IsPublic);
                 config.AddProfiles(new[] { Assembly.GetExecutingAssembly() });
-            });
+            }).CreateMapper();
         }
 
         #endregion Static Constructor
