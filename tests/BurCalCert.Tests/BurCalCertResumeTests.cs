@@ -23,7 +23,7 @@ namespace BurCalCert.Tests
         /// One run creates the certificate for the customer (service order SO) and the customer screen sets its memo; the next
         /// run resumes it from its file.
         /// </summary>
-        private async Task<IMediator> CreateAndResume(Customer customer, string memo = null)
+        private async Task<IMediator> CreateAndResume(Customer customer, string memo)
         {
             var mediator = _first.Container.Resolve<IMediator>();
             await CertificateJobTests.Succeeds(mediator, new CreateCertificateCommand
@@ -34,9 +34,8 @@ namespace BurCalCert.Tests
                     ArmDevice = new Device { Id = 42, CustomerId = 7, ModelName = "Burette 10 mL", SerialNumber = "SN-1", Customer = customer }
                 }
             });
-            if (memo != null)
-                await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.Shared.Application.Customer.Commands.SetInternalMemoCommand
-                    { Memo = new PRIRONOR.Certificates.Shared.Domain.Customer.Candidates.MemoCandidate { InternalMemo = memo } });
+            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.Shared.Application.Customer.Commands.SetInternalMemoCommand
+                { Memo = new PRIRONOR.Certificates.Shared.Domain.Customer.Candidates.MemoCandidate { InternalMemo = memo } });
             var file = await _first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
                 .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
             mediator = _next.Container.Resolve<IMediator>();
@@ -46,32 +45,18 @@ namespace BurCalCert.Tests
 
         /// <summary>
         /// A customer that the registry gives with a name and one address line only (no city, postal code, state or
-        /// country): the certificate is created and the next run resumes it with that customer.
+        /// country): the certificate is created and the next run resumes it with that customer, the customer contact's
+        /// service order number stored with it and the internal memo that the customer screen sets.
         /// </summary>
         [Fact]
         public async Task A_certificate_for_a_customer_without_city_postal_code_or_country_is_created_and_resumed()
         {
-            var customer = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" })).Send(new GetCustomerDataQuery());
+            var mediator = await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" }, "Call first");
+            var customer = await mediator.Send(new GetCustomerDataQuery());
 
             Assert.Equal(("Street 1", null), (customer.Value.Addresses.Single(), customer.Value.City));
-        }
-
-        /// <summary> The customer contact's service order number, stored with the certificate, comes back in the next run. </summary>
-        [Fact]
-        public async Task The_service_order_number_comes_back_with_the_resumed_certificate()
-        {
-            var contact = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" })).Send(new GetCustomerContactQuery());
-
-            Assert.Equal("SO", contact.Value.OrderNo.Value);
-        }
-    
-        /// <summary> The internal memo that the customer screen sets comes back with the resumed certificate. </summary>
-        [Fact]
-        public async Task The_internal_memo_comes_back_with_the_resumed_certificate()
-        {
-            var memo = await (await CreateAndResume(new Customer { Id = 7, Name = "Lab", Address1 = "Street 1" }, "Call first")).Send(new GetCustomerInternalMemoQuery());
-
-            Assert.Equal("Call first", memo.Value.Value);
+            Assert.Equal("SO", (await mediator.Send(new GetCustomerContactQuery())).Value.OrderNo.Value);
+            Assert.Equal("Call first", (await mediator.Send(new GetCustomerInternalMemoQuery())).Value.Value);
         }
     }
 }
