@@ -20,7 +20,7 @@ namespace ClassicScreens.Tests
     /// certificate read back as a new process reads it, the screen restored as the navigation restores each logged
     /// screen, then saved again.
     /// </summary>
-    [Collection("Acc")]
+    [Collection("XR")]
     public class AccResumeTests
     {
         /// <summary>

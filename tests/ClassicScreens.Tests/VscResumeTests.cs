@@ -13,7 +13,7 @@ namespace ClassicScreens.Tests
     /// VSC's strain load and repeatability screens on a resume: answered and saved, the certificate read back as a new
     /// process reads it, the screens restored as the navigation restores each logged screen, then saved again.
     /// </summary>
-    [Collection("Vsc")]
+    [Collection("XR")]
     public class VscResumeTests
     {
         [Fact]
