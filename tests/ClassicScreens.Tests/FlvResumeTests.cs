@@ -34,14 +34,6 @@ namespace ClassicScreens.Tests
                 : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
-        private sealed class English : ILanguageInstance
-        {
-            public void Initialize(string certificateCode) { }
-            public string TranslationPath => null;
-            public TranslationLanguage CurrentLanguage { get; set; } = new TranslationLanguage("ENU");
-            public System.Collections.Generic.IList<TranslationLanguage> AvailableLanguages => new[] { CurrentLanguage };
-        }
-
         private static T Screen<T>(IFLVCertificate certificate, string name) => (T)Activator.CreateInstance(typeof(T), certificate, name);
 
         [Fact]
@@ -50,7 +42,7 @@ namespace ClassicScreens.Tests
             _ = XrScResumeTests.Wpf.Value;
             var container = ModuleHost.Container;
             container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Machine())).IsDefault());
-            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new English());
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new XrScResumeTests.English());
             container.Install(new CertificateInstaller(), new DeduplicationRulesInstaller(), new RulePointsProvidersInstaller(),
                 new PointsProvidersInstallers(), new ReadingsRulesInstaller(), new ReadingsRulesAppliersInstaller(), new ServicesInstaller());
             var module = container.Resolve<IFLVCertificate>();
