@@ -24,7 +24,7 @@ namespace ClassicScreens.Tests
     /// saved again.
     /// </summary>
     [Collection("FLV")]
-    public class FlvResumeTests
+    public class FlvResumeTests : IDisposable
     {
         /// <summary> The technician's machine as far as the screens' constructors ask it (a folder for reports, no user; the program's own folder for the lookup files). </summary>
         private sealed class Machine : IInterceptor
@@ -34,7 +34,23 @@ namespace ClassicScreens.Tests
                 : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
-        private static T Screen<T>(IFLVCertificate certificate, string name) => (T)Activator.CreateInstance(typeof(T), certificate, name);
+        private readonly ILanguageInstance _language = LanguageInstance.Current;
+        private readonly System.Collections.Generic.List<IDisposable> _screens = new System.Collections.Generic.List<IDisposable>();
+
+        private T Screen<T>(IFLVCertificate certificate, string name)
+        {
+            var screen = (T)Activator.CreateInstance(typeof(T), certificate, name);
+            _screens.Add((IDisposable)screen);
+            return screen;
+        }
+
+        /// <summary> The screens built leave the process's translation event, and the process's language is as before. </summary>
+        public void Dispose()
+        {
+            foreach (var screen in _screens)
+                screen.Dispose();
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, _language);
+        }
 
         [Fact]
         public void A_resumed_inspection_shows_and_keeps_its_device_type_other_tests_and_error_of_indication_readings()
