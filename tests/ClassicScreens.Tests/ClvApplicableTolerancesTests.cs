@@ -17,6 +17,7 @@ namespace ClassicScreens.Tests
             // The CLV tests' set-up gives the lookups the program's folder.
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
             var certificate = ModuleHost.Certificate<ICLVCertificate>(new CertificateInstaller());
+            certificate.Code = certificate.StartCode = "CLV";
             certificate.LoadDsmDevice(ModuleHost.Device(capacity, 20), true);
             certificate.Device.Class = deviceClass;
             certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
