@@ -24,10 +24,7 @@ namespace ClassicScreens.Tests
         private static T Screen<T>(ICLVCertificate certificate) where T : CLVBaseViewModel
         {
             _ = XrScResumeTests.Wpf.Value;
-            var screen = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-            typeof(MiraCalBaseViewModel<ICLVCertificate>).GetField("<CurrentCertificate>k__BackingField", XrScResumeTests.Members).SetValue(screen, certificate);
-            typeof(BaseValidatingViewModel).GetField("localMessages", XrScResumeTests.Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
-            screen.Language = new XrScResumeTests.English();
+            var screen = XrScResumeTests.Screen<T, ICLVCertificate>(certificate);
             if (screen is PerformanceViewModel performance)
                 performance.PassFailOptions = new ObservableCollection<EnumListItem<PassFail>>();
             typeof(T).GetProperty("PassFailNAOptions").SetValue(screen, new ObservableCollection<EnumListItem<PassFailNA>>());
