@@ -31,14 +31,8 @@ namespace ClassicScreens.Tests
             return screen;
         }
 
-        private static EccentricityNonVehicleViewModel Eccentricity(ICLVCertificate certificate, Options pass)
-        {
-            var run = (EccentricityViewModel)RuntimeHelpers.GetUninitializedObject(typeof(EccentricityViewModel));
-            typeof(MiraCalBaseViewModel<ICLVCertificate>).GetProperty("CurrentCertificate").SetValue(run, certificate);
-            run.StoredOption = pass;
-            run.Translations = new TranslationDictionary();
-            return new EccentricityNonVehicleViewModel(run, 1);
-        }
+        private static EccentricityNonVehicleViewModel Eccentricity(ICLVCertificate certificate, Options pass) =>
+            new EccentricityNonVehicleViewModel(ClvAsLeftResumeTests.Run<EccentricityViewModel>(certificate, pass), 1);
 
         private static void Answer(ICLVCertificate certificate, PassFailNA answer)
         {

@@ -21,7 +21,7 @@ namespace ClassicScreens.Tests
     [Collection("CLV")]
     public class ClvAsLeftResumeTests
     {
-        private static T Run<T>(ICLVCertificate certificate, Options pass) where T : BaseTestRunViewModel<ICLVCertificate>
+        internal static T Run<T>(ICLVCertificate certificate, Options pass) where T : BaseTestRunViewModel<ICLVCertificate>
         {
             var run = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
             typeof(MiraCalBaseViewModel<ICLVCertificate>).GetProperty("CurrentCertificate").SetValue(run, certificate);
