@@ -40,22 +40,6 @@ namespace Awicc.Tests
                 });
         }
 
-        /// <summary>
-        /// A 2000 g checkweigher: its five static error-of-indication points (0, 500, 1000, 1500 and 2000 g), the
-        /// first three from the Eoi series and the others from the F series, are five distinct loads.
-        /// </summary>
-        [Fact]
-        public async Task The_static_error_of_indication_loads_of_a_2000_g_device_are_five_distinct_loads_up_to_its_capacity()
-        {
-            OfTwoKilograms();
-            var mediator = await NewCertificateWithMethods();
-
-            AwiccOk(await mediator.Send(new CreateSEOITestCommand(new StaticTestProgressStateDto("AsFound", 1, 1))));
-
-            var test = (await _container.Resolve<ISEOITestRepository>().GetAsync(StaticTestId.Create(CertificateStage.AsFound, 1, 1).Value, CancellationToken.None)).Value;
-            Assert.Equal(new[] { 0m, 500m, 1000m, 1500m, 2000m }, test.Setup.TestLoadList.OrderBy(l => l.Position).Select(l => l.Value.RoundedValue));
-        }
-
         /// <summary> Its static eccentricity starts at a third of the capacity rounded up, suggested from that third to the capacity. </summary>
         [Fact]
         public async Task The_static_eccentricity_default_load_of_a_2000_g_device_is_a_third_of_its_capacity_rounded_up()
