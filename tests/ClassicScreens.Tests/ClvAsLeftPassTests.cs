@@ -24,24 +24,15 @@ namespace ClassicScreens.Tests
         private static T Screen<T>(ICLVCertificate certificate) where T : CLVBaseViewModel
         {
             _ = XrScResumeTests.Wpf.Value;
-            var screen = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-            typeof(MiraCalBaseViewModel<ICLVCertificate>).GetField("<CurrentCertificate>k__BackingField", XrScResumeTests.Members).SetValue(screen, certificate);
-            typeof(BaseValidatingViewModel).GetField("localMessages", XrScResumeTests.Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
-            screen.Language = new XrScResumeTests.English();
+            var screen = XrScResumeTests.Screen<T, ICLVCertificate>(certificate);
             if (screen is PerformanceViewModel performance)
                 performance.PassFailOptions = new ObservableCollection<EnumListItem<PassFail>>();
             typeof(T).GetProperty("PassFailNAOptions").SetValue(screen, new ObservableCollection<EnumListItem<PassFailNA>>());
             return screen;
         }
 
-        private static EccentricityNonVehicleViewModel Eccentricity(ICLVCertificate certificate, Options pass)
-        {
-            var run = (EccentricityViewModel)RuntimeHelpers.GetUninitializedObject(typeof(EccentricityViewModel));
-            typeof(MiraCalBaseViewModel<ICLVCertificate>).GetProperty("CurrentCertificate").SetValue(run, certificate);
-            run.StoredOption = pass;
-            run.Translations = new TranslationDictionary();
-            return new EccentricityNonVehicleViewModel(run, 1);
-        }
+        private static EccentricityNonVehicleViewModel Eccentricity(ICLVCertificate certificate, Options pass) =>
+            new EccentricityNonVehicleViewModel(ClvAsLeftResumeTests.Run<EccentricityViewModel>(certificate, pass), 1);
 
         private static void Answer(ICLVCertificate certificate, PassFailNA answer)
         {
