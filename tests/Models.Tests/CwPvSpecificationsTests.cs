@@ -84,9 +84,9 @@ namespace Models.Tests
     }
 
     /// <summary>
-    /// A specification CwPv's options screen offers judges its readings from the shipped lookups:
+    /// Each specification CwPv's options screen offers judges its readings from the shipped lookups:
     /// in service the linearity limit is R 76's in-service one, the standard deviation R 51's in-service
-    /// one.
+    /// one; under Handbook 44 the standard deviation is R 51's stand-in (Handbook 44's scales code sets none).
     /// </summary>
     public class CwPvSpecificationsTests
     {
@@ -108,6 +108,20 @@ namespace Models.Tests
             Assert.Equal(1, package.Tolerance);
             package.Deviation = 0.9;
             Assert.Equal(IndicationResult.Pass, package.Result);
+        }
+
+        [Fact]
+        public void Under_Handbook_44_a_package_s_spread_within_its_stand_in_limit_passes()
+        {
+            var certificate = CwPvScreens.Certificate(Specification.HandBook44);
+
+            // 500 g: R 51's standard deviation on initial verification 0.16 % = 0.8 g.
+            var package = CwPvScreens.DynamicWeight(certificate, 500).Readings.Single();
+            Assert.Equal(0.8, package.Tolerance);
+            package.Deviation = 0.6;
+            Assert.Equal(IndicationResult.Pass, package.Result);
+            package.Deviation = 1;
+            Assert.Equal(IndicationResult.Fail, package.DeviationResult);
         }
     }
 }
