@@ -9,6 +9,7 @@ using NorreRo.Common.Domain.Titrators.Extensions;
 
 using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Aggregates;
 using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Events;
 using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate;
@@ -45,14 +46,22 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Comman
         }
 
         /// <summary>
-        /// Creates a context only when none exists yet; an existing calibration is left unchanged,
-        /// and the call still succeeds.
+        /// Creates a context only when none exists yet; an existing calibration (a resumed certificate) is left unchanged,
+        /// and its groups and calculations are raised as they stand, so that the screen shows them.
         /// </summary>
         public async Task<Result<Unit, IValidationState>> Handle(CreateBuretteCalibrationContextCommand request, CancellationToken cancellationToken)
             => await _buretteCalibrationRepository.TryGetAsync(cancellationToken)
                 .CheckIf(c => NorreRo.Common.Domain.Titrators.Extensions.ValidationStateBuilder.IsNull(c), _ => CreateContext(cancellationToken))
+                .TapIf(c => c != null, c => ShowStored(c, cancellationToken))
                 .AsUnit()
                 .ConfigureAwait(false);
+
+        private async Task ShowStored(BuretteCalibrationAggregate calibration, CancellationToken cancellationToken)
+        {
+            await _domainEventDispatcher.DispatchAsync(new BuretteMeasurementGroupsChangedEvent { ChangedMeasurementGroups = calibration.MeasurementGroups }, cancellationToken).ConfigureAwait(false);
+            if (calibration.Calculations.HasValue)
+                await _domainEventDispatcher.DispatchAsync(new BuretteCalculationsChangedEvent { Calculations = calibration.Calculations.Value }, cancellationToken).ConfigureAwait(false);
+        }
 
         /// <summary>
         /// The order matters: the aggregate is saved before its domain events are dispatched, so
