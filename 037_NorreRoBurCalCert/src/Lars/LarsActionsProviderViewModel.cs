@@ -45,7 +45,7 @@ namespace NorreRo.BurCalCert.Lars
 		}
 
         /// <summary>
-        /// Never assigned here; it must be set before the send or fetch commands run.
+        /// Taken from the factory on the first send; fetching uses the same service.
         /// </summary>
         private IDirectConnectionService Service { get; set; }
 
@@ -75,6 +75,7 @@ namespace NorreRo.BurCalCert.Lars
             Result<BuretteCalibrationLarsConfig, IValidationState> larsConfigResult = await _actionsConfig.GetBuretteLarsConfig(CancellationToken.None).ConfigureAwait(true);
             larsConfigResult.Tap(larsConfig =>
             {
+                Service ??= _directConnectionServiceFactory.CreateService();
                 // The connection flag is set only from the completion callback, not when the send
                 // starts.
                 Service.SendTestOrderEx<BuretteCalibrationLarsConfig, PdkRoot>(larsConfig.TestName, larsConfig, dto => SentTestOrderCompleted(dto, CancellationToken.None), CancellationToken.None);
