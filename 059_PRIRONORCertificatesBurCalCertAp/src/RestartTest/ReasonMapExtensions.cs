@@ -16,10 +16,17 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.RestartTest
         /// <returns>Dto.</returns>
         public static RestartTestReason ToDto(this ValueChangeReason valueChangeReason)
         {
-            // The mapping is one to one by name. Any value not listed, such as a new enum member
-            // added later, throws ArgumentException, so each new reason needs its own arm here.
+            // The restart dialog's reasons map onto the restart reasons of the same meaning, the
+            // others one to one by name. Any value not listed, such as a new enum member added
+            // later, throws ArgumentException, so each new reason needs its own arm here.
             return valueChangeReason switch
             {
+                ValueChangeReason.CancelInterrupted => RestartTestReason.TestWasInterruptedExternally,
+                ValueChangeReason.CancelTechnicalSoftwareDeviceMalfunction => RestartTestReason.TechnicalMalfunctionOfDeviceOrSoftware,
+                ValueChangeReason.CancelIncorrectTestSetupParams => RestartTestReason.IncorrectTestSetup,
+                ValueChangeReason.EnvDisturbance => RestartTestReason.EnvironmentalDisturbanceCausedAnIssueWithTheReadings,
+                ValueChangeReason.HandlingError => RestartTestReason.HandlingError,
+                ValueChangeReason.FailureRequiresTroubleshooting => RestartTestReason.FailureOfTestsRequiresTroubleShooting,
                 ValueChangeReason.WrongConditions => RestartTestReason.WrongConditions,
                 ValueChangeReason.BetterValue => RestartTestReason.BetterValue,
                 ValueChangeReason.LimitToleranceExceeded => RestartTestReason.LimitToleranceExceeded,

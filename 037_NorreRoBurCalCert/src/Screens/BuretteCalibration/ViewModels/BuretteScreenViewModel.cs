@@ -12,6 +12,7 @@ using NorreRo.CommonUi.Titrators.Workflow.Restart;
 using NorreRo.Engine.ViewModels.Wizard;
 using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Commands;
 using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Events;
+using PRIRONOR.Certificates.BurCalCert.Application.RestartTest;
 using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.DDD.Core;
@@ -44,12 +45,13 @@ namespace NorreRo.BurCalCert.Screens.BuretteCalibration.ViewModels {
         public ViewModelProperty<bool> CanBeRestarted { get; }
 
         /// <summary>
-        /// Restarting sends a new calibration context command and then drops manual notifications,
-        /// so stale warnings from the previous run do not survive the reset.
+        /// Restarting sends the restart of the last calibrated group with the restart dialog's reason
+        /// and then drops manual notifications, so stale warnings from the previous run do not
+        /// survive the reset.
         /// </summary>
         public async Task Restart(ValueChangeReason context, CancellationToken cancellationToken)
         {
-            await _courier.Send(new CreateBuretteCalibrationContextCommand(), cancellationToken).ConfigureAwait(false);
+            await _courier.Send(new RestartLastBuretteCalibrationCommand(context.ToDto()), cancellationToken).ConfigureAwait(false);
             ClearManualNotifications();
         }
 
