@@ -123,7 +123,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
                 
             CreateMap<ConveyorReadModel,ConveyorInfoDto>();
 
-            CreateMap<TemperatureRangeReadModel, TemperatureRangeDto>();
+            CreateMap<TemperatureRangeReadModel, TemperatureRangeDto>()
+                .ForMember(dest => dest.TemperatureRangeOnSite, x => x.MapFrom((src, _) => Shared.Types.RangedNumeric.Create(src.TemperatureRangeOnSite, null, null, null, null)));
             CreateMap<TemperatureRangeDto, TemperatureRangeCandidate>();
 
             CreateMap<DeviceLocationReadModel, LocationInfoDto>();

@@ -42,8 +42,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
 
         public decimal? HighResolutionValue { get; private set; }
 
+        /// <summary>
+        /// A range whose high resolution is not entered yet is taken (the technician fills the ranges one by one).
+        /// </summary>
         public static Result<Range, IValidationState> Create(WeighingRangeId id, RangeCandidate candidate, bool useHighResolutionByRange) =>
-            Validate(candidate, useHighResolutionByRange)
+            Validate(candidate, useHighResolutionByRange && candidate.HighResolutionValue.HasValue)
                 .Map(() => new Range(id, candidate.Capacity.Value, candidate.D.Value, candidate.E,
                     useHighResolutionByRange ? candidate.HighResolutionValue : null));
 

@@ -54,6 +54,9 @@ public class ConveyorSelectionViewModel : HubValidableModel, IScreenElement
             this.AddValidables(conveyorVM);
         }
 
+        // The screen opens on the first conveyor, as the device screen tells its observer.
+        this.SelectedConveyor.Value = this.Conveyors.FirstOrDefault();
+
         // The base initialization runs only after every conveyor has been registered as a
         // validable.
         await this.Initialize(cancellationToken).ConfigureAwait(false);
@@ -77,9 +80,8 @@ public class ConveyorSelectionViewModel : HubValidableModel, IScreenElement
                         .AvailableDeviceCapacities.Single(d => d.Number == range.Number)
                         .HighResolutionValue;
 
-                // Setting the value goes through the property, so it can raise the same change
-                // handling as a user edit.
-                highResolutionValue.SetValue(range.HighResolutionValue);
+                // The reloaded value raises no change event, which would send it back as a user edit.
+                highResolutionValue.SetValue(range.HighResolutionValue, PRIRONOR.WPF.MVVM.ValueChangeEvents.None);
             }
         }
     }

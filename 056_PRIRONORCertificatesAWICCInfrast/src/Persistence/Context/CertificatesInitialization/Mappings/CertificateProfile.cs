@@ -87,7 +87,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // A conveyor list cannot be mapped member by member; it is built through
             // ConveyorsList.Create from candidates carrying raw values, so the list's own rules
             // apply when records are loaded. Taking .Value without a check means records the list
-            // rejects make the mapping fail.
+            // rejects make the mapping fail. A range keeps its stored high resolution (stored only per range).
             CreateMap<IEnumerable<ConveyorDataModel>, ConveyorsList>()
                 .ConstructUsing((c, _) => ConveyorsList.Create(c.Select(x => new ConveyorCandidate
                 {
@@ -103,7 +103,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                         HighResolutionValue = r.HighResolutionValue?.OriginalValue
                     }),
                     SumScale = x.SumScale
-                })).Value);
+                }), true).Value);
 
             CreateMap<ConveyorDataModel, ConveyorCandidate>();
             
