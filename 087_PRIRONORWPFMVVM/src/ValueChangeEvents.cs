@@ -37,9 +37,10 @@ namespace PRIRONOR.WPF.MVVM
         RemoveImplicitConverter = 16,
 
         /// <summary>
-        /// The events a plain assignment of Value raises.
+        /// The events of a value the program writes back (a validated result, a reloaded value):
+        /// none, so the handlers that wrote it do not run again.
         /// </summary>
-        Default = All,
+        Default = None,
 
         /// <summary>
         /// Names the callers of another version use for the same events: the before-change handlers

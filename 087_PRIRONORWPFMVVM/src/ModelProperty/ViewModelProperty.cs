@@ -333,8 +333,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         }
 
         /// <summary>
-        /// Stores the value with every change event, also when it is equal or the property is
-        /// read-only.
+        /// Stores the value with the Default events (none), also when it is equal or the property
+        /// is read-only.
         /// </summary>
         public void SetValue(T value) => SetValue(value, ValueChangeEvents.Default);
 

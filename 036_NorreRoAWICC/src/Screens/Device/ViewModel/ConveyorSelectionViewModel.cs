@@ -80,8 +80,9 @@ public class ConveyorSelectionViewModel : HubValidableModel, IScreenElement
                         .AvailableDeviceCapacities.Single(d => d.Number == range.Number)
                         .HighResolutionValue;
 
-                // The reloaded value raises no change event, which would send it back as a user edit.
-                highResolutionValue.SetValue(range.HighResolutionValue, PRIRONOR.WPF.MVVM.ValueChangeEvents.None);
+                // Setting the value raises no change event (the Default events), so the reloaded
+                // value is not sent back as a user edit.
+                highResolutionValue.SetValue(range.HighResolutionValue);
             }
         }
     }

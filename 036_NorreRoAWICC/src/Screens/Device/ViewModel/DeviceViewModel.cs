@@ -344,7 +344,7 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
             // The evaluated state sets the high-resolution value itself, not just its enabled
             // flag, so it can replace what the user or the loaded device set.
             this.HighResolution
-                .SetValue(updateCommand.CurrentState.CurrentValue.HighResolution, ValueChangeEvents.None);
+                .SetValue(updateCommand.CurrentState.CurrentValue.HighResolution);
             this.DisplayMode.IsEnabled = updateCommand.CurrentState.DisplayModeState.DisplayModeIsEnabled;
 
             foreach (ConveyorViewModel conveyor in this.ConveyorSelectionViewModel.Conveyors)
@@ -419,17 +419,17 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
             this.AlternateAssetNumber.Value = device.AlternateAssetId;
             this.IsBiDirectional.Value = device.IsBidirectional;
             this.SkipAsFound.Value = device.SkipAsFound;
-            this.HighResolutionByRange.SetValue(device.HighResolutionByRange, ValueChangeEvents.None);
-            this.UseHighResolutionForPackageCalibrationTests.SetValue(device.UseHighResolutionForPackageCalibrationTests, ValueChangeEvents.None);
-            this.UseHighResolutionForStaticTests.SetValue(device.UseHighResolutionForStaticTests, ValueChangeEvents.None);
-            this.UseHighResolutionForDynamicTests.SetValue(device.UseHighResolutionForDynamicTests, ValueChangeEvents.None);
+            this.HighResolutionByRange.SetValue(device.HighResolutionByRange);
+            this.UseHighResolutionForPackageCalibrationTests.SetValue(device.UseHighResolutionForPackageCalibrationTests);
+            this.UseHighResolutionForStaticTests.SetValue(device.UseHighResolutionForStaticTests);
+            this.UseHighResolutionForDynamicTests.SetValue(device.UseHighResolutionForDynamicTests);
             // Catchweigher is detected by comparing the weighing type string with the enum name,
             // so the text must match exactly, including case.
             this.IsCatchweigher = device.AutomaticWeighingType == AutomaticWeighingType.Catchweigher.ToString();
             this.BeltDirection.Value = device.BeltDirection;
             this.CorrectionFactorType.Value = device.CorrectionFactorType;
             this.ConfiguredSpeedNotInSpeedUnits.Value = device.ConfiguredSpeedNotInSpeedUnits;
-            this.HighResolution.SetValue(device.HighResolution, ValueChangeEvents.None);
+            this.HighResolution.SetValue(device.HighResolution);
             // Spin steps for the high-resolution value are fixed at 1.
             this.HighResolution.Increment = 1;
             this.HighResolution.Decrement = 1;
@@ -438,11 +438,11 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
             // falls back to Normal.
             if (Enum.TryParse(device.DisplayMode, out DeviceDisplayMode mode))
             {
-                this.DisplayMode.SetValue(mode, ValueChangeEvents.None);
+                this.DisplayMode.SetValue(mode);
             }
             else
             {
-                this.DisplayMode.SetValue(DeviceDisplayMode.Normal, ValueChangeEvents.None);
+                this.DisplayMode.SetValue(DeviceDisplayMode.Normal);
             }
 
             this.Floor.Value = device.Location.Floor;
