@@ -50,9 +50,19 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.Device
 
         public bool SkipAsFound { get; set; }
 
+        public bool ConfiguredSpeedNotInSpeedUnits { get; set; }
+
+        public bool IsBiDirectionalCatchWeigher { get; set; }
+
         public decimal? HighResolution { get; set; }
 
         public bool HighResolutionByRange { get; set; }
+
+        public bool UseHighResolutionForStaticTests { get; set; }
+
+        public bool UseHighResolutionForDynamicTests { get; set; }
+
+        public bool UseHighResolutionForPackageCalibrationTests { get; set; }
 
         public DeviceLocationDataModel DeviceLocation { get; set; }
 
