@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValidationMessages;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects
@@ -41,7 +42,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
 
             return ValidationStateBuilder.Combine(
                     InstrumentType.Create(candidate.InstrumentType),
-                    RangeList.Create(candidate.Ranges ?? Array.Empty<RangeCandidate>(), useHighResolutionByRange),
+                    RangeList.Create(candidate.Ranges ?? Array.Empty<RangeCandidate>(), useHighResolutionByRange).WithConveyorAttribute(candidate.Number),
                     ValidationStateBuilder.Flatten)
                 .Map(x => new Conveyor(candidate.Number, candidate.Length, x.Item1, x.Item2, candidate.SumScale));
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
@@ -24,11 +25,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         public static RangeList Create(IEnumerable<Range> ranges) => new(ranges);
 
         /// <summary>
-        /// Builds the ranges from candidates; each range's id is the candidate's number.
+        /// Builds the ranges from candidates; each range's id is the candidate's number, which tags its errors.
         /// </summary>
         public static Result<RangeList, IValidationState> Create(IEnumerable<RangeCandidate> candidates, bool useHighResolutionByRange) =>
             candidates
-                .Select(c => WeighingRangeId.Create(c.Number).Bind(id => Range.Create(id, c, useHighResolutionByRange)))
+                .Select(c => WeighingRangeId.Create(c.Number).Bind(id => Range.Create(id, c, useHighResolutionByRange)).WithRangeAttribute(c.Number))
                 .Aggregate()
                 .Map(ranges => new RangeList(ranges));
 
