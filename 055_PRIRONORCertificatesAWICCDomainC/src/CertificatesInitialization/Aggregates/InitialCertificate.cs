@@ -172,7 +172,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
             Device.SetTemperatureRange(candidate ?? throw new ArgumentNullException(nameof(candidate)));
 
         public Result<Unit, IValidationState> SetHighResolutionValue(decimal? highResolution) =>
-            Pure(() => Device.SetHighResolution(highResolution));
+            Device.SetHighResolution(highResolution);
 
         public Result<Unit, IValidationState> SetHighResolutionByRange(bool highResolutionByRange) =>
             Device.SetHighResolutionByRange(highResolutionByRange);

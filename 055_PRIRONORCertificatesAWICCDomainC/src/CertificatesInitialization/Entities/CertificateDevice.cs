@@ -91,7 +91,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
 
         /// <summary>
         /// The values a technician may change: belt direction, correction factor type, display
-        /// mode, temperature range and conveyors.
+        /// mode, high resolution, temperature range and conveyors.
         /// </summary>
         public static Result<Unit, IValidationState> ValidateUpdate(DeviceCandidate candidate)
         {
@@ -104,7 +104,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
                 .Combine(candidate.TemperatureRange == null
                     ? ValidationStateBuilder.Pure()
                     : TemperatureRange.Create(candidate.TemperatureRange).AsUnit(), ValidationStateBuilder.Ignore)
-                .Combine(ConveyorsList.Create(candidate.Conveyors, candidate.HighResolutionByRange), ValidationStateBuilder.Ignore);
+                .Combine(ConveyorsList.Create(candidate.Conveyors, candidate.HighResolutionByRange), ValidationStateBuilder.Ignore)
+                .Combine(ValidateHighResolution(candidate.HighResolution, candidate.Conveyors?.SelectMany(c => c.Ranges ?? Enumerable.Empty<RangeCandidate>()).Min(r => r.D),
+                    candidate.DisplayMode, candidate.HighResolutionByRange), ValidationStateBuilder.Ignore);
         }
 
         /// <summary>
@@ -163,7 +165,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         internal Result<Unit, IValidationState> SetTemperatureRange(TemperatureRangeCandidate candidate) =>
             TemperatureRange.Create(candidate).Tap(v => TemperatureRange = v).AsUnit();
 
-        internal void SetHighResolution(decimal? value) => HighResolution = value;
+        internal Result<Unit, IValidationState> SetHighResolution(decimal? value) =>
+            ValidateHighResolution(value, Conveyors?.SelectMany(c => c.Ranges).Min(r => (decimal?)r.D), DisplayMode?.Name, HighResolutionByRange)
+                .Tap(() => HighResolution = value);
 
         internal void SetHighResolutionForStaticTests(bool value) => UseHighResolutionForStaticTests = value;
 
