@@ -6,9 +6,9 @@ internal static class ValidationExtensions
 {
     /// <summary>
     /// Fails only when both flags are true: true/true is rejected, while true/false, false/true and
-    /// false/false pass.
+    /// false/false pass. The error's code is this check's name, the key of its text on the screen.
     /// </summary>
     public static ValidationObject<bool> LegalVerificationLegalCertificationExclusive(
         this ValidationObject<bool> obj, bool other) =>
-        obj.Must(x => !(x && x == other));
+        obj.MustNot(x => x && x == other, null, nameof(LegalVerificationLegalCertificationExclusive));
 }

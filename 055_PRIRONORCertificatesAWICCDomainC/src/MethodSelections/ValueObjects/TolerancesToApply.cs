@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
@@ -29,15 +30,18 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjec
 
             var selected = essence.Selected.ToList();
             var legal = legalServices.LegalVerification || legalServices.LegalCertification;
-            var oiml = selected.All(t => t is TolerancesToApplyType.OimlInitial or TolerancesToApplyType.OimlInService);
-            const string property = nameof(TolerancesToApply);
+            var notOiml = selected.Where(t => t is not (TolerancesToApplyType.OimlInitial or TolerancesToApplyType.OimlInService)).ToList();
+            // Each error names the screen's choices it is about (the screen shows an error by its choice's name).
+            IEnumerable<ValidationError> On(bool condition, IEnumerable<TolerancesToApplyType> choices, Func<string, ValidationError> error) =>
+                condition ? choices.Select(choice => error(choice.ToString())) : Enumerable.Empty<ValidationError>();
 
             return ValidationStateBuilder.Pure()
-                .AppendErrorIf(selected.Count == 0, MethodSelectionErrors.ToleranceSelectionRequired(property))
-                .AppendErrorIf(selected.Count > 1, MethodSelectionErrors.TolerancesSingleSelectionAllowed(property))
-                .AppendErrorIf(legal && !oiml, MethodSelectionErrors.LegalVerificationCertificationToleranceSelectionInvalid(property))
-                .AppendErrorIf(mid && !oiml, MethodSelectionErrors.OIMLRequiredWhenMIDIsChecked(property))
-                .AppendErrorIf(mid && !legal, MethodSelectionErrors.LegalServiceRequiredForMIDSelection(property))
+                .AppendErrors(On(selected.Count == 0, Enum.GetValues<TolerancesToApplyType>(), MethodSelectionErrors.ToleranceSelectionRequired))
+                .AppendErrors(On(selected.Count > 1, selected, MethodSelectionErrors.TolerancesSingleSelectionAllowed))
+                .AppendErrors(On(legal, notOiml, MethodSelectionErrors.LegalVerificationCertificationToleranceSelectionInvalid))
+                .AppendErrors(On(mid, notOiml, MethodSelectionErrors.OIMLRequiredWhenMIDIsChecked))
+                .AppendErrorIf(mid && !legal, MethodSelectionErrors.LegalServiceRequiredForMIDSelection(nameof(LegalServicesEssence.LegalVerification)))
+                .AppendErrorIf(mid && !legal, MethodSelectionErrors.LegalServiceRequiredForMIDSelection(nameof(LegalServicesEssence.LegalCertification)))
                 .Bind(() => selected.Count == 1
                     ? toleranceService.CheckIfToleranceFitsOnDevice(selected[0].ToString())
                     : ValidationStateBuilder.Pure())

@@ -149,8 +149,6 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
             PerformanceVerification.AfterChange += UpdateAdditionalServicesHandler;
             PreventiveMaintenance.BeforeChange += ConfirmPreventiveMaintenanceAbandoningHandler;
             PreventiveMaintenance.AfterChange += UpdateAdditionalServicesHandler;
-            // MID is reset to false after loading, whatever value was stored.
-            MID.SetValue(false);
         }
 
         /// <summary>

@@ -69,18 +69,18 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
         }
 
         /// <summary>
-        /// Each flag takes its value from the matching DTO field and is raised as ModelChanged, so
-        /// loading does not count as a user edit. The result is returned unchanged so the call can
-        /// sit inside a result chain.
+        /// Each flag takes its value from the matching DTO field with no change events, so a loaded
+        /// or returned value does not count as a user edit (and does not send the tolerances again).
+        /// The result is returned unchanged so the call can sit inside a result chain.
         /// </summary>
         internal Result<TolerancesToApplyDto, IValidationState> RegisterValidatedTolerancesToApply(Result<TolerancesToApplyDto, IValidationState> result)
         {
-            None.RegisterValidatedResult(result, tolerances => tolerances.None, ValueChangeEvents.ModelChanged);
-            OimlInitial.RegisterValidatedResult(result, tolerances => tolerances.OimlInitial, ValueChangeEvents.ModelChanged);
-            OimlInService.RegisterValidatedResult(result, tolerances => tolerances.OimlInService, ValueChangeEvents.ModelChanged);
-            NistAcceptance.RegisterValidatedResult(result, tolerances => tolerances.NistAcceptance, ValueChangeEvents.ModelChanged);
-            NistMaintenance.RegisterValidatedResult(result, tolerances => tolerances.NistMaintenance, ValueChangeEvents.ModelChanged);
-            CustomTolerance.RegisterValidatedResult(result, tolerances => tolerances.CustomTolerance, ValueChangeEvents.ModelChanged);
+            None.RegisterValidatedResult(result, tolerances => tolerances.None, ValueChangeEvents.None);
+            OimlInitial.RegisterValidatedResult(result, tolerances => tolerances.OimlInitial, ValueChangeEvents.None);
+            OimlInService.RegisterValidatedResult(result, tolerances => tolerances.OimlInService, ValueChangeEvents.None);
+            NistAcceptance.RegisterValidatedResult(result, tolerances => tolerances.NistAcceptance, ValueChangeEvents.None);
+            NistMaintenance.RegisterValidatedResult(result, tolerances => tolerances.NistMaintenance, ValueChangeEvents.None);
+            CustomTolerance.RegisterValidatedResult(result, tolerances => tolerances.CustomTolerance, ValueChangeEvents.None);
 
             return result;
         }
