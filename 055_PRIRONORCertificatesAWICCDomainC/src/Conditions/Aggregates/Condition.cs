@@ -55,7 +55,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.Aggregates
                     ? speed.RequireArgument(propertyName).Must(x => x.HasValue, message: null, errorCode: ConditionsValidationMessages.BeltSpeedRequired).Errors
                     : Array.Empty<ValidationError>();
 
-            return speed.Value.RequireArgument(propertyName)
+            return speed.Value.RequireArgument(propertyName, false)
                 .Must(x => x > 0, message: null, errorCode: ConditionsValidationMessages.BeltSpeedGreaterThanZeroValueCode)
                 .Must(x => decimal.Round(x, BeltSpeedDecimalPlaces) == x, message: null, errorCode: ConditionsValidationMessages.BeltSpeedDecimalPlaceCode)
                 .Errors;

@@ -240,7 +240,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Aggregate
                 ValidationStateBuilder.Pure()
                 .AppendErrors(
                         verificationCode.GetValueOrDefault()
-                        .RequireArgument(nameof(VerificationCode))
+                        .RequireArgument(nameof(VerificationCode), false)
                         .GreaterOrEqualTo(_codeMinValue)
                         .LessThanOrEqualTo(_codeMaxValue)
                         .Errors);
@@ -287,7 +287,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Aggregate
                         .Errors)
                     .AppendErrorsIf(value != null,
                         value.GetValueOrDefault()
-                        .RequireArgument(nameof(GlobalCorrectionFactorAsFound))
+                        .RequireArgument(nameof(GlobalCorrectionFactorAsFound), false)
                         .GreaterOrEqualTo(MinCorrectionFactorValue)
                         .LessThanOrEqualTo(MaxCorrectionFactorValue)
                         .MustNot(c => value != null && c.GetLastSignificantNonZeroFractionalDigitPosition() > CorrectionFactorPrecision, GeneralErrors.MaxiumumAllowedDecimalPlaces(CorrectionFactorPrecision, nameof(GlobalCorrectionFactorAsFound)))
@@ -334,7 +334,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Aggregate
                 ValidationStateBuilder.Pure()
                     .AppendErrors(
                         value
-                        .RequireArgument(nameof(GlobalCorrectionFactorAsLeft))
+                        .RequireArgument(nameof(GlobalCorrectionFactorAsLeft), false)
                         .NotNull()
                         .GreaterOrEqualTo(MinCorrectionFactorValue)
                         .LessThanOrEqualTo(MaxCorrectionFactorValue)

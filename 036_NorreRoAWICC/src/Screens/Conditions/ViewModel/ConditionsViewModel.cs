@@ -10,12 +10,14 @@ using NorreRo.AWICC.Master.ViewModel;
 using NorreRo.AWICC.Screens.FinalScreen;
 using NorreRo.AWICC.Screens.FinalScreen.ViewModel;
 using NorreRo.Common.Application;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.CommonUi.Services.Dialogs;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Events;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetNonMeasurableSpeedUnits;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.Initialize;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.SetConditions;
@@ -197,6 +199,11 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
             await base.Init(cancellationToken).ConfigureAwait(true);
             _eventSubscriptionManager.Subscribe<AwiccCertificateSuspendedEvent>(this, OnSuspend);
             ConfiguredSpeedNotInSpeedUnits.Value = (await _deviceSettingsService.GetDeviceSettings(cancellationToken).ConfigureAwait(true)).ConfiguredSpeedNotInSpeedUnits;
+            // The units offered when the device's speed is not in speed units, as the dynamic test load screen offers them.
+            if (ConfiguredSpeedNotInSpeedUnits.Value)
+                await _requestCourier.Send(new GetNonMeasurableSpeedUnitsQuery(), cancellationToken)
+                    .Tap(units => NonMeasurableUnits = units.Select(unit => _translations.GetChangeable(unit.Name).Value).ToReadOnlyCollection())
+                    .ConfigureAwait(true);
             SensitivityAdjustmentViewModel.SetStage(Stage);
             await TemperatureViewModel.Initialize(cancellationToken).ConfigureAwait(true);
             await SensitivityAdjustmentViewModel.Initialize(cancellationToken).ConfigureAwait(true);
