@@ -4,44 +4,41 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
+using CSharpFunctionalExtensions;
 using Castle.DynamicProxy;
-using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
+using MediatR;
 using NorreRo.AWICC.Master;
 using NorreRo.AWICC.Screens.Conditions;
 using NorreRo.AWICC.Screens.Conditions.ViewModel;
-using NorreRo.AWICC.Screens.CorrectionFactors;
-using NorreRo.AWICC.Screens.CorrectionFactors.ViewModel;
 using NorreRo.AWICC.Screens.FinalScreen;
+using NorreRo.Common.Application;
+using NorreRo.Common.Domain.Common.ValidationErrors.Errors;
 using NorreRo.Engine.Services;
 using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow.Screen;
+using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AdvanceCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ResumeCertificate;
+using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetConfiguredSpeed;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetTemperature;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SuspendCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
-using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
-using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetNonMeasurableSpeedUnits;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.SetConditions;
+using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.InitializeCorrectionFactors;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.RemoveUnusedCorrectionFactors;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.UpdateGlobalCorrectionFactorAsFound;
-using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.UpdateVerificationCode;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.UpdateGlobalCorrectionFactorAsLeft;
-using PRIRONOR.Certificates.AWICC.Application.Context.AmbientTemperatures.Dtos;
-using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.SetConditions;
-using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Dto;
-using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetConfiguredSpeed;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetNonMeasurableSpeedUnits;
-using NorreRo.Common.Domain.Common.ValidationErrors.Errors;
+using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.UpdateVerificationCode;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Queries.GetCorrectionFactor;
-using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
-using NorreRo.Common.Application;
-using CSharpFunctionalExtensions;
-using MediatR;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Contracts;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
 using PRIRONOR.TD.Contracts.Devices.Enums;
@@ -51,8 +48,8 @@ using AutomaticWeighing = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing;
 namespace AwiccScreens.Tests
 {
     /// <summary>
-    /// The CONDITIONS-SCREEN and CORRECTION-FACTOR steps, registered by name as the module's screens installer registers
-    /// them, driven as a user drives them for a new device of the registry, and read back after a resume in a new process.
+    /// The CONDITIONS-SCREEN step, registered by name as the module's screens installer registers it, and the CORRECTION-FACTOR
+    /// step's requests, driven as a user drives them for a new device of the registry, and read back after a resume in a new process.
     /// </summary>
     public sealed class ConditionsScreenTests : IDisposable
     {
@@ -84,12 +81,9 @@ namespace AwiccScreens.Tests
                 Component.For<IScreenElement>().ImplementedBy<SensitivityAdjustingViewModel>().Named("CONDITIONS-SENSITIVITY-ADJUSTING").LifestyleTransient(),
                 Component.For<IScreenElement>().ImplementedBy<PhotoEyeViewModel>().Named("CONDITIONS-PHOTOEYE").LifestyleTransient(),
                 Component.For<IScreenElement>().ImplementedBy<PhotoEyeItemViewModel>().Named("CONDITIONS-PHOTOEYE-ITEM").LifestyleTransient(),
-                Component.For<IWizardViewModel>().ImplementedBy<CorrectionFactorViewModel>().LifestyleTransient().Named("CORRECTION-FACTOR"),
-                Component.For<CorrectionFactorIndicationViewModel>().LifestyleTransient(),
-                Component.For<ICorrectionFactorIndicationFactory>().AsFactory(),
                 Component.For<ConditionsTranslations>(), Component.For<FinalScreenDecisionTranslations>(), Component.For<TemperatureValidationTranslations>(),
                 Component.For<MasterTranslations>(), Component.For<SensitivityAdjustmentTranslations>(), Component.For<SensitivityAdjustmentValidationTranslations>(),
-                Component.For<PhotoEyeTranslations>(), Component.For<CorrectionFactorTranslations>(),
+                Component.For<PhotoEyeTranslations>(),
                 Component.For<IHeaderModel>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IHeaderModel>(new Unused())),
                 Component.For<IDialogService>().Instance(proxies.CreateInterfaceProxyWithoutTarget<IDialogService>(new Unused())));
         }
@@ -167,7 +161,7 @@ namespace AwiccScreens.Tests
             Assert.Equal((true, 120m), (reopenedEye.HasEntryPhotoEye.Value, reopenedEye.EntryEyeMeasurement.Value));
             Assert.Equal(32.5m, reopened.InboundBeltSpeed.Value);
         }
-    
+
         /// <summary>
         /// The correction factor screen's requests (its view model's commands need WPF's command manager): opened, it
         /// creates the correction factors of the stage and loads the selected lane's, which it validates with its state.
@@ -210,7 +204,8 @@ namespace AwiccScreens.Tests
         public async Task A_temperature_in_a_unit_the_module_does_not_offer_is_refused()
         {
             await NewCertificateAtAsFound(new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m, E = 0.1m });
-            var screen = await Open<ConditionsViewModel>("CONDITIONS-SCREEN");
+            // Opening the screen sets the temperature the rounding is taken from.
+            await Open<ConditionsViewModel>("CONDITIONS-SCREEN");
             var validator = _host.Container.Resolve<IDataValidator<TemperatureDto>>();
 
             AwiccHost.Ok(await validator.ValidateAsync(new TemperatureDto { Degrees = 71.6m, UnitOfMeasure = "°F" }, CancellationToken.None));
