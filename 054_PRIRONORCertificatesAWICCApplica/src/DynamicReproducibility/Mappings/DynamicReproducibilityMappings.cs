@@ -1,3 +1,4 @@
+using System.Linq;
 using AutoMapper;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility.Dto;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
@@ -33,8 +34,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
             CreateMap<DynamicReproducibilityTestExecution, DynamicReproducibilityTestExecutionDto>();
             CreateMap<DynamicReproducibilityTestResults, DynamicReproducibilityTestResultsDto>();
 
+            // As dynamic repeatability: abandoned while no reading is confirmed, restarted once one is.
             CreateMap<DynamicReproducibilityTest, DynamicReproducibilityTestDto>()
-                .ForMember(dest => dest.TestId, opt => opt.MapFrom(src => src.Id));
+                .ForMember(dest => dest.TestId, opt => opt.MapFrom(src => src.Id))
+                .ForMember(dest => dest.CanBeAbadoned, opt => opt.MapFrom(src => src.Execution.Indications.All(i => !i.Confirmed)))
+                .ForMember(dest => dest.CanBeRestarted, opt => opt.MapFrom(src => src.Execution.Indications.Any(i => i.Confirmed)));
         }
     }
 }

@@ -108,16 +108,43 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggreg
         }
 
         /// <summary>
-        /// Every reading of the screen's test is checked (on a USB source also against the
-        /// resolution), and the test holds at least the minimum number of weighings.
+        /// Every reading is checked (on a USB source also against the resolution), and the setup's
+        /// number of weighings and the readings reach the minimum for the tolerance, device type and
+        /// article's gross weight (the minimum a new test is created with).
+        /// </summary>
+        public static Result<Unit, IValidationState> Validate(DynamicRepeatabilityTestCandidate candidate, bool isUSBSource,
+            IDynamicNumberOfWeighingsService numberOfWeighingsService, IAWIIndicationService indicationService)
+        {
+            if (candidate?.Setup == null || candidate.TestId == null) throw new ArgumentNullException(nameof(candidate));
+            if (numberOfWeighingsService == null) throw new ArgumentNullException(nameof(numberOfWeighingsService));
+
+            var setup = candidate.Setup;
+            var readings = candidate.Execution?.Indications ?? Array.Empty<DynamicRepeatabilityTestIndicationCandidate>();
+            var minimum = numberOfWeighingsService.GetRepeatabilityMinimumNumberOfTests(setup.AwiccStandardTolerance,
+                setup.AutomaticWeighingType, setup.NominalGrossWeight);
+
+            var errors = new List<ValidationError>();
+            foreach (var reading in readings)
+                DynamicRepeatabilityTestIndication.Validate(reading, candidate.TestId.ConveyorNumber, indicationService, isUSBSource)
+                    .TapError(state => errors.AddRange(state.ToErrors()));
+            var tooFew = DynamicTestsErrors.MinimumNumberOfTests(minimum);
+            if (setup.NumberOfRepeatingWeighings < minimum)
+                errors.Add(ValidationError.Create(nameof(setup.NumberOfRepeatingWeighings), tooFew.ErrorMessage, tooFew.ErrorCode,
+                    setup.NumberOfRepeatingWeighings));
+            if (readings.Count < minimum)
+                errors.Add(tooFew);
+
+            return errors.Count > 0 ? ValidationStateBuilder.Pure().AppendErrors(errors) : ValidationStateBuilder.Pure();
+        }
+
+        /// <summary>
+        /// The screen's test (else the stored readings) is validated against the stored setup.
         /// </summary>
         public Result<Unit, IValidationState> CompleteTest(DynamicRepeatabilityTestCandidate candidate,
             AutomaticWeighingType automaticWeighingType, bool testedOnOtherConveyor, bool isUSBSource,
             IDeviceSettingsService deviceSettingsService, IDynamicNumberOfWeighingsService numberOfWeighingsService,
             IAwiccToleranceService toleranceService, IAWIIndicationService indicationService)
         {
-            if (numberOfWeighingsService == null) throw new ArgumentNullException(nameof(numberOfWeighingsService));
-
             var readings = candidate?.Execution?.Indications
                 ?? Execution.Indications.Select(i => new DynamicRepeatabilityTestIndicationCandidate
                 {
@@ -126,19 +153,20 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggreg
                     Value = i.Value.RoundedValue,
                     Confirmed = i.Confirmed
                 }).ToList();
+            var stored = new DynamicRepeatabilityTestCandidate
+            {
+                TestId = Id,
+                Setup = new DynamicRepeatabilityTestSetupCandidate
+                {
+                    NumberOfRepeatingWeighings = Setup.NumberOfRepeatingWeighings, AwiccStandardTolerance = Setup.AwiccStandardTolerance,
+                    AutomaticWeighingType = automaticWeighingType?.Name ?? Setup.AutomaticWeighingType, NominalGrossWeight = Setup.NominalGrossWeight
+                },
+                Execution = new DynamicRepeatabilityTestExecutionCandidate { Indications = readings }
+            };
 
-            var minimum = numberOfWeighingsService.GetRepeatabilityMinimumNumberOfTests(Setup.AwiccStandardTolerance,
-                automaticWeighingType?.Name ?? Setup.AutomaticWeighingType, Setup.NominalNetWeight);
-
-            var errors = new List<ValidationError>();
-            foreach (var reading in readings)
-                DynamicRepeatabilityTestIndication.Validate(reading, Id.ConveyorNumber, indicationService, isUSBSource)
-                    .TapError(state => errors.AddRange(state.ToErrors()));
-            if (readings.Count < minimum)
-                errors.Add(DynamicTestsErrors.MinimumNumberOfTests(minimum));
-
-            if (errors.Count > 0)
-                return ValidationStateBuilder.Pure().AppendErrors(errors);
+            var validation = Validate(stored, isUSBSource, numberOfWeighingsService, indicationService);
+            if (validation.IsFailure)
+                return validation;
 
             Completed = true;
             CompletedTimestamp ??= DateTimeOffset.Now;

@@ -4,6 +4,7 @@ using System.Linq;
 using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Audit.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
@@ -67,6 +68,30 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicReproducibility.Aggr
                         Execution = new DynamicReproducibilityTestExecution(indications),
                         Results = DynamicReproducibilityTestResults.Create(candidate.Results)
                     }));
+        }
+
+        /// <summary>
+        /// Every reading is checked, and the setup's number of weighings reaches the minimum for the
+        /// reference weight.
+        /// </summary>
+        public static Result<Unit, IValidationState> Validate(DynamicReproducibilityTestCandidate candidate,
+            IDynamicNumberOfWeighingsService numberOfWeighingsService, IAWIIndicationService indicationService)
+        {
+            if (candidate?.Setup == null || candidate.TestId == null) throw new ArgumentNullException(nameof(candidate));
+            if (numberOfWeighingsService == null) throw new ArgumentNullException(nameof(numberOfWeighingsService));
+
+            var errors = new List<ValidationError>();
+            foreach (var reading in candidate.Execution?.Indications ?? Array.Empty<DynamicReproducibilityTestIndicationCandidate>())
+                AwiccTestIndication.Validate(reading, candidate.TestId.ConveyorNumber, indicationService)
+                    .TapError(state => errors.AddRange(state.ToErrors()));
+            var minimum = numberOfWeighingsService.GetReproducibilityMinimumNumberOfTests(
+                DynamicReproducibilityTestSetup.Create(candidate.Setup, 0).ReferenceWeight);
+            var tooFew = DynamicTestsErrors.MinimumNumberOfTests(minimum);
+            if (candidate.Setup.NumberOfRepeatingWeighings < minimum)
+                errors.Add(ValidationError.Create(nameof(candidate.Setup.NumberOfRepeatingWeighings), tooFew.ErrorMessage, tooFew.ErrorCode,
+                    candidate.Setup.NumberOfRepeatingWeighings));
+
+            return errors.Count > 0 ? ValidationStateBuilder.Pure().AppendErrors(errors) : ValidationStateBuilder.Pure();
         }
 
         private static Result<IReadOnlyCollection<DynamicReproducibilityTestIndication>, IValidationState> CreateIndications(
