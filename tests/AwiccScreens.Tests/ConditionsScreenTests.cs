@@ -25,7 +25,6 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SuspendCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage;
-using PRIRONOR.Certificates.AWICC.Application.Context.Common.Queries.GetNonMeasurableSpeedUnits;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Commands.SetConditions;
 using PRIRONOR.Certificates.AWICC.Application.Context.Conditions.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Commands.InitializeCorrectionFactors;
@@ -252,7 +251,7 @@ namespace AwiccScreens.Tests
 
             var screen = await Open<ConditionsViewModel>("CONDITIONS-SCREEN");
 
-            Assert.Equal((await _host.Mediator.Send(new GetNonMeasurableSpeedUnitsQuery())).Select(u => u.Name), screen.NonMeasurableUnits);
+            Assert.Equal(new[] { "Items per minute", "Items per hour" }, screen.NonMeasurableUnits);
         }
     }
 }
