@@ -7,7 +7,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 namespace PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ValueObjects
 {
     /// <summary>
-    /// The preventative maintenance answers on the software (its version as entered); an answer not given stays empty.
+    /// The preventative maintenance answers on the software (its version as entered, the backups yes or no as the screen offers them); an answer not given stays empty.
     /// </summary>
     public sealed class Software : ValueObject
     {
@@ -16,10 +16,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Va
         }
 
         public string SoftwareVersion { get; private set; }
-        public PreventativeMaintenanceAnswer Backup { get; private set; }
-        public PreventativeMaintenanceAnswer XRBackup { get; private set; }
-        public PreventativeMaintenanceAnswer BackupAdditionalFlashcard { get; private set; }
-        public PreventativeMaintenanceAnswer BackupMTDatabase { get; private set; }
+        public ServiceRecommendationAnswer Backup { get; private set; }
+        public ServiceRecommendationAnswer XRBackup { get; private set; }
+        public ServiceRecommendationAnswer BackupAdditionalFlashcard { get; private set; }
+        public ServiceRecommendationAnswer BackupMTDatabase { get; private set; }
         public string Comments { get; private set; }
 
         public static Result<Software, IValidationState> Create(SoftwareCandidate candidate)
@@ -28,20 +28,20 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Va
             return Validate(candidate).Map(_ => new Software
             {
                 SoftwareVersion = candidate.SoftwareVersion,
-                Backup = PMAnswer.From(candidate.Backup, PreventativeMaintenanceAnswer.Create),
-                XRBackup = PMAnswer.From(candidate.XRBackup, PreventativeMaintenanceAnswer.Create),
-                BackupAdditionalFlashcard = PMAnswer.From(candidate.BackupAdditionalFlashcard, PreventativeMaintenanceAnswer.Create),
-                BackupMTDatabase = PMAnswer.From(candidate.BackupMTDatabase, PreventativeMaintenanceAnswer.Create),
+                Backup = PMAnswer.From(candidate.Backup, ServiceRecommendationAnswer.Create),
+                XRBackup = PMAnswer.From(candidate.XRBackup, ServiceRecommendationAnswer.Create),
+                BackupAdditionalFlashcard = PMAnswer.From(candidate.BackupAdditionalFlashcard, ServiceRecommendationAnswer.Create),
+                BackupMTDatabase = PMAnswer.From(candidate.BackupMTDatabase, ServiceRecommendationAnswer.Create),
                 Comments = candidate.Comments
             });
         }
 
         public static Result<Unit, IValidationState> Validate(SoftwareCandidate candidate) =>
             ValidationStateBuilder.Pure()
-                .AppendErrors(PMAnswer.Errors(candidate?.Backup, PreventativeMaintenanceAnswer.Create))
-                .AppendErrors(PMAnswer.Errors(candidate?.XRBackup, PreventativeMaintenanceAnswer.Create))
-                .AppendErrors(PMAnswer.Errors(candidate?.BackupAdditionalFlashcard, PreventativeMaintenanceAnswer.Create))
-                .AppendErrors(PMAnswer.Errors(candidate?.BackupMTDatabase, PreventativeMaintenanceAnswer.Create));
+                .AppendErrors(PMAnswer.Errors(candidate?.Backup, ServiceRecommendationAnswer.Create))
+                .AppendErrors(PMAnswer.Errors(candidate?.XRBackup, ServiceRecommendationAnswer.Create))
+                .AppendErrors(PMAnswer.Errors(candidate?.BackupAdditionalFlashcard, ServiceRecommendationAnswer.Create))
+                .AppendErrors(PMAnswer.Errors(candidate?.BackupMTDatabase, ServiceRecommendationAnswer.Create));
 
         protected override IEnumerable<object> GetEqualityComponents()
         {
