@@ -57,6 +57,12 @@ namespace NorreRo.Engine
         }
 
         /// <summary>
+        /// Compares this item to another by Value; a null item never matches.
+        /// </summary>
+        public bool Equals(ChangeableOptionItem<T> other) =>
+            other is not null && System.Collections.Generic.EqualityComparer<T>.Default.Equals(this.Value, other.Value);
+
+        /// <summary>
         /// Returns the HashCode for this instance. Can, and probably will, differ amongst instance of the same type.
         /// </summary>
         public override int GetHashCode() => this.Value?.GetHashCode() ?? 0;

@@ -235,10 +235,8 @@ namespace AwiccScreens.Tests
             Assert.All(questions, q => Assert.Equal("NotApplicable", q.Answer.Value.Value));
 
             var answers = new[] { "Pass", "Fail", "PassButNeedsAttention" };
-            // What the setter does with a changed value (its equality check overflows the stack: 047's ChangeableOptionItem
-            // lacks its typed Equals, reported).
             for (var i = 0; i < answers.Length; i++)
-                questions[i].Answer.SetValue(questions[i].AvailableAnswers.Single(a => a.Value == answers[i]), PRIRONOR.WPF.MVVM.ValueChangeEvents.All);
+                questions[i].Answer.Value = questions[i].AvailableAnswers.Single(a => a.Value == answers[i]);
             foreach (var panel in Panels(screen.Panels))
                 ((NorreRo.AWICC.Screens.CommonElements.FocusableViewModel)panel).IsFocusValid = true;
             Assert.True(screen.IsValid);
