@@ -246,13 +246,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
             {
                 var grossWeight = nominalGrossWeight / eValue;
                 // The cast truncates toward zero. Example: 1000.9 ÷ 2 = 500.45 gives 500, which
-                // falls in the 0–500 row and not the 501 row. A null eValue makes .Value throw.
-                divisionNumber = (int) grossWeight.Value;
+                // falls in the 0–500 row and not the 501 row. A range without e has no tolerance.
+                divisionNumber = (int) grossWeight.GetValueOrDefault();
             }
             else
             {
                 var netWeight = nominalNetWeight / eValue;
-                divisionNumber = (int) netWeight.Value;
+                divisionNumber = (int) netWeight.GetValueOrDefault();
             }
 
             var config = ConfigurationList.FirstOrDefault(d =>
@@ -262,7 +262,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
                 divisionNumber >= d.MinimumDivisionNumber &&
                 divisionNumber <= d.MaximumDivisionNumber);
 
-            if (config == null)
+            if (config == null || !eValue.HasValue)
             {
                 return ValidationStateBuilder.Pure<decimal?>(null).AppendError(ValidationError.Error("Tolerance", "No tolerance exists for this device, return to the Method screen and select Custom Tolerance or No Tolerance", "ToleranceNotFoundError"));
             }
