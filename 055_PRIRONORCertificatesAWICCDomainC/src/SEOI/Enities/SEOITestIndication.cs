@@ -57,7 +57,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Enities
         /// <summary>
         /// Must run before CalculateResults, or the result is computed against a stale or null MPE.
         /// </summary>
-        public void CalculateMPE(IAwiccStaticToleranceService toleranceService, decimal testLoadValue, decimal eValue, string awiccTolerance, string automaticWeighingClass, bool legalCertification, bool legalVerification)
+        public void CalculateMPE(IAwiccStaticToleranceService toleranceService, decimal testLoadValue, decimal? eValue, string awiccTolerance, string automaticWeighingClass, bool legalCertification, bool legalVerification)
         {
             _ = toleranceService ?? throw new ArgumentNullException(nameof(toleranceService));
 

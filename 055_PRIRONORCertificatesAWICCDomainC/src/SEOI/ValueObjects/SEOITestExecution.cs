@@ -41,9 +41,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
             var result = ValidationStateBuilder.Pure<List<SEOITestIndication>>();
             foreach (var testLoad in testLoads)
             {
-                // A null e value from the device settings becomes 0 before it reaches the MPE
-                // calculation.
-                var eValue = (await deviceSettingsService.GetConveyorEValueForWeight(conveyorNumber, testLoad.Value.RoundedValue).ConfigureAwait(false)) ?? 0;
+                // A range without e gives no MPE.
+                var eValue = await deviceSettingsService.GetConveyorEValueForWeight(conveyorNumber, testLoad.Value.RoundedValue).ConfigureAwait(false);
                 // Device settings are fetched again for every load; only the automatic weighing
                 // class is used here.
                 var devicesettings = await deviceSettingsService.GetDeviceSettings().ConfigureAwait(false);
