@@ -3,6 +3,9 @@ using NorreRo.Common.Domain.StateManager;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Dto;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.State;
 /// <summary>
@@ -50,6 +53,16 @@ public class SEOITestState : ValidatableAbstractState<SEOITestDto>, IEquatable<S
         ActionsState = new SEOITestActionsState(dto);
         // All three child states share the same DTO instance.
         RegisterStates(SetupState, ExecutionState, ActionsState);
+    }
+
+    /// <summary>
+    /// An invalid test is first evaluated as a valid one, then its errors switch off what they name (a load
+    /// not made of the weights switches off the readings): its loads and actions stay open to mend it.
+    /// </summary>
+    public override async Task EvaluateInvalidState(ValidationErrorCollection validationErrors, CancellationToken cancellationToken)
+    {
+        await EvaluateValidState(cancellationToken).ConfigureAwait(false);
+        await base.EvaluateInvalidState(validationErrors, cancellationToken).ConfigureAwait(false);
     }
 
     /// <inheritdoc />

@@ -7,6 +7,8 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using NorreRo.Common.Application;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Contracts;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.State
 {
@@ -36,5 +38,15 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
         public StaticRepeatabilityTestExecutionState ExecutionState { get; }
 
         public StaticRepeatabilityTestActionsState ActionsState { get; }
+
+        /// <summary>
+        /// An invalid test is first evaluated as a valid one, then its errors switch off what they name (a
+        /// refused load switches off the readings): its load stays open to mend it.
+        /// </summary>
+        public override async Task EvaluateInvalidState(ValidationErrorCollection validationErrors, CancellationToken cancellationToken)
+        {
+            await EvaluateValidState(cancellationToken).ConfigureAwait(false);
+            await base.EvaluateInvalidState(validationErrors, cancellationToken).ConfigureAwait(false);
+        }
     }
 }
