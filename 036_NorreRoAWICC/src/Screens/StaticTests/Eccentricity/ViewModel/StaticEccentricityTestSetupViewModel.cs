@@ -15,6 +15,7 @@ using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.WPF.MVVM;
 using PRIRONOR.WPF.MVVM.ModelProperty;
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Unit = MediatR.Unit;
@@ -111,8 +112,8 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
 			RegisterValidatedMpeValue((RangedNumeric?)dto.Setup.Mpe);
 			CustomMPE = dto.IsCustomTolerance;
 			// The test load is set again, with the default events, after initialization with the unit has
-			// finished.
-			TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ValueChangeEvents.Default);
+			// finished; a load without weights (the suggested one) is made of the selected weights.
+			TestLoadViewModel.SetTestLoad(dto.Setup.TestLoad, ValueChangeEvents.Default, !dto.Setup.TestLoad.UsedWeights.Any());
 		}
 
 		internal Result<Unit, IValidationState> RegisterValidatedMpeValue(Result<RangedNumeric?, IValidationState> result)

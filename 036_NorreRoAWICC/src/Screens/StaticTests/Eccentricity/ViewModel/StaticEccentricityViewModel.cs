@@ -23,6 +23,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Command
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.SendTestToAWI;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.SetLMDCData;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.SetMpeValue;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.SetTestLoad;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetStaticEccentricity;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Queries.GetStaticEccentricityTestOrder;
@@ -31,7 +32,9 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
+using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC;
 using PRIRONOR.WPF.MVVM;
 
@@ -130,10 +133,16 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
                         .Tap(async testDto =>
                         {
                             IsManualEntry.Value = testDto.IsManualEntry;
+                            var suggested = !testDto.Completed && !testDto.Setup.TestLoad.UsedWeights.Any();
                             await TestSetup.Initialize(testDto, cancellationToken).ConfigureAwait(true);
                             await TestExecution.Initialize(testDto, this, cancellationToken).ConfigureAwait(true);
                             await TestResults.Initialize(testDto, cancellationToken).ConfigureAwait(true);
-                            await ValidateAndSetState(testDto, 0, cancellationToken).ConfigureAwait(true);
+                            // The suggested load, which the setup made of the selected weights, is stored with them (as the
+                            // other static test screens send their loads when they open).
+                            if (suggested)
+                                await RequestCourier.Send(new SetStaticEccentricityTestLoadCommand(State.ToStaticDto()) { TestLoad = new LoadCandidate { TestLoad = TestSetup.TestLoadViewModel.TestLoad } }, cancellationToken)
+                                    .Finally(TestSetup.TestLoadViewModel.RegisterValidatedResult).ConfigureAwait(true);
+                            await Refresh(0, cancellationToken).ConfigureAwait(true);
                         }))
                 .ConfigureAwait(true);
             TestSetup.TestLoadViewModel.AfterChange += TestLoadViewModelChangeHandler;
@@ -259,6 +268,8 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
         private async Task ValidateAndSetState(StaticEccentricityDto dto, int position, CancellationToken cancellationToken)
         {
             var validationResult = await _stateManager.ValidateWithObjectStateEvaluation(dto, cancellationToken).ConfigureAwait(true);
+            // The MPE evaluated for the stored load, then its validation.
+            TestSetup.RegisterValidatedMpeValue((RangedNumeric?)dto.Setup.Mpe);
             TestSetup.RegisterValidatedMpeValue(validationResult);
             RemoveManualNotification(ChangeableString.Create<StaticEccentricityTranslations>(_translations, t => t.LMDCIndicationsError), NotificationSeverity.Error);
             if (CanLoadFromLMDC && TestExecution.Indications.Value.Any(d => !d.IsValid))

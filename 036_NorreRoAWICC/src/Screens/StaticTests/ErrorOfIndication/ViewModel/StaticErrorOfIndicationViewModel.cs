@@ -229,8 +229,9 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
 
         private async Task UpdateAllTestLoads(CancellationToken cancellationToken)
         {
-            // Read-only test loads are not sent.
-            foreach (var testLoad in TestSetup.TestLoadList.Value.Where(x => !x.IsReadonly))
+            // Read-only test loads are not sent, nor those whose reading is confirmed (setting a load sets its
+            // reading to it).
+            foreach (var testLoad in TestSetup.TestLoadList.Value.Where(x => !x.IsReadonly && !TestExecution.Indications.Value.Any(i => i.Position == x.Position && i.IsConfirmed)))
             {
                 // An empty load is sent as zero because of GetValueOrDefault.
                 await RequestCourier.Send(new SetSEOITestLoadValueCommand(

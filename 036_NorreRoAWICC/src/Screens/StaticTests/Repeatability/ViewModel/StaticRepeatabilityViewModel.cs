@@ -190,9 +190,10 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
                             await TestSetup.Initialize(testDto, cancellationToken).ConfigureAwait(true);
                             await TestExecution.Initialize(testDto, this, cancellationToken).ConfigureAwait(true);
                             await TestResults.Initialize(testDto, cancellationToken).ConfigureAwait(true);
-                            // A completed test keeps its stored load. Only an open test has its
-                            // current setup load sent back for validation.
-                            if (!testDto.IsCompleted)
+                            // A completed test keeps its stored load, and so does a test with
+                            // confirmed readings (setting the load sets every reading to it). Only an
+                            // open test has its current setup load sent back for validation.
+                            if (!testDto.IsCompleted && !testDto.Execution.Indications.Any(x => x.State.ConfirmationState.Confirmed))
                             {
                                 await UpdateTestLoad(cancellationToken).ConfigureAwait(true);
                             }
