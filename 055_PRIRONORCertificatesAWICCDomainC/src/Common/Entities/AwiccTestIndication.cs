@@ -44,8 +44,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities
         .Tap(c => c.SetCanSwitchRange(conveyorNumber, indicationService));
 
         /// <summary>
-        /// Combines the general value checks with the maximum capacity check so both sets of errors
-        /// are reported together rather than stopping at the first.
+        /// The general value checks; a refused value also reports the maximum capacity alert with its
+        /// errors. The alert alone (a warning, shown where the reading is set) refuses nothing.
         /// </summary>
         public static Result<Unit, IValidationState> Validate(
                       TestIndicationCandidate candidate,
@@ -53,8 +53,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities
                       IAWIIndicationService indicationService,
                       bool acceptNegativeValue = false) =>
                   ValidationStateBuilder.Pure(indicationService ?? throw new ArgumentNullException(nameof(indicationService)))
-                  .Check(_ => ValidationStateBuilder.AppendErrors(Validate(candidate, acceptNegativeValue),
-                              AlertMaxDeviceCapacityExceeded(candidate.Value, candidate.Id, indicationService.GetMaxCapacity(conveyorNumber))))
+                  .Check(_ => Validate(candidate, acceptNegativeValue).MapError(state =>
+                              state.WithErrors(AlertMaxDeviceCapacityExceeded(candidate.Value, candidate.Id, indicationService.GetMaxCapacity(conveyorNumber)))))
                   .AsUnit();
 
         /// <summary>
