@@ -10,6 +10,8 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.TypeMapping;
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.State
 {
@@ -37,6 +39,16 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Sta
 
 			// Hands the three sub-states to the base state so they take part in its validation.
 			RegisterStates( SetupState, ExecutionState, ActionsState);
+		}
+
+		/// <summary>
+		/// An invalid test is first evaluated as a valid one, then its errors switch off what they name (a load
+		/// not made of the weights switches off the readings): its load and actions stay open to mend it.
+		/// </summary>
+		public override async Task EvaluateInvalidState( ValidationErrorCollection validationErrors, CancellationToken cancellationToken )
+		{
+			await EvaluateValidState( cancellationToken ).ConfigureAwait( false );
+			await base.EvaluateInvalidState( validationErrors, cancellationToken ).ConfigureAwait( false );
 		}
 
 
