@@ -77,10 +77,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Q
                 throw new ArgumentNullException(nameof(request));
             }
 
-            // An invalid id or a failed repository load stops the chain, and its validation state
-            // is returned.
+            // An invalid id, a failed repository load or no test (none was created for want of a
+            // tolerance) stops the chain, and its validation state is returned.
             return CertificateTestId.Create(request.Stage, request.ArticleId, request.LaneNumber, request.ConveyorNumber)
                 .Bind(certId => this._dynamicRepeatabilityRepository.GetAsync(certId, cancellationToken))
+                .Ensure(test => test != null, _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(Domain.Context.DynamicRepeatability.Aggregates.DynamicRepeatabilityTest), string.Empty)).Error)
                 .Bind(test => ValidationStateBuilder.Pure()
                 .Map(_ => this._typeMapper.Map<Domain.Context.DynamicRepeatability.Aggregates.DynamicRepeatabilityTest, DynamicRepeatabilityDto>(test))
                 .Tap(async dto => dto.DeviceInfo = await this._deviceSettingsService.GetDeviceSettings(cancellationToken).ConfigureAwait(false))
