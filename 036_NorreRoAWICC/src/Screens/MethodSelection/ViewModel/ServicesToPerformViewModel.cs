@@ -129,6 +129,14 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
         /// </summary>
         public override async Task Initialize(CancellationToken cancellationToken)
         {
+            // A reload (the MID change runs Initialize again) first drops the handlers the last
+            // run subscribed, so each stays subscribed once.
+            PerformanceVerification.BeforeChange -= ConfirmPerformanceVerificationAbandoningHandler;
+            PerformanceVerification.AfterChange -= AbandonPerformanceVerificationHandler;
+            PerformanceVerification.AfterChange -= UpdateAdditionalServicesHandler;
+            PreventiveMaintenance.BeforeChange -= ConfirmPreventiveMaintenanceAbandoningHandler;
+            PreventiveMaintenance.AfterChange -= AbandonPreventiveMaintenanceHandler;
+            PreventiveMaintenance.AfterChange -= UpdateAdditionalServicesHandler;
             // These two handlers are subscribed before loading. The loaded additional-service
             // values are registered with AfterChange events, so the abandon flags start out
             // matching what was stored.
