@@ -10,10 +10,7 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.MID
         public string MIDTechnicianNumber { get; set; }
         public string ApprovalNumber { get; set; }
         public bool PostalScale { get; set; }
-        /// <summary>
-        /// A plain int, so an unset year is stored as zero.
-        /// </summary>
-        public int YearOfManufacture { get; set; }
+        public int? YearOfManufacture { get; set; }
         public string MIDType { get; set; }
         public NumericDataModel MinimumWeight { get; set; }
         public NumericDataModel MaximumWeight { get; set; }

@@ -155,13 +155,13 @@ namespace NorreRo.AWICC.Screens.MID.ViewModel
             // sets TareValueInUse.
             TareValue.Populate(new Lockable<decimal?>(miDConformityDto.TareValue, miDConformityDto.TareValueInUse));
             // Each option property is matched against the list built in Init, so Init must run
-            // before SetValues. First throws InvalidOperationException when a stored value has no
-            // matching option, so a value dropped from the defaults stops the whole load.
-            ApprovalNumber.Populate(ApprovalNumbers.First(c => c.Value == miDConformityDto.ApprovalNumber));
+            // before SetValues. A stored value with no matching option (none stored, or a list
+            // offering none) leaves the choice empty.
+            ApprovalNumber.Populate(ApprovalNumbers.FirstOrDefault(c => c.Value == miDConformityDto.ApprovalNumber));
             WeighCell.Populate(miDConformityDto.WeighCell);
-            TemperatureLimit.Populate(TemperatureLimits.First(c => c.Value == miDConformityDto.TemperatureLimit));
-            PowerSupply.Populate(PowerSupplies.First(c => c.Value == miDConformityDto.PowerSupply));
-            Frequency.Populate(Frequencies.First(c => c.Value == miDConformityDto.Frequency));
+            TemperatureLimit.Populate(TemperatureLimits.FirstOrDefault(c => c.Value == miDConformityDto.TemperatureLimit));
+            PowerSupply.Populate(PowerSupplies.FirstOrDefault(c => c.Value == miDConformityDto.PowerSupply));
+            Frequency.Populate(Frequencies.FirstOrDefault(c => c.Value == miDConformityDto.Frequency));
             MIDType.Populate(miDConformityDto.MIDType);
         }
 

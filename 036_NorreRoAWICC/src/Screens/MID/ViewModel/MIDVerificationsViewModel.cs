@@ -89,11 +89,13 @@ namespace NorreRo.AWICC.Screens.MID.ViewModel
             // First throws if the configured results lack that name. All six option fields share
             // the same item instance, which is safe only while ChangeableOptionItem is not changed
             // in place.
-            var value = BeltSpeedOK.Value = AutomaticZeroSetting.Value = AvailableCheckAnswers.First(c => c.Value == VerificationsResult.Right.Name);
-            PlatformDimensionOK.Value = value;
-            OverloadTest.Value = value;
-            InitialZeroSetting.Value = value;
-            SemiAutomaticZeroSetting.Value = value;
+            var value = AvailableCheckAnswers.First(c => c.Value == VerificationsResult.Right.Name);
+            BeltSpeedOK.SetValue(value);
+            AutomaticZeroSetting.SetValue(value);
+            PlatformDimensionOK.SetValue(value);
+            OverloadTest.SetValue(value);
+            InitialZeroSetting.SetValue(value);
+            SemiAutomaticZeroSetting.SetValue(value);
         }
 
         /// <summary>
@@ -131,12 +133,12 @@ namespace NorreRo.AWICC.Screens.MID.ViewModel
             // throws. A saved value that is later removed from VerificationsResults therefore
             // breaks loading. Init must run before this method, because AvailableCheckAnswers is
             // null until then.
-            BeltSpeedOK.Value = AvailableCheckAnswers.First(x => x.Value == verifications.BeltSpeedOk);
-            SemiAutomaticZeroSetting.Value = AvailableCheckAnswers.First(x => x.Value == verifications.SemiAutomaticZeroSetting);
-            AutomaticZeroSetting.Value = AvailableCheckAnswers.First(x => x.Value == verifications.AutomaticZeroSetting);
-            InitialZeroSetting.Value = AvailableCheckAnswers.First(x => x.Value == verifications.InitialZeroSetting);
-            OverloadTest.Value = AvailableCheckAnswers.First(x => x.Value == verifications.OverloadTest);
-            PlatformDimensionOK.Value = AvailableCheckAnswers.First(x => x.Value == verifications.PlatformDimensionOk);
+            BeltSpeedOK.Populate(AvailableCheckAnswers.First(x => x.Value == verifications.BeltSpeedOk));
+            SemiAutomaticZeroSetting.Populate(AvailableCheckAnswers.First(x => x.Value == verifications.SemiAutomaticZeroSetting));
+            AutomaticZeroSetting.Populate(AvailableCheckAnswers.First(x => x.Value == verifications.AutomaticZeroSetting));
+            InitialZeroSetting.Populate(AvailableCheckAnswers.First(x => x.Value == verifications.InitialZeroSetting));
+            OverloadTest.Populate(AvailableCheckAnswers.First(x => x.Value == verifications.OverloadTest));
+            PlatformDimensionOK.Populate(AvailableCheckAnswers.First(x => x.Value == verifications.PlatformDimensionOk));
         }
 
         internal MIDOptionsVerificationsDto CreateDto()

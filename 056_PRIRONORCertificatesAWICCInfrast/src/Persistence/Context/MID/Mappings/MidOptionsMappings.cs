@@ -144,11 +144,12 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.MID.Map
 
         #region HELPERS
         /// <summary>
-        /// A null input is stored as zero, because GetValueOrDefault turns it into 0 before the
-        /// numeric is built. This is why the tare mapping checks HasValue before calling here.
+        /// A value left empty is stored as none, and reads back empty.
         /// </summary>
         private static NumericDataModel CreateNumericDataModel(decimal? value)
         {
+            if (!value.HasValue)
+                return null;
             var numeric = Shared.Types.Numeric.Create(value.GetValueOrDefault());
             return new NumericDataModel
             {
