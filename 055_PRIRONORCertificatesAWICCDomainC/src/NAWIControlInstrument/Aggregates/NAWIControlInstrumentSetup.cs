@@ -181,6 +181,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
         /// </summary>
         public Result<Unit, IValidationState> SetInUse(bool isUsed)
         {
+            // The setup as it goes in use is what a later change is measured against.
+            if (isUsed && !InUse)
+            {
+                WeighingConfiguration.SetOrginalValues();
+                DisplayMode.SetOrginalValues();
+            }
             return ValidationStateBuilder.Pure(InUse = isUsed).AsUnit();
         }
 
