@@ -9,6 +9,8 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.NAWIControlInstrument
     {
         public NumericDataModel MeanValue { get; set; }
 
+        public NumericDataModel RoundedMeanValue { get; set; }
+
         public NumericDataModel StandardDeviation { get; set; }
     }
 }

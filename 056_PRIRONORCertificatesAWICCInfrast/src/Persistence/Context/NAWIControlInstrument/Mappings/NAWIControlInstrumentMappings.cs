@@ -50,7 +50,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.NAWICon
             CreateMap<NAWIControlInstrumentPreTestDataModel, NAWIControlInstrumentPreTest>().ReverseMap();
             CreateMap<NAWIControlInstrumentPreTestSetup, NAWIControlInstrumentPreTestSetupDataModel>().ReverseMap();
             CreateMap<NAWIControlInstrumentPreTestExecution, NAWIControlInstrumentExecutionDataModel>().ReverseMap();
-            CreateMap<NAWIControlInstrumentPreTestResults, NAWIControlInstrumentResultsDataModel>().ReverseMap();
+            // The results change with every confirmed reading: the stored numbers are built anew (the
+            // number map builds a data model only where none is stored yet).
+            CreateMap<NAWIControlInstrumentPreTestResults, NAWIControlInstrumentResultsDataModel>()
+                .BeforeMap((_, d) => d.MeanValue = d.RoundedMeanValue = d.StandardDeviation = null).ReverseMap();
             CreateMap<NAWIIndication, NAWIControlInstrumentIndicationDataModel>().ReverseMap();
             CreateMap<NAWITestLoad, AwiccTestLoadDataModel>().ReverseMap();
 
