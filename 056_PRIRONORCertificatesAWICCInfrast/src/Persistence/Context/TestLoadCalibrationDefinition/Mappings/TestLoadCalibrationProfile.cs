@@ -22,9 +22,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestLoa
                 .IncludeBase<AwiccIndication, AwiccIndicationDataModel>()
                 .ForMember(d => d.ValueType, o => o.MapFrom(s => s.ValueType.Name));
 
-            // The indication is rebuilt through its constructor: the stored value type and the stored indication.
+            // The indication is rebuilt through its constructor: the stored value type and the stored indication (read
+            // by the base map alone, which must not include this one, or it would rebuild the indication without end).
             CreateMap<TestLoadCalibrationIndicationDataModel, TestLoadCalibrationIndication>()
-                .IncludeBase<AwiccIndicationDataModel, AwiccIndication>()
                 .ForCtorParam("valueType", o => o.MapFrom(s => IndicationValueType.Create(s.ValueType).Value))
                 .ForCtorParam("indication", o => o.MapFrom(s => (AwiccIndicationDataModel)s));
 
