@@ -100,14 +100,12 @@ public sealed class SetPackageCalibrationCommandHandler : IRequestHandler<SetPac
                                                                                 .Check(testLoads =>
                                                                                        {
                                                                                            var candidate = _mapper.Map<SetPackageCalibrationCommand, PackageCalibrationCandidate>(request);
-                                                                                           // Assumes OriginalNominalWeight is set by now; if it
-                                                                                           // is null, Value throws instead of returning a
-                                                                                           // failed result.
-                                                                                           candidate.ReferenceWeightsTestLoad = calibration.OriginalNominalWeight!.Value;
+                                                                                           // The package keeps the load its weights make up (the
+                                                                                           // one set now), or the first suggested load when the
+                                                                                           // load is cleared (abandoned), which the screen shows
+                                                                                           // when it opens again.
+                                                                                           candidate.ReferenceWeightsTestLoad = (request.TestLoad is null ? calibration.OriginalNominalWeight : calibration.NominalWeight)!.Value;
 
-                                                                                           // The dynamic test load is updated only after the
-                                                                                           // candidate carries the calibration's original
-                                                                                           // nominal weight.
                                                                                            return testLoads.UpdatePackageReferenceTestLoad(candidate, _highResolutionService);
                                                                                        }).Check(testLoads => _dynamicTestLoadRepository.AddOrUpdateAsync(testLoads, cancellationToken)))
                                 .Check(_ => _repository.AddOrUpdateElementAsync(_, cancellationToken: cancellationToken))
