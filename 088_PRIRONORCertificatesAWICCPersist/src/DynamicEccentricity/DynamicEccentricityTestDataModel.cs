@@ -1,3 +1,4 @@
+using System;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
 
 namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicEccentricity
@@ -11,5 +12,19 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicEccentricity
         public DynamicEccentricityTestExecutionDataModel Execution { get; set; }
 
         public DynamicEccentricityTestResultsDataModel Results { get; set; }
+
+        public bool IsOimlClosest3WeighingTest { get; set; }
+
+        public bool LeftTestSentToAWI { get; set; }
+
+        public bool RightTestSentToAWI { get; set; }
+
+        public bool LeftTestResultsCollected { get; set; }
+
+        public bool RightTestResultsCollected { get; set; }
+
+        public bool Completed { get; set; }
+
+        public DateTimeOffset? CompletedTimestamp { get; set; }
     }
 }

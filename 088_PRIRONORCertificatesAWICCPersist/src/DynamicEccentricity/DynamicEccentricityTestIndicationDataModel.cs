@@ -11,6 +11,12 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicEccentricity
 
         public RangedNumericDataModel Indication { get; set; }
 
+        public RangedNumericDataModel InitialValue { get; set; }
+
+        public int Position { get; set; }
+
+        public DateTimeOffset Timestamp { get; set; }
+
         public NumericDataModel Error { get; set; }
 
         [JsonConverter(typeof(StringEnumConverter))]
