@@ -4,6 +4,7 @@ using NorreRo.Common.Domain.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Contracts;
@@ -32,6 +33,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
         private readonly IDynamicTestInitialSetupDataReadModelRepository _dynamicTestInitialSetupDataReadModelRepository;
         private readonly IDynamicEccentricityResultsService _dynamicEccentricityResultsService;
         private readonly ITypeMapper _mapper;
+        private readonly IDynamicEccentricityNumberOfWeighingsService _numberOfWeighingsService;
 
 
         public ResetDynamicEccentricityNumberOfWeighingsTestCommandHandler(IDeviceSettingsService deviceSettingsService,
@@ -40,8 +42,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
             IDynamicEccentricityResultsService dynamicEccentricityResultsService,
             IDynamicEccentricityTestRepository dynamicEccentricityTestRepository,
             ITypeMapper typeMapper,
-            IAWIIndicationService dynamicReproducibilityIndicationService)
+            IAWIIndicationService dynamicReproducibilityIndicationService,
+            IDynamicEccentricityNumberOfWeighingsService numberOfWeighingsService)
         {
+            _numberOfWeighingsService = numberOfWeighingsService ?? throw new ArgumentNullException(nameof(numberOfWeighingsService));
             _deviceSettingsService = deviceSettingsService ?? throw new ArgumentNullException(nameof(deviceSettingsService));
             _mapper = typeMapper ?? throw new ArgumentNullException(nameof(typeMapper));
             _domainEventDispatcher = domainEventDispatcher ?? throw new ArgumentNullException(nameof(domainEventDispatcher));
@@ -98,6 +102,16 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
                             // new count set from the request.
                             setupCandidate.Tolerance = test.Setup.Tolerance;
                             setupCandidate.StandardDeviationTolerance = test.Setup.StandardDeviationTolerance;
+                        })
+                        // Fewer weighings than the test needs (an emptied field sends 0) are refused on the field,
+                        // which the screen leaves editable; completing the test would refuse them.
+                        .Check(test =>
+                        {
+                            var minimum = _numberOfWeighingsService.GetMinimumNumberOfTests(setupCandidate.AutomaticWeighingType,
+                                setupCandidate.NominalNetWeight, test.IsOimlClosest3WeighingTest);
+                            return ValidationStateBuilder.Pure().AppendErrorIf(request.NumberOfRepeatedWeighings < minimum,
+                                ValidationError.Create(nameof(setupCandidate.NumberOfRepeatingWeighings),
+                                    DynamicTestsErrors.MinimumNumberOfTests(minimum).ErrorMessage, DynamicTestsErrors.MinTestErrorCode));
                         })
                         .Check(test => test.RecreateIndications(setupCandidate,
                             request.ConveyorNumber,
