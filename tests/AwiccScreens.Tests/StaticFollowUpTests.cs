@@ -18,8 +18,6 @@ using NorreRo.AWICC.Screens.StaticTests.Eccentricity;
 using NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel;
 using NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication;
 using NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel;
-using NorreRo.AWICC.Screens.StaticTests.Repeatability;
-using NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel;
 using NorreRo.AWICC.Workflow.ProgressScreenWorkflows;
 using NorreRo.CommonUi.Screens.AuditabilityDialog;
 using NorreRo.CommonUi.Screens.TestLoadLookup;
@@ -36,6 +34,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.Tole
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.PrepareWeightSetsEquipment;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
@@ -86,17 +85,11 @@ namespace AwiccScreens.Tests
                 Component.For<IScreenElement>().ImplementedBy<StaticErrorOfIndicationExecutionViewModel>().Named("STATIC-ERROR-OF-INDICATIONS-TEST-EXECUTION").LifestyleTransient(),
                 Component.For<StaticEOIIndicationViewModel>().LifestyleTransient(),
                 Component.For<StaticEOITestLoadViewModel>().LifestyleTransient(),
-                Component.For<IWizardViewModel>().ImplementedBy<StaticRepeatabilityViewModel>().Named("STATIC-REPATABILITY").LifestyleTransient(),
-                Component.For<IScreenElement>().ImplementedBy<StaticRepeatabilityTestSetupViewModel>().Named("REPEATABILITY-TEST-SETUP").LifestyleTransient(),
-                Component.For<IScreenElement>().ImplementedBy<StaticRepeatabilityTestResultsViewModel>().Named("REPEATABILITY-TEST-RESULT").LifestyleTransient(),
-                Component.For<IScreenElement>().ImplementedBy<StaticRepeatabilityTestExecutionViewModel>().Named("REPEATABILITY-TEST-EXECUTION").LifestyleTransient(),
-                Component.For<StaticRepeatabilityIndicationViewModel>().LifestyleTransient(),
-                Component.For<StaticRepeatabilityTestLoadViewModel>().LifestyleTransient(),
                 Component.For<IIndicationViewModelFactory>().AsFactory(),
                 Component.For<IAwiccTestLoadViewModelFactory>().AsFactory(),
                 Component.For<StaticEccentricityTranslations>(), Component.For<StaticEccentricityTestLoadValidationTranslations>(),
                 Component.For<StaticEccentricityIndicationValidationTranslations>(), Component.For<StaticErrorOfIndicationTranslations>(),
-                Component.For<StaticRepeatabilityTranslations>(), Component.For<CommonValidationTranslations>(), Component.For<MasterTranslations>(),
+                Component.For<CommonValidationTranslations>(), Component.For<MasterTranslations>(),
                 Component.For<NorreRo.AWICC.Screens.CommonElements.TestLoad.AwiccTestLoadValidationTranslations>(),
                 Component.For<IHeaderModel>().Instance(Unused<IHeaderModel>()),
                 Component.For<IDialogService>().Instance(Unused<IDialogService>()),
@@ -145,8 +138,6 @@ namespace AwiccScreens.Tests
         private async Task<TScreen> Open<TScreen>(string name) where TScreen : IWizardViewModel
         {
             var screen = (TScreen)_host.Container.Resolve<IWizardViewModel>(name);
-            if (screen is StaticRepeatabilityViewModel repeatability)
-                repeatability.RangeNo = 1;
             await screen.Initialize(CancellationToken.None);
             return screen;
         }
@@ -203,6 +194,22 @@ namespace AwiccScreens.Tests
             Assert.False(screen.TestExecution.IndicationsEnabled.Value);
             screen.TestSetup.TestLoadViewModel.Load.Value = 500m;
             await Until(() => screen.TestExecution.IndicationsEnabled.Value);
+        }
+
+        /// <summary>
+        /// A refused eccentricity load (the set command's errors, registered on the load as the screen registers them);
+        /// the next edit, 300 g, is sent and weighed of the weights (it was dropped, read against the earlier failure).
+        /// </summary>
+        [Fact]
+        public async Task The_first_load_after_a_refused_one_is_sent()
+        {
+            await NewCertificate(Set);
+            var screen = await Open<StaticEccentricityViewModel>("STATIC-ECCENTRICITY");
+            screen.TestSetup.TestLoadViewModel.RegisterValidatedResult(ValidationStateBuilder.Zero().AppendError(ValidationError.Create("TestLoad", null, "refused")));
+            Assert.False(screen.TestSetup.TestLoadViewModel.Load.IsValid);
+            screen.TestSetup.TestLoadViewModel.Load.Value = 300m;
+            await Until(() => screen.TestExecution.Indications.Value.All(r => r.Indication.Value == 300m));
+            Assert.True(screen.TestSetup.TestLoadViewModel.Load.IsValid);
         }
 
         /// <summary> A dynamic repeatability test that was never created (no tolerance found) is asked for: a failure, not a throw. </summary>

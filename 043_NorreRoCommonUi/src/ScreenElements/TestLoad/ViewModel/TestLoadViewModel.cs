@@ -530,21 +530,18 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
 
         public async Task<Result<bool, IValidationState>> ValidateTestLoadValue(CancellationToken cancellationToken)
         {
-            // Candidate validation runs only after a set command is known. The base validation of
-            // the properties always runs, and its result becomes the boolean.
+            // Candidate validation runs only after a set command is known; its result is registered
+            // (replacing an earlier failure) before the base validation of the properties reads them,
+            // and the latter's result becomes the boolean.
             return await ValidationStateBuilder.Pure()
                        .BindIf(_setValueCommand != null, async _ => await _dataValidator.ValidateAsync(_setValueCommand.TestLoad, cancellationToken).ConfigureAwait(true))
+                       .Finally(RegisterValidatedResult)
                        .Map(async _ => await base.ValidateDataAsync(cancellationToken).ConfigureAwait(true));
         }
 
         public override async Task<bool> ValidateDataAsync(CancellationToken cancellationToken)
         {
-            var result = await ValidateTestLoadValue(cancellationToken)
-                .Finally(result =>
-                {
-                    RegisterValidatedResult(result.AsUnit());
-                    return result;
-                }).ConfigureAwait(true);
+            var result = await ValidateTestLoadValue(cancellationToken).ConfigureAwait(true);
 
             // Any failure in the validation chain is treated as invalid.
             return result.IsSuccess && result.Value;
