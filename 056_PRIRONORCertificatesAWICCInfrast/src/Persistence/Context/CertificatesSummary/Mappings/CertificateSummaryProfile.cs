@@ -52,8 +52,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                 .ForMember(dest => dest.PerformedActionDates, opt => opt.MapFrom(src => src))
                 .ForAllOtherMembers(c => c.Ignore());
 
+            // The dates are read from the certificate's nested summary, where they are written.
             CreateMap<CertificateDataModel, PerformedActionDatesDataModel>()
-                .ReverseMap();
+                .ConvertUsing(src => src.CertificateSummary == null ? null : src.CertificateSummary.PerformedActionDates);
 
             // The printout's technician and service tool: the technician's id is not the
             // certificate's, which stays.
