@@ -81,6 +81,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Co
             await Task
                 .WhenAll(latestAFStaticTest, latestAFdynamicTest, latestALStaticTest, latestALdynamicTest, pkgCalibrationTask, pmTask, pvTask)
                 .ConfigureAwait(false);
+            // The next calibration the technician set (a date or notes) stays when the dates are gathered again.
+            var stored = await _performedActionDatesRepository.GetAsync(cancellationToken).Finally(x => x.IsSuccess ? x.Value : null).ConfigureAwait(false);
 
             // Check keeps the candidate as the result and runs the validation and save only on
             // success; a failed validation or a failed save replaces it with its validation state,
@@ -92,6 +94,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesSummary.Co
                                          pkgCalibrationTask,
                                          pmTask,
                                          pvTask)
+                                .Tap(dates => (dates.NextCalibrationDate, dates.NextCalibrationDateNotes) = (stored?.NextCalibrationDate, stored?.NextCalibrationDateNotes))
                                 .Check(async dates => await PerformedActionDates.Create(dates)
                                                                 .Check(async act => await _performedActionDatesRepository.AddOrUpdateAsync(act, cancellationToken, false, false).ConfigureAwait(false)))
                                 .AsUnit().ConfigureAwait(false);
