@@ -112,7 +112,13 @@ namespace NorreRo.AWICC.Screens.FinalScreen.ViewModel
                 })
                 .Bind(_ => _courier.Send(new GetPerformedActionDatesQuery(), cancellationToken))
                 .Tap(SetDates)
+                .Tap(dates => NextCalibrationDateNotes.Populate(dates.NextCalibrationDateNotes))
                 .AsUnit()
+                .ConfigureAwait(false);
+
+            // A missing next calibration date (or notes on it) shows on the date, so the screen is not finished without it.
+            await _dataValidator.ValidateAsync(CreatePerformedActionDatesDto(), cancellationToken)
+                .Finally(result => NextCalibrationDate.RegisterValidatedResult(result))
                 .ConfigureAwait(false);
 
             // Handlers are attached only after the initial load, so populating values from the
