@@ -273,8 +273,8 @@ namespace NorreRo.AWICC.Screens.Progress.ViewModel
             }
             else
             {
-                // First throws when the query returned no articles.
-                SelectedArticle.Value = ArticleItems.First();
+                // No article is selected when the query returned none.
+                SelectedArticle.Value = ArticleItems.FirstOrDefault();
                 SelectFirstConveyor();
             }
         }
