@@ -129,6 +129,8 @@ namespace AwiccScreens.Tests
         /// Device 42 as a user's registry gives it, a new certificate with legal verification to OIML in service and the
         /// weight set selected; the static tests' screens of lane 1, conveyor 1 at As Found.
         /// </summary>
+        private bool _unitsUnknown;
+
         private async Task NewCertificate(decimal[] set, params AutomaticWeighing.Range[] ranges)
         {
             new DataFolder(_first.Root).WriteList("devices.xml", "Devices", new[]
@@ -156,8 +158,8 @@ namespace AwiccScreens.Tests
                 Items = set.Select((nominal, i) => new WeightSetItemDto
                 {
                     WeightId = WeightId.Create("WS-1", nominal, i + 1).Value, NominalInGrams = nominal, NominalInUoM = nominal, NominalUnitOfMeasure = MassUnitOfMeasure.Gram,
-                    ToleranceInGrams = nominal / 200000m, ToleranceInUoM = nominal / 200m, ToleranceUnitOfMeasure = MassUnitOfMeasure.Milligram,
-                    UncertaintyInGrams = nominal / 600000m, UncertaintyInUoM = nominal / 600m, UncertaintyUnitOfMeasure = MassUnitOfMeasure.Milligram
+                    ToleranceInGrams = nominal / 200000m, ToleranceInUoM = nominal / 200m, ToleranceUnitOfMeasure = _unitsUnknown ? default : MassUnitOfMeasure.Milligram,
+                    UncertaintyInGrams = nominal / 600000m, UncertaintyInUoM = nominal / 600m, UncertaintyUnitOfMeasure = _unitsUnknown ? default : MassUnitOfMeasure.Milligram
                 }).ToArray()
             } } } }));
             RegisterScreens();
@@ -319,6 +321,17 @@ namespace AwiccScreens.Tests
             screen.TestSetup.TestLoadViewModel.Load.Value = 700m;
             await Until(() => !screen.TestExecution.IndicationsEnabled.Value);
             Assert.False(screen.TestSetup.TestLoadViewModel.IsReadonly);
+            screen.TestSetup.TestLoadViewModel.Load.Value = 300m;
+            await Until(() => screen.TestExecution.IndicationsEnabled.Value);
+        }
+
+        /// <summary> Weights whose tolerance and uncertainty units the registry leaves unknown still make the load (their read-back threw). </summary>
+        [Fact]
+        public async Task Weights_with_unknown_tolerance_and_uncertainty_units_make_the_repeatability_load()
+        {
+            _unitsUnknown = true;
+            await NewCertificate(Set, Range600);
+            var screen = await Open<StaticRepeatabilityViewModel>("STATIC-REPATABILITY", 1);
             screen.TestSetup.TestLoadViewModel.Load.Value = 300m;
             await Until(() => screen.TestExecution.IndicationsEnabled.Value);
         }

@@ -47,12 +47,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.UncertaintyInGrams, o => o.MapFrom(s => s.UncertaintyInGrams))
                 .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
-                    weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure, out var unit);
+                    weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure ?? string.Empty, out var unit);
                     return unit;
                 }))
                 .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
-                    weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure, out var unit);
+                    weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure ?? string.Empty, out var unit);
                     return unit;
                 }))
                 .ForMember(d => d.ToleranceInUoM, o => o.MapFrom(s => s.Tolerance))
@@ -82,12 +82,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.UncertaintyInGrams, o => o.MapFrom(s => s.UncertaintyInGrams))
                 .ForMember(d => d.ToleranceUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
-                    weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure, out var unit);
+                    weightUnitConverter.TryConvertToEnum(s.ToleranceUnitOfMeasure ?? string.Empty, out var unit);
                     return unit;
                 }))
                 .ForMember(d => d.UncertaintyUnitOfMeasure, o => o.MapFrom((s, _) =>
                 {
-                    weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure, out var unit);
+                    weightUnitConverter.TryConvertToEnum(s.UncertaintyUnitOfMeasure ?? string.Empty, out var unit);
                     return unit;
                 }))
                 .ForMember(d => d.ToleranceInUoM, o => o.MapFrom(s => s.Tolerance))
