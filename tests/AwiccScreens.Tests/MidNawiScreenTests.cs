@@ -378,6 +378,9 @@ namespace AwiccScreens.Tests
             await screen.Initialize(CancellationToken.None);
 
             screen.WeighingConfigurationSetup.Ranges[0].D.Value = 0.05m;
+            // The user presses Next once the change is stored (the view's handler sends it in the background).
+            for (var i = 0; i < 100 && (await _host.Mediator.Send(new GetNAWIControlInstrumentSetupQuery())).Value.WeighingConfiguration.Ranges.First().D != 0.05m; i++)
+                await Task.Delay(50);
 
             Assert.True(await screen.Save(CancellationToken.None));
             Assert.Equal(1, _dialogs.Asked);
