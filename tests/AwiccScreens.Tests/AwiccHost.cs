@@ -46,6 +46,9 @@ using PRIRONOR.Translations.Windsor;
 using PRIRONOR.WPF.MVVM;
 using AutomaticWeighing = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing;
 
+// The screens' background writes to the certificate file race the next step under load: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AwiccScreens.Tests
 {
     /// <summary>
@@ -55,6 +58,13 @@ namespace AwiccScreens.Tests
     /// screens the workflow shows, each a placeholder that is valid and saves (the screens' own view models
     /// need WPF); the test sends the commands a screen would send.
     /// </summary>
+    /// <summary> The dialogs and services a screen is given but the test does not use: each call answers its type's default. </summary>
+    internal sealed class Unused : Castle.DynamicProxy.IInterceptor
+    {
+        public void Intercept(Castle.DynamicProxy.IInvocation invocation) => invocation.ReturnValue =
+            invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+    }
+
     internal sealed class AwiccHost : IDisposable
     {
         private sealed class Folder : ICertificateStoragePathProvider, IWorkflowStateStoragePathProvider
@@ -166,6 +176,23 @@ namespace AwiccScreens.Tests
 
         /// <summary> The folder the host's data and certificates live in. </summary>
         public string Root => _folder;
+
+        /// <summary> Device 42 as a user's registry gives it (manufacturer, asset number and e left empty where the ranges leave it): a checkweigher of one lane and one conveyor. </summary>
+        public void RegistryDevice(params AutomaticWeighing.Range[] ranges)
+        {
+            new DataFolder(_folder).WriteList("devices.xml", "Devices", new[]
+            {
+                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
+            });
+            using (var file = File.Create(Path.Combine(_folder, "automaticWeighing", "42.xml")))
+                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
+                {
+                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
+                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
+                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
+                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
+                });
+        }
 
         /// <summary> Where the module keeps its certificate files. </summary>
         public string CertificatesFolder { get; }

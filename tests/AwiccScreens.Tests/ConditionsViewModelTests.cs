@@ -26,12 +26,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class ConditionsViewModelTests : IDisposable
     {
-        /// <summary> The wizard header and the dialogs, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         private readonly AwiccHost _host = new AwiccHost();
 

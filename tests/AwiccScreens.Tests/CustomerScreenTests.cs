@@ -14,12 +14,6 @@ namespace AwiccScreens.Tests
     /// <summary> The customer screen as the module's screens installer installs it (through CommonUi's helper), over AWICC's handlers. </summary>
     public sealed class CustomerScreenTests : IDisposable
     {
-        /// <summary> The memo kept for the next certificate, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         private readonly AwiccHost _host = new AwiccHost();
 

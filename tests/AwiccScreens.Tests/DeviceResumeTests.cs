@@ -29,11 +29,6 @@ namespace AwiccScreens.Tests
     /// <summary> The device screen (as in DeviceScreenTests) driven as a user, then resumed in a new process. </summary>
     public sealed class DeviceResumeTests : IDisposable
     {
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         private readonly AwiccHost _first = new AwiccHost();
         private AwiccHost _host;

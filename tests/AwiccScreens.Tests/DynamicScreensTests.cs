@@ -58,12 +58,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class DynamicScreensTests : IDisposable
     {
-        /// <summary> The wizard header, dialogs and direct connection, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         private readonly AwiccHost _first = new AwiccHost();
         private AwiccHost _host;

@@ -19,11 +19,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class ElectricalComponentsViewModelTests : IDisposable
     {
-        /// <summary> The direct connection to the device, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) { }
-        }
 
         private readonly AwiccHost _host = new AwiccHost();
 

@@ -92,12 +92,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class FinalScreensTests : IDisposable
     {
-        /// <summary> The dialogs, the master window and the sub-workflows, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         /// <summary> The weight set picker as a user answers it: the named set ticked, OK. </summary>
         private sealed class Picker : IVisualizationService
@@ -155,19 +149,8 @@ namespace AwiccScreens.Tests
         private async Task NewCertificate(params AutomaticWeighing.Range[] ranges)
         {
             var data = new DataFolder(_first.Root);
-            data.WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
+            _first.RegistryDevice(ranges);
             data.WriteList("equipment.xml", "Equipment", new[] { WeightSet(1, "F1-1", "F1", F1), WeightSet(2, "M1-1", "M1", M1) });
-            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
             // The program's folder holds the shipped lookup files.
             Directory.CreateDirectory(Path.Combine(_first.Root, "LookupFiles"));
             foreach (var lookup in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "LookupFiles")))

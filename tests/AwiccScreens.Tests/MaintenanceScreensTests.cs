@@ -43,11 +43,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class MaintenanceScreensTests : IDisposable
     {
-        /// <summary> The direct connection to the device, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) { }
-        }
 
         private readonly AwiccHost _first = new AwiccHost();
         private AwiccHost _host;
@@ -64,18 +59,7 @@ namespace AwiccScreens.Tests
         /// <summary> Device 42 as a user's registry gives it (manufacturer and asset number left empty), new certificate created. </summary>
         private async Task NewCertificate(params AutomaticWeighing.Range[] ranges)
         {
-            new DataFolder(_first.Root).WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
-            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
+            _first.RegistryDevice(ranges);
             await _host.CreateCertificate();
             AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
         }

@@ -34,12 +34,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class MethodSelectionScreenTests : IDisposable
     {
-        /// <summary> The dialogs, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         /// <summary> The certificate remarks dialog as a user answers it: the first reason of each list the plan asks for, OK. </summary>
         private sealed class RemarksDialog : IVisualizationService
@@ -75,18 +69,7 @@ namespace AwiccScreens.Tests
         /// <summary> Device 42 as a user's registry gives it (manufacturer and asset number left empty), new certificate created. </summary>
         private async Task NewCertificate(params AutomaticWeighing.Range[] ranges)
         {
-            new DataFolder(_first.Root).WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
-            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
+            _first.RegistryDevice(ranges);
             await _host.CreateCertificate();
         }
 

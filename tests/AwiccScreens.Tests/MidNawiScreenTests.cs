@@ -101,18 +101,7 @@ namespace AwiccScreens.Tests
         /// <summary> Device 42 as a user's registry gives it (manufacturer and asset number left empty), new certificate created. </summary>
         private async Task NewCertificate(params AutomaticWeighing.Range[] ranges)
         {
-            new DataFolder(_first.Root).WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
-            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
+            _first.RegistryDevice(ranges);
             await _host.CreateCertificate();
             AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
         }
@@ -384,6 +373,8 @@ namespace AwiccScreens.Tests
 
             Assert.True(await screen.Save(CancellationToken.None));
             Assert.Equal(1, _dialogs.Asked);
+            for (var i = 0; i < 100 && (await _host.Mediator.Send(new GetNAWIControlInstrumentPreTestQuery())).IsSuccess; i++)
+                await Task.Delay(50);
             Assert.True((await _host.Mediator.Send(new GetNAWIControlInstrumentPreTestQuery())).IsFailure);
         }
     }

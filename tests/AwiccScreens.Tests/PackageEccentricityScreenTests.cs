@@ -83,12 +83,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class PackageEccentricityScreenTests : IDisposable
     {
-        /// <summary> The direct connection, USB and audit dialogs, unused with manual entry. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         /// <summary> The restart dialog as a user answers it: the first reason, Restart. </summary>
         private sealed class RestartDialog : ICancelTestDialogFactory, IVisualizationService
@@ -128,18 +122,7 @@ namespace AwiccScreens.Tests
         /// </summary>
         private async Task NewCertificate(decimal net, decimal tare, bool oiml, params AutomaticWeighing.Range[] ranges)
         {
-            new DataFolder(_first.Root).WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
-            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnit.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
+            _first.RegistryDevice(ranges);
             // The program's folder holds the shipped lookup files, the test load series among them.
             Directory.CreateDirectory(Path.Combine(_first.Root, "LookupFiles"));
             File.Copy(Path.Combine(AppContext.BaseDirectory, "LookupFiles", "TestLoadSeries.xml"), Path.Combine(_first.Root, "LookupFiles", "TestLoadSeries.xml"));

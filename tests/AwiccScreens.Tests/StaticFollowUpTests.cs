@@ -53,11 +53,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class StaticFollowUpTests : IDisposable
     {
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         private readonly AwiccHost _host = new AwiccHost();
 
@@ -103,18 +98,7 @@ namespace AwiccScreens.Tests
         /// <summary> Device 42 of 600 g, e 0.1 g, a new certificate with legal verification to OIML in service and the weight set given selected. </summary>
         private async Task NewCertificate(decimal[] set)
         {
-            new DataFolder(_host.Root).WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
-            using (var file = File.Create(Path.Combine(_host.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m, E = 0.1m } } } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
+            _host.RegistryDevice(new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m, E = 0.1m });
             Directory.CreateDirectory(Path.Combine(_host.Root, "LookupFiles"));
             File.Copy(Path.Combine(AppContext.BaseDirectory, "LookupFiles", "TestLoadSeries.xml"), Path.Combine(_host.Root, "LookupFiles", "TestLoadSeries.xml"));
             await _host.CreateCertificate();

@@ -55,12 +55,6 @@ namespace AwiccScreens.Tests
     /// </summary>
     public sealed class StaticScreensTests : IDisposable
     {
-        /// <summary> The header, dialogs and the direct connection, unused here. </summary>
-        private sealed class Unused : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
-                invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
 
         private readonly AwiccHost _first = new AwiccHost();
         private AwiccHost _host;
@@ -133,18 +127,7 @@ namespace AwiccScreens.Tests
 
         private async Task NewCertificate(decimal[] set, params AutomaticWeighing.Range[] ranges)
         {
-            new DataFolder(_first.Root).WriteList("devices.xml", "Devices", new[]
-            {
-                new Device { Id = 42, CustomerId = 7, ModelType = "Checkweigher", ModelName = "C33", SerialNumber = "SN-42", Manufacturer = "", AssetNumber = "" }
-            });
-            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
-                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
-                {
-                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
-                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
-                    Conveyors = new[] { new AutomaticWeighing.Conveyor { Number = 1, Ranges = ranges } },
-                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
-                });
+            _first.RegistryDevice(ranges);
             Directory.CreateDirectory(Path.Combine(_first.Root, "LookupFiles"));
             File.Copy(Path.Combine(AppContext.BaseDirectory, "LookupFiles", "TestLoadSeries.xml"), Path.Combine(_first.Root, "LookupFiles", "TestLoadSeries.xml"));
             await _host.CreateCertificate();
