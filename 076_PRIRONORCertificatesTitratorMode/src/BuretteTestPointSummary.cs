@@ -12,6 +12,12 @@ namespace PRIRONOR.Certificates.Titrator.Models
     {
         public BuretteTestPointSummary()
         {
+            ZeroPointAverage = new NumberDisplay();
+            MaximalValueAverage = new NumberDisplay();
+            AverageDeviation = new NumberDisplay();
+            AbsoluteAverageDeviation = new NumberDisplay();
+            ActualAverege = new NumberDisplay();
+            ResultingVolume = new NumberDisplay();
             Result = IndicationResult.Na;
         }
 
