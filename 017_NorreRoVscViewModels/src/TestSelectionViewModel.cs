@@ -177,12 +177,9 @@ namespace NorreRo.Vsc.ViewModels
     {
       base.Save();
 
-      // Either eccentricity or error of indication marks the certificate as a calibration; without
-      // both it is a verification.
-      CurrentCertificate.CurrentOption = PerformEccentricity ||
-                                         PerformErrorOfIndication
-        ? Options.Calibration
-        : Options.Verification;
+      // The tests selected start on the as-found pass, the option the test screens read (a
+      // calibration, with eccentricity or error of indication, or a verification alike).
+      CurrentCertificate.CurrentOption = Options.AsFound;
 
       // update the certificate id if it is new
       var cert = CurrentCertificate;
