@@ -68,6 +68,7 @@ namespace NorreRo.CLV.Models
             DeviceConfigurationRun = new DeviceConfiguration();
 
             PendingQuestionsScreenIds = new List<int>();
+            InitializeUniqueOptionsToOptionsMapping();
             // This runs last, after DocumentTypeCode is set, because the lookup is keyed by it.
             this.LoadInspectionData();
         }
@@ -572,6 +573,12 @@ namespace NorreRo.CLV.Models
                 }
             }
         }
+
+        /// <summary>
+        /// The screens of the passes performed: the as-left screens only once the decision goes on to them
+        /// (Complete and Suspend leave the as-found pass alone).
+        /// </summary>
+        public override IEnumerable<Options> GetCurrentMappedOptions() => _uniqueOptionsToOptionsMapping[OptionsPerformed];
 
         public override void LoadSpecification()
         {

@@ -1153,6 +1153,9 @@ namespace NorreRo.CLV.ViewModels
             CurrentCertificate.ResultsScreenRun.ORATechId = ORATechId;
             CurrentCertificate.ResultsScreenRun.NextInspectionDate = NextInspectionDate;
             CurrentCertificate.ResultsScreenRun.InternalNotes = InternalNotes;
+            // The certificate is complete; its checksum is taken over it as saved.
+            CurrentCertificate.Complete = true;
+            CurrentCertificate.Checksum = CurrentCertificate.Serialize().CalculateChecksum();
             PreviousCopy = this.Clone<ResultsViewModel>();
         }
 

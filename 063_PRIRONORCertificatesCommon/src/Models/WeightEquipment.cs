@@ -63,7 +63,7 @@ namespace PRIRONOR.Certificates.Common.Models
         [XmlIgnore]
         public bool IsFavorite { get; set; }
 
-        [XmlIgnore]
+        /// <summary> The registry's id of the set, kept with the certificate (a resumed equipment screen keys its sets by it). </summary>
         public long Id { get; set; }
 
         private static IProxy<IEquipmentAttributesProcess> AttributeProcess
