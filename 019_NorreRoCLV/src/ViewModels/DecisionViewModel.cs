@@ -199,8 +199,9 @@ namespace NorreRo.CLV.ViewModels
 
                 if (this.SelectedOption.Option == DecisionOption.Complete)
                 {
-                    // Complete marks every as-left test as skipped, so the as-left screens are
-                    // bypassed.
+                    // Complete marks every as-left test as skipped; the as-left screens are not
+                    // shown, as the options performed stay on the as-found pass (the certificate's
+                    // GetCurrentMappedOptions).
                     this.CurrentCertificate.SkipAsLeftTests = true;
                     this.CurrentCertificate.SkipAsLeftDeviceConfiguration =
                         this.CurrentCertificate.SkipAsLeftRepeatability =
