@@ -220,9 +220,8 @@ namespace NorreRo.AlroLia.ViewModels
         protected override void Save()
         {
             base.Save();
-            // A certificate is produced only when eccentricity or weighing performance is tested;
-            // otherwise the result is an initial inspection.
-            this.CurrentCertificate.CurrentOption = (this.PerformEccentricity || this.PerformWeighingPerformanceTest) ? Options.Calibration : Options.Verification;
+            // The tests that follow are the as-found pass (the decision then picks the as-left one).
+            this.CurrentCertificate.CurrentOption = Options.AsFound;
 
             // The number is assigned only once. A later save keeps the existing id, and the
             // counter is not advanced again.

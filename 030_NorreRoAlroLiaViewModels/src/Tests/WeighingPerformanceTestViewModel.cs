@@ -337,11 +337,11 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                             }
 
                             // Only the As Found half of a saved point is loaded here, even when As
-                            // Left data also exists.
+                            // Left data also exists. The load goes first: a new load resets the reading.
+                            x.TestLoad = (double)runPoint.AsFound.TestLoad;
                             x.Reading = (double)runPoint.AsFound.Reading;
                             x.DeltaL = (double?)runPoint.AsFound.DeltaL;
                             x.Tolerance = (double)runPoint.AsFound.Tolerance;
-                            x.TestLoad = (double)runPoint.AsFound.TestLoad;
                             x.MakeUpOfLoad = runPoint.AsFound.MakeUpLoadDesc;
 
                             // Substitution loads are copied only when the stored value is present,
@@ -374,10 +374,10 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                                 x.SelectedSubstitutionType = SubstitutionLoadTypes.FirstOrDefault(y => y.Value == loadType);
                             }
 
+                            x.TestLoad = (double)runPoint.AsFound.TestLoad;
                             x.Reading = (double)runPoint.AsFound.Reading;
                             x.DeltaL = (double?)runPoint.AsFound.DeltaL;
                             x.Tolerance = (double)runPoint.AsFound.Tolerance;
-                            x.TestLoad = (double)runPoint.AsFound.TestLoad;
                             x.MakeUpOfLoad = runPoint.AsFound.MakeUpLoadDesc;
 
                             if (runPoint.AsFound.SubstitutionLoad.HasValue())
