@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using NorreRo.AlroLia.ViewModels;
+using NorreRo.AlroLia.ViewModels.Tests;
+using NorreRo.Core;
+using NorreRo.Core.Processes;
+using NorreRo.Core.ViewModels;
+using PRIRONOR.Certificates.ALROLIA.Models;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.USP.Models;
+using System.Runtime.CompilerServices;
+using Xunit;
+using Screen = PRIRONOR.Certificates.Common.Models.Screen;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// USP and ALROLIA run from their certificates.xml items as CertificateNavigation runs them (its constructor
+    /// and the screens' need WPF): the item's screens assembly installed, its certificate class resolved, the real
+    /// screens initialized, saved and moved on from (the specification checking each screen), logged as the
+    /// navigation logs them, the decision's own save, and the final save to the registry's queue; a suspended
+    /// certificate read back from its saved file as a new process reads it, each logged screen restored on the
+    /// item's screen that the navigation matches to it.
+    /// </summary>
+    [Collection("XR")]
+    public class UspAlroLiaNavigationTests
+    {
+        private static readonly string Reports = Directory.CreateTempSubdirectory("classic-reports").FullName;
+
+        /// <summary> The navigation as far as a screen's save to the queue calls it (its constructor needs WPF). </summary>
+        private static CertificateNavigation Navigation(object certificate)
+        {
+            var navigation = (CertificateNavigation)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
+            typeof(CertificateNavigation).GetField("_certificate", XrScResumeTests.Members).SetValue(navigation, certificate);
+            var screens = typeof(CertificateNavigation).GetProperty("Screens", XrScResumeTests.Members | BindingFlags.Public);
+            screens.SetValue(navigation, Activator.CreateInstance(screens.PropertyType));
+            typeof(CertificateNavigation).GetField("_current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, navigation);
+            return navigation;
+        }
+
+        private static T Screen<T, TCertificate>(TCertificate certificate, CertificateNavigation navigation) where T : MiraCalBaseViewModel<TCertificate>
+            where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
+        {
+            var screen = XrScResumeTests.Screen<T, TCertificate>(certificate);
+            typeof(MiraCalBaseViewModel).GetField("<Navigation>k__BackingField", XrScResumeTests.Members).SetValue(screen, navigation);
+            typeof(MiraCalBaseViewModel<TCertificate>).GetField("_reportStorageLocationPath", XrScResumeTests.Members).SetValue(screen, Reports);
+            screen.AvailableForOptions = new List<Options>();
+            return screen;
+        }
+
+        /// <summary> Saved and moved on from as the navigation does: the screen's save, the specification's check, the log entry. </summary>
+        private static void Next<TCertificate>(MiraCalBaseViewModel<TCertificate> screen, string name)
+            where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
+        {
+            XrScResumeTests.Save(screen);
+            screen.CurrentCertificate.Specification.VerifyChanges(screen);
+            screen.CurrentCertificate.Screens.Add(new Screen { Name = name, Option = screen.StoredOption ?? Options.None });
+        }
+
+        /// <summary> The certificate's entry in the registry's queue (a resume names it by its queue id). </summary>
+        private static ServiceDocumentQueue Queued(string id) =>
+            Enumerable.Range(1, 50).Select(ModuleHost.Container.Resolve<IArmService>().GetServiceDocumentQueue).First(q => q?.DocumentId == id);
+
+        /// <summary> The decision's own save on moving on (its constructor hooks it to moving on). </summary>
+        private static void Decide(object decision) =>
+            decision.GetType().GetMethod("Save", XrScResumeTests.Members, new[] { typeof(bool) }).Invoke(decision, new object[] { true });
+
+        [Fact]
+        public void A_usp_calibration_moves_on_through_its_screens_and_is_queued_at_its_decision()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var item = ModuleHost.Item("USPM");
+            // Its own container under the host's (another module here registers its certificate under the same name),
+            // the service locator pointed at it as the program's one container.
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.AddFacility<TypedFactoryFacility>();
+            container.Register(Component.For<IChangeComparerFactory>().AsFactory());
+            container.Install(PRIRONOR.CastleWindsor.Extensions.FromAssemblyOrdered.Instance(Assembly.Load(item.CertificateAssembly)));
+            WindsorServiceLocator.Setup(container);
+            try
+            {
+                var certificate = (UspCertificate)container.Resolve(Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass));
+                certificate.InitializeData(false);
+                certificate.Code = item.Code;
+                certificate.StartCode = "USPM";
+                certificate.RegisterStartCode("USPM", false);
+                certificate.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
+                certificate.CertificateId = "TECH-003-USPM";
+                var navigation = Navigation(certificate);
+
+                var customer = Screen<NorreRo.Usp.ViewModels.CustomerViewModel, IUspCertificate>(certificate, navigation);
+                customer.InitializeViewModel();
+                Next(customer, "Customer");
+                var device = Screen<NorreRo.Usp.ViewModels.DeviceViewModel, IUspCertificate>(certificate, navigation);
+                device.InitializeViewModel();
+                device.TerminalModel = "IND570";
+                Next(device, "Device");
+                var decision = Screen<NorreRo.Usp.ViewModels.DecisionViewModel, IUspCertificate>(certificate, navigation);
+                decision.InitializeViewModel();
+                decision.SelectedOption = decision.Options.Single(x => x.Option == NorreRo.Usp.ViewModels.DecisionViewModel.DecisionOption.Suspend);
+                Decide(decision);
+                decision.CurrentCertificate.Specification.VerifyChanges(decision);
+
+                var queued = Queued(certificate.CertificateId);
+                Assert.Equal("Suspended", queued.Status);
+                var document = new XmlDocument();
+                document.Load(queued.FilePath);
+                Assert.Equal("IND570", ((UspCertificate)ModuleHost.Container.Resolve<ICertificateFactory>().Deserialize(document, certificate.GetType())).Device.TerminalModel);
+            }
+            finally
+            {
+                WindsorServiceLocator.Setup(ModuleHost.Container);
+            }
+        }
+
+        [Fact]
+        public void An_alrolia_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparerFactory)))
+                ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
+            var item = ModuleHost.Item("ALROLIA");
+            MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(item.CertificateAssembly));
+            var certificate = (AlroLiaCertificate)ModuleHost.Container.Resolve(Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass));
+            certificate.InitializeData(false);
+            certificate.Code = item.Code;
+            certificate.StartCode = "ALROLIA";
+            certificate.RegisterStartCode("ALROLIA", false);
+            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
+            certificate.CertificateId = "TECH-002-ALROLIA";
+            var navigation = Navigation(certificate);
+
+            var method = Screen<MethodViewModel, IOVscCertificate>(certificate, navigation);
+            method.InitializeViewModel();
+            method.ApplicableToleranceType = method.ApplicableToleranceTypes.Single(x => x.Value == VehicleScaleApplicableOIMLToleranceTypes.InService);
+            Next(method, "Method");
+            var selection = Screen<TestSelectionViewModel, IOVscCertificate>(certificate, navigation);
+            selection.InitializeViewModel();
+            Next(selection, "TestSelection");
+            // The as-found pass, off the loads on both sides.
+            var eccentricity = Screen<EccentricityViewModel, IOVscCertificate>(certificate, navigation);
+            eccentricity.InitializeViewModel();
+            var corners = (EccentricityTestViewModel)eccentricity.GetTests().Single();
+            corners.TestLoad = 20000;
+            foreach (var (position, i) in corners.Readings.Select((x, i) => (x, i)))
+                position.NearReading.Reading = 20000 + (i % 2 == 0 ? 20 : -20);
+            Next(eccentricity, "Eccentricity");
+            var performance = Screen<WeighingPerformanceViewModel, IOVscCertificate>(certificate, navigation);
+            performance.InitializeViewModel();
+            var points = (WeighingPerformanceTestViewModel)performance.GetTests().Single();
+            foreach (var (reading, i) in points.IncreasingReadings.Concat(points.DecreasingReadings).Select((x, i) => (x, i)))
+            {
+                reading.TestLoad = 10000 * (i + 1);
+                reading.Reading = reading.TestLoad + (i % 2 == 0 ? 20 : -20);
+            }
+            Next(performance, "WeighingPerformance");
+            var repeatability = Screen<RepeatabilityViewModel, IOVscCertificate>(certificate, navigation);
+            repeatability.InitializeViewModel();
+            var repeats = (RepeatabilityTestViewModel)repeatability.GetTests().Single();
+            foreach (var (reading, i) in repeats.Readings.Select((x, i) => (x, i)))
+                reading.Reading = 30000 + (i % 2 == 0 ? 20 : -20);
+            Next(repeatability, "Repeatability");
+            var stored = (Corners(corners), Points(points), repeats.Readings.Select(x => x.Reading).ToArray());
+            var decision = Screen<DecisionViewModel, IOVscCertificate>(certificate, navigation);
+            decision.InitializeViewModel();
+            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Suspend);
+            Decide(decision);
+            Assert.Equal("Suspended", Queued(certificate.CertificateId).Status);
+
+            // Resumed: the saved file read back, each logged screen restored on the item's screen of its name and pass.
+            var document = new XmlDocument();
+            document.Load(Queued(certificate.CertificateId).FilePath);
+            var resumed = (AlroLiaCertificate)ModuleHost.Container.Resolve<ICertificateFactory>().Deserialize(document, certificate.GetType());
+            resumed.InitializeData(true);
+            resumed.RegisterStartCode("ALROLIA", true);
+            resumed.LoadDsmDevice(ModuleHost.Device(60000, 20), false);
+            resumed.Resume();
+            navigation = Navigation(resumed);
+            var restored = resumed.Screens.Select(logged =>
+            {
+                var definition = item.Screens.Items.First(x => x.Name == logged.Name && (string.IsNullOrEmpty(x.Options) || x.GetOptions().Contains(logged.Option)));
+                var screen = (MiraCalBaseViewModel)typeof(UspAlroLiaNavigationTests).GetMethod(nameof(Screen), BindingFlags.Static | BindingFlags.NonPublic)
+                    .MakeGenericMethod(Assembly.Load(definition.ViewModelAssembly).GetType(definition.ViewModel), typeof(IOVscCertificate)).Invoke(null, new object[] { resumed, navigation });
+                screen.Restore(logged.Option);
+                return screen;
+            }).ToList();
+            corners = (EccentricityTestViewModel)restored.OfType<EccentricityViewModel>().Single().GetTests().Single();
+            Assert.Equal(20000.0, corners.TestLoad);
+            Assert.Equal(stored.Item1, Corners(corners));
+            Assert.Equal(stored.Item2, Points((WeighingPerformanceTestViewModel)restored.OfType<WeighingPerformanceViewModel>().Single().GetTests().Single()));
+            Assert.Equal(stored.Item3, ((RepeatabilityTestViewModel)restored.OfType<RepeatabilityViewModel>().Single().GetTests().Single()).Readings.Select(x => x.Reading));
+            foreach (var screen in restored)
+                XrScResumeTests.Save(screen);
+            Assert.Equal(20000.0, (double)resumed.Eccentricity.Test.TestLoadAsFound);
+            Assert.Equal(stored.Item1, resumed.Eccentricity.Test.Positions.Select(x => (double)x.NearAsFound.Reading));
+
+            // Completed without an as-left pass: the weighing performance screen that follows shows the as-found readings.
+            decision = Screen<DecisionViewModel, IOVscCertificate>(resumed, navigation);
+            decision.InitializeViewModel();
+            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Complete);
+            Decide(decision);
+            performance = Screen<WeighingPerformanceViewModel, IOVscCertificate>(resumed, navigation);
+            performance.InitializeViewModel();
+            Assert.Equal(stored.Item2, Points((WeighingPerformanceTestViewModel)performance.GetTests().Single()));
+            Next(performance, "WeighingPerformance");
+            var final = Screen<FinalViewModel, IOVscCertificate>(resumed, navigation);
+            final.InitializeViewModel();
+            final.Sealed = final.YesNoOptions.First();
+            Next(final, "Final");
+            final.SaveToQueue(resumed.Complete);
+            Assert.Equal("Completed", Queued(certificate.CertificateId).Status);
+            Assert.Equal(stored.Item2, resumed.WeighingPerformance.Test.TestPoints.Select(x => (double)x.AsFound.Reading));
+        }
+
+        private static double[] Corners(EccentricityTestViewModel test) => test.Readings.Select(x => x.NearReading.Reading).ToArray();
+
+        private static double[] Points(WeighingPerformanceTestViewModel test) => test.IncreasingReadings.Concat(test.DecreasingReadings).Select(x => x.Reading).ToArray();
+    }
+}
