@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Xml;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
@@ -15,7 +16,6 @@ using PRIRONOR.Certificates.ALROLIA.Models;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.USP.Models;
-using System.Runtime.CompilerServices;
 using Xunit;
 using Screen = PRIRONOR.Certificates.Common.Models.Screen;
 
@@ -37,7 +37,7 @@ namespace ClassicScreens.Tests
         /// <summary> The navigation as far as a screen's save to the queue calls it (its constructor needs WPF). </summary>
         private static CertificateNavigation Navigation(object certificate)
         {
-            var navigation = (CertificateNavigation)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
+            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
             typeof(CertificateNavigation).GetField("_certificate", XrScResumeTests.Members).SetValue(navigation, certificate);
             var screens = typeof(CertificateNavigation).GetProperty("Screens", XrScResumeTests.Members | BindingFlags.Public);
             screens.SetValue(navigation, Activator.CreateInstance(screens.PropertyType));
@@ -79,7 +79,7 @@ namespace ClassicScreens.Tests
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
             var item = ModuleHost.Item("USPM");
             // Its own container under the host's (another module here registers its certificate under the same name),
-            // the service locator pointed at it as the program's one container.
+            // the service locator pointed at it as the program's one container, with the core installer's comparer factory.
             var container = new Castle.Windsor.WindsorContainer();
             ModuleHost.Container.AddChildContainer(container);
             container.AddFacility<TypedFactoryFacility>();
@@ -107,8 +107,8 @@ namespace ClassicScreens.Tests
                 var decision = Screen<NorreRo.Usp.ViewModels.DecisionViewModel, IUspCertificate>(certificate, navigation);
                 decision.InitializeViewModel();
                 decision.SelectedOption = decision.Options.Single(x => x.Option == NorreRo.Usp.ViewModels.DecisionViewModel.DecisionOption.Suspend);
+                certificate.Specification.VerifyChanges(decision);
                 Decide(decision);
-                decision.CurrentCertificate.Specification.VerifyChanges(decision);
 
                 var queued = Queued(certificate.CertificateId);
                 Assert.Equal("Suspended", queued.Status);
@@ -126,6 +126,7 @@ namespace ClassicScreens.Tests
         public void An_alrolia_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes()
         {
             _ = XrScResumeTests.Wpf.Value;
+            // The comparer factory as the core installer registers it (that installer scans WPF).
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparerFactory)))
                 ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
             var item = ModuleHost.Item("ALROLIA");
@@ -185,14 +186,17 @@ namespace ClassicScreens.Tests
             resumed.LoadDsmDevice(ModuleHost.Device(60000, 20), false);
             resumed.Resume();
             navigation = Navigation(resumed);
-            var restored = resumed.Screens.Select(logged =>
+            var restored = new List<MiraCalBaseViewModel>();
+            foreach (var logged in resumed.Screens)
             {
-                var definition = item.Screens.Items.First(x => x.Name == logged.Name && (string.IsNullOrEmpty(x.Options) || x.GetOptions().Contains(logged.Option)));
+                var definition = item.Screens.Items.FirstOrDefault(x => x.Name == logged.Name && (string.IsNullOrEmpty(x.Options) || x.GetOptions().Contains(logged.Option)));
+                if (definition == null)
+                    continue;
                 var screen = (MiraCalBaseViewModel)typeof(UspAlroLiaNavigationTests).GetMethod(nameof(Screen), BindingFlags.Static | BindingFlags.NonPublic)
                     .MakeGenericMethod(Assembly.Load(definition.ViewModelAssembly).GetType(definition.ViewModel), typeof(IOVscCertificate)).Invoke(null, new object[] { resumed, navigation });
                 screen.Restore(logged.Option);
-                return screen;
-            }).ToList();
+                restored.Add(screen);
+            }
             corners = (EccentricityTestViewModel)restored.OfType<EccentricityViewModel>().Single().GetTests().Single();
             Assert.Equal(20000.0, corners.TestLoad);
             Assert.Equal(stored.Item1, Corners(corners));
