@@ -123,7 +123,7 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
-        public void An_alrolia_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes()
+        public void An_alrolia_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes_as_left()
         {
             _ = XrScResumeTests.Wpf.Value;
             // The comparer factory as the core installer registers it (that installer scans WPF).
@@ -207,14 +207,17 @@ namespace ClassicScreens.Tests
             Assert.Equal(20000.0, (double)resumed.Eccentricity.Test.TestLoadAsFound);
             Assert.Equal(stored.Item1, resumed.Eccentricity.Test.Positions.Select(x => (double)x.NearAsFound.Reading));
 
-            // Completed without an as-left pass: the weighing performance screen that follows shows the as-found readings.
+            // The as-left pass: its weighing performance screen starts from the as-found readings, read lower on both sides.
             decision = Screen<DecisionViewModel, IOVscCertificate>(resumed, navigation);
             decision.InitializeViewModel();
-            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Complete);
+            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.AsLeft);
             Decide(decision);
             performance = Screen<WeighingPerformanceViewModel, IOVscCertificate>(resumed, navigation);
             performance.InitializeViewModel();
-            Assert.Equal(stored.Item2, Points((WeighingPerformanceTestViewModel)performance.GetTests().Single()));
+            points = (WeighingPerformanceTestViewModel)performance.GetTests().Single();
+            Assert.Equal(stored.Item2, Points(points));
+            foreach (var reading in points.IncreasingReadings.Concat(points.DecreasingReadings))
+                reading.Reading -= 10;
             Next(performance, "WeighingPerformance");
             var final = Screen<FinalViewModel, IOVscCertificate>(resumed, navigation);
             final.InitializeViewModel();
@@ -223,6 +226,8 @@ namespace ClassicScreens.Tests
             final.SaveToQueue(resumed.Complete);
             Assert.Equal("Completed", Queued(certificate.CertificateId).Status);
             Assert.Equal(stored.Item2, resumed.WeighingPerformance.Test.TestPoints.Select(x => (double)x.AsFound.Reading));
+            Assert.Equal(stored.Item2.Select(x => x - 10), resumed.WeighingPerformance.Test.TestPoints.Select(x => (double)x.AsLeft.Reading));
+            Assert.Equal(UniqueOption.AsFoundAndAsLeft, resumed.OptionsPerformed);
         }
 
         private static double[] Corners(EccentricityTestViewModel test) => test.Readings.Select(x => x.NearReading.Reading).ToArray();
