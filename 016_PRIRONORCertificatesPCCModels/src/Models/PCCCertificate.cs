@@ -27,9 +27,14 @@ namespace PRIRONOR.Certificates.PCC.Models
         [DebuggerHidden]
         private string DebuggerDisplay => this.GetDebuggerDisplay();
 
+        /// <summary>
+        /// A certificate starts in its as-found pass: its screens store and read back the as-found
+        /// records until the decision starts the as-left pass.
+        /// </summary>
         public PCCCertificate()
         {
             InitializeUniqueOptionsToOptionsMapping();
+            CurrentOption = Options.AsFound;
         }
 
         [XmlAttribute(AttributeName = "modelVersion", Namespace = EmCertificateNameSpace)]
@@ -90,6 +95,15 @@ namespace PRIRONOR.Certificates.PCC.Models
                 Device?.Initialize(device);
             }
             LoadSpecification();
+        }
+
+        /// <summary>
+        /// The document type code follows the start code (the queue files the certificate under it).
+        /// </summary>
+        public override void RegisterStartCode(string startCode, bool resumed)
+        {
+            StartCode = startCode;
+            DocumentTypeCode = startCode;
         }
 
         public override void Resume()

@@ -97,21 +97,22 @@ namespace NorreRo.PCC.ViewModels
 			CurrentCertificate.Confirmation = _mapper.Map<ConfirmationVM, ConfirmationData>(this, CurrentCertificate.Confirmation ?? _certificateDataFactory.CreateConfirmationData());
 			UniqueOption optionPerformed = CurrentCertificate.OptionsPerformed;
 			// Maps the stored option to the phases performed: ASFOUND gives ASFOUND only, ASLEFT
-			// gives ASFOUNDANDLEFT, and any other value gives ASLEFT only.
-			CurrentCertificate.OptionsPerformed = (StoredOption == Options.AsFound ? UniqueOption.AsFoundOnly : (StoredOption == Options.AsLeft ? UniqueOption.AsFoundAndAsLeft : UniqueOption.AsLeftOnly));
+			// gives the calibration the decision started (as found and as left), and any other
+			// value gives ASLEFT only.
+			CurrentCertificate.OptionsPerformed = (StoredOption == Options.AsFound ? UniqueOption.AsFoundOnly : (StoredOption == Options.AsLeft ? UniqueOption.Calibration : UniqueOption.AsLeftOnly));
 			// The value already on the certificate must equal the one just derived. A mismatch
 			// throws and stops the save before summaries, Complete and Checksum are written.
 			if (optionPerformed != CurrentCertificate.OptionsPerformed)
 			{
 				throw new ApplicationException(String.Format("Invalid application state for certificate OptionsPerformed property! Current option: {0}, expected: {1}", optionPerformed, CurrentCertificate.OptionsPerformed));
 			}
-			// Each phase included in OptionsPerformed gets its own summary, so ASFOUNDANDLEFT
+			// Each phase included in OptionsPerformed gets its own summary, so the calibration
 			// saves both.
-			if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundOnly || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft)
+			if (CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundOnly || CurrentCertificate.OptionsPerformed == UniqueOption.Calibration)
 			{
 				CurrentCertificate.SaveSummaryInformation(Options.AsFound);
 			}
-			if (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeftOnly || CurrentCertificate.OptionsPerformed == UniqueOption.AsFoundAndAsLeft)
+			if (CurrentCertificate.OptionsPerformed == UniqueOption.AsLeftOnly || CurrentCertificate.OptionsPerformed == UniqueOption.Calibration)
 			{
 				CurrentCertificate.SaveSummaryInformation(Options.AsLeft);
 			}
