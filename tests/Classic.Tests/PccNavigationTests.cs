@@ -11,7 +11,6 @@ using Castle.MicroKernel.Registration;
 using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
-using NorreRo.PCC.MappingProfiles;
 using NorreRo.PCC.ViewModels;
 using NorreRo.PCC.ViewModels.Customer;
 using NorreRo.PCC.ViewModels.CalibrationAndMeasurement;
@@ -21,13 +20,16 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Models;
 using PRIRONOR.Certificates.PCC.Models.Calibration;
-using PRIRONOR.TypeMapping;
 using Xunit;
 
 namespace Classic.Tests
 {
     public class PccNavigationTests
     {
+        /// <summary>
+        /// The screens' base names WPF types only in signatures, which their code never calls: the WPF runtime does not
+        /// load here, so those names come from an empty assembly of the same name (as XrSc's resume test gives them).
+        /// </summary>
         private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
         {
             var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
@@ -72,7 +74,7 @@ namespace Classic.Tests
         /// <summary> The program's one navigation (its constructor loads the WPF view map): its screen log and queue entry run as written. </summary>
         private static CertificateNavigation Navigation(PCCCertificate certificate)
         {
-            CertificateNavigation.Current = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
+            CertificateNavigation.Current ??= (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
             var navigation = (CertificateNavigation)CertificateNavigation.Current;
             var item = typeof(CertificateNavigation).GetNestedType("ScreenItem", Members);
             typeof(CertificateNavigation).GetField("<Screens>k__BackingField", Members).SetValue(navigation, Activator.CreateInstance(typeof(LinkedList<>).MakeGenericType(item)));
@@ -248,12 +250,15 @@ namespace Classic.Tests
             var file = new XmlDocument();
             file.Load(Queued(certificate).FilePath);
             var resumed = Start(device, file);
+            // The navigation restores a logged screen through the definition whose options hold the logged option.
+            var items = ClassicHost.Item("PCC").Screens.Items;
+            var logged = resumed.Screens.Single(s => s.Name == "Calibration");
+            Assert.Contains(logged.Option, items.First(s => s.Name == "Calibration").GetOptions());
             var asFound = Calibration(resumed, "AsFound");
-            asFound.Restore(resumed.Screens.Single(s => s.Name == "Calibration").Option);
+            asFound.Restore(logged.Option);
             Assert.Equal(Enumerable.Range(0, 18).Select(i => (decimal?)(i % 2 == 0 ? 99.2m : 100.3m)), Entries(asFound).Select(e => e.MeasVal));
             Leave(asFound);
             Decide(Enter(Screen<DecisionVM>(resumed)), DecisionVM.DecisionType.AsLeft);
-            var items = ClassicHost.Item("PCC").Screens.Items;
             Assert.True(items.Last(s => s.Name == "Calibration").ShouldDisplay(resumed.GetCurrentMappedOptions(), resumed.OptionsPerformed));
             var asLeft = Enter(Calibration(resumed, "AsLeft"));
             Read(asLeft, 99.95m, 100.05m);
