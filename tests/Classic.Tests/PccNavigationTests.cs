@@ -32,6 +32,9 @@ namespace Classic.Tests
         /// </summary>
         private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
         {
+            // Another test of this process may have given them already; this one's stay in a context of their own.
+            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationCore"))
+                return true;
             var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
             var module = assembly.DefineDynamicModule("PresentationCore");
             var visibility = module.DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int));
@@ -48,7 +51,7 @@ namespace Classic.Tests
             var image = new MemoryStream();
             assembly.Save(image);
             image.Position = 0;
-            var loaded = AssemblyLoadContext.Default.LoadFromStream(image);
+            var loaded = new AssemblyLoadContext("PresentationCore").LoadFromStream(image);
             AssemblyLoadContext.Default.Resolving += (context, name) => name.Name == "PresentationCore" ? loaded : null;
             return true;
         });
