@@ -163,8 +163,10 @@ namespace Classic.Tests
             navigation.SaveCurrentScreen(null);
         }
 
+        /// <summary> The decision chosen and moved on from (the navigation's current screen, logged, as a suspend logs it). </summary>
         private static void Decide(DecisionVM decision, DecisionVM.DecisionType choice)
         {
+            Log(decision);
             decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == choice);
             decision.GetType().GetMethod("Save", Members, new[] { typeof(bool) }).Invoke(decision, new object[] { true });
         }
