@@ -175,6 +175,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 
 		public AccCertificate()
 		{
+			InitializeUniqueOptionsToOptionsMapping();
 			CustomerTolerances = new CustomerToleranceAnnexConfiguration();
 			Extensions.NumberFormatBase = "F";
 
