@@ -1,5 +1,6 @@
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 
 namespace NorreRo.Acc.ViewModels
 {
@@ -27,6 +28,15 @@ namespace NorreRo.Acc.ViewModels
             foreach (var option in ((ICertificate)CurrentCertificate).GetCurrentMappedOptions())
                 CurrentCertificate.SaveSummaryInformation(option);
             RaisePropertyChanged(() => ErrorOfIndicationResult);
+        }
+
+        protected override void Save()
+        {
+            base.Save();
+            // A worksheet stays open: it is resumed as the final certificate.
+            CurrentCertificate.Complete = !CurrentCertificate.IsWorksheet;
+            // The checksum is computed last, over the certificate with its completion flag set.
+            CurrentCertificate.Checksum = CurrentCertificate.Serialize().CalculateChecksum();
         }
     }
 }

@@ -196,6 +196,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 			MeasurementUncertaintyGraph = new MeasurementUncertaintyGraph();
 			GwpGraph = new GwpGraph();
 
+			SelectedWeights = new List<WeightEquipment>();
 			OtherSelectedEquipment = new List<EquipmentBase>();
 
 			RangeTolerances = new List<RangeTolerance>();

@@ -124,7 +124,8 @@ namespace NorreRo.Acc.ViewModels.Tests
                 test = new ToleranceEccentricityTest { Order = Position, PlatterShape = CurrentCertificate.Device.EccentricitySettings?.PlatterShape ?? string.Empty };
                 tests.Add(test);
             }
-            test.TestLoad = TestLoad;
+            // No weights are selected: the load's mass is its nominal value.
+            test.TestLoad = test.Cmv = TestLoad;
             test.Tolerance = ToleranceComponent.ActualTolerance;
             test.ToleranceType = ToleranceComponent.Type.ToString();
             foreach (var reading in _readings)
@@ -147,13 +148,13 @@ namespace NorreRo.Acc.ViewModels.Tests
             var result = Result;
             if (Option == Options.AsLeft)
             {
-                test.AsLeftMaxDeviation = MaximumDeviation;
+                test.AsLeftMaxDeviation = test.AsLeftEurametMaxDeviation = MaximumDeviation;
                 test.AsLeftActualTolerance = ToleranceComponent.ActualTolerance;
                 test.AsLeftResult = test.AsLeftMaxDeviationResult = test.OverallAsLeftTestResult = result;
             }
             else
             {
-                test.AsFoundMaxDeviation = MaximumDeviation;
+                test.AsFoundMaxDeviation = test.AsFoundEurametMaxDeviation = MaximumDeviation;
                 test.AsFoundActualTolerance = ToleranceComponent.ActualTolerance;
                 test.AsFoundResult = test.AsFoundMaxDeviationResult = test.OverallAsFoundTestResult = result;
             }

@@ -215,7 +215,8 @@ namespace NorreRo.Acc.ViewModels.Tests
                 }
                 stored.TestLoad = reading.TestLoad;
                 stored.Tare = reading.Tare;
-                stored.Cmv = reading.Cmv;
+                // Without a calibrated mass value (no weights selected) the reference is the nominal load.
+                stored.Cmv = reading.Cmv ?? reading.TestLoad;
                 stored.IsDecreasing = reading.IsDecreasing;
                 stored.WeightsSelectedForTest = reading.WeightsSelectedForTest;
                 if (stored is ToleraceErrorOfIndicationReading withTolerance)
