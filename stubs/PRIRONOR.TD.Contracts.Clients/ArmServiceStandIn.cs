@@ -3,14 +3,19 @@
 // customers, tokens.txt lists "<tool> <token>" per line, documentTypes.xml and queue.xml hold the
 // service document types and the saved document queue, equipment.xml the equipment (and its favourites), certificationCases.xml the
 // certification cases, reportElements.xml the report elements collected from each certificate, certificateSpecData.xml each certificate's specification data and
-// weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations; a view's rights elements are read
-// from drm.txt as the utilities stand-in reads a view's attributes. Calls the files cannot
-// answer are refused. ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
+// weighingConfigurations_<manufacturer>_<model>.xml a model's weighing configurations, cmcs_<customer location>.xml a
+// location's calibration and measurement capabilities, modelTypeTranslations_<language>.xml and
+// dimensionerTypeTranslations_<language>.xml the type names' translations; a view's rights elements are read
+// from drm.txt as the utilities stand-in reads a view's attributes. The speed units, which the folder does not
+// keep, are read from speedUnitsOfMeasure.xml shipped beside this assembly. Assignment contact data is read as
+// the contact's XML (<AssignmentContactData><Name/><Email/><Phone/></AssignmentContactData>).
+// ArmServiceStandInClientFactory hands this stand-in out as the registry's client.
 using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.ServiceModel.Channels;
+using System.Xml.Serialization;
 using Castle.Core.Logging;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.TD.Contracts.Tokens;
@@ -109,15 +114,26 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
         public void DeleteServiceDocumentQueue(string documentId) =>
             _folder.WriteList("queue.xml", "ServiceDocumentQueues", Queue().Where(q => q.DocumentId != documentId).ToArray());
 
-        public Task<AssignmentContactData> ParseAssignmentContactDataAsync(string assignmentContactData) => throw NotServed();
+        public Task<AssignmentContactData> ParseAssignmentContactDataAsync(string assignmentContactData)
+        {
+            using (var reader = new StringReader(assignmentContactData))
+                return Task.FromResult((AssignmentContactData)new XmlSerializer(typeof(AssignmentContactData)).Deserialize(reader));
+        }
         public ConfigurationWeighing[] GetModelWeighingConfigurations(string model, string manufacturer) =>
             _folder.ReadList<ConfigurationWeighing>("weighingConfigurations_" + manufacturer + "_" + model + ".xml", "ConfigurationWeighings");
-        public ModelTypeTranslation[] GetModelTypeTranslations(string languageCode) => throw NotServed();
-        public DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode) => throw NotServed();
-        public UnitOfMeasure[] GetAllSpeedUnitsOfMeasure() => throw NotServed();
+        public ModelTypeTranslation[] GetModelTypeTranslations(string languageCode) =>
+            _folder.ReadList<ModelTypeTranslation>("modelTypeTranslations_" + languageCode + ".xml", "ModelTypeTranslations");
+        public DimensionerTypeTranslation[] GetDimensionerTypeTranslations(string languageCode) =>
+            _folder.ReadList<DimensionerTypeTranslation>("dimensionerTypeTranslations_" + languageCode + ".xml", "DimensionerTypeTranslations");
+        public UnitOfMeasure[] GetAllSpeedUnitsOfMeasure() =>
+            new DataFolder(AppContext.BaseDirectory).ReadList<UnitOfMeasure>("speedUnitsOfMeasure.xml", "UnitsOfMeasure");
         public Specification GetSpecification(long deviceId, string certificate, string customerLocationNumber)
             => Specifications().FirstOrDefault(s => s.DeviceId == deviceId && s.Certificate == certificate);
-        public Specification[] GetAllSpecificationsForCertificateForCustomer(string certificate, string customerLocationNumber) => throw NotServed();
+        /// <summary>A null location number gives every location's specifications.</summary>
+        public Specification[] GetAllSpecificationsForCertificateForCustomer(string certificate, string customerLocationNumber) =>
+            Specifications().Where(s => s.Certificate == certificate)
+                .Select(s => { s.Device = GetDeviceById(s.DeviceId); return s; })
+                .Where(s => s.Device != null && (customerLocationNumber == null || s.Device.Customer?.LocationNumber == customerLocationNumber)).ToArray();
         public void SaveSpecification(Specification specification)
         {
             var stored = Specifications().Where(s => !(s.DeviceId == specification.DeviceId && s.Certificate == specification.Certificate)).ToList();
@@ -158,11 +174,11 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             var stored = _folder.ReadList<ReportElementModel>("reportElements.xml", "ReportElements").Where(e => !files.Contains(e.FileName));
             _folder.WriteList("reportElements.xml", "ReportElements", stored.Concat(reportElements).ToArray());
         }
-        public CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber) => throw NotServed();
+        public CalibrationAndMeasurementCapability[] GetCmcsForCustomerLocationNumber(string customerLocationNumber, string serviceProviderNumber) =>
+            _folder.ReadList<CalibrationAndMeasurementCapability>("cmcs_" + customerLocationNumber + ".xml", "CalibrationAndMeasurementCapabilities")
+                .Where(c => c.ServiceProviderNumber == serviceProviderNumber).ToArray();
         public string GetDrmServiceToolElementByViewName(string userName, ServiceTools serviceTool, string viewName, string elementName) =>
             new UtilitiesServiceStandIn(_folder).GetUserAttributeFromDrm(userName, serviceTool + "|" + viewName + "|" + elementName);
-
-        private static NotSupportedException NotServed() => new NotSupportedException("The device registry stand-in keeps no data for this call.");
     }
 
     /// <summary>

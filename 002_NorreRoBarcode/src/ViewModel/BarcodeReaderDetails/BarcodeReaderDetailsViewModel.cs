@@ -89,8 +89,9 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
         {
             base.Restore(option);
             // Rebuilds header, footer, commands and readers from the certificate after the base
-            // restore.
+            // restore; the restored readers are the baseline for change checks.
             InitializeConstructor(ScreenName);
+            PreviousCopy = this.Clone();
         }
 
         /// <summary>
@@ -103,9 +104,9 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
             // Only valid readers are stored; invalid ones are dropped from the certificate.
             CurrentCertificate.Device.Readers = new List<BarcodeReader>(GetReaderModels());
 
-            // An unknown change state counts as changed; the certificate is reset only when
-            // leaving backwards.
-            if (configurationChanged.GetValueOrDefault(true) && NavigationDirection == NavigationDirection.Previous)
+            // An unknown change state counts as changed; the certificate's tests are rebuilt from
+            // the readers whichever way the screen is left.
+            if (configurationChanged.GetValueOrDefault(true))
             {
                 CurrentCertificate.ResetAfterConfigurationChange();
             }

@@ -246,21 +246,21 @@ namespace NorreRo.Barcode.ViewModel.BarcodeSystemDetails
         public override int GetHashCode()
         {
             // The same fields as Compare are combined, each with the same multiplier, so field
-            // order does not change the result. The sum wraps on int overflow in the default
-            // unchecked context.
+            // order does not change the result; an empty field counts 0. The sum wraps on int
+            // overflow in the default unchecked context.
             int hash = this.approximateTemperature.GetHashCode() * multiplier;
-            hash += this.selectedTemperatureUnitOfMeasure.GetHashCode() * multiplier;
-            hash += this.selectedBeltSpeedUnitOfMeasure.GetHashCode() * multiplier;
+            hash += (this.selectedTemperatureUnitOfMeasure?.GetHashCode() ?? 0) * multiplier;
+            hash += (this.selectedBeltSpeedUnitOfMeasure?.GetHashCode() ?? 0) * multiplier;
             hash += this.beltSpeed.GetHashCode() * multiplier;
-            hash += this.bcFirmwareVersion.GetHashCode() * multiplier;
+            hash += (this.bcFirmwareVersion?.GetHashCode() ?? 0) * multiplier;
             hash += this.softwareReleaseDate.GetHashCode() * multiplier;
-            hash += this._bcSoftwareVersion.GetHashCode() * multiplier;
-            hash += this.applicationSoftware.GetHashCode() * multiplier;
-            hash += this.selectedHostOnlineOption.GetHashCode() * multiplier;
-            hash += this.selectedBarcodeSample.GetHashCode() * multiplier;
-            hash += this.assetNumber.GetHashCode() * multiplier;
-            hash += this.selectedResolution.GetHashCode() * multiplier; 
-            hash += this.location.GetHashCode() * multiplier;
+            hash += (this._bcSoftwareVersion?.GetHashCode() ?? 0) * multiplier;
+            hash += (this.applicationSoftware?.GetHashCode() ?? 0) * multiplier;
+            hash += (this.selectedHostOnlineOption?.GetHashCode() ?? 0) * multiplier;
+            hash += (this.selectedBarcodeSample?.GetHashCode() ?? 0) * multiplier;
+            hash += (this.assetNumber?.GetHashCode() ?? 0) * multiplier;
+            hash += (this.selectedResolution?.GetHashCode() ?? 0) * multiplier; 
+            hash += (this.location?.GetHashCode() ?? 0) * multiplier;
             return hash;
         }
 
