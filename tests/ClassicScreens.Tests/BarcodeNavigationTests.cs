@@ -44,7 +44,7 @@ namespace ClassicScreens.Tests
             typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new XrScResumeTests.English());
             // The signed-in technician (the certificate id and counter), as the local utilities server gives them.
             ModuleHost.Container.Register(Component.For<PRIRONOR.Certificates.Common.UtilitiesService.IUtilitiesService>()
-                .Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("barcode").FullName))));
+                .Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("barcode").FullName))).Named("BarcodeUtilities").IsDefault());
             var item = ModuleHost.Item("BARCODE");
             var certificate = ModuleHost.Certificate<BarcodeCertificate>(new CertificateInstaller());
             certificate.Name = item.Name;
