@@ -13,8 +13,9 @@ namespace ISFS.WPF.Core.ViewModels
     /// Base of the view models: change notification and validation. Validate runs the validator
     /// named after the view model's class or one of its base classes ("XViewModel" →
     /// "XViewModelValidator", same namespace and assembly), else the one validator of that class in its
-    /// assembly; a view model without one is valid. A change told to a listening view runs the rules
-    /// again, so the screen's entries gate its Next.
+    /// assembly; a view model without one is valid. Asking IsValid or HasWarnings runs the rules (an entry
+    /// never touched counts, so the screen's entries gate its Next), and a change told to a listening view
+    /// runs them again for its messages.
     /// </summary>
     [Serializable]
     public abstract class BaseViewModel : INotifyPropertyChanged
@@ -30,20 +31,42 @@ namespace ISFS.WPF.Core.ViewModels
         /// <summary>Raised after each validation run of this view model or of a child that it listens to.</summary>
         public event EventHandler IsValidUpdated;
 
-        public static bool GetValidationResultErrors(ValidationFailure failure) => failure.Severity == Severity.Error;
+        /// <summary>
+        /// A rule's level is the state it is tagged with (WithState: the program's message types and
+        /// severities count error, warning and info as FluentValidation's Severity does), else its severity;
+        /// a failure neither warning nor info is an error.
+        /// </summary>
+        private static Severity LevelOf(ValidationFailure failure) =>
+            failure.CustomState is Enum state ? (Severity)Convert.ToInt32(state) : failure.Severity;
 
-        public static bool GetValidationResultWarnings(ValidationFailure failure) => failure.Severity == Severity.Warning;
+        public static bool GetValidationResultErrors(ValidationFailure failure) =>
+            !GetValidationResultWarnings(failure) && !GetValidationResultInfos(failure);
 
-        public static bool GetValidationResultInfos(ValidationFailure failure) => failure.Severity == Severity.Info;
+        public static bool GetValidationResultWarnings(ValidationFailure failure) => LevelOf(failure) == Severity.Warning;
 
-        public virtual bool IsValid => !_failures.Any(GetValidationResultErrors);
+        public static bool GetValidationResultInfos(ValidationFailure failure) => LevelOf(failure) == Severity.Info;
 
-        public virtual bool HasWarnings => _failures.Any(GetValidationResultWarnings);
+        /// <summary>Only errors make a view model invalid; warnings and infos let it go on.</summary>
+        public virtual bool IsValid => !Failures().Any(GetValidationResultErrors);
+
+        public virtual bool HasWarnings => Failures().Any(GetValidationResultWarnings);
 
         private bool _validating;
 
         /// <summary>A change raised while the rules run (a message list cleared) does not run them again.</summary>
-        public void Validate()
+        public void Validate() => Run(true);
+
+        /// <summary>
+        /// The rules run when asked, without telling the listeners (a parent that reads its children's
+        /// validity would hear each of them); while they run, the last run's failures answer.
+        /// </summary>
+        private List<ValidationFailure> Failures()
+        {
+            Run(false);
+            return _failures ?? new List<ValidationFailure>();
+        }
+
+        private void Run(bool notify)
         {
             if (_validating) return;
             _validating = true;
@@ -53,7 +76,7 @@ namespace ISFS.WPF.Core.ViewModels
                 _failures = validator == null
                     ? new List<ValidationFailure>()
                     : validator.Validate(new ValidationContext<object>(this)).Errors.ToList();
-                NotifyIsValidUpdated(this, EventArgs.Empty);
+                if (notify) NotifyIsValidUpdated(this, EventArgs.Empty);
             }
             finally
             {
