@@ -39,6 +39,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
             SelectedWeights = new List<WeightEquipment>();
             SkipToServiceRecommendations = false;
             SkipAsFoundWeighingPerformance = false;
+            InitializeUniqueOptionsToOptionsMapping();
         }
 
         /// <summary>
@@ -431,6 +432,12 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
                 }
             }
         }
+
+        /// <summary>
+        /// The screens of the passes performed: the as-left screens only once the decision goes on to them
+        /// (Complete and Suspend leave the as-found pass alone).
+        /// </summary>
+        public override IEnumerable<Options> GetCurrentMappedOptions() => _uniqueOptionsToOptionsMapping[OptionsPerformed];
 
         public override void Resume()
         {

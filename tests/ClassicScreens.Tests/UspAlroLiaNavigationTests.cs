@@ -122,8 +122,8 @@ namespace ClassicScreens.Tests
             }
         }
 
-        [Fact]
-        public void An_alrolia_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes_as_left()
+        /// <summary> An ALROLIA certificate from its item, its as-found pass read off the loads on both sides, up to its decision. </summary>
+        private static (CertificateItem, AlroLiaCertificate, CertificateNavigation, (double[], double[], double[])) AsFound(string certificateId, Device device)
         {
             _ = XrScResumeTests.Wpf.Value;
             // The comparer factory as the core installer registers it (that installer scans WPF).
@@ -131,13 +131,17 @@ namespace ClassicScreens.Tests
                 ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
             var item = ModuleHost.Item("ALROLIA");
             MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(item.CertificateAssembly));
-            var certificate = (AlroLiaCertificate)ModuleHost.Container.Resolve(Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass));
+            // A new certificate each run: its installer registers one a container, as a process runs one.
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.AlroLia.Installers.CertificateInstaller());
+            var certificate = (AlroLiaCertificate)container.Resolve(Assembly.Load(item.CertificateClassAssembly).GetType(item.CertificateClass));
             certificate.InitializeData(false);
             certificate.Code = item.Code;
             certificate.StartCode = "ALROLIA";
             certificate.RegisterStartCode("ALROLIA", false);
-            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
-            certificate.CertificateId = "TECH-002-ALROLIA";
+            certificate.LoadDsmDevice(device, true);
+            certificate.CertificateId = certificateId;
             var navigation = Navigation(certificate);
 
             var method = Screen<MethodViewModel, IOVscCertificate>(certificate, navigation);
@@ -170,7 +174,13 @@ namespace ClassicScreens.Tests
             foreach (var (reading, i) in repeats.Readings.Select((x, i) => (x, i)))
                 reading.Reading = 30000 + (i % 2 == 0 ? 20 : -20);
             Next(repeatability, "Repeatability");
-            var stored = (Corners(corners), Points(points), repeats.Readings.Select(x => x.Reading).ToArray());
+            return (item, certificate, navigation, (Corners(corners), Points(points), repeats.Readings.Select(x => x.Reading).ToArray()));
+        }
+
+        [Fact]
+        public void An_alrolia_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes_as_left()
+        {
+            var (item, certificate, navigation, stored) = AsFound("TECH-002-ALROLIA", ModuleHost.Device(60000, 20));
             var decision = Screen<DecisionViewModel, IOVscCertificate>(certificate, navigation);
             decision.InitializeViewModel();
             decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Suspend);
@@ -197,7 +207,7 @@ namespace ClassicScreens.Tests
                 screen.Restore(logged.Option);
                 restored.Add(screen);
             }
-            corners = (EccentricityTestViewModel)restored.OfType<EccentricityViewModel>().Single().GetTests().Single();
+            var corners = (EccentricityTestViewModel)restored.OfType<EccentricityViewModel>().Single().GetTests().Single();
             Assert.Equal(20000.0, corners.TestLoad);
             Assert.Equal(stored.Item1, Corners(corners));
             Assert.Equal(stored.Item2, Points((WeighingPerformanceTestViewModel)restored.OfType<WeighingPerformanceViewModel>().Single().GetTests().Single()));
@@ -212,9 +222,11 @@ namespace ClassicScreens.Tests
             decision.InitializeViewModel();
             decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.AsLeft);
             Decide(decision);
-            performance = Screen<WeighingPerformanceViewModel, IOVscCertificate>(resumed, navigation);
+            Assert.Equal(new[] { "Eccentricity", "WeighingPerformance", "Repeatability" },
+                AfterDecision(item, resumed, navigation).Where(x => x.Definition.Options == "AsLeft").Select(x => x.Definition.Name));
+            var performance = Screen<WeighingPerformanceViewModel, IOVscCertificate>(resumed, navigation);
             performance.InitializeViewModel();
-            points = (WeighingPerformanceTestViewModel)performance.GetTests().Single();
+            var points = (WeighingPerformanceTestViewModel)performance.GetTests().Single();
             Assert.Equal(stored.Item2, Points(points));
             foreach (var reading in points.IncreasingReadings.Concat(points.DecreasingReadings))
                 reading.Reading -= 10;
@@ -228,6 +240,57 @@ namespace ClassicScreens.Tests
             Assert.Equal(stored.Item2, resumed.WeighingPerformance.Test.TestPoints.Select(x => (double)x.AsFound.Reading));
             Assert.Equal(stored.Item2.Select(x => x - 10), resumed.WeighingPerformance.Test.TestPoints.Select(x => (double)x.AsLeft.Reading));
             Assert.Equal(UniqueOption.AsFoundAndAsLeft, resumed.OptionsPerformed);
+        }
+
+        /// <summary> The screens the navigation's own GetNextScreenToDisplay moves on to after the decision, each over a screen of the item. </summary>
+        private static List<(NorreRo.Core.Screen Definition, MiraCalBaseViewModel Entity)> AfterDecision(CertificateItem item, AlroLiaCertificate certificate, CertificateNavigation navigation)
+        {
+            var entities = item.Screens.Items.ToDictionary(x => x, x => (MiraCalBaseViewModel)typeof(UspAlroLiaNavigationTests).GetMethod(nameof(Screen), BindingFlags.Static | BindingFlags.NonPublic)
+                .MakeGenericMethod(Assembly.Load(x.ViewModelAssembly).GetType(x.ViewModel), typeof(IOVscCertificate)).Invoke(null, new object[] { certificate, navigation }));
+            foreach (var (definition, entity) in entities)
+                entity.ScreenId = definition.GetHashCode();
+            typeof(CertificateNavigation).GetField("_cert", XrScResumeTests.Members).SetValue(navigation, item);
+            typeof(CertificateNavigation).GetField("_screenEntities", XrScResumeTests.Members).SetValue(navigation, entities);
+            var next = typeof(CertificateNavigation).GetMethod("GetNextScreenToDisplay", XrScResumeTests.Members);
+            var shown = new List<(NorreRo.Core.Screen, MiraCalBaseViewModel)>();
+            for (var (at, from) = ((object)null, Array.FindIndex(item.Screens.Items, x => x.Name == "Decision") + 1);
+                 (at = next.Invoke(navigation, new object[] { from, null })) != null; from = (int)at.GetType().GetProperty("Index").GetValue(at) + 1)
+            {
+                var definition = (NorreRo.Core.Screen)at.GetType().GetProperty("Screen").GetValue(at);
+                shown.Add((definition, entities[definition]));
+            }
+            return shown;
+        }
+
+        [Fact]
+        public void An_alrolia_calibration_completed_at_its_decision_goes_on_to_its_final_screen_with_its_as_found_readings()
+        {
+            // A new device (a device's specification, stored when its certificate completes, is checked on its next one).
+            var device = ModuleHost.Device(60000, 20);
+            device.Id = 8;
+            var (item, certificate, navigation, stored) = AsFound("TECH-004-ALROLIA", device);
+            var decision = Screen<DecisionViewModel, IOVscCertificate>(certificate, navigation);
+            decision.InitializeViewModel();
+            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Complete);
+            Decide(decision);
+
+            var after = AfterDecision(item, certificate, navigation);
+            Assert.DoesNotContain(after, x => x.Definition.Options == "AsLeft");
+            Assert.Equal("Final", after.Last().Definition.Name);
+            foreach (var (definition, screen) in after)
+            {
+                screen.InitializeViewModel();
+                // The checks and recommendations each answered with the first of its choices; the final screen's contact left empty.
+                var properties = screen.GetType().GetProperties();
+                foreach (var answer in properties.Where(x => x.PropertyType.Name == "EnumListItem`1" && x.GetValue(screen) == null && (screen is not FinalViewModel || x.Name == "Sealed")))
+                    answer.SetValue(screen, properties.Select(x => x.GetValue(screen)).OfType<System.Collections.IEnumerable>().SelectMany(x => x.Cast<object>()).First(answer.PropertyType.IsInstanceOfType));
+                Next((MiraCalBaseViewModel<IOVscCertificate>)screen, definition.Name);
+            }
+            ((FinalViewModel)after.Last().Entity).SaveToQueue(certificate.Complete);
+            Assert.Equal("Completed", Queued(certificate.CertificateId).Status);
+            Assert.Equal(stored.Item1, certificate.Eccentricity.Test.Positions.Select(x => (double)x.NearAsFound.Reading));
+            Assert.Equal(stored.Item2, certificate.WeighingPerformance.Test.TestPoints.Select(x => (double)x.AsFound.Reading));
+            Assert.Equal(stored.Item3, certificate.Repeatability.Test.TestPoints.Select(x => (double)x.AsFound.Reading));
         }
 
         private static double[] Corners(EccentricityTestViewModel test) => test.Readings.Select(x => x.NearReading.Reading).ToArray();
