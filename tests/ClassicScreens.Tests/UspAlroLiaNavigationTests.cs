@@ -131,7 +131,7 @@ namespace ClassicScreens.Tests
                 ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
             var item = ModuleHost.Item("ALROLIA");
             MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(item.CertificateAssembly));
-            // A new certificate each run: its installer registers one a container, as a process runs one.
+            // A new certificate each run (its installer registers a single one per container, as a process runs one).
             var container = new Castle.Windsor.WindsorContainer();
             ModuleHost.Container.AddChildContainer(container);
             container.Install(new NorreRo.AlroLia.Installers.CertificateInstaller());
