@@ -149,7 +149,13 @@ namespace ClassicScreens.Tests
             var after = Walk(navigation, decisionAt + 1, item.Screens.Items.Length);
             Assert.DoesNotContain(after, x => x.Options == "AsLeft");
             Assert.Equal("Results", after.Last().Name);
-            Entity<ResultsViewModel>(entities).SaveAndClose(null);
+            // The results entered as the screen asks for them (its rules gate Save and close).
+            var results = Entity<ResultsViewModel>(entities);
+            (results.IsFocusValid, results.WF0002, results.ORATechId) = (true, 3, "ORA-7");
+            results.AsFoundOption = new EnumListItem<AsFoundResults>(AsFoundResults.Compliant_C, "C");
+            results.InspectionResult = new EnumListItem<InspectionResults>(InspectionResults.InspectionResultVerified_V, "V");
+            results.SealStatus = new EnumListItem<SealStatusOption>(SealStatusOption.SealStatusInitial_1, "1");
+            results.SaveAndClose(null);
             Assert.Equal("Completed", Queued(certificate.CertificateId).Status);
         }
     }
