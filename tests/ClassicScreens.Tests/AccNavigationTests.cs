@@ -6,6 +6,7 @@ using Castle.DynamicProxy;
 using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
+using MT.CastleWindsor.Extensions;
 using NorreRo.Acc;
 using NorreRo.Acc.ViewModels;
 using NorreRo.Acc.ViewModels.Tests;
@@ -83,11 +84,22 @@ namespace ClassicScreens.Tests
         public void A_new_certificate_runs_from_its_item_to_a_completed_queue_entry()
         {
             _ = XrScResumeTests.Wpf.Value;
-            Walk();
+            Walk(UniqueOption.AsFoundOnly);
+        }
+
+        /// <summary>
+        /// The method performs both stages: the as-left pass follows the as-found one (its readings half as far off), each
+        /// pass's readings filed apart, and a resume restores each logged screen in its pass with that pass's readings.
+        /// </summary>
+        [Fact]
+        public void Performed_as_found_and_as_left_each_pass_keeps_its_readings_through_a_resume()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            Walk(UniqueOption.AsFoundAndAsLeft);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Walk()
+        private static void Walk(UniqueOption performed)
         {
             // The local utilities the technician's settings and the certificate numbering read (this machine's user).
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IUtilitiesService)))
@@ -101,27 +113,44 @@ namespace ClassicScreens.Tests
             var item = ModuleHost.Item("ACC");
             var certificate = container.Resolve<AccCertificate>();
             Assert.Equal(item.CertificateClass, certificate.GetType().FullName);
-            certificate.TranslationManager = new NoTexts();
-            certificate.InitializeData(false);
-            (certificate.Name, certificate.Code, certificate.StartCode) = (item.Name, item.Code, "ACC");
-            certificate.RegisterStartCode("ACC", false);
-            certificate.LoadDsmDevice(ModuleHost.Device(6.2m, 0.00001m), true);
-            certificate.CertificateSettings = item.Settings ?? new Settings();
-            // The stage the tests stand in (none of ACC's screens sets it; ACC's resume and job tests set it so too).
-            certificate.CurrentOption = Options.AsFound;
-            certificate.InitializeCmc(new PRIRONOR.Certificates.Common.Calculations.CalibrationAndMeasurementCapabilities.ArmServiceCmcDataProvider(ModuleHost.Container.Resolve<IArmService>()));
-
-            var screens = new Dictionary<string, System.Func<MiraCalBaseViewModel<IAccCertificate>>>
+            (certificate.Name, certificate.Code) = (item.Name, item.Code);
+            Start(certificate, false);
+            void Start(AccCertificate started, bool resumed)
             {
-                ["Method"] = () => XrScResumeTests.Screen<MethodViewModel, IAccCertificate>(certificate),
-                ["Device"] = () => XrScResumeTests.Screen<DeviceViewModel, IAccCertificate>(certificate),
-                ["Eccentricity"] = () => XrScResumeTests.Screen<EccentricityViewModel, IAccCertificate>(certificate),
-                ["ErrorOfIndication"] = () => XrScResumeTests.Screen<ErrorOfIndicationViewModel, IAccCertificate>(certificate),
-                ["Repeatability"] = () => XrScResumeTests.Screen<RepeatabilityViewModel, IAccCertificate>(certificate),
-                ["Final"] = () => XrScResumeTests.Screen<FinalViewModel, IAccCertificate>(certificate),
+                // As the navigation starts a new or resumed certificate.
+                started.TranslationManager = new NoTexts();
+                started.InitializeData(resumed);
+                started.StartCode = "ACC";
+                started.RegisterStartCode("ACC", resumed);
+                started.LoadDsmDevice(ModuleHost.Device(6.2m, 0.00001m), !resumed);
+                started.CertificateSettings = item.Settings ?? new Settings();
+                started.InitializeCmc(new PRIRONOR.Certificates.Common.Calculations.CalibrationAndMeasurementCapabilities.ArmServiceCmcDataProvider(ModuleHost.Container.Resolve<IArmService>()));
+            }
+
+            var screens = new Dictionary<string, System.Func<IAccCertificate, MiraCalBaseViewModel<IAccCertificate>>>
+            {
+                ["Method"] = XrScResumeTests.Screen<MethodViewModel, IAccCertificate>,
+                ["Device"] = XrScResumeTests.Screen<DeviceViewModel, IAccCertificate>,
+                ["Eccentricity"] = XrScResumeTests.Screen<EccentricityViewModel, IAccCertificate>,
+                ["ErrorOfIndication"] = XrScResumeTests.Screen<ErrorOfIndicationViewModel, IAccCertificate>,
+                ["Repeatability"] = XrScResumeTests.Screen<RepeatabilityViewModel, IAccCertificate>,
+                ["Final"] = XrScResumeTests.Screen<FinalViewModel, IAccCertificate>,
             };
             var proxy = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<PRIRONOR.Certificates.Common.IoC.IProxy>(new Utilities());
+            MiraCalBaseViewModel<IAccCertificate> Screen(NorreRo.Core.Screen definition, IAccCertificate of)
+            {
+                var screen = screens[definition.Name](of);
+                screen.AvailableForOptions = definition.GetOptions().ToList();
+                typeof(MiraCalBaseViewModel).GetProperty(nameof(MiraCalBaseViewModel.ProxyAccess)).SetValue(screen, proxy);
+                return screen;
+            }
+            // Each screen logged as the navigation logs it, as its current screen.
+            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
+            typeof(CertificateNavigation).GetField("_certificate", XrScResumeTests.Members).SetValue(navigation, certificate);
+            var current = typeof(CertificateNavigation).GetField("_currentScreen", XrScResumeTests.Members);
+            var screenItem = current.FieldType.GenericTypeArguments[0];
             var shown = new List<string>();
+            var entered = new Dictionary<(string, Options), string>();
             FinalViewModel final = null;
             foreach (var definition in item.Screens.Items)
             {
@@ -129,14 +158,13 @@ namespace ClassicScreens.Tests
                 if (!definition.ShouldDisplay(certificate.GetCurrentMappedOptions(), certificate.OptionsPerformed))
                     continue;
                 shown.Add(definition.Name);
-                var screen = screens[definition.Name]();
-                screen.AvailableForOptions = definition.GetOptions().ToList();
-                typeof(MiraCalBaseViewModel).GetProperty(nameof(MiraCalBaseViewModel.ProxyAccess)).SetValue(screen, proxy);
+                var screen = Screen(definition, certificate);
                 screen.InitializeViewModel();
-                var off = 0.00002;
+                if (screen is MethodViewModel method) method.OptionsPerformed = performed;
+                // Readings off the load, below and above in turn (as left half as far).
+                var off = screen.StoredOption == Options.AsLeft ? 0.00001 : 0.00002;
                 foreach (var test in (screen as AccBaseTestRunViewModel)?.GetTests() ?? Enumerable.Empty<BaseTestViewModel<IAccCertificate>>())
                 {
-                    // Readings off the load, below and above in turn.
                     switch (test)
                     {
                         case EccentricityTestViewModel e: foreach (var r in e.Readings) r.Reading = e.TestLoad + (off = -off); break;
@@ -146,12 +174,17 @@ namespace ClassicScreens.Tests
                 }
                 if (screen is FinalViewModel f) final = f;
                 else XrScResumeTests.Save(screen);
+                if (screen is AccBaseTestRunViewModel run) entered[(definition.Name, screen.StoredOption.Value)] = Readings(run);
+                current.SetValue(navigation, System.Activator.CreateInstance(current.FieldType, System.Activator.CreateInstance(screenItem, definition, 0)));
+                screenItem.GetProperty("Entity").SetValue(current.FieldType.GetProperty("Value").GetValue(current.GetValue(navigation)), screen);
+                navigation.SaveCurrentScreen(null);
             }
-            Assert.Equal(new[] { "Method", "Device", "Eccentricity", "ErrorOfIndication", "Repeatability", "Final" }, shown);
+            var tests = new[] { "Eccentricity", "ErrorOfIndication", "Repeatability" };
+            Assert.Equal(new[] { "Method", "Device" }.Concat(performed == UniqueOption.AsFoundOnly ? tests : tests.Concat(tests)).Append("Final"), shown);
+            // Each test screen stood in a stage of its own.
+            Assert.Equal(shown.Count - 3, entered.Count);
 
             // Save and close, as the final screen's footer does: its save, then the certificate filed in the queue.
-            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
-            typeof(CertificateNavigation).GetField("_certificate", XrScResumeTests.Members).SetValue(navigation, certificate);
             typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(final, navigation);
             typeof(MiraCalBaseViewModel<IAccCertificate>).GetField("_reportStorageLocationPath", XrScResumeTests.Members)
                 .SetValue(final, Directory.CreateTempSubdirectory("acc").FullName);
@@ -173,6 +206,28 @@ namespace ClassicScreens.Tests
             Assert.True(filed.Complete);
             Assert.Equal(new[] { 0.027, 0.036, 0.047, 0.06, 0.073 },
                 filed.ErrorOfIndication.Tests.Single().Readings.OrderBy(x => x.TestPoint).Select(x => x.AsFound.ExpandedUncertainty.ActualValue));
+
+            // Resumed from the filed document (with the signed-in technician and the module's services, as the factory wires
+            // them where the program installs the module): each logged screen restored in its stage, as the navigation
+            // restores it, shows the readings entered in that stage.
+            (filed.TechnicianInfo, filed.UncertaintyCalculations, filed.UncertaintyComponents) =
+                (certificate.TechnicianInfo, certificate.UncertaintyCalculations, certificate.UncertaintyComponents);
+            container.ResolveDependencies(filed);
+            Start(filed, true);
+            filed.Resume();
+            var restored = new Dictionary<(string, Options), string>();
+            foreach (var logged in filed.Screens)
+            {
+                var screen = Screen(item.Screens.Items.First(x => x.Name == logged.Name && (string.IsNullOrEmpty(x.Options) || x.GetOptions().Contains(logged.Option))), filed);
+                screen.Restore(logged.Option);
+                if (screen is AccBaseTestRunViewModel run) restored[(logged.Name, logged.Option)] = Readings(run);
+            }
+            Assert.Equal(entered, restored);
         }
+
+        private static string Readings(AccBaseTestRunViewModel run) => string.Join(" ", run.GetTests().SelectMany(test =>
+            test is EccentricityTestViewModel e ? e.Readings.Select(r => r.Indication)
+            : test is ErrorOfIndicationTestViewModel i ? i.Readings.Select(r => r.Indication)
+            : ((RepeatabilityTestViewModel)test).Readings.Select(r => r.Indication)));
     }
 }

@@ -55,7 +55,6 @@ namespace ClassicScreens.Tests
             module.Code = module.StartCode = "ACC";
             var device = ModuleHost.Device(6.2m, 0.00001m);
             module.LoadDsmDevice(device, true);
-            module.CurrentOption = Options.AsFound;
             var first = ModuleHost.Reloaded<AccCertificate>(module, typeof(AccCertificateFactory));
             first.LoadDsmDevice(device, false);
             var screen = XrScResumeTests.Screen<ErrorOfIndicationViewModel, IAccCertificate>(first);

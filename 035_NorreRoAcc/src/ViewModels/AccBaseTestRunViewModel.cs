@@ -1,3 +1,4 @@
+using System.Linq;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.ACC.Models;
@@ -20,8 +21,13 @@ namespace NorreRo.Acc.ViewModels
         /// <summary> The stage the screen stands in (as found or as left). </summary>
         public Options Option => StoredOption ?? CurrentCertificate.CurrentOption;
 
+        /// <summary>
+        /// The certificate goes on in the screen's stage (the one it was logged under, else its item's), which the screen
+        /// is logged under and its tests' loads, tolerances and readings take.
+        /// </summary>
         public override void InitializeViewModel()
         {
+            CurrentCertificate.CurrentOption = StoredOption ?? AvailableForOptions.FirstOrDefault();
             base.InitializeViewModel();
             UpdateWaterMark();
             Translations.CollectionChanged += (sender, e) => UpdateWaterMark();
