@@ -29,7 +29,8 @@ namespace ClassicScreens.Tests
     /// <summary>
     /// A new ACC certificate from its certificates.xml item to its queue entry: the item's screens in order, each shown
     /// when the navigation shows it (the performed options mapped to the screens' options), entered, filled and saved
-    /// as a user moves on, and the final screen's save and close filed in the registry's queue.
+    /// as a user moves on and logged, the final screen's save and close filed in the registry's queue, and the filed
+    /// document resumed with its logged screens restored.
     /// </summary>
     [Collection("XR")]
     public class AccNavigationTests
