@@ -47,6 +47,9 @@ namespace ClassicScreens.Tests
                 .Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("barcode").FullName))).Named("BarcodeUtilities").IsDefault());
             var item = ModuleHost.Item("BARCODE");
             var certificate = ModuleHost.Certificate<BarcodeCertificate>(new CertificateInstaller());
+            // The technician's name the certificate id starts with (another test's machine answers every text with a folder).
+            typeof(BarcodeCertificate).GetField("utilities", Members).SetValue(certificate,
+                new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new ModuleHost.Technician()));
             certificate.Name = item.Name;
             certificate.Code = item.Code;
             certificate.StartCode = "BARCODE";
