@@ -16,9 +16,9 @@ namespace NorreRo.FLV.ViewModels
             {
                 // The rule fails until the view sets IsFocusValid to true.
                 RuleFor(x => x.IsFocusValid).Equal(true).WithMessage("AllFieldsRequireVerification");
-                // Fails for any non-conforming result; marked as an error severity so the message
-                // is shown as such.
-                RuleFor(x => x.IsConform).Equal(true).WithState(x => Severity.Error).WithMessage("DeviceCannotBeUsed");
+                // Tells of any non-conforming result; a warning, as a non-conforming device still
+                // gets its red sticker.
+                RuleFor(x => x.IsConform).Equal(true).WithState(x => Severity.Warning).WithMessage("DeviceCannotBeUsed");
                 RuleFor(x => x.CommentsSection).Length(0, 200).WithMessage("CommentsLen");
                 RuleFor(x => x.SealPlasticMetal).Must(x => x.HasValue).When(x => x.IsSealPlasticMetalVisible).WithMessage("SealPlasticMetalRequired");
                 RuleFor(x => x.SealPlasticMetal).Must(x => x >= 0 && x <= 99).When(x => x.SealPlasticMetal.HasValue && x.IsSealPlasticMetalVisible).WithMessage("SealPlasticMetalRange");
