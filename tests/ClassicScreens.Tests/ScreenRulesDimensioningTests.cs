@@ -13,7 +13,7 @@ namespace ClassicScreens.Tests
     /// A screen's rules as its Next asks them: a dynamic dimensioner's accuracy point marked not performed (its
     /// readings disabled) is left empty, while a performed point must be read.
     /// </summary>
-    public class ScreenRulesDkdTests
+    public class ScreenRulesDimensioningTests
     {
         private sealed class Point : BaseValidatingViewModel
         {
