@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
-using System.Runtime.Loader;
 using System.Xml;
 using Castle.MicroKernel.Registration;
 using NorreRo.Core;
@@ -20,57 +18,14 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Models;
 using PRIRONOR.Certificates.PCC.Models.Calibration;
+using ClassicScreens.Tests;
 using Xunit;
 
 namespace Classic.Tests
 {
     public class PccNavigationTests
     {
-        /// <summary>
-        /// The screens' base names WPF types only in signatures, which their code never calls: the WPF runtime does not
-        /// load here, so those names come from an empty assembly of the same name (as XrSc's resume test gives them).
-        /// </summary>
-        private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
-        {
-            // Another test of this process may have given them already; this one's stay in a context of their own.
-            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationCore"))
-                return true;
-            var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
-            var module = assembly.DefineDynamicModule("PresentationCore");
-            var visibility = module.DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int));
-            visibility.DefineLiteral("Visible", 0);
-            visibility.CreateType();
-            module.DefineType("System.Windows.IInputElement", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-            var args = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventArgs", TypeAttributes.Public, typeof(EventArgs)).CreateType();
-            var handler = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
-            handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard, new[] { typeof(object), typeof(IntPtr) })
-                .SetImplementationFlags(MethodImplAttributes.Runtime);
-            handler.DefineMethod("Invoke", MethodAttributes.Public | MethodAttributes.NewSlot | MethodAttributes.Virtual, typeof(void), new[] { typeof(object), args })
-                .SetImplementationFlags(MethodImplAttributes.Runtime);
-            handler.CreateType();
-            var image = new MemoryStream();
-            assembly.Save(image);
-            image.Position = 0;
-            var loaded = new AssemblyLoadContext("PresentationCore").LoadFromStream(image);
-            AssemblyLoadContext.Default.Resolving += (context, name) => name.Name == "PresentationCore" ? loaded : null;
-            return true;
-        });
-
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        private sealed class NoTexts : ITranslationManager
-        {
-            public IDictionary<string, Dictionary<string, List<Tuple<string, string>>>> Translations => null;
-            public TranslationDictionary GetTranslations(string languageCode, string screenName) => new TranslationDictionary();
-        }
-
-        private sealed class English : ILanguageInstance
-        {
-            public void Initialize(string certificateCode) { }
-            public string TranslationPath => null;
-            public TranslationLanguage CurrentLanguage { get; set; } = new TranslationLanguage("ENU");
-            public IList<TranslationLanguage> AvailableLanguages => new[] { CurrentLanguage };
-        }
 
         private static readonly string Reports = Directory.CreateTempSubdirectory("pcc-reports").FullName;
 
@@ -91,7 +46,7 @@ namespace Classic.Tests
             var item = ClassicHost.Item("PCC");
             var certificate = ClassicHost.Certificate<PCCCertificate>(item);
             // What the core installer registers that the screens take (its translation manager reads the program's files).
-            ClassicHost.Bootstrap.WindsorContainer.Register(Component.For<ITranslationManager>().Instance(new NoTexts()),
+            ClassicHost.Bootstrap.WindsorContainer.Register(Component.For<ITranslationManager>().Instance(new WpfNames.English()),
                 Component.For<NorreRo.Core.Common.ICertificateCounterAccess>().ImplementedBy<NorreRo.Core.Common.CertificateCounterAccess>());
             if (saved != null)
                 certificate = (PCCCertificate)ClassicHost.Bootstrap.Resolve<ICertificateFactory>().Deserialize(saved, typeof(PCCCertificate));
@@ -116,7 +71,7 @@ namespace Classic.Tests
         private static T Screen<T>(PCCCertificate certificate, string options = null) where T : MiraCalBaseViewModel
         {
             var screen = ClassicScreen.Of<T>(certificate).With("Navigation", CertificateNavigation.Current).With("_reportStorageLocationPath", Reports);
-            screen.Language = new English();
+            screen.Language = new WpfNames.English();
             // What the screen factory hands the constructor from the container (mapper, data factories, counter, technician).
             foreach (var field in typeof(T).GetFields(Members | BindingFlags.DeclaredOnly).Where(f => f.FieldType.IsInterface && f.FieldType.Assembly != typeof(T).Assembly && ClassicHost.Bootstrap.WindsorContainer.Kernel.HasComponent(f.FieldType)))
                 field.SetValue(screen, ClassicHost.Bootstrap.Resolve(field.FieldType));
@@ -223,7 +178,7 @@ namespace Classic.Tests
         [Fact]
         public void A_completed_calibration_is_queued_and_the_devices_next_certificate_starts_from_it()
         {
-            _ = Wpf.Value;
+            _ = WpfNames.Given.Value;
             var device = NewAnalyser();
             var certificate = AsFound(device, "Ann");
             Decide(Enter(Screen<DecisionVM>(certificate)), DecisionVM.DecisionType.Complete);
@@ -246,7 +201,7 @@ namespace Classic.Tests
         [Fact]
         public void A_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes_as_left()
         {
-            _ = Wpf.Value;
+            _ = WpfNames.Given.Value;
             var device = NewAnalyser();
             var certificate = AsFound(device, null);
             Decide(Enter(Screen<DecisionVM>(certificate)), DecisionVM.DecisionType.Suspend);

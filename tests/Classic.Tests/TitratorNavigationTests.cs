@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
-using System.Runtime.Loader;
 using NorreRo.Core;
 using NorreRo.Titrator.ViewModels;
 using NorreRo.Titrator.ViewModels.Device;
@@ -19,51 +17,13 @@ using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
+using ClassicScreens.Tests;
 using Xunit;
 
 namespace Classic.Tests
 {
     public class TitratorNavigationTests
     {
-        /// <summary>
-        /// Entering a screen clears its messages, raising a WPF visibility, and the screens' base names a keyboard focus
-        /// event and an input element, all by name only; the WPF runtime does not load here, so those names are given
-        /// by an empty assembly of that name (as ClassicScreens.Tests gives them).
-        /// </summary>
-        private static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
-        {
-            var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
-            var module = assembly.DefineDynamicModule("PresentationCore");
-            var visibility = module.DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int));
-            visibility.DefineLiteral("Visible", 0);
-            visibility.CreateType();
-            module.DefineType("System.Windows.IInputElement", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-            var args = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventArgs", TypeAttributes.Public, typeof(EventArgs)).CreateType();
-            var handler = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
-            handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard, new[] { typeof(object), typeof(IntPtr) })
-                .SetImplementationFlags(MethodImplAttributes.Runtime);
-            handler.DefineMethod("Invoke", MethodAttributes.Public | MethodAttributes.NewSlot | MethodAttributes.Virtual, typeof(void), new[] { typeof(object), args })
-                .SetImplementationFlags(MethodImplAttributes.Runtime);
-            handler.CreateType();
-            var image = new MemoryStream();
-            assembly.Save(image);
-            image.Position = 0;
-            var loaded = AssemblyLoadContext.Default.LoadFromStream(image);
-            AssemblyLoadContext.Default.Resolving += (context, name) => name.Name == "PresentationCore" ? loaded : null;
-            return true;
-        });
-
-        /// <summary> The technician's language, English, whose translation files are not installed here. </summary>
-        private sealed class English : ILanguageInstance, ITranslationManager
-        {
-            public void Initialize(string certificateCode) { }
-            public string TranslationPath => null;
-            public TranslationLanguage CurrentLanguage { get; set; } = new TranslationLanguage("ENU");
-            public IList<TranslationLanguage> AvailableLanguages => new[] { CurrentLanguage };
-            public IDictionary<string, Dictionary<string, List<Tuple<string, string>>>> Translations => null;
-            public TranslationDictionary GetTranslations(string languageCode, string screenName) => new TranslationDictionary();
-        }
-
         private static object Call(object vm, string method, params object[] args) =>
             vm.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, args);
 
@@ -76,7 +36,7 @@ namespace Classic.Tests
         /// <summary> A test screen of the item (its screen order and pass), built as its screen factory hands it over. </summary>
         private static T Run<T>(TitratorCertificate certificate, int order) where T : TitratorBaseTestRunViewModel
         {
-            var screen = ClassicScreen.Of<T>(certificate).With("ScreenOrder", (int?)order).With("ScreenName", "Test").With("Language", new English())
+            var screen = ClassicScreen.Of<T>(certificate).With("ScreenOrder", (int?)order).With("ScreenName", "Test").With("Language", new WpfNames.English())
                 .With("Tests", new List<NorreRo.Core.ViewModels.BaseTestViewModel<ITitratorCertificate>>());
             screen.AvailableForOptions.Add(Options.AsFound);
             return screen;
@@ -95,7 +55,7 @@ namespace Classic.Tests
         [InlineData("G20S")]
         public void A_new_titrator_runs_from_the_board_screen_through_the_stroke_of_burette_to_a_completed_queue_entry(string model)
         {
-            _ = Wpf.Value;
+            _ = WpfNames.Given.Value;
             var folder = DataFolder.FromSettings().Path;
             var registry = new ArmServiceStandIn();
             var burette = Item(2, "Reference Burette", "RB-20");
@@ -110,7 +70,7 @@ namespace Classic.Tests
                 var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
                 certificate.Code = certificate.StartCode = "TITR";
                 certificate.CertificateSettings = item.Settings;
-                ClassicHost.Bootstrap.WindsorContainer.Register(Castle.MicroKernel.Registration.Component.For<ITranslationManager>().Instance(new English()));
+                ClassicHost.Bootstrap.WindsorContainer.Register(Castle.MicroKernel.Registration.Component.For<ITranslationManager>().Instance(new WpfNames.English()));
                 certificate.LoadDsmDevice(new Device { Id = 31, ModelName = model, SerialNumber = "S-" + model, Customer = new Customer { Name = "Lab" } }, true);
 
                 var device = ClassicScreen.Of<DeviceViewModel>(certificate).With("ProxyAccess", Proxy.Current);

@@ -41,7 +41,7 @@ namespace ClassicScreens.Tests
         public void A_new_barcode_inspection_runs_from_its_item_to_a_completed_queue_entry()
         {
             _ = XrScResumeTests.Wpf.Value;
-            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new XrScResumeTests.English());
+            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
             // The signed-in technician (the certificate id and counter), as the local utilities server gives them.
             ModuleHost.Container.Register(Component.For<PRIRONOR.Certificates.Common.UtilitiesService.IUtilitiesService>()
                 .Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("barcode").FullName))).Named("BarcodeUtilities").IsDefault());

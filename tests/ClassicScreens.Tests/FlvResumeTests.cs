@@ -58,7 +58,7 @@ namespace ClassicScreens.Tests
             _ = XrScResumeTests.Wpf.Value;
             var container = ModuleHost.Container;
             container.Register(Component.For<IDsmUtilitiesWrapper>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Machine())).IsDefault());
-            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new XrScResumeTests.English());
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new WpfNames.English());
             container.Install(new CertificateInstaller(), new DeduplicationRulesInstaller(), new RulePointsProvidersInstaller(),
                 new PointsProvidersInstallers(), new ReadingsRulesInstaller(), new ReadingsRulesAppliersInstaller(), new ServicesInstaller());
             var module = container.Resolve<IFLVCertificate>();

@@ -17,7 +17,7 @@ namespace ClassicScreens.Tests
     [Collection("FLV")]
     public class ScreenGateTests
     {
-        private sealed class Machine : IInterceptor
+        internal sealed class Machine : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
                 : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? System.Activator.CreateInstance(invocation.Method.ReturnType) : null;
@@ -36,7 +36,7 @@ namespace ClassicScreens.Tests
             var certificate = ModuleHost.Reloaded<FLVCertificate>(module);
             certificate.InspectionData.InspectionType = TypeOfInspection.PeriodicInspection;
             var language = LanguageInstance.Current;
-            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new XrScResumeTests.English());
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new WpfNames.English());
             using (var screen = new DeviceUseViewModel(certificate, "DeviceUse"))
             {
                 screen.InitializeViewModel();

@@ -18,26 +18,20 @@ namespace ClassicScreens.Tests
     [Collection("FLV")]
     public class ScreenRulesFlvTests
     {
-        private sealed class Machine : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
-                : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? System.Activator.CreateInstance(invocation.Method.ReturnType) : null;
-        }
-
         [Fact]
         public void A_non_conforming_periodic_inspection_moves_on_to_its_red_sticker()
         {
             _ = XrScResumeTests.Wpf.Value;
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IDsmUtilitiesWrapper)))
                 ModuleHost.Container.Register(Component.For<IDsmUtilitiesWrapper>().Named(nameof(ScreenRulesFlvTests)).Instance(new ProxyGenerator()
-                    .CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Machine())));
+                    .CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new ScreenGateTests.Machine())));
             var module = ModuleHost.Certificate<IFLVCertificate>(new CertificateInstaller());
             module.Code = module.StartCode = "FLV";
             module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
             var certificate = ModuleHost.Reloaded<FLVCertificate>(module);
             certificate.InspectionData.InspectionType = TypeOfInspection.PeriodicInspection;
             var language = LanguageInstance.Current;
-            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new XrScResumeTests.English());
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new WpfNames.English());
             using (var other = new OtherTestsViewModel(certificate, "OtherTests"))
             using (var results = new ResultsViewModel(certificate, "Results"))
             {

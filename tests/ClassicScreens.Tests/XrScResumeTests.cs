@@ -4,9 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
-using System.Runtime.Loader;
 using Castle.MicroKernel.Registration;
 using NorreRo.Core.ViewModels;
 using NorreRo.XrSc.Installers;
@@ -28,48 +26,13 @@ namespace ClassicScreens.Tests
     {
         internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        /// <summary>
-        /// The screens' base names WPF types only in signatures (a visibility, a keyboard focus event, an input element),
-        /// which the screens' own code never calls; the WPF runtime does not load here, so those names are given by an
-        /// empty assembly of the same name.
-        /// </summary>
+        /// <summary> The WPF names given (WpfNames) and the screens' translations, none installed here. </summary>
         internal static readonly Lazy<bool> Wpf = new Lazy<bool>(() =>
         {
-            var assembly = new PersistedAssemblyBuilder(new AssemblyName("PresentationCore"), typeof(object).Assembly);
-            var module = assembly.DefineDynamicModule("PresentationCore");
-            var visibility = module.DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int));
-            visibility.DefineLiteral("Visible", 0);
-            visibility.CreateType();
-            module.DefineType("System.Windows.IInputElement", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-            var args = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventArgs", TypeAttributes.Public, typeof(EventArgs)).CreateType();
-            var handler = module.DefineType("System.Windows.Input.KeyboardFocusChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
-            handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard, new[] { typeof(object), typeof(IntPtr) })
-                .SetImplementationFlags(MethodImplAttributes.Runtime);
-            handler.DefineMethod("Invoke", MethodAttributes.Public | MethodAttributes.NewSlot | MethodAttributes.Virtual, typeof(void), new[] { typeof(object), args })
-                .SetImplementationFlags(MethodImplAttributes.Runtime);
-            handler.CreateType();
-            var image = new MemoryStream();
-            assembly.Save(image);
-            image.Position = 0;
-            var loaded = AssemblyLoadContext.Default.LoadFromStream(image);
-            AssemblyLoadContext.Default.Resolving += (context, name) => name.Name == "PresentationCore" ? loaded : null;
-            ModuleHost.Container.Register(Component.For<ITranslationManager>().Instance(new NoTexts()));
+            _ = WpfNames.Given.Value;
+            ModuleHost.Container.Register(Component.For<ITranslationManager>().Instance(new WpfNames.English()));
             return true;
         });
-
-        private sealed class NoTexts : ITranslationManager
-        {
-            public IDictionary<string, Dictionary<string, List<Tuple<string, string>>>> Translations => null;
-            public TranslationDictionary GetTranslations(string languageCode, string screenName) => new TranslationDictionary();
-        }
-
-        internal sealed class English : ILanguageInstance
-        {
-            public void Initialize(string certificateCode) { }
-            public string TranslationPath => null;
-            public TranslationLanguage CurrentLanguage { get; set; } = new TranslationLanguage("ENU");
-            public IList<TranslationLanguage> AvailableLanguages => new[] { CurrentLanguage };
-        }
 
         /// <summary> A screen of the certificate (its constructor needs WPF: built without it, as far as its restore and save need). </summary>
         internal static T Screen<T, TCertificate>(TCertificate certificate) where T : MiraCalBaseViewModel<TCertificate>
@@ -79,7 +42,7 @@ namespace ClassicScreens.Tests
             typeof(T).GetProperty("Tests", Members)?.SetValue(screen, new List<BaseTestViewModel<TCertificate>>());
             typeof(MiraCalBaseViewModel<TCertificate>).GetField("<CurrentCertificate>k__BackingField", Members).SetValue(screen, certificate);
             typeof(BaseValidatingViewModel).GetField("localMessages", Members).SetValue(screen, new ObservableCollection<NorreRo.Core.Models.Message>());
-            screen.Language = new English();
+            screen.Language = new WpfNames.English();
             return screen;
         }
 
