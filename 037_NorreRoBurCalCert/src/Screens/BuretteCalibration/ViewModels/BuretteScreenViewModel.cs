@@ -27,7 +27,7 @@ namespace NorreRo.BurCalCert.Screens.BuretteCalibration.ViewModels {
     /// Wizard page that owns the six measurement groups (reference and series at three levels) plus
     /// the result box, and keeps them in step with application events.
     /// </summary>
-    public partial class BuretteScreenViewModel : HubValidableWizardViewModel, IRestartableWizardViewModel<ValueChangeReason>
+    public partial class BuretteScreenViewModel : HubValidableWizardViewModel, IRestartableWizardViewModel<ValueChangeReason>, IWizardCanSuspend
     {
         private readonly IRequestCourier _courier;
         private readonly IApplicationEventSubscriptionManager _subscriptionManager;
@@ -43,6 +43,13 @@ namespace NorreRo.BurCalCert.Screens.BuretteCalibration.ViewModels {
         private IReadOnlyCollection<BuretteMeasurementsViewModel> AllGroups { get; }
 
         public ViewModelProperty<bool> CanBeRestarted { get; }
+
+        /// <summary>
+        /// Read by the workflow each time it asks about Suspend. A group waiting for its results
+        /// holds an order sent from this process only, which a resume cannot take up, so Suspend
+        /// waits until no group waits.
+        /// </summary>
+        public bool CanSuspend => AllGroups.All(g => g.LarsActionsProvider.State != LarsActionsState.ReadyForGetResults);
 
         /// <summary>
         /// Restarting sends the restart of the last calibrated group with the restart dialog's reason
