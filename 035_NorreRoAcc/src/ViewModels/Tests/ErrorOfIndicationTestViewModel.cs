@@ -43,7 +43,7 @@ namespace NorreRo.Acc.ViewModels.Tests
                 Max = load.Max;
                 IsLocked = load.IsLocked;
                 WeightsSelectedForTest = new List<WeightEquipment>();
-                ToleranceComponent = Proxy.Current.Get<IToleranceProvider>().GetToleranceComponent(CurrentCertificate, null, null, () => Deviation, null,
+                ToleranceComponent = Proxy.Current.Get<IToleranceProvider>().GetToleranceComponent(CurrentCertificate, null, null, () => Deviation.HasValue ? Math.Abs(Deviation.Value) : (double?)null, null,
                     load, TestType.ErrorOfIndication, CurrentCertificate.SelectedToleranceAnnex.HasFlag(ToleranceType.Customer), false, TestPoint);
                 if (ToleranceComponent is CustomTolerance custom)
                     custom.ToleranceValue = CurrentCertificate.CustomerTolerances?.ErrorOfIndicationPoints.FirstOrDefault(x => x.TestPoint == TestPoint)?.Tolerance?.Actual;
