@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
@@ -40,7 +39,7 @@ namespace ClassicScreens.Tests
                 ModuleHost.Container.Register(Component.For<IUtilitiesService>().Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("acc").FullName))));
             var container = new WindsorContainer();
             ModuleHost.Container.AddChildContainer(container);
-            container.Install((IWindsorInstaller)System.Activator.CreateInstance(typeof(AccNavigationTests).GetNestedType("AccInstaller", BindingFlags.NonPublic)));
+            container.Install(new AccNavigationTests.AccInstaller());
             var certificate = container.Resolve<AccCertificate>();
             certificate.InitializeData(true);
             certificate.Code = certificate.StartCode = "ACC";

@@ -36,7 +36,7 @@ namespace ClassicScreens.Tests
     public class AccNavigationTests
     {
         /// <summary> The module's certificate installer as the item's assembly runs it (as ACC's resume test runs it). </summary>
-        private sealed class AccInstaller : IWindsorInstaller
+        internal sealed class AccInstaller : IWindsorInstaller
         {
             public void Install(IWindsorContainer container, IConfigurationStore store)
             {
