@@ -1,5 +1,6 @@
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
+using NorreRo.Common.Application;
 using NorreRo.Common.Application.Installers;
 using MediatR;
 using System;
@@ -30,7 +31,7 @@ namespace PRIRONOR.Certificates.BTR.Application.Windsor
             container.Install(FromAssemblyOrdered.Containing<ApplicationInstaller>());
 
             // Scans this assembly only. Request handlers are exposed under all their interfaces;
-            // everything else only under the matched base type. Reviewers, command validators and
+            // everything else only under the matched base type. Reviewers, command and data validators and
             // type mappers are singletons and are shared across every resolve, so they must hold
             // no per-request state. Handlers, model validators and AutoMapper profiles are
             // transient, created anew on each resolve.
@@ -68,6 +69,10 @@ namespace PRIRONOR.Certificates.BTR.Application.Windsor
                     .BasedOn(typeof(IModelValidator<>))
                     .WithServiceBase()
                     .LifestyleTransient(),
+                Classes.FromThisAssembly()
+                    .BasedOn(typeof(IDataValidator<>))
+                    .WithServiceBase()
+                    .LifestyleSingleton(),
                 Classes.FromThisAssembly()
                     .BasedOn(typeof(IAsyncTypeMapper<,>))
                     .WithServiceBase()

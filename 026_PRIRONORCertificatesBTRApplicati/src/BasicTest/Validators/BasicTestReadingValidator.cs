@@ -1,0 +1,39 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using MediatR;
+using NorreRo.Common.Application;
+using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
+using PRIRONOR.Certificates.BTR.Domain.Repositories;
+using PRIRONOR.Certificates.DDD.Core.Domain;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.Shared.Enums;
+
+namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Validators
+{
+    /// <summary>
+    /// Checks a reading of a basic test point (the screen's reading row) by the basic test's rule for a reading, on the
+    /// device's test of the stage the reading names, as setting the reading checks it.
+    /// </summary>
+    public class BasicTestReadingValidator : IDataValidator<BasicTestPointIndicationCandidate>
+    {
+        private readonly IDeviceTestsRepository _testsRepository;
+        private readonly ISpecificationFactory _specificationFactory;
+
+        public BasicTestReadingValidator(IDeviceTestsRepository testsRepository, ISpecificationFactory specificationFactory)
+        {
+            _testsRepository = testsRepository ?? throw new ArgumentNullException(nameof(testsRepository));
+            _specificationFactory = specificationFactory ?? throw new ArgumentNullException(nameof(specificationFactory));
+        }
+
+        public async Task<Result<Unit, IValidationState>> ValidateAsync(BasicTestPointIndicationCandidate dto, CancellationToken cancellationToken)
+        {
+            if (dto == null) throw new ArgumentNullException(nameof(dto));
+
+            return (await _testsRepository.GetDeviceTest(dto.DeviceId, cancellationToken).ConfigureAwait(false))
+                .Bind(test => test[dto.ReadingId?.PointId].Bind(_ => _specificationFactory.IsSatisfiedBy(
+                    dto.ReadingId.PointId.TestId.Stage == CertificateStage.AsFound ? test.AsFound : test.AsLeft, dto)));
+        }
+    }
+}
