@@ -1,6 +1,7 @@
 using System.Reflection;
 using Castle.MicroKernel.Registration;
 using NorreRo.BTR.Installers;
+using NorreRo.Common.Application;
 using NorreRo.BTR.Screens.Basic;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
@@ -16,11 +17,11 @@ namespace Btr.Tests
         /// <summary>
         /// A reading row of the basic test screen, made as the screen makes it (the module's basic test registrations over
         /// its installers), checks a reading put into it by the basic test's rule for a reading: the open test's reading
-        /// is valid, one put in once the test is finished is refused with the rule's message. (Typing runs the same
-        /// check, behind an audit dialog that needs WPF.)
+        /// is valid, one put in once the test is finished is refused with the rule's message; its load row's check the same.
+        /// (Typing runs the same check, behind an audit dialog that needs WPF.)
         /// </summary>
         [Fact]
-        public void A_reading_row_takes_a_reading_and_refuses_one_the_basic_test_rule_refuses()
+        public void A_reading_row_and_its_load_take_a_value_and_refuse_one_the_basic_test_rule_refuses()
         {
             using var fixture = new BtrFixture();
             // the basic test screen's registrations (the module's other screens need WPF), and its texts
@@ -33,6 +34,10 @@ namespace Btr.Tests
                 .CreateTestPointIndication(reading.Value, MassUnitOfMeasure.Kilogram, reading.Id, tests.Id);
             row.SetIndication(RangedNumeric.Create(100.04m, null, null, null), false);
             Assert.True(row.Indication.IsValid);
+            // the load row (043's test load element, which needs WPF here) checks its load with the validator the container gives it
+            var load = new BasicTestPointLoadCandidate { DeviceId = tests.Id, PointNo = 1 };
+            var loads = fixture.Container.Resolve<IDataValidator<BasicTestPointLoadCandidate>>();
+            Assert.True(loads.ValidateAsync(load, default).GetAwaiter().GetResult().IsSuccess);
 
             tests.SetTestPoint(new BasicTestPointLoadCandidate
             {
@@ -44,6 +49,7 @@ namespace Btr.Tests
             row.SetIndication(RangedNumeric.Create(99.5m, null, null, null), false);
             Assert.False(row.Indication.IsValid);
             Assert.Equal("The test is finished", row.Indication.Error);
+            Assert.True(loads.ValidateAsync(load, default).GetAwaiter().GetResult().IsFailure);
         }
     }
 }

@@ -14,14 +14,15 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Validators
 {
     /// <summary>
     /// Checks a reading of a basic test point (the screen's reading row) by the basic test's rule for a reading, on the
-    /// device's test of the stage the reading names, as setting the reading checks it.
+    /// device's test of the stage the reading names, and a point's test load (the load row) by the rule for a load, as
+    /// setting the reading or the load checks them.
     /// </summary>
-    public class BasicTestReadingValidator : IDataValidator<BasicTestPointIndicationCandidate>
+    public class BasicTestPointValidator : IDataValidator<BasicTestPointIndicationCandidate>, IDataValidator<BasicTestPointLoadCandidate>
     {
         private readonly IDeviceTestsRepository _testsRepository;
         private readonly ISpecificationFactory _specificationFactory;
 
-        public BasicTestReadingValidator(IDeviceTestsRepository testsRepository, ISpecificationFactory specificationFactory)
+        public BasicTestPointValidator(IDeviceTestsRepository testsRepository, ISpecificationFactory specificationFactory)
         {
             _testsRepository = testsRepository ?? throw new ArgumentNullException(nameof(testsRepository));
             _specificationFactory = specificationFactory ?? throw new ArgumentNullException(nameof(specificationFactory));
@@ -34,6 +35,14 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Validators
             return (await _testsRepository.GetDeviceTest(dto.DeviceId, cancellationToken).ConfigureAwait(false))
                 .Bind(test => test[dto.ReadingId?.PointId].Bind(_ => _specificationFactory.IsSatisfiedBy(
                     dto.ReadingId.PointId.TestId.Stage == CertificateStage.AsFound ? test.AsFound : test.AsLeft, dto)));
+        }
+
+        public async Task<Result<Unit, IValidationState>> ValidateAsync(BasicTestPointLoadCandidate dto, CancellationToken cancellationToken)
+        {
+            if (dto == null) throw new ArgumentNullException(nameof(dto));
+
+            return (await _testsRepository.GetDeviceTest(dto.DeviceId, cancellationToken).ConfigureAwait(false))
+                .Bind(test => _specificationFactory.IsSatisfiedBy(test.AsFound ?? test.AsLeft, dto));
         }
     }
 }
