@@ -18,5 +18,10 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.StaticRepeatability
         public NumericDataModel? Range { get; set; }
         
         public NumericDataModel? StandardDeviation { get; set; }
+
+        /// <summary>
+        /// The standard deviation before rounding, which the uncertainties read after a resume.
+        /// </summary>
+        public decimal UnroundedStandardDeviation { get; set; }
     }
 }

@@ -41,9 +41,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
         {
             if (calculated == null) throw new ArgumentNullException(nameof(calculated));
             
-            // One decimal more than the last significant fractional digit of d. Example: d = 0.01
+            // One decimal more than the last non-zero fractional digit of d (2.0 read back is d 2). Example: d = 0.01
             // has its last digit at position 2, so 3 decimals are used.
-            var decimals = dValue.GetLastSignificantFractionalDigitPosition() + 1;
+            var decimals = dValue.GetLastSignificantNonZeroFractionalDigitPosition() + 1;
             var roundedValue = (decimal) ((double) calculated.Value.RoundedValue).ExcelLikeRound(decimals);
             return new UncertaintyExpanded(roundedValue, decimals);
         }
