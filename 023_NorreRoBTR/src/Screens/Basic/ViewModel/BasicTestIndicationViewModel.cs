@@ -81,6 +81,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                 AsFoundIndication = _indicationViewModelFactory.CreateTestPointIndication(pointReading.AsFound.Value.Value, UnitOfMeasure,
                     pointReading.AsFound.ReadingId, deviceId);
                 AsFoundPercentError.Populate(pointReading.AsFound.PercentError, ValueChangeEvents.None);
+                AsFoundIndication.IsConfirmed.SetValue(pointReading.AsFound.Confirmed, ValueChangeEvents.None);
             }
 
             if (pointReading.AsLeft != null)
@@ -88,6 +89,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                 AsLeftIndication = _indicationViewModelFactory.CreateTestPointIndication(pointReading.AsLeft.Value.Value, UnitOfMeasure,
                     pointReading.AsLeft.ReadingId, deviceId);
                 AsLeftPercentError.Populate(pointReading.AsLeft.PercentError, ValueChangeEvents.None);
+                AsLeftIndication.IsConfirmed.SetValue(pointReading.AsLeft.Confirmed, ValueChangeEvents.None);
             }
         }
 

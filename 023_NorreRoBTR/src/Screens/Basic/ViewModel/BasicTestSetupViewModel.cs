@@ -76,8 +76,8 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             NumberOfPoints.BeforeChange += NumberOfPointsOnBeforeChange;
             NumberOfPoints.AfterChange += NumberOfPointsAfterChange;
 
-            // The event handlers are attached before loading, so registering the loaded
-            // NumberOfPoints may raise them and send the same count back to the device.
+            // The event handlers are attached before loading, so the loaded NumberOfPoints raises
+            // AfterChange, which builds the point rows; no count is sent back to the device.
             await LoadTestSetup(cancellationToken).ConfigureAwait(false);
 
             AddNotifiables(NumberOfPoints, AvailableNoPoints);
@@ -139,7 +139,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             void SetupRegistration(Result<BasicTestSetupDto, IValidationState> setup)
             {
                 AvailableNoPoints.RegisterNotifiedResult(setup, x => x.AllowedNumberOfPoints);
-                NumberOfPoints.RegisterNotifiedResult(setup, x => x.NumberOfPoints);
+                NumberOfPoints.RegisterNotifiedResult(setup, x => x.NumberOfPoints, ValueChangeEvents.AfterChange);
             }
         }
 

@@ -1,0 +1,163 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Castle.DynamicProxy;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using MediatR;
+using NorreRo.BTR.Installers;
+using NorreRo.BTR.Screens.Basic;
+using NorreRo.BTR.Screens.Basic.ViewModel;
+using NorreRo.BTR.Workflow.Tests;
+using NorreRo.CommonUi.Installers;
+using NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel;
+using NorreRo.CommonUi.Screens.TestLoadLookup;
+using NorreRo.Engine.Integration;
+using NorreRo.Engine.Workflow.Screen;
+using PRIRONOR.Certificates.BTR.Application.BasicTest.Commands;
+using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
+using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
+using PRIRONOR.Certificates.DDD.Core.Application;
+using PRIRONOR.Certificates.DDD.Core.Application.Base;
+using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.TD.Contracts.Devices.Enums;
+using Xunit;
+
+namespace Btr.Tests
+{
+    /// <summary>
+    /// The basic test screen's elements as its installer registers them, on a new certificate for a new 200 kg balance
+    /// (d 0.01 kg) with no serial number, model or location.
+    /// </summary>
+    public sealed class BtrBasicTestJobTests : IDisposable
+    {
+        private readonly BtrFixture _fixture = new BtrFixture();
+        private static readonly DeviceId Device = DeviceId.Create(5001).Value;
+
+        /// <summary> The WPF services behind the elements (the test load lookup dialog), which only open dialogs. </summary>
+        private sealed class NoDialog : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue =
+                invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        public BtrBasicTestJobTests()
+        {
+            var container = _fixture.Container;
+            container.Register(Component.For<ITestLoadLookupDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITestLoadLookupDialogService>(new NoDialog())),
+                Component.For<NorreRo.CommonUi.ScreenElements.TestLoad.TestLoadTranslations>(), Component.For<BasicTranslations>(),
+                Component.For<IScreenElementFactory>().AsFactory(new PRIRONOR.CastleWindsor.Extensions.ByNameTypedFactoryComponentSelector()));
+            typeof(ScreenInstaller).GetMethod("InstallBasic", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { container });
+            container.InstallTestLoadElement().InstallTestLoadLookup();
+            Assert.True(Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
+            {
+                CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
+                {
+                    CertificateId = "TECH-001-121326-BTRM", CertificateCode = "BTRM", ServiceProvider = "SP",
+                    ArmDevice = new PRIRONOR.Certificates.Common.ArmService.Device
+                    {
+                        Id = Device.Value, CustomerId = 8, ModelType = "Balance",
+                        Customer = new PRIRONOR.Certificates.Common.ArmService.Customer { Id = 8, Name = "New customer" },
+                        DeviceConfigurationWeighingData = new PRIRONOR.Certificates.Common.ArmService.DeviceConfigurationWeighing
+                        {
+                            Ranges = 1, Capacity1 = 200m, D1 = 0.01m, E1 = 0.1m, UnitOfMeasure = "kg", InstrumentType = "SR"
+                        }
+                    }
+                }
+            }).IsSuccess);
+            container.Resolve<IWorkflowStateHook>().SetState(new DeviceTestWorkflowState("TECH-001-121326-BTRM", Device));
+        }
+
+        public void Dispose() => _fixture.Dispose();
+
+        private T Send<T>(IRequest<T> request) => _fixture.Container.Resolve<IMediator>().Send(request).GetAwaiter().GetResult();
+
+        /// <summary>
+        /// The test setup element shows the row of the test's one point as the screen opens (it showed none until the
+        /// number of points was changed); a load typed into it is made of the technician's weights, 150 kg of 100 + 50.
+        /// </summary>
+        [Fact]
+        public void The_setup_opens_with_the_row_of_each_point_and_its_typed_load_is_made_of_weights()
+        {
+            WeightId Piece(decimal kg) => WeightId.Create("WS-9", kg * 1000m, 1).Value;
+            var pieces = new[] { Piece(100m), Piece(50m), Piece(20m), Piece(10m) };
+            Assert.True(Send(new PRIRONOR.Certificates.BTR.Application.WeightSets.Commands.SetDeviceSelectedWeightSetsCommand
+            {
+                WeightSets = new PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Candidates.DeviceWeightSetsCandidate
+                {
+                    DeviceId = Device, UseCmv = false, WeightSets = new[]
+                    {
+                        new WeightSetDto
+                        {
+                            WeightSetNumber = "WS-9", IsPrimary = true, Class = WeightSetClass.M1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML,
+                            WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric,
+                            Items = pieces.Select(p => new WeightSetItemDto { WeightId = p, NominalInGrams = p.Nominal, NominalInUoM = p.Nominal / 1000m, NominalUnitOfMeasure = MassUnitOfMeasure.Kilogram }).ToArray()
+                        }
+                    }
+                }
+            }).IsSuccess);
+            var setup = (BasicTestSetupViewModel)_fixture.Container.Resolve<IScreenElement>("BASIC-TEST-SETUP");
+            setup.Initialize(default).GetAwaiter().GetResult();
+
+            var row = Assert.Single(setup.TestPoints);
+            ((TestLoadViewModel<BasicTestPointLoadCandidate>)row.TestLoad).Load.Value = 150m;
+
+            var load = Send(new GetDeviceTestLoadQuery(row.PointId) { DeviceId = Device }).Value.TestLoad;
+            Assert.Equal(150m, load.TestLoad.OriginalValue);
+            Assert.Equal(new[] { pieces[0], pieces[1] }, load.UsedWeights);
+        }
+
+        /// <summary>
+        /// Reading rows built from the stored readings, as the test execution builds them when the screen opens again,
+        /// show the confirmed readings as confirmed (they showed every reading unconfirmed).
+        /// </summary>
+        [Fact]
+        public void Reading_rows_built_again_show_the_readings_confirmed()
+        {
+            var point = Send(new GetBasicTestPointListQuery(Device)).Value.Single().Value.PointId;
+            Send(new SetBasicTestPointTestLoadCommand
+            {
+                TestLoad = new BasicTestPointLoadCandidate { DeviceId = Device, PointNo = 1, TestLoad = new PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null), UsedWeights = new WeightId[0] } }
+            });
+            Assert.True(Send(new SetBasicTestReadingCommand
+            {
+                Reading = new BasicTestPointIndicationCandidate
+                {
+                    DeviceId = Device, Value = RangedNumeric.Create(99.98m, null, null, null),
+                    ReadingId = TestReadingId.Create(TestPointId.Create(TestId.Create(point.TestId.Id, CertificateStage.AsFound).Value, 1).Value, 1).Value
+                }
+            }).IsSuccess);
+
+            var row = new BasicTestIndicationViewModel(Device, Send(new GetBasicTestIndicationsQuery(Device)).Value.Single(), _fixture.Container.Resolve<IRequestCourier>(),
+                MassUnitOfMeasure.Kilogram, _fixture.Container.Resolve<IBasicTestStageIndicationViewModelFactory>(), _fixture.Container.Resolve<IApplicationEventSubscriptionManager>(),
+                Castle.Core.Logging.NullLogger.Instance);
+
+            Assert.Equal((true, false), (row.AsFoundIndication.IsConfirmed.Value, row.AsLeftIndication.IsConfirmed.Value));
+        }
+
+        /// <summary>
+        /// A second device added to the certificate gets its basic test, so the progress summary lists both devices
+        /// (the device was added without a test, and the summary failed: "Device test for device 5002 does not exist").
+        /// </summary>
+        [Fact]
+        public void A_second_device_added_gets_its_basic_test_and_the_summary_lists_both()
+        {
+            Assert.True(Send(new PRIRONOR.Certificates.BTR.Application.Devices.Commands.CreateWeighingDeviceCommand
+            {
+                Device = new WeighingDeviceDto
+                {
+                    DeviceId = 5002, UnitOfMeasure = MassUnitOfMeasure.Kilogram,
+                    Ranges = new[] { new WeighingRangeDto { RangeId = WeighingRangeId.Create(1).Value, Capacity = Numeric.Create(30m), DValue = Numeric.Create(0.001m) } }
+                }
+            }).IsSuccess);
+
+            var overview = Send(new PRIRONOR.Certificates.BTR.Application.ProgressSummary.Queries.GetDevicesWithTestsOverviewQuery());
+
+            Assert.True(overview.IsSuccess);
+            Assert.Equal(new[] { 5001, 5002 }, overview.Value.Devices.Select(d => d.DeviceId.Value).OrderBy(d => d));
+        }
+    }
+}
