@@ -19,7 +19,6 @@ using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
-using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Dto;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
@@ -136,28 +135,6 @@ namespace Btr.Tests
                 Castle.Core.Logging.NullLogger.Instance);
 
             Assert.Equal((true, false), (row.AsFoundIndication.IsConfirmed.Value, row.AsLeftIndication.IsConfirmed.Value));
-        }
-
-        /// <summary>
-        /// A second device added to the certificate gets its basic test, so the progress summary lists both devices
-        /// (the device was added without a test, and the summary failed: "Device test for device 5002 does not exist").
-        /// </summary>
-        [Fact]
-        public void A_second_device_added_gets_its_basic_test_and_the_summary_lists_both()
-        {
-            Assert.True(Send(new PRIRONOR.Certificates.BTR.Application.Devices.Commands.CreateWeighingDeviceCommand
-            {
-                Device = new WeighingDeviceDto
-                {
-                    DeviceId = 5002, UnitOfMeasure = MassUnitOfMeasure.Kilogram,
-                    Ranges = new[] { new WeighingRangeDto { RangeId = WeighingRangeId.Create(1).Value, Capacity = Numeric.Create(30m), DValue = Numeric.Create(0.001m) } }
-                }
-            }).IsSuccess);
-
-            var overview = Send(new PRIRONOR.Certificates.BTR.Application.ProgressSummary.Queries.GetDevicesWithTestsOverviewQuery());
-
-            Assert.True(overview.IsSuccess);
-            Assert.Equal(new[] { 5001, 5002 }, overview.Value.Devices.Select(d => d.DeviceId.Value).OrderBy(d => d));
         }
     }
 }

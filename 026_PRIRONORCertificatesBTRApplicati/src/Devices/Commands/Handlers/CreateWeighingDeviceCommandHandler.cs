@@ -22,14 +22,11 @@ namespace PRIRONOR.Certificates.BTR.Application.Devices.Commands.Handlers
         private readonly IWeighingDevicesRepository _weighingDeviceRepository;
         private readonly ITypeMapper _mapper;
         private readonly IApplicationEventDispatcher _eventDispatcher;
-        private readonly IDeviceTestsRepository _deviceTestsRepository;
 
         public CreateWeighingDeviceCommandHandler(IWeighingDevicesRepository weighingDeviceRepository,
                                                   ITypeMapper mapper,
-                                                  IApplicationEventDispatcher eventDispatcher,
-                                                  IDeviceTestsRepository deviceTestsRepository)
+                                                  IApplicationEventDispatcher eventDispatcher)
         {
-            _deviceTestsRepository = deviceTestsRepository ?? throw new ArgumentNullException(nameof(deviceTestsRepository));
             _weighingDeviceRepository = weighingDeviceRepository ?? 
                                         throw new ArgumentNullException(nameof(weighingDeviceRepository));
             _mapper = mapper ??
@@ -46,15 +43,13 @@ namespace PRIRONOR.Certificates.BTR.Application.Devices.Commands.Handlers
             }
 
 
-            // Each step runs only if the previous one succeeded: a failed load, a rejected add or a
-            // basic test that cannot be made for the device (made as for the certificate's first
-            // device) returns its validation state, and no event is sent. The outer await unwraps the
+            // Each step runs only if the previous one succeeded: a failed load or a rejected add
+            // returns its validation state, and no event is sent. The outer await unwraps the
             // async Map, so the caller gets the result and not a task inside it.
             return await (await _weighingDeviceRepository.GetWeighingDevices(cancellationToken)
                                                          .ConfigureAwait(false))
                         .Bind(devices => devices.AddWeighingDevice(_mapper.Map<WeighingDeviceDto, WeighingDeviceCandidate>(request.Device))
                                                 .Map(_ => devices))
-                        .Check(async _ => await _deviceTestsRepository.AddDeviceTestFromSpecData(DeviceId.Create(request.Device.DeviceId).Value, cancellationToken).ConfigureAwait(false))
                         .Map(async devices => {
                             // The id is built from the request's raw device id, not from the
                             // mapped candidate.
