@@ -18,5 +18,12 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.Common
         public int Position { get; set; }
 
         public bool Confirmed { get; set; }
+
+        /// <summary>
+        /// Whether the reading may be shown in the next or the previous range's readability.
+        /// </summary>
+        public bool CanUseNextRange { get; set; }
+
+        public bool CanUsePreviousRange { get; set; }
     }
 }

@@ -23,5 +23,12 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicEccentricity
         public TestResultDataModel Result { get; set; }
 
         public bool Confirmed { get; set; }
+
+        /// <summary>
+        /// Whether the reading may be shown in the next or the previous range's readability.
+        /// </summary>
+        public bool CanUseNextRange { get; set; }
+
+        public bool CanUsePreviousRange { get; set; }
     }
 }

@@ -32,5 +32,12 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicRepeatability
         public DateTimeOffset Timestamp { get; set; }
 
         public Guid Id { get; set; }
+
+        /// <summary>
+        /// Whether the reading may be shown in the next or the previous range's readability.
+        /// </summary>
+        public bool CanUseNextRange { get; set; }
+
+        public bool CanUsePreviousRange { get; set; }
     }
 }

@@ -39,5 +39,13 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicRepeatability
 
         [JsonConverter(typeof(StringEnumConverter))]
         public TestResultDataModel MinMaxResult { get; set; }
+
+        [JsonConverter(typeof(StringEnumConverter))]
+        public TestResultDataModel BeltSpeedDeviationResult { get; set; }
+
+        [JsonConverter(typeof(StringEnumConverter))]
+        public TestResultDataModel MIDResult { get; set; }
+
+        public NumericDataModel RecommendedCorrectionFactor { get; set; }
     }
 }

@@ -14,6 +14,11 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.SEOI
         public RangedNumericDataModel? Indication { get; set; }
 
         /// <summary>
+        /// The reading as last confirmed, which a change of a confirmed reading is audited against.
+        /// </summary>
+        public RangedNumericDataModel? InitialValue { get; set; }
+
+        /// <summary>
         /// Set apart from Result, so a reading can be recorded before it is confirmed.
         /// </summary>
         public bool Confirmed { get; set; }
@@ -30,5 +35,12 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.SEOI
         public DateTimeOffset Timestamp { get; set; }
 
         public Guid Id { get; set; }
+
+        /// <summary>
+        /// Whether the reading may be shown in the next or the previous range's readability.
+        /// </summary>
+        public bool CanUseNextRange { get; set; }
+
+        public bool CanUsePreviousRange { get; set; }
     }
 }

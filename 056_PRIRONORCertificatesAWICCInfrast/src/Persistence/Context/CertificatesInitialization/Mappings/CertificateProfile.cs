@@ -12,6 +12,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Enti
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.Mappings;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Customer;
@@ -87,7 +88,8 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // A conveyor list cannot be mapped member by member; it is built through
             // ConveyorsList.Create from candidates carrying raw values, so the list's own rules
             // apply when records are loaded. Taking .Value without a check means records the list
-            // rejects make the mapping fail. A range keeps its stored high resolution (stored only per range).
+            // rejects make the mapping fail. A range keeps its stored high resolution (stored only per range), and d
+            // its stored places.
             CreateMap<IEnumerable<ConveyorDataModel>, ConveyorsList>()
                 .ConstructUsing((c, _) => ConveyorsList.Create(c.Select(x => new ConveyorCandidate
                 {
@@ -97,7 +99,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                     Ranges = x.Ranges.Select(r => new RangeCandidate
                     {
                         Capacity = r.Capacity.OriginalValue,
-                        D = r.D.OriginalValue,
+                        D = CommonProfile.Stored(r.D.OriginalValue, r.D.Precision),
                         E = r?.E?.OriginalValue,
                         Number = r.Number,
                         HighResolutionValue = r.HighResolutionValue?.OriginalValue

@@ -19,6 +19,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
     using PRIRONOR.Certificates.AWICC.Persistence.Models.Device;
     using PRIRONOR.Certificates.AWICC.Persistence.Models.RangeTolerances;
     using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+    using PRIRONOR.Certificates.Shared;
     using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
     using PRIRONOR.Certificates.Shared.Types;
     using System;
@@ -37,6 +38,12 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
             RegisterReadModels();
             RegisterDomainModels();
         }
+
+        /// <summary>
+        /// A number read back from the certificate file with its stored places: the file gives 2 back as 2.0.
+        /// </summary>
+        internal static decimal Stored(decimal value, int precision) =>
+            Math.Round(value, Math.Max(precision, value.GetLastSignificantNonZeroFractionalDigitPosition()));
 
         private void RegisterReadModels()
         {
@@ -144,12 +151,15 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
 
             // The reverse map rebuilds the value through RangedNumeric.Create, so the factory's
             // checks on minimum, maximum and steps run on data read back from storage. RangeId
-            // goes through the int? map, so a missing range gives a null WeighingRangeId.
+            // goes through the int? map, so a missing range gives a null WeighingRangeId. The rounded value
+            // keeps its stored precision, and the steps (the range's d) their places.
             CreateMap<RangedNumeric, RangedNumericDataModel>()
                 .ReverseMap()
+                .ForMember(d => d.IncrementDeltaStep, o => o.MapFrom(s => s.IncrementDeltaStep.HasValue ? Stored(s.IncrementDeltaStep.Value, 0) : (decimal?)null))
+                .ForMember(d => d.DecrementDeltaStep, o => o.MapFrom(s => s.DecrementDeltaStep.HasValue ? Stored(s.DecrementDeltaStep.Value, 0) : (decimal?)null))
                 .ConstructUsing((s, c) =>
                     RangedNumeric.Create(s.OriginalValue,
-                        s.RoundedValue,
+                        Stored(s.RoundedValue, s.Precision),
                         s.Minimum,
                         s.Maximum,
                         s.IncrementDeltaStep,
