@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PRIRONOR.Certificates.AWICC.Persistence.Models.Common;
+using PRIRONOR.Certificates.AWICC.Persistence.Models.Device;
 
 namespace PRIRONOR.Certificates.AWICC.Persistence.Models.TestLoadCalibration
 {
@@ -34,5 +35,13 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.TestLoadCalibration
         public bool TestSentToAWI { get; set; }
         public bool TestResultsCollected { get; set; }
         public string? IndicationCollectMethod { get; set; }
+        public int ConveyorNumber { get; set; }
+
+        /// <summary>
+        /// The device descriptor the indications are rounded with: its unit, ranges and whether they are the control instrument's.
+        /// </summary>
+        public string? UnitOfMeasure { get; set; }
+        public IReadOnlyCollection<RangeDataModel>? Ranges { get; set; }
+        public bool UseNAWI { get; set; }
     }
 }
