@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using NorreRo.AWICC.Screens.PackageCalibration.ViewModel;
@@ -21,19 +20,12 @@ namespace AwiccScreens.Tests
         public async Task A_package_calibration_suspended_partway_is_finished_after_resume_with_the_results_of_one_process()
         {
             using var steps = new PackageEccentricityScreenTests();
-            async Task<object> Step(string name, params object[] arguments)
-            {
-                var method = typeof(PackageEccentricityScreenTests).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-                var task = (Task)(method.IsGenericMethod ? method.MakeGenericMethod(typeof(PackageCalibrationViewModel)) : method).Invoke(steps, arguments);
-                await task;
-                return task.GetType().GetProperty("Result")?.GetValue(task);
-            }
-            await Step("NewCertificate", 100m, 25m, true, new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m, E = 0.1m } });
-            typeof(PackageEccentricityScreenTests).GetMethod("Register", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(steps, null);
-            ((PackageCalibrationViewModel)await Step("CalibratePackage", 125m, new[] { 124.9m, 126.3m })).Dispose();
+            await steps.NewCertificate(100m, 25m, true, new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m, E = 0.1m });
+            steps.Register();
+            (await steps.CalibratePackage(125m, 124.9m, 126.3m)).Dispose();
 
-            await Step("SuspendAndResume");
-            var screen = (PackageCalibrationViewModel)await Step("Open", "PACKAGE-CALIBRATION-SCREEN");
+            await steps.SuspendAndResume();
+            var screen = await steps.Open<PackageCalibrationViewModel>("PACKAGE-CALIBRATION-SCREEN");
             foreach (var (indication, value) in screen.Execution.Indications.Skip(2).Zip(new[] { 126.4m, 125.0m }))
                 indication.ConfirmCommand.Execute(value);
             Assert.Equal((126.4m, 101.4m, 0.11m), (screen.ReferenceGrossValue.Value, screen.ReferenceNetValue.Value, screen.MeasurementUncertainty.Value));

@@ -120,7 +120,7 @@ namespace AwiccScreens.Tests
         /// manual entry and the tolerance given (OIML initial or none), one article "A-1" on conveyor 1, the F1 set WS-1
         /// chosen as the primary weights, and the static repeatability of each range read ten times (by 0.2 g).
         /// </summary>
-        private async Task NewCertificate(decimal net, decimal tare, bool oiml, params AutomaticWeighing.Range[] ranges)
+        internal async Task NewCertificate(decimal net, decimal tare, bool oiml, params AutomaticWeighing.Range[] ranges)
         {
             _first.RegistryDevice(ranges);
             // The program's folder holds the shipped lookup files, the test load series among them.
@@ -176,7 +176,7 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary> The screens and their elements as the screens installer registers them, in the sub-workflow of article A-1 on lane 1, conveyor 1. </summary>
-        private void Register()
+        internal void Register()
         {
             var hook = new WorkflowStateHook();
             hook.SetState(new ProgressScreenSubWorkflowState("C-42", "AsFound", "A-1", 1, 1));
@@ -209,7 +209,7 @@ namespace AwiccScreens.Tests
                 Component.For<IDialogService>().Instance(Unused<IDialogService>()));
         }
 
-        private async Task<T> Open<T>(string name) where T : IWizardViewModel
+        internal async Task<T> Open<T>(string name) where T : IWizardViewModel
         {
             var screen = (T)_host.Container.Resolve<IWizardViewModel>(name);
             await screen.Initialize(CancellationToken.None);
@@ -217,7 +217,7 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary> The certificate suspended, then resumed from the registry's queue in a new process of the program. </summary>
-        private async Task SuspendAndResume()
+        internal async Task SuspendAndResume()
         {
             AwiccHost.Ok(await _host.Mediator.Send(new SuspendCertificateCommand()));
             var queued = Assert.Single(_host.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
@@ -238,7 +238,7 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary> The package calibration screen opened, its reference load typed (the weights are chosen for it) and A, B, B, A read. </summary>
-        private async Task<PackageCalibrationViewModel> CalibratePackage(decimal load, params decimal[] abba)
+        internal async Task<PackageCalibrationViewModel> CalibratePackage(decimal load, params decimal[] abba)
         {
             var screen = await Open<PackageCalibrationViewModel>("PACKAGE-CALIBRATION-SCREEN");
             screen.ReferenceWeightsTestLoadViewModel.Load.Value = load;
