@@ -153,6 +153,20 @@ namespace Ep.Tests
             }
         };
 
+        /// <summary> A device record without a class (an optional field) starts a certificate whose device has no class. </summary>
+        [Fact]
+        public async Task A_device_without_a_class_starts_a_certificate()
+        {
+            var balance = Balance();
+            balance.DeviceConfigurationWeighingData.Class = null;
+            await Succeeds(new CreateCertificateCommand
+            {
+                CreateCertificateData = new CreateCertificateCandidate { CertificateId = "TECH-002-121326-EP", CertificateCode = "EP", ServiceProvider = "SP", ArmDevice = balance }
+            });
+            var certificate = await _container.Resolve<IEntityRepository<EpCertificateModel>>().GetFromRepository(CancellationToken.None);
+            Assert.Equal(PRIRONOR.TD.Contracts.Devices.Enums.DeviceClass.None, certificate.Device.Class);
+        }
+
         /// <summary>
         /// An EP certificate for a 6 kg balance: the device, its one range and the customer come from the device
         /// record; the as-found tests are chosen, the eccentricity test set up from its setup takes its readings, and

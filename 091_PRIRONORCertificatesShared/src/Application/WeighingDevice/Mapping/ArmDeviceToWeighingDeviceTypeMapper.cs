@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.Shared.Application.WeighingDevice.Mapping
 				_deviceTypeEnumConverter.ConvertToEnum(source.ModelType),
 				MassUnitOfMeasureConverter.Instance.ConvertToEnum(source.DeviceConfigurationWeighingData.UnitOfMeasure),
 				InstrumentTypeConverter.Instance.ConvertToEnum(source.DeviceConfigurationWeighingData.InstrumentType),
-				DeviceClassConverter.Instance.ConvertToEnum(source.DeviceConfigurationWeighingData.Class), source.AlternateModelName, source.Manufacturer,
+				DeviceClassConverter.Instance.ConvertToEnum(source.DeviceConfigurationWeighingData.Class ?? ""), source.AlternateModelName, source.Manufacturer,
 				source.AssetNumber, source.AlternateAssetId, GetOrderedRanges(source.DeviceConfigurationWeighingData),
 				new DeviceLocationModel(source.Building, source.Floor, source.Room));
 
