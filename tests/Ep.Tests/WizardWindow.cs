@@ -109,7 +109,14 @@ namespace EngineWalk
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Answer()
         {
-            System.Reflection.Emit.AssemblyBuilder wpf = null;
+            // One answer for every thread that asks (test classes run side by side): two would give two Window types.
+            var wpf = new Lazy<System.Reflection.Assembly>(() =>
+            {
+                var answer = System.Reflection.Emit.AssemblyBuilder.DefineDynamicAssembly(new System.Reflection.AssemblyName("PresentationFramework"),
+                    System.Reflection.Emit.AssemblyBuilderAccess.Run);
+                answer.DefineDynamicModule("PresentationFramework").DefineType("System.Windows.Window", System.Reflection.TypeAttributes.Public).CreateType();
+                return answer;
+            });
             AppDomain.CurrentDomain.AssemblyResolve += (_, args) =>
             {
                 // Only the engine's service (and the tests) are answered: the modules' types keep failing to load as
@@ -117,13 +124,7 @@ namespace EngineWalk
                 if (new System.Reflection.AssemblyName(args.Name).Name != "PresentationFramework"
                     || args.RequestingAssembly != null && args.RequestingAssembly != typeof(NoWpf).Assembly && args.RequestingAssembly != typeof(IVisualizationService).Assembly)
                     return null;
-                if (wpf == null)
-                {
-                    wpf = System.Reflection.Emit.AssemblyBuilder.DefineDynamicAssembly(new System.Reflection.AssemblyName("PresentationFramework"),
-                        System.Reflection.Emit.AssemblyBuilderAccess.Run);
-                    wpf.DefineDynamicModule("PresentationFramework").DefineType("System.Windows.Window", System.Reflection.TypeAttributes.Public).CreateType();
-                }
-                return wpf;
+                return wpf.Value;
             };
         }
     }
