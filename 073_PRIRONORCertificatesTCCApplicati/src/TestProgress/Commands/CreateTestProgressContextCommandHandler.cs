@@ -13,6 +13,7 @@ using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.TCC.Application.TemporaryStorage;
 using PRIRONOR.Certificates.TCC.Domain.Certificate;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Repositories;
+using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Aggregates;
 using PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Repositories;
 using PRIRONOR.Certificates.TCC.Domain.Extensions;
@@ -102,12 +103,12 @@ namespace PRIRONOR.Certificates.TCC.Application.TestProgress.Commands
             TccCertificateAggregate certAggregate, CancellationToken cancellationToken)
         {
 
-            // Candidates come from the system's devices plus an optional coulometer board. They
+            // Candidates come from the system's devices plus, in a coulometric certificate, an optional coulometer board. They
             // are grouped by each device's test selection.
             return await _devicesRepository.GetAllAsync(cancellationToken)
                                            .Select(devices => devices.ToTestCandidates().ToList())
-                                           .Tap(componentCandidates => AddCoulometerBoardTestIfExists(
-                                                    componentCandidates, cancellationToken))
+                                           .TapIf(certAggregate.CertificateMode == TitratorCertificateMode.Coulometric,
+                                                  componentCandidates => AddCoulometerBoardTestIfExists(componentCandidates, cancellationToken))
                                            .Select(candidates => _testCandidatesFactory.CreateTestGroupCandidates(
                                                 candidates))
                                            .Select(
