@@ -218,5 +218,27 @@ namespace Tcc.Tests
             Assert.Equal(sensor.TestResults, sensorAgain.TestResults);
             Assert.True(driveAgain.IsValid && sensorAgain.IsValid);
         }
+
+        /// <summary>
+        /// The dSens screen's Restart Test, confirmed in the restart dialog: the measured calibration starts over (its
+        /// readings and results cleared) and the screen shows it open again.
+        /// </summary>
+        [Fact]
+        public async Task A_restarted_dsens_calibration_starts_over()
+        {
+            using var run = Run();
+            var progress = await PlanTests(run);
+            var sensor = SensorScreen(run, progress, new Confirmed());
+            await sensor.Initialize(default);
+            await sensor.OnTestResultFetchSuccess(SensorResult(), default);
+            Assert.True(sensor.IsValid);
+
+            await sensor.Restart(ValueChangeReason.EnvDisturbance, default);
+
+            var calibration = await run.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.DSensCalibration.Repositories.IDSensCalibrationRepository>()
+                .GetAsync(Test(progress, ComponentType.DSens).GetTestId(), default);
+            Assert.False(calibration.Value.IsCalibrationCompleted);
+            Assert.False(sensor.IsValid);
+        }
     }
 }

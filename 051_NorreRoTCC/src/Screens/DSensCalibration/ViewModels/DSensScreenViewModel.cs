@@ -11,6 +11,7 @@ using NorreRo.TCC.Lars;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.TCC.Application.Common.Calibrations;
 using PRIRONOR.Certificates.TCC.Application.ComponentCalibrationDetails.Commands;
 using PRIRONOR.Certificates.TCC.Application.DSensCalibration.Commands;
 using PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos;
@@ -197,12 +198,10 @@ namespace NorreRo.TCC.Screens.DSensCalibration.ViewModels
                     .AppendError(ValidationError.Create(nameof(ResetCalibration), "Failed to restart", string.Empty));
             }
 
-            // Clears the stored software version and recalculates with no device data, so the
-            // results from the previous run are dropped.
+            // Keeps the readings in the audit under the reason and starts the calibration over, as
+            // the burette drive screen does.
             return await _courier
-                .Send(new SetSystemDeviceCalibrationDetailsCommand(_testId.ComponentId.Value, string.Empty),
-                    cancellationToken)
-                .Check(_ => _courier.Send(new CalculateDSensLarsDataCommand(_testId, null), cancellationToken))
+                .Send(new RestartDSensCalibrationCommand(_testId, context.ToDto()), cancellationToken)
                 .ConfigureAwait(false);
         }
 
