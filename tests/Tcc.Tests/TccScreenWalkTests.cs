@@ -39,7 +39,10 @@ namespace Tcc.Tests
                 Component.For<SystemDetailsViewModel>().LifestyleTransient(),
                 Component.For<NorreRo.CommonUi.Titrators.ScreenElements.Devices.ViewModels.SystemInfoViewModel>().LifestyleTransient(),
                 Component.For<SystemScreenViewModel>().LifestyleTransient(),
-                Component.For<TestInformationScreenViewModel>().LifestyleTransient());
+                Component.For<TestInformationScreenViewModel>().LifestyleTransient(),
+                Component.For<NorreRo.CommonUi.Titrators.Screens.FinalScreen.FinalScreenTranslations>(),
+                Component.For<NorreRo.TCC.Screens.FinalScreen.ViewModels.FinalScreenViewModel>().LifestyleTransient());
+            NorreRo.CommonUi.Titrators.Config.InstallerExtensions.InstallCommonFinalScreenComponents(c);
             File.WriteAllText(Path.Combine(run.DataFolder, "devices.xml"),
                 "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer></Device>" +
                 "<Device><Id>44</Id><CustomerId>7</CustomerId><ModelName>dSens M143</ModelName><SerialNumber>SN-S</SerialNumber><Manufacturer>M</Manufacturer></Device></Devices>");
@@ -174,7 +177,8 @@ namespace Tcc.Tests
         /// a mean of 4.999 / 50 = 0.09998, shown 0.1000, a random error of 0.0011 and no systematic error) and the dSens
         /// measured (every error within its limit, the measurement offset 0.05 of 0.12), both finished, suspended at the
         /// progress screen: the next run's progress screen shows the same tests in the same states, and the screens the same
-        /// results. A volumetric titrator's tests are its system's devices' alone (no coulometer board).
+        /// results; without as-left tests the progress is done and the final screen finishes the certificate. A volumetric
+        /// titrator's tests are its system's devices' alone (no coulometer board).
         /// </summary>
         [Fact]
         public async Task A_volumetric_certificate_suspended_at_its_progress_resumes_with_its_tests_and_results()
@@ -200,6 +204,10 @@ namespace Tcc.Tests
                 .GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>().Single().GetLocation(default);
 
             using var next = Run();
+            // the same machine: the certificate's audit file stays in the user's folder
+            var audit = Path.Combine("DSM", "ServiceReports", "TCC", Id + "_Audit.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(next.DataFolder, audit)));
+            File.Copy(Path.Combine(run.DataFolder, audit), Path.Combine(next.DataFolder, audit));
             Succeeds(await next.Container.Resolve<IMediator>().Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.ResumeCertificateCommand(42, Id, file, "TCC")));
             var resumed = await Progress(next);
             var driveAgain = DriveScreen(next, resumed);
@@ -217,6 +225,16 @@ namespace Tcc.Tests
             Assert.Equal(drive.Measurements.SelectMany(m => m.StrokeRepetitions), driveAgain.Measurements.SelectMany(m => m.StrokeRepetitions));
             Assert.Equal(sensor.TestResults, sensorAgain.TestResults);
             Assert.True(driveAgain.IsValid && sensorAgain.IsValid);
+
+            var mediator2 = next.Container.Resolve<IMediator>();
+            foreach (var test in resumed.TestsAsFound)
+                Succeeds(await mediator2.Send(new PRIRONOR.Certificates.TCC.Application.TestProgress.Commands.FinalizeTestsAsFoundForDeviceCommand(test.ComponentId, true)));
+            Assert.True(resumed.IsValid && await resumed.Save(default));
+            var final = next.Container.Resolve<NorreRo.TCC.Screens.FinalScreen.ViewModels.FinalScreenViewModel>();
+            await final.Initialize(default);
+            Assert.Equal(2, final.TestsSummaryVm.Tests.Count());
+            Assert.True(await final.Save(default));
+            Succeeds(await mediator2.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.CompleteCertificateCommand()));
         }
 
         /// <summary>
