@@ -173,8 +173,8 @@ namespace Tcc.Tests
 
         /// <summary>
         /// A volumetric certificate's job through its screens: the burette drive measured (each repetition 0.003 mm short
-        /// or 0.004 mm long at every step: at 10 % of the stroke the five first steps and nine equal 0.1 mm steps each give
-        /// a mean of 4.999 / 50 = 0.09998, shown 0.1000, a random error of 0.0011 and no systematic error) and the dSens
+        /// or 0.004 mm long at every step: at 10 % of the stroke its steps are each repetition's first, 0.097 or 0.104, and
+        /// nine of 0.1 mm, a mean of 4.999 / 50 = 0.09998, shown 0.1000, a random error of 0.0011, no systematic error) and the dSens
         /// measured (every error within its limit, the measurement offset 0.05 of 0.12), both finished, suspended at the
         /// progress screen: the next run's progress screen shows the same tests in the same states, and the screens the same
         /// results; without as-left tests the progress is done and the final screen finishes the certificate. A volumetric
