@@ -1,4 +1,6 @@
 using System;
+using PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Commands.CalculateUncertainties;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Contracts;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -257,8 +259,11 @@ namespace AwiccScreens.Tests
                 suggested.Maximum, suggested.IncrementDeltaStep, suggested.DecrementDeltaStep), UsedWeights = used.ToArray() } };
         }
 
-        /// <summary> What the static tests' screens send: loads of weights, readings a unit off the load on both sides. </summary>
-        private async Task StaticTests()
+        /// <summary>
+        /// What the static tests' screens send: loads of weights, readings a unit off the load on both sides; the repeatability
+        /// on each range given its offset (else on range 1, half a unit).
+        /// </summary>
+        private async Task StaticTests(params decimal[] repeatabilityOffsets)
         {
             var lane = new StaticTestProgressStateDto("AsFound", 1, 1);
             var m = _host.Mediator;
@@ -278,12 +283,42 @@ namespace AwiccScreens.Tests
                     eoi.Setup.TestLoadList.Single(l => l.Position == x.Position).Value.RoundedValue + (x.Position % 2 == 0 ? 1m : -1m))));
             AwiccHost.Ok(await m.Send(new CompleteSEOITestCommand((await m.Send(new GetSEOITestQuery(lane))).Value)));
 
-            AwiccHost.Ok(await m.Send(new PerformStaticRepeatabilityCommand(lane, 1)));
-            load = Load((await m.Send(new GetStaticRepeatabilityTestQuery(lane, 1))).Value.Setup.TestLoad.TestLoad);
-            AwiccHost.Ok(await m.Send(new SetStaticRepeatabilityTestLoadCommand(lane, 1) { TestLoad = load }));
-            foreach (var (x, i) in (await m.Send(new GetStaticRepeatabilityTestQuery(lane, 1))).Value.Execution.Indications.Select((x, i) => (x, i)))
-                AwiccHost.Ok(await m.Send(new ConfirmStaticRepeatabilityTestIndicationCommand(lane, 1, x.Value.Id, load.TestLoad.TestLoad.RoundedValue + (i % 2 == 0 ? 0.5m : -0.5m))));
-            AwiccHost.Ok(await m.Send(new CompleteStaticRepeatabilityCommand(lane, 1)));
+            foreach (var (offset, range) in (repeatabilityOffsets.Length > 0 ? repeatabilityOffsets : new[] { 0.5m }).Select((o, i) => (o, i + 1)))
+            {
+                AwiccHost.Ok(await m.Send(new PerformStaticRepeatabilityCommand(lane, range)));
+                load = Load((await m.Send(new GetStaticRepeatabilityTestQuery(lane, range))).Value.Setup.TestLoad.TestLoad);
+                AwiccHost.Ok(await m.Send(new SetStaticRepeatabilityTestLoadCommand(lane, range) { TestLoad = load }));
+                foreach (var (x, i) in (await m.Send(new GetStaticRepeatabilityTestQuery(lane, range))).Value.Execution.Indications.Select((x, i) => (x, i)))
+                    AwiccHost.Ok(await m.Send(new ConfirmStaticRepeatabilityTestIndicationCommand(lane, range, x.Value.Id, load.TestLoad.TestLoad.RoundedValue + (i % 2 == 0 ? offset : -offset))));
+                AwiccHost.Ok(await m.Send(new CompleteStaticRepeatabilityCommand(lane, range)));
+            }
+        }
+
+        /// <summary> The expanded uncertainties at calibration (as found) by load, as the final screen's calculation stores them. </summary>
+        private async Task<IEnumerable<(int, decimal)>> Uncertainties()
+        {
+            AwiccHost.Ok(await _host.Mediator.Send(new CalculateUncertaintiesCommand()));
+            return (await _host.Container.Resolve<IUncertaintyRepository>().GetAsMaybeAsync(CancellationToken.None)).Value.Value
+                .AtCalibration[NorreRo.Common.Domain.Common.ValueObjects.CertificateStage.AsFound].Select(u => (u.LoadPosition, u.ExpandedUncertainty.Value)).ToList();
+        }
+
+        /// <summary>
+        /// A two-range device (1000 g d 1 g, 2000 g d 2 g) whose static tests are done with the picked M1 set: the
+        /// uncertainties at calibration are the same in the process that took the tests and in a new one that resumed the
+        /// suspended certificate (the resumed repeatability read back no unrounded standard deviation, so its term was 0, and
+        /// d read back as 2.0 rounded U to two places, not one).
+        /// </summary>
+        [Fact]
+        public async Task The_uncertainties_at_calibration_keep_the_repeatability_after_a_resume()
+        {
+            await NewCertificate(new AutomaticWeighing.Range { Number = 1, Capacity = 1000m, DValue = 1m }, new AutomaticWeighing.Range { Number = 2, Capacity = 2000m, DValue = 2m });
+            _picker.Pick = "M1-1";
+            Assert.True(await (await Opened<WeightSetSelectionViewModel>("WEIGHTSET-SELECTION")).Save(CancellationToken.None));
+            await StaticTests(1m, 2m);
+            var inOneProcess = await Uncertainties();
+
+            await Resume();
+            Assert.Equal(inOneProcess, await Uncertainties());
         }
 
         /// <summary> What the package calibration screen sends: the reference weights and the package weighed A-B-B-A, 0.5 g apart. </summary>
