@@ -22,6 +22,7 @@ using NorreRo.Engine.ViewModels.Wizard;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
 using PRIRONOR.Certificates.AWICC.Infrastructure.Installer;
@@ -63,6 +64,69 @@ namespace AwiccScreens.Tests
     {
         public void Intercept(Castle.DynamicProxy.IInvocation invocation) => invocation.ReturnValue =
             invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+    }
+
+    /// <summary>
+    /// The technician's pace: the writes of the certificate file that a step starts in the background (the repositories
+    /// do not await them) are done before the test's next step, as they are before a technician's next entry. Steps sent
+    /// back to back let an older write land after a newer one, and the file lose the newer state.
+    /// </summary>
+    internal static class WritesPace
+    {
+        public static int Writing;
+
+        /// <summary> Waits (at most a few seconds) until no write is queued on the thread pool or running. </summary>
+        public static async Task Done()
+        {
+            for (var wait = 0; wait < 600 && (Volatile.Read(ref Writing) > 0 || ThreadPool.PendingWorkItemCount > 0); wait++)
+                await Task.Delay(5);
+        }
+    }
+
+    /// <summary> The module's certificate file storage, its writes counted for <see cref="WritesPace"/>. </summary>
+    internal sealed class CountedStorage<TDomainModel, TDataModel> : IAwiccTemporaryStorageService<TDomainModel, TDataModel>
+        where TDomainModel : class where TDataModel : class
+    {
+        private readonly IAwiccTemporaryStorageService<TDomainModel, TDataModel> _storage;
+        public CountedStorage(IAwiccTemporaryStorageService<TDomainModel, TDataModel> storage) => _storage = storage;
+
+        public async Task UpdateStorage(TDomainModel domainModel, CancellationToken cancellationToken)
+        {
+            Interlocked.Increment(ref WritesPace.Writing);
+            try { await _storage.UpdateStorage(domainModel, cancellationToken); }
+            finally { Interlocked.Decrement(ref WritesPace.Writing); }
+        }
+
+        public Task RegisterStorage(string certificateId, string certificateCode, CancellationToken cancellationToken) => _storage.RegisterStorage(certificateId, certificateCode, cancellationToken);
+        public Task RegisterExistingStorage(string certificateId, string certificateCode, string filePath, CancellationToken cancellationToken) =>
+            _storage.RegisterExistingStorage(certificateId, certificateCode, filePath, cancellationToken);
+        public Task<TDataModel> GetFromStorage(CancellationToken cancellationToken) => _storage.GetFromStorage(cancellationToken);
+        public Task<TDataModelObject> GetFromStorage<TDataModelObject>(CancellationToken cancellationToken) where TDataModelObject : class => _storage.GetFromStorage<TDataModelObject>(cancellationToken);
+        public Task UpdateCertificateData(PRIRONOR.Certificates.AWICC.Persistence.Models.Certificate.CertificateDataModel certificateDataModel, CancellationToken cancellationToken) =>
+            _storage.UpdateCertificateData(certificateDataModel, cancellationToken);
+    }
+
+    /// <summary> The test's steps sent at the technician's pace. </summary>
+    internal sealed class PacedMediator : IMediator
+    {
+        private readonly IMediator _mediator;
+        public PacedMediator(IMediator mediator) => _mediator = mediator;
+
+        public async Task<TResponse> Send<TResponse>(IRequest<TResponse> request, CancellationToken cancellationToken = default)
+        {
+            var response = await _mediator.Send(request, cancellationToken);
+            await WritesPace.Done();
+            return response;
+        }
+
+        public async Task Send(IRequest request, CancellationToken cancellationToken = default)
+        {
+            await _mediator.Send(request, cancellationToken);
+            await WritesPace.Done();
+        }
+
+        public Task Publish<TNotification>(TNotification notification, CancellationToken cancellationToken = default) where TNotification : INotification =>
+            _mediator.Publish(notification, cancellationToken);
     }
 
     internal sealed class AwiccHost : IDisposable
@@ -147,6 +211,7 @@ namespace AwiccScreens.Tests
             Container.Kernel.Resolver.AddSubResolver(new CollectionResolver(Container.Kernel, true));
             Container.Register(
                 Component.For<IWindsorContainer>().Instance(Container),
+                Component.For(typeof(IAwiccTemporaryStorageService<,>)).ImplementedBy(typeof(CountedStorage<,>)).LifestyleTransient(),
                 Component.For<IServiceClientFactory<IArmService>>().Instance(new ArmServiceStandInClientFactory(data)),
                 Component.For<IArmService>().UsingFactoryMethod(k => k.Resolve<IServiceClientFactory<IArmService>>().CreateClient()).LifestyleTransient(),
                 Component.For<IServiceClientFactory<IDeviceService>>().Instance(new DeviceServiceFactory(data)),
@@ -199,7 +264,8 @@ namespace AwiccScreens.Tests
 
         public MiracalVersion Version { get; } = new MiracalVersion(FileVersionInfo.GetVersionInfo(typeof(AwiccHost).Assembly.Location));
 
-        public IMediator Mediator => Container.Resolve<IMediator>();
+        /// <summary> What the test sends as a screen would, at the technician's pace. </summary>
+        public IMediator Mediator => new PacedMediator(Container.Resolve<IMediator>());
 
         /// <summary> What the workflow factory sends for a new certificate of device 42. </summary>
         public async Task CreateCertificate()
@@ -229,7 +295,7 @@ namespace AwiccScreens.Tests
                 navigation, Container.Resolve<IDialogContextFactory>(), new TechnicianRecord("T-1", "Tech"), Version, hub,
                 new FileWorkflowStateStorageResolver<AwiccWorkflowState>(Container.Resolve<IWorkflowStateStoragePathProvider>()),
                 Container.Resolve<IAnyEventSubscriptionManager>(), Container.Resolve<ITranslationLocationResolver>(),
-                new ScreenMonitorService<CertificateTestIdDto>(Mediator));
+                new ScreenMonitorService<CertificateTestIdDto>(Container.Resolve<IMediator>()));
             return new Run(workflow, wizard, navigation);
         }
 

@@ -97,7 +97,6 @@ namespace AwiccScreens.Tests
         {
             AwiccHost.Ok(await _host.Mediator.Send(new SuspendCertificateCommand()));
             var queued = Assert.Single(_host.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
-            await Task.Delay(500);
             _host = new AwiccHost(_first.Root);
             AwiccHost.Ok(await _host.Mediator.Send(new ResumeCertificateCommand(queued.DocumentId, queued.FilePath, "AWICC")));
         }

@@ -1,3 +1,4 @@
+using MediatR;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -63,10 +64,10 @@ namespace AwiccScreens.Tests
             {
                 var navigation = Last = new Navigation();
                 var technician = new TechnicianRecord("T-1", "Tech");
-                var monitor = new ScreenMonitorService<CertificateTestIdDto>(_host.Mediator);
+                var monitor = new ScreenMonitorService<CertificateTestIdDto>(Resolve<IMediator>());
                 if (name == "DYNAMIC-TESTS")
                     return new DynamicTestWorkflow(new Navigation.Scope(), Window.Broker, Window, navigation.Automation, Resolve<IDialogContextFactory>(), navigation.Hub,
-                        Resolve<ITranslationFactory>(), monitor, _host.Mediator, _host.Version, technician).Run((ProgressScreenSubWorkflowState)state, CancellationToken.None);
+                        Resolve<ITranslationFactory>(), monitor, Resolve<IMediator>(), _host.Version, technician).Run((ProgressScreenSubWorkflowState)state, CancellationToken.None);
                 Assert.Equal("AWICC", name);
                 Hook.SetState(state);
                 var workflow = new AwiccWorkflow(new Navigation.Scope(), Window.Broker, Window, Resolve<ITranslationFactory>(), Resolve<IRequestCourier>(),
@@ -93,7 +94,7 @@ namespace AwiccScreens.Tests
         }
 
         private AwiccWorkflowFactory Factory() => new AwiccWorkflowFactory(_runtime, _host.Container.Resolve<ICertificateIdFactory>(),
-            _host.Mediator, _host.Container.Resolve<IAwiccProjectSettings>());
+            _host.Container.Resolve<IMediator>(), _host.Container.Resolve<IAwiccProjectSettings>());
 
         private static PRIRONOR.Certificates.Common.ArmService.Device Checkweigher => new PRIRONOR.Certificates.Common.ArmService.Device { Id = 42, CustomerId = 7 };
 

@@ -1,3 +1,4 @@
+using MediatR;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -46,7 +47,7 @@ namespace AwiccScreens.Tests
         public void Dispose() => _host.Dispose();
 
         private AwiccWorkflowFactory NewFactory() => new AwiccWorkflowFactory(_runtime, _host.Container.Resolve<ICertificateIdFactory>(),
-            _host.Mediator, _host.Container.Resolve<IAwiccProjectSettings>());
+            _host.Container.Resolve<IMediator>(), _host.Container.Resolve<IAwiccProjectSettings>());
 
         [Fact]
         public async Task A_new_certificate_is_created_for_its_device_and_runs_the_AWICC_workflow()

@@ -234,8 +234,6 @@ namespace AwiccScreens.Tests
         {
             AwiccHost.Ok(await _host.Mediator.Send(new SuspendCertificateCommand()));
             var queued = Assert.Single(_host.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
-            // The repositories write the certificate file in the background: the suspended run ends before the next starts.
-            await Task.Delay(500);
             _host = new AwiccHost(_first.Root);
             AwiccHost.Ok(await _host.Mediator.Send(new ResumeCertificateCommand(queued.DocumentId, queued.FilePath, "AWICC")));
         }

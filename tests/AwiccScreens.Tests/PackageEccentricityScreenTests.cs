@@ -221,15 +221,6 @@ namespace AwiccScreens.Tests
         {
             AwiccHost.Ok(await _host.Mediator.Send(new SuspendCertificateCommand()));
             var queued = Assert.Single(_host.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
-            // The program ends: the writes that Next's events started in the background (not awaited) finish first.
-            var file = new FileInfo(queued.FilePath);
-            for (var quiet = 0; quiet < 3;)
-            {
-                var last = file.LastWriteTimeUtc;
-                await Task.Delay(100);
-                file.Refresh();
-                quiet = file.LastWriteTimeUtc == last ? quiet + 1 : 0;
-            }
             _host = new AwiccHost(_first.Root);
             AwiccHost.Ok(await _host.Mediator.Send(new ResumeCertificateCommand(queued.DocumentId, queued.FilePath, "AWICC")));
             // The resumed certificate shows its progress screen, whose tests are opened from there.
