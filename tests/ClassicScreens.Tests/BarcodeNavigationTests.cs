@@ -157,7 +157,7 @@ namespace ClassicScreens.Tests
             Assert.Equal(GoodRepairReplaceNaOption.Repair, saved.TestProcedures.ServiceRecommendations.LightingStatus);
         }
 
-        private static T Current<T>(CertificateNavigation navigation)
+        internal static T Current<T>(CertificateNavigation navigation)
         {
             var node = typeof(CertificateNavigation).GetField("_currentScreen", Members).GetValue(navigation);
             var screen = node.GetType().GetProperty("Value").GetValue(node);
@@ -165,7 +165,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The screen's Next after its focus is cleared (a WPF call): checked, saved, logged, the next screen entered. </summary>
-        private static void Next(CertificateNavigation navigation, bool wpfView = false)
+        internal static void Next(CertificateNavigation navigation, bool wpfView = false)
         {
             var screen = Current<MiraCalBaseViewModel>(navigation);
             screen.NavigationDirection = NavigationDirection.Next;
@@ -180,7 +180,7 @@ namespace ClassicScreens.Tests
                 navigation.MoveNext();
         }
 
-        private static void Set(CertificateNavigation navigation, string field, object value) =>
+        internal static void Set(CertificateNavigation navigation, string field, object value) =>
             typeof(CertificateNavigation).GetField(field, Members).SetValue(navigation, value);
     }
 }

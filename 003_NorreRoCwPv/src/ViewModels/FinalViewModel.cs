@@ -47,10 +47,14 @@ namespace NorreRo.CwPv.ViewModels
 
             // Builds an id such as "tech-007-030524-X1" from user name "tech", counter 7, local
             // date March 5 2024 and code "X1". The {1:000} format pads the counter to at least
-            // three digits, so 1234 stays "1234". The counter is only read here, so every view
-            // model built before Save sees the same value.
-            CurrentCertificate.CertificateId = String.Format("{0}-{1:000}-{2}-{3}", dsmUserName, counter, DateTime.Now.ToString("MMddyy"),
-                                                             CurrentCertificate.Code);
+            // three digits, so 1234 stays "1234". Numbered once (a resumed certificate keeps its
+            // number), the counter advanced at once, so the next certificate gets a new number.
+            if (CurrentCertificate.CertificateId == null)
+            {
+                CurrentCertificate.CertificateId = String.Format("{0}-{1:000}-{2}-{3}", dsmUserName, counter, DateTime.Now.ToString("MMddyy"),
+                                                                 CurrentCertificate.Code);
+                CertificateCounterAccess.IncrementCounter();
+            }
             // Default due date, which the user may change before saving.
             NextCalibrationDate = DateTime.Now.GetLastDayOfCurrentMonthNextYear();
         }
@@ -84,9 +88,6 @@ namespace NorreRo.CwPv.ViewModels
             // computed from.
             ChecksumValue = xml.CalculateChecksum();
             CurrentCertificate.Checksum = ChecksumValue;
-            // Incremented last, after the certificate is complete, so the next certificate gets a
-            // new number.
-            CertificateCounterAccess.IncrementCounter();
         }
 
         public override void InitializeViewModel()
