@@ -59,14 +59,7 @@ namespace ClassicScreens.Tests
                 Id = 11, SerialNumber = "BC-11", ModelName = "Tunnel", ModelType = "Vision",
                 Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Depot" },
             }, true);
-            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
-            Set(navigation, "_cert", item);
-            Set(navigation, "_certificate", certificate);
-            Set(navigation, "_screenEntities", new Dictionary<NorreRo.Core.Screen, MiraCalBaseViewModel>());
-            Set(navigation, "_assemblies", new Dictionary<string, Assembly>());
-            var screens = typeof(CertificateNavigation).GetProperty("Screens", Members);
-            screens.SetValue(navigation, Activator.CreateInstance(screens.PropertyType));
-            typeof(CertificateNavigation).GetProperty("UpdateCurrentContext", Members).SetValue(navigation, (Action<MiraCalBaseViewModel>)(_ => { }));
+            var navigation = Navigation(item, certificate);
 
             navigation.StartCertificate();
 
@@ -155,6 +148,20 @@ namespace ClassicScreens.Tests
             Assert.Equal(GoodAcceptablePoorNaOption.Poor, saved.TestProcedures.OveralSystemCondition.BarcodeReadersCameraLighting);
             Assert.Equal(PassAdjustedFailNaOption.PassAdjusted, saved.TestProcedures.OverallTestStatus);
             Assert.Equal(GoodRepairReplaceNaOption.Repair, saved.TestProcedures.ServiceRecommendations.LightingStatus);
+        }
+
+        /// <summary> The navigation the program builds for a certificate item and its certificate. </summary>
+        internal static CertificateNavigation Navigation(CertificateItem item, object certificate)
+        {
+            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
+            Set(navigation, "_cert", item);
+            Set(navigation, "_certificate", certificate);
+            Set(navigation, "_screenEntities", new Dictionary<NorreRo.Core.Screen, MiraCalBaseViewModel>());
+            Set(navigation, "_assemblies", new Dictionary<string, Assembly>());
+            var screens = typeof(CertificateNavigation).GetProperty("Screens", Members);
+            screens.SetValue(navigation, Activator.CreateInstance(screens.PropertyType));
+            typeof(CertificateNavigation).GetProperty("UpdateCurrentContext", Members).SetValue(navigation, (Action<MiraCalBaseViewModel>)(_ => { }));
+            return navigation;
         }
 
         internal static T Current<T>(CertificateNavigation navigation)

@@ -32,25 +32,12 @@ namespace ClassicScreens.Tests
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        private static CertificateNavigation Navigation(CertificateItem item, ICwPvCertificate certificate)
-        {
-            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
-            BarcodeNavigationTests.Set(navigation, "_cert", item);
-            BarcodeNavigationTests.Set(navigation, "_certificate", certificate);
-            BarcodeNavigationTests.Set(navigation, "_screenEntities", new Dictionary<NorreRo.Core.Screen, MiraCalBaseViewModel>());
-            BarcodeNavigationTests.Set(navigation, "_assemblies", new Dictionary<string, Assembly>());
-            var screens = typeof(CertificateNavigation).GetProperty("Screens", Members);
-            screens.SetValue(navigation, Activator.CreateInstance(screens.PropertyType));
-            typeof(CertificateNavigation).GetProperty("UpdateCurrentContext", Members).SetValue(navigation, (Action<MiraCalBaseViewModel>)(_ => { }));
-            return navigation;
-        }
-
         /// <summary> A new verification of the device, its screens built and the first one entered. </summary>
         private static CertificateNavigation Start(CertificateItem item, ICwPvCertificate certificate, Device device)
         {
             (certificate.Name, certificate.Code, certificate.StartCode) = (item.Name, item.Code, "CWPV");
             certificate.LoadDsmDevice(device, true);
-            var navigation = Navigation(item, certificate);
+            var navigation = BarcodeNavigationTests.Navigation(item, certificate);
             navigation.StartCertificate();
             return navigation;
         }
@@ -155,7 +142,7 @@ namespace ClassicScreens.Tests
             resumed.InitializeData(true);
             resumed.RegisterStartCode("CWPV", true);
             resumed.LoadDsmDevice(device, false);
-            navigation = Navigation(item, resumed);
+            navigation = BarcodeNavigationTests.Navigation(item, resumed);
             navigation.ResumeCertificate();
             while (BarcodeNavigationTests.Current<MiraCalBaseViewModel>(navigation) is not FinalViewModel)
                 Next(navigation, (object)(BarcodeNavigationTests.Current<MiraCalBaseViewModel>(navigation) as BaseTestRunViewModel<ICwPvCertificate>)?.GetTests().Single());
