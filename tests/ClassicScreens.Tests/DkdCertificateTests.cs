@@ -17,7 +17,7 @@ namespace ClassicScreens.Tests
     public class DkdCertificateTests
     {
         /// <summary> A 30 kg balance read in grams, with a required weighing accuracy of 1 % and a safety factor of 2. </summary>
-        private static IDkdCertificate NewCertificate()
+        internal static IDkdCertificate NewCertificate()
         {
             var certificate = ModuleHost.Certificate<IDkdCertificate>(new CertificateInstaller());
             // The module's certificate is one per program: each test starts it over.

@@ -20,7 +20,7 @@ namespace ClassicScreens.Tests
     [Collection("Dkd")]
     public class DkdResumeTests
     {
-        private static T Screen<T>(IDkdCertificate certificate) where T : MiraCalBaseViewModel<IDkdCertificate>
+        internal static T Screen<T>(IDkdCertificate certificate) where T : MiraCalBaseViewModel<IDkdCertificate>
         {
             var screen = XrScResumeTests.Screen<T, IDkdCertificate>(certificate);
             typeof(MiraCalBaseViewModel).GetField("<ProxyAccess>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, NorreRo.Core.Proxy.Current);
@@ -31,7 +31,7 @@ namespace ClassicScreens.Tests
             { Screen<EccentricityViewModel>(certificate), Screen<ErrorOfIndicationViewModel>(certificate), Screen<RepeatabilityViewModel>(certificate), Screen<TemperatureViewModel>(certificate) };
 
         /// <summary> Each screen's reading rows (each kind of test keeps them under the same name). </summary>
-        private static List<dynamic> Rows(BaseTestRunViewModel<IDkdCertificate> screen) =>
+        internal static List<dynamic> Rows(BaseTestRunViewModel<IDkdCertificate> screen) =>
             screen.GetTests().SelectMany(t => ((System.Collections.IEnumerable)((dynamic)t).Readings).Cast<dynamic>()).ToList();
 
         [Fact]

@@ -252,7 +252,7 @@ namespace NorreRo.Dkd.Calculations.Impl
                         Max = max,
                         IsEuramet = true,
                         IsAnnex = certificate.SelectedToleranceAnnex == ToleranceType.Process,
-                        AssociatedTolerance = certificate.SelectedToleranceAnnex == ToleranceType.Process ? ToleranceType.Verification : ToleranceType.None
+                        AssociatedTolerance = certificate.SelectedToleranceAnnex == ToleranceType.Process ? ToleranceType.Process : ToleranceType.None
                     });
                 }
             }

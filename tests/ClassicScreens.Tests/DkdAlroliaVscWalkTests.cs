@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using NorreRo.Dkd.Models;
+using NorreRo.Dkd.ViewModels;
+using PRIRONOR.Certificates.Common.Models;
+using Xunit;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// Dkd, ALROLIA and VSC walked as a new user runs them: a new device, loads made of weights, readings off the load
+    /// on both sides, inside and outside the tolerance, saved and judged.
+    /// </summary>
+    [Collection("Dkd")]
+    public class DkdAlroliaVscWalkTests
+    {
+        /// <summary>
+        /// A balance calibrated under the process tolerance annex (1 % required accuracy): the error of indication
+        /// screen's loads 10, 20 and 30 kg of a 20 kg and a 10 kg weight, read 60 g low, high, low, saved; each load's
+        /// tolerance is half of 1 % of it (50, 100, 150 g), so 10 kg fails and the process summary fails.
+        /// </summary>
+        [Fact]
+        public void A_process_calibration_s_error_of_indication_is_saved_and_judged_against_half_the_required_accuracy()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            ProcessErrorOfIndication();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ProcessErrorOfIndication()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var certificate = DkdCertificateTests.NewCertificate();
+            certificate.NumberOfErrorOfIndicationPoints = 3;
+            certificate.AdditionalPoints.Clear();
+            certificate.CurrentOption = Options.AsFound;
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment
+            {
+                EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
+                Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
+            } };
+            var screen = DkdResumeTests.Screen<ErrorOfIndicationViewModel>(certificate);
+            screen.StoredOption = Options.AsFound;
+            screen.InitializeViewModel();
+            foreach (var row in DkdResumeTests.Rows(screen).Where(x => x.TestLoad > 0))
+                row.Reading = row.Cmv + (row.TestLoad == 20 ? 0.06 : -0.06);
+
+            XrScResumeTests.Save(screen);
+
+            var test = (ProcessErrorOfIndicationTest)certificate.ErrorOfIndication.Tests.Single();
+            var tolerances = test.Readings.Cast<ProcessErrorOfIndicationReading>().SelectMany(x => x.Tolerances.Where(t => t.RequiredWeighingAccuracy.ActualValue == 0.01)
+                .Select(t => ((double)x.TestLoad.ActualValue, System.Math.Round(t.Tolerance.ActualValue, 9), t.AsFoundResult)));
+            Assert.Equal(new[] { (10d, 0.05, IndicationResult.Fail), (20d, 0.1, IndicationResult.Pass), (30d, 0.15, IndicationResult.Pass) }, tolerances);
+            Assert.Equal(IndicationResult.Fail, test.Tolerances.Single(x => x.RequiredWeighingAccuracy.ActualValue == 0.01).AsFoundResult);
+        }
+    }
+}
