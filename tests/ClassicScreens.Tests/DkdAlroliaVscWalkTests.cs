@@ -54,5 +54,42 @@ namespace ClassicScreens.Tests
             Assert.Equal(new[] { (10d, 0.05, IndicationResult.Fail), (20d, 0.1, IndicationResult.Pass), (30d, 0.15, IndicationResult.Pass) }, tolerances);
             Assert.Equal(IndicationResult.Fail, test.Tolerances.Single(x => x.RequiredWeighingAccuracy.ActualValue == 0.01).AsFoundResult);
         }
+
+        /// <summary>
+        /// A class III balance (30 kg, e = 10 g) verified: its two repeatability tests' readings spread by 5 g, under the
+        /// initial verification errors at their loads (1 e = 10 g up to 2000 e, 1.5 e = 15 g above), pass both initial
+        /// verification and in service (twice those).
+        /// </summary>
+        [Fact]
+        public void A_verification_repeatability_within_its_maximum_permissible_error_passes()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            VerificationRepeatability();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void VerificationRepeatability()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var certificate = DkdCertificateTests.NewCertificate();
+            certificate.LoadDsmDevice(ModuleHost.Device(30, 0.01m), true);
+            certificate.SelectedAnnexes = new List<Annex> { Annex.Tolerance };
+            certificate.SelectedToleranceAnnex = ToleranceType.Verification;
+            certificate.CurrentOption = Options.AsFound;
+            var screen = DkdResumeTests.Screen<RepeatabilityViewModel>(certificate);
+            screen.StoredOption = Options.AsFound;
+            screen.InitializeViewModel();
+            foreach (var test in screen.GetTests())
+                foreach (var (row, i) in ((System.Collections.IEnumerable)((dynamic)test).Readings).Cast<dynamic>().Select((x, i) => (x, i)))
+                    row.Reading = (double)row.Reading + (i % 2 == 0 ? 0.005 : 0);
+
+            XrScResumeTests.Save(screen);
+
+            var verified = certificate.Repeatability.Tests.OfType<VerificationRepeatabilityTest>().ToList();
+            Assert.NotEmpty(verified);
+            Assert.Equal(new[] { 0.01, 0.015 }, verified.Select(x => System.Math.Round(x.InitialVerification.ActualValue, 9)));
+            Assert.All(verified, x => Assert.Equal((0.005, IndicationResult.Pass, IndicationResult.Pass),
+                (System.Math.Round(x.AsFoundMaxDeviation.ActualValue, 9), x.AsFoundInitialVerificationResult, x.AsFoundInServiceResult)));
+        }
     }
 }

@@ -232,16 +232,14 @@ namespace NorreRo.Dkd.ViewModels.Tests
             get
             {
                 // A negative result means the spread is above the limit, so the reading fails. A
-                // tolerant compare of zero counts as equal and passes.
+                // spread on or under the limit passes.
                 var sr = InitialVerification.AlmostCompare(MaximumDeviation);
 
 
-                // Any positive comparison (the spread is under the limit) returns NA, not Pass;
-                // only a tolerant match gives Pass.
                 if (sr < 0) return IndicationResult.Fail;
                 if (sr == 0) return IndicationResult.Pass;
 
-                return IndicationResult.Na;
+                return IndicationResult.Pass;
             }
         }
 
@@ -259,7 +257,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 if (sr < 0) return IndicationResult.Fail;
                 if (sr == 0) return IndicationResult.Pass;
 
-                return IndicationResult.Na;
+                return IndicationResult.Pass;
             }
         }
 
