@@ -91,5 +91,34 @@ namespace ClassicScreens.Tests
             Assert.All(verified, x => Assert.Equal((0.005, IndicationResult.Pass, IndicationResult.Pass),
                 (System.Math.Round(x.AsFoundMaxDeviation.ActualValue, 9), x.AsFoundInitialVerificationResult, x.AsFoundInServiceResult)));
         }
+
+        /// <summary>
+        /// A moisture analyser's heating checked under the manufacturer's tolerances (its model's required temperature
+        /// 100 °C, 2 °C above and 1 °C below): read 1.5 °C above the thermometer's value it passes, 1.5 °C below it fails.
+        /// </summary>
+        [Fact]
+        public void A_manufacturer_temperature_reading_is_judged_against_the_tolerance_of_its_side()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            Assert.Equal(new[] { IndicationResult.Pass, IndicationResult.Fail }, new[] { 1.5, -1.5 }.Select(ManufacturerTemperature));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static IndicationResult ManufacturerTemperature(double offset)
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var certificate = DkdCertificateTests.NewCertificate();
+            certificate.SelectedToleranceAnnex = ToleranceType.Manufacturer;
+            certificate.CurrentOption = Options.AsFound;
+            certificate.Device.Temperatures = new List<TemperatureSettings> { new TemperatureSettings { Order = 1, TargetTemp = 100, ToleranceAbove = 2, ToleranceBelow = 1, UnitOfMeasure = "°C" } };
+            certificate.SelectedThermometer = new ThermometerEquipment { EquipmentNumber = "T-1", Details = new[] { 50, 100, 150 }
+                .Select((x, i) => new ThermometerEquipment.Detail { Order = i + 1, Nominal = x, Conventional = x }).ToList() };
+            var screen = DkdResumeTests.Screen<TemperatureViewModel>(certificate);
+            screen.StoredOption = Options.AsFound;
+            screen.InitializeViewModel();
+            var row = DkdResumeTests.Rows(screen).Single();
+            row.AsFoundReading = (double)row.Ctv + offset;
+            return (IndicationResult)row.AsFoundDeviationResult;
+        }
     }
 }

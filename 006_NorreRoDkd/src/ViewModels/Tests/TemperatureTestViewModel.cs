@@ -437,6 +437,9 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 set
                 {
                     _asFoundReading = value;
+                    // A manufacturer's tolerance is the one of the side of the reference value the reading lies on.
+                    if (_model.BaseViewModel.CurrentCertificate.SelectedToleranceAnnex == ToleranceType.Manufacturer)
+                        Tolerance = (_asFoundReading > Ctv) ? ToleranceAbove : ToleranceBelow;
                     RaisePropertyChanged(() => AsFoundReading);
                     RaisePropertyChanged(() => AsFoundDeviation);
                     RaisePropertyChanged(() => Tolerance);
