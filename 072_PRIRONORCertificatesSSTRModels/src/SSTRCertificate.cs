@@ -79,14 +79,15 @@ namespace PRIRONOR.Certificates.SSTR.Models
         /// <summary>
         /// The specification for the current device and start code; its stored customer and system
         /// definition are applied (the system definition as a copy, so edits on the certificate do
-        /// not reach the stored data until saved); a resumed certificate keeps the system definition
-        /// it stored, which its screens read back.
+        /// not reach the stored data until saved); a resumed certificate keeps the customer and system
+        /// definition it stored, which its screens read back.
         /// </summary>
         public void LoadSpecification()
         {
             Specification = SpecificationDataFactory.CreateSpecificationData(Device, StartCode);
             Device?.ApplySpecification(Specification);
-            Customer?.ApplySpecification(Specification);
+            if (!IsResumed)
+                Customer?.ApplySpecification(Specification);
             if (!IsResumed)
                 SystemDefinitionData = (SystemDefinitionBase)Specification?.SystemDefinition?.ObjectClone();
         }
