@@ -173,8 +173,9 @@ namespace PRIRONOR.Certificates.PSCR.Models
             // Device.
             Device?.ApplySpecification(Specification);
 
-            // Customer.
-            Customer?.ApplySpecification(Specification);
+            // Customer (a resumed certificate keeps the one it stored).
+            if (!IsResumed)
+                Customer?.ApplySpecification(Specification);
 
             // System Definition Data. Need to clone the data to avoid saving modified data
             // to the persistent store when the certificate is modified. A resumed certificate

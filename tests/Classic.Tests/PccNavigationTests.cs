@@ -196,20 +196,25 @@ namespace Classic.Tests
 
         /// <summary>
         /// Suspended at its decision, the certificate is queued as suspended; resumed from its file as a new process
-        /// resumes it, the as-found screen shows its 18 readings again, and the as-left pass chosen then completes it.
+        /// resumes it, it keeps its own customer contact (not the one the device's earlier certificate stored), the
+        /// as-found screen shows its 18 readings again, and the as-left pass chosen then completes it.
         /// </summary>
         [Fact]
         public void A_calibration_suspended_at_its_decision_resumes_with_its_readings_and_completes_as_left()
         {
             _ = WpfNames.Given.Value;
             var device = NewAnalyser();
-            var certificate = AsFound(device, null);
+            var earlier = AsFound(device, "Ann");
+            Decide(Enter(Screen<DecisionVM>(earlier)), DecisionVM.DecisionType.Complete);
+            Complete(earlier);
+            var certificate = AsFound(device, "Bob");
             Decide(Enter(Screen<DecisionVM>(certificate)), DecisionVM.DecisionType.Suspend);
             Assert.Equal("Suspended", Queued(certificate).Status);
 
             var file = new XmlDocument();
             file.Load(Queued(certificate).FilePath);
             var resumed = Start(device, file);
+            Assert.Equal("Bob", resumed.Customer.CustomerContactName);
             // The navigation restores a logged screen through the definition whose options hold the logged option.
             var items = ClassicHost.Item("PCC").Screens.Items;
             var logged = resumed.Screens.Single(s => s.Name == "Calibration");

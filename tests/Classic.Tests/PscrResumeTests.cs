@@ -27,7 +27,8 @@ namespace Classic.Tests
 
         /// <summary>
         /// Resumed as a new process resumes it (read back, marked resumed, its device loaded without overwriting), the
-        /// report keeps the system definition that its customer screen saved and shows on resume.
+        /// report keeps the system definition and the customer contact that its customer screen saved and shows on resume
+        /// (not the contact an earlier report of the device stored in its specification).
         /// </summary>
         [Fact]
         public void A_resumed_report_keeps_its_saved_system_definition()
@@ -38,7 +39,11 @@ namespace Classic.Tests
             certificate.Device = ClassicHost.Bootstrap.Resolve<PSCRDevice>();
             certificate.Device.Initialize(device);
             certificate.Device.Model = "2300NA";
+            certificate.Customer = ClassicHost.Bootstrap.Resolve<PSCRCustomer>();
             certificate.LoadSpecification();
+            certificate.Customer.CustomerContactName = "A. Earlier";
+            certificate.SaveSpecification();
+            certificate.Customer.CustomerContactName = "B. Current";
             var definition = ClassicHost.Bootstrap.Resolve<ICertificateDataFactory>().CreateSystemDefinitionFor_2300NA();
             definition.AnalyzerLocation = "Boiler room";
             certificate.SystemDefinitionData = definition;
@@ -48,6 +53,7 @@ namespace Classic.Tests
             resumed.LoadDsmDevice(device, false);
 
             Assert.Equal("Boiler room", Assert.IsType<SystemDefinitionData_2300NA>(resumed.SystemDefinitionData).AnalyzerLocation);
+            Assert.Equal("B. Current", resumed.Customer.CustomerContactName);
         }
     }
 }

@@ -72,7 +72,9 @@ namespace PRIRONOR.Certificates.PCC.Models
         {
             Specification = SpecificationDataFactory.CreateSpecificationData(Device, StartCode);
             Device?.ApplySpecification(Specification);
-            Customer?.ApplySpecification(Specification);
+            // A resumed certificate keeps the customer it stored.
+            if (!IsResumed)
+                Customer?.ApplySpecification(Specification);
         }
 
         public void StoreSpecificationData()
