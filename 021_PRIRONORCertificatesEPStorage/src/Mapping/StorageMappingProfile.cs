@@ -60,7 +60,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Mapping
                 .ForMember(x => x.Load, opt => opt.MapFrom(src => src.TestLoad))
                 .ForMember(x => x.PointResult, opt => opt.MapFrom(src => src.Result))
                 .ForMember(x => x.Reading, opt => opt.MapFrom(src => src.Reading))
-                .ForMember(x => x.Tare, opt => opt.MapFrom(src => src.TestLoad.TestLoad.ToDisplay()))
+                .ForMember(x => x.Tare, opt => opt.MapFrom(src => src.Tare.ToDisplay()))
                 .ForMember(x => x.Tolerance, opt => opt.MapFrom(src => src.Tolerance.ToDisplay()))
                 .ForMember(x => x.PointNumber, opt => opt.MapFrom(src => src.PointId.PointNo))
                 ;
