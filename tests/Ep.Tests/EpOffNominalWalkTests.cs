@@ -30,6 +30,7 @@ using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
 using Xunit;
+using static Ep.Tests.WeighedLoadResumeTests;
 using EpCertificate = PRIRONOR.Certificates.EP.Storage.Models.EpCertificate;
 
 namespace Ep.Tests
@@ -42,14 +43,6 @@ namespace Ep.Tests
     public class EpOffNominalWalkTests
     {
         private const string Id = "TECH-009-121326-EP";
-        private static readonly WeightId Piece = WeightId.Create("WS-1", 2000m, 1).Value;
-
-        private static async Task Succeeds<T>(Task<CSharpFunctionalExtensions.Result<T, PRIRONOR.Certificates.DDD.Core.Domain.Validation.IValidationState>> request)
-        {
-            var result = await request;
-            Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.ErrorMessage)) : null);
-        }
-
         /// <summary> A registry record with only what it must have (a serial number: the device model refuses none). </summary>
         private static Device NewDevice() => new Device
         {
@@ -71,21 +64,7 @@ namespace Ep.Tests
                 {
                     CreateCertificateData = new CreateCertificateCandidate { CertificateId = Id, CertificateCode = "EP", ServiceProvider = "SP", ArmDevice = NewDevice() }
                 }));
-                await Succeeds(mediator.Send(new SetSelectedWeightSetsCommand
-                {
-                    WeightSets = new SelectWeightSetsCandidate
-                    {
-                        WeightSets = new[]
-                        {
-                            new WeightSetDto
-                            {
-                                WeightSetNumber = "WS-1", Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML,
-                                WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric,
-                                Items = new[] { new WeightSetItemDto { WeightId = Piece, NominalInGrams = 2000m, NominalInUoM = 2m, NominalUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram } }
-                            }
-                        }
-                    }
-                }));
+                await SelectPiece(mediator);
                 await mediator.Send(new SetTestMethodsCommand
                 {
                     Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteEccentricity = true, ExecuteLinearity = true,
