@@ -96,7 +96,9 @@ namespace PRIRONOR.Certificates.GALRITIA.Models
             Specification = SpecificationDataFactory.CreateSpecificationData(Device, StartCode);
 
             Device?.ApplySpecification(Specification);
-            Customer?.ApplySpecification(Specification);
+            // A resumed certificate keeps the customer it stored.
+            if (!IsResumed)
+                Customer?.ApplySpecification(Specification);
         }
 
         /// <summary>
