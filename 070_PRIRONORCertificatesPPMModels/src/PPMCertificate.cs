@@ -147,7 +147,9 @@ namespace PRIRONOR.Certificates.PPM.Models
 
       // Device and customer may be absent, so each is applied only when present.
       this.Device?.ApplySpecification( this.Specification );
-      this.Customer?.ApplySpecification( this.Specification );
+      // A resumed certificate keeps the customer it stored.
+      if ( !this.IsResumed )
+        this.Customer?.ApplySpecification( this.Specification );
     }
 
     public void StoreSpecificationData()

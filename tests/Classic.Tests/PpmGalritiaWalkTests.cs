@@ -2,6 +2,7 @@ using System;
 using PRIRONOR.Certificates.Common.ArmService;
 using NorreRo.Core.Processes;
 using PRIRONOR.Certificates.GALRITIA.Models;
+using PRIRONOR.Certificates.PPM.Models;
 using Xunit;
 
 namespace Classic.Tests
@@ -39,6 +40,34 @@ namespace Classic.Tests
             resumed.LoadDsmDevice(device, false);
             resumed.Resume();
             Assert.Equal("Bob", resumed.Customer.Contact);
+        }
+
+        /// <summary> The same for a new analyser's maintenance report: the resumed report keeps its own contact. </summary>
+        [Fact]
+        public void A_resumed_ppm_report_keeps_its_own_customer_over_the_devices_stored_specification()
+        {
+            var device = new Device { Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 9 };
+            PPMCertificate Report(string contact)
+            {
+                var certificate = ClassicHost.Certificate<PPMCertificate>(new PpmTests.PpmInstaller());
+                certificate.RegisterStartCode("PPM", false);
+                certificate.Device = ClassicHost.Bootstrap.Resolve<PPMDevice>();
+                certificate.Device.StoredDevice = device;
+                certificate.Customer = ClassicHost.Bootstrap.Resolve<PPMCustomer>();
+                certificate.LoadSpecification();
+                certificate.Customer.CustomerContactName = contact;
+                return certificate;
+            }
+            Report("Ann").SaveSpecification();
+            var suspended = Report("Bob").Serialize();
+
+            _ = ClassicHost.Certificate<PPMCertificate>(new PpmTests.PpmInstaller()); // a new process
+            var resumed = (PPMCertificate)ClassicHost.Bootstrap.Resolve<ICertificateFactory>().Deserialize(suspended, typeof(PPMCertificate));
+            resumed.IsResumed = true;
+            resumed.RegisterStartCode("PPM", true);
+            resumed.LoadDsmDevice(device, false);
+            resumed.Resume();
+            Assert.Equal("Bob", resumed.Customer.CustomerContactName);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Classic.Tests
         /// The module's installer as the item's assembly runs it; its scan of its own assembly for mapping
         /// profiles meets the WPF converter, which does not load here, so its profile is added by name.
         /// </summary>
-        private sealed class PpmInstaller : IWindsorInstaller
+        internal sealed class PpmInstaller : IWindsorInstaller
         {
             public void Install(IWindsorContainer container, IConfigurationStore store)
             {
