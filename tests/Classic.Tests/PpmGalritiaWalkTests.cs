@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PRIRONOR.Certificates.Common.ArmService;
 using NorreRo.Core.Processes;
 using PRIRONOR.Certificates.GALRITIA.Models;
@@ -9,6 +10,19 @@ namespace Classic.Tests
 {
     public class PpmGalritiaWalkTests
     {
+        /// <summary> The screen factory's task rows, built as the screen factory hands them (their constructor needs the program's proxy). </summary>
+        private sealed class Row : Castle.DynamicProxy.IInterceptor
+        {
+            private readonly object _certificate, _language;
+            public Row(object certificate, object language) => (_certificate, _language) = (certificate, language);
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation)
+            {
+                var row = ClassicScreen.Of<NorreRo.PPM.ViewModels.TasksPerformed.OptionInfoVM>(_certificate);
+                row.Language = (PRIRONOR.Certificates.Common.Utils.ILanguageInstance)_language;
+                invocation.ReturnValue = row;
+            }
+        }
+
         /// <summary>
         /// A new transmitter's first report completed (its customer stored as the device's specification), a second
         /// report given another contact and suspended, then resumed in a new process as CertificateNavigation resumes
@@ -68,6 +82,30 @@ namespace Classic.Tests
             resumed.LoadDsmDevice(device, false);
             resumed.Resume();
             Assert.Equal("Bob", resumed.Customer.CustomerContactName);
+        }
+
+        /// <summary>
+        /// A PPM report suspended before its tasks screen (no tasks stored) and resumed: the tasks screen offers the tasks
+        /// the settings give its model and maintenance, as on a new report.
+        /// </summary>
+        [Fact]
+        public void A_report_resumed_before_its_tasks_screen_offers_its_tasks()
+        {
+            _ = ClassicScreens.Tests.WpfNames.Given.Value;
+            var certificate = ClassicHost.Certificate<PPMCertificate>(new PpmTests.PpmInstaller());
+            var english = new ClassicScreens.Tests.WpfNames.English();
+            ClassicHost.Bootstrap.WindsorContainer.Register(Castle.MicroKernel.Registration.Component.For<PRIRONOR.Certificates.Common.Utils.ITranslationManager>().Instance(english));
+            certificate.Device = ClassicHost.Bootstrap.Resolve<PPMDevice>();
+            certificate.Device.Model = "2300NA";
+            certificate.Customer = ClassicHost.Bootstrap.Resolve<PPMCustomer>();
+            certificate.Customer.MaintenanceType = MaintenanceType.Full;
+            certificate.IsResumed = true;
+            var screen = ClassicScreen.Of<NorreRo.PPM.ViewModels.TasksPerformed.TasksPerformedVM>(certificate)
+                .With("_mapper", ClassicHost.Bootstrap.Resolve<PRIRONOR.TypeMapping.ITypeMapper>())
+                .With("_screenChildFactory", new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<NorreRo.PPM.ViewModels.Factories.IScreenChildFactory>(new Row(certificate, english)));
+            screen.Language = english;
+            screen.InitializeViewModel();
+            Assert.Equal("Inspection", screen.Tasks.Single().Name);
         }
     }
 }

@@ -51,10 +51,10 @@ namespace NorreRo.PPM.ViewModels.TasksPerformed
 		public override void InitializeViewModel()
 		{
 			base.InitializeViewModel();
-			if (CurrentCertificate.IsResumed)
+			if (CurrentCertificate.IsResumed && CurrentCertificate.TasksPerformed != null)
 			{
 				// A resumed certificate restores this screen's own fields first, then rebuilds the
-				// task list from the saved tasks; a null TasksPerformed leaves the list empty.
+				// task list from the saved tasks; one suspended before this screen starts as a new one.
 				_mapper.Map(CurrentCertificate.TasksPerformed, this);
 				Tasks.AddRange(CurrentCertificate.TasksPerformed?.Tasks.Select(si => _mapper.Map(si, _screenChildFactory.CreateOptionInfo(this, si, SettingName.TasksPerformed))) ?? Enumerable.Empty<OptionInfoVM>());
 			}
