@@ -10,14 +10,15 @@ namespace Classic.Tests
 {
     public class PpmGalritiaWalkTests
     {
-        /// <summary> The screen factory's task rows, built as the screen factory hands them (their constructor needs the program's proxy). </summary>
+        /// <summary> The screen factory's task and system part rows, built as the screen factory hands them (their constructor needs the program's proxy). </summary>
         private sealed class Row : Castle.DynamicProxy.IInterceptor
         {
             private readonly object _certificate, _language;
             public Row(object certificate, object language) => (_certificate, _language) = (certificate, language);
             public void Intercept(Castle.DynamicProxy.IInvocation invocation)
             {
-                var row = ClassicScreen.Of<NorreRo.PPM.ViewModels.TasksPerformed.OptionInfoVM>(_certificate);
+                var row = (NorreRo.Core.ViewModels.MiraCalBaseViewModel)typeof(ClassicScreen).GetMethod(nameof(ClassicScreen.Of))
+                    .MakeGenericMethod(invocation.Method.ReturnType).Invoke(null, new[] { _certificate });
                 row.Language = (PRIRONOR.Certificates.Common.Utils.ILanguageInstance)_language;
                 invocation.ReturnValue = row;
             }
@@ -85,11 +86,11 @@ namespace Classic.Tests
         }
 
         /// <summary>
-        /// A PPM report suspended before its tasks screen (no tasks stored) and resumed: the tasks screen offers the tasks
-        /// the settings give its model and maintenance, as on a new report.
+        /// A PPM report suspended at its customer screen (no system definition or tasks stored) and resumed: the system
+        /// definition and tasks screens offer the parts and tasks the settings give its model and maintenance, as on a new report.
         /// </summary>
         [Fact]
-        public void A_report_resumed_before_its_tasks_screen_offers_its_tasks()
+        public void A_ppm_report_resumed_from_its_customer_screen_offers_its_system_parts_and_tasks()
         {
             _ = ClassicScreens.Tests.WpfNames.Given.Value;
             var certificate = ClassicHost.Certificate<PPMCertificate>(new PpmTests.PpmInstaller());
@@ -106,6 +107,13 @@ namespace Classic.Tests
             screen.Language = english;
             screen.InitializeViewModel();
             Assert.Equal("Inspection", screen.Tasks.Single().Name);
+
+            var information = ClassicScreen.Of<NorreRo.PPM.ViewModels.SystemDefinition.SystemDefinitionInformationVM>(certificate)
+                .With("_mapper", ClassicHost.Bootstrap.Resolve<PRIRONOR.TypeMapping.ITypeMapper>())
+                .With("_screenChildFactory", new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<NorreRo.PPM.ViewModels.Factories.IScreenChildFactory>(new Row(certificate, english)));
+            information.Language = english;
+            information.InitializeViewModel();
+            Assert.Single(information.SystemParts);
         }
     }
 }

@@ -77,14 +77,13 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition
         public override void InitializeViewModel()
         {
             base.InitializeViewModel();
-            if (CurrentCertificate.IsResumed)
+            if (CurrentCertificate.IsResumed && CurrentCertificate.SystemDefinition != null)
             {
                 //Mapper helper:
                 _mapper.Map<SystemDefinitionData, SystemDefinitionInformationVM>(CurrentCertificate.SystemDefinition,
                     this);
-                // A certificate without a SystemDefinition makes the whole chain null, so the list
-                // falls back to empty. Parts are grouped by Section, and sections keep the order
-                // in which they first appear.
+                // A certificate without a SystemDefinition starts as a new one (below). Parts are
+                // grouped by Section, and sections keep the order in which they first appear.
                 SystemParts.AddRange(CurrentCertificate.SystemDefinition?.Information.Select(si =>
                                          _mapper.Map<SystemPartInfoBase, SystemPartInfoBaseVM>(si,
                                              _screenChildFactory.CreateSystemPart(this, si,

@@ -62,9 +62,9 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition
         {
             base.InitializeViewModel();
 
-            // A resumed certificate rebuilds parts from its saved system definition; a new one
-            // builds them from the per-model settings for this maintenance type.
-            if (CurrentCertificate.IsResumed)
+            // A resumed certificate rebuilds parts from its saved system definition; a new one (or one
+            // suspended before it) builds them from the per-model settings for this maintenance type.
+            if (CurrentCertificate.IsResumed && CurrentCertificate.SystemDefinition != null)
             {
                 // Copies saved screen-level values onto this instance before the parts are added.
                 _mapper.Map(CurrentCertificate.SystemDefinition, this);
