@@ -227,8 +227,9 @@ namespace PRIRONOR.Certificates.XrSc.Models
             // Replaces any existing Specification with one loaded for this Device and Code.
             this.Specification = SpecificationData.Load<XrScSpecificationData>(this.Device, this.Code);
 
-            // When ShouldUse is false, every certificate field is left exactly as it was.
-            if (this.Specification.ShouldUse)
+            // When ShouldUse is false, every certificate field is left exactly as it was; a resumed
+            // certificate keeps its own entries (the stored specification fills a new one).
+            if (this.Specification.ShouldUse && !this.IsResumed)
             {
                 // Overwrites unconditionally, so a default date in the specification replaces the
                 // device's date.

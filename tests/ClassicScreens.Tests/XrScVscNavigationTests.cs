@@ -33,7 +33,7 @@ namespace ClassicScreens.Tests
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
         /// <summary> The module's certificate as the navigation starts a new one: type mapping installed as the core installs it. </summary>
-        private static T Start<T>(string code, Castle.MicroKernel.Registration.IWindsorInstaller installer, Device device) where T : class, ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
+        internal static T Start<T>(string code, Castle.MicroKernel.Registration.IWindsorInstaller installer, Device device) where T : class, ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
         {
             _ = XrScResumeTests.Wpf.Value;
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);

@@ -140,6 +140,9 @@ namespace NorreRo.Barcode.Model
         private void LoadSpecification(BarcodeSpecificationData specification)
         {
             Specification = specification;
+            // A resumed certificate keeps its own entries; the stored specification fills a new one.
+            if (IsResumed)
+                return;
 
             Device.ApplySpecification(Specification);
             Customer.ApplySpecification(specification.CustomerSpecification);

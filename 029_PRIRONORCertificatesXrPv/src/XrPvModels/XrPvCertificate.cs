@@ -151,9 +151,9 @@ namespace PRIRONOR.Certificates.XrPv.XrPvModels
         {
             Specification = SpecificationData.Load<XrPvSpecificationData>(Device, Code);
 
-            // When the stored specification is marked not to be used, the certificate keeps its
-            // current values.
-            if (!Specification.ShouldUse)
+            // When the stored specification is marked not to be used, or the certificate is resumed
+            // (the stored specification fills a new one), the certificate keeps its current values.
+            if (!Specification.ShouldUse || IsResumed)
             {
                 return;
             }
