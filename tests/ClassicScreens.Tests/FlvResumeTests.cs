@@ -30,6 +30,7 @@ namespace ClassicScreens.Tests
         private sealed class Machine : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.Name == "get_ApplicationRootPath" ? System.IO.Directory.GetCurrentDirectory()
+                : invocation.Method.Name == nameof(IDsmUtilitiesWrapper.GetDsmUserName) ? null // no one signed in; a folder for every other text
                 : invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
                 : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }

@@ -19,7 +19,8 @@ namespace ClassicScreens.Tests
     {
         internal sealed class Machine : IInterceptor
         {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.Name == nameof(IDsmUtilitiesWrapper.GetDsmUserName) ? null
+                : invocation.Method.ReturnType == typeof(string) ? System.IO.Path.GetTempPath()
                 : invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void) ? System.Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
