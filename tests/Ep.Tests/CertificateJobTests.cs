@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -247,22 +248,27 @@ namespace Ep.Tests
             Assert.Equal(TestResult.Failed, results.Result);
             await Succeeds(new FinishEccentricityTestCommand { Test = new FinishEccentricityTestCandidate { TestId = testId } });
 
-            // Linearity as found: the default points over the capacity, each read at its load plus 0.1 g.
+            // Linearity as found: the default points over the capacity, 2000, 3000, 5000 and 6000 g (tolerances 0.05 % =
+            // 1.0, 1.5, 2.5, 3.0 g), the third tared with 100 g; read 1.0 under (pass), 1.6 over (fail), 2.6 under
+            // (fail), 3.0 over (pass).
             await _mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
             var linearityId = (await _mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
             var linearityReadings = await _mediator.Send(new GetLinearityIndicationsQuery { Id = linearityId });
             Assert.Equal(4, linearityReadings.Count);
-            foreach (var reading in linearityReadings)
+            await _mediator.Send(new SetLinearityPointTareCommand { PointId = linearityReadings.ElementAt(2).ReadingId.PointId, Tare = 100m });
+            var deviations = new[] { -1.0m, 1.6m, -2.6m, 3.0m };
+            var linearityValues = new List<decimal>();
+            foreach (var (reading, deviation) in linearityReadings.Zip(deviations))
             {
                 var pointLoad = (await _mediator.Send(new NorreRo.Common.Application.TestLoad.Queries.GetLinearityTestLoadQuery(reading.ReadingId.PointId))).Value.TestLoad.TestLoad;
+                linearityValues.Add(pointLoad.OriginalValue + deviation);
                 await Succeeds(new SetLinearityTestPointReadingCommand<AuditableLinearityTestPointReadingCandidate>
                 {
-                    Reading = new AuditableLinearityTestPointReadingCandidate { ReadingId = reading.ReadingId, Value = RangedNumeric.Create(pointLoad.OriginalValue + 0.1m, null, null, null) }
+                    Reading = new AuditableLinearityTestPointReadingCandidate { ReadingId = reading.ReadingId, Value = RangedNumeric.Create(linearityValues[^1], null, null, null) }
                 });
             }
             var linearity = await _mediator.Send(new GetLinearityResultsQuery { Id = linearityId });
-            Assert.All(linearity, point => Assert.Equal(0.1m, point.Deviation.OriginalValue));
-            Assert.All(linearity, point => Assert.Equal(TestResult.Passed, point.Result));
+            Assert.Equal(new[] { TestResult.Passed, TestResult.Failed, TestResult.Failed, TestResult.Passed }, linearity.Select(point => point.Result));
             await Succeeds(new FinishLinearityTestCommand { Test = new FinishLinearityTestCandidate { TestId = linearityId } });
 
             // The storage handlers kept the certificate file in step: loaded from its file, it holds every reading.
@@ -279,7 +285,10 @@ namespace Ep.Tests
             var restored = await _container.Resolve<ICertificateRestoreService<EpCertificateModel>>().Restore(CancellationToken.None);
             Assert.Equal(TestResult.Failed, restored.Tests.AsFound.Eccentricity.Point.Result);
             Assert.Equal(TestResult.Passed, restored.Tests.AsFound.RepeatabilityTests.Values.Single().Point.Result);
-            Assert.All(restored.Tests.AsFound.Linearity.Points.Values, p => Assert.Equal(p.TestLoad.TestLoadValue.OriginalValue + 0.1m, p.Reading.Value.OriginalValue));
+            // Each linearity point keeps its reading and its own tare (none, or the 100 g), not its load as tare.
+            var points = restored.Tests.AsFound.Linearity.Points.Values.OrderBy(p => p.TestLoad.TestLoadValue.OriginalValue).ToList();
+            Assert.Equal(linearityValues, points.Select(p => p.Reading.Value.OriginalValue));
+            Assert.Equal(new decimal[] { 0m, 0m, 100m, 0m }, points.Select(p => p.Tare?.OriginalValue ?? 0m));
         }
     }
 }

@@ -30,30 +30,13 @@ namespace Ep.Tests
     public class WeighedLoadResumeTests
     {
         private const string Id = "TECH-003-121326-EP";
-        internal static readonly WeightId Piece = WeightId.Create("WS-1", 2000m, 1).Value;
+        private static readonly WeightId Piece = WeightId.Create("WS-1", 2000m, 1).Value;
 
-        internal static async Task Succeeds<T>(Task<CSharpFunctionalExtensions.Result<T, PRIRONOR.Certificates.DDD.Core.Domain.Validation.IValidationState>> request)
+        private static async Task Succeeds<T>(Task<CSharpFunctionalExtensions.Result<T, PRIRONOR.Certificates.DDD.Core.Domain.Validation.IValidationState>> request)
         {
             var result = await request;
             Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.ErrorMessage)) : null);
         }
-
-        /// <summary> The weight set screen: one set with a 2 kg piece. </summary>
-        internal static Task SelectPiece(IMediator mediator) => Succeeds(mediator.Send(new SetSelectedWeightSetsCommand
-        {
-            WeightSets = new SelectWeightSetsCandidate
-            {
-                WeightSets = new[]
-                {
-                    new WeightSetDto
-                    {
-                        WeightSetNumber = "WS-1", Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML,
-                        WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric,
-                        Items = new[] { new WeightSetItemDto { WeightId = Piece, NominalInGrams = 2000m, NominalInUoM = 2m, NominalUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram } }
-                    }
-                }
-            }
-        }));
 
         [Fact]
         public async Task A_certificate_whose_repeatability_load_is_made_of_a_weight_set_is_resumed_by_a_new_run()
@@ -69,7 +52,22 @@ namespace Ep.Tests
                         CertificateId = Id, CertificateCode = "EP", ServiceProvider = "SP", ServiceOrder = "SO-3", ArmDevice = CertificateJobTests.Balance()
                     }
                 }));
-                await SelectPiece(mediator);
+                // The weight set screen: one set with a 2 kg piece.
+                await Succeeds(mediator.Send(new SetSelectedWeightSetsCommand
+                {
+                    WeightSets = new SelectWeightSetsCandidate
+                    {
+                        WeightSets = new[]
+                        {
+                            new WeightSetDto
+                            {
+                                WeightSetNumber = "WS-1", Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML,
+                                WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric,
+                                Items = new[] { new WeightSetItemDto { WeightId = Piece, NominalInGrams = 2000m, NominalInUoM = 2m, NominalUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram } }
+                            }
+                        }
+                    }
+                }));
                 var test = TestId.Create(System.Guid.NewGuid(), CertificateStage.AsFound).Value;
                 await mediator.Send(new SetTestMethodsCommand
                 {
