@@ -66,7 +66,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The screens the navigation moves on to, one after the other, from a definition index up to another. </summary>
-        private static List<Screen> Walk(CertificateNavigation navigation, int from, int to)
+        internal static List<Screen> Walk(CertificateNavigation navigation, int from, int to)
         {
             var shown = new List<Screen>();
             var next = typeof(CertificateNavigation).GetMethod("GetNextScreenToDisplay", Members);

@@ -69,7 +69,7 @@ namespace ClassicScreens.Tests
             Enumerable.Range(1, 50).Select(ModuleHost.Container.Resolve<IArmService>().GetServiceDocumentQueue).First(q => q?.DocumentId == id);
 
         /// <summary> The decision's own save on moving on (its constructor hooks it to moving on). </summary>
-        private static void Decide(object decision) =>
+        internal static void Decide(object decision) =>
             decision.GetType().GetMethod("Save", XrScResumeTests.Members, new[] { typeof(bool) }).Invoke(decision, new object[] { true });
 
         [Fact]

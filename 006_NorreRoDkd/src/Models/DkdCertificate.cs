@@ -51,6 +51,7 @@ namespace NorreRo.Dkd.Models
             AdditionalPoints = new List<ErrorOfIndicationPoint>();
             SelectedAnnexes = new List<Annex>();
             UncertanityComponents = new UncertanityComponents();
+            InitializeUniqueOptionsToOptionsMapping();
 
             Proxy.Current.Register<DkdRegistry>();
         }
@@ -840,6 +841,12 @@ namespace NorreRo.Dkd.Models
                 }
             }
         }
+
+        /// <summary>
+        /// The screens of the passes performed: the as-left screens only once the decision goes on to them
+        /// (Complete and Suspend leave the as-found pass alone).
+        /// </summary>
+        public override IEnumerable<Options> GetCurrentMappedOptions() => _uniqueOptionsToOptionsMapping[OptionsPerformed];
 
         public override bool ShouldResumeAtEnd()
         {

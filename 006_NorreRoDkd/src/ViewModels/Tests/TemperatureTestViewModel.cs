@@ -319,9 +319,10 @@ namespace NorreRo.Dkd.ViewModels.Tests
                         // not to Ctv.
                         Readings[ctr].AsFoundReading = (double)(reading.AsFound == null ? reading.TemperatureValue : reading.AsFound.Value);
                         Readings[ctr].AsLeftReading = (double)(reading.AsLeft == null ? reading.TemperatureValue : reading.AsLeft.Value);
-                        // The tolerance is taken from as-left when it was stored, otherwise from
-                        // as-found. Points that carry no tolerance leave the existing value.
-                        var tolerance = (reading.AsLeft ?? reading.AsFound) as IHasTolerance;
+                        // The row's tolerance is the as-found one when it was stored, otherwise the
+                        // as-left one (the as-left point stores its own side's). Points that carry no
+                        // tolerance leave the existing value.
+                        var tolerance = (reading.AsFound ?? reading.AsLeft) as IHasTolerance;
                         if (tolerance != null)
                         {
                             Readings[ctr].Tolerance = (double?)tolerance.Tolerance;
@@ -588,15 +589,19 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 }
             }
 
+            /// <summary> The as-left reading's tolerance: a manufacturer's is the one of the side of the reference value the reading lies on. </summary>
+            public double? AsLeftTolerance => _model.BaseViewModel.CurrentCertificate.SelectedToleranceAnnex == ToleranceType.Manufacturer
+                ? (_asLeftReading > Ctv ? ToleranceAbove : ToleranceBelow) : Tolerance;
+
             public IndicationResult AsLeftDeviationResult
             {
                 get
                 {
-                    if (!Tolerance.HasValue)
+                    if (!AsLeftTolerance.HasValue)
                     {
                         return IndicationResult.Na;
                     }
-                    var result = Tolerance.Value.AlmostCompare(AbsAsLeftDeviation);
+                    var result = AsLeftTolerance.Value.AlmostCompare(AbsAsLeftDeviation);
                     if (result < 0)
                     {
                         return IndicationResult.Fail;
@@ -718,7 +723,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 {
                     point = new ManufacturerTemperatureReadingPoint();
                     var manufacturerPoint = point as ManufacturerTemperatureReadingPoint;
-                    manufacturerPoint.Tolerance = Tolerance;
+                    manufacturerPoint.Tolerance = option == Options.AsFound ? Tolerance : AsLeftTolerance;
                     if (manufacturerPoint.Tolerance != null)
                     {
                         manufacturerPoint.Tolerance.Format = FormatString;
@@ -791,7 +796,7 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 TestPoint = (double)reading.TemperatureValue;
                 AsFoundReading = (double)(reading.AsFound == null ? reading.TemperatureValue : reading.AsFound.Value);
                 AsLeftReading = (double)(reading.AsLeft == null ? reading.TemperatureValue : reading.AsLeft.Value);
-                var tolerance = (reading.AsLeft ?? reading.AsFound) as IHasTolerance;
+                var tolerance = (reading.AsFound ?? reading.AsLeft) as IHasTolerance;
                 if (tolerance != null)
                 {
                     Tolerance = (double?)tolerance.Tolerance;
