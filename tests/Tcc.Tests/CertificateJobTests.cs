@@ -247,7 +247,7 @@ namespace Tcc.Tests
         /// Measures the burette drive's open test with the micrometer in the equipment, storing the drive's software version as
         /// the screen does (returned): the first, third and fifth repetitions read 0.002 long, the others 0.001 short.
         /// </summary>
-        private static DeviceTestId MeasureTheBuretteDriveTest(TccFixture run)
+        internal static DeviceTestId MeasureTheBuretteDriveTest(TccFixture run)
         {
             var testId = Tests(run).First(t => t.State == TestState.InProgress).Id;
             var mediator = run.Container.Resolve<MediatR.IMediator>();

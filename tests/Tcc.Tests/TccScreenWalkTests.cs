@@ -25,7 +25,7 @@ namespace Tcc.Tests
     {
         private const string Id = "TECH-001-121326-TCC";
 
-        private static TccFixture Run()
+        internal static TccFixture Run()
         {
             var run = new TccFixture();
             var c = run.Container;
@@ -49,7 +49,7 @@ namespace Tcc.Tests
             return run;
         }
 
-        private static void Succeeds(Result<Unit, IValidationState> result) =>
+        internal static void Succeeds(Result<Unit, IValidationState> result) =>
             Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
 
         private static Result<Unit, IValidationState> Create(IMediator mediator, string model) =>
@@ -72,9 +72,9 @@ namespace Tcc.Tests
             public void Intercept(Castle.DynamicProxy.IInvocation invocation) => throw new NotSupportedException(invocation.Method.Name);
         }
 
-        private static T None<T>() where T : class => new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<T>(new Unused());
+        internal static T None<T>() where T : class => new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<T>(new Unused());
 
-        private static async Task<ProgressScreenViewModel> Progress(TccFixture run)
+        internal static async Task<ProgressScreenViewModel> Progress(TccFixture run)
         {
             var c = run.Container;
             var translations = c.Resolve<NorreRo.TCC.Screens.ProgressScreen.ProgressScreenTranslations>();
@@ -92,7 +92,7 @@ namespace Tcc.Tests
 
         private static ITestViewModel Test(ProgressScreenViewModel progress, ComponentType type) => progress.TestsAsFound.Single(t => Type(t) == type);
 
-        private static NorreRo.Engine.Integration.WorkflowStateHook Hook(ITestViewModel test)
+        internal static NorreRo.Engine.Integration.WorkflowStateHook Hook(ITestViewModel test)
         {
             var hook = new NorreRo.Engine.Integration.WorkflowStateHook();
             hook.SetState(new NorreRo.TCC.Workflow.Tests.DeviceTestWorkflowState(new NorreRo.Common.Application.Titrators.TestProgress.Dtos.DeviceTestDto(
@@ -112,7 +112,7 @@ namespace Tcc.Tests
         /// through its system screen (burette drive and dSens picked, the system confirmed), test information screen and
         /// the shared equipment screen's requests to its progress screen.
         /// </summary>
-        private static async Task<ProgressScreenViewModel> PlanTests(TccFixture run)
+        internal static async Task<ProgressScreenViewModel> PlanTests(TccFixture run)
         {
             var mediator = run.Container.Resolve<IMediator>();
             Succeeds(Create(mediator, "EVA V1"));
@@ -153,7 +153,7 @@ namespace Tcc.Tests
                 Castle.Core.Logging.NullLogger.Instance, new NorreRo.TCC.Screens.BuretteDriveCalibration.BuretteDriveScreenTranslations(),
                 Hook(Test(progress, ComponentType.BuretteDrive)));
 
-        private static NorreRo.TCC.Screens.DSensCalibration.ViewModels.DSensScreenViewModel SensorScreen(TccFixture run, ProgressScreenViewModel progress,
+        internal static NorreRo.TCC.Screens.DSensCalibration.ViewModels.DSensScreenViewModel SensorScreen(TccFixture run, ProgressScreenViewModel progress,
             NorreRo.CommonUi.Titrators.Workflow.Restart.IRestartTestService restart = null) =>
             new(run.Container.Resolve<IRequestCourier>(), None<NorreRo.CommonUi.Services.IDirectConnectionService>(), Hook(Test(progress, ComponentType.DSens)),
                 Castle.Core.Logging.NullLogger.Instance, new NorreRo.TCC.Screens.DSensCalibration.DSensScreenTranslations(), restart ?? None<NorreRo.CommonUi.Titrators.Workflow.Restart.IRestartTestService>());
@@ -162,7 +162,7 @@ namespace Tcc.Tests
         /// The dSens's LARS result: at each polarization (2000, 0, -2000 mV) the multimeter reads 0.1 off on either side
         /// and the sensor reads the current through the 10 kOhm reference (a tenth of it in uA), 0.05 high.
         /// </summary>
-        private static PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsDataDto SensorResult() => new(
+        internal static PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsDataDto SensorResult() => new(
             new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensComponentInfoDto("3.0", "1.0"), new[] { 2000m, 0m, -2000m }
                 .Select(v => new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsPolarizationDto(v, Enumerable.Range(1, 10)
                     .Select(i => new PRIRONOR.Certificates.TCC.Application.DSensCalibration.Dtos.DSensLarsMeasurementDto(i, v + (i % 2 == 0 ? 0.1m : -0.1m), DateTimeOffset.Now)).ToArray(),

@@ -34,7 +34,7 @@ namespace Tcc.Tests
         private const string Id = "TECH-001-121326-TCC";
         private readonly TccFixture _fixture = new TccFixture();
 
-        private sealed class NoMasterContent : IMasterContentModelFactory
+        internal sealed class NoMasterContent : IMasterContentModelFactory
         {
             public NorreRo.TCC.Master.ViewModels.TccHeaderContentModel CreateHeader() => null;
             public NorreRo.TCC.Master.ViewModels.DeviceTests.DeviceHeaderContentModel CreateDeviceHeader() => null;

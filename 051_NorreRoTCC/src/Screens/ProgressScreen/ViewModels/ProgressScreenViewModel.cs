@@ -45,6 +45,11 @@ public partial class ProgressScreenViewModel : HubValidableWizardViewModel, IWiz
     /// released only once.
     /// </summary>
     private bool _isDisposed;
+    /// <summary>
+    /// Set by the first Init: a device test's run hands the screen back to the master, which initializes the page it
+    /// shows, and the screen keeps the subscriptions and rows it has.
+    /// </summary>
+    private bool _isInitialized;
     #endregion
 
     #region Constructors & Destructors
@@ -119,6 +124,12 @@ public partial class ProgressScreenViewModel : HubValidableWizardViewModel, IWiz
     /// <inheritdoc />
     protected override async Task Init(CancellationToken cancellationToken)
     {
+        if (this._isInitialized)
+        {
+            return;
+        }
+
+        this._isInitialized = true;
         // Subscribing comes before building the context and loading tests, so progress and removal
         // events raised during loading already reach this view model.
         this._subscriptionManager.Subscribe<ProgressStateChangedEvent>(this, this.OnProgressChanged);
