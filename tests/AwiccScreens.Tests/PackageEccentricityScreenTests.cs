@@ -108,6 +108,9 @@ namespace AwiccScreens.Tests
 
         public PackageEccentricityScreenTests() => _host = _first;
 
+        /// <summary> Where the running host keeps its certificate files. </summary>
+        internal string CertificatesFolder => _host.CertificatesFolder;
+
         public void Dispose()
         {
             if (_host != _first)

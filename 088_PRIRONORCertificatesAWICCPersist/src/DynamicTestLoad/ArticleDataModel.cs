@@ -49,6 +49,16 @@ namespace PRIRONOR.Certificates.AWICC.Persistence.Models.DynamicTestLoad
         public int PercentOfDeviceCapacity { get; set; }
 
         /// <summary>
+        /// The reference weights test load suggested for the package's calibration.
+        /// </summary>
+        public NumericDataModel ReferenceWeightsTestLoad { get; set; }
+
+        /// <summary>
+        /// The reference weights the package's test load was built from.
+        /// </summary>
+        public IReadOnlyCollection<WeightIdDataModel> WeightIds { get; set; }
+
+        /// <summary>
         /// Private setter, filled back from the file through JsonProperty.
         /// </summary>
         [Newtonsoft.Json.JsonProperty]
