@@ -16,8 +16,10 @@ namespace Btr.Tests
     {
         /// <summary>
         /// A reading row of the basic test screen, made as the screen makes it (the module's basic test registrations over
-        /// its installers), checks a reading put into it by the basic test's rule for a reading: the open test's reading
-        /// is valid, one put in once the test is finished is refused with the rule's message; its load row's check the same.
+        /// its installers), checks a reading put into it by the basic test's rules for a reading: one put in before its
+        /// point's load is refused with the load rule's message (it was valid, and setting it was refused unseen), the open
+        /// test's reading on a load is valid, one put in once the test is finished is refused with the rule's message; its
+        /// load row's check the same.
         /// (Typing runs the same check, behind an audit dialog that needs WPF.)
         /// </summary>
         [Fact]
@@ -33,7 +35,7 @@ namespace Btr.Tests
             var row = fixture.Container.Resolve<IBasicTestStageIndicationViewModelFactory>()
                 .CreateTestPointIndication(reading.Value, MassUnitOfMeasure.Kilogram, reading.Id, tests.Id);
             row.SetIndication(RangedNumeric.Create(100.04m, null, null, null), false);
-            Assert.True(row.Indication.IsValid);
+            Assert.Equal("Point 1 has no test load yet", row.Indication.Error);
             // the load row (043's test load element, which needs WPF here) checks its load with the validator the container gives it
             var load = new BasicTestPointLoadCandidate { DeviceId = tests.Id, PointNo = 1 };
             var loads = fixture.Container.Resolve<IDataValidator<BasicTestPointLoadCandidate>>();
@@ -43,6 +45,8 @@ namespace Btr.Tests
             {
                 DeviceId = tests.Id, PointNo = 1, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null), UsedWeights = new WeightId[0] }
             });
+            row.SetIndication(RangedNumeric.Create(100.04m, null, null, null), false);
+            Assert.True(row.Indication.IsValid);
             foreach (BasicTestEntity stage in new[] { tests.AsFound, tests.AsLeft })
                 tests.SetTestPointIndication(new BasicTestPointIndicationCandidate { DeviceId = tests.Id, ReadingId = stage[1].Indication.Id, Value = RangedNumeric.Create(100m, null, null, null) });
             Assert.True(tests.FinishTest(new BasicTestFinishCandidate { DeviceId = tests.Id }).IsSuccess);

@@ -36,7 +36,7 @@ namespace Btr.Tests
         private readonly BtrFixture _fixture = new BtrFixture();
         private static readonly DeviceId Device = DeviceId.Create(5001).Value;
 
-        /// <summary> The WPF services behind the elements (the test load lookup dialog), which only open dialogs. </summary>
+        /// <summary> The WPF services behind the elements (the test load lookup dialog, the conditions' questions), which only open dialogs. </summary>
         private sealed class NoDialog : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue =
@@ -47,7 +47,9 @@ namespace Btr.Tests
         {
             var container = _fixture.Container;
             container.Register(Component.For<ITestLoadLookupDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITestLoadLookupDialogService>(new NoDialog())),
+                Component.For<NorreRo.Engine.Services.IDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<NorreRo.Engine.Services.IDialogService>(new NoDialog())),
                 Component.For<NorreRo.CommonUi.ScreenElements.TestLoad.TestLoadTranslations>(), Component.For<BasicTranslations>(),
+                Component.For<NorreRo.CommonUi.ScreenElements.DeviceLocation.DeviceLocationTranslations>(),
                 Component.For<IScreenElementFactory>().AsFactory(new PRIRONOR.CastleWindsor.Extensions.ByNameTypedFactoryComponentSelector()));
             typeof(ScreenInstaller).GetMethod("InstallBasic", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { container });
             container.InstallTestLoadElement().InstallTestLoadLookup();
@@ -107,6 +109,48 @@ namespace Btr.Tests
             var load = Send(new GetDeviceTestLoadQuery(row.PointId) { DeviceId = Device }).Value.TestLoad;
             Assert.Equal(150m, load.TestLoad.OriginalValue);
             Assert.Equal(new[] { pieces[0], pieces[1] }, load.UsedWeights);
+        }
+
+        /// <summary> A reading row's stage as the module makes it, whose read-only state tells no WPF command (CommandManager needs WPF). </summary>
+        private sealed class StageRow : BasicTestStageIndicationViewModel
+        {
+            public StageRow(Castle.Core.Logging.ILogger logger, NorreRo.Common.Application.IDataValidator<BasicTestPointIndicationCandidate> dataValidator,
+                IRequestCourier courier, PRIRONOR.Certificates.DDD.Core.IAnyEventSubscriptionManager subscriptionManager, BasicTranslations translations,
+                RangedNumeric indication, MassUnitOfMeasure uom, TestReadingId id, DeviceId deviceId)
+                : base(logger, dataValidator, courier, subscriptionManager, translations, indication, uom, id, deviceId) { }
+            public override void SetReadonly(bool isReadonly) => Indication.IsReadonly = isReadonly;
+        }
+
+        /// <summary>
+        /// The report of a new balance opens with one point; the number of points raised to 3 on its setup gives a reading
+        /// row per point (the one row stayed, and finishing was refused for the reading of point 2); with the loads set and
+        /// the readings typed into the rows, the report finishes the test.
+        /// </summary>
+        [Fact]
+        public void Points_added_on_the_report_get_reading_rows_and_the_report_finishes()
+        {
+            _fixture.Container.Register(Component.For<BasicTestStageIndicationViewModel>().ImplementedBy<StageRow>().IsDefault().LifestyleTransient());
+            var report = (BasicTestViewModel)_fixture.Container.Resolve<NorreRo.Engine.ViewModels.Wizard.IWizardViewModel>("BASIC-TEST-REPORT");
+            report.Initialize(default).GetAwaiter().GetResult();
+            report.TestSetup.NumberOfPoints.Value = 3;
+
+            Assert.Equal(new[] { 1, 2, 3 }, report.TestExecution.Indications.Select(r => r.PointNo));
+            foreach (var row in report.TestExecution.Indications)
+            {
+                Assert.True(Send(new SetBasicTestPointTestLoadCommand
+                {
+                    TestLoad = new BasicTestPointLoadCandidate { DeviceId = Device, PointNo = row.PointNo, TestLoad = new PRIRONOR.Certificates.Shared.Application.Common.Dto.TestLoadDto { TestLoad = RangedNumeric.Create(50m * row.PointNo, null, null, null), UsedWeights = new WeightId[0] } }
+                }).IsSuccess);
+                // a reading typed into each stage's row: the row's check, then the reading stored (typing runs both in a
+                // method that names WPF's window)
+                foreach (var stage in new[] { row.AsFoundIndication, row.AsLeftIndication })
+                {
+                    var reading = RangedNumeric.Create(50m * row.PointNo, null, null, null);
+                    stage.SetIndication(reading, false);
+                    Assert.True(Send(new SetBasicTestReadingCommand { Reading = new BasicTestPointIndicationCandidate { DeviceId = Device, ReadingId = stage.Id, Value = reading } }).IsSuccess);
+                }
+            }
+            Assert.True(report.Save(default).GetAwaiter().GetResult());
         }
 
         /// <summary>

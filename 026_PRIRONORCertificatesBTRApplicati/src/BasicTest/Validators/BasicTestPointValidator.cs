@@ -14,8 +14,8 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Validators
 {
     /// <summary>
     /// Checks a reading of a basic test point (the screen's reading row) by the basic test's rule for a reading, on the
-    /// device's test of the stage the reading names, and a point's test load (the load row) by the rule for a load, as
-    /// setting the reading or the load checks them.
+    /// device's test of the stage the reading names, and by the point's rule that a reading needs its load; and a point's
+    /// test load (the load row) by the rule for a load, as setting the reading or the load checks them.
     /// </summary>
     public class BasicTestPointValidator : IDataValidator<BasicTestPointIndicationCandidate>, IDataValidator<BasicTestPointLoadCandidate>
     {
@@ -33,8 +33,9 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Validators
             if (dto == null) throw new ArgumentNullException(nameof(dto));
 
             return (await _testsRepository.GetDeviceTest(dto.DeviceId, cancellationToken).ConfigureAwait(false))
-                .Bind(test => test[dto.ReadingId?.PointId].Bind(_ => _specificationFactory.IsSatisfiedBy(
-                    dto.ReadingId.PointId.TestId.Stage == CertificateStage.AsFound ? test.AsFound : test.AsLeft, dto)));
+                .Bind(test => test[dto.ReadingId?.PointId].Bind(point => _specificationFactory.IsSatisfiedBy(
+                    dto.ReadingId.PointId.TestId.Stage == CertificateStage.AsFound ? test.AsFound : test.AsLeft, dto)
+                    .Bind(_ => point.CanSetIndication())));
         }
 
         public async Task<Result<Unit, IValidationState>> ValidateAsync(BasicTestPointLoadCandidate dto, CancellationToken cancellationToken)

@@ -138,10 +138,14 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
                 });
         }
 
-        internal Result<Unit, IValidationState> SetIndication(BasicTestPointIndicationCandidate candidate) =>
+        /// <summary> A reading is taken on the point's load: none is set before the load. </summary>
+        public Result<Unit, IValidationState> CanSetIndication() =>
             TestLoad is null
                 ? ValidationStateBuilder.Zero().AppendError(ValidationError.Error("Value", $"Point {Id.PointNo} has no test load yet"))
-                : Indication.SetValue(candidate);
+                : ValidationStateBuilder.Pure();
+
+        internal Result<Unit, IValidationState> SetIndication(BasicTestPointIndicationCandidate candidate) =>
+            CanSetIndication().Bind(_ => Indication.SetValue(candidate));
 
         internal Result<Unit, IValidationState> ConfirmIndication(BasicTestPointIndicationConfirmCandidate candidate) =>
             Indication.Confirm();

@@ -68,10 +68,17 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             await TestConditions.Initialize(cancellationToken).ConfigureAwait(true);
             await TestSetup.Initialize(cancellationToken).ConfigureAwait(true);
             await TestExecution.Initialize(cancellationToken).ConfigureAwait(true);
+            // the reading rows follow the points the setup's count gives, as its setup rows do
+            TestSetup.NumberOfPoints.AfterChange += NumberOfPointsAfterChange;
 
             // The stored remarks are loaded before the change handler is attached, so loading them sends nothing.
             Remarks.RegisterValidatedResult(await _courier.Send(new GetRemarksQuery(_deviceId), cancellationToken).ConfigureAwait(true));
             Remarks.AfterChange += RemarksAfterChange;
+        }
+
+        private async void NumberOfPointsAfterChange(object sender, AfterChangeEventArgs e)
+        {
+            await TestExecution.InitializeIndications(CancellationToken.None).ConfigureAwait(true);
         }
 
         private async void RemarksAfterChange(object sender, AfterChangeEventArgs e)
@@ -122,6 +129,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                 if (disposing)
                 {
                     Remarks.AfterChange -= RemarksAfterChange;
+                    TestSetup.NumberOfPoints.AfterChange -= NumberOfPointsAfterChange;
                     RemoveValidables(new IValidable[] { DeviceLocation, TestConditions, TestSetup, TestExecution, Remarks });
                     _screenElementFactory.ReleaseElement(DeviceLocation);
                     _screenElementFactory.ReleaseElement(TestConditions);
