@@ -50,7 +50,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The signed-in technician with the program's ACC settings as a new technician has them. </summary>
-        private sealed class AccTechnician : IInterceptor
+        internal sealed class AccTechnician : IInterceptor
         {
             private static readonly IAccProjectSettings Settings = AccProjectSettings.Initialize();
 
@@ -65,7 +65,7 @@ namespace ClassicScreens.Tests
         /// The screens' service proxy, whose technician's utilities give the signed-in user "TECH" (the host's utilities
         /// answer as the tests before set them).
         /// </summary>
-        private sealed class Utilities : IInterceptor
+        internal sealed class Utilities : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue =
                 invocation.Method.Name == nameof(IDsmUtilitiesWrapper.GetDsmUserName) ? "TECH"
@@ -74,7 +74,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> No translation files here: the certificate's name texts are an empty set. </summary>
-        private sealed class NoTexts : ITranslationManager
+        internal sealed class NoTexts : ITranslationManager
         {
             public IDictionary<string, Dictionary<string, List<System.Tuple<string, string>>>> Translations { get; } =
                 new Dictionary<string, Dictionary<string, List<System.Tuple<string, string>>>>();

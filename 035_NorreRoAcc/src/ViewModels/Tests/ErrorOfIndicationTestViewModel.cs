@@ -156,6 +156,8 @@ namespace NorreRo.Acc.ViewModels.Tests
 
         public override List<BaseValidatingViewModel> Children => _readings.Cast<BaseValidatingViewModel>().ToList();
 
+        public override bool IsValid => base.IsValid && _readings.All(x => x.IsValid);
+
         /// <summary> The worst verdict of the points read. </summary>
         public IndicationResult Result =>
             _readings.Any(x => x.Result == IndicationResult.Fail) ? IndicationResult.Fail
