@@ -183,10 +183,11 @@ namespace NorreRo.Acc.ViewModels.Tests
                 var stored = test.Readings.FirstOrDefault(x => x.TestPoint == reading.TestPoint);
                 if (stored == null)
                     continue;
-                // The row's load, tare and calibrated mass value as Save stored them.
+                // The row's load, tare, calibrated mass value and not performed mark as Save stored them.
                 reading.TestLoad = stored.TestLoad?.Actual ?? reading.TestLoad;
                 reading.Tare = stored.Tare?.Actual;
                 reading.Cmv = stored.Cmv?.Actual;
+                reading.NotPerformed = stored.DecreasingMeasurementNotPerformed ?? false;
                 reading.Load(Option == Options.AsLeft ? stored.AsLeft : stored.AsFound);
             }
         }
@@ -227,13 +228,15 @@ namespace NorreRo.Acc.ViewModels.Tests
                     withTolerance.ToleranceType = reading.ToleranceComponent.Type.ToString();
                 }
 
-                ErrorOfIndicationReadingPoint point = null;
+                // Every row stores its point (the model reads a side of each reading), a row not performed or left
+                // empty without an indication; a row not performed marks its reading with the model's flag.
+                stored.DecreasingMeasurementNotPerformed = reading.NotPerformed;
+                var point = CreatePoint(reading);
+                point.Readability = reading.Readability;
                 if (!reading.NotPerformed && reading.Indication.HasValue)
                 {
-                    point = CreatePoint(reading);
                     point.Value = reading.Indication;
                     point.Deviation = reading.Deviation;
-                    point.Readability = reading.Readability;
                     point.ConfirmTime = DateTimeOffset.Now;
                 }
                 if (Option == Options.AsLeft) stored.AsLeft = point;

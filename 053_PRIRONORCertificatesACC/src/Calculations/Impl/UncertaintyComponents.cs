@@ -288,8 +288,8 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                     {
                         test,
                         readingsValue = from reading in test.Readings
-                                        where (option == Options.AsFound && reading.AsFound != null) ||
-                                            (option != Options.AsFound && reading.AsLeft != null)
+                                        where (option == Options.AsFound && reading.AsFound != null && !reading.AsFound.NotPerformed) ||
+                                            (option != Options.AsFound && reading.AsLeft != null && !reading.AsLeft.NotPerformed)
                                         select
                                             (certificate.SelectedDisplayMode != DisplayMode.Changeover)
                                                 ? ((test.Cmv.Actual ?? 0) - (option == Options.AsFound ? reading.AsFound.Value.ActualValue : reading.AsLeft.Value.ActualValue))

@@ -139,7 +139,8 @@ namespace NorreRo.Acc.Models.Tolerance.Repeatability
                 var stored = test.Readings.FirstOrDefault(x => x.TestPoint == reading.TestPoint);
                 if (stored == null)
                     test.Readings.Add(stored = new RepeatabilityReading { TestPoint = reading.TestPoint });
-                var point = new RepeatabilityReadingPoint { Value = reading.Value, NotPerformed = reading.NotPerformed, ConfirmTime = DateTimeOffset.Now };
+                // A reading left empty keeps the point's empty value (as the model creates it), not a missing one.
+                var point = new RepeatabilityReadingPoint { Value = new NumberDisplay { Actual = reading.Value }, NotPerformed = reading.NotPerformed, ConfirmTime = DateTimeOffset.Now };
                 if (asFound) stored.AsFound = point;
                 else stored.AsLeft = point;
             }
