@@ -22,6 +22,10 @@ using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.TD.Contracts.Windsor;
 using Xunit;
 
+// Each run's container stands behind the one process-wide service locator (as the program runs one certificate per
+// process), so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BurCalCert.Tests
 {
     /// <summary>

@@ -37,6 +37,10 @@ using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using Xunit;
 
+// Each run's container stands behind the one process-wide service locator (as the program runs one certificate per
+// process), so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Ep.Tests
 {
     /// <summary>

@@ -26,6 +26,10 @@ using CSharpFunctionalExtensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using Xunit;
 
+// Each run's container stands behind the one process-wide service locator (as the program runs one certificate per
+// process), so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tcc.Tests
 {
     /// <summary>
