@@ -33,6 +33,7 @@ namespace PRIRONOR.Certificates.DIM.Models
             Equipment = new List<DimensioningBoxEquipment>();
             TestProcedures = new DimensioningTestProcedureContainer();
             CurrentOption = Options.None;
+            InitializeUniqueOptionsToOptionsMapping();
             // The default as-found date is the local time at construction, including when
             // deserializing.
             DefaultAsFoundCalibrationDate = DateTime.Now;
@@ -202,6 +203,12 @@ namespace PRIRONOR.Certificates.DIM.Models
             base.ResetAfterConfigurationChange();
             this.TestProcedures.ConfigureTestProcedures(TestConfiguration, Equipment, this.Device, this.Specification);
         }
+
+        /// <summary>
+        /// The screens of the passes performed: the as-left ones only once the decision goes on to them
+        /// (Complete and Suspend leave the as-found pass alone).
+        /// </summary>
+        public override IEnumerable<Options> GetCurrentMappedOptions() => _uniqueOptionsToOptionsMapping[OptionsPerformed];
 
         public override void ResetTests()
         {

@@ -32,7 +32,7 @@ namespace ClassicScreens.Tests
             },
         };
 
-        private static List<DimensioningBoxEquipment> Boxes()
+        internal static List<DimensioningBoxEquipment> Boxes()
         {
             var box = Dimension.CreateDimension(20, 30, 40);
             return new List<DimensioningBoxEquipment>

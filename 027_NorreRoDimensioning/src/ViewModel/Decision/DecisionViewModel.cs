@@ -91,12 +91,18 @@ namespace NorreRo.Dimensioning.ViewModel.Decision
             var selectedDecisionOption = DecisionOptionViewModels.First(x => x.Selected).DecisionOption;
             if (selectedDecisionOption == DecisionOption.Complete)
             {
-                // Accepting as found locks editing and records the normal option on the
-                // certificate; the other choice suspends the certificate for adjustment.
+                // Accepting as found locks editing and records the as-found pass on the
+                // certificate, whose GetCurrentMappedOptions then leaves the as-left screens out.
                 CertificateNavigation.Current.DisableEditing();
                 CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundOnly;
                 CurrentCertificate.CurrentOption = Options.AsFound;
                 ShowScreen = false;
+            }
+            else if (selectedDecisionOption == DecisionOption.PerformAsLeft)
+            {
+                // The as-left pass follows the as-found one: its screens show and take the readings as left.
+                CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
+                CurrentCertificate.CurrentOption = Options.AsLeft;
             }
             else if (selectedDecisionOption == DecisionOption.Suspend)
             {

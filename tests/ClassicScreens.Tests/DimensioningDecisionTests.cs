@@ -1,0 +1,183 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using NorreRo.Core;
+using NorreRo.Core.Models;
+using NorreRo.Core.ViewModels;
+using NorreRo.Dimensioning.Installers;
+using NorreRo.Dimensioning.Process.Implementation;
+using NorreRo.Dimensioning.ViewModel;
+using NorreRo.Dimensioning.ViewModel.Decision;
+using NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Static;
+using NorreRo.Dimensioning.ViewModel.EquipmentSelection;
+using NorreRo.Dimensioning.ViewModel.Final;
+using NorreRo.Dimensioning.ViewModel.SystemCondition;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Processes;
+using PRIRONOR.Certificates.DIM.Models;
+using PRIRONOR.Certificates.DIM.Models.Test;
+using Xunit;
+using static ClassicScreens.Tests.BarcodeNavigationTests;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// Dimensioning at and after its decision, as the navigation walks its certificates.xml item: a static dimensioner's
+    /// accuracy read as found 0.5 cm above and 1.5 cm below the box (its tolerance, the readability, 0.5 cm), then
+    /// completed at the decision, or read again as left after Perform As Left.
+    /// </summary>
+    public class DimensioningDecisionTests
+    {
+        /// <summary>
+        /// A static accuracy test of a run as its constructor builds it (its box setter names WPF's dispatcher, which does
+        /// not load here), added to the run as the run adds it.
+        /// </summary>
+        private static StaticDimensionalAccuracyViewModel Accuracy(DimensioningTestContainerViewModel run)
+        {
+            var procedure = run.CurrentCertificate.TestProcedures.DimensionalAccuracyTests.Single();
+            var test = (StaticDimensionalAccuracyViewModel)RuntimeHelpers.GetUninitializedObject(typeof(StaticDimensionalAccuracyViewModel));
+            void Set(Type type, string field, object value) => type.GetField(field, XrScResumeTests.Members).SetValue(test, value);
+            Set(typeof(BaseTestViewModel<DimensioningCertificate>), "_baseViewModel", run);
+            Set(typeof(BaseValidatingViewModel), "localMessages", new ObservableCollection<Message>());
+            Set(typeof(BaseValidatingViewModel), "messages", new ObservableCollection<Message>());
+            Set(typeof(BaseTestProcedureViewModel), "<IsAsLeft>k__BackingField", run.IsAsLeftTest);
+            Set(typeof(BaseTestProcedureViewModel), "selectedBox", procedure.SelectedEquipment);
+            Set(typeof(BaseReadingBasedTestProcedureViewModel<LocationOption>), "<TestProcedure>k__BackingField", procedure);
+            Set(typeof(StaticDimensionalAccuracyViewModel), "testPointCreator",
+                (Func<bool, int, string, Reading, Reading, Reading, TestPoint<LocationOption>>)TestPoint<LocationOption>.InitializeTestPointForOption);
+            Set(typeof(StaticDimensionalAccuracyViewModel), "readingCreator", (Func<string, double, double, IndicationResult, Reading>)Reading.InitializeReading);
+            var configuration = run.CurrentCertificate.Device.Configuration;
+            test.Readings = new ObservableCollection<BaseTestReadingItemViewModel>(procedure.TestPoints.Select(x => StaticReadingItemViewModel.InitializeReading(test,
+                procedure.SelectedEquipment.GetDimension(configuration.UnitOfMeasure), configuration.Readability, procedure.Tolerance, run.IsAsLeftTest, x)));
+            test.IsFocusValid = true;
+            run.AddTest(test);
+            return test;
+        }
+
+        /// <summary> Each dimension of each point read off the box by the given deviations, one point after the other. </summary>
+        private static void Read(StaticDimensionalAccuracyViewModel test, params double[] deviations)
+        {
+            foreach (var (point, i) in test.Readings.Cast<StaticReadingItemViewModel>().Select((x, i) => (x, i)))
+                foreach (var dimension in new[] { point.Width, point.Height, point.Length })
+                    dimension.Reading = dimension.TestValue + deviations[i % deviations.Length];
+        }
+
+        /// <summary> Each rating of a checklist answered with its first choice, its fields checked. </summary>
+        private static T Rate<T>(T test) where T : DimensioningBaseTestViewModel
+        {
+            foreach (var rating in test.GetType().GetProperties().Where(x => x.CanWrite && Nullable.GetUnderlyingType(x.PropertyType)?.IsEnum == true))
+                rating.SetValue(test, Enum.GetValues(Nullable.GetUnderlyingType(rating.PropertyType)).GetValue(0));
+            test.IsFocusValid = true;
+            test.Validate();
+            return test;
+        }
+
+        /// <summary> The heights the certificate stores for its accuracy points, as found or as left. </summary>
+        private static double?[] Heights(TestProcedure<LocationOption> procedure, bool asLeft) =>
+            procedure.TestPoints.Select(x => ((Reading)((DimensionReading)(asLeft ? x.AsLeftReading : x.AsFoundReading)).Height).ReadingValue.Actual).ToArray();
+
+        /// <summary> An option chosen at the decision and the handler its Next raises after its save (the navigation moves on after). </summary>
+        private static void Decide(CertificateNavigation navigation, DecisionOption option)
+        {
+            var decision = Current<DecisionViewModel>(navigation);
+            decision.DecisionOptionViewModels.Single(x => x.DecisionOption == option).Selected = true;
+            ((MiraCalBaseViewModel.VoidDelegate)typeof(MiraCalBaseViewModel).GetField("OnMovingNext", XrScResumeTests.Members).GetValue(decision))();
+        }
+
+        /// <summary> The screens the navigation shows after the decision. </summary>
+        private static string[] AfterDecision(CertificateNavigation navigation)
+        {
+            var screens = ModuleHost.Item("DIM").Screens.Items;
+            return ClvNavigationTests.Walk(navigation, Array.FindIndex(screens, x => x.Name == "Decision") + 1, screens.Length).Select(x => x.Name).ToArray();
+        }
+
+        /// <summary> A new certificate from the DIM item through its set-up screens and as-found tests to its decision. </summary>
+        private static (DimensioningCertificate, CertificateNavigation) AtDecision()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
+            // The container keeps one certificate a process: each test's is a new one, built as the container builds it.
+            ModuleHost.Container.Install(new CertificateInstaller());
+            var certificate = new DimensioningCertificate(ModuleHost.Container.Resolve<IArmService>(), ModuleHost.Container.Resolve<ITechnicianInfo>());
+            certificate.Code = certificate.StartCode = "DIM";
+            certificate.LoadDsmDevice(DimensioningCertificateTests.Dimensioner(), true);
+            var navigation = Navigation(ModuleHost.Item("DIM"), certificate);
+            // The decision locks the screens through the current navigation (set once a process).
+            CertificateNavigation.Current = navigation;
+            navigation.StartCertificate();
+            Next(navigation);
+            Next(navigation);
+            // The test selection as the technician's settings leave it: the system condition and one accuracy test.
+            Next(navigation, wpfView: true);
+            // The box list's collection view is WPF's: the registry's box listed and ticked as the screen lists it.
+            var equipment = Current<TestEquipmentSelectionViewModel>(navigation);
+            equipment.EquipmentItemViewModels = new ObservableCollection<EquipmentItemViewModel>(
+                DimensioningCertificateTests.Boxes().Select(x => EquipmentItemViewModel.CreateEquipmentItemViewModel(equipment, x, true)));
+            equipment.Filter = new EquipmentFilterViewModel();
+            Next(navigation, wpfView: true);
+
+            var asFound = Current<DimensioningTestContainerViewModel>(navigation);
+            Rate(asFound.GetTests().OfType<SystemConditionViewModel>().Single()).LastPerformedDate = DateTime.Today;
+            Read(Accuracy(asFound), 0.5, -1.5);
+            Next(navigation);
+            return (certificate, navigation);
+        }
+
+        /// <summary>
+        /// The ending tests the test selection leaves on (additional procedures, service recommendations) answered, the
+        /// final screen's Next; the certificate read back as the module's factory reads it.
+        /// </summary>
+        private static TestProcedure<LocationOption> Finish(DimensioningCertificate certificate, CertificateNavigation navigation)
+        {
+            foreach (var test in Current<EndingTestProceduresContainerViewModel>(navigation).GetTests().Cast<DimensioningBaseTestViewModel>())
+                Rate(test);
+            Next(navigation);
+            Assert.IsType<FinalViewModel>(Current<MiraCalBaseViewModel>(navigation));
+            Next(navigation);
+            Assert.True(certificate.Complete);
+            return ModuleHost.Reloaded<DimensioningCertificate>(certificate, typeof(DimensioningCertificateFactory)).TestProcedures.DimensionalAccuracyTests.Single();
+        }
+
+        [Fact]
+        public void A_certificate_completed_at_its_decision_goes_on_to_its_final_screen_with_its_as_found_results()
+        {
+            var (certificate, navigation) = AtDecision();
+            Decide(navigation, DecisionOption.Complete);
+            Assert.Equal(new[] { "EndingTestProcedures", "Final" }, AfterDecision(navigation));
+            Next(navigation);
+
+            var procedure = Finish(certificate, navigation);
+            Assert.False(procedure.AsLeftTestPerformed);
+            Assert.Equal(new double?[] { 20.5, 18.5, 20.5, 18.5, 20.5, 18.5 }, Heights(procedure, false));
+            Assert.Equal(IndicationResult.Fail, procedure.TestProcedureStatus);
+        }
+
+        [Fact]
+        public void Perform_as_left_at_the_decision_reads_the_accuracy_again_as_left_and_completes()
+        {
+            var (certificate, navigation) = AtDecision();
+            Decide(navigation, DecisionOption.PerformAsLeft);
+            Assert.Equal(new[] { "AsLeftTests", "EndingTestProcedures", "Final" }, AfterDecision(navigation));
+            // The as-left run's accuracy test is built below (WPF's dispatcher, as above).
+            Next(navigation, wpfView: true);
+
+            var asLeft = Current<DimensioningTestContainerViewModel>(navigation);
+            Assert.True(asLeft.IsAsLeftTest);
+            var test = Accuracy(asLeft);
+            Assert.True(test.EnableForEditing);
+            // At the limit both ways (the tolerance is the readability, 0.5 cm).
+            Read(test, 0.5, -0.5);
+            Assert.All(test.Readings.Cast<StaticReadingItemViewModel>(), x => Assert.Equal(IndicationResult.Warn, x.Height.Status));
+            Next(navigation);
+
+            var procedure = Finish(certificate, navigation);
+            Assert.True(procedure.AsLeftTestPerformed);
+            Assert.Equal(new double?[] { 20.5, 19.5, 20.5, 19.5, 20.5, 19.5 }, Heights(procedure, true));
+            Assert.Equal(new double?[] { 20.5, 18.5, 20.5, 18.5, 20.5, 18.5 }, Heights(procedure, false));
+            Assert.Equal(IndicationResult.Warn, procedure.TestProcedureStatus);
+        }
+    }
+}
