@@ -52,6 +52,8 @@ namespace NorreRo.Dkd.Models
             SelectedAnnexes = new List<Annex>();
             UncertanityComponents = new UncertanityComponents();
             InitializeUniqueOptionsToOptionsMapping();
+            // A single calibration's one pass (as left only) is run on the screens before the decision, which judges it.
+            _uniqueOptionsToOptionsMapping[UniqueOption.AsLeftOnly] = new[] { Options.AsFound };
 
             Proxy.Current.Register<DkdRegistry>();
         }
@@ -844,7 +846,7 @@ namespace NorreRo.Dkd.Models
 
         /// <summary>
         /// The screens of the passes performed: the as-left screens only once the decision goes on to them
-        /// (Complete and Suspend leave the as-found pass alone).
+        /// (Complete and Suspend leave the first pass alone: as found, or a single calibration's as left only).
         /// </summary>
         public override IEnumerable<Options> GetCurrentMappedOptions() => _uniqueOptionsToOptionsMapping[OptionsPerformed];
 

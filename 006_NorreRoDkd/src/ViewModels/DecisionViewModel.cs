@@ -113,8 +113,8 @@ namespace NorreRo.Dkd.ViewModels
             {
                 case DecisionOption.AsLeft:
                     // The current value is kept before switching to both passes. Any other choice
-                    // writes back the value saved by the last AsLeft save; before any such save,
-                    // the field holds the type's default.
+                    // writes back the value saved by the last AsLeft save, else the one the screen
+                    // was initialized with (a single calibration's as left only).
                     previousCertificateOption = CurrentCertificate.OptionsPerformed;
                     CurrentCertificate.OptionsPerformed = UniqueOption.AsFoundAndAsLeft;
                     break;
@@ -294,6 +294,7 @@ namespace NorreRo.Dkd.ViewModels
         public override void InitializeViewModel()
         {
             base.InitializeViewModel();
+            previousCertificateOption = CurrentCertificate.OptionsPerformed;
             Options = new ObservableCollection<OptionItem>
             {
                 new OptionItem {Option = DecisionOption.AsLeft, Name = Translations["ProceedAsLeft"]},
