@@ -53,7 +53,7 @@ namespace NorreRo.Dkd.Models
             UncertanityComponents = new UncertanityComponents();
             InitializeUniqueOptionsToOptionsMapping();
             // A single calibration's one pass (as left only) is run on the screens before the decision, which judges it.
-            _uniqueOptionsToOptionsMapping[UniqueOption.AsLeftOnly] = new[] { Options.AsFound };
+            _uniqueOptionsToOptionsMapping[UniqueOption.AsLeftOnly] = new[] { Options.AsLeftOnly };
 
             Proxy.Current.Register<DkdRegistry>();
         }
