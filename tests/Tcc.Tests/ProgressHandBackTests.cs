@@ -39,6 +39,40 @@ namespace Tcc.Tests
         }
 
         /// <summary>
+        /// The planned certificate's progress screen shown in the window of TCC's master with the given header, through the engine's broker,
+        /// after the certificate's header content is set as its run starts.
+        /// </summary>
+        private static async Task<(WizardModelInteractionBroker, WizardWindow, ProgressScreenViewModel)> Show(TccFixture run, IHeaderModel header,
+            NorreRo.TCC.Master.Factories.IMasterContentModelFactory content)
+        {
+            await TccScreenWalkTests.PlanTests(run); // the screens' requests up to the progress screen (the one it opens is left)
+            var c = run.Container;
+            var navigation = new Navigation();
+            c.Register(Component.For<ICommandsFactory>().AsFactory(), Component.For<CancelWorkflowCommand>().LifestyleTransient(),
+                Component.For<NorreRo.Engine.Navigation.IWizardNavigationHub>().Instance(navigation.Hub));
+            var window = new WizardWindow();
+            var broker = new WizardModelInteractionBroker(
+                new NorreRo.TCC.Master.ViewModels.TccMasterWizardViewModel(header, window, c.Resolve<ICommandsFactory>(), window, null), window, window, window);
+            var translations = c.Resolve<NorreRo.TCC.Screens.ProgressScreen.ProgressScreenTranslations>();
+            var subscriptions = c.Resolve<IAnyEventSubscriptionManager>();
+            var progress = new ProgressScreenViewModel(c.Resolve<IRequestCourier>(), Castle.Core.Logging.NullLogger.Instance, translations, subscriptions,
+                new NorreRo.TCC.Screens.ProgressScreen.Factories.TestViewModelFactory(subscriptions, c.Resolve<IRequestCourier>(),
+                    TccScreenWalkTests.None<ITestWorkflowRunner>(), Castle.Core.Logging.NullLogger.Instance, translations),
+                TccScreenWalkTests.None<IDialogService>());
+            broker.SetHeaderContent(content.CreateHeader());
+            await broker.SetWizardStep(progress, ChangeableString.Create(translations, x => x.Header), WorkflowCommands.Cancel | WorkflowCommands.Suspend | WorkflowCommands.Next);
+            _ = broker.ShowWizard();
+            return (broker, window, progress);
+        }
+
+        /// <summary> The test's device test run nested in the window. </summary>
+        private static Task<WorkflowResult> Open(TccFixture run, WizardModelInteractionBroker broker, WizardWindow window, Navigation navigation,
+            ITestViewModel test, NorreRo.TCC.Master.Factories.IMasterContentModelFactory content) =>
+            new DeviceTestWorkflow(new Navigation.Scope(), null, broker, window, navigation.Automation, TccScreenWalkTests.None<IDialogContextFactory>(),
+                navigation.Hub, new ScreenMonitorService<DeviceTestIdDto>(run.Container.Resolve<IMediator>()), run.Container.Resolve<ITranslationFactory>(), content,
+                run.Container.Resolve<IAnyEventDispatcher>()).Run(TccScreenWalkTests.Hook(test).GetState<DeviceTestWorkflowState>(), CancellationToken.None);
+
+        /// <summary>
         /// A volumetric certificate's progress screen shown in the window; the burette drive's and the dSens's as-found tests
         /// opened from it (each a device test run nested in the window, which hands the progress screen back) and finished;
         /// the as-left tests declined for both devices: the progress screen drops them and goes on, and the certificate
@@ -48,30 +82,14 @@ namespace Tcc.Tests
         public async Task As_left_tests_declined_after_two_device_tests_are_gone_and_stay_gone_after_a_resume()
         {
             using var run = TccScreenWalkTests.Run();
-            await TccScreenWalkTests.PlanTests(run); // the screens' requests up to the progress screen (the one it opens is left)
+            var (broker, window, progress) = await Show(run, new Header(), new TccWalkTests.NoMasterContent());
             var c = run.Container;
             var mediator = c.Resolve<IMediator>();
-            var navigation = new Navigation();
-            c.Register(Component.For<ICommandsFactory>().AsFactory(), Component.For<CancelWorkflowCommand>().LifestyleTransient(),
-                Component.For<NorreRo.Engine.Navigation.IWizardNavigationHub>().Instance(navigation.Hub));
-            var window = new WizardWindow();
-            var broker = new WizardModelInteractionBroker(
-                new NorreRo.TCC.Master.ViewModels.TccMasterWizardViewModel(new Header(), window, c.Resolve<ICommandsFactory>(), window, null), window, window, window);
-            var translations = c.Resolve<NorreRo.TCC.Screens.ProgressScreen.ProgressScreenTranslations>();
-            var subscriptions = c.Resolve<IAnyEventSubscriptionManager>();
-            var progress = new ProgressScreenViewModel(c.Resolve<IRequestCourier>(), Castle.Core.Logging.NullLogger.Instance, translations, subscriptions,
-                new NorreRo.TCC.Screens.ProgressScreen.Factories.TestViewModelFactory(subscriptions, c.Resolve<IRequestCourier>(),
-                    TccScreenWalkTests.None<ITestWorkflowRunner>(), Castle.Core.Logging.NullLogger.Instance, translations),
-                TccScreenWalkTests.None<IDialogService>());
-            await broker.SetWizardStep(progress, null, WorkflowCommands.Cancel | WorkflowCommands.Suspend | WorkflowCommands.Next);
-            _ = broker.ShowWizard();
 
             foreach (var test in progress.TestsAsFound.ToArray())
             {
                 var testNavigation = new Navigation();
-                var testRun = new DeviceTestWorkflow(new Navigation.Scope(), null, broker, window, testNavigation.Automation, TccScreenWalkTests.None<IDialogContextFactory>(),
-                    testNavigation.Hub, new ScreenMonitorService<DeviceTestIdDto>(mediator), c.Resolve<ITranslationFactory>(), new TccWalkTests.NoMasterContent(),
-                    c.Resolve<IAnyEventDispatcher>()).Run(TccScreenWalkTests.Hook(test).GetState<DeviceTestWorkflowState>(), CancellationToken.None);
+                var testRun = Open(run, broker, window, testNavigation, test, new TccWalkTests.NoMasterContent());
                 // the device's screen measures it
                 if (test is DSensTestViewModel)
                 {
@@ -104,6 +122,34 @@ namespace Tcc.Tests
             var resumed = await TccScreenWalkTests.Progress(next);
             Assert.Equal(2, resumed.TestsAsFound.Count);
             Assert.Empty(resumed.TestsAsLeft);
+        }
+
+        /// <summary>
+        /// The certificate's header over its progress screen; the burette drive's as-found test opened from it (its run shows
+        /// the device's header) and finished: the progress screen handed back shows the certificate's header again.
+        /// </summary>
+        [Fact]
+        public async Task The_progress_screen_handed_back_after_a_device_test_shows_the_certificate_header()
+        {
+            using var run = TccScreenWalkTests.Run();
+            var hook = new WorkflowStateHook();
+            run.Container.Register(Component.For<IWorkflowStateHook>().Instance(hook), Component.For<NorreRo.TCC.Master.MasterTranslations>(),
+                Component.For<NorreRo.CommonUi.Titrators.CommonTitratorTranslations>());
+            NorreRo.TCC.Config.ScreenExtensions.InstallMasterElements(run.Container);
+            var header = new NorreRo.TCC.Master.ViewModels.TccHeaderModel(null);
+            var (broker, window, progress) = await Show(run, header, run.Container.Resolve<NorreRo.TCC.Master.Factories.IMasterContentModelFactory>());
+            var certificate = header.Content;
+
+            var test = progress.TestsAsFound.OfType<BuretteDriveTestViewModel>().Single();
+            hook.SetState(TccScreenWalkTests.Hook(test).GetState<DeviceTestWorkflowState>());
+            var navigation = new Navigation();
+            var testRun = Open(run, broker, window, navigation, test, run.Container.Resolve<NorreRo.TCC.Master.Factories.IMasterContentModelFactory>());
+            Assert.IsType<NorreRo.TCC.Master.ViewModels.DeviceTests.DeviceHeaderContentModel>(header.Content);
+            CertificateJobTests.MeasureTheBuretteDriveTest(run);
+            await navigation.Hub.FinishWorkflow();
+            Assert.Equal(WorkflowResult.Completed, await testRun);
+
+            Assert.Same(certificate, header.Content);
         }
     }
 }

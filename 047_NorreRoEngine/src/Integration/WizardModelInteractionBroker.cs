@@ -15,7 +15,8 @@ namespace NorreRo.Engine.Integration
     /// module's master wizard, and shows the master through the visualization service. ShowWizard
     /// ends when the master's window closes; a dialog step shows the master modally. A run started
     /// while the master is shown (a test's sub-workflow) is nested: its Close puts the step of the run
-    /// around it back into the master and ends the nested ShowWizard, and the window stays open.
+    /// around it, with the header content it was shown with, back into the master and ends the nested
+    /// ShowWizard, and the window stays open.
     /// </summary>
     public class WizardModelInteractionBroker : IWizardModelInteractionBroker
     {
@@ -26,9 +27,10 @@ namespace NorreRo.Engine.Integration
         private bool _shown;
         private Screen _current;
         private Screen _previous;
+        private IInitializable _headerContent;
         private readonly Stack<(Screen Outer, TaskCompletionSource<object> Run)> _nested = new Stack<(Screen, TaskCompletionSource<object>)>();
 
-        private sealed record Screen(IWizardViewModel Model, IChangeableString Title, WorkflowCommands Commands, string NavigationModelName, string HeaderModelName);
+        private sealed record Screen(IWizardViewModel Model, IChangeableString Title, WorkflowCommands Commands, string NavigationModelName, string HeaderModelName, IInitializable HeaderContent);
 
         public WizardModelInteractionBroker(IMasterWizardViewModel master, IHeaderModelFactory headerModelFactory,
             INavigationModelFactory navigationModelFactory, IVisualizationService visualizationService)
@@ -56,7 +58,11 @@ namespace NorreRo.Engine.Integration
             try
             {
                 if (outer != null)
+                {
+                    if (outer.HeaderContent != _headerContent)
+                        SetHeaderContent(outer.HeaderContent);
                     await ShowScreen(outer, default).ConfigureAwait(true);
+                }
                 run.TrySetResult(null);
             }
             catch (Exception e)
@@ -67,12 +73,12 @@ namespace NorreRo.Engine.Integration
 
         public void SetHeaderContent(IInitializable headerContent)
         {
-            _master.SetHeaderContent(headerContent);
+            _master.SetHeaderContent(_headerContent = headerContent);
         }
 
         public Task SetHeaderContent(IInitializable headerContent, CancellationToken cancellationToken)
         {
-            _master.SetHeaderContent(headerContent);
+            _master.SetHeaderContent(_headerContent = headerContent);
             return _master.HeaderModel?.InitializeContent(cancellationToken) ?? Task.CompletedTask;
         }
 
@@ -89,7 +95,7 @@ namespace NorreRo.Engine.Integration
             if (stepMode == WizardStepMode.Dialog && _shown && !_master.WasClosed)
                 _nested.Push((_current, new TaskCompletionSource<object>()));
             _previous = _current;
-            _current = new Screen(model, title, commands, navigationModelName, headerModelName);
+            _current = new Screen(model, title, commands, navigationModelName, headerModelName, _headerContent);
             await ShowScreen(_current, cancellationToken).ConfigureAwait(true);
 
             if (stepMode == WizardStepMode.Dialog && !_shown)
