@@ -34,7 +34,7 @@ namespace ClassicScreens.Tests
         /// A static accuracy test of a run as its constructor builds it (its box setter names WPF's dispatcher, which does
         /// not load here), added to the run as the run adds it.
         /// </summary>
-        private static StaticDimensionalAccuracyViewModel Accuracy(DimensioningTestContainerViewModel run)
+        internal static StaticDimensionalAccuracyViewModel Accuracy(DimensioningTestContainerViewModel run)
         {
             var procedure = run.CurrentCertificate.TestProcedures.DimensionalAccuracyTests.Single();
             var test = (StaticDimensionalAccuracyViewModel)RuntimeHelpers.GetUninitializedObject(typeof(StaticDimensionalAccuracyViewModel));
@@ -75,11 +75,11 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The heights the certificate stores for its accuracy points, as found or as left. </summary>
-        private static double?[] Heights(TestProcedure<LocationOption> procedure, bool asLeft) =>
+        internal static double?[] Heights(TestProcedure<LocationOption> procedure, bool asLeft) =>
             procedure.TestPoints.Select(x => ((Reading)((DimensionReading)(asLeft ? x.AsLeftReading : x.AsFoundReading)).Height).ReadingValue.Actual).ToArray();
 
         /// <summary> An option chosen at the decision and the handler its Next raises after its save (the navigation moves on after). </summary>
-        private static void Decide(CertificateNavigation navigation, DecisionOption option)
+        internal static void Decide(CertificateNavigation navigation, DecisionOption option)
         {
             var decision = Current<DecisionViewModel>(navigation);
             decision.DecisionOptionViewModels.Single(x => x.DecisionOption == option).Selected = true;
@@ -94,7 +94,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> A new certificate from the DIM item through its set-up screens and as-found tests to its decision. </summary>
-        private static (DimensioningCertificate, CertificateNavigation) AtDecision()
+        internal static (DimensioningCertificate, CertificateNavigation) AtDecision()
         {
             _ = XrScResumeTests.Wpf.Value;
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);

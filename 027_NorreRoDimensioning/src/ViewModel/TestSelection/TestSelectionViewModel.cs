@@ -192,6 +192,8 @@ namespace NorreRo.Dimensioning.ViewModel.TestSelection
         protected override void Save()
         {
             base.Save();
+            // The tests selected start on the as-found pass, the option the test screens are logged and restored under.
+            CurrentCertificate.CurrentOption = Options.AsFound;
             CurrentCertificate.TestConfiguration.SystemConditionReport = SystemConditionSelection == YesNoNaOption.Yes;
             CurrentCertificate.TestConfiguration.DimensionalAccuracy = DimensionalAccuracySelection == YesNoNaOption.Yes;
             CurrentCertificate.TestConfiguration.ServiceRecommendations = ServiceRecommendationsSelection == YesNoNaOption.Yes;
