@@ -201,9 +201,9 @@ namespace NorreRo.XrPv.ViewModels.Tests {
                     product.OtherContaminantName1 = other.Name;
                     product.OtherResult1 = Mapper.Map<PassFailOptions?>(other.Result);
                     // Converts the nullable reading to the display number type before the format
-                    // is set on it.
+                    // is set on it; a size left empty (a contaminant has no rules) has none to set.
                     product.OtherSphereSize1 = (NumberDisplay)other.SphereSize;
-                    product.OtherSphereSize1.Format = "F4";
+                    if (product.OtherSphereSize1 != null) product.OtherSphereSize1.Format = "F4";
                 }
                 
                 // Later slots are read only if the list is long enough, since the list grows one
@@ -214,7 +214,7 @@ namespace NorreRo.XrPv.ViewModels.Tests {
                         product.OtherContaminantName2 = other.Name;
                         product.OtherResult2 = Mapper.Map<PassFailOptions?>(other.Result);
                         product.OtherSphereSize2 = (NumberDisplay)other.SphereSize;
-                        product.OtherSphereSize2.Format = "F4";
+                        if (product.OtherSphereSize2 != null) product.OtherSphereSize2.Format = "F4";
                     }
                 }
                 if (item.OtherContaminants.Count > 2) {
@@ -223,7 +223,7 @@ namespace NorreRo.XrPv.ViewModels.Tests {
                         product.OtherContaminantName3 = other.Name;
                         product.OtherResult3 = Mapper.Map<PassFailOptions?>(other.Result);
                         product.OtherSphereSize3 = (NumberDisplay)other.SphereSize;
-                        product.OtherSphereSize3.Format = "F4";
+                        if (product.OtherSphereSize3 != null) product.OtherSphereSize3.Format = "F4";
                     }
                 }
                 if (item.OtherContaminants.Count > 3) {
@@ -232,7 +232,7 @@ namespace NorreRo.XrPv.ViewModels.Tests {
                         product.OtherContaminantName4 = other.Name;
                         product.OtherResult4 = Mapper.Map<PassFailOptions?>(other.Result);
                         product.OtherSphereSize4 = (NumberDisplay)other.SphereSize;
-                        product.OtherSphereSize4.Format = "F4";
+                        if (product.OtherSphereSize4 != null) product.OtherSphereSize4.Format = "F4";
                     }
                 }
                 if (item.OtherContaminants.Count > 4) {
@@ -241,7 +241,7 @@ namespace NorreRo.XrPv.ViewModels.Tests {
                         product.OtherContaminantName5 = other.Name;
                         product.OtherResult5 = Mapper.Map<PassFailOptions?>(other.Result);
                         product.OtherSphereSize5 = (NumberDisplay)other.SphereSize;
-                        product.OtherSphereSize5.Format = "F4";
+                        if (product.OtherSphereSize5 != null) product.OtherSphereSize5.Format = "F4";
                     }
                 }
             }
