@@ -52,7 +52,7 @@ namespace Tcc.Tests
         internal static void Succeeds(Result<Unit, IValidationState> result) =>
             Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
 
-        private static Result<Unit, IValidationState> Create(IMediator mediator, string model) =>
+        internal static Result<Unit, IValidationState> Create(IMediator mediator, string model) =>
             mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
             {
                 CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate

@@ -24,6 +24,7 @@ namespace NorreRo.TCC.Screens.TestInformation.ViewModels
             GeneratorInterfaceCalibration = new ViewModelPropertyEx<bool>(nameof(GeneratorInterfaceCalibration), args.Translation);
             SkipAsFound = new ViewModelPropertyEx<bool>(nameof(SkipAsFound), args.Translation);
             SkipAsFound.AfterChange += AfterChange;
+            GeneratorInterfaceCalibration.AfterChange += AfterChange;
         }
 
         public override async Task Initialize(CancellationToken cancellationToken)
@@ -60,8 +61,9 @@ namespace NorreRo.TCC.Screens.TestInformation.ViewModels
             {
                 if (disposing)
                 {
-                    // Detaching the handler stops a disposed panel from still sending settings.
+                    // Detaching the handlers stops a disposed panel from still sending settings.
                     SkipAsFound.AfterChange -= AfterChange;
+                    GeneratorInterfaceCalibration.AfterChange -= AfterChange;
                 }
 
                 _isDisposed = true;
