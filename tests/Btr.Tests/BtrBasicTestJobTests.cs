@@ -33,7 +33,7 @@ namespace Btr.Tests
     /// </summary>
     public sealed class BtrBasicTestJobTests : IDisposable
     {
-        private readonly BtrFixture _fixture = new BtrFixture();
+        internal readonly BtrFixture _fixture = new BtrFixture();
         private static readonly DeviceId Device = DeviceId.Create(5001).Value;
 
         /// <summary> The WPF services behind the elements (the test load lookup dialog, the conditions' questions), which only open dialogs. </summary>
@@ -74,7 +74,7 @@ namespace Btr.Tests
 
         public void Dispose() => _fixture.Dispose();
 
-        private T Send<T>(IRequest<T> request) => _fixture.Container.Resolve<IMediator>().Send(request).GetAwaiter().GetResult();
+        internal T Send<T>(IRequest<T> request) => _fixture.Container.Resolve<IMediator>().Send(request).GetAwaiter().GetResult();
 
         /// <summary>
         /// The test setup element shows the row of the test's one point as the screen opens (it showed none until the
@@ -112,7 +112,7 @@ namespace Btr.Tests
         }
 
         /// <summary> A reading row's stage as the module makes it, whose read-only state tells no WPF command (CommandManager needs WPF). </summary>
-        private sealed class StageRow : BasicTestStageIndicationViewModel
+        internal sealed class StageRow : BasicTestStageIndicationViewModel
         {
             public StageRow(Castle.Core.Logging.ILogger logger, NorreRo.Common.Application.IDataValidator<BasicTestPointIndicationCandidate> dataValidator,
                 IRequestCourier courier, PRIRONOR.Certificates.DDD.Core.IAnyEventSubscriptionManager subscriptionManager, BasicTranslations translations,

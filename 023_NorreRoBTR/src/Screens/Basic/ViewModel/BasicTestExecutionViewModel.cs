@@ -11,6 +11,7 @@ using NorreRo.BTR.Workflow.Tests;
 using NorreRo.Engine.Integration;
 using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
+using PRIRONOR.Certificates.BTR.Application.BasicTest.Events;
 using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.BTR.Domain.BasicTest.Events;
@@ -101,6 +102,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             // during initialization are still handled.
             _subscriptionManager.Subscribe<BasicTestReadingConfirmedEvent>(
                 this, OnReadingConfirmedHandler, null);
+            _subscriptionManager.Subscribe<DeviceTestConditionsSetEvent>(this, OnDeviceTestConditionsChanged);
 
             // DeviceId must be read before the queries below, because each query and the event
             // filter use it.
@@ -228,6 +230,24 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             }
 
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The rows follow the conditions: a stage skipped or offered again (a malfunctioning device has no as-left stage)
+        /// and the percent errors are read again for each row.
+        /// </summary>
+        private async Task OnDeviceTestConditionsChanged(DeviceTestConditionsSetEvent evt, CancellationToken cancellationToken)
+        {
+            if (_deviceId != evt.DeviceId)
+                return;
+
+            foreach (var indication in Indications)
+            {
+                await indication.UpdateIndications(cancellationToken).ConfigureAwait(false);
+                indication.SetStages(evt.SkipAsFound, evt.SkipAsLeft);
+            }
+
+            UpdateAllIndicationsConfirmed();
         }
 
         private void UpdateAllIndicationsConfirmed()
