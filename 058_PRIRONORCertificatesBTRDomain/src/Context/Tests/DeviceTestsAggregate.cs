@@ -136,7 +136,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
                         return ValidationStateBuilder.Pure();
                     }
 
-                    var setup = existing.ToSetupCandidate();
+                    var setup = existing.ToCandidate();
                     return Restage(existing, CertificateStage.AsFound, AsFound, !conditions.SkipAsFound, setup, conditions)
                         .Bind(asFound => Restage(existing, CertificateStage.AsLeft, AsLeft, NeedsAsLeft(conditions), setup, conditions)
                             .Map(asLeft =>
@@ -150,7 +150,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests
                 });
 
         private Result<BasicTestEntity, IValidationState> Restage(BasicTestEntity existing, CertificateStage stage, BasicTestEntity current,
-            bool needed, BasicTestSetupCandidate setup, BasicTestConditionsObject conditions)
+            bool needed, BasicTestCandidate setup, BasicTestConditionsObject conditions)
         {
             if (!needed) return ValidationStateBuilder.Pure<BasicTestEntity>(null);
             if (current is not null) return ValidationStateBuilder.Pure(current);
