@@ -41,7 +41,7 @@ namespace Classic.Tests
         }
 
         /// <summary> As CertificateNavigation's constructor starts the item's certificate: new, or read back from its saved file. </summary>
-        private static PCCCertificate Start(Device device, XmlDocument saved = null)
+        internal static PCCCertificate Start(Device device, XmlDocument saved = null)
         {
             var item = ClassicHost.Item("PCC");
             var certificate = ClassicHost.Certificate<PCCCertificate>(item);
@@ -68,7 +68,7 @@ namespace Classic.Tests
         }
 
         /// <summary> A screen as the screen factory hands it (built without its WPF constructor). </summary>
-        private static T Screen<T>(PCCCertificate certificate, string options = null) where T : MiraCalBaseViewModel
+        internal static T Screen<T>(PCCCertificate certificate, string options = null) where T : MiraCalBaseViewModel
         {
             var screen = ClassicScreen.Of<T>(certificate).With("Navigation", CertificateNavigation.Current).With("_reportStorageLocationPath", Reports);
             screen.Language = new WpfNames.English();
@@ -94,14 +94,14 @@ namespace Classic.Tests
         }
 
         /// <summary> Entering a screen: the navigation initialises it. </summary>
-        private static T Enter<T>(T screen) where T : MiraCalBaseViewModel
+        internal static T Enter<T>(T screen) where T : MiraCalBaseViewModel
         {
             screen.InitializeViewModel();
             return screen;
         }
 
         /// <summary> Leaving a screen forward: its own save, then the navigation logs it. </summary>
-        private static void Leave(MiraCalBaseViewModel screen)
+        internal static void Leave(MiraCalBaseViewModel screen)
         {
             screen.GetType().GetMethod("Save", Members, Type.EmptyTypes).Invoke(screen, null);
             Log(screen);
@@ -119,7 +119,7 @@ namespace Classic.Tests
         }
 
         /// <summary> The decision chosen and moved on from (the navigation's current screen, logged, as a suspend logs it). </summary>
-        private static void Decide(DecisionVM decision, DecisionVM.DecisionType choice)
+        internal static void Decide(DecisionVM decision, DecisionVM.DecisionType choice)
         {
             Log(decision);
             decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == choice);
@@ -161,7 +161,7 @@ namespace Classic.Tests
             return certificate;
         }
 
-        private static void Complete(PCCCertificate certificate)
+        internal static void Complete(PCCCertificate certificate)
         {
             var confirmation = Enter(Screen<ConfirmationVM>(certificate));
             confirmation.CalibrationResult = confirmation.AllResultTypes.First();

@@ -48,6 +48,17 @@ namespace NorreRo.PCC.ViewModels.Conductivity.M800M300ISM
             _configProfileFactory = configProfileFactory;
         }
 
+        /// <summary>
+        /// The parent screen's pass read as what this screen asks for: relays as found and channels
+        /// as left, as the factory's profiles for each pass offer them. A value set here is written
+        /// back as its pass, so the parent keeps AsFound or AsLeft.
+        /// </summary>
+        public override Options? StoredOption
+        {
+            get { return base.StoredOption == Options.AsFound ? Options.RelayReading : base.StoredOption == Options.AsLeft ? Options.ChannelReading : base.StoredOption; }
+            set { base.StoredOption = value == Options.RelayReading ? Options.AsFound : value == Options.ChannelReading ? Options.AsLeft : value; }
+        }
+
         public void Resume(Models.ConductivityData data)
         {
             // Setting ReadingsCount first runs Refresh*, which creates the group VMs. Only then
@@ -211,7 +222,7 @@ namespace NorreRo.PCC.ViewModels.Conductivity.M800M300ISM
                 }
             }
         }
-        public override bool IsValid => base.IsValid && RelayReadings.All(r => r.IsValid);
+        public override bool IsValid => base.IsValid && RelayReadings.All(r => r.IsValid) && ChannelReadings.All(c => c.IsValid);
 
         public OptionItem<int> ReadingsCount
         {
