@@ -50,7 +50,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> A screen of the item, joined to the navigation (its queue step) and the report folder. </summary>
-        private static MiraCalBaseViewModel Screen<TCertificate>(CertificateItem item, string name, TCertificate certificate, string reports)
+        internal static MiraCalBaseViewModel Screen<TCertificate>(CertificateItem item, string name, TCertificate certificate, string reports)
             where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
         {
             var definition = item.Screens.Items.Single(s => s.Name == name);

@@ -226,6 +226,9 @@ namespace NorreRo.Vsc.ViewModels.Tests
             }
         }
 
+        /// <summary> The test is valid only when its points are (a point's own rules, such as its load within the capacity). </summary>
+        public override bool IsValid => base.IsValid && Children.All(x => x.IsValid);
+
         /// <summary>
         ///     Gets or sets the increasing readings.
         /// </summary>

@@ -646,6 +646,9 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             }
         }
 
+        /// <summary> The test is valid only when its points are (a point's own rules, such as its load within the capacity). </summary>
+        public override bool IsValid => base.IsValid && Children.All(x => x.IsValid);
+
         public string MPEChangePoints { get; set; }
 
 
