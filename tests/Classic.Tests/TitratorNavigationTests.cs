@@ -34,7 +34,7 @@ namespace Classic.Tests
         };
 
         /// <summary> A test screen of the item (its screen order and pass), built as its screen factory hands it over. </summary>
-        private static T Run<T>(TitratorCertificate certificate, int order) where T : TitratorBaseTestRunViewModel
+        internal static T Run<T>(TitratorCertificate certificate, int order) where T : TitratorBaseTestRunViewModel
         {
             var screen = ClassicScreen.Of<T>(certificate).With("ScreenOrder", (int?)order).With("ScreenName", "Test").With("Language", new WpfNames.English())
                 .With("Tests", new List<NorreRo.Core.ViewModels.BaseTestViewModel<ITitratorCertificate>>());

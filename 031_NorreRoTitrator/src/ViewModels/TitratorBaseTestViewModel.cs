@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Input;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Titrator.Models;
@@ -28,6 +29,9 @@ namespace NorreRo.Titrator.ViewModels
         public string TestName { get; }
 
         public bool IsAsLeftTest { get; }
+
+        /// <summary> The test is valid only when its rows are (a row's own rules, such as a required reading). </summary>
+        public override bool IsValid => base.IsValid && Children.All(x => x.IsValid);
 
         /// <summary> Readings are editable exactly when the test is. </summary>
         public bool IsReadingEnabled => IsEditingEnabled;
