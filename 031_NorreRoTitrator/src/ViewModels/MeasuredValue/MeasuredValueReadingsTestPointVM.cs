@@ -100,6 +100,9 @@ namespace NorreRo.Titrator.ViewModels.MeasuredValue
 
         #region Overrides of BaseValidatingViewModel
 
+        /// <summary> The point is valid only when its readings are (each reading's reference and series values required). </summary>
+        public override bool IsValid => base.IsValid && Readings.All(r => r.IsValid);
+
         public override System.Collections.Generic.IEnumerable<NorreRo.Core.Models.Message> GetChildMessages()
         {
             // Summary and Readings must be set. After Dispose they are null or empty, so this must
