@@ -1,10 +1,19 @@
 using System.Linq;
-using System.Runtime.CompilerServices;
+using Castle.DynamicProxy;
+using Castle.MicroKernel.Registration;
 using NorreRo.AlroLia.ViewModels;
 using NorreRo.AlroLia.ViewModels.Tests;
+using NorreRo.Core.Common;
+using NorreRo.FLV.Installers;
+using NorreRo.FLV.Installers.Services;
+using NorreRo.FLV.Installers.Services.PointsProviders;
+using NorreRo.FLV.Installers.Services.ReadingRules;
 using PRIRONOR.Certificates.ALROLIA.Models;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
 using Xunit;
+using Flv = NorreRo.FLV.ViewModels;
+using FlvModels = PRIRONOR.Certificates.FLV.Models;
 using Vsc = NorreRo.Vsc.ViewModels;
 
 namespace ClassicScreens.Tests
@@ -69,6 +78,55 @@ namespace ClassicScreens.Tests
             var screen = XrScResumeTests.Screen<T, TCertificate>(certificate);
             screen.InitializeViewModel();
             return screen;
+        }
+    }
+
+    /// <summary>
+    /// FLV's error of indication screen on a multi-interval scale (6 kg at 2 g, 15 kg at 5 g): every load read right and
+    /// every field verified, its tare simulator test not yet performed (the row's rule: a passed result required) keeps
+    /// Next disabled; performed and passed, Next is enabled.
+    /// </summary>
+    [Collection("FLV")]
+    public class FlvRowRulesSweepTests
+    {
+        [Fact]
+        public void A_tare_simulator_test_not_performed_keeps_Next_disabled()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IDsmUtilitiesWrapper)))
+                ModuleHost.Container.Register(Component.For<IDsmUtilitiesWrapper>().Named(nameof(FlvRowRulesSweepTests))
+                    .Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new ScreenGateTests.Machine())));
+            ModuleHost.Container.Install(new CertificateInstaller(), new DeduplicationRulesInstaller(),
+                new RulePointsProvidersInstaller(), new PointsProvidersInstallers(),
+                new ReadingsRulesInstaller(), new ReadingsRulesAppliersInstaller(),
+                new ServicesInstaller());
+            var device = ModuleHost.Device(6, 0.002m);
+            device.Id = 13;
+            var weighing = device.DeviceConfigurationWeighingData;
+            (weighing.InstrumentType, weighing.Ranges, weighing.Capacity2, weighing.D2, weighing.E2) = ("MI", 2, 15, 0.005m, 0.005m);
+            // A copy of the module's certificate (the container's one is shared by the FLV tests), both on the scale.
+            var module = ModuleHost.Container.Resolve<FlvModels.IFLVCertificate>();
+            module.Code = module.StartCode = "FLV";
+            module.LoadDsmDevice(device, true);
+            var certificate = ModuleHost.Reloaded<FlvModels.FLVCertificate>(module);
+            certificate.LoadDsmDevice(device, true);
+            certificate.InspectionData.InspectionType = FlvModels.TypeOfInspection.PeriodicInspection;
+            var language = LanguageInstance.Current;
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new WpfNames.English());
+            using (var screen = new Flv.ErrorOfIndicationViewModel(certificate, "ErrorOfIndication"))
+            {
+                screen.InitializeViewModel();
+                var test = (Flv.Tests.ErrorOfIndicationTestViewModel)screen.GetTests().Single();
+                test.Method = test.MethodOptions.Single(x => x.Value == FlvModels.FlvTestMethod.Scheet);
+                foreach (var point in test.IncreasingReadings.Concat(test.DecreasingReadings))
+                    point.Indication = point.WeightApplied;
+                test.IsFocusValid = true;
+                Assert.True(test.Passed);
+                Assert.False(screen.CanMoveNext(null));
+                test.TareSimulator.TestResult = true;
+                Assert.True(screen.CanMoveNext(null));
+            }
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, language);
         }
     }
 }

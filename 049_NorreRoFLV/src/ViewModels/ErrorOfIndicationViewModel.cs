@@ -118,10 +118,10 @@ namespace NorreRo.FLV.ViewModels {
         
         public override bool CanMoveNext(object obj) {
             if (!(this.CurrentTest is ErrorOfIndicationTestViewModel currentTest)) return true;
-            // Moving on is allowed after a decision, after a valid, focused pass, or after an
-            // outright failure.
+            // Moving on is allowed after a decision, after a valid, focused pass (its rows' own
+            // rules met: the tare simulator's, the substitution points'), or after an outright failure.
             return this.CurrentCertificate.DecisionButtonUsed ||
-                   (currentTest.IsFocusValid && currentTest.Passed) || currentTest.Failed;
+                   (currentTest.IsFocusValid && currentTest.Passed && currentTest.Children.All(x => x.IsValid)) || currentTest.Failed;
         }
 
         public override void MoveNext(object obj) {
