@@ -20,13 +20,14 @@ namespace ClassicScreens.Tests
 {
     /// <summary>
     /// The classic test screens whose rows carry rules of their own: a new certificate from its item, the screen entered
-    /// right (every field verified, as the view tells it), then a row's load put beyond the capacity keeps Next disabled.
+    /// right (every field verified, as the view tells it), then a row's load put beyond the capacity (or ALROLIA's substitution
+    /// load makeup described in over 40 characters) keeps Next disabled.
     /// </summary>
     [Collection("XR")]
     public class RowRulesSweepTests
     {
         [Fact]
-        public void An_alrolia_weighing_performance_point_beyond_the_capacity_keeps_Next_disabled()
+        public void An_alrolia_weighing_performance_point_beyond_the_capacity_or_a_long_load_makeup_keeps_Next_disabled()
         {
             var certificate = XrScVscNavigationTests.Start<AlroLiaCertificate>("ALROLIA", new NorreRo.AlroLia.Installers.CertificateInstaller(), NewDevice(11));
             // As the method screen stores them.
@@ -41,6 +42,15 @@ namespace ClassicScreens.Tests
             test.IsFocusValid = true;
             Assert.True(performance.IsValid);
             test.IncreasingReadings.Last().TestLoad = 70000; // beyond 60 t and its 5 % allowance
+            Assert.False(performance.IsValid);
+            test.IncreasingReadings.Last().TestLoad = 50000;
+            Assert.True(performance.IsValid);
+            test.UseSubstitutionMethod = true;
+            test.SubstitutionMethod = test.SubstitutionOptions.First();
+            test.SUBLoadsValue = 1;
+            Assert.True(performance.IsValid);
+            // The substitution method's load makeup, its description beyond 40 characters.
+            test.SubstitutionLoads[0].SubMakeupLoadDesc = new string('x', 41);
             Assert.False(performance.IsValid);
         }
 

@@ -646,8 +646,11 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             }
         }
 
-        /// <summary> The test is valid only when its points are (a point's own rules, such as its load within the capacity). </summary>
-        public override bool IsValid => base.IsValid && Children.All(x => x.IsValid);
+        /// <summary>
+        /// The test is valid only when its points and its substitution load makeups are (their own rules, such as a load
+        /// within the capacity, a makeup's description length).
+        /// </summary>
+        public override bool IsValid => base.IsValid && Children.All(x => x.IsValid) && SubstitutionLoads.All(x => x.IsValid);
 
         public string MPEChangePoints { get; set; }
 
