@@ -41,7 +41,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The navigation over the item's screens, each screen as its constructor joins it. </summary>
-        private static (CertificateNavigation, Dictionary<Screen, MiraCalBaseViewModel>) Navigation(CertificateItem item, ICLVCertificate certificate)
+        internal static (CertificateNavigation, Dictionary<Screen, MiraCalBaseViewModel>) Navigation(CertificateItem item, ICLVCertificate certificate)
         {
             var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
             var screen = typeof(XrScResumeTests).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Single(m => m.Name == "Screen" && m.GetGenericArguments().Length == 2);
@@ -75,12 +75,12 @@ namespace ClassicScreens.Tests
             return shown;
         }
 
-        private static T Entity<T>(Dictionary<Screen, MiraCalBaseViewModel> entities) => entities.Values.OfType<T>().First();
+        internal static T Entity<T>(Dictionary<Screen, MiraCalBaseViewModel> entities) => entities.Values.OfType<T>().First();
 
-        private static ServiceDocumentQueue Queued(string certificateId) =>
+        internal static ServiceDocumentQueue Queued(string certificateId) =>
             ((ServiceDocumentQueue[])typeof(ArmServiceStandIn).GetMethod("Queue", Members).Invoke(ModuleHost.Container.Resolve<IArmService>(), null)).Single(q => q.DocumentId == certificateId);
 
-        private static void Decide(Dictionary<Screen, MiraCalBaseViewModel> entities, DecisionViewModel.DecisionOption option)
+        internal static void Decide(Dictionary<Screen, MiraCalBaseViewModel> entities, DecisionViewModel.DecisionOption option)
         {
             var decision = Entity<DecisionViewModel>(entities);
             decision.SelectedOption = new DecisionViewModel.OptionItem { Option = option };

@@ -40,7 +40,7 @@ namespace NorreRo.CLV.ViewModels
         {
             get
             {
-                if (!this.CurrentCertificate.Eccentricity.Passed)
+                if (this.CurrentCertificate.PerformEccentricity && !this.CurrentCertificate.Eccentricity.Passed)
                     return string.Format(this.Translations["TestFailed"], this.Translations["EccentricityTest"]);
 
                 // Repeatability counts only when it is performed for this certificate.
