@@ -13,8 +13,10 @@ using static ClassicScreens.Tests.ClvNavigationTests;
 namespace ClassicScreens.Tests
 {
     /// <summary>
-    /// CLV walked by the navigation over its shipped item as a new user walks it: a vehicle scale's test selection
-    /// without eccentricity, its error of indication failed as found, the decision telling which test failed.
+    /// CLV walked by the navigation over its shipped item as a new user walks it (the certificate installed in a container
+    /// of its own): a vehicle scale's test selection without eccentricity, its error of indication failed as found, the
+    /// decision telling which test failed; a non-vehicle scale's error of indication with strain load failed as found,
+    /// then read again as left.
     /// </summary>
     [Collection("CLV")]
     public class ClvVehicleWalkTests
@@ -63,6 +65,49 @@ namespace ClassicScreens.Tests
             var decision = Entity<DecisionViewModel>(entities);
             decision.Translations = new TranslationDictionary { ["TestFailed"] = "{0} failed", ["ErrorOfIndication"] = "Error of indication" };
             Assert.Equal("Error of indication failed", decision.TestFailed);
+        }
+
+        [Fact]
+        public void A_non_vehicle_scale_s_as_left_strain_point_keeps_the_weights_applied_as_found()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var item = ModuleHost.Item("CLV");
+            var container = new WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new CertificateInstaller());
+            var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
+            certificate.Code = certificate.StartCode = "CLV";
+            certificate.LoadDsmDevice(ModuleHost.Device(30, 0.01m), true);
+            certificate.Device.DeviceType = DeviceType.ComputingScales_2;
+            certificate.Device.TypeOfInspection = TypeOfInspection.Subsequent_A3;
+            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
+            // As the device information leaves a non-vehicle device.
+            certificate.PerformEccentricity = certificate.PerformRepeatability = certificate.PerformErrorOfIndicationStrain = true;
+            certificate.CurrentOption = Options.AsFound;
+            var (navigation, entities) = Navigation(item, certificate);
+            ErrorOfIndicationStrainTestViewModel Screen(Options pass) =>
+                new ErrorOfIndicationStrainTestViewModel(ClvAsLeftResumeTests.Run<ErrorOfIndicationStrainViewModel>(certificate, pass), 1, 1, false, 0, 1) { PerformStrainLoad = true };
+
+            // As found: the upper point read beyond its tolerance, the strain point loaded with 10 kg of weights and 5 kg substituted.
+            var eoi = Screen(Options.AsFound);
+            eoi.IncreasingReadings[0].TestLoad = 20;
+            eoi.IncreasingReadings[0].Reading = 20.05;
+            (eoi.StrainReadings[0].WeightsApplied, eoi.StrainReadings[0].SubstituteWeight) = (10, 5);
+            eoi.StrainReadings[0].Reading = 15.01;
+            eoi.Save();
+            Assert.False(certificate.ErrorOfIndicationStrain.Test.Passed);
+            Decide(entities, DecisionViewModel.DecisionOption.AsLeft);
+
+            eoi = Screen(Options.AsLeft);
+            Assert.Equal(20, eoi.IncreasingReadings[0].TestLoad);
+            Assert.Equal(10, eoi.StrainReadings[0].WeightsApplied);
+            eoi.StrainReadings[0].SubstituteWeight = 5;
+            eoi.StrainReadings[0].Reading = 15;
+            eoi.Save();
+            var point = certificate.ErrorOfIndicationStrain.Test.StrainTestPoints.Single();
+            Assert.Equal(10, (double)point.WeightsApplied);
+            Assert.Equal(IndicationResult.Pass, point.AsLeft.Result);
         }
     }
 }

@@ -219,10 +219,13 @@ namespace NorreRo.CLV.ViewModels.Tests
             public void Restore(ErrorOfIndicationStrainTest test, bool asFound)
             {
                 var point = test.StrainTestPoints.FirstOrDefault(x => x.TestPoint == TestPoint);
-                var reading = asFound ? point?.AsFound : point?.AsLeft;
+                if (point == null)
+                    return;
+                // The weights applied are the point's, so the as-left row takes the as-found ones.
+                WeightsApplied = point.WeightsApplied ?? 0;
+                var reading = asFound ? point.AsFound : point.AsLeft;
                 if (reading == null)
                     return;
-                WeightsApplied = point.WeightsApplied ?? 0;
                 SubstituteWeight = reading.SubstituteWeight ?? 0;
                 if (reading.Reading != null)
                     Reading = reading.Reading;
