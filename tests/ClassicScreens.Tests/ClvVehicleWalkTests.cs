@@ -16,7 +16,7 @@ namespace ClassicScreens.Tests
     /// CLV walked by the navigation over its shipped item as a new user walks it (the certificate installed in a container
     /// of its own): a vehicle scale's test selection without eccentricity, its error of indication failed as found, the
     /// decision telling which test failed; a non-vehicle scale's error of indication with strain load failed as found,
-    /// then read again as left.
+    /// then read again as left; a vehicle scale's strain load judged by its readings.
     /// </summary>
     [Collection("CLV")]
     public class ClvVehicleWalkTests
@@ -108,6 +108,45 @@ namespace ClassicScreens.Tests
             var point = certificate.ErrorOfIndicationStrain.Test.StrainTestPoints.Single();
             Assert.Equal(10, (double)point.WeightsApplied);
             Assert.Equal(IndicationResult.Pass, point.AsLeft.Result);
+        }
+
+        [Fact]
+        public void A_vehicle_scale_s_strain_load_fails_on_a_reading_beyond_its_tolerance_and_passes_on_it()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var item = ModuleHost.Item("CLV");
+            var container = new WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new CertificateInstaller());
+            var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
+            certificate.Code = certificate.StartCode = "CLV";
+            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
+            certificate.Device.DeviceType = DeviceType.VehicleScales_9;
+            certificate.Device.TypeOfInspection = TypeOfInspection.InitialField_A2;
+            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
+            certificate.CertificateId = "TECH-010-CLV";
+            var (navigation, entities) = Navigation(item, certificate);
+            var selection = Entity<TestSelectionViewModel>(entities);
+            selection.InitializeViewModel();
+            (selection.PerformEccentricity, selection.PerformRepeatability, selection.PerformErrorOfIndication, selection.NumberOfStrainLoadTestPoints) = (false, false, false, 2);
+            XrScResumeTests.Save(selection);
+            Assert.Equal("StrainLoad", Walk(navigation, item.Screens.Items.ToList().FindIndex(x => x.Name == "Equipment") + 1, item.Screens.Items.Length).First().Name);
+
+            // 20 t and 30 t of weights over a 15 t strain load; 20 kg as accepted at either.
+            var strain = new StrainLoadTestViewModel(ClvAsLeftResumeTests.Run<StrainLoadViewModel>(certificate, Options.AsFound), 1, 2);
+            (strain.Readings[0].WeightsApplied, strain.Readings[0].ReferenceTestLoad) = (20000, 15000);
+            strain.Readings[1].WeightsApplied = 30000;
+            strain.SensitivityAtMax = strain.PassFailOptions.First(x => x.Value == PassFail.Pass);
+            strain.ScaleBlanksSTP18Text = "40000";
+            foreach (var (reading, passed) in new[] { (30040.0, false), (30020, true) })
+            {
+                strain.Readings[0].Reading = 19990;
+                strain.Readings[1].Reading = reading;
+                strain.Save();
+                Assert.Equal(passed, certificate.StrainLoad.Test.Passed);
+                Assert.Equal(!passed, certificate.SkipAsFoundTests);
+            }
         }
     }
 }

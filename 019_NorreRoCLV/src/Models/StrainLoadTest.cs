@@ -25,7 +25,7 @@ namespace NorreRo.CLV.Models
         public StrainResults AsLeftResults { get; set; }
 
         /// <summary>
-        /// Every point must be free of warnings, using the as-left reading when present and
+        /// Every point must be free of failures (a reading beyond its tolerance), using the as-left reading when present and
         /// otherwise the as-found one. A point with neither reading throws. Then the as-left
         /// results decide when they exist, otherwise as-found. The blanks option must equal 0 and
         /// sensitivity at max must be Pass. Any unanswered question gives false.
@@ -34,7 +34,7 @@ namespace NorreRo.CLV.Models
         {
             get
             {
-                if (TestPoints.All(testpoint => testpoint.AsLeftStrainLoadReading != null ? testpoint.AsLeftStrainLoadReading.Result != IndicationResult.Warning : testpoint.AsFoundStrainLoadReading.Result != IndicationResult.Warning))
+                if (TestPoints.All(testpoint => testpoint.AsLeftStrainLoadReading != null ? testpoint.AsLeftStrainLoadReading.Result != IndicationResult.Fail : testpoint.AsFoundStrainLoadReading.Result != IndicationResult.Fail))
                 {
                     if (AsLeftResults != null)
                     {
