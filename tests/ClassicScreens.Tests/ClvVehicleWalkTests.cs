@@ -16,7 +16,7 @@ namespace ClassicScreens.Tests
     /// CLV walked by the navigation over its shipped item as a new user walks it (the certificate installed in a container
     /// of its own): a vehicle scale's test selection without eccentricity, its error of indication failed as found, the
     /// decision telling which test failed; a non-vehicle scale's error of indication with strain load failed as found,
-    /// then read again as left; a vehicle scale's strain load judged by its readings.
+    /// then read again as left; a vehicle scale's strain load and repeatability judged by their readings.
     /// </summary>
     [Collection("CLV")]
     public class ClvVehicleWalkTests
@@ -145,6 +145,42 @@ namespace ClassicScreens.Tests
                 strain.Readings[1].Reading = reading;
                 strain.Save();
                 Assert.Equal(passed, certificate.StrainLoad.Test.Passed);
+                Assert.Equal(!passed, certificate.SkipAsFoundTests);
+            }
+        }
+
+        [Fact]
+        public void A_vehicle_scale_s_repeatability_fails_on_readings_beyond_their_tolerance_and_passes_on_it()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var item = ModuleHost.Item("CLV");
+            var container = new WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new CertificateInstaller());
+            var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
+            certificate.Code = certificate.StartCode = "CLV";
+            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
+            certificate.Device.DeviceType = DeviceType.VehicleScales_9;
+            certificate.Device.TypeOfInspection = TypeOfInspection.Subsequent_A3;
+            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
+            certificate.CertificateId = "TECH-011-CLV";
+            var (navigation, entities) = Navigation(item, certificate);
+            var selection = Entity<TestSelectionViewModel>(entities);
+            selection.InitializeViewModel();
+            (selection.PerformEccentricity, selection.PerformErrorOfIndication, selection.PerformStrainLoad) = (false, false, false);
+            XrScResumeTests.Save(selection);
+            Assert.Equal("Repeatability", Walk(navigation, item.Screens.Items.ToList().FindIndex(x => x.Name == "Equipment") + 1, item.Screens.Items.Length).First().Name);
+
+            // Three readings at 20 t, all off by the same: 40 kg is the in-service limit there.
+            var run = XrScResumeTests.Screen<RepeatabilityViewModel, ICLVCertificate>(certificate);
+            (run.StoredOption, run.Translations) = (Options.AsFound, new TranslationDictionary());
+            var repeatability = new RepeatabilityTestViewModel(run, 1, 3) { TestLoad = 20000 };
+            foreach (var (reading, passed) in new[] { (20060.0, false), (20040, true) })
+            {
+                repeatability.Readings.ToList().ForEach(x => x.Reading = reading);
+                repeatability.Save();
+                Assert.Equal(passed, certificate.Repeatability.Test.AsFoundPassed);
                 Assert.Equal(!passed, certificate.SkipAsFoundTests);
             }
         }

@@ -38,9 +38,9 @@ namespace NorreRo.CLV.Models
             get
             {
                 // Passes when the spread is within the range tolerance and no as-found reading is
-                // a warning.
+                // beyond its tolerance (failed).
                 return RangeOfResultTolerance
-                    .GreaterThanOrAlmostEqual((double?)MaximumErrorAsFound) && TestPoints.Where(x => x.AsFound != null).All(x => x.AsFound.Result != IndicationResult.Warning);
+                    .GreaterThanOrAlmostEqual((double?)MaximumErrorAsFound) && TestPoints.Where(x => x.AsFound != null).All(x => x.AsFound.Result != IndicationResult.Fail);
             }
             set { }
         }
@@ -49,7 +49,7 @@ namespace NorreRo.CLV.Models
             get
             {
                 return RangeOfResultTolerance
-                    .GreaterThanOrAlmostEqual((double?)MaximumErrorAsLeft) && TestPoints.Where(x => x.AsLeft != null).All(x => x.AsLeft.Result != IndicationResult.Warning);
+                    .GreaterThanOrAlmostEqual((double?)MaximumErrorAsLeft) && TestPoints.Where(x => x.AsLeft != null).All(x => x.AsLeft.Result != IndicationResult.Fail);
             }
             set { }
         }
