@@ -21,23 +21,27 @@ namespace ClassicScreens.Tests
     [Collection("CLV")]
     public class ClvVehicleWalkTests
     {
-        [Fact]
-        public void A_vehicle_scale_without_eccentricity_failed_as_found_shows_its_decision()
+        /// <summary> A new certificate of the CLV item, installed in a container of its own under the host's (its lifestyle is singleton). </summary>
+        private static (NorreRo.Core.CertificateItem, ICLVCertificate) Start(decimal capacity, decimal readability, DeviceType type, TypeOfInspection inspection, string id)
         {
             _ = XrScResumeTests.Wpf.Value;
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
             var item = ModuleHost.Item("CLV");
-            // Installed in a container of its own under the host's, so the certificate is a new one (its lifestyle is singleton).
             var container = new WindsorContainer();
             ModuleHost.Container.AddChildContainer(container);
             container.Install(new CertificateInstaller());
             var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
             certificate.Code = certificate.StartCode = "CLV";
-            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
-            certificate.Device.DeviceType = DeviceType.VehicleScales_9;
-            certificate.Device.TypeOfInspection = TypeOfInspection.InitialField_A2;
-            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
-            certificate.CertificateId = "TECH-008-CLV";
+            certificate.LoadDsmDevice(ModuleHost.Device(capacity, readability), true);
+            (certificate.Device.DeviceType, certificate.Device.TypeOfInspection) = (type, inspection);
+            (certificate.VehicleScaleCertificateType, certificate.CertificateId) = (VehicleScaleCertificateTypes.Canada, id);
+            return (item, certificate);
+        }
+
+        [Fact]
+        public void A_vehicle_scale_without_eccentricity_failed_as_found_shows_its_decision()
+        {
+            var (item, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.InitialField_A2, "TECH-008-CLV");
             var screens = item.Screens.Items.ToList();
             int selectionAt = screens.FindIndex(x => x.Name == "TestSelection"), decisionAt = screens.FindIndex(x => x.Name == "Decision");
 
@@ -70,18 +74,7 @@ namespace ClassicScreens.Tests
         [Fact]
         public void A_non_vehicle_scale_s_as_left_strain_point_keeps_the_weights_applied_as_found()
         {
-            _ = XrScResumeTests.Wpf.Value;
-            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
-            var item = ModuleHost.Item("CLV");
-            var container = new WindsorContainer();
-            ModuleHost.Container.AddChildContainer(container);
-            container.Install(new CertificateInstaller());
-            var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
-            certificate.Code = certificate.StartCode = "CLV";
-            certificate.LoadDsmDevice(ModuleHost.Device(30, 0.01m), true);
-            certificate.Device.DeviceType = DeviceType.ComputingScales_2;
-            certificate.Device.TypeOfInspection = TypeOfInspection.Subsequent_A3;
-            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
+            var (item, certificate) = Start(30, 0.01m, DeviceType.ComputingScales_2, TypeOfInspection.Subsequent_A3, "TECH-009-CLV");
             // As the device information leaves a non-vehicle device.
             certificate.PerformEccentricity = certificate.PerformRepeatability = certificate.PerformErrorOfIndicationStrain = true;
             certificate.CurrentOption = Options.AsFound;
@@ -113,19 +106,7 @@ namespace ClassicScreens.Tests
         [Fact]
         public void A_vehicle_scale_s_strain_load_fails_on_a_reading_beyond_its_tolerance_and_passes_on_it()
         {
-            _ = XrScResumeTests.Wpf.Value;
-            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
-            var item = ModuleHost.Item("CLV");
-            var container = new WindsorContainer();
-            ModuleHost.Container.AddChildContainer(container);
-            container.Install(new CertificateInstaller());
-            var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
-            certificate.Code = certificate.StartCode = "CLV";
-            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
-            certificate.Device.DeviceType = DeviceType.VehicleScales_9;
-            certificate.Device.TypeOfInspection = TypeOfInspection.InitialField_A2;
-            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
-            certificate.CertificateId = "TECH-010-CLV";
+            var (item, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.InitialField_A2, "TECH-010-CLV");
             var (navigation, entities) = Navigation(item, certificate);
             var selection = Entity<TestSelectionViewModel>(entities);
             selection.InitializeViewModel();
@@ -152,19 +133,7 @@ namespace ClassicScreens.Tests
         [Fact]
         public void A_vehicle_scale_s_repeatability_fails_on_readings_beyond_their_tolerance_and_passes_on_it()
         {
-            _ = XrScResumeTests.Wpf.Value;
-            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
-            var item = ModuleHost.Item("CLV");
-            var container = new WindsorContainer();
-            ModuleHost.Container.AddChildContainer(container);
-            container.Install(new CertificateInstaller());
-            var certificate = (ICLVCertificate)container.Resolve(typeof(DecisionViewModel).Assembly.GetType(item.CertificateClass));
-            certificate.Code = certificate.StartCode = "CLV";
-            certificate.LoadDsmDevice(ModuleHost.Device(60000, 20), true);
-            certificate.Device.DeviceType = DeviceType.VehicleScales_9;
-            certificate.Device.TypeOfInspection = TypeOfInspection.Subsequent_A3;
-            certificate.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Canada;
-            certificate.CertificateId = "TECH-011-CLV";
+            var (item, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.Subsequent_A3, "TECH-011-CLV");
             var (navigation, entities) = Navigation(item, certificate);
             var selection = Entity<TestSelectionViewModel>(entities);
             selection.InitializeViewModel();
