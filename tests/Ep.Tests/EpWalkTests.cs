@@ -49,7 +49,7 @@ namespace Ep.Tests
     public sealed class EpWalkTests : IDisposable
     {
         private const string Id = "TECH-001-121326-EP";
-        private readonly EpFixture _fixture = new EpFixture();
+        internal readonly EpFixture _fixture = new EpFixture();
         private readonly StateFolder _states = new StateFolder();
 
         private sealed class Elements : IScreenElementFactory

@@ -181,7 +181,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.Id, o => o.MapFrom(s => s.Id))
                 .ForMember(d => d.Point, o => o.MapFrom(s => (RepeatabilityTestPointSpec) s.TestPoints.First()))
                 .ForMember(d => d.Title, o => o.MapFrom(s => ((RepeatabilityTestPointSpec)s.TestPoints.First()).Title))
-                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import));
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Spec));
 
             // Receptor position and shape are taken from the first point, not from the setup spec.
             // The same empty-list and cast exceptions as the repeatability map apply here.
@@ -190,26 +190,26 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.LoadReceptor, o => o.MapFrom(s => ((EccentricityTestPointSpec) s.TestPoints.First()).LoadReceptor.ToPosition()))
                 .ForMember(d => d.Shape, o => o.MapFrom(s => ((EccentricityTestPointSpec) s.TestPoints.First()).Shape.ToShape()))
                 .ForMember(d => d.Point, o => o.MapFrom(s => (EccentricityTestPointSpec) s.TestPoints.First()))
-                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import));
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Spec));
 
             // All spec points are kept and copied into an array in their enumeration order. An
             // empty TestPoints gives an empty Points array rather than an exception.
             CreateMap<TestSetupSpec, LinearityTestSetupDto>()
                 .ForMember(d => d.Id, o => o.MapFrom(s => s.Id))
-                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import))
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Spec))
                 .ForMember(d => d.Points, o => o.MapFrom(s => s.TestPoints.ToArray()));
 
             // The first spec point is mapped without a cast, so its runtime type decides which
             // point map AutoMapper applies. An empty TestPoints throws InvalidOperationException.
             CreateMap<TestSetupSpec, SensitivityTestSetupDto>()
                 .ForMember(d => d.Id, o => o.MapFrom(s => s.Id))
-                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Import))
+                .ForMember(d => d.Source, o => o.MapFrom(s => TestSource.Spec))
                 .ForMember(d => d.Point, o => o.MapFrom(s => s.TestPoints.First()));
 
-            // The spec tare is wrapped into a Numeric, and the load's mapping goes through the
+            // The spec tare is wrapped into a RangedNumeric, and the load's mapping goes through the
             // TestLoadSpec map.
             CreateMap<TestPointSetupSpec, LinearityTestSetupPointDto>()
-                .ForMember(d => d.Tare, o => o.MapFrom(s => Numeric.Create(s.Tare)))
+                .ForMember(d => d.Tare, o => o.MapFrom(s => RangedNumeric.Create(s.Tare, null, null, null, null, false, null)))
                 .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.Load));
 
             // TestLoad combines the conventional mass value with S, K and Unit into a ranged
@@ -223,11 +223,11 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.Load))
                 .ForMember(d => d.UseTare, o => o.MapFrom(s => s.UseTare));
 
-            // Spec values for the smallest net weight and tare are wrapped as Numeric so they
+            // Spec values for the smallest net weight and tare are wrapped as RangedNumeric so they
             // match the shape of the domain-side DTO.
             CreateMap<RepeatabilityTestPointSpec, RepeatabilityTestSetupPointDto>()
-                .ForMember(d => d.SmallestNetWeight, o => o.MapFrom(s => Numeric.Create(s.SmallestNetWeight)))
-                .ForMember(d => d.Tare, o => o.MapFrom(s => Numeric.Create(s.Tare)))
+                .ForMember(d => d.SmallestNetWeight, o => o.MapFrom(s => RangedNumeric.Create(s.SmallestNetWeight, null, null, null, null, false, null)))
+                .ForMember(d => d.Tare, o => o.MapFrom(s => RangedNumeric.Create(s.Tare, null, null, null, null, false, null)))
                 .ForMember(d => d.TareVessel, o => o.MapFrom(s => s.TareVessel))
                 .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.Load));
 
@@ -252,8 +252,8 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Mapping
                 .ForMember(d => d.Reading, o => o.Ignore());
 
             CreateMap<RepeatabilityTestPointSpec, RepeatabilityTestSetupPointDto>()
-                .ForMember(d => d.SmallestNetWeight, o => o.MapFrom(s => Numeric.Create(s.SmallestNetWeight)))
-                .ForMember(d => d.Tare, o => o.MapFrom(s => Numeric.Create(s.Tare)))
+                .ForMember(d => d.SmallestNetWeight, o => o.MapFrom(s => RangedNumeric.Create(s.SmallestNetWeight, null, null, null, null, false, null)))
+                .ForMember(d => d.Tare, o => o.MapFrom(s => RangedNumeric.Create(s.Tare, null, null, null, null, false, null)))
                 .ForMember(d => d.TareVessel, o => o.MapFrom(s => s.TareVessel))
                 .ForMember(d => d.TestLoad, o => o.MapFrom(s => s.Load));
 
