@@ -659,7 +659,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
                 get
                 {
                     // A missing tolerance counts as 0. AlmostCompare below 0 means the difference
-                    // exceeds the tolerance, and a near-equal value grades as InTolerance rather
+                    // exceeds the tolerance, and a near-equal value grades as InTolerance (Warn) rather
                     // than Failed.
                     var comparer = (MeanValueTolerance ?? 0).AlmostCompare(AbsMeanDifference);
                     if (comparer < 0)
@@ -668,7 +668,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
                     }
                     else if (comparer == 0)
                     {
-                        return IndicationResult.Pass;
+                        return IndicationResult.Warn;
                     }
 
                     return IndicationResult.Pass;
@@ -689,7 +689,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
                     }
                     else if (comparer == 0)
                     {
-                        return IndicationResult.Pass;
+                        return IndicationResult.Warn;
                     }
 
                     return IndicationResult.Pass;
