@@ -81,7 +81,7 @@ namespace Classic.Tests
         }
 
         /// <summary> The M300 calibration screen: two channels of the same nine points (six resistance, three temperature). </summary>
-        private static CalibrationVM Calibration(PCCCertificate certificate, string options)
+        internal static CalibrationVM Calibration(PCCCertificate certificate, string options)
         {
             var screen = Screen<CalibrationVM>(certificate, options);
             var model = Screen<M300CalibrationVM>(certificate).With("_parentVm", screen);
@@ -130,7 +130,7 @@ namespace Classic.Tests
             PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder.FromSettings().ReadList<ServiceDocumentQueue>("queue.xml", "ServiceDocumentQueues").Single(q => q.DocumentId == certificate.CertificateId);
 
         /// <summary> A new M300 of customer 602 (no certificate yet) and its 18 readings, a channel's points alternately below and above nominal. </summary>
-        private static Device NewAnalyser() => new Device
+        internal static Device NewAnalyser() => new Device
         {
             Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 3, ModelName = "M300", ModelType = "Analyzer", SerialNumber = "9301",
             Customer = new Customer { Id = 602, LocationNumber = "602", Name = "Plant" },
@@ -139,7 +139,7 @@ namespace Classic.Tests
         private static IEnumerable<M300ChannelEntryVM> Entries(CalibrationVM screen) =>
             ((M300CalibrationVM)screen.DisplayModel).ChannelA.Concat(((M300CalibrationVM)screen.DisplayModel).ChannelB);
 
-        private static void Read(CalibrationVM screen, params decimal[] measured)
+        internal static void Read(CalibrationVM screen, params decimal[] measured)
         {
             foreach (var (entry, i) in Entries(screen).Select((e, i) => (e, i)))
             {

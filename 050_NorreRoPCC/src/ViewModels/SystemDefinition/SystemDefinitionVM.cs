@@ -54,10 +54,10 @@ namespace NorreRo.PCC.ViewModels.SystemDefinition
 
         protected override void Save()
         {
-            // Saving this screen resets the options performed and the current option, so later
-            // option choices start again from none.
+            // Saving this screen resets the options performed and starts the as-found pass that
+            // follows it (its screens store under the current option; the decision starts as-left).
             CurrentCertificate.OptionsPerformed = UniqueOption.None;
-            CurrentCertificate.CurrentOption = Options.None;
+            CurrentCertificate.CurrentOption = Options.AsFound;
             // Maps onto the existing system definition, or onto a new one from the factory when
             // the certificate has none yet.
             CurrentCertificate.SystemDefinition = _mapper.Map<SystemDefinitionVM, PRIRONOR.Certificates.PCC.Models.SystemDefinitionData>(this,
