@@ -1246,14 +1246,14 @@ namespace NorreRo.AlroLia.ViewModels.Tests
          }
 
          /// <summary>
-         /// Position 1 reads the as-found list and every other position the as-left list. The
-         /// stored name is written back when the point has none. The substitution load is restored
+         /// The pass the screen runs reads its own list (as found, or as left on the as-left
+         /// screen), as the positions' readings do. The stored name is written back when the point has none. The substitution load is restored
          /// before its rounded value and may change the parent's test load.
          /// </summary>
          public virtual void Restore(EccentricityTest eccentricityTest, IEnumerable<EnumListItem<SubstitutionLoadTypes>> _substitutionLoadTypes)
          {
             SubstitutionPointsReading currentSubstitutionLoad = null;
-            if (eccentricityTest.Position == 1)
+            if (TestViewModel.BaseViewModel.StoredOption != Options.AsLeft)
             {
                currentSubstitutionLoad = eccentricityTest.SubstitutionPointsAnalysis.AsFound.FirstOrDefault(x => x.PointNumber == TestPoint);
             }
