@@ -35,11 +35,7 @@ namespace ClassicScreens.Tests
             certificate.NumberOfErrorOfIndicationPoints = 3;
             certificate.AdditionalPoints.Clear();
             certificate.CurrentOption = Options.AsFound;
-            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment
-            {
-                EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
-                Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
-            } };
+            certificate.SelectedWeights = DkdCertificateTests.F1Weights();
             var screen = DkdResumeTests.Screen<ErrorOfIndicationViewModel>(certificate);
             screen.StoredOption = Options.AsFound;
             screen.InitializeViewModel();

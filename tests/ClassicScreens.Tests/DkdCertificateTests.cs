@@ -68,6 +68,13 @@ namespace ClassicScreens.Tests
             certificate.Eccentricity.Tests.Add(eccentricity);
         }
 
+        /// <summary> The weight set chosen on the equipment screen: an F1 set of a 20 kg and a 10 kg weight. </summary>
+        internal static List<WeightEquipment> F1Weights() => new List<WeightEquipment> { new WeightEquipment
+        {
+            EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
+            Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
+        } };
+
         private static MinimumWeightMeasurement MinimumWeight(IDkdCertificate certificate, double accuracy, double safetyFactor) =>
             certificate.MinimumSampleWeights.Points.Single(x => x.Accuracy.Actual == accuracy && x.SafetyFactor.Actual == safetyFactor);
 
@@ -77,11 +84,7 @@ namespace ClassicScreens.Tests
             var certificate = NewCertificate();
             Assert.Same(certificate, ModuleHost.Container.Resolve<DkdCertificate>());
             // The weight set chosen on the equipment screen.
-            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment
-            {
-                EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
-                Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
-            } };
+            certificate.SelectedWeights = DkdCertificateTests.F1Weights();
             Calibrate(certificate, IndicationResult.Pass);
 
             certificate.SaveSummaryInformation(Options.AsFound);

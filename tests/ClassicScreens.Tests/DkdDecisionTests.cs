@@ -40,11 +40,7 @@ namespace ClassicScreens.Tests
             // As the device screen leaves it: a calibration starting as found.
             certificate.CurrentOption = Options.AsFound;
             certificate.OptionsPerformed = UniqueOption.AsFoundOnly;
-            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment
-            {
-                EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
-                Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
-            } };
+            certificate.SelectedWeights = DkdCertificateTests.F1Weights();
             var errors = DkdResumeTests.Screen<ErrorOfIndicationViewModel>(certificate);
             var repeatability = DkdResumeTests.Screen<RepeatabilityViewModel>(certificate);
             foreach (var screen in new BaseTestRunViewModel<IDkdCertificate>[] { errors, repeatability })
@@ -62,13 +58,7 @@ namespace ClassicScreens.Tests
             decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Complete);
             UspAlroLiaNavigationTests.Decide(decision);
 
-            // The navigation over the item's screens, each as the certificate's screens assembly builds it.
-            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
-            var build = typeof(DkdResumeTests).GetMethod(nameof(DkdResumeTests.Screen), XrScResumeTests.Members | System.Reflection.BindingFlags.Static);
-            var entities = item.Screens.Items.ToDictionary(x => x, x => (MiraCalBaseViewModel)build.MakeGenericMethod(typeof(DecisionViewModel).Assembly.GetType(x.ViewModel)).Invoke(null, new object[] { certificate }));
-            typeof(CertificateNavigation).GetField("_cert", XrScResumeTests.Members).SetValue(navigation, item);
-            typeof(CertificateNavigation).GetField("_certificate", XrScResumeTests.Members).SetValue(navigation, certificate);
-            typeof(CertificateNavigation).GetField("_screenEntities", XrScResumeTests.Members).SetValue(navigation, entities);
+            var (navigation, entities) = DkdSingleCalibrationTests.Navigation(item, certificate);
             var after = ClvNavigationTests.Walk(navigation, System.Array.FindIndex(item.Screens.Items, x => x.Name == "Decision") + 1, item.Screens.Items.Length);
             Assert.DoesNotContain(after, x => x.Options == "AsLeft");
             Assert.Equal("Final", after.Last().Name);

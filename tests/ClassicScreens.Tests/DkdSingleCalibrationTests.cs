@@ -23,7 +23,7 @@ namespace ClassicScreens.Tests
         private static readonly string Reports = System.IO.Directory.CreateTempSubdirectory("dkd-reports").FullName;
 
         /// <summary> The navigation over the item's screens, each as the certificate's screens assembly builds it. </summary>
-        private static (CertificateNavigation, Dictionary<Screen, MiraCalBaseViewModel>) Navigation(CertificateItem item, IDkdCertificate certificate)
+        internal static (CertificateNavigation, Dictionary<Screen, MiraCalBaseViewModel>) Navigation(CertificateItem item, IDkdCertificate certificate)
         {
             var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
             var build = typeof(DkdResumeTests).GetMethod(nameof(DkdResumeTests.Screen), XrScResumeTests.Members | BindingFlags.Static);
@@ -66,11 +66,7 @@ namespace ClassicScreens.Tests
             certificate.NumberOfErrorOfIndicationPoints = 3;
             certificate.AdditionalPoints.Clear();
             (certificate.CertificateId, certificate.DocumentTypeCode) = ("TECH-011-DK", DkdCertificate.NormalDocumentTypeCode);
-            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment
-            {
-                EquipmentNumber = "W-F1", Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", IsPrimary = true,
-                Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(20000), new WeightEquipment.Detail(10000) },
-            } };
+            certificate.SelectedWeights = DkdCertificateTests.F1Weights();
             var (navigation, entities) = Navigation(item, certificate);
             var index = System.Array.FindIndex(item.Screens.Items, x => x.Name == "Decision");
             var device = (DeviceViewModel)entities[item.Screens.Items.Single(x => x.Name == "Device")];
