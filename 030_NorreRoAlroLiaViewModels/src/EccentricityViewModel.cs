@@ -67,7 +67,7 @@ namespace NorreRo.AlroLia.ViewModels
 			}
 			if (currentTest != null && currentTest.UseSubstitutionMethod && currentTest.SubstitutionMethod != null)
 			{
-				CurrentCertificate.Eccentricity.SubstitutionMethod = currentTest.SubstitutionMethod.Value;
+				CurrentCertificate.Eccentricity.Test.SubstitutionMethod = currentTest.SubstitutionMethod.Value;
 			}
 			else if (currentTest != null && !currentTest.UseSubstitutionMethod)
 			{
@@ -82,9 +82,9 @@ namespace NorreRo.AlroLia.ViewModels
 			OnKeyboardFocusChanged += LocalKeyboardFocusChanged;
 			// Restores the saved substitution method only when the test has none, so a choice
 			// already made on the test is kept.
-			if (CurrentCertificate.Eccentricity.SubstitutionMethod.HasValue && currentTest != null && currentTest.SubstitutionMethod == null)
+			if (CurrentCertificate.Eccentricity.Test.SubstitutionMethod.HasValue && currentTest != null && currentTest.SubstitutionMethod == null)
 			{
-				currentTest.SubstitutionMethod = currentTest.SubstitutionOptions.FirstOrDefault(y => y.Value == CurrentCertificate.Eccentricity.SubstitutionMethod.Value);
+				currentTest.SubstitutionMethod = currentTest.SubstitutionOptions.FirstOrDefault(y => y.Value == CurrentCertificate.Eccentricity.Test.SubstitutionMethod.Value);
 			}
 		}
 

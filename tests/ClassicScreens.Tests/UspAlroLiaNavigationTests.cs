@@ -35,7 +35,7 @@ namespace ClassicScreens.Tests
         private static readonly string Reports = Directory.CreateTempSubdirectory("classic-reports").FullName;
 
         /// <summary> The navigation as far as a screen's save to the queue calls it (its constructor needs WPF). </summary>
-        private static CertificateNavigation Navigation(object certificate)
+        internal static CertificateNavigation Navigation(object certificate)
         {
             var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
             typeof(CertificateNavigation).GetField("_certificate", XrScResumeTests.Members).SetValue(navigation, certificate);
@@ -45,7 +45,7 @@ namespace ClassicScreens.Tests
             return navigation;
         }
 
-        private static T Screen<T, TCertificate>(TCertificate certificate, CertificateNavigation navigation) where T : MiraCalBaseViewModel<TCertificate>
+        internal static T Screen<T, TCertificate>(TCertificate certificate, CertificateNavigation navigation) where T : MiraCalBaseViewModel<TCertificate>
             where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
         {
             var screen = XrScResumeTests.Screen<T, TCertificate>(certificate);
@@ -56,7 +56,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> Saved and moved on from as the navigation does: the screen's save, the specification's check, the log entry. </summary>
-        private static void Next<TCertificate>(MiraCalBaseViewModel<TCertificate> screen, string name)
+        internal static void Next<TCertificate>(MiraCalBaseViewModel<TCertificate> screen, string name)
             where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
         {
             XrScResumeTests.Save(screen);
@@ -65,7 +65,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The certificate's entry in the registry's queue (a resume names it by its queue id). </summary>
-        private static ServiceDocumentQueue Queued(string id) =>
+        internal static ServiceDocumentQueue Queued(string id) =>
             Enumerable.Range(1, 50).Select(ModuleHost.Container.Resolve<IArmService>().GetServiceDocumentQueue).First(q => q?.DocumentId == id);
 
         /// <summary> The decision's own save on moving on (its constructor hooks it to moving on). </summary>

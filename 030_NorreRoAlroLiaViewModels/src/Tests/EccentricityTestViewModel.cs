@@ -92,8 +92,8 @@ namespace NorreRo.AlroLia.ViewModels.Tests
          UseSubstitutionMethod = CurrentCertificate.Eccentricity.UseSubstitutionMethod;
          if (UseSubstitutionMethod)
          {
-            if (CurrentCertificate.Eccentricity.SubstitutionMethod != null)
-               SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.Eccentricity.SubstitutionMethod);
+            if (CurrentCertificate.Eccentricity.Test.SubstitutionMethod != null)
+               SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.Eccentricity.Test.SubstitutionMethod);
          }
 
          // Substitution points are filled from the specification list matching the current option.
@@ -708,7 +708,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
          eccentricityTest.PlatformImage = WeighingPlatform.ImageToStore;
          CurrentCertificate.Eccentricity.UseSubstitutionMethod = UseSubstitutionMethod;
          if (UseSubstitutionMethod)
-            CurrentCertificate.Eccentricity.SubstitutionMethod = SubstitutionMethod.Value;
+            eccentricityTest.SubstitutionMethod = SubstitutionMethod.Value;
 
          var analysisResult = new AnalysisResultReading
          {
@@ -778,7 +778,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
          if (CurrentCertificate.Eccentricity.UseSubstitutionMethod)
          {
             UseSubstitutionMethod = CurrentCertificate.Eccentricity.UseSubstitutionMethod;
-            SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.Eccentricity.SubstitutionMethod);
+            SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == eccentricityTest.SubstitutionMethod);
          }
 
          UpdatePlatform();

@@ -37,6 +37,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.Eccentricity
         public bool UseMidSpanPositions { get; set; }
         public byte[] PlatformImage { get; set; }
         public int Position { get; set; }
+        /// <summary> The eccentricity screen's own method; the run's SubstitutionMethod is the test selection's. </summary>
+        public SubstitutionMethodOptions? SubstitutionMethod { get; set; }
         public NumberDisplay TestLoadAsFound { get; set; }
         public NumberDisplay TestLoadAsLeft { get; set; }
         public NumberDisplay Tolerance { get; set; }

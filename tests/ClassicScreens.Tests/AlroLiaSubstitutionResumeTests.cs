@@ -1,0 +1,141 @@
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using NorreRo.AlroLia.ViewModels;
+using NorreRo.AlroLia.ViewModels.Tests;
+using NorreRo.Core;
+using NorreRo.Core.Processes;
+using NorreRo.Core.ViewModels;
+using PRIRONOR.Certificates.ALROLIA.Models;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using Xunit;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// ALROLIA's eccentricity by substitution, its method chosen twice: on the test selection (Full, Mixed, Partial) and
+    /// on the eccentricity screen (Simple, Complex, HybridMethod). Run as CertificateNavigation runs it (see
+    /// UspAlroLiaNavigationTests), suspended at the decision after the eccentricity test, read back as a new process
+    /// reads it, each logged screen restored and walked on from.
+    /// </summary>
+    [Collection("XR")]
+    public class AlroLiaSubstitutionResumeTests
+    {
+        private static T Screen<T>(IOVscCertificate certificate, CertificateNavigation navigation) where T : MiraCalBaseViewModel<IOVscCertificate> =>
+            UspAlroLiaNavigationTests.Screen<T, IOVscCertificate>(certificate, navigation);
+
+        /// <summary> The queued file read back as a new process reads it. </summary>
+        private static (AlroLiaCertificate, CertificateNavigation) Resumed(string id, Device device)
+        {
+            var document = new XmlDocument();
+            document.Load(UspAlroLiaNavigationTests.Queued(id).FilePath);
+            var resumed = (AlroLiaCertificate)ModuleHost.Container.Resolve<ICertificateFactory>().Deserialize(document, typeof(AlroLiaCertificate));
+            resumed.InitializeData(true);
+            resumed.RegisterStartCode("ALROLIA", true);
+            resumed.LoadDsmDevice(device, false);
+            resumed.Resume();
+            return (resumed, UspAlroLiaNavigationTests.Navigation(resumed));
+        }
+
+        /// <summary> A logged screen (its name and pass) restored as the resume restores it. </summary>
+        private static T Restored<T>(AlroLiaCertificate resumed, CertificateNavigation navigation, string name, Options option = Options.None) where T : MiraCalBaseViewModel<IOVscCertificate>
+        {
+            var screen = Screen<T>(resumed, navigation);
+            Assert.Contains(resumed.Screens, x => x.Name == name && x.Option == option);
+            screen.Restore(option);
+            screen.Validate();
+            return screen;
+        }
+
+        [Fact]
+        public void A_calibration_suspended_after_its_eccentricity_by_substitution_resumes_past_its_test_selection_with_both_methods()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparerFactory)))
+                ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
+            var item = ModuleHost.Item("ALROLIA");
+            MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(item.CertificateAssembly));
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.AlroLia.Installers.CertificateInstaller());
+            var certificate = container.Resolve<AlroLiaCertificate>();
+            certificate.InitializeData(false);
+            certificate.Code = item.Code;
+            certificate.StartCode = "ALROLIA";
+            certificate.RegisterStartCode("ALROLIA", false);
+            var device = ModuleHost.Device(60000, 20);
+            device.Id = 12;
+            certificate.LoadDsmDevice(device, true);
+            certificate.CertificateId = "TECH-012-ALROLIA";
+            var navigation = UspAlroLiaNavigationTests.Navigation(certificate);
+
+            var method = Screen<MethodViewModel>(certificate, navigation);
+            method.InitializeViewModel();
+            method.ApplicableToleranceType = method.ApplicableToleranceTypes.Single(x => x.Value == VehicleScaleApplicableOIMLToleranceTypes.InService);
+            UspAlroLiaNavigationTests.Next(method, "Method");
+            // Eccentricity only, by substitution, the mixed method.
+            var selection = Screen<TestSelectionViewModel>(certificate, navigation);
+            selection.InitializeViewModel();
+            selection.PerformWeighingPerformanceTest = selection.PerformRepeatability = false;
+            selection.UseSubstitutionMethodEccentricity = true;
+            // The setter's own step (its other branch names WPF's dispatcher, which does not load here).
+            typeof(TestSelectionViewModel).GetMethod("AssignSelectedSubstitutionMethodEccentricity", XrScResumeTests.Members)
+                .Invoke(selection, new object[] { selection.SubstitutionOptions.Single(x => x.Value == SubstitutionMethodOptions.Mixed) });
+            UspAlroLiaNavigationTests.Next(selection, "TestSelection");
+            // The eccentricity screen's own method, complex; the weights' point read 12 kg high, the corners off the load on both sides.
+            var eccentricity = Screen<EccentricityViewModel>(certificate, navigation);
+            eccentricity.InitializeViewModel();
+            var test = (EccentricityTestViewModel)eccentricity.GetTests().Single();
+            test.SubstitutionMethod = test.SubstitutionOptions.Single(x => x.Value == SubstitutionMethodOptions.Complex);
+            var weights = test.SubstitutionLoads.First();
+            weights.TestLoad = 20000;
+            weights.Reading = 20012;
+            foreach (var (position, i) in test.Readings.Select((x, i) => (x, i)))
+                position.NearReading.Reading = test.TestLoad + (i % 2 == 0 ? 20 : -20);
+            UspAlroLiaNavigationTests.Next(eccentricity, "Eccentricity");
+            var decision = Screen<DecisionViewModel>(certificate, navigation);
+            decision.InitializeViewModel();
+            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.Suspend);
+            UspAlroLiaNavigationTests.Decide(decision);
+
+            // Resumed, the logged screens restored, then walked on: the test selection shows its method and lets Next
+            // through, the eccentricity screen shows its own.
+            var (resumed, resumedNavigation) = Resumed(certificate.CertificateId, device);
+            method = Restored<MethodViewModel>(resumed, resumedNavigation, "Method");
+            selection = Restored<TestSelectionViewModel>(resumed, resumedNavigation, "TestSelection");
+            eccentricity = Restored<EccentricityViewModel>(resumed, resumedNavigation, "Eccentricity", Options.AsFound);
+            XrScResumeTests.Save(method);
+            Assert.True(selection.ShouldDisplay());
+            Assert.Equal(SubstitutionMethodOptions.Mixed, selection.SubstitutionMethodEccentricity?.Value);
+            Assert.True(selection.IsValid);
+            XrScResumeTests.Save(selection);
+            Assert.True(eccentricity.ShouldDisplay());
+            test = (EccentricityTestViewModel)eccentricity.GetTests().Single();
+            Assert.Equal(SubstitutionMethodOptions.Complex, test.SubstitutionMethod?.Value);
+            Assert.Equal(20012, test.SubstitutionLoads.First().Reading);
+            XrScResumeTests.Save(eccentricity);
+
+            // As left, the weights' point read 4 kg high, suspended there and resumed: each pass's point as it was read.
+            decision = Screen<DecisionViewModel>(resumed, resumedNavigation);
+            decision.InitializeViewModel();
+            decision.SelectedOption = decision.Options.Single(x => x.Option == DecisionViewModel.DecisionOption.AsLeft);
+            UspAlroLiaNavigationTests.Decide(decision);
+            var asLeft = Screen<EccentricityViewModel>(resumed, resumedNavigation);
+            asLeft.InitializeViewModel();
+            test = (EccentricityTestViewModel)asLeft.GetTests().Single();
+            Assert.Equal(SubstitutionMethodOptions.Complex, test.SubstitutionMethod?.Value);
+            test.SubstitutionLoads.First().Reading = 20004;
+            UspAlroLiaNavigationTests.Next(asLeft, "Eccentricity");
+            asLeft.SuspendCertificate();
+            (resumed, resumedNavigation) = Resumed(certificate.CertificateId, device);
+            test = (EccentricityTestViewModel)Restored<EccentricityViewModel>(resumed, resumedNavigation, "Eccentricity", Options.AsLeft).GetTests().Single();
+            Assert.Equal(SubstitutionMethodOptions.Complex, test.SubstitutionMethod?.Value);
+            Assert.Equal(20004, test.SubstitutionLoads.First().Reading);
+            Assert.Equal(SubstitutionMethodOptions.Mixed, resumed.Eccentricity.SubstitutionMethod);
+            Assert.Equal(20012, (double)resumed.Eccentricity.Test.SubstitutionPointsAnalysis.AsFound.First().Reading);
+        }
+    }
+}
