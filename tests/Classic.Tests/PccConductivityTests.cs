@@ -49,7 +49,7 @@ namespace Classic.Tests
         /// What the program registers that the screen's profiles take (its singletons, the core's language and formats),
         /// and the screen factory's rows as it hands them (their constructors need WPF).
         /// </summary>
-        private static void Register(PCCCertificate certificate) => ClassicHost.Bootstrap.WindsorContainer.Register(
+        internal static void Register(PCCCertificate certificate) => ClassicHost.Bootstrap.WindsorContainer.Register(
             Component.For<IProxy>().Instance(Proxy.Current), Component.For<ICertificateNavigation>().UsingFactoryMethod(() => CertificateNavigation.Current, false),
             Component.For<ILanguageInstance>().Instance(new WpfNames.English()).Named("language"),
             Component.For<IDateTimeFormatProvider>().ImplementedBy<FSMDateTimeFormatProvider>().Named("formats"),
@@ -58,7 +58,7 @@ namespace Classic.Tests
                 new Rows(certificate))).IsDefault());
 
         /// <summary> The conductivity screen of a pass with the M800's display model, as ConductivityDisplayModelFactory builds it for the pass. </summary>
-        private static ConductivityVM Conductivity<TProfile>(PCCCertificate certificate, string options) where TProfile : IViewModelConfigProfile<M800M300ISMConductivityVM>
+        internal static ConductivityVM Conductivity<TProfile>(PCCCertificate certificate, string options) where TProfile : IViewModelConfigProfile<M800M300ISMConductivityVM>
         {
             var screen = Screen<ConductivityVM>(certificate, options);
             screen.Translations = new TranslationDictionary();

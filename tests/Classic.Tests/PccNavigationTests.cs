@@ -126,7 +126,7 @@ namespace Classic.Tests
             decision.GetType().GetMethod("Save", Members, new[] { typeof(bool) }).Invoke(decision, new object[] { true });
         }
 
-        private static ServiceDocumentQueue Queued(PCCCertificate certificate) =>
+        internal static ServiceDocumentQueue Queued(PCCCertificate certificate) =>
             PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder.FromSettings().ReadList<ServiceDocumentQueue>("queue.xml", "ServiceDocumentQueues").Single(q => q.DocumentId == certificate.CertificateId);
 
         /// <summary> A new M300 of customer 602 (no certificate yet) and its 18 readings, a channel's points alternately below and above nominal. </summary>

@@ -84,6 +84,12 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement
             }
         }
 
+        public override bool ShouldDisplay()
+        {
+            // With no display model the screen is skipped, as the conductivity screen is.
+            return DisplayModel != null;
+        }
+
         protected override void Save()
         {
             var calibration = DisplayModel?.GetCalibration();
