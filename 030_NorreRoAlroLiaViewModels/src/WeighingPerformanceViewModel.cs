@@ -27,12 +27,12 @@ namespace NorreRo.AlroLia.ViewModels
         private void Entering()
         {
             var testModel = CurrentTest as WeighingPerformanceTestViewModel;
-            if (CurrentCertificate.WeighingPerformance.SubstitutionMethod != null && testModel != null &&
+            if (CurrentCertificate.WeighingPerformance.Test.SubstitutionMethod != null && testModel != null &&
                 testModel.SubstitutionMethod == null)
             {
                 testModel.SubstitutionMethod =
                     testModel.SubstitutionOptions.FirstOrDefault(
-                        y => y.Value == CurrentCertificate.WeighingPerformance.SubstitutionMethod.Value);
+                        y => y.Value == CurrentCertificate.WeighingPerformance.Test.SubstitutionMethod.Value);
             }
         }
 
@@ -62,7 +62,7 @@ namespace NorreRo.AlroLia.ViewModels
             // method.
             if (test != null && test.UseSubstitutionMethod && test.SubstitutionMethod != null)
             {
-                CurrentCertificate.WeighingPerformance.SubstitutionMethod = test.SubstitutionMethod.Value;
+                CurrentCertificate.WeighingPerformance.Test.SubstitutionMethod = test.SubstitutionMethod.Value;
             }
             else if (test != null && !test.UseSubstitutionMethod)
             {

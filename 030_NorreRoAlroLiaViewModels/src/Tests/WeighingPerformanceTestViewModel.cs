@@ -225,7 +225,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             {
                 if (CurrentCertificate.WeighingPerformance.SubstitutionMethod.HasValue)
                 {
-                    SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.WeighingPerformance.SubstitutionMethod);
+                    SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.WeighingPerformance.Test.SubstitutionMethod);
                     SUBLoadsValue = CurrentCertificate.WeighingPerformance.NumberOfSubPoints;
 
                     foreach (var subPoint in CurrentCertificate.WeighingPerformance.SubstitutionMakeupPoints)
@@ -536,7 +536,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
 
             if (UseSubstitutionMethod)
             {
-                CurrentCertificate.WeighingPerformance.SubstitutionMethod = SubstitutionMethod.Value;
+                CurrentCertificate.WeighingPerformance.Test.SubstitutionMethod = SubstitutionMethod.Value;
                 CurrentCertificate.WeighingPerformance.NumberOfSubPoints = SUBLoadsValue.Value;
                 SubstitutionLoads.ForEach(x => x.Save(CurrentCertificate.WeighingPerformance));
             }

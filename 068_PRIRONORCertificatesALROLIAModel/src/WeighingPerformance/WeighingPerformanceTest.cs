@@ -32,6 +32,9 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.WeighingPerformance
 
         public bool DisplayNITPStatementAsLeft { get; set; }
 
+        /// <summary> The weighing performance screen's own method; the run's SubstitutionMethod is the test selection's. </summary>
+        public SubstitutionMethodOptions? SubstitutionMethod { get; set; }
+
         [XmlArray("WeighingPerformanceTestPoints")]
         public List<WeighingPerformanceTestPoint> TestPoints { get; set; }
 
