@@ -29,8 +29,9 @@ namespace NorreRo.Vsc.ViewModels
 
         public override void InitializeViewModel()
         {
-            // Opening this screen marks the current pass (As Found or As Left) as performed.
-            if (this.CurrentCertificate.CurrentOption == Options.AsFound)
+            // Opening this screen marks its pass (As Found or As Left) as performed: a restored
+            // screen's own pass, as later screens reset the certificate's current option.
+            if ((this.StoredOption ?? this.CurrentCertificate.CurrentOption) == Options.AsFound)
             {
                 this.CurrentCertificate.AsFoundPerformed = true;
             }
