@@ -49,9 +49,10 @@ namespace ClassicScreens.Tests
         /// <summary>
         /// A 60 t vehicle scale (d = 20 kg) calibrated as found: eccentricity at 20 t read 20 kg below, on and above the
         /// load, error of indication at 15, 30 and 45 t read 20 kg low, 40 kg high (on its 2 e) and 80 kg high (past
-        /// its 3 e), the decreasing points left unread, suspended on the final screen, resumed and filed. Resumed, the eccentricity screen is restored
+        /// its 3 e), the decreasing points left unread, repeatability at 30 t read 20 kg either side, suspended on the final screen, resumed and filed. Resumed, the eccentricity screen is restored
         /// on its as-found pass (the test selection's option, which the final screen resets), so the certificate is
-        /// filed as the as-found test it was, as when it is finished without a resume.
+        /// filed as the as-found test it was, as when it is finished without a resume; the repeatability screen (logged
+        /// without an option, as its initialization resets the certificate's) is restored with its readings.
         /// </summary>
         [Fact]
         public void A_resumed_vehicle_scale_calibration_is_filed_as_its_as_found_test()
@@ -84,6 +85,7 @@ namespace ClassicScreens.Tests
             Next(navigation);
             var selection = Current<Vsc.TestSelectionViewModel>(navigation);
             (selection.PerformEccentricity, selection.PerformErrorOfIndication, selection.NumberOfErrorOfIndicationTestPoints) = (true, true, 3);
+            (selection.PerformRepeatability, selection.NumberOfRepeatabilityTestPoints) = (true, 3);
             Next(navigation);
             var eccentricity = Test<Vsc.Tests.EccentricityTestViewModel>(navigation);
             eccentricity.TestLoad = 20000;
@@ -95,6 +97,11 @@ namespace ClassicScreens.Tests
             foreach (var (point, error) in points.Zip(new[] { -20, 40, 80 }))
                 (point.TestLoad, point.Reading) = (15000 * point.TestPoint, 15000 * point.TestPoint + error);
             Assert.Equal(new[] { IndicationResult.Pass, IndicationResult.Warn, IndicationResult.Fail }, points.Select(x => x.Result));
+            Next(navigation);
+            var repeatability = Test<Vsc.Tests.RepeatabilityTestViewModel>(navigation);
+            repeatability.TestLoad = 30000;
+            foreach (var (reading, error) in repeatability.Readings.Zip(new[] { -20, 0, 20 }))
+                reading.Reading = 30000 + error;
             Next(navigation);
             var final = Current<Vsc.FinalViewModel>(navigation);
             typeof(MiraCalBaseViewModel).GetProperty("Navigation", Members).SetValue(final, navigation);
@@ -123,6 +130,7 @@ namespace ClassicScreens.Tests
             Assert.True(filed.Complete);
             Assert.Equal(UniqueOption.Test, filed.OptionsPerformed);
             Assert.Equal(new[] { 14980d, 30040, 45080 }, filed.ErrorOfIndication.Test.TestPoints.Take(3).Select(x => x.AsFound.Reading.ActualValue));
+            Assert.Equal(new[] { 29980d, 30000, 30020 }, filed.Repeatability.Test.TestPoints.Select(x => x.Reading.ActualValue));
             Assert.False(filed.AllTestsPassed);
         }
     }
