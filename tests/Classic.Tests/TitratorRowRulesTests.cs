@@ -19,7 +19,7 @@ namespace Classic.Tests
         /// A new T5 from its item: its device set up by the installer's initializer, with the device and equipment screens'
         /// answers (a 20 mL specified volume, the reference burette chosen) and the procedures the equipment selection creates.
         /// </summary>
-        private static TitratorCertificate NewT5()
+        internal static TitratorCertificate NewT5()
         {
             _ = ClassicScreens.Tests.WpfNames.Given.Value;
             var certificate = ClassicHost.Certificate<TitratorCertificate>(ClassicHost.Item("TITR"));
