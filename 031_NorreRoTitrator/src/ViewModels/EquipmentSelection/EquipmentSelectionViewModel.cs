@@ -149,6 +149,16 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
 			PreviousCopy = this.Clone();
         }
 
+        /// <summary>
+        /// A restored screen holds what was saved: the snapshot lets its next save compare with it, so
+        /// the test procedures (and their readings) are rebuilt only when the selection changes.
+        /// </summary>
+        public override void Restore(Options option)
+        {
+            base.Restore(option);
+            PreviousCopy = this.Clone();
+        }
+
         #endregion Public Methods
 
         #region Private Methods
