@@ -12,14 +12,18 @@ using PRIRONOR.Certificates.Shared.Repositories;
 namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
 {
     /// <summary>
-    /// Restores a saved certificate and re-applies the memo from the device's last specification
-    /// data.
+    /// Restores a saved certificate and re-applies the memo: the one typed before the certificate was
+    /// suspended (kept in the workflow's state by the module's memo store), else the device's last
+    /// specification data's.
     /// </summary>
     public class LoadCertificateCommandHandler : IRequestHandler<NorreRo.Engine.Application.Commands.LoadCertificateCommand, Result<Unit, IValidationState>>
     {
         private readonly ICertificateRestoreService<EpCertificateModel> _restoreService;
         private readonly ISpecDataRepository<Models.Specification.EpSpecData> _specDataRepository;
         
+        /// <summary> The module's memo store (EpModuleInstaller registers it over the workflow's state). </summary>
+        public IMemoStoreService MemoStore { get; set; }
+
         public LoadCertificateCommandHandler(ICertificateRestoreService<EpCertificateModel> restoreService, ISpecDataRepository<Models.Specification.EpSpecData> specDataRepository)
         {
             _restoreService = restoreService ?? throw new ArgumentNullException(nameof(restoreService));
@@ -35,7 +39,7 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Commands.Handlers
             // expected to exist for a certificate being resumed.
             var specData = await _specDataRepository.LoadLastSpecificationData((int)request.ResumeCertificateData.ArmDevice.Id, request.ResumeCertificateData.CertificateCode, cancellationToken).ConfigureAwait(false);
             var certificateModel = await _restoreService.Restore(cancellationToken).ConfigureAwait(false);
-            certificateModel.SetMemo(specData.Memo);
+            certificateModel.SetMemo(MemoStore?.GetMemo() ?? specData.Memo);
 
             return ValidationStateBuilder.Pure();
         }
