@@ -16,15 +16,15 @@ namespace Classic.Tests
     public class TitratorRowRulesTests
     {
         /// <summary>
-        /// A new T5 from its item: its device set up by the installer's initializer, with the device and equipment screens'
+        /// A new T5 (or the model given) from its item: its device set up by the installer's initializer, with the device and equipment screens'
         /// answers (a 20 mL specified volume, the reference burette chosen) and the procedures the equipment selection creates.
         /// </summary>
-        internal static TitratorCertificate NewT5()
+        internal static TitratorCertificate NewT5(string model = "T5")
         {
             _ = ClassicScreens.Tests.WpfNames.Given.Value;
             var certificate = ClassicHost.Certificate<TitratorCertificate>(ClassicHost.Item("TITR"));
             ClassicHost.Bootstrap.WindsorContainer.Register(Castle.MicroKernel.Registration.Component.For<ITranslationManager>().Instance(new ClassicScreens.Tests.WpfNames.English()));
-            var device = new Device { Id = 9, ModelName = "T5", SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } };
+            var device = new Device { Id = 9, ModelName = model, SerialNumber = "T-9", Customer = new Customer { Name = "Lab" } };
             certificate.Device = new TitratorDevice(device);
             certificate.Customer = new TitratorCustomer(device.Customer, device);
             certificate.TitratorDeviceInitializer.InitializeDeviceDetails(certificate.Device);

@@ -33,7 +33,7 @@ namespace NorreRo.Titrator.Processes
             // FirstOrDefault keeps only the first board of each type, and gives null when the
             // device has none.
             var mainMcu = device.IntegratedBoardDetails.FirstOrDefault(x => x.IntegratedBoardType == IntegratedBoardType.Main);
-            var injection = device.IntegratedBoardDetails.FirstOrDefault(x => x.IntegratedBoardType == IntegratedBoardType.Injection);
+            var injection = device.IntegratedBoardDetails.FirstOrDefault(x => x.IntegratedBoardType == IntegratedBoardType.Sensor);
             var dosingBoard = device.IntegratedBoardDetails.FirstOrDefault(x => x.IntegratedBoardType == IntegratedBoardType.Dosing);
             InitializeBoardTestProcedures(viewModel, device.Model, device.InterchangeableBoardDetails,
                 selectedEquipment, injection, device.InstrumentFirmwareVersion);
