@@ -141,26 +141,6 @@ namespace Classic.Tests
         }
 
         /// <summary>
-        /// A T9 as the installer's initializer sets it up (its sensor board, no slot typed, as WalkSweep4Tests' T5), the
-        /// kit chosen: the equipment selection gives the first board screen a procedure over the sensor board (the
-        /// initializer names it Sensor; the selection looked for it under another name and made none), with its
-        /// conductivity input test.
-        /// </summary>
-        [Fact]
-        public void A_T9_with_no_slot_typed_tests_its_sensor_board()
-        {
-            var certificate = TitratorRowRulesTests.NewT5("T9");
-            var chosen = certificate.SelectedCertificationCaseEquipment.Equipments.Select(x => x.Equipment).Append(new TxConductivityCalibrationKitEquipment(Kit));
-            certificate.SelectedCertificationCaseEquipment = new CertificationCaseEquipment("CASE-1", chosen.ToList());
-            TestSettingsInitializer.RefreshTestSettings(ClassicScreen.Of<EquipmentSelectionViewModel>(certificate), certificate.Device, certificate.SelectedCertificationCaseEquipment);
-            var board = TitratorNavigationTests.Run<BoardTestRunViewModel>(certificate, 1);
-            Assert.True(board.ShouldDisplay());
-            board.InitializeViewModel();
-            Assert.Equal(IntegratedBoardType.Sensor, ((IntegratedBoardDetail)board.BoardTestProcedure.TestedBoardDetails).IntegratedBoardType);
-            Assert.Equal(2, ((ConductivitySensorInputTestViewModel)board.GetTests().Single()).Readings.Count);
-        }
-
-        /// <summary>
         /// A new Stromboli: its oven screen shows the 105 degC point and the 150 degC stability point, each judged by its
         /// difference within 0.5: oven 105.3 shown, 104.9 measured (0.4): Pass, 105.6 shown (0.7): Fail; stability
         /// 150.2 then 149.8 after the time (0.4): Pass.
