@@ -99,8 +99,7 @@ namespace NorreRo.Titrator.ViewModels.Tests
             if (PerformForOption())
             {
                 // Checks the procedure list unless slot 1 is the only board and none has a type,
-                // or this slot's board has a type; either case shows the screen when its procedure
-                // exists (slot 1 untyped has one only for a sensor board; the screen needs one).
+                // or this slot's board has a type; either case shows the screen unconditionally.
                 if ((CurrentCertificate.Device.InterchangeableBoardDetails.Count <= 0 ||
                      CurrentCertificate.Device.InterchangeableBoardDetails.Any(x => x.InterchangeableBoardType.HasValue)
                       || ScreenOrder.GetValueOrDefault() != 1) && (BoardDetail == null || !BoardDetail.InterchangeableBoardType.HasValue))
@@ -108,7 +107,7 @@ namespace NorreRo.Titrator.ViewModels.Tests
                     return CurrentCertificate.TestProcedures.BoardTestProcedures.Any(x => x.BoardPosition == ScreenOrder);
                 }
 
-                return CurrentCertificate.TestProcedures.BoardTestProcedures.Any(x => x.BoardPosition == ScreenOrder);
+                return true;
             }
 
             return false;
