@@ -28,7 +28,7 @@ namespace Classic.Tests
         /// installer itself also scans its own assembly for mapping profiles, and the assembly's views
         /// need WPF, which does not load here.
         /// </summary>
-        private sealed class PscrModelInstaller : IWindsorInstaller
+        internal sealed class PscrModelInstaller : IWindsorInstaller
         {
             public void Install(IWindsorContainer container, IConfigurationStore store) => container.Register(
                 Component.For<IPSCRCertificate, PSCRCertificate>().ImplementedBy<PSCRCertificate>().LifestyleSingleton(),

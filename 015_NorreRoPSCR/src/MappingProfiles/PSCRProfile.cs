@@ -169,6 +169,10 @@ namespace NorreRo.PSCR.MappingProfiles
             CreateMap<SiteQualificationVM, SiteQualificationData>()
                 .ReverseMap()
                 ;
+            // The tasks and calibration screens map the certificate's data onto themselves on entry (their parts hold it): without
+            // a map, AutoMapper made one for the data's model and refused it, so a report holding the data could not enter them.
+            CreateMap<TasksCompletedDataBase, TasksCompletedVM>();
+            CreateMap<CalibrationDataBase, CalibrationDataVM>();
 
             // SiteCriteria is ignored both ways, as SystemParts is above, so the criteria lists
             // are built outside these maps.
