@@ -84,7 +84,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> One pass's readings entered on its screens and saved. </summary>
-        private static void Enter(ICLVCertificate certificate, Options pass, double[] readings, double[] eccentricityReadings)
+        internal static void Enter(ICLVCertificate certificate, Options pass, double[] readings, double[] eccentricityReadings)
         {
             var eoi = Eoi(certificate, pass);
             eoi.IncreasingReadings[0].TestLoad = 20000;

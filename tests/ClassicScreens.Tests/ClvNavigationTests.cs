@@ -77,7 +77,7 @@ namespace ClassicScreens.Tests
 
         internal static T Entity<T>(Dictionary<Screen, MiraCalBaseViewModel> entities) => entities.Values.OfType<T>().First();
 
-        private static ServiceDocumentQueue Queued(string certificateId) =>
+        internal static ServiceDocumentQueue Queued(string certificateId) =>
             ((ServiceDocumentQueue[])typeof(ArmServiceStandIn).GetMethod("Queue", Members).Invoke(ModuleHost.Container.Resolve<IArmService>(), null)).Single(q => q.DocumentId == certificateId);
 
         internal static void Decide(Dictionary<Screen, MiraCalBaseViewModel> entities, DecisionViewModel.DecisionOption option)

@@ -22,7 +22,7 @@ namespace ClassicScreens.Tests
     public class ClvVehicleWalkTests
     {
         /// <summary> A new certificate of the CLV item, installed in a container of its own under the host's (its lifestyle is singleton). </summary>
-        private static (NorreRo.Core.CertificateItem, ICLVCertificate) Start(decimal capacity, decimal readability, DeviceType type, TypeOfInspection inspection, string id)
+        internal static (NorreRo.Core.CertificateItem, ICLVCertificate) Start(decimal capacity, decimal readability, DeviceType type, TypeOfInspection inspection, string id)
         {
             _ = XrScResumeTests.Wpf.Value;
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);

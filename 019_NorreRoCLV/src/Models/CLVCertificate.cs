@@ -866,11 +866,10 @@ namespace NorreRo.CLV.Models
 
             if (option == Options.AsLeftAfterAsFound)
             {
-                // The as-left eccentricity figures here are read from AsFound readings. The
-                // error-of-indication set is passed as null unless every point has an as-left
+                // The error-of-indication set is passed as null unless every point has an as-left
                 // result.
                 var asLeftFigures =
-                    minLoadPoint.Readings.Select(x => x.AsFound.Reading.ActualValue).ToList();
+                    minLoadPoint.Readings.Select(x => x.AsLeft.Reading.ActualValue).ToList();
                 var asLeftFigures2 = ErrorOfIndicationStrain.Test.TestPoints.TrueForAll(x => x.AsLeft != null) ? ErrorOfIndicationStrain.Test.TestPoints.Select(x => x.AsLeft.Reading.ActualValue).ToList() : null;
                 if (asLeftFigures.Count > 0)
                 {
@@ -888,13 +887,16 @@ namespace NorreRo.CLV.Models
             // Vehicle devices use readability rather than the verification division as the step
             // passed to the uncertainty calculation.
             double verification = Device.GetReadability(RangeOption.TestLoad1);
-            var minLoadPoint = Eccentricity.Tests.FirstOrDefault(x => x.TestLoad == Eccentricity.Tests.Min(y => y.TestLoad));
+            // Without an eccentricity test, its part is left out.
+            var minLoadPoint = PerformEccentricity && Eccentricity.Tests.Count > 0
+                ? Eccentricity.Tests.FirstOrDefault(x => x.TestLoad == Eccentricity.Tests.Min(y => y.TestLoad)) : null;
             var weightClasses = SelectedWeights.Select(x => x.Class).ToList();
 
             // With mid-span or section positions, one mid reading is taken per position. Otherwise
             // both the near and far readings are taken, and only from positions that have both.
             // For example, three complete positions give six figures.
-            var figuresAsFound = minLoadPoint.UseMidSpanPositions || minLoadPoint.UseSectionPositions
+            var figuresAsFound = minLoadPoint == null ? new List<double>() :
+                                           minLoadPoint.UseMidSpanPositions || minLoadPoint.UseSectionPositions
                                            ? minLoadPoint.Positions.Where(
                                                x => x.MidAsFound != null).Select(x => x.MidAsFound.Reading.ActualValue).ToList()
                                            : minLoadPoint.Positions.Where(
@@ -911,7 +913,7 @@ namespace NorreRo.CLV.Models
 
             if (option == Options.AsLeftAfterAsFound)
             {
-                var asLeftFigures =
+                var asLeftFigures = minLoadPoint == null ? new List<double>() :
                      minLoadPoint.UseMidSpanPositions || minLoadPoint.UseSectionPositions
                                             ? minLoadPoint.Positions.Where(
                                                 x => x.MidAsLeft != null).Select(x => x.MidAsLeft.Reading.ActualValue).ToList()
@@ -922,9 +924,9 @@ namespace NorreRo.CLV.Models
                                                     new List<double> { x.NearAsLeft.Reading.ActualValue, x.FarAsLeft.Reading.ActualValue }).ToList();
                 // The second set is supplied only when the error-of-indication test is on and
                 // every point has an as-left result. As-left uncertainty is computed only if at
-                // least one eccentricity figure was gathered.
+                // least one eccentricity figure of a performed eccentricity test was gathered.
                 var asLeftFigures2 = PerformErrorOfIndication && ErrorOfIndication.Test.TestPoints.TrueForAll(x => x.AsLeft != null) ? ErrorOfIndication.Test.TestPoints.Select(x => x.AsLeft.Reading.ActualValue).ToList() : null;
-                if (asLeftFigures.Count > 0)
+                if (minLoadPoint == null || asLeftFigures.Count > 0)
                 {
                     UncertaintyAsLeft = UncertaintyCalculations.GetUncertainty(asLeftFigures, asLeftFigures2, verification,
                                                                               weightClasses);

@@ -1153,7 +1153,9 @@ namespace NorreRo.CLV.ViewModels
             CurrentCertificate.ResultsScreenRun.ORATechId = ORATechId;
             CurrentCertificate.ResultsScreenRun.NextInspectionDate = NextInspectionDate;
             CurrentCertificate.ResultsScreenRun.InternalNotes = InternalNotes;
-            // The certificate is complete; its checksum is taken over it as saved.
+            // The summary (verdict and uncertainty) of the pass the certificate ended on; then the
+            // certificate is complete and its checksum is taken over it as saved.
+            CurrentCertificate.SaveSummaryInformation(CurrentCertificate.CurrentOption);
             CurrentCertificate.Complete = true;
             CurrentCertificate.Checksum = CurrentCertificate.Serialize().CalculateChecksum();
             PreviousCopy = this.Clone<ResultsViewModel>();

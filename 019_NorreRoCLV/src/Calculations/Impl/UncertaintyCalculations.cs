@@ -16,9 +16,9 @@ namespace NorreRo.CLV.Calculations.Impl {
 
         public MeasurementUncertainty GetUncertainty(IList<double> eccentricityReadings, IList<double> errorOfIndicationReadings, double readability, IList<string> weightSetClasses) {
             var uncertainty = new MeasurementUncertainty();
-            // Eccentricity readings must be non-null and non-empty, because the component takes
-            // their Max and Min and would throw on an empty list.
-            uncertainty.EccentricityComponent = _uncertaintyComponents.GetEccentricityUncertainty(eccentricityReadings);
+            // No eccentricity readings (no eccentricity test) leave its part out; the component
+            // takes their Max and Min and would throw on an empty list.
+            uncertainty.EccentricityComponent = eccentricityReadings.Count > 0 ? _uncertaintyComponents.GetEccentricityUncertainty(eccentricityReadings) : 0;
             uncertainty.ReadabilityComponent = _uncertaintyComponents.GetReadabilityUncertainty(readability);
             // With no error-of-indication readings both weight components fall back to 0 rather
             // than throwing on Min/Max; the smallest reading is used as the nominal load here.
