@@ -98,12 +98,14 @@ namespace ClassicScreens.Tests
             var (navigation, entities) = Navigation(item, certificate);
             var filed = Filed(item, certificate, navigation, entities, pass =>
             {
-                new EccentricityNonVehicleViewModel(ClvAsLeftResumeTests.Run<EccentricityViewModel>(certificate, pass), 1) { TestLoad = 10 }.Save();
-                // At 10 kg: as found spread over 0.02 kg, as left over 0.01 kg (set on the saved points: the screen's
-                // reading rows take every reading entered as their test load).
-                var points = certificate.Eccentricity.Tests[0].Readings;
-                for (var i = 0; i < points.Count; i++)
-                    (pass == Options.AsFound ? points[i].AsFound : points[i].AsLeft).Reading = pass == Options.AsFound ? (i % 2 == 0 ? 10.01 : 9.99) : (i == 0 ? 9.99 : 10);
+                var eccentricity = new EccentricityNonVehicleViewModel(ClvAsLeftResumeTests.Run<EccentricityViewModel>(certificate, pass), 1) { TestLoad = 10 };
+                // At 10 kg: 10.05 kg entered first, past its tolerance, fails its row; then as found spread over 0.02 kg, as left over 0.01 kg.
+                var rows = eccentricity.Readings;
+                rows[0].Reading = 10.05;
+                Assert.Equal((0.05, IndicationResult.Fail), (Math.Round(rows[0].Deviation.Value, 9), rows[0].Result));
+                for (var i = 0; i < rows.Count; i++)
+                    rows[i].Reading = pass == Options.AsFound ? (i % 2 == 0 ? 10.01 : 9.99) : (i == 0 ? 9.99 : 10);
+                eccentricity.Save();
                 if (pass == Options.AsLeft)
                     return;
                 var run = XrScResumeTests.Screen<RepeatabilityViewModel, ICLVCertificate>(certificate);

@@ -994,6 +994,9 @@ namespace NorreRo.CLV.ViewModels.Tests
                 set
                 {
                     base.Reading = value; 
+                    // The base chain moved the range to the test load; the reading keeps the value entered.
+                    _reading = value;
+                    RefreshDeviation();
                     
                     // The parent recomputes the spread after every reading change.
                     TestViewModel.ReadingUpdated();
@@ -1002,8 +1005,8 @@ namespace NorreRo.CLV.ViewModels.Tests
 
             protected override void ReadingUpdated(double load, double tare = 0.0)
             {
-                // The load is always the item's own test load with no tare, whatever arguments are
-                // passed in.
+                // The range and readability always follow the item's own test load with no tare,
+                // whatever arguments are passed in; the Reading setter keeps the value entered.
                 base.ReadingUpdated(TestLoad, 0.0);
                 if (!TestViewModel.ResettingReadings)
                 {
