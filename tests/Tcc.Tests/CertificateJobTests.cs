@@ -90,7 +90,7 @@ namespace Tcc.Tests
 
         public CertificateJobTests(TccFixture fixture) => _container = fixture.Container;
 
-        private const string Id = "TECH-001-121326-TCC";
+        internal const string Id = "TECH-001-121326-TCC";
 
         private Result<TccCertificateAggregate, IValidationState> Create(string id, string modelName) =>
             TccCertificateAggregate.Create(new CertificateCandidate
@@ -185,7 +185,7 @@ namespace Tcc.Tests
         /// One run of the program: creates the certificate, picks and confirms the system's burette drive and plans its tests,
         /// each stored in the certificate's file (returned).
         /// </summary>
-        private static string PlanBuretteDriveTests(TccFixture run, Action<MediatR.IMediator> selectTests = null, string modelName = "EVA V1")
+        internal static string PlanBuretteDriveTests(TccFixture run, Action<MediatR.IMediator> selectTests = null, string modelName = "EVA V1")
         {
             System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataFolder, "devices.xml"),
                 "<Devices><Device><Id>43</Id><CustomerId>7</CustomerId><ModelName>dDrive</ModelName><SerialNumber>SN-D</SerialNumber><Manufacturer>M</Manufacturer><AssetNumber>A-2</AssetNumber></Device></Devices>");
@@ -205,10 +205,10 @@ namespace Tcc.Tests
                 .Single().GetLocation(default).GetAwaiter().GetResult();
         }
 
-        private static void Succeeds(Result<MediatR.Unit, IValidationState> result) =>
+        internal static void Succeeds(Result<MediatR.Unit, IValidationState> result) =>
             Assert.True(result.IsSuccess, result.IsFailure ? string.Join("; ", result.Error.ToErrors().Select(e => e.PropertyName + ": " + e.ErrorMessage)) : null);
 
-        private static MediatR.IMediator Resume(TccFixture run, string file)
+        internal static MediatR.IMediator Resume(TccFixture run, string file)
         {
             var mediator = run.Container.Resolve<MediatR.IMediator>();
             Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.ResumeCertificateCommand(42, Id, file, "TCC")).GetAwaiter().GetResult());
@@ -455,7 +455,7 @@ namespace Tcc.Tests
             Assert.Equal((Id, "Completed"), (completed.DocumentId, completed.Status));
         }
 
-        private static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId, string modelName = "EVA V1") =>
+        internal static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId, string modelName = "EVA V1") =>
             mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
             {
                 CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate

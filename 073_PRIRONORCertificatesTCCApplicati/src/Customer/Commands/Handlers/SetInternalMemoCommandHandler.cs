@@ -6,16 +6,19 @@ using MediatR;
 using PRIRONOR.Certificates.Shared.Application.Customer.Commands;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Repositories;
+using PRIRONOR.Certificates.TCC.Application.TemporaryStorage;
 
 namespace PRIRONOR.Certificates.TCC.Application.Customer.Commands.Handlers
 {
     public class SetInternalMemoCommandHandler : IRequestHandler<SetInternalMemoCommand, Result<Unit, IValidationState>>
     {
         private readonly ICertificateRepository _certificateRepository;
+        private readonly ITemporaryStorageUpdateService _temporaryStorageService;
 
-        public SetInternalMemoCommandHandler(ICertificateRepository certificateRepository)
+        public SetInternalMemoCommandHandler(ICertificateRepository certificateRepository, ITemporaryStorageUpdateService temporaryStorageService)
         {
             _certificateRepository = certificateRepository ?? throw new System.ArgumentNullException(nameof(certificateRepository));
+            _temporaryStorageService = temporaryStorageService ?? throw new System.ArgumentNullException(nameof(temporaryStorageService));
         }
         
         /// <summary>
@@ -29,10 +32,11 @@ namespace PRIRONOR.Certificates.TCC.Application.Customer.Commands.Handlers
                 throw new ArgumentNullException(nameof(request));
             }
             var certificateResult = await _certificateRepository.GetAsync(cancellationToken).ConfigureAwait(false);
-            // Nothing is written to temporary storage here, so the memo change lives only on the
-            // loaded aggregate.
-            return certificateResult.Check((cert) => cert.SetMemo(request.Memo))
-                .AsUnit();
+            // The certificate is stored with its memo, so a suspended certificate resumes with it.
+            return await certificateResult.Check((cert) => cert.SetMemo(request.Memo)
+                .Tap(() => _temporaryStorageService.UpdateStorage(cert, cancellationToken)))
+                .AsUnit()
+                .ConfigureAwait(false);
         }
     }
 }
