@@ -27,7 +27,7 @@ namespace Ep.Tests
     /// </summary>
     public class EpResumeWalkTests
     {
-        private static EpWalkTests Run(DataFolder data, string certificateId)
+        internal static EpWalkTests Run(DataFolder data, string certificateId)
         {
             var run = new EpWalkTests();
             run._fixture.Container.Register(Component.For<PRIRONOR.Certificates.Common.ArmService.IArmService>()
@@ -37,7 +37,7 @@ namespace Ep.Tests
             return run;
         }
 
-        private static async Task NewCertificate(IMediator mediator, string certificateId) =>
+        internal static async Task NewCertificate(IMediator mediator, string certificateId) =>
             Assert.True((await mediator.Send(new CreateCertificateCommand
             {
                 CreateCertificateData = new CreateCertificateCandidate { CertificateId = certificateId, CertificateCode = "PHARMA", ServiceProvider = "SP", ArmDevice = CertificateJobTests.Balance() }

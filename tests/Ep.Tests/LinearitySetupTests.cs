@@ -58,7 +58,7 @@ namespace Ep.Tests
         private static readonly TestId RepeatabilityId = TestId.Create(System.Guid.NewGuid(), CertificateStage.AsFound).Value;
 
         /// <summary> The repeatability screen: the set-up test takes its ten readings and is finished. </summary>
-        private static async Task FinishRepeatability(IMediator mediator, TestId testId)
+        internal static async Task FinishRepeatability(IMediator mediator, TestId testId)
         {
             await mediator.Send(new SetupRepeatabilityTestCommand { TestId = testId });
             foreach (var reading in (await mediator.Send(new GetRepeatabilityTestIndicationsQuery { TestId = testId })).Value.Readings)

@@ -47,6 +47,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
             // otherwise.
             if (tests.Linearity != null && tests.Linearity.TestId == request.PointId.TestId)
             {
+                ValidateCapacity(tests.Linearity.Points[request.PointId], request.Tare, device.GetDeviceMaxCapacity());
                 // A tare of 0 is stored as null, meaning no tare: Tare 0 clears the value, and
                 // Tare 2.5 stores Numeric 2.5.
                 tests.Linearity.Points[request.PointId].UpdateTare(request.Tare != 0 ? Numeric.Create(request.Tare) : null);
@@ -54,6 +55,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
             else
             if (tests.Sensitivity != null && tests.Sensitivity.TestId == request.PointId.TestId && tests.Sensitivity.Point.PointId == request.PointId)
             {
+                ValidateCapacity(tests.Sensitivity.Point, request.Tare, device.GetDeviceMaxCapacity());
                 // Same zero-to-null rule for the single sensitivity point.
                 tests.Sensitivity.Point.UpdateTare(request.Tare != 0 ? Numeric.Create(request.Tare) : null);
             }
@@ -62,6 +64,15 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Commands.Handlers
                 // An unknown point throws instead of being ignored.
                 throw new DomainModelException($"Couldn't find test point with Id {request.PointId}");
             }
+        }
+
+        /// <summary>
+        /// The point's load with the tare may not exceed the device capacity, as its load and its setup require.
+        /// </summary>
+        private static void ValidateCapacity(LinearityTestPointModel point, decimal tare, Numeric capacity)
+        {
+            if ((decimal)point.TestLoad.TestLoadValue + tare > (decimal)capacity)
+                throw new DomainValidationException($"Test point {point.PointId} of {point.TestLoad.TestLoadValue} value with tare {tare} is above allowable values");
         }
     }
 }
