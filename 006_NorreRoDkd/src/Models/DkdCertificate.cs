@@ -198,7 +198,8 @@ namespace NorreRo.Dkd.Models
             {
                 Specification.EccentricitySpecs.Add(new EccentricityTestSpecification()
                 {
-                    TestLoad = point.TestLoad.Actual ?? 0
+                    TestLoad = point.TestLoad.Actual ?? 0,
+                    UseTare = point.UsesTare
                 });
             }
 
