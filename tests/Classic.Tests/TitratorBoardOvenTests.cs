@@ -49,16 +49,17 @@ namespace Classic.Tests
         /// <summary>
         /// A new titrator of the model through its item's device screen (every integrated board's chip and firmware, a
         /// board in slot 1, a 20 mL specified volume) and equipment screen (the default case's equipment, all chosen:
-        /// a balance, a reference burette and the given items); the job runs on it, then the final screen's save to
+        /// a balance, a reference burette certified at 19.994 mL and the given items); the job runs on it, then the final screen's save to
         /// the queue: the entry is Completed and the certificate read back has the overall result.
         /// </summary>
-        private static void Walk(string model, Equipment[] items, Func<TitratorCertificate, IndicationResult> job)
+        internal static void Walk(string model, Equipment[] items, Func<TitratorCertificate, IndicationResult> job)
         {
             _ = WpfNames.Given.Value;
             var folder = DataFolder.FromSettings().Path;
             var registry = new ArmServiceStandIn();
             registry.SaveCertificationCases(new[] { new CertificationCase { CaseNumber = "CASE-1", IsDefault = true } });
-            registry.SaveEquipment(new[] { Item(1, "Balance", "BAL-1"), Item(2, "Reference Burette", "RB-20") }.Concat(items).ToArray());
+            registry.SaveEquipment(new[] { Item(1, "Balance", "BAL-1"), Item(2, "Reference Burette", "RB-20",
+                "<ReferenceBuretteDetails><ReferenceBuretteEquipmentDetail Order=\"1\" VolumePercentage=\"1\" CertifiedVolume=\"19.994\" UnitOfMeasure=\"mL\" /></ReferenceBuretteDetails>") }.Concat(items).ToArray());
             try
             {
                 var item = ClassicHost.Item("TITR");

@@ -1,22 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using NorreRo.Core;
 using NorreRo.Titrator.ViewModels;
-using NorreRo.Titrator.ViewModels.Device;
-using NorreRo.Titrator.ViewModels.EquipmentSelection;
-using NorreRo.Titrator.ViewModels.Final;
 using NorreRo.Titrator.ViewModels.MeasuredValue;
 using NorreRo.Titrator.ViewModels.StrokeOfBurette;
 using NorreRo.Titrator.ViewModels.Tests;
-using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.Titrator.Models;
-using PRIRONOR.TD.Contracts.Clients.StandIns;
 using ClassicScreens.Tests;
 using Xunit;
 
@@ -26,12 +19,6 @@ namespace Classic.Tests
     {
         private static object Call(object vm, string method, params object[] args) =>
             vm.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, args);
-
-        private static Equipment Item(long id, string type, string number) => new Equipment
-        {
-            Id = id, EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Name = type }, EquipmentNumber = number,
-            CertificationCases = new[] { "CASE-1" }
-        };
 
         /// <summary> A test screen of the item (its screen order and pass), built as its screen factory hands it over. </summary>
         internal static T Run<T>(TitratorCertificate certificate, int order) where T : TitratorBaseTestRunViewModel
@@ -55,45 +42,8 @@ namespace Classic.Tests
         [InlineData("G20S")]
         public void A_new_titrator_runs_from_the_board_screen_through_the_stroke_of_burette_to_a_completed_queue_entry(string model)
         {
-            _ = WpfNames.Given.Value;
-            var folder = DataFolder.FromSettings().Path;
-            var registry = new ArmServiceStandIn();
-            var burette = Item(2, "Reference Burette", "RB-20");
-            burette.BuretteVolume = 20;
-            burette.Details = "<ReferenceBuretteDetails><ReferenceBuretteEquipmentDetail Order=\"1\" VolumePercentage=\"1\" CertifiedVolume=\"19.994\" UnitOfMeasure=\"mL\" /></ReferenceBuretteDetails>";
-            registry.SaveCertificationCases(new[] { new CertificationCase { CaseNumber = "CASE-1", IsDefault = true } });
-            registry.SaveEquipment(new[] { Item(1, "Balance", "BAL-1"), burette });
-            try
+            TitratorBoardOvenTests.Walk(model, new PRIRONOR.Certificates.Common.ArmService.Equipment[0], certificate =>
             {
-                // As the navigation starts it: the item's class, code, device and settings.
-                var item = ClassicHost.Item("TITR");
-                var certificate = ClassicHost.Certificate<TitratorCertificate>(item);
-                certificate.Code = certificate.StartCode = "TITR";
-                certificate.CertificateSettings = item.Settings;
-                ClassicHost.Bootstrap.WindsorContainer.Register(Castle.MicroKernel.Registration.Component.For<ITranslationManager>().Instance(new WpfNames.English()));
-                certificate.LoadDsmDevice(new Device { Id = 31, ModelName = model, SerialNumber = "S-" + model, Customer = new Customer { Name = "Lab" } }, true);
-
-                var device = ClassicScreen.Of<DeviceViewModel>(certificate).With("ProxyAccess", Proxy.Current);
-                Call(device, "Load");
-                (device.WorkOrderNumber, device.InstrumentFirmwareVersion, device.SpecifiedVolume) = ("WO-1", "1.0", 20);
-                var slot = device.InterchangeableBoardDetails[0];
-                (slot.SelectedType, slot.ChipId, slot.FirmwareVersion) = (slot.AvailableTypes.Keys.First(), "C-1", "1.0");
-                Assert.Empty(ClassicScreen.Failures(new DeviceViewModelValidation(), device));
-                Call(device, "Save");
-
-                var equipment = ClassicScreen.Of<EquipmentSelectionViewModel>(certificate);
-                equipment.Translations = new PRIRONOR.Certificates.Common.Utils.TranslationDictionary();
-                var cases = ((IEnumerable<AvailableCertificationCaseViewModel>)Call(equipment, "GetStoredCertificationCases")).ToList();
-                equipment.With("_selectedCertificationCase", Call(equipment, "GetDefaultCertificationCaseViewModel", cases));
-                foreach (var row in (IEnumerable<RequiredEquipmentViewModel>)Call(equipment, "GetRequiredEquipmentViewModels"))
-                    equipment.RequiredEquipments.Add(row);
-                equipment.SelectedCertificationCase.With("SelectionChanged", null);
-                foreach (var row in equipment.SelectedCertificationCase.AvailableEquipment) row.Selected = true;
-                var chosen = equipment.SelectedCertificationCase.AvailableEquipment.Select(x => x.EquipmentType).ToList();
-                foreach (var row in equipment.RequiredEquipments) row.ChangeEquipmentSelection(chosen.Contains(row.EquipmentType), chosen);
-                Assert.Empty(ClassicScreen.Failures(new EquipmentSelectionViewModelValidator(), equipment));
-                Call(equipment, "Save");
-
                 var board = Run<BoardTestRunViewModel>(certificate, 1);
                 Assert.True(board.ShouldDisplay());
                 board.InitializeViewModel();
@@ -121,20 +71,8 @@ namespace Classic.Tests
                 Assert.Equal(IndicationResult.Pass, point.Summary.Result);
                 Call(measured, "Save");
 
-                var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
-                navigation.With("_certificate", certificate);
-                var final = ClassicScreen.Of<FinalViewModel>(certificate).With("Navigation", navigation).With("_reportStorageLocationPath", folder);
-                Call(final, "Save");
-                final.SaveToQueue(certificate.Complete);
-                var entry = DataFolder.FromSettings().ReadList<ServiceDocumentQueue>("queue.xml", "ServiceDocumentQueues").Single(q => q.DocumentId == certificate.CertificateId);
-                Assert.Equal("Completed", entry.Status);
-                Assert.Equal(IndicationResult.Pass, ClassicHost.Reloaded<TitratorCertificate>(certificate).TestProcedures.OverallResult);
-            }
-            finally
-            {
-                foreach (var file in new[] { "equipment.xml", "certificationCases.xml", "queue.xml", "specifications.xml" })
-                    File.Delete(Path.Combine(folder, file));
-            }
+                return IndicationResult.Pass;
+            });
         }
     }
 }
