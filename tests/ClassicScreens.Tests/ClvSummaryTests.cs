@@ -26,7 +26,7 @@ namespace ClassicScreens.Tests
     public class ClvSummaryTests
     {
         /// <summary> One M1 weight set chosen, each pass entered (the decision between them: as left), the results saved and closed; the certificate read back from the file the queue names. </summary>
-        private static CLVCertificate Filed(CertificateItem item, ICLVCertificate certificate, CertificateNavigation navigation, Dictionary<Screen, MiraCalBaseViewModel> entities, Action<Options> enter)
+        internal static CLVCertificate Filed(CertificateItem item, ICLVCertificate certificate, CertificateNavigation navigation, Dictionary<Screen, MiraCalBaseViewModel> entities, Action<Options> enter)
         {
             var equipment = Entity<EquipmentViewModel>(entities);
             equipment.AvailableWeights = new() { new EquipmentViewModel.WeightSetViewModel(

@@ -384,7 +384,10 @@ namespace NorreRo.CLV.ViewModels.Tests
                 testModel.AsFoundRangeOfResult = new NumberDisplay(RangeOfResult, RangeOfResultsFormatString);
             //Otherwise if adjusted, set it to asLeft
             else if (CurrentCertificate.CurrentOption == Options.AsLeft)
+            {
                 testModel.AsLeftRangeOfResult = new NumberDisplay(RangeOfResult, RangeOfResultsFormatString);
+                testModel.ToleranceAsLeft = Tolerance;
+            }
 
             //Save the readings
             Readings.ForEach(x => x.Save(testModel));
