@@ -955,6 +955,15 @@ namespace NorreRo.CLV.Models
             // watermark text.
             WaterMarkText = null;
             DocumentTypeCode = NormalDocumentTypeCode;
+            // A screen's id is its definition's hash code in one process: the ids the file keeps from the process that
+            // suspended it name no screen of this one, so the as-found and as-left screens register again as they are asked.
+            PendingQuestionsScreenIds.Clear();
+            DeviceConfigurationRun?.DeviceConfigurationScreenIds.Clear();
+            PerformanceRun?.PerformanceScreenIds.Clear();
+            Repeatability?.RepeatabilityScreenIds.Clear();
+            ErrorOfIndication?.ErrorOfIndicationScreenIds.Clear();
+            ErrorOfIndicationStrain?.ErrorOfIndicationStrainScreenIds.Clear();
+            StrainLoad?.StrainLoadScreenIds.Clear();
 
             //Model upgraded #7 : update the certificates that were saved as an earlier model. equipment type normal is replaced by field std.
             foreach (var weight in SelectedWeights)
