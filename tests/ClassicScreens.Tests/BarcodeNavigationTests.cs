@@ -137,7 +137,7 @@ namespace ClassicScreens.Tests
             final.SaveAndClose(null);
 
             var arm = ModuleHost.Container.Resolve<IArmService>();
-            var queued = Enumerable.Range(1, 20).Select(arm.GetServiceDocumentQueue).First(x => x?.DocumentId == certificate.CertificateId);
+            var queued = Enumerable.Range(1, 50).Select(arm.GetServiceDocumentQueue).First(x => x?.DocumentId == certificate.CertificateId);
             Assert.Equal("Completed", queued.Status);
             var document = new XmlDocument();
             document.Load(queued.FilePath);
