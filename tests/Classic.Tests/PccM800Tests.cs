@@ -39,7 +39,7 @@ namespace Classic.Tests
         /// The process's navigation as its constructor leaves it (the constructor first hands the window the item's WPF
         /// view map) and the certificate registered as it registers it; the program's screen factory builds the screens.
         /// </summary>
-        private static CertificateNavigation Navigation(PCCCertificate certificate)
+        internal static CertificateNavigation Navigation(PCCCertificate certificate)
         {
             PccConductivityTests.Register(certificate);
             ClassicHost.Bootstrap.WindsorContainer.Register(Component.For<IConductivityDisplayModelFactory>().Instance(new Relays()).IsDefault());
@@ -54,7 +54,7 @@ namespace Classic.Tests
             return navigation;
         }
 
-        private static T Current<T>(CertificateNavigation navigation) where T : MiraCalBaseViewModel
+        internal static T Current<T>(CertificateNavigation navigation) where T : MiraCalBaseViewModel
         {
             var node = typeof(CertificateNavigation).GetField("_currentScreen", Members).GetValue(navigation);
             var item = node.GetType().GetProperty("Value").GetValue(node);
@@ -62,7 +62,7 @@ namespace Classic.Tests
         }
 
         /// <summary> The screen's Next (its first step clears WPF's keyboard focus): refused unless the screen can move on, then saved, logged and left. </summary>
-        private static void Next(CertificateNavigation navigation)
+        internal static void Next(CertificateNavigation navigation)
         {
             var screen = Current<MiraCalBaseViewModel>(navigation);
             screen.Validate();

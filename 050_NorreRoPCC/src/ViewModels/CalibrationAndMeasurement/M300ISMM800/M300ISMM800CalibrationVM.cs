@@ -103,9 +103,9 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300ISMM800
 
         public void OnEnter()
         {
-            // Only the calibration option derives the count from as-found data; any other option
+            // Only the as-left (calibration) pass derives the count from as-found data; any other option
             // leaves the count editable.
-            if(StoredOption != Options.Calibration) return;
+            if(StoredOption != Options.AsLeft) return;
 
             var calibration = CurrentCertificate.CalibrationAsFound as PCCCalibration_M300ISMM800;
 
