@@ -91,7 +91,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
         {
             // Confirmation events reach every subscribed point model, so only the one matching
             // both this device and this point number becomes read-only; the others ignore it.
-            if((_deviceId != evt.DeviceId) || (PointId != evt.ReadingId.PointId))
+            if((_deviceId != evt.DeviceId) || (PointId.PointNo != evt.ReadingId.PointId.PointNo))
             {
                 return Task.CompletedTask;
             }
