@@ -222,6 +222,8 @@ namespace NorreRo.PCC.MappingProfiles
                 .ForMember(dest => dest.Parts, opt => opt.Ignore())
                 .ReverseMap()
                 .ForMember(dest => dest.Parts, opt => opt.Ignore());
+            // The screen's multiplier factor range is stored as the factor's actual value.
+            CreateMap<decimal, MeasurementFactor>().ForMember(dest => dest.ActualValue, opt => opt.MapFrom(src => src));
 
             // SystemParts is left to separate handling in both directions, as for the system
             // definition.
