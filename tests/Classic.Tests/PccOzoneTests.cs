@@ -113,8 +113,7 @@ namespace Classic.Tests
         /// system definition (ozone sensor and transmitter chosen and numbered), the measurement units (the
         /// transmitter's factor ranges shown, the sensor read, the due date), the as-found ozone calibration (slope
         /// above its range, offset below zero but within it), suspended at the decision and resumed in a new
-        /// container with its parts, reading and values (the due date entered again: the stored measurement units
-        /// keep none), As Left: the as-left calibration (slope below 1, offset above 0) with its verification, and
+        /// container with its parts, reading, due date and values, As Left: the as-left calibration (slope below 1, offset above 0) with its verification, and
         /// the confirmation completes it.
         /// </summary>
         [Fact]
@@ -159,7 +158,7 @@ namespace Classic.Tests
             Next(navigation);
             units = Current<MeasurementUnitsVM>(navigation);
             Assert.Equal(0.2m, ((MeasurementPartReadingVM)units.Parts.Single().SystemParts.Single()).ReadingValue);
-            units.CalibrationDue = DateTime.Today.AddYears(1);
+            Assert.Equal(DateTime.Today.AddYears(1), units.CalibrationDue);
             Next(navigation);
             found = (OzoneCalibrationVM)Current<CalibrationVM>(navigation).DisplayModel;
             Assert.Equal(new decimal?[] { 1.12m, -0.4m }, new[] { found.MultiplierSlope.Value, found.AdderOffset.Value });

@@ -4,7 +4,7 @@ using PRIRONOR.Certificates.PCC.Models.MeasurementReadingPart;
 namespace PRIRONOR.Certificates.PCC.Models
 {
     /// <summary>
-    /// What the measurement units screen saves: its parts and the multiplier range a slope must lie in.
+    /// What the measurement units screen saves: its parts, the multiplier range a slope must lie in and the due date.
     /// </summary>
     [System.Serializable]
     public class MeasurementUnitsData
@@ -12,6 +12,7 @@ namespace PRIRONOR.Certificates.PCC.Models
         public List<ReadingPartBase> Parts { get; set; } = new List<ReadingPartBase>();
         public MeasurementFactor MultiplierFactorFrom { get; set; }
         public MeasurementFactor MultiplierFactorTo { get; set; }
+        public System.DateTime? CalibrationDue { get; set; }
     }
 
     /// <summary>
