@@ -9,6 +9,7 @@ using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using NorreRo.PCC.ViewModels;
+using NorreRo.PCC.ViewModels.CalibrationAndMeasurement;
 using NorreRo.PCC.ViewModels.Conductivity;
 using NorreRo.PCC.ViewModels.Conductivity.M800M300ISM;
 using NorreRo.PCC.ViewModels.Conductivity.M800M300ISM.ConfigProfiles;
@@ -71,6 +72,54 @@ namespace Classic.Tests
             typeof(MiraCalBaseViewModel).GetMethod("SaveAndContinue", Members).Invoke(screen, new object[] { (Action)(() => moving()), (Action)navigation.MoveNext, NavigationDirection.Next });
         }
 
+        /// <summary> A new analyser of the model at its own customer location. </summary>
+        internal static Device NewDevice(int id, string model, string serialNumber, string customer) => new Device
+        {
+            Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + id, ModelName = model, ModelType = "Analyzer", Manufacturer = "OEM", SerialNumber = serialNumber,
+            Customer = new Customer { Id = 595 + id, LocationNumber = (595 + id).ToString(), Name = customer },
+        };
+
+        /// <summary> The navigation with the program's own conductivity display model factory and the given calibration display models. </summary>
+        internal static CertificateNavigation Navigation(PCCCertificate certificate, ICalibrationDisplayModelFactory calibration)
+        {
+            var navigation = Navigation(certificate);
+            ClassicHost.Bootstrap.WindsorContainer.Register(
+                Component.For<IConductivityDisplayModelFactory>().ImplementedBy<ConductivityDisplayModelFactory>().Named(Guid.NewGuid().ToString()).IsDefault(),
+                Component.For<ICalibrationDisplayModelFactory>().Instance(calibration).Named(Guid.NewGuid().ToString()).IsDefault());
+            return navigation;
+        }
+
+        /// <summary> The decision screen's choice, then its Next. </summary>
+        internal static void Decide(CertificateNavigation navigation, DecisionVM.DecisionType choice)
+        {
+            var decision = Assert.IsType<DecisionVM>(Current<MiraCalBaseViewModel>(navigation));
+            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == choice);
+            Next(navigation);
+        }
+
+        /// <summary> Suspended at the decision, then the queued file resumed in a new container through the navigation the walk builds. </summary>
+        internal static (PCCCertificate, CertificateNavigation) SuspendedAndResumed(CertificateNavigation navigation, PCCCertificate certificate, Device device, Func<PCCCertificate, CertificateNavigation> walk)
+        {
+            Decide(navigation, DecisionVM.DecisionType.Suspend);
+            Assert.Equal("Suspended", Queued(certificate).Status);
+            var file = new XmlDocument();
+            file.Load(Queued(certificate).FilePath);
+            var resumed = Start(device, file);
+            navigation = walk(resumed);
+            navigation.ResumeCertificate();
+            return (resumed, navigation);
+        }
+
+        /// <summary> The confirmation's first result, saved and closed: the queue entry is completed; the certificate as filed. </summary>
+        internal static PCCCertificate Confirmed(CertificateNavigation navigation, PCCCertificate certificate)
+        {
+            var confirmation = Assert.IsType<ConfirmationVM>(Current<MiraCalBaseViewModel>(navigation));
+            confirmation.CalibrationResult = confirmation.AllResultTypes.First();
+            confirmation.SaveAndClose(null);
+            Assert.Equal("Completed", Queued(certificate).Status);
+            return ClassicHost.Reloaded<PCCCertificate>(certificate);
+        }
+
         /// <summary>
         /// A new M800 analyser (MTPP002) as its certificates.xml item runs it through the navigation: customer, the
         /// as-found relays (a closed relay read above its limit, an open one below), then the decision (it has no
@@ -82,11 +131,7 @@ namespace Classic.Tests
         public void An_M800_runs_from_its_customer_past_its_missing_calibration_screens_to_a_completed_confirmation()
         {
             _ = WpfNames.Given.Value;
-            var device = new Device
-            {
-                Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 8, ModelName = "MTPP002", ModelType = "Analyzer", Manufacturer = "OEM", SerialNumber = "9802",
-                Customer = new Customer { Id = 603, LocationNumber = "603", Name = "Mill" },
-            };
+            var device = NewDevice(8, "MTPP002", "9802", "Mill");
             var certificate = Start(device);
             var navigation = Navigation(certificate);
             navigation.StartCertificate();
@@ -100,23 +145,12 @@ namespace Classic.Tests
             readings[1].RelayReadingValue = 19m;
             Assert.Equal(new IndicationResult?[] { IndicationResult.Fail, IndicationResult.Fail, IndicationResult.Pass, IndicationResult.Pass }, readings.Take(4).Select(r => r.ResultValue));
             Next(navigation);
-            var decision = Assert.IsType<DecisionVM>(Current<MiraCalBaseViewModel>(navigation));
-            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == DecisionVM.DecisionType.Suspend);
-            Next(navigation);
-            Assert.Equal("Suspended", Queued(certificate).Status);
-
-            var file = new XmlDocument();
-            file.Load(Queued(certificate).FilePath);
-            var resumed = Start(device, file);
-            navigation = Navigation(resumed);
-            navigation.ResumeCertificate();
+            (var resumed, navigation) = SuspendedAndResumed(navigation, certificate, device, Navigation);
             Next(navigation);
             var found = (M800M300ISMConductivityVM)Current<ConductivityVM>(navigation).DisplayModel;
             Assert.Equal(readings.Select(r => r.RelayReadingValue), found.RelayReadings.SelectMany(g => g.RelayReadings).Select(r => r.RelayReadingValue));
             Next(navigation);
-            decision = Assert.IsType<DecisionVM>(Current<MiraCalBaseViewModel>(navigation));
-            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == DecisionVM.DecisionType.AsLeft);
-            Next(navigation);
+            Decide(navigation, DecisionVM.DecisionType.AsLeft);
             var channels = (M800M300ISMConductivityVM)Current<ConductivityVM>(navigation).DisplayModel;
             channels.ReadingsCount = channels.AllReadingsCount.Single(x => x.Value == 1);
             var rows = channels.ChannelReadings.SelectMany(g => g.ChannelReadings).ToList();
@@ -124,12 +158,7 @@ namespace Classic.Tests
             rows[0].ActualReadingValue = 10.1m;
             rows[1].ActualReadingValue = 9.9m;
             Next(navigation);
-            var confirmation = Assert.IsType<ConfirmationVM>(Current<MiraCalBaseViewModel>(navigation));
-            confirmation.CalibrationResult = confirmation.AllResultTypes.First();
-            confirmation.SaveAndClose(null);
-
-            Assert.Equal("Completed", Queued(resumed).Status);
-            var saved = ClassicHost.Reloaded<PCCCertificate>(resumed);
+            var saved = Confirmed(navigation, resumed);
             Assert.True(saved.Complete);
             Assert.Equal(new[] { "Customer", "Conductivity", "Decision", "Conductivity" }, saved.Screens.Select(s => s.Name));
             Assert.Null(saved.CalibrationAsFound);

@@ -1,15 +1,10 @@
-using System;
 using System.Linq;
-using System.Xml;
-using Castle.MicroKernel.Registration;
 using ClassicScreens.Tests;
 using NorreRo.Core.ViewModels;
 using NorreRo.PCC.ViewModels;
 using NorreRo.PCC.ViewModels.CalibrationAndMeasurement;
 using NorreRo.PCC.ViewModels.CalibrationAndMeasurement.M300ISMM800;
-using NorreRo.PCC.ViewModels.Conductivity;
 using NorreRo.PCC.ViewModels.Customer;
-using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.PCC.Contracts;
 using PRIRONOR.Certificates.PCC.Models;
@@ -37,15 +32,7 @@ namespace Classic.Tests
             }
         }
 
-        /// <summary> PccM800Tests' navigation, with the program's own conductivity display model factory. </summary>
-        private static NorreRo.Core.CertificateNavigation Walk(PCCCertificate certificate)
-        {
-            var navigation = Navigation(certificate);
-            ClassicHost.Bootstrap.WindsorContainer.Register(
-                Component.For<IConductivityDisplayModelFactory>().ImplementedBy<ConductivityDisplayModelFactory>().Named(Guid.NewGuid().ToString()).IsDefault(),
-                Component.For<ICalibrationDisplayModelFactory>().Instance(new Models()).Named(Guid.NewGuid().ToString()).IsDefault());
-            return navigation;
-        }
+        private static NorreRo.Core.CertificateNavigation Walk(PCCCertificate certificate) => Navigation(certificate, new Models());
 
         /// <summary>
         /// A new M300ISM/M800 analyser (M300M800ISM) as its certificates.xml item runs it: customer, the as-found
@@ -58,11 +45,7 @@ namespace Classic.Tests
         public void An_M300ISM_as_left_calibration_keeps_the_as_found_outputs_after_a_resume()
         {
             _ = WpfNames.Given.Value;
-            var device = new Device
-            {
-                Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 11, ModelName = "M300M800ISM", ModelType = "Analyzer", Manufacturer = "OEM", SerialNumber = "9711",
-                Customer = new Customer { Id = 604, LocationNumber = "604", Name = "Works" },
-            };
+            var device = NewDevice(11, "M300M800ISM", "9711", "Works");
             var certificate = Start(device);
             var navigation = Walk(certificate);
             navigation.StartCertificate();
@@ -75,31 +58,16 @@ namespace Classic.Tests
             (readings[0].Measured, readings[1].Measured) = (4.05m, 11.96m);
             Assert.Equal(new[] { IndicationResult.Fail, IndicationResult.Pass }, readings.Take(2).Select(r => r.PassFail));
             Next(navigation);
-            var decision = Current<DecisionVM>(navigation);
-            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == DecisionVM.DecisionType.Suspend);
-            Next(navigation);
-
-            var file = new XmlDocument();
-            file.Load(Queued(certificate).FilePath);
-            var resumed = Start(device, file);
-            navigation = Walk(resumed);
-            navigation.ResumeCertificate();
+            (var resumed, navigation) = SuspendedAndResumed(navigation, certificate, device, Walk);
             Next(navigation);
             Assert.Equal(readings.Select(r => r.Measured), ((M300ISMM800CalibrationVM)Current<CalibrationVM>(navigation).DisplayModel).Outputs.SelectMany(o => o.Readings).Select(r => r.Measured));
             Next(navigation);
-            decision = Current<DecisionVM>(navigation);
-            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == DecisionVM.DecisionType.AsLeft);
-            Next(navigation);
+            Decide(navigation, DecisionVM.DecisionType.AsLeft);
             var left = (M300ISMM800CalibrationVM)Current<CalibrationVM>(navigation).DisplayModel;
             Assert.Equal((2, false), (left.NumberOfOutputs, left.NumberOfOutputsEnabled));
             left.Outputs.SelectMany(o => o.Readings).ToList().ForEach(r => r.Measured = r.ExpectedCurrent - 0.04m);
             Next(navigation);
-            var confirmation = Current<ConfirmationVM>(navigation);
-            confirmation.CalibrationResult = confirmation.AllResultTypes.First();
-            confirmation.SaveAndClose(null);
-
-            Assert.Equal("Completed", Queued(resumed).Status);
-            var saved = (PRIRONOR.Certificates.PCC.Models.Calibration.PCCCalibration_M300ISMM800)ClassicHost.Reloaded<PCCCertificate>(resumed).CalibrationAsLeft;
+            var saved = (PRIRONOR.Certificates.PCC.Models.Calibration.PCCCalibration_M300ISMM800)Confirmed(navigation, resumed).CalibrationAsLeft;
             Assert.Equal(Enumerable.Repeat(IndicationResult.Pass, 6), saved.Outputs.Select(o => o.PassFail));
         }
     }

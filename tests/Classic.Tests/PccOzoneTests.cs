@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
-using System.Xml;
 using Castle.DynamicProxy;
 using Castle.MicroKernel.Registration;
 using ClassicScreens.Tests;
@@ -22,7 +21,6 @@ using NorreRo.PCC.ViewModels.MeasurementUnits;
 using NorreRo.PCC.ViewModels.MeasurementUnits.Parts;
 using NorreRo.PCC.ViewModels.SystemDefinition;
 using NorreRo.PCC.ViewModels.SystemDefinition.SystemParts;
-using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.PCC.Contracts;
@@ -99,10 +97,7 @@ namespace Classic.Tests
         /// <summary> PccM800Tests' navigation, with the program's own conductivity display model factory (an ozone analyser has none) and the stand-ins above. </summary>
         private static NorreRo.Core.CertificateNavigation Walk(PCCCertificate certificate)
         {
-            var navigation = Navigation(certificate);
-            ClassicHost.Bootstrap.WindsorContainer.Register(
-                Component.For<IConductivityDisplayModelFactory>().ImplementedBy<ConductivityDisplayModelFactory>().Named(Guid.NewGuid().ToString()).IsDefault(),
-                Component.For<ICalibrationDisplayModelFactory>().Instance(new Ozone()).Named(Guid.NewGuid().ToString()).IsDefault());
+            var navigation = Navigation(certificate, new Ozone());
             var screens = ClassicHost.Bootstrap.Resolve<IScreenFactory>();
             ClassicHost.Bootstrap.WindsorContainer.Register(Component.For<IScreenFactory>().Instance(new ProxyGenerator().CreateInterfaceProxyWithTarget(screens, new Screens())).Named(Guid.NewGuid().ToString()).IsDefault());
             return navigation;
@@ -120,11 +115,7 @@ namespace Classic.Tests
         public void An_OZONE1_runs_from_its_system_definition_and_measurement_units_through_both_ozone_calibrations()
         {
             _ = WpfNames.Given.Value;
-            var device = new Device
-            {
-                Id = (int)(DateTime.UtcNow.Ticks % 1000000000) + 12, ModelName = "OZONE1", ModelType = "Analyzer", Manufacturer = "OEM", SerialNumber = "9812",
-                Customer = new Customer { Id = 605, LocationNumber = "605", Name = "Waterworks" },
-            };
+            var device = NewDevice(12, "OZONE1", "9812", "Waterworks");
             var certificate = Start(device);
             var navigation = Walk(certificate);
             navigation.StartCertificate();
@@ -143,16 +134,7 @@ namespace Classic.Tests
             (found.MultiplierSlope.Value, found.AdderOffset.Value) = (1.12m, -0.4m);
             Assert.Equal((IndicationResult.Fail, IndicationResult.Pass), (found.MultiplierSlope.WithinRange, found.AdderOffset.WithinRange));
             Next(navigation);
-            var decision = Current<DecisionVM>(navigation);
-            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == DecisionVM.DecisionType.Suspend);
-            Next(navigation);
-            Assert.Equal("Suspended", Queued(certificate).Status);
-
-            var file = new XmlDocument();
-            file.Load(Queued(certificate).FilePath);
-            var resumed = Start(device, file);
-            navigation = Walk(resumed);
-            navigation.ResumeCertificate();
+            (var resumed, navigation) = SuspendedAndResumed(navigation, certificate, device, Walk);
             Next(navigation);
             Assert.Equal(new[] { "Ozone Sensor", "OZONE1" }, Current<SystemDefinitionVM>(navigation).SystemParts.SelectMany(g => g.SystemParts).Cast<SystemPartSensorVM>().Select(p => p.Model.Value));
             Next(navigation);
@@ -163,19 +145,12 @@ namespace Classic.Tests
             found = (OzoneCalibrationVM)Current<CalibrationVM>(navigation).DisplayModel;
             Assert.Equal(new decimal?[] { 1.12m, -0.4m }, new[] { found.MultiplierSlope.Value, found.AdderOffset.Value });
             Next(navigation);
-            decision = Current<DecisionVM>(navigation);
-            decision.Decision = decision.AllDecisionTypes.Single(x => x.Value == DecisionVM.DecisionType.AsLeft);
-            Next(navigation);
+            Decide(navigation, DecisionVM.DecisionType.AsLeft);
             var left = (OzoneCalibrationVM)Current<CalibrationVM>(navigation).DisplayModel;
             (left.MultiplierSlope.Value, left.AdderOffset.Value) = (0.97m, 0.3m);
             (left.Verification.ColorimeterReading1, left.Verification.ColorimeterReading2, left.Verification.ColorimeterReading3, left.Verification.TransmitterReading) = (0.10m, 0.12m, 0.14m, 0.13m);
             Next(navigation);
-            var confirmation = Current<ConfirmationVM>(navigation);
-            confirmation.CalibrationResult = confirmation.AllResultTypes.First();
-            confirmation.SaveAndClose(null);
-
-            Assert.Equal("Completed", Queued(resumed).Status);
-            var saved = ClassicHost.Reloaded<PCCCertificate>(resumed);
+            var saved = Confirmed(navigation, resumed);
             Assert.Equal(new[] { "Customer", "SystemDefinition", "MeasurementUnits", "Calibration", "Decision", "Calibration" }, saved.Screens.Select(s => s.Name));
             Assert.Equal(new[] { "S0", "S1" }, saved.SystemDefinition.SystemParts.OfType<SystemPartSensor>().Select(p => p.SerialNumber));
             Assert.Equal(new[] { IndicationResult.Fail, IndicationResult.Pass }, ((PCCCalibration_Ozone)saved.CalibrationAsFound).SensorData.Select(s => s.WithinRange));
