@@ -24,11 +24,11 @@ namespace ClassicScreens.Tests
     [Collection("XR")]
     public class AlroLiaSubstitutionResumeTests
     {
-        private static T Screen<T>(IOVscCertificate certificate, CertificateNavigation navigation) where T : MiraCalBaseViewModel<IOVscCertificate> =>
+        internal static T Screen<T>(IOVscCertificate certificate, CertificateNavigation navigation) where T : MiraCalBaseViewModel<IOVscCertificate> =>
             UspAlroLiaNavigationTests.Screen<T, IOVscCertificate>(certificate, navigation);
 
         /// <summary> The queued file read back as a new process reads it. </summary>
-        private static (AlroLiaCertificate, CertificateNavigation) Resumed(string id, Device device)
+        internal static (AlroLiaCertificate, CertificateNavigation) Resumed(string id, Device device)
         {
             var document = new XmlDocument();
             document.Load(UspAlroLiaNavigationTests.Queued(id).FilePath);
@@ -41,7 +41,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> A logged screen (its name and pass) restored as the resume restores it. </summary>
-        private static T Restored<T>(AlroLiaCertificate resumed, CertificateNavigation navigation, string name, Options option = Options.None) where T : MiraCalBaseViewModel<IOVscCertificate>
+        internal static T Restored<T>(AlroLiaCertificate resumed, CertificateNavigation navigation, string name, Options option = Options.None) where T : MiraCalBaseViewModel<IOVscCertificate>
         {
             var screen = Screen<T>(resumed, navigation);
             Assert.Contains(resumed.Screens, x => x.Name == name && x.Option == option);
@@ -51,7 +51,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> A new certificate from its item for a new device, through its method screen (in service). </summary>
-        private static (AlroLiaCertificate, CertificateNavigation) Started(string id, Device device)
+        internal static (AlroLiaCertificate, CertificateNavigation) Started(string id, Device device)
         {
             _ = XrScResumeTests.Wpf.Value;
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparerFactory)))
@@ -77,7 +77,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> Suspended at the decision that follows the tests. </summary>
-        private static void Suspend(AlroLiaCertificate certificate, CertificateNavigation navigation)
+        internal static void Suspend(AlroLiaCertificate certificate, CertificateNavigation navigation)
         {
             var decision = Screen<DecisionViewModel>(certificate, navigation);
             decision.InitializeViewModel();

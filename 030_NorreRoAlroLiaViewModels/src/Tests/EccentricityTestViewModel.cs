@@ -781,17 +781,18 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             SubstitutionMethod = SubstitutionOptions.FirstOrDefault(x => x.Value == eccentricityTest.SubstitutionMethod);
          }
 
+         // The substitution loads restore before the readings: a load's setter sets the test load
+         // again, which resets every reading to the load.
+         SubstitutionLoads.ForEach(x =>
+            {
+               x.Restore(eccentricityTest, SubstitutionLoadTypes);
+            });
+
          UpdatePlatform();
          foreach (var position in Readings)
          {
             position.Restore(eccentricityTest);
          }
-
-
-         SubstitutionLoads.ForEach(x =>
-            {
-               x.Restore(eccentricityTest, SubstitutionLoadTypes);
-            });
 
          IsFocusValid = true;
       }
