@@ -1153,9 +1153,10 @@ namespace NorreRo.CLV.ViewModels
             CurrentCertificate.ResultsScreenRun.ORATechId = ORATechId;
             CurrentCertificate.ResultsScreenRun.NextInspectionDate = NextInspectionDate;
             CurrentCertificate.ResultsScreenRun.InternalNotes = InternalNotes;
-            // The summary (verdict and uncertainty) of the pass the certificate ended on; then the
-            // certificate is complete and its checksum is taken over it as saved.
-            CurrentCertificate.SaveSummaryInformation(CurrentCertificate.CurrentOption);
+            // The summary (verdict and uncertainty) of the passes performed (the current option is
+            // Option1 here): as left once the decision went on to it; then the certificate is
+            // complete and its checksum is taken over it as saved.
+            CurrentCertificate.SaveSummaryInformation(CurrentCertificate.OptionsPerformed == UniqueOption.OptionAsLeft ? Options.AsLeft : Options.AsFound);
             CurrentCertificate.Complete = true;
             CurrentCertificate.Checksum = CurrentCertificate.Serialize().CalculateChecksum();
             PreviousCopy = this.Clone<ResultsViewModel>();
