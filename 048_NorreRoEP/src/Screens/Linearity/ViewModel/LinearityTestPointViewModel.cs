@@ -5,6 +5,7 @@ using NorreRo.CommonUi.ScreenElements.TestLoad;
 using NorreRo.Engine.Extensions;
 using NorreRo.Engine.ViewModels;
 using PRIRONOR.Certificates.DDD.Core;
+using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.EP.Application.Linearity.Commands;
 using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
 using PRIRONOR.Certificates.Shared.Application.Linearity.Commands;
@@ -156,15 +157,23 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
         /// <summary>
         /// Handler for a tare edit. The new tare is sent as a command first, and a missing value is
         /// sent as zero. If the tare then passes validation, the local change is cancelled, and the
-        /// value comes back through OnTareChanged instead.
+        /// value comes back through OnTareChanged instead. A tare the command refuses (load and tare
+        /// past the capacity) is not taken; the change stays on the row, whose capacity rule shows it.
         /// </summary>
         private async void TareOnBeforeChange(object sender, BeforeChangeEventArgs<decimal?> e)
         {
-            await _mediator.Send(new SetLinearityPointTareCommand
+            try
             {
-                PointId = PointId,
-                Tare = e.NewValue ?? default(decimal)
-            }).ConfigureAwait(true);
+                await _mediator.Send(new SetLinearityPointTareCommand
+                {
+                    PointId = PointId,
+                    Tare = e.NewValue ?? default(decimal)
+                }).ConfigureAwait(true);
+            }
+            catch (DomainValidationException)
+            {
+                return;
+            }
 
             if (Tare.IsValid)
                 e.CancelChange = true;
