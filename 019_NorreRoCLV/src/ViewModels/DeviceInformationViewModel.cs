@@ -444,8 +444,12 @@ namespace NorreRo.CLV.ViewModels
                 CurrentCertificate.DeviceCommentsRun.PortableUnitNotMeetsReq = true;
             }
             // With no device type selected, nothing is changed. Any device other than a vehicle
-            // scale turns on these three tests and uses three repeatability points.
-            if (DeviceType != null && DeviceType.Value != Models.DeviceType.VehicleScales_9)
+            // scale turns on these three tests and uses three repeatability points. Turning a test
+            // on starts an empty run, so this is done only while one is off or when the screen's
+            // values changed (the navigation then resets the later screens too): passed again
+            // unchanged, as after a resume, the screen keeps the tests' readings.
+            if (DeviceType != null && DeviceType.Value != Models.DeviceType.VehicleScales_9 && (ValuesChanged ||
+                !(CurrentCertificate.PerformEccentricity && CurrentCertificate.PerformRepeatability && CurrentCertificate.PerformErrorOfIndicationStrain)))
             {
                 CurrentCertificate.PerformEccentricity = true;
                 CurrentCertificate.PerformRepeatability = true;
