@@ -6,6 +6,7 @@ using NorreRo.CLV.Installers;
 using NorreRo.CLV.Models;
 using NorreRo.CLV.ViewModels;
 using NorreRo.CLV.ViewModels.Tests;
+using NorreRo.Core;
 using NorreRo.Core.Processes;
 using NorreRo.Core.ViewModels;
 using PRIRONOR.Certificates.Common.Models;
@@ -45,7 +46,7 @@ namespace ClassicScreens.Tests
         public void A_non_vehicle_scale_resumed_at_its_decision_keeps_its_as_found_readings_past_its_device_information()
         {
             // A 6 kg computing scale (d = 2 g): the eccentricity at 2 kg and the repeatability at 4 kg, read 2 g off on both sides.
-            var (item, certificate) = ClvVehicleWalkTests.Start(6, 0.002m, DeviceType.ComputingScales_2, TypeOfInspection.Subsequent_A3, "TECH-032-CLV");
+            var (item, certificate) = ClvVehicleWalkTests.Start(6, 0.002m, DeviceType.ComputingScales_2, TypeOfInspection.InitialField_A2, "TECH-032-CLV");
             var (navigation, entities) = Navigation(item, certificate);
             var screens = item.Screens.Items.ToList();
             int deviceAt = screens.FindIndex(x => x.Name == "DeviceInformation"), decisionAt = screens.FindIndex(x => x.Name == "Decision");
@@ -62,6 +63,8 @@ namespace ClassicScreens.Tests
             for (var i = 0; i < read.Length; i++)
                 spots.Readings[i].Reading = read[i];
             Next(eccentricity);
+            // The option the navigation logs the screen under.
+            var logged = eccentricity.StoredOption;
             var repeatability = Entity<RepeatabilityViewModel>(entities);
             repeatability.Translations = new TranslationDictionary();
             repeatability.InitializeViewModel();
@@ -72,6 +75,7 @@ namespace ClassicScreens.Tests
                 points.Readings[i].Reading = repeated[i];
             Next(repeatability);
             Assert.Equal("Decision", Walk(navigation, deviceAt + 1, decisionAt + 1).Last().Name);
+            Assert.True(Entity<DecisionViewModel>(entities).CanSuspendCert);
             Decide(entities, DecisionViewModel.DecisionOption.Suspend);
 
             // A new process: CLV installed in a container of its own, the file the queue names read back and resumed, its
@@ -88,6 +92,13 @@ namespace ClassicScreens.Tests
             device = DeviceInformation(entities);
             device.Restore(Options.None);
             Next(device);
+            // The eccentricity restored as the resume restores it (by the definition its logged option names), left with Next.
+            Assert.Contains(screens, x => x.Name == "Eccentricity" && x.GetOptions().Contains(logged.Value));
+            eccentricity = Entity<EccentricityViewModel>(entities);
+            eccentricity.Translations = new TranslationDictionary();
+            eccentricity.Restore(logged.Value);
+            Assert.Equal(read, ((EccentricityNonVehicleViewModel)eccentricity.GetTests().Single()).Readings.Select(x => x.Reading));
+            Next(eccentricity);
 
             var shown = Walk(navigation, deviceAt + 1, decisionAt + 1).Select(x => x.Name).ToList();
             Assert.Equal(("Decision", true, true), (shown.Last(), shown.Contains("Eccentricity"), shown.Contains("Repeatability")));

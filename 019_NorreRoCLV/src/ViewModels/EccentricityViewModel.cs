@@ -25,6 +25,12 @@ namespace NorreRo.CLV.ViewModels
 
         public override void InitializeViewModel()
         {
+            // A non-vehicle device (no test selection screen) with no option chosen defaults to
+            // OptionA before the screen takes its option, so it is logged and resumed as found.
+            if (!CurrentCertificate.Device.IsVehicleDevice && CurrentCertificate.CurrentOption == Options.None)
+            {
+                CurrentCertificate.CurrentOption = Options.AsFound;
+            }
             // OptionA marks the as-found pass as performed. Any other option, including
             // OptionNotSet, marks as-left.
             if (CurrentCertificate.CurrentOption == Options.AsFound)
@@ -44,12 +50,6 @@ namespace NorreRo.CLV.ViewModels
             }
             else if (GetTests().Count == 0 && !CurrentCertificate.Device.IsVehicleDevice)
             {
-                // A non-vehicle device with no option chosen defaults to OptionA before its first
-                // test.
-                if (CurrentCertificate.CurrentOption == Options.None)
-                {
-                    CurrentCertificate.CurrentOption = Options.AsFound;
-                }
                 AddTest(new EccentricityNonVehicleViewModel(this, 1));
             }
         }
