@@ -33,7 +33,7 @@ namespace Classic.Tests
             vm.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, args);
 
         /// <summary> The registry's equipment of the case, its type's id the type's number (as the registry gives it). </summary>
-        private static Equipment Item(long id, string type, string number, string details = null) => new Equipment
+        internal static Equipment Item(long id, string type, string number, string details = null) => new Equipment
         {
             Id = id, EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Name = type,
                 Id = (long)EquipmentBase.ParseArmEquipmentType(new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Name = type }) }, EquipmentNumber = number,
@@ -41,7 +41,7 @@ namespace Classic.Tests
         };
 
         /// <summary> A conductivity calibration kit of two standards: 1000 Ohm certified 1000.5, 10 kOhm certified 10.02. </summary>
-        private static readonly Equipment Kit = Item(3, "Tx Conductivity Calibration Kit", "KIT-1", "<CalibrationResistorDetails>"
+        internal static readonly Equipment Kit = Item(3, "Tx Conductivity Calibration Kit", "KIT-1", "<CalibrationResistorDetails>"
             + "<CalibrationResistorEquipmentDetail Order=\"1\" NominalValue=\"1000\" NominalUnitOfMeasure=\"Ω\" CertifiedUnitOfMeasure=\"Ω\"><CertifiedValue>1000.5</CertifiedValue></CalibrationResistorEquipmentDetail>"
             + "<CalibrationResistorEquipmentDetail Order=\"2\" NominalValue=\"10\" NominalUnitOfMeasure=\"kΩ\" CertifiedUnitOfMeasure=\"kΩ\"><CertifiedValue>10.02</CertifiedValue></CalibrationResistorEquipmentDetail>"
             + "</CalibrationResistorDetails>");

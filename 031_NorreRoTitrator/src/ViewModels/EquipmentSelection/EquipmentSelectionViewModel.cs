@@ -150,12 +150,23 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
         }
 
         /// <summary>
-        /// A restored screen holds what was saved: the snapshot lets its next save compare with it, so
-        /// the test procedures (and their readings) are rebuilt only when the selection changes.
+        /// A restored screen holds what was saved: the screen, built on the default case, shows the
+        /// stored case (found by its case number) with the stored equipment (by its number) chosen,
+        /// and the snapshot lets its next save compare with it, so the test procedures (and their
+        /// readings) are rebuilt only when the selection changes.
         /// </summary>
         public override void Restore(Options option)
         {
             base.Restore(option);
+            var stored = CurrentCertificate.SelectedCertificationCaseEquipment;
+            var storedCase = CertificationCases.FirstOrDefault(x => x.CertificationCase == stored.CertificationCase?.CaseNumber);
+            if (storedCase != null)
+            {
+                SelectedCertificationCase = storedCase;
+                // The row's setter toggles a row set to its own value, so only the rows that differ are set.
+                foreach (var row in storedCase.AvailableEquipment.Where(x => x.Selected != stored.Equipments.Any(e => e.Equipment.EquipmentNumber == x.SerialNumber)))
+                    row.Selected = !row.Selected;
+            }
             PreviousCopy = this.Clone();
         }
 
