@@ -151,6 +151,8 @@ namespace NorreRo.Dkd.ViewModels
                 var t = AvailableThermometers.Where(t_ => t_.EquipmentNumber.Equals(CurrentCertificate.SelectedThermometer.EquipmentNumber, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
                 if (t != null)
                 {
+                    // The stored one replaces what initialization checked (the registry's primary), as the weights below.
+                    AvailableThermometers.ForEach(x => x.UseThermometer = false);
                     t.UseThermometer = true;
                 }
             }
