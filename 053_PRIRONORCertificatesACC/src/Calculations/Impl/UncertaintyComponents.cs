@@ -568,9 +568,9 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                 return 0;
             }
 
-            // EMD = (Load x EPMD)/(Cmv x ?3)
+            // EMD = (Load x EPMD)/(Cmv x ?3); a test read at no position (a worksheet's) has no deviation, read as 0.
 
-            return (option == Options.AsFound ? eccentricityTest.AsFoundEurametMaxDeviation.ActualValue : eccentricityTest.AsLeftEurametMaxDeviation.ActualValue) / (eccentricityTest.Cmv.ActualValue * Math.Sqrt(3));
+            return (double)(option == Options.AsFound ? eccentricityTest.AsFoundEurametMaxDeviation : eccentricityTest.AsLeftEurametMaxDeviation) / (eccentricityTest.Cmv.ActualValue * Math.Sqrt(3));
         }
 
         /// <summary>
