@@ -287,6 +287,8 @@ namespace NorreRo.AlroLia.ViewModels
 			HydraulicLineCondition = OptionalGeneralConditionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.ScaleConditionReport.HydraulicLineCondition);
 			MechanicalPivotCondition = OptionalGeneralConditionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.ScaleConditionReport.MechanicalPivotCondition);
 			IndicatorCondition = GeneralConditionOptions.FirstOrDefault(x => x.Value == CurrentCertificate.ScaleConditionReport.IndicatorCondition);
+			// Loaded, not changed: the setters above marked the report updated (as in InitializeViewModel).
+			IsReportUpdated = false;
 		}
 
 		/// <summary>

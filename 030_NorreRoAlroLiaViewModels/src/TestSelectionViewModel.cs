@@ -293,7 +293,7 @@ namespace NorreRo.AlroLia.ViewModels
         /// <summary>
         /// Reloads the screen from the certificate through the Assign methods, which bypass the
         /// spec popup. The cascading defaults in AssignPerformX run first, and the stored values
-        /// then overwrite them. Additional test procedures are not restored here.
+        /// then overwrite them.
         /// </summary>
         public override void Restore(Options option)
         {
@@ -331,6 +331,7 @@ namespace NorreRo.AlroLia.ViewModels
 
             this.AssignPerformScaleConditionReport(this.CurrentCertificate.PerformScaleConditionReport);
             this.AssignPerformServiceRecommendations(this.CurrentCertificate.PerformServiceRecommendations);            
+            this.AssignPerformAdditionalTestProcedures(this.CurrentCertificate.PerformAdditionalTestProcedures);
         }
          
         /// <summary>
