@@ -384,7 +384,8 @@ namespace NorreRo.CLV.Models
             AllTestsPassed = (!PerformEccentricity || Eccentricity.Passed) &&
                              (!PerformErrorOfIndication || ErrorOfIndication.Test.Passed) &&
                              (!PerformRepeatability || Repeatability.Test.Passed) &&
-                             (!PerformStrainLoad || StrainLoad.Test.Passed);
+                             (!PerformStrainLoad || StrainLoad.Test.Passed) &&
+                             (!PerformErrorOfIndicationStrain || ErrorOfIndicationStrain.Test.Passed);
 
             // Uncertainty is only computed for a certificate that has not failed, has not skipped
             // either the as-found or the as-left tests, and was not sent straight to the results
