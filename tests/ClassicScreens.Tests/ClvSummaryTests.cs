@@ -115,6 +115,11 @@ namespace ClassicScreens.Tests
                 for (var i = 0; i < readings.Count; i++)
                     readings[i].Reading = new[] { 20.01, 19.99, 20 }[i];
                 repeatability.Save();
+                // The error of indication with strain, shown after the repeatability, read within its tolerance.
+                var eoi = new ErrorOfIndicationStrainTestViewModel(ClvAsLeftResumeTests.Run<ErrorOfIndicationStrainViewModel>(certificate, pass), 1, 1, false, 0, 0);
+                (eoi.IncreasingReadings[0].TestLoad, eoi.IncreasingReadings[0].Reading) = (20, 19.99);
+                (eoi.SensivityAtZero, eoi.SensitivityAtMax, eoi.ScaleBlanksSTP18Option) = (PassFail.Pass, PassFail.Pass, PassFail.Pass);
+                eoi.Save();
             });
 
             Assert.True(filed.AllTestsPassed);

@@ -44,6 +44,11 @@ namespace ClassicScreens.Tests
                 for (var i = 0; i < rows.Count; i++)
                     rows[i].Reading = (pass == Options.AsFound ? asFound : asLeft)[i];
                 repeatability.Save();
+                // The error of indication with strain, shown after the repeatability, read within its tolerance.
+                var eoi = new ErrorOfIndicationStrainTestViewModel(ClvAsLeftResumeTests.Run<ErrorOfIndicationStrainViewModel>(certificate, pass), 1, 1, false, 0, 0);
+                (eoi.IncreasingReadings[0].TestLoad, eoi.IncreasingReadings[0].Reading) = (20, 19.99);
+                (eoi.SensivityAtZero, eoi.SensitivityAtMax, eoi.ScaleBlanksSTP18Option) = (PassFail.Pass, PassFail.Pass, PassFail.Pass);
+                eoi.Save();
                 // The navigation moves on over the pass's screens (the strain screens register themselves).
                 if (pass == Options.AsFound)
                     Walk(navigation, item.Screens.Items.ToList().FindIndex(x => x.Name == "Equipment") + 1, item.Screens.Items.ToList().FindIndex(x => x.Name == "Decision"));

@@ -380,12 +380,14 @@ namespace NorreRo.CLV.Models
         {
             // A test counts against the overall result only when it is enabled, and an enabled
             // test's run object is read directly, so each Perform flag must have its run populated
-            // before this point.
+            // before this point. The error of indication with strain (a non-vehicle scale's) has no
+            // results until its screen is saved (a certificate failed to the results screen before
+            // it), and then it has not passed.
             AllTestsPassed = (!PerformEccentricity || Eccentricity.Passed) &&
                              (!PerformErrorOfIndication || ErrorOfIndication.Test.Passed) &&
                              (!PerformRepeatability || Repeatability.Test.Passed) &&
                              (!PerformStrainLoad || StrainLoad.Test.Passed) &&
-                             (!PerformErrorOfIndicationStrain || ErrorOfIndicationStrain.Test.Passed);
+                             (!PerformErrorOfIndicationStrain || ErrorOfIndicationStrain.Test.AsFoundResults != null && ErrorOfIndicationStrain.Test.Passed);
 
             // Uncertainty is only computed for a certificate that has not failed, has not skipped
             // either the as-found or the as-left tests, and was not sent straight to the results
