@@ -35,7 +35,7 @@ namespace Ep.Tests
     {
         /// <summary> The window's dispatcher: runs what is posted to it, and keeps what an async void handler throws there
         /// (the program's exception handler would show its error and close the program). </summary>
-        private sealed class Dispatcher : SynchronizationContext
+        internal sealed class Dispatcher : SynchronizationContext
         {
             public readonly List<Exception> Escaped = new List<Exception>();
             private int _pending;
@@ -50,7 +50,7 @@ namespace Ep.Tests
         }
 
         /// <summary> The test load's lookup dialog, which only opens a window. </summary>
-        private sealed class NoDialog : IInterceptor
+        internal sealed class NoDialog : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue =
                 invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;

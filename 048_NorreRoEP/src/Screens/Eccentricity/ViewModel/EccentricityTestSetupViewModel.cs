@@ -13,6 +13,7 @@ using NorreRo.Engine.ViewModels;
 using NorreRo.Engine.Workflow.Screen;
 using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application;
+using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.EP.Application.Eccentricity.Commands;
 using PRIRONOR.Certificates.EP.Application.Eccentricity.Queries;
 using PRIRONOR.Certificates.Shared;
@@ -234,13 +235,23 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
             }).ConfigureAwait(true);
         }
 
+        /// <summary>
+        /// A shape the test does not take (Unknown, Other) is refused by the command; the change stays on the
+        /// field, whose rule shows it.
+        /// </summary>
         private async void ShapeOnBeforeChange(object sender, BeforeChangeEventArgs<PlatformShape> e)
         {
-            await _mediator.Send(new SetEccentricityPlatformShapeCommand
+            try
             {
-                TestId = _testId,
-                PlatformShape = e.NewValue,
-            }).ConfigureAwait(true);
+                await _mediator.Send(new SetEccentricityPlatformShapeCommand
+                {
+                    TestId = _testId,
+                    PlatformShape = e.NewValue,
+                }).ConfigureAwait(true);
+            }
+            catch (DomainModelException)
+            {
+            }
         }
 
         #region Event Handlers
