@@ -31,16 +31,17 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Queries
 
         /// <summary>
         /// A failed repository load or a failed GetAvailableEquipment short-circuits the chain, so
-        /// its validation state is returned unchanged and no mapping runs.
+        /// its validation state is returned unchanged and no mapping runs. The store-for-next-certificate
+        /// choice is the one the certificate keeps.
         /// </summary>
         public async Task<Result<AdditionalEquipmentSetDto, IValidationState>> Handle(GetTestEquipmentQuery request, CancellationToken cancellationToken) =>
             (await _equipmentRepository.GetAsync(cancellationToken).ConfigureAwait(false))
-                .Bind(agg => agg.GetAvailableEquipment())
+                .Bind(agg => agg.GetAvailableEquipment()
                 .Map(eq => eq.Select(i => _mapper.Map(i)).ToList())
                 .Map(mappedEq => new AdditionalEquipmentSetDto
                 {
                     EquipmentSet = mappedEq.Where(e => e.Dto != null).Select(e => e.Dto).ToReadOnlyCollection(),
-                    StoreForNextCertificate = false
-                });
+                    StoreForNextCertificate = agg.StoreForNextCertificate
+                }));
     }
 }
