@@ -262,6 +262,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
                         _dispatcher, _mapper, _modelValidator, _timeProvider,
                         _calculationService, _roundingService, loadFactory)))
             {
+                pt.ResultChanged += OnPointResultChanged;
                 // The key is built from the local testId, while each point got TestId and the
                 // shared position. Position increments after each add, so keys run 1, 2, 3 in load
                 // order.

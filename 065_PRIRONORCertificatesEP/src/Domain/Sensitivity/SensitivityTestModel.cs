@@ -93,6 +93,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity
 			Point = new(TestId, 1, source, point, null, true,
 				_dispatcher, _mapper, _modelValidator, timeProvider,
 				calculationService1, roundingService1, loadFactory1);
+			Point.ResultChanged += OnPointResultChanged;
 			// The result is taken over from the point without dispatching, since the test is not
 			// yet announced while it is being built.
 			CalculateResult(false);
@@ -129,6 +130,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity
 						calculationService1, roundingService1, loadFactory1))
 				.First();
 			var source = setupInfo.Source;
+			Point.ResultChanged += OnPointResultChanged;
 			CalculateResult(false);
 			// Imported tests carry a final reading, so they are finished and locked at once. Other
 			// setup sources stay open for measurement.
@@ -154,6 +156,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity
 				_dispatcher, _mapper, _modelValidator, timeProvider,
 				calculationService1, roundingService1, loadFactory1);
 			var source = setupInfo.Source;
+			Point.ResultChanged += OnPointResultChanged;
 			CalculateResult(false);
 			if (source == TestSource.Import) { Finish(); }
 		}
