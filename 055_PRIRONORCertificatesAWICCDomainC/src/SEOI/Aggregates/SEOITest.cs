@@ -110,12 +110,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates
         }
 
         /// <summary>
-        /// The load of one position; its reading starts at the new load.
+        /// The load of one position; its reading starts at the new load and is judged against the MPE at it.
         /// </summary>
         public async Task<Result<Unit, IValidationState>> SetTestLoad(SEOITestLoadCandidate candidate, int conveyorNumber,
             MassUnitOfMeasure massUnitOfMeasure, ITestLoadSeriesService testLoadSeriesService,
             IDeviceSettingsService deviceSettingsService, ISpecificationFactory specificationFactory,
-            IAWIIndicationService indicationService)
+            IAWIIndicationService indicationService, string awiccTolerance, bool legalCertification, bool legalVerification,
+            IAwiccStaticToleranceService toleranceService)
         {
             if (candidate == null) throw new ArgumentNullException(nameof(candidate));
             var set = await Setup.SetTestLoad(candidate, conveyorNumber, massUnitOfMeasure, testLoadSeriesService,
@@ -125,6 +126,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates
 
             var load = Setup.TestLoadList.Single(l => l.Position == candidate.Position).Value.RoundedValue;
             var indication = Execution.Indications.Single(i => i.Position == candidate.Position);
+            indication.CalculateMPE(toleranceService, load, await deviceSettingsService.GetConveyorEValueForWeight(conveyorNumber, load).ConfigureAwait(false),
+                awiccTolerance, (await deviceSettingsService.GetDeviceSettings().ConfigureAwait(false)).AutomaticWeighingClass, legalCertification, legalVerification);
             return indication.SetValue(load, conveyorNumber, indicationService, true)
                 .Tap(() => indication.CalculateResults(load))
                 .Check(_ => Results.CalculateResult(Execution.Indications));

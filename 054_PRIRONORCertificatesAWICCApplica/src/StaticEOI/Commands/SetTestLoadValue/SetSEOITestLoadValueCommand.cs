@@ -16,6 +16,9 @@ using NorreRo.Common.Domain.Common.ValueObjects;
 using System.Threading;
 using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Extensions;
+using PRIRONOR.Certificates.AWICC.Domain.Services;
 
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 
@@ -49,13 +52,18 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Set
         private ITestLoadSeriesService _testLoadSeriesService;
         private ISpecificationFactory _specificationFactory;
         private IAWIIndicationService _indicationService;
-        public SetSEOITestLoadValueCommandHandler(ISEOITestRepository sEOITestRepository, IDeviceSettingsService deviceSettingsService, ITestLoadSeriesService testLoadSeriesService, ISpecificationFactory specificationFactory, IAWIIndicationService indicationService)
+        private readonly IMethodSelectionReadModelRepository _methodSelections;
+        private readonly IAwiccStaticToleranceService _toleranceService;
+        public SetSEOITestLoadValueCommandHandler(ISEOITestRepository sEOITestRepository, IDeviceSettingsService deviceSettingsService, ITestLoadSeriesService testLoadSeriesService, ISpecificationFactory specificationFactory, IAWIIndicationService indicationService,
+            IMethodSelectionReadModelRepository methodSelections, IAwiccStaticToleranceService toleranceService)
         {
             _seoiRepository = sEOITestRepository ?? throw new ArgumentNullException(nameof(sEOITestRepository));
             _deviceSettingsService = deviceSettingsService ?? throw new ArgumentNullException(nameof(deviceSettingsService));
             _testLoadSeriesService = testLoadSeriesService ?? throw new ArgumentNullException(nameof(testLoadSeriesService));
             _specificationFactory = specificationFactory ?? throw new ArgumentNullException(nameof(specificationFactory));
             _indicationService = indicationService ?? throw new ArgumentNullException(nameof(indicationService));
+            _methodSelections = methodSelections;
+            _toleranceService = toleranceService;
         }
         public async Task<Result<Unit, IValidationState>> Handle(SetSEOITestLoadValueCommand request, CancellationToken cancellationToken)
         {
@@ -69,6 +77,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Set
             // Device settings are read first because the mass unit used to validate the load comes
             // from them.
             var deviceSettings = await _deviceSettingsService.GetDeviceSettings(cancellationToken).ConfigureAwait(false);
+            // The method selection's tolerance and legal services give the MPE at the new load.
+            var methodSelection = await _methodSelections.GetReadModelAsync(cancellationToken).ConfigureAwait(false);
             // A null TestLoad on the request becomes an empty TestLoadDto, so the domain validates
             // an empty load rather than receiving null.
             var candidate = new SEOITestLoadCandidate{ Position = request.Position, 
@@ -80,7 +90,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Set
             return await StaticTestId.Create(request.State.Stage, request.State.LaneNumber, request.State.ConveyorNumber)
                     .Bind(id => MassUnitOfMeasure.Create(deviceSettings.MassUnitOfMeasure)
                     .Bind(massuom => _seoiRepository.GetAsync(id, cancellationToken)
-                    .Bind(test => test.SetTestLoad(candidate,id.ConveyorNumber,massuom , _testLoadSeriesService, _deviceSettingsService, _specificationFactory, _indicationService)
+                    .Bind(test => test.SetTestLoad(candidate,id.ConveyorNumber,massuom , _testLoadSeriesService, _deviceSettingsService, _specificationFactory, _indicationService,
+                        methodSelection.Tolerances.ToAwiccToleranceName(), methodSelection.Services.LegalCertification, methodSelection.Services.LegalVerification, _toleranceService)
                     .Check(_ => _seoiRepository.AddOrUpdateElementAsync(test,cancellationToken, true))))).AsUnit().ConfigureAwait(false);
         }
     }
