@@ -56,7 +56,7 @@ namespace AwiccScreens.Tests
     /// installer registers them, over the application layer's real handlers, in the sub-workflow's scope whose state
     /// names the article, lane and conveyor that the progress screen opened.
     /// </summary>
-    public sealed class DynamicScreensTests : IDisposable
+    public sealed partial class DynamicScreensTests : IDisposable
     {
 
         private readonly AwiccHost _first = new AwiccHost();

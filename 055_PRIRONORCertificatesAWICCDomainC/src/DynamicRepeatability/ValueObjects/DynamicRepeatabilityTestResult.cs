@@ -114,7 +114,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ValueO
             OutfeedBeltSpeedDeviation = calculations.CalculateBeltSpeedDeviation(beltSpeeds.Outfeed, configuredBeltSpeed);
             BeltSpeedDeviationResult = configuredBeltSpeed.HasValue ? TestResult.Passed : TestResult.NA;
 
-            Result = Worst(new[] { SystematicErrorResult, StandardDeviationResult, MinMaxResult });
+            // A reading on its limit (a Warning) passes the test, as the static tests take it and as the progress and
+            // MID screens read a test (Passed or not).
+            var worst = Worst(new[] { SystematicErrorResult, StandardDeviationResult, MinMaxResult });
+            Result = worst == TestResult.Warning ? TestResult.Passed : worst;
         }
 
         internal void SetRecommendedCorrectionFactor(decimal? value) => RecommendedCorrectionFactor = value;
