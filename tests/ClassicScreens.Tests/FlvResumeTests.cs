@@ -27,7 +27,7 @@ namespace ClassicScreens.Tests
     public class FlvResumeTests : IDisposable
     {
         /// <summary> The technician's machine as far as the screens' constructors ask it (a folder for reports, no user; the program's own folder for the lookup files). </summary>
-        private sealed class Machine : IInterceptor
+        internal sealed class Machine : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue = invocation.Method.Name == "get_ApplicationRootPath" ? System.IO.Directory.GetCurrentDirectory()
                 : invocation.Method.Name == nameof(IDsmUtilitiesWrapper.GetDsmUserName) ? null // no one signed in; a folder for every other text

@@ -29,7 +29,7 @@ namespace ClassicScreens.Tests
                 return (FLVCertificate)new System.Xml.Serialization.XmlSerializer(typeof(FLVCertificate)).Deserialize(reader);
         }
 
-        private static IFLVCertificate NewCertificate(TypeOfInspection inspection = TypeOfInspection.PeriodicInspection)
+        internal static IFLVCertificate NewCertificate(TypeOfInspection inspection = TypeOfInspection.PeriodicInspection)
         {
             var certificate = ModuleHost.Certificate<IFLVCertificate>(new CertificateInstaller());
             certificate.Code = certificate.StartCode = "FLV";

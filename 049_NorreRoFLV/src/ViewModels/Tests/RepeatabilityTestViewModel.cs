@@ -16,7 +16,7 @@ namespace NorreRo.FLV.ViewModels.Tests
     /// <summary>
     /// One repeatability test (a range of the device, or the whole truck scale): the same load
     /// weighed NumOfPoints times. Each reading's error is judged against the MPE at the load; the
-    /// spread of the indications (Range) must not exceed the MPE either. The test is kept at
+    /// spread of the readings' results (Range) must not exceed the MPE either. The test is kept at
     /// Position - 1 of the certificate's repeatability run.
     /// </summary>
     public class RepeatabilityTestViewModel : FLVBaseTestViewModel, IRepeatabilityTestViewModelData, IEccentricityMpeCalculationData, ITestViewModelData
@@ -99,12 +99,15 @@ namespace NorreRo.FLV.ViewModels.Tests
 
         public string MpeFormat => new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)this).MpeFormat;
 
-        /// <summary>The spread of the entered indications (largest less smallest).</summary>
+        /// <summary>
+        /// The spread of the readings' results (largest less smallest): the indications, with the four-load method each
+        /// taken at its change point (I + e/2 - delta), as the readings' errors take them.
+        /// </summary>
         public double? Range
         {
             get
             {
-                var indications = Readings.Where(r => r.Indication.HasValue).Select(r => r.Indication.Value).ToList();
+                var indications = Readings.Where(r => r.WeighError.HasValue).Select(r => r.WeighError.Value).ToList();
                 if (indications.Count == 0) return null;
                 return indications.Max() - indications.Min();
             }
