@@ -107,14 +107,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.ValueO
             MinError = readings.Count == 0 ? 0 : readings.Min(r => r.Error);
             MaxError = readings.Count == 0 ? 0 : readings.Max(r => r.Error);
             MinMaxResult = mpeSystematicError.HasValue ? Worst(readings.Select(r => r.Result)) : TestResult.NA;
-            MIDResult = midMpe.HasValue ? Worst(readings.Select(r => r.MIDResult)) : TestResult.NA;
+            MIDResult = midMpe.HasValue ? Worst(readings.Select(r => r.MIDResult == TestResult.Warning ? TestResult.Passed : r.MIDResult)) : TestResult.NA;
 
             BeltSpeedDeviation = calculations.CalculateBeltSpeedDeviation(beltSpeeds.Measured, configuredBeltSpeed);
             InfeedBeltSpeedDeviation = calculations.CalculateBeltSpeedDeviation(beltSpeeds.Infeed, configuredBeltSpeed);
             OutfeedBeltSpeedDeviation = calculations.CalculateBeltSpeedDeviation(beltSpeeds.Outfeed, configuredBeltSpeed);
             BeltSpeedDeviationResult = configuredBeltSpeed.HasValue ? TestResult.Passed : TestResult.NA;
 
-            // A reading on its limit (a Warning) passes the test, as the static tests take it and as the progress and
+            // A reading on its limit (a Warning) passes the test and its MID verdict, as the static tests take it and as the progress and
             // MID screens read a test (Passed or not).
             var worst = Worst(new[] { SystematicErrorResult, StandardDeviationResult, MinMaxResult });
             Result = worst == TestResult.Warning ? TestResult.Passed : worst;
