@@ -65,7 +65,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> Each rating of a checklist answered with its first choice, its fields checked. </summary>
-        private static T Rate<T>(T test) where T : DimensioningBaseTestViewModel
+        internal static T Rate<T>(T test) where T : DimensioningBaseTestViewModel
         {
             foreach (var rating in test.GetType().GetProperties().Where(x => x.CanWrite && Nullable.GetUnderlyingType(x.PropertyType)?.IsEnum == true))
                 rating.SetValue(test, Enum.GetValues(Nullable.GetUnderlyingType(rating.PropertyType)).GetValue(0));

@@ -113,10 +113,9 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
                     resultsList.Add(MaximumObjectTest.TestProcedureStatus);
                 }
 
-                // Takes the highest enum value, so the result depends on how IndicationResult is
-                // ordered. For example, NotCollected plus two results gives whichever of the three
-                // has the largest integer value.
-                return (IndicationResult)resultsList.Max(x => (int)x);
+                // Takes the highest enum value, NotCollected ranking lowest (IndicationResult holds
+                // it after Fail): NotCollected plus Warn and Fail gives Fail.
+                return resultsList.MaxBy(x => x == IndicationResult.NotCollected ? -1 : (int)x);
             }
             set { }
         }
