@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using NorreRo.Core.ViewModels;
+using NorreRo.Core.ViewModels.CertificateSettings;
+using Xunit;
+
+namespace Startup.Tests
+{
+    /// <summary>
+    /// The settings verb's screen as 046's view map shows it. WPF does not run here, so the screen's
+    /// bindings are followed by name from the settings view model, as WPF would follow them.
+    /// </summary>
+    public class SettingsWalkTests
+    {
+        private static readonly XNamespace Xaml = "http://schemas.microsoft.com/winfx/2006/xaml";
+        private static readonly string Core = Path.Combine(Root(new DirectoryInfo(AppContext.BaseDirectory)), "046_NorreRoCore");
+
+        private static string Root(DirectoryInfo dir) => File.Exists(Path.Combine(dir.FullName, "NorreRo.slnx")) ? dir.FullName : Root(dir.Parent);
+
+        /// <summary> The view the map gives a view model: the template whose DataType names it. </summary>
+        private static XDocument ViewOf(Type viewModel)
+        {
+            var template = XDocument.Load(Path.Combine(Core, "ViewMap.xaml")).Root.Elements()
+                .Single(t => ((string)t.Attribute("DataType")).EndsWith(":" + viewModel.Name + "}"));
+            var name = template.Elements().Single().Name.LocalName;
+            return XDocument.Load(Directory.GetFiles(Path.Combine(Core, "src", "Views"), name + ".xaml", SearchOption.AllDirectories).Single());
+        }
+
+        private static IEnumerable<(string Attribute, string Path)> Bindings(XDocument view) =>
+            view.Descendants().Attributes().Select(a => (a.Name.LocalName, Match: Regex.Match(a.Value, @"^\{Binding (\w+(\.\w+)*)"))).Where(a => a.Match.Success)
+                .Select(a => (a.LocalName, a.Match.Groups[1].Value));
+
+        private static Type Follow(Type type, string path) =>
+            path.Split('.').Aggregate(type, (t, name) => t?.GetProperty(name)?.PropertyType);
+
+        /// <summary>
+        /// A technician opens the settings to set a counter (Dkd's DK, FLV's sticker counters): the screen
+        /// lists the counter settings, and each one's view takes its value into the entry the settings save writes.
+        /// </summary>
+        [Fact]
+        public void The_settings_screen_lists_each_counter_setting_with_its_value_to_edit()
+        {
+            var listed = Bindings(ViewOf(typeof(SettingsViewModel))).Where(b => b.Attribute == "ItemsSource")
+                .Select(b => Follow(typeof(SettingsViewModel), b.Path)?.GetInterface("IEnumerable`1")?.GetGenericArguments()[0]);
+            Assert.Contains(listed, t => t != null && t.IsAssignableFrom(typeof(SpecificCertificateCounterSettingViewModel)));
+
+            var counter = ViewOf(typeof(SpecificCertificateCounterSettingViewModel));
+            Assert.Contains(counter.Descendants(), e => e.Name.LocalName == "TextBox" && (string)e.Attribute("Text") == "{Binding Value}");
+            Assert.True(typeof(SpecificCertificateCounterSettingViewModel).GetProperty("Value").CanWrite);
+        }
+    }
+}
