@@ -52,5 +52,24 @@ namespace Startup.Tests
             Assert.Contains(counter.Descendants(), e => e.Name.LocalName == "TextBox" && (string)e.Attribute("Text") == "{Binding Value}");
             Assert.True(typeof(SpecificCertificateCounterSettingViewModel).GetProperty("Value").CanWrite);
         }
+
+        /// <summary>
+        /// A technician sets up the titrators' certification cases (which their equipment screen offers): the screen shows
+        /// the cases, each one's number to edit and default mark, and adds and deletes cases, as the settings save writes them.
+        /// </summary>
+        [Fact]
+        public void The_settings_screen_shows_the_certification_cases_to_edit_add_and_delete()
+        {
+            var shown = Bindings(ViewOf(typeof(SettingsViewModel))).Where(b => b.Attribute == "Content").Select(b => Follow(typeof(SettingsViewModel), b.Path));
+            Assert.Contains(typeof(CertificationCaseViewModel), shown);
+
+            var cases = Bindings(ViewOf(typeof(CertificationCaseViewModel))).ToList();
+            Assert.Contains(("ItemsSource", "CertificationCaseList"), cases);
+            Assert.Contains(("Command", "AddCertificationCaseCommand"), cases);
+            Assert.Contains(("Command", "DataContext.DeleteCertificationCaseCommand"), cases);
+            foreach (var (_, path) in cases.Where(b => b.Attribute is "Text" or "IsChecked"))
+                Assert.True(typeof(CertificationCaseItemViewModel).GetProperty(path).CanWrite);
+            Assert.Equal(2, cases.Count(b => b.Attribute is "Text" or "IsChecked"));
+        }
     }
 }
