@@ -55,7 +55,8 @@ namespace Startup.Tests
 
         /// <summary>
         /// A technician sets up the titrators' certification cases (which their equipment screen offers): the screen shows
-        /// the cases, each one's number to edit and default mark, and adds and deletes cases, as the settings save writes them.
+        /// the cases, each one's number to edit and default mark, adds and deletes cases, and names each titrator item's
+        /// case, as the settings save writes them.
         /// </summary>
         [Fact]
         public void The_settings_screen_shows_the_certification_cases_to_edit_add_and_delete()
@@ -70,6 +71,12 @@ namespace Startup.Tests
             foreach (var (_, path) in cases.Where(b => b.Attribute is "Text" or "IsChecked"))
                 Assert.True(typeof(CertificationCaseItemViewModel).GetProperty(path).CanWrite);
             Assert.Equal(2, cases.Count(b => b.Attribute is "Text" or "IsChecked"));
+
+            // The equipment list names each titrator item's case, to be typed in.
+            var titrator = ViewOf(typeof(EquipmentViewModel)).Descendants().Single(t => t.Name.LocalName == "DataTemplate"
+                && ((string)t.Attribute("DataType")).EndsWith(":" + nameof(BaseTitratorEquipmentViewModel) + "}"));
+            Assert.Contains(titrator.Descendants(), e => e.Name.LocalName == "TextBox" && (string)e.Attribute("Text") == "{Binding SelectedCertificationCase}");
+            Assert.True(typeof(BaseTitratorEquipmentViewModel).GetProperty(nameof(BaseTitratorEquipmentViewModel.SelectedCertificationCase)).CanWrite);
         }
     }
 }
