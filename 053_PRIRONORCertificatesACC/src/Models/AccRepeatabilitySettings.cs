@@ -80,7 +80,7 @@ namespace PRIRONOR.Certificates.ACC.Models
                    AddRepeatabilityOptions == other.AddRepeatabilityOptions &&
                    NumberOfAdditionalRepeatabilityPoints == other.NumberOfAdditionalRepeatabilityPoints &&
                    TestLoadsEquals(AdditionalTestLoads, other.AdditionalTestLoads) &&
-                   MandatoryTestLoad != null && MandatoryTestLoad.Equals(other.MandatoryTestLoad);
+                   Equals(MandatoryTestLoad, other.MandatoryTestLoad);
         }
 
         public override bool Equals(object obj)
