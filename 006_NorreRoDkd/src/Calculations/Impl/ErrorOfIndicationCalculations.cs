@@ -222,7 +222,7 @@ namespace NorreRo.Dkd.Calculations.Impl
                     var leastLoad = double.MaxValue;
                     foreach (var f in found)
                     {
-                        var schainLoad = _conversion.Convert(f.Load.GetValueOrDefault(), certificate.Device.UnitOfMeasure, WeightUnit.mg);
+                        var schainLoad = _conversion.Convert(f.Load.GetValueOrDefault(), certificate.Device.UnitOfMeasure, WeightUnit.g);
                         var bestSchain = this._weightSelection.SelectAppropriateWeights(certificate.SelectedWeights, schainLoad, certificate.UseCmv);
 
                         if (bestSchain.Count < leastWeights ||(bestSchain.Count == leastWeights && f.Load < leastLoad))
