@@ -65,63 +65,25 @@ namespace ClassicScreens.Tests
             return test;
         }
 
-        /// <summary> Each dimension of each reading read off its box by the given deviations, one reading after the other. </summary>
-        private static void Read(BaseTestProcedureViewModel test, params double[] deviations)
-        {
-            foreach (var (point, i) in test.Readings.Cast<BaseDimensionTestReadingItemViewModel>().Select((x, i) => (x, i)))
-                foreach (var dimension in new[] { point.Width, point.Height, point.Length })
-                    dimension.Reading = dimension.TestValue + deviations[i % deviations.Length];
-        }
-
         [Fact]
         public void A_performance_test_with_a_reading_past_its_tolerance_fails_and_so_does_the_filed_certificate()
         {
-            _ = XrScResumeTests.Wpf.Value;
-            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
-            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
-            ModuleHost.Container.Install(new CertificateInstaller());
-            var certificate = new DimensioningCertificate(ModuleHost.Container.Resolve<IArmService>(), ModuleHost.Container.Resolve<ITechnicianInfo>());
-            certificate.Code = certificate.StartCode = "DIM";
-            var device = DimensioningCertificateTests.Dimensioner();
-            device.Id = 27064;
-            device.SerialNumber = "DIM-27064";
-            certificate.LoadDsmDevice(device, true);
-            var navigation = Navigation(ModuleHost.Item("DIM"), certificate);
-            CertificateNavigation.Current = navigation;
-            navigation.StartCertificate();
-            Next(navigation);
-            Next(navigation);
             // The test selection: the performance test chosen besides the system condition and the accuracy test, no clipping.
-            var selection = Current<TestSelectionViewModel>(navigation);
-            selection.DimensionalPerformanceSelection = YesNoNaOption.Yes;
-            selection.FieldOfViewClippingSelection = YesNoNaOption.No;
-            Next(navigation, wpfView: true);
-            var equipment = Current<TestEquipmentSelectionViewModel>(navigation);
-            equipment.EquipmentItemViewModels = new ObservableCollection<EquipmentItemViewModel>(
-                DimensioningCertificateTests.Boxes().Select(x => EquipmentItemViewModel.CreateEquipmentItemViewModel(equipment, x, true)));
-            equipment.Filter = new EquipmentFilterViewModel();
-            Next(navigation, wpfView: true);
-
-            var asFound = Current<DimensioningTestContainerViewModel>(navigation);
-            DimensioningDecisionTests.Rate(asFound.GetTests().OfType<SystemConditionViewModel>().Single()).LastPerformedDate = DateTime.Today;
-            Read(DimensioningDecisionTests.Accuracy(asFound), 0.5, -0.5);
-            var performance = Performance(asFound);
-            Read(performance, 0.5, -1.5);
-            Assert.Contains(performance.Readings.Cast<StaticPerformanceReadingViewModel>(), x => x.Height.Status == IndicationResult.Fail);
-            Next(navigation);
+            var (certificate, navigation) = DimensioningDecisionTests.AtDecision(27064, selection =>
+                (selection.DimensionalPerformanceSelection, selection.FieldOfViewClippingSelection) = (YesNoNaOption.Yes, YesNoNaOption.No), asFound =>
+            {
+                DimensioningDecisionTests.Read(DimensioningDecisionTests.Accuracy(asFound), 0.5, -0.5);
+                var performance = Performance(asFound);
+                DimensioningDecisionTests.Read(performance, 0.5, -1.5);
+                Assert.Contains(performance.Readings.Cast<StaticPerformanceReadingViewModel>(), x => x.Height.Status == IndicationResult.Fail);
+            });
             DimensioningDecisionTests.Decide(navigation, DecisionOption.Complete);
             Next(navigation);
-            foreach (var test in Current<EndingTestProceduresContainerViewModel>(navigation).GetTests().Cast<DimensioningBaseTestViewModel>())
-                DimensioningDecisionTests.Rate(test);
-            Next(navigation);
-            Assert.IsType<FinalViewModel>(Current<MiraCalBaseViewModel>(navigation));
-            Next(navigation);
-            Assert.True(certificate.Complete);
+            Assert.Equal(IndicationResult.Warn, DimensioningDecisionTests.Finish(certificate, navigation).TestProcedureStatus);
 
             // The file stores the overall verdict as its name.
             Assert.Equal("Fail", certificate.Serialize().SelectSingleNode("//OverallTestStatus").InnerText);
             var filed = ModuleHost.Reloaded<DimensioningCertificate>(certificate, typeof(DimensioningCertificateFactory)).TestProcedures;
-            Assert.Equal(IndicationResult.Warn, filed.DimensionalAccuracyTests.Single().TestProcedureStatus);
             Assert.Equal(IndicationResult.Fail, filed.DimensionalPerformanceTest.TestProcedureStatus);
             Assert.Equal(IndicationResult.Fail, filed.OverallTestStatus);
         }

@@ -13,6 +13,7 @@ using NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Static;
 using NorreRo.Dimensioning.ViewModel.EquipmentSelection;
 using NorreRo.Dimensioning.ViewModel.Final;
 using NorreRo.Dimensioning.ViewModel.SystemCondition;
+using NorreRo.Dimensioning.ViewModel.TestSelection;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
@@ -57,9 +58,9 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> Each dimension of each point read off the box by the given deviations, one point after the other. </summary>
-        private static void Read(StaticDimensionalAccuracyViewModel test, params double[] deviations)
+        internal static void Read(BaseTestProcedureViewModel test, params double[] deviations)
         {
-            foreach (var (point, i) in test.Readings.Cast<StaticReadingItemViewModel>().Select((x, i) => (x, i)))
+            foreach (var (point, i) in test.Readings.Cast<BaseDimensionTestReadingItemViewModel>().Select((x, i) => (x, i)))
                 foreach (var dimension in new[] { point.Width, point.Height, point.Length })
                     dimension.Reading = dimension.TestValue + deviations[i % deviations.Length];
         }
@@ -93,8 +94,13 @@ namespace ClassicScreens.Tests
             return ClvNavigationTests.Walk(navigation, Array.FindIndex(screens, x => x.Name == "Decision") + 1, screens.Length).Select(x => x.Name).ToArray();
         }
 
-        /// <summary> A new certificate from the DIM item through its set-up screens and as-found tests to its decision. </summary>
-        internal static (DimensioningCertificate, CertificateNavigation) AtDecision()
+        /// <summary>
+        /// A new certificate from the DIM item through its set-up screens and as-found tests to its decision: for a new
+        /// device (an id given), with a test selection and as-found readings of its own (else the accuracy read 0.5 above
+        /// and 1.5 below).
+        /// </summary>
+        internal static (DimensioningCertificate, CertificateNavigation) AtDecision(long id = 0, Action<TestSelectionViewModel> select = null,
+            Action<DimensioningTestContainerViewModel> read = null)
         {
             _ = XrScResumeTests.Wpf.Value;
             RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
@@ -103,14 +109,18 @@ namespace ClassicScreens.Tests
             ModuleHost.Container.Install(new CertificateInstaller());
             var certificate = new DimensioningCertificate(ModuleHost.Container.Resolve<IArmService>(), ModuleHost.Container.Resolve<ITechnicianInfo>());
             certificate.Code = certificate.StartCode = "DIM";
-            certificate.LoadDsmDevice(DimensioningCertificateTests.Dimensioner(), true);
+            var device = DimensioningCertificateTests.Dimensioner();
+            if (id != 0)
+                (device.Id, device.SerialNumber) = (id, "DIM-" + id);
+            certificate.LoadDsmDevice(device, true);
             var navigation = Navigation(ModuleHost.Item("DIM"), certificate);
             // The decision locks the screens through the current navigation (set once a process).
             CertificateNavigation.Current = navigation;
             navigation.StartCertificate();
             Next(navigation);
             Next(navigation);
-            // The test selection as the technician's settings leave it: the system condition and one accuracy test.
+            // The test selection as the technician's settings leave it (the system condition and one accuracy test), or as chosen.
+            select?.Invoke(Current<TestSelectionViewModel>(navigation));
             Next(navigation, wpfView: true);
             // The box list's collection view is WPF's: the registry's box listed and ticked as the screen lists it.
             var equipment = Current<TestEquipmentSelectionViewModel>(navigation);
@@ -121,7 +131,10 @@ namespace ClassicScreens.Tests
 
             var asFound = Current<DimensioningTestContainerViewModel>(navigation);
             Rate(asFound.GetTests().OfType<SystemConditionViewModel>().Single()).LastPerformedDate = DateTime.Today;
-            Read(Accuracy(asFound), 0.5, -1.5);
+            if (read == null)
+                Read(Accuracy(asFound), 0.5, -1.5);
+            else
+                read(asFound);
             Next(navigation);
             return (certificate, navigation);
         }
@@ -130,7 +143,7 @@ namespace ClassicScreens.Tests
         /// The ending tests the test selection leaves on (additional procedures, service recommendations) answered, the
         /// final screen's Next; the certificate read back as the module's factory reads it.
         /// </summary>
-        private static TestProcedure<LocationOption> Finish(DimensioningCertificate certificate, CertificateNavigation navigation)
+        internal static TestProcedure<LocationOption> Finish(DimensioningCertificate certificate, CertificateNavigation navigation)
         {
             foreach (var test in Current<EndingTestProceduresContainerViewModel>(navigation).GetTests().Cast<DimensioningBaseTestViewModel>())
                 Rate(test);

@@ -27,29 +27,35 @@ namespace Ep.Tests
         /// capacity, which its load and its setup refuse, so the tare is refused too. The certificate is finished, and
         /// the next one's method selection accepts the sensitivity setup it stored.
         /// </summary>
+        /// <summary> A new certificate with its repeatability (2000 g) finished and its linearity or sensitivity set up. </summary>
+        internal static async Task Started(IMediator mediator, string id, bool linearity)
+        {
+            var repeatability = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
+            await EpResumeWalkTests.NewCertificate(mediator, id);
+            await mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = linearity, ExecuteSensitivity = !linearity,
+                RepeatabilityTests = new[]
+                {
+                    new RepeatabilityTestSetupDto
+                    {
+                        Id = repeatability.Id, Source = TestSource.Spec, Title = "R1",
+                        Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
+                    }
+                }
+            });
+            await LinearitySetupTests.FinishRepeatability(mediator, repeatability);
+            await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+        }
+
         [Fact]
         public async Task A_tare_past_capacity_on_the_sensitivity_point_is_refused_and_the_next_certificate_takes_the_stored_setup()
         {
             var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
-            var repeatability = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
             using (var first = EpResumeWalkTests.Run(data, "TECH-021-121326-PHARMA"))
             {
                 var mediator = first._fixture.Container.Resolve<IMediator>();
-                await EpResumeWalkTests.NewCertificate(mediator, "TECH-021-121326-PHARMA");
-                await mediator.Send(new SetTestMethodsCommand
-                {
-                    Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteSensitivity = true,
-                    RepeatabilityTests = new[]
-                    {
-                        new RepeatabilityTestSetupDto
-                        {
-                            Id = repeatability.Id, Source = TestSource.Spec, Title = "R1",
-                            Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
-                        }
-                    }
-                });
-                await LinearitySetupTests.FinishRepeatability(mediator, repeatability);
-                await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+                await Started(mediator, "TECH-021-121326-PHARMA", linearity: false);
                 var sensitivity = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Sensitivity.Id;
                 var point = TestPointId.Create(sensitivity, 1).Value;
 

@@ -65,26 +65,11 @@ namespace Ep.Tests
         public async Task A_tare_past_capacity_is_refused_on_its_row_and_the_next_certificate_takes_the_stored_setup()
         {
             var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
-            var repeatability = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
             using (var first = EpResumeWalkTests.Run(data, "TECH-031-121326-PHARMA"))
             {
                 var container = first._fixture.Container;
                 var mediator = container.Resolve<IMediator>();
-                await EpResumeWalkTests.NewCertificate(mediator, "TECH-031-121326-PHARMA");
-                await mediator.Send(new SetTestMethodsCommand
-                {
-                    Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
-                    RepeatabilityTests = new[]
-                    {
-                        new RepeatabilityTestSetupDto
-                        {
-                            Id = repeatability.Id, Source = TestSource.Spec, Title = "R1",
-                            Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
-                        }
-                    }
-                });
-                await LinearitySetupTests.FinishRepeatability(mediator, repeatability);
-                await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+                await EpSensitivityTareTests.Started(mediator, "TECH-031-121326-PHARMA", linearity: true);
                 var linearity = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
 
                 // The linearity screen's setup element as the module's screens installer registers it, with its texts and settings.
