@@ -1,6 +1,7 @@
 using NorreRo.Acc.Models;
 using NorreRo.Acc.ViewModels.Tests;
 using PRIRONOR.Certificates.ACC.Models;
+using PRIRONOR.Certificates.Common.Models;
 
 namespace NorreRo.Acc.ViewModels
 {
@@ -12,6 +13,9 @@ namespace NorreRo.Acc.ViewModels
     {
         public ErrorOfIndicationViewModel(IAccCertificate certificate, string screenName) : base(certificate, screenName)
         {
+            // As left, the points take the loads of the as-found pass as performed each time the screen is entered
+            // (it may have been built before that pass, as a resume builds it from the worksheet).
+            OnEntering += () => { if (Option == Options.AsLeft) CurrentTest?.Restore(); };
         }
 
         public override void InitializeViewModel()
