@@ -454,9 +454,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             // The maximum deviation moves with every reading, so the tolerance and result follow it.
             CalculateValues();
             // A reading the technician enters freezes the setup; readings the setup itself changes
-            // (load, tare or shape) and copies of the center value do not.
+            // (load, tare or shape, given by the system whatever the change's reason) and copies of
+            // the center value do not.
             if (!args.Value.ChangeReason.IsValueChangeIgnoreReason()
-                && !args.Value.ChangeReason.In(ValueChangeReason.UpdatedBySetup, ValueChangeReason.ShapeChanged))
+                && args.Value.ValueSource != ValueSource.System)
             {
                 LockSetup();
             }

@@ -242,10 +242,11 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
             var indication = Indications.FirstOrDefault(x => x.Id == readingId);
 
             // Read-only entries keep their confirmation state, so neither tare-locked entries nor
-            // a read-only screen can be changed by confirm or reset events.
+            // a read-only screen can be changed by confirm or reset events. The change is raised,
+            // so that all indications confirmed follows it.
             if (indication != null && !indication.Indication.IsReadonly)
             {
-                indication.IsConfirmed.Populate(value, ValueChangeEvents.ValueToView);
+                indication.IsConfirmed.Populate(value, ValueChangeEvents.ValueToView | ValueChangeEvents.AfterChange);
             }
 
             return Task.CompletedTask;

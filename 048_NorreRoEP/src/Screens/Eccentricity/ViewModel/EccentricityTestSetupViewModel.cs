@@ -215,15 +215,22 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
 
         /// <summary>
         /// Runs from the property's before-change event with the value about to be set. The command
-        /// is sent without the property waiting for it to finish.
+        /// is sent without the property waiting for it to finish. A position the test does not take
+        /// (None) is refused by the command; the change stays on the field, whose rule shows it.
         /// </summary>
         private async void PositionOnBeforeChange(object sender, BeforeChangeEventArgs<Position> e)
         {
-            await _mediator.Send(new SetEccentricityPlatformPositionCommand
+            try
             {
-                TestId = _testId,
-                Position = e.NewValue,
-            }).ConfigureAwait(true);
+                await _mediator.Send(new SetEccentricityPlatformPositionCommand
+                {
+                    TestId = _testId,
+                    Position = e.NewValue,
+                }).ConfigureAwait(true);
+            }
+            catch (DomainModelException)
+            {
+            }
         }
 
         private async void TareOnBeforeChange(object sender, BeforeChangeEventArgs<bool> e)

@@ -13,8 +13,8 @@ using PRIRONOR.TypeMapping;
 namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
 {
     /// <summary>
-    /// Builds the editable setup, with each field locked when the test is finished, custom or taken
-    /// from calibrations.
+    /// Builds the editable setup, with each field locked when the test is finished, repeats the
+    /// as-found setup or is taken from calibrations.
     /// </summary>
     public class GetEccentricityTestSetupQueryHandler : IRequestHandler<GetEccentricityTestSetupQuery, EccentricityTestSetupResponse>
     {
@@ -37,10 +37,10 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
             var eccentricityTestModel = (await _testsRepository.GetTestsModel(request.Id.Stage, cancellationToken)
                 .ConfigureAwait(false))
                 .Eccentricity;
-            // A point taken from calibrations is read-only, and a custom point is locked as well.
-            // Either one locks every field below.
+            // A point taken from calibrations is read-only, and an as-left point repeating the as-found
+            // setup is locked as well. Either one locks every field below.
             var readOnly = eccentricityTestModel.Point.Source == TestSource.Import;
-            var isCustom = eccentricityTestModel.Point.Source == TestSource.Manual;
+            var isCustom = eccentricityTestModel.Point.Source == TestSource.AsFound;
             var testLoad = new TestLoadDto();
             // A missing test load gets a default built from a rounded zero, so the response always
             // carries a test load.

@@ -36,9 +36,8 @@ namespace PRIRONOR.Certificates.EP.Application.Eccentricity.Queries.Handlers
                 throw new DomainModelException($"Incorrect Eccentricity test id {request.TestId}");
             }
             var model = tests.Eccentricity;
-            // Finished wins over Custom. This uses model.Source, while the results handler uses
-            // Point.Source.
-            return model.IsFinished ? TestState.Finished : model.Source == TestSource.Manual ? TestState.Open : TestState.InProgress;
+            // An unfinished test, new or set up from a stored setup, is open for its readings.
+            return model.IsFinished ? TestState.Finished : TestState.Open;
         }
     }
 }
