@@ -30,7 +30,10 @@ namespace ClassicScreens.Tests
     /// then resumed in a new container as the navigation resumes it. Its as-found points are read at the loads used
     /// (100/800/1600/2400/3200 kg), the as-left pass read at those loads off them on both sides, and filed: the as-left
     /// points hold those loads and pass. The as-left screen, built at the resume from the worksheet, kept the worksheet's
-    /// loads and filed them with the readings judged against them (99.99 at 640 kg: Fail).
+    /// loads and filed them with the readings judged against them (99.99 at 640 kg: Fail). The points' reference mass
+    /// (without calibrated mass values, the load) is filed at those loads too: the as-found rows, restored at the resume,
+    /// kept the worksheet's loads as their calibrated mass values and filed them (640 kg at 100 kg), which the measurement
+    /// uncertainty and minimum weights are worked from.
     /// </summary>
     [Collection("XR")]
     public class AccWorksheetAsLeftLoadsTests
@@ -128,9 +131,9 @@ namespace ClassicScreens.Tests
             document.Load(completed.FilePath);
             var filed = (AccCertificate)process.ResolveAll<ICertificateFactory>().OfType<AccCertificateFactory>().First().Deserialize(document, typeof(AccCertificate));
             Assert.Equal("Completed", completed.Status);
-            Assert.Equal(new[] { (100d, 99.99, IndicationResult.Pass), (800, 800.01, IndicationResult.Pass), (1600, 1599.99, IndicationResult.Pass), (2400, 2400.01, IndicationResult.Pass), (3200, 3199.99, IndicationResult.Pass) },
+            Assert.Equal(new[] { (100d, 100d, 99.99, IndicationResult.Pass), (800, 800, 800.01, IndicationResult.Pass), (1600, 1600, 1599.99, IndicationResult.Pass), (2400, 2400, 2400.01, IndicationResult.Pass), (3200, 3200, 3199.99, IndicationResult.Pass) },
                 filed.ErrorOfIndication.Tests.Single().Readings.OrderBy(x => x.TestPoint)
-                    .Select(x => (x.TestLoad.Actual.Value, x.AsLeft.Value.Actual.Value, ((ToleranceErrorOfIndicationReadingPoint)x.AsLeft).ToleranceResult)));
+                    .Select(x => (x.TestLoad.Actual.Value, x.Cmv.Actual.Value, x.AsLeft.Value.Actual.Value, ((ToleranceErrorOfIndicationReadingPoint)x.AsLeft).ToleranceResult)));
         }
     }
 }

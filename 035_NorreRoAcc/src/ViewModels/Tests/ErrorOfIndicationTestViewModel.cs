@@ -183,10 +183,11 @@ namespace NorreRo.Acc.ViewModels.Tests
                 var stored = test.Readings.FirstOrDefault(x => x.TestPoint == reading.TestPoint);
                 if (stored == null)
                     continue;
-                // The row's load, tare, calibrated mass value and not performed mark as Save stored them.
+                // The row's load, tare, calibrated mass value and not performed mark as Save stored them (without
+                // calibrated mass values the stored one is the nominal load, which the row's load keeps).
                 reading.TestLoad = stored.TestLoad?.Actual ?? reading.TestLoad;
                 reading.Tare = stored.Tare?.Actual;
-                reading.Cmv = stored.Cmv?.Actual;
+                reading.Cmv = CurrentCertificate.UseCmv ? stored.Cmv?.Actual : null;
                 reading.NotPerformed = stored.DecreasingMeasurementNotPerformed ?? false;
                 reading.Load(Option == Options.AsLeft ? stored.AsLeft : stored.AsFound);
             }
