@@ -19,7 +19,7 @@ namespace Startup.Tests
         private static readonly XNamespace Xaml = "http://schemas.microsoft.com/winfx/2006/xaml";
         private static readonly string Core = Path.Combine(Root(new DirectoryInfo(AppContext.BaseDirectory)), "046_NorreRoCore");
 
-        private static string Root(DirectoryInfo dir) => File.Exists(Path.Combine(dir.FullName, "NorreRo.slnx")) ? dir.FullName : Root(dir.Parent);
+        internal static string Root(DirectoryInfo dir) => File.Exists(Path.Combine(dir.FullName, "NorreRo.slnx")) ? dir.FullName : Root(dir.Parent);
 
         /// <summary> The view the map gives a view model: the template whose DataType names it. </summary>
         private static XDocument ViewOf(Type viewModel)
@@ -34,7 +34,7 @@ namespace Startup.Tests
             view.Descendants().Attributes().Select(a => (a.Name.LocalName, Match: Regex.Match(a.Value, @"^\{Binding (\w+(\.\w+)*)"))).Where(a => a.Match.Success)
                 .Select(a => (a.LocalName, a.Match.Groups[1].Value));
 
-        private static Type Follow(Type type, string path) =>
+        internal static Type Follow(Type type, string path) =>
             path.Split('.').Aggregate(type, (t, name) => t?.GetProperty(name)?.PropertyType);
 
         /// <summary>
