@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.EP.Application.Repeatability.Queries.Handlers
 
             // A finished system test is Final. An unfinished system test is NotStarted, and every
             // other unfinished test is Pending.
-            return currentTest.IsFinished ? TestState.Finished : currentTest.Point.Source == TestSource.Manual ? TestState.Open : TestState.InProgress;
+            return currentTest.IsFinished ? TestState.Finished : currentTest.Point.Source == TestSource.Import ? TestState.Open : TestState.InProgress;
         }
     }
 }
