@@ -313,15 +313,15 @@ namespace PRIRONOR.Certificates.EP.Application.Certificate.Mapping
                         ws.Desc?.Select(d => d)?.FirstOrDefault(),
                         ws.Desc?.Count == 2 ? ws.Desc?.Select(d => d).LastOrDefault() : null,
                         ws.Order is int order ? (short)order : default(short?),
-                        ws.Tags.HasFlag(EquipmentTags.Rounded),
-                        ws.Tags.HasFlag(EquipmentTags.Butkloss),
+                        ws.Tags.HasFlag(EquipmentTags.Default),
+                        ws.Tags.HasFlag(EquipmentTags.Imported),
                         ws.Weights.Select(w => WeightSetItemObject.Create(_unitConversion, _weightDetails, _uomConverter, _precisionProvider, PRIRONOR.Certificates.Shared.Types.WeightId.Create(w.EquipNo, w.NominalInGrams, w.WeightNo).Value,
                                     w.NominalInGrams,
                                     _enumMapper.Convert<PRIRONOR.Certificates.EP.Storage.Models.Common.MassUnitOfMeasure, DomainMassUnitOfMeasure>(w.UoM),
                                     w.CmvInGrams,
                                     w.UncertaintyInGrams,
                                     w.ToleranceInGrams,
-                                    w.Tags.HasFlag(WeightTags.Verification),
+                                    w.Tags.HasFlag(WeightTags.WeightBasket),
                                     w.Desc).Value))
                         .Value
                     ));
