@@ -181,9 +181,9 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
             var testPoints = await _mediator.Send(
                 new GetLinearityTestPointsQuery{Id =  _testId}, cancellationToken).ConfigureAwait(false);
             // Uses &= so the selector can only be switched off here, never re-enabled by a later
-            // reload; any point whose load or uncertainty was overridden by the user disables it.
+            // reload; any point whose load is taken from the As Found test or imported disables it.
             NumberOfPoints.IsEnabled &= AvailableNoPoints.Count > 0 && !testPoints.Any(x =>
-                                           x.Source.In(TestSource.UserUncertaintyOverride, TestSource.UserLoadOverride));
+                                           x.Source.In(TestSource.AsFound, TestSource.Import));
 
             var newTestPoints = await Task.WhenAll(
                 testPoints.Select(async o =>

@@ -35,7 +35,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
                 // Any point from Emv or from the operator locks the count. The count is editable
                 // only for an unfinished test whose points all come from other sources.
                 var pointSourceOverriten = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.AsFound);
-                var pointAdded = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.Manual);
+                var pointAdded = linearity.Points.Values.Any(pt => pt.Source == Shared.Enums.TestSource.Import);
                 var locked = linearity.IsFinished || pointSourceOverriten || pointAdded;
                 return new LinearityTestSetupResponse
                 {

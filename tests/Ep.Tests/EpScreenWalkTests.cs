@@ -1,0 +1,88 @@
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Castle.DynamicProxy;
+using Castle.MicroKernel.Registration;
+using MediatR;
+using NorreRo.CommonUi.Installers;
+using NorreRo.CommonUi.ScreenElements.General;
+using NorreRo.CommonUi.Screens.TestLoadLookup;
+using NorreRo.Engine.Integration;
+using NorreRo.Engine.Workflow.Screen;
+using NorreRo.EP.Screens.Linearity;
+using NorreRo.EP.Screens.Linearity.ViewModel;
+using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
+using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.TD.Contracts.Clients.StandIns;
+using Xunit;
+
+namespace Ep.Tests
+{
+    /// <summary>
+    /// EP's test set-up screens as the module's screens installer registers them, in the test's sub-workflow, on a new
+    /// balance; what the technician types goes through the screen's own handlers.
+    /// </summary>
+    public class EpScreenWalkTests
+    {
+        /// <summary> Sets a field as the view does and lets the window's dispatcher run what its handlers post. </summary>
+        private static void Type(System.Action type)
+        {
+            var dispatcher = new EpTareRefusedTests.Dispatcher();
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(dispatcher);
+            try
+            {
+                type();
+                dispatcher.Settle();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+
+            Assert.Empty(dispatcher.Escaped);
+        }
+
+        private static void Register(Castle.Windsor.IWindsorContainer container, DataFolder data, string installer, params IRegistration[] translations)
+        {
+            container.Register(Component.For<ITestLoadLookupDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITestLoadLookupDialogService>(new EpTareRefusedTests.NoDialog())),
+                Component.For<NorreRo.CommonUi.ScreenElements.TestLoad.TestLoadTranslations>(),
+                Component.For<PRIRONOR.Certificates.Common.UtilitiesService.IUtilitiesService>().Instance(new UtilitiesServiceStandIn(data)),
+                Component.For<PRIRONOR.Certificates.Common.Models.IAccProjectSettings>().UsingFactoryMethod(() => NorreRo.Core.Models.AccProjectSettings.Initialize()));
+            container.Register(translations);
+            typeof(NorreRo.EP.Installers.ScreensInstaller).GetMethod(installer, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { container });
+            container.InstallTestLoadElement().InstallTestLoadLookup();
+        }
+
+        /// <summary>
+        /// A new balance's linearity test comes with four points the program generates; on its setup screen the
+        /// technician picks six, then three, and the test takes each (the generated points were taken for loads the user
+        /// had overridden, which locked the count: the setup query's lock on opening, the screen's after each reload).
+        /// </summary>
+        [Fact]
+        public async Task A_new_balances_linearity_test_takes_the_number_of_points_picked_on_its_setup()
+        {
+            const string id = "TECH-052-121326-PHARMA";
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var run = EpResumeWalkTests.Run(data, id);
+            var container = run._fixture.Container;
+            var mediator = container.Resolve<IMediator>();
+            await EpSensitivityTareTests.Started(mediator, id, linearity: true);
+            var linearity = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
+            Register(container, data, "InstallLinearity", Component.For<LinearityTranslations>());
+            container.Resolve<IWorkflowStateHook>().SetState(new TestWorkflowState<TestId>(id, linearity));
+            var setup = (LinearityTestSetupViewModel)container.Resolve<IScreenElement>("LINEARITY-TEST-SETUP");
+            await setup.Initialize(CancellationToken.None);
+
+            Type(() => setup.NumberOfPoints.Value = 6);
+            Assert.Equal(6, (await mediator.Send(new GetLinearityTestPointsQuery { Id = linearity })).Count());
+            Type(() => setup.NumberOfPoints.Value = 3);
+
+            Assert.Equal(3, (await mediator.Send(new GetLinearityTestPointsQuery { Id = linearity })).Count());
+            Assert.Equal(3u, setup.NumberOfPoints.Value);
+        }
+    }
+}
