@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -12,8 +13,14 @@ using NorreRo.Engine.Integration;
 using NorreRo.Engine.Workflow.Screen;
 using NorreRo.EP.Screens.Linearity;
 using NorreRo.EP.Screens.Linearity.ViewModel;
+using NorreRo.EP.Screens.Repeatability;
+using NorreRo.EP.Screens.Repeatability.ViewModel;
 using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
+using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.EP.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
+using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
+using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
@@ -83,6 +90,36 @@ namespace Ep.Tests
 
             Assert.Equal(3, (await mediator.Send(new GetLinearityTestPointsQuery { Id = linearity })).Count());
             Assert.Equal(3u, setup.NumberOfPoints.Value);
+        }
+
+        /// <summary>
+        /// A new balance offers no stored tests: the technician adds a repeatability test on the progress summary and
+        /// types its smallest net weight on its setup. The value is stored and stays in the field, whose rule is met
+        /// (the value coming back from the certificate went through the field's own before-change handler, which sent
+        /// it again and dropped it, so the field stayed empty and required).
+        /// </summary>
+        [Fact]
+        public async Task The_smallest_net_weight_typed_on_a_repeatability_setup_stays_in_its_field()
+        {
+            const string id = "TECH-053-121326-PHARMA";
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var run = EpResumeWalkTests.Run(data, id);
+            var container = run._fixture.Container;
+            var mediator = container.Resolve<IMediator>();
+            await EpResumeWalkTests.NewCertificate(mediator, id);
+            await mediator.Send(new SetTestMethodsCommand { Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true, RepeatabilityTests = new List<RepeatabilityTestSetupDto>() });
+            await mediator.Send(new AddRepeatabilityTestCommand { Stage = CertificateStage.AsFound });
+            var test = Assert.Single((await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Repeatability.RepeatabilityTests).Id;
+            Register(container, data, "InstallRepeatability", Component.For<RepeatabilityTranslations>(), Component.For<RepeatabilityExecutionTranslations>());
+            container.Resolve<IWorkflowStateHook>().SetState(new TestWorkflowState<TestId>(id, test));
+            var setup = (RepeatabilityTestSetupViewModel)container.Resolve<IScreenElement>("REPEATABILITY-TEST-SETUP");
+            await setup.Initialize(CancellationToken.None);
+
+            Type(() => setup.SmallestNetWeight.Value = 500m);
+
+            Assert.Equal(500m, (await mediator.Send(new GetRepeatabilityTestSetupQuery { Id = test })).SmallestNetWeight.Value.Value.OriginalValue);
+            Assert.Equal(500m, setup.SmallestNetWeight.Value);
+            Assert.True(setup.SmallestNetWeight.IsValid);
         }
     }
 }

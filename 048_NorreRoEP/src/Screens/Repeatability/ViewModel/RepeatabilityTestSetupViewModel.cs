@@ -457,7 +457,7 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
                 return Task.CompletedTask;
             }
 
-            this.SmallestNetWeight.Populate(data.SmallestNetWeight, ValueChangeEvents.HandleChanges);
+            this.SmallestNetWeight.Populate(data.SmallestNetWeight, ValueChangeEvents.TargetPropertyChanged);
 
             return Task.CompletedTask;
         }
