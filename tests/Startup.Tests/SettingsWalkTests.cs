@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using NorreRo.Core.ViewModels;
@@ -30,7 +32,7 @@ namespace Startup.Tests
             return XDocument.Load(Directory.GetFiles(Path.Combine(Core, "src", "Views"), name + ".xaml", SearchOption.AllDirectories).Single());
         }
 
-        private static IEnumerable<(string Attribute, string Path)> Bindings(XDocument view) =>
+        private static IEnumerable<(string Attribute, string Path)> Bindings(XContainer view) =>
             view.Descendants().Attributes().Select(a => (a.Name.LocalName, Match: Regex.Match(a.Value, @"^\{Binding (\w+(\.\w+)*)"))).Where(a => a.Match.Success)
                 .Select(a => (a.LocalName, a.Match.Groups[1].Value));
 
@@ -74,9 +76,62 @@ namespace Startup.Tests
 
             // The equipment list names each titrator item's case, to be typed in.
             var titrator = ViewOf(typeof(EquipmentViewModel)).Descendants().Single(t => t.Name.LocalName == "DataTemplate"
-                && ((string)t.Attribute("DataType")).EndsWith(":" + nameof(BaseTitratorEquipmentViewModel) + "}"));
+                && ((string)t.Attribute("DataType"))?.EndsWith(":" + nameof(BaseTitratorEquipmentViewModel) + "}") == true);
             Assert.Contains(titrator.Descendants(), e => e.Name.LocalName == "TextBox" && (string)e.Attribute("Text") == "{Binding SelectedCertificationCase}");
             Assert.True(typeof(BaseTitratorEquipmentViewModel).GetProperty(nameof(BaseTitratorEquipmentViewModel.SelectedCertificationCase)).CanWrite);
+        }
+
+        /// <summary>
+        /// A technician keeps the equipment list: each entry moves up or down among its type and is deleted, and a weight
+        /// set shows its weights' conventional mass values and uncertainties to edit, each weight's delete, and fills
+        /// the empty conventional mass values with the nominals (the list showed the equipment numbers only).
+        /// </summary>
+        [Fact]
+        public void The_equipment_list_offers_each_entrys_order_and_delete_and_a_weight_sets_weights_to_edit()
+        {
+            var templates = ViewOf(typeof(EquipmentViewModel)).Descendants().Where(t => t.Name.LocalName == "DataTemplate").ToList();
+            var entry = Bindings(templates.Single(t => (string)t.Attribute(Xaml + "Key") == "Entry")).ToList();
+            foreach (var command in new[] { "MoveUpCommand", "MoveDownCommand", "DeleteCommand" })
+                Assert.Contains(("Command", command), entry);
+            Assert.All(templates.Where(t => t.Attribute("DataType") != null), t => Assert.Contains(t.Descendants(), e => (string)e.Attribute("ContentTemplate") == "{StaticResource Entry}"));
+
+            var set = templates.Single(t => ((string)t.Attribute("DataType"))?.EndsWith(":" + nameof(WeightSetViewModel) + "}") == true);
+            Assert.Contains(("Command", nameof(WeightSetViewModel.FillEmptyCMVWithNominalComand)), Bindings(set));
+            Assert.Contains(("ItemsSource", nameof(WeightSetViewModel.Details)), Bindings(set));
+            var weight = Bindings(set.Descendants().Single(t => t.Name.LocalName == "DataTemplate")).ToList();
+            Assert.Contains(("Command", nameof(WeightSetDetailViewModel.DeleteCommand)), weight);
+            foreach (var path in new[] { nameof(WeightSetDetailViewModel.SelectedConventional), nameof(WeightSetDetailViewModel.SelectedUncertainty) })
+            {
+                Assert.Contains(("Text", path), weight);
+                Assert.True(typeof(WeightSetDetailViewModel).GetProperty(path).CanWrite);
+            }
+        }
+
+        /// <summary>
+        /// A technician moves the second of three hygrometers to the top: the entries' Move Up and Move Down follow
+        /// their new places (the commands were asked once, so the moved entry kept Move Up and the one it passed stayed
+        /// without it). The entries are built without their constructors, whose base needs the WPF runtime.
+        /// </summary>
+        [Fact]
+        public void Moving_an_entry_up_asks_the_move_commands_of_its_type_again()
+        {
+            var list = new EquipmentViewModel((SettingsViewModel)RuntimeHelpers.GetUninitializedObject(typeof(SettingsViewModel)));
+            foreach (var number in new[] { "H-1", "H-2", "H-3" })
+            {
+                var entry = (OtherEquipmentViewModel)RuntimeHelpers.GetUninitializedObject(typeof(OtherEquipmentViewModel));
+                typeof(BaseEquipmentViewModel).GetField("<ParentViewModel>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entry, list);
+                entry.EquipmentNumber = number;
+                list.Items.Add(entry);
+            }
+            var (first, second) = (list.Items[0], list.Items[1]);
+            var asked = new List<string>();
+            first.MoveUpCommand.CanExecuteChanged += (_, _) => asked.Add("H-1 up " + first.MoveUpCommand.CanExecute(null));
+            second.MoveUpCommand.CanExecuteChanged += (_, _) => asked.Add("H-2 up " + second.MoveUpCommand.CanExecute(null));
+
+            second.MoveUpCommand.Execute(null);
+
+            Assert.Equal(new[] { "H-2", "H-1", "H-3" }, list.Items.Select(x => x.EquipmentNumber));
+            Assert.Equal(new[] { "H-1 up True", "H-2 up False" }, asked.OrderBy(x => x));
         }
     }
 }

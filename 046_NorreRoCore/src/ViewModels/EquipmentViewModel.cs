@@ -185,6 +185,7 @@ namespace NorreRo.Core.ViewModels
         public void Remove(BaseEquipmentViewModel item)
         {
             Items.Remove(item);
+            RefreshMoveCommands(item);
             if (item is BaseTitratorEquipmentViewModel titrator)
             {
                 titrator.CertificationCaseNumberChanged -= EquipmentCertificationCaseNumberChanged;
@@ -246,6 +247,17 @@ namespace NorreRo.Core.ViewModels
             int firstIndex = Items.IndexOf(first), secondIndex = Items.IndexOf(second);
             Items[firstIndex] = second;
             Items[secondIndex] = first;
+            RefreshMoveCommands(first);
+        }
+
+        /// <summary>An entry's place among its type decides whether it moves up or down, so each one's commands are asked again.</summary>
+        private void RefreshMoveCommands(BaseEquipmentViewModel item)
+        {
+            foreach (var sameType in SameType(item))
+            {
+                sameType.MoveUpCommand.RaiseCanExecuteChanged();
+                sameType.MoveDownCommand.RaiseCanExecuteChanged();
+            }
         }
 
         private static EquipmentType ServiceType(ModelEquipmentType type) =>

@@ -190,6 +190,7 @@ namespace NorreRo.Core.ViewModels {
             }
             RecalculateOrdersInGroups();
             RestoreWeightSetSelection();
+            InitializeCommands();
             Validate();
         }
 
@@ -215,6 +216,7 @@ namespace NorreRo.Core.ViewModels {
             EquipmentNumber = equipmentNumber;
             DateOfIssue = null;
             CalibrationDue = null;
+            InitializeCommands();
             Validate();
         }
 
