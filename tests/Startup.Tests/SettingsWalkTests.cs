@@ -82,7 +82,7 @@ namespace Startup.Tests
         }
 
         /// <summary>
-        /// A technician keeps the equipment list: each entry moves up or down among its type and is deleted, and a weight
+        /// A technician keeps the equipment list: each entry is marked primary, moves up or down among its type and is deleted, and a weight
         /// set shows its weights' conventional mass values and uncertainties to edit, each weight's delete, and fills
         /// the empty conventional mass values with the nominals (the list showed the equipment numbers only).
         /// </summary>
@@ -93,6 +93,7 @@ namespace Startup.Tests
             var entry = Bindings(templates.Single(t => (string)t.Attribute(Xaml + "Key") == "Entry")).ToList();
             foreach (var command in new[] { "MoveUpCommand", "MoveDownCommand", "DeleteCommand" })
                 Assert.Contains(("Command", command), entry);
+            Assert.Contains(("IsChecked", nameof(BaseEquipmentViewModel.IsPrimary)), entry);
             Assert.All(templates.Where(t => t.Attribute("DataType") != null), t => Assert.Contains(t.Descendants(), e => (string)e.Attribute("ContentTemplate") == "{StaticResource Entry}"));
 
             var set = templates.Single(t => ((string)t.Attribute("DataType"))?.EndsWith(":" + nameof(WeightSetViewModel) + "}") == true);
