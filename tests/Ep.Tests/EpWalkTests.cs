@@ -48,7 +48,7 @@ namespace Ep.Tests
     /// </summary>
     public sealed class EpWalkTests : IDisposable
     {
-        private const string Id = "TECH-001-121326-EP";
+        internal const string Id = "TECH-001-121326-EP";
         internal readonly EpFixture _fixture = new EpFixture();
         private readonly StateFolder _states = new StateFolder();
 
@@ -107,27 +107,27 @@ namespace Ep.Tests
         private static readonly TechnicianRecord Technician = new TechnicianRecord("TECH", "Tech Nician");
         private static readonly MiracalVersion Version = new MiracalVersion(System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(EpWalkTests).Assembly.Location));
 
-        private EpWorkflow Certificate(WizardWindow window, Navigation navigation) => new EpWorkflow(new Navigation.Scope(), null, window.Broker, window,
+        internal EpWorkflow Certificate(WizardWindow window, Navigation navigation) => new EpWorkflow(new Navigation.Scope(), null, window.Broker, window,
             Resolve<ITranslationFactory>(), Mediator, navigation.Automation, Resolve<IDialogContextFactory>(), Technician, Version,
             Castle.Core.Logging.NullLogger.Instance, navigation.Hub, new FileWorkflowStateStorageResolver<EpWorkflowState>(_states),
             Resolve<PRIRONOR.Certificates.DDD.Core.IAnyEventSubscriptionManager>(), Resolve<ITranslationLocationResolver>(),
             new ScreenMonitorService<TestId>(Mediator), new Elements(Mediator));
 
-        private RepeatabilityTestWorkflow Repeatability(WizardWindow window, Navigation navigation) => new RepeatabilityTestWorkflow(new Navigation.Scope(), null,
+        internal RepeatabilityTestWorkflow Repeatability(WizardWindow window, Navigation navigation) => new RepeatabilityTestWorkflow(new Navigation.Scope(), null,
             window.Broker, navigation.Automation, navigation.Hub, window, Resolve<IDialogContextFactory>(), Resolve<ITranslationFactory>(), Technician, Version,
             Mediator, new ScreenMonitorService<TestId>(Mediator), new Elements(Mediator));
 
-        private LinearityTestWorkflow Linearity(WizardWindow window, Navigation navigation) => new LinearityTestWorkflow(new Navigation.Scope(), null,
+        internal LinearityTestWorkflow Linearity(WizardWindow window, Navigation navigation) => new LinearityTestWorkflow(new Navigation.Scope(), null,
             window.Broker, navigation.Automation, navigation.Hub, window, Resolve<IDialogContextFactory>(), Mediator, Resolve<ITranslationFactory>(), Technician,
             Version, new ScreenMonitorService<TestId>(Mediator), new Elements(Mediator));
 
-        private static RepeatabilityTestSetupDto Test(TestId id, string title) => new RepeatabilityTestSetupDto
+        internal static RepeatabilityTestSetupDto Test(TestId id, string title) => new RepeatabilityTestSetupDto
         {
             Id = id.Id, Source = TestSource.Spec, Title = title,
             Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
         };
 
-        private async Task NewCertificate(params RepeatabilityTestSetupDto[] tests)
+        internal async Task NewCertificate(params RepeatabilityTestSetupDto[] tests)
         {
             var created = await Mediator.Send(new CreateCertificateCommand
             {
@@ -148,7 +148,7 @@ namespace Ep.Tests
         }
 
         /// <summary> What the repeatability screen sends: the test set up, its readings, the test finished. </summary>
-        private async Task TakeReadings(TestId test)
+        internal async Task TakeReadings(TestId test)
         {
             await Mediator.Send(new SetupRepeatabilityTestCommand { TestId = test });
             var readings = (await Mediator.Send(new PRIRONOR.Certificates.Shared.Application.Repeatability.Queries.GetRepeatabilityTestIndicationsQuery { TestId = test })).Value.Readings;
@@ -162,7 +162,7 @@ namespace Ep.Tests
         }
 
         /// <summary> What the linearity screen sends: each point read 0.1 g over its load, the test finished. </summary>
-        private async Task TakeLinearityReadings(TestId test)
+        internal async Task TakeLinearityReadings(TestId test)
         {
             foreach (var reading in await Mediator.Send(new GetLinearityIndicationsQuery { Id = test }))
             {

@@ -49,8 +49,14 @@ namespace EngineWalk
         }
 
         private TaskCompletionSource<object> _window;
+        private readonly Func<string, IWizardViewModel> _screens;
 
-        public WizardWindow() => Broker = new WizardModelInteractionBroker(this, this, this, this);
+        /// <summary> screens: a step's own view model by its name, where a test takes it (else a placeholder). </summary>
+        public WizardWindow(Func<string, IWizardViewModel> screens = null)
+        {
+            _screens = screens;
+            Broker = new WizardModelInteractionBroker(this, this, this, this);
+        }
 
         public WizardModelInteractionBroker Broker { get; }
 
@@ -63,10 +69,11 @@ namespace EngineWalk
         public IHeaderModel HeaderModel => null;
         public IHeaderModel DefaultHeaderModel => null;
 
+        /// <summary> The screen is initialized each time it is shown, as the modules' masters do. </summary>
         public Task SetWizardScreen(WizardScreen wizardScreen, CancellationToken cancellationToken)
         {
-            Current = ((Screen)wizardScreen.Model).Name;
-            return Task.CompletedTask;
+            Current = (wizardScreen.Model as Screen)?.Name ?? wizardScreen.Model.GetType().Name;
+            return wizardScreen.Model.Initialize(cancellationToken);
         }
 
         public void SetHeaderContent(IInitializable headerContent) { }
@@ -83,7 +90,7 @@ namespace EngineWalk
         public IHeaderModel CreateHeaderModel(string modelName) => null;
         public void Release(object model) { }
 
-        public TModel CreateModel<TModel>(string name) where TModel : IWizardViewModel => (TModel)(IWizardViewModel)new Screen(name);
+        public TModel CreateModel<TModel>(string name) where TModel : IWizardViewModel => (TModel)(_screens?.Invoke(name) ?? new Screen(name));
         public TModel CreateModel<TModel>() where TModel : IWizardViewModel => CreateModel<TModel>(typeof(TModel).Name);
         public void ReleaseModel(IWizardViewModel model) { }
 

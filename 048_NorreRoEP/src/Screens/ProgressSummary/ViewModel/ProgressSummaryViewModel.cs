@@ -18,7 +18,7 @@ namespace NorreRo.EP.Screens.ProgressSummary.ViewModel
     /// <summary>
     /// The tests of one certificate stage: the repeatability tests, then the accuracy tests, as the certificate's
     /// overview gives them; the overview is read again whenever a test was shown, added or cloned. The stage moves
-    /// on only when its tests are finished.
+    /// on, and the As Found stage is suspended, only when its tests are finished: until then the screen is not valid.
     /// </summary>
     public class ProgressSummaryViewModel : HubValidableWizardViewModel, IStagedWizardViewModel
     {
@@ -48,8 +48,16 @@ namespace NorreRo.EP.Screens.ProgressSummary.ViewModel
         public bool TestsFinished
         {
             get => _testsFinished;
-            private set => SetProperty(ref _testsFinished, value);
+            private set
+            {
+                if (SetProperty(ref _testsFinished, value))
+                {
+                    RaiseValidationStatusChanged();
+                }
+            }
         }
+
+        public override bool IsValid => base.IsValid && TestsFinished;
 
         public void SetStage(CertificateStage stage)
         {
@@ -63,14 +71,16 @@ namespace NorreRo.EP.Screens.ProgressSummary.ViewModel
             RegisterNotifiedResult(massUnit);
             var overview = await _mediator.Send(new GetCertificateTestOverviewQuery { Stage = Stage }, cancellationToken).ConfigureAwait(true);
 
-            if (overview.Repeatability != null && massUnit.IsSuccess)
+            // The screen is initialized again each time a test's sub-workflow gives it back: its parts, which the
+            // view shows and whose rows open the tests, are made once and refreshed by Show.
+            if (Repeatability == null && overview.Repeatability != null && massUnit.IsSuccess)
             {
                 Repeatability = _viewModelsResolver.CreateRepeatabilityModel(Stage, massUnit.Value, workflowState);
                 Repeatability.TestsChanged += OnTestsChanged;
                 await Repeatability.Initialize(cancellationToken).ConfigureAwait(true);
             }
 
-            if (overview.Accuracy != null)
+            if (Accuracy == null && overview.Accuracy != null)
             {
                 Accuracy = _viewModelsResolver.CreateAccuracyModel(Stage, overview.Accuracy, workflowState);
                 await Accuracy.Initialize(cancellationToken).ConfigureAwait(true);
