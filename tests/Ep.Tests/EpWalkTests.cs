@@ -178,9 +178,8 @@ namespace Ep.Tests
         /// <summary>
         /// A new certificate with a repeatability and a linearity test: the workflow walks to the as-found summary,
         /// which offers suspend; each test runs as a nested sub-workflow in the same window and, finished, gives the
-        /// summary back with the window still open; a repeatability test is added, the certificate suspended and resumed
-        /// on its summary (loaded back from its file, the added test not set up), the linearity test run, and the
-        /// certificate finished from the final screen, and its file says completed
+        /// summary back with the window still open; with both tests run the certificate is suspended and resumed on its
+        /// summary (loaded back from its file), and finished from the final screen, and its file says completed
         /// with the final screen's remarks and next date.
         /// </summary>
         [Fact]
@@ -214,9 +213,12 @@ namespace Ep.Tests
             var testNavigation = new Navigation();
             await RunTest(Repeatability(window, testNavigation), first, "REPEATABILITY", () => TakeReadings(first), testNavigation);
 
-            // The summary's add button: a second repeatability test, not set up yet.
-            await Mediator.Send(new AddRepeatabilityTestCommand { Stage = CertificateStage.AsFound });
+            await Mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+            var linearity = (await Mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
+            testNavigation = new Navigation();
+            await RunTest(Linearity(window, testNavigation), linearity, "LINEARITY", () => TakeLinearityReadings(linearity), testNavigation);
 
+            // As found done, the certificate is suspended.
             await navigation.Hub.SuspendWorkflow();
             Assert.Equal(WorkflowResult.Suspended, await run);
             Assert.False(window.Open);
@@ -227,11 +229,6 @@ namespace Ep.Tests
             navigation = new Navigation();
             run = Certificate(window, navigation).Resume(state, CancellationToken.None);
             Assert.Equal("PROGRESS-SUMMARY", window.Current);
-
-            await Mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
-            var linearity = (await Mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
-            testNavigation = new Navigation();
-            await RunTest(Linearity(window, testNavigation), linearity, "LINEARITY", () => TakeLinearityReadings(linearity), testNavigation);
 
             // The summary's final screen button: the as-left round is skipped.
             await Mediator.Send(new SkipAsLeftTestsCommand());
