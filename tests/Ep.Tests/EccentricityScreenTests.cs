@@ -41,8 +41,8 @@ namespace Ep.Tests
     public class EccentricityScreenTests
     {
         /// <summary> A new certificate with its repeatability (2000 g) finished and its eccentricity test set up from the
-        /// setup the method selection offers (none on a new balance). </summary>
-        private static async Task Started(IMediator mediator, string id)
+        /// setup the method selection offers (none on a new balance); or, not <paramref name="finished"/>, both only selected. </summary>
+        internal static async Task Started(IMediator mediator, string id, bool finished = true)
         {
             var repeatability = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
             await EpResumeWalkTests.NewCertificate(mediator, id);
@@ -75,6 +75,8 @@ namespace Ep.Tests
                 },
                 EccentricityTest = offered.Select(t => t.Value).SingleOrDefault()
             });
+            if (!finished)
+                return;
             await LinearitySetupTests.FinishRepeatability(mediator, repeatability);
             await mediator.Send(new SetupEccentricityTestCommand { Stage = CertificateStage.AsFound });
         }

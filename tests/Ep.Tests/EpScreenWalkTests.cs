@@ -121,5 +121,34 @@ namespace Ep.Tests
             Assert.Equal(500m, setup.SmallestNetWeight.Value);
             Assert.True(setup.SmallestNetWeight.IsValid);
         }
+
+        /// <summary>
+        /// A new balance's repeatability test of the method selection (2000 g of the primary set's 2 kg piece, no tare),
+        /// set up as the progress summary opens it: its setup opens as stored, unlocked and valid (its readings open),
+        /// with nothing reaching the dispatcher (the stored load was set on the screen with all its events, so it went out
+        /// again as the technician's input: the first reading confirmed, the setup locked and the load element's read-back
+        /// threw ReadOnlyException; and the blank tare failed the capacity rule, so the setup stayed invalid).
+        /// </summary>
+        [Fact]
+        public async Task A_repeatability_setup_opens_as_stored_and_valid()
+        {
+            const string id = "TECH-054-121326-PHARMA";
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var run = EpResumeWalkTests.Run(data, id);
+            var container = run._fixture.Container;
+            var mediator = container.Resolve<IMediator>();
+            await EccentricityScreenTests.Started(mediator, id, finished: false);
+            var test = Assert.Single((await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Repeatability.RepeatabilityTests).Id;
+            await mediator.Send(new SetupRepeatabilityTestCommand { TestId = test });
+            Register(container, data, "InstallRepeatability", Component.For<RepeatabilityTranslations>(), Component.For<RepeatabilityExecutionTranslations>());
+            container.Resolve<IWorkflowStateHook>().SetState(new TestWorkflowState<TestId>(id, test));
+            var setup = (RepeatabilityTestSetupViewModel)container.Resolve<IScreenElement>("REPEATABILITY-TEST-SETUP");
+
+            Type(() => setup.Initialize(CancellationToken.None).GetAwaiter().GetResult());
+
+            Assert.Equal(2000m, setup.TestLoad.TestLoad.TestLoad.OriginalValue);
+            Assert.False(setup.TestLoad.IsReadonly);
+            Assert.True(setup.IsValid);
+        }
     }
 }

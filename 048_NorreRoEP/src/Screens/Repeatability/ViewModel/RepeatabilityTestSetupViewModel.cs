@@ -245,7 +245,7 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
                 new GetRepeatabilityTestLoadQuery(this._testPointId), 
                 new GetSelectedWeightSetsQuery(),
                 cancellationToken).ConfigureAwait(true);
-            this.TestLoad.SetTestLoad(response.TestLoad.Value, ValueChangeEvents.HandleChanges);
+            this.TestLoad.SetTestLoad(response.TestLoad.Value, ValueChangeEvents.TriggerValidation);
             this.TestLoad.IsReadonly = response.TestLoad.Locked;
             // Weights can be changed only on an active test that did not come from the offline or
             // project source.
@@ -270,7 +270,7 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
             // Registered only after the test load and capacity are known, so it is not part of the
             // constructor chain. With a capacity of 200, a test load of 150 and a tare of 60, the
             // check fails because 210 > 200.
-            this.Tare.Must(x => x + (decimal) this.TestLoad.TestLoad.TestLoad <= (decimal) maxCapacity.Value,
+            this.Tare.Must(x => x.GetValueOrDefault() + (decimal) this.TestLoad.TestLoad.TestLoad <= (decimal) maxCapacity.Value,
                 ChangeableString.Create(_translations, x => x.TestLoadExceedsMaxCapacity),
                 OnErrorBehavior.SkipValidationChain);
             // Tare and TestLoad are each a trigger source for the other, so editing either one
