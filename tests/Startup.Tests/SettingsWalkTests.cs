@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using NorreRo.Core.ViewModels;
 using NorreRo.Core.ViewModels.CertificateSettings;
+using NorreRo.Core.ViewModels.TemperatureCalibrationKit;
 using Xunit;
 
 namespace Startup.Tests
@@ -133,6 +134,25 @@ namespace Startup.Tests
 
             Assert.Equal(new[] { "H-2", "H-1", "H-3" }, list.Items.Select(x => x.EquipmentNumber));
             Assert.Equal(new[] { "H-1 up True", "H-2 up False" }, asked.OrderBy(x => x));
+        }
+
+        /// <summary>
+        /// A technician on a fresh data folder adds a weight set, a weight to a set and a thermometer's nominal (only the
+        /// footer's import added entries): the equipment list offers each add, bound to its command. The commands' popups
+        /// and the entries they add need the WPF runtime and are not run here.
+        /// </summary>
+        [Fact]
+        public void The_equipment_list_adds_a_weight_set_a_weight_and_a_thermometer_nominal()
+        {
+            var view = ViewOf(typeof(EquipmentViewModel));
+            var templates = view.Descendants().Where(t => t.Name.LocalName == "DataTemplate").ToList();
+            foreach (var (type, command) in new[] { (typeof(WeightSetViewModel), "AddWeightCommand"), (typeof(TemperatureCalibrationKitViewModel), "AddThermometerNominalCommand") })
+            {
+                Assert.Contains(("Command", command), Bindings(templates.Single(t => ((string)t.Attribute("DataType"))?.EndsWith(":" + type.Name + "}") == true)));
+                Assert.NotNull(Follow(type, command));
+            }
+            Assert.Contains(("Command", "AddWeightSetCommand"), Bindings(view));
+            Assert.NotNull(Follow(typeof(EquipmentViewModel), "AddWeightSetCommand"));
         }
     }
 }

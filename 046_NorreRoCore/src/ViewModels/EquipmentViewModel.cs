@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using CommonServiceLocator;
+using ISFS.WPF.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using NorreRo.Core.ViewModels.TemperatureCalibrationKit;
@@ -30,6 +31,7 @@ namespace NorreRo.Core.ViewModels
         };
 
         private WeightSetDetailViewModel _selectedWeight;
+        private DelegateCommand _addWeightSetCommand;
 
         public EquipmentViewModel(SettingsViewModel parentViewModel)
         {
@@ -59,6 +61,8 @@ namespace NorreRo.Core.ViewModels
 
         /// <summary>The number the next custom weight set is named with.</summary>
         public int CustomEquipmentCount => Weights.Count(x => x.IsCustom) + 1;
+
+        public DelegateCommand AddWeightSetCommand => _addWeightSetCommand ?? (_addWeightSetCommand = new DelegateCommand(AddWeightSet));
 
         public IEnumerable<WeightSetViewModel> Weights => Items.OfType<WeightSetViewModel>();
         public IEnumerable<TemperatureCalibrationKitViewModel> Thermometers => Items.OfType<TemperatureCalibrationKitViewModel>();
@@ -138,6 +142,25 @@ namespace NorreRo.Core.ViewModels
             }
             ParentViewModel.CertificateCase?.AddNonExistingCertificationCase(
                 Items.OfType<BaseTitratorEquipmentViewModel>().Select(x => x.SelectedCertificationCase));
+            Validate();
+        }
+
+        /// <summary>
+        /// Adds the weight set of the type, system and class picked in the popup, filled with the default nominals or
+        /// a custom set whose nominals are typed in; a cancelled popup adds nothing.
+        /// </summary>
+        public void AddWeightSet()
+        {
+            var popup = new AddWeightSetPopupViewModel();
+            ParentViewModel.ShowPopup(popup);
+            if (popup.IsCancelled || !popup.IsAddWeightEnabled)
+            {
+                return;
+            }
+            var item = WeightSetViewModel.AddNewWeightSetViewModel(this, popup.InputCustomNominalValues, popup.WeightSetType,
+                popup.WeightSystem, popup.Class, false, ServiceType(ModelEquipmentType.WeightSet));
+            Add(item);
+            item.AttachToParent();
             Validate();
         }
 

@@ -59,6 +59,8 @@ namespace NorreRo.Core.ViewModels {
 
         public DelegateCommand FillEmptyCMVWithNominalComand { get; private set; }
 
+        public DelegateCommand AddWeightCommand { get; private set; }
+
         public bool IsCustom {
             get => _isCustom;
             set {
@@ -238,6 +240,15 @@ namespace NorreRo.Core.ViewModels {
             return detailViewModel;
         }
 
+        /// <summary>Adds the weight of the nominal picked in the popup; a cancelled popup or no nominal adds nothing.</summary>
+        public void AddWeightFromPopup()
+        {
+            var popup = new AddWeightPopupViewModel(this);
+            ParentViewModel.ParentViewModel.ShowPopup(popup);
+            if (!popup.IsCancelled && popup.SelectedNominal != null)
+                AddWeight(popup.SelectedNominal, popup.IsWeightBasket);
+        }
+
         public void FillEmptyCMVWithNominal()
         {
             // Weights that already have a conventional value are left unchanged.
@@ -394,6 +405,7 @@ namespace NorreRo.Core.ViewModels {
         protected void InitializeCommands()
         {
             FillEmptyCMVWithNominalComand = new DelegateCommand(FillEmptyCMVWithNominal);
+            AddWeightCommand = new DelegateCommand(AddWeightFromPopup);
         }
 
         protected override void ResetDetails()

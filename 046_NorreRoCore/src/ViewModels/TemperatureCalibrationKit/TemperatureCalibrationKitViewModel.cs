@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
+using ISFS.WPF.Core;
 using NorreRo.Core.Common;
 using NorreRo.Core.Models;
 using System.ComponentModel;
@@ -20,6 +21,7 @@ namespace NorreRo.Core.ViewModels.TemperatureCalibrationKit
     public sealed class TemperatureCalibrationKitViewModel : BaseEquipmentViewModel
     {
         private readonly ThermometerEquipment _equipment;
+        private DelegateCommand _addThermometerNominalCommand;
 
         /// <summary>
         /// The validator requires exactly this many details, not at most this many; adding a fourth
@@ -139,6 +141,8 @@ namespace NorreRo.Core.ViewModels.TemperatureCalibrationKit
                 return IndicationResult.Ok;
             }
         }
+
+        public DelegateCommand AddThermometerNominalCommand => _addThermometerNominalCommand ?? (_addThermometerNominalCommand = new DelegateCommand(() => AddThermometerNominal()));
 
         public TemperatureCalibrationKitDetail AddThermometerNominal()
         {
