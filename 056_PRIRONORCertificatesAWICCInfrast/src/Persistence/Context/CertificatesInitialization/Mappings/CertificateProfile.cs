@@ -88,17 +88,17 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // A conveyor list cannot be mapped member by member; it is built through
             // ConveyorsList.Create from candidates carrying raw values, so the list's own rules
             // apply when records are loaded. Taking .Value without a check means records the list
-            // rejects make the mapping fail. A range keeps its stored high resolution (stored only per range), and d
-            // its stored places.
+            // rejects make the mapping fail. A range keeps its stored high resolution (stored only per range), and d,
+            // the capacity and the length their stored places.
             CreateMap<IEnumerable<ConveyorDataModel>, ConveyorsList>()
                 .ConstructUsing((c, _) => ConveyorsList.Create(c.Select(x => new ConveyorCandidate
                 {
                     InstrumentType = x.InstrumentType.ToString(),
-                    Length = x.Length.OriginalValue,
+                    Length = CommonProfile.Stored(x.Length.OriginalValue, x.Length.Precision),
                     Number = x.Number,
                     Ranges = x.Ranges.Select(r => new RangeCandidate
                     {
-                        Capacity = r.Capacity.OriginalValue,
+                        Capacity = CommonProfile.Stored(r.Capacity.OriginalValue, r.Capacity.Precision),
                         D = CommonProfile.Stored(r.D.OriginalValue, r.D.Precision),
                         E = r?.E?.OriginalValue,
                         Number = r.Number,

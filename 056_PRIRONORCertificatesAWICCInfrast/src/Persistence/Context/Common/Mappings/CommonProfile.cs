@@ -197,15 +197,15 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
                     : null);
 
 
-            // A missing data model maps to null and not to zero.
+            // A missing data model maps to null and not to zero; a stored number keeps its stored places.
             CreateMap<NumericDataModel, decimal?>()
-                .ConstructUsing(c => c != null ? (decimal?)c.OriginalValue : (decimal?)null);
+                .ConstructUsing(c => c != null ? (decimal?)Stored(c.OriginalValue, c.Precision) : (decimal?)null);
 
 
             // The source must not be null. Use the decimal? map when a stored number may be
             // absent.
             CreateMap<NumericDataModel, decimal>()
-                .ConstructUsing(c => c.OriginalValue);
+                .ConstructUsing(c => Stored(c.OriginalValue, c.Precision));
 
             // Rounded value, format and precision come from Numeric.Create and not from the
             // caller, so every stored number follows that factory's defaults.
