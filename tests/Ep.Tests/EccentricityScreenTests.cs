@@ -40,13 +40,9 @@ namespace Ep.Tests
     /// </summary>
     public class EccentricityScreenTests
     {
-        /// <summary> A new certificate with its repeatability (2000 g) finished and its eccentricity test set up from the
-        /// setup the method selection offers (none on a new balance); or, not <paramref name="finished"/>, both only selected. </summary>
-        internal static async Task Started(IMediator mediator, string id, bool finished = true)
+        /// <summary> The weight set screen: one primary set with a 1 kg and a 2 kg piece. </summary>
+        internal static async Task SelectPrimarySet(IMediator mediator)
         {
-            var repeatability = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
-            await EpResumeWalkTests.NewCertificate(mediator, id);
-            // The weight set screen: one set with a 1 kg and a 2 kg piece.
             Assert.True((await mediator.Send(new SetSelectedWeightSetsCommand
             {
                 WeightSets = new SelectWeightSetsCandidate
@@ -61,6 +57,15 @@ namespace Ep.Tests
                     }
                 }
             })).IsSuccess);
+        }
+
+        /// <summary> A new certificate with its repeatability (2000 g) finished and its eccentricity test set up from the
+        /// setup the method selection offers (none on a new balance); or, not <paramref name="finished"/>, both only selected. </summary>
+        internal static async Task Started(IMediator mediator, string id, bool finished = true)
+        {
+            var repeatability = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
+            await EpResumeWalkTests.NewCertificate(mediator, id);
+            await SelectPrimarySet(mediator);
             var offered = (await mediator.Send(new GetTestSetupsQuery { Stage = CertificateStage.AsFound })).Eccentricity.AvailableTests;
             await mediator.Send(new SetTestMethodsCommand
             {

@@ -41,20 +41,7 @@ namespace Ep.Tests
             var mediator = container.Resolve<IMediator>();
             var test = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
             await EpResumeWalkTests.NewCertificate(mediator, id);
-            Assert.True((await mediator.Send(new SetSelectedWeightSetsCommand
-            {
-                WeightSets = new SelectWeightSetsCandidate
-                {
-                    WeightSets = new[]
-                    {
-                        new WeightSetDto
-                        {
-                            WeightSetNumber = "WS-1", IsPrimary = true, Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML, WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric,
-                            Items = new[] { 1000m, 2000m }.Select(g => new WeightSetItemDto { WeightId = WeightId.Create("WS-1", g, 1).Value, NominalInGrams = g, NominalInUoM = g / 1000m, NominalUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Kilogram }).ToArray()
-                        }
-                    }
-                }
-            })).IsSuccess);
+            await EccentricityScreenTests.SelectPrimarySet(mediator);
             await mediator.Send(new SetTestMethodsCommand
             {
                 Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
