@@ -21,6 +21,8 @@ using PRIRONOR.Certificates.EP.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
 using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
 using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
@@ -135,6 +137,16 @@ namespace Ep.Tests
             const string id = "TECH-054-121326-PHARMA";
             var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
             using var run = EpResumeWalkTests.Run(data, id);
+            var (_, setup) = await RepeatabilitySetup(run, data, id);
+
+            Assert.Equal(2000m, setup.TestLoad.TestLoad.TestLoad.OriginalValue);
+            Assert.False(setup.TestLoad.IsReadonly);
+            Assert.True(setup.IsValid);
+        }
+
+        /// <summary> The method selection's repeatability test of a new balance, its setup opened under the window's dispatcher. </summary>
+        private static async Task<(TestId, RepeatabilityTestSetupViewModel)> RepeatabilitySetup(EpWalkTests run, DataFolder data, string id)
+        {
             var container = run._fixture.Container;
             var mediator = container.Resolve<IMediator>();
             await EccentricityScreenTests.Started(mediator, id, finished: false);
@@ -143,12 +155,35 @@ namespace Ep.Tests
             Register(container, data, "InstallRepeatability", Component.For<RepeatabilityTranslations>(), Component.For<RepeatabilityExecutionTranslations>());
             container.Resolve<IWorkflowStateHook>().SetState(new TestWorkflowState<TestId>(id, test));
             var setup = (RepeatabilityTestSetupViewModel)container.Resolve<IScreenElement>("REPEATABILITY-TEST-SETUP");
-
             Type(() => setup.Initialize(CancellationToken.None).GetAwaiter().GetResult());
+            return (test, setup);
+        }
 
-            Assert.Equal(2000m, setup.TestLoad.TestLoad.TestLoad.OriginalValue);
+        /// <summary>
+        /// The technician types another load (1000 g) on that setup: the test takes it, with nothing reaching the
+        /// dispatcher, and the setup stays editable until a reading is entered, sent as its row sends it (the first
+        /// reading the load fills came with the load's own reason, so it was confirmed and locked the setup and its
+        /// screen, and the load element's read-back threw ReadOnlyException to the dispatcher).
+        /// </summary>
+        [Fact]
+        public async Task A_load_typed_on_a_repeatability_setup_is_taken_and_leaves_it_editable()
+        {
+            const string id = "TECH-055-121326-PHARMA";
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var run = EpResumeWalkTests.Run(data, id);
+            var mediator = run._fixture.Container.Resolve<IMediator>();
+            var (test, setup) = await RepeatabilitySetup(run, data, id);
+
+            Type(() => setup.TestLoad.SetValue(1000m, PRIRONOR.WPF.MVVM.ValueChangeEvents.All));
+
+            var stored = await mediator.Send(new GetRepeatabilityTestSetupQuery { Id = test });
+            Assert.Equal((1000m, false), (stored.TestLoad.Value.TestLoad.OriginalValue, stored.TestLoad.Locked));
             Assert.False(setup.TestLoad.IsReadonly);
-            Assert.True(setup.IsValid);
+            Type(() => mediator.Send(new SetRepeatabilityTestReadingCommand<AuditableRepeatabilityTestReadingCandidate>
+            {
+                Reading = new AuditableRepeatabilityTestReadingCandidate { ReadingId = TestReadingId.Create(TestPointId.Create(test, 1).Value, 1).Value, Value = RangedNumeric.Create(1000m, null, null, null) }
+            }).GetAwaiter().GetResult());
+            Assert.True(setup.TestLoad.IsReadonly);
         }
     }
 }

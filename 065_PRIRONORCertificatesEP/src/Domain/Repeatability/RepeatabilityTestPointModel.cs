@@ -553,7 +553,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             // The first reading is pre-filled with the test load's Cmv when it has one, otherwise
             // with the test load value, rounded by the 105% maximum-capacity rule. Because
             // readings 2 to 10 are unconfirmed at that point, the reading handler may copy this
-            // value into them.
+            // value into them. It is the system's value for a changed load, given with the load
+            // command's default reason (IncorrectLoad, an ignore reason) whatever reason the load
+            // came with, so it is not confirmed and locks neither the setup nor its screen; a
+            // reading the technician enters does.
             var reading105PercentOfMaxCapacity = _roundingService.RoundValue((decimal?)TestLoad.Cmv ?? (decimal)TestLoad.TestLoadValue, "GENERAL-105%DeviceMaxCapacity");
 
             Readings.Values.Single(r => r.ReadingId.ReadingNo == 1).UpdateValue(
@@ -561,7 +564,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
                 range: null,
                 Tare,
                 source: ValueSource.System,
-                changeReason: reason
+                changeReason: ValueChangeReason.IncorrectLoad
                 );
 
             CalculateValues();
