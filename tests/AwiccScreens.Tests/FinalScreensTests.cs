@@ -117,7 +117,7 @@ namespace AwiccScreens.Tests
         }
 
         private static readonly decimal[] F1 = { 500m, 200m, 200m, 100m, 50m, 20m, 20m, 10m, 5m, 2m, 2m, 1m };
-        private static readonly decimal[] M1 = new[] { 2000m, 1000m }.Concat(F1).ToArray();
+        internal static readonly decimal[] M1 = new[] { 2000m, 1000m }.Concat(F1).ToArray();
 
         private readonly AwiccHost _first = new AwiccHost();
         private AwiccHost _host;
@@ -133,7 +133,7 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary> A weight set of the registry's equipment: its weights in grams, with the class's MPE. </summary>
-        private static Equipment WeightSet(long id, string number, string weightClass, decimal[] nominals) => new Equipment
+        internal static Equipment WeightSet(long id, string number, string weightClass, decimal[] nominals) => new Equipment
         {
             Id = id, EquipmentNumber = number, CertificateNumber = "C-" + number, EquipmentType = new EquipmentType { Id = 1, Name = "Weight Set" },
             DateOfIssue = DateTime.Today.AddMonths(-2), CalibrationDueDate = DateTime.Today.AddYears(1),

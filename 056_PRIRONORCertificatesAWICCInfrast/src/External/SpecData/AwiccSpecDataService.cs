@@ -24,6 +24,8 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ReadMo
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ReadModels;
 using PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData.Models;
 using PRIRONOR.Certificates.Common.Models;
@@ -36,24 +38,26 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// left (<see cref="AwiccSpecData"/>, kept by the device registry under the device and the
     /// certificate code), loaded once and read section by section through the spec-data maps
     /// (AwiccSpecDataProfile and the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
-    /// no section. Saving writes the current certificate's device, customer contact, packages and
-    /// package remarks back.
+    /// no section. Saving writes the current certificate's device, customer contact, packages,
+    /// package remarks and, stored for the next certificate, its weight sets back.
     /// </summary>
     internal sealed class AwiccSpecDataService : IAwiccSpecDataService
     {
         private readonly ICertificateReadModelRepository _certificate;
         private readonly IDynamicTestLoadRepository _dynamicTestLoad;
         private readonly IArticleCertificateRemarksRepository _articleRemarks;
+        private readonly ITestEquipmentRepository _testEquipment;
         private readonly ITypeMapper _mapper;
         private AwiccSpecData _specData;
         private bool _ignored;
 
         public AwiccSpecDataService(ICertificateReadModelRepository certificate, IDynamicTestLoadRepository dynamicTestLoad,
-            IArticleCertificateRemarksRepository articleRemarks, ITypeMapper mapper)
+            IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, ITypeMapper mapper)
         {
             _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
             _dynamicTestLoad = dynamicTestLoad ?? throw new ArgumentNullException(nameof(dynamicTestLoad));
             _articleRemarks = articleRemarks ?? throw new ArgumentNullException(nameof(articleRemarks));
+            _testEquipment = testEquipment ?? throw new ArgumentNullException(nameof(testEquipment));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
         }
 
@@ -74,6 +78,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             var remarks = await _articleRemarks.GetAsync(cancellationToken).ConfigureAwait(false);
             if (remarks.IsSuccess && remarks.Value != null)
                 specData.ArticleCertificateRemarks = _mapper.Map<ArticleCertificateRemarks, ArticleCertificateRemarksSpecData>(remarks.Value);
+            var weightSets = await _testEquipment.GetWeightSetsEquipmentAsync(cancellationToken).ConfigureAwait(false);
+            if (weightSets.IsSuccess && weightSets.Value != null && weightSets.Value.StoreForNextCertificate)
+                specData.WeightSets = new Collection<WeightSetSpecData>(weightSets.Value.WeightSets.Select(_mapper.Map<WeightSet, WeightSetSpecData>).ToList());
             specData.Save();
         }
 
