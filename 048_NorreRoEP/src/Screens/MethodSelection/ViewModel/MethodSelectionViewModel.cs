@@ -190,9 +190,11 @@ namespace NorreRo.EP.Screens.MethodSelection.ViewModel
             SensitivityTest.AfterChange += TestsToPerformChanged;
             SensitivityTest.AfterChange += TestSourceChanged;
             // This handler is attached after the switches are populated, so the first defaults
-            // below already notify the no-source check.
+            // below already notify the no-source check; most of them are set without events, so
+            // the check is taken again once all are in.
             TestSetups?.ForEach(x => x.Selected.AfterChange += TestSourceChanged);
             SelectDefaultTestSetups();
+            EvaluateTestSourceChange();
         }
 
         private void TestsToPerformChanged(object sender, EventArgs e)
