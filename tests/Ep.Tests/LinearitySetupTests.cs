@@ -27,7 +27,7 @@ namespace Ep.Tests
     /// </summary>
     public class LinearitySetupTests
     {
-        private static async Task<IMediator> NewCertificateWithLinearity(EpFixture fixture)
+        private static async Task<IMediator> NewCertificate(EpFixture fixture)
         {
             var mediator = fixture.Container.Resolve<IMediator>();
             Assert.True((await mediator.Send(new CreateCertificateCommand
@@ -38,6 +38,12 @@ namespace Ep.Tests
                     ArmDevice = CertificateJobTests.Balance()
                 }
             })).IsSuccess);
+            return mediator;
+        }
+
+        private static async Task<IMediator> NewCertificateWithLinearity(EpFixture fixture)
+        {
+            var mediator = await NewCertificate(fixture);
             await mediator.Send(new SetTestMethodsCommand
             {
                 Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
@@ -92,6 +98,20 @@ namespace Ep.Tests
                 TestLoad = new AuditableLinearityTestPointTestLoadCandidate { PointId = points[0].PointId, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2500m, null, null, null), UsedWeights = new WeightId[0] } }
             })).IsSuccess);
             Assert.Equal(2500m, (await mediator.Send(new GetLinearityTestLoadQuery(points[0].PointId))).Value.TestLoad.TestLoad.OriginalValue);
+        }
+
+        /// <summary> As Left, the method selection offers a repeatability test added As Found (a new balance's only way to
+        /// one). </summary>
+        [Fact]
+        public async Task The_as_left_method_selection_offers_a_repeatability_test_added_as_found()
+        {
+            using var fixture = new EpFixture();
+            var mediator = await NewCertificate(fixture);
+            await mediator.Send(new SetTestMethodsCommand { Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true, RepeatabilityTests = new RepeatabilityTestSetupDto[0] });
+            await mediator.Send(new AddRepeatabilityTestCommand { Stage = CertificateStage.AsFound });
+
+            var setups = await mediator.Send(new GetTestSetupsQuery { Stage = CertificateStage.AsLeft });
+            Assert.Single(setups.Repeatability.AvailableTests);
         }
 
         /// <summary>

@@ -230,10 +230,10 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
         /// </summary>
         private void AddAsFoundSource(TestSetupsResponse response, TestsModel asFoundModel)
         {
-            // Points whose source is Calibration are left out. As-found repeatability entries are
-            // never locked, unlike the single-setup tests below, which lock once any as-found test
-            // is done.
-            response.Repeatability.AvailableTests.Add(asFoundModel.RepeatabilityTests.Values.Where(x => x.Point.Source != TestSource.Manual)
+            // Every as-found repeatability test is offered, an added one too (no test of this version
+            // comes from calibrations). As-found repeatability entries are never locked, unlike the
+            // single-setup tests below, which lock once any as-found test is done.
+            response.Repeatability.AvailableTests.Add(asFoundModel.RepeatabilityTests.Values
                 .Select(x => new Lockable<RepeatabilityTestSetupDto>(_typeMapper.Map<RepeatabilityTestModel, RepeatabilityTestSetupDto>(x, new RepeatabilityTestSetupDto { Source = TestSource.AsFound }), false)));
             if (asFoundModel.Eccentricity != null)
             {
