@@ -55,7 +55,7 @@ namespace Ep.Tests
             Assert.Empty(dispatcher.Escaped);
         }
 
-        private static void Register(Castle.Windsor.IWindsorContainer container, DataFolder data, string installer, params IRegistration[] translations)
+        internal static void Register(Castle.Windsor.IWindsorContainer container, DataFolder data, string installer, params IRegistration[] translations)
         {
             container.Register(Component.For<ITestLoadLookupDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITestLoadLookupDialogService>(new EpTareRefusedTests.NoDialog())),
                 Component.For<NorreRo.CommonUi.ScreenElements.TestLoad.TestLoadTranslations>(),

@@ -211,9 +211,10 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
                 return Task.CompletedTask;
             }
 
-            // An unknown reading id within this test is silently ignored.
+            // An unknown reading id within this test is silently ignored. The change is raised, so
+            // that all indications confirmed follows it.
             var indication = Indications.FirstOrDefault(x => x.Id == readingId);
-            indication?.IsConfirmed.Populate(value);
+            indication?.IsConfirmed.Populate(value, ValueChangeEvents.AfterChange);
             return Task.CompletedTask;
         }
         #endregion
