@@ -172,10 +172,11 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
             if (readingId?.PointId.TestId != _testId)
                 return Task.CompletedTask;
 
-            // An unknown reading id is ignored.
+            // An unknown reading id is ignored. The change is raised, so that all indications
+            // confirmed follows it.
             var indicationViewModel = Indications.FirstOrDefault(x => x.Id == readingId);
 
-            indicationViewModel?.IsConfirmed.Populate(value);
+            indicationViewModel?.IsConfirmed.Populate(value, ValueChangeEvents.AfterChange);
 
             return Task.CompletedTask;
         }
