@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
 using Castle.Core.Logging;
@@ -6,6 +7,7 @@ using NorreRo.Engine.Integration;
 using NorreRo.Engine.Workflow;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.EP.Storage.Models;
+using PRIRONOR.Certificates.EP.Storage.Models.Audit;
 using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
@@ -114,6 +116,10 @@ namespace NorreRo.EP.Workflow
             // The certificate storage must be registered before TryRestore, which reads the saved
             // workflow state through it.
             _storageRegistry.RegisterStorage(storageResolver);
+            // The certificate's audit log beside its file goes on being written, as a new certificate's is.
+            var auditPath = Path.Combine(Path.GetDirectoryName(request.CertificatePath), request.CertificateId + "_Audit" + Path.GetExtension(request.CertificatePath));
+            _storageRegistry.RegisterStorage(await _storageResolverFactory.CreateResolver<AuditLog>(request.CertificateId + "_Audit",
+                request.CertificateCode, auditPath, cancellationToken).ConfigureAwait(true));
 
             var result = await _workflowStateStorageResolver.TryRestore(cancellationToken).ConfigureAwait(true);
             // A null result means no saved state could be restored. The workflow then continues
