@@ -21,7 +21,9 @@ using PRIRONOR.Certificates.EP.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
 using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
 using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
+using PRIRONOR.Certificates.Shared.Application.Linearity.Commands;
 using PRIRONOR.Certificates.Shared.Application.Repeatability.Commands;
+using PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
 using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
@@ -69,7 +71,8 @@ namespace Ep.Tests
         /// <summary>
         /// A new balance's linearity test comes with four points the program generates; on its setup screen the
         /// technician picks six, then three, and the test takes each (the generated points were taken for loads the user
-        /// had overridden, which locked the count: the setup query's lock on opening, the screen's after each reload).
+        /// had overridden, which locked the count: the setup query's lock on opening, the screen's after each reload);
+        /// its three points are then read and confirmed on the execution to a verdict.
         /// </summary>
         [Fact]
         public async Task A_new_balances_linearity_test_takes_the_number_of_points_picked_on_its_setup()
@@ -81,7 +84,13 @@ namespace Ep.Tests
             var mediator = container.Resolve<IMediator>();
             await EpSensitivityTareTests.Started(mediator, id, linearity: true);
             var linearity = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
-            Register(container, data, "InstallLinearity", Component.For<LinearityTranslations>());
+            T None<T>() where T : class => new ProxyGenerator().CreateInterfaceProxyWithoutTarget<T>(new EpTareRefusedTests.NoDialog());
+            Register(container, data, "InstallLinearity", Component.For<LinearityTranslations>(),
+                Component.For<NorreRo.Engine.Services.IVisualizationService>().Instance(new EngineWalk.WizardWindow()),
+                Component.For<NorreRo.CommonUi.Screens.AuditabilityDialog.IAuditabilityDialogFactory>().Instance(None<NorreRo.CommonUi.Screens.AuditabilityDialog.IAuditabilityDialogFactory>()),
+                Component.For<NorreRo.CommonUi.Services.IDirectConnectionService>().Instance(None<NorreRo.CommonUi.Services.IDirectConnectionService>()),
+                Component.For(typeof(NorreRo.CommonUi.Services.Indications.Editing.IIndicationsEditableStateOperator<>))
+                    .ImplementedBy(typeof(NorreRo.CommonUi.Services.Indications.Editing.Impl.SingleEditingMethodOperator<>)).LifestyleTransient());
             container.Resolve<IWorkflowStateHook>().SetState(new TestWorkflowState<TestId>(id, linearity));
             var setup = (LinearityTestSetupViewModel)container.Resolve<IScreenElement>("LINEARITY-TEST-SETUP");
             await setup.Initialize(CancellationToken.None);
@@ -92,6 +101,25 @@ namespace Ep.Tests
 
             Assert.Equal(3, (await mediator.Send(new GetLinearityTestPointsQuery { Id = linearity })).Count());
             Assert.Equal(3u, setup.NumberOfPoints.Value);
+
+            // The execution: each reading typed off its load (0.1 g over and under), as its row sends it, is confirmed on
+            // its row, and the all-confirmed flag the screen's rule reads follows (the row was marked without the change
+            // event, so the flag stayed false); every point passes.
+            using var execution = (LinearityTestExecutionViewModel)container.Resolve<IScreenElement>("LINEARITY-TEST-EXECUTION");
+            await execution.Initialize(CancellationToken.None);
+            var loads = (await mediator.Send(new GetLinearityTestPointsQuery { Id = linearity })).ToDictionary(p => p.PointId, p => p.TestLoad.TestLoad.OriginalValue);
+            foreach (var row in execution.Indications.ToList())
+                Assert.True((await mediator.Send(new SetLinearityTestPointReadingCommand<AuditableLinearityTestPointReadingCandidate>
+                {
+                    Reading = new AuditableLinearityTestPointReadingCandidate
+                    {
+                        ReadingId = row.Id, Value = RangedNumeric.Create(loads[row.Id.PointId] + (row.Id.PointId.PointNo % 2 == 0 ? 0.1m : -0.1m), null, null, null),
+                        Source = ValueSource.ManualInput, Reason = ValueChangeReason.Operation
+                    }
+                })).IsSuccess);
+            Assert.Equal(3, execution.Indications.Count(row => row.IsConfirmed.Value));
+            Assert.True(execution.AllIndicationsConfirmed.Value);
+            Assert.All(await mediator.Send(new GetLinearityResultsQuery { Id = linearity }), point => Assert.Equal(TestResult.Passed, point.Result));
         }
 
         /// <summary>
@@ -124,26 +152,6 @@ namespace Ep.Tests
             Assert.True(setup.SmallestNetWeight.IsValid);
         }
 
-        /// <summary>
-        /// A new balance's repeatability test of the method selection (2000 g of the primary set's 2 kg piece, no tare),
-        /// set up as the progress summary opens it: its setup opens as stored, unlocked and valid (its readings open),
-        /// with nothing reaching the dispatcher (the stored load was set on the screen with all its events, so it went out
-        /// again as the technician's input: the first reading confirmed, the setup locked and the load element's read-back
-        /// threw ReadOnlyException; and the blank tare failed the capacity rule, so the setup stayed invalid).
-        /// </summary>
-        [Fact]
-        public async Task A_repeatability_setup_opens_as_stored_and_valid()
-        {
-            const string id = "TECH-054-121326-PHARMA";
-            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
-            using var run = EpResumeWalkTests.Run(data, id);
-            var (_, setup) = await RepeatabilitySetup(run, data, id);
-
-            Assert.Equal(2000m, setup.TestLoad.TestLoad.TestLoad.OriginalValue);
-            Assert.False(setup.TestLoad.IsReadonly);
-            Assert.True(setup.IsValid);
-        }
-
         /// <summary> The method selection's repeatability test of a new balance, its setup opened under the window's dispatcher. </summary>
         private static async Task<(TestId, RepeatabilityTestSetupViewModel)> RepeatabilitySetup(EpWalkTests run, DataFolder data, string id)
         {
@@ -160,6 +168,11 @@ namespace Ep.Tests
         }
 
         /// <summary>
+        /// A new balance's repeatability test of the method selection (2000 g of the primary set's 2 kg piece, no tare),
+        /// set up as the progress summary opens it: its setup opens as stored, unlocked and valid, with nothing reaching the
+        /// dispatcher (the stored load was set on the screen with all its events, so it went out again as the technician's
+        /// input and locked the setup, the load element's read-back throwing ReadOnlyException; and the blank tare failed
+        /// the capacity rule, so the setup stayed invalid).
         /// The technician types another load (1000 g) on that setup: the test takes it, with nothing reaching the
         /// dispatcher, and the setup stays editable until a reading is entered, sent as its row sends it (the first
         /// reading the load fills came with the load's own reason, so it was confirmed and locked the setup and its
@@ -173,6 +186,9 @@ namespace Ep.Tests
             using var run = EpResumeWalkTests.Run(data, id);
             var mediator = run._fixture.Container.Resolve<IMediator>();
             var (test, setup) = await RepeatabilitySetup(run, data, id);
+            Assert.Equal(2000m, setup.TestLoad.TestLoad.TestLoad.OriginalValue);
+            Assert.False(setup.TestLoad.IsReadonly);
+            Assert.True(setup.IsValid);
 
             Type(() => setup.TestLoad.SetValue(1000m, PRIRONOR.WPF.MVVM.ValueChangeEvents.All));
 
