@@ -387,7 +387,7 @@ namespace NorreRo.CLV.Models
                              (!PerformErrorOfIndication || ErrorOfIndication.Test.Passed) &&
                              (!PerformRepeatability || Repeatability.Test.Passed) &&
                              (!PerformStrainLoad || StrainLoad.Test.Passed) &&
-                             (!PerformErrorOfIndicationStrain || ErrorOfIndicationStrain.Test.AsFoundResults != null && ErrorOfIndicationStrain.Test.Passed);
+                             (!PerformErrorOfIndicationStrain || (ErrorOfIndicationStrain.Test.AsLeftResults ?? ErrorOfIndicationStrain.Test.AsFoundResults) != null && ErrorOfIndicationStrain.Test.Passed);
 
             // Uncertainty is only computed for a certificate that has not failed, has not skipped
             // either the as-found or the as-left tests, and was not sent straight to the results
