@@ -52,6 +52,7 @@ namespace NorreRo.Core.ViewModels {
 		/// Only these types, and only editable items, go into the weight set list.
 		/// </summary>
 		private static readonly IReadOnlyCollection<EquipmentType> _exportableEquipmentTypes = new List<EquipmentType> {
+			EquipmentType.WeightSet,
 			EquipmentType.Setr,
 			EquipmentType.Setit,
 			EquipmentType.Mitit,
