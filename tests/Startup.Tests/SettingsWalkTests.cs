@@ -25,7 +25,7 @@ namespace Startup.Tests
         internal static string Root(DirectoryInfo dir) => File.Exists(Path.Combine(dir.FullName, "NorreRo.slnx")) ? dir.FullName : Root(dir.Parent);
 
         /// <summary> The view the map gives a view model: the template whose DataType names it. </summary>
-        private static XDocument ViewOf(Type viewModel)
+        internal static XDocument ViewOf(Type viewModel)
         {
             var template = XDocument.Load(Path.Combine(Core, "ViewMap.xaml")).Root.Elements()
                 .Single(t => ((string)t.Attribute("DataType")).EndsWith(":" + viewModel.Name + "}"));

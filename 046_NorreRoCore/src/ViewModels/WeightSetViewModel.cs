@@ -416,17 +416,17 @@ namespace NorreRo.Core.ViewModels {
             if (AvailableNominals != null) {
                 AvailableNominals.Clear();
                 foreach (var nominalsInGram in WeightDetailsProcess.GetNominalsInGrams(Class, WeightSystem)) {
-                    // Each nominal is kept both in its own unit and converted to kilograms, the
-                    // stored unit, rounded to the maximum significant digits.
+                    // Each nominal is kept both in its marking unit and converted from grams to
+                    // kilograms, the stored unit, rounded to the maximum significant digits.
                     double converted =
                         UnitConversionInstance.WeightConverter.Convert(
                             nominalsInGram.Item1,
-                            StoredUnitOfMeasure,
-                            nominalsInGram.Item2)
+                            WeightUnit.Gram,
+                            StoredUnitOfMeasure)
                             .RoundToMaxSignificantDigits();
                     var n = new NominalDisplayViewModel(nominalsInGram.Item2,
-                        nominalsInGram.Item1,
-                        converted);
+                        converted,
+                        nominalsInGram.Item3);
                     AvailableNominals.Add(n);
                 }
             }
