@@ -123,10 +123,12 @@ namespace NorreRo.Core.ViewModels
 
         public override Equipment GetSaveableEntity()
         {
-            var titratorEquipment = GetTitratorEquipment();
+            // A loaded entry saves into its loaded record, so its id and the fields not edited here are kept.
+            var titratorEquipment = DataObject != null ? GetTitratorEquipment(DataObject) : GetTitratorEquipment();
 
             titratorEquipment.CertificateNumber = CertificateNumber;
             titratorEquipment.DateOfIssue = DateOfIssue;
+            titratorEquipment.CalibrationDue = CalibrationDue;
             titratorEquipment.EquipmentNumber = EquipmentNumber;
             titratorEquipment.IsPrimary = IsPrimary;
             // The order comes from the parent's list, not from a stored field.
