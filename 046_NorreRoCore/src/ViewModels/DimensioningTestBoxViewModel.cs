@@ -166,11 +166,15 @@ namespace NorreRo.Core.ViewModels
         /// </summary>
         public override Equipment GetSaveableEntity()
         {
-            return new DimensioningBoxEquipment(DataObject?.Id, ServiceEquipmentType, EquipmentNumber, CertificateNumber, 
+            var equipment = new DimensioningBoxEquipment(DataObject?.Id, ServiceEquipmentType, EquipmentNumber, CertificateNumber, 
                 DateOfIssue, CalibrationDue, ParentViewModel.GetOrder(this), IsCertified.GetValueOrDefault(),
                 (LengthUnit)PRIRONOR.Certificates.Common.Utils.Extensions.GetEnumFromStringValue(typeof(LengthUnit), UnitOfMeasure), 
                 Uncertainty, NominalDimension.GetSaveableEntity(), ActualDimension.GetSaveableEntity())
+			    { IsPrimary = IsPrimary, CalibrationLab = CalibrationLab, Description1 = Description1, Description2 = Description2 }
 			    .GetSaveableEquipment();
+            // The marks the registry keeps on the box's record and the entry does not edit.
+            (equipment.IsFavorite, equipment.EditingLocked) = (DataObject?.IsFavorite ?? false, !EditingAllowed);
+            return equipment;
         }
 
         public IEnumerable<DimensioningTestBoxViewModel> GetAlreadyDefinedEquipment()

@@ -118,7 +118,13 @@ namespace NorreRo.Core.ViewModels
         {
             base.Save();
             var service = ServiceLocator.Current.GetInstance<IArmService>();
-            service.SaveEquipment(Items.Select(x => x.GetSaveableEntity()).ToArray());
+            var equipment = Items.Select(x => x.GetSaveableEntity()).ToArray();
+            // Each record takes its place in the list as the sort order the next load orders by.
+            for (var i = 0; i < equipment.Length; i++)
+            {
+                equipment[i].SortOrder = (short)(i + 1);
+            }
+            service.SaveEquipment(equipment);
         }
 
         /// <summary>

@@ -112,6 +112,7 @@ namespace PRIRONOR.Certificates.Common.Models
     public override Equipment GetSaveableEquipment()
     {
       var equipment = base.GetSaveableEquipment();
+      equipment.Id = this.Id ?? equipment.Id;
       equipment.Certified = this.Certified;
       equipment.UnitOfMeasure = this.UnitOfMeasure.GetStringValue();
       equipment.Uncertainty = this.Uncertainty;
