@@ -224,11 +224,9 @@ namespace NorreRo.CwPv.ViewModels.Tests
                 {LengthUnit.MiliMeter, $"{LengthUnit.MiliMeter.GetStringValue()}/min"},
                 {LengthUnit.Inch, $"{LengthUnit.Inch.GetStringValue()}/min"}
             };
-            // FirstOrDefault yields a default pair when no key matches. SpeedUnitOfMeasure would
-            // then be null.
             SelectedSpeedUnitOfMeasure =
                 SpeedUnitOfMeasures.FirstOrDefault(
-                    x => (int) x.Key == (conversion.Call(y => y.IsImperial(_unitOfMeasure)) ? 4 : 2));
+                    x => x.Key == (conversion.Call(y => y.IsImperial(_unitOfMeasure)) ? LengthUnit.Inch : LengthUnit.MiliMeter));
 
             //default number of readings to the dev's test config
             ReadingNumbers = new List<int>();
