@@ -49,17 +49,17 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
             if (!device.DeviceId.HasValue)
                 throw new ArgumentException("Device must have DeviceId field set to non null value");
 
-            // The asset number is passed as the base approval number argument, and no other-type
-            // description is kept for these devices.
+            // No other-type description is kept for these devices.
             return new AdditionalDeviceViewModel(parentViewModel, device.Type.Value, device.DeviceId.Value, device.SerialNumber,
                 device.Manufacturer, device.Model, device.AssetNumber);
         }
 
         private AdditionalDeviceViewModel(DimensioningBaseViewModel parentViewModel, AdditionalDeviceType type, long deviceId,
-            string serialNumber, string manufacturer, string model, string approvalNumber) :
-            base(parentViewModel, serialNumber, manufacturer, model, approvalNumber)
+            string serialNumber, string manufacturer, string model, string assetNumber) :
+            base(parentViewModel, serialNumber, manufacturer, model, null)
         {
             this.deviceId = deviceId;
+            AssetNumber = assetNumber;
             Type = type;
             // Without a parent, translations come from a new empty dictionary on each lookup.
             if (parentViewModel == null)
