@@ -128,6 +128,9 @@ namespace NorreRo.Acc.ViewModels.Tests
             test.TestLoad = test.Cmv = TestLoad;
             test.Tolerance = ToleranceComponent.ActualTolerance;
             test.ToleranceType = ToleranceComponent.Type.ToString();
+            // A limit the technician entered (customer annex) is the certificate's, which the other stage and a resume read.
+            if (ToleranceComponent is CustomTolerance)
+                CurrentCertificate.CustomerTolerances.EccentricityTolerance = ToleranceComponent.ToleranceValue;
             foreach (var reading in _readings)
             {
                 var stored = test.Readings.FirstOrDefault(x => x.TestPoint == reading.TestPoint);

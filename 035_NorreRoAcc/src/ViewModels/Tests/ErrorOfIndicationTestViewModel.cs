@@ -228,6 +228,15 @@ namespace NorreRo.Acc.ViewModels.Tests
                     withTolerance.Tolerance = reading.ToleranceComponent.ActualTolerance;
                     withTolerance.ToleranceType = reading.ToleranceComponent.Type.ToString();
                 }
+                // A limit the technician entered (customer annex) is the certificate's, which the other stage and a resume read.
+                if (reading.ToleranceComponent is CustomTolerance)
+                {
+                    var points = CurrentCertificate.CustomerTolerances.ErrorOfIndicationPoints;
+                    var given = points.FirstOrDefault(x => x.TestPoint == reading.TestPoint);
+                    if (given == null)
+                        points.Add(given = new CustomerToleranceErrorOfIndicationPoint { TestPoint = reading.TestPoint });
+                    (given.TestLoad, given.Tare, given.Tolerance) = (reading.TestLoad, reading.Tare, reading.ToleranceComponent.ToleranceValue);
+                }
 
                 // Every row stores its point (the model reads a side of each reading), a row not performed or left
                 // empty without an indication; a row not performed marks its reading with the model's flag.

@@ -109,6 +109,14 @@ namespace NorreRo.Acc.ViewModels.Tests
                 tests.Add(test);
             }
             ToleranceReading.ToRepeatabilityTest(test, CurrentCertificate.GetRequiredWeighingAccuracies(), CurrentCertificate.SmallestNetWeight?.Actual);
+            // A limit the technician entered (customer annex) is the certificate's, which the other stage and a resume read.
+            if (ToleranceReading.ToleranceComponent is Models.Tolerance.CustomTolerance custom)
+            {
+                var points = CurrentCertificate.CustomerTolerances.RepeatabilityPoints;
+                while (points.Count < Position)
+                    points.Add(new CustomerToleranceRepeatabilityPoint());
+                (points[Position - 1].TestLoad, points[Position - 1].Tolerance) = (TestLoad.Load, custom.ToleranceValue);
+            }
         }
     }
 }
