@@ -36,6 +36,8 @@ namespace ClassicScreens.Tests
             Assert.Equal(420, certificate.GetTolerence(330000));
             Assert.Equal(440, certificate.GetTolerence(400000));
             Assert.Equal(20, certificate.GetTolerence(26000, true));
+            // A vehicle scale of class N/A, which the device information screen accepts, takes the same limits.
+            Assert.Equal(40, NewCertificate("N/A", 400000).GetTolerence(26000));
         }
 
         [Fact]
