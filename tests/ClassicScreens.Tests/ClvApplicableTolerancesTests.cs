@@ -36,8 +36,25 @@ namespace ClassicScreens.Tests
             Assert.Equal(420, certificate.GetTolerence(330000));
             Assert.Equal(440, certificate.GetTolerence(400000));
             Assert.Equal(20, certificate.GetTolerence(26000, true));
-            // A vehicle scale of class N/A, which the device information screen accepts, takes the same limits.
+        }
+
+        /// <summary>
+        /// A vehicle scale of class N/A, which CLV's device information and VSC's method screens accept for Canada (and
+        /// VSC's for the United States), takes that country's vehicle class limits: IIIHD's, and III L's (the tables had
+        /// no N/A rows, so its first test screen threw).
+        /// </summary>
+        [Fact]
+        public void A_class_N_A_vehicle_scale_takes_its_country_s_vehicle_class_limits()
+        {
             Assert.Equal(40, NewCertificate("N/A", 400000).GetTolerence(26000));
+
+            var vsc = XrScVscNavigationTests.Start<PRIRONOR.Certificates.VSC.Models.VsCertificate>("VSC", new NorreRo.Vsc.Installers.CertificateInstaller(), ModuleHost.Device(400000, 20));
+            vsc.Device.Class = "N/A";
+            vsc.VehicleScaleApplicableToleranceType = PRIRONOR.Certificates.VSC.Models.VehicleScaleApplicableToleranceTypes.InService;
+            vsc.VehicleScaleCertificateType = PRIRONOR.Certificates.VSC.Models.VehicleScaleCertificateTypes.Canada;
+            Assert.Equal(40, vsc.GetTolerence(26000));
+            vsc.VehicleScaleCertificateType = PRIRONOR.Certificates.VSC.Models.VehicleScaleCertificateTypes.UnitedStates;
+            Assert.Equal(60, vsc.GetTolerence(26000));
         }
 
         [Fact]
