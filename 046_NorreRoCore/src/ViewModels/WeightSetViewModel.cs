@@ -23,7 +23,7 @@ namespace NorreRo.Core.ViewModels {
         public const int MinEqNumberLength = 1;
         public const int MaxEqNumberLength = 50;
 
-        public const WeightUnit StoredUnitOfMeasure = WeightUnit.KilloGram;
+        public const WeightUnit StoredUnitOfMeasure = WeightUnit.Gram;
 
         private readonly WeightEquipment _equipment;
         private Severity? _cmvValidationSeverity;
@@ -416,8 +416,9 @@ namespace NorreRo.Core.ViewModels {
             if (AvailableNominals != null) {
                 AvailableNominals.Clear();
                 foreach (var nominalsInGram in WeightDetailsProcess.GetNominalsInGrams(Class, WeightSystem)) {
-                    // Each nominal is kept both in its marking unit and converted from grams to
-                    // kilograms, the stored unit, rounded to the maximum significant digits.
+                    // Each nominal is kept both in its marking unit and in grams, the stored unit
+                    // (the certificates' weight selections read a set's weights in grams), rounded
+                    // to the maximum significant digits.
                     double converted =
                         UnitConversionInstance.WeightConverter.Convert(
                             nominalsInGram.Item1,
@@ -432,9 +433,12 @@ namespace NorreRo.Core.ViewModels {
             }
             if (Details != null) {
                 Details.Clear();
-                foreach (var nominal in WeightSetDefaultsProcess.GetDefaultNominals(Class)) {
+                foreach (var nominal in WeightSetDefaultsProcess.GetDefaultNominals(Class)
+                             .Select(kg => UnitConversionInstance.WeightConverter.Convert(kg, WeightUnit.KilloGram, StoredUnitOfMeasure).RoundToMaxSignificantDigits())) {
+                    // The defaults are given in kg; each weight is filed in the stored unit with its
+                    // marking unit, which the modules' weight set reader requires.
                     var detailViewModel = WeightSetDetailViewModel.InitializeDetailViewModel(this,
-                        new WeightEquipment.Detail(nominal));
+                        new WeightEquipment.Detail(nominal) { NominalUom = AvailableNominals?.FirstOrDefault(n => n.NominalBaseValue.GetValueOrDefault().AlmostEqual(nominal))?.NominalUom });
                     if (!detailViewModel.IsPropertyChangedEventAssigned)
                         detailViewModel.PropertyChanged += Detail_PropertyChanged;
                     Details.Add(detailViewModel);
