@@ -59,7 +59,7 @@ namespace ClassicScreens.Tests
 
             var pieces = Proxy.Current.Get<IWeightSetDefaultsProcess>().GetDefaultNominals("F1");
             Assert.Equal(13, pieces.Count);
-            Assert.Equal(2.11, pieces.Sum(), 9);
+            Assert.Equal(2110, pieces.Sum(), 9);
         }
     }
 }

@@ -433,10 +433,8 @@ namespace NorreRo.Core.ViewModels {
             }
             if (Details != null) {
                 Details.Clear();
-                foreach (var nominal in WeightSetDefaultsProcess.GetDefaultNominals(Class)
-                             .Select(kg => UnitConversionInstance.WeightConverter.Convert(kg, WeightUnit.KilloGram, StoredUnitOfMeasure).RoundToMaxSignificantDigits())) {
-                    // The defaults are given in kg; each weight is filed in the stored unit with its
-                    // marking unit, which the modules' weight set reader requires.
+                foreach (var nominal in WeightSetDefaultsProcess.GetDefaultNominals(Class)) {
+                    // Each weight is filed with its marking unit, which the modules' weight set reader requires.
                     var detailViewModel = WeightSetDetailViewModel.InitializeDetailViewModel(this,
                         new WeightEquipment.Detail(nominal) { NominalUom = AvailableNominals?.FirstOrDefault(n => n.NominalBaseValue.GetValueOrDefault().AlmostEqual(nominal))?.NominalUom });
                     if (!detailViewModel.IsPropertyChangedEventAssigned)
