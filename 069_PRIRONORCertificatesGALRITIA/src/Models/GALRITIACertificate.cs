@@ -96,8 +96,9 @@ namespace PRIRONOR.Certificates.GALRITIA.Models
             Specification = SpecificationDataFactory.CreateSpecificationData(Device, StartCode);
 
             Device?.ApplySpecification(Specification);
-            // A resumed certificate keeps the customer it stored.
-            if (!IsResumed)
+            // A resumed certificate keeps the customer it stored; a device with no saved
+            // specification keeps the registry's customer.
+            if (!IsResumed && Specification.ShouldUse)
                 Customer?.ApplySpecification(Specification);
         }
 
