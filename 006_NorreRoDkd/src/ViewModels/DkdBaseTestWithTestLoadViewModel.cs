@@ -82,14 +82,14 @@ namespace NorreRo.Dkd.ViewModels
         protected virtual void TestLoadUpdated(double value)
         {
             _testLoad = value;
-            // The load is always converted from the device unit to kilograms before weights are
-            // suggested, e.g. 500 g becomes 0.5 kg.
-            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.kg), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
+            // The load is always converted from the device unit to grams, the unit the weight
+            // selection reads, before weights are suggested, e.g. 0.5 kg becomes 500 g.
+            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.g), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
         }
 
         public void RefreshWeights()
         {
-            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.kg), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
+            DefaultWeightsForTestLoad.UpdateDefaultWeights(WeightUnitConversion.Convert(_testLoad, UnitOfMeasure, WeightUnit.g), CurrentCertificate.SelectedWeights, CurrentCertificate.UseCmv);
         }
     }
 }

@@ -108,9 +108,9 @@ namespace NorreRo.FLV.ViewModels
             {
                 var chosenCapacity = UnitConversionInstance.WeightConverter.Convert(CurrentCertificate.Device.GetMaxCapacity(0),
                     CurrentCertificate.Device.UnitOfMeasure,
-                    WeightUnit.kg);
-                // Sums the nominal values of every piece in each used set, assumed to be in kg to
-                // match chosenCapacity, e.g. sets of 500 and 600 cover a 1000 kg scale.
+                    WeightUnit.g);
+                // Sums the nominal values of every piece in each used set, in grams as the registry
+                // holds them, e.g. sets of 500 and 600 kg cover a 1000 kg scale.
                 var sum = AvailableWeights.Where(x => x.UseWeight).Sum(x => x.Details.Sum(y => y.Nominal));
                 // Tolerant comparison so a sum that equals the capacity up to rounding after unit
                 // conversion still counts as enough.
