@@ -4,7 +4,7 @@ namespace NorreRo.Dkd.ViewModels
 {
     /// <summary>
     /// One weight of a set chosen for a test load, as the test screen lists it: its nominal value
-    /// and the set it belongs to.
+    /// (in grams, as the registry holds it; the view shows it so) and the set it belongs to.
     /// </summary>
     public class WeightDetailViewModel
     {
