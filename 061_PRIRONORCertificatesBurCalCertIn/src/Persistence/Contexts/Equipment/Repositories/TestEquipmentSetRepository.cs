@@ -90,13 +90,13 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
         }
 
         /// <summary>
-        /// The provider's whole list is fetched and searched by id. Returns null when no entry has
-        /// that id.
+        /// The provider's list of T's type is fetched (the provider keeps its first answer for every later
+        /// asker, the selection screens among them) and searched by id. Returns null when no entry has that id.
         /// </summary>
         private static async Task<T?> GetEquipment<T>(IEquipmentProvider<T> provider, long id, CancellationToken cancellationToken)
             where T : EquipmentDto, new()
         {
-            return (await provider.GetEquipment(cancellationToken).ConfigureAwait(false)).FirstOrDefault(eq => eq.Id == id);
+            return (await provider.GetEquipment(cancellationToken, new T().Type).ConfigureAwait(false)).FirstOrDefault(eq => eq.Id == id);
         }
 
         private async Task<Result<Unit, IValidationState>> UpdateBalance(CertificateDataModel certData, long balanceId, CancellationToken cancellationToken)
