@@ -171,7 +171,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 				.Select(x => x.GetEquipment()));
 			this.CurrentCertificate.SaveSelectedEquipmentForNextCertificate = this.SaveForNextCertificate;
 
-			this.StoreIsFavoriteFlag(this.EquipmentItemViewModels);
+			this.StoreIsFavoriteFlag(this.EquipmentItemViewModels.Where(x => !x.IsMockUp));
 
 			Properties.Settings.Default.ShowEnabledDevicesOnly = this.Filter.ShowEnabledOnly;
 			Properties.Settings.Default.Save();
