@@ -163,7 +163,14 @@ namespace PRIRONOR.TD.Contracts.Clients.StandIns
             }
             SaveEquipment(all);
         }
-        public void SaveEquipment(Equipment[] equipment) => _folder.WriteList("equipment.xml", "Equipment", equipment ?? Array.Empty<Equipment>());
+        public void SaveEquipment(Equipment[] equipment)
+        {
+            // A record saved without an id (imported, or new in the settings) is numbered after the highest held.
+            equipment ??= Array.Empty<Equipment>();
+            var next = equipment.Select(e => e.Id).DefaultIfEmpty(0).Max();
+            foreach (var added in equipment.Where(e => e.Id == 0)) added.Id = ++next;
+            _folder.WriteList("equipment.xml", "Equipment", equipment);
+        }
         public CertificationCase[] GetAllCertificationCases(bool includeDeleted) =>
             _folder.ReadList<CertificationCase>("certificationCases.xml", "CertificationCases").Where(c => includeDeleted || !c.IsDeleted).ToArray();
         public void SaveCertificationCases(CertificationCase[] certificationCases) =>

@@ -31,20 +31,25 @@ namespace ClassicScreens.Tests
         /// keeps it a favourite by its id (the favourites were stored for every row, the placeholder's missing equipment
         /// too, so Next threw); the accuracy points start from the measured box in cm.
         /// </summary>
+        private static Equipment Box(string number) => new Equipment { EquipmentType = new EquipmentType { Id = 20, Name = "Dimensioning Test Box" },
+            EquipmentNumber = number, UnitOfMeasure = "mm", NominalDimension = new Dimension { Heigth = 100, Width = 200, Length = 300 } };
+
         [Fact]
         public void A_box_certified_in_the_settings_is_filed_by_the_dimensioner_and_read_in_its_unit()
         {
             _ = XrScResumeTests.Wpf.Value;
             var registry = ModuleHost.Container.Resolve<IArmService>();
             registry.SaveEquipment(new[] { new Equipment { Id = 7, EquipmentType = new EquipmentType { Id = 20, Name = "Dimensioning Test Box" },
-                EquipmentNumber = "BOX-7", UnitOfMeasure = "mm", IsFavorite = true, NominalDimension = new Dimension { Heigth = 100, Width = 200, Length = 300 } } });
+                EquipmentNumber = "BOX-7", UnitOfMeasure = "mm", IsFavorite = true, NominalDimension = new Dimension { Heigth = 100, Width = 200, Length = 300 } },
+                // Two boxes imported in the settings, filed without an id (the screen keys favourites by id: filed 0 both, Next threw).
+                Box("BOX-8"), Box("BOX-9") });
             var settings = (SettingsViewModel)RuntimeHelpers.GetUninitializedObject(typeof(SettingsViewModel));
             settings.Translations = new TranslationDictionary();
             foreach (var field in new[] { "localMessages", "messages" })
                 typeof(BaseValidatingViewModel).GetField(field, XrScResumeTests.Members).SetValue(settings, new ObservableCollection<Message>());
             var list = new EquipmentViewModel(settings);
             list.Initialize();
-            var box = list.DimensioningBoxEquipment.Single();
+            var box = list.DimensioningBoxEquipment.Single(b => b.EquipmentNumber == "BOX-7");
             (box.IsCertified, box.CertificateNumber, box.ActualDimension.Height, box.ActualDimension.Width, box.ActualDimension.Length) = (true, "C-7", 100.5, 200.4, 300.2);
             list.Save();
 
@@ -61,7 +66,7 @@ namespace ClassicScreens.Tests
             screen.EquipmentItemViewModels.Add(EquipmentItemViewModel.CreateMockUp());
             XrScResumeTests.Save(screen);
 
-            Assert.Equal((7L, true), (certificate.Equipment.Single().Id.Value, registry.GetAllEquipment().Single().IsFavorite));
+            Assert.Equal((7L, true), (certificate.Equipment.Single().Id.Value, registry.GetAllEquipment().Single(e => e.Id == 7).IsFavorite));
             var point = certificate.TestProcedures.DimensionalAccuracyTests.Single().TestPoints[0];
             var reading = (DimensionReading)point.AsFoundReading;
             double Read(ReadingStatus axis) => Math.Round(((Reading)axis).ReadingValue.Actual.Value, 6);
