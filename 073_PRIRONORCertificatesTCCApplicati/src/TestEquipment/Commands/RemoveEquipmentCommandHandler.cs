@@ -59,8 +59,7 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Commands
             RemoveEquipmentCommand request,
             EquipmentAggregate aggregate)
         {
-            // Each supported equipment type maps to exactly one removal on the aggregate;
-            // HipotTester maps to the generator interface tester slot.
+            // Each supported equipment type maps to exactly one removal on the aggregate.
             switch (request.EquipmentType)
             {
                 case EquipmentType.Micrometer:
@@ -72,7 +71,7 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Commands
                 case EquipmentType.ResistorBox:
                     aggregate.RemoveResistorBox();
                     break;
-                case EquipmentType.HipotTester:
+                case EquipmentType.GeneratorInterfaceTester:
                     aggregate.RemoveGeneratorInterfaceTester();
                     break;
                 // An unmapped equipment type throws instead of returning a validation failure, so
