@@ -39,7 +39,7 @@ namespace Ep.Tests
     public class EpScreenWalkTests
     {
         /// <summary> Sets a field as the view does and lets the window's dispatcher run what its handlers post. </summary>
-        private static void Type(System.Action type)
+        internal static void Type(System.Action type)
         {
             var dispatcher = new EpTareRefusedTests.Dispatcher();
             var previous = SynchronizationContext.Current;

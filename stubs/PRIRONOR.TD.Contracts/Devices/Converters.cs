@@ -10,7 +10,7 @@ using PRIRONOR.ValueMap.EnumConverting;
 
 namespace PRIRONOR.TD.Contracts.Devices.Converters
 {
-    public sealed class MassUnitOfMeasureConverter : MapBasedEnumConverter<MassUnitOfMeasure>
+    public sealed class MassUnitOfMeasureConverter : MapBasedEnumConverter<MassUnitOfMeasure>, IEnumConverter<MassUnitOfMeasure>
     {
         public static readonly MassUnitOfMeasureConverter Instance = new MassUnitOfMeasureConverter();
 
@@ -30,6 +30,11 @@ namespace PRIRONOR.TD.Contracts.Devices.Converters
                 { MassUnitOfMeasure.Ton_Long, "LT" },
             });
         }
+
+        // The program writes a microgram with the micro sign or the Greek mu (063's WeightUnit gives "μg" first).
+        public new MassUnitOfMeasure ConvertToEnum(string value) => base.ConvertToEnum(value?.Replace('\u03BC', '\u00B5'));
+
+        public new bool TryConvertToEnum(string value, out MassUnitOfMeasure result) => base.TryConvertToEnum(value?.Replace('\u03BC', '\u00B5'), out result);
     }
 
     /// <summary>The device registry's model type texts, which name the device types.</summary>
