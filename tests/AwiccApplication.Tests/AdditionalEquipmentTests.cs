@@ -39,7 +39,7 @@ namespace AwiccApplication.Tests
 
             var config = container.Resolve<IMediator>().Send(new GetEquipmentConfigurationQuery()).GetAwaiter().GetResult().Value;
 
-            Assert.Equal(new[] { EquipmentType.BarometerHouseTemperature, EquipmentType.Multimeter }.OrderBy(t => t), config.AllowedTypes.OrderBy(t => t));
+            Assert.Equal(new[] { EquipmentType.ThermoBaroHygrometer, EquipmentType.DigitalMultimeter }.OrderBy(t => t), config.AllowedTypes.OrderBy(t => t));
             Assert.True(config.IsMultiSelection);
         }
     }

@@ -69,16 +69,6 @@ public enum CalibrationWeightSetType
 		// A weight set's use in the ACC certificate: as found only, or as found and as left (a resumed
 		// certificate turns the first into the second).
 		AsFoundWeight = 49, BothWeight = 50,
-		// The name the titrator modules give one of the types above.
-		// (Past 16 names a value's name may come out as its alias: the aliases carry the same text.)
-		[StringValue("Micrometer")] MicrometerCalipers = Micrometer,
-		// The names the equipment selection screens give the ambient and the device's own thermometer.
-		[StringValue("Ambient Thermometer")] Thermometer = AmbientThermometer,
-		[StringValue("Temperature Sensor")] InternalThermometer = TemperatureSensor,
-		// The names AWICC's additional equipment gives the multimeter and the barometer that also
-		// reads the house (ambient) temperature.
-		[StringValue("Digital Multimeter")] Multimeter = DigitalMultimeter,
-		[StringValue("Thermo Baro Hygrometer")] BarometerHouseTemperature = ThermoBaroHygrometer
 	}
 
 	/// <summary>

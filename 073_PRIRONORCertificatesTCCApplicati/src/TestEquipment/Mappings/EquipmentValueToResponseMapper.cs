@@ -22,7 +22,7 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Mappings
             // NotImplementedException, so a new type needs a new arm here.
             var response = source.Descriptor.EquipmentType switch
             {
-                EquipmentType.MicrometerCalipers => MapMicrometer(source),
+                EquipmentType.Micrometer => MapMicrometer(source),
                 EquipmentType.DigitalMultimeter => MapDigitalMultimeter(source),
                 EquipmentType.ResistorBox => MapResistorBox(source),
                 EquipmentType.GeneratorInterfaceTester => MapGeneratorInterfaceTester(source),

@@ -119,8 +119,8 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.Factories
 
                 // Both thermometer types share the default screen and filter, so they have no
                 // screen of their own.
-                case EquipmentType.Thermometer:
-                case EquipmentType.InternalThermometer:
+                case EquipmentType.AmbientThermometer:
+                case EquipmentType.TemperatureSensor:
                     result = new SelectDefaultEquipmentViewModel(
                         options,
                         _logger,

@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Queries
             // Only barometer/house-temperature and multimeter types are offered. Any other type is
             // excluded even if the service allows it elsewhere.
             return await _equipmentService
-                .GetAllAllowedEquipmentTypes(c=> c == EquipmentType.BarometerHouseTemperature || c == EquipmentType.Multimeter)
+                .GetAllAllowedEquipmentTypes(c=> c == EquipmentType.ThermoBaroHygrometer || c == EquipmentType.DigitalMultimeter)
                 .Map(allowedTypes => new EquipmentConfigDto { AllowedTypes = allowedTypes, IsMultiSelection = true })
                 .ConfigureAwait(false);
         }
