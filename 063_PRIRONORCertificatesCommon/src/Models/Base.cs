@@ -53,6 +53,7 @@ public enum CalibrationWeightSetType
 		[StringValue("Thermo Hygrometer")] ThermoHygrometer = 21,
 		[StringValue("Thermo Baro Hygrometer")] ThermoBaroHygrometer = 22,
 		[StringValue("Ambient Thermometer")] AmbientThermometer = 23,
+		[StringValue("Ambient Thermometer")] BarometerHouseTemperature = AmbientThermometer,
 		[StringValue("Air Flow Meter")] AirFlowMeter = 24,
 		[StringValue("Temperature Sensor")] TemperatureSensor = 25,
 		[StringValue("Resistor Box")] ResistorBox = 26,
@@ -69,17 +70,17 @@ public enum CalibrationWeightSetType
 		// A weight set's use in the ACC certificate: as found only, or as found and as left (a resumed
 		// certificate turns the first into the second).
 		AsFoundWeight = 49, BothWeight = 50,
-		// The names the titrator modules give two of the types above.
-		// (Past 16 names a value's name may come out as its alias: the aliases carry the same text.)
-		[StringValue("Generator Interface Tester")] HipotTester = GeneratorInterfaceTester,
+		// The names the titrator modules (HipotTester, MicrometerCalipers), AWICC's additional
+		// equipment (Multimeter, BarometerHouseTemperature: its tachometer and its house, i.e. ambient,
+		// thermometer, the two types its certificate takes) and the equipment selection screens
+		// (Thermometer, InternalThermometer) give types above; the aliases carry the same text.
+		// A value's name (ToString) is found by a binary search among its aliases, an XML name is its
+		// first declared: the order of these lines keeps both the type's own name (AwiccAdditionalEquipmentWalkTests).
 		[StringValue("Micrometer")] MicrometerCalipers = Micrometer,
-		// The names the equipment selection screens give the ambient and the device's own thermometer.
-		[StringValue("Ambient Thermometer")] Thermometer = AmbientThermometer,
+		[StringValue("Tachometer")] Multimeter = Tachometer,
+		[StringValue("Generator Interface Tester")] HipotTester = GeneratorInterfaceTester,
 		[StringValue("Temperature Sensor")] InternalThermometer = TemperatureSensor,
-		// The names AWICC's additional equipment gives the multimeter and the barometer that also
-		// reads the house (ambient) temperature.
-		[StringValue("Digital Multimeter")] Multimeter = DigitalMultimeter,
-		[StringValue("Thermo Baro Hygrometer")] BarometerHouseTemperature = ThermoBaroHygrometer
+		[StringValue("Ambient Thermometer")] Thermometer = AmbientThermometer
 	}
 
 	/// <summary>

@@ -117,10 +117,11 @@ namespace NorreRo.CommonUi.Screens.SelectEquipment.Factories
                         _courier);
                     break;
 
-                // Both thermometer types share the default screen and filter, so they have no
-                // screen of their own.
+                // Both thermometer types and the tachometer share the default screen and filter, so
+                // they have no screen of their own.
                 case EquipmentType.Thermometer:
                 case EquipmentType.InternalThermometer:
+                case EquipmentType.Tachometer:
                     result = new SelectDefaultEquipmentViewModel(
                         options,
                         _logger,
