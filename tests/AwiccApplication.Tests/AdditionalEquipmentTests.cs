@@ -33,13 +33,13 @@ namespace AwiccApplication.Tests
         }
 
         [Fact]
-        public void Only_a_barometer_and_a_multimeter_are_offered_and_both_may_be_picked()
+        public void Only_an_ambient_thermometer_and_a_tachometer_are_offered_and_both_may_be_picked()
         {
             var container = ApplicationHost.Container(new IRegistration[] { Component.For<IEquipmentService>().Instance(new AnyEquipment()) });
 
             var config = container.Resolve<IMediator>().Send(new GetEquipmentConfigurationQuery()).GetAwaiter().GetResult().Value;
 
-            Assert.Equal(new[] { EquipmentType.ThermoBaroHygrometer, EquipmentType.DigitalMultimeter }.OrderBy(t => t), config.AllowedTypes.OrderBy(t => t));
+            Assert.Equal(new[] { EquipmentType.AmbientThermometer, EquipmentType.Tachometer }.OrderBy(t => t), config.AllowedTypes.OrderBy(t => t));
             Assert.True(config.IsMultiSelection);
         }
     }

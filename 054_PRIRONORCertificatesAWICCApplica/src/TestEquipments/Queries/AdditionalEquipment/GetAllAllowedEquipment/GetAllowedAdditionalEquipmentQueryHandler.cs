@@ -28,10 +28,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Queries
 
         public async Task<Result<EquipmentConfigDto, IValidationState>> Handle(GetEquipmentConfigurationQuery request, CancellationToken cancellationToken)
         {
-            // Only barometer/house-temperature and multimeter types are offered. Any other type is
-            // excluded even if the service allows it elsewhere.
+            // Only the house (ambient) thermometer and the tachometer, the types AWICC's additional
+            // equipment takes, are offered. Any other type is excluded even if the service allows it elsewhere.
             return await _equipmentService
-                .GetAllAllowedEquipmentTypes(c=> c == EquipmentType.ThermoBaroHygrometer || c == EquipmentType.DigitalMultimeter)
+                .GetAllAllowedEquipmentTypes(c=> c == EquipmentType.AmbientThermometer || c == EquipmentType.Tachometer)
                 .Map(allowedTypes => new EquipmentConfigDto { AllowedTypes = allowedTypes, IsMultiSelection = true })
                 .ConfigureAwait(false);
         }
