@@ -16,7 +16,7 @@ namespace ClassicScreens.Tests
     /// Walks of Dkd, Dimensioning and FLV as a new technician runs them from the program's start (CertificateNavigation
     /// over the shipped item), for what the other walks leave out.
     /// </summary>
-    public class DkdimflvWalkTests
+    public class DimAdditionalDeviceTests
     {
         /// <summary>
         /// A new dimensioner's system details screen, as the navigation starts the DIM item: the registry's scale

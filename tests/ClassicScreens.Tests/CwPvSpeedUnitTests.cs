@@ -18,7 +18,7 @@ namespace ClassicScreens.Tests
     /// CwPvBarcodeWalkTests and the XrPv resume tests: this holds the faults found walking them again.
     /// </summary>
     [Collection("XR")]
-    public class BarcwpvWalkTests
+    public class CwPvSpeedUnitTests
     {
         /// <summary>
         /// A new technician's checkweigher (kg) verification: its dynamic weight test offers mm/min and in/min and takes

@@ -35,7 +35,7 @@ namespace ClassicScreens.Tests
     /// none (their error of indication refused Next) and a resumed worksheet lost them.
     /// </summary>
     [Collection("XR")]
-    public class AccvscWalkTests
+    public class AccCustomerLimitsTests
     {
         [Fact]
         public void Customer_limits_entered_as_found_judge_the_as_left_pass_and_a_resumed_worksheet()
