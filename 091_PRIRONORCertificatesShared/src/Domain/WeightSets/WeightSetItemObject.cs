@@ -43,7 +43,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
 
             // The rounded nominal must exist before the tolerance and uncertainty unit is chosen
             // below, because that choice depends on it.
-            var nominalInMg = unitConversion.Convert(Nominal, MassUnitOfMeasure.Micrograms, NominalUnitOfMeasure);
+            var nominalInMg = unitConversion.Convert(Nominal, MassUnitOfMeasure.Grams, NominalUnitOfMeasure);
 
             NominalInUoM = nominalInMg
                 .RoundToMaxPrecision(precisionProvider.WeightMaxPrecision)
@@ -52,7 +52,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
             // Without a conventional value, ConventionalInUoM stays null.
             if (Conventional.HasValue)
             {
-                var conventionalInMg = unitConversion.Convert(Conventional.Value, MassUnitOfMeasure.Micrograms, NominalUnitOfMeasure);
+                var conventionalInMg = unitConversion.Convert(Conventional.Value, MassUnitOfMeasure.Grams, NominalUnitOfMeasure);
 
                 ConventionalInUoM = conventionalInMg
                     .RoundToMaxPrecision(precisionProvider.WeightMaxPrecision)
@@ -66,13 +66,13 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSets
             ToleranceUnitOfMeasure = UncertaintyUnitOfMeasure = uomConverter.ConvertToEnum(weightDetails.GetOneUnitOfMeasureFiner(uomConverter.ConvertToString(NominalUnitOfMeasure), true, (double)NominalInUoM));
 
             Tolerance = tolerance;
-            var toleranceInMg = unitConversion.Convert(Tolerance, MassUnitOfMeasure.Micrograms, ToleranceUnitOfMeasure);
+            var toleranceInMg = unitConversion.Convert(Tolerance, MassUnitOfMeasure.Grams, ToleranceUnitOfMeasure);
 
             ToleranceInUoM = toleranceInMg
                 .RoundToMaxPrecision(precisionProvider.WeightMaxPrecision)
                 .FractionalTruncateInsignificantDigits();
 
-            var uncertaintyInMg = unitConversion.Convert(Uncertainty, MassUnitOfMeasure.Micrograms, UncertaintyUnitOfMeasure);
+            var uncertaintyInMg = unitConversion.Convert(Uncertainty, MassUnitOfMeasure.Grams, UncertaintyUnitOfMeasure);
 
             UncertaintyInUoM = uncertaintyInMg
                 .RoundToMaxPrecision(precisionProvider.WeightMaxPrecision)
