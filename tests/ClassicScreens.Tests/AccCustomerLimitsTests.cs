@@ -1,13 +1,7 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml;
-using Castle.DynamicProxy;
-using Castle.Facilities.TypedFactory;
-using Castle.MicroKernel.Registration;
-using Castle.Windsor;
-using MT.CastleWindsor.Extensions;
 using NorreRo.Acc;
 using NorreRo.Acc.Models.Tolerance;
 using NorreRo.Acc.ViewModels;
@@ -19,8 +13,6 @@ using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.Common.Processes;
-using PRIRONOR.Certificates.Common.UtilitiesService;
-using PRIRONOR.TD.Contracts.Clients.StandIns;
 using Xunit;
 using static ClassicScreens.Tests.AccNavigationTests;
 
@@ -47,36 +39,15 @@ namespace ClassicScreens.Tests
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Walk()
         {
-            // The module as ACC's worksheet test installs it, in a container of its own per process.
-            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
-            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IUtilitiesService)))
-                ModuleHost.Container.Register(Component.For<IUtilitiesService>().Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("acc").FullName))));
-            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparerFactory)))
-                ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
-            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparer<System.ComponentModel.INotifyPropertyChanged, AccSpecificationData>)))
-                ModuleHost.Container.Register(Component.For<IChangeComparer<System.ComponentModel.INotifyPropertyChanged, AccSpecificationData>>().ImplementedBy<NorreRo.Acc.Installers.SpecificationChangeComparer>());
+            AccWorksheetAsLeftLoadsTests.Install();
             var item = ModuleHost.Item("CTRW");
             var device = ModuleHost.Device(6m, 0.002m);
             (device.Id, device.SerialNumber) = (818, "SN-818");
             var factory = default(AccCertificateFactory);
-            CertificateNavigation Navigation(AccCertificate started, bool resumed)
-            {
-                started.TranslationManager = new NoTexts();
-                started.InitializeData(resumed);
-                started.RegisterStartCode("CTRW", resumed);
-                started.LoadDsmDevice(device, !resumed);
-                started.CertificateSettings = item.Settings ?? new Settings();
-                started.InitializeCmc(new PRIRONOR.Certificates.Common.Calculations.CalibrationAndMeasurementCapabilities.ArmServiceCmcDataProvider(ModuleHost.Container.Resolve<IArmService>()));
-                var navigation = BarcodeNavigationTests.Navigation(item, started);
-                typeof(CertificateNavigation).GetField("_current", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, navigation);
-                return navigation;
-            }
+            CertificateNavigation Navigation(AccCertificate started, bool resumed) => AccWorksheetAsLeftLoadsTests.Navigation(item, "CTRW", device, started, resumed);
             AccCertificate Process(XmlDocument document)
             {
-                var process = new WindsorContainer();
-                ModuleHost.Container.AddChildContainer(process);
-                process.Register(Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new AccTechnician())));
-                process.Install(new AccInstaller());
+                var process = AccWorksheetAsLeftLoadsTests.Process();
                 var services = process.Resolve<AccCertificate>();
                 factory = process.ResolveAll<ICertificateFactory>().OfType<AccCertificateFactory>().First();
                 if (document == null)

@@ -45,11 +45,9 @@ namespace ClassicScreens.Tests
             Walk();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Walk()
+        /// <summary> The module as ACC's sweep installs it; the specification check the final screen's save and close runs. </summary>
+        internal static void Install()
         {
-            // The module as ACC's sweep installs it, in a container of its own per process; the specification check the
-            // final screen's save and close runs.
             typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IUtilitiesService)))
                 ModuleHost.Container.Register(Component.For<IUtilitiesService>().Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("acc").FullName))));
@@ -57,30 +55,40 @@ namespace ClassicScreens.Tests
                 ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparer<System.ComponentModel.INotifyPropertyChanged, AccSpecificationData>)))
                 ModuleHost.Container.Register(Component.For<IChangeComparer<System.ComponentModel.INotifyPropertyChanged, AccSpecificationData>>().ImplementedBy<NorreRo.Acc.Installers.SpecificationChangeComparer>());
+        }
+
+        /// <summary> A process of its own: a container with the module installed. </summary>
+        internal static WindsorContainer Process()
+        {
+            var process = new WindsorContainer();
+            ModuleHost.Container.AddChildContainer(process);
+            process.Register(Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new AccTechnician())));
+            process.Install(new AccInstaller());
+            return process;
+        }
+
+        /// <summary> As the navigation starts a new or read-back certificate (its screens built and restored by the navigation). </summary>
+        internal static CertificateNavigation Navigation(CertificateItem item, string code, Device device, AccCertificate started, bool resumed)
+        {
+            started.TranslationManager = new NoTexts();
+            started.InitializeData(resumed);
+            started.RegisterStartCode(code, resumed);
+            started.LoadDsmDevice(device, !resumed);
+            started.CertificateSettings = item.Settings ?? new Settings();
+            started.InitializeCmc(new PRIRONOR.Certificates.Common.Calculations.CalibrationAndMeasurementCapabilities.ArmServiceCmcDataProvider(ModuleHost.Container.Resolve<IArmService>()));
+            var navigation = BarcodeNavigationTests.Navigation(item, started);
+            typeof(CertificateNavigation).GetField("_current", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, navigation);
+            return navigation;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Walk()
+        {
+            Install();
             var item = ModuleHost.Item("ACCW");
             var device = ModuleHost.Device(3200m, 0.01m);
             (device.Id, device.SerialNumber) = (816, "SN-816");
-            WindsorContainer Process()
-            {
-                var process = new WindsorContainer();
-                ModuleHost.Container.AddChildContainer(process);
-                process.Register(Component.For<ITechnicianInfo>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new AccTechnician())));
-                process.Install(new AccInstaller());
-                return process;
-            }
-            // As the navigation starts a new or read-back certificate (its screens built and restored by the navigation).
-            CertificateNavigation Navigation(AccCertificate started, bool resumed)
-            {
-                started.TranslationManager = new NoTexts();
-                started.InitializeData(resumed);
-                started.RegisterStartCode("ACCW", resumed);
-                started.LoadDsmDevice(device, !resumed);
-                started.CertificateSettings = item.Settings ?? new Settings();
-                started.InitializeCmc(new PRIRONOR.Certificates.Common.Calculations.CalibrationAndMeasurementCapabilities.ArmServiceCmcDataProvider(ModuleHost.Container.Resolve<IArmService>()));
-                var navigation = BarcodeNavigationTests.Navigation(item, started);
-                typeof(CertificateNavigation).GetField("_current", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, navigation);
-                return navigation;
-            }
+            CertificateNavigation Navigation(AccCertificate started, bool resumed) => AccWorksheetAsLeftLoadsTests.Navigation(item, "ACCW", device, started, resumed);
 
             var process = Process();
             var worksheet = process.Resolve<AccCertificate>();

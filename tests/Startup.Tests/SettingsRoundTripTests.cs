@@ -31,7 +31,7 @@ namespace Startup.Tests
     {
         private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        private sealed class Registry : ServiceLocatorImplBase
+        internal sealed class Registry : ServiceLocatorImplBase
         {
             public readonly ArmServiceStandIn Arm = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
             protected override object DoGetInstance(Type serviceType, string key) => serviceType == typeof(IArmService) ? Arm : throw new ActivationException(serviceType.Name);

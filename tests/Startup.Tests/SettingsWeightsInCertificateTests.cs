@@ -41,17 +41,10 @@ namespace Startup.Tests
     {
         private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        private sealed class Registry : ServiceLocatorImplBase
-        {
-            public readonly ArmServiceStandIn Arm = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
-            protected override object DoGetInstance(Type serviceType, string key) => serviceType == typeof(IArmService) ? Arm : throw new ActivationException(serviceType.Name);
-            protected override IEnumerable<object> DoGetAllInstances(Type serviceType) => new[] { DoGetInstance(serviceType, null) };
-        }
-
         [Fact]
         public void A_weight_set_added_in_the_settings_makes_up_a_certificates_test_load()
         {
-            var registry = new Registry();
+            var registry = new SettingsRoundTripTests.Registry();
             ServiceLocator.SetLocatorProvider(() => registry);
             var settings = (SettingsViewModel)RuntimeHelpers.GetUninitializedObject(typeof(SettingsViewModel));
             settings.Translations = new TranslationDictionary();
