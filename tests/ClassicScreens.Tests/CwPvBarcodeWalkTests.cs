@@ -42,19 +42,19 @@ namespace ClassicScreens.Tests
             return navigation;
         }
 
-        private static T Test<T>(CertificateNavigation navigation) =>
+        internal static T Test<T>(CertificateNavigation navigation) =>
             (T)(object)BarcodeNavigationTests.Current<BaseTestRunViewModel<ICwPvCertificate>>(navigation).GetTests().Single();
 
         /// <summary> Each entry verified (what the screen's focus control does), then Next. </summary>
-        private static void Next(CertificateNavigation navigation, object focused = null)
+        internal static void Next(CertificateNavigation navigation, object focused = null)
         {
             focused ??= BarcodeNavigationTests.Current<MiraCalBaseViewModel>(navigation);
             focused.GetType().GetProperty("IsFocusValid")?.SetValue(focused, true);
             BarcodeNavigationTests.Next(navigation);
         }
 
-        [Fact]
-        public void A_verification_judges_readings_off_nominal_both_ways_and_is_resumed_and_finished_under_its_own_number()
+        /// <summary> The host with the device service, and the technician's weight set in the registry (no calibration due date). </summary>
+        internal static IArmService Host()
         {
             _ = XrScResumeTests.Wpf.Value;
             typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
@@ -64,20 +64,19 @@ namespace ClassicScreens.Tests
                     new System.ServiceModel.Channels.CustomBinding(), new System.ServiceModel.EndpointAddress("http://localhost/devices"),
                     new DataFolder(System.IO.Directory.CreateTempSubdirectory("cwpv").FullName))));
             var arm = ModuleHost.Container.Resolve<IArmService>();
-            // The technician's weight set in the registry (no calibration due date).
             ((ArmServiceStandIn)arm).SaveEquipment(new[] { new Equipment
             {
                 Id = 5, EquipmentNumber = "W-5", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 1, Name = "Weight Set" },
                 Details = "<Details><EquipmentAttribute Name=\"WeightSetType\" Value=\"OIML\" /><EquipmentAttribute Name=\"Class\" Value=\"F1\" />"
                     + "<WeightDetail Nominal=\"1000\" NominalUom=\"g\" Order=\"1\" /><WeightDetail Nominal=\"500\" NominalUom=\"g\" Order=\"2\" /></Details>",
             } });
-            // A checkweigher of 3 kg, d = e = 1 g, class XIII(1).
-            var device = ModuleHost.Device(3, 0.001m);
-            device.DeviceConfigurationWeighingData.Class = "XIII(1)";
-            var item = ModuleHost.Item("CWPV");
-            var certificate = ModuleHost.Certificate<CwPvCertificate>(new NorreRo.CwPv.Installers.CertificateInstaller());
-            var navigation = Start(item, certificate, device);
+            return arm;
+        }
 
+        /// <summary> A new verification (OIML, one tolerance) with the registry's weight set and every check passed, on to its linearity test. </summary>
+        internal static CertificateNavigation ToLinearity(CertificateItem item, ICwPvCertificate certificate, Device device)
+        {
+            var navigation = Start(item, certificate, device);
             var options = BarcodeNavigationTests.Current<OptionsViewModel>(navigation);
             options.SelectedSpecificationSource = Specification.OIML;
             options.SelectedToleranceDivision = ToleranceDivision.SingleWithoutClassification;
@@ -93,6 +92,19 @@ namespace ClassicScreens.Tests
                     functions.OtherEquipment = EmptyConfirmationCheck.No;
                 Next(navigation);
             }
+            return navigation;
+        }
+
+        [Fact]
+        public void A_verification_judges_readings_off_nominal_both_ways_and_is_resumed_and_finished_under_its_own_number()
+        {
+            var arm = Host();
+            // A checkweigher of 3 kg, d = e = 1 g, class XIII(1).
+            var device = ModuleHost.Device(3, 0.001m);
+            device.DeviceConfigurationWeighingData.Class = "XIII(1)";
+            var item = ModuleHost.Item("CWPV");
+            var certificate = ModuleHost.Certificate<CwPvCertificate>(new NorreRo.CwPv.Installers.CertificateInstaller());
+            var navigation = ToLinearity(item, certificate, device);
 
             // OIML class III by n = load / e: up to 500 e 0.5 e, to 2000 e 1 e, above 1.5 e.
             var linearity = Test<LinearityTestViewModel>(navigation);

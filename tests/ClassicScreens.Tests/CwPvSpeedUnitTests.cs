@@ -1,15 +1,9 @@
 using System.Linq;
-using System.Runtime.CompilerServices;
-using Castle.MicroKernel.Registration;
 using NorreRo.CwPv.Models;
 using NorreRo.CwPv.ViewModels;
 using NorreRo.CwPv.ViewModels.Tests;
 using PRIRONOR.Certificates.Common.Models;
-using PRIRONOR.TD.Contracts.Clients.StandIns;
-using PRIRONOR.TD.Contracts.Devices;
 using Xunit;
-using Specification = NorreRo.Core.Processes.Implementations.Specification;
-using ToleranceDivision = NorreRo.Core.Processes.Implementations.ToleranceDivision;
 
 namespace ClassicScreens.Tests
 {
@@ -21,39 +15,46 @@ namespace ClassicScreens.Tests
     public class CwPvSpeedUnitTests
     {
         /// <summary>
-        /// A new technician's checkweigher (kg) verification: its dynamic weight test offers mm/min and in/min and takes
-        /// the metric one for a metric device; the unit is stored with the test and shown again on a resume.
+        /// A new technician's checkweigher verification, through its screens: its dynamic weight test offers mm/min and
+        /// in/min and takes the one of its device's unit (in/min for a device in lb); the unit is stored with the test
+        /// and shown again on a resume.
         /// </summary>
-        [Fact]
-        public void A_new_verification_takes_the_speed_unit_of_its_device_and_keeps_it_through_a_resume()
+        [Theory]
+        [InlineData("kg", "mm/min")]
+        [InlineData("lb", "in/min")]
+        public void A_new_verification_takes_the_speed_unit_of_its_device_and_keeps_it_through_a_resume(string unit, string speedUnit)
         {
-            _ = XrScResumeTests.Wpf.Value;
-            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
-            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IDeviceService)))
-                ModuleHost.Container.Register(Component.For<IDeviceService>().Instance(new PRIRONOR.TD.Contracts.Clients.Devices.Impl.DeviceServiceClient(
-                    new System.ServiceModel.Channels.CustomBinding(), new System.ServiceModel.EndpointAddress("http://localhost/devices"),
-                    new DataFolder(System.IO.Directory.CreateTempSubdirectory("cwpv").FullName))));
-            var module = ModuleHost.Certificate<ICwPvCertificate>(new NorreRo.CwPv.Installers.CertificateInstaller());
-            module.Code = module.StartCode = "CWPV";
-            module.LoadDsmDevice(ModuleHost.Device(3, 0.001m), true);
-            var certificate = ModuleHost.Reloaded<CwPvCertificate>(module);
-            certificate.LoadDsmDevice(ModuleHost.Device(3, 0.001m), false);
-            (certificate.SpecificationSource, certificate.ToleranceDivision) = (Specification.OIML, ToleranceDivision.SingleWithoutClassification);
-            var screen = XrScResumeTests.Screen<DynamicWeightViewModel, ICwPvCertificate>(certificate);
-            screen.InitializeViewModel();
-            var test = (DynamicWeightTestViewModel)screen.GetTests().Single();
+            CwPvBarcodeWalkTests.Host();
+            var device = ModuleHost.Device(6, 0.002m);
+            device.DeviceConfigurationWeighingData.UnitOfMeasure = unit;
+            ModuleHost.Certificate<CwPvCertificate>(new NorreRo.CwPv.Installers.CertificateInstaller());
+            var certificate = new CwPvCertificate();
+            var navigation = CwPvBarcodeWalkTests.ToLinearity(ModuleHost.Item("CWPV"), certificate, device);
+            var linearity = CwPvBarcodeWalkTests.Test<LinearityTestViewModel>(navigation);
+            foreach (var (row, load) in linearity.Readings.Zip(new[] { 0.5, 1, 1.5, 3, 6 }))
+                (row.TestLoad, row.Reading) = (load, load + 0.002);
+            CwPvBarcodeWalkTests.Next(navigation, linearity);
+            var corner = CwPvBarcodeWalkTests.Test<CornerLoadTestViewModel>(navigation);
+            corner.TestLoad = 1.5;
+            foreach (var row in corner.Readings)
+                row.Reading = 1.498;
+            CwPvBarcodeWalkTests.Next(navigation, corner);
+            var test = CwPvBarcodeWalkTests.Test<DynamicWeightTestViewModel>(navigation);
 
-            Assert.Equal("mm/min", test.SpeedUnitOfMeasure);
-            (test.Readings[0].NominalWeight, test.Readings[0].MeanValue, test.Readings[0].Speed) = (0.5, 0.5004, 60);
-            XrScResumeTests.Save(screen);
+            Assert.Equal(speedUnit, test.SpeedUnitOfMeasure);
+            var reading = test.Readings[0];
+            (reading.NominalWeight, reading.MeanValue, reading.Deviation, reading.Speed) = (0.5, 0.5004, 0.0007, 60);
+            (reading.Product, reading.ProductNumber, reading.NumberOfWeighings) = ("Flour", "P-1", 20);
+            CwPvBarcodeWalkTests.Next(navigation, test);
+            Assert.Equal(speedUnit, certificate.DynamicWeight.Tests.Single().SpeedUnitOfMeasure);
             var resumed = ModuleHost.Reloaded<CwPvCertificate>(certificate);
-            resumed.LoadDsmDevice(ModuleHost.Device(3, 0.001m), false);
+            resumed.LoadDsmDevice(device, false);
             resumed.Resume();
-            screen = XrScResumeTests.Screen<DynamicWeightViewModel, ICwPvCertificate>(resumed);
+            var screen = XrScResumeTests.Screen<DynamicWeightViewModel, ICwPvCertificate>(resumed);
             screen.Restore(Options.None);
 
-            Assert.Equal("mm/min", resumed.DynamicWeight.Tests.Single().SpeedUnitOfMeasure);
-            Assert.Equal("mm/min", ((DynamicWeightTestViewModel)screen.GetTests().Single()).SpeedUnitOfMeasure);
+            Assert.Equal(speedUnit, resumed.DynamicWeight.Tests.Single().SpeedUnitOfMeasure);
+            Assert.Equal(speedUnit, ((DynamicWeightTestViewModel)screen.GetTests().Single()).SpeedUnitOfMeasure);
         }
     }
 }

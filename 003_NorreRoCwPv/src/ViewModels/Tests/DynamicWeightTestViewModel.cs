@@ -214,7 +214,7 @@ namespace NorreRo.CwPv.ViewModels.Tests
             _unitOfMeasure = baseViewModel.CurrentCertificate.Device.UnitOfMeasure;
             Readability = CurrentCertificate.Device.GetReadability(0d);
 
-            var conversion = Proxy.Current.Factory.CreateProxy<ILengthUnitConversion>();
+            var conversion = Proxy.Current.Factory.CreateProxy<IWeightUnitConversion>();
             // The selected speed unit below depends on whether the device unit is imperial. This
             // call's own result is not used.
             conversion.Call(x => x.IsImperial(_unitOfMeasure));
