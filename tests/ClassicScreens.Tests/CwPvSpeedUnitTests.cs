@@ -17,16 +17,16 @@ namespace ClassicScreens.Tests
         /// <summary>
         /// A new technician's checkweigher verification, through its screens: its dynamic weight test offers mm/min and
         /// in/min and takes the one of its device's unit (in/min for a device in lb); the unit is stored with the test
-        /// and shown again on a resume.
+        /// and shown again on a resume. A 0.5 kg package's spread may be 0.16 % (0.8 g), a 0.5 lb one's (227 g) 0.48 g.
         /// </summary>
         [Theory]
-        [InlineData("kg", "mm/min")]
-        [InlineData("lb", "in/min")]
-        public void A_new_verification_takes_the_speed_unit_of_its_device_and_keeps_it_through_a_resume(string unit, string speedUnit)
+        [InlineData("kg", "mm/min", 0.0008)]
+        [InlineData("lb", "in/min", 0.0011)]
+        public void A_new_verification_takes_the_speed_unit_of_its_device_and_keeps_it_through_a_resume(string unit, string speedUnit, double spread)
         {
             CwPvBarcodeWalkTests.Host();
             var device = ModuleHost.Device(6, 0.002m);
-            device.DeviceConfigurationWeighingData.UnitOfMeasure = unit;
+            (device.DeviceConfigurationWeighingData.UnitOfMeasure, device.DeviceConfigurationWeighingData.Class) = (unit, "XIII(1)");
             ModuleHost.Certificate<CwPvCertificate>(new NorreRo.CwPv.Installers.CertificateInstaller());
             var certificate = new CwPvCertificate();
             var navigation = CwPvBarcodeWalkTests.ToLinearity(ModuleHost.Item("CWPV"), certificate, device);
@@ -45,6 +45,7 @@ namespace ClassicScreens.Tests
             var reading = test.Readings[0];
             (reading.NominalWeight, reading.MeanValue, reading.Deviation, reading.Speed) = (0.5, 0.5004, 0.0007, 60);
             (reading.Product, reading.ProductNumber, reading.NumberOfWeighings) = ("Flour", "P-1", 20);
+            Assert.Equal((spread, IndicationResult.Pass), (reading.Tolerance.Value, reading.DeviationResult));
             CwPvBarcodeWalkTests.Next(navigation, test);
             Assert.Equal(speedUnit, certificate.DynamicWeight.Tests.Single().SpeedUnitOfMeasure);
             var resumed = ModuleHost.Reloaded<CwPvCertificate>(certificate);

@@ -23,6 +23,14 @@ namespace NorreRo.Core.LookupFiles
         public static Tuple<double, double, bool, string> GetMaxDeviation(double m, string unit, string className, Specification specification)
         {
             var row = Find(m, className, specification, x => string.Equals(x.Unit, unit, StringComparison.OrdinalIgnoreCase));
+            // The rows are metric: a load in lb or oz is looked up in kg, and a fixed value given back in its unit.
+            var converter = PRIRONOR.Certificates.Common.Utils.UnitConversionInstance.WeightConverter;
+            if (row == null && converter.IsImperial(unit))
+            {
+                var metric = GetMaxDeviation(converter.Convert(m, unit, "kg"), "kg", className, specification);
+                return metric == null || !metric.Item3 ? metric
+                    : Tuple.Create(converter.Convert(metric.Item1, "kg", unit), converter.Convert(metric.Item2, "kg", unit), true, unit);
+            }
             return row == null ? null : Tuple.Create(row.SingleWithoutClassification, row.OtherDivisions, row.IsFixed, row.Unit);
         }
 
