@@ -28,7 +28,7 @@ namespace BurCalCert.Tests
     public class SettingsTitratorEquipmentInCertificateTests
     {
         /// <summary> A run of the module whose registry is the settings' stand-in. </summary>
-        private static BurCalCertFixture Run(IArmService registry)
+        internal static BurCalCertFixture Run(IArmService registry)
         {
             var run = new BurCalCertFixture();
             run.Container.Register(Component.For<IArmService>().Instance(registry).Named("settings registry").IsDefault());

@@ -93,10 +93,10 @@ public class EquipmentToEquipmentDtoMapper : ITypeMapper<Common.ArmService.Equip
         // Throws ArgumentNullException when Details is null or empty, so burettes cannot map
         // without it.
         var details = DeserializeDetails<ReferenceBuretteEquipmentDetails>(source.Details);
-        // Each list needs exactly one item at each of the fractions 0.1, 0.5 and 1.0, compared by
-        // exact equality. A missing or repeated fraction makes Single throw
-        // InvalidOperationException, and a null CertifiedVolume fails the decimal cast.
-        // Uncertainties come from the CertifiedVolume of UncertaintyItems.
+        // The volume list needs exactly one item at each of the fractions 0.1, 0.5 and 1.0, compared
+        // by exact equality (a missing or repeated fraction makes Single throw
+        // InvalidOperationException). Uncertainties come from the CertifiedVolume of
+        // UncertaintyItems, which the settings may leave out: then they stay null.
         result = result with
         {
             BuretteType = source.BuretteType,
@@ -104,9 +104,9 @@ public class EquipmentToEquipmentDtoMapper : ITypeMapper<Common.ArmService.Equip
             CertifiedVolumeAt10 = (decimal)details.VolumeItems.Single(i => i.VolumePercentage == 0.1).CertifiedVolume!,
             CertifiedVolumeAt50 = (decimal)details.VolumeItems.Single(i => i.VolumePercentage == 0.5).CertifiedVolume!,
             CertifiedVolumeAt100 = (decimal)details.VolumeItems.Single(i => i.VolumePercentage == 1.0).CertifiedVolume!,
-            UncertaintyAt10 = (decimal)details.UncertaintyItems.Single(i => i.VolumePercentage == 0.1).CertifiedVolume!,
-            UncertaintyAt50 = (decimal)details.UncertaintyItems.Single(i => i.VolumePercentage == 0.5).CertifiedVolume!,
-            UncertaintyAt100 = (decimal)details.UncertaintyItems.Single(i => i.VolumePercentage == 1.0).CertifiedVolume!,
+            UncertaintyAt10 = (decimal?)details.UncertaintyItems?.Single(i => i.VolumePercentage == 0.1).CertifiedVolume,
+            UncertaintyAt50 = (decimal?)details.UncertaintyItems?.Single(i => i.VolumePercentage == 0.5).CertifiedVolume,
+            UncertaintyAt100 = (decimal?)details.UncertaintyItems?.Single(i => i.VolumePercentage == 1.0).CertifiedVolume,
         };
         return result;
     }

@@ -1,0 +1,85 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MediatR;
+using NorreRo.Common.Application.AdditionalEquipment.Queries.GetTestEquipment;
+using NorreRo.Common.Application.Titrators.Equipment.Commands;
+using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Commands;
+using PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Dtos;
+using PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Entities;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Enums;
+using PRIRONOR.Certificates.BurCalCert.Domain.BuretteCalibration.Repositories;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.Common.Utils;
+using PRIRONOR.Certificates.Shared.Application.Equipment.Dtos;
+using PRIRONOR.Certificates.Shared.Application.Equipment.Queries;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.TD.Contracts.Clients.StandIns;
+using Xunit;
+using EquipmentType = PRIRONOR.Certificates.Common.ArmService.EquipmentType;
+using ModelEquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
+
+namespace BurCalCert.Tests
+{
+    /// <summary> A new technician's BurCalCert certificate over the equipment the settings saved to the registry stand-in. </summary>
+    public class NewUserBuretteWalkTests
+    {
+        /// <summary>
+        /// The settings save a balance and a 10 mL reference burette with its certified volumes and its optional
+        /// uncertainty points left blank; a new certificate offers that burette, takes both, weighs both burettes off their
+        /// nominal and certified volumes and judges each volume's systematic error against the 10 mL burette's 0.02: the
+        /// series burette dispensing too much at 10 % (-0.0135) passes, too little at 50 % (0.0317) and too much at 100 %
+        /// (-0.0257) fail; the next run resumes it with the same equipment and results. (The burette failed to map for
+        /// want of uncertainty points and was not offered, so no calibration could start.)
+        /// </summary>
+        [Fact]
+        public async Task A_reference_burette_saved_without_uncertainty_points_is_offered_and_the_certificate_judged_and_resumed()
+        {
+            var registry = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
+            var details = new ReferenceBuretteEquipmentDetails
+            {
+                VolumeItems = new[] { (0.1, 1.001), (0.3, 3.0), (0.5, 4.998), (1.0, 9.995) }
+                    .Select((p, i) => new ReferenceBuretteEquipmentDetail(i + 1, p.Item1, p.Item2, VolumeUnit.Liters.GetStringValue())).ToArray(),
+                UncertaintyItems = new ReferenceBuretteEquipmentDetail[0]
+            };
+            registry.SaveEquipment(new[]
+            {
+                new Equipment { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR", EquipmentType = new EquipmentType { Id = 7, Name = "Balance" } },
+                new Equipment { Id = 2, EquipmentNumber = "RB-1", BuretteType = "DV1010", BuretteVolume = 10, Uncertainty = 0.01, Details = details.Serialize().InnerXml,
+                    EquipmentType = new EquipmentType { Id = 8, Name = "Reference Burette" } }
+            });
+
+            using var first = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            var mediator = first.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate());
+            var balance = Assert.Single((await mediator.Send(new GetEquipmentQuery<BalanceEquipmentDto>(ModelEquipmentType.Balance))).Value);
+            var burette = Assert.Single((await mediator.Send(new GetEquipmentQuery<ReferenceBuretteEquipmentDto>(ModelEquipmentType.ReferenceBurette))).Value);
+            await CertificateJobTests.Succeeds(mediator, new SetEquipmentCommand(balance));
+            await CertificateJobTests.Succeeds(mediator, new SetEquipmentCommand(burette));
+            await CertificateJobTests.Succeeds(mediator, new AcceptTestEquipmentCommand(new EquipmentDto[] { balance, burette }));
+            await CertificateJobTests.Succeeds(mediator, new CreateBuretteCalibrationContextCommand());
+            foreach (var type in new[] { BuretteCalibrationType.RefBurette, BuretteCalibrationType.SeriesBurette })
+            foreach (var (at, volume, off) in new[] { (BuretteCalibrationCategory.WeightAt10, 1.004m, 0.012m), (BuretteCalibrationCategory.WeightAt50, 4.97m, -0.03m), (BuretteCalibrationCategory.WeightAt100, 9.96m, 0.03m) })
+            {
+                await CertificateJobTests.Succeeds(mediator, new MoveToNextLarsActionStateCommand());
+                await CertificateJobTests.Succeeds(mediator, new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(LarsActionsState.ReadyForGetResults, at, type, false,
+                    Enumerable.Range(1, BuretteMeasurementsGroup.GetMeasurementsCountByCategory(at)).Select(i => new BuretteCalibrationMeasurementDto(i, type == BuretteCalibrationType.RefBurette ? volume : volume + off + 0.001m * (i % 2))).ToArray())));
+            }
+            var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
+
+            using var next = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            mediator = next.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, new ResumeCertificateCommand(42, "TECH-001-121326-BurCalCert", file, "BurCalCert"));
+            var shown = await mediator.Send(new GetTestEquipmentQuery());
+            var calculations = (await next.Container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None)).Value.Calculations.Value;
+
+            Assert.Equal(new[] { "B-1", "RB-1" }, shown.Value.EquipmentSet.Select(e => e.EquipmentNumber));
+            Assert.Equal(new[] { (-0.0135m, TestResult.Passed), (0.0317m, TestResult.Failed), (-0.0257m, TestResult.Failed) },
+                new[] { calculations.WeightAt10, calculations.WeightAt50, calculations.WeightAt100 }.Select(c => (c.SystematicError.Error.RoundedValue, c.SystematicError.Result)));
+        }
+    }
+}
