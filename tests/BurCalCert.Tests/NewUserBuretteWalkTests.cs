@@ -81,5 +81,30 @@ namespace BurCalCert.Tests
             Assert.Equal(new[] { (-0.0135m, TestResult.Passed), (0.0317m, TestResult.Failed), (-0.0257m, TestResult.Failed) },
                 new[] { calculations.WeightAt10, calculations.WeightAt50, calculations.WeightAt100 }.Select(c => (c.SystematicError.Error.RoundedValue, c.SystematicError.Result)));
         }
+        /// <summary>
+        /// The device screen's pick of a new customer's titrator whose room the registry holds: the devices query the
+        /// screen shows (and its save stores as the certificate's location) gives the titrator's building, floor and room.
+        /// (The pick stored them with the device, but the device read back from the certificate's file came without them,
+        /// so the screen showed an empty location.)
+        /// </summary>
+        [Fact]
+        public async Task The_titrators_location_in_the_registry_is_shown_on_the_device_screen()
+        {
+            var folder = new DataFolder(Directory.CreateTempSubdirectory("registry").FullName);
+            folder.WriteList("devices.xml", "Devices", new[]
+            {
+                new Device { Id = 50, CustomerId = 7, ModelType = "Titrator", ModelName = "EVA V3", SerialNumber = "T-1", Manufacturer = "M", Building = "Lab 2", Floor = "3", Room = "301" },
+                new Device { Id = 51, CustomerId = 7, ModelType = "Titrator", ModelName = "dDrive", SerialNumber = "D-1", Manufacturer = "M" }
+            });
+            using var run = SettingsTitratorEquipmentInCertificateTests.Run(new ArmServiceStandIn(folder));
+            var mediator = run.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate());
+            await CertificateJobTests.PickDevices(mediator);
+
+            var info = await mediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery());
+
+            var titrator = info.Value.Devices.OfType<NorreRo.Common.Application.Titrators.Devices.Dtos.TitratorDeviceInfo>().Single();
+            Assert.Equal(("Lab 2", "3", "301"), (titrator.Building, titrator.Floor, titrator.Room));
+        }
     }
 }

@@ -23,14 +23,15 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.D
          device.ThrowIfNull(nameof(device));
 
          // The data model's model, asset number and manufacturer are grouped into the editable
-         // details candidate; location is not carried over.
+         // details candidate; the location stored with the device is read back with it.
          return new DeviceCandidate(device.DeviceId,
                                     device.SerialNumber,
                                     device.ComponentType.FromDataModel(),
                                     device.SoftwareVersion,
                                     new DeviceEditableDetailsCandidate(device.Model,
                                                                        device.AssetNumber,
-                                                                       device.Manufacturer));
+                                                                       device.Manufacturer),
+                                    new NorreRo.Common.Domain.Titrators.Devices.Candidates.DeviceLocationCandidate(device.Building, device.Floor, device.Room));
       }
 
       /// <summary>
