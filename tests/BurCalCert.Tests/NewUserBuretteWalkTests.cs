@@ -106,5 +106,65 @@ namespace BurCalCert.Tests
             var titrator = info.Value.Devices.OfType<NorreRo.Common.Application.Titrators.Devices.Dtos.TitratorDeviceInfo>().Single();
             Assert.Equal(("Lab 2", "3", "301"), (titrator.Building, titrator.Floor, titrator.Room));
         }
+        /// <summary>
+        /// The import screen brings the reference burette of the burette's certificate finished earlier; the equipment
+        /// screen shows it imported (it cannot be discarded there) and accepts it; the next run resumes the certificate
+        /// and its equipment screen shows it imported still. (The set stored no import mark, so after a resume the
+        /// imported burette read as one picked by hand.)
+        /// </summary>
+        [Fact]
+        public async Task An_imported_reference_burette_stays_imported_after_a_resume()
+        {
+            using var earlier = new BurCalCertFixture();
+            var mediator = earlier.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate());
+            await CertificateJobTests.PickDevices(mediator);
+            await CertificateJobTests.Succeeds(mediator, new AcceptTestEquipmentCommand(new EquipmentDto[]
+            {
+                new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
+                new ReferenceBuretteEquipmentDto { Id = 2, EquipmentNumber = "RB-1", Volume = 10m, Uncertainty = 0.01, CertifiedVolumeAt10 = 1m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m }
+            }));
+            var finished = await earlier.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
+
+            var registry = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
+            registry.SaveEquipment(new[]
+            {
+                new Equipment { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR", EquipmentType = new EquipmentType { Id = 7, Name = "Balance" } },
+                new Equipment { Id = 2, EquipmentNumber = "RB-1", BuretteVolume = 10, Uncertainty = 0.01, EquipmentType = new EquipmentType { Id = 8, Name = "Reference Burette" },
+                    Details = new ReferenceBuretteEquipmentDetails { VolumeItems = new[] { 0.1, 0.5, 1.0 }.Select((v, i) => new ReferenceBuretteEquipmentDetail(i + 1, v, v * 10, "mL")).ToArray() }.Serialize().InnerXml }
+            });
+            using var first = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            first.Container.Resolve<DataFolder>().WriteList("documents.xml", "Documents", new[]
+            {
+                new PRIRONOR.TD.Contracts.Documents.CertificateDocumentInfo
+                {
+                    CertificateId = "TECH-001-121326-BurCalCert", Status = PRIRONOR.TD.Contracts.Documents.ServiceDocumentStatus.Finished, ModifiedDate = System.DateTime.Now,
+                    FilesInfo = new PRIRONOR.TD.Contracts.Documents.CertificateDocumentFilesInfo { MainDataFilePath = finished.ToString() },
+                    DeviceInfo = new PRIRONOR.TD.Contracts.Documents.ServiceDocumentDeviceInfo { Id = 42, ModelName = "Burette 10 mL", SerialNumber = "SN-1" },
+                    CustomerInfo = new PRIRONOR.TD.Contracts.Documents.ServiceDocumentCustomerInfo { LocationNumber = "7", Name = "Lab" }
+                }
+            });
+            mediator = first.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate("TECH-002-121326-BurCalCert"));
+            await CertificateJobTests.PickDevices(mediator);
+            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.CreateImportContextCommand());
+            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.UpdateImportCommand(false, true, "TECH-001-121326-BurCalCert"));
+            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.AcceptImportCommand());
+            await CertificateJobTests.Succeeds(mediator, new SetEquipmentCommand(
+                Assert.Single((await mediator.Send(new GetEquipmentQuery<BalanceEquipmentDto>(ModelEquipmentType.Balance))).Value)));
+            var shown = await mediator.Send(new GetTestEquipmentQuery());
+            await CertificateJobTests.Succeeds(mediator, new AcceptTestEquipmentCommand(shown.Value.EquipmentSet));
+            var file = await first.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
+                .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
+
+            using var next = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            mediator = next.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, new ResumeCertificateCommand(42, "TECH-002-121326-BurCalCert", file, "BurCalCert"));
+            var resumed = await mediator.Send(new GetTestEquipmentQuery());
+
+            Assert.Equal(new[] { ("B-1", false), ("RB-1", true) }, shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
+            Assert.Equal(shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)), resumed.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
+        }
     }
 }

@@ -63,7 +63,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
             UncertaintyAt10 = entity.UncertaintyAt10.ToDataModel(4),
             UncertaintyAt50 = entity.UncertaintyAt50.ToDataModel(4),
             UncertaintyAt100 = entity.UncertaintyAt100.ToDataModel(4),
-            Uncertainty95 = ((decimal)entity.Uncertainty95).ToDataModel(4)
+            Uncertainty95 = ((decimal)entity.Uncertainty95).ToDataModel(4),
+            IsImported = entity.IsImported
          };
       }
 

@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
                 .TryGetFromFile<CertificateDataModel>(cancellationToken)
                 .TapIf(certData => certData.EquipmentSet == null, certData => certData.EquipmentSet = new EquipmentSetDataModel())
                 .CheckIf(_ => entity.HasBalance, certData => UpdateBalance(certData, entity.BalanceId.Value, cancellationToken))
-                .CheckIf(_ => entity.HasReferenceBurette, certData => UpdateReferenceBurette(certData, entity.ReferenceBuretteId!.Value, cancellationToken))
+                .CheckIf(_ => entity.HasReferenceBurette, certData => UpdateReferenceBurette(certData, entity.ReferenceBuretteId!.Value, entity.ReferenceBuretteId.IsImported, cancellationToken))
                 .Tap(certData => DataRepository.UpdateCertificateDataModel(certData, cancellationToken))
                 .AsUnit()
                 .ConfigureAwait(false);
@@ -110,13 +110,14 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
                 .AsUnit();
         }
 
-        private async Task<Result<Unit, IValidationState>> UpdateReferenceBurette(CertificateDataModel certData, long referenceBuretteId, CancellationToken cancellationToken)
+        private async Task<Result<Unit, IValidationState>> UpdateReferenceBurette(CertificateDataModel certData, long referenceBuretteId, bool isImported, CancellationToken cancellationToken)
         {
             // Works the same way as UpdateBalance, writing into the reference burette slot
             // instead.
             return ValidationStateBuilder
                 .Pure(await GetEquipment(_referenceBuretteProvider, referenceBuretteId, cancellationToken).ConfigureAwait(false))
                 .Map(refBuretteData => refBuretteData.ToDataModel())
+                .Tap(refBurette => refBurette.IsImported = isImported)
                 .Tap(refBurette => certData.EquipmentSet!.ReferenceBurette = refBurette)
                 .AsUnit();
         }
