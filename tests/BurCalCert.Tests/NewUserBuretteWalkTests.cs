@@ -166,5 +166,39 @@ namespace BurCalCert.Tests
             Assert.Equal(new[] { ("B-1", false), ("RB-1", true) }, shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
             Assert.Equal(shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)), resumed.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
         }
+        /// <summary>
+        /// A burette's first certificate is finished with the location typed on the device screen, which is kept for the
+        /// device's next certificate; the next certificate (another run) starts at that location, and its device screen
+        /// shows it. (The location read for the new certificate was set but not stored with it, so the screen showed none.)
+        /// </summary>
+        [Fact]
+        public async Task The_next_certificate_of_a_burette_starts_at_the_location_its_last_one_was_finished_at()
+        {
+            var folder = new DataFolder(Directory.CreateTempSubdirectory("registry").FullName);
+            folder.WriteList("devices.xml", "Devices", new[]
+            {
+                new Device { Id = 50, CustomerId = 7, ModelType = "Titrator", ModelName = "EVA V3", SerialNumber = "T-1", Manufacturer = "M" },
+                new Device { Id = 51, CustomerId = 7, ModelType = "Titrator", ModelName = "dDrive", SerialNumber = "D-1", Manufacturer = "M" }
+            });
+            var registry = new ArmServiceStandIn(folder);
+            using (var first = SettingsTitratorEquipmentInCertificateTests.Run(registry))
+            {
+                var mediator = first.Container.Resolve<IMediator>();
+                await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate());
+                await CertificateJobTests.PickDevices(mediator);
+                await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SaveDeviceLocationCommand(
+                    new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("Lab 2", "3", "301")));
+                await CertificateJobTests.Succeeds(mediator, new CompleteCertificateCommand());
+            }
+
+            using var next = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            var nextMediator = next.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(nextMediator, CertificateJobTests.NewCertificate("TECH-002-121326-BurCalCert"));
+            await CertificateJobTests.PickDevices(nextMediator);
+            var info = await nextMediator.Send(new NorreRo.Common.Application.Titrators.Devices.Queries.GetDevicesInfo.GetDevicesInfoQuery());
+
+            var titrator = info.Value.Devices.OfType<NorreRo.Common.Application.Titrators.Devices.Dtos.TitratorDeviceInfo>().Single();
+            Assert.Equal(("Lab 2", "3", "301"), (titrator.Building, titrator.Floor, titrator.Room));
+        }
     }
 }

@@ -51,6 +51,10 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
             initial.ServiceProvider = source.ServiceProvider;
             initial.AssignmentContactData = source.AssignmentContactData;
             initial.Burette = MapBuretteDevice(source);
+            // A location the certificate holds (one it started with, read from the device's last
+            // certificate) is stored with it; without one the stored location is kept.
+            initial.DeviceLocation = source.DeviceLocation == null ? initial.DeviceLocation
+                : new DeviceLocationDataModel { Building = source.DeviceLocation.Building, Floor = source.DeviceLocation.Floor, Room = source.DeviceLocation.Room };
             return initial;
         }
 
