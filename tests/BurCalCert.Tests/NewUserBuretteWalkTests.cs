@@ -81,6 +81,7 @@ namespace BurCalCert.Tests
             Assert.Equal(new[] { (-0.0135m, TestResult.Passed), (0.0317m, TestResult.Failed), (-0.0257m, TestResult.Failed) },
                 new[] { calculations.WeightAt10, calculations.WeightAt50, calculations.WeightAt100 }.Select(c => (c.SystematicError.Error.RoundedValue, c.SystematicError.Result)));
         }
+
         /// <summary>
         /// The device screen's pick of a new customer's titrator whose room the registry holds: the devices query the
         /// screen shows (and its save stores as the certificate's location) gives the titrator's building, floor and room.
@@ -106,6 +107,7 @@ namespace BurCalCert.Tests
             var titrator = info.Value.Devices.OfType<NorreRo.Common.Application.Titrators.Devices.Dtos.TitratorDeviceInfo>().Single();
             Assert.Equal(("Lab 2", "3", "301"), (titrator.Building, titrator.Floor, titrator.Room));
         }
+
         /// <summary>
         /// The import screen brings the reference burette of the burette's certificate finished earlier; the equipment
         /// screen shows it imported (it cannot be discarded there) and accepts it; the next run resumes the certificate
@@ -166,6 +168,7 @@ namespace BurCalCert.Tests
             Assert.Equal(new[] { ("B-1", false), ("RB-1", true) }, shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
             Assert.Equal(shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)), resumed.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
         }
+
         /// <summary>
         /// A burette's first certificate is finished with the location typed on the device screen, which is kept for the
         /// device's next certificate; the next certificate (another run) starts at that location, and its device screen
