@@ -10,19 +10,19 @@ namespace NorreRo.AlroLia.ViewModels
 		{
             #region Validations
 
-            // The three option rules share one message and each fires only when the other two
-            // options are off, so with none chosen all three properties report the same error;
-            // choosing any one option clears them all.
+            // The three option rules share one message and, while eccentricity is performed, each
+            // fires only when the other two options are off, so with none chosen all three
+            // properties report the same error; choosing any one option clears them all.
             RuleFor(x => x.UseSections).Must(x => x)
-                .When(vm => !vm.UseMidSpans && !vm.UseIndividualLoadCells)
+                .When(vm => vm.PerformEccentricity && !vm.UseMidSpans && !vm.UseIndividualLoadCells)
                 .WithMessage("NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             RuleFor(x => x.UseMidSpans).Must(x => x)
-                .When(vm => !vm.UseSections && !vm.UseIndividualLoadCells)
+                .When(vm => vm.PerformEccentricity && !vm.UseSections && !vm.UseIndividualLoadCells)
                 .WithMessage("NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             RuleFor(x => x.UseIndividualLoadCells).Must(x => x)
-                .When(vm => !vm.UseMidSpans && !vm.UseSections)
+                .When(vm => vm.PerformEccentricity && !vm.UseMidSpans && !vm.UseSections)
                 .WithMessage("NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             // The message key names a fixed range, but the bounds actually come from the

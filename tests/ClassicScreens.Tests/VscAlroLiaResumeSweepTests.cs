@@ -27,7 +27,7 @@ namespace ClassicScreens.Tests
         private static T Current<T>(CertificateNavigation navigation) => BarcodeNavigationTests.Current<T>(navigation);
 
         /// <summary> Each open choice answered with its last option, each open text typed. </summary>
-        private static void Answer(object screen)
+        internal static void Answer(object screen)
         {
             var properties = screen.GetType().GetProperties().Where(x => x.CanWrite && x.GetIndexParameters().Length == 0).ToList();
             foreach (var answer in properties.Where(x => x.PropertyType.Name == "EnumListItem`1" && x.GetValue(screen) == null))
@@ -38,7 +38,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The screen (and its tests) answered and verified, then Next; the next screen's name. </summary>
-        private static MiraCalBaseViewModel Next(CertificateNavigation navigation)
+        internal static MiraCalBaseViewModel Next(CertificateNavigation navigation)
         {
             var screen = Current<MiraCalBaseViewModel>(navigation);
             foreach (var entry in new object[] { screen }.Concat((screen as BaseTestRunViewModel<IOVscCertificate>)?.GetTests() ?? Enumerable.Empty<object>()))
@@ -47,14 +47,14 @@ namespace ClassicScreens.Tests
             return Current<MiraCalBaseViewModel>(navigation);
         }
 
-        private static CertificateNavigation Navigation(AlroLiaCertificate certificate)
+        internal static CertificateNavigation Navigation(AlroLiaCertificate certificate)
         {
             var navigation = BarcodeNavigationTests.Navigation(ModuleHost.Item("ALROLIA"), certificate);
             typeof(CertificateNavigation).GetField("_current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, navigation);
             return navigation;
         }
 
-        private static void Decide(CertificateNavigation navigation, DecisionViewModel.DecisionOption option)
+        internal static void Decide(CertificateNavigation navigation, DecisionViewModel.DecisionOption option)
         {
             var decision = Current<DecisionViewModel>(navigation);
             typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(decision, navigation);

@@ -1,0 +1,145 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using Castle.Facilities.TypedFactory;
+using Castle.MicroKernel.Registration;
+using NorreRo.AlroLia.ViewModels;
+using NorreRo.AlroLia.ViewModels.Tests;
+using NorreRo.Core;
+using NorreRo.Core.Processes;
+using NorreRo.Core.ViewModels;
+using PRIRONOR.Certificates.ALROLIA.Models;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Common.Models;
+using Xunit;
+using Sweep = ClassicScreens.Tests.VscAlroLiaResumeSweepTests;
+
+namespace ClassicScreens.Tests
+{
+    /// <summary>
+    /// ALROLIA as a new user runs it through CertificateNavigation, for a new 100 000 lb scale (d = e = 20 lb): only the
+    /// choices and the fields its screens require answered (optional texts left empty), eccentricity left out, the weighing
+    /// performance and repeatability read 1 d off either side, suspended at the decision, resumed from the queued file in
+    /// a new container, read 3 d off as left and filed; then the scale's next certificate, in a new container, which takes
+    /// the filed specification (eccentricity left out): its test selection lets it go on (it asked for a sections, mid-spans
+    /// or load cells layout of the eccentricity test it does not perform, with those choices disabled, so the next
+    /// certificate of such a scale stopped there).
+    /// </summary>
+    [Collection("XR")]
+    public class ScalesWalkTests
+    {
+        private static T Current<T>(CertificateNavigation navigation) => BarcodeNavigationTests.Current<T>(navigation);
+
+        /// <summary> Each open choice answered with its last option; no text typed. </summary>
+        private static void Choose(object screen)
+        {
+            var properties = screen.GetType().GetProperties().Where(x => x.CanWrite && x.GetIndexParameters().Length == 0).ToList();
+            foreach (var answer in properties.Where(x => x.PropertyType.Name == "EnumListItem`1" && x.GetValue(screen) == null))
+                answer.SetValue(screen, properties.Select(x => x.GetValue(screen)).OfType<System.Collections.IEnumerable>().Where(x => x is not string)
+                    .SelectMany(x => x.Cast<object>()).LastOrDefault(answer.PropertyType.IsInstanceOfType));
+        }
+
+        /// <summary> A screen filled as a new user fills it, its readings <paramref name="off"/> either side of their loads. </summary>
+        private static void Fill(MiraCalBaseViewModel screen, double off)
+        {
+            if (screen is DeviceViewModel or DeviceDetailsViewModel)
+                Sweep.Answer(screen);
+            else if (screen is TestSelectionViewModel selection)
+                selection.PerformEccentricity = false;
+            else
+                Choose(screen);
+            if (screen is DeviceDetailsViewModel details)
+                (details.Rain, details.ApproximateTemperature) = (true, -4);
+            if (screen is ScaleConditionReportViewModel report)
+                report.LastPerformedDate = DateTime.Today;
+            if (screen is WeighingPerformanceViewModel performance)
+            {
+                var points = (WeighingPerformanceTestViewModel)performance.GetTests().Single();
+                var n = points.IncreasingReadings.Count;
+                foreach (var (reading, i) in points.IncreasingReadings.Concat(points.DecreasingReadings).Select((x, i) => (x, i)))
+                {
+                    // Up to the capacity and down again, the last point back at zero (read there).
+                    reading.TestLoad = reading == points.DecreasingReadings.Last() ? 0 : 20000 * (i < n ? i + 1 : 2 * n - i - 1);
+                    reading.Reading = reading.TestLoad + (reading.TestLoad == 0 ? 0 : i % 2 == 0 ? off : -off);
+                }
+            }
+            if (screen is RepeatabilityViewModel repeatability)
+                foreach (var (reading, i) in ((RepeatabilityTestViewModel)repeatability.GetTests().Single()).Readings.Select((x, i) => (x, i)))
+                    reading.Reading = 30000 + (i % 2 == 0 ? off : -off);
+        }
+
+        /// <summary> A new certificate for the device, in a container of its own (a new process), started by the navigation. </summary>
+        private static (AlroLiaCertificate, CertificateNavigation) Started(string id, Device device)
+        {
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.AlroLia.Installers.CertificateInstaller());
+            var certificate = container.Resolve<AlroLiaCertificate>();
+            certificate.InitializeData(false);
+            certificate.Code = certificate.StartCode = "ALROLIA";
+            certificate.RegisterStartCode("ALROLIA", false);
+            certificate.LoadDsmDevice(device, true);
+            certificate.CertificateId = id;
+            var navigation = Sweep.Navigation(certificate);
+            navigation.StartCertificate();
+            var method = Current<MethodViewModel>(navigation);
+            method.ApplicableToleranceType = method.ApplicableToleranceTypes.Single(x => x.Value == VehicleScaleApplicableOIMLToleranceTypes.InService);
+            return (certificate, navigation);
+        }
+
+        [Fact]
+        public void A_scale_in_pounds_is_filed_after_a_resume_and_its_next_certificate_goes_past_its_test_selection()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
+            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IChangeComparerFactory)))
+                ModuleHost.Container.Register(Component.For<IChangeComparerFactory>().AsFactory());
+            MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(ModuleHost.Item("ALROLIA").CertificateAssembly));
+            var device = ModuleHost.Device(100000, 20);
+            device.Id = 41;
+            device.DeviceConfigurationWeighingData.UnitOfMeasure = "lb";
+            var (certificate, navigation) = Started("TECH-041-ALROLIA", device);
+            for (var screen = Sweep.Next(navigation); screen is not DecisionViewModel; screen = Sweep.Next(navigation))
+                Fill(screen, 20);
+            Sweep.Decide(navigation, DecisionViewModel.DecisionOption.Suspend);
+
+            // A new process: ALROLIA installed in a container of its own, the queued file read back and resumed.
+            var document = new XmlDocument();
+            document.Load(UspAlroLiaNavigationTests.Queued(certificate.CertificateId).FilePath);
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.AlroLia.Installers.CertificateInstaller());
+            var resumed = (AlroLiaCertificate)container.Resolve<ICertificateFactory>().Deserialize(document, typeof(AlroLiaCertificate));
+            resumed.InitializeData(true);
+            resumed.RegisterStartCode("ALROLIA", true);
+            resumed.LoadDsmDevice(device, false);
+            navigation = Sweep.Navigation(resumed);
+            navigation.ResumeCertificate();
+            while (Current<MiraCalBaseViewModel>(navigation) is not DecisionViewModel)
+                Sweep.Next(navigation);
+            Sweep.Decide(navigation, DecisionViewModel.DecisionOption.AsLeft);
+            for (var screen = Current<MiraCalBaseViewModel>(navigation); screen is not FinalViewModel; screen = Sweep.Next(navigation))
+                Fill(screen, 60);
+            var final = Current<FinalViewModel>(navigation);
+            Choose(final);
+            final.CustomerContact = "J. Smith";
+            typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(final, navigation);
+            final.Validate();
+            final.SaveAndClose(null);
+            Assert.Equal("Completed", UspAlroLiaNavigationTests.Queued(certificate.CertificateId).Status);
+            // 1 d off passes as found; 3 d off fails below 50 000 lb (MPE 2 d in service) and is on the MPE (3 d) above, left to the technician.
+            var points = resumed.WeighingPerformance.Test.TestPoints.Where(x => x.AsFound.TestLoad.ActualValue > 0).ToList();
+            Assert.All(points, x => Assert.Equal(IndicationResult.Pass, x.AsFound.Result));
+            Assert.All(points, x => Assert.Equal(x.AsFound.TestLoad.ActualValue < 50000 ? IndicationResult.Fail : IndicationResult.NotSet, x.AsLeft.Result));
+
+            // The scale's next certificate takes the filed specification and goes on past its test selection.
+            (certificate, navigation) = Started("TECH-042-ALROLIA", device);
+            for (var screen = Sweep.Next(navigation); screen is not TestSelectionViewModel; screen = Sweep.Next(navigation))
+                Fill(screen, 20);
+            Assert.False(Current<TestSelectionViewModel>(navigation).PerformEccentricity);
+            Assert.IsNotType<TestSelectionViewModel>(Sweep.Next(navigation));
+        }
+    }
+}
