@@ -12,7 +12,7 @@ namespace PRIRONOR.Certificates.Common.Utils
     public class WeightUnitConversion : UnitConversion, IWeightUnitConversion, IDenominatorConverter
     {
         private readonly MassUnitOfMeasureConverter massUoMConverter = new MassUnitOfMeasureConverter();
-        public const decimal Pound = 0.002204622m;
+        public const decimal Pound = 1m / 453.59237m;
         public const decimal Gram = 1.0m;
         public const decimal MicroGram = 1000000m;
         public const decimal NanoGram = 1000000000m;

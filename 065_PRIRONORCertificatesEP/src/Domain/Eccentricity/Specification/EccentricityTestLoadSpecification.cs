@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Eccentricity.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.Services.Rounding.CommonRules;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.TD.Contracts.Devices.Enums;
@@ -84,13 +85,13 @@ public class EccentricityTestLoadSpecification: ISpecification<AuditableEccentri
                                     .GetResult()
                                     .Value;
 
-                                // Requires exact decimal equality after converting the gram total
-                                // into the device unit. For example, weights of 500 g and 500 g in
-                                // a kg device need a load of exactly 1.
+                                // Requires equality after converting the gram total into the device
+                                // unit and rounding it as the test load factory does. For example,
+                                // weights of 500 g and 500 g in a kg device need a load of 1.
                                 return (decimal)l.TestLoad == _weightUnitConversion.Convert(
                                     weights.Sum(w => w.NominalInGrams),
                                     MassUnitOfMeasure.Grams,
-                                    lookup.Item1);
+                                    lookup.Item1).RoundToMaxPrecision();
                             },
                             null,
                             "CouldNotFindWeightSets")

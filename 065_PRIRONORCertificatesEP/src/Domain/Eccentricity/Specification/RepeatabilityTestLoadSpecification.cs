@@ -11,6 +11,7 @@ using PRIRONOR.Certificates.DDD.Core.Domain.Validation.Fluent;
 
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Repeatability.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.Services.Rounding.CommonRules;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using PRIRONOR.Certificates.Common.Utils;
@@ -79,9 +80,9 @@ public class RepeatabilityTestLoadSpecification: ISpecification<AuditableRepeata
                                     .GetResult()
                                     .Value;
 
-                                // The load must equal the converted nominal sum exactly; any
-                                // rounding in the conversion makes it fail.
-                                return (decimal)l.TestLoad == _weightUnitConversion.Convert(weights.Sum(w => w.NominalInGrams), MassUnitOfMeasure.Grams, lookup.Item1);
+                                // The load must equal the converted nominal sum, rounded as the
+                                // test load factory rounds it (a 5 lb weight held in grams).
+                                return (decimal)l.TestLoad == _weightUnitConversion.Convert(weights.Sum(w => w.NominalInGrams), MassUnitOfMeasure.Grams, lookup.Item1).RoundToMaxPrecision();
                             },
                             null,
                             "CouldNotFindWeightSets")

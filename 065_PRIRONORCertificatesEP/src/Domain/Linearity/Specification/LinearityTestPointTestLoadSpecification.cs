@@ -14,6 +14,7 @@ using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using PRIRONOR.Certificates.Shared.Application.WeighingDevice.Queries;
 using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Linearity.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.Services.Rounding.CommonRules;
 using PRIRONOR.Certificates.Shared.Exceptions;
 using PRIRONOR.Certificates.Shared.Extensions;
 using PRIRONOR.Certificates.Shared.Types;
@@ -105,7 +106,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity.Specification
                                                                                                w => w
                                                                                                    .NominalInGrams),
                                                                                    MassUnitOfMeasure.Grams,
-                                                                                   lookup.Item1),
+                                                                                   lookup.Item1).RoundToMaxPrecision(),
                                                                        null,
                                                                        "CouldNotFindWeightSets")
                                                                    .Errors))
