@@ -6,6 +6,7 @@ using MediatR;
 using NorreRo.Engine.Application.Commands;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.EP.Application.Eccentricity.Commands;
+using PRIRONOR.Certificates.EP.Application.Eccentricity.Queries;
 using PRIRONOR.Certificates.EP.Application.Linearity.Commands;
 using PRIRONOR.Certificates.EP.Application.Linearity.Queries;
 using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
@@ -37,7 +38,8 @@ namespace Ep.Tests
     /// A new balance weighing in lb (20 lb, d 0.001 lb) and an ASTM 1 set of the registry, its pieces held in grams
     /// (10, 5, 2, 1 and 0.5 lb): the set is offered with its pieces in lb as marked, and the tests' loads are made of
     /// them (repeatability and eccentricity 5 lb of the 5 lb piece, a linearity point 10 lb of the 10 lb piece); the
-    /// linearity readings off the loads on both sides are judged, and a new run reads the loads back with their weights.
+    /// eccentricity and linearity readings off the loads on both sides are judged (the linearity's 0.05 % tolerance, 0.0075 lb
+    /// at 15 lb, fails 0.02 lb off), and a new run reads the loads back with their weights.
     /// 063's pound factor (0.002204622 lb a gram) made the 5 lb piece 4.9999985897 lb, and the load rules compared the
     /// converted sum unrounded, so every load of pound weights was refused (CouldNotFindWeightSets).
     /// </summary>
@@ -88,7 +90,14 @@ namespace Ep.Tests
                 var weighed = new TestLoadDto { TestLoad = RangedNumeric.Create(5m, null, null, null), UsedWeights = five };
                 await Ok(mediator.Send(new SetRepeatabilityTestLoadCommand<AuditableRepeatabilityTestLoadCandidate> { TestLoad = new AuditableRepeatabilityTestLoadCandidate { TestId = repeatability, TestLoad = weighed } }));
                 await Ok(mediator.Send(new SetEccentricityTestLoadCommand<AuditableEccentricityTestLoadCandidate> { TestLoad = new AuditableEccentricityTestLoadCandidate { TestId = eccentricity, TestLoad = weighed } }));
-                await mediator.Send(new FinishEccentricityTestCommand { Test = new FinishEccentricityTestCandidate { TestId = eccentricity } });
+                var positions = (await mediator.Send(new GetEccentricityTestPointQuery { TestId = eccentricity })).TestPoint.Readings;
+                foreach (var (reading, value) in positions.Zip(new[] { 5.000m, 5.002m, 4.998m, 5.001m, 4.999m }))
+                    await Ok(mediator.Send(new SetEccentricityTestReadingCommand<AuditableEccentricityTestReadingCandidate>
+                    {
+                        Reading = new AuditableEccentricityTestReadingCandidate { ReadingId = reading.ReadingId, Value = RangedNumeric.Create(value, null, null, null) }
+                    }));
+                Assert.Equal(TestResult.Passed, (await mediator.Send(new GetEccentricityTestResultsQuery { TestId = eccentricity })).Result);
+                await Ok(mediator.Send(new FinishEccentricityTestCommand { Test = new FinishEccentricityTestCandidate { TestId = eccentricity } }));
                 await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
 
                 // The linearity's points (5, 10, 15, 20 lb): the second weighed with the 10 lb piece, each read off its load.
