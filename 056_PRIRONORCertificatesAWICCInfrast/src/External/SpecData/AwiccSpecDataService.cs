@@ -24,6 +24,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ReadMo
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.ReadModels;
@@ -39,7 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// certificate code), loaded once and read section by section through the spec-data maps
     /// (AwiccSpecDataProfile and the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
     /// no section. Saving writes the current certificate's device, customer contact, packages,
-    /// package remarks and, stored for the next certificate, its weight sets back.
+    /// package remarks and, stored for the next certificate, its weight sets and additional equipment back.
     /// </summary>
     internal sealed class AwiccSpecDataService : IAwiccSpecDataService
     {
@@ -47,17 +48,19 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
         private readonly IDynamicTestLoadRepository _dynamicTestLoad;
         private readonly IArticleCertificateRemarksRepository _articleRemarks;
         private readonly ITestEquipmentRepository _testEquipment;
+        private readonly IAdditionalEquipmentSetRepository _additionalEquipment;
         private readonly ITypeMapper _mapper;
         private AwiccSpecData _specData;
         private bool _ignored;
 
         public AwiccSpecDataService(ICertificateReadModelRepository certificate, IDynamicTestLoadRepository dynamicTestLoad,
-            IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, ITypeMapper mapper)
+            IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, IAdditionalEquipmentSetRepository additionalEquipment, ITypeMapper mapper)
         {
             _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
             _dynamicTestLoad = dynamicTestLoad ?? throw new ArgumentNullException(nameof(dynamicTestLoad));
             _articleRemarks = articleRemarks ?? throw new ArgumentNullException(nameof(articleRemarks));
             _testEquipment = testEquipment ?? throw new ArgumentNullException(nameof(testEquipment));
+            _additionalEquipment = additionalEquipment ?? throw new ArgumentNullException(nameof(additionalEquipment));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
         }
 
@@ -81,6 +84,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             var weightSets = await _testEquipment.GetWeightSetsEquipmentAsync(cancellationToken).ConfigureAwait(false);
             if (weightSets.IsSuccess && weightSets.Value != null && weightSets.Value.StoreForNextCertificate)
                 specData.WeightSets = new Collection<WeightSetSpecData>(weightSets.Value.WeightSets.Select(_mapper.Map<WeightSet, WeightSetSpecData>).ToList());
+            var additionalEquipment = await _additionalEquipment.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (additionalEquipment.IsSuccess && additionalEquipment.Value != null && additionalEquipment.Value.StoreForNextCertificate)
+                specData.AdditionalEquipment = _mapper.Map<AdditionalEquipmentSet, AdditionalEquipmentSetSpecData>(additionalEquipment.Value);
             specData.Save();
         }
 

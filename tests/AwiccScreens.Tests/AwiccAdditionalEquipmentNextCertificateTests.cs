@@ -1,0 +1,61 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using EngineWalk;
+using NorreRo.Common.Application.AdditionalEquipment.Commands.SetAdditionaEquipmentSet;
+using NorreRo.Common.Application.AdditionalEquipment.Dtos;
+using NorreRo.Common.Application.AdditionalEquipment.Queries.GetAllAllowedEquipment;
+using NorreRo.Common.Application.AdditionalEquipment.Queries.GetTestEquipment;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
+using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.CreateDynamicTestLoad;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.TD.Contracts.Clients.StandIns;
+using NorreRo.Engine.Workflow;
+using Xunit;
+using EquipmentType = PRIRONOR.Certificates.Common.Models.EquipmentType;
+
+namespace AwiccScreens.Tests
+{
+    public sealed partial class AwiccWalkTests
+    {
+        /// <summary>
+        /// On a new certificate's test equipment screen the technician picks the registry's tachometer and ambient
+        /// thermometer, ticks store for next certificate and finishes the certificate; the device's next certificate (a new
+        /// process) opens its test equipment screen with both taken (the finished certificate left its weight sets but no
+        /// additional equipment in the device's specification data, so the next one took none).
+        /// </summary>
+        [Fact]
+        public async Task Additional_equipment_stored_for_the_next_certificate_is_taken_by_the_devices_next_certificate()
+        {
+            new DataFolder(_first.Root).WriteList("equipment.xml", "Equipment", new[]
+            {
+                new Equipment { Id = 1, EquipmentNumber = "TACH-1", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 6, Name = "Tachometer" } },
+                new Equipment { Id = 2, EquipmentNumber = "AMB-2", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 23, Name = "Ambient Thermometer" } },
+            });
+            var run = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
+            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
+            AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicTestLoadCommand()));
+            await AddArticle("A-1");
+            // What the test equipment screen sends: its configuration, then the picked equipment with store for next certificate ticked.
+            AwiccHost.Ok(await _host.Mediator.Send(new GetEquipmentConfigurationQuery()));
+            var picked = _host.Container.Resolve<IEquipmentService>().GetAllAllowedEquipment().Value;
+            AwiccHost.Ok(await _host.Mediator.Send(new SetAdditionalEquipmentSetCommand(new AdditionalEquipmentSetDto { EquipmentSet = picked, StoreForNextCertificate = true })));
+            for (var moves = 0; _runtime.Window.Current != "FINAL-SCREEN" && moves < 20; moves++)
+                await _runtime.Last.Next();
+            await _runtime.Last.Hub.FinishWorkflow();
+            await run;
+            await WritesPace.Done();
+            Assert.Equal("Completed", Queued().Status);
+
+            _runtime.Host = _host = new AwiccHost(_first.Root);
+            _runtime.Window = new WizardWindow();
+            _ = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
+            AwiccHost.Ok(await _host.Mediator.Send(new GetEquipmentConfigurationQuery()));
+            var taken = await _host.Mediator.Send(new GetTestEquipmentQuery());
+            AwiccHost.Ok(taken);
+            Assert.Equal(new[] { ("AMB-2", EquipmentType.AmbientThermometer), ("TACH-1", EquipmentType.Tachometer) },
+                taken.Value?.EquipmentSet?.Select(e => (e.EquipmentNumber, e.Type)).OrderBy(e => e.EquipmentNumber));
+        }
+    }
+}
