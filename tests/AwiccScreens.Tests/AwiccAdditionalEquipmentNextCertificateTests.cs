@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,8 +9,12 @@ using NorreRo.Common.Application.AdditionalEquipment.Queries.GetAllAllowedEquipm
 using NorreRo.Common.Application.AdditionalEquipment.Queries.GetTestEquipment;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Commands.CreateDynamicTestLoad;
+using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Commands.SetElectricalComponents;
+using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents;
+using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queries.GetElectricalComponents;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
 using NorreRo.Engine.Workflow;
 using Xunit;
@@ -19,6 +24,26 @@ namespace AwiccScreens.Tests
 {
     public sealed partial class AwiccWalkTests
     {
+        /// <summary> A new certificate of the checkweigher, the given screen's entries sent, finished; then the device's next certificate in a new process. </summary>
+        private async Task FinishedAndNext(Func<Task> entries)
+        {
+            var run = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
+            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
+            AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicTestLoadCommand()));
+            await AddArticle("A-1");
+            await entries();
+            for (var moves = 0; _runtime.Window.Current != "FINAL-SCREEN" && moves < 20; moves++)
+                await _runtime.Last.Next();
+            await _runtime.Last.Hub.FinishWorkflow();
+            await run;
+            await WritesPace.Done();
+            Assert.Equal("Completed", Queued().Status);
+
+            _runtime.Host = _host = new AwiccHost(_first.Root);
+            _runtime.Window = new WizardWindow();
+            _ = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
+        }
+
         /// <summary>
         /// On a new certificate's test equipment screen the technician picks the registry's tachometer and ambient
         /// thermometer, ticks store for next certificate and finishes the certificate; the device's next certificate (a new
@@ -33,29 +58,47 @@ namespace AwiccScreens.Tests
                 new Equipment { Id = 1, EquipmentNumber = "TACH-1", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 6, Name = "Tachometer" } },
                 new Equipment { Id = 2, EquipmentNumber = "AMB-2", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 23, Name = "Ambient Thermometer" } },
             });
-            var run = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
-            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
-            AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicTestLoadCommand()));
-            await AddArticle("A-1");
-            // What the test equipment screen sends: its configuration, then the picked equipment with store for next certificate ticked.
-            AwiccHost.Ok(await _host.Mediator.Send(new GetEquipmentConfigurationQuery()));
-            var picked = _host.Container.Resolve<IEquipmentService>().GetAllAllowedEquipment().Value;
-            AwiccHost.Ok(await _host.Mediator.Send(new SetAdditionalEquipmentSetCommand(new AdditionalEquipmentSetDto { EquipmentSet = picked, StoreForNextCertificate = true })));
-            for (var moves = 0; _runtime.Window.Current != "FINAL-SCREEN" && moves < 20; moves++)
-                await _runtime.Last.Next();
-            await _runtime.Last.Hub.FinishWorkflow();
-            await run;
-            await WritesPace.Done();
-            Assert.Equal("Completed", Queued().Status);
+            await FinishedAndNext(async () =>
+            {
+                // What the test equipment screen sends: its configuration, then the picked equipment with store for next certificate ticked.
+                AwiccHost.Ok(await _host.Mediator.Send(new GetEquipmentConfigurationQuery()));
+                var picked = _host.Container.Resolve<IEquipmentService>().GetAllAllowedEquipment().Value;
+                AwiccHost.Ok(await _host.Mediator.Send(new SetAdditionalEquipmentSetCommand(new AdditionalEquipmentSetDto { EquipmentSet = picked, StoreForNextCertificate = true })));
+            });
 
-            _runtime.Host = _host = new AwiccHost(_first.Root);
-            _runtime.Window = new WizardWindow();
-            _ = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
             AwiccHost.Ok(await _host.Mediator.Send(new GetEquipmentConfigurationQuery()));
             var taken = await _host.Mediator.Send(new GetTestEquipmentQuery());
             AwiccHost.Ok(taken);
             Assert.Equal(new[] { ("AMB-2", EquipmentType.AmbientThermometer), ("TACH-1", EquipmentType.Tachometer) },
                 taken.Value?.EquipmentSet?.Select(e => (e.EquipmentNumber, e.Type)).OrderBy(e => e.EquipmentNumber));
+        }
+
+        /// <summary>
+        /// The electrical components entered on a certificate (a terminal-controlled device, its load cell) open the device's
+        /// next certificate's electrical components screen (the finished certificate left none in the specification data).
+        /// </summary>
+        [Fact]
+        public async Task Electrical_components_of_a_finished_certificate_open_the_devices_next_certificate()
+        {
+            await FinishedAndNext(async () => AwiccHost.Ok(await _host.Mediator.Send(new SetElectricalComponentCommand
+            {
+                ElectricalComponents = new ElectricalComponentDto
+                {
+                    SystemControl = new SystemControlDto { Type = "Terminal" },
+                    JunctionBox = new JunctionBoxDto { Type = "Analog" },
+                    Terminal = new TerminalDto
+                    {
+                        Manufacturer = new Lockable<string>("Acme"), Model = new Lockable<string>("T-9"), SoftwareVersion = new Lockable<string>("2.1"),
+                        SerialNo = new Lockable<string>("TS-1"), AssetNumber = new Lockable<string>("AN-1")
+                    },
+                    Motor = new MotorDto { Manufacturer = "Motors Ltd", Model = "M-1", VFDManufacturer = "Drives Ltd", VFDModel = "V-1" },
+                    Loadcell = new LoadcellDto { Manufacturer = "Cells Ltd", Model = "LC-5", Type = "Catchweigher", SerialNumber = "LS-1", FirmwareVersion = "1.0" }
+                }
+            })));
+
+            var next = await _host.Mediator.Send(new GetElectricalComponentsQuery());
+            AwiccHost.Ok(next);
+            Assert.Equal(("Terminal", "T-9", "LC-5"), (next.Value?.SystemControl?.Type, next.Value?.Terminal?.Model.Value, next.Value?.Loadcell?.Model));
         }
     }
 }

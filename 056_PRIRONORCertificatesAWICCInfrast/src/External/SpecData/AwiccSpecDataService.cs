@@ -16,6 +16,8 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Aggregate;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Entities;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.ReadModels;
@@ -40,7 +42,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// certificate code), loaded once and read section by section through the spec-data maps
     /// (AwiccSpecDataProfile and the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
     /// no section. Saving writes the current certificate's device, customer contact, packages,
-    /// package remarks and, stored for the next certificate, its weight sets and additional equipment back.
+    /// package remarks, electrical components and, stored for the next certificate, its weight sets and additional equipment back.
     /// </summary>
     internal sealed class AwiccSpecDataService : IAwiccSpecDataService
     {
@@ -49,18 +51,21 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
         private readonly IArticleCertificateRemarksRepository _articleRemarks;
         private readonly ITestEquipmentRepository _testEquipment;
         private readonly IAdditionalEquipmentSetRepository _additionalEquipment;
+        private readonly IElectricalComponentsRepository _electricalComponents;
         private readonly ITypeMapper _mapper;
         private AwiccSpecData _specData;
         private bool _ignored;
 
         public AwiccSpecDataService(ICertificateReadModelRepository certificate, IDynamicTestLoadRepository dynamicTestLoad,
-            IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, IAdditionalEquipmentSetRepository additionalEquipment, ITypeMapper mapper)
+            IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, IAdditionalEquipmentSetRepository additionalEquipment,
+            IElectricalComponentsRepository electricalComponents, ITypeMapper mapper)
         {
             _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
             _dynamicTestLoad = dynamicTestLoad ?? throw new ArgumentNullException(nameof(dynamicTestLoad));
             _articleRemarks = articleRemarks ?? throw new ArgumentNullException(nameof(articleRemarks));
             _testEquipment = testEquipment ?? throw new ArgumentNullException(nameof(testEquipment));
             _additionalEquipment = additionalEquipment ?? throw new ArgumentNullException(nameof(additionalEquipment));
+            _electricalComponents = electricalComponents ?? throw new ArgumentNullException(nameof(electricalComponents));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
         }
 
@@ -87,6 +92,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             var additionalEquipment = await _additionalEquipment.GetAsync(cancellationToken).ConfigureAwait(false);
             if (additionalEquipment.IsSuccess && additionalEquipment.Value != null && additionalEquipment.Value.StoreForNextCertificate)
                 specData.AdditionalEquipment = _mapper.Map<AdditionalEquipmentSet, AdditionalEquipmentSetSpecData>(additionalEquipment.Value);
+            var electricalComponents = await _electricalComponents.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (electricalComponents.IsSuccess && electricalComponents.Value != null)
+                specData.ElectricalComponents = _mapper.Map<ElectricalComponent, ElectricalComponentsSpecData>(electricalComponents.Value);
             specData.Save();
         }
 
