@@ -13,6 +13,12 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Comma
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents;
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queries.GetElectricalComponents;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetTestMethods;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TestMethods;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Queries.GetNAWIControlInstrumentSetup;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.AddOrUpdateNAWISetup;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.GetSpecData;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
@@ -99,6 +105,34 @@ namespace AwiccScreens.Tests
             var next = await _host.Mediator.Send(new GetElectricalComponentsQuery());
             AwiccHost.Ok(next);
             Assert.Equal(("Terminal", "T-9", "LC-5"), (next.Value?.SystemControl?.Type, next.Value?.Terminal?.Model.Value, next.Value?.Loadcell?.Model));
+        }
+
+        /// <summary>
+        /// The control instrument set up on a certificate (LMDC) is the NAWI setup screen's setup on the device's next
+        /// certificate (the finished certificate left no setup in the specification data, so the next one started empty).
+        /// </summary>
+        [Fact]
+        public async Task The_NAWI_setup_of_a_finished_certificate_opens_the_devices_next_certificate()
+        {
+            await FinishedAndNext(async () =>
+            {
+                AwiccHost.Ok(await _host.Mediator.Send(new SetTestMethodsCommand(new TestMethodsDto("LMDC", true, 1, 1))));
+                AwiccHost.Ok(await _host.Mediator.Send(new CreateNAWISetupFromSpecDataCommand()));
+                var setup = (await _host.Mediator.Send(new GetNAWIControlInstrumentSetupQuery())).Value;
+                setup.Device = new NAWIControlInstrumentSetupDeviceDto { SerialNumber = "N-1", Manufacturer = "Acme", Model = "B2", TerminalManufacturer = "Acme", TerminalModel = "T1", LastCalibrationDate = new DateTime(2026, 6, 1) };
+                setup.WeighingConfiguration = setup.WeighingConfiguration with
+                {
+                    InstrumentType = "SingleRange", RangeCount = 1, UnitOfMeasure = "Gram",
+                    Ranges = new[] { new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.AddInitialCertificateData.RangeDto { Number = 1, Capacity = 300m, D = 0.1m, E = 0.1m } }
+                };
+                AwiccHost.Ok(await _host.Mediator.Send(new AddOrUpdateNAWISetupCommand(setup)));
+            });
+
+            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
+            AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicTestLoadCommand()));
+            AwiccHost.Ok(await _host.Mediator.Send(new CreateNAWISetupFromSpecDataCommand()));
+            var next = (await _host.Mediator.Send(new GetNAWIControlInstrumentSetupQuery())).Value;
+            Assert.Equal(("N-1", 300m), (next.Device?.SerialNumber, next.WeighingConfiguration?.Ranges?.Select(r => r.Capacity).FirstOrDefault()));
         }
     }
 }

@@ -20,6 +20,8 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Aggregates
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ReadModels;
@@ -42,7 +44,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// certificate code), loaded once and read section by section through the spec-data maps
     /// (AwiccSpecDataProfile and the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
     /// no section. Saving writes the current certificate's device, customer contact, packages,
-    /// package remarks, electrical components and, stored for the next certificate, its weight sets and additional equipment back.
+    /// package remarks, electrical components, NAWI control instrument setup and, stored for the next certificate, its weight sets and additional equipment back.
     /// </summary>
     internal sealed class AwiccSpecDataService : IAwiccSpecDataService
     {
@@ -52,13 +54,14 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
         private readonly ITestEquipmentRepository _testEquipment;
         private readonly IAdditionalEquipmentSetRepository _additionalEquipment;
         private readonly IElectricalComponentsRepository _electricalComponents;
+        private readonly INAWIControlInstrumentSetupRepository _nawiSetup;
         private readonly ITypeMapper _mapper;
         private AwiccSpecData _specData;
         private bool _ignored;
 
         public AwiccSpecDataService(ICertificateReadModelRepository certificate, IDynamicTestLoadRepository dynamicTestLoad,
             IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, IAdditionalEquipmentSetRepository additionalEquipment,
-            IElectricalComponentsRepository electricalComponents, ITypeMapper mapper)
+            IElectricalComponentsRepository electricalComponents, INAWIControlInstrumentSetupRepository nawiSetup, ITypeMapper mapper)
         {
             _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
             _dynamicTestLoad = dynamicTestLoad ?? throw new ArgumentNullException(nameof(dynamicTestLoad));
@@ -66,6 +69,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             _testEquipment = testEquipment ?? throw new ArgumentNullException(nameof(testEquipment));
             _additionalEquipment = additionalEquipment ?? throw new ArgumentNullException(nameof(additionalEquipment));
             _electricalComponents = electricalComponents ?? throw new ArgumentNullException(nameof(electricalComponents));
+            _nawiSetup = nawiSetup ?? throw new ArgumentNullException(nameof(nawiSetup));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
         }
 
@@ -95,6 +99,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             var electricalComponents = await _electricalComponents.GetAsync(cancellationToken).ConfigureAwait(false);
             if (electricalComponents.IsSuccess && electricalComponents.Value != null)
                 specData.ElectricalComponents = _mapper.Map<ElectricalComponent, ElectricalComponentsSpecData>(electricalComponents.Value);
+            var nawiSetup = await _nawiSetup.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (nawiSetup.IsSuccess && nawiSetup.Value != null)
+                specData.NAWISetup = _mapper.Map<NAWIControlInstrumentSetup, NAWISetupSpecData>(nawiSetup.Value);
             specData.Save();
         }
 
