@@ -59,5 +59,30 @@ namespace AwiccScreens.Tests
             Assert.Equal(new[] { ("AMB-2", EquipmentType.AmbientThermometer), ("TACH-1", EquipmentType.Tachometer) },
                 read.EquipmentSet.Select(e => (e.EquipmentNumber, e.Type)).OrderBy(e => e.EquipmentNumber));
         }
+
+        /// <summary>
+        /// A certificate suspended with no additional equipment, resumed in a new process with the equipment in the
+        /// registry: the screen's queries, configuration first, then its data, answer the types offered and no selection.
+        /// </summary>
+        [Fact]
+        public async Task A_certificate_resumed_without_additional_equipment_opens_its_screen_with_nothing_selected()
+        {
+            using var first = new AwiccHost();
+            first.Container.Resolve<IArmService>().SaveEquipment(new[]
+            {
+                new Equipment { Id = 1, EquipmentNumber = "TACH-1", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 6, Name = "Tachometer" } },
+                new Equipment { Id = 2, EquipmentNumber = "AMB-2", EquipmentType = new PRIRONOR.Certificates.Common.ArmService.EquipmentType { Id = 23, Name = "Ambient Thermometer" } },
+            });
+            await first.CreateCertificate();
+            AwiccHost.Ok(await first.Mediator.Send(new SuspendCertificateCommand()));
+            var queued = Assert.Single(first.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
+            using var resumed = new AwiccHost(first.Root);
+            AwiccHost.Ok(await resumed.Mediator.Send(new ResumeCertificateCommand(queued.DocumentId, queued.FilePath, "AWICC")));
+
+            Assert.Equal(2, (await resumed.Mediator.Send(new GetEquipmentConfigurationQuery())).Value.AllowedTypes.Count);
+            var read = await resumed.Mediator.Send(new GetTestEquipmentQuery());
+            Assert.True(read.IsSuccess);
+            Assert.Empty(read.Value?.EquipmentSet ?? Enumerable.Empty<object>());
+        }
     }
 }
