@@ -8,12 +8,14 @@ using Castle.Core.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using NorreRo.Engine.Workflow;
+using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.Certificates.Shared.Types;
 
 namespace NorreRo.Engine.Integration
 {
     /// <summary>
-    /// Keeps a workflow state as a JSON file (named after the state type) in the folder the module's
+    /// Keeps a workflow state as a JSON file (named after the current certificate's id, where the
+    /// modules keep it, and the state type) in the folder the module's
     /// IWorkflowStateStoragePathProvider gives. The Try forms log a failure and go on: TryRestore
     /// answers null when the file is missing or unreadable.
     /// </summary>
@@ -34,6 +36,9 @@ namespace NorreRo.Engine.Integration
         }
 
         public ILogger Logger { get; set; } = NullLogger.Instance;
+
+        /// <summary> The current certificate's id (the modules' shared installer keeps it). </summary>
+        public ICertificateIdStorage CertificateIds { get; set; }
 
         public string Location => GetLocation(CancellationToken.None).GetAwaiter().GetResult();
 
@@ -102,7 +107,7 @@ namespace NorreRo.Engine.Integration
         private async Task<string> GetLocation(CancellationToken cancellationToken)
         {
             var folder = await _pathProvider.GetStoragePath(cancellationToken).ConfigureAwait(false);
-            return Path.Combine(folder, typeof(T).Name + ".json");
+            return Path.Combine(folder, (CertificateIds == null ? "" : CertificateIds.GetCertificateId() + "_") + typeof(T).Name + ".json");
         }
 
         /// <summary>
