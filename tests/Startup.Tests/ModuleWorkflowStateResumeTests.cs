@@ -18,7 +18,7 @@ namespace Startup.Tests
     /// it: the engine's installer, the modules' shared installer (certificate ids and the current id) and the module's
     /// state folder, one per certificate code.
     /// </summary>
-    public class StartupWalkTests
+    public class ModuleWorkflowStateResumeTests
     {
         private sealed class CodeFolder : IWorkflowStateStoragePathProvider
         {
@@ -48,7 +48,7 @@ namespace Startup.Tests
         }
 
         /// <summary>
-        /// Two certificates of one code suspended in turn (a scale in kg, one in lb); `resume` of the first, a new run,
+        /// Two certificates of one code suspended in turn; `resume` of the first, a new run,
         /// keeps the current id as EP's resume does and restores the first's state, its id and device (both shared one
         /// state file, so the first read the second's).
         /// </summary>
