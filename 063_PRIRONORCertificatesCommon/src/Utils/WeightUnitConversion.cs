@@ -16,7 +16,7 @@ namespace PRIRONOR.Certificates.Common.Utils
         public const decimal Gram = 1.0m;
         public const decimal MicroGram = 1000000m;
         public const decimal NanoGram = 1000000000m;
-        public const decimal Ounce = 0.03527396m;
+        public const decimal Ounce = 1m / 28.349523125m;
         public const decimal Carat = 5m;
         public const decimal MilliGram = 1000m;
         public const decimal Ton = 0.000001m;
