@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,6 +14,17 @@ using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Comma
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents;
 using PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.Queries.GetElectricalComponents;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.InitializeMethodSelection;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetAdditionalServices;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetServicesToPerform;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetTolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Application.Context.PerformanceVerifications.Commands.CompletePerformanceVerification;
+using PRIRONOR.Certificates.AWICC.Application.Context.PerformanceVerifications.Dtos;
+using PRIRONOR.Certificates.AWICC.Application.Context.PerformanceVerifications.Queries.GetPerformanceVerificationQuestions;
+using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Commands.Complete;
+using PRIRONOR.Certificates.AWICC.Application.Context.PreventativeMaintenances.Queries.GetPreventativeMaintenance;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetTestMethods;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TestMethods;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
@@ -133,6 +145,66 @@ namespace AwiccScreens.Tests
             AwiccHost.Ok(await _host.Mediator.Send(new CreateNAWISetupFromSpecDataCommand()));
             var next = (await _host.Mediator.Send(new GetNAWIControlInstrumentSetupQuery())).Value;
             Assert.Equal(("N-1", 300m), (next.Device?.SerialNumber, next.WeighingConfiguration?.Ranges?.Select(r => r.Capacity).FirstOrDefault()));
+        }
+
+        /// <summary>
+        /// The services and tolerance chosen on a certificate's method selection (performance verification and preventive
+        /// maintenance, NIST maintenance) are the device's next certificate's method selection (the finished certificate left
+        /// no method selection in the specification data, so the next one started with nothing chosen).
+        /// </summary>
+        [Fact]
+        public async Task The_method_selection_of_a_finished_certificate_opens_the_devices_next_certificate()
+        {
+            await FinishedAndNext(async () =>
+            {
+                AwiccHost.Ok(await _host.Mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false), new TolerancesToApplyDto(false, false, false, false, false, true), false)));
+                AwiccHost.Ok(await _host.Mediator.Send(new SetAdditionalServicesCommand(new AdditionalServicesDto(true, true))));
+            });
+
+            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
+            var services = (await _host.Mediator.Send(new GetServicesToPerformQuery())).Value;
+            var tolerances = (await _host.Mediator.Send(new GetTolerancesToApplyQuery())).Value;
+            Assert.Equal((true, true, true), (services.AdditionalServices.PerformanceVerification.Value, services.AdditionalServices.PreventiveMaintenance.Value, tolerances.NistMaintenance.Value));
+        }
+
+        private static IEnumerable<PerformanceVerificationQuestionDto> Questions(IEnumerable<PerformanceVerificationQuestionPanelDto> panels) =>
+            panels?.SelectMany(p => (p.QuestionItems ?? Enumerable.Empty<PerformanceVerificationQuestionDto>()).Concat(Questions(p.SubPanels))) ?? Enumerable.Empty<PerformanceVerificationQuestionDto>();
+
+        /// <summary>
+        /// The performance verification answered on a certificate (its first question failed) opens the device's next
+        /// certificate's performance verification with that answer (the finished certificate left none in the specification
+        /// data, so every question started not applicable).
+        /// </summary>
+        [Fact]
+        public async Task The_performance_verification_of_a_finished_certificate_opens_the_devices_next_certificate()
+        {
+            await FinishedAndNext(async () =>
+            {
+                var answered = (await _host.Mediator.Send(new GetPerformanceVerificationQuestionsQuery())).Value;
+                Questions(answered.PanelQuestionItems).First().Answer = "Fail";
+                AwiccHost.Ok(await _host.Mediator.Send(new CompletePerformanceVerificationCommand(answered)));
+            });
+
+            var next = await _host.Mediator.Send(new GetPerformanceVerificationQuestionsQuery());
+            AwiccHost.Ok(next);
+            Assert.Equal("Fail", Questions(next.Value.PanelQuestionItems).First().Answer);
+        }
+
+        /// <summary>
+        /// The preventive maintenance checklist of a certificate (the reject device failed) opens the device's next
+        /// certificate's checklist (the finished certificate left none in the specification data, so it started unanswered).
+        /// </summary>
+        [Fact]
+        public async Task The_preventive_maintenance_of_a_finished_certificate_opens_the_devices_next_certificate()
+        {
+            await FinishedAndNext(async () =>
+            {
+                var checklist = await _host.Mediator.Send(new GetPreventativeMaintenanceQuery());
+                checklist.SortingDevice.RejectDevice = "Fail";
+                AwiccHost.Ok(await _host.Mediator.Send(new CompletePreventativeMaintenanceCommand(checklist)));
+            });
+
+            Assert.Equal("Fail", (await _host.Mediator.Send(new GetPreventativeMaintenanceQuery())).SortingDevice?.RejectDevice);
         }
     }
 }

@@ -19,11 +19,17 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.ElectricalComponents.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PerformanceVerifications.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ReadModels;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ReadModels;
@@ -44,7 +50,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
     /// certificate code), loaded once and read section by section through the spec-data maps
     /// (AwiccSpecDataProfile and the contexts' profiles). A device with no stored spec data, or spec data set aside, answers
     /// no section. Saving writes the current certificate's device, customer contact, packages,
-    /// package remarks, electrical components, NAWI control instrument setup and, stored for the next certificate, its weight sets and additional equipment back.
+    /// package remarks, method selection, performance verification, preventive maintenance, electrical components, NAWI control instrument setup and, stored for the next certificate, its weight sets and additional equipment back.
     /// </summary>
     internal sealed class AwiccSpecDataService : IAwiccSpecDataService
     {
@@ -55,13 +61,17 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
         private readonly IAdditionalEquipmentSetRepository _additionalEquipment;
         private readonly IElectricalComponentsRepository _electricalComponents;
         private readonly INAWIControlInstrumentSetupRepository _nawiSetup;
+        private readonly IMethodSelectionRepository _methodSelection;
+        private readonly IPerformanceVerificationRepository _performanceVerification;
+        private readonly IPreventativeMaintenanceRepository _preventativeMaintenance;
         private readonly ITypeMapper _mapper;
         private AwiccSpecData _specData;
         private bool _ignored;
 
         public AwiccSpecDataService(ICertificateReadModelRepository certificate, IDynamicTestLoadRepository dynamicTestLoad,
             IArticleCertificateRemarksRepository articleRemarks, ITestEquipmentRepository testEquipment, IAdditionalEquipmentSetRepository additionalEquipment,
-            IElectricalComponentsRepository electricalComponents, INAWIControlInstrumentSetupRepository nawiSetup, ITypeMapper mapper)
+            IElectricalComponentsRepository electricalComponents, INAWIControlInstrumentSetupRepository nawiSetup, ITypeMapper mapper,
+            IMethodSelectionRepository methodSelection, IPerformanceVerificationRepository performanceVerification, IPreventativeMaintenanceRepository preventativeMaintenance)
         {
             _certificate = certificate ?? throw new ArgumentNullException(nameof(certificate));
             _dynamicTestLoad = dynamicTestLoad ?? throw new ArgumentNullException(nameof(dynamicTestLoad));
@@ -71,6 +81,9 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             _electricalComponents = electricalComponents ?? throw new ArgumentNullException(nameof(electricalComponents));
             _nawiSetup = nawiSetup ?? throw new ArgumentNullException(nameof(nawiSetup));
             _mapper = mapper ?? throw new ArgumentNullException(nameof(mapper));
+            _methodSelection = methodSelection ?? throw new ArgumentNullException(nameof(methodSelection));
+            _performanceVerification = performanceVerification ?? throw new ArgumentNullException(nameof(performanceVerification));
+            _preventativeMaintenance = preventativeMaintenance ?? throw new ArgumentNullException(nameof(preventativeMaintenance));
         }
 
         public void IgnoreSpecData() => _ignored = true;
@@ -102,6 +115,15 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.SpecData
             var nawiSetup = await _nawiSetup.GetAsync(cancellationToken).ConfigureAwait(false);
             if (nawiSetup.IsSuccess && nawiSetup.Value != null)
                 specData.NAWISetup = _mapper.Map<NAWIControlInstrumentSetup, NAWISetupSpecData>(nawiSetup.Value);
+            var methodSelection = await _methodSelection.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (methodSelection.IsSuccess && methodSelection.Value != null)
+                specData.MethodSelection = _mapper.Map<MethodSelectionEssence, MethodSelectionSpecData>(methodSelection.Value);
+            var performanceVerification = await _performanceVerification.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (performanceVerification.IsSuccess && performanceVerification.Value != null)
+                specData.PerformanceVerification = _mapper.Map<PerformanceVerification, PerformanceVerificationSpecData>(performanceVerification.Value);
+            var preventativeMaintenance = await _preventativeMaintenance.GetAsync(cancellationToken).ConfigureAwait(false);
+            if (preventativeMaintenance.IsSuccess && preventativeMaintenance.Value != null)
+                specData.PreventativeMaintenance = _mapper.Map<PreventativeMaintenance, PreventativeMaintenanceSpecData>(preventativeMaintenance.Value);
             specData.Save();
         }
 
