@@ -240,7 +240,7 @@ namespace Tcc.Tests
         }
 
         /// <summary> Measures the burette drive's open test with the micrometer in the equipment and finishes it (returned). </summary>
-        private static DeviceTestId CalibrateAndFinishTheBuretteDriveTest(TccFixture run)
+        internal static DeviceTestId CalibrateAndFinishTheBuretteDriveTest(TccFixture run)
         {
             var testId = MeasureTheBuretteDriveTest(run);
             Succeeds(run.Container.Resolve<MediatR.IMediator>().Send(new NorreRo.Common.Application.Titrators.TestProgress.Commands.FinishTestCommand(testId)).GetAwaiter().GetResult());
