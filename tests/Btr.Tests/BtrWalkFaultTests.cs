@@ -63,6 +63,31 @@ namespace Btr.Tests
             Assert.Equal(new decimal?[] { 50m, 150m }, Send(next, new GetBasicTestPointListQuery(device)).Value.Select(p => (decimal?)p.Value.TestLoad.TestLoad.OriginalValue));
         }
 
+        /// <summary>
+        /// A certificate finished with a point that has no load (a second point planned, only the first loaded) saves
+        /// that point without a load; the device's next certificate, in a new container over the same data folder,
+        /// starts with the first point's load and the second point empty (its create threw on the point without a load).
+        /// </summary>
+        [Fact]
+        public void The_next_certificate_of_a_device_starts_after_a_certificate_with_a_point_without_a_load()
+        {
+            using var first = new BtrFixture();
+            Create(first, "TECH-001-121326-BTRM");
+            var device = DeviceId.Create(6001).Value;
+            Send(first, new SetNumberOfPointsCommand(device, 2));
+            Send(first, new SetBasicTestPointTestLoadCommand
+            {
+                TestLoad = new BasicTestPointLoadCandidate { DeviceId = device, PointNo = 1, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(50m, null, null, null) } }
+            });
+            first.Container.Resolve<PRIRONOR.Certificates.BTR.Domain.Repositories.ICertificateSpecDataRepository>().SaveSpecificationData(device, default).GetAwaiter().GetResult();
+
+            using var next = new BtrFixture(first.DataFolder);
+            Create(next, "TECH-002-121426-BTRM");
+
+            var test = next.Container.Resolve<PRIRONOR.Certificates.BTR.Domain.Repositories.IDeviceTestsRepository>().GetDeviceTest(device, default).GetAwaiter().GetResult().Value;
+            Assert.Equal(new decimal?[] { 50m, null }, test.AsFound.Points.Values.OrderBy(p => p.Id.PointNo).Select(p => p.TestLoad?.TestLoadValue.OriginalValue));
+        }
+
         private static void Create(BtrFixture fixture, string id) => Assert.True(Send(fixture, new NorreRo.Engine.Application.Commands.CreateCertificateCommand
         {
             CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate

@@ -72,7 +72,7 @@ public class SpecDataMappingProfile : Profile
                         {
                             DeviceId = dId,
                             PointNo = p.Position,
-                            TestLoad = p.TestLoad.Load
+                            TestLoad = p.TestLoad?.Load
                         } )
                         .ToList()
                 };
