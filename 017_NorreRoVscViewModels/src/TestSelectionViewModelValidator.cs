@@ -10,22 +10,22 @@ namespace NorreRo.Vsc.ViewModels
     {
         public TestSelectionViewModelValidator()
         {
-            // The three rules share one message and each fires only when the other two flags are
-            // off, so with nothing selected all three report it and at least one option must stay
-            // enabled.
+            // The three rules share one message and, while eccentricity is performed, each fires
+            // only when the other two flags are off, so with nothing selected all three report it
+            // and at least one option must stay enabled.
             RuleFor(x => x.UseSections)
                 .Must(x => x)
-                .When(vm => !vm.UseMidSpans && !vm.UseIndividualLoadCells)
+                .When(vm => vm.PerformEccentricity && !vm.UseMidSpans && !vm.UseIndividualLoadCells)
                 .WithMessage("NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             RuleFor(x => x.UseMidSpans)
                 .Must(x => x)
-                .When(vm => !vm.UseSections && !vm.UseIndividualLoadCells)
+                .When(vm => vm.PerformEccentricity && !vm.UseSections && !vm.UseIndividualLoadCells)
                 .WithMessage("NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             RuleFor(x => x.UseIndividualLoadCells)
                 .Must(x => x)
-                .When(vm => !vm.UseMidSpans && !vm.UseSections)
+                .When(vm => vm.PerformEccentricity && !vm.UseMidSpans && !vm.UseSections)
                 .WithMessage("NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
             // Bounds come from the certificate, not from the message key, so the range in the key

@@ -13,7 +13,9 @@ using PRIRONOR.Certificates.ALROLIA.Models;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Models;
 using Xunit;
+using PRIRONOR.Certificates.VSC.Models;
 using Sweep = ClassicScreens.Tests.VscAlroLiaResumeSweepTests;
+using Vsc = NorreRo.Vsc.ViewModels;
 
 namespace ClassicScreens.Tests
 {
@@ -140,6 +142,111 @@ namespace ClassicScreens.Tests
                 Fill(screen, 20);
             Assert.False(Current<TestSelectionViewModel>(navigation).PerformEccentricity);
             Assert.IsNotType<TestSelectionViewModel>(Sweep.Next(navigation));
+        }
+
+        /// <summary> A VSC screen filled as a new user fills it, eccentricity left out, its readings <paramref name="off"/> either side of their loads. </summary>
+        private static void FillVsc(MiraCalBaseViewModel screen, double off)
+        {
+            Sweep.Answer(screen);
+            if (screen is Vsc.MethodViewModel method)
+                method.ApplicableToleranceType = method.ApplicableToleranceTypes.Single(x => x.Value == VehicleScaleApplicableToleranceTypes.InService);
+            if (screen is Vsc.DeviceDetailsViewModel details)
+                (details.Rain, details.ApproximateTemperature) = (true, -4);
+            if (screen is Vsc.TestSelectionViewModel selection)
+                selection.PerformEccentricity = false;
+            foreach (var test in (screen as BaseTestRunViewModel<IVsCertificate>)?.GetTests() ?? Enumerable.Empty<object>())
+            {
+                if (test is Vsc.Tests.ErrorOfIndicationTestViewModel points)
+                    foreach (var (reading, i) in points.IncreasingReadings.Concat(points.DecreasingReadings).Select((x, i) => (x, i)))
+                        (reading.TestLoad, reading.Reading) = (20000 * reading.TestPoint, 20000 * reading.TestPoint + (i % 2 == 0 ? off : -off));
+                if (test is Vsc.Tests.StrainLoadTestViewModel strain)
+                    foreach (var (reading, i) in strain.Readings.Select((x, i) => (x, i)))
+                        (reading.WeightsApplied, reading.ReferenceTestLoad, reading.Reading) = (10000 * reading.TestPoint, 5000, 10000 * reading.TestPoint + 5000 + (i % 2 == 0 ? off : -off));
+                if (test is Vsc.Tests.RepeatabilityTestViewModel repeatability)
+                {
+                    repeatability.TestLoad = 30000;
+                    foreach (var (reading, i) in repeatability.Readings.Select((x, i) => (x, i)))
+                        reading.Reading = 30000 + (i % 2 == 0 ? off : -off);
+                }
+            }
+        }
+
+        /// <summary> A new VSC certificate for the device, in a container of its own (a new process), started by the navigation. </summary>
+        private static (VsCertificate, CertificateNavigation) StartedVsc(Device device)
+        {
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.Vsc.Installers.CertificateInstaller());
+            var certificate = container.Resolve<VsCertificate>();
+            certificate.InitializeData(false);
+            certificate.Code = certificate.StartCode = "VSC";
+            certificate.RegisterStartCode("VSC", false);
+            certificate.LoadDsmDevice(device, true);
+            var navigation = BarcodeNavigationTests.Navigation(ModuleHost.Item("VSC"), certificate);
+            navigation.StartCertificate();
+            return (certificate, navigation);
+        }
+
+        /// <summary>
+        /// VSC as a new user runs it, for a new 100 000 lb vehicle scale (d = 20 lb): eccentricity left out, readings 1 d off
+        /// either side, suspended on its final screen, resumed from the queued file in a new container and filed; the scale's
+        /// next certificate, in a new container, takes the filed specification (eccentricity left out) and goes past its test
+        /// selection (it asked for a sections, mid-spans or load cells layout of the eccentricity test it does not perform).
+        /// </summary>
+        [Fact]
+        public void A_vehicle_scale_in_pounds_is_filed_after_a_resume_and_its_next_certificate_goes_past_its_test_selection()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
+            MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(ModuleHost.Item("VSC").CertificateAssembly));
+            var device = ModuleHost.Device(100000, 20);
+            device.Id = 43;
+            device.DeviceConfigurationWeighingData.UnitOfMeasure = "lb";
+            var (certificate, navigation) = StartedVsc(device);
+            for (var screen = Current<MiraCalBaseViewModel>(navigation); screen is not Vsc.FinalViewModel; screen = Current<MiraCalBaseViewModel>(navigation))
+            {
+                FillVsc(screen, 20);
+                WalkSweep5Tests.Next(navigation);
+            }
+            var final = Current<Vsc.FinalViewModel>(navigation);
+            typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(final, navigation);
+            final.SuspendCertificate();
+
+            // A new process: VSC installed in a container of its own, the queued file read back and resumed.
+            var document = new XmlDocument();
+            document.Load(UspAlroLiaNavigationTests.Queued(certificate.CertificateId).FilePath);
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new NorreRo.Vsc.Installers.CertificateInstaller());
+            var resumed = (VsCertificate)container.Resolve<ICertificateFactory>().Deserialize(document, typeof(VsCertificate));
+            resumed.IsResumed = true;
+            resumed.InitializeData(true);
+            resumed.RegisterStartCode("VSC", true);
+            resumed.LoadDsmDevice(device, false);
+            navigation = BarcodeNavigationTests.Navigation(ModuleHost.Item("VSC"), resumed);
+            navigation.ResumeCertificate();
+            while (Current<MiraCalBaseViewModel>(navigation) is not Vsc.FinalViewModel)
+                WalkSweep5Tests.Next(navigation);
+            final = Current<Vsc.FinalViewModel>(navigation);
+            Sweep.Answer(final);
+            final.CustomerContact = "J. Smith";
+            typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(final, navigation);
+            final.Validate();
+            final.SaveAndClose(null);
+            Assert.Equal("Completed", UspAlroLiaNavigationTests.Queued(certificate.CertificateId).Status);
+            Assert.False(resumed.PerformEccentricity);
+
+            // The scale's next certificate takes the filed specification and goes on past its test selection.
+            (certificate, navigation) = StartedVsc(device);
+            for (var screen = Current<MiraCalBaseViewModel>(navigation); screen is not Vsc.TestSelectionViewModel; screen = Current<MiraCalBaseViewModel>(navigation))
+            {
+                FillVsc(screen, 20);
+                WalkSweep5Tests.Next(navigation);
+            }
+            Assert.False(Current<Vsc.TestSelectionViewModel>(navigation).PerformEccentricity);
+            WalkSweep5Tests.Next(navigation);
+            Assert.IsNotType<Vsc.TestSelectionViewModel>(Current<MiraCalBaseViewModel>(navigation));
         }
     }
 }

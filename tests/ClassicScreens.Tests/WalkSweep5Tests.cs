@@ -28,7 +28,7 @@ namespace ClassicScreens.Tests
             (T)(object)Current<BaseTestRunViewModel<IVsCertificate>>(navigation).GetTests().Single();
 
         /// <summary> Each entry of the screen and its tests verified (what the screens' focus control does), then Next. </summary>
-        private static void Next(CertificateNavigation navigation)
+        internal static void Next(CertificateNavigation navigation)
         {
             var screen = Current<MiraCalBaseViewModel>(navigation);
             foreach (var entry in new object[] { screen }.Concat((screen as BaseTestRunViewModel<IVsCertificate>)?.GetTests() ?? Enumerable.Empty<object>()))
