@@ -236,6 +236,7 @@ namespace ClassicScreens.Tests
             final.SaveAndClose(null);
             Assert.Equal("Completed", UspAlroLiaNavigationTests.Queued(certificate.CertificateId).Status);
             Assert.False(resumed.PerformEccentricity);
+            Assert.True(resumed.AllTestsPassed);
 
             // The scale's next certificate takes the filed specification and goes on past its test selection.
             (certificate, navigation) = StartedVsc(device);
