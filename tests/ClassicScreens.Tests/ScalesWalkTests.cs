@@ -237,6 +237,7 @@ namespace ClassicScreens.Tests
             Assert.Equal("Completed", UspAlroLiaNavigationTests.Queued(certificate.CertificateId).Status);
             Assert.False(resumed.PerformEccentricity);
             Assert.True(resumed.AllTestsPassed);
+            Assert.Equal(UniqueOption.Test, resumed.OptionsPerformed);
 
             // The scale's next certificate takes the filed specification and goes on past its test selection.
             (certificate, navigation) = StartedVsc(device);
