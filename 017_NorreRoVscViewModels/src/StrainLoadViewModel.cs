@@ -16,6 +16,10 @@ namespace NorreRo.Vsc.ViewModels
 
         public override void InitializeViewModel()
         {
+            // Opening this screen on its as-found pass marks that pass performed, as the
+            // eccentricity screen does (with strain load alone the final screen filed a calibration).
+            if ((StoredOption ?? CurrentCertificate.CurrentOption) == PRIRONOR.Certificates.Common.Models.Options.AsFound)
+                CurrentCertificate.AsFoundPerformed = true;
             base.InitializeViewModel();
 
             ClearTests();

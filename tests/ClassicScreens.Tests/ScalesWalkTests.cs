@@ -250,5 +250,36 @@ namespace ClassicScreens.Tests
             WalkSweep5Tests.Next(navigation);
             Assert.IsNotType<Vsc.TestSelectionViewModel>(Current<MiraCalBaseViewModel>(navigation));
         }
+
+        /// <summary>
+        /// A new 60 000 kg vehicle scale (d = 20 kg) with the strain load test alone (eccentricity and error of indication left
+        /// out), read 1 d off either side: filed as the as-found test it is (no screen marked the as-found pass, so the final
+        /// screen filed a calibration with the as-left summary).
+        /// </summary>
+        [Fact]
+        public void A_vehicle_scale_with_its_strain_load_test_alone_is_filed_as_found()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
+            MiracalServiceLocator.Bootstrap.InstallFrom(Assembly.Load(ModuleHost.Item("VSC").CertificateAssembly));
+            var device = ModuleHost.Device(60000, 20);
+            device.Id = 47;
+            var (certificate, navigation) = StartedVsc(device);
+            for (var screen = Current<MiraCalBaseViewModel>(navigation); screen is not Vsc.FinalViewModel; screen = Current<MiraCalBaseViewModel>(navigation))
+            {
+                FillVsc(screen, 20);
+                if (screen is Vsc.TestSelectionViewModel selection)
+                    (selection.PerformErrorOfIndication, selection.PerformStrainLoad, selection.PerformRepeatability) = (false, true, false);
+                WalkSweep5Tests.Next(navigation);
+            }
+            var final = Current<Vsc.FinalViewModel>(navigation);
+            Sweep.Answer(final);
+            typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(final, navigation);
+            final.Validate();
+            final.SaveAndClose(null);
+            Assert.Equal("Completed", UspAlroLiaNavigationTests.Queued(certificate.CertificateId).Status);
+            Assert.Equal(UniqueOption.Test, certificate.OptionsPerformed);
+        }
     }
 }
