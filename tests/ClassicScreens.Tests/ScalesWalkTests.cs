@@ -190,7 +190,8 @@ namespace ClassicScreens.Tests
         /// <summary>
         /// VSC as a new user runs it, for a new 100 000 lb vehicle scale (d = 20 lb): eccentricity left out, readings 1 d off
         /// either side, suspended on its final screen, resumed from the queued file in a new container and filed as the as-found
-        /// test it is (only the eccentricity screen marked that pass, so it was filed as a calibration); the scale's next certificate, in a new container, takes the filed specification (eccentricity left out) and goes past its test
+        /// test it is (only the eccentricity screen marked that pass, so it was filed as a calibration); the scale's next
+        /// certificate, in a new container, takes the filed specification (eccentricity left out) and goes past its test
         /// selection (it asked for a sections, mid-spans or load cells layout of the eccentricity test it does not perform).
         /// </summary>
         [Fact]
