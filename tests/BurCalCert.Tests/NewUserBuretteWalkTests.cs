@@ -203,5 +203,33 @@ namespace BurCalCert.Tests
             var titrator = info.Value.Devices.OfType<NorreRo.Common.Application.Titrators.Devices.Dtos.TitratorDeviceInfo>().Single();
             Assert.Equal(("Lab 2", "3", "301"), (titrator.Building, titrator.Floor, titrator.Room));
         }
+
+        /// <summary>
+        /// A burette's first certificate is finished with a contact typed on the customer screen (no e-mail); the next
+        /// certificate of the same burette (another run) starts with that contact, as its create reads the contact from
+        /// the specification data. (The completion stored the location only, so the registry's empty contact came back.)
+        /// </summary>
+        [Fact]
+        public async Task The_next_certificate_of_a_burette_starts_with_the_contact_its_last_one_was_finished_with()
+        {
+            var registry = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("registry").FullName));
+            using (var first = SettingsTitratorEquipmentInCertificateTests.Run(registry))
+            {
+                var mediator = first.Container.Resolve<IMediator>();
+                await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate());
+                await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Devices.Commands.SaveDeviceLocationCommand(
+                    new NorreRo.Common.Application.Titrators.Devices.Dtos.DeviceLocationDto("", "", "")));
+                await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.Shared.Application.Customer.Commands.SetCustomerContactCommand
+                    { Contact = new PRIRONOR.Certificates.Shared.Domain.Customer.Candidates.CustomerContactCandidate { Name = "Ann Lee", Phone = "555-0101", ServiceOrderNo = "SO" } });
+                await CertificateJobTests.Succeeds(mediator, new CompleteCertificateCommand());
+            }
+
+            using var next = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            var nextMediator = next.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(nextMediator, CertificateJobTests.NewCertificate("TECH-002-121326-BurCalCert"));
+            var contact = (await nextMediator.Send(new PRIRONOR.Certificates.Shared.Application.Customer.Queries.GetCustomerContactQuery())).Value;
+
+            Assert.Equal(("Ann Lee", null, "555-0101"), (contact.Name.Value, contact.Email.Value, contact.Phone.Value));
+        }
     }
 }

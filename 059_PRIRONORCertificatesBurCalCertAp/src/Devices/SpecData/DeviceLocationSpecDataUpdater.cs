@@ -6,6 +6,8 @@ using NorreRo.Common.Domain.SpecData;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.Repositories;
 using PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects;
+using PRIRONOR.Certificates.BurCalCert.Domain.Customer;
+using PRIRONOR.Certificates.BurCalCert.Domain.Customer.Repositories;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using static CSharpFunctionalExtensions.AsyncResultExtensionsBothOperands;
 using static PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder;
@@ -14,18 +16,21 @@ using ValidationStateBuilder = PRIRONOR.Certificates.DDD.Core.Domain.Validation.
 namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.SpecData
 {
     /// <summary>
-    /// An implementation of <see cref="ISpecDataUpdater"/> to communicate location data to the instrument.
+    /// An implementation of <see cref="ISpecDataUpdater"/> to communicate location data and the customer contact to the
+    /// instrument (the next certificate's create reads both back).
     /// </summary>
     public sealed class DeviceLocationSpecDataUpdater : ISpecDataUpdater
     {
         private readonly ISpecDataService _specDataService;
         private readonly ICertificateRepository _certRepository;
+        private readonly ICustomerRepository _customerRepository;
 
         public DeviceLocationSpecDataUpdater(ISpecDataService specDataService,
-            ICertificateRepository certRepository)
+            ICertificateRepository certRepository, ICustomerRepository customerRepository)
         {
             _specDataService = specDataService.ThrowIfNull(nameof(specDataService));
             _certRepository = certRepository.ThrowIfNull(nameof(certRepository));
+            _customerRepository = customerRepository.ThrowIfNull(nameof(customerRepository));
         }
 
         /// <inheritdoc />
@@ -34,6 +39,9 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Devices.SpecData
             return await _certRepository.GetAsync(cancellationToken)
                 .Tap(async cert => await _specDataService
                     .Update<DeviceLocationInfo>(cert.DeviceLocation, cancellationToken))
+                .Bind(_ => _customerRepository.GetAsync(cancellationToken))
+                .TapIf(customer => customer.CustomerContact != null, (CustomerAggregate customer) => _specDataService.Update(new CustomerReadWriteModel(
+                    customer.CustomerContact.Email?.Value, customer.CustomerContact.Name, customer.CustomerContact.Phone), cancellationToken))
                 .AsUnit()
                 .ConfigureAwait(false);
         }
