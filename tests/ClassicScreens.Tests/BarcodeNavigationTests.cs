@@ -38,15 +38,29 @@ namespace ClassicScreens.Tests
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
         [Fact]
-        public void A_new_barcode_inspection_runs_from_its_item_to_a_completed_queue_entry()
+        public void A_new_barcode_inspection_runs_from_its_item_to_a_completed_queue_entry() =>
+            Inspect(Start);
+
+        /// <summary> A certificate as the navigation starts a new one, in a container of its own (a new process). </summary>
+        internal static BarcodeCertificate Start()
+        {
+            var container = new Castle.Windsor.WindsorContainer();
+            ModuleHost.Container.AddChildContainer(container);
+            container.Install(new CertificateInstaller());
+            return container.Resolve<BarcodeCertificate>();
+        }
+
+        /// <summary> An inspection of a tunnel (a registry device) walked to its completed queue entry. </summary>
+        internal static void Inspect(Func<BarcodeCertificate> start, int deviceId = 11)
         {
             _ = XrScResumeTests.Wpf.Value;
             typeof(NorreRo.Core.Common.LanguageInstance).GetProperty("Current").SetValue(null, new WpfNames.English());
             // The signed-in technician (the certificate id and counter), as the local utilities server gives them.
-            ModuleHost.Container.Register(Component.For<PRIRONOR.Certificates.Common.UtilitiesService.IUtilitiesService>()
-                .Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("barcode").FullName))).Named("BarcodeUtilities").IsDefault());
+            if (!ModuleHost.Container.Kernel.HasComponent("BarcodeUtilities"))
+                ModuleHost.Container.Register(Component.For<PRIRONOR.Certificates.Common.UtilitiesService.IUtilitiesService>()
+                    .Instance(new UtilitiesServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("barcode").FullName))).Named("BarcodeUtilities").IsDefault());
             var item = ModuleHost.Item("BARCODE");
-            var certificate = ModuleHost.Certificate<BarcodeCertificate>(new CertificateInstaller());
+            var certificate = start();
             // The technician's name the certificate id starts with (another test's machine answers every text with a folder).
             typeof(BarcodeCertificate).GetField("utilities", Members).SetValue(certificate,
                 new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new ModuleHost.Technician()));
@@ -56,7 +70,7 @@ namespace ClassicScreens.Tests
             certificate.RegisterStartCode("BARCODE", false);
             certificate.LoadDsmDevice(new Device
             {
-                Id = 11, SerialNumber = "BC-11", ModelName = "Tunnel", ModelType = "Vision",
+                Id = deviceId, SerialNumber = "BC-11", ModelName = "Tunnel", ModelType = "Vision",
                 Customer = new Customer { Id = 3, LocationNumber = "L-3", Name = "Depot" },
             }, true);
             var navigation = Navigation(item, certificate);
@@ -74,7 +88,8 @@ namespace ClassicScreens.Tests
             Next(navigation);
 
             var readerDetails = Current<BarcodeReaderDetailsViewModel>(navigation);
-            foreach (var (serial, position, reads) in new[] { ("R-1", Position.Top, BarcodePosition.Top), ("R-2", Position.Left, BarcodePosition.Front) })
+            // A tunnel's next inspection shows its stored readers.
+            foreach (var (serial, position, reads) in new[] { ("R-1", Position.Top, BarcodePosition.Top), ("R-2", Position.Left, BarcodePosition.Front) }.Skip(readerDetails.Readers.Count))
             {
                 readerDetails.AddReaderCommand.Execute(null);
                 var reader = readerDetails.Readers.Last();

@@ -67,7 +67,7 @@ namespace ClassicScreens.Tests
         }
 
         /// <summary> The final screen's save and close: its save, then the certificate written and queued. </summary>
-        private static ServiceDocumentQueue SaveAndClose<TCertificate>(MiraCalBaseViewModel<TCertificate> final)
+        internal static ServiceDocumentQueue SaveAndClose<TCertificate>(MiraCalBaseViewModel<TCertificate> final)
             where TCertificate : ICertificate<ICertificateCustomer, ICertificateDevice, ISpecificationData>
         {
             XrScResumeTests.Save(final);
@@ -80,7 +80,7 @@ namespace ClassicScreens.Tests
             return null;
         }
 
-        private static string Reports() => System.IO.Directory.CreateTempSubdirectory("queue-reports").FullName;
+        internal static string Reports() => System.IO.Directory.CreateTempSubdirectory("queue-reports").FullName;
 
         [Fact]
         public void A_new_xray_inspection_is_filed_completed()
