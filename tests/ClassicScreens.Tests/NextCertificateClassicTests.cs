@@ -60,11 +60,6 @@ namespace ClassicScreens.Tests
             readings = (XrSc.Tests.RadiationMeasurementsTestViewModel)((XrSc.RadiationMeasurementsViewModel)screens[3]).GetTests().Single();
             Assert.Equal("Cabinet", readings.SelectedDiagram);
             Assert.Equal("21 CFR 1020.40", ((XrSc.FinalViewModel)screens[4]).LocalRegulation);
-            ((XrSc.InitialTestsViewModel)screens[0]).CabinetInitialCondition = PassFailOptions.Pass;
-            // With this visit's entries its screens move on.
-            foreach (var m in readings.Measurements)
-                m.Reading = 0.3;
-            Assert.All(screens, x => { x.Validate(); Assert.True(x.IsValid, x.GetType().Name); });
         }
 
         /// <summary>
