@@ -83,15 +83,15 @@ namespace NorreRo.Acc.ViewModels
             CurrentCertificate.UseCmv = UseCmv;
             CurrentCertificate.UseLmdc = UseLmdc;
 
-            // Numbered once, as Dkd's device screen numbers its certificates: user-counter-date-code, "-S" and
-            // the sample counter for a sample; the counter advances after the id is built.
+            // Numbered once, as Dkd's device screen numbers its certificates: user-counter-date-code (ACC or CTR, as
+            // started), "-S" and the sample counter for a sample; the counter advances after the id is built.
             if (CurrentCertificate.CertificateId == null)
             {
                 var user = ProxyAccess.Get<PRIRONOR.Certificates.Common.Utils.IDsmUtilitiesWrapper>().GetDsmUserName();
                 var sample = CurrentCertificate.IsSample;
                 CurrentCertificate.CertificateId = string.Format("{0}-{1:000}-{2}-{3}{4}", user,
                     sample ? NorreRo.Core.Common.CertificateCounterAccess.GetSampleCounter() : NorreRo.Core.Common.CertificateCounterAccess.GetCounter(),
-                    System.DateTime.Now.ToString("MMddyy"), CurrentCertificate.Code, sample ? "-S" : string.Empty);
+                    System.DateTime.Now.ToString("MMddyy"), CurrentCertificate.IsAcc ? AccCertificate.ACCDocumentPrefixCode : AccCertificate.CTRDocumentPrefixCode, sample ? "-S" : string.Empty);
                 if (sample) NorreRo.Core.Common.CertificateCounterAccess.IncrementSampleCounter();
                 else NorreRo.Core.Common.CertificateCounterAccess.IncrementCounter();
             }
