@@ -130,7 +130,8 @@ namespace ClassicScreens.Tests
             Next(navigation, wpfView: true);
 
             var asFound = Current<DimensioningTestContainerViewModel>(navigation);
-            Rate(asFound.GetTests().OfType<SystemConditionViewModel>().Single()).LastPerformedDate = DateTime.Today;
+            foreach (var condition in asFound.GetTests().OfType<SystemConditionViewModel>())
+                Rate(condition).LastPerformedDate = DateTime.Today;
             if (read == null)
                 Read(Accuracy(asFound), 0.5, -1.5);
             else

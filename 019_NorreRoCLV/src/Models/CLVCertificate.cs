@@ -514,9 +514,9 @@ namespace NorreRo.CLV.Models
                 }
                 else
                 {
-                    // These lists are not cleared before points are added, so every save appends
-                    // to the error-of-indication and strain-load points already held in
-                    // InspectionData.
+                    // The lists are cleared first, as above, so saving again replaces the points.
+                    InspectionData.ErrorOfIndicationPoints.Clear();
+                    InspectionData.StrainLoadTestPoints.Clear();
                     if (ErrorOfIndication != null && ErrorOfIndication.Test != null)
                     {
                         foreach (var p in ErrorOfIndication.Test.TestPoints)

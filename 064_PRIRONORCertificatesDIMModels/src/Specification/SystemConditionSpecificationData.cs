@@ -76,7 +76,7 @@ namespace PRIRONOR.Certificates.DIM.Models.Specification
         public static SystemConditionSpecificationData CreateConditionSpecificationData(SystemCondition test)
         {
             // Every rating that is not set falls back to Na, so the summary never holds a null
-            // rating. A null test gives a summary with default enum values instead.
+            // rating. A null test (no report done) gives no summary, so nothing is preset from it.
             if (test != null) return new SystemConditionSpecificationData
             {
                 SupportStructureSupportStand = test.SupportStructureSupportStand ?? GoodAcceptablePoorNaOption.Na,
@@ -110,9 +110,7 @@ namespace PRIRONOR.Certificates.DIM.Models.Specification
                 AuxiliaryOutputsTrafficLights = test.AuxiliaryOutputsTrafficLights ?? GoodAcceptablePoorNaOption.Na,
                 AuxiliaryOutputsEmergencyStop = test.AuxiliaryOutputsEmergencyStop ?? GoodAcceptablePoorNaOption.Na
             };
-            // With no condition test, every rating is the first value of its enum and the date is
-            // DateTime.MinValue, not Na.
-            return new SystemConditionSpecificationData();
+            return null;
         }
     }
 }
