@@ -25,24 +25,13 @@ namespace AwiccScreens.Tests
         public async Task Weight_sets_stored_for_the_next_certificate_are_taken_by_the_devices_next_certificate()
         {
             new DataFolder(_first.Root).WriteList("equipment.xml", "Equipment", new[] { FinalScreensTests.WeightSet(2, "M1-1", "M1", FinalScreensTests.M1) });
-            var run = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
-            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
-            AwiccHost.Ok(await _host.Mediator.Send(new CreateDynamicTestLoadCommand()));
-            await AddArticle("A-1");
-            // What the weight set screen sends: the picked set, with store for next certificate ticked.
-            AwiccHost.Ok(await _host.Mediator.Send(new PrepareWeightSetsEquipmentCommand()));
-            var picked = (await _host.Mediator.Send(new GetAvailableWeightSetsQuery())).Value;
-            AwiccHost.Ok(await _host.Mediator.Send(new SetSelectedWeightSetsCommand { WeightSets = new AwiccSelectedWeightSets { WeightSets = picked, StoreForNextCertificate = true } }));
-            for (var moves = 0; _runtime.Window.Current != "FINAL-SCREEN" && moves < 20; moves++)
-                await _runtime.Last.Next();
-            await _runtime.Last.Hub.FinishWorkflow();
-            await run;
-            await WritesPace.Done();
-            Assert.Equal("Completed", Queued().Status);
-
-            _runtime.Host = _host = new AwiccHost(_first.Root);
-            _runtime.Window = new WizardWindow();
-            _ = Factory().CreateAndRunCertificate(new CreateCertificateRequest { ArmDevice = Checkweigher, CertificateCode = "AWICC", ServiceProvider = "SP-1" }, CancellationToken.None);
+            await FinishedAndNext(async () =>
+            {
+                // What the weight set screen sends: the picked set, with store for next certificate ticked.
+                AwiccHost.Ok(await _host.Mediator.Send(new PrepareWeightSetsEquipmentCommand()));
+                var picked = (await _host.Mediator.Send(new GetAvailableWeightSetsQuery())).Value;
+                AwiccHost.Ok(await _host.Mediator.Send(new SetSelectedWeightSetsCommand { WeightSets = new AwiccSelectedWeightSets { WeightSets = picked, StoreForNextCertificate = true } }));
+            });
             AwiccHost.Ok(await _host.Mediator.Send(new PrepareWeightSetsEquipmentCommand()));
             var taken = (await _host.Mediator.Send(new GetSelectedEquipmentWeightSetsQuery())).Value.WeightSets.Value;
             Assert.Equal("M1-1", Assert.Single(taken).WeightSetNumber);

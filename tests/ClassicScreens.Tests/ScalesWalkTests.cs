@@ -33,15 +33,6 @@ namespace ClassicScreens.Tests
     {
         private static T Current<T>(CertificateNavigation navigation) => BarcodeNavigationTests.Current<T>(navigation);
 
-        /// <summary> Each open choice answered with its last option; no text typed. </summary>
-        private static void Choose(object screen)
-        {
-            var properties = screen.GetType().GetProperties().Where(x => x.CanWrite && x.GetIndexParameters().Length == 0).ToList();
-            foreach (var answer in properties.Where(x => x.PropertyType.Name == "EnumListItem`1" && x.GetValue(screen) == null))
-                answer.SetValue(screen, properties.Select(x => x.GetValue(screen)).OfType<System.Collections.IEnumerable>().Where(x => x is not string)
-                    .SelectMany(x => x.Cast<object>()).LastOrDefault(answer.PropertyType.IsInstanceOfType));
-        }
-
         /// <summary> A screen filled as a new user fills it, its readings <paramref name="off"/> either side of their loads. </summary>
         private static void Fill(MiraCalBaseViewModel screen, double off)
         {
@@ -50,7 +41,7 @@ namespace ClassicScreens.Tests
             else if (screen is TestSelectionViewModel selection)
                 selection.PerformEccentricity = false;
             else
-                Choose(screen);
+                Sweep.Answer(screen, false);
             if (screen is DeviceDetailsViewModel details)
                 (details.Rain, details.ApproximateTemperature) = (true, -4);
             if (screen is ScaleConditionReportViewModel report)
@@ -125,7 +116,7 @@ namespace ClassicScreens.Tests
             for (var screen = Current<MiraCalBaseViewModel>(navigation); screen is not FinalViewModel; screen = Sweep.Next(navigation))
                 Fill(screen, 60);
             var final = Current<FinalViewModel>(navigation);
-            Choose(final);
+            Sweep.Answer(final, false);
             final.CustomerContact = "J. Smith";
             typeof(MiraCalBaseViewModel).GetProperty("Navigation", XrScResumeTests.Members).SetValue(final, navigation);
             final.Validate();

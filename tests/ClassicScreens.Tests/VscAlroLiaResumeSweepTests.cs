@@ -19,21 +19,21 @@ namespace ClassicScreens.Tests
     /// <summary>
     /// ALROLIA as a new user runs it through CertificateNavigation (its only suspend is the decision's, after the as-found
     /// tests), suspended there, resumed from the queued file in a new container as a new process resumes it, walked on
-    /// unchanged and filed. (VSC has no decision and offers no suspend, so a VSC certificate is never resumed.)
+    /// unchanged and filed.
     /// </summary>
     [Collection("XR")]
     public class VscAlroLiaResumeSweepTests
     {
         private static T Current<T>(CertificateNavigation navigation) => BarcodeNavigationTests.Current<T>(navigation);
 
-        /// <summary> Each open choice answered with its last option, each open text typed. </summary>
-        internal static void Answer(object screen)
+        /// <summary> Each open choice answered with its last option, each open text typed (unless <paramref name="texts"/> is false). </summary>
+        internal static void Answer(object screen, bool texts = true)
         {
             var properties = screen.GetType().GetProperties().Where(x => x.CanWrite && x.GetIndexParameters().Length == 0).ToList();
             foreach (var answer in properties.Where(x => x.PropertyType.Name == "EnumListItem`1" && x.GetValue(screen) == null))
                 answer.SetValue(screen, properties.Select(x => x.GetValue(screen)).OfType<System.Collections.IEnumerable>().Where(x => x is not string)
                     .SelectMany(x => x.Cast<object>()).LastOrDefault(answer.PropertyType.IsInstanceOfType));
-            foreach (var text in properties.Where(x => x.PropertyType == typeof(string) && x.GetValue(screen) == null))
+            foreach (var text in properties.Where(x => texts && x.PropertyType == typeof(string) && x.GetValue(screen) == null))
                 try { text.SetValue(screen, "T1"); } catch (TargetInvocationException) { }
         }
 
