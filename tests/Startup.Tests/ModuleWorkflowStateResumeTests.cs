@@ -20,18 +20,12 @@ namespace Startup.Tests
     /// </summary>
     public class ModuleWorkflowStateResumeTests
     {
-        private sealed class CodeFolder : IWorkflowStateStoragePathProvider
-        {
-            public string Path { get; init; }
-            public Task<string> GetStoragePath(CancellationToken cancellationToken) => Task.FromResult(Path);
-        }
-
         private static WindsorContainer Run(string folder)
         {
             var container = new WindsorContainer();
             container.AddFacility<Castle.Facilities.TypedFactory.TypedFactoryFacility>();
             container.Install(new EngineInstaller(), new SharedInstaller());
-            container.Register(Component.For<IWorkflowStateStoragePathProvider>().Instance(new CodeFolder { Path = folder }));
+            container.Register(Component.For<IWorkflowStateStoragePathProvider>().Instance(new WorkflowStateStorageTests.Folder { Path = folder }));
             return container;
         }
 

@@ -13,7 +13,7 @@ namespace Startup.Tests
 {
     public class WorkflowStateStorageTests
     {
-        private sealed class Folder : IWorkflowStateStoragePathProvider
+        internal sealed class Folder : IWorkflowStateStoragePathProvider
         {
             public string Path { get; init; }
             public Task<string> GetStoragePath(CancellationToken cancellationToken) => Task.FromResult(Path);
