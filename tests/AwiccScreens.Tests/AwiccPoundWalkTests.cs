@@ -78,9 +78,14 @@ namespace AwiccScreens.Tests
         [Fact]
         public async Task A_checkweigher_in_lb_takes_an_astm_set_of_pound_pieces_and_reads_it_back_on_resume()
         {
-            _first.RegistryDevice(new AutomaticWeighing.Range { Number = 1, Capacity = 10m, DValue = 0.005m, E = 0.005m });
-            var path = Path.Combine(_first.Root, "automaticWeighing", "42.xml");
-            File.WriteAllText(path, File.ReadAllText(path).Replace(">Gram<", ">Pound<"));
+            // Device 42 in lb (a host writes the registry's device as it starts, as the registry gives it to a new process).
+            void PoundDevice()
+            {
+                _first.RegistryDevice(new AutomaticWeighing.Range { Number = 1, Capacity = 10m, DValue = 0.005m, E = 0.005m });
+                var path = Path.Combine(_first.Root, "automaticWeighing", "42.xml");
+                File.WriteAllText(path, File.ReadAllText(path).Replace(">Gram<", ">Pound<"));
+            }
+            PoundDevice();
             new DataFolder(_first.Root).WriteList("equipment.xml", "Equipment", new[] { new Equipment
             {
                 Id = 3, EquipmentNumber = "LB-1", CertificateNumber = "C-LB-1", EquipmentType = new EquipmentType { Id = 1, Name = "Weight Set" }, CalibrationDueDate = DateTime.Today.AddYears(1),
@@ -110,6 +115,7 @@ namespace AwiccScreens.Tests
             AwiccHost.Ok(await m.Send(new SuspendCertificateCommand()));
             var queued = Assert.Single(_host.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
             _host = new AwiccHost(_first.Root);
+            PoundDevice();
             m = _host.Mediator;
             AwiccHost.Ok(await m.Send(new ResumeCertificateCommand(queued.DocumentId, queued.FilePath, "AWICC")));
             var set = Assert.Single((await m.Send(new GetSelectedEquipmentWeightSetsQuery())).Value.WeightSets.Value);
