@@ -70,8 +70,8 @@ namespace AwiccScreens.Tests
 
         /// <summary>
         /// A new 10 lb checkweigher (e 0.005 lb) and the registry's ASTM 1 set of pound pieces held in grams: the set is
-        /// taken (its class, ASTM 1 as the registry names it, was passed to the domain, which knows Astm1, and refused as
-        /// not supported; read back, Astm1 was not the converter's name either), the eccentricity (4 lb of two 2 lb pieces)
+        /// taken (its class, ASTM 1 as the registry and the class converter name it, was refused by the domain, which
+        /// named it Astm1, as not supported; read back, Astm1 was no name of the converter's), the eccentricity (4 lb of two 2 lb pieces)
         /// and repeatability (the 5 lb piece) readings off the load on both sides are judged against R 76 in service, and
         /// the certificate resumed in a new container reads back the set as ASTM 1 in lb and the loads with their pieces.
         /// </summary>

@@ -14,9 +14,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
     {
         public WeightSetsEquipmentMappings()
         {
-            // The lambdas below capture these two converters, so one instance of each serves
+            // The lambdas below capture these three converters, so one instance of each serves
             // every mapping this profile runs.
             var weightSetTypeConverter = new WeightSetTypeConverter();
+            var weightSetClassConverter = WeightSetClassEnumConverter.Instance;
             var weightUnitConverter = MassUnitOfMeasureConverter.Instance;
             
             #region Mapping From Domain
@@ -137,14 +138,16 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                 .ForMember(d => d.WeightSetNumber, o => o.MapFrom(s => s.Id))
                 .ForMember(d => d.Type, o => o.MapFrom((s, _) =>
                 {
-                    // Type travels by Name and is converted by the same converter used in reverse
-                    // below. Its conversion flag is ignored as well.
+                    // Type and Class travel by Name and are converted by the same converters used
+                    // in reverse at lines 146 and 151. Their conversion flags are ignored as well.
                     weightSetTypeConverter.TryConvertToEnum(s.Type.Name, out var type);
                     return type;
                 }))
-                // The domain's class names are the enum's names (Astm1, not the registry's "ASTM 1").
                 .ForMember(d => d.Class, o => o.MapFrom((s, _) =>
-                    Enum.TryParse(s.Class.Name, out Shared.Enums.WeightSetClass @class) ? @class : default))
+                {
+                    weightSetClassConverter.TryConvertToEnum(s.Class.Name, out var @class);
+                    return @class;
+                }))
                 .ForMember(d => d.WeightSystem, o => o.MapFrom((s, _) =>
                     Enum.TryParse(s.WeightSystem.Name, out PRIRONOR.Certificates.Common.Models.WeightSystem ws) ? ws : default))
                 .ForMember(d => d.TotalNominalInGrams, o => o.MapFrom(s => s.TotalNominalInGrams))
@@ -162,7 +165,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Mapping
                     weightSetTypeConverter.TryConvertToString(s.Type, out var typeName);
                     return typeName;
                 }))
-                .ForMember(d => d.Class, o => o.MapFrom(s => s.Class.ToString()))
+                .ForMember(d => d.Class, o => o.MapFrom((s, _) =>
+                {
+                    weightSetClassConverter.TryConvertToString(s.Class, out var className);
+                    return className;
+                }))
                 .ForMember(d => d.TotalNominalInGrams, o => o.MapFrom(s => s.TotalNominalInGrams))
                 .ForMember(d => d.TotalCmvInGrams, o => o.MapFrom(s => s.TotalCmvInGrams));
 
