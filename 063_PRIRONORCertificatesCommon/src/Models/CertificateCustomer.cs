@@ -24,10 +24,10 @@ namespace PRIRONOR.Certificates.Common.Models
             Address1 = Proposed(change?.Address, customer.Address1);
             Address2 = Proposed(change?.Address2, customer.Address2);
             City = Proposed(change?.City, customer.City);
-            State = Proposed(change?.StateProvince, customer.State);
+            State = Proposed(change?.StateProvince, customer.StateProvince);
             Country = Proposed(change?.Country, customer.Country);
             PostalCode = Proposed(change?.PostalCode, customer.PostalCode);
-            PhoneNumber = Proposed(change?.Phone, customer.PhoneNumber);
+            PhoneNumber = Proposed(change?.Phone, customer.Phone);
             Contact = Proposed(change?.Contact, customer.Contact);
             Building = device?.Building;
             Floor = device?.Floor;
