@@ -109,13 +109,10 @@ namespace BurCalCert.Tests
         }
 
         /// <summary>
-        /// The import screen brings the reference burette of the burette's certificate finished earlier; the equipment
-        /// screen shows it imported (it cannot be discarded there) and accepts it; the next run resumes the certificate
-        /// and its equipment screen shows it imported still. (The set stored no import mark, so after a resume the
-        /// imported burette read as one picked by hand.)
+        /// A colleague finishes the burette's certificate with balance B-1 (id 1) and reference burette RB-1 (id 2), listed
+        /// with this run's registry documents; a new certificate of that burette on this run imports it. Answers the import's accept.
         /// </summary>
-        [Fact]
-        public async Task An_imported_reference_burette_stays_imported_after_a_resume()
+        private static async Task<PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.AcceptImportCommand> ImportAColleaguesCertificate(BurCalCertFixture run)
         {
             using var earlier = new BurCalCertFixture();
             var mediator = earlier.Container.Resolve<IMediator>();
@@ -129,15 +126,7 @@ namespace BurCalCert.Tests
             var finished = await earlier.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>()
                 .GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single().GetLocation(CancellationToken.None);
 
-            var registry = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
-            registry.SaveEquipment(new[]
-            {
-                new Equipment { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR", EquipmentType = new EquipmentType { Id = 7, Name = "Balance" } },
-                new Equipment { Id = 2, EquipmentNumber = "RB-1", BuretteVolume = 10, Uncertainty = 0.01, EquipmentType = new EquipmentType { Id = 8, Name = "Reference Burette" },
-                    Details = new ReferenceBuretteEquipmentDetails { VolumeItems = new[] { 0.1, 0.5, 1.0 }.Select((v, i) => new ReferenceBuretteEquipmentDetail(i + 1, v, v * 10, "mL")).ToArray() }.Serialize().InnerXml }
-            });
-            using var first = SettingsTitratorEquipmentInCertificateTests.Run(registry);
-            first.Container.Resolve<DataFolder>().WriteList("documents.xml", "Documents", new[]
+            run.Container.Resolve<DataFolder>().WriteList("documents.xml", "Documents", new[]
             {
                 new PRIRONOR.TD.Contracts.Documents.CertificateDocumentInfo
                 {
@@ -147,12 +136,33 @@ namespace BurCalCert.Tests
                     CustomerInfo = new PRIRONOR.TD.Contracts.Documents.ServiceDocumentCustomerInfo { LocationNumber = "7", Name = "Lab" }
                 }
             });
-            mediator = first.Container.Resolve<IMediator>();
+            mediator = run.Container.Resolve<IMediator>();
             await CertificateJobTests.Succeeds(mediator, CertificateJobTests.NewCertificate("TECH-002-121326-BurCalCert"));
             await CertificateJobTests.PickDevices(mediator);
             await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.CreateImportContextCommand());
             await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.UpdateImportCommand(false, true, "TECH-001-121326-BurCalCert"));
-            await CertificateJobTests.Succeeds(mediator, new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.AcceptImportCommand());
+            return new PRIRONOR.Certificates.BurCalCert.Application.Import.Commands.AcceptImportCommand();
+        }
+
+        /// <summary>
+        /// The import screen brings the reference burette of the burette's certificate finished earlier; the equipment
+        /// screen shows it imported (it cannot be discarded there) and accepts it; the next run resumes the certificate
+        /// and its equipment screen shows it imported still. (The set stored no import mark, so after a resume the
+        /// imported burette read as one picked by hand.)
+        /// </summary>
+        [Fact]
+        public async Task An_imported_reference_burette_stays_imported_after_a_resume()
+        {
+            var registry = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
+            registry.SaveEquipment(new[]
+            {
+                new Equipment { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR", EquipmentType = new EquipmentType { Id = 7, Name = "Balance" } },
+                new Equipment { Id = 2, EquipmentNumber = "RB-1", BuretteVolume = 10, Uncertainty = 0.01, EquipmentType = new EquipmentType { Id = 8, Name = "Reference Burette" },
+                    Details = new ReferenceBuretteEquipmentDetails { VolumeItems = new[] { 0.1, 0.5, 1.0 }.Select((v, i) => new ReferenceBuretteEquipmentDetail(i + 1, v, v * 10, "mL")).ToArray() }.Serialize().InnerXml }
+            });
+            using var first = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            var mediator = first.Container.Resolve<IMediator>();
+            await CertificateJobTests.Succeeds(mediator, await ImportAColleaguesCertificate(first));
             await CertificateJobTests.Succeeds(mediator, new SetEquipmentCommand(
                 Assert.Single((await mediator.Send(new GetEquipmentQuery<BalanceEquipmentDto>(ModelEquipmentType.Balance))).Value)));
             var shown = await mediator.Send(new GetTestEquipmentQuery());
@@ -167,6 +177,34 @@ namespace BurCalCert.Tests
 
             Assert.Equal(new[] { ("B-1", false), ("RB-1", true) }, shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
             Assert.Equal(shown.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)), resumed.Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
+        }
+
+        /// <summary>
+        /// A colleague's finished certificate of the burette is imported by a technician whose registry holds the balance
+        /// but not the colleague's reference burette: the import goes on without that burette and the equipment screen
+        /// opens with the technician's own choice to make. (The burette's lookup came back null and its mapping threw, so
+        /// the import's accept crashed.)
+        /// </summary>
+        [Fact]
+        public async Task An_import_whose_reference_burette_is_not_in_the_registry_goes_on_without_it()
+        {
+            var registry = new ArmServiceStandIn(new DataFolder(Directory.CreateTempSubdirectory("settings").FullName));
+            registry.SaveEquipment(new[]
+            {
+                new Equipment { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR", EquipmentType = new EquipmentType { Id = 7, Name = "Balance" } },
+                new Equipment { Id = 3, EquipmentNumber = "RB-3", BuretteVolume = 10, Uncertainty = 0.01, EquipmentType = new EquipmentType { Id = 8, Name = "Reference Burette" },
+                    Details = new ReferenceBuretteEquipmentDetails { VolumeItems = new[] { 0.1, 0.5, 1.0 }.Select((v, i) => new ReferenceBuretteEquipmentDetail(i + 1, v, v * 10, "mL")).ToArray() }.Serialize().InnerXml }
+            });
+            using var run = SettingsTitratorEquipmentInCertificateTests.Run(registry);
+            var mediator = run.Container.Resolve<IMediator>();
+
+            await CertificateJobTests.Succeeds(mediator, await ImportAColleaguesCertificate(run));
+            var shown = await mediator.Send(new GetTestEquipmentQuery());
+            var burette = Assert.Single((await mediator.Send(new GetEquipmentQuery<ReferenceBuretteEquipmentDto>(ModelEquipmentType.ReferenceBurette))).Value);
+            await CertificateJobTests.Succeeds(mediator, new SetEquipmentCommand(burette));
+
+            Assert.Empty(shown.Value.EquipmentSet);
+            Assert.Equal(new[] { ("RB-3", false) }, (await mediator.Send(new GetTestEquipmentQuery())).Value.EquipmentSet.Select(e => (e.EquipmentNumber, e.IsImported)));
         }
 
         /// <summary>

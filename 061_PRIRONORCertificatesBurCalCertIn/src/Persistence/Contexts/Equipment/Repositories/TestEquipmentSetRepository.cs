@@ -79,11 +79,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
                 result.Add(await GetEquipment(_balanceProvider, equipmentSet.BalanceId.Value, cancellationToken).ConfigureAwait(false));
             }
 
-            if (equipmentSet.HasReferenceBurette)
+            // An imported burette the registry does not hold was not stored (UpdateReferenceBurette), so it is left out.
+            if (equipmentSet.HasReferenceBurette && await GetEquipment(_referenceBuretteProvider, equipmentSet.ReferenceBuretteId!.Value, cancellationToken).ConfigureAwait(false) is { } referenceBurette)
             {
                 // The IsImported flag comes from the stored id, not from the provider, so the
                 // returned record says whether that selection was imported.
-                result.Add(await GetEquipment(_referenceBuretteProvider, equipmentSet.ReferenceBuretteId!.Value, cancellationToken).ConfigureAwait(false) with { IsImported = equipmentSet.ReferenceBuretteId.IsImported });
+                result.Add(referenceBurette with { IsImported = equipmentSet.ReferenceBuretteId.IsImported });
             }
 
             return result.ToReadOnlyCollection();
@@ -101,8 +102,6 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
 
         private async Task<Result<Unit, IValidationState>> UpdateBalance(CertificateDataModel certData, long balanceId, CancellationToken cancellationToken)
         {
-            // Pure turns a null lookup result into a failed result, so an unknown id never reaches
-            // ToDataModel.
             return ValidationStateBuilder
                 .Pure(await GetEquipment(_balanceProvider, balanceId, cancellationToken).ConfigureAwait(false))
                 .Map(balData => balData.ToDataModel())
@@ -113,9 +112,11 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
         private async Task<Result<Unit, IValidationState>> UpdateReferenceBurette(CertificateDataModel certData, long referenceBuretteId, bool isImported, CancellationToken cancellationToken)
         {
             // Works the same way as UpdateBalance, writing into the reference burette slot
-            // instead.
+            // instead. EnsureNotNull turns a null lookup result (an imported burette this registry
+            // does not hold) into a failed result, so an unknown id never reaches ToDataModel.
             return ValidationStateBuilder
                 .Pure(await GetEquipment(_referenceBuretteProvider, referenceBuretteId, cancellationToken).ConfigureAwait(false))
+                .EnsureNotNull(Domain.TestEquipment.TestEquipmentErrors.ReferenceBuretteIsRequired().ToValidationState())
                 .Map(refBuretteData => refBuretteData.ToDataModel())
                 .Tap(refBurette => refBurette.IsImported = isImported)
                 .Tap(refBurette => certData.EquipmentSet!.ReferenceBurette = refBurette)
