@@ -102,6 +102,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.E
 
         private async Task<Result<Unit, IValidationState>> UpdateBalance(CertificateDataModel certData, long balanceId, CancellationToken cancellationToken)
         {
+            // Pure turns a null lookup result into a failed result, so an unknown id never reaches
+            // ToDataModel.
             return ValidationStateBuilder
                 .Pure(await GetEquipment(_balanceProvider, balanceId, cancellationToken).ConfigureAwait(false))
                 .Map(balData => balData.ToDataModel())
