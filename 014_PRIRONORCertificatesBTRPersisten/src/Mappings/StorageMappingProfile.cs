@@ -64,7 +64,15 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
                 .ForMember(d => d.Manufacturer, opt => opt.MapFrom(s => s.Manufacturer))
                 .ForMember(d => d.DeviceId, opt => opt.MapFrom(s => s.Id.Value))
                 .ForMember(d => d.SerialNo, opt => opt.MapFrom(s => s.SerialNumber))
-                .ForMember(d => d.InstrumentType, opt => opt.MapFrom(s => s.InstrumentType))
+                // The registry's MI, MR, SR and WC, as 091's InstrumentTypeConverter reads them into the TD enum.
+                .ForMember(d => d.InstrumentType, opt => opt.MapFrom((s, d) => s.InstrumentType switch
+                {
+                    TD.Contracts.Devices.Enums.InstrumentType.Undefined => InstrumentType.MultiInterval,
+                    TD.Contracts.Devices.Enums.InstrumentType.PowerMeter => InstrumentType.MultipleRange,
+                    TD.Contracts.Devices.Enums.InstrumentType.PowerSensor => InstrumentType.SingleRange,
+                    TD.Contracts.Devices.Enums.InstrumentType.ScaleReadout => InstrumentType.WindowComparator,
+                    _ => InstrumentType.NotDefined
+                }))
                 .ForMember(d => d.AlternateAssetNo, opt => opt.MapFrom(s => s.AlternateAssetNumber))
                 .ForMember(d => d.AlternateModel, opt => opt.MapFrom(s => s.AlternateModel))
                 .ForMember(d => d.AssetNo, opt => opt.MapFrom(s => s.AssetNumber))
