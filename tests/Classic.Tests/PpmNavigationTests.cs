@@ -165,8 +165,11 @@ namespace Classic.Tests
 
         /// <summary>
         /// A new 450TOC analyser's calibration report as its certificates.xml item runs it through the navigation:
-        /// customer (calibration maintenance, one factor), the sensor under test, the task, the TOC calibration (the
-        /// 250 ppb standard read below its range, the 500 ppb above it, then within), the final screen completes it.
+        /// customer (calibration maintenance, one factor), the system definition and its sensor under test, the task;
+        /// suspended at the TOC calibration and resumed in a new container (the stored screens move on again); the
+        /// 250 ppb and 500 ppb standards read below and above their ranges (both Fail), then one within, only the first
+        /// factor's values entered (lamp hours left empty); the final screen completes it with its part and row verdicts,
+        /// and the device's next report starts with the contact the first stored.
         /// </summary>
         [Fact]
         public void A_450TOC_report_runs_from_its_customer_through_its_TOC_calibration_to_its_final_screen()
