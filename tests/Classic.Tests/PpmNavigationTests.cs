@@ -89,11 +89,6 @@ namespace Classic.Tests
                     case CalibrationTest test:
                         invocation.ReturnValue = Test(test, (string)a[2]);
                         break;
-                    case CalibrationInfoBase info:
-                        var found = PPMSettings.GetCalibrationTests((SettingName)a[2], SettingType.General, parent.CurrentCertificate.Device.Model, parent.CurrentCertificate.Customer.MaintenanceType)
-                            .SelectMany(m => m.CalibrationTests, (m, t) => (m.Section, t)).First(x => x.t.Name == info.Name);
-                        invocation.ReturnValue = Test(found.t, found.Section);
-                        break;
                     case nameof(IScreenChildFactory.CreateCalibrationInfoGroup):
                         var rows = Row<GroupedRowCalibrationInfoBaseVM>().With("CalibrationInfoData", new NamedList<CalibrationInfoBaseVM>());
                         rows.Section = (string)a[1];
