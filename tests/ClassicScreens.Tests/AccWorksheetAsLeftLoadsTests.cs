@@ -57,6 +57,21 @@ namespace ClassicScreens.Tests
                 ModuleHost.Container.Register(Component.For<IChangeComparer<System.ComponentModel.INotifyPropertyChanged, AccSpecificationData>>().ImplementedBy<NorreRo.Acc.Installers.SpecificationChangeComparer>());
         }
 
+        /// <summary>
+        /// A queued file read back in a process, resumed, with the signed-in technician and the module's services, as the
+        /// sweep's resume wires them.
+        /// </summary>
+        internal static AccCertificate ReadBack(string filePath, WindsorContainer process)
+        {
+            var document = new XmlDocument();
+            document.Load(filePath);
+            var resumed = (AccCertificate)process.ResolveAll<ICertificateFactory>().OfType<AccCertificateFactory>().First().Deserialize(document, typeof(AccCertificate));
+            var services = process.Resolve<AccCertificate>();
+            (resumed.TechnicianInfo, resumed.UncertaintyCalculations, resumed.UncertaintyComponents) = (services.TechnicianInfo, services.UncertaintyCalculations, services.UncertaintyComponents);
+            resumed.IsResumed = true;
+            return resumed;
+        }
+
         /// <summary> A process of its own: a container with the module installed. </summary>
         internal static WindsorContainer Process()
         {
@@ -105,13 +120,7 @@ namespace ClassicScreens.Tests
 
             // A new process: the file read back and resumed, its as-found points read at the loads used.
             process = Process();
-            var document = new XmlDocument();
-            document.Load(suspended.FilePath);
-            var resumed = (AccCertificate)process.ResolveAll<ICertificateFactory>().OfType<AccCertificateFactory>().First().Deserialize(document, typeof(AccCertificate));
-            // With the signed-in technician and the module's services, as the sweep's resume wires them.
-            var services = process.Resolve<AccCertificate>();
-            (resumed.TechnicianInfo, resumed.UncertaintyCalculations, resumed.UncertaintyComponents) = (services.TechnicianInfo, services.UncertaintyCalculations, services.UncertaintyComponents);
-            resumed.IsResumed = true;
+            var resumed = ReadBack(suspended.FilePath, process);
             navigation = Navigation(resumed, true);
             navigation.ResumeCertificate();
             for (var screen = BarcodeNavigationTests.Current<MiraCalBaseViewModel>(navigation); screen is not FinalViewModel; screen = BarcodeNavigationTests.Current<MiraCalBaseViewModel>(navigation))
@@ -136,6 +145,7 @@ namespace ClassicScreens.Tests
             BarcodeNavigationTests.Current<FinalViewModel>(navigation).SaveAndClose(null);
 
             var completed = UspAlroLiaNavigationTests.Queued(resumed.CertificateId);
+            var document = new XmlDocument();
             document.Load(completed.FilePath);
             var filed = (AccCertificate)process.ResolveAll<ICertificateFactory>().OfType<AccCertificateFactory>().First().Deserialize(document, typeof(AccCertificate));
             Assert.Equal("Completed", completed.Status);

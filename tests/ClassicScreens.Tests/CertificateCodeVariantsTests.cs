@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Xml;
 using NorreRo.Acc;
 using NorreRo.Acc.ViewModels;
 using NorreRo.Acc.ViewModels.Tests;
@@ -62,13 +61,7 @@ namespace ClassicScreens.Tests
                 {
                     // A new process: the worksheet read back and resumed, as the navigation resumes it, and finished.
                     Assert.Equal("Suspended", queued.Status);
-                    process = AccWorksheetAsLeftLoadsTests.Process();
-                    var document = new XmlDocument();
-                    document.Load(queued.FilePath);
-                    var resumed = (AccCertificate)process.ResolveAll<ICertificateFactory>().OfType<AccCertificateFactory>().First().Deserialize(document, typeof(AccCertificate));
-                    var services = process.Resolve<AccCertificate>();
-                    (resumed.TechnicianInfo, resumed.UncertaintyCalculations, resumed.UncertaintyComponents) = (services.TechnicianInfo, services.UncertaintyCalculations, services.UncertaintyComponents);
-                    resumed.IsResumed = true;
+                    var resumed = AccWorksheetAsLeftLoadsTests.ReadBack(queued.FilePath, AccWorksheetAsLeftLoadsTests.Process());
                     navigation = Navigation(resumed, true);
                     navigation.ResumeCertificate();
                     Finish(navigation);
