@@ -58,6 +58,14 @@ namespace AwiccScreens.Tests
             _first.Dispose();
         }
 
+        /// <summary> Device 42 in lb, 10 lb (e 0.005 lb) (a host writes the registry's device as it starts, as the registry gives it to a new process). </summary>
+        internal static void PoundDevice(AwiccHost host)
+        {
+            host.RegistryDevice(new AutomaticWeighing.Range { Number = 1, Capacity = 10m, DValue = 0.005m, E = 0.005m });
+            var path = Path.Combine(host.Root, "automaticWeighing", "42.xml");
+            File.WriteAllText(path, File.ReadAllText(path).Replace(">Gram<", ">Pound<"));
+        }
+
         /// <summary> A load of the ASTM set's pound pieces (their nominals in grams, as the registry holds them). </summary>
         private static LoadCandidate Load(RangedNumeric suggested, params int[] pieces) => new LoadCandidate
         {
@@ -78,13 +86,7 @@ namespace AwiccScreens.Tests
         [Fact]
         public async Task A_checkweigher_in_lb_takes_an_astm_set_of_pound_pieces_and_reads_it_back_on_resume()
         {
-            // Device 42 in lb (a host writes the registry's device as it starts, as the registry gives it to a new process).
-            void PoundDevice()
-            {
-                _first.RegistryDevice(new AutomaticWeighing.Range { Number = 1, Capacity = 10m, DValue = 0.005m, E = 0.005m });
-                var path = Path.Combine(_first.Root, "automaticWeighing", "42.xml");
-                File.WriteAllText(path, File.ReadAllText(path).Replace(">Gram<", ">Pound<"));
-            }
+            void PoundDevice() => AwiccPoundWalkTests.PoundDevice(_first);
             PoundDevice();
             new DataFolder(_first.Root).WriteList("equipment.xml", "Equipment", new[] { new Equipment
             {

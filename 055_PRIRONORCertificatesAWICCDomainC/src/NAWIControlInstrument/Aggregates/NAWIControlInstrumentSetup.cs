@@ -125,10 +125,12 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
                         {
                             
                             // The range is picked with overloadNeeded set, and its number feeds
-                            // both the resolution lookup and the error message.
+                            // both the resolution lookup and the error message; the article's weight
+                            // is in the device's unit, the instrument's ranges in its own.
+                            var nawiWeight = mainUnit.ConvertTo(nawiUnitOfMeasure, article.NominalGrossWeight).Value;
                             var rangeCandidate 
-                                = nAWIIndicationService.GetRangeForWeightFromCollection(article.NominalGrossWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), getNearestRange: true);
-                            var nawiResolution = nAWIIndicationService.GetResolutionFromCollection(article.NominalGrossWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), rangeId: rangeCandidate.Number, displayMode: nawiCandidate.DisplayMode.DisplayMode,
+                                = nAWIIndicationService.GetRangeForWeightFromCollection(nawiWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), getNearestRange: true);
+                            var nawiResolution = nAWIIndicationService.GetResolutionFromCollection(nawiWeight, nawiCandidate.WeighingConfiguration.Ranges.ToList(), rangeId: rangeCandidate.Number, displayMode: nawiCandidate.DisplayMode.DisplayMode,
                                 useHighResolutionByRange: nawiCandidate.DisplayMode.UseHighResolutionByRange, highResolution: nawiCandidate.DisplayMode.HighResolution);
                             
                             var conveyorNumber = deviceSettingsService.GetFirstConveyorNumberForWeight(article.NominalGrossWeight, CancellationToken.None).GetAwaiter().GetResult(); 
