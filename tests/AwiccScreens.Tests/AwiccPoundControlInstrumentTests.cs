@@ -15,31 +15,69 @@ using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.Test
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Queries.GetNAWIControlInstrumentSetup;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.GetSpecData;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.Complete;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.ConfirmNAWIIndication;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.CreatePreTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.SetNAWITestLoad;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.SetNAWIIndicationValue;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Queries.GetNAWIControlInstrumentPreTest;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.AddOrUpdateNAWISetup;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
+using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.PrepareWeightSetsEquipment;
+using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.Certificates.Shared.Application.WeightSets.Queries;
+using PRIRONOR.Certificates.Shared.Domain.Common.Candidates;
+using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
+using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Types;
+using PRIRONOR.Certificates.Common.Models;
+using NorreRo.AWICC.Screens.PackageCalibration.ViewModel;
+using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
+using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.SetPackageCalibration;
+using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Queries.GetTestLoadCalibration;
 using Xunit;
+using MassUnitOfMeasure = PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure;
 
 namespace AwiccScreens.Tests
 {
     /// <summary> A checkweigher in lb whose packages are weighed on a control instrument other than the AWI. </summary>
     public sealed class AwiccPoundControlInstrumentTests : IDisposable
     {
-        private readonly AwiccHost _host = new AwiccHost();
+        /// <summary> The package calibration's screen steps, over the program's running process. </summary>
+        private readonly PackageEccentricityScreenTests _steps = new PackageEccentricityScreenTests();
+        private AwiccHost _host => _steps.Host;
 
-        public void Dispose() => _host.Dispose();
+        public void Dispose() => _steps.Dispose();
 
-        /// <summary>
-        /// A new 10 lb checkweigher (d 0.005 lb) and a 5 lb package (4.5 lb net), weighed on a control instrument in oz of
-        /// two ranges, 32 oz (d 0.01 oz) and 160 oz (d 0.1 oz): the 5 lb package (80 oz) is weighed in the 160 oz range,
-        /// whose 0.1 oz (0.00625 lb) is coarser than the checkweigher's 0.005 lb, so the setup screen refuses it (the
-        /// package's 5 was read as 5 oz, in the 32 oz range of 0.01 oz, and the instrument was taken).
-        /// </summary>
-        [Fact]
-        public async Task A_control_instrument_in_oz_coarser_than_the_checkweigher_in_lb_at_the_package_is_refused()
+        private static readonly decimal[] Pounds = { 5m, 2m, 2m, 1m, 0.5m };
+
+        /// <summary> A new certificate of the 10 lb checkweigher, OIML in service, packages weighed on a control instrument, the ASTM set of pound pieces, a 5 lb package (4.5 lb net). </summary>
+        private async Task NewCertificate()
         {
             AwiccPoundWalkTests.PoundDevice(_host);
+            var root = System.IO.Path.Combine(_host.Root, "LookupFiles");
+            System.IO.Directory.CreateDirectory(root);
+            System.IO.File.Copy(System.IO.Path.Combine(AppContext.BaseDirectory, "LookupFiles", "TestLoadSeries.xml"), System.IO.Path.Combine(root, "TestLoadSeries.xml"));
             var m = _host.Mediator;
             await _host.CreateCertificate();
             AwiccHost.Ok(await m.Send(new InitializeMethodSelectionCommand()));
+            AwiccHost.Ok(await m.Send(new SetLegalServicesCommand(new LegalServicesDto(true, false), new TolerancesToApplyDto(false, false, false, true, false, false), false)));
             AwiccHost.Ok(await m.Send(new SetTestMethodsCommand(new TestMethodsDto("LMDC", true, 1, 1))));
+            AwiccHost.Ok(await m.Send(new PrepareWeightSetsEquipmentCommand()));
+            AwiccHost.Ok(await m.Send(new SetSelectedWeightSetsCommand { WeightSets = new AwiccSelectedWeightSets { WeightSets = new[] { new WeightSetDto
+            {
+                WeightSetNumber = "LB-1", Class = WeightSetClass.Astm1, Type = WeightSetType.ASTM, WeightSystem = WeightSystem.Avoirdupois, IsPrimary = true,
+                Items = Pounds.Select((lb, i) => new WeightSetItemDto
+                {
+                    WeightId = WeightId.Create("LB-1", lb * 453.59237m, i + 1).Value, NominalInGrams = lb * 453.59237m, NominalInUoM = lb, NominalUnitOfMeasure = MassUnitOfMeasure.Pound,
+                    CmvInGrams = lb * 453.59237m, CmvInUoM = lb,
+                    ToleranceInGrams = lb * 0.90718474m, ToleranceInUoM = lb / 500m, ToleranceUnitOfMeasure = MassUnitOfMeasure.Pound,
+                    UncertaintyInGrams = lb * 0.45359237m, UncertaintyInUoM = lb / 1000m, UncertaintyUnitOfMeasure = MassUnitOfMeasure.Pound
+                }).ToArray()
+            } } } }));
             AwiccHost.Ok(await m.Send(new CreateDynamicTestLoadCommand()));
             var settings = await _host.Container.Resolve<IDeviceSettingsService>().GetDeviceSettings(CancellationToken.None);
             AwiccHost.Ok(await m.Send(new AddOrUpdateArticleCommand
@@ -51,19 +89,87 @@ namespace AwiccScreens.Tests
                 },
                 DeviceSettings = settings
             }));
-            AwiccHost.Ok(await m.Send(new CreateNAWISetupFromSpecDataCommand()));
-            var setup = (await m.Send(new GetNAWIControlInstrumentSetupQuery())).Value;
+        }
+
+        /// <summary> The setup screen's control instrument in oz, its ranges (capacity, d = e) as the user enters them, validated as the screen validates it and, if valid, stored. </summary>
+        private async Task<CSharpFunctionalExtensions.Result<MediatR.Unit, PRIRONOR.Certificates.DDD.Core.Domain.Validation.IValidationState>> ControlInstrument(params (decimal Capacity, decimal D)[] ranges)
+        {
+            AwiccHost.Ok(await _host.Mediator.Send(new CreateNAWISetupFromSpecDataCommand()));
+            var setup = (await _host.Mediator.Send(new GetNAWIControlInstrumentSetupQuery())).Value;
             setup.Device = new NAWIControlInstrumentSetupDeviceDto { SerialNumber = "N-1", Manufacturer = "Acme", Model = "B2", TerminalManufacturer = "Acme", TerminalModel = "T1" };
             setup.WeighingConfiguration = setup.WeighingConfiguration with
             {
-                InstrumentType = "MultipleRange", UnitOfMeasure = "Ounce", RangeCount = 2,
-                Ranges = new[] { new RangeDto { Number = 1, Capacity = 32m, D = 0.01m, E = 0.01m }, new RangeDto { Number = 2, Capacity = 160m, D = 0.1m, E = 0.1m } }
+                InstrumentType = ranges.Length > 1 ? "MultipleRange" : "SingleRange", UnitOfMeasure = "Ounce", RangeCount = ranges.Length,
+                Ranges = ranges.Select((r, i) => new RangeDto { Number = i + 1, Capacity = r.Capacity, D = r.D, E = r.D }).ToArray()
             };
-
-            // What the setup screen asks before it takes the instrument.
             var validated = await _host.Container.Resolve<IValidatableStateManager<NAWIControlInstrumentSetupDto>>().ValidateWithObjectStateEvaluation(setup);
+            if (validated.IsSuccess)
+                AwiccHost.Ok(await _host.Mediator.Send(new AddOrUpdateNAWISetupCommand(setup)));
+            return validated;
+        }
+
+        /// <summary>
+        /// A new 10 lb checkweigher (d 0.005 lb) and a 5 lb package (4.5 lb net), weighed on a control instrument in oz of
+        /// two ranges, 32 oz (d 0.01 oz) and 160 oz (d 0.1 oz): the 5 lb package (80 oz) is weighed in the 160 oz range,
+        /// whose 0.1 oz (0.00625 lb) is coarser than the checkweigher's 0.005 lb, so the setup screen refuses it (the
+        /// package's 5 was read as 5 oz, in the 32 oz range of 0.01 oz, and the instrument was taken).
+        /// </summary>
+        [Fact]
+        public async Task A_control_instrument_in_oz_coarser_than_the_checkweigher_in_lb_at_the_package_is_refused()
+        {
+            await NewCertificate();
+            var validated = await ControlInstrument((32m, 0.01m), (160m, 0.1m));
             Assert.True(validated.IsFailure);
             Assert.Contains(validated.Error.ToErrors(), e => e.ErrorCode == "NAWIResolutionFinerThanAWIResolutionError");
+        }
+
+        /// <summary>
+        /// The 10 lb checkweigher and its 5 lb package weighed on a control instrument in oz (32 oz d 0.01 oz, 160 oz
+        /// d 0.05 oz), pre-tested at 80 oz (the 5 lb weight): the package calibration's reference load is typed as 81 oz,
+        /// then 80 oz, which the 5 lb weight makes up; the weights read 80.00 and 80.05 oz (A), the package 80.35 and
+        /// 80.40 oz (B). Gross = 80 + (80.35 + 80.40 - 80.00 - 80.05) / 2 = 80.35 oz = 5.0219 lb, rounded in lb to its
+        /// uncertainty's places, 5.022 lb (80.352 oz), net 4.522 lb (72.352 oz); Next takes it. The load in oz was held
+        /// against the checkweigher's 10 lb capacity (80 > 10), so the screen refused every load and never calibrated.
+        /// </summary>
+        [Fact]
+        public async Task A_package_weighed_on_a_control_instrument_in_oz_is_calibrated_for_a_checkweigher_in_lb()
+        {
+            await NewCertificate();
+            var m = _host.Mediator;
+            AwiccHost.Ok(await ControlInstrument((32m, 0.01m), (160m, 0.05m)));
+            AwiccHost.Ok(await m.Send(new CreateNAWIControlInstrumentPreTestCommand()));
+            var load = (await m.Send(new GetNAWIControlInstrumentPreTestQuery())).Value.Setup.TestLoad.TestLoad;
+            var pound5 = WeightId.Create("LB-1", 5m * 453.59237m, 1).Value;
+            AwiccHost.Ok(await m.Send(new SetNAWITestLoadCommand { TestLoad = new LoadCandidate { TestLoad = new TestLoadDto
+            {
+                TestLoad = RangedNumeric.Create(Numeric.Create(80m), load.Minimum, load.Maximum, load.IncrementDeltaStep, load.DecrementDeltaStep), UsedWeights = new[] { pound5 }
+            } } }));
+            foreach (var (x, i) in (await m.Send(new GetNAWIControlInstrumentPreTestQuery())).Value.Execution.Indications.Select((x, i) => (x, i)))
+            {
+                AwiccHost.Ok(await m.Send(new SetNAWIIndicationValueCommand(x.Id, 80m + (i % 2) * 0.05m)));
+                AwiccHost.Ok(await m.Send(new ConfirmNAWIIndicationCommand(x.Id, 80m + (i % 2) * 0.05m)));
+            }
+            AwiccHost.Ok(await m.Send(new CompleteNAWIControlInstrumentCommand()));
+
+            _steps.Register();
+            var screen = await _steps.Open<PackageCalibrationViewModel>("PACKAGE-CALIBRATION-SCREEN");
+            screen.ReferenceWeightsTestLoadViewModel.Load.Value = 81m;
+            screen.ReferenceWeightsTestLoadViewModel.Load.Value = 80m;
+            // The load with its weight, as the load element sends it.
+            AwiccHost.Ok(await m.Send(new SetPackageCalibrationCommand(new CertificateProgressStateDto("AsFound", "A-1", 1, 1))
+            {
+                TestLoad = new LoadCandidate { TestLoad = screen.ReferenceWeightsTestLoadViewModel.TestLoad }
+            }));
+            foreach (var (indication, value) in screen.Execution.Indications.Zip(new[] { 80.00m, 80.35m, 80.40m, 80.05m }))
+                indication.ConfirmCommand.Execute(value);
+            Assert.Equal(new[] { pound5 }, screen.ReferenceWeightsTestLoadViewModel.UsedWeights);
+            Assert.Equal((80.352m, 72.352m), (screen.ReferenceGrossValue.Value, screen.ReferenceNetValue.Value));
+            Assert.True(screen.IsValid);
+            Assert.True(await screen.Save(CancellationToken.None));
+            // The calibration keeps the load with its weight.
+            var calibration = (await m.Send(new GetTestLoadCalibrationQuery("A-1"))).Value;
+            Assert.Equal(80m, calibration.ReferenceWeightsTestLoad);
+            Assert.Equal(new[] { pound5 }, calibration.WeightIds);
         }
     }
 }
