@@ -122,54 +122,5 @@ namespace AwiccScreens.Tests
             Assert.True(validated.IsFailure);
             Assert.Contains(validated.Error.ToErrors(), e => e.ErrorCode == "NAWIResolutionFinerThanAWIResolutionError");
         }
-
-        /// <summary>
-        /// The 10 lb checkweigher and its 5 lb package weighed on a control instrument in oz (32 oz d 0.01 oz, 160 oz
-        /// d 0.05 oz), pre-tested at 80 oz (the 5 lb weight): the package calibration's reference load is typed as 81 oz,
-        /// then 80 oz, which the 5 lb weight makes up; the weights read 80.00 and 80.05 oz (A), the package 80.35 and
-        /// 80.40 oz (B). Gross = 80 + (80.35 + 80.40 - 80.00 - 80.05) / 2 = 80.35 oz = 5.0219 lb, rounded in lb to its
-        /// uncertainty's places, 5.022 lb (80.352 oz), net 4.522 lb (72.352 oz); Next takes it. The load in oz was held
-        /// against the checkweigher's 10 lb capacity (80 > 10), so the screen refused every load and never calibrated.
-        /// </summary>
-        [Fact]
-        public async Task A_package_weighed_on_a_control_instrument_in_oz_is_calibrated_for_a_checkweigher_in_lb()
-        {
-            await NewCertificate();
-            var m = _host.Mediator;
-            AwiccHost.Ok(await ControlInstrument((32m, 0.01m), (160m, 0.05m)));
-            AwiccHost.Ok(await m.Send(new CreateNAWIControlInstrumentPreTestCommand()));
-            var load = (await m.Send(new GetNAWIControlInstrumentPreTestQuery())).Value.Setup.TestLoad.TestLoad;
-            var pound5 = WeightId.Create("LB-1", 5m * 453.59237m, 1).Value;
-            AwiccHost.Ok(await m.Send(new SetNAWITestLoadCommand { TestLoad = new LoadCandidate { TestLoad = new TestLoadDto
-            {
-                TestLoad = RangedNumeric.Create(Numeric.Create(80m), load.Minimum, load.Maximum, load.IncrementDeltaStep, load.DecrementDeltaStep), UsedWeights = new[] { pound5 }
-            } } }));
-            foreach (var (x, i) in (await m.Send(new GetNAWIControlInstrumentPreTestQuery())).Value.Execution.Indications.Select((x, i) => (x, i)))
-            {
-                AwiccHost.Ok(await m.Send(new SetNAWIIndicationValueCommand(x.Id, 80m + (i % 2) * 0.05m)));
-                AwiccHost.Ok(await m.Send(new ConfirmNAWIIndicationCommand(x.Id, 80m + (i % 2) * 0.05m)));
-            }
-            AwiccHost.Ok(await m.Send(new CompleteNAWIControlInstrumentCommand()));
-
-            _steps.Register();
-            var screen = await _steps.Open<PackageCalibrationViewModel>("PACKAGE-CALIBRATION-SCREEN");
-            screen.ReferenceWeightsTestLoadViewModel.Load.Value = 81m;
-            screen.ReferenceWeightsTestLoadViewModel.Load.Value = 80m;
-            // The load with its weight, as the load element sends it.
-            AwiccHost.Ok(await m.Send(new SetPackageCalibrationCommand(new CertificateProgressStateDto("AsFound", "A-1", 1, 1))
-            {
-                TestLoad = new LoadCandidate { TestLoad = screen.ReferenceWeightsTestLoadViewModel.TestLoad }
-            }));
-            foreach (var (indication, value) in screen.Execution.Indications.Zip(new[] { 80.00m, 80.35m, 80.40m, 80.05m }))
-                indication.ConfirmCommand.Execute(value);
-            Assert.Equal(new[] { pound5 }, screen.ReferenceWeightsTestLoadViewModel.UsedWeights);
-            Assert.Equal((80.352m, 72.352m), (screen.ReferenceGrossValue.Value, screen.ReferenceNetValue.Value));
-            Assert.True(screen.IsValid);
-            Assert.True(await screen.Save(CancellationToken.None));
-            // The calibration keeps the load with its weight.
-            var calibration = (await m.Send(new GetTestLoadCalibrationQuery("A-1"))).Value;
-            Assert.Equal(80m, calibration.ReferenceWeightsTestLoad);
-            Assert.Equal(new[] { pound5 }, calibration.WeightIds);
-        }
     }
 }

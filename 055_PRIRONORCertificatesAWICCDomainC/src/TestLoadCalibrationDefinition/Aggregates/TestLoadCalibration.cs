@@ -149,7 +149,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
 
         /// <summary>
         /// Sets the reference weights' load chosen by the technician, rounded to the given resolution; it must be
-        /// positive, within the capacity (the conveyor's; the control instrument's when weighed on it) and the suggested range, and (on the certified device) the
+        /// positive, within the conveyor's capacity and the suggested range, and (on the certified device) the
         /// package calibration specification must be met. Answers the new nominal value.
         /// </summary>
         public Result<decimal, IValidationState> SetNominalWeight(LoadCandidate candidate, decimal conveyorMaxCapacity,
@@ -165,7 +165,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
             var weights = candidate.TestLoad?.UsedWeights ?? Array.Empty<WeightId>();
 
             return ValidationStateBuilder.Pure()
-                .AppendErrorIf(rounded.RoundedValue <= 0m || rounded.RoundedValue > (DeviceDescriptor?.UseNAWI == true ? DeviceDescriptor.Ranges.GetMaxCapacityRange().Capacity : conveyorMaxCapacity),
+                .AppendErrorIf(rounded.RoundedValue <= 0m || rounded.RoundedValue > conveyorMaxCapacity,
                     TestLoadCalibrationErrors.NominalValueOutOfRange(ReferenceWeightsTestLoadProperty))
                 .Check(_ => ValidateReferenceWeightsValue(rounded.RoundedValue, original))
                 .CheckIf(checkSpecification && specifications != null, _ => specifications.CreateSpecification<PackageCalibrationSpecificationCandidate>()

@@ -30,14 +30,10 @@ public sealed class NominalWeightSpecification : ISpecification<PackageCalibrati
     {
         if (candidate is null) throw new ArgumentNullException(nameof(candidate));
 
-        // A failure to load the ranges short-circuits Bind, and the check is then not run. A load in a
-        // control instrument's other unit is not held against the conveyor's capacity in the device's.
-        return _certRepository.GetAsync(System.Threading.CancellationToken.None)
-            .Bind(cert => _certRepository.GetRangeListForConveyor(candidate.ConveyorNumber)
+        // A failure to load the ranges short-circuits Bind, and the check is then not run.
+        return _certRepository.GetRangeListForConveyor(candidate.ConveyorNumber)
             .Bind(ranges => TestLoadCalibration.ValidateReferenceWeightsValue(
-                    candidate.TestLoad.RoundedValue, candidate.SuggestedTestLoad,
-                    Common.ValueObjects.MassUnitOfMeasure.Create(candidate.UnitOfMeasure ?? cert.Device.UnitsOfMeasure.MassUnitOfMeasure.Name)
-                        .Map(unit => unit.Equals(cert.Device.UnitsOfMeasure.MassUnitOfMeasure)).GetValueOrDefault(true) ? ranges : null)))
+                    candidate.TestLoad.RoundedValue, candidate.SuggestedTestLoad, ranges))
             .GetAwaiter().GetResult();
     }
 }
