@@ -46,38 +46,19 @@ namespace AwiccScreens.Tests
     /// <summary> A checkweigher in lb whose packages are weighed on a control instrument other than the AWI. </summary>
     public sealed class AwiccPoundControlInstrumentTests : IDisposable
     {
-        /// <summary> The package calibration's screen steps, over the program's running process. </summary>
-        private readonly PackageEccentricityScreenTests _steps = new PackageEccentricityScreenTests();
-        private AwiccHost _host => _steps.Host;
+        private readonly AwiccHost _host = new AwiccHost();
 
-        public void Dispose() => _steps.Dispose();
+        public void Dispose() => _host.Dispose();
 
-        private static readonly decimal[] Pounds = { 5m, 2m, 2m, 1m, 0.5m };
-
-        /// <summary> A new certificate of the 10 lb checkweigher, OIML in service, packages weighed on a control instrument, the ASTM set of pound pieces, a 5 lb package (4.5 lb net). </summary>
+        /// <summary> A new certificate of the 10 lb checkweigher, OIML in service, packages weighed on a control instrument, a 5 lb package (4.5 lb net). </summary>
         private async Task NewCertificate()
         {
             AwiccPoundWalkTests.PoundDevice(_host);
-            var root = System.IO.Path.Combine(_host.Root, "LookupFiles");
-            System.IO.Directory.CreateDirectory(root);
-            System.IO.File.Copy(System.IO.Path.Combine(AppContext.BaseDirectory, "LookupFiles", "TestLoadSeries.xml"), System.IO.Path.Combine(root, "TestLoadSeries.xml"));
             var m = _host.Mediator;
             await _host.CreateCertificate();
             AwiccHost.Ok(await m.Send(new InitializeMethodSelectionCommand()));
             AwiccHost.Ok(await m.Send(new SetLegalServicesCommand(new LegalServicesDto(true, false), new TolerancesToApplyDto(false, false, false, true, false, false), false)));
             AwiccHost.Ok(await m.Send(new SetTestMethodsCommand(new TestMethodsDto("LMDC", true, 1, 1))));
-            AwiccHost.Ok(await m.Send(new PrepareWeightSetsEquipmentCommand()));
-            AwiccHost.Ok(await m.Send(new SetSelectedWeightSetsCommand { WeightSets = new AwiccSelectedWeightSets { WeightSets = new[] { new WeightSetDto
-            {
-                WeightSetNumber = "LB-1", Class = WeightSetClass.Astm1, Type = WeightSetType.ASTM, WeightSystem = WeightSystem.Avoirdupois, IsPrimary = true,
-                Items = Pounds.Select((lb, i) => new WeightSetItemDto
-                {
-                    WeightId = WeightId.Create("LB-1", lb * 453.59237m, i + 1).Value, NominalInGrams = lb * 453.59237m, NominalInUoM = lb, NominalUnitOfMeasure = MassUnitOfMeasure.Pound,
-                    CmvInGrams = lb * 453.59237m, CmvInUoM = lb,
-                    ToleranceInGrams = lb * 0.90718474m, ToleranceInUoM = lb / 500m, ToleranceUnitOfMeasure = MassUnitOfMeasure.Pound,
-                    UncertaintyInGrams = lb * 0.45359237m, UncertaintyInUoM = lb / 1000m, UncertaintyUnitOfMeasure = MassUnitOfMeasure.Pound
-                }).ToArray()
-            } } } }));
             AwiccHost.Ok(await m.Send(new CreateDynamicTestLoadCommand()));
             var settings = await _host.Container.Resolve<IDeviceSettingsService>().GetDeviceSettings(CancellationToken.None);
             AwiccHost.Ok(await m.Send(new AddOrUpdateArticleCommand

@@ -108,9 +108,6 @@ namespace AwiccScreens.Tests
 
         public PackageEccentricityScreenTests() => _host = _first;
 
-        /// <summary> The running process of the program. </summary>
-        internal AwiccHost Host { get => _host; set => _host = value; }
-
         /// <summary> Where the running host keeps its certificate files. </summary>
         internal string CertificatesFolder => _host.CertificatesFolder;
 
