@@ -13,10 +13,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Certificate.Commands.Validator
         public CreateAwiccCertificateCommandValidator()
         {
             RuleFor(x => x.CreateCertificateData).NotNull();
-            // This rule reads through CreateCertificateData, so it relies on the rule above for
-            // data that is present.
-            RuleFor(x => x.CreateCertificateData.ArmDevice).NotNull();
-            RuleFor(x => x.CreateCertificateData.CertificateId).NotEmpty();
+            // These rules read through CreateCertificateData, so they run only when it is present.
+            RuleFor(x => x.CreateCertificateData.ArmDevice).NotNull().When(x => x.CreateCertificateData != null);
+            RuleFor(x => x.CreateCertificateData.CertificateId).NotEmpty().When(x => x.CreateCertificateData != null);
         }
     }
 }
