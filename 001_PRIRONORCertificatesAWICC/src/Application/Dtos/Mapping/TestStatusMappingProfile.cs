@@ -17,6 +17,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Dtos.Mapping
                 .ForMember(t => t.ArticleTestStatuses, o => o.MapFrom(s => s.ArticleDynamicTests));
             // This map goes from ArticleTestStatus to ArticleDynamicTests.
             CreateMap<ArticleTestStatus, ArticleDynamicTests>();
+            CreateMap<ArticleDynamicTests, ArticleTestStatus>();
 
 
             // The static side has the same lane, conveyor and range shape, with ranges taken from
