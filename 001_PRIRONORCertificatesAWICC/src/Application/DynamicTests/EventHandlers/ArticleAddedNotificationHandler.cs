@@ -11,7 +11,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.DynamicTests.EventHandlers
     /// Reacts to an article event by recording the article as created in the dynamic tests. The
     /// model is changed in memory only; nothing is saved here.
     /// </summary>
-    public class ArticleAddedNotificationHandler : INotificationHandler<ArticleCalibratedEvent>
+    public class ArticleAddedNotificationHandler : INotificationHandler<ArticleAddedEvent>
     {
         private readonly IAwiccRepository _awiccRepository;
 
@@ -23,12 +23,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.DynamicTests.EventHandlers
         /// <summary>
         /// Throws on a null notification, before the repository is touched.
         /// </summary>
-        public async Task Handle(ArticleCalibratedEvent notification, CancellationToken cancellationToken)
+        public async Task Handle(ArticleAddedEvent notification, CancellationToken cancellationToken)
         {
             if (notification == null) throw new ArgumentNullException(nameof(notification));
 
             var model = await _awiccRepository.GetAwiccModel(cancellationToken).ConfigureAwait(true);
-            model.Tests.DynamicTests.ArticleCreated(notification.ArticleId);
+            model.Tests.DynamicTests.ArticleCreated(notification.Id);
         }
     }
 }
