@@ -36,13 +36,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.ExternalStaticScale.Queries.Ha
         {
             using (var uow = _uowManager.CreateUnitOfWork())
             {
-                // First throws when there are no test articles, so at least one must exist. When
+                // When there are no test articles the response carries a null article. When
                 // several share the largest nominal mass, which one is returned depends on the
                 // order the repository gives.
                 var articles = await _articlesRepository.GetAllTestArticles(cancellationToken).ConfigureAwait(true);
+                var heaviest = articles.OrderByDescending(x => x.NominalMass).FirstOrDefault();
                 var response = new HeaviestDynamicTestLoadResponse()
                 {
-                    Article = _typeMapper.Map(articles.OrderByDescending(x => x.NominalMass).First())
+                    Article = heaviest == null ? null : _typeMapper.Map(heaviest)
                 };
                 return response;
             }
