@@ -67,7 +67,8 @@ public class GetStaticRepeatabilityTestConfigurationQueryHandler
                         Minimum = prevRange == null ? currRange.DValue : prevRange.Capacity + currRange.DValue ,
                         Maximum = currRange.Capacity,
                     },
-                MaxIndicationCount = 10
+                MaxIndicationCount = 10,
+                UnitOfMeasure = device.UnitsOfMeasure.Mass
             };
 
         var testEntity = await _testEntityRepository.GetFromRepository(request.TestId, cancellationToken).ConfigureAwait(true);
