@@ -51,8 +51,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.TemperatureInfo.Queries.Handle
                             Minimum = 0m,
                             Maximum = cert.TemperatureInfo.UnitsOfMeasure switch
                             {
-                                TemperatureUnitsOfMeasure.Fahrenheit => 99,
-                                TemperatureUnitsOfMeasure.Celsius => 178,
+                                TemperatureUnitsOfMeasure.Fahrenheit => 178,
+                                TemperatureUnitsOfMeasure.Celsius => 99,
                                 _ => throw new NotSupportedException()
                             },
                         }),
