@@ -41,6 +41,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.WeightSets.Queries.Handlers
             // ConfigureAwait(true) resumes on the captured context, so the mapping below runs
             // there.
             var weightSets = await _selectedWeightSetsRepository.GetCertificateWeightSets(cancellationToken).ConfigureAwait(true);
+            if (weightSets.IsFailure)
+            {
+                return Result.Failure<SelectedWeightSetsResponse, IValidationState>(weightSets.Error);
+            }
             var dto = new SelectedWeightSetsResponse
             {
                 UseCmv = new Lockable<bool>(((IWeightSetsProvider)weightSets.Value).UseCmv),
