@@ -156,7 +156,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
         }
 
         /// <summary>
-        /// Despite the name this returns the range with the largest d value; in hi-res mode the
+        /// Returns the range with the smallest d value; in hi-res mode the
         /// hi-res value is used when present, else the d value.
         /// </summary>
         public ConveyorRange GetConveyorFinestRange(ConveyorId conveyorId, bool includeHiRes = false)
@@ -164,8 +164,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.DeviceData
             var conveyor = FindConveyor(conveyorId);
 
             return includeHiRes
-                ? conveyor.Ranges.OrderByDescending(x => x.HighResDValue ?? x.DValue).First()
-                : conveyor.Ranges.OrderByDescending(x => x.DValue).First();
+                ? conveyor.Ranges.OrderBy(x => x.HighResDValue ?? x.DValue).First()
+                : conveyor.Ranges.OrderBy(x => x.DValue).First();
         }
 
         public decimal GetDeviceMaxCapacity()
