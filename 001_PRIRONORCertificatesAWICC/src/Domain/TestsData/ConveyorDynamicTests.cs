@@ -88,6 +88,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
             test = new ArticleDynamicTests(_domainEventDispatcher, ConveyorId, articleId, Stage);
             test.StatusChanged += OnArticleTestStatusChanged;
             _articleDynamicTests.Add(test);
+            OnArticleTestStatusChanged(this, EventArgs.Empty);
         }
 
         public void RemoveArticleTest(Guid articleId)
@@ -103,6 +104,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
             // this conveyor's status. An unknown id is ignored.
             test.StatusChanged -= OnArticleTestStatusChanged;
             _articleDynamicTests.Remove(test);
+            OnArticleTestStatusChanged(this, EventArgs.Empty);
         }
     }
 }
