@@ -75,7 +75,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Dynamic.Article
 			// Accepted only strictly between -2 and 2 with at most 8 decimal places.
 			CorrectionFactor = new Numeric(value.RequireArgument(nameof(CorrectionFactor)).GreaterThan(-2).LessThan(2).PrecisionLessThanOrEqual(8),
 				value,
-				value.GetFirstSignificantFractionalDigitPosition());
+				value.GetLastSignificantFractionalDigitPosition());
 		}
 
 		public Numeric? PreWeight { get; private set; }
