@@ -85,12 +85,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
         public bool DynamicArticlesCalibrated { get; private set; }
 
         /// <summary>
-        /// Only ids already being tracked are reset to uncalibrated. Unknown ids are ignored.
+        /// Unknown ids start being tracked as uncalibrated. Ids already tracked are reset to uncalibrated.
         /// </summary>
         public void ArticleCreated(Guid articleId)
         {
             if (!_dynamicTestLoadCalibrationStatuses.ContainsKey(articleId))
             {
+                _dynamicTestLoadCalibrationStatuses.Add(articleId, false);
                 return;
             }
 
