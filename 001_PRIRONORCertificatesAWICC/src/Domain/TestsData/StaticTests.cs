@@ -119,6 +119,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
 			{
 				UseExternalScale   = shouldUse;
 				ExternalTestStatus = UseExternalScale ? TestStatus.Pending : TestStatus.Skipped;
+				CheckStatus();
 			}
 		}
 
@@ -146,7 +147,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData
 
 			// && binds tighter than ||, so a Done external scale alone finishes the tests. Without
 			// it, as-found must be Skipped or Done and as-left must be Done. This is recomputed
-			// only here, which means only when a lane reports a change.
+			// only here, when a lane reports a change or the external scale use changes.
 			TestsFinished = ExternalTestStatus == TestStatus.Done
 							||
 							AsFoundTestsStatus.In(TestStatus.Skipped, TestStatus.Done) && AsLefTestStatus == TestStatus.Done;
