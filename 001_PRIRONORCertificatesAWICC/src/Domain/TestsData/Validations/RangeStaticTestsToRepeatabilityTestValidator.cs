@@ -68,7 +68,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Validations
                 case WeightSystem.Metric:
                 {
                     var rangeDValue =_weightUnitConversion.Convert(device.FindRange(parent.RangeId).DValue, device.UnitsOfMeasure.Mass, MassUnitOfMeasure.Kilogram);
-                    var loadWeightInKg = _weightUnitConversion.Convert(child.TestLoad.TestLoadValue, device.UnitsOfMeasure.Mass,MassUnitOfMeasure.Gram);
+                    var loadWeightInKg = _weightUnitConversion.Convert(child.TestLoad.TestLoadValue, device.UnitsOfMeasure.Mass,MassUnitOfMeasure.Kilogram);
                     // The d thresholds are in kilograms. A d of 0.0001 or less needs 10
                     // indications. A d below 1 needs 6. A d of 1 or more needs 6 when the
                     // converted load is below 100, otherwise 3. Example: d = 2 with a load of 500

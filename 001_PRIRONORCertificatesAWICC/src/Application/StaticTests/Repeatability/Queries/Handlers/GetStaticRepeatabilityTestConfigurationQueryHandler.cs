@@ -83,14 +83,14 @@ public class GetStaticRepeatabilityTestConfigurationQueryHandler
                 // thresholds below hold whatever unit the device uses.
                 var minLoadInKg = _weightUnitConversion.Convert(currRange.DValue, device.UnitsOfMeasure.Mass,
                     MassUnitOfMeasure.Kilograms);
-                // No test load yet counts as zero grams, which with d of at least 1 kg falls into
+                // No test load yet counts as zero, which with d of at least 1 kg falls into
                 // the six-reading case.
-                var testLoadInGrams = testEntity.TestLoad == null
+                var testLoadInKg = testEntity.TestLoad == null
                     ? decimal.Zero
-                    : _weightUnitConversion.Convert((decimal) testEntity.TestLoad.TestLoadValue, device.UnitsOfMeasure.Mass, MassUnitOfMeasure.Grams);
+                    : _weightUnitConversion.Convert((decimal) testEntity.TestLoad.TestLoadValue, device.UnitsOfMeasure.Mass, MassUnitOfMeasure.Kilograms);
 
                 // Branch order matters: the first match wins, so d at or below 0.0001 kg gives 10
-                // readings, d below 1 kg gives 6, d of at least 1 kg with a test load below 100 g
+                // readings, d below 1 kg gives 6, d of at least 1 kg with a test load below 100 kg
                 // gives 6, and anything else gives 3.
                 if (minLoadInKg <= 0.0001m)
                     {
@@ -100,7 +100,7 @@ public class GetStaticRepeatabilityTestConfigurationQueryHandler
                     {
                     result.MinIndicationCount = 6;
                     }
-                else if (minLoadInKg >= 1 && testLoadInGrams < 100)
+                else if (minLoadInKg >= 1 && testLoadInKg < 100)
                     {
                     result.MinIndicationCount = 6;
                     }
