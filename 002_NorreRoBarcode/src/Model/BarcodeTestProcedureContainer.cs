@@ -30,10 +30,10 @@ namespace NorreRo.Barcode.Model
             get
             {
                 var statuses = new List<PassAdjustedFailNaOption>();
-                // If the test list exists but is empty, Max throws on an empty sequence; the Na
-                // fallback applies only when info or its list is null.
+                // The Na fallback applies when info or its list is null, and also when the test
+                // list exists but is empty.
                 statuses.AddRange(ReadingMergingTestsInfo?.ReadingMergingTests?.Select(x => x.TestProcedureStatus)??new[] { PassAdjustedFailNaOption.Na});
-                return (PassAdjustedFailNaOption)statuses.Max(x => (int)x);
+                return statuses.Count == 0 ? PassAdjustedFailNaOption.Na : (PassAdjustedFailNaOption)statuses.Max(x => (int)x);
             }
 
             // The setter is empty so that XML serialization writes the computed value and ignores
