@@ -114,9 +114,9 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
         }
         #endregion
 
-        public string BarcodeTypeTranslation => Translations[BarcodeType.ToString()];
+        public string BarcodeTypeTranslation => BarcodeType == null ? string.Empty : Translations[BarcodeType.ToString()];
 
-        public string PositionTranslation => Translations[Position.ToString()];
+        public string PositionTranslation => Position == null ? string.Empty : Translations[Position.ToString()];
 
         /// <summary>
         /// Identifikátor barcode readeru.
