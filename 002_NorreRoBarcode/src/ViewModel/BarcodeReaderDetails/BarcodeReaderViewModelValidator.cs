@@ -38,10 +38,9 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
             RuleFor(x => x.Position)
                 .NotNull().WithMessage("PositionRequired");
 
-            // The rule hangs on BarcodeType but tests CustomBarcodeType, so a filled custom type
-            // passes whatever BarcodeType holds.
+            // A selected BarcodeType or a filled CustomBarcodeType satisfies the rule.
             RuleFor(x => x.BarcodeType)
-                .Must((vm, p) => !string.IsNullOrWhiteSpace(vm.CustomBarcodeType))
+                .Must((vm, p) => p != null || !string.IsNullOrWhiteSpace(vm.CustomBarcodeType))
                 .WithMessage("BarcodeTypeRequired");
 
             // At least one entry must be true; an empty dictionary fails.
