@@ -174,6 +174,7 @@ namespace NorreRo.Barcode.ViewModel.EquipmentSelection
                 CertificateNumber.StartsWith(filter.CertificateNumber, StringComparison.InvariantCultureIgnoreCase))
                 &&
                 (string.IsNullOrWhiteSpace(filter.UnitOfMeasure) ||
+                UnitOfMeasure != null &&
                 UnitOfMeasure.StartsWith(filter.UnitOfMeasure, StringComparison.InvariantCultureIgnoreCase))
                 &&
                 (!filter.IsCertified.HasValue || filter.IsCertified.Value == Certified)
