@@ -25,7 +25,7 @@ namespace NorreRo.Barcode.ViewModel.Final
             RuleFor(x => x.CalibrationDate).NotNull().WithMessage("TestDateEmptyValidation").NotEmpty().WithMessage("TestDateEmptyValidation").Must((vm, p) => p.Date <= DateTime.Now.Date).WithMessage("TestDateRangeValidation");
             // The prior-date check compares against the calibration day at midnight. The last
             // check compares against the current time of day, not just the date.
-            RuleFor(x => x.NextCalibrationDate).Must((vm, p) => !vm.SetNextCalibrationDate || p != null).WithMessage("NextTestDateEmptyValidation").Must((vm, p) => p == null || p >= vm.CalibrationDate.Date).WithMessage("NextTestDateCannotBePriorTestDate").Must((vm, p) => p != null && p.Value >= DateTime.Now).WithMessage("NextTestDateCannotBeFromThePast");
+            RuleFor(x => x.NextCalibrationDate).Must((vm, p) => !vm.SetNextCalibrationDate || p != null).WithMessage("NextTestDateEmptyValidation").Must((vm, p) => p == null || p >= vm.CalibrationDate.Date).WithMessage("NextTestDateCannotBePriorTestDate").Must((vm, p) => p == null || p.Value >= DateTime.Now).WithMessage("NextTestDateCannotBeFromThePast");
             // The format check is skipped for blank input, so an empty email passes. The length
             // check applies whether or not the format check ran.
             RuleFor(x => x.CustomerEmail).EmailAddress().When(x => !string.IsNullOrWhiteSpace(x.CustomerEmail)).WithMessage("CustomerEmailValidation")
