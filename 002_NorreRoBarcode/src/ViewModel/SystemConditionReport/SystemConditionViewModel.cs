@@ -59,9 +59,9 @@ namespace NorreRo.Barcode.ViewModel.SystemConditionReport
             }
             else
             {
-                // A second Save after this Add appends another entry, because the field still
-                // holds the original null or unlisted object.
-                CurrentCertificate.TestProcedures.SystemConditions.Add(ToModel());
+                // The added model is kept in the field, so a later Save updates it in place.
+                systemCondition = ToModel();
+                CurrentCertificate.TestProcedures.SystemConditions.Add(systemCondition);
             }
 
         }
