@@ -319,11 +319,11 @@ namespace NorreRo.CwPv.Models
             if (device.DeviceConfigurationWeighingData == null)
             {
                 var ranges = conveyor?.Ranges;
-                if (ranges != null)
+                if (ranges != null && ranges.Length > 0)
                 {
                     // Up to four ranges are copied; range one is read directly and ranges two to
-                    // four become null when absent. An empty Ranges array would throw at index
-                    // zero.
+                    // four become null when absent. An empty Ranges array leaves the configuration
+                    // null.
                     device.DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
                     {
                         Class = newDevice.Class,
