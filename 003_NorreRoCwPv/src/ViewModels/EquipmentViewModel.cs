@@ -102,6 +102,7 @@ namespace NorreRo.CwPv.ViewModels
 		/// </summary>
 		private void RestoreWeights()
 		{
+			AvailableWeights.ToList().ForEach(x => x.UseWeight = false);
 			AvailableWeights.Clear();
 			foreach (var w in CurrentCertificate.SelectedWeights)
 			{
