@@ -61,9 +61,9 @@ namespace NorreRo.CwPv.ViewModels
             RuleFor(x => x.OtherEquipment).NotEqual(Models.EmptyConfirmationCheck.PleaseSelect)
                 .WithMessage("EmptyOtherEquipment");
 
-            // Answering Yes for other equipment makes the remark mandatory: an empty remark fails
-            // Length(1, 250) with its own message.
-            RuleFor(x => x.RemarkAndRecommendation).Length(1, 250).When(x => x.OtherEquipment == Models.EmptyConfirmationCheck.Yes)
+            // Answering Yes for other equipment makes the remark mandatory: a missing or empty remark
+            // fails NotNull or Length(1, 250) with its own message.
+            RuleFor(x => x.RemarkAndRecommendation).NotNull().WithMessage("RemarkAndRecommendationRequired").Length(1, 250).When(x => x.OtherEquipment == Models.EmptyConfirmationCheck.Yes)
                 .WithMessage("RemarkAndRecommendationRequired");
 
             // This length cap always applies, so a remark over 250 characters fails even when

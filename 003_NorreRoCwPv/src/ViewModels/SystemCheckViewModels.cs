@@ -285,6 +285,8 @@ namespace NorreRo.CwPv.ViewModels
             // Remarks must be 1 to 250 characters only while OtherEquipment is Yes. Trimming is
             // not applied, so a single space satisfies the rule.
             RuleFor(x => x.RemarkAndRecommendation)
+                .NotNull()
+                .WithMessage("RemarkAndRecommendationRequired")
                 .Length(1, 250)
                 .When(x => x.OtherEquipment == ConfirmationCheck.Yes)
                 .WithMessage("RemarkAndRecommendationRequired");
