@@ -126,8 +126,7 @@ namespace NorreRo.CwPv.ViewModels
 
         /// <summary>
         /// Returns false when the copy is not a SystemCheckViewModel. Besides the base comparison,
-        /// only MetalDetector and XRay are compared here, so a change to any other field on this
-        /// screen is not reported by this override.
+        /// every answer, equipment choice and the remark on this screen are compared here.
         /// </summary>
         public override bool HaveChangesBeenMade<T>(T copy)
         {
@@ -140,7 +139,20 @@ namespace NorreRo.CwPv.ViewModels
             // when a field differs.
             return (base.HaveChangesBeenMade(copy))
                 | (!MetalDetector.Equals(copy1.MetalDetector))
-                | (!XRay.Equals(copy1.XRay));
+                | (!XRay.Equals(copy1.XRay))
+                | (!ACPowerInput.Equals(copy1.ACPowerInput))
+                | (!DCPowerSupply.Equals(copy1.DCPowerSupply))
+                | (!EmergencyStop.Equals(copy1.EmergencyStop))
+                | (!BeltTrack.Equals(copy1.BeltTrack))
+                | (!ConveyerSpeed.Equals(copy1.ConveyerSpeed))
+                | (!BeltSpeed.Equals(copy1.BeltSpeed))
+                | (!RezeroFunction.Equals(copy1.RezeroFunction))
+                | (!MinProductSpacing.Equals(copy1.MinProductSpacing))
+                | (!LightBarrier.Equals(copy1.LightBarrier))
+                | (!ControlInterface.Equals(copy1.ControlInterface))
+                | (!Printer.Equals(copy1.Printer))
+                | (!OtherEquipment.Equals(copy1.OtherEquipment))
+                | (!string.Equals(RemarkAndRecommendation, copy1.RemarkAndRecommendation));
         }
 
         /// <summary>
