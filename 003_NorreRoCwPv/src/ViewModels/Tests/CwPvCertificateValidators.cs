@@ -17,9 +17,9 @@ namespace NorreRo.CwPv.ViewModels.Tests
                 .WithMessage("AllFieldsRequireVerification");
 
             // Readability must be positive and strictly below the first reading's Max; with no
-            // readings FirstOrDefault yields null and this throws.
+            // readings there is no Max and the rule fails.
             this.RuleFor(x => x.Readability)
-                .Must((x, l) => (x.Readability > 0) && x.Readability < x.Readings.FirstOrDefault().Max);
+                .Must((x, l) => (x.Readability > 0) && x.Readability < x.Readings.FirstOrDefault()?.Max);
         }
     }
 
