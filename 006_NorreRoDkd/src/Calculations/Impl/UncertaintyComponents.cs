@@ -174,7 +174,7 @@ namespace NorreRo.Dkd.Calculations.Impl
         public double GetUncertaintyDueToTareBalancingOperation(IDkdCertificate certificate, Options? option)
         {
             // Start values make any first slope both the minimum and the maximum; with fewer than
-            // two readings the loop never runs and the result is not a finite number.
+            // two readings the loop never runs and the component is zero.
             double minimum = double.MaxValue;
             double maximum = double.MinValue;
 
@@ -185,8 +185,12 @@ namespace NorreRo.Dkd.Calculations.Impl
 
             foreach (ErrorOfIndicationReading reading in errorOfIndicationReadings)
             {
-                // Throws when the chosen option has no value on a reading, because Value is read
-                // without a check.
+                // Readings with no value for the chosen option are skipped, as for repeatability.
+                if (option == Options.AsFound ? reading.AsFound == null : reading.AsLeft == null)
+                {
+                    continue;
+                }
+
                 double load = option == Options.AsFound ? reading.AsFound.Value.ActualValue : reading.AsLeft.Value.ActualValue;
                 double conventional = reading.Cmv.ActualValue;
 
@@ -213,6 +217,11 @@ namespace NorreRo.Dkd.Calculations.Impl
                 {
                     maximum = result;
                 }
+            }
+
+            if (diffDeflections.Count < 2)
+            {
+                return 0;
             }
 
             // Spread of the slopes divided by the square root of 12, the standard uncertainty of a
