@@ -59,10 +59,9 @@ namespace NorreRo.Dkd.Common
         }
 
         /// <summary>
-        /// Takes a DelegateCommand&lt;string&gt; while the property and getter use
-        /// DelegateCommand&lt;double?&gt;.
+        /// Takes a DelegateCommand&lt;double?&gt;, matching the property and getter.
         /// </summary>
-        public static void SetUpdateOnFocusCommand(DependencyObject obj, DelegateCommand<string> value)
+        public static void SetUpdateOnFocusCommand(DependencyObject obj, DelegateCommand<double?> value)
         {
             obj.SetValue(UpdateOnFocusCommandProperty, value);
         }
