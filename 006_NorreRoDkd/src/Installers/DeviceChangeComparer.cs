@@ -32,8 +32,13 @@ namespace NorreRo.Dkd.Installers
 				for (var i = 0; i < source.CurrentCertificate.Device.Ranges.Count; i++)
 				{
 					var range = source.CurrentCertificate.Device.Ranges[i];
-					// Ranges are matched by Number, not by position; First throws if the
-					// specification lacks a range with that number.
+					// Ranges are matched by Number, not by position; a range number missing
+					// from the specification counts as a change.
+					if (!target.DeviceRanges.Any(x => x.Number == range.Number))
+					{
+						hasChanged = true;
+						continue;
+					}
 					var spec = target.DeviceRanges.First(x => x.Number == range.Number);
 
 				    hasChanged |= !range.Verification.AlmostEqual(spec.Verification);
