@@ -347,10 +347,9 @@ namespace NorreRo.Dkd.Models
             }
 
             var eccTests = Eccentricity.Tests.Where(x => x.IsAnnex && x is ProcessEccentricityTest).Select(x => (ProcessEccentricityTest)x).ToList();
-            // Unlike the eccentricity and repeatability lists, this keeps non-process annex
-            // readings as null entries, so SelectMany over their tolerances expects every annex
-            // reading to be a process reading.
-            var eoiTests = ErrorOfIndication.Tests.SelectMany(x => x.Readings).Where(x => x.IsAnnex).Select(x => x as ProcessErrorOfIndicationReading).ToList();
+            // Like the eccentricity and repeatability lists, this keeps only process annex
+            // readings, so SelectMany over their tolerances sees no null entries.
+            var eoiTests = ErrorOfIndication.Tests.SelectMany(x => x.Readings).Where(x => x.IsAnnex).Select(x => x as ProcessErrorOfIndicationReading).Where(x => x != null).ToList();
             var repTests = Repeatability.Tests.Where(x => x.IsAnnex && x is ProcessRepeatabilityTest).Select(x => (ProcessRepeatabilityTest)x).ToList();
 
             if (option == Options.AsFound)
