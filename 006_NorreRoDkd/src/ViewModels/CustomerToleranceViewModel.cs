@@ -157,6 +157,12 @@ namespace NorreRo.Dkd.ViewModels
             base.Restore(option);
             this.InitializeViewModel();
 
+            if (this.CurrentCertificate.CustomerTolerances == null)
+            {
+                this.StoredOption = option;
+                return;
+            }
+
             // The eccentricity list always holds exactly one slot after InitializeViewModel, so
             // index 0 is present.
             this.EccentricityTolerances[0].Tolerance = this.CurrentCertificate.CustomerTolerances.EccentricityTolerance;
@@ -172,7 +178,7 @@ namespace NorreRo.Dkd.ViewModels
                 // 3 filled come back as rows 1 and 2.
                 ErrorOfIndicationToleranceItem tolerance = this.ErrorOfIndicationTolerances.First(x => x.Position == position);
                 tolerance.Tare = item.Tare;
-                tolerance.TestLoad = item.TestLoad;
+                tolerance.UpdateTestLoad(item.TestLoad);
                 tolerance.Tolerance = item.Tolerance;
             }
 
@@ -321,7 +327,7 @@ namespace NorreRo.Dkd.ViewModels
                         this.CurrentCertificate.Specification.CustomerErrorOfIndicationSpecs[i];
                     ErrorOfIndicationToleranceItem tolerance = this.ErrorOfIndicationTolerances[i];
                     tolerance.Tare = errorOfIndicationSpecItem.Tare;
-                    tolerance.TestLoad = errorOfIndicationSpecItem.TestLoad;
+                    tolerance.UpdateTestLoad(errorOfIndicationSpecItem.TestLoad);
                     tolerance.Tolerance = errorOfIndicationSpecItem.Tolerance;
                 }
             }
