@@ -397,6 +397,7 @@ namespace NorreRo.Dkd.ViewModels
             var actualUncertainty = uncertainty/assignedPercentage;
 
             var range = CurrentCertificate.Device.GetRange(RangeOption.First);
+            UncertaintyResult = default(IndicationResult);
             // Devices with fewer than 10000 divisions in the first range get the looser limits:
             // fail above 0.1 and warn above 0.05. All others fail above 0.05 and warn above 0.01.
             // For example, 200 / 0.01 = 20000 divisions, so the stricter branch applies.

@@ -401,6 +401,7 @@ namespace NorreRo.Dkd.ViewModels
             // fine one.
             var relativeUncertainty = uncertainty / factor;
             var range = CurrentCertificate.Device.GetRange();
+            UncertaintyResult = default(IndicationResult);
             // Balances with fewer than 10000 divisions (MaxCapacity / Readability) get looser
             // limits: above 10 % fails and above 5 % is partial. Finer balances fail above 5 % and
             // are partial above 1 %. For example, 200 g capacity with 0.1 g readability is 2000
