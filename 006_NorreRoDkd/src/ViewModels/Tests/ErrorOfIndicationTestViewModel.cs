@@ -309,12 +309,16 @@ namespace NorreRo.Dkd.ViewModels.Tests
             // Order is written first so later lookups by Position find this test.
             StoreTestValues(test);
 
-            // Clears stored readings when this screen now has fewer rows, for example after the
-            // closing zero was turned off. Without this, the stale trailing reading would stay in
-            // the certificate, because items are matched by TestPoint and nothing else removes it.
+            // Removes stored readings past the last row when this screen now has fewer rows, for
+            // example after the closing zero was turned off. Without this, the stale trailing
+            // reading would stay in the certificate, because items are matched by TestPoint and
+            // nothing else removes it.
             if (Readings.Count < test.Readings.Count)
             {
-                test.Readings.Clear();
+                foreach (var stale in test.Readings.Where(x => x.TestPoint > Readings.Count).ToList())
+                {
+                    test.Readings.Remove(stale);
+                }
             }
             foreach (var item in Readings)
             {
