@@ -196,8 +196,8 @@ namespace NorreRo.Dkd.ViewModels.Tests
             get
             {
                 // Largest absolute gap between reading and conventional mass value over the
-                // sensitivity readings; like LinearityDeviation, it throws when there are none.
-                return Readings.Select(r => r as ManufacturerReadingItem).Where(x => x.IsSensitivity).ToList().Select(x => Math.Abs(x.Reading - x.Cmv)).Max();
+                // sensitivity readings; 0 when there are none.
+                return Readings.Select(r => r as ManufacturerReadingItem).Where(x => x.IsSensitivity).ToList().Select(x => Math.Abs(x.Reading - x.Cmv)).DefaultIfEmpty().Max();
             }
         }
 
