@@ -335,6 +335,11 @@ namespace NorreRo.Dkd.ViewModels.Tests
             {
                 reading.Save(repeatabilityTest);
             }
+
+            foreach (var staleReading in repeatabilityTest.Readings.Where(x => x.TestPoint > NumberOfReadings).ToList())
+            {
+                repeatabilityTest.Readings.Remove(staleReading);
+            }
         }
 
         public override void Restore()
