@@ -58,6 +58,8 @@ namespace NorreRo.Dkd.ViewModels.Tests
             {
                 _useChangeoverMethod = value;
                 RaisePropertyChanged(() => UseChangeoverMethod);
+                foreach (var item in Readings.OfType<VerificationReadingItem>())
+                    item.Additive = item.Additive;
             }
         }
 
