@@ -66,7 +66,7 @@ namespace NorreRo.PPM.ViewModels.Calibration
 
             // The as-cast gives null for any other calibration type, so stored data of a different
             // type is never mapped here.
-            var calibrationData = CurrentCertificate.Calibration as CalibrationData_2800SI;
+            var calibrationData = CurrentCertificate.Calibration as CalibrationData_3000CS;
             if (CurrentCertificate.IsResumed && calibrationData != null)
             {
                 _mapper.Map(calibrationData, this);
@@ -81,7 +81,7 @@ namespace NorreRo.PPM.ViewModels.Calibration
             }
 
             // Runs when the certificate is new, or when it was resumed but its stored calibration
-            // is not a CalibrationData_2800SI. In both cases the rows are rebuilt from the model's
+            // is not a CalibrationData_3000CS. In both cases the rows are rebuilt from the model's
             // configured tests, so exactly one of the two branches fills the list.
             if (!CurrentCertificate.IsResumed || (calibrationData == null))
             {
