@@ -204,9 +204,9 @@ namespace NorreRo.PPM.ViewModels.Customer
 
         /// <summary>
         /// Also raises IsMaintenanceTypeEnabled, which depends on this value.
-        /// IsCalibrationTypeEnabled depends on it too but is not raised here.
+        /// IsCalibrationTypeEnabled depends on it too and is raised here as well.
         /// </summary>
-        public bool IsModelValid { get { return _isModelValid; } set { if (_isModelValid == value) return; _isModelValid = value; RaisePropertyChanged("IsModelValid"); RaisePropertyChanged("IsMaintenanceTypeEnabled"); } }
+        public bool IsModelValid { get { return _isModelValid; } set { if (_isModelValid == value) return; _isModelValid = value; RaisePropertyChanged("IsModelValid"); RaisePropertyChanged("IsMaintenanceTypeEnabled"); RaisePropertyChanged("IsCalibrationTypeEnabled"); } }
 
         public bool IsMaintenanceTypeEnabled {
             // The selector is disabled when the model is invalid or the setting is read-only. A
