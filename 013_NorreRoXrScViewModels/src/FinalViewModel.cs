@@ -58,7 +58,10 @@ namespace NorreRo.XrSc.ViewModels
 			// LocalRegulation is taken from the certificate only when one is loaded; otherwise it
 			// stays null and fails the NotEmpty rule.
 			if(CurrentCertificate!=null)
+			{
 				LocalRegulation = CurrentCertificate.LocalRegulation;
+				Remarks = CurrentCertificate.Remarks;
+			}
 	    }
 
 	    public string Remarks

@@ -51,9 +51,9 @@ namespace NorreRo.Vsc.ViewModels
             // Next calibration date is always proposed afresh here, and any value already on the
             // certificate is not loaded.
             NextCalibrationDate = this.GetLastDayOfCurrentMonthPlusOneYear();
-            // Remarks always start empty on this screen, even if the certificate already holds
-            // remarks.
-            Remarks = string.Empty;
+            // Remarks already on the certificate are shown again; a certificate without any starts
+            // with empty remarks.
+            Remarks = CurrentCertificate.Remarks ?? string.Empty;
         }
 
         private void TranslationsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)

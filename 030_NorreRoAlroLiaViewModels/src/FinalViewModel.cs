@@ -70,7 +70,7 @@ namespace NorreRo.AlroLia.ViewModels
       // certificate already holds.
       NextCalibrationDate = GetLastDayOfCurrentMonthPlusOneYear();
 
-      Remarks = string.Empty;
+      Remarks = CurrentCertificate.Remarks ?? string.Empty;
     }
 
     /// <summary>

@@ -46,6 +46,7 @@ namespace NorreRo.XrPv.ViewModels
             // and a date next year is in the future.
             CalibrationDate = DateTime.Today;
             NextCalibrationDate = DateTime.Now.GetLastDayOfCurrentMonthNextYear();
+            Remarks = CurrentCertificate.Remarks;
 
             var testSunTest = new TestSampleTestViewModel(this, 0);
             testSunTest.AddIsValidListener(this);

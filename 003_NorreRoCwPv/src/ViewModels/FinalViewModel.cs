@@ -101,6 +101,7 @@ namespace NorreRo.CwPv.ViewModels
             // Each time the view is initialized, the calibration date is reset to the current
             // local time.
             CalibrationDate = DateTime.Now;
+            Remarks = CurrentCertificate.Remarks;
         }
 
         public override void UpdateParentErrors()

@@ -43,6 +43,7 @@ namespace NorreRo.Barcode.ViewModel.Final
             CustomerName = CurrentCertificate.Customer.Contact;
             CustomerPhone = CurrentCertificate.Customer.PhoneNumber;
             CustomerEmail = CurrentCertificate.Customer.Email;
+            Remarks = CurrentCertificate.Remarks;
         }
 
         private DateTime _calibrationDate;

@@ -66,6 +66,7 @@ namespace NorreRo.Dimensioning.ViewModel.Final
          CustomerName = CurrentCertificate.Customer.Contact;
          CustomerPhone = CurrentCertificate.Customer.PhoneNumber;
          CustomerEmail = CurrentCertificate.Customer.Email;
+         Remarks = CurrentCertificate.Remarks;
       }
 
       protected override void Save()
