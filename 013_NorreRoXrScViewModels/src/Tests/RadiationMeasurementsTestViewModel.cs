@@ -51,7 +51,7 @@ namespace NorreRo.XrSc.ViewModels.Tests
 
             // The default diagram comes from the device model. A diagram already stored on the
             // certificate wins.
-            SelectedDiagram = _modelDiagramsProcess.GetDiagram(CurrentCertificate.Device.Model);
+            SelectedDiagram = CurrentCertificate != null ? _modelDiagramsProcess.GetDiagram(CurrentCertificate.Device.Model) : null;
 
             if (CurrentCertificate != null)
             {
