@@ -32,13 +32,13 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Mappings
             if (source == null) throw new ArgumentNullException(nameof(source));
 
             // The as-found test supplies the point list and test id when present, otherwise the
-            // as-left test; if both are null, reading test.Id throws a NullReferenceException.
+            // as-left test; if both are null, no test is built here.
             var test = source.AsFound ?? source.AsLeft;
             var device = _typeMapper.Map<Domain.Context.Devices.WeighingDeviceEntity, WeighingDeviceStorage>(source.Device);
             device.Tests = _typeMapper.Map<DeviceTestsAggregate, TestsDetailsStorage>(source);
             // Replaces any Test that the aggregate-to-details mapping produced with a test built
             // here.
-            device.Tests.Test =
+            if (test != null) device.Tests.Test =
                 new BasicTestStorage()
                 {
                     TestId = test.Id.Id,
