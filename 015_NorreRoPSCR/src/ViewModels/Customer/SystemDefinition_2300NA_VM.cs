@@ -70,7 +70,7 @@ namespace NorreRo.PSCR.ViewModels.Customer
                 // and duplicate names in the specification yield one view model per duplicate.
                 this.SystemParts.AddRange(PSCRSettings
                     .GetSystemParts(SettingName.SystemDefinition, SettingType.General, this.CurrentCertificate.Device.Model)
-                    .GroupJoin(this.CurrentCertificate.Specification.SystemDefinition?.SystemParts, 
+                    .GroupJoin(this.CurrentCertificate.Specification.SystemDefinition?.SystemParts ?? Enumerable.Empty<SystemPartBase>(), 
                         settPart => settPart.Name, specPart => specPart.Name, (settPart, parts) => new {settPart, parts})
                     .SelectMany(b => b.parts.DefaultIfEmpty(), (b, specPart) => new {Setting = b.settPart, Specification = specPart})
                     .Select(part => part.Specification == null
