@@ -403,14 +403,14 @@ namespace NorreRo.Vsc.ViewModels
             CurrentCertificate.Device.ApproachMaterial =
                 ApproachMaterial != null ? (ApproachMaterials?)ApproachMaterial.Value : null;
             CurrentCertificate.Device.CustomApproachMaterial = CustomApproachMaterial;
-            CurrentCertificate.Device.FoundationType = (FoundationTypes)FoundationType.Value;
+            CurrentCertificate.Device.FoundationType = FoundationType != null ? (FoundationTypes?)FoundationType.Value : null;
             // Location is saved from the text field unchanged. It is the one field here that
             // InitializeViewModel loads before the specification check.
             CurrentCertificate.Device.Location = Location;
             CurrentCertificate.Device.ScaleBlanksAt = ScaleBlanksAt;
             CurrentCertificate.Device.MinimumWeight = MinimumWeight;
             CurrentCertificate.Device.SealedOnArrival = Sealed != null ? (YesNoOptions?)Sealed.Value : null;
-            CurrentCertificate.Device.TrucksPerDay = (TrucksPerDayOptions)TrucksPerDay.Value;
+            CurrentCertificate.Device.TrucksPerDay = TrucksPerDay != null ? (TrucksPerDayOptions?)TrucksPerDay.Value : null;
             CurrentCertificate.Device.RfiEmiTests = RfiEmiTests != null ? (YesNoOptions?)RfiEmiTests.Value : null;
             CurrentCertificate.Device.Calm = Calm;
             CurrentCertificate.Device.Wind = Wind;
@@ -422,7 +422,7 @@ namespace NorreRo.Vsc.ViewModels
             CurrentCertificate.Device.ApproximateTemperatureUnitOfMeasure = ApproximateTemperatureUnitOfMeasure != null
                                                                              ? (TemperatureUnitOfMeasures?)ApproximateTemperatureUnitOfMeasure.Value
                                                                              : null;
-            CurrentCertificate.Device.AgeOfScale = (AgeOfScaleOptions)AgeOfScale.Value;
+            CurrentCertificate.Device.AgeOfScale = AgeOfScale != null ? (AgeOfScaleOptions?)AgeOfScale.Value : null;
         }
 
         // Hack for updating the translations (bug with combo boxes)
