@@ -48,6 +48,9 @@ namespace NorreRo.Vsc.ViewModels
             ChecksumValue = xml.CalculateChecksum();
             CertificateId = CurrentCertificate.CertificateId;
             CalibrationDate = CurrentCertificate.CalibrationDate;
+            CustomerContact = CurrentCertificate.CustomerContact;
+            ContactEmail = CurrentCertificate.CustomerContactEmail;
+            ContactPhone = CurrentCertificate.CustomerContactPhone;
             // Next calibration date is always proposed afresh here, and any value already on the
             // certificate is not loaded.
             NextCalibrationDate = this.GetLastDayOfCurrentMonthPlusOneYear();
@@ -165,7 +168,8 @@ namespace NorreRo.Vsc.ViewModels
             CurrentCertificate.CalibrationDate = this.CalibrationDate;
 
             // save next calibration date/ anniversary date when final viewmodel leaving screen
-            CurrentCertificate.NextCalibrationDate = this.NextCalibrationDate.Value;
+            if (this.NextCalibrationDate.HasValue)
+                CurrentCertificate.NextCalibrationDate = this.NextCalibrationDate.Value;
 
             // save remarks when final viewmodel leaving screen
             CurrentCertificate.Remarks = this.Remarks;
