@@ -141,8 +141,11 @@ namespace NorreRo.Vsc.ViewModels
             currentSpecification.NumberOfErrorOfIndicationTestPoints.Value;
           PerformDecreasingErrorOfIndicationTest =
             currentSpecification.PerformDecreasingErrorOfIndicationTest;
-          NumberOfDecreasingErrorOfIndicationTestPoints =
-            currentSpecification.NumberOfDecreasingErrorOfIndicationTestPoints.Value;
+          if (currentSpecification.PerformDecreasingErrorOfIndicationTest)
+          {
+            NumberOfDecreasingErrorOfIndicationTestPoints =
+              currentSpecification.NumberOfDecreasingErrorOfIndicationTestPoints.Value;
+          }
         }
 
         PerformRepeatability = currentSpecification.PerformRepeatability;
