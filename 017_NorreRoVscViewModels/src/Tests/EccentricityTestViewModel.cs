@@ -353,11 +353,15 @@ namespace NorreRo.Vsc.ViewModels.Tests
             var test = CurrentCertificate.Eccentricity.Tests.FirstOrDefault(x => x.Position == Position);
             if (test == null)
             {
-                // The three layout flags are copied only when the test is first created. Later
-                // saves of an existing test keep the flags it already had.
-                test = new EccentricityTest { Position = Position, UseIndividualLoadCells = UseIndividualLoadCells, UseSectionPositions = UseSections, UseMidSpanPositions = UseMidSpans };
+                test = new EccentricityTest { Position = Position };
                 CurrentCertificate.Eccentricity.Tests.Add(test);
             }
+
+            // The three layout flags are copied on every save, so the stored test always
+            // matches the layout of the readings saved with it.
+            test.UseIndividualLoadCells = UseIndividualLoadCells;
+            test.UseSectionPositions = UseSections;
+            test.UseMidSpanPositions = UseMidSpans;
 
             test.TestLoad = new NumberDisplay { Format = Readability.GetFormatString(), ActualValue = TestLoad };
             test.Tolerance = new NumberDisplay { Format = Readability.GetFormatString(), ActualValue = Tolerance };
