@@ -89,9 +89,9 @@ namespace NorreRo.CLV.Models
 
 				}
 
-				// Throws if AsLeft is null and AsFound is also null.
+				// A missing as-found analysis result counts as not failed.
 				return Analysis.AsLeft == null ?
-					Analysis.AsFound.Result != IndicationResult.Fail && VSCReadingsPassed(false) :
+					(Analysis.AsFound == null || Analysis.AsFound.Result != IndicationResult.Fail) && VSCReadingsPassed(false) :
 					Analysis.AsLeft.Result != IndicationResult.Fail && VSCReadingsPassed(true);
 			}
 		}

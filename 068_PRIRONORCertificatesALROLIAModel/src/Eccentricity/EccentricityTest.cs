@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.Eccentricity
 
         /// <summary>
         /// The as left result wins when present. Only Fail counts as failed, so NotDefined passes.
-        /// AsFound must be set when AsLeft is null.
+        /// A missing as-found result counts as not failed.
         /// </summary>
         public bool Passed
         {
@@ -28,7 +28,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.Eccentricity
             {
                 if (Analysis.AsLeft != null)
                     return Analysis.AsLeft.Result != IndicationResult.Fail;
-                return Analysis.AsFound.Result != IndicationResult.Fail;
+                return Analysis.AsFound?.Result != IndicationResult.Fail;
             }
         }
 

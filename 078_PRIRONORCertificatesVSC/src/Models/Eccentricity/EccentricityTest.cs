@@ -12,12 +12,11 @@ namespace PRIRONOR.Certificates.VSC.Models.Eccentricity
             Analysis = new TestResultAnalysis();
         }
         /// <summary>
-        /// As-left analysis overrides as-found; when both are null this throws, although the
-        /// constructor creates Analysis itself.
+        /// As-left analysis overrides as-found; a missing as-found result counts as not failed.
         /// </summary>
         public bool Passed {
             get {
-                return Analysis.AsLeft != null ? Analysis.AsLeft.Result != IndicationResult.Fail : Analysis.AsFound.Result != IndicationResult.Fail;
+                return Analysis.AsLeft != null ? Analysis.AsLeft.Result != IndicationResult.Fail : Analysis.AsFound?.Result != IndicationResult.Fail;
             }
         }
         public bool UseIndividualLoadCells { get; set; }
