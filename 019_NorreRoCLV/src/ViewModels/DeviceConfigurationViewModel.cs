@@ -149,6 +149,11 @@ namespace NorreRo.CLV.ViewModels
                     messages.Add(Translations["MechanismInitial"]);
                 }
 
+                if (_zeroSettingInitial != null && _zeroSettingInitial.Value == PassFailNA.Fail && IsInitialInspectionType)
+                {
+                    messages.Add(Translations["MechanismInitial"]);
+                }
+
                 if (_sleepMode != null && _sleepMode.Value == PassFailNA.Fail)
                 {
                     messages.Add(Translations["SleepModeLabel"]);
@@ -481,6 +486,10 @@ namespace NorreRo.CLV.ViewModels
                 {
                     return true;
                 }
+                if (_zeroSettingAuto != null && _zeroSettingAuto.Value == PassFailNA.Fail)
+                {
+                    return true;
+                }
                 if (_zeroSettingInitial != null && _zeroSettingInitial.Value == PassFailNA.Fail)
                 {
                     return true;
@@ -619,7 +628,8 @@ namespace NorreRo.CLV.ViewModels
                 if (!base.ShouldDisplay() || !CurrentCertificate.SkipAsFoundDeviceConfiguration)
                     return CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.Contains(ScreenId);
 
-                return CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds[1] == ScreenId;
+                return CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds.Count > 1 &&
+                    CurrentCertificate.DeviceConfigurationRun.DeviceConfigurationScreenIds[1] == ScreenId;
             }
 
             return base.ShouldDisplay();
