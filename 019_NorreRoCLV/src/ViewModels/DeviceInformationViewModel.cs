@@ -495,15 +495,15 @@ namespace NorreRo.CLV.ViewModels
                 return false;
             }
 
-            changes |= TypeOfInspection.Value != previous.TypeOfInspection.Value;
+            changes |= (TypeOfInspection != null ? (TypeOfInspection?)TypeOfInspection.Value : null) != (previous.TypeOfInspection != null ? (TypeOfInspection?)previous.TypeOfInspection.Value : null);
             changes |= IndicatorSerialNumber != previous.IndicatorSerialNumber;
             changes |= IndicatorModelNumber != previous.IndicatorModelNumber;
             changes |= IndicatorApprovalNumber != previous.IndicatorApprovalNumber;
             changes |= GeoCode != previous.GeoCode;
             // If either side has no install type, the difference is not counted as a change.
             changes |= InstallType != null && previous.InstallType != null && InstallType.Value != previous.InstallType.Value;
-            changes |= DeviceType.Value != previous.DeviceType.Value;
-            changes |= DeviceSubType.Value != previous.DeviceSubType.Value;
+            changes |= (DeviceType != null ? (DeviceType?)DeviceType.Value : null) != (previous.DeviceType != null ? (DeviceType?)previous.DeviceType.Value : null);
+            changes |= (DeviceSubType != null ? (DeviceSubType?)DeviceSubType.Value : null) != (previous.DeviceSubType != null ? (DeviceSubType?)previous.DeviceSubType.Value : null);
             // If either side has no product type, the difference is not counted as a change.
             changes |= ProductTypeCode != null && previous.ProductTypeCode != null && ProductTypeCode.Value != previous.ProductTypeCode.Value;
             changes |= ApprovalNumber != previous.ApprovalNumber;
