@@ -68,9 +68,9 @@ namespace NorreRo.CLV.ViewModels
                         // compared case-insensitively; every other device type passes this rule.
                         if (type != null && type.Value == DeviceType.VehicleScales_9)
                         {
-                            return vm.CurrentCertificate.Device.Class.Equals("IIIHD", DefaultStringComparison) ||
-                                   vm.CurrentCertificate.Device.Class.Equals("IIII", DefaultStringComparison) ||
-                                   vm.CurrentCertificate.Device.Class.Equals("N/A", DefaultStringComparison);
+                            return string.Equals(vm.CurrentCertificate.Device.Class, "IIIHD", DefaultStringComparison) ||
+                                   string.Equals(vm.CurrentCertificate.Device.Class, "IIII", DefaultStringComparison) ||
+                                   string.Equals(vm.CurrentCertificate.Device.Class, "N/A", DefaultStringComparison);
                         }
                         return true;
                     })
