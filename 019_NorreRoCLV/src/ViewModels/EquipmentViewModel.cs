@@ -270,8 +270,10 @@ namespace NorreRo.CLV.ViewModels
 			{
 				if (AvailableWeights.Count(y => y.IsFavorite) == 0)
 				{
-					// With nothing selected yet, this call does not mark a set primary. The next
-					// call then makes primaryWeight the only primary and reorders the list.
+					// The primary set is put in use first, so this call sees it as the only
+					// selection. The next call then makes primaryWeight the only primary and
+					// reorders the list.
+					primaryWeight.UseWeight = true;
 					UseWeightChecked();
 					PrimaryWeightSelected(primaryWeight);
 				}

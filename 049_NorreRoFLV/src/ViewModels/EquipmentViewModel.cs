@@ -292,8 +292,9 @@ namespace NorreRo.FLV.ViewModels
             {
                 if (AvailableWeights.Count(y => y.IsFavorite) == 0)
                 {
-                    // Called with nothing checked yet, so it only refreshes validation;
-                    // PrimaryWeightSelected then marks the set primary and reorders.
+                    // The primary set is checked first, so this call sees it as the only
+                    // selection; PrimaryWeightSelected then marks the set primary and reorders.
+                    primaryWeightSet.UseWeight = true;
                     UseWeightChecked();
                     PrimaryWeightSelected(primaryWeightSet);
                 }
