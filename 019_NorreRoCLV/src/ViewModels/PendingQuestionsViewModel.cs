@@ -84,20 +84,20 @@ namespace NorreRo.CLV.ViewModels
         {
             // Stays visible after an answer is saved, through the flag captured on entry. Without
             // it, the row would vanish once Pending was replaced.
-            get { return CurrentCertificate.VisualExamRun.MarkingPermanent.Value == Models.YesNoPending.Pending || _markingSTPDisplayed; }
+            get { return CurrentCertificate.VisualExamRun.MarkingPermanent == Models.YesNoPending.Pending || _markingSTPDisplayed; }
         }
         public bool IsPrinterPresentVisible
         {
-            get { return CurrentCertificate.VisualExamRun.PrinterPresent.Value == Models.YesNoNAPending.Pending || _printerPresentDisplayed; }
+            get { return CurrentCertificate.VisualExamRun.PrinterPresent == Models.YesNoNAPending.Pending || _printerPresentDisplayed; }
         }
         
         public bool DisplayPrinterPresentNA
         {
             get
             {
-                // NA is offered unless the device is Analytical/NonAutoPOS_20, or VehicleScales_9
-                // of any subtype other than NonAutoSingleDeck_30. With either value missing, NA is
-                // offered.
+                // NA is offered unless the device is Analytical/NonAutoPOS_20 or
+                // VehicleScales_9/NonAutoSingleDeck_30, as on the visual exam screen. With either
+                // value missing, NA is offered.
                 if (CurrentDeviceType.HasValue && CurrentDeviceSubType.HasValue)
                 {
                     if (CurrentDeviceType.Value == DeviceType.WeighingMechanism_1 && CurrentDeviceSubType.Value == DeviceSubType.NonAutoPOS_20)
@@ -253,8 +253,6 @@ namespace NorreRo.CLV.ViewModels
             UpdateTranslationsLocal();
             Translations.CollectionChanged += TranslationsCollectionChanged;
 
-            UpdateLists();
-
             // The flag is set on entry, not on save. ShouldDisplay reads it to move from the "not
             // yet shown" branch to the "first screen only" branch.
             CurrentCertificate.PendingQuestionsDisplayed = true;
@@ -334,29 +332,29 @@ namespace NorreRo.CLV.ViewModels
         }
 
         /// <summary>
-        /// A field is written back only if it was pending on the certificate. Answers already given
-        /// on earlier screens are left as they are. A null selection writes null.
+        /// A field is written back only if it is pending on the certificate or was pending on entry.
+        /// Answers already given on earlier screens are left as they are. A null selection writes null.
         /// </summary>
         protected override void Save()
         {
             base.Save();
-            if (CurrentCertificate.IsMarkingPermanentPending)
+            if (CurrentCertificate.IsMarkingPermanentPending || _markingSTPDisplayed)
             {
                 CurrentCertificate.VisualExamRun.MarkingPermanent = MarkingPermanent == null ? (YesNoPending?)null : MarkingPermanent.Value;
             }
-            if (CurrentCertificate.IsPrinterPresentPending)
+            if (CurrentCertificate.IsPrinterPresentPending || _printerPresentDisplayed)
             {
                 CurrentCertificate.VisualExamRun.PrinterPresent = PrinterPresent == null ? (YesNoNAPending?)null : PrinterPresent.Value;
             }
-            if (CurrentCertificate.IsRegisterTapeSTP6Pending)
+            if (CurrentCertificate.IsRegisterTapeSTP6Pending || _registerTapeSTP6Displayed)
             {
                 CurrentCertificate.VisualExamRun.RegisterTapeSTP6 = RegisterTapeSTP6 == null ? (PassFailPending?)null : RegisterTapeSTP6.Value;
             }
-            if (CurrentCertificate.IsPrinterValuesSTPPending)
+            if (CurrentCertificate.IsPrinterValuesSTPPending || _printerValuesSTP6Displayed)
             {
                 CurrentCertificate.VisualExamRun.PrinterValuesSTP6 = PrinterValuesSTP6 == null ? (YesNoPending?)null : PrinterValuesSTP6.Value;
             }
-            if (CurrentCertificate.IsPrintNewTicketPending)
+            if (CurrentCertificate.IsPrintNewTicketPending || _printNewTicketDisplayed)
             {
                 CurrentCertificate.VisualExamRun.PrintNewTicket = PrintNewTicket == null ? (YesNoPending?)null : PrintNewTicket.Value;
             }
@@ -443,10 +441,10 @@ namespace NorreRo.CLV.ViewModels
             else if (CurrentCertificate.CurrentOption == Options.AsLeft && CurrentCertificate.PendingQuestionsDisplayed)
             {
                 // Maintenance with the as-found performance skipped uses the second registered
-                // screen. The index assumes at least two ids were registered, otherwise it throws.
+                // screen. With fewer than two registered ids, no screen matches.
                 if (base.ShouldDisplay() && CurrentCertificate.SkipAsFoundPerformance)
                 {
-                    return CurrentCertificate.PendingQuestionsScreenIds[1] == ScreenId;
+                    return CurrentCertificate.PendingQuestionsScreenIds.Count > 1 && CurrentCertificate.PendingQuestionsScreenIds[1] == ScreenId;
                 }
                 else
                 {
