@@ -69,9 +69,9 @@ namespace NorreRo.CLV.ViewModels
 			}
 			if (base.ShouldDisplay() && base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain)
 			{
-				// When as-found is skipped, only the second registered screen shows, so at least
-				// two ids must be registered or the index throws.
-				return base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds[1] == base.ScreenId;
+				// When as-found is skipped, only the second registered screen shows; with fewer
+				// than two registered ids, no screen matches.
+				return base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.Count > 1 && base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds[1] == base.ScreenId;
 			}
 			return base.CurrentCertificate.ErrorOfIndicationStrain.ErrorOfIndicationStrainScreenIds.Contains(base.ScreenId);
 		}

@@ -63,9 +63,9 @@ namespace NorreRo.CLV.ViewModels
 			}
 			if (base.ShouldDisplay() && base.CurrentCertificate.SkipAsFoundErrorOfIndicationStrain)
 			{
-				// With as-found skipped, only the second registered id shows, which requires at
-				// least two registered screens.
-				return base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds[1] == base.ScreenId;
+				// With as-found skipped, only the second registered id shows; with fewer than two
+				// registered screens, none matches.
+				return base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.Count > 1 && base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds[1] == base.ScreenId;
 			}
 			return base.CurrentCertificate.ErrorOfIndication.ErrorOfIndicationScreenIds.Contains(base.ScreenId);
 		}

@@ -328,9 +328,9 @@ namespace NorreRo.CLV.ViewModels
                 // This parses as (base.ShouldDisplay() && SkipAsFoundPerformance) ? ... : ..., so
                 // when the base check is false the screen is still shown if its id is registered.
                 // When as-found is skipped it is shown only if it is the second registered screen,
-                // and that index needs at least two ids.
+                // so with fewer than two ids it is not shown.
                 return base.ShouldDisplay() && CurrentCertificate.SkipAsFoundPerformance
-                           ? CurrentCertificate.PerformanceRun.PerformanceScreenIds[1] == ScreenId
+                           ? CurrentCertificate.PerformanceRun.PerformanceScreenIds.Count > 1 && CurrentCertificate.PerformanceRun.PerformanceScreenIds[1] == ScreenId
                            : CurrentCertificate.PerformanceRun.PerformanceScreenIds.Contains(ScreenId);
             }
             return base.ShouldDisplay();

@@ -104,7 +104,7 @@ namespace NorreRo.CLV.ViewModels
                 {
                     // With as-found skipped in a single-pass mode, only the second registered
                     // repeatability screen is shown.
-                    return CurrentCertificate.Repeatability.RepeatabilityScreenIds[1] == ScreenId;
+                    return CurrentCertificate.Repeatability.RepeatabilityScreenIds.Count > 1 && CurrentCertificate.Repeatability.RepeatabilityScreenIds[1] == ScreenId;
                 }
                 else
                 {
