@@ -859,7 +859,8 @@ namespace NorreRo.CLV.ViewModels
                     }
                 }
             }
-            else if (!CurrentCertificate.Device.IsVehicleDevice && CurrentCertificate.ErrorOfIndicationStrain != null && CurrentCertificate.ErrorOfIndicationStrain.Test.PerformStrainLoad && CurrentCertificate.ErrorOfIndicationStrain.StrainLoadTestPoints > 0)
+            else if (!CurrentCertificate.Device.IsVehicleDevice && CurrentCertificate.ErrorOfIndicationStrain != null && CurrentCertificate.ErrorOfIndicationStrain.Test.PerformStrainLoad && CurrentCertificate.ErrorOfIndicationStrain.StrainLoadTestPoints > 0
+                && (CurrentCertificate.ErrorOfIndicationStrain.Test.AsLeftResults != null || CurrentCertificate.ErrorOfIndicationStrain.Test.AsFoundResults != null))
             {
                 var max = CurrentCertificate.ErrorOfIndicationStrain.Test.StrainTestPoints.Max(x => x.WeightsApplied);
                 // The non-short-circuit & means both sides are always evaluated. When
@@ -878,7 +879,8 @@ namespace NorreRo.CLV.ViewModels
         /// <summary>
         /// Restores the saved screen values after the base restore. Setting the sector before the
         /// sub-sector matters, because the sector setter rebuilds the sub-sector list.
-        /// NextInspectionDate is not read back here.
+        /// NextInspectionDate is read back after the sector setters, so the saved date replaces
+        /// the suggested default date.
         /// </summary>
         public override void Restore(PRIRONOR.Certificates.Common.Models.Options option)
         {
@@ -887,6 +889,7 @@ namespace NorreRo.CLV.ViewModels
             InspectionResult = InspectionResultsOptions.FirstOrDefault(x => x.Value == CurrentCertificate.ResultsScreenRun.InspectionResult);
             TradeSectorSelected = TradeSectorOptions.FirstOrDefault(x => x.Value == CurrentCertificate.ResultsScreenRun.TradeSector);
             TradeSubSectorSelected = TradeSubSectorOptions.FirstOrDefault(x => x.Value == CurrentCertificate.ResultsScreenRun.TradeSubSector);
+            NextInspectionDate = CurrentCertificate.ResultsScreenRun.NextInspectionDate;
             CommentsSection = CurrentCertificate.ResultsScreenRun.CommentsSection;
             WF0002 = CurrentCertificate.ResultsScreenRun.WF0002;
             WF0003Paper = CurrentCertificate.ResultsScreenRun.WF0003Paper;
