@@ -295,28 +295,28 @@ namespace NorreRo.CLV.ViewModels
         protected override void Save()
         {
             base.Save();
-            CurrentCertificate.ScaleConditionReport.WeighbridgeCondition = WeighbridgeCondition.Value;
-            CurrentCertificate.ScaleConditionReport.DeckCondition = DeckCondition.Value;
-            CurrentCertificate.ScaleConditionReport.RampCondition = RampCondition.Value;
-            CurrentCertificate.ScaleConditionReport.GapCoversCondition = GapCoversCondition.Value;
-            CurrentCertificate.ScaleConditionReport.BumpersCondition = BumpersCondition.Value;
-            CurrentCertificate.ScaleConditionReport.TransitionsCondition = TransitionsCondition.Value;
-            CurrentCertificate.ScaleConditionReport.ApproachCondition = ApproachCondition.Value;
-            CurrentCertificate.ScaleConditionReport.GuardRailsCondition = GuardRailsCondition.Value;
-            CurrentCertificate.ScaleConditionReport.FoundationOverallCondition = FoundationOverallCondition.Value;
-            CurrentCertificate.ScaleConditionReport.FoundationDrainageCondition = FoundationDrainageCondition.Value;
-            CurrentCertificate.ScaleConditionReport.LoadCellOverallCondition = LoadCellOverallCondition.Value;
-            CurrentCertificate.ScaleConditionReport.LoadCellWiringCondition = LoadCellWiringCondition.Value;
-            CurrentCertificate.ScaleConditionReport.LoadCellConduitCondition = LoadCellConduitCondition.Value;
-            CurrentCertificate.ScaleConditionReport.LoadCellReceiverCondition = LoadCellReceiverCondition.Value;
-            CurrentCertificate.ScaleConditionReport.LoadCellJunctionBoxCondition = LoadCellJunctionBoxCondition.Value;
-            CurrentCertificate.ScaleConditionReport.CheckRodCondition = CheckRodCondition.Value;
-            CurrentCertificate.ScaleConditionReport.TotalizerCondition = TotalizerCondition.Value;
-            CurrentCertificate.ScaleConditionReport.BearingCondition = BearingCondition.Value;
-            CurrentCertificate.ScaleConditionReport.SuspensionLinkCondition = SuspensionLinkCondition.Value;
-            CurrentCertificate.ScaleConditionReport.HydraulicLineCondition = HydraulicLineCondition.Value;
-            CurrentCertificate.ScaleConditionReport.MechanicalPivotCondition = MechanicalPivotCondition.Value;
-            CurrentCertificate.ScaleConditionReport.IndicatorCondition = IndicatorCondition.Value;
+            CurrentCertificate.ScaleConditionReport.WeighbridgeCondition = WeighbridgeCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.DeckCondition = DeckCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.RampCondition = RampCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.GapCoversCondition = GapCoversCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.BumpersCondition = BumpersCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.TransitionsCondition = TransitionsCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.ApproachCondition = ApproachCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.GuardRailsCondition = GuardRailsCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.FoundationOverallCondition = FoundationOverallCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.FoundationDrainageCondition = FoundationDrainageCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.LoadCellOverallCondition = LoadCellOverallCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.LoadCellWiringCondition = LoadCellWiringCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.LoadCellConduitCondition = LoadCellConduitCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.LoadCellReceiverCondition = LoadCellReceiverCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.LoadCellJunctionBoxCondition = LoadCellJunctionBoxCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.CheckRodCondition = CheckRodCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.TotalizerCondition = TotalizerCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.BearingCondition = BearingCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.SuspensionLinkCondition = SuspensionLinkCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.HydraulicLineCondition = HydraulicLineCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.MechanicalPivotCondition = MechanicalPivotCondition?.Value;
+            CurrentCertificate.ScaleConditionReport.IndicatorCondition = IndicatorCondition?.Value;
         }
 
         /// <summary>Restores the view model from the disk</summary>
