@@ -105,6 +105,7 @@ namespace NorreRo.CLV.ViewModels
 
             // Fill the lists and restore the choices first, then subscribe. From then on, every
             // change to Translations rebuilds all lists and maps the choices onto the new items.
+            OtherRecommendation = CurrentCertificate.ServiceRecommendations.OtherRecommendation;
             UpdateTranslationsLocal();
             Translations.CollectionChanged += TranslationsCollectionChanged;
         }
@@ -116,36 +117,36 @@ namespace NorreRo.CLV.ViewModels
 
             // Each selected item is reduced to its enum value. The certificate stores values, not
             // the list items shown on screen.
-            CurrentCertificate.ServiceRecommendations.NeedsJackAndGrease = NeedsJackAndGrease.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsPowerWash = NeedsPowerWash.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsSandblastAndPaint = NeedsSandblastAndPaint.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsPaintTouchup = NeedsPaintTouchup.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsGapCoverReplacement = NeedsGapCoverReplacement.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsFoundationRepair = NeedsFoundationRepair.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsSteelWork = NeedsSteelWork.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsOperatorTraining = NeedsOperatorTraining.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsJackAndGrease = NeedsJackAndGrease?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsPowerWash = NeedsPowerWash?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsSandblastAndPaint = NeedsSandblastAndPaint?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsPaintTouchup = NeedsPaintTouchup?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsGapCoverReplacement = NeedsGapCoverReplacement?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsFoundationRepair = NeedsFoundationRepair?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsSteelWork = NeedsSteelWork?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsOperatorTraining = NeedsOperatorTraining?.Value;
 
             //preventative maintenance
-            CurrentCertificate.ServiceRecommendations.IncreasePreventativeMaintenanceVisits = IncreasePreventativeMaintenanceVisits.Value;
+            CurrentCertificate.ServiceRecommendations.IncreasePreventativeMaintenanceVisits = IncreasePreventativeMaintenanceVisits?.Value;
             // The frequency is written only when more visits are recommended. When the answer is
             // No or another value, the certificate keeps whatever frequency it already held.
-            if (IncreasePreventativeMaintenanceVisits.Value == Models.YesNoOptions.Yes)
+            if (IncreasePreventativeMaintenanceVisits?.Value == Models.YesNoOptions.Yes)
             {
-                CurrentCertificate.ServiceRecommendations.PreventativeMaintenanceFrequency = PreventativeMaintenanceFrequency.Value;
+                CurrentCertificate.ServiceRecommendations.PreventativeMaintenanceFrequency = PreventativeMaintenanceFrequency?.Value;
             }
-            CurrentCertificate.ServiceRecommendations.PerformComprehensivePreventativeMaintenance = PerformComprehensivePreventativeMaintenance.Value;
+            CurrentCertificate.ServiceRecommendations.PerformComprehensivePreventativeMaintenance = PerformComprehensivePreventativeMaintenance?.Value;
 
             //Scale maintenance
-            CurrentCertificate.ServiceRecommendations.Indicator = Indicator.Value;
-            CurrentCertificate.ServiceRecommendations.LoadCells = LoadCells.Value;
-            CurrentCertificate.ServiceRecommendations.LoadCellWiring = LoadCellWiring.Value;
-            CurrentCertificate.ServiceRecommendations.JunctionBox = JunctionBox.Value;
-            CurrentCertificate.ServiceRecommendations.Printer = Printer.Value;
-            CurrentCertificate.ServiceRecommendations.Scoreboard = Scoreboard.Value;
+            CurrentCertificate.ServiceRecommendations.Indicator = Indicator?.Value;
+            CurrentCertificate.ServiceRecommendations.LoadCells = LoadCells?.Value;
+            CurrentCertificate.ServiceRecommendations.LoadCellWiring = LoadCellWiring?.Value;
+            CurrentCertificate.ServiceRecommendations.JunctionBox = JunctionBox?.Value;
+            CurrentCertificate.ServiceRecommendations.Printer = Printer?.Value;
+            CurrentCertificate.ServiceRecommendations.Scoreboard = Scoreboard?.Value;
 
             // The free text is copied as entered, including null or an empty string.
             CurrentCertificate.ServiceRecommendations.OtherRecommendation = OtherRecommendation;
-            CurrentCertificate.ServiceRecommendations.UpgradeToPowerCellPDX = UpgradeToPowerCellPDX.Value;
+            CurrentCertificate.ServiceRecommendations.UpgradeToPowerCellPDX = UpgradeToPowerCellPDX?.Value;
         }
         #endregion
 
