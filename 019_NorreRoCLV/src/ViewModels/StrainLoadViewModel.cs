@@ -86,7 +86,8 @@ namespace NorreRo.CLV.ViewModels
                 // With as-found skipped, only the second registered screen stays visible in this
                 // mode.
                 if (base.ShouldDisplay() && CurrentCertificate.SkipAsFoundStrainLoad)
-                    return CurrentCertificate.StrainLoad.StrainLoadScreenIds[1] == ScreenId;
+                    return CurrentCertificate.StrainLoad.StrainLoadScreenIds.Count > 1 &&
+                           CurrentCertificate.StrainLoad.StrainLoadScreenIds[1] == ScreenId;
 
 
                 return CurrentCertificate.StrainLoad.StrainLoadScreenIds.Contains(ScreenId);
