@@ -141,10 +141,10 @@ namespace NorreRo.CLV.ViewModels
 
             if (specification.ShouldUse && specification.DeviceType.HasValue && specification.DeviceType.Value == DeviceType.VehicleScales_9)
             {
-                // Setting this flag resets the eccentricity sub-options and section counts through
-                // its setter. The specification values below must therefore come after it, or the
-                // defaults would replace them.
-                PerformEccentricity = true;
+                // Setting this flag to true resets the eccentricity sub-options and section counts
+                // through its setter. The specification values below must therefore come after it,
+                // or the defaults would replace them.
+                PerformEccentricity = specification.PerformEccentricity;
 
                 if (specification.PerformEccentricity)
                 {
