@@ -728,6 +728,7 @@ namespace NorreRo.CLV.ViewModels.Tests
             // TestLoadUpdated, which resets the readings before they are restored below.
             TestLoad = eccentricityTest.TestLoad;
             SetPlatterShape(eccentricityTest.PlatterShape);
+            PlatformShapeChanged(true);
 
             foreach (var readingItem in Readings)
             {
