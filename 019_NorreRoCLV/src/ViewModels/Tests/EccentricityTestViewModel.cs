@@ -281,8 +281,8 @@ namespace NorreRo.CLV.ViewModels.Tests
         }
 
         /// <summary>
-        /// The test entry for this position is created on first save. The layout flags are written
-        /// only at creation, while the load, tolerances and image are refreshed on every save.
+        /// The test entry for this position is created on first save. The layout flags, load,
+        /// tolerances and image are refreshed on every save.
         /// </summary>
         public override void Save()
         {
@@ -299,6 +299,9 @@ namespace NorreRo.CLV.ViewModels.Tests
                 CurrentCertificate.Eccentricity.Tests.Add(test);
             }
             test.TestLoad = TestLoad;
+            test.UseIndividualLoadCells = UseIndividualLoadCells;
+            test.UseSectionPositions = UseSections;
+            test.UseMidSpanPositions = UseMidSpans;
             // Tolerances are stored with the verification format string, so they display with the
             // same resolution as the readings.
             test.Tolerance = new NumberDisplay { Format = Verification.GetFormatString(), ActualValue = Tolerance };
