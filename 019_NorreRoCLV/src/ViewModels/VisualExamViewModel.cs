@@ -670,11 +670,6 @@ namespace NorreRo.CLV.ViewModels
              * Subscribe to translation changes
              */
             Translations.CollectionChanged += TranslationsCollectionChanged;
-
-            // The lists are rebuilt again after the answers were already re-selected. Each Clear
-            // then Add creates new items, so the current selections are no longer members of the
-            // lists until the next translation change re-selects them.
-            UpdateLists();
         }
 
         private void TranslationsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -811,7 +806,7 @@ namespace NorreRo.CLV.ViewModels
             failed |= RegisterTapeSTP6 != null && copyVisualExam.RegisterTapeSTP6 != null && RegisterTapeSTP6.Value != copyVisualExam.RegisterTapeSTP6.Value;
             failed |= PrinterValuesSTP6 != null && copyVisualExam.PrinterValuesSTP6 != null && PrinterValuesSTP6.Value != copyVisualExam.PrinterValuesSTP6.Value;
             failed |= PrintNewTicket != null && copyVisualExam.PrintNewTicket != null && PrintNewTicket.Value != copyVisualExam.PrintNewTicket.Value;
-            failed |= RegisterTapeSTP6 != null && copyVisualExam.RegisterTapeSTP6 != null && RegisterTapeSTP6.Value != copyVisualExam.RegisterTapeSTP6.Value;
+            failed |= AdjustSTP30 != null && copyVisualExam.AdjustSTP30 != null && AdjustSTP30.Value != copyVisualExam.AdjustSTP30.Value;
             failed |= PrintNewTicket != null && copyVisualExam.PrintNewTicket != null && PrintNewTicket.Value != copyVisualExam.PrintNewTicket.Value;
             failed |= ReceivingElement != null && copyVisualExam.ReceivingElement != null && ReceivingElement.Value != copyVisualExam.ReceivingElement.Value;
           
