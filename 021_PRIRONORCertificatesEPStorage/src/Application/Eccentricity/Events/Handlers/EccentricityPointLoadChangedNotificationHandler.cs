@@ -47,10 +47,9 @@ public class EccentricityPointLoadChangedNotificationHandler : UpdateStorageNoti
         // Only the point under the matching stage is updated. If the tests, the stage execution or
         // its point is missing, the load is dropped, but the storage is still written back.
         Models.EpCertificate storage = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
-        // Eccentricity itself is not null-checked, so an execution without an eccentricity test
-        // throws here instead of being skipped.
+        // An execution without an eccentricity test is skipped as well.
         var point = notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.AsFound
-            ? storage.Tests?.AsFound?.Eccentricity.Point : storage.Tests?.AsLeft?.Eccentricity.Point;
+            ? storage.Tests?.AsFound?.Eccentricity?.Point : storage.Tests?.AsLeft?.Eccentricity?.Point;
         if (point is not null)
         {
             // Both the conventional mass value and the test load are stored as display values.

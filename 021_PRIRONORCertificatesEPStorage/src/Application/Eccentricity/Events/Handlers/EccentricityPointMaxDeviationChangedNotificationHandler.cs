@@ -33,10 +33,10 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 			var certificate = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
 
 			// The stage picks the As Found or As Left test; any other stage falls to As Left. A
-			// missing Tests or stage test gives null, but a null Eccentricity would throw.
+			// missing Tests, stage test or Eccentricity gives null.
 			var point = notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.AsFound
-							? certificate.Tests?.AsFound?.Eccentricity.Point
-							: certificate.Tests?.AsLeft?.Eccentricity.Point;
+							? certificate.Tests?.AsFound?.Eccentricity?.Point
+							: certificate.Tests?.AsLeft?.Eccentricity?.Point;
 
 			if (point != null)
 			{

@@ -36,11 +36,11 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 
 			var certificate = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
 
-			// A stage other than As Found always lands on As Left, and a null Eccentricity under
-			// an existing stage test would throw.
+			// A stage other than As Found always lands on As Left; a null Eccentricity under an
+			// existing stage test gives null.
 			var point = notification.PointId.TestId.Stage == CertificateStage.AsFound
-							? certificate.Tests?.AsFound?.Eccentricity.Point
-							: certificate.Tests?.AsLeft?.Eccentricity.Point;
+							? certificate.Tests?.AsFound?.Eccentricity?.Point
+							: certificate.Tests?.AsLeft?.Eccentricity?.Point;
 
 			if (point != null)
 			{

@@ -37,8 +37,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 			// Despite its name this holds the point, not the test; null skips the certificate
 			// change but the audit is still written.
 			var test = notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.AsFound
-							? certificate.Tests?.AsFound?.Eccentricity.Point
-							: certificate.Tests?.AsLeft?.Eccentricity.Point;
+							? certificate.Tests?.AsFound?.Eccentricity?.Point
+							: certificate.Tests?.AsLeft?.Eccentricity?.Point;
 
 			if (test != null)
 			{

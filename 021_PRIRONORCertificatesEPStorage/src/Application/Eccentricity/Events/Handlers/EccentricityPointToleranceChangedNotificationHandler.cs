@@ -33,8 +33,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
 			var certificate = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
 
 			var point = notification.PointId.TestId.Stage == Shared.Enums.CertificateStage.AsFound
-							? certificate.Tests?.AsFound?.Eccentricity.Point
-							: certificate.Tests?.AsLeft?.Eccentricity.Point;
+							? certificate.Tests?.AsFound?.Eccentricity?.Point
+							: certificate.Tests?.AsLeft?.Eccentricity?.Point;
 
 			if (point != null)
 			{

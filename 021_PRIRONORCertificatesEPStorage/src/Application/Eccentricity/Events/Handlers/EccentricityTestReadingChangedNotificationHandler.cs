@@ -50,8 +50,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
             // Any stage other than AsFound is treated as AsLeft. If that stage has no tests, the
             // stored readings stay as they are.
             var test = notification.PointId.TestId.Stage == CertificateStage.AsFound
-                ? model.Tests?.AsFound?.Eccentricity.Point
-                : model.Tests?.AsLeft?.Eccentricity.Point;
+                ? model.Tests?.AsFound?.Eccentricity?.Point
+                : model.Tests?.AsLeft?.Eccentricity?.Point;
 
             if (test != null)
             {

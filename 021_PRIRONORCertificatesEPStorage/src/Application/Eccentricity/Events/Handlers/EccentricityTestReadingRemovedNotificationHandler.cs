@@ -30,11 +30,11 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
                 throw new ArgumentNullException(nameof(storageResolver));
 
             var cert = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
-            // Unlike the other handlers, the test id is not compared here, and a missing
-            // Eccentricity under an existing stage throws instead of being skipped.
+            // Unlike the other handlers, the test id is not compared here; a missing
+            // Eccentricity under an existing stage is skipped.
             var point = notification.PointId.TestId.Stage == CertificateStage.AsFound
-                ? cert.Tests?.AsFound?.Eccentricity.Point
-                : cert.Tests?.AsLeft?.Eccentricity.Point;
+                ? cert.Tests?.AsFound?.Eccentricity?.Point
+                : cert.Tests?.AsLeft?.Eccentricity?.Point;
 
             if (point != null)
             {
