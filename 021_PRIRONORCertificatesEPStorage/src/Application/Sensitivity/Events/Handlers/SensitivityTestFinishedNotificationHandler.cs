@@ -90,7 +90,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Sensitivity.Events.Handle
                 .FirstOrDefault(x => x.PointNumber == notification.Test.Point.PointId.PointNo);
             if (point == null)
             {
-                point = new LinearityAndSensitivityPointLog { PointNumber = notification.Test.Point.Reading.ReadingId.ReadingNo };
+                point = new LinearityAndSensitivityPointLog { PointNumber = notification.Test.Point.PointId.PointNo };
                 pointLogs.Add(point);
             }
 
