@@ -39,6 +39,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Events.Handle
             }
 
             var certificate = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
+            certificate.Tests ??= new TestsDetails();
 
             // When the as-found stage is skipped, the first stage is the as-left one, so the date
             // goes to AsLeft instead of AsFound. The stage record is created on demand if it does
