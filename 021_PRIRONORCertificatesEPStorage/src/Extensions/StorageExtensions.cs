@@ -186,12 +186,12 @@ namespace PRIRONOR.Certificates.EP.Storage.Extensions {
                 defaultDisplayValue.Format = numeric.Format;
                 defaultDisplayValue.FormattedValue = numeric.FormattedValue;
             } else {
-                // The new entry is added with a null name, not the name passed in.
+                // The new entry is added under the name passed in.
                 display.Display.Add(new DisplayValueInfo {
                     Value = numeric.RoundedValue,
                     FormattedValue = numeric.FormattedValue,
                     Format = numeric.Format,
-                    Name = null,
+                    Name = name,
                 });
             }
             return display;
