@@ -11,7 +11,17 @@ namespace NorreRo.Core.Service.Clients.Impl
     {
         public bool HasInterceptors(ComponentModel model)
         {
-            return model.Implementation.IsAssignableFrom(typeof(System.ServiceModel.ClientBase<>));
+            return IsClientBase(model.Implementation);
+        }
+
+        private static bool IsClientBase(System.Type type)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.ServiceModel.ClientBase<>))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
