@@ -149,7 +149,10 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                     AdjustmentsMade.RegisterValidatedResult(setup, x => x.AdjustmentsMade, events);
                     UsePercentError.RegisterValidatedResult(setup, x => x.DisplayPercentError, events);
 
-                    DisplayPercentErrorAvailable = setup.Value.DisplayPercentErrorAvailable;
+                    if (setup.IsSuccess)
+                    {
+                        DisplayPercentErrorAvailable = setup.Value.DisplayPercentErrorAvailable;
+                    }
                 })
                 .AsUnit();
         }
