@@ -115,10 +115,21 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
 
         public async Task UpdateIndications(CancellationToken cancellationToken)
         {
+            var previousAsFound = AsFoundIndication;
+            var previousAsLeft = AsLeftIndication;
             (await _courier.Send(new GetBasicTestIndicationQuery(DeviceId, PointNo), cancellationToken)
                 .ConfigureAwait(false))
                 .TapError(RegisterNotifiedResult)
                 .Tap(UpdateTestPointViewModel);
+
+            if (AsFoundIndication != null && AsFoundIndication != previousAsFound)
+            {
+                await AsFoundIndication.Initialize(cancellationToken).ConfigureAwait(false);
+            }
+            if (AsLeftIndication != null && AsLeftIndication != previousAsLeft)
+            {
+                await AsLeftIndication.Initialize(cancellationToken).ConfigureAwait(false);
+            }
         }
 
         private Task OnPercentErrorChanged(BasicTestPointPercentErrorChangedEvent evt, CancellationToken cancellationToken)
