@@ -158,7 +158,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                     TestPoints.Add(tp);
                     AddValidables(tp);
                     AddNotifiables(tp);
-                    await tp.Initialize(CancellationToken.None).ConfigureAwait(false);
+                    await tp.Initialize(CancellationToken.None);
 
                     // unlock if not specifically locked
                     tp.SetReadOnly(p.Locked);
@@ -187,7 +187,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
         private async void NumberOfPointsAfterChange(object sender, AfterChangeEventArgs e)
         {
             Result<IReadOnlyCollection<Lockable<BasicTestPointDto>>, IValidationState> testPoints =
-                await _courier.Send(new GetBasicTestPointListQuery(_deviceId)).ConfigureAwait(false);
+                await _courier.Send(new GetBasicTestPointListQuery(_deviceId));
 
             await testPoints
                 .TapError(RegisterNotifiedResult)
