@@ -198,17 +198,17 @@ namespace NorreRo.BTR.Workflow
         private readonly MiracalVersion _versionInfo;
 
         /// <summary>
-        /// The flag is reset in finally, so it is cleared even if Cancel throws. It is cleared as
-        /// soon as Cancel returns its task, so the part of OnCancel that runs after an await may
-        /// already see it false.
+        /// The flag is reset in finally, so it is cleared even if Cancel throws. It is cleared
+        /// only once the task returned by Cancel completes, so the part of OnCancel that runs
+        /// after an await still sees it true.
         /// </summary>
-        private Task OnCertificateCanceled(CertificateCanceledEvent data, CancellationToken token)
+        private async Task OnCertificateCanceled(CertificateCanceledEvent data, CancellationToken token)
         {            
             _isDuringCertificateCancellation = true;
 
             try
             {
-                return Cancel(token);
+                await Cancel(token).ConfigureAwait(false);
             }
             finally
             {
