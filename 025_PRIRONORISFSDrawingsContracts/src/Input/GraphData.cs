@@ -33,6 +33,8 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
 
             TranslatedTestPointText = (TranslatableItem)other.TranslatedTestPointText?.Clone();
             TranslatedToleranceText = (TranslatableItem)other.TranslatedToleranceText?.Clone();
+            UncertaintyData = other.UncertaintyData;
+            ErrorOfIndicationData = other.ErrorOfIndicationData;
 
             if (other.GwpData != null)
             {
@@ -259,7 +261,7 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
             }
         }
 
-        public object Clone()
+        public virtual object Clone()
         {
             return new GwpData(this);
         }
@@ -391,6 +393,30 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
             MinimumWeightAtSafetyFactorPointTranslation = minimumWeightAtSafetyFactorPointTranslation;
             FormattedMinimumWeightAtSafetyFactor = formattedMinimumWeightAtSafetyFactor;
             FormattedMeasurementUncertaintyAtSmallestNetWeight = formattedMeasurementUncertaintyAtSmallestNetWeight;
+        }
+
+        public override object Clone()
+        {
+            return new GwpSafetyFactorData(
+                GwpGraphType,
+                VerticalAxisTranslation,
+                HorizontalAxisTranslation,
+                CapacityTranslation,
+                WeighingToleraneTranslation,
+                CurveTranslation,
+                SafeToWeightAreaTranslation,
+                ReadabilityPointTranslation,
+                (TranslatableItem)SafetyFactorAreaTranslation?.Clone(),
+                MinimumWeightPointTranslation,
+                (TranslatableItem)MinimumWeightAtSafetyFactorPointTranslation?.Clone(),
+                SmallestNetWeightPointTranslation,
+                FormattedWeighingTolerance,
+                FormattedRepeatability,
+                FormattedMinimumWeight,
+                FormattedMinimumWeightAtSafetyFactor,
+                FormattedSmallestNetWeight,
+                FormattedMeasurementUncertaintyAtSmallestNetWeight,
+                DeviceUnitOfMesure);
         }
 
         /// <summary>
