@@ -54,7 +54,10 @@ namespace PRIRONOR.ISFS.Drawings.Contracts.Input
         /// <param name="other">Object for Deep copy</param>
         private MeasurementUncertainties(MeasurementUncertainties other)
             : this(other.RelativeUncertaintyAxisTranslation, other.AbsoluteUncertaintyAxisTranslation, other.AbsoluteUncertaintyXAxisTranlation, other.WeighingRangeAxisDescription, other.MeasurementUncertainities)
-        { }
+        {
+            TestId = other.TestId;
+            AbsoluteAxisStringFormat = other.AbsoluteAxisStringFormat;
+        }
 
         /// <summary>
         /// Property "MeasurementUncertainities" represents collection of object of <see cref="MeasurementUncertainity"/>.
