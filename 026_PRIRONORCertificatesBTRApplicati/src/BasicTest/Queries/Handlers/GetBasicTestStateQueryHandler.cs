@@ -36,8 +36,8 @@ namespace PRIRONOR.Certificates.BTR.Application.BasicTest.Queries.Handlers
                 .Map(x => x.Tests.State == TestState.Finished
                     ? x.Tests.State
                     : x.Tests.Id == x.Certificate.DeviceId
-                        ? default
-                        : x.Tests.State
+                        ? x.Tests.State
+                        : default
                 ).ConfigureAwait(false);
         }
     }
