@@ -107,8 +107,10 @@ namespace PRIRONOR.Certificates.BTR.Application.Certificate.Commands.Handlers
                 .Map(async cert =>
                 {
                     await _applicationEventDispatcher.DispatchAsync(new DeviceAddedEvent { DeviceId = cert.DeviceId }, cancellationToken).ConfigureAwait(false);
+
+                    return cert;
                 })
-                .Map(ValidationStateBuilder.Ignore<Task>)
+                .Map(ValidationStateBuilder.Ignore<BtrCertificateAggregate>)
                 .ConfigureAwait(false);
             }
             finally
