@@ -25,11 +25,12 @@ namespace PRIRONOR.Certificates.BTR.Application.Customer.Queries.Handlers
         {
             // Copies the current certificate's customer fields into the response and unwraps the
             // customer id to its raw value. A failed load returns its validation state unchanged.
-            // The mapping reads Customer without a null check, so every loaded certificate is
-            // expected to carry a customer.
+            // A certificate without a customer yet maps to an empty response.
             return (await _certificateRepository.GetCertificate(cancellationToken)
                                                 .ConfigureAwait(false))
-                        .Map(cert => new CustomerDataResponse
+                        .Map(cert => cert.Customer == null
+                            ? new CustomerDataResponse()
+                            : new CustomerDataResponse
                         {
                             Addresses = cert.Customer.Addresses,
                             Names = cert.Customer.Names,
