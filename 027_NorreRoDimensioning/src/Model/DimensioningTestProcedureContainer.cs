@@ -74,7 +74,7 @@ namespace NorreRo.Dimensioning.Model
             }
 
             InitializeAccuracyTests(configuration, selectedEquipments, device);
-            InitializePerformanceTests(configuration, selectedEquipments, device, specification.TestConfigurationSpecification);
+            InitializePerformanceTests(configuration, selectedEquipments, device, specification?.TestConfigurationSpecification);
             InitializeClippingZoneTest(configuration, device);
             InitializeAdditionalTestProcedure(configuration, device);
             InitializeServiceRecommendationTestProcedure(configuration, device);
