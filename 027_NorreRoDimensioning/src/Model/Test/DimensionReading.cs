@@ -1,6 +1,7 @@
 namespace NorreRo.Dimensioning.Model.Test
 {
     using System;
+    using System.Linq;
     using PRIRONOR.Certificates.Common.Models;
 
     [Serializable]
@@ -36,7 +37,17 @@ namespace NorreRo.Dimensioning.Model.Test
 
         public ReadingStatus Length { get; set; }
 
+        /// <summary>
+        /// Derived from the three axes, as in 064's DimensionReading: an axis not collected makes
+        /// the reading not collected, then a failed axis fails it. The setter drops the value.
+        /// </summary>
         public override IndicationResult StatusOfCollectedReadings  {
+            get {
+                var statuses = new[] { Width, Height, Length }.Select(r => r?.Status ?? IndicationResult.NotCollected).ToList();
+                if (statuses.Contains(IndicationResult.NotCollected)) return IndicationResult.NotCollected;
+                if (statuses.Contains(IndicationResult.Fail)) return IndicationResult.Fail;
+                return statuses.Where(s => s != IndicationResult.Pass).DefaultIfEmpty(IndicationResult.Pass).First();
+            }
             set {
                 
             }
