@@ -39,8 +39,8 @@ namespace NorreRo.Dimensioning.Model.Test
             this.TestPointOrderNumber = other.TestPointOrderNumber;
             this.TestPointName = other.TestPointName.Clone() as GenericTranslatableItem<T>;
             this.UnitOfMeasure = other.UnitOfMeasure;
-            this.AsFoundReading = other.AsFoundReading.Clone() as BaseTestReading;
-            this.AsLeftReading = other.AsLeftReading.Clone() as BaseTestReading;
+            this.AsFoundReading = other.AsFoundReading == null ? null : other.AsFoundReading.Clone() as BaseTestReading;
+            this.AsLeftReading = other.AsLeftReading == null ? null : other.AsLeftReading.Clone() as BaseTestReading;
             this.AsLeftTestPerformed = other.AsLeftTestPerformed;
             this.TestPointPerformed = other.TestPointPerformed;
         }
@@ -59,13 +59,13 @@ namespace NorreRo.Dimensioning.Model.Test
 
         /// <summary>
         /// Once an as-left update has run, status comes from the as-left reading; otherwise it
-        /// comes from as-found.
+        /// comes from as-found, or from as-left when there is no as-found reading.
         /// </summary>
         public IndicationResult TestPointStatus
         {
             get
             {
-                return this.AsLeftTestPerformed ? this.AsLeftReading.StatusOfCollectedReadings : this.AsFoundReading.StatusOfCollectedReadings;
+                return this.AsLeftTestPerformed || this.AsFoundReading == null ? this.AsLeftReading.StatusOfCollectedReadings : this.AsFoundReading.StatusOfCollectedReadings;
             }
             
             set
