@@ -192,6 +192,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                         () =>
                     {
                         _useCustomBoxForMaxAssessmentSelectedOption = value;
+                        RaisePropertyChangeForUseMaxCustomBoxChange();
                     }, null, false);
 
                     // The notification is queued at ContextIdle so it runs after the confirmation
@@ -199,7 +200,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                     // back to the old value if the change was declined.
                     Application.Current.Dispatcher.BeginInvoke(
                         DispatcherPriority.ContextIdle,
-                        (Action) RaisePropertyChangeForUseMaxCustomBoxChange);
+                        (Action) (() => RaisePropertyChanged(nameof(UseCustomBoxForMaxAssessmentSelectedOption))));
                 }
                 else
                 {
@@ -266,13 +267,14 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                         () =>
                         {
                             _useCustomBoxForMinAssessmentSelectedOption = value;
+                            RaisePropertyChangeForUseMinCustomBoxChange();
                         }, null, false);
 
                     // The notification is deferred so the selector reflects whichever value
                     // remains after confirmation.
                     Application.Current.Dispatcher.BeginInvoke(
                         DispatcherPriority.ContextIdle,
-                        (Action) RaisePropertyChangeForUseMinCustomBoxChange);
+                        (Action) (() => RaisePropertyChanged(nameof(UseCustomBoxForMinAssessmentSelectedOption))));
                 }
                 else
                 {
