@@ -32,12 +32,11 @@ namespace NorreRo.Barcode.ViewModel.Final
             // The next date starts switched off, so Save stores null for it unless the user turns
             // it on.
             SetNextCalibrationDate = false;
-            // Default next date is one year and one month after the calibration date, minus
-            // today's day of the month. For example, if today is the 10th, the result is one year
-            // and one month after the calibration date, less 10 days.
-            DateTime monthLater = CalibrationDate.AddYears(1);
+            // Default next date is the last day of the calibration date's month one year later:
+            // one year and one month after the 1st of that month, less one day.
+            DateTime monthLater = CalibrationDate.AddDays(1 - CalibrationDate.Day).AddYears(1);
             monthLater = monthLater.AddMonths(1);
-            NextCalibrationDate = monthLater.AddDays(-DateTime.Now.Day);
+            NextCalibrationDate = monthLater.AddDays(-1);
             // The contact fields start from the certificate's customer and are copied back in
             // Save.
             CustomerName = CurrentCertificate.Customer.Contact;

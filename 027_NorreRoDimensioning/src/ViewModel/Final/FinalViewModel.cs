@@ -58,11 +58,10 @@ namespace NorreRo.Dimensioning.ViewModel.Final
          // The next-due proposal counts from the as-left date when one exists, otherwise from the
          // as-found date.
          DateTime lastCalibrationDateBase = AsLeftCalibrationDate ?? AsFoundCalibrationDate;
-         // Example: base 15 Mar 2024, run on the 10th: +1 year +1 month gives 15 Apr 2025, minus
-         // 10 days gives 5 Apr 2025. Subtracting today's day, not the base date's, lands on the
-         // last day of a month only when both day numbers match.
-         NextCalibrationDate = lastCalibrationDateBase.AddYears(1).AddMonths(1).AddDays(
-            (-DateTime.Now.Day)); //move to last day of month
+         // Example: base 15 Mar 2024: the 1st of its month, +1 year +1 month gives 1 Apr 2025,
+         // minus one day gives 31 Mar 2025, the last day of the base date's month one year later.
+         NextCalibrationDate = lastCalibrationDateBase.AddDays(1 - lastCalibrationDateBase.Day).AddYears(1).AddMonths(1).AddDays(
+            -1); //move to last day of month
          CustomerName = CurrentCertificate.Customer.Contact;
          CustomerPhone = CurrentCertificate.Customer.PhoneNumber;
          CustomerEmail = CurrentCertificate.Customer.Email;
