@@ -37,6 +37,10 @@ namespace NorreRo.PSCR.Factories.Implementations
 			if (specification != null)
 			{
 				specData = CreateSpecificationData(specification);
+				if (specification.Id != 0 && !specData.ShouldUse)
+				{
+					specification = null;
+				}
 			}
 			else
 			{

@@ -45,6 +45,10 @@ namespace NorreRo.SSTR.Factories.Implementations
             if (specification != null)
             {
                 specificationData = CreateSpecificationData(specification);
+                if (specification.Id != 0 && !specificationData.ShouldUse)
+                {
+                    specification = null;
+                }
             }
             else
             {

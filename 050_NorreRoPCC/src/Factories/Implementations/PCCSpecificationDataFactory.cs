@@ -37,6 +37,10 @@ namespace NorreRo.PCC.Factories.Implementations
             var res = specification != null
                 ? CreateSpecificationData(specification)
                 : MiracalServiceLocator.Bootstrap.Resolve<PCCSpecificationData>();
+            // Stored data that could not be read comes back with ShouldUse false; the stored
+            // specification is then replaced by a blank one below.
+            if (specification != null && specification.Id != default(long) && !res.ShouldUse)
+                specification = null;
 
             // A blank specification stands in for a missing one, so it always carries the device
             // id and certificate name before being stored.
