@@ -105,8 +105,9 @@ namespace NorreRo.SSTR.ViewModels.Solution
                 if (_comments != value)
                 {
                     _comments = value;
-                    // Only CommentsLength is raised here, so the counter refreshes as the text
-                    // changes.
+                    // Comments and CommentsLength are raised here, so the text and the counter
+                    // refresh as the text changes.
+                    this.RaisePropertyChanged(() => this.Comments);
                     this.RaisePropertyChanged(() => this.CommentsLength);
                 }
             }
