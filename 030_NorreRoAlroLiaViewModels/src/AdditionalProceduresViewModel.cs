@@ -109,9 +109,9 @@ namespace NorreRo.AlroLia.ViewModels
 			// override may refill it during that call.
 			GeneralTestResults = new ObservableCollection<EnumListItem<GeneralTestResult>>();
 			base.InitializeViewModel();
-			// Fills the choices once translations are available. Selections are left unset until
-			// the translation handler restores them.
-			UpdateLists();
+			// Fills the choices once translations are available and re-picks each check's
+			// selection from the rebuilt list.
+			UpdateTranslationsLocal();
 		}
 		#endregion
 
