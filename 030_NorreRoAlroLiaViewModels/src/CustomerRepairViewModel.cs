@@ -57,9 +57,9 @@ namespace NorreRo.AlroLia.ViewModels
                         // off, unlike the eccentricity branch.
                         _modelWp.WeighingPerformanceCompleted();
                         _modelWp.CurrentCertificate.PerformAdditionalTestProcedures = false;
-                        // The argument passed is the eccentricity model, which is null whenever
-                        // this branch runs.
-                        _modelWp.MoveNext(_modelEcc);
+                        // The argument passed is the weighing performance model that opened
+                        // the popup.
+                        _modelWp.MoveNext(_modelWp);
                     }
                 });
             }
@@ -82,7 +82,7 @@ namespace NorreRo.AlroLia.ViewModels
                     if (_modelWp != null)
                     {
                         _modelWp.WeighingPerformanceCompleted();
-                        _modelWp.MoveNext(_modelEcc);
+                        _modelWp.MoveNext(_modelWp);
                     }
                 });
             }
