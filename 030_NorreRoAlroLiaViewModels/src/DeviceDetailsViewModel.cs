@@ -27,11 +27,11 @@ namespace NorreRo.AlroLia.ViewModels
         /// </summary>
         private readonly List<KeyValuePair<string, int>> classToMPEFactorMapping = new List<KeyValuePair<string, int>>()
                                                                                    {
-                                                                                   new KeyValuePair<string, int>("II", 50000),
-                                                                                   new KeyValuePair<string, int>("II", 200000),
                                                                                    new KeyValuePair<string, int>("II", 5000),
                                                                                    new KeyValuePair<string, int>("II", 20000),
+                                                                                   new KeyValuePair<string, int>("II", 50000),
                                                                                    new KeyValuePair<string, int>("II", 100000),
+                                                                                   new KeyValuePair<string, int>("II", 200000),
                                                                                    new KeyValuePair<string, int>("III", 500),
                                                                                    new KeyValuePair<string, int>("III", 2000),
                                                                                    new KeyValuePair<string, int>("III", 10000),
@@ -415,12 +415,12 @@ namespace NorreRo.AlroLia.ViewModels
             CurrentCertificate.Device.CustomDeckMaterial = CustomDeckMaterial;
             CurrentCertificate.Device.ApproachMaterial = ApproachMaterial == null ? null : (ApproachMaterials?)ApproachMaterial.Value;
             CurrentCertificate.Device.CustomApproachMaterial = CustomApproachMaterial;
-            CurrentCertificate.Device.FoundationType = (FoundationTypes?)FoundationType.Value;
+            CurrentCertificate.Device.FoundationType = FoundationType == null ? null : (FoundationTypes?)FoundationType.Value;
             CurrentCertificate.Device.Location = Location;
             CurrentCertificate.Device.ScaleBlanksAt = ScaleBlanksAt;
             CurrentCertificate.Device.MinimumWeight = MinimumWeight;
             CurrentCertificate.Device.SealedOnArrival = Sealed == null ? null : (YesNoOptions?)Sealed.Value;
-            CurrentCertificate.Device.TrucksPerDay = (TrucksPerDayOptions?)TrucksPerDay.Value;
+            CurrentCertificate.Device.TrucksPerDay = TrucksPerDay == null ? null : (TrucksPerDayOptions?)TrucksPerDay.Value;
             CurrentCertificate.Device.RfiEmiTests = RfiEmiTests == null ? null : (YesNoOptions?)RfiEmiTests.Value;
             CurrentCertificate.Device.Calm = Calm;
             CurrentCertificate.Device.Wind = Wind;
@@ -430,7 +430,7 @@ namespace NorreRo.AlroLia.ViewModels
             CurrentCertificate.Device.Sunny = Sunny;
             CurrentCertificate.Device.ApproximateTemperature = ApproximateTemperature;
             CurrentCertificate.Device.ApproximateTemperatureUnitOfMeasure = ApproximateTemperatureUnitOfMeasure == null ? null : (TemperatureUnitOfMeasures?)ApproximateTemperatureUnitOfMeasure.Value;
-            CurrentCertificate.Device.AgeOfScale = (AgeOfScaleOptions?)AgeOfScale.Value;
+            CurrentCertificate.Device.AgeOfScale = AgeOfScale == null ? null : (AgeOfScaleOptions?)AgeOfScale.Value;
             CurrentCertificate.Device.AvailableStandardMasses = AvailableStandardMasses;
             CurrentCertificate.Device.No6B0 = No6B0;
             CurrentCertificate.Device.MinimumWeightOIML = MinimumWeightOIML;
