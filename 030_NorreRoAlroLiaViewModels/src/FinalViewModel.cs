@@ -64,6 +64,10 @@ namespace NorreRo.AlroLia.ViewModels
 
       CertificateId = CurrentCertificate.CertificateId;
 
+      CustomerContact = CurrentCertificate.CustomerContact;
+      ContactEmail = CurrentCertificate.CustomerContactEmail;
+      ContactPhone = CurrentCertificate.CustomerContactPhone;
+
       CalibrationDate = CurrentCertificate.CalibrationDate;
 
       // The due date is always reset to the last day of this month next year, whatever the
