@@ -94,7 +94,10 @@ namespace NorreRo.AlroLia.ViewModels
                 CertificateCounterAccess.IncrementCounter();
             }
 
-            CurrentCertificate.VehicleScaleCertificateType = CertificateType.Value;
+            if (CertificateType != null)
+            {
+                CurrentCertificate.VehicleScaleCertificateType = CertificateType.Value;
+            }
             // The tolerance type may be null, so it is stored as a nullable.
             CurrentCertificate.VehicleScaleApplicableOimlToleranceType = (ApplicableToleranceType != null) ? ApplicableToleranceType.Value : (VehicleScaleApplicableOIMLToleranceTypes?) null;
             
@@ -123,7 +126,8 @@ namespace NorreRo.AlroLia.ViewModels
             // Compares references first, so a null on either side counts as a change.
             changes |= ApplicableToleranceType != originalVm.ApplicableToleranceType ||
                        (ApplicableToleranceType != null && ApplicableToleranceType.Value != originalVm.ApplicableToleranceType.Value);
-            changes |= CertificateType.Value != originalVm.CertificateType.Value;
+            changes |= (CertificateType == null) != (originalVm.CertificateType == null) ||
+                       (CertificateType != null && CertificateType.Value != originalVm.CertificateType.Value);
             return changes;
         }
 
