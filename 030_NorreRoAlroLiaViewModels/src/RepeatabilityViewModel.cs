@@ -9,6 +9,8 @@ namespace NorreRo.AlroLia.ViewModels
     {
         private static PopupDispatcher _instance;
         private bool _displayPopup;
+        // Held so the timer is not collected before it turns the popups back on.
+        private System.Threading.Timer _timer;
 
         private PopupDispatcher()
         {
@@ -34,12 +36,10 @@ namespace NorreRo.AlroLia.ViewModels
                 if (!_displayPopup)
                 {
                     //Start Timer
-#pragma warning disable 168
-                    var timer = new System.Threading.Timer((o) =>
+                    _timer = new System.Threading.Timer((o) =>
                     {
                         _displayPopup = true;
-                    }, null, 0, 500);
-#pragma warning restore 168
+                    }, null, 500, System.Threading.Timeout.Infinite);
                 }
             }
         }
