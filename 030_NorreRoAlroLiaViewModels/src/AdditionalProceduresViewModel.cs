@@ -129,15 +129,14 @@ namespace NorreRo.AlroLia.ViewModels
 		#region Save
 		protected override void Save()
 		{
-			// Dereferences every selection, so each of the seven checks must have a chosen item
-			// before saving.
-			CurrentCertificate.AdditionalTestProcedures.VisualInspection = VisualInspection.Value;
-			CurrentCertificate.AdditionalTestProcedures.Discrimation = Discrimation.Value;
-			CurrentCertificate.AdditionalTestProcedures.TareSettings = TareSettings.Value;
-			CurrentCertificate.AdditionalTestProcedures.Blanking = Blanking.Value;
-			CurrentCertificate.AdditionalTestProcedures.Price = Price.Value;
-			CurrentCertificate.AdditionalTestProcedures.Auxillary = Auxillary.Value;
-			CurrentCertificate.AdditionalTestProcedures.ZeroSetting = ZeroSetting.Value;
+			// An unselected check is stored as null.
+			CurrentCertificate.AdditionalTestProcedures.VisualInspection = VisualInspection?.Value;
+			CurrentCertificate.AdditionalTestProcedures.Discrimation = Discrimation?.Value;
+			CurrentCertificate.AdditionalTestProcedures.TareSettings = TareSettings?.Value;
+			CurrentCertificate.AdditionalTestProcedures.Blanking = Blanking?.Value;
+			CurrentCertificate.AdditionalTestProcedures.Price = Price?.Value;
+			CurrentCertificate.AdditionalTestProcedures.Auxillary = Auxillary?.Value;
+			CurrentCertificate.AdditionalTestProcedures.ZeroSetting = ZeroSetting?.Value;
 		}
 		#endregion
 

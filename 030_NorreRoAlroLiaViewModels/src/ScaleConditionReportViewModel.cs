@@ -216,8 +216,8 @@ namespace NorreRo.AlroLia.ViewModels
 		}
 
 		/// <summary>
-		/// Copies every rating to the certificate's report after the base save. Each selection is
-		/// read through .Value, so all ratings must be selected before this runs. This method
+		/// Copies every rating to the certificate's report after the base save. An unselected
+		/// rating is stored as null. This method
 		/// stores enum values only, never list items, so the saved data does not depend on the
 		/// language.
 		/// </summary>
@@ -228,28 +228,28 @@ namespace NorreRo.AlroLia.ViewModels
 			// The date is copied as is, and null is kept.
 			CurrentCertificate.ScaleConditionReport.LastPerformedDate = LastPerformedDate;
 
-			CurrentCertificate.ScaleConditionReport.WeighbridgeCondition = WeighbridgeCondition.Value;
-			CurrentCertificate.ScaleConditionReport.DeckCondition = DeckCondition.Value;
-			CurrentCertificate.ScaleConditionReport.RampCondition = RampCondition.Value;
-			CurrentCertificate.ScaleConditionReport.GapCoversCondition = GapCoversCondition.Value;
-			CurrentCertificate.ScaleConditionReport.BumpersCondition = BumpersCondition.Value;
-			CurrentCertificate.ScaleConditionReport.TransitionsCondition = TransitionsCondition.Value;
-			CurrentCertificate.ScaleConditionReport.ApproachCondition = ApproachCondition.Value;
-			CurrentCertificate.ScaleConditionReport.GuardRailsCondition = GuardRailsCondition.Value;
-			CurrentCertificate.ScaleConditionReport.FoundationOverallCondition = FoundationOverallCondition.Value;
-			CurrentCertificate.ScaleConditionReport.FoundationDrainageCondition = FoundationDrainageCondition.Value;
-			CurrentCertificate.ScaleConditionReport.LoadCellOverallCondition = LoadCellOverallCondition.Value;
-			CurrentCertificate.ScaleConditionReport.LoadCellWiringCondition = LoadCellWiringCondition.Value;
-			CurrentCertificate.ScaleConditionReport.LoadCellConduitCondition = LoadCellConduitCondition.Value;
-			CurrentCertificate.ScaleConditionReport.LoadCellReceiverCondition = LoadCellReceiverCondition.Value;
-			CurrentCertificate.ScaleConditionReport.LoadCellJunctionBoxCondition = LoadCellJunctionBoxCondition.Value;
-			CurrentCertificate.ScaleConditionReport.CheckRodCondition = CheckRodCondition.Value;
-			CurrentCertificate.ScaleConditionReport.TotalizerCondition = TotalizerCondition.Value;
-			CurrentCertificate.ScaleConditionReport.BearingCondition = BearingCondition.Value;
-			CurrentCertificate.ScaleConditionReport.SuspensionLinkCondition = SuspensionLinkCondition.Value;
-			CurrentCertificate.ScaleConditionReport.HydraulicLineCondition = HydraulicLineCondition.Value;
-			CurrentCertificate.ScaleConditionReport.MechanicalPivotCondition = MechanicalPivotCondition.Value;
-			CurrentCertificate.ScaleConditionReport.IndicatorCondition = IndicatorCondition.Value;
+			CurrentCertificate.ScaleConditionReport.WeighbridgeCondition = WeighbridgeCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.DeckCondition = DeckCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.RampCondition = RampCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.GapCoversCondition = GapCoversCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.BumpersCondition = BumpersCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.TransitionsCondition = TransitionsCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.ApproachCondition = ApproachCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.GuardRailsCondition = GuardRailsCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.FoundationOverallCondition = FoundationOverallCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.FoundationDrainageCondition = FoundationDrainageCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.LoadCellOverallCondition = LoadCellOverallCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.LoadCellWiringCondition = LoadCellWiringCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.LoadCellConduitCondition = LoadCellConduitCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.LoadCellReceiverCondition = LoadCellReceiverCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.LoadCellJunctionBoxCondition = LoadCellJunctionBoxCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.CheckRodCondition = CheckRodCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.TotalizerCondition = TotalizerCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.BearingCondition = BearingCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.SuspensionLinkCondition = SuspensionLinkCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.HydraulicLineCondition = HydraulicLineCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.MechanicalPivotCondition = MechanicalPivotCondition?.Value;
+			CurrentCertificate.ScaleConditionReport.IndicatorCondition = IndicatorCondition?.Value;
 		}
 
 		/// <summary>
