@@ -43,6 +43,8 @@ namespace NorreRo.AlroLia.ViewModels
             this.FrequencyOptions = new ObservableCollection<EnumListItem<ServiceRecommendationFrequencyOptions>>();
             this.YesNoOptions = new ObservableCollection<EnumListItem<YesNoOptions>>();
 
+            OtherRecommendation = CurrentCertificate.ServiceRecommendations.OtherRecommendation;
+
             UpdateTranslationsLocal();
 
             // Any change to the Translations collection, such as switching language, triggers a
@@ -59,32 +61,32 @@ namespace NorreRo.AlroLia.ViewModels
         {
             base.Save();
 
-            CurrentCertificate.ServiceRecommendations.NeedsJackAndGrease = NeedsJackAndGrease.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsPowerWash = NeedsPowerWash.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsSandblastAndPaint = NeedsSandblastAndPaint.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsPaintTouchup = NeedsPaintTouchup.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsGapCoverReplacement = NeedsGapCoverReplacement.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsFoundationRepair = NeedsFoundationRepair.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsSteelWork = NeedsSteelWork.Value;
-            CurrentCertificate.ServiceRecommendations.NeedsOperatorTraining = NeedsOperatorTraining.Value;
-            CurrentCertificate.ServiceRecommendations.IncreasePreventativeMaintenanceVisits = IncreasePreventativeMaintenanceVisits.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsJackAndGrease = NeedsJackAndGrease?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsPowerWash = NeedsPowerWash?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsSandblastAndPaint = NeedsSandblastAndPaint?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsPaintTouchup = NeedsPaintTouchup?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsGapCoverReplacement = NeedsGapCoverReplacement?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsFoundationRepair = NeedsFoundationRepair?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsSteelWork = NeedsSteelWork?.Value;
+            CurrentCertificate.ServiceRecommendations.NeedsOperatorTraining = NeedsOperatorTraining?.Value;
+            CurrentCertificate.ServiceRecommendations.IncreasePreventativeMaintenanceVisits = IncreasePreventativeMaintenanceVisits?.Value;
 
             // With No, or any answer other than Yes, the stored frequency is left unchanged rather
             // than cleared.
-            if (IncreasePreventativeMaintenanceVisits.Value == PRIRONOR.Certificates.ALROLIA.Models.YesNoOptions.Yes)
+            if (IncreasePreventativeMaintenanceVisits?.Value == PRIRONOR.Certificates.ALROLIA.Models.YesNoOptions.Yes)
             {
-                CurrentCertificate.ServiceRecommendations.PreventativeMaintenanceFrequency = PreventativeMaintenanceFrequency.Value;
+                CurrentCertificate.ServiceRecommendations.PreventativeMaintenanceFrequency = PreventativeMaintenanceFrequency?.Value;
             }
 
-            CurrentCertificate.ServiceRecommendations.PerformComprehensivePreventativeMaintenance = PerformComprehensivePreventativeMaintenance.Value;
-            CurrentCertificate.ServiceRecommendations.Indicator = Indicator.Value;
-            CurrentCertificate.ServiceRecommendations.LoadCells = LoadCells.Value;
-            CurrentCertificate.ServiceRecommendations.LoadCellWiring = LoadCellWiring.Value;
-            CurrentCertificate.ServiceRecommendations.JunctionBox = JunctionBox.Value;
-            CurrentCertificate.ServiceRecommendations.Printer = Printer.Value;
-            CurrentCertificate.ServiceRecommendations.Scoreboard = Scoreboard.Value;
+            CurrentCertificate.ServiceRecommendations.PerformComprehensivePreventativeMaintenance = PerformComprehensivePreventativeMaintenance?.Value;
+            CurrentCertificate.ServiceRecommendations.Indicator = Indicator?.Value;
+            CurrentCertificate.ServiceRecommendations.LoadCells = LoadCells?.Value;
+            CurrentCertificate.ServiceRecommendations.LoadCellWiring = LoadCellWiring?.Value;
+            CurrentCertificate.ServiceRecommendations.JunctionBox = JunctionBox?.Value;
+            CurrentCertificate.ServiceRecommendations.Printer = Printer?.Value;
+            CurrentCertificate.ServiceRecommendations.Scoreboard = Scoreboard?.Value;
             CurrentCertificate.ServiceRecommendations.OtherRecommendation = OtherRecommendation;
-            CurrentCertificate.ServiceRecommendations.UpgradeToPowerCellPDX = UpgradeToPowerCellPDX.Value;
+            CurrentCertificate.ServiceRecommendations.UpgradeToPowerCellPDX = UpgradeToPowerCellPDX?.Value;
         }
 
         private void TranslationsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
