@@ -408,7 +408,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
 
         void UpdateReadings()
         {
-            if (!(IncreasingTestPoints <= MaxIncreasingTestPoints && IncreasingTestPoints >= MinDecreasingTestPoints))
+            if (!(IncreasingTestPoints <= MaxIncreasingTestPoints && IncreasingTestPoints >= MinIncreasingTestPoints))
                 return;
 
             while (IncreasingReadings.Count > IncreasingTestPoints)
@@ -743,13 +743,17 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                 if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsFound)
                 {
                     // A makeup row is added only when its position number is missing. A row that
-                    // already exists for that number is not updated.
+                    // already exists for that number has its description updated.
                     var testPoint = test.SubstitutionMakeupPoints.FirstOrDefault(x => x.Number == PositionNumber);
                     if (testPoint == null)
                     {
                         testPoint = AssignSubstitutionMakeupValues(testPoint);
 
                         test.SubstitutionMakeupPoints.Add(testPoint);
+                    }
+                    else
+                    {
+                        testPoint.MakeUpLoadDesc = SubMakeupLoadDesc;
                     }
                 }
                 else if (TestViewModel.CurrentCertificate.CurrentOption == Options.AsLeft)
@@ -760,6 +764,10 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                         testPoint = AssignSubstitutionMakeupValues(testPoint);
 
                         test.SubstitutionMakeupPointsAsLeft.Add(testPoint);
+                    }
+                    else
+                    {
+                        testPoint.MakeUpLoadDesc = SubMakeupLoadDesc;
                     }
                 }
             }
@@ -1422,7 +1430,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                     testPoint.AsFound = readingPoint;
                     // The first decreasing load is the test point one past the highest
                     // non-decreasing test point saved for the same option.
-                    readingPoint.IsFirstDecreasingLoad = IsDecreasing && test.TestPoints.Where(y => ! y.AsFound .IsDecreasing).Max(x => x.TestPoint) + 1 == TestPoint;
+                    readingPoint.IsFirstDecreasingLoad = IsDecreasing && test.TestPoints.Where(y => y.AsFound != null && !y.AsFound.IsDecreasing).Max(x => x.TestPoint) + 1 == TestPoint;
                 }
                 else
                 {
