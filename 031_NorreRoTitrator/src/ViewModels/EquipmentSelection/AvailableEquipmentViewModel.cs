@@ -55,7 +55,7 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
             {
                 if (Selected == value)
                 {
-                    base.Selected = !Selected;
+                    return;
                 }
                 else
                 {

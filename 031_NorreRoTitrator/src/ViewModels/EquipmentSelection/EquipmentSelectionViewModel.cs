@@ -163,7 +163,7 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
             if (storedCase != null)
             {
                 SelectedCertificationCase = storedCase;
-                // The row's setter toggles a row set to its own value, so only the rows that differ are set.
+                // Only the rows that differ from the stored selection are set, so each raises one change.
                 foreach (var row in storedCase.AvailableEquipment.Where(x => x.Selected != stored.Equipments.Any(e => e.Equipment.EquipmentNumber == x.SerialNumber)))
                     row.Selected = !row.Selected;
             }
