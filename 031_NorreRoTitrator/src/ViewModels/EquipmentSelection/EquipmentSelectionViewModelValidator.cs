@@ -39,8 +39,8 @@ namespace NorreRo.Titrator.ViewModels.EquipmentSelection
                                 EquipmentType = y.EquipmentType,
                                 TranslatedEquipmentType = y.TranslatedEquipmentType
                             }).Distinct().ToDictionary(a => a.EquipmentType, a => a.TranslatedEquipmentType).Except(
-                                x.RequiredEquipments.ToDictionary(y => y.EquipmentType,
-                                    y => y.TranslatedEquipmentType)).Select(y => y.Value))));
+                                x.RequiredEquipments.GroupBy(y => y.EquipmentType).ToDictionary(g => g.Key,
+                                    g => g.First().TranslatedEquipmentType)).Select(y => y.Value))));
         }
     }
 }
