@@ -61,11 +61,11 @@ namespace NorreRo.Titrator.ViewModels.Tests
             BoardTestProcedure =
                 CurrentCertificate.TestProcedures.BoardTestProcedures.FirstOrDefault(
                     x => x.BoardPosition == ScreenOrder);
+            if (BoardTestProcedure == null) return;
             // Tests are added in this fixed order, which is the order the sub-tests run on the
             // screen.
             var screenOrder = ScreenOrder.GetValueOrDefault();
-            // Throws if no procedure matched this position, so ShouldDisplay must have ruled that
-            // case out first.
+            // A procedure matched this position here, as the no-match case returned above.
             if (BoardTestProcedure.ConductivitySensorInputTestEnabled)
                 AddTest(new ConductivitySensorInputTestViewModel(this, screenOrder, IsAsLeftTest,
                     BoardTestProcedure.ConductivityTest));
@@ -116,7 +116,7 @@ namespace NorreRo.Titrator.ViewModels.Tests
         private void OnScreenEntering()
         {
             var headerVm = Header as TitratorCertificateHeaderViewModel;
-            if (headerVm == null) return;
+            if (headerVm == null || BoardTestProcedure == null) return;
 
             // Depends on InitializeViewModel having set BoardTestProcedure before the screen is
             // entered.
