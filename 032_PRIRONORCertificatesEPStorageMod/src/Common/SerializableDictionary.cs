@@ -140,7 +140,8 @@ namespace PRIRONOR.Certificates.EP.Storage.Models.Common
                 writer.WriteAttributeString(TypeTag, type.ToString());
 
                 // Write out value
-                writer.WriteString(SerializeValue(type, this[key]));
+                if (this[key] != null)
+                    writer.WriteString(SerializeValue(type, this[key]));
 
                 // Closes the item even when no text was written.
                 writer.WriteEndElement();
@@ -246,7 +247,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Models.Common
         protected object DeserializeValue(DictionaryValueType? type, string value)
         {
             // Handle empty values on string types
-            if (string.IsNullOrEmpty(value))
+            if (string.IsNullOrEmpty(value) && type != DictionaryValueType.String)
                 return null;
 
             // A null tag means the value is read with XmlSerializer for TValue.

@@ -81,8 +81,8 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Models.Common
         /// </summary>
         protected object? DeserializeValue(DictionaryValueType? type, string value)
         {
-            // Empty text reads as null, so an empty string value does not survive a round trip.
-            if (String.IsNullOrEmpty(value)) return null;
+            // Empty text reads as null, except for a string value, which reads back as empty text.
+            if (String.IsNullOrEmpty(value) && type != DictionaryValueType.String) return null;
 
             return type switch
             {

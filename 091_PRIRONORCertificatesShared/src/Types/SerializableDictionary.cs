@@ -55,8 +55,8 @@ public class SerializableDictionary<TValue>
 
     protected object? DeserializeValue(DictionaryValueType? type, string? value)
     {
-        // Missing or empty text yields null, so an empty string reads back as null rather than "".
-        return string.IsNullOrEmpty(value) ? null :
+        // Missing or empty text yields null, except for a string value, which reads back as "".
+        return string.IsNullOrEmpty(value) && type != DictionaryValueType.String ? null :
             type switch {
                 DictionaryValueType.Boolean => XmlConvert.ToBoolean(value),
                 DictionaryValueType.Byte => XmlConvert.ToByte(value),
