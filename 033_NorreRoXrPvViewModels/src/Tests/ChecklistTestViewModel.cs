@@ -50,6 +50,7 @@ namespace NorreRo.XrPv.ViewModels.Tests
             var gvi = new GeneralVisualInspection();
             var functionalChecklist = new FunctionalChecklist();
             var ssci = new SystemSafetyChecklist();
+            InitializeAutoMapper();
             Mapper.Map<FunctionalChecklistViewModel, FunctionalChecklist>(FunctionalChecklist, functionalChecklist);
             Mapper.Map<GeneralVisualInspectionViewModel, GeneralVisualInspection>(GeneralVisualInspection, gvi);
             Mapper.Map<SystemSafetyChecklistViewModel, SystemSafetyChecklist>(SystemSafetyChecklist, ssci);
@@ -79,7 +80,7 @@ namespace NorreRo.XrPv.ViewModels.Tests
         
         /// <summary>
         /// Sets up the global static Mapper for every caller, which is why it is redone before each
-        /// save.
+        /// save and each list refresh.
         /// </summary>
         private void InitializeAutoMapper()
         {
