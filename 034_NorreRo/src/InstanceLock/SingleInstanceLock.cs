@@ -42,7 +42,18 @@ namespace NorreRo.InstanceLock
         {
             // A zero timeout makes this a non-blocking check; a second instance fails at once
             // instead of waiting.
-            if (!_mutex.WaitOne(0, false))
+            bool acquired;
+            try
+            {
+                acquired = _mutex.WaitOne(0, false);
+            }
+            catch (AbandonedMutexException)
+            {
+                // The previous owner ended without releasing; this thread now owns the mutex.
+                acquired = true;
+            }
+
+            if (!acquired)
             {
                 return new AcquireLockResult(_errorMessage);
             }
