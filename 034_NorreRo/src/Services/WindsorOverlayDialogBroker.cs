@@ -66,7 +66,15 @@ namespace NorreRo.Services
 			};
 			dialog.DialogEnded += onDialogEnded;
 
-			initFunc?.Invoke(dialog);
+			var initTask = initFunc?.Invoke(dialog);
+			if (initTask == null) { Dialog = dialog; }
+			else { ShowWhenInitialized(dialog, initTask); }
+		}
+
+		// Runs as async void so a failed initialization is raised on the current context.
+		private async void ShowWhenInitialized(object dialog, Task initTask)
+		{
+			await initTask;
 			Dialog = dialog;
 		}
 
