@@ -301,11 +301,16 @@ namespace NorreRo.UI.Windows
       }
 
       // Before the window loads, the Loaded handler initializes; after that, the new model is
-      // initialized here and waited on synchronously.
+      // initialized here without blocking the UI thread.
       if (IsLoaded)
       {
-        InitializeWorkspace().GetAwaiter().GetResult();
+        InitializeLoadedWorkspace();
       }
+    }
+
+    private async void InitializeLoadedWorkspace()
+    {
+      await InitializeWorkspace().ConfigureAwait(true);
     }
 
     public WorkspaceWindow(IWorkspaceModel workspaceModel, ILogger logger, WindowState initialState,
