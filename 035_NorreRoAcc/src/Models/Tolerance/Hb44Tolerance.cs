@@ -102,6 +102,7 @@ namespace NorreRo.Acc.Models.Tolerance
             private set
             {
                 this._maintenanceTolerance = value;
+                this.RaisePropertyChanged(() => this.MaintenanceTolerance);
                 // The format string depends on MaintenanceTolerance, so bindings to it have to be
                 // told to refresh.
                 this.RaisePropertyChanged(() => this.MaintenanceToleranceFormatString);
