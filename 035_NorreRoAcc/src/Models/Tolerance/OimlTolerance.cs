@@ -83,10 +83,9 @@ namespace NorreRo.Acc.Models.Tolerance
 
         public override object Clone()
         {
-            // The test type is rebuilt as Repeatability or Eccentricity only, so an
-            // ErrorOfIndication instance is cloned as Eccentricity.
+            // The current test type is carried over to the clone.
             return new OimlTolerance(this._certificate, this.certificateToleranceAnnex, this.certificateOption, this._updateMaximumDeviation, this.updateDeviation,
-                this.deviation, this.TestLoad, this.InServiceTolerance, this._device, this._weightTolerance, this._safteyFactor, this.DisplayMode, this._useOIMLBothToleranceTypes, this._isRepTest ? TestType.Repeatability : TestType.Eccentricity, this.TestPoint, this.tolerances);
+                this.deviation, this.TestLoad, this.InServiceTolerance, this._device, this._weightTolerance, this._safteyFactor, this.DisplayMode, this._useOIMLBothToleranceTypes, this.CurrentTest, this.TestPoint, this.tolerances);
         }
 
         #endregion
