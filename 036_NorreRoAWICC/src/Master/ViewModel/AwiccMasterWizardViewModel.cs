@@ -28,6 +28,7 @@ namespace NorreRo.AWICC.Master.ViewModel
         private readonly IWorkflowStateHook _workflowStateHook;
         private bool _isDisposed;
         private IWizardViewModel _wizardViewModel;
+        private DeviceInfoViewModel _deviceInfo;
 
         public AwiccMasterWizardViewModel(
             ILogger logger,
@@ -116,14 +117,17 @@ namespace NorreRo.AWICC.Master.ViewModel
 
             this.HeaderModel?.SetContentTitle(wizardScreen.Title);
 
-            // deviceInfo is disposed when this block ends, even though the header content and any
-            // conveyor observer still hold a reference to it.
-            using (var deviceInfo = new DeviceInfoViewModel(_mediator))
+            // deviceInfo stays alive while the header content and any conveyor observer hold it;
+            // the previous instance is disposed once the new header content replaces it.
+            var previousDeviceInfo = _deviceInfo;
+            _deviceInfo = new DeviceInfoViewModel(_mediator);
+            var deviceInfo = _deviceInfo;
             {
                 var certState = _workflowStateHook.GetState<CertificateWorkflowState>();
                 // The header content is set before Init runs, so its device fields start empty and
                 // fill in once the query returns.
                 this.HeaderModel?.SetContent(new AwiccMainHeaderContentModel(deviceInfo, certState.CertificateId));
+                previousDeviceInfo?.Dispose();
 
                 // ConfigureAwait(true) resumes on the UI thread, which the property and header
                 // updates that follow require.
@@ -183,6 +187,7 @@ namespace NorreRo.AWICC.Master.ViewModel
                     this.WizardViewModel?.Dispose();
                     this.HeaderModel?.Dispose();
                     this.NavigationModel.Value?.Dispose();
+                    _deviceInfo?.Dispose();
                 }
 
                 _isDisposed = true;
