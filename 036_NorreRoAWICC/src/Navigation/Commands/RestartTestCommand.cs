@@ -39,7 +39,7 @@ namespace NorreRo.AWICC.Navigation.Commands
 			var context = new Commands.RestartOptions();
 			// The first call fills the options object, which decides whether and how the restart
 			// goes on.
-			await _wizardNavigationHub.RestartWorkflow(context).ConfigureAwait(false);
+			await _wizardNavigationHub.RestartWorkflow(context);
 			if (!context.Continue)
 				return;
 			RestartTestDialogViewModel restartVm = null;
