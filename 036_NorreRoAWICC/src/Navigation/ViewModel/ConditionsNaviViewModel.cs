@@ -40,7 +40,7 @@ namespace NorreRo.AWICC.Navigation.ViewModel
         /// </summary>
         public override ICommand NextCommand =>
             _finalScreenCommand ?? (_finalScreenCommand = new RelayAsyncCommand(ProceedToFinal,
-                () => base.NextCommand.CanExecute(null) && CanBeExecutedFinal && IsModelValid()));
+                () => base.NextCommand.CanExecute(null) && CanBeExecutedFinal.Value && IsModelValid()));
 
         public ViewModelProperty<bool> CanBeExecutedAsLeft { get; } = new ViewModelProperty< bool >();
 
