@@ -149,7 +149,7 @@ namespace NorreRo.OBNEFEN.Screens.PreventativeMaintenance.ViewModel.Sections
             return new  PneumaticsDto
             {
                 AirSupplySystem = AirSupplySystem.Value?.Value,
-                Comments = Comments, HosesConnectors = HosesConnectors.Value?.Value,
+                Comments = Comments.Value, HosesConnectors = HosesConnectors.Value?.Value,
                 MaintenanceUnit = MaintenanceUnit.Value?.Value, PressureMonitoring = PressureMonitoring.Value?.Value
             };
         }
