@@ -122,31 +122,45 @@ namespace NorreRo.AWICC.Screens.CommonElements
 
 			void FetchTestOrder()
 			{
+				var callbackInvoked = false;
+
 				// Once any indication is confirmed, no test order is fetched and the outcome rests
 				// only on TestResultsCollected.
 				if (!AnyIndicationsConfirmed)
 				{
 					_directConnectionService.DiscardTestOrderOrGetResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder, TestOrderDto>(new PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.SingleStringParam(), async dto =>
 				                                                                                                                                                    {
-				                                                                                                                                                    	var result = await RestartLMDC(dto, cancellationToken)
-					                                                                                                                                                    	.ConfigureAwait(false);
-
-				                                                                                                                                                    	// A failed restart leaves the outcome unset, so the
-				                                                                                                                                                    	// check after the service call turns it into None.
-				                                                                                                                                                    	if (result.IsFailure)
+				                                                                                                                                                    	callbackInvoked = true;
+				                                                                                                                                                    	try
 				                                                                                                                                                    	{
-				                                                                                                                                                    		return;
+				                                                                                                                                                    		var result = await RestartLMDC(dto, cancellationToken)
+					                                                                                                                                                    		.ConfigureAwait(false);
+
+				                                                                                                                                                    		// A failed restart leaves the outcome unset, so the
+				                                                                                                                                                    		// finally below turns it into None.
+				                                                                                                                                                    		if (result.IsFailure)
+				                                                                                                                                                    		{
+				                                                                                                                                                    			return;
+				                                                                                                                                                    		}
+
+				                                                                                                                                                    		// A record counts as taken only when its timestamp
+				                                                                                                                                                    		// differs from DateTime.MinValue. Any null along the
+				                                                                                                                                                    		// chain gives null, which is then read as false.
+				                                                                                                                                                    		var indications = dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords?.Any(x => x.IndicationTS != DateTime.MinValue);
+
+				                                                                                                                                                    		// With no taken indications the outcome is true, and
+				                                                                                                                                                    		// audit reason selection is skipped.
+				                                                                                                                                                    		if (context != null)
+				                                                                                                                                                    		{
+				                                                                                                                                                    			context.SkipAuditReasonSelection = !indications.GetValueOrDefault();
+				                                                                                                                                                    		}
+				                                                                                                                                                    		canDismissAuditReason.SetResult(TestResultsCollected || !indications.GetValueOrDefault());
 				                                                                                                                                                    	}
-
-				                                                                                                                                                    	// A record counts as taken only when its timestamp
-				                                                                                                                                                    	// differs from DateTime.MinValue. Any null along the
-				                                                                                                                                                    	// chain gives null, which is then read as false.
-				                                                                                                                                                    	var indications = dto?.AWITestOrderResponse.Test.TestExecution?.WeighingIndicationRecords?.Any(x => x.IndicationTS != DateTime.MinValue);
-
-				                                                                                                                                                    	// With no taken indications the outcome is true, and
-				                                                                                                                                                    	// audit reason selection is skipped.
-				                                                                                                                                                    	canDismissAuditReason.SetResult(TestResultsCollected || !indications.GetValueOrDefault());
-				                                                                                                                                                    	context.SkipAuditReasonSelection = !indications.GetValueOrDefault();
+				                                                                                                                                                    	finally
+				                                                                                                                                                    	{
+				                                                                                                                                                    		// A restart that failed or threw has set no outcome: None.
+				                                                                                                                                                    		canDismissAuditReason.TrySetResult(Maybe<bool>.None);
+				                                                                                                                                                    	}
 				                                                                                                                                                    }, cancellationToken);
 				}
 				else
@@ -155,8 +169,8 @@ namespace NorreRo.AWICC.Screens.CommonElements
 				}
 
 				// Guards against leaving the task pending when the service call returns without
-				// the callback having set a result.
-				if (!canDismissAuditReason.Task.IsCompleted)
+				// having invoked the callback.
+				if (!callbackInvoked && !canDismissAuditReason.Task.IsCompleted)
 				{
 					canDismissAuditReason.SetResult(Maybe<bool>.None);
 				}

@@ -583,6 +583,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
             // Holds the dismiss answer. Some(true) lets the audit reason dialog be closed without
             // a reason, Some(false) requires a reason, and None aborts the whole restart.
             TaskCompletionSource<Maybe<bool>> canDismissAuditReason = new();
+            var callbackInvoked = false;
 
             if (IsLMDCEntry)
             {
@@ -595,15 +596,17 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                         .DiscardTestOrderOrGetResponse<PRIRONOR.LARS.Contracts.DataContracts.DirectConnect.TestOrders.AWICC.TestOrder, TestOrderDto>(new SingleStringParam(),
                         async (dto) =>
                         {
+                            callbackInvoked = true;
                             var result = await (typeof(T) switch
                             {
                                 Type type when type == typeof(RestartLeftDynamicEccentricityCommand) => SaveLeftDataFromLMDC(dto, cancellationToken),
                                 Type type when type == typeof(RestartRightDynamicEccentricityCommand) => SaveRightDataFromLMDC(dto, cancellationToken),
                                 _ => throw new InvalidOperationException()
-                            }).ConfigureAwait(false);
+                            }).ConfigureAwait(true);
 
                             if (result.IsFailure)
                             {
+                                canDismissAuditReason.SetResult(Maybe<bool>.None);
                                 return;
                             }
                             //Ask if the reason can be dismissed
@@ -638,10 +641,11 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                                 _ => throw new InvalidOperationException()
                             }) || !haveLMDCData;
 
-                            canDismissAuditReason.SetResult(dismissableMaybe);
                             // When the device returned no timestamped record, the audit reason
-                            // selection is skipped entirely.
+                            // selection is skipped entirely. Set before the answer, whose
+                            // awaiter goes on at once and reads it.
                             context.SkipAuditReasonSelection = !haveLMDCData;
+                            canDismissAuditReason.SetResult(dismissableMaybe);
                         }
                         , cancellationToken);
                 }
@@ -660,10 +664,10 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
                     canDismissAuditReason.SetResult(canBeDismissible);
                 }
 
-                // If the discard-or-fetch callback has not completed the source by the time the
-                // call returns, including when saving the device data fails, the answer counts as
-                // missing and the restart is stopped.
-                if (!canDismissAuditReason.Task.IsCompleted)
+                // If the call returns without having invoked the discard-or-fetch callback, the
+                // answer counts as missing and the restart is stopped; a failed save of the device
+                // data stops it too.
+                if (!callbackInvoked && !canDismissAuditReason.Task.IsCompleted)
                 {
                     canDismissAuditReason.SetResult(Maybe<bool>.None);
                 }
