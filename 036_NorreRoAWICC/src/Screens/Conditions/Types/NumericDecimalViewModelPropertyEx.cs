@@ -29,9 +29,9 @@ namespace NorreRo.AWICC.Screens.Conditions.Types
 
 			_defaultDecimalPlaces = decimalPlaces;
 			_defaultFormatString = FormatString = $"F{decimalPlaces}";
-			// The step for the up and down buttons is set to the decimal-place count, e.g. 2
-			// places gives a step of 2.
-			Decrement = Increment = _defaultDecimalPlaces;
+			// The step for the up and down buttons is one unit of the last decimal place, e.g. 2
+			// places gives a step of 0.01.
+			Decrement = Increment = (decimal)Math.Pow(10, -_defaultDecimalPlaces);
 		}
 
 		public NumericDecimalViewModelPropertyEx(string propertyName, Translation translation, int decimalPlaces = 0, ViewModelPropertyOptions options = ViewModelPropertyOptions.OnlyErrorsAsFirstValidation) 
@@ -39,7 +39,7 @@ namespace NorreRo.AWICC.Screens.Conditions.Types
 		{
 			_defaultDecimalPlaces = decimalPlaces;
 			_defaultFormatString = FormatString = $"F{decimalPlaces}";
-			Decrement = Increment = _defaultDecimalPlaces;
+			Decrement = Increment = (decimal)Math.Pow(10, -_defaultDecimalPlaces);
 		}
 
 		/// <summary>
