@@ -82,10 +82,12 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
                             .Tap(pe => DimensionUnitOfMeasure = pe.DimensionUnitOfMeasure)
                             .Tap(pe => _isCompleted = pe.IsCompleted)
                             .Tap(pe => _stage = pe.Stage)
-                            .Tap(pe => pe.PhotoEyes.ForEach(async c =>
+                            .Tap(async pe =>
                             {
+                                foreach (var c in pe.PhotoEyes)
+                                {
                                 var vm = _screenElementFactory.CreateElement<PhotoEyeItemViewModel>("CONDITIONS-PHOTOEYE-ITEM");
-                                await vm.Initialize(c).ConfigureAwait(false);
+                                await vm.Initialize(c).ConfigureAwait(true);
                                 PhotoEyesItems.Value.Add(vm);
                                 vm.ElementChanged += PhotoEye_ElementChanged;
                                 // The first lane is selected again after each row is added, so the
@@ -94,7 +96,8 @@ namespace NorreRo.AWICC.Screens.Conditions.ViewModel
                                 // Each row is added as a validable only after its handler is
                                 // attached, so the first row's changes reach the save path.
                                 AddValidables(vm);
-                            }))
+                                }
+                            })
                             .Tap(_ => ValidateDataWithSave(cancellationToken))
                             .ConfigureAwait(false);
         }
