@@ -105,8 +105,7 @@ public class DeviceCapacityViewModel : HubValidableModel
     private async void HighResolutionValue_AfterValueChange(object? sender, PRIRONOR.WPF.MVVM.AfterValueChangeEventArgs<decimal?> e)
     {
         // The command carries only the range Number, not the ConveyorNumber.
-        var result = await _requestCourier.Send(new SetHighResolutionValueByRangeValueCommand(e.Value, Number))
-                         .ConfigureAwait(false);
+        var result = await _requestCourier.Send(new SetHighResolutionValueByRangeValueCommand(e.Value, Number));
 
         AfterHighResolutionChanged?.Invoke(this, new PRIRONOR.WPF.MVVM.AfterValueChangeEventArgs<decimal?>(e.Value, result));
     }
