@@ -488,7 +488,7 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
                 }
             };
             // The flag is set only for a device that is both bidirectional and a catchweigher.
-            result.IsBiDirectionalCatchWeigher = this.IsBiDirectional && this.IsCatchweigher;
+            result.IsBiDirectionalCatchWeigher = this.IsBiDirectional.Value && this.IsCatchweigher;
             result.ConfiguredSpeedNotInSpeedUnits = this.ConfiguredSpeedNotInSpeedUnits.Value;
             // Conveyors and their ranges are copied into new read-only lists, so the command holds
             // its own list of them.
