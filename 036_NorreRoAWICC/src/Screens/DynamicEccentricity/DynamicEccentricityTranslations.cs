@@ -77,7 +77,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity {
             Result = "Result:";
             Tolerance = "Tolerance";
             // Only the default text is set here. The screen decides when the message appears.
-            NominalGrossWeightRequired = "Value Required, navigate back to TestLoad screen";
+            NominalNetWeightRequired = "Value Required, navigate back to TestLoad screen";
             NominalGrossWeightRequired = "Value Required, navigate back to TestLoad screen";
             TestLoadWeightRequired = "No TestLoad Weight defined, navigate back to TestLoad Screen";
             IndicationNullValue = "Indication is required";
@@ -535,7 +535,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity {
         /// </summary>
         public string NominalNetWeightRequired
         {
-            // Init assigns no default for this property.
+            // Init assigns the default for this property.
             get { return Get(); }
             set { Set(value); }
         }
