@@ -98,6 +98,8 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
 			// If the first confirm fails only for want of an audit reason, a dialog asks for one;
 			// accepting resends the confirm with the chosen reason, cancelling reverts the
 			// reading. Other failures go straight to validation.
+			Result<MediatR.Unit, IValidationState>? retried = null;
+			var reverted = false;
 			await SendConfirmValueCommand(value)
 				.TapErrorIf(
 					c => c.ToErrors().Any(d => d.ErrorCode == GeneralErrors.ReasonRequired().ErrorCode),
@@ -107,18 +109,19 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
 
 						if (_visualizationService.ShowModalWorkspace(auditVM))
 						{
-							await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+							retried = await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
 						}
 						else
 						{
 							await SendRevertValueCommand().ConfigureAwait(false);
+							reverted = true;
 						}
 						// Release runs after either branch so the factory can free the dialog it
 						// created, whether the user accepted or cancelled.
 						_auditabilityDialogFactory.Release(auditVM);
 					})
 				.Finally(r =>
-					   Indication.RegisterValidatedResult(r))
+					   reverted || Indication.RegisterValidatedResult(retried ?? r))
 				.ConfigureAwait(false);
 			// The observer is told after the validation result is registered, so the enclosing
 			// screen sees the reading's final state for this attempt.
