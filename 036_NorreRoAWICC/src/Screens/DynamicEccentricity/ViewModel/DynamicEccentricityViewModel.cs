@@ -802,7 +802,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
         private Task<Result<Unit, IValidationState>> SaveLeftDataFromLMDC(TestOrderDto dto, CancellationToken cancellationToken)
         {
             return RequestCourier
-                .Send(new SetLeftDynamicEccentricityLMDCCommand(dto?.AWITestOrderResponse.Test.TestExecution?.WeighingIndicationRecords,
+                .Send(new SetLeftDynamicEccentricityLMDCCommand(dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords,
                                                              TestId.ConveyorNumber,
                                                              TestId.LaneNumber,
                                                              TestId.ArticleId,
@@ -818,7 +818,7 @@ namespace NorreRo.AWICC.Screens.DynamicEccentricity.ViewModel
         private Task<Result<Unit, IValidationState>> SaveRightDataFromLMDC(TestOrderDto dto, CancellationToken cancellationToken)
         {
             return RequestCourier
-                .Send(new SetRightDynamicEccentricityLMDCCommand(dto?.AWITestOrderResponse.Test.TestExecution?.WeighingIndicationRecords,
+                .Send(new SetRightDynamicEccentricityLMDCCommand(dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords,
                                                              TestId.ConveyorNumber,
                                                              TestId.LaneNumber,
                                                              TestId.ArticleId,

@@ -404,7 +404,7 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
 
         private Task<Result<Unit, IValidationState>> SaveDataFromLMDC(TestOrderDto dto, CancellationToken cancellationToken)
         {
-            return RequestCourier.Send(new SetDynamicRepeatabilityLMDCCommand(dto?.AWITestOrderResponse.Test.TestExecution?.WeighingIndicationRecords,
+            return RequestCourier.Send(new SetDynamicRepeatabilityLMDCCommand(dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords,
                 TestId.ConveyorNumber, TestId.LaneNumber, TestId.ArticleId), cancellationToken)
                 .TapError(OnLMDCError)
                 .Finally(async t =>

@@ -320,13 +320,12 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
         }
 
         /// <summary>
-        /// A null dto passes null records to the command. Dto.AWITestOrderResponse and Test are not
-        /// null-guarded, though TestExecution is.
+        /// A null dto, or a null response or test in it, passes null records to the command.
         /// </summary>
         private Task<Result<Unit, IValidationState>> SaveDataFromLMDC(TestOrderDto dto, CancellationToken cancellationToken)
         {
             return RequestCourier.Send(
-                new SetDynamicReproducibilityLMDCCommand(dto?.AWITestOrderResponse.Test.TestExecution?.WeighingIndicationRecords, TestId),
+                new SetDynamicReproducibilityLMDCCommand(dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords, TestId),
                 cancellationToken)
                 .TapError(OnLMDCError)
                 .Finally(async _ =>

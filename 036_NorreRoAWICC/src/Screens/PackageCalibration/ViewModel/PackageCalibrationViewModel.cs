@@ -516,7 +516,7 @@ public sealed class PackageCalibrationViewModel :
     {
         return RequestCourier
             .Send(new SetPackageCalibrationLMDCCommand(
-                    dto?.AWITestOrderResponse.Test.TestExecution?.WeighingIndicationRecords,
+                    dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords,
                     StateExtensions.ToDto(State)),
                 cancellationToken)
             .TapError(OnLMDCError)

@@ -394,7 +394,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
         /// </summary>
         private Task<Result<Unit, IValidationState>> SaveDataFromLMDC(TestOrderDto dto, CancellationToken cancellationToken)
         {
-            return RequestCourier.Send(new SetStaticRepeatabilityLMDCCommand(dto.AWITestOrderResponse.Test.TestExecution.WeighingIndicationRecords,
+            return RequestCourier.Send(new SetStaticRepeatabilityLMDCCommand(dto?.AWITestOrderResponse?.Test?.TestExecution?.WeighingIndicationRecords,
                         State.TestId.ConveyorNumber, State.TestId.LaneNumber, RangeNo), cancellationToken)
                 .TapError(OnLMDCError)
                 .Finally(async t =>
