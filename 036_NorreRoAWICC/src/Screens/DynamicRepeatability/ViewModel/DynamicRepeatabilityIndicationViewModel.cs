@@ -195,6 +195,8 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
             // The first confirm is sent without a reason; only when the rejection carries the
             // ReasonRequired error code is the audit dialog shown, so other validation errors go
             // straight to the indication.
+            Result<Unit, IValidationState>? resendResult = null;
+            var reverted = false;
             await SendConfirmValueCommand(value)
                 .TapErrorIf(c => c.ToErrors().Any(d => d.ErrorCode == GeneralErrors.ReasonRequired().ErrorCode), async x =>
                 {
@@ -203,17 +205,18 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
                     // cancelling reverts the indication so it does not keep an unconfirmed edit.
                     if (_visualizationService.ShowModalWorkspace(auditVM))
                     {
-                        await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+                        resendResult = await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
                     }
                     else
                     {
                         await SendRevertValueCommand().ConfigureAwait(false);
+                        reverted = true;
                     }
                     // The dialog view model comes from the factory and is released here on both
                     // paths, after the resend or revert has completed.
                     _auditabilityDialogFactory.Release(auditVM);
                 })
-                .Finally(x => Indication.RegisterValidatedResult(x))
+                .Finally(x => reverted || Indication.RegisterValidatedResult(resendResult ?? x))
                 .ConfigureAwait(false);
 
             // The observer is notified whether or not the confirm succeeded, so the owning screen
