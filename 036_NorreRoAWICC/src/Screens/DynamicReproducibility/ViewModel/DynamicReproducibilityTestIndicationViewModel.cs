@@ -59,6 +59,7 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
         {
             // A confirm that fails only because an audit reason is required opens the reason
             // dialog; other failures go straight to RegisterValidatedResult.
+            var registered = false;
             await SendConfirmValueCommand(value)
                 .TapErrorIf(c => c.ToErrors().Any(d => d.ErrorCode == "reason.required"),
                     async x =>
@@ -68,9 +69,9 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
                         if (_visualizationService.ShowModalWorkspace(auditVM))
                         {
 
-                            // The retry with the chosen reason does not change the result passed
-                            // to Finally, which registers the first, failed result.
-                            await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+                            // The retry with the chosen reason registers its own result; Finally
+                            // then skips the first, failed result.
+                            Indication.RegisterValidatedResult(await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false));
                         }
                         else
                         {
@@ -80,10 +81,19 @@ namespace NorreRo.AWICC.Screens.DynamicReproducibility.ViewModel
                         }
                         // The dialog is released on both paths, after the retry or revert has
                         // finished.
+                        registered = true;
                         _auditabilityDialogFactory.Release(auditVM);
 
                     })
-                .Finally(result => Indication.RegisterValidatedResult(result))
+                .Finally(result =>
+                {
+                    if (!registered)
+                    {
+                        Indication.RegisterValidatedResult(result);
+                    }
+
+                    return result;
+                })
                 .ConfigureAwait(false);
 
             // The observer is notified after every confirm attempt, whether it succeeded or not.
