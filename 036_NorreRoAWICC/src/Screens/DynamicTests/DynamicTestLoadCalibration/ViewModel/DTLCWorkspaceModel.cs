@@ -213,12 +213,12 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewMode
                             },
                             {
                                 OkCancelDialogResult.Ok,
-                                dlg =>
+                                async dlg =>
                                 {
                                     Target = new DTLCTarget(dlg.SelectedConveyorId, false);
-                                    // Blocks inside the dialog callback, since the callback is a
-                                    // synchronous Action.
-                                    CreateCalibrationViewModels(cancellationToken).GetAwaiter().GetResult();
+                                    // Awaited inside the dialog callback, so the UI thread stays
+                                    // free while the editors are built.
+                                    await CreateCalibrationViewModels(cancellationToken).ConfigureAwait(true);
                                 }
                             }
                         },
