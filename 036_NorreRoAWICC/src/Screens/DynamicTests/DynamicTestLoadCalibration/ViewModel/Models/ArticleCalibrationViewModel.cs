@@ -256,7 +256,7 @@ public sealed class ArticleCalibrationViewModel : HubValidableModel, IArticleCal
         var command = new ModifyArticleCalibrationCommand
         {
             ArticleId = _articleId,
-            PreWeight = PreWeight,
+            PreWeight = PreWeight.Value,
             CorrectionFactor = CorrectionFactor.Value
         };
 
