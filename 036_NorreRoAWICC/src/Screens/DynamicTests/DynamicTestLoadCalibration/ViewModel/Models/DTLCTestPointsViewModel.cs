@@ -97,8 +97,8 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewMode
 		}
 
 		/// <summary>
-		/// A null calibration clears the test load and the actual value, while the readings keep
-		/// their current values; readings that are null in the DTO are also left untouched.
+		/// A null calibration clears the test load, the actual value and the readings; readings
+		/// that are null in the DTO are also cleared.
 		/// </summary>
 		public void SetValues(ArticleCalibrationDto calibration)
 		{
@@ -108,15 +108,23 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewMode
 			ActualValue = calibration?.ActualValue?.RoundedValue;
 			if (calibration?.StaticReading1 != null)
 				StaticReading1.Populate((decimal)calibration.StaticReading1.Value.RoundedValue);
+			else
+				StaticReading1.SetValue(null, ValueChangeEvents.None);
 
 			if (calibration?.StaticReading2 != null)
 				StaticReading2.Populate((decimal)calibration.StaticReading2.Value.RoundedValue);
+			else
+				StaticReading2.SetValue(null, ValueChangeEvents.None);
 
 			if (calibration?.DynamicReading1 != null)
 				DynamicReading1.Populate((decimal)calibration.DynamicReading1.Value.RoundedValue);
+			else
+				DynamicReading1.SetValue(null, ValueChangeEvents.None);
 
 			if (calibration?.DynamicReading2 != null)
 				DynamicReading2.Populate((decimal)calibration.DynamicReading2.Value.RoundedValue);
+			else
+				DynamicReading2.SetValue(null, ValueChangeEvents.None);
 		}
 
 		/// <summary>
