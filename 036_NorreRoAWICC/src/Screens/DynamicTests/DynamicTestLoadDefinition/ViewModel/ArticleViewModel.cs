@@ -125,7 +125,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
             NominalTareWeight = new NumericViewModelPropertyEx<decimal>(byPropertyAndTestLoadId(nameof(NominalTareWeight)), translation);
             NominalGrossWeight = new NumericViewModelPropertyEx<decimal>(byPropertyAndTestLoadId(nameof(NominalGrossWeight)), translation);
             PercentOfDeviceCapacity = new NumericViewModelPropertyEx<decimal>(byPropertyAndTestLoadId(nameof(PercentOfDeviceCapacity)), translation) { FormatString = "F0" };
-            NonMeasurableSpeedUnit = new ViewModelPropertyEx<string>(nameof(NonMeasurableSpeedUnit), translation);
+            NonMeasurableSpeedUnit = new ViewModelPropertyEx<string>(byPropertyAndTestLoadId(nameof(NonMeasurableSpeedUnit)), translation);
             Conveyors = new ViewModelPropertyEx<ChangeableCollection<CheckableViewModel<ConveyorInfoDto>>>(byPropertyAndTestLoadId(nameof(Conveyors)), translation) { Value = new ChangeableCollection<CheckableViewModel<ConveyorInfoDto>>() };
 
             SetDefaults();
