@@ -354,15 +354,14 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
                             _eccentricityCalibrationEnabled = dtl.TestLoads.RequiresDeccEnabled.GetValueOrDefault();
                         })
                         .TapIf(dtl => dtl?.TestLoads?.Articles != null && dtl.TestLoads.Articles.Any(),
-                        dtl =>
+                        async dtl =>
                         {
-                            // ForEach with an async lambda does not wait for the additions, so
-                            // articles may still be arriving in the list while the validation
-                            // below runs.
-                            dtl.TestLoads.Articles.ForEach(async art =>
+                            // The additions are awaited one by one, so every article is in the
+                            // list before the validation below runs.
+                            foreach (var art in dtl.TestLoads.Articles)
                             {
                                 await AddArticle(art).ConfigureAwait(false);
-                            });
+                            }
                         })
                         .Finally(async result =>
                         {
@@ -487,7 +486,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadDefinition.ViewModel
                         if (_dialogService.ShowYesNoDialog(ChangeableString.Create(_translations.AWIInventory), ChangeableString.Create(_translations, t => t.HeaviestArticleChanged), ChangeableString.Create(string.Empty), ChangeableString.Create(string.Empty)))
                         {
                             return await _mediator.Send(new ConfirmTestLoadsChangeCommand(true), cancellationToken)
-                                .Match(_ => IsValid, null)
+                                .Match(_ => IsValid, _ => false)
                                 .ConfigureAwait(false);
                         }
                         return false;
