@@ -81,6 +81,7 @@ namespace NorreRo.AWICC.Screens.MID.ViewModel
         /// </summary>
         private async void MIDConformityViewModel_ElementChanged(object sender, ElementChangedEventArgs e)
         {
+            _shouldBeUpdated = true;
             await ValidationStateBuilder.Pure(this.CreateDto())
                 .Check(dto => this.ValidateDataAndSetStateAsync(dto, default(CancellationToken)))
                 .Check(dto => _requestCourier.Send(new AddOrUpdateMIDOptionsCommand(dto)))
