@@ -104,7 +104,7 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
             MethodSelectionTranslations methodSelectionTranslations,
             IValidatableStateManager<MethodSelectionCertificateRemarksDto> certRemarksValidator,
             IValidatableStateManager<MethodSelectionDto> methodSelectionValidator)
-            : base(logger, remarksTranslation)
+            : base(logger, methodSelectionTranslations)
         {
             _mediator = mediator ?? throw new ArgumentNullException(nameof(mediator));
             _translations = methodSelectionTranslations ?? throw new ArgumentNullException(nameof(methodSelectionTranslations));
@@ -208,13 +208,13 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
             // Command is not validated here as it only affects other screens, not this one.
             await _mediator
                 .Send(new SetMIDCommand(ServicesViewModel.MID), default)
-                .ConfigureAwait(false);
+                .ConfigureAwait(true);
 
             // Changing the MID can alter the available services and tolerances, so both are
             // reloaded before the legal services are validated again.
-            await ServicesViewModel.Initialize(default).ConfigureAwait(false);
-            await TolerancesViewModel.Initialize(default).ConfigureAwait(false);
-            await ValidateLegalServices(default).ConfigureAwait(false);
+            await ServicesViewModel.Initialize(default).ConfigureAwait(true);
+            await TolerancesViewModel.Initialize(default).ConfigureAwait(true);
+            await ValidateLegalServices(default).ConfigureAwait(true);
         }
 
         /// <summary>
