@@ -172,8 +172,8 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
                 return;
             }
             // Uses the cached existence result, so repeated toggling queries only once.
-            var shouldConfirm = await _performanceVerificationExists.Value.ConfigureAwait(false);
-            if (!shouldConfirm)
+            var shouldConfirm = await _performanceVerificationExists.Value.ConfigureAwait(true);
+            if (!shouldConfirm || PerformanceVerification.Value)
             {
                 return;
             }
@@ -192,8 +192,8 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
                 _abandonPreventiveMaintenance = false;
                 return;
             }
-            var shouldConfirm = await _preventiveMaintenanceExists.Value.ConfigureAwait(false);
-            if (!shouldConfirm)
+            var shouldConfirm = await _preventiveMaintenanceExists.Value.ConfigureAwait(true);
+            if (!shouldConfirm || PreventiveMaintenance.Value)
             {
                 return;
             }
@@ -204,13 +204,20 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
         /// Asks only when the box is being unticked and data already exists. Ticking never prompts.
         /// Declining or a dialog failure sets CancelChange so the tick stays.
         /// </summary>
-        private async void ConfirmPreventiveMaintenanceAbandoningHandler(
+        private void ConfirmPreventiveMaintenanceAbandoningHandler(
             object sender,
             BeforeChangeEventArgs<bool> e)
         {
             // The check short-circuits on NewValue, so the existence query runs only for
-            // unticking.
-            var noConfirmationRequired = e.NewValue || !await _preventiveMaintenanceExists.Value.ConfigureAwait(false);
+            // unticking. An untick made before the existence answer is known is held back and
+            // made again once the answer is in.
+            if (!e.NewValue && !_preventiveMaintenanceExists.Value.IsCompleted)
+            {
+                e.CancelChange = true;
+                UntickWhenExistenceKnown(PreventiveMaintenance, _preventiveMaintenanceExists.Value);
+                return;
+            }
+            var noConfirmationRequired = e.NewValue || !_preventiveMaintenanceExists.Value.GetAwaiter().GetResult();
             if (noConfirmationRequired)
             {
                 return;
@@ -222,13 +229,20 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
             }
         }
 
-        private async void ConfirmPerformanceVerificationAbandoningHandler(
+        private void ConfirmPerformanceVerificationAbandoningHandler(
             object sender,
             BeforeChangeEventArgs<bool> e)
         {
             // The check short-circuits on NewValue, so the existence query runs only for
-            // unticking.
-            var noConfirmationRequired = e.NewValue || !await _performanceVerificationExists.Value.ConfigureAwait(false);
+            // unticking. An untick made before the existence answer is known is held back and
+            // made again once the answer is in.
+            if (!e.NewValue && !_performanceVerificationExists.Value.IsCompleted)
+            {
+                e.CancelChange = true;
+                UntickWhenExistenceKnown(PerformanceVerification, _performanceVerificationExists.Value);
+                return;
+            }
+            var noConfirmationRequired = e.NewValue || !_performanceVerificationExists.Value.GetAwaiter().GetResult();
             if (noConfirmationRequired)
             {
                 return;
@@ -238,6 +252,12 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
             {
                 e.CancelChange = true;
             }
+        }
+
+        private async void UntickWhenExistenceKnown(ViewModelPropertyEx<bool> service, Task<bool> exists)
+        {
+            await exists.ConfigureAwait(true);
+            service.Value = false;
         }
 
         /// <summary>
