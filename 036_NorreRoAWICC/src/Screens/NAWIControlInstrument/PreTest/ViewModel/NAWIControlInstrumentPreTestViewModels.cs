@@ -104,6 +104,8 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
             // Confirm is sent once without a reason. Only a "reason.required" error opens the
             // audit dialog, and any other error goes straight on to the indication's validation
             // state.
+            Result<Unit, IValidationState>? resendResult = null;
+            var reverted = false;
             await SendConfirmValueCommand(value)
                 .TapErrorIf(
                     c => c.ToErrors().Any(d => d.ErrorCode == "reason.required"),
@@ -121,22 +123,23 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.PreTest.ViewModel
                             null);
                         if (shouldConfirm)
                         {
-                            // This resends the same value with the chosen reason. Its result is
-                            // not passed to Indication here; the outer Finally registers the
-                            // result of the first send, which was the reason error.
-                            await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+                            // This resends the same value with the chosen reason. The outer
+                            // Finally registers this result in place of the first send's
+                            // reason error.
+                            resendResult = await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
                         }
                         else
                         {
                             // If the operator declines to give a reason, the entry is reverted, so
                             // a value that needs a reason is never left pending.
                             await SendRevertValueCommand().ConfigureAwait(false);
+                            reverted = true;
                         }
                         // The dialog model comes from the factory, so it is handed back to the
                         // factory on both branches once it is no longer needed.
                         _auditabilityDialogFactory.Release(auditVM);
                     })
-                .Finally(result => Indication.RegisterValidatedResult(result)).ConfigureAwait(false);
+                .Finally(result => reverted || Indication.RegisterValidatedResult(resendResult ?? result)).ConfigureAwait(false);
 
             // The observer is told after every confirm attempt, whether it succeeded, failed or
             // was reverted, so the screen can reload the data.
