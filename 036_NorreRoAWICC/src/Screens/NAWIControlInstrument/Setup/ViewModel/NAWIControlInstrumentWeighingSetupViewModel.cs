@@ -223,9 +223,9 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
                     HighResolutionValue = d.HighResolutionValue.Value,
                     Number = d.RangeNumber
                 }).ToList(),
-                InstrumentType = InstrumentType.Value,
+                InstrumentType = InstrumentType.Value?.Value,
                 RangeCount = RangeCount.Value,
-                UnitOfMeasure = UnitOfMeasure.Value
+                UnitOfMeasure = UnitOfMeasure.Value?.Value
             };
         }
 
