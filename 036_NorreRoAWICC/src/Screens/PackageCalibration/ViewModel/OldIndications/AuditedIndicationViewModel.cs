@@ -109,8 +109,11 @@ namespace NorreRo.AWICC.Screens.PackageCalibration.ViewModel.OldIndications
                 {
                     // Cancelling the dialog re-registers the last accepted change so the displayed
                     // value reverts; this calls the base directly so OriginalChange is not
-                    // overwritten.
-                    base.RegisterValidatedValueChangeResult(OriginalChange);
+                    // overwritten. With no accepted change yet, the loaded value is shown again.
+                    if (OriginalChange != null)
+                        base.RegisterValidatedValueChangeResult(OriginalChange);
+                    else
+                        RegisterValidatedIndicationValue(NumericIndication);
                     return false;
                 }
             }
