@@ -339,7 +339,7 @@ public sealed class PackageCalibrationViewModel :
         // It does not substitute zero for a real reading.
         var result = await RequestCourier.Send(new CalculateTestLoadCalibrationResultsQuery
                 {
-                    ArticleId = TestLoadId,
+                    ArticleId = State.TestId.ArticleId,
                     Stage = State.TestId.Stage,
                     LaneNumber = State.TestId.LaneNumber,
                     ConveyorNumber = ConveyorNumber,
