@@ -62,7 +62,7 @@ namespace NorreRo.AWICC.Screens.PerformanceVerification.ViewModel
         /// <summary>
         /// Builds a header panel from its DTO: the position, the header key and its translatable
         /// text, and one question view model per question in the DTO, created through the factory.
-        /// SubPanels is never assigned here, so it stays null.
+        /// SubPanels starts as an empty collection.
         /// </summary>
         public HeaderPerformanceVerificationPanelViewModel([NotNull] ILogger logger, [NotNull] PerformanceVerificationQuestionPanelDto panelDto, bool isCompleted, [NotNull] PerformanceVerificationTranslations translations, [NotNull] IPerformanceVerificationQuestionViewModelFactory questionViewModelFactory)
             : base(logger, translations)
@@ -90,6 +90,7 @@ namespace NorreRo.AWICC.Screens.PerformanceVerification.ViewModel
             // Questions keep the DTO order; nothing here sorts by Position. An empty list gives a
             // panel with no questions.
             QuestionItems = new ObservableCollection<PerformanceVerificationQuestionViewModel>(panelDto.QuestionItems.Select(this._questionViewModelFactory.CreatePerformanceVerificationQuestion));
+            SubPanels = new ObservableCollection<IPerformanceVerificationPanelViewModel>();
 
             // Set after the questions exist, so the completed state applies to a fully built
             // panel.
