@@ -257,7 +257,7 @@ namespace NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Sections
             return new ProductHandlingDto
             {
                 Bearings = Bearings.Value?.Value,
-                Comments = Comments,
+                Comments = Comments.Value,
                 ConveyorBelts = ConveyorBelts.Value?.Value,
                 Encoder = Encoder.Value?.Value,
                 GlidingPlate = GlidingPlate.Value?.Value,
