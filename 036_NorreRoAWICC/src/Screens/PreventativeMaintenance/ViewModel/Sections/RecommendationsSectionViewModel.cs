@@ -277,7 +277,7 @@ namespace NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Sections
                 SpareWearParts = this.SpareWearParts.Value?.Value,
                 SystemReplacement = this.SystemReplacement.Value?.Value,
                 PreventativeMaintenance = this.PreventativeMaintenance.Value?.Value,
-                Comments = this.Comments,
+                Comments = this.Comments.Value,
                 PhaseOutYear = this.PhaseOutYear.Value
             };
             return dto;
