@@ -148,7 +148,7 @@ namespace NorreRo.AWICC.Screens.PreventativeMaintenance.ViewModel.Sections
         /// </summary>
         public SafetyDto CreateDto()
         {
-            return new SafetyDto {EmergencyStop = EmergencyStop.Value?.Value, Controls = Controls.Value?.Value, Interlocks = Interlocks.Value?.Value, Comments = Comments};
+            return new SafetyDto {EmergencyStop = EmergencyStop.Value?.Value, Controls = Controls.Value?.Value, Interlocks = Interlocks.Value?.Value, Comments = Comments.Value};
         }
 
 
