@@ -251,7 +251,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
         {
             if (!_isDisposed)
             {
-                if (disposing)
+                if (disposing && Indications.Value != null)
                 {
                     foreach (var indication in Indications.Value)
                     {
