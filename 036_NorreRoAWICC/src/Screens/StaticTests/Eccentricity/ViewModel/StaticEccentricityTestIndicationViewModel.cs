@@ -174,6 +174,9 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
             // When the command fails only because an audit reason is required, the user is asked
             // for one and the confirm is resent with it; cancelling the dialog reverts the
             // indication instead.
+            var retried = false;
+            var reverted = false;
+            var retryResult = default(Result<Unit, IValidationState>);
             await this.SendConfirmValueCommand(value)
                .TapErrorIf(
                    c => c.ToErrors().Any(d => d.ErrorCode == GeneralErrors.ReasonRequired().ErrorCode),
@@ -183,20 +186,22 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
                            var show = this._visualizationService.ShowModalWorkspace(auditVM);
                            if (show)
                            {
-                               // The result of the retry is discarded here; the validated result
-                               // registered below comes from the first attempt.
-                               _ = await this.SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+                               // The result of the retry is kept; the validated result
+                               // registered below comes from the retry.
+                               retryResult = await this.SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+                               retried = true;
                            }
                            else
                            {
                                await this.SendRevertValueCommand().ConfigureAwait(false);
+                               reverted = true;
                            }
 
                            // Released after either branch so the dialog instance from the factory
                            // is not kept alive.
                            this._auditabilityDialogFactory.Release(auditVM);
                        })
-                   .Finally(result => this.Indication.RegisterValidatedResult(result))
+                   .Finally(result => reverted || this.Indication.RegisterValidatedResult(retried ? retryResult : result))
                    .ConfigureAwait(false);
 
             // Observers are notified whether the confirm succeeded, was retried or was reverted.
