@@ -210,7 +210,9 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
         /// </summary>
         protected override async Task Confirm(decimal? value)
         {
-            await SendConfirmValueCommand(value)
+            Result<Unit, IValidationState>? resent = null;
+            var reverted = false;
+            var finalResult = await SendConfirmValueCommand(value)
                 .TapErrorIf(c => c.ToErrors().Any(d => d.ErrorCode == PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValidationMessages.GeneralErrors.ReasonRequired().ErrorCode),
                     async x =>
                     {
@@ -220,19 +222,24 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
                         var hasReasonWorkspaceShown = _visualizationService.ShowModalWorkspace(auditVM);
                         if (hasReasonWorkspaceShown)
                         {
-                            await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
+                            resent = await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString()).ConfigureAwait(false);
                         }
                         else
                         {
                             await SendRevertValueCommand().ConfigureAwait(false);
+                            reverted = true;
                         }
                         // Release runs on both branches, so the dialog view model goes back to the
                         // factory whether the value was confirmed or reverted.
                         _auditabilityDialogFactory.Release(auditVM);
                     })
-                .Finally(result =>
-                    Indication.RegisterValidatedResult(result))
+                .Finally(result => resent ?? result)
                 .ConfigureAwait(false);
+
+            if (!reverted)
+            {
+                Indication.RegisterValidatedResult(finalResult);
+            }
 
             await NotifyObserver().ConfigureAwait(false);
         }
