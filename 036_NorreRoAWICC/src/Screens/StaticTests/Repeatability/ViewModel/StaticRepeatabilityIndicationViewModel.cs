@@ -183,6 +183,8 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
             // If the confirm fails with a reason-required error, an audit reason dialog is shown.
             // A chosen reason resends the confirmation with that reason; cancelling reverts the
             // indication instead. Either way the dialog is released afterwards.
+            Result<Unit, IValidationState>? retried = null;
+            var reverted = false;
             await SendConfirmValueCommand(value)
                 .TapErrorIf(c =>
                     c.ToErrors().Any(d => d.ErrorCode == AwiccMessages.ReasonRequired().ErrorCode), async x =>
@@ -190,17 +192,18 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
                     var auditVM = _auditabilityDialogFactory.Create();
                     if (_visualizationService.ShowModalWorkspace(auditVM))
                     {
-                        await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString())
+                        retried = await SendConfirmValueCommand(value, auditVM.SelectedReason.Value.Reason.ToString())
                             .ConfigureAwait(false);
                     }
                     else
                     {
                         await SendRevertValueCommand().ConfigureAwait(false);
+                        reverted = true;
                     }
 
                     _auditabilityDialogFactory.Release(auditVM);
                 })
-                .Finally(result => Indication.RegisterValidatedResult(result))
+                .Finally(result => reverted || Indication.RegisterValidatedResult(retried ?? result))
                 .ConfigureAwait(false);
             // The observer is told after every confirm attempt, including failed or cancelled
             // ones, so that it can reload the state.
