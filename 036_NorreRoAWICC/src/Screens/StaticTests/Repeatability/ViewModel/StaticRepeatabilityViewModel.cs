@@ -272,7 +272,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
                             await ValidateAndSetState(CreateTestDto(), 0, CancellationToken.None).ConfigureAwait(true);
                             return x;
                         })
-                        .TapIf(TestSetup.IsValid, () => Refresh(0, CancellationToken.None))
+                        .Tap(() => TestSetup.IsValid ? Refresh(0, CancellationToken.None) : Task.CompletedTask)
                     .ConfigureAwait(true);
             }
         }
@@ -373,7 +373,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
                     State.TestId.Stage,
                     State.TestId.LaneNumber,
                     State.TestId.ConveyorNumber,
-                    TestExecution.Indications.Value.Count, RangeNo), cancellationToken).ConfigureAwait(false))
+                    TestExecution.Indications.Value.Count, RangeNo), cancellationToken).ConfigureAwait(true))
                 .Tap(testOrder =>
                 {
                     _directConnectionService.SendTestOrder<TestOrderDto, TestOrder>(testOrder,
@@ -519,7 +519,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
         /// </summary>
         private async Task ValidateAndCalculateTestState(StaticRepeatabilityDto dto, CancellationToken cancellationToken)
         {
-            var validationResult = await _stateManager.ValidateWithObjectStateEvaluation(dto, cancellationToken).ConfigureAwait(false);
+            var validationResult = await _stateManager.ValidateWithObjectStateEvaluation(dto, cancellationToken).ConfigureAwait(true);
             RemoveManualNotification(ChangeableString.Create<StaticRepeatabilityTranslations>(_translations, t => t.LMDCIndicationsError), NotificationSeverity.Error);
             TestSetup.RegisterValidatedMpeValue(validationResult);
             var errors = validationResult.GetValidations();
