@@ -1,7 +1,12 @@
+using System;
 using PRIRONOR.Certificates.AWICC.Domain.DeviceData;
 using PRIRONOR.Certificates.AWICC.Domain.Factories;
+using PRIRONOR.Certificates.AWICC.Domain.TestsData.Dynamic.Article;
+using PRIRONOR.Certificates.AWICC.Domain.TestsData.Dynamic.Impl.Services;
+using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
+using PRIRONOR.TD.Contracts.Devices.Enums;
 using Xunit;
 
 namespace Awicc.Tests
@@ -35,6 +40,17 @@ namespace Awicc.Tests
             Assert.Equal("123", new LanePED("123", "").Entry);
             Assert.ThrowsAny<SemanticValidationException>(() => new LanePED("", ""));
             Assert.ThrowsAny<SemanticValidationException>(() => new LanePED("12a", ""));
+        }
+
+        [Fact]
+        public void A_correction_factor_keeps_all_its_decimals()
+        {
+            var calibration = new TestArticleCalibration(Guid.NewGuid(), AutomaticWeighingType.Check, 200m, 0m, TestArticleCalibrationTarget.Device,
+                new ConveyorId(1, 1), new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITestArticleCalibrationRoundingService>());
+
+            calibration.SetCorrectionFactor(0.9875m);
+
+            Assert.Equal(4, calibration.CorrectionFactor.Value.Precision);
         }
     }
 }

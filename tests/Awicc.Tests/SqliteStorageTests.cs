@@ -146,6 +146,7 @@ namespace Awicc.Tests
                 await mediator.Send(new CreateArticleCalibrationCommand { ArticleId = article, TargetConveyorId = new ConveyorId(1, 1) });
                 await mediator.Send(new ModifyArticleCalibrationCommand { ArticleId = article, CorrectionFactor = 1m, PreWeight = 200m, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(200m, null, null, null), UsedWeights = new[] { weight } }, StaticReading1 = 200m, StaticReading2 = 200m, DynamicReading1 = 201m, DynamicReading2 = 201m });
                 await mediator.Send(new AcceptArticleCalibrationCommand { ArticleId = article });
+                Assert.True((await mediator.Send(new GetTestsStatusQuery { Stage = CertificateStage.AsFound })).DynamicArticlesCalibrated);
                 container.Resolve<PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.IAWICCContextResolver>().Get().Dispose();
             }
 
@@ -163,6 +164,10 @@ namespace Awicc.Tests
             Assert.Equal(AwiccServices.DynamicCalibration, services.Services);
             var status = await reopened.Resolve<IMediator>().Send(new GetTestsStatusQuery { Stage = CertificateStage.AsFound });
             Assert.Single(status.StaticLanesStatuses);
+            Assert.True(status.DynamicArticlesCalibrated);
+            // A Celsius certificate's temperature range on site goes up to 99 (178 is the Fahrenheit limit).
+            var temperature = await reopened.Resolve<IMediator>().Send(new PRIRONOR.Certificates.Shared.Application.TemperatureInfo.Queries.GetDefaultTemperatureInfoQuery());
+            Assert.Equal(99m, temperature.Value.TemperatureRangeOnSite.Value.Maximum);
             var calibration = Assert.Single((await reopened.Resolve<IMediator>().Send(new GetDynamicTestArticlesQuery())).Articles).Calibration;
             Assert.Equal((200m, weight), (calibration.TestLoad.TestLoad.RoundedValue, Assert.Single(calibration.TestLoad.UsedWeights)));
         }
