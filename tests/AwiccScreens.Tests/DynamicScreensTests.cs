@@ -8,6 +8,7 @@ using Castle.DynamicProxy;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
 using NorreRo.AWICC.Master;
+using NorreRo.AWICC.Navigation.Commands;
 using NorreRo.AWICC.Screens.CommonElements;
 using NorreRo.AWICC.Screens.CommonElements.Indications;
 using NorreRo.AWICC.Screens.CommonElements.Indications.Factories;
@@ -27,6 +28,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.ResumeCertificate;
 using PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SuspendCertificate;
 using PRIRONOR.Certificates.Common.ArmService;
+using PRIRONOR.Certificates.Shared.Application.LMDC.Dto.AWICC;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.Commands.CompleteTest;
@@ -72,6 +74,23 @@ namespace AwiccScreens.Tests
         }
 
         private T Unset<T>() where T : class => new ProxyGenerator().CreateInterfaceProxyWithoutTarget<T>(new Unused());
+
+        /// <summary>
+        /// The device's direct connection: asked to discard its test order, it answers with the order given, as the service
+        /// does once its busy dialog has closed (before the call returns).
+        /// </summary>
+        private sealed class Device : IInterceptor
+        {
+            private readonly TestOrderDto _answer;
+            public Device(TestOrderDto answer) => _answer = answer;
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.Name == nameof(IDirectConnectionService.DiscardTestOrderOrGetResponse))
+                    _ = ((Func<TestOrderDto, Task>)invocation.Arguments[1])(_answer);
+                else
+                    new Unused().Intercept(invocation);
+            }
+        }
 
         /// <summary>
         /// A new certificate of the host's checkweigher (600 g, d 0.1 g, e 0.1 g) or of the ranges given, at As Found,
@@ -212,6 +231,27 @@ namespace AwiccScreens.Tests
 
             await screen.Restart(ValueChangeReason.IncorrectWeight, CancellationToken.None);
             Assert.All(screen.TestExecution.Indications.Value, r => Assert.Equal((100m, false), (r.Indication.Value, r.IsConfirmed.Value)));
+        }
+
+        /// <summary>
+        /// A repeatability test that the device takes is restarted while the device holds no test order: its answer has no
+        /// order response, which counts as no readings, so the restart goes on (storing the answer threw, and the restart
+        /// was dropped).
+        /// </summary>
+        [Fact]
+        public async Task A_restart_of_a_test_the_device_takes_goes_on_when_the_device_answers_without_an_order()
+        {
+            await NewCertificateWithArticle();
+            AwiccHost.Ok(await _host.Mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false), new TolerancesToApplyDto(false, true, false, false, false, false), false)));
+            _host.Container.Register(Component.For<IDirectConnectionService>()
+                .Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDirectConnectionService>(new Device(new TestOrderDto()))).Named("DEVICE").IsDefault());
+            var screen = Open<DynamicRepeatabilityViewModel>("DYNAMIC-REPEATABILITY");
+            await screen.Initialize(CancellationToken.None);
+            screen.IsManualEntry.Value = false;
+
+            var options = new RestartOptions();
+            await screen.Restart(options, CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(30));
+            Assert.Equal((true, true), (options.Continue, options.SkipAuditReasonSelection));
         }
 
         /// <summary>
