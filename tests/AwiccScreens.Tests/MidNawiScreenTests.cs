@@ -42,11 +42,13 @@ using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TestMethods;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Application.Context.MID.Queries.GetMIDOptions;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Dtos;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Queries.GetNAWIControlInstrumentPreTest;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Queries.GetNAWIControlInstrumentSetup;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.AddOrUpdateNAWISetup;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWISetup.Commands.GetSpecData;
+using PRIRONOR.Certificates.AWICC.Application.Context.PerformanceVerifications.Queries.GetPerformanceVerificationExists;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.PrepareWeightSetsEquipment;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets;
 using PRIRONOR.Certificates.Common.ArmService;
@@ -83,6 +85,13 @@ namespace AwiccScreens.Tests
         {
             public int Count;
             public Task Process(TRequest request, CancellationToken cancellationToken) => Task.FromResult(Interlocked.Increment(ref Count));
+        }
+
+        /// <summary> Holds the requests of one kind until released, as an answer that takes its time. </summary>
+        private sealed class Held<TRequest> : IRequestPreProcessor<TRequest>
+        {
+            public readonly TaskCompletionSource Release = new TaskCompletionSource();
+            public Task Process(TRequest request, CancellationToken cancellationToken) => Release.Task;
         }
 
         private readonly AwiccHost _first = new AwiccHost();
@@ -256,6 +265,30 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary>
+        /// The MID screen filled and saved as it is edited, then given a tare of 700 g on a 600 g checkweigher: Next stays
+        /// on the screen (the failed edit left the screen marked as saved, so Next took the step with the tare unsaved).
+        /// </summary>
+        [Fact]
+        public async Task A_MID_edit_failing_after_a_saved_one_keeps_Next_on_the_screen()
+        {
+            await NewCertificate(new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m, E = 0.1m });
+            AwiccHost.Ok(await _host.Mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(true, false), new TolerancesToApplyDto(false, true, false, false, false, false), true)));
+            await AddArticle();
+            var screen = MidScreen();
+            await screen.Initialize(CancellationToken.None);
+            screen.MIDConformityViewModel.TareValue.Value = 55.3m;
+            screen.MIDVerificationsViewModel.InstrumentSealed.Value = true;
+            // The next entry once both changes are stored (the screen's handler saves them in the background).
+            for (var i = 0; i < 100 && (await _host.Mediator.Send(new GetMIDOptionsQuery())).Value is not { Conformity.TareValue: 55.3m, Verifications.InstrumentSealed: true }; i++)
+                await Task.Delay(50);
+            Assert.True(screen.IsValid);
+
+            screen.MIDConformityViewModel.TareValue.Value = 700m;
+
+            Assert.False(await screen.Save(CancellationToken.None));
+        }
+
+        /// <summary>
         /// The services to perform, reloaded as the method selection's MID change reloads them: ticking preventive
         /// maintenance then sends its command once (the reload subscribed the handlers again, so it went twice and the
         /// "abandon recorded data" dialog could show twice).
@@ -277,6 +310,34 @@ namespace AwiccScreens.Tests
             services.PreventiveMaintenance.Value = true;
 
             Assert.Equal(1, sent.Count);
+        }
+
+        /// <summary>
+        /// Performance verification ticked, then unticked while the program still asks whether verification data is
+        /// recorded: the tick stays until the answer is in, and the untick is made then (it went through at once, so the
+        /// question that guards recorded data came too late to keep the tick).
+        /// </summary>
+        [Fact]
+        public async Task An_untick_made_before_the_recorded_data_answer_is_made_once_the_answer_is_in()
+        {
+            await NewCertificate(new AutomaticWeighing.Range { Number = 1, Capacity = 2000m, DValue = 0.5m });
+            var held = new Held<GetPerformanceVerificationExistsQuery>();
+            _host.Container.Register(
+                Component.For<IRequestPreProcessor<GetPerformanceVerificationExistsQuery>>().Instance(held),
+                Component.For<IScreenElement>().ImplementedBy<ServicesToPerformViewModel>().Named("METHOD-SELECTION-SERVICES-TO-PERFORM").LifestyleTransient(),
+                Component.For<MethodSelectionTranslations>(), Component.For<MethodSelectionValidationsTranslations>(), Component.For<CommonTranslations>(),
+                Component.For<IDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDialogService>(_dialogs)));
+            var services = (ServicesToPerformViewModel)_host.Container.Resolve<IScreenElement>("METHOD-SELECTION-SERVICES-TO-PERFORM");
+            await services.Initialize(CancellationToken.None);
+            services.PerformanceVerification.Value = true;
+
+            services.PerformanceVerification.Value = false;
+            Assert.True(services.PerformanceVerification.Value);
+
+            held.Release.SetResult();
+            for (var i = 0; i < 100 && services.PerformanceVerification.Value; i++)
+                await Task.Delay(50);
+            Assert.False(services.PerformanceVerification.Value);
         }
 
         /// <summary>
