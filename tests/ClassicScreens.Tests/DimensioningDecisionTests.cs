@@ -193,5 +193,20 @@ namespace ClassicScreens.Tests
             Assert.Equal(new double?[] { 20.5, 18.5, 20.5, 18.5, 20.5, 18.5 }, Heights(procedure, false));
             Assert.Equal(IndicationResult.Warn, procedure.TestProcedureStatus);
         }
+
+        [Fact]
+        public void The_final_screen_proposes_the_last_day_of_the_calibration_month_a_year_later()
+        {
+            var (certificate, navigation) = AtDecision();
+            Decide(navigation, DecisionOption.Complete);
+            Next(navigation);
+            // Calibrated on 31 January (a resumed certificate keeps its date): the proposal does not hang on today's date.
+            certificate.DefaultAsLeftCalibrationDate = new DateTime(2026, 1, 31, 9, 30, 0);
+            foreach (var test in Current<EndingTestProceduresContainerViewModel>(navigation).GetTests().Cast<DimensioningBaseTestViewModel>())
+                Rate(test);
+            Next(navigation);
+
+            Assert.Equal(new DateTime(2027, 1, 31), Current<FinalViewModel>(navigation).NextCalibrationDate?.Date);
+        }
     }
 }
