@@ -72,6 +72,17 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void A_failed_automatic_zero_setting_alone_fails_the_device_configuration()
+        {
+            var (item, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.InitialField_A2, "TECH-034-CLV");
+            var configuration = Entity<DeviceConfigurationViewModel>(Navigation(item, certificate).Item2);
+            configuration.PassFailNAOptions = new();
+            configuration.InitializeViewModel();
+            configuration.ZeroSettingAuto = configuration.PassFailNAOptions.First(x => x.Value == PassFailNA.Fail);
+            Assert.True(configuration.DeviceConfigurationFailed);
+        }
+
+        [Fact]
         public void A_non_vehicle_scale_s_as_left_strain_point_keeps_the_weights_applied_as_found()
         {
             var (item, certificate) = Start(30, 0.01m, DeviceType.ComputingScales_2, TypeOfInspection.Subsequent_A3, "TECH-009-CLV");
