@@ -166,6 +166,36 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void An_annex_reading_that_is_not_a_process_reading_is_left_out_of_the_process_verdict()
+        {
+            var certificate = NewCertificate();
+            Calibrate(certificate, IndicationResult.Pass);
+            certificate.ErrorOfIndication.Tests.Single().Readings.Add(new ErrorOfIndicationReading
+            {
+                TestPoint = 4, TestLoad = 5, Tare = 0, Cmv = 5, IsAnnex = true,
+                AsFound = new ErrorOfIndicationReadingPoint { Value = 5.001, Deviation = 0.001 },
+            });
+
+            certificate.SaveSummaryInformation(Options.AsFound);
+
+            Assert.Equal(IndicationResult.Pass, certificate.ProcessAnnexSummary.AsFoundErrorOfIndicationResult);
+        }
+
+        /// <summary> The tare balancing component takes the slopes between the readings that hold a value for the pass asked. </summary>
+        [Fact]
+        public void The_tare_balancing_component_is_nil_without_two_readings_of_the_pass()
+        {
+            var certificate = NewCertificate();
+            Calibrate(certificate, IndicationResult.Pass);
+            var components = NorreRo.Core.Proxy.Current.Get<NorreRo.Dkd.Calculations.IUncertaintyComponents>();
+
+            // The readings were taken as found only.
+            Assert.Equal(0, components.GetUncertaintyDueToTareBalancingOperation(certificate, Options.AsLeft));
+            certificate.ErrorOfIndication.Tests.Single().Readings.RemoveRange(1, 2);
+            Assert.Equal(0, components.GetUncertaintyDueToTareBalancingOperation(certificate, Options.AsFound));
+        }
+
+        [Fact]
         public void A_reading_not_judged_or_no_required_accuracy_leaves_the_process_annex_without_a_verdict()
         {
             var certificate = NewCertificate();

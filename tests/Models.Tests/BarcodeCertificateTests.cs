@@ -53,6 +53,11 @@ namespace Models.Tests
             Assert.Equal(points.Select(x => x.TestPointName.Value), reloaded.TestProcedures.ReadingMergingTestsInfo.ReadingMergingTests.Single().TestPoints.Select(x => x.TestPointName.Value));
         }
 
+        /// <summary> A certificate read back with no reading merging test has no overall test status yet. </summary>
+        [Fact]
+        public void Tests_without_a_reading_merging_test_have_no_overall_status() =>
+            Assert.Equal(PassAdjustedFailNaOption.Na, new BarcodeTestProcedureContainer { ReadingMergingTestsInfo = new ReadingMergingTestsInfo() }.OverallTestStatus);
+
         /// <summary>
         /// The program stores the spec data on leaving each screen: leaving the first (system details), before the
         /// reader details screen builds the readers' conditions, stores the system's data; once built, a reader's
