@@ -41,6 +41,22 @@ namespace ClassicScreens.Tests
         public void A_new_barcode_inspection_runs_from_its_item_to_a_completed_queue_entry() =>
             Inspect(Start);
 
+        /// <summary> A reader of a listed barcode type needs no custom type. </summary>
+        [Fact]
+        public void A_reader_of_a_listed_barcode_type_needs_no_custom_type()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            var reader = BarcodeReaderViewModel.CreateEmptyBarcodeReader(null, 65);
+            (reader.Manufacturer, reader.Model, reader.SerialNumber) = ("Acme", "C5", "R-1");
+            reader.BarcodeType = reader.BarcodeTypesCollection.First();
+            reader.Position = reader.PositionsCollection.First();
+            reader.BarcodePositionsDictionary[BarcodePosition.Top] = true;
+
+            reader.Validate();
+
+            Assert.True(reader.IsValid, string.Join(", ", reader.Messages.Select(x => x.Key)));
+        }
+
         /// <summary> A certificate as the navigation starts a new one, in a container of its own (a new process). </summary>
         internal static BarcodeCertificate Start()
         {
