@@ -42,7 +42,7 @@ namespace Btr.Tests
         /// <summary>
         /// The BTR job through the module's mediator: a certificate for a balance (200 kg, d 0.01 kg), a weight set chosen
         /// for it, percent error on, a 100 kg load on point 1 read as 100.05 kg as found and 100.01 kg as left; the readings
-        /// give 0.05 % and 0.01 %, the test finishes, and the stored certificate holds the device with its readings.
+        /// give 0.05 % and 0.01 %, the test is open until it finishes, and the stored certificate holds the device with its readings.
         /// </summary>
         [Fact]
         public void A_certificate_for_a_device_records_readings_gives_their_percent_error_and_stores_them()
@@ -83,6 +83,7 @@ namespace Btr.Tests
 
             var result = Ok(Send(new GetBasicTestIndicationsQuery(Device))).Single();
             Assert.Equal("WS-1", Assert.Single(Ok(Send(new GetDeviceSelectedWeightSetsQuery { DeviceId = Device })).WeightSets.Value).WeightSetNumber);
+            Assert.Equal(TestState.Open, Ok(Send(new GetBasicTestStateQuery(Device))));
             Ok(Send(new FinishBasicTestCommand { Finish = new BasicTestFinishCandidate { DeviceId = Device } }));
             var stored = _fixture.Container.Resolve<IStorageRegistry>().GetRegisteredResolvers<BtrCertificateStorage>().Single()
                 .Get(default).GetAwaiter().GetResult();
