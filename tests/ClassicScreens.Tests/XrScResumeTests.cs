@@ -103,5 +103,21 @@ namespace ClassicScreens.Tests
             Assert.Equal("Torn curtain", resumed.SpecificTestingProcedures.UnsatisfactoryDescription);
             Assert.Equal(0.3, resumed.RadiationMeasurements.Measurements[1].Reading);
         }
+
+        /// <summary> The final screen of a certificate that holds remarks shows them, so its save keeps them. </summary>
+        [Fact]
+        public void The_final_screen_shows_the_stored_remarks_and_its_save_keeps_them()
+        {
+            _ = Wpf.Value;
+            var module = ModuleHost.Certificate<IXrScCertificate>(new CertificateInstaller());
+            module.Code = module.StartCode = "XRSC";
+            module.LoadDsmDevice(ModuleHost.Device(15, 0.01m), true);
+            module.Remarks = "Shield replaced";
+            var final = Screen<FinalViewModel>(module);
+            final.InitializeViewModel();
+            Assert.Equal("Shield replaced", final.Remarks);
+            Save(final);
+            Assert.Equal("Shield replaced", module.Remarks);
+        }
     }
 }
