@@ -49,6 +49,7 @@ namespace NorreRo.AWICC.Screens.WeightSet.ViewModel
             // the selection is read from and stored into it.
             await _mediator.Send(new PrepareWeightSetsEquipmentCommand(), cancellationToken).ConfigureAwait(false);
             await base.Init(cancellationToken).ConfigureAwait(false);
+            Elements.CollectionChanged += SelectedWeightSetsChanged;
         }
 
         protected override Task<Result<SelectedWeightSetsResponse, IValidationState>> SendGetSelectedWeightSetsQuery(System.Threading.CancellationToken cancellationToken)
