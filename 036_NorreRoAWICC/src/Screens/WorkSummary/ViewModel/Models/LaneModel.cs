@@ -136,7 +136,7 @@ namespace NorreRo.AWICC.Screens.WorkSummary.ViewModel.Models
 
             _externalScale = externalScale;
             // Article calibration may already be finished before this lane is built, which lets
-            // Initialize and OnStaticTestsDone go straight to Done.
+            // Initialize and OnStaticTestsDone skip DynamicCalibration.
             _dynamicCalibrationFinished = articlesCalibrated;
 
             _stage = stage;
@@ -182,9 +182,10 @@ namespace NorreRo.AWICC.Screens.WorkSummary.ViewModel.Models
             };
 
             // Static tests done here or externally both move the lane on; the next state depends
-            // only on whether article calibration is finished.
+            // on whether dynamic tests are done and whether article calibration is finished.
             if(StaticTestStatus == StaticTestStatus.Done || StaticTestStatus == StaticTestStatus.External)
-                State = _dynamicCalibrationFinished ? LaneTestState.Done : LaneTestState.Dynamic;
+                State = DynamicTestsDone ? LaneTestState.Done
+                    : _dynamicCalibrationFinished ? LaneTestState.Dynamic : LaneTestState.DynamicCalibration;
             else
                 State = LaneTestState.Static;
         }
@@ -231,7 +232,8 @@ namespace NorreRo.AWICC.Screens.WorkSummary.ViewModel.Models
         {
             // An event always records Done, even if the status was External before.
             StaticTestStatus = StaticTestStatus.Done;
-            State = _dynamicCalibrationFinished ? LaneTestState.Done : LaneTestState.Dynamic;
+            State = DynamicTestsDone ? LaneTestState.Done
+                : _dynamicCalibrationFinished ? LaneTestState.Dynamic : LaneTestState.DynamicCalibration;
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
