@@ -80,7 +80,7 @@ namespace NorreRo.BurCalCert.Screens.Device.ViewModels
             // Notifiables are registered before the children initialize so their change
             // notifications reach this step.
             AddNotifiables(InfoViewModel, DetailsViewModel);
-            await DetailsViewModel.Initialize(cancellationToken).ConfigureAwait(false);
+            await DetailsViewModel.Initialize(cancellationToken).ConfigureAwait(true);
             await InfoViewModel.Initialize(cancellationToken).ConfigureAwait(true);
 
             // Devices information is loaded only when both validators pass on entry.
@@ -144,7 +144,8 @@ namespace NorreRo.BurCalCert.Screens.Device.ViewModels
             var devicesCompletedValidationResult = await this._devicesCompletedValidator.Validate(cancellationToken).ConfigureAwait(true);
 
             // The combined result is used only for its side effect on _isValid; if either
-            // validation failed, _isValid keeps its previous value.
+            // validation failed, _isValid stays false.
+            this._isValid = false;
             infoSectionValidationResult.Combine(devicesCompletedValidationResult, ValidationStateBuilder.Flatten)
                 .Map((isInfoSectionValid, areDevicesValid) => isInfoSectionValid && areDevicesValid)
                 .Tap(isValid => this._isValid = isValid);
@@ -172,7 +173,7 @@ namespace NorreRo.BurCalCert.Screens.Device.ViewModels
                 this.InfoViewModel.DevicesInfo.ForEach(device => device.RegisterValidatedResult(res));
                 await ValidateAsync(cancellationToken).ConfigureAwait(true);
                 CommandManager.InvalidateRequerySuggested();
-                return ValidationStateBuilder.Pure();
+                return res;
             }).ConfigureAwait(false);
 
             return status;
