@@ -68,7 +68,9 @@ public static class LarsExtensions
 
         // A missing name makes FirstOrDefault return the default value, so ToLong then throws
         // ArgumentNullException.
-        return parameters.FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)).ToLong();
+        var param = parameters.FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+        param.ToLong();
+        return long.TryParse(param.Value, out var result) ? result : 0;
     }
 
     public static decimal ToDecimal(
