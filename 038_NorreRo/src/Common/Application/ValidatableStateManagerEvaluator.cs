@@ -53,15 +53,16 @@ namespace NorreRo.Common.Application
             //Result is not checked here, because only change the state of the object.
             Result<Unit, IValidationState> validationResult = await this._dataValidator.ValidateAsync(state.CurrentValue, cancellationToken).ConfigureAwait(false);
 
-            // Finally runs SetState and EvaluateObject whatever the validation outcome was. The
-            // task EvaluateObject returns is not awaited. After that, an invalid result gets its
+            // A valid result is evaluated first; SetState and EvaluateObject then run whatever the
+            // validation outcome was, and both evaluations are awaited. Then an invalid result gets its
             // errors passed to EvaluateInvalidState.
-            await validationResult.Tap(() => { state.EvaluateValidState(cancellationToken); })
+            var evaluated = (await validationResult.Tap(() => state.EvaluateValidState(cancellationToken)).ConfigureAwait(false))
                 .Finally(() =>
                 {
                     state.CurrentValue.SetState(state, cancellationToken);
-                    this.EvaluateObject(state.CurrentValue);
-                }).TapError((IValidationState err) => state.EvaluateInvalidState(err.ToErrors(), cancellationToken)).ConfigureAwait(false);
+                });
+            await this.EvaluateObject(state.CurrentValue).ConfigureAwait(false);
+            await evaluated.TapError((IValidationState err) => state.EvaluateInvalidState(err.ToErrors(), cancellationToken)).ConfigureAwait(false);
 
             // The state is recorded after validation and application, and it is skipped when it
             // equals the state currently on top of the history.
