@@ -28,7 +28,7 @@ namespace NorreRo.Common.Domain.Titrators.Extensions
         {
             // On success the value is wrapped with Maybe.From, so a null value also ends up as
             // None.
-            return self.IsFailure ? Maybe<T>.None : self.Map(Maybe<T>.From);
+            return self.IsFailure ? Result.Failure<Maybe<T>, IValidationState>(self.Error) : self.Map(Maybe<T>.From);
         }
     }
 }
