@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using MediatR;
+using NorreRo.Common.Domain.Extensions;
 using NorreRo.Common.Domain.SpecData;
 using NorreRo.Common.Domain.Titrators.Extensions;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
@@ -34,9 +35,10 @@ namespace NorreRo.Common.Infrastructure.SpecData
             // half-applied update.
             var results = await Task.WhenAll(_specDataUpdaters.Select(specDataUpdater => specDataUpdater.Update(cancellationToken))).ConfigureAwait(false);
             // Aggregate combines the results; Tap runs the save only on success, so one failed
-            // updater prevents the save.
+            // updater prevents the save and its errors are logged.
             await results.Aggregate()
                 .Tap(units => _specDataService.SaveSpecificationData(cancellationToken))
+                .TapError(error => _logger.LogState(error))
                 .ConfigureAwait(false);
         }
     }
