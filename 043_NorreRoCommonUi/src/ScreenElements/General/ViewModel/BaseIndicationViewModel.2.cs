@@ -287,12 +287,12 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
 		#region Confirm Indication
 
 		/// <summary>
-		/// Blocks the UI thread on the async check. A positive result re-raises BeforeChange with
+		/// Awaits the async check on the UI thread. A positive result re-raises BeforeChange with
 		/// the current value, sending it through the same save or audit path as a typed edit.
 		/// </summary>
-		protected virtual void ConfirmIndication()
+		protected virtual async void ConfirmIndication()
 		{
-			var result = EvaluateValueConfirmRequired(Indication.Value).GetAwaiter().GetResult();
+			var result = await EvaluateValueConfirmRequired(Indication.Value).ConfigureAwait(true);
 
 			if (!result)
 			{
