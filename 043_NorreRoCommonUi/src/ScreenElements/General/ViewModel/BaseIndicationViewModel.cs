@@ -154,8 +154,8 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
             Indication.AfterChange += IndicationOnAfterChange;
 
             AddValidables(Indication);
-            // Runs validation synchronously, so a validator that needs the UI thread to finish
-            // would block here.
+            // Starts validation without waiting for it, so a validator that needs the UI thread
+            // can finish.
             SetIndication(indication, false);
         }
 
@@ -255,9 +255,9 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
             Indication.Populate(value, raiseAfterChange ? ValueChangeEvents.AfterChange : ValueChangeEvents.None);
             
             SetReadingCommand(value, ValueSource.ManualInput, ValueChangeReason.Operation);
-            // Blocks until validation finishes, so callers get the validation state as soon as
-            // this returns.
-            ValidateDataAsync(CancellationToken.None).GetAwaiter().GetResult();
+            // Starts validation without blocking the calling thread; the validation state is
+            // updated when it finishes.
+            _ = ValidateDataAsync(CancellationToken.None);
         }
 
         protected async Task<RangedNumeric> GetReadingPreviewValue(RangedNumeric newValue, CancellationToken cancellationToken)

@@ -670,14 +670,15 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
         public void SetValue(decimal? value, object changeContext, ValueChangeEvents eventsToRaise)
         {
             Load.SetValue(value, changeContext, eventsToRaise);
-            // Validation runs after every programmatic set, so errors update without a user edit.
-            ValidateDataAsync(default).GetAwaiter().GetResult();
+            // Validation starts after every programmatic set, so errors update without a user edit;
+            // it is not waited for, so a validator that needs the UI thread can finish.
+            _ = ValidateDataAsync(default);
         }
 
         public void SetValue(decimal? value, ValueChangeEvents eventsToRaise)
         {
             Load.SetValue(value, eventsToRaise);
-            ValidateDataAsync(default).GetAwaiter().GetResult();
+            _ = ValidateDataAsync(default);
         }
 
         #endregion ITestLoad
