@@ -72,22 +72,27 @@ namespace NorreRo.CommonUi.ScreenElements.Loading
                 () => _visualizationService?.ShowModalWorkspace(vm), cts.Token,
                 TaskCreationOptions.LongRunning, TaskScheduler.FromCurrentSynchronizationContext());
 
-            var isAsync = await TryExecuteAsyncCommand(command, commandParameter).ConfigureAwait(true);
-            if (!isAsync)
+            try
             {
-                // Gives the dispatcher a short moment to show the dialog before a synchronous
-                // command holds the UI thread.
-                await Task.Delay(50).ConfigureAwait(true);
-                command.Execute(commandParameter);
+                var isAsync = await TryExecuteAsyncCommand(command, commandParameter).ConfigureAwait(true);
+                if (!isAsync)
+                {
+                    // Gives the dispatcher a short moment to show the dialog before a synchronous
+                    // command holds the UI thread.
+                    await Task.Delay(50).ConfigureAwait(true);
+                    command.Execute(commandParameter);
+                }
             }
-
-            // ContextIdle lets queued UI work run first, so the dialog closes only after the
-            // command's effects have been processed.
-            Application.Current?.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle,
-                new Action(() =>
-                    {
-                        Stop(vm, cts);
-                    }));
+            finally
+            {
+                // ContextIdle lets queued UI work run first, so the dialog closes only after the
+                // command's effects have been processed.
+                Application.Current?.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle,
+                    new Action(() =>
+                        {
+                            Stop(vm, cts);
+                        }));
+            }
 
             await loadingDialogTask.ConfigureAwait(true);
         }
