@@ -168,7 +168,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
 		{
 			BeforeChange?.Invoke(this, e);
 
-			e.CancelChange = IsReadonly;
+			e.CancelChange = e.CancelChange || IsReadonly;
 			if(!e.CancelChange)
 				TryUpdateLoad(e.NewValue);
 			e.CancelChange = true;
@@ -289,10 +289,10 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
 			try
 			{
 				var dialogResult = _visualizationService.ShowModalWorkspace(model);
-				if(!dialogResult)
+				if(!dialogResult || IsReadonly)
 					return;
 
-				// Runs only on a confirmed dialog. It keeps the current load and takes the weights
+				// Runs only on a confirmed dialog when not read-only. It keeps the current load and takes the weights
 				// chosen in the dialog. The workspace is released even if the update throws.
 				TryUpdateLoad(Load.Value, model.SelectedWeights);
 			}
