@@ -273,6 +273,8 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
 			Load.Populate(value.TestLoad, events);
 			if(TestLoad.Cmv.HasValue)
 				Cmv.Populate(TestLoad.Cmv.Value, events);
+			else
+				Cmv.SetValue(null, events);
 			Load.Validate();
 			Load.RefreshNotifications();
 		}

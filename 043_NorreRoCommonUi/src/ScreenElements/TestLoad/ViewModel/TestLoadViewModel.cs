@@ -379,11 +379,14 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
             TestLoad = value ?? throw new ArgumentNullException(nameof(value));
 
             Load.Populate(value.TestLoad, events);
-            // Cmv is repopulated only when the DTO carries one. Otherwise the previous Cmv display
-            // is kept.
+            // Cmv is repopulated when the DTO carries one. Otherwise the Cmv display is cleared.
             if (TestLoad.Cmv.HasValue)
             {
                 Cmv.Populate(TestLoad.Cmv.Value, events);
+            }
+            else
+            {
+                Cmv.SetValue(null, events);
             }
 
             // The command candidate references the same DTO instance, so the next save sends what
