@@ -190,8 +190,9 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
 
             // Every capacity is saved even after an earlier failure; the method returns false if
             // any step failed.
-            foreach (var deviceCapacity in DeviceCapacities)
-                result &= await deviceCapacity.Save(cancellationToken);
+            if (DeviceCapacities != null)
+                foreach (var deviceCapacity in DeviceCapacities)
+                    result &= await deviceCapacity.Save(cancellationToken);
             return result;
         }
 
@@ -202,12 +203,12 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
         }
         public WeighingDeviceDetailsViewModel EnableVerifications(bool enable)
         {
-            // DeviceCapacities stays null until Initialize succeeds, so this must not be called
-            // before that.
-            foreach (var deviceCapacity in DeviceCapacities)
-            {
-                deviceCapacity.SetReadonly(!enable);
-            }
+            // DeviceCapacities stays null until Initialize succeeds; there is then nothing to set.
+            if (DeviceCapacities != null)
+                foreach (var deviceCapacity in DeviceCapacities)
+                {
+                    deviceCapacity.SetReadonly(!enable);
+                }
             return this;
         }
 
