@@ -41,10 +41,15 @@ namespace NorreRo.CommonUi.Screens.Customer.ViewModel
         public async Task Init(CancellationToken cancellationToken)
         {
             var customer = await _mediator.Send(new GetCustomerDataQuery(), cancellationToken).ConfigureAwait(true);
+            if (!customer.IsSuccess)
+            {
+                SetReadonly();
+                return;
+            }
             // Fields are made writable while values are assigned and locked again afterwards, so
             // assignment is not blocked by read-only state.
             SetReadonly(false);
-            // Uses the result value without checking success, so a failed query will throw here.
+            // The result value is only read once the query has succeeded.
             Id.Value = customer.Value.CustomerId;
             // SafeAt fills the fixed slots from a list of any length; with two names, Name3 and
             // Name4 get whatever SafeAt returns for a missing index.
