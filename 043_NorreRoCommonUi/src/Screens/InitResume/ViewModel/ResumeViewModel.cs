@@ -82,7 +82,7 @@ namespace NorreRo.CommonUi.Screens.InitResume.ViewModel
                     CertificatePath = request.CertificatePath,
                     AssignmentContactData = request.AssignmentContactData,
                     ServiceProvider = request.ServiceProvider,
-                    ServiceOrder = request.ServiceProvider,
+                    ServiceOrder = request.ServiceOrder,
                     ArmDevice = request.ArmDevice
                 }
             };
