@@ -137,9 +137,9 @@ public abstract class SelectEquipmentViewModel<TEquipmentDto> : Engine.ViewModel
   private void RefreshDevicesCollection()
   {
     this.EquipmentView.Refresh();
-    // The total is the unfiltered count, so with 10 items and 3 matching the pager still reports
-    // 10 records.
-    this.Pager.SetTotalRecords(this.Equipment.Count);
+    // The total is the filtered count, so with 10 items and 3 matching the pager reports
+    // 3 records.
+    this.Pager.SetTotalRecords(this.EquipmentView.OfType<EquipmentViewModel<TEquipmentDto>>().Count());
 
     this.RaisePropertyChanged(nameof(EquipmentDisplay));
   }
