@@ -181,7 +181,11 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 				// instance, or compares equal, to one of the available devices; otherwise it is
 				// skipped.
 				var viewModel = viewModels.FirstOrDefault(x => x.Dto == device.Value);
-				viewModel?.Selected.Init(true);
+				if (viewModel != null)
+				{
+					viewModel.Selected.Init(true);
+					_selectedDevices.Add(viewModel.Dto);
+				}
 			}
 
 			// Selected rows are added first; OrderBy is stable, so the server order is kept within
@@ -192,7 +196,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeighingDevices.ViewModel
 			}
 
 			// Handlers are attached only after the Init calls above, so marking the initial
-			// selection does not raise SelectionChanged and does not fill _selectedDevices.
+			// selection does not raise SelectionChanged; _selectedDevices is filled directly above.
 			SetupSelecting();
 			SetupFiltering();
 
