@@ -31,6 +31,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets {
         /// </summary>
         private WeightSetSortType _sortType = WeightSetSortType.Default;
         private SortDirection _sortDirection;
+        private bool _isSettingProperties;
 
         /// <summary>
         /// Every sortable column must be registered here, or it is neither watched nor reset when
@@ -70,6 +71,10 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets {
         public event EventHandler<ElementChangedEventArgs> ElementChanged;
 
         private void PropertyAfterChange(object sender, EventArgs e) {
+            if (_isSettingProperties) {
+                return;
+            }
+
             if (sender is ViewModelProperty<SortDirection> vmProp) {
                 _sortType = _propertyToSortTypeBinding[vmProp];
                 _sortDirection = vmProp.Value;
@@ -89,8 +94,13 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets {
         }
 
         private void SetProperties() {
-            foreach (var kvp in _propertyToSortTypeBinding) {
-                kvp.Key.Value = _sortType == kvp.Value ? _sortDirection : SortDirection.None;
+            _isSettingProperties = true;
+            try {
+                foreach (var kvp in _propertyToSortTypeBinding) {
+                    kvp.Key.Value = _sortType == kvp.Value ? _sortDirection : SortDirection.None;
+                }
+            } finally {
+                _isSettingProperties = false;
             }
         }
 
