@@ -297,17 +297,17 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
                 .ConfigureAwait(true);
         }
 
-        private void ModelDelete(object sender, EventArgs e)
+        private async void ModelDelete(object sender, EventArgs e)
         {
             if (sender is WeightSetModel model)
             {
                 model.DeleteRequired -= ModelDelete;
                 Elements.Remove(model);
             }
-            // The event handler is synchronous, so it blocks until the CMV configuration has been
-            // fetched again for the remaining sets. UseCmv therefore matches the list before the
-            // property notifications go out.
-            EvaluateCmv(Elements.Select(x => x.Dto).ToList(), default).ConfigureAwait(true).GetAwaiter().GetResult();
+            // The event handler awaits until the CMV configuration has been fetched again for the
+            // remaining sets. UseCmv therefore matches the list before the property notifications
+            // go out.
+            await EvaluateCmv(Elements.Select(x => x.Dto).ToList(), default).ConfigureAwait(true);
             RaisePropertyChanged(nameof(AnyElementsSelected));
             RaisePropertyChanged(nameof(IsValid));
         }
