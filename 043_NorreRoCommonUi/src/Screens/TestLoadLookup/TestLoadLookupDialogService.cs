@@ -54,6 +54,7 @@ namespace NorreRo.CommonUi.Screens.TestLoadLookup
                 _assosiatedTestLoad?.OnLookupDeactivated();
                 _assosiatedTestLoad = null;
                 _currentWorkspace = null;
+                _overlayVisualizationService.ClearWorkspace();
             }
         }
 
