@@ -33,14 +33,25 @@ namespace NorreRo.CommonUi.Services.Screens.SelectWeighingDevices
 
             // The check and the store are separated by an await with no lock, so two overlapping
             // calls for the same key can both query the service.
-            if (!_devices.ContainsKey(key))
+            IEnumerable<T> devices;
+            bool found;
+            lock (_devices)
+            {
+                found = _devices.TryGetValue(key, out devices);
+            }
+
+            if (!found)
             {
                 // The result itself is stored, not a copy, and a failed or cancelled call stores
                 // nothing.
-                _devices[key] = await _devicesService.GetAllCustomerDevices(customerId, cancellationToken, deviceTypes).ConfigureAwait(false);
+                devices = await _devicesService.GetAllCustomerDevices(customerId, cancellationToken, deviceTypes).ConfigureAwait(false);
+                lock (_devices)
+                {
+                    _devices[key] = devices;
+                }
             }
 
-            return _devices[key];
+            return devices;
         }
     }
 }
