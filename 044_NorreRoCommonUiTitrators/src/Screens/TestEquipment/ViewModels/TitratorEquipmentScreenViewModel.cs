@@ -61,7 +61,7 @@ namespace NorreRo.CommonUi.Titrators.Screens.TestEquipment.ViewModels
         public override async Task Initialize(CancellationToken cancellationToken)
         {
             await CreateContext(cancellationToken)
-                .Map(_ => base.Initialize(cancellationToken))
+                .Tap(_ => base.Initialize(cancellationToken))
                 .Tap(_ => Validate(cancellationToken))
                 .ConfigureAwait(true);
         }
