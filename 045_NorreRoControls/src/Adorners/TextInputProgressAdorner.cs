@@ -122,7 +122,7 @@ namespace NorreRo.Controls.Adorners
             AddVisualChild(_progressMessageElement);
         }
 
-        protected override int VisualChildrenCount => 1;
+        protected override int VisualChildrenCount => _progressMessageElement == null ? 0 : 1;
 
         protected override Visual GetVisualChild(int index) => _progressMessageElement;
 
