@@ -97,16 +97,18 @@ namespace NorreRo.Controls.Cropping
             AdornedCanvas.Measure(AdornedCanvas.RenderSize);
             AdornedCanvas.Arrange(new Rect(AdornedCanvas.RenderSize));
 
-            // Size is in DIPs while DPI is the device's, so pixel sizes match the screen rendering
+            // Size is scaled from DIPs to device pixels, so pixel sizes match the screen rendering
             // at that scale.
-            var renderBitmap = new RenderTargetBitmap((int)AdornedCanvas.ActualWidth, (int)AdornedCanvas.ActualHeight, dpiTuple.Item1, dpiTuple.Item2, PixelFormats.Default);
+            var scaleX = dpiTuple.Item1 / 96;
+            var scaleY = dpiTuple.Item2 / 96;
+            var renderBitmap = new RenderTargetBitmap((int)(AdornedCanvas.ActualWidth * scaleX), (int)(AdornedCanvas.ActualHeight * scaleY), dpiTuple.Item1, dpiTuple.Item2, PixelFormats.Default);
 
             renderBitmap.Render(AdornedCanvas);
 
             // Crop coordinates are truncated to whole numbers; a rectangle reaching past the
             // bitmap makes CroppedBitmap throw.
-            var croppedBitmap = new CroppedBitmap(renderBitmap, new Int32Rect((int)_cropRectangle.TopLeft.X,
-                (int)_cropRectangle.TopLeft.Y, (int)_cropRectangle.RectangleWidth, (int)_cropRectangle.RectangleHeight));
+            var croppedBitmap = new CroppedBitmap(renderBitmap, new Int32Rect((int)(_cropRectangle.TopLeft.X * scaleX),
+                (int)(_cropRectangle.TopLeft.Y * scaleY), (int)(_cropRectangle.RectangleWidth * scaleX), (int)(_cropRectangle.RectangleHeight * scaleY)));
 
             return BitmapFrame.Create(croppedBitmap);
         }
