@@ -99,7 +99,7 @@ namespace NorreRo.Controls
           // Hide the box when the field is partly scrolled out of view, that is, when the visible
           // part is shorter than the field (with a small tolerance). An empty intersection means
           // the field is fully outside the viewport.
-          if (intersectBounds == Rect.Empty || !_adornedElement.RenderSize.Height.GreaterThanOrAlmostEqual(intersectBounds.Height))
+          if (intersectBounds == Rect.Empty || !intersectBounds.Height.GreaterThanOrAlmostEqual(_adornedElement.RenderSize.Height))
           {
             return;
           }
