@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Media.Imaging;
 
@@ -43,6 +44,8 @@ namespace NorreRo.Controls.ImageProcessing.Impl
 
         private readonly IImageEncoderFactory _imageEncoderFactory;
         private BitmapEncoder _encoder;
+        private EncoderType _encoderType;
+        private int? _quality;
         private readonly BitmapFrame _originalBmpFrame;
         private BitmapFrame _bmpFrame;
 
@@ -52,8 +55,8 @@ namespace NorreRo.Controls.ImageProcessing.Impl
         }
 
         /// <summary>
-        /// The image is re-saved in its own RawFormat so WPF can decode it, then defaults to a JPEG
-        /// encoder.
+        /// The image is re-saved in its own RawFormat (PNG for in-memory bitmaps) so WPF can decode
+        /// it, then defaults to a JPEG encoder.
         /// </summary>
         public ImageProcessor(Image sourceImage, IImageEncoderFactory imageEncoderFactory)
         {
@@ -64,8 +67,9 @@ namespace NorreRo.Controls.ImageProcessing.Impl
             this._imageEncoderFactory = imageEncoderFactory ?? throw new ArgumentNullException("imageEncoderFactory");
             using (var ms = new MemoryStream())
             {
-                sourceImage.Save(ms, sourceImage.RawFormat);
-                _originalBmpFrame = _bmpFrame = BitmapFrame.Create(ms);
+                sourceImage.Save(ms, sourceImage.RawFormat.Guid == ImageFormat.MemoryBmp.Guid ? ImageFormat.Png : sourceImage.RawFormat);
+                ms.Position = 0;
+                _originalBmpFrame = _bmpFrame = BitmapFrame.Create(ms, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
             }
             Encoder(EncoderType.Jpeg);
         }
@@ -133,6 +137,7 @@ namespace NorreRo.Controls.ImageProcessing.Impl
         /// </summary>
         public IImageProcessor Quality(int quality)
         {
+            _quality = quality;
             switch (_encoder)
             {
                 case JpegBitmapEncoder jpegBitmapEncoder:
@@ -160,16 +165,18 @@ namespace NorreRo.Controls.ImageProcessing.Impl
         public IImageProcessor Encoder(EncoderType encoderType)
         {
             _encoder = _imageEncoderFactory.CreateEncoder(encoderType);
+            _encoderType = encoderType;
+            _quality = null;
             _encoder.Frames.Add(_bmpFrame);
             return this;
         }
 
         public Image ToImage()
         {
-            using (var stream = ToStream())
-            {
-                return Image.FromStream(stream);
-            }
+            // The image keeps reading from the stream, so the stream is left open.
+            var stream = ToStream();
+            stream.Position = 0;
+            return Image.FromStream(stream);
         }
 
         /// <summary>
@@ -179,7 +186,7 @@ namespace NorreRo.Controls.ImageProcessing.Impl
         {
             using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
-                _encoder.Save(stream);
+                SaveEncoded(stream);
             }
         }
 
@@ -189,8 +196,20 @@ namespace NorreRo.Controls.ImageProcessing.Impl
         public MemoryStream ToStream()
         {
             var bitmapStream = new MemoryStream();
-            this._encoder.Save(bitmapStream);
+            SaveEncoded(bitmapStream);
             return bitmapStream;
+        }
+
+        private void SaveEncoded(Stream stream)
+        {
+            _encoder.Save(stream);
+            // A WPF encoder saves only once, so a fresh one with the same settings is prepared.
+            var quality = _quality;
+            Encoder(_encoderType);
+            if (quality.HasValue)
+            {
+                Quality(quality.Value);
+            }
         }
 
         public BitmapFrame ToBitmapFrame()
