@@ -709,7 +709,7 @@ namespace NorreRo.Core
             }
 
             // Nothing to initialize, it's the next one in the list and out of the original definition order, just continue
-            if (nextIndex == nextInitialized.Index || nextIndex > _cert.Screens.Items.Count())
+            if (nextIndex == nextInitialized.Index || nextIndex >= _cert.Screens.Items.Count())
             {
                 return new Tuple<bool, ScreenItem>(false, null);
             }
