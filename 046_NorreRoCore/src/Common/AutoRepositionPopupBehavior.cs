@@ -100,6 +100,10 @@ namespace NorreRo.Core.Common
                 if (wnd == null)
                     wnd = Application.Current?.MainWindow;
 
+                // Without an adorned element there is nothing to test, so the popup is left as it is.
+                if (_adornedElement.Value == null)
+                    return true;
+
                 return wnd.IsElementClickable(_adornedElement.Value, _adornedElement.Value.GetType()).Item2;
             }
 
