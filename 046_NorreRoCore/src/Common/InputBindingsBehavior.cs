@@ -42,9 +42,14 @@ namespace NorreRo.Core.Common
                 return;
             }
 
-            // Handlers are added on every change of the property, including to false, so toggling
-            // it stacks further handlers.
-            element.Loaded += PropagateElementBindings;
+            // Handlers are removed before being added, so toggling never stacks them; loading only
+            // propagates while the property is true, and unloading still returns any moved bindings.
+            element.Loaded -= PropagateElementBindings;
+            element.Unloaded -= ClearElementPropagatedBindings;
+            if (e.NewValue is bool enabled && enabled)
+            {
+                element.Loaded += PropagateElementBindings;
+            }
             element.Unloaded += ClearElementPropagatedBindings;
         }
 
