@@ -25,10 +25,10 @@ namespace NorreRo.Core.Common
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // Null or non-bool input returns false rather than a Visibility.
+            // Null or non-bool input returns FalseVisibility.
             if (values == null || values.Any(x => !(x is bool)))
             {
-                return false;
+                return FalseVisibility;
             }
 
             // With an empty array, And gives TrueVisibility and Or gives FalseVisibility.
