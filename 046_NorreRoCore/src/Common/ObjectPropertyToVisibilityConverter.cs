@@ -27,11 +27,11 @@ namespace NorreRo.Core.Common
                 return FalseVisibility;
             }
 
-            // The result of Any below is discarded. Any collection, even one whose elements all
-            // have the property, ends up in the false state.
+            // A collection is in the true state when any of its elements has the property
+            // (and, with EmptyCheck, a non-empty value).
             if (value is IEnumerable enumerable)
             {
-                enumerable.Cast<object>().Any(v =>
+                var anyCheck = enumerable.Cast<object>().Any(v =>
                 {
                     PropertyInfo pInfo = v.GetType().GetProperty(parameter_string);
                     if (pInfo == null)
@@ -44,8 +44,8 @@ namespace NorreRo.Core.Common
                     return true;
                 });
                 if (InverseVisibility)
-                    return TrueVisibility;
-                return FalseVisibility;
+                    return anyCheck ? FalseVisibility : TrueVisibility;
+                return anyCheck ? TrueVisibility : FalseVisibility;
                 
             }
             else
