@@ -86,6 +86,9 @@ namespace NorreRo.Core.Common
             // declared track.
             int pad = IncludeOuterPadding ? 0 : 1;
 
+            // A grid with no declared rows behaves as one star row; declare it so it can be padded.
+            if (RowDefinitions.Count == 0)
+                RowDefinitions.Add(new RowDefinition());
             int count = RowDefinitions.Count;
             // Example: 3 rows with outer padding insert at 0, 2, 4, 6 to give 7 rows. Without it,
             // inserts at 1 and 3 give 5 rows.
@@ -96,6 +99,8 @@ namespace NorreRo.Core.Common
                 RowDefinitions.Insert(i * 2 - pad, def);
             }
 
+            if (ColumnDefinitions.Count == 0)
+                ColumnDefinitions.Add(new ColumnDefinition());
             count = ColumnDefinitions.Count;
             for (int i = pad; i <= count - pad; i++)
             {
