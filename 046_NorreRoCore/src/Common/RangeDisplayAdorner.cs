@@ -130,7 +130,7 @@ namespace NorreRo.Core.Common
                 // Nothing is drawn if the element is scrolled out of view or clipped vertically.
                 // GreaterThanOrAlmostEqual allows for floating-point error when the element is
                 // exactly fully visible.
-                if (intersection == Rect.Empty || !AdornedElement.RenderSize.Height.GreaterThanOrAlmostEqual(intersection.Height))
+                if (intersection == Rect.Empty || !intersection.Height.GreaterThanOrAlmostEqual(AdornedElement.RenderSize.Height))
                 {
                     return;
                 }
