@@ -47,6 +47,9 @@ namespace NorreRo.Core.Common
             Close += () => { };
             PopupClose += popupDurationtime => { };
             ShowPopup += popupViewModel => { };
+            CancelCertificate += () => { };
+            Warning += message => { };
+            NamedEvent += eventName => { };
         }
 
         public static event ScreenLeaveDelegate ScreenLeave;
