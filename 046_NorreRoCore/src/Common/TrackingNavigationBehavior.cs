@@ -87,11 +87,11 @@ namespace NorreRo.Core.Common
 
         public static TestPointIndex GetTrackingIndex(DependencyObject obj) => (TestPointIndex)obj.GetValue(TrackingIndexProperty);
 
-        public static void SetTrackingIndex(DependencyObject obj, int? value) => obj.SetValue(TrackingIndexProperty, value);
+        public static void SetTrackingIndex(DependencyObject obj, int? value) => obj.SetValue(TrackingIndexProperty, value.HasValue ? new TestPointIndex(value.Value) : null);
 
         public static TestPointIndex GetRequiredTrackingIndex(DependencyObject obj) => (TestPointIndex)obj.GetValue(RequiredTrackingIndexProperty);
 
-        public static void SetRequiredTrackingIndex(DependencyObject obj, int? value) => obj.SetValue(RequiredTrackingIndexProperty, value);
+        public static void SetRequiredTrackingIndex(DependencyObject obj, int? value) => obj.SetValue(RequiredTrackingIndexProperty, value.HasValue ? new TestPointIndex(value.Value) : null);
 
         public static bool NavigatedForwardRelativeTo(int? index, bool includingRequired = false) => NavigatedForward && ForwardRelativeTo(index, includingRequired);
 
