@@ -113,6 +113,7 @@ namespace NorreRo.Core.Common
             // Searches subfolders too, so every .xml file below the folder counts as a translation
             // file.
             return Directory.GetFiles(translationFolder, $"*.{TranslationFileExtension}", SearchOption.AllDirectories)
+                .OrderBy(filePath => filePath, StringComparer.Ordinal)
                 .Select(filePath => new FileInfo(filePath));
         }
 
@@ -120,11 +121,11 @@ namespace NorreRo.Core.Common
             IEnumerable<FileInfo> translationFilePaths,
             ILanguageInstance languageInstance)
         {
-            var retVal = new ConcurrentBag<KeyValuePair<string, IEnumerable<KeyValuePair<string, Tuple<string, string>>>>>();
+            var retVal = new ConcurrentBag<Tuple<long, KeyValuePair<string, IEnumerable<KeyValuePair<string, Tuple<string, string>>>>>>();
 
             // Files load in parallel, so results arrive in no fixed order; the bag is used because
             // it accepts concurrent adds.
-            Parallel.ForEach(translationFilePaths, new ParallelOptions { MaxDegreeOfParallelism = -1 }, i =>
+            Parallel.ForEach(translationFilePaths, new ParallelOptions { MaxDegreeOfParallelism = -1 }, (i, loopState, index) =>
                 {
                     try
                     {
@@ -157,7 +158,7 @@ namespace NorreRo.Core.Common
                             languageCode,
                             data);
 
-                        retVal.Add(translationDictionary);
+                        retVal.Add(Tuple.Create(index, translationDictionary));
                     }
                     catch (Exception e)
                     {
@@ -167,7 +168,7 @@ namespace NorreRo.Core.Common
                         throw;
                     }
                 });
-            return retVal;
+            return retVal.OrderBy(t => t.Item1).Select(t => t.Item2).ToList();
         }
 
         private string MatchLanguageToTranslationFile(FileInfo translationFileInfo, ILanguageInstance languageInstance)
