@@ -60,12 +60,17 @@ namespace NorreRo.Core.Common
             {
                 if (e.NewValue != null)
                 {
+                    window.Closing -= WindowClosing;
                     window.Closing += WindowClosing;
-                    // Any DataContext change unsubscribes Closing, so a new data context stops the
-                    // closing command from running.
+                    // A DataContext change keeps Closing subscribed once while a closing command is
+                    // still set.
                     window.DataContextChanged += (sender, args) =>
                     {
                         window.Closing -= WindowClosing;
+                        if (GetClosingCommand(window) != null)
+                        {
+                            window.Closing += WindowClosing;
+                        }
                     };
                 }
                 else
