@@ -30,9 +30,9 @@ namespace NorreRo.Core.Installers
 
             var windsorContainer = MiracalServiceLocator.Bootstrap.WindsorContainer;
             // Windsor names a component by its implementation's full name by default. The
-            // registration is skipped only when both the service and that name already exist, so a
-            // repeated Register call does not add a duplicate name.
-            if (!windsorContainer.HasComponentFor(interfaceType) || !windsorContainer.Kernel.HasComponent(implementationType.FullName))
+            // registration is skipped whenever that name already exists, so a repeated Register call
+            // does not add a duplicate name.
+            if (!windsorContainer.Kernel.HasComponent(implementationType.FullName))
             {
                 if (isSingleton)
                     windsorContainer.Register(Component.For(interfaceType).ImplementedBy(implementationType).LifestyleSingleton());
@@ -46,7 +46,7 @@ namespace NorreRo.Core.Installers
             Container.Current.Register<TInterface, TImplementation>(isSingleton);
 
             var windsorContainer = MiracalServiceLocator.Bootstrap.WindsorContainer;
-            if (!windsorContainer.HasComponentFor<TInterface>() || !windsorContainer.Kernel.HasComponent(typeof(TImplementation).FullName))
+            if (!windsorContainer.Kernel.HasComponent(typeof(TImplementation).FullName))
             {
                 if (isSingleton)
                     windsorContainer.Register(Component.For(typeof(TInterface)).ImplementedBy<TImplementation>().LifestyleSingleton());
@@ -86,7 +86,7 @@ namespace NorreRo.Core.Installers
 
             var windsorContainer = MiracalServiceLocator.Bootstrap.WindsorContainer;
             // implementation must be non-null, because its runtime type name is read here.
-            if (!windsorContainer.HasComponentFor<TInterface>() || !windsorContainer.Kernel.HasComponent(implementation.GetType().FullName))
+            if (!windsorContainer.Kernel.HasComponent(implementation.GetType().FullName))
                 windsorContainer.Register(Component.For(typeof(TInterface)).Instance(implementation).LifestyleSingleton());
         }
 
