@@ -20,8 +20,8 @@ namespace NorreRo.Core.Models.DataIntegrity.IntegrityRules
              {
                  foreach (var integrity in _p)
                  {
-                     // A rule whose EnforceCommand is null, such as NoIntegrity, throws here.
-                     integrity.EnforceCommand.Execute(testPoint);
+                     // A rule whose EnforceCommand is null, such as NoIntegrity, is skipped here.
+                     integrity.EnforceCommand?.Execute(testPoint);
                  }
              });
         }
