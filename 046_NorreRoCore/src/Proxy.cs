@@ -65,11 +65,11 @@ namespace NorreRo.Core
         public void RegisterInstance<T>(T instance) where T: class
         {
             // Switching from Shell container to new container
-            var currentContainer = MiracalServiceLocator.Bootstrap.WindsorContainer;
-            // Registers in Windsor unless both the service type and a component named after the
-            // instance's full type name already exist there; the instance then goes into the
+            var currentContainer = MiracalServiceLocator.Bootstrap?.WindsorContainer;
+            // Registers in Windsor, when there is one, unless a component named after the
+            // instance's full type name already exists there; the instance then goes into the
             // locator's container too.
-            if (!currentContainer.HasComponentFor<T>() || !currentContainer.Kernel.HasComponent(instance.GetType().FullName))
+            if (currentContainer != null && !currentContainer.Kernel.HasComponent(instance.GetType().FullName))
             {
                 currentContainer.Register(
                     Component.For<T>()
