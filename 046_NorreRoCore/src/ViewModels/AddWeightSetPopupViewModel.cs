@@ -69,6 +69,10 @@ namespace NorreRo.Core.ViewModels
                 // Set/change Values checkbox state and value
                 if (prevValue != _weightSetType)
                 {
+                    // System and class belong to the previous type, so they are cleared here; a
+                    // single option for the new type is selected again when the lists are read.
+                    WeightSystem = null;
+                    Class = null;
                     if (_weightSetType != null && _weightSetType.Equals(PRIRONOR.Certificates.Common.Models.WeightSetType.Leader.GetStringValue(), System.StringComparison.InvariantCulture))
                     {
                         // A Leader set always uses default nominal values, so both options are
