@@ -35,7 +35,10 @@ namespace NorreRo.Core.ViewModels
             ParentVM = parentVm;
             // Validity is reported to the top of the parent chain, so ParentVM must already be set
             // here.
-            AddIsValidListener(GetRootParent());
+            if (parentVm != null)
+            {
+                AddIsValidListener(GetRootParent());
+            }
             // The double cast through object lets the generic parent be treated as the concrete
             // base; a null parent gives a null header and footer.
             Header = ((MiraCalBaseViewModel<TCertificate>)(object)parentVm)?.Header;
