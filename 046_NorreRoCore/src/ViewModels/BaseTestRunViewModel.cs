@@ -179,9 +179,11 @@ namespace NorreRo.Core.ViewModels
 		/// </summary>
 		public void ClearTests()
 		{
-			// This does not reset CurrentTest or CurrentTestIndex and does not raise
-			// HasMultipleTests.
+			// This also resets CurrentTest and CurrentTestIndex and raises HasMultipleTests.
 			Tests.Clear();
+			CurrentTestIndex = 0;
+			CurrentTest = null;
+			RaisePropertyChanged(() => HasMultipleTests);
 		}
 		#endregion
 
