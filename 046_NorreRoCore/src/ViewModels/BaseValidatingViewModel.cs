@@ -84,8 +84,14 @@ namespace NorreRo.Core.ViewModels
                 showMessageManagementPanel = value;
 
                 RaisePropertyChanged(() => ShowMessageManagementPanel);
-                // ShowControl is raised too, since the Show* getters depend on this flag.
+                // ShowControl, the Show* getters and the filtered messages are raised too, since
+                // the Show* getters depend on this flag.
                 RaisePropertyChanged(() => ShowControl);
+                RaisePropertyChanged(() => ShowErrors);
+                RaisePropertyChanged(() => ShowWarnings);
+                RaisePropertyChanged(() => ShowInfos);
+                RaisePropertyChanged(() => Messages);
+                RaisePropertyChanged(() => MessagesVisibility);
             }
         }
 
