@@ -65,12 +65,12 @@ namespace NorreRo.Core.ViewModels
             {
                 Range toReturn = ReadingRange;
 
-                if (RangeOffset == -1)
+                if (RangeOffset == -1 && ReadingRange != null)
                 {
                     toReturn = ReadingRange.Previous;
                 }
 
-                if (RangeOffset == 1)
+                if (RangeOffset == 1 && ReadingRange != null)
                 {
                     toReturn = ReadingRange.Next;
                 }
