@@ -101,25 +101,21 @@ namespace NorreRo.Core.ViewModels
             var service = ServiceLocator.Current.GetInstance<IArmService>();
             savedCertificationCaseList.AddRange(service.GetAllCertificationCases(false));
 
-            // Left join from the service side: every stored case appears once, paired with the UI
-            // item that started from its number, or with null when that item was removed. Matching
+            // Left join from the service side: every stored case appears once, paired with the first
+            // UI item that started from its number, or with null when that item was removed. Matching
             // uses the original number so a renamed case updates its stored record instead of
             // being seen as deleted plus new.
             var savedCases =
-                from saved in savedCertificationCaseList
+                (from saved in savedCertificationCaseList
                 join current in CertificationCaseList on saved.CaseNumber equals current.OriginalCertificationCaseNumber ??
                                                                                  current.CertificationCaseNumber into gj
-                from joined in gj.DefaultIfEmpty()
-                select new { Saved = saved, UiItem = joined };
+                select new { Saved = saved, UiItem = gj.FirstOrDefault() }).ToList();
 
-            // Opposite join: UI items whose original or current number has no stored record. These
-            // get a fresh DTO below; the where clause keeps them from duplicating the pairs above.
+            // UI items not paired with a stored record above. These get a fresh DTO below; the
+            // where clause keeps them from duplicating the pairs above.
             var newCases =
                 from current in CertificationCaseList
-                join saved in savedCertificationCaseList on current.OriginalCertificationCaseNumber ??
-                                                            current.CertificationCaseNumber equals saved.CaseNumber into gj
-                from joined in gj.DefaultIfEmpty()
-                where joined == null
+                where !savedCases.Any(x => x.UiItem == current)
                 select new { Saved = (CertificationCase)null, UiItem = current };
 
             List<PRIRONOR.Certificates.Common.ArmService.CertificationCase> values = new List<PRIRONOR.Certificates.Common.ArmService.CertificationCase>();
