@@ -21,7 +21,9 @@ namespace NorreRo.Core.ViewModels.Dcsr
         {
             // The limit is passed into the translated text, so the message and the rule must use
             // the same number.
-            RuleFor(x => x.ContactName).Length(1, 25)
+            RuleFor(x => x.ContactName).NotNull()
+                .WithMessage("{0}", vm => string.Format(vm.Translations["ContactNameRange"], 25))
+                .Length(1, 25)
                 .WithMessage("{0}", vm => string.Format(vm.Translations["ContactNameRange"], 25));
 
             RuleFor(x => x.ContactPhone)
