@@ -146,8 +146,8 @@ namespace NorreRo.Core.ViewModels.Dcsr
                 var currentQuestions = CurrentArea.Groups.SelectMany(x => x.Questions).ToList();
                 foreach (var currentQuestion in currentQuestions)
                 {
-                    var savedQuestion = storageQuestions.First(q => q.QuestionId == currentQuestion.QuestionId);
-                    if (savedQuestion.SelectedAnswer != null)
+                    var savedQuestion = storageQuestions.FirstOrDefault(q => q.QuestionId == currentQuestion.QuestionId);
+                    if (savedQuestion?.SelectedAnswer != null)
                     {
                         // A saved answer with no AnswerId is a free-text answer. Its text is
                         // copied onto the current selection, if there is one.
