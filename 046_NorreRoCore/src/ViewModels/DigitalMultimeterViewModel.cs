@@ -276,12 +276,12 @@ namespace NorreRo.Core.ViewModels
 
         /// <summary>
         /// An empty filter matches everything; otherwise a case-insensitive prefix match on the
-        /// model type. A null ModelType with a non-empty filter throws here.
+        /// model type. A null ModelType with a non-empty filter does not match.
         /// </summary>
         protected override bool MatchFilterForDerivedClass(EquipmentFilter filter)
 	    {
 	        return string.IsNullOrWhiteSpace(filter.ModelType) || 
-	               ModelType.StartsWith(filter.ModelType, StringComparison.InvariantCultureIgnoreCase);
+	               (ModelType ?? "").StartsWith(filter.ModelType, StringComparison.InvariantCultureIgnoreCase);
 	    }
 
 	    protected override TitratorEquipmentBase GetTitratorEquipment(Equipment equipment)
