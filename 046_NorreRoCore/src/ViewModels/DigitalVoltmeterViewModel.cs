@@ -71,12 +71,12 @@ namespace NorreRo.Core.ViewModels
 	    
         /// <summary>
         /// An empty filter matches all entries; otherwise it is a case-insensitive prefix match,
-        /// which throws if ModelType is null while a filter is set.
+        /// which an entry without a ModelType does not satisfy.
         /// </summary>
         protected override bool MatchFilterForDerivedClass(EquipmentFilter filter)
 	    {
 	        return string.IsNullOrWhiteSpace(filter.ModelType) || 
-	               ModelType.StartsWith(filter.ModelType, StringComparison.InvariantCultureIgnoreCase);
+	               (ModelType ?? "").StartsWith(filter.ModelType, StringComparison.InvariantCultureIgnoreCase);
 	    }
 
 	    protected override TitratorEquipmentBase GetTitratorEquipment(Equipment equipment)
