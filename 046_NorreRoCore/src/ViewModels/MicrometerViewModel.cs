@@ -161,7 +161,7 @@ namespace NorreRo.Core.ViewModels
         protected override bool MatchFilterForDerivedClass(EquipmentFilter filter)
         {
             return string.IsNullOrWhiteSpace(filter.ModelType) ||
-                   ModelType.StartsWith(filter.ModelType, System.StringComparison.InvariantCultureIgnoreCase);
+                   (ModelType != null && ModelType.StartsWith(filter.ModelType, System.StringComparison.InvariantCultureIgnoreCase));
         }
 
         public override IEnumerable<BaseTitratorEquipmentViewModel> GetAlreadyDefinedEquipment()
