@@ -85,9 +85,9 @@ namespace NorreRo.Core.ViewModels
         protected override bool MatchFilterForDerivedClass(EquipmentFilter filter)
         {
             // An empty or whitespace filter matches every sensor. Otherwise the match is a
-            // case-insensitive prefix, so "ab" matches "AB-12". A null ModelType throws when a
-            // filter is set.
-            return  string.IsNullOrWhiteSpace(filter.ModelType) || ModelType.StartsWith(filter.ModelType, StringComparison.InvariantCultureIgnoreCase);
+            // case-insensitive prefix, so "ab" matches "AB-12". A null ModelType matches no
+            // filter that is set.
+            return  string.IsNullOrWhiteSpace(filter.ModelType) || (ModelType ?? "").StartsWith(filter.ModelType, StringComparison.InvariantCultureIgnoreCase);
         }
 
         public override IEnumerable<BaseTitratorEquipmentViewModel> GetAlreadyDefinedEquipment()
