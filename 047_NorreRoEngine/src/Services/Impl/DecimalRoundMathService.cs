@@ -26,12 +26,13 @@ namespace NorreRo.Engine.Services.Impl
             RoundingMode mode = RoundingMode.ToEven)
         {
             var readabilityFraction = readability.GetFractionPart();
-            // A readability with no fraction part rounds to whole units, so the step size itself
-            // is not used.
+            // A readability with no fraction part rounds to a whole multiple of the step size.
             if (readabilityFraction == 0M)
             {
                 // Whole number readability.
-                return this.Round(value, 0, mode);
+                return readability == 0M
+                    ? this.Round(value, 0, mode)
+                    : this.Round(value / readability, 0, mode) * readability;
             }
 
             // Fraction number readability.
