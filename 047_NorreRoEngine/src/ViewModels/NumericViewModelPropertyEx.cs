@@ -532,14 +532,20 @@ namespace NorreRo.Engine.ViewModels
         }
         /// <summary>
         /// The `is var _` pattern always matches, so this expression first runs the error and
-        /// success taps for their side effects and then returns `result.IsSuccess`. On failure
+        /// success taps for their side effects, then reruns the base validation and returns
+        /// `result.IsSuccess`. On failure
         /// `_validationErrors` gains the filtered errors and the value is left as it was; on
         /// success the value is populated and no errors are added.
         /// </summary>
         public virtual bool AppendValidatedResult(Result<RangedNumeric?, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null) => result
             .TapError(err => _validationErrors.AddRange(err.ToErrors().Where(filter ?? Filter)))
             .Tap(res => Populate(res, events)) is var _ &&
-            result.IsSuccess;
+            RevalidateAndReturn(result.IsSuccess);
+        private bool RevalidateAndReturn(bool success)
+        {
+            base.Validate();
+            return success;
+        }
         public bool RegisterValidatedResult(Result<RangedNumeric, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null)
         {
             _validationErrors.Clear();
@@ -548,7 +554,7 @@ namespace NorreRo.Engine.ViewModels
         public virtual bool AppendValidatedResult(Result<RangedNumeric, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null) => result
             .TapError(err => _validationErrors.AddRange(err.ToErrors().Where(filter ?? Filter)))
             .Tap(res => Populate(res, events)) is var _ &&
-            result.IsSuccess;
+            RevalidateAndReturn(result.IsSuccess);
         public bool RegisterValidatedResult(Result<Numeric?, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null)
         {
             _validationErrors.Clear();
@@ -557,7 +563,7 @@ namespace NorreRo.Engine.ViewModels
         public virtual bool AppendValidatedResult(Result<Numeric?, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null) => result
             .TapError(err => _validationErrors.AddRange(err.ToErrors().Where(filter ?? Filter)))
             .Tap(res => Populate(res, events)) is var _ &&
-            result.IsSuccess;
+            RevalidateAndReturn(result.IsSuccess);
         public bool RegisterValidatedResult(Result<Numeric, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null)
         {
             _validationErrors.Clear();
@@ -566,7 +572,7 @@ namespace NorreRo.Engine.ViewModels
         public virtual bool AppendValidatedResult(Result<Numeric, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null) => result
             .TapError(err => _validationErrors.AddRange(err.ToErrors().Where(filter ?? Filter)))
             .Tap(res => Populate(res, events)) is var _ &&
-            result.IsSuccess;
+            RevalidateAndReturn(result.IsSuccess);
         public bool RegisterValidatedResult(Result<TValue, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null)
         {
             _validationErrors.Clear();
@@ -575,7 +581,7 @@ namespace NorreRo.Engine.ViewModels
         public virtual bool AppendValidatedResult(Result<TValue, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null) => result
             .TapError(err => _validationErrors.AddRange(err.ToErrors().Where(filter ?? Filter)))
             .Tap(res => this.Populate<TValue?>(res, events)) is var _ &&
-            result.IsSuccess;
+            RevalidateAndReturn(result.IsSuccess);
         public bool RegisterValidatedResult(Result<Lockable<RangedNumeric?>, IValidationState> result, ValueChangeEvents events = ValueChangeEvents.Default, Func<ValidationError, bool> filter = null)
         {
             _validationErrors.Clear();
