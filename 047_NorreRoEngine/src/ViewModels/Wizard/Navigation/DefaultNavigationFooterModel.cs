@@ -19,12 +19,12 @@ namespace NorreRo.Engine.ViewModels.Wizard.Navigation
         }
 
         /// <summary>
-        /// Rebuilds the list from scratch on each call: earlier commands are dropped and fresh
+        /// Rebuilds the list from scratch on each call: earlier commands are released to the factory and fresh
         /// instances come from the factory. No flags set leaves it empty.
         /// </summary>
         public void SetWorkflowCommands(WorkflowCommands workflowCommands)
         {
-            _commands.Clear();
+            ReleaseCommands();
 
             // The order of these checks fixes the button order (cancel, suspend, back, next,
             // finish), whatever the flag values.
@@ -60,6 +60,20 @@ namespace NorreRo.Engine.ViewModels.Wizard.Navigation
 
         protected virtual void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ReleaseCommands();
+            }
+        }
+
+        private void ReleaseCommands()
+        {
+            foreach (var command in _commands)
+            {
+                _commandsFactory.Release(command);
+            }
+
+            _commands.Clear();
         }
 
         public void Dispose()
