@@ -18,7 +18,7 @@ namespace NorreRo.Engine.WindsorStackLifecycle
     public class NonPublicComponentActivator : DefaultComponentActivator
     {
         /// <summary>
-        /// Records which requested types already had their non-public constructors added, so each
+        /// Records which implementation types already had their non-public constructors added, so each
         /// type adds them to the model only once.
         /// </summary>
         private readonly List<Type> loadedTypes = new List<Type>();
@@ -37,11 +37,11 @@ namespace NorreRo.Engine.WindsorStackLifecycle
             // The lock keeps concurrent resolutions from adding the same constructors twice.
             lock (loadedTypes)
             {
-                if (!loadedTypes.Contains(context.RequestedType))
+                if (!loadedTypes.Contains(Model.Implementation))
                 {
-                    loadedTypes.Add(context.RequestedType);
+                    loadedTypes.Add(Model.Implementation);
 
-                    foreach (var constructorInfo in context.RequestedType.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance))
+                    foreach (var constructorInfo in Model.Implementation.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance))
                     {
                         Model.AddConstructor(
                             new ConstructorCandidate(constructorInfo,
