@@ -242,9 +242,14 @@ namespace NorreRo.Engine.Workflow
                 yield break;
             }
             Stack<IWorkflowStep<TState>> stepsStack = new Stack<IWorkflowStep<TState>>(step.Transitions.Select(t => t.TargetStep));
+            var visited = new HashSet<IWorkflowStep<TState>>();
             while (stepsStack.Count > 0)
             {
                 var thisStep = stepsStack.Pop();
+                if (!visited.Add(thisStep))
+                {
+                    continue;
+                }
                 if (thisStep.Transitions.Any())
                 {
                     foreach (var stepNext in thisStep.Transitions.Select(n => n.TargetStep))
@@ -295,7 +300,7 @@ namespace NorreRo.Engine.Workflow
             // When prevStep and resumeStep are the same object, the transitions are not rewritten.
             if (!ReferenceEquals(prevStep, resumeStep))
             {
-                prevStep.SetTransitions((from t in prevStep.Transitions where !ReferenceEquals(t.TargetStep, resumeStep) select t).Union(from t in prevStep.Transitions where ReferenceEquals(t.TargetStep, resumeStep) select t).Select(t => t.CloneWithTarget(step)).ToArray());
+                prevStep.SetTransitions(prevStep.Transitions.Select(t => ReferenceEquals(t.TargetStep, resumeStep) ? t.CloneWithTarget(step) : t).ToArray());
             }
             return Task.FromResult(step);
         }
@@ -343,7 +348,7 @@ namespace NorreRo.Engine.Workflow
             }
             CurrentViewModel = stepModel;
 
-            await _screenMonitorService.LogScreenEnteredData(step.Title.ToString()).ConfigureAwait(false);
+            await _screenMonitorService.LogScreenEnteredData(step.Title.ToString()).ConfigureAwait(true);
 
             await WizardInteractionBroker.SetWizardStep(stepModel, step.Title, commands, dialog ? WizardStepMode.Dialog : WizardStepMode.Regular, step.NavigationModelName, step.HeaderModelName, cancellationToken).ConfigureAwait(true);
         }
@@ -419,7 +424,7 @@ namespace NorreRo.Engine.Workflow
             // as well would record it twice.
             if (e.ExecutedCommand is not WorkflowCommand.Cancel)
             {
-                await _screenMonitorService.LogScreenExitedData(e.ExecutedCommand, WorkflowState).ConfigureAwait(false);
+                await _screenMonitorService.LogScreenExitedData(e.ExecutedCommand, WorkflowState).ConfigureAwait(true);
             }
             await WorkflowCommandExecuted(e).ConfigureAwait(true);
         }
@@ -486,7 +491,7 @@ namespace NorreRo.Engine.Workflow
         /// </summary>
         protected async Task Cancel(CancellationToken cancellationToken)
         {
-            await _screenMonitorService.LogScreenExitedData(WorkflowCommand.Cancel, WorkflowState).ConfigureAwait(false);
+            await _screenMonitorService.LogScreenExitedData(WorkflowCommand.Cancel, WorkflowState).ConfigureAwait(true);
             await OnCancel(cancellationToken).ConfigureAwait(true);
             Result = WorkflowResult.Cancelled;
             WizardInteractionBroker.Close();
@@ -516,7 +521,7 @@ namespace NorreRo.Engine.Workflow
 
         protected virtual Task OnSuspend(CancellationToken cancellationToken)
         {
-            RunCompleted?.Invoke(this, new GenericEventArgs<WorkflowResult>(WorkflowResult.Finished));
+            RunCompleted?.Invoke(this, new GenericEventArgs<WorkflowResult>(WorkflowResult.Suspended));
             CurrentViewModel = null;
             return Task.CompletedTask;
         }
@@ -525,7 +530,7 @@ namespace NorreRo.Engine.Workflow
         {
             // A failed Save keeps the wizard on the current step. In Resume mode the save is
             // skipped, so replaying the saved path does not write the screens again.
-            if (CurrentViewModel != null && (RunMode is WorkflowRunMode.Regular) && !await CurrentViewModel.Save(cancellationToken).ConfigureAwait(false))
+            if (CurrentViewModel != null && (RunMode is WorkflowRunMode.Regular) && !await CurrentViewModel.Save(cancellationToken).ConfigureAwait(true))
             {
                 return;
             }
@@ -554,7 +559,7 @@ namespace NorreRo.Engine.Workflow
                 if (History.Count > 0)
                 {
                     var historyStep = History.Peek();
-                    historyStep.SetTransitions((from t in historyStep.Transitions where !ReferenceEquals(t.TargetStep, CurrentStep) select t).Union(from t in historyStep.Transitions where ReferenceEquals(t.TargetStep, CurrentStep) select t).Select(t => t.CloneWithTarget(nextStep)).ToArray());
+                    historyStep.SetTransitions(historyStep.Transitions.Select(t => ReferenceEquals(t.TargetStep, CurrentStep) ? t.CloneWithTarget(nextStep) : t).ToArray());
                 }
             }
             else
