@@ -50,8 +50,8 @@ namespace NorreRo.EP.Master.ViewModel
             if (Ranges.Count > 0)
                 return;
             
-            // ConfigureAwait(false) means the properties below may be set off the UI thread.
-            var resultLockableDto = await _mediator.Send(new GetWeighingDeviceInfoQuery(), cancellationToken).ConfigureAwait(false);
+            // ConfigureAwait(true) keeps the properties below on the caller's (UI) context.
+            var resultLockableDto = await _mediator.Send(new GetWeighingDeviceInfoQuery(), cancellationToken).ConfigureAwait(true);
             // Both results are read through Value without a success check, so a failed query
             // throws here.
             var modelResult = resultLockableDto.Value;
