@@ -53,6 +53,7 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
         private bool _isDisposed;
         private MassUnitOfMeasure _unitOfMeasure;
         private TestId _testId;
+        private bool _useTare;
         /// <summary>
         /// This holds the last mode set by SetReadonly so that it can be reapplied after each
         /// rebuild.
@@ -126,18 +127,33 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
             var queryResult = await _courier.Send(new GetEccentricityTestPointQuery { TestId = _testId }, cancellationToken).ConfigureAwait(true);
             var eccentricityTestPoint = queryResult.Value;
             await PopulateReadings(eccentricityTestPoint.TestPoint.Readings, cancellationToken).ConfigureAwait(true);
+            if (eccentricityTestPoint.UseTare)
+            {
+                EvaluateTare(true, IsReadonly);
+            }
         }
 
         private Task OnTareChanged(EccentricityPointTareChangedEvent data, CancellationToken cancellationToken)
         {
+            if (_testId != data.PointId.TestId)
+            {
+                return Task.CompletedTask;
+            }
+
             EvaluateTare(data.UseTare, IsReadonly);
             return Task.CompletedTask;
         }
 
         private void EvaluateTare(bool useTare, bool isReadonly = false)
         {
-            // The first entry is locked whenever tare is used or the screen is read-only. This
-            // assumes at least one entry, because index 0 is read directly.
+            _useTare = useTare;
+            // The first entry is locked whenever tare is used or the screen is read-only. With no
+            // entries there is nothing to lock.
+            if (Indications.Count == 0)
+            {
+                return;
+            }
+
             Indications[0].Indication.IsReadonly = isReadonly || useTare;
 
             Indications[0].DirectConnectionEnabled.Populate(!(isReadonly || useTare));
@@ -267,6 +283,10 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
             await PopulateReadings(data.CurrentReadings, cancellationToken).ConfigureAwait(true);
             // This reapplies the screen's read-only mode, which the rebuild reset.
             SetReadonly(IsReadonly);
+            if (_useTare)
+            {
+                EvaluateTare(true, IsReadonly);
+            }
         }
 
         private async Task OnLoadChanged(EccentricityPointLoadChangedEvent data, CancellationToken cancellationToken)
