@@ -119,6 +119,11 @@ namespace NorreRo.EP.Screens.ImportAcc.ViewModels
             }
             if (e.IsSelected)
             {
+                if ((sender as CertificateToImportModel)?.HasError == true)
+                {
+                    ((CertificateToImportModel) sender).IsSelected.Value = false;
+                    return;
+                }
                 if (SelectedModel.Value != null)
                 {
                     // Unticking the previous row first keeps a single row selected; that row's own
