@@ -160,10 +160,10 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
                     TestId = _testId
                 }
             };
-            await _mediator.Send(cmd).ConfigureAwait(true);
             // The edit is always cancelled; the displayed value only changes when the points are
             // reloaded after the command, via Populate in LoadTestPoints.
             e.CancelChange = true;
+            await _mediator.Send(cmd).ConfigureAwait(true);
         }
 
         private async Task LoadTestPoints(CancellationToken cancellationToken)
@@ -179,7 +179,7 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
                 }
             }
             var testPoints = await _mediator.Send(
-                new GetLinearityTestPointsQuery{Id =  _testId}, cancellationToken).ConfigureAwait(false);
+                new GetLinearityTestPointsQuery{Id =  _testId}, cancellationToken).ConfigureAwait(true);
             // Uses &= so the selector can only be switched off here, never re-enabled by a later
             // reload; any point whose load is taken from the As Found test or imported disables it.
             NumberOfPoints.IsEnabled &= AvailableNoPoints.Count > 0 && !testPoints.Any(x =>
