@@ -312,7 +312,7 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
         {
             // The count is compared against the range loaded in Initialize. Before that, both
             // bounds are zero, so adding is never possible.
-            return Indications.Count < _maximumIndications;
+            return !IsReadonly && Indications.Count < _maximumIndications;
         }
 
         private void AddIndication()
@@ -324,7 +324,7 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
 
         private bool CanRemoveIndication()
         {
-            return Indications.Count > _minimumIndications;
+            return !IsReadonly && Indications.Count > _minimumIndications;
         }
 
         private void RemoveIndication()
