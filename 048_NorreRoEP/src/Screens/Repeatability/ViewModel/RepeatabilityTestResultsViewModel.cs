@@ -225,12 +225,17 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
         }
 
         /// <summary>
-        /// This handler has no null check and no test id filter, so a standard deviation change
-        /// from any test is shown here. It also populates with ValueChangeEvents.All, unlike the
+        /// This handler has no null check, and a standard deviation change from another test is
+        /// ignored. It also populates with ValueChangeEvents.All, unlike the
         /// other handlers.
         /// </summary>
         private Task OnStdDevChanged(RepeatabilityPointStdDevChangedEvent data, CancellationToken cancellationToken)
         {
+            if (_testId != data.PointId.TestId)
+            {
+                return Task.CompletedTask;
+            }
+
             StandardDeviation.Populate(data.StdDev, ValueChangeEvents.All);
 
             return Task.CompletedTask;
