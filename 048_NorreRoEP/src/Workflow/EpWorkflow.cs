@@ -267,13 +267,13 @@ public class EpWorkflow(
     /// cancel was triggered by the event, so OnCancel does not publish CertificateCanceledEvent
     /// again.
     /// </summary>
-    private Task OnCertificateCanceled(CertificateCanceledEvent data, CancellationToken token)
+    private async Task OnCertificateCanceled(CertificateCanceledEvent data, CancellationToken token)
     {
         _isDuringCertificateCancellation = true;
 
         try
         {
-            return Cancel(token);
+            await Cancel(token).ConfigureAwait(true);
         }
         finally
         {
