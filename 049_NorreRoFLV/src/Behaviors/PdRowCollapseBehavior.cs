@@ -16,12 +16,20 @@ namespace NorreRo.FLV.Behaviors
         : Behavior<PaddedGrid>
     {
         /// <summary>
-        /// Children are hooked at Initialized, so elements added later are not tracked.
+        /// Children are hooked at Initialized and Loaded, so elements added while loaded are not tracked.
         /// </summary>
         protected override void OnAttached()
         {
             this.AssociatedObject.Initialized += this.AssociatedObject_Initialized;
             this.AssociatedObject.Unloaded += this.AssociatedObject_Unloaded;
+            this.AssociatedObject.Loaded += this.AssociatedObject_Loaded;
+        }
+
+        private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.AssociatedObject.Unloaded -= this.AssociatedObject_Unloaded;
+            this.AssociatedObject.Unloaded += this.AssociatedObject_Unloaded;
+            this.AssociatedObject_Initialized(sender, e);
         }
 
         private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
@@ -44,6 +52,8 @@ namespace NorreRo.FLV.Behaviors
             {
                 if (child is FrameworkElement uiChild)
                 {
+                    uiChild.IsVisibleChanged -= this.Child_IsVisibleChanged;
+                    uiChild.Unloaded -= this.UiChild_Unloaded;
                     uiChild.IsVisibleChanged += this.Child_IsVisibleChanged;
                     uiChild.Unloaded += this.UiChild_Unloaded;
                 }
