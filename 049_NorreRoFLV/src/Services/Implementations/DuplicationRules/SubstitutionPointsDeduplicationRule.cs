@@ -105,6 +105,10 @@ namespace NorreRo.FLV.Services.Implementations.DuplicationRules
 				var replacement = CreateReplacementPoint(replacementWeight, duplicatedPoint, pointsArgs);
 
 				var duplicatedIndex = result.IndexOf(duplicatedPoint);
+				if (duplicatedIndex == -1)
+				{
+					continue;
+				}
 				
 				result.Insert(duplicatedIndex, replacement);
 				result.Remove(duplicatedPoint);
