@@ -403,8 +403,6 @@ namespace NorreRo.FLV.ViewModels
             if (CurrentCertificate?.OtherTests != null)
             {
                 InitValuesFromAsFound();
-                // The stored stability answer is shown again, so that the next save keeps it.
-                StabilityOfEquilibrium = PassFailNAOptions.FirstOrDefault(y => y.Value == CurrentCertificate.OtherTests.StabilityOfEquilibrium);
             }
         }
 
@@ -448,8 +446,8 @@ namespace NorreRo.FLV.ViewModels
                 CancellationOfArticles = PassFailNAOptions.FirstOrDefault(y => y.Value == CurrentCertificate.OtherTests.CancellationOfArticles);
                 NonWeighedArticles = PassFailNAOptions.FirstOrDefault(y => y.Value == CurrentCertificate.OtherTests.NonWeighedArticles);
                 // A stored value that is not among the options, or a null one, leaves that
-                // selection null. StabilityOfEquilibrium is the one pass/fail value not reloaded
-                // here.
+                // selection null.
+                StabilityOfEquilibrium = PassFailNAOptions.FirstOrDefault(y => y.Value == CurrentCertificate.OtherTests.StabilityOfEquilibrium);
                 MinSensitivity = PassFailNAOptions.FirstOrDefault(y => y.Value == CurrentCertificate.OtherTests.MinSensivitiy);
 
                 // Missing values become 0 and missing flags become false, so a range with no saved
