@@ -764,7 +764,7 @@ namespace NorreRo.FLV.ViewModels
         }
 
         /// <summary>
-        /// Conform is read with .Value, so a row with no Conform selected throws here.
+        /// A row with no Conform selected is saved with the default YesNo value.
         /// </summary>
         public Peripheral GetPeripheral()
         {
@@ -779,7 +779,7 @@ namespace NorreRo.FLV.ViewModels
                 Version = Version,
                 Checksum = Checksum,
                 ChecksumAndVersionVerified = ChecksumAndVersionVerified,
-                Conform = Conform.Value
+                Conform = Conform?.Value ?? default
             };
         }
 
