@@ -620,11 +620,11 @@ namespace NorreRo.FLV.ViewModels
         {
             if (_counterLease != null)
             {
-                // The lease is renewed once it has less than 10 minutes left. If renewal fails, a
-                // fresh lease is taken and the sticker number shown may change.
+                // The lease is renewed once it has less than 10 minutes left. If renewal fails before
+                // any print, a fresh lease is taken and the sticker number shown may change.
                 if (_counterLease.LeaseUntil < DateTime.UtcNow.AddMinutes(10))
                 {
-                    if (!_counterLease.Renew())
+                    if (!_counterLease.Renew() && IsInitialPrinting)
                     {
                         _counterLease = _counterManager.LeaseCounter(App.AppName, CounterName, false);
                         RaisePropertyChanged("StickerNumber");
