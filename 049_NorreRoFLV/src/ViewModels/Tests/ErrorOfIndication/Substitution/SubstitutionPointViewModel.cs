@@ -199,8 +199,8 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication.Substitution
                 RuleFor(x => x.WeightApplied).NotEmpty().WithMessage("SubstitutionRequired");
                 // The repeated When guard keeps WeightApplied.Value from being read on null, since
                 // NotEmpty does not stop the later rules.
-                RuleFor(x => x.WeightApplied).Must((vm, x) => vm.TestViewModel.IsFinerThanReadability(vm.WeightApplied.Value) == false).When(x =>x.SubstitutionPointsDidNotFailAndAreRequired).WithMessage("SubstitutionCoarseness");
-                RuleFor(x => x.WeightApplied).Must((vm, x) => vm.IsInWeightAppliedRange(vm.WeightApplied.Value)).When(x => x.SubstitutionPointsDidNotFailAndAreRequired).WithMessage("SubstitutionNotInRange");
+                RuleFor(x => x.WeightApplied).Must((vm, x) => vm.TestViewModel.IsFinerThanReadability(vm.WeightApplied.Value) == false).When(x =>x.SubstitutionPointsDidNotFailAndAreRequired && x.WeightApplied != null).WithMessage("SubstitutionCoarseness");
+                RuleFor(x => x.WeightApplied).Must((vm, x) => vm.IsInWeightAppliedRange(vm.WeightApplied.Value)).When(x => x.SubstitutionPointsDidNotFailAndAreRequired && x.WeightApplied != null).WithMessage("SubstitutionNotInRange");
             }
         }
     }
