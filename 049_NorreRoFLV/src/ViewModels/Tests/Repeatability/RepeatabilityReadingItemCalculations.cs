@@ -34,12 +34,12 @@ namespace NorreRo.FLV.ViewModels.Tests.Repeatability
                 switch (_data.TestViewModel.Method?.Value)
                 {
                     case FlvTestMethod.TwoLoad:
-                        // Indication is known to be non-null here, so the null-coalescing fallback
-                        // to 0 only applies when the lifted arithmetic yields null.
-                        result = (_data.Indication - _data.TestViewModel.WeightApplied) ?? 0;
+                        // Indication is known to be non-null here, so the error stays null only
+                        // while no weight is applied.
+                        result = (_data.Indication - _data.TestViewModel.WeightApplied);
                         break;
                     case FlvTestMethod.TwoLoad2:
-                        result = (_data.Indication - _data.TestViewModel.WeightApplied) ?? 0;
+                        result = (_data.Indication - _data.TestViewModel.WeightApplied);
                         break;
                     case FlvTestMethod.FourLoad:
                         if (_data.Delta == null)
@@ -51,7 +51,7 @@ namespace NorreRo.FLV.ViewModels.Tests.Repeatability
                         // Adds half a verification interval and then subtracts the delta. For
                         // example, indication 100.02, verification 0.01, delta 0.007 and applied
                         // 100 give 100.02 + 0.005 - 0.007 - 100 = 0.018.
-                        result = ((_data.Indication + 0.5 * _data.TestViewModel.RangeVerification) - _data.Delta - _data.TestViewModel.WeightApplied) ?? 0;
+                        result = ((_data.Indication + 0.5 * _data.TestViewModel.RangeVerification) - _data.Delta - _data.TestViewModel.WeightApplied);
                         break;
                     default:
                         result = null;
