@@ -48,15 +48,15 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.Readin
                     return null;
                 }
 
-                // A zero reading would divide by zero, so it is reported as zero error and
-                // therefore passes.
+                // A zero reading would divide by zero, so it is reported as zero error only when
+                // the reference is also zero; otherwise it counts as a complete deviation.
                 if(this.Reading != 0)
                 {
                    return ((this.Reading - readingVal) / this.Reading) * pctFactor;
                 }
                 else
                 {
-                    return decimal.Zero;
+                    return (this.Reading - readingVal) == 0 ? decimal.Zero : -pctFactor;
                 }
             }
         }
