@@ -62,7 +62,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.Readin
             {
                 TempReadingValue = new DecimalNumberDisplay() { Actual = this.Reading },
                 TempLimitValue = new DecimalNumberDisplay() { Actual = this.ReadingLimit, Format = "F4" },
-                TempErrorValue = new DecimalNumberDisplay() { Actual = this.ReadingError, Format = "F2"},
+                TempErrorValue = new DecimalNumberDisplay() { Actual = this.ReadingError, Format = "F4"},
                 PassFail = this.ReadingPassFail
             };
         }
