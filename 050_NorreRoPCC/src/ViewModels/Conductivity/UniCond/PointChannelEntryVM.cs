@@ -213,9 +213,9 @@ namespace NorreRo.PCC.ViewModels.Conductivity.UniCond
                     return;
                 }
                 _LimitVal = value;
-                // Changing the limit does not refresh PassFail, so a shown result stays stale
-                // until a value changes.
+                // PassFail is computed from LimitVal, so bindings to it are refreshed here.
                 RaisePropertyChanged(nameof(LimitVal));
+                RaisePropertyChanged(nameof(PassFail));
             }
         }
         public IndicationResult? PassFail
