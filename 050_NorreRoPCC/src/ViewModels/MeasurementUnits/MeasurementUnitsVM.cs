@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using NorreRo.Core;
 using NorreRo.Core.Models;
@@ -150,9 +151,9 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits
                         decimal value;
                         // An unparsable value yields null and is not skipped. FirstOrDefault then
                         // returns that null even if a later transmitter part has a parsable value.
-                        // Parsing uses the current culture, so a value like "1,5" reads
-                        // differently by locale.
-                        return decimal.TryParse(v, out value) ? value : (decimal?)null;
+                        // Parsing uses the invariant culture, so a value reads the same in
+                        // every locale.
+                        return decimal.TryParse(v, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : (decimal?)null;
                     })
                     .FirstOrDefault();
             }
@@ -172,7 +173,7 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits
                     .Select(v =>
                     {
                         decimal value;
-                        return decimal.TryParse(v, out value) ? value : (decimal?)null;
+                        return decimal.TryParse(v, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : (decimal?)null;
                     })
                     .FirstOrDefault();
             }
@@ -191,7 +192,7 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits
                     .Select(v =>
                     {
                         decimal value;
-                        return decimal.TryParse(v, out value) ? value : (decimal?)null;
+                        return decimal.TryParse(v, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : (decimal?)null;
                     })
                     .FirstOrDefault();
             }
@@ -211,7 +212,7 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits
                     .Select(v =>
                     {
                         decimal value;
-                        return decimal.TryParse(v, out value) ? value : (decimal?) null;
+                        return decimal.TryParse(v, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : (decimal?) null;
                     })
                     .FirstOrDefault();
             }
