@@ -119,8 +119,8 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits.Parts
         }
 
         /// <summary>
-        /// Changing the function alters RangeResult, yet only AcceptableRangeFunc is announced, so
-        /// a bound verdict refreshes on the next reading change.
+        /// Changing the function alters RangeResult, so RangeResult is announced along with
+        /// AcceptableRangeFunc.
         /// </summary>
         public string AcceptableRangeFunc
         {
@@ -131,6 +131,7 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits.Parts
                 {
                     _AcceptableRangeFunc = value;
                     RaisePropertyChanged("AcceptableRangeFunc");
+                    RaisePropertyChanged("RangeResult");
                 }
             }
         }
