@@ -22,15 +22,15 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits.Parts
                 .When(vm => vm.Mandatory)
                 .WithMessage("RuleReq_SerialNumber");
 
-            // NotEmpty on decimal? fails for null and also for 0, so a zero resistance or
-            // temperature is rejected on a mandatory part.
+            // NotNull fails only for a missing value on a mandatory part; a resistance or
+            // temperature of exactly 0 is accepted.
             RuleFor(x => x.ResistanceValue)
-                .NotEmpty()
+                .NotNull()
                 .When(vm => vm.Mandatory)
                 .WithMessage("RuleReq_ResistanceValue");
 
             RuleFor(x => x.TemperatureValue)
-                .NotEmpty()
+                .NotNull()
                 .When(vm => vm.Mandatory)
                 .WithMessage("RuleReq_TemperatureValue");
         }

@@ -8,10 +8,10 @@ namespace NorreRo.PCC.ViewModels.MeasurementUnits.Parts
     {
         public MeasurementPartReadingVMValidator()
         {
-            // NotEmpty also fails for a reading of exactly 0 on a mandatory part, not just for
-            // null.
+            // NotNull fails only for a missing reading on a mandatory part; a reading of exactly 0
+            // is accepted.
             RuleFor(x => x.ReadingValue)
-                .NotEmpty()
+                .NotNull()
                 .When(vm => vm.Mandatory)
                 .WithMessage("RuleReq_ReadingValue");
         }
