@@ -87,9 +87,9 @@ namespace NorreRo.TCC.Screens.FinalScreen.ViewModels
             {
                 if (disposing)
                 {
-                    // Tests is null until LoadData has run, so disposing before any load would
-                    // throw here.
-                    Tests.ForEach(t => t.Dispose());
+                    // Tests is null until LoadData has run, so there may be nothing to dispose
+                    // here.
+                    Tests?.ForEach(t => t.Dispose());
                 }
 
                 _isDisposed = true;
