@@ -49,7 +49,7 @@ namespace NorreRo.TCC.Screens.TestInformation.ViewModels
             Name = response.Name;
 
             DigitalPolarizedSensorCalibration = new ViewModelPropertyEx<bool>(
-                response.DigitalPolarizedSensorCalibration, nameof(StrokeLength65), translation);
+                response.DigitalPolarizedSensorCalibration, nameof(DigitalPolarizedSensorCalibration), translation);
 
             StrokeLength65 = new ViewModelPropertyEx<bool>(response.StrokeLength65, nameof(StrokeLength65),
                 translation);
