@@ -23,6 +23,11 @@ namespace NorreRo.Usp.ViewModels
         /// </summary>
         private UniqueOption previousCertificateOption;
 
+        /// <summary>
+        /// True while previousCertificateOption holds a value saved by AsLeft that has not been put back.
+        /// </summary>
+        private bool hasPreviousCertificateOption;
+
         #region Fields
 
         private OptionItem _selectedOption;
@@ -171,11 +176,13 @@ namespace NorreRo.Usp.ViewModels
             {
                 // The prior value is saved before Calibration replaces it.
                 previousCertificateOption = CurrentCertificate.OptionsPerformed;
+                hasPreviousCertificateOption = true;
                 CurrentCertificate.OptionsPerformed = UniqueOption.Calibration; 
             }
-            else
+            else if (hasPreviousCertificateOption)
             {
                 CurrentCertificate.OptionsPerformed = previousCertificateOption;
+                hasPreviousCertificateOption = false;
             }
         }
         
