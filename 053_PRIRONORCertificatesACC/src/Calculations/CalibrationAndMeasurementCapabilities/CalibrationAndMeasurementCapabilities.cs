@@ -164,7 +164,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.CalibrationAndMeasurementCapabi
             var contracts = this.cmcList.Where(x => x.Substitution == substitution && x.TestLoadMoreThanValue < convertedTestLoad && (x.TestLoadLessThanOrEqualValue ?? decimal.MaxValue) >= convertedTestLoad).ToList();
 
             // Prioritizing weights set to select best possible cmc option
-            var prioritizedWeights = PrioritizeWeights(weights).ToList();
+            var prioritizedWeights = (PrioritizeWeights(weights) ?? Enumerable.Empty<Tuple<string, string>>()).ToList();
 
             // The first weight in priority order that has a matching contract wins; type and class
             // compare case-insensitively.
