@@ -441,9 +441,9 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             readability = useChangeoverMethod ? readability * 0.1 : readability;
             var readabilityDecimalCount = readability.GetFirstDecimalCount();
             var maxTolerance = readability.GetFormatString();
-            // The deviation of the reading is rounded to a whole multiple of the readability
-            // before comparison.
-            var maxEccentricity = (option == Options.AsFound ? newGwpReading.AsFound.Deviation.ActualValue : newGwpReading.AsLeft.Deviation.ActualValue).RoundToNearest(readability);
+            // The absolute deviation of the reading is rounded to a whole multiple of the
+            // readability before comparison.
+            var maxEccentricity = Math.Abs(option == Options.AsFound ? newGwpReading.AsFound.Deviation.ActualValue : newGwpReading.AsLeft.Deviation.ActualValue).RoundToNearest(readability);
             var requiredAccuracies = certificate.GetRequiredWeighingAccuracies();
             newGwpReading.InitializeToleranceAtAccuracy(requiredAccuracies.Select(x => new NumberDisplay()
             {
