@@ -763,7 +763,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             // Without the CMV, the full class MPE is used as it stands.
             if (!useCmv)
             {
-                return WeightDetails.GetClassAndWeightMpeInGrams(weightClass, (double)weightDetail.Nominal, weightSystem);
+                return WeightDetails.GetClassAndWeightMpeInGrams(weightClass, (double)weightDetail.Nominal, weightSystem) * 1000;
             }
             if (useOimlLeastAccurateWeight)
             {
@@ -772,11 +772,11 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                 {
                     throw new UncertaintyCalculationException(ErrorIdentifiers.MissingLeastAccurateWeightDetail, "mpe", "Could not find weight in least occurate class");
                 }
-                return weightDetails.Item2;
+                return weightDetails.Item2 * 1000;
             }
             // With the CMV, OIML sets use the weight's own stated uncertainty. Other sets use the
             // class MPE divided by 3.
-            return isOiml ? (double?)weightDetail.Uncertainty : WeightDetails.GetClassAndWeightMpeInGrams(weightClass, (double)weightDetail.Nominal,weightSystem) / 3;
+            return isOiml ? (double?)weightDetail.Uncertainty : WeightDetails.GetClassAndWeightMpeInGrams(weightClass, (double)weightDetail.Nominal,weightSystem) * 1000 / 3;
         }
 
         private UncertanityAtCalibrationComponent ConvertToUncertaintyComponent(UncertaintyOfMass uncertaintyOfMass, UncertaintyOfIndication uncertaintyOfIndication, Options option)

@@ -502,7 +502,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                 }
                 // The null branch inside Sum cannot be reached, because any null tolerance already
                 // threw above.
-                u7 = allDetailUncertainty.Sum(unc => unc == null ? 0 : unc.Item2);
+                u7 = allDetailUncertainty.Sum(unc => unc == null ? 0 : unc.Item2) * 1000;
             }
             else
             {
