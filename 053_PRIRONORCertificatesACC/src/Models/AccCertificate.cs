@@ -976,7 +976,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 				var eoiTolerances = eoiTest.SelectMany(x => x.GetAllTolerances())
 											 .Where(x => x.RequiredWeighingAccuracy.AlmostEqual(RequiredWeighingAccuracy))
 											 .ToList();
-				IndicationResult eoiResult = eoiTolerances.Any(x => (option == Options.AsFound ? x.AsFoundResult : x.AsLeftResult) == IndicationResult.Na)
+				IndicationResult eoiResult = eoiTolerances.Count == 0 || eoiTolerances.Any(x => (option == Options.AsFound ? x.AsFoundResult : x.AsLeftResult) == IndicationResult.Na)
 					? IndicationResult.Na
 					: (IndicationResult)eoiTolerances.Max(x => (option == Options.AsFound ? (int)x.AsFoundResult : (int)x.AsLeftResult));
 
@@ -1941,14 +1941,14 @@ namespace PRIRONOR.Certificates.ACC.Models
 			this.Temperature = restoredAccCertificate.Temperature.BinaryClone();
 
 			// Selects screens that exist now but not in the restored certificate. The query is
-			// deferred and is evaluated again inside RemoveAll.
+			// materialised before RemoveAll runs.
 			var scrnsToRemove = (from initialized in Screens.BinaryClone()
 								 join restored in restoredAccCertificate.Screens
 										 on new { initialized.Name, initialized.Option } equals new { restored.Name, restored.Option }
 										 into screenJoin
 								 from joined in screenJoin.DefaultIfEmpty()
 								 where joined == null
-								 select initialized.BinaryClone());
+								 select initialized.BinaryClone()).ToList();
 
 			var allNonCurrent = forceRemoveTest.Concat(scrnsToRemove);
 
@@ -2257,8 +2257,8 @@ namespace PRIRONOR.Certificates.ACC.Models
 			string reqWeighingAcc = RequiredWeighingAccuracy == null ? string.Empty : RequiredWeighingAccuracy.Display;
 			string mw = minWeight?.MinimumWeight == null ? string.Empty : minWeight.MinimumWeight.Display;
 			string mwAtSf = minWeightAtSafetyFactor?.MinimumWeight == null ? string.Empty : minWeightAtSafetyFactor.MinimumWeight.Display;
-			// Throws when SmallestNetWeight is null and the unknown flag is not set.
-			string snw = UseUnknownSmallestNetWeight ? string.Empty : SmallestNetWeight.Display;
+			// Empty when the unknown flag is set or no smallest net weight exists.
+			string snw = UseUnknownSmallestNetWeight || SmallestNetWeight == null ? string.Empty : SmallestNetWeight.Display;
 			string uncertaintyPercent = !(useAsFound || useAsFoundEqualToAsLeft)
 				? this.UncertaintyAtSmallestNetWeight?.AsLeft?.UncertaintyPercent?.Display
 				: this.UncertaintyAtSmallestNetWeight?.AsFound?.UncertaintyPercent?.Display;
