@@ -90,7 +90,7 @@ namespace PRIRONOR.Certificates.ACC.Models
 
         public virtual bool Equals(AccRange other)
         {
-            return base.Equals(other) ||
+            return other != null && base.Equals(other) &&
                    Extensions.AlmostEqual(MinCapacityPlusReadability, other.MinCapacityPlusReadability);
         }
     }
