@@ -68,6 +68,7 @@ namespace PRIRONOR.Certificates.ACC.Models
             // A null argument, or an object of another type cast to null in Equals(object), is
             // never equal.
             return other != null &&
+                   TestOIMLMaxPoints == other.TestOIMLMaxPoints &&
                    TestOIMLAtMinPoint == other.TestOIMLAtMinPoint && 
                    TestPointAt10OfMaxCapacity == other.TestPointAt10OfMaxCapacity && 
                    TestAtOIMLMPESwitchingPoints == other.TestAtOIMLMPESwitchingPoints &&
