@@ -179,14 +179,13 @@ namespace PRIRONOR.Certificates.ACC.Models
                 return;
             }
             ToleranceSummary1.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceSummary2.CopyAsFoundAndAsLeftTestResultsForGwp();
-            // ToleranceSummary2 to ToleranceSummary6 are called without a null check, so once
-            // ToleranceSummary1 is set, all six must be set. With fewer than six weighing
-            // accuracies initialized, this line throws NullReferenceException.
-            ToleranceSummary3.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceSummary4.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceSummary5.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceSummary6.CopyAsFoundAndAsLeftTestResultsForGwp();
+            if (ToleranceSummary2 != null) ToleranceSummary2.CopyAsFoundAndAsLeftTestResultsForGwp();
+            // ToleranceSummary2 to ToleranceSummary7 are skipped when null, so fewer than seven
+            // weighing accuracies may be initialized.
+            if (ToleranceSummary3 != null) ToleranceSummary3.CopyAsFoundAndAsLeftTestResultsForGwp();
+            if (ToleranceSummary4 != null) ToleranceSummary4.CopyAsFoundAndAsLeftTestResultsForGwp();
+            if (ToleranceSummary5 != null) ToleranceSummary5.CopyAsFoundAndAsLeftTestResultsForGwp();
+            if (ToleranceSummary6 != null) ToleranceSummary6.CopyAsFoundAndAsLeftTestResultsForGwp();
             if (ToleranceSummary7 != null)
             {
                 ToleranceSummary7.CopyAsFoundAndAsLeftTestResultsForGwp();
