@@ -248,13 +248,27 @@ namespace PRIRONOR.Certificates.ACC.Models
                 return;
             }
             ToleranceAtAccuracy1.CopyAsFoundAndAsLeftTestResultsForGwp();
-            // ToleranceAtAccuracy2 to ToleranceAtAccuracy6 are called without a null check. Once
-            // slot 1 is set, all six must be set, or this throws NullReferenceException.
-            ToleranceAtAccuracy2.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceAtAccuracy3.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceAtAccuracy4.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceAtAccuracy5.CopyAsFoundAndAsLeftTestResultsForGwp();
-            ToleranceAtAccuracy6.CopyAsFoundAndAsLeftTestResultsForGwp();
+            // ToleranceAtAccuracy2 to ToleranceAtAccuracy7 are optional and skipped when null.
+            if (ToleranceAtAccuracy2 != null)
+            {
+                ToleranceAtAccuracy2.CopyAsFoundAndAsLeftTestResultsForGwp();
+            }
+            if (ToleranceAtAccuracy3 != null)
+            {
+                ToleranceAtAccuracy3.CopyAsFoundAndAsLeftTestResultsForGwp();
+            }
+            if (ToleranceAtAccuracy4 != null)
+            {
+                ToleranceAtAccuracy4.CopyAsFoundAndAsLeftTestResultsForGwp();
+            }
+            if (ToleranceAtAccuracy5 != null)
+            {
+                ToleranceAtAccuracy5.CopyAsFoundAndAsLeftTestResultsForGwp();
+            }
+            if (ToleranceAtAccuracy6 != null)
+            {
+                ToleranceAtAccuracy6.CopyAsFoundAndAsLeftTestResultsForGwp();
+            }
             if (ToleranceAtAccuracy7 != null)
             {
                 ToleranceAtAccuracy7.CopyAsFoundAndAsLeftTestResultsForGwp();
