@@ -106,7 +106,7 @@ namespace PRIRONOR.Certificates.ACC.Models
             var p = GetType().GetProperty(propertyName);
             // Convert.ChangeType takes the underlying double, because it cannot target
             // Nullable<double>. A null value passes through as null.
-            p.SetValue(this, Convert.ChangeType(value, Nullable.GetUnderlyingType(p.PropertyType)), null);
+            p.SetValue(this, value.HasValue ? Convert.ChangeType(value.Value, Nullable.GetUnderlyingType(p.PropertyType)) : null, null);
         }
     }
 
