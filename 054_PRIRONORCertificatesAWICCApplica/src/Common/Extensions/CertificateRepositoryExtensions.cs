@@ -24,11 +24,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Common.Extensions
             };
             // Insert at index zero keeps AsFound ahead of AsLeft, so callers can rely on list
             // order matching test order.
-            await certificate.GetSkipAsFound(cancellationToken)
-                             .TapIf(skipped => !skipped, _ => stages.Insert(0, CertificateStage.AsFound))
-                             .ConfigureAwait(false);
-
-            return stages;
+            return await certificate.GetSkipAsFound(cancellationToken)
+                                    .TapIf(skipped => !skipped, _ => stages.Insert(0, CertificateStage.AsFound))
+                                    .Map(_ => stages)
+                                    .ConfigureAwait(false);
         }
 
         /// <summary>
@@ -39,15 +38,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Common.Extensions
             CancellationToken cancellationToken)
         {
             var stages = new List<CertificateStage>();
-            await certificate.GetSkipAsFound(cancellationToken)
+            return await certificate.GetSkipAsFound(cancellationToken)
                              .Bind(skipped => ValidationStateBuilder.Pure(false)
                                                                     .MapIf(!skipped, _ => progress.IsAnyTestPerformed(CertificateStage.AsFound, cancellationToken))
                                                                     .TapIf(performedAF => performedAF, _ => stages.Add(CertificateStage.AsFound)))
                              .Map(_ => progress.IsAnyTestPerformed(CertificateStage.AsLeft, cancellationToken))
                              .TapIf(performedAL => performedAL, _ => stages.Add(CertificateStage.AsLeft))
+                             .Map(_ => stages)
                              .ConfigureAwait(false);
-
-            return stages;
         }
     }
 }
