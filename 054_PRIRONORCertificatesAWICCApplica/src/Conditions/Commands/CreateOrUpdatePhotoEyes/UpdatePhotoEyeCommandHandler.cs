@@ -65,7 +65,7 @@ public record UpdatePhotoEyeCommandHandler
         => await _certificateReadModelRepository.GetCurrentStage(cancellationToken)
                     .Bind(stage => CertificateStage.Create(stage))
                     .Map(stage => stage == CertificateStage.Final ? CertificateStage.AsLeft : stage)
-                    .Map(async stage => await _photoEyesRepository.GetAsync(stage, cancellationToken)
+                    .Bind(async stage => await _photoEyesRepository.GetAsync(stage, cancellationToken)
                         .Tap(peList => peList?.PhotoEyeList?.Where(c => c.Id == request.PhotoEye.LaneNumber)
                             .ForEach(pe => pe.Update(_typeMapper.Map<PhotoEyeDto, PhotoEyeCandidate>(request.PhotoEye), request.IsCompleted, request.DimensionUOM)))
                         .CheckIf(pe => pe != null,
