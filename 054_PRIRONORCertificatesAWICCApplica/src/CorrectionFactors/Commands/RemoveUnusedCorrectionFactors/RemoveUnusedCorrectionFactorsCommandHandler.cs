@@ -49,9 +49,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Comm
                     await _repository.GetAllAsync(cancellationToken)
                     .Map(cfs => Linq.Enumerable.Where(cfs,
                                                 x => GlobalCorrectionFactorIsEmpty(x)))
-                    .Tap(
-                         cfs => cfs.ForEach(x =>
-                                            _repository.RemoveAsync(x.Id, cancellationToken)))
+                    .Check(RemoveAll)
                     .AsUnit().ConfigureAwait(false);
             }
 
@@ -61,8 +59,21 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Comm
                     await _repository.GetAllAsync(cancellationToken).Map(
                         cfs => Linq.Enumerable.Where(cfs, x => (x.CorrectionFactorIndications == null || x.CorrectionFactorIndications.Count == 0) &&
                                                                (x.VerificationCode == 0 || x.VerificationCode == null)))
-                                                              .Tap(cfs => cfs.ForEach(x => _repository.RemoveAsync(x.Id, cancellationToken)))
+                                                              .Check(RemoveAll)
                                                               .AsUnit().ConfigureAwait(false);
+
+            // The factors are removed one at a time, each save reading the list the one before
+            // stored; the first failed removal stops the rest and is returned.
+            async Task<Result<Unit, IValidationState>> RemoveAll(System.Collections.Generic.IEnumerable<Domain.Context.CorrectionFactors.Aggregates.CorrectionFactor> cfs)
+            {
+                foreach (var x in cfs)
+                {
+                    var removed = await _repository.RemoveAsync(x.Id, cancellationToken).ConfigureAwait(false);
+                    if (removed.IsFailure)
+                        return removed;
+                }
+                return ValidationStateBuilder.Pure();
+            }
         }
         /// <summary>
         /// Null and 0 both mean no verification code.
