@@ -69,13 +69,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Stat
                 ActionsState);
         }
 
-        public override Task EvaluateValidState(CancellationToken cancellationToken)
+        public override async Task EvaluateValidState(CancellationToken cancellationToken)
         {
             // The stage is queried only when blank and is then pushed to IndicationsState. The
             // dynamic-test query uses that stage. Global as-found applies at as-found, or at
             // as-left only when a global as-found value exists. For example, a Global type at
             // as-left with no value gives false.
-            ValidationStateBuilder.Pure()
+            await ValidationStateBuilder.Pure()
                 .CheckIf(stage => string.IsNullOrWhiteSpace(CurrentStage),
                     _ => GetCertificateStage(cancellationToken).Tap(stage => CurrentStage = stage))
                 .Tap(() => IndicationsState.CurrentStage = CurrentStage)
@@ -84,10 +84,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Stat
                 .Tap(_ => IsGlobalAsFoundApplicable = IsGlobalCorrectionFactor && 
                 (CurrentStage == CertificateStage.AsFound.Name 
                 || (CurrentStage == CertificateStage.AsLeft.Name 
-                && CurrentValue.GlobalCorrectionFactorAsFound.HasValue)));
+                && CurrentValue.GlobalCorrectionFactorAsFound.HasValue))).ConfigureAwait(false);
             // Base evaluation runs after CurrentStage is handed to IndicationsState, which reads
             // it when evaluated.
-            return base.EvaluateValidState(cancellationToken);
+            await base.EvaluateValidState(cancellationToken).ConfigureAwait(false);
         }
 
         private async Task<Result<string, IValidationState>> GetCertificateStage(CancellationToken cancellationToken)
