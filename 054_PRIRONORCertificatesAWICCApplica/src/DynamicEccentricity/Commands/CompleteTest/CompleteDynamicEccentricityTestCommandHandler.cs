@@ -79,7 +79,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
 				.Check(dtl => dtl.CompleteTest(request.Candidate, isUSBSource, _deviceSettingsService, _indicationsService,
 					_dynamicEccentricityNumberOfWeighingsService, _dynamicEccentricityToleranceService))
 				.Check(async dtl => await _dynamicEccentricityRepository.AddOrUpdateElementAsync(dtl, cancellationToken, true).ConfigureAwait(false))
-				.Tap(dtl => dtl.DomainEvents.ForEach(c => _domainEventDispatcher.DispatchAsync(c, cancellationToken)))
+				.Tap(async dtl =>
+				{
+					foreach (var c in dtl.DomainEvents)
+					{
+						await _domainEventDispatcher.DispatchAsync(c, cancellationToken).ConfigureAwait(false);
+					}
+				})
 				.Tap(dtl => dtl.ClearDomainEvents())
 				.AsUnit()
 				.ConfigureAwait(false);

@@ -152,7 +152,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.C
                     .CheckIf(setup => setup != null, setup => setup.SetCalibrated(true).Check(_ => _nAWIControlInstrumentSetup.AddOrUpdateAsync(setup, cancellationToken, true)));
                 })
                 .Tap(calibration => _repository.AddOrUpdateElementAsync(calibration, cancellationToken, true).ConfigureAwait(false))
-                .Tap(cal => cal.DomainEvents.ForEach(de => _domainEventDispatcher.DispatchAsync(de, cancellationToken)))
+                .Tap(async cal => { foreach (var de in cal.DomainEvents) await _domainEventDispatcher.DispatchAsync(de, cancellationToken).ConfigureAwait(false); })
                 .Tap(cal => cal.ClearDomainEvents())
                 .AsUnit()
                 .ConfigureAwait(false);

@@ -44,7 +44,7 @@ public class CompleteStaticRepeatabilityCommandHandler : IRequestHandler<Complet
             .EnsureNotNull(Zero().Error)
             .Tap(x => x.Complete())
             .Check(x => _repository.AddOrUpdateElementAsync(x, cancellationToken))
-            .Tap(seoi => seoi.DomainEvents.ForEach(de => _domainEventDispatcher.DispatchAsync(de, cancellationToken)))
+            .Tap(async seoi => { foreach (var de in seoi.DomainEvents) await _domainEventDispatcher.DispatchAsync(de, cancellationToken).ConfigureAwait(false); })
             .Tap(seoi => seoi.ClearDomainEvents())
             .AsUnit();
     }
