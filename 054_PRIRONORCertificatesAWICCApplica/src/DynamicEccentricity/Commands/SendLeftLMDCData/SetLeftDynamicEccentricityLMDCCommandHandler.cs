@@ -94,9 +94,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
                         // The test is saved whether or not the indications were accepted, so the
                         // cleared flag is always kept. Events are dispatched and cleared only on
                         // success, before this save.
-                        await this._dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
-                        // The save does not change the outcome. The caller still gets the success
-                        // or failure from setting the indications.
+                        var saveResult = await this._dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
+                        // A failed save turns a success into a failure. Otherwise the caller gets
+                        // the success or failure from setting the indications.
+                        if (result.IsSuccess && saveResult.IsFailure)
+                        {
+                            return Result.Failure<Unit, IValidationState>(saveResult.Error);
+                        }
                         return result;
                     }))).ConfigureAwait(false);
         }

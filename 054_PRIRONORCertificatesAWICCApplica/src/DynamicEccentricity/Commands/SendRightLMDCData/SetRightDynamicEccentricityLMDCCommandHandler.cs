@@ -83,13 +83,15 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
                            {
                                // The send flag is reset and the test is saved even when the
                                // calculation failed. The calculation result, Ok or Fail, is passed
-                               // through unchanged.
+                               // through unless the save fails.
                                test.SendRightTestToAWI(false);
 
-                               // This save is awaited, unlike the one in the send handler, so a
-                               // failed save surfaces to the caller instead of the calculation
-                               // result.
-                               await _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
+                               // A failed save turns a successful calculation into a failure.
+                               var saveResult = await _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
+                               if (result.IsSuccess && saveResult.IsFailure)
+                               {
+                                   return Result.Failure<Unit, IValidationState>(saveResult.Error);
+                               }
 
                                return result;
                            })).ConfigureAwait(false)).ConfigureAwait(false);

@@ -99,8 +99,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                                         
                                         // Saving happens after events are dispatched, so handlers
                                         // of those events see the aggregate before it is stored.
-                                        await _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test,cancellationToken,true).ConfigureAwait(false);
-                                        return result;
+                                        var saveResult = await _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test,cancellationToken,true).ConfigureAwait(false);
+                                        return result.IsSuccess && saveResult.IsFailure
+                                            ? Result.Failure<Unit, IValidationState>(saveResult.Error)
+                                            : result;
                                     });
                             });
                             return await lmdcResult;
