@@ -60,14 +60,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
             // lookup is returned as the failure and nothing is marked or saved.
             return CertificateTestId.Create(request.Stage, request.ArticleId, request.LaneNumber, request.ConveyorNumber)
                 .Bind(testId => this._dynamicEccentricityTestRepository.GetAsync(testId, cancellationToken))
-                .Tap(test =>
+                .Check(test =>
                 {
                     // Marks the left test as sent to the instrument. The other handler clears this
                     // flag once the indications come back.
                     test.SendLeftTestToAWI(true);
                     // The updated test is saved here so the sent state is kept until the
-                    // indications arrive.
-                    this._dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true);
+                    // indications arrive; a failed save is returned as the failure.
+                    return this._dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true);
                 }).AsUnit();
         }
         #endregion

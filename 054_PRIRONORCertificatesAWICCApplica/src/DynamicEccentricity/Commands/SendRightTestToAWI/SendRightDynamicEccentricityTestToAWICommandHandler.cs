@@ -34,15 +34,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
 
             return CertificateTestId.Create(request.Stage, request.ArticleId, request.LaneNumber, request.ConveyorNumber)
                 .Bind(testId => _dynamicEccentricityTestRepository.GetAsync(testId, cancellationToken))
-                .Tap(test =>
+                .Check(test =>
                 {
                     // Only the flag is set here. The right-side results are calculated and the
                     // flag is cleared again in the LMDC data command handler.
                     test.SendRightTestToAWI(true);
 
-                    // The returned task is not awaited, so the result is returned before the save
-                    // finishes and a failed save never reaches the caller.
-                    _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true);
+                    // A failed save is returned as the failure.
+                    return _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true);
                 })
                 .AsUnit();
 	    }

@@ -151,7 +151,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.C
                     return _nAWIControlInstrumentSetup.GetAsync(cancellationToken)
                     .CheckIf(setup => setup != null, setup => setup.SetCalibrated(true).Check(_ => _nAWIControlInstrumentSetup.AddOrUpdateAsync(setup, cancellationToken, true)));
                 })
-                .Tap(calibration => _repository.AddOrUpdateElementAsync(calibration, cancellationToken, true).ConfigureAwait(false))
+                .Check(calibration => _repository.AddOrUpdateElementAsync(calibration, cancellationToken, true))
                 .Tap(async cal => { foreach (var de in cal.DomainEvents) await _domainEventDispatcher.DispatchAsync(de, cancellationToken).ConfigureAwait(false); })
                 .Tap(cal => cal.ClearDomainEvents())
                 .AsUnit()
