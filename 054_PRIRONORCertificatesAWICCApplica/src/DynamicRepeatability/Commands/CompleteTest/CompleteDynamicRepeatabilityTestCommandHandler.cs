@@ -63,9 +63,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
 
         /// <summary>
         /// Events are dispatched only after a successful save, then cleared so a later save of the
-        /// same instance does not send them again. Dispatch calls are started per event and not
-        /// awaited, so this method may return before handlers finish and their failures are not
-        /// seen here.
+        /// same instance does not send them again. Dispatch calls are awaited one event at a time,
+        /// so this method returns only after handlers finish and their failures surface here.
         /// </summary>
         public async Task<Result<Unit, IValidationState>> Handle(
             CompleteDynamicRepeatabilityTestCommand request,
@@ -122,10 +121,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                                 _dynamicReproducibilityIndicationService);
                         })
                         .Check(async _ => await _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false))
-                        .Tap(_ =>
+                        .Tap(async _ =>
                         {
                             // Dispatch events
-                            test.DomainEvents.ForEach(item => _domainEventDispatcher.DispatchAsync(item, cancellationToken));
+                            foreach (var item in test.DomainEvents)
+                                await _domainEventDispatcher.DispatchAsync(item, cancellationToken).ConfigureAwait(false);
                         })
                         .Tap(_ => test.ClearDomainEvents() /* Clear Events */);
                     });
