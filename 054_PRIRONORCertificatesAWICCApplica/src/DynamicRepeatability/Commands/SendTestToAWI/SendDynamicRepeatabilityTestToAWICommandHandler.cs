@@ -41,20 +41,20 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
             // AsUnit drops the loaded test from the result so callers only see success or the
             // validation failure.
             return PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder.AsUnit(_certificatesInitializationRepository.GetAsync(cancellationToken)
-                .Bind(async cert => (
+                .Bind(async cert => await (
                         await CertificateTestId.Create(cert.Stages.Current, request.ArticleId, request.LaneNumber, request.ConveyorNumber)
                         .Bind(testId => _dynamicRepeatabilityTestRepository.GetAsync(testId, cancellationToken)).ConfigureAwait(false)
                     )
-                    .Tap(test =>
+                    .Check(test =>
                     {
                         // Only reached when certificate, test id and test were all resolved; any
                         // failure returns without changing or saving anything.
                         test.SendTestToAWI(true);
 
-                        // The save task is not awaited, so the command can report success before
-                        // the update is stored and a save failure does not reach the result.
-                        _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true);
-                    })));
+                        // The save is awaited, so the command completes only after the update is
+                        // stored and a save failure reaches the caller.
+                        return _dynamicRepeatabilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true);
+                    }).ConfigureAwait(false)));
         }
     }
 }
