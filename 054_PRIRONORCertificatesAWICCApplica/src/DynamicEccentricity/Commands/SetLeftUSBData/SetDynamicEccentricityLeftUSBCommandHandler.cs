@@ -121,10 +121,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
                                                 // is therefore always marked and saved after a
                                                 // successful lookup, even when the readings were
                                                 // rejected. The original result is still returned
-                                                // unchanged.
+                                                // unless the save fails after accepted readings.
                                                 test.SendLeftTestToAWI(false);
-                                                await _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
-                                                return result;
+                                                var saveResult = await _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
+                                                return result.IsSuccess && saveResult.IsFailure
+                                                    ? Result.Failure<Unit, IValidationState>(saveResult.Error)
+                                                    : result;
                                             }).ConfigureAwait(false);
                             }).ConfigureAwait(false);
             }).ConfigureAwait(false);

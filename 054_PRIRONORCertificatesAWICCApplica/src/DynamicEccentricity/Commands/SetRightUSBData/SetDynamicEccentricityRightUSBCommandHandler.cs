@@ -73,10 +73,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.Co
                     // Any change to the right-side readings makes the earlier send outdated, so
                     // the flag is reset before saving.
                     test.SendRightTestToAWI(false);
-                    await _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
-                    // The original result is passed through unchanged, so a failed validation
-                    // still reaches the caller after the save.
-                    return result;
+                    var saveResult = await _dynamicEccentricityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true).ConfigureAwait(false);
+                    // The original result is passed through, so a failed validation still reaches
+                    // the caller after the save; a failed save fails accepted readings.
+                    return result.IsSuccess && saveResult.IsFailure
+                        ? Result.Failure<Unit, IValidationState>(saveResult.Error)
+                        : result;
                 })
                 )).ConfigureAwait(false);
         }

@@ -108,12 +108,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.C
                                             // failed. So once the test is loaded and the weighing
                                             // type is valid, the test is always sent to AWI and
                                             // saved, and the original result is passed back
-                                            // unchanged.
+                                            // unless the save fails after accepted indications.
                                             test.SendTestToAWI();
-                                            await _dynamicRepeatabilityTestRepository
+                                            var saveResult = await _dynamicRepeatabilityTestRepository
                                                 .AddOrUpdateElementAsync(test, cancellationToken)
                                                 .ConfigureAwait(false);
-                                            return result;
+                                            return result.IsSuccess && saveResult.IsFailure
+                                                ? CSharpFunctionalExtensions.Result.Failure<Unit, IValidationState>(saveResult.Error)
+                                                : result;
                                         })))))
                 .ConfigureAwait(false);
         }
