@@ -37,16 +37,15 @@ public class DynamicRepeatabilityTestActionsState : ValidatableAbstractState<Dyn
         _requestCourier = requestCourier ?? throw new ArgumentNullException(nameof(requestCourier));
     }
 
-    public override Task EvaluateValidState(CancellationToken cancellationToken)
+    public override async Task EvaluateValidState(CancellationToken cancellationToken)
     {
         // The lookup runs only while the value is unknown. Tap stores the value only on a
         // successful result; after a failed query it stays null and the lookup is tried again on
         // the next evaluation.
         if (!ReproducibilityTestExist.HasValue)
         {
-            // The returned task is discarded, so this evaluation goes on without waiting for the
-            // result.
-            _ = _requestCourier.Send(
+            // The query is awaited, so the flags below are computed from its result.
+            await _requestCourier.Send(
                new GetDynamicReproducibilityTestExistsQuery(new CertificateTestIdDto()
                {
                    ArticleId = CurrentValue.TestId.ArticleId,
@@ -95,8 +94,6 @@ public class DynamicRepeatabilityTestActionsState : ValidatableAbstractState<Dyn
             // USB loading stays available only while no reading is confirmed.
             LoadFromUSBIsEnabled = CurrentValue.Execution.Indications.All(d => !d.State.ConfirmationState.Confirmed);
         }
-
-        return Task.CompletedTask;
     }
 
     public override Task EvaluateInvalidState(ValidationErrorCollection validationErrors, CancellationToken cancellationToken)
