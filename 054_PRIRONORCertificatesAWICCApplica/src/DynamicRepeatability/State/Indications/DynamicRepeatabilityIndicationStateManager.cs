@@ -30,7 +30,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicRepeatability.S
             for (int i = 0; i < Math.Max(lastConfirmed, dto.CurrentPosition) - 2; i++)
             {
                 // Replaces the entry with a copy whose IsEnabled is false.
-                dto.Indications[i] = indications[i] with { IsEnabled = false };
+                dto.Indications[i] = dto.Indications[i] with { IsEnabled = false };
             }
 
             return Task.FromResult(dto);

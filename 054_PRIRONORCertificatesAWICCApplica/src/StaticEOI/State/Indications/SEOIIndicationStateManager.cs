@@ -24,7 +24,7 @@ public class SEOIIndicationStateManager : StateManagerEvaluator<SEOIIndicationsS
         // changed in place.
         for (int i = 0; i < Math.Max(lastConfirmed, dto.CurrentPosition) - 2; i++)
         {
-            dto.Indications[i] = list[i] with {IsEnabled = false};
+            dto.Indications[i] = dto.Indications[i] with {IsEnabled = false};
         }
         return Task.FromResult(dto);
     }
