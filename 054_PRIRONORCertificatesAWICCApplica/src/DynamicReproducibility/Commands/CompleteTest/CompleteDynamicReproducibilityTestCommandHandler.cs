@@ -38,7 +38,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                 .Bind(certId => _reproducibilityTestRepository.GetAsync(certId, cancellationToken))
                 .Check(c => c.Complete())
                 .Check(c => _reproducibilityTestRepository.AddOrUpdateElementAsync(c,cancellationToken:cancellationToken,updateStorage: true))
-                .Tap(dtl => dtl.DomainEvents.ForEach(c => _domainEventDispatcher.DispatchAsync(c, cancellationToken)))
+                .Tap(async dtl =>
+                {
+                    foreach (var c in dtl.DomainEvents)
+                        await _domainEventDispatcher.DispatchAsync(c, cancellationToken);
+                })
                 .Tap(dtl => dtl.ClearDomainEvents())
                 .AsUnit().ConfigureAwait(false);
         }

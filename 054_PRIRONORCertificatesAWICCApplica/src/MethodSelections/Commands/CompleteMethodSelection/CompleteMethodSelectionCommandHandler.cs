@@ -60,7 +60,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Comma
             return await _methodSelectionRepository.GetAsync(cancellationToken)
                 .Bind( essence => MethodSelection.Create(essence, _awiccToleranceService, deviceSettings)
                     .Check(methods => _methodSelectionRepository.AddOrUpdateAsync(methods , cancellationToken))
-                    .Tap(methods => methods.DomainEvents.ForEach(ev => _domainEventDispatcher.DispatchAsync(ev, cancellationToken)))
+                    .Tap(async methods =>
+                    {
+                        foreach (var ev in methods.DomainEvents)
+                            await _domainEventDispatcher.DispatchAsync(ev, cancellationToken);
+                    })
                     .Tap(methods => methods.ClearDomainEvents()))
                 .Bind( methods =>
                     _certificateRepository.GetAsync(cancellationToken)
