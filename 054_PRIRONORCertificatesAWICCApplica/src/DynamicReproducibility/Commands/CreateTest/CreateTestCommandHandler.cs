@@ -66,12 +66,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                 .Bind(req => CertificateTestId.Create(req.TestId.Stage, req.TestId.ArticleId, req.TestId.LaneNumber,
                         req.TestId.ConveyorNumber)
                     .Bind(certId => _reproducibilityTestRepository.GetAsync(certId, cancellationToken))
-                    .TapIf(d => d == null, async d =>
+                    .CheckIf(d => d == null, async d =>
                     {
                         // Runs only when no test exists for this id, so an existing test is never
                         // overwritten or recalculated here. Recalculation happens before saving,
                         // and a failure from Create or RecalculateResults skips the save.
-                        await DynamicReproducibilityTest.Create(
+                        return await DynamicReproducibilityTest.Create(
                                 await CreateDynamicReproducibilityTestCandidate(request, cancellationToken).ConfigureAwait(false), _dynamicNumberOfWeighingsService,
                                 _indicationService).Check(c=>c.RecalculateResults())
                             .Check(async c =>
