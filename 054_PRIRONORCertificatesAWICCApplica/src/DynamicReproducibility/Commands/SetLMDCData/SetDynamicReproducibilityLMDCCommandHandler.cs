@@ -57,11 +57,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                                 // Finally runs whether SetLMDCIndications succeeded or failed, so
                                 // the test is always flagged and saved once loaded, and the
                                 // original result, validation errors included, is passed back
-                                // unchanged.
+                                // unless the save itself fails.
                                 test.SendTestToAWI(false);
-                                await _dynamicReproducibilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true)
+                                var saveResult = await _dynamicReproducibilityTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true)
 	                               .ConfigureAwait(false);
-                                return result;
+                                return result.Ensure(_ => saveResult.IsSuccess, _ => saveResult.Error);
                             }));
                 }).ConfigureAwait(false);
         }
