@@ -40,13 +40,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
 
             if (indications != null)
             {
-                // Indexes the filtered list, so the loop must not go past the number of readings
-                // at or before the last confirmed position.
                 for (int i = 0; i < indicationsCount - 2; i++)
                 {
                     // Writes a copy with IsEnabled set to false over the original entry, because
                     // the record is immutable.
-                    dto.Indications[i] = indications[i] with { IsEnabled = false };
+                    dto.Indications[i] = dto.Indications[i] with { IsEnabled = false };
                 }
             }
 
