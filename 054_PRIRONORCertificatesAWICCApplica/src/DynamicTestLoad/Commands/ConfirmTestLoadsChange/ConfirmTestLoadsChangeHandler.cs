@@ -47,13 +47,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Comman
                             // Performs validation and return appropriate result
                             return dtl.CheckForNAWIHeaviestArticleChangeConfirmation(request.Confirmed);
                         })
-                        .Tap(dtl =>
+                        .Tap(async dtl =>
                         {
                             // Dispatch domain events
-                            dtl.DomainEvents.ForEach(c =>
+                            foreach (var c in dtl.DomainEvents)
                             {
-                                _domainEventDispatcher.DispatchAsync(c, cancellationToken);
-                            });
+                                await _domainEventDispatcher.DispatchAsync(c, cancellationToken).ConfigureAwait(false);
+                            }
                         })
                         .Tap(dtl =>
                         {
