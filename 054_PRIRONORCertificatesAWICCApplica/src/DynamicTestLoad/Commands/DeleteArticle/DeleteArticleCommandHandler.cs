@@ -33,13 +33,16 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Comman
         public async Task<Result<Unit, IValidationState>> Handle(DeleteArticleCommand request,
             CancellationToken cancellationToken) {
             // Events are dispatched only after AddOrUpdateAsync succeeds, then cleared so a later
-            // save does not raise them again. ForEach does not await DispatchAsync, so clearing
-            // can run before dispatch tasks finish.
+            // save does not raise them again. Each DispatchAsync is awaited in turn, so clearing
+            // runs only after dispatch finishes.
             return await ValidationStateBuilder.Pure(request ?? throw new ArgumentNullException(nameof(request)))
                 .Bind(a => _dynamicTestLoadRepository.GetAsync(cancellationToken))
                 .CheckIf(dtl => dtl != null, dtl => dtl.DeleteArticle(request.TestloadId, request.Confirmed)
                     .Check(a => _dynamicTestLoadRepository.AddOrUpdateAsync(dtl, cancellationToken)
-                        .Tap(_ => dtl.DomainEvents.ForEach(c => _domainEventDispatcher.DispatchAsync(c, cancellationToken)))
+                        .Tap(async _ => {
+                            foreach (var c in dtl.DomainEvents)
+                                await _domainEventDispatcher.DispatchAsync(c, cancellationToken).ConfigureAwait(false);
+                        })
                         .Tap(_ => dtl.ClearDomainEvents())))
                 .AsUnit()
                 .ConfigureAwait(false);
