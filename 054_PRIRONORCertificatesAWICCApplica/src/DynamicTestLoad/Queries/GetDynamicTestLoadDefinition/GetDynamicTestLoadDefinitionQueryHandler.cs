@@ -36,14 +36,14 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.Querie
             GetDynamicTestLoadDefinitionQuery request,
             CancellationToken cancellationToken)
         {
-            // When the repository finds no definition, the default Result is returned instead of a
-            // mapped DTO, so callers must not assume a populated success.
+            // When the repository finds no definition, its failure is returned instead of a
+            // mapped DTO, so callers must check for success.
             return (await _dynamicTestModelRepository.GetAsync(cancellationToken)
                 .ConfigureAwait(false))
                 .Match(
                     dtl => ValidationStateBuilder.Pure(_typeMapper.Map<DynamicTestLoadDefinition,
                         DynamicTestLoadDefinitionDto>(dtl)), 
-                    x => default(Result<DynamicTestLoadDefinitionDto, IValidationState>)
+                    x => Result.Failure<DynamicTestLoadDefinitionDto, IValidationState>(x)
             );
         }
 	}
