@@ -67,7 +67,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.State
                             .GetConveyorsFroPerformedDynamicTests(cancellationToken)
                             .Bind(rpr => _dynamicRepeatabilityTestReadModelRepository
                                 .GetConveyorsFroPerformedDynamicTests(cancellationToken)
-                                .Map(rep => rep.Union(rpr).AsEnumerable()))
+                                .Map(rep => rep.Union(rpr).AsEnumerable())))
                         .Tap(usedArt => dto.Articles
                             .Where(c=>c.Calibrated == true || c.DynamicallyTested == true)
                             .ForEach(art =>
@@ -94,7 +94,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicTestLoad.State
                                 art.Width = new Lockable<decimal?>(art.Width.Value, art.DynamicallyTested);
                                 art.NonMeasurableSpeedUnit = new Lockable<string>(art.NonMeasurableSpeedUnit.Value,
                                     art.DynamicallyTested);
-                            })))
+                            }))
                 .ConfigureAwait(false);
 
             // The same instance passed in is mutated and returned; the pipeline's own result is
