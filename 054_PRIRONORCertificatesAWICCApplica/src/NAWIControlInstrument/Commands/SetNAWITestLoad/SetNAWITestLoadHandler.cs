@@ -77,10 +77,12 @@ public record SetNAWITestLoadHandler : IRequestHandler<SetNAWITestLoadCommand, R
                                          // after this save step.
                                          return _repository.AddOrUpdateAsync(nawi, cancellationToken);
                                      })
-                                     .Tap(_ =>
+                                     .Tap(async _ =>
                                      {
-                                         nawi.DomainEvents
-                                             .ForEach(de => _domainEventDispatcher.DispatchAsync(de, cancellationToken));
+                                         foreach (var de in nawi.DomainEvents)
+                                         {
+                                             await _domainEventDispatcher.DispatchAsync(de, cancellationToken).ConfigureAwait(false);
+                                         }
 
                                      })
                                      .Tap(_ =>
