@@ -34,7 +34,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
                 // the first three readings are locked.
                 for (int i = 0; i < Math.Max(lastConfirmed, this.CurrentValue.Execution.CurrentPosition) - 2; i++)
                 {
-                    this.CurrentValue.Execution.Indications[i] = lastIndications[i] with { IsEnabled = false };
+                    this.CurrentValue.Execution.Indications[i] = this.CurrentValue.Execution.Indications[i] with { IsEnabled = false };
                 }
             }
 
