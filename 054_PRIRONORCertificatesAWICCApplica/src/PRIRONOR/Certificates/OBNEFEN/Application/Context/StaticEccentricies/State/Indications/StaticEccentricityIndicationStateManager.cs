@@ -19,7 +19,6 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Sta
             // Indications are scanned in list order; with nothing confirmed, the last confirmed
             // position counts as zero.
             var lastConfirmed = dto.Indications.LastOrDefault(d => d.Confirmed)?.Position ?? 0;
-            var list = dto.Indications.Where(c => c.Position <= lastConfirmed).ToList();
             // The entries before the later of the last confirmed and the current position, less
             // two, are locked. For example, last confirmed 5 and current 3 lock the first three
             // entries.
@@ -27,7 +26,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Sta
             {
                 // A `with` expression builds a copy with IsEnabled false, which then replaces the
                 // entry in place.
-                dto.Indications[i] = list[i] with { IsEnabled = false };
+                dto.Indications[i] = dto.Indications[i] with { IsEnabled = false };
             }
 
             return Task.FromResult(dto);
