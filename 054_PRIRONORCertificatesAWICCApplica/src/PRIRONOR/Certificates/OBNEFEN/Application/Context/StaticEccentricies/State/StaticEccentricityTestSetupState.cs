@@ -49,7 +49,7 @@ public class StaticEccentricityTestSetupState : ValidatableAbstractState<StaticE
             .TapIf(!AsFoundExists.HasValue, async () => await AsFoundTestExists(cancellationToken).Tap(res => AsFoundExists = res))
             .Tap(() =>
             {
-                Enabled = !CurrentValue.Completed && (CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name || !AsFoundExists.Value) && !CurrentValue.Execution.Indications.Any(c => c.Confirmed) && !CurrentValue.TestSentToAWI;
+                Enabled = !CurrentValue.Completed && (CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name || !AsFoundExists.GetValueOrDefault()) && !CurrentValue.Execution.Indications.Any(c => c.Confirmed) && !CurrentValue.TestSentToAWI;
             })
             .Tap(() =>
             {
