@@ -86,10 +86,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Com
                            await _seoiRepository.GetAsync( testId, cancellationToken )
                                .Check( c => c.Complete( candidate, methodSelection.Services.MID, _deviceSettingsService, _specificationFactory, _indicationsService ) )
                                .Check( async c => await _seoiRepository.AddOrUpdateElementAsync( c, cancellationToken ).ConfigureAwait( false ) )
-                               .Tap( test => { 
+                               .Tap( async test => { 
                                    // Every event on the test is dispatched here, not only audit
                                    // events, and only after the save succeeded.
-                                   test.DomainEvents.ForEach( de => _domainEventDispatcher.DispatchAsync( de, cancellationToken ) ); } )                           
+                                   foreach( var de in test.DomainEvents )
+                                       await _domainEventDispatcher.DispatchAsync( de, cancellationToken ).ConfigureAwait( false ); } )                           
                        )
                        .Tap( seoi => seoi.ClearDomainEvents() )
                        .AsUnit()
