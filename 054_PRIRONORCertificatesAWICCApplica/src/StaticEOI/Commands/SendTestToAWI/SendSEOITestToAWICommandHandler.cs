@@ -43,11 +43,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Sen
             return _certificatesInitializationRepository.GetCurrentStage(cancellationToken)
                 .Bind(stage => StaticTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber)
                     .Bind(testId => _seoiTestRepository.GetAsync(testId, cancellationToken))
-                    .Tap(test =>
+                    .Check(test =>
                     {
                         // This runs only after the test has loaded successfully.
                         test.SendTestToAWI(true);
-                        _seoiTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true);
+                        return _seoiTestRepository.AddOrUpdateElementAsync(test, cancellationToken, true);
                     }))
                 .AsUnit();
         }
