@@ -71,7 +71,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Commands.Set
                                                                         methodSelection.TolerancesToApply.Value.ToAwiccTolerance().Name,
                                                                         _toleranceService,
                                                                         _indicationsService)
-                                             .Tap(() => _sEOITestRepository.AddOrUpdateElementAsync(test, cancellationToken)))));
+                                             .Check(_ => _sEOITestRepository.AddOrUpdateElementAsync(test, cancellationToken)))));
         }
     }
 }
