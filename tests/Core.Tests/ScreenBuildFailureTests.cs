@@ -4,7 +4,9 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Castle.DynamicProxy;
 using NorreRo.Core;
+using NorreRo.Core.ViewModels;
 using Xunit;
 
 namespace Core.Tests
@@ -31,6 +33,39 @@ namespace Core.Tests
 
             var failure = await Assert.ThrowsAsync<FileNotFoundException>(() => start.WaitAsync(TimeSpan.FromSeconds(30)));
             Assert.StartsWith("NorreRo.Missing", failure.FileName);
+        }
+
+        /// <summary>
+        /// A resumed certificate lists its logged screens in log order, so the last defined screen can
+        /// stand before an earlier one: moving on from it goes to that listed screen instead of failing.
+        /// </summary>
+        [Fact]
+        public void Next_from_the_last_defined_screen_goes_to_the_screen_logged_after_it()
+        {
+            var navigation = (CertificateNavigation)RuntimeHelpers.GetUninitializedObject(typeof(CertificateNavigation));
+            var device = new Screen { Name = "Device" };
+            var summary = new Screen { Name = "Summary" };
+            Set(navigation, "_cert", new CertificateItem { Screens = new Screens { Items = new[] { device, summary } } });
+            Set(navigation, "_certificate", new ProxyGenerator().CreateInterfaceProxyWithoutTarget<PRIRONOR.Certificates.Common.Models.ICertificate>(new Defaults()));
+            var itemType = typeof(CertificateNavigation).GetNestedType("ScreenItem", BindingFlags.NonPublic);
+            var list = Activator.CreateInstance(typeof(LinkedList<>).MakeGenericType(itemType));
+            object Logged(Screen screen, int index)
+            {
+                var item = Activator.CreateInstance(itemType, screen, index);
+                itemType.GetProperty("Entity").SetValue(item, RuntimeHelpers.GetUninitializedObject(typeof(SettingsViewModel)));
+                return list.GetType().GetMethod("AddLast", new[] { itemType }).Invoke(list, new object[] { item });
+            }
+            Set(navigation, "_currentScreen", Logged(summary, 1));
+            Logged(device, 0);
+
+            Assert.True(navigation.CanMoveNext());
+        }
+
+        private sealed class Defaults : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) =>
+                invocation.ReturnValue = invocation.Method.ReturnType.IsValueType && invocation.Method.ReturnType != typeof(void)
+                    ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
         private static void Set(object target, string field, object value) =>
