@@ -84,6 +84,22 @@ namespace Models.Tests
         }
 
         /// <summary>
+        /// The GWP summary of a pre-test pass when no pre-test was weighed has no error-of-indication
+        /// tolerance to judge: it is not applicable, and the summary is still written.
+        /// </summary>
+        [Fact]
+        public void A_gwp_summary_without_error_of_indication_tolerances_is_not_applicable()
+        {
+            var certificate = Start("ACC");
+            certificate.SelectedToleranceAnnex = ToleranceType.Gwp;
+            certificate.RequiredWeighingAccuracy = 0.1;
+            certificate.UseUnknownSmallestNetWeight = true;
+
+            certificate.SaveGwpSummaryInformation(Options.AsFound, true);
+            Assert.Equal(IndicationResult.Na, certificate.GwpAnnexSummary.AsFoundErrorOfIndicationResult);
+        }
+
+        /// <summary>
         /// A CTR code takes the CTR work instruction and keeps its accreditation in the final code; a
         /// worksheet's code is the ACC worksheet code whatever it started from.
         /// </summary>
