@@ -79,6 +79,14 @@ namespace ClassicScreens.Tests
         }
 
         [Fact]
+        public void A_load_point_on_a_substitution_load_entered_twice_moves_once()
+        {
+            var loads = Loads(Points(NewCertificate(15, 0.01m, TypeOfInspection.PeriodicInspection), 0.2, true, 5, 5));
+
+            Assert.Equal(new[] { 0, 0.2, 5, 5, 6.25, 7.5, 15 }, loads);
+        }
+
+        [Fact]
         public void An_imported_repair_certificate_gives_its_device_data_and_runs_as_copies_and_marks_the_new_one_imported()
         {
             var certificate = NewCertificate(15, 0.01m, TypeOfInspection.Repair);
