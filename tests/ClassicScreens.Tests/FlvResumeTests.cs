@@ -115,5 +115,25 @@ namespace ClassicScreens.Tests
             Assert.Contains(resumed.Failures, f => f.Message == "StabilityOfEquilibrium");
             Assert.Equal(5.01, resumed.ErrorOfIndication.Tests[0].IncreasingReadings[1].Indication.ActualValue);
         }
+
+        /// <summary> A peripheral row left without its conformity answer is saved as the non-conform default. </summary>
+        [Fact]
+        public void A_peripheral_saved_without_a_conformity_answer_is_kept_as_non_conform()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            if (!ModuleHost.Container.Kernel.HasComponent(typeof(IDsmUtilitiesWrapper)))
+                ModuleHost.Container.Register(Component.For<IDsmUtilitiesWrapper>().Named(nameof(FlvResumeTests)).Instance(new ProxyGenerator()
+                    .CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Machine())));
+            typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new WpfNames.English());
+            var certificate = FlvWeighingTestsTests.NewCertificate();
+            var peripherals = Screen<PeripheralsViewModel>(certificate, "Peripherals");
+            peripherals.InitializeViewModel();
+            peripherals.NumberOfPeripherals = 1;
+
+            XrScResumeTests.Save(peripherals);
+
+            Assert.Equal(YesNo.Yes, certificate.Peripherals.Single().Conform);
+            Assert.Contains(certificate.Failures, f => f.Message == "MarkedNonConform");
+        }
     }
 }
