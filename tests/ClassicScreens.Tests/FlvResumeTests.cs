@@ -116,16 +116,22 @@ namespace ClassicScreens.Tests
             Assert.Equal(5.01, resumed.ErrorOfIndication.Tests[0].IncreasingReadings[1].Indication.ActualValue);
         }
 
-        /// <summary> A peripheral row left without its conformity answer is saved as the non-conform default. </summary>
-        [Fact]
-        public void A_peripheral_saved_without_a_conformity_answer_is_kept_as_non_conform()
+        /// <summary> A copy of a new certificate (the container's one is shared by the FLV tests), with the machine and the English names the screens' constructors ask for. </summary>
+        private static IFLVCertificate NewCertificate()
         {
             _ = XrScResumeTests.Wpf.Value;
             if (!ModuleHost.Container.Kernel.HasComponent(typeof(IDsmUtilitiesWrapper)))
                 ModuleHost.Container.Register(Component.For<IDsmUtilitiesWrapper>().Named(nameof(FlvResumeTests)).Instance(new ProxyGenerator()
                     .CreateInterfaceProxyWithoutTarget<IDsmUtilitiesWrapper>(new Machine())));
             typeof(LanguageInstance).GetProperty(nameof(LanguageInstance.Current)).SetValue(null, new WpfNames.English());
-            var certificate = FlvWeighingTestsTests.NewCertificate();
+            return ModuleHost.Reloaded<FLVCertificate>(FlvWeighingTestsTests.NewCertificate());
+        }
+
+        /// <summary> A peripheral row left without its conformity answer is saved as the non-conform default. </summary>
+        [Fact]
+        public void A_peripheral_saved_without_a_conformity_answer_is_kept_as_non_conform()
+        {
+            var certificate = NewCertificate();
             var peripherals = Screen<PeripheralsViewModel>(certificate, "Peripherals");
             peripherals.InitializeViewModel();
             peripherals.NumberOfPeripherals = 1;
@@ -134,6 +140,22 @@ namespace ClassicScreens.Tests
 
             Assert.Equal(YesNo.Yes, certificate.Peripherals.Single().Conform);
             Assert.Contains(certificate.Failures, f => f.Message == "MarkedNonConform");
+        }
+
+        /// <summary> An imported certificate's stored stability answer is shown by the other tests screen, so its save keeps it. </summary>
+        [Fact]
+        public void An_imported_stability_failure_is_kept_through_the_other_tests_screen()
+        {
+            var certificate = NewCertificate();
+            certificate.ImportedFromOtherCert = true;
+            certificate.OtherTests.StabilityOfEquilibrium = OptionalPassFail.Fail;
+            certificate.OtherTests.TareAccuracies = new System.Collections.Generic.List<TareAccuracy>();
+            var other = Screen<OtherTestsViewModel>(certificate, "OtherTests");
+            other.InitializeViewModel();
+
+            XrScResumeTests.Save(other);
+
+            Assert.Equal(OptionalPassFail.Fail, certificate.OtherTests.StabilityOfEquilibrium);
         }
     }
 }
