@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Castle.Core.Logging;
+using Castle.DynamicProxy;
 using CSharpFunctionalExtensions;
 using MediatR;
 using NorreRo.Common.Application;
@@ -16,6 +17,7 @@ using NorreRo.Engine.Workflow;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
+using PRIRONOR.Certificates.Shared.Application.Customer.Queries;
 using PRIRONOR.Certificates.Shared.Domain.Customer.Candidates;
 using PRIRONOR.Certificates.Shared.Repositories;
 using PRIRONOR.WPF.MVVM;
@@ -97,6 +99,26 @@ namespace CommonUi.Tests
             contact.Email.Value = "service@example.com";
             Assert.True(await step.ValidateDataAsync(CancellationToken.None));
             Assert.True(step.IsValid);
+        }
+
+        private class NoCustomer : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = Task.FromResult(ValidationStateBuilder.Zero<CustomerDataResponse>());
+        }
+
+        /// <summary>
+        /// The customer step's info loads empty and locked when the customer data query fails (it read the failed
+        /// result's value and threw, so the step could not load).
+        /// </summary>
+        [Fact]
+        public async Task CustomerInfo_LoadsEmptyAndLockedWhenTheCustomerQueryFails()
+        {
+            var info = new CustomerInfoViewModel(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IMediator>(new NoCustomer()));
+
+            await info.Init(CancellationToken.None);
+
+            Assert.Null(info.Id.Value);
+            Assert.True(info.Id.IsReadonly);
         }
 
         [Fact]
