@@ -238,6 +238,22 @@ namespace Tcc.Tests
         }
 
         /// <summary>
+        /// The final screen opened where the certificate's calibration info cannot be read (no certificate yet) is
+        /// closed without error, its tests summary still empty.
+        /// </summary>
+        [Fact]
+        public async Task A_final_screen_without_calibration_info_closes()
+        {
+            using var run = Run();
+            var final = run.Container.Resolve<NorreRo.TCC.Screens.FinalScreen.ViewModels.FinalScreenViewModel>();
+            await final.Initialize(default);
+
+            final.Dispose();
+
+            Assert.Null(final.TestsSummaryVm.Tests);
+        }
+
+        /// <summary>
         /// The dSens screen's Restart Test, confirmed in the restart dialog: the measured calibration starts over (its
         /// readings and results cleared) and the screen shows it open again.
         /// </summary>
