@@ -297,6 +297,23 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary>
+        /// Picking the fifth repeatability reading while none is confirmed locks the three readings before the two it
+        /// leaves open (the lock read past the confirmed readings and threw).
+        /// </summary>
+        [Fact]
+        public async Task Picking_a_repeatability_reading_past_the_confirmed_ones_locks_the_readings_before_it()
+        {
+            await NewCertificateWithArticle();
+            AwiccHost.Ok(await _host.Mediator.Send(new SetLegalServicesCommand(new LegalServicesDto(false, false), new TolerancesToApplyDto(false, true, false, false, false, false), false)));
+            var screen = Open<DynamicRepeatabilityViewModel>("DYNAMIC-REPEATABILITY");
+            await screen.Initialize(CancellationToken.None);
+
+            await screen.SelectedPositionChanged(5, CancellationToken.None);
+            Assert.Equal(new[] { false, false, false, true, true },
+                screen.TestExecution.Indications.Value.Take(5).Select(r => ((DynamicRepeatabilityIndicationViewModel)r).IsEnabled.Value));
+        }
+
+        /// <summary>
         /// On a 2000 g checkweigher (d = e = 0.5 g) an OIML test of a 1000 g net, 1100 g gross article is created with the 30 weighings of its gross weight (above
         /// 1 kg), and completes with them (completion asked the 60 of the net weight).
         /// </summary>
