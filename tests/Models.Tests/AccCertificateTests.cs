@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Castle.DynamicProxy;
 using Classic.Tests;
+using PRIRONOR.Certificates.ACC.Calculations.Impl;
 using PRIRONOR.Certificates.ACC.Installers;
 using PRIRONOR.Certificates.ACC.Models;
 using PRIRONOR.Certificates.Common.ArmService;
@@ -130,6 +131,32 @@ namespace Models.Tests
         }
 
         internal static readonly LanguageTexts Texts = new LanguageTexts();
+
+        /// <summary> The ACC settings of AccProfile, but with a Kd factor of 1. </summary>
+        private sealed class KdOne : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) =>
+                invocation.ReturnValue = invocation.Method.Name == "get_" + nameof(ITechnicianInfo.AccSettings)
+                    ? new ProxyGenerator().CreateInterfaceProxyWithoutTarget(typeof(IAccProjectSettings), this)
+                    : invocation.Method.Name == "get_KdFactor" ? 1d
+                    : invocation.Method.ReturnType.IsValueType ? System.Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        /// <summary>
+        /// With E2 and F1 weights selected and the least-accurate option, a 1 kg weight drifts as the
+        /// F1 one would: a third of its 5 mg MPE, in the balance's grams, over √3.
+        /// </summary>
+        [Fact]
+        public void The_drift_of_weights_takes_the_least_accurate_class_uncertainty_in_milligrams()
+        {
+            var certificate = Start("ACC");
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment { Class = "E2" }, new WeightEquipment { Class = "F1" } };
+            var used = new[] { new WeightEquipment { Class = "E2", WeightSetType = "OIML", WeightSystem = "Metric", Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(1000) } } };
+            var components = (UncertaintyComponents)certificate.UncertaintyComponents;
+            components.TechnicianSettings = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new KdOne());
+
+            Assert.Equal(5.0 / 3 / 1000 / System.Math.Sqrt(3), components.GetCorrectionForDriftOfWeightsSinceLastCalibration(certificate, used, true), 9);
+        }
 
         private static AccCertificate Start(string code)
         {
