@@ -223,6 +223,21 @@ namespace AwiccScreens.Tests
         }
 
         /// <summary>
+        /// Picking the fifth eccentricity reading while none is confirmed locks the three readings before the two it
+        /// leaves open (the lock read past the confirmed readings and threw).
+        /// </summary>
+        [Fact]
+        public async Task Picking_an_eccentricity_reading_past_the_confirmed_ones_locks_the_readings_before_it()
+        {
+            await NewCertificate(Set, Range600);
+            var screen = await Open<StaticEccentricityViewModel>("STATIC-ECCENTRICITY");
+
+            await screen.SelectedPositionChanged(5, CancellationToken.None);
+            Assert.Equal(new[] { false, false, false, true, true },
+                screen.TestExecution.Indications.Value.OrderBy(r => r.Position).Select(r => r.IsEnabled.Value));
+        }
+
+        /// <summary>
         /// 600 g, e 0.1 g: five points made of the weights (0, 150, 300, 450, 600 g; in service 1, 2, 3, 3, 3 e); 300.4 g is
         /// 0.4 g off its load, above 0.3 g: failed. Resumed with three readings confirmed, the reopened screen keeps them
         /// (it no longer sends its loads back over them, which set them to the loads); the rest taken, the test completes
