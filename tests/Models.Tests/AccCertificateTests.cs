@@ -158,6 +158,23 @@ namespace Models.Tests
             Assert.Equal(5.0 / 3 / 1000 / System.Math.Sqrt(3), components.GetCorrectionForDriftOfWeightsSinceLastCalibration(certificate, used, true), 9);
         }
 
+        /// <summary>
+        /// A 1 kg F1 weight used without the CMV gives a reference-mass uncertainty of its 5 mg MPE, in the
+        /// balance's grams, over √3.
+        /// </summary>
+        [Fact]
+        public void The_reference_mass_uncertainty_takes_the_class_mpe_in_milligrams()
+        {
+            var certificate = Start("ACC");
+            certificate.SelectedWeights = new List<WeightEquipment> { new WeightEquipment { Class = "F1" } };
+            var used = new List<WeightEquipment> { new WeightEquipment { Class = "F1", WeightSetType = "OIML", WeightSystem = "Metric", Details = new List<WeightEquipment.Detail> { new WeightEquipment.Detail(1000) } } };
+            var calculations = (UncertaintyCalculations)certificate.UncertaintyCalculations;
+            calculations.TechnicianInfo = ((UncertaintyComponents)calculations.Components).TechnicianSettings
+                = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ITechnicianInfo>(new KdOne());
+
+            Assert.Equal(0.005 / System.Math.Sqrt(3), calculations.CalculateUncertaintyOfMass(certificate, Options.AsFound, 1000, used).U5, 9);
+        }
+
         private static AccCertificate Start(string code)
         {
             var certificate = ClassicHost.Certificate<AccCertificate>(new WindsorInstaller());
