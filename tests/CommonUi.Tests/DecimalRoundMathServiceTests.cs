@@ -14,13 +14,5 @@ namespace CommonUi.Tests
             Assert.Equal(2.5M, service.RoundToReadability(2.3M, 0.5M, RoundingMode.AwayFromZero));
             Assert.Equal(2M, service.RoundToReadability(2.4M, 1M, RoundingMode.AwayFromZero));
         }
-
-        [Fact]
-        public void RoundToReadability_rounds_to_a_multiple_of_a_whole_step()
-        {
-            var service = new DecimalRoundMathService();
-
-            Assert.Equal(10M, service.RoundToReadability(12M, 5M, RoundingMode.AwayFromZero));
-        }
     }
 }

@@ -179,9 +179,9 @@ namespace PRIRONOR.Certificates.ACC.Models
                 return;
             }
             ToleranceSummary1.CopyAsFoundAndAsLeftTestResultsForGwp();
-            if (ToleranceSummary2 != null) ToleranceSummary2.CopyAsFoundAndAsLeftTestResultsForGwp();
             // ToleranceSummary2 to ToleranceSummary7 are skipped when null, so fewer than seven
             // weighing accuracies may be initialized.
+            if (ToleranceSummary2 != null) ToleranceSummary2.CopyAsFoundAndAsLeftTestResultsForGwp();
             if (ToleranceSummary3 != null) ToleranceSummary3.CopyAsFoundAndAsLeftTestResultsForGwp();
             if (ToleranceSummary4 != null) ToleranceSummary4.CopyAsFoundAndAsLeftTestResultsForGwp();
             if (ToleranceSummary5 != null) ToleranceSummary5.CopyAsFoundAndAsLeftTestResultsForGwp();
