@@ -42,12 +42,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicEccentricity.St
                         .Tap(res => AsFoundExists = res))
                 .Tap(() =>
                 {
-                    // Because || short-circuits, AsFoundExists.Value is read only at the AsLeft
-                    // stage. Setup locks once anything is confirmed, sent or completed. An as-left
+                    // AsFoundExists is read only at the AsLeft stage; an unknown one (a failed lookup)
+                    // counts as false. Setup locks once anything is confirmed, sent or completed. An as-left
                     // test also locks when an as-found test exists.
                     Enabled = 
                         (!CurrentValue.Completed && 
-                        (CurrentValue.TestId.Stage != CertificateStage.AsLeft || !AsFoundExists!.Value)
+                        (CurrentValue.TestId.Stage != CertificateStage.AsLeft || !(AsFoundExists ?? false))
                         && !CurrentValue.Execution.LeftIndications.Any(c => c.State.ConfirmationState.Confirmed) 
                         && !CurrentValue.Execution.RightIndications.Any(c => c.State.ConfirmationState.Confirmed))
                         && !CurrentValue.LeftTestSentToAWI

@@ -43,7 +43,7 @@ public class DynamicRepeatabilityTestSetupState : ValidatableAbstractState<Dynam
                 // has an as-found test, any reading is confirmed, or the test has been sent to
                 // AWI.
                 Enabled = !CurrentValue.Completed
-                          && !(CurrentValue.TestId.Stage == CertificateStage.AsLeft && AsFoundExists.Value)
+                          && !(CurrentValue.TestId.Stage == CertificateStage.AsLeft && (AsFoundExists ?? false))
                           && !CurrentValue.Execution.Indications.Any(c => c.State.ConfirmationState.Confirmed)
                           && !CurrentValue.TestSentToAWI;
             }).ConfigureAwait(false);

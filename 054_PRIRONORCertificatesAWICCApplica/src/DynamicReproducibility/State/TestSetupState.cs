@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.DynamicReproducibility
                                         // AsLeft stage it is also locked once an as-found test
                                         // exists.
                                         Enabled = !CurrentValue.Completed &&
-                                                  (CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name || !AsFoundExists.Value) &&
+                                                  (CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name || !(AsFoundExists ?? false)) &&
                                                   !CurrentValue.Execution.Indications.Any(c => c.Confirmed) && !CurrentValue.TestSentToAWI;
                                     })
                                     .ConfigureAwait(false);

@@ -78,9 +78,9 @@ public class SEOITestSetupState : ValidatableAbstractState<SEOITestDto>, IEquata
                 {
                     // Setup is locked once the test is completed, once any indication is
                     // confirmed, once it is sent to AWI, or in the as-left stage when an as-found
-                    // test exists. Outside the as-left stage, AsFoundExists.Value is not read.
+                    // test exists. Outside the as-left stage, AsFoundExists is not read.
                     Enabled = !CurrentValue.Completed 
-                              && (CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name || !AsFoundExists.Value) 
+                              && (CurrentValue.TestId.Stage != CertificateStage.AsLeft.Name || !(AsFoundExists ?? false)) 
                               && !CurrentValue.Execution.Indications.Any(c => c.State.ConfirmationState.Confirmed)
                               && !CurrentValue.TestSentToAWI;
                 })

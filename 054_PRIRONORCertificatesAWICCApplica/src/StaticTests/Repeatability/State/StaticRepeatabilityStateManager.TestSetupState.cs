@@ -50,10 +50,10 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
                         }))
                 .Tap(() =>
                 {
-                    // AsFoundExists.Value is read only when the stage is AsLeft, because &&
-                    // short-circuits. For other stages a null AsFoundExists never throws here.
+                    // AsFoundExists is read only when the stage is AsLeft; an unknown one (a failed
+                    // lookup) counts as false.
                     TestLoadEnabled = !CurrentValue.IsCompleted &&
-                        !((CurrentValue.Id.Stage == CertificateStage.AsLeft.Name && AsFoundExists.Value) ||
+                        !((CurrentValue.Id.Stage == CertificateStage.AsLeft.Name && (AsFoundExists ?? false)) ||
                           CurrentValue.Execution.Indications.Any(c => c.Indication.State.ConfirmationState.Confirmed)) &&
                         !CurrentValue.TestSentToAWI;
                 })
