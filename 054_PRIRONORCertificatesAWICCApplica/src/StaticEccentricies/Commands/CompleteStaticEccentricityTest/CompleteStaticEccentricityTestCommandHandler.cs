@@ -83,7 +83,11 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
                                                            .Check(ecc => ecc.Complete(candidate, conveyorMaxCapacity.GetValueOrDefault(), methodSelection.Services.MID, methodSelection.Tolerances.ToAwiccToleranceName(),
                                                                     _highResolutionService, _specifications, _indicationService))
                                                            .Check(ecc => _staticEccentricityTestRepository.AddOrUpdateAndDispatchAsync(ecc, cancellationToken)
-                                                                   .Tap(_ => ecc.DomainEvents.ForEach(de => _domainEventDispatcher.DispatchAsync(de, cancellationToken))))))
+                                                                   .Tap(async _ =>
+                                                                   {
+                                                                       foreach (var de in ecc.DomainEvents)
+                                                                           await _domainEventDispatcher.DispatchAsync(de, cancellationToken).ConfigureAwait(false);
+                                                                   }))))
                                                    .ConfigureAwait(false);
         }
     }
