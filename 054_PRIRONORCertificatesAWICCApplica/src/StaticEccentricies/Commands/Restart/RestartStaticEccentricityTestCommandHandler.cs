@@ -68,7 +68,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
                                .Bind((tolerance) =>
                                    staticTest.Match((test) =>
                                           test.RecreateIndications(request.TestState.ConveyorNumber, tolerance, _indicationService, _calculationService, request.AuditReason)
-                                          .Tap(() => _staticEccentricityRepository.AddOrUpdateAndDispatchAsync(test, cancellationToken))
+                                          .Bind(_ => _staticEccentricityRepository.AddOrUpdateAndDispatchAsync(test, cancellationToken))
                                           .TapError((_) => test.ClearDomainEvents()),
                                       () => Task.FromResult(ValidationStateBuilder.Zero()))
                                           )))).ConfigureAwait(false);

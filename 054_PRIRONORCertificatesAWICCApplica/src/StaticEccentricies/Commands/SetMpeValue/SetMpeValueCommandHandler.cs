@@ -37,13 +37,13 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
         {
             if (request is null) throw new ArgumentNullException(nameof(request));
             // A missing test ends in an empty validation state, so the command succeeds without
-            // changing anything. Tap only runs on success, so a rejected value is never persisted.
+            // changing anything. The save only runs on success, so a rejected value is never persisted.
             return request.State.ToTestId()
                 .Bind(id => _repository.GetStaticEccentricityAsync(id, cancellationToken))
                 .Bind(result => _methodSelectionRepository.GetAsync(cancellationToken)
                     .Bind(methodSelection => result.Match(
                     ecc => ecc.SetCustomMpeValue(request.Value, methodSelection.TolerancesToApply.Value.ToAwiccTolerance(), _staticToleranceService)
-                            .Tap(() => _repository.AddOrUpdateAndDispatchAsync(ecc, cancellationToken)),
+                            .Bind(_ => _repository.AddOrUpdateAndDispatchAsync(ecc, cancellationToken)),
                     () => Task.FromResult(ValidationStateBuilder.Zero())))
                 );
         }
