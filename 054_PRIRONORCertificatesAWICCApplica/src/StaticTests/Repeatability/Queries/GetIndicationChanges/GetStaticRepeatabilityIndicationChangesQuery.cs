@@ -64,8 +64,8 @@ public sealed class GetStaticRepeatabilityIndicationChangesQueryHandler
             .Bind(x => _repository.GetAsync(x, cancellationToken))
             .Map(x => x.Execution.Indications)
             .Map(x => x.First(i => i.Id.Id == request.Id))
-            .Finally(x => _indicationMappings
-                .MapValueChange(x.Value, request.State.ConveyorNumber, cancellationToken)
-                .Map(change => change.InStaticRepeatabilityContext(_mapper.Map<StaticRepeatabilityIndication, StaticRepeatabilityIndicationValuesDto>(x.Value))));
+            .Bind(x => _indicationMappings
+                .MapValueChange(x, request.State.ConveyorNumber, cancellationToken)
+                .Map(change => change.InStaticRepeatabilityContext(_mapper.Map<StaticRepeatabilityIndication, StaticRepeatabilityIndicationValuesDto>(x))));
     }
 }
