@@ -151,8 +151,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.M
             CancellationToken cancellationToken)
         {
             // Load ranges + methods once for the whole batch.
-            return await _certRepository.GetAsync(cancellationToken)
-                .Map(cert => cert.Device.Conveyors.FirstOrDefault(c => c.Number == conveyorNumber).Ranges)
+            return await GetRanges(conveyorNumber, cancellationToken)
                 .Map(async ranges =>
                 {
                     // The methods read model is loaded inside the Map, once per batch and not once
@@ -172,11 +171,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.M
             int conveyorNumber,
             CancellationToken cancellationToken)
         {
-            // Like the batch MapSummary, this reads the conveyor's ranges from the certificate and
-            // ignores UseNonAWIControlInstrument. An unknown conveyor number throws rather than
-            // failing the Result.
-            return await _certRepository.GetAsync(cancellationToken)
-                .Map(cert => cert.Device.Conveyors.FirstOrDefault(c => c.Number == conveyorNumber).Ranges)
+            // Ranges as in MapState. An unknown conveyor number throws rather than failing the
+            // Result.
+            return await GetRanges(conveyorNumber, cancellationToken)
                 .Map(ranges => MapValueChange(indication, ranges))
                 .ConfigureAwait(false);
         }
