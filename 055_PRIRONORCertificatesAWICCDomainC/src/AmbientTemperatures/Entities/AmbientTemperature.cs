@@ -59,14 +59,18 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.AmbientTemperatures.Entitie
 
         /// <summary>
         /// Same as the two-argument Create, then marks the capture moment for the given stage only
-        /// on success.
+        /// on success and when at least one temperature was created.
         /// </summary>
         public static Result<AmbientTemperature, IValidationState> Create(IReadOnlyCollection<TemperatureCandidate> candidates,
             IRoundingRule rounding,
             CertificateStage stage)
         {
             return Create(candidates, rounding)
-                .Tap(x => x.SetCaptureMoment(stage));
+                .Tap(x =>
+                {
+                    if (x._temperatures.Count > 0)
+                        x.SetCaptureMoment(stage);
+                });
         }
 
         /// <summary>
