@@ -137,8 +137,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities
          ValidationStateBuilder.Pure().Check(c => ValidateValue(value, Id.Id, acceptNegativeValue))
                         .Check(d =>
                         {
-                            // The snapshot is taken before the update, then overwritten on the
-                            // unchanged-precision path only.
+                            // The snapshot is taken before the update, then overwritten with the
+                            // confirmed value.
                             InitialValue = Value;
                             if (Value.RangeId == null)
                             {
@@ -148,7 +148,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Entities
                                 // than the resolution itself.
                                 if (newPrecision != Value.Precision)
                                     return ValidationStateBuilder.Pure()
-                                   .Tap(() => Value = CreateRangedNumeric(value, Value.RangeId?.Value, resolution))
+                                   .Tap(() => InitialValue = Value = CreateRangedNumeric(value, Value.RangeId?.Value, resolution))
                                    .Tap(c => SetCanSwitchRange(conveyorNumber, indicationService))
                                    .AsUnit();
                             }
