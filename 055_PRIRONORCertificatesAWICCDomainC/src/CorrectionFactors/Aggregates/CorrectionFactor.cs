@@ -557,9 +557,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Aggregate
                 }
                 else
                 {
-                    // The result of adding a new row is not collected, so a rejected row is
-                    // dropped without an error and this method always returns success.
-                    AddOrUpdateCorrectionFactorIndication(candidate, deviceMaxCapacity, CorrectionFactorType.Matrix.Name, correctionFactorCalculationsService);
+                    // The result of adding a new row is collected, so a rejected row's errors
+                    // are returned to the caller.
+                    var added = AddOrUpdateCorrectionFactorIndication(candidate, deviceMaxCapacity, CorrectionFactorType.Matrix.Name, correctionFactorCalculationsService);
+
+                    result = ValidationStateBuilder.Combine(result, added, ValidationStateBuilder.Fst);
                 }
             }
             return result.AsUnit();
