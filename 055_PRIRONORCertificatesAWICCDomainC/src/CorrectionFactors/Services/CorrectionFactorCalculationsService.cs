@@ -86,9 +86,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Services
         }
         public async Task<decimal?> GetMatrixRecommendedCorrectionFactor(int laneNumber, int conveyorNumber, decimal indicationWeight, CancellationToken cancellationToken)
         {
-            // Starts at 0 rather than null. If the identity, the correction factor or the stage
-            // lookup fails, the Tap never runs, and the clamp turns the 0 into 0.8.
-            decimal? recommendedCorrectionFactor = 0;
+            // Starts at null. If the identity, the correction factor or the stage
+            // lookup fails, the Tap never runs, and the clamp keeps the null.
+            decimal? recommendedCorrectionFactor = null;
             var stage = await _certificateRepository.GetCurrentStage(cancellationToken).ConfigureAwait(false);
 
             await CorrectionFactorIdentity.Create(laneNumber, conveyorNumber).Bind(
@@ -108,13 +108,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CorrectionFactors.Services
                     }
 
                     // An article that has an as-found repeatability test is computed directly from
-                    // that test. Without one, the factor is interpolated and the article id is
-                    // passed along.
+                    // that test. Without one, the factor is interpolated from neighbouring
+                    // indication weights.
                     var test = await GetRepeatabilityTest(laneNumber, conveyorNumber, matchedArticle.TestLoadId, cancellationToken).ConfigureAwait(false);
 
                     if (test == null)
                     {
-                        var calculated = await InterpolateMatrixRecommendedCorrectionFactor(cf, indicationWeight, matchedArticle.TestLoadId, a, cancellationToken).ConfigureAwait(false);
+                        var calculated = await InterpolateMatrixRecommendedCorrectionFactor(cf, indicationWeight, null, a, cancellationToken).ConfigureAwait(false);
                         recommendedCorrectionFactor = calculated;
                     }
                     else
