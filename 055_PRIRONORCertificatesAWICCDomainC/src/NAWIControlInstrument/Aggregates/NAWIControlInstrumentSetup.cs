@@ -64,7 +64,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
                             articles.Max(x => x.NominalGrossWeight),
                             deviceSettingsReadModel),
                     ValidationStateBuilder.Flatten)
-                .Combine(NAWIControlInstrumentSetupDisplayMode.Create(candidate.DisplayMode, candidate.WeighingConfiguration.Ranges.Any(d=>d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D??0) : null), ValidationStateBuilder.Flatten)
+                .Combine(NAWIControlInstrumentSetupDisplayMode.Create(candidate.DisplayMode, candidate.WeighingConfiguration.Ranges.Any(d=>d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D) : null), ValidationStateBuilder.Flatten)
                 .Map(res=> new NAWIControlInstrumentSetup(res.Item1,res.Item3,res.Item2,candidate.IsCalibrated));
         }
 
@@ -83,7 +83,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
             var deviceSettings = deviceSettingsService.GetDeviceSettings().GetAwaiter().GetResult();
             return ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Combine(
-                    NAWIControlInstrumentSetupDisplayMode.Validate(candidate.DisplayMode, candidate.WeighingConfiguration.Ranges.Any(d => d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D ?? 0) : null),
+                    NAWIControlInstrumentSetupDisplayMode.Validate(candidate.DisplayMode, candidate.WeighingConfiguration.Ranges.Any(d => d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D) : null),
                     ValidationStateBuilder.Ignore)
                 .Combine(
                     NAWIControlInstrumentSetupDevice.Validate(candidate.Device),
@@ -173,7 +173,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggre
         {
             return ValidationStateBuilder.Pure(candidate ?? throw new ArgumentNullException(nameof(candidate)))
                 .Check(_ => WeighingConfiguration.Update(candidate.WeighingConfiguration, candidate.DisplayMode.UseHighResolutionByRange, maxArticleWeight,deviceSettings))
-                .Check(_ => DisplayMode.Update(candidate.DisplayMode,candidate.WeighingConfiguration.Ranges.Any(d=>d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D ?? 0) : null))
+                .Check(_ => DisplayMode.Update(candidate.DisplayMode,candidate.WeighingConfiguration.Ranges.Any(d=>d.D.HasValue) ? candidate.WeighingConfiguration.Ranges.Min(d => d.D) : null))
                 .Check(_ => Device.Update(candidate.Device))
                 .AsUnit();
         }
