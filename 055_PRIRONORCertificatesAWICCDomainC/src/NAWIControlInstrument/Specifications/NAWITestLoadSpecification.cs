@@ -44,10 +44,12 @@ public sealed class NAWITestLoadSpecification : ISpecification<NAWITestLoadCandi
         _uom = new Lazy<Task<Result<MassUnitOfMeasure, IValidationState>>>(
             async () =>
             {
-                // Assumes the settings lookup succeeds; .Value on a failed result would throw.
+                // A failed settings lookup, or no stored setup (a success holding null), is passed
+                // on as the failure of this result.
                 var settings = await _nawiRepository.GetAsync(CancellationToken.None).ConfigureAwait(false);
 
-                return settings.Value.WeighingConfiguration.UnitOfMeasure;
+                return settings.EnsureNotNull(ValidationStateBuilder.Zero().Error)
+                    .Map(s => s.WeighingConfiguration.UnitOfMeasure);
             });
     }
 
