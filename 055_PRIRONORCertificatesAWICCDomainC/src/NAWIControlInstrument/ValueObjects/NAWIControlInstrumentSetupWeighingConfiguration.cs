@@ -196,7 +196,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Value
             bool useHighResolutionByRange,
             decimal maxArticleWeight,
             DeviceSettingsReadModel deviceSettings)
-            => CreateVOs(candidate, useHighResolutionByRange, maxArticleWeight, deviceSettings)
+            => ValidationStateBuilder.Pure(candidate)
+                .Check(c => ValidateSelf(c, useHighResolutionByRange, maxArticleWeight, deviceSettings))
+                .Bind(c => CreateVOs(c, useHighResolutionByRange, maxArticleWeight, deviceSettings))
                 .Tap(items => HasChanged = IsChanged(items.InstrumentType, items.UnitOfMeasure, items.Ranges))
                 .Tap(items =>
                 {
