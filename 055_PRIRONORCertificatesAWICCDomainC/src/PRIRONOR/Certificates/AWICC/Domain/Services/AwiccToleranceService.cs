@@ -178,6 +178,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Services
                                     // division order; it returns null if no row starts at or below
                                     // scaleDivisions.
                                     currentTolerance = selectedTolerancesFromSelectedDevType.LastOrDefault(x => x.MinimumDivisionNumber <= scaleDivisions);
+                                    i = selectedTolerancesFromSelectedDevType.IndexOf(currentTolerance);
                                 }
 
                                 // An open-ended row (int.MaxValue) keeps int.MaxValue as its limit
