@@ -99,11 +99,10 @@ internal class AwiccIndicationService : IAwiccIndicationService
     public Result<AwiccIndication, IValidationState> SetRoundedValue(decimal value, WeighingRangeId rangeId,
         RangeList ranges, bool confirmValue = true)
     {
-        // The returned indication is built before rounding, and the result of the inner SetValue
-        // is ignored here, so a failed SetValue still yields a successful indication.
+        // The returned indication is built before rounding, and a failed inner SetValue is
+        // returned as a failure.
         var indication = AwiccIndication.CreateForService(value);
-        SetRoundedValue(indication, value, rangeId, ranges, confirmValue);
-        return indication;
+        return SetRoundedValue(indication, value, rangeId, ranges, confirmValue).Map(_ => indication);
     }
 
     public Result<Unit, IValidationState> SetRoundedValue(AwiccIndication indication, decimal value, WeighingRangeId rangeId,
