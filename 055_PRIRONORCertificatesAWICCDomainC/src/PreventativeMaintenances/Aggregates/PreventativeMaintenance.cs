@@ -218,6 +218,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Ag
             // The seed is false ("nothing changed yet"), and each step ORs in whether its own
             // section changed. For example, if only Safety differs, every step yields false except
             // Safety, and the running result becomes true from that step on.
+            System.Action pendingSets = null;
             return ValidationStateBuilder.Pure(false)
                 .Combine(
                     CoversGuards.Create(candidate.CoversGuards)
@@ -271,18 +272,22 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.PreventativeMaintenances.Ag
                     WeighingComponents.Create(candidate.WeighingComponents)
                         .Map(x => ChangeIfChanged(WeighingComponents != x, () => WeighingComponents = x)),
                     (changedFirst, changedSecond) => changedFirst || changedSecond)
+                .Map(changed =>
+                {
+                    pendingSets?.Invoke();
+                    return changed;
+                })
                 .CheckIf(changed => changed, _ => SetCompleted())
                 .AsUnit();
 
-            // Runs the setter only when the value differs, then reports whether it did. Assignment
-            // happens inside Map, so it executes as each section's Create result is mapped, before
-            // the whole chain's combined outcome is known.
+            // Queues the setter only when the value differs, then reports whether it did. Queued
+            // assignments run only once the whole chain has succeeded.
             bool ChangeIfChanged(bool changed, System.Action setAction)
             {
                 // Without this guard an unchanged section would still be reassigned. The result
                 // would still be correct, but the returned flag is what drives SetCompleted, so
                 // the flag must reflect a real difference.
-                if (changed) setAction();
+                if (changed) pendingSets += setAction;
                 return changed;
             }
         }
