@@ -54,7 +54,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Progress.ValueObjects
 		protected override IEnumerable<object> GetEqualityComponents()
 		{
 			yield return Status;
-			yield return IncompletePositions;
+			foreach (var position in IncompletePositions)
+				yield return position;
 		}
 	}
 }
