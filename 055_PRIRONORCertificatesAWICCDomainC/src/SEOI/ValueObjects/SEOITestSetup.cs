@@ -138,7 +138,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
                             ValidationStateBuilder.Fst);
                     }
 
-                    if (isMID)
+                    if (isMID && result.IsSuccess)
                     {
                         var decreasingItems = new List<SEOITestLoad>();
 
