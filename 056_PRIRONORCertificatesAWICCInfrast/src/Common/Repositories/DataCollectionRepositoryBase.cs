@@ -78,13 +78,13 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
                 .ConfigureAwait(false);
 
         /// <summary>
-        /// Unlike the other readers this does not guard a null stored list, so coll.Where is called
-        /// on whatever the store returns. Every element with an equal key is removed, not only the
-        /// first; removing an absent key still rewrites the list unchanged.
+        /// A null stored list is treated as empty, as in the other readers. Every element with an
+        /// equal key is removed, not only the first; removing an absent key still rewrites the
+        /// list unchanged.
         /// </summary>
         public virtual async Task<Result<Unit, IValidationState>> RemoveAsync(TKey key, CancellationToken cancellationToken) =>
             await this.DataRepository.GetAsync(cancellationToken)
-                .Map(coll => new List<TDomainModel>(coll.Where(c => !c.Id.Equals(key))))
+                .Map(coll => new List<TDomainModel>((coll ?? Enumerable.Empty<TDomainModel>()).Where(c => !c.Id.Equals(key))))
                 .Bind(
                     updatedList => this.DataRepository.AddOrUpdateAsync(updatedList.AsReadOnly(), cancellationToken))
                 .ConfigureAwait(false);
