@@ -12,8 +12,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories
     public interface IDataRepositoryBase<TDomainModel> where TDomainModel : class
     {
         /// <summary>
-        /// waitForStorage lets a caller block until the write reaches storage instead of returning
-        /// once it is queued.
+        /// The write to storage is always awaited, whatever waitForStorage says, so it has
+        /// finished when the returned task completes.
         /// </summary>
         public Task<Result<Unit, IValidationState>> AddOrUpdateAsync(
             TDomainModel entity,

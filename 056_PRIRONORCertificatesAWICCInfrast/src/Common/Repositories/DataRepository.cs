@@ -46,19 +46,15 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
             await _domainObjectCache.RemoveFromRepository(cancellationToken).ConfigureAwait(false);
             await _domainObjectCache.AddToRepository(entity, cancellationToken).ConfigureAwait(false);
 
-            // update file storage, waiting only if requested
+            // update file storage
             if (updateStorage)
             {
-                // Without waitForStorage the file write runs unawaited on the thread pool. It can
-                // still be in progress when this method returns, and any exception it throws is
-                // not seen by the caller.
-                if (waitForStorage)
-                    await _temporaryStorageService.UpdateStorage(entity, cancellationToken).ConfigureAwait(false);
-                else
-                    Task.Run(() => _temporaryStorageService.UpdateStorage(entity, cancellationToken), cancellationToken);
+                // The file write is always awaited, whatever waitForStorage says, so it has finished
+                // when this method returns, and any exception it throws reaches the caller.
+                await _temporaryStorageService.UpdateStorage(entity, cancellationToken).ConfigureAwait(false);
             }
 
-            // Always succeeds; storage failures never show up in this result.
+            // Always succeeds; a storage failure throws and never shows up in this result.
             return await Task.FromResult(ValidationStateBuilder.Pure()).ConfigureAwait(false);
         }
 

@@ -32,20 +32,16 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
 
         public virtual async Task<Result<Unit, IValidationState>> AddOrUpdateAsync(TDomainModel domainModel, System.Threading.CancellationToken cancellationToken, bool updateStorage = true, bool waitForStorage = false)
         {
-            // The cache is updated first, so reads see the new object even while the storage write
-            // is still running or has failed.
+            // The cache is updated first, so reads see the new object even when the storage write
+            // fails.
             await _cache.AddOrUpdateAsync(domainModel, cancellationToken).ConfigureAwait(false);
 
+            // The storage write is always awaited, whatever waitForStorage says, so it has finished
+            // when this method returns and any exception it throws reaches the caller.
             if (updateStorage)
-            {
-                if (waitForStorage)
-                    await _temporaryStorageService.UpdateStorage(domainModel, cancellationToken).ConfigureAwait(false);
-                else
-                    Task.Run(() => _temporaryStorageService.UpdateStorage(domainModel, cancellationToken), cancellationToken);
-            }
+                await _temporaryStorageService.UpdateStorage(domainModel, cancellationToken).ConfigureAwait(false);
 
-            // Always succeeds; only an exception from the cache or an awaited storage write stops
-            // it.
+            // Always succeeds; only an exception from the cache or the storage write stops it.
             return await Task.FromResult(ValidationStateBuilder.Pure()).ConfigureAwait(false);
         }
 

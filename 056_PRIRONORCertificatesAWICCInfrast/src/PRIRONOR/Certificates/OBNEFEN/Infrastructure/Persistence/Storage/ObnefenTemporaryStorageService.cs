@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Storage
         }
 
         /// <summary>
-        /// The repositories write in the background onto the one stored certificate: writes go one at
+        /// The repositories write onto the one stored certificate: writes go one at
         /// a time, so two never map onto it or write its file at once (a collection changed under a
         /// write, and the write was lost).
         /// </summary>
