@@ -60,7 +60,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
             // of 5 and 10, a target of 7 gives 5 (2 < 3). A target of 8 gives 10 (2 > 3 is false
             // for the lower side), unless 10 exceeds limitMax.
             var suggestedLoad = targetLoadGrams - minLoadGrams > maxLoadGrams - targetLoadGrams
-                                && (!limitMax.HasValue || maxLoadGrams <= (double)limitMax)
+                                && (!limitMax.HasValue || maxLoadGrams.ConvertFromGramsOrPounds(uomDisplay) <= (double)limitMax)
                 ? maxLoadGrams
                 : minLoadGrams;
 
