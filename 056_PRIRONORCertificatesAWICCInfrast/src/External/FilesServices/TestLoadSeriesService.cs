@@ -56,7 +56,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
             // to the lesser. E.g. target 7, series 5 and 10: 7-5=2 is not greater than 10-7=3, so
             // 5 is suggested.
             var suggested = targetLoadGrams - closestLesser > closestGreater - targetLoadGrams &&
-                            (limitMax == null || closestGreater <= (double)limitMax)
+                            (limitMax == null || closestGreater <= ((double)limitMax).ConvertToGramsOrPounds(unitOfMeasure))
                 ? closestGreater
                 : closestLesser;
 
