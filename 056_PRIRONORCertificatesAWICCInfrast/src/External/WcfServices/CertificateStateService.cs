@@ -58,8 +58,8 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
         /// <inheritdoc/>
         public async Task<Result<Unit, IValidationState>> CancelCertificate(CancellationToken cancellationToken)
         {
-            // Unlike suspend, cancel does not check for a missing resolver, so a certificate code
-            // with no registered storage fails when its location is read.
+            // Like suspend, cancel skips the queue call when no registered storage matches the
+            // certificate code.
             return await ValidationStateBuilder.AsUnit(_certData.GetCertificateReadModel(cancellationToken)
                 .Map(async cert =>
                     {
@@ -68,6 +68,11 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                     })
                 .Tap(async x =>
                 {
+                    if (x.resolver == null)
+                    {
+                        return;
+                    }
+
                     await _armService.SaveServiceDocumentQueueWithAlternateIdAsync(
                         x.cert.Id,
                         await x.resolver.GetLocation(cancellationToken).ConfigureAwait(false),
@@ -92,6 +97,11 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.WcfServices
                 })
                 .Tap(async x =>
                 {
+                    if (x.resolver == null)
+                    {
+                        return;
+                    }
+
                     // Only completion is retried, up to 3 attempts at the default interval. The
                     // location is read again on each attempt because it sits inside the retried
                     // delegate.
