@@ -41,11 +41,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit.Events.Sc
                 return Task.CompletedTask;
             }
 
-            // The lambda is async and ForEach does not await it. Handle can therefore return
-            // before any store has been written, and exceptions raised in the lambda never reach
-            // the caller.
-            _storageRegistry.GetRegisteredResolvers<AwiccCertificate>()
-                .ForEach(async storage =>
+            // Each store is written by its own task. The returned task completes when every store
+            // has been written, and exceptions raised in the lambda reach the caller through it.
+            return Task.WhenAll(_storageRegistry.GetRegisteredResolvers<AwiccCertificate>()
+                .Select(async storage =>
                 {
                     var result = await storage.Get(cancellationToken).ConfigureAwait(false);
                     var eventsLogs = new Collection<ScreenTimeEventsLog>();
@@ -75,9 +74,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit.Events.Sc
                     });
 
                     await storage.Set(result, cancellationToken).ConfigureAwait(false);
-                });
-
-            return Task.CompletedTask;
+                }));
         }
     }
 }
