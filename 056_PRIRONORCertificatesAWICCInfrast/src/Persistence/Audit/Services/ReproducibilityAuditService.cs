@@ -145,8 +145,8 @@ internal class ReproducibilityAuditService : IReproducibilityAuditService
             return cert;
         }
 
-        // The return value of TryGetFromRepository is ignored. methodSelection is dereferenced
-        // right after, so the method selection must already exist when an audit is first created.
+        // The return value of TryGetFromRepository is ignored. When no method selection is stored,
+        // the setup is created without a source.
         await _methodSelectionRepository.TryGetFromRepository(out MethodSelectionEssence methodSelection, cancellationToken).ConfigureAwait(false);
         // A new list is built and assigned instead of adding to the stored one. The result holds
         // the existing audits with the new setup at the end.
@@ -156,7 +156,7 @@ internal class ReproducibilityAuditService : IReproducibilityAuditService
             {
                 Setup = new DynamicReproducibilitySetup
                 {
-                    Source = methodSelection.TestMethods.IndicationCollectMethod.Value.Name,
+                    Source = methodSelection is null ? null : methodSelection.TestMethods.IndicationCollectMethod.Value.Name,
                     ArticleId = certificateTestId.ArticleId,
                     ConveyorNumber = certificateTestId.ConveyorNumber,
                     LaneNumber = certificateTestId.LaneNumber,
