@@ -72,14 +72,6 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
 
             CreateMap<DimensionUomDefaultsReadModel, DimensionUnitOfMeasureCandidate>();
 
-            CreateMap<ConveyorDataModel, ConveyorReadModel>()
-                .ForMember(dest => dest.InstrumentType, s => s.MapFrom(src => src.InstrumentType))
-                .ForMember(dest => dest.Length, s => s.MapFrom(src => src.Length.OriginalValue))
-                .ForMember(dest => dest.Number, s => s.MapFrom(src => src.Number))
-                .ForMember(dest => dest.Ranges, s => s.MapFrom(src => src.Ranges))
-                .ForMember(dest => dest.SumScale, s => s.MapFrom(m => m.SumScale))
-                ;
-
             CreateMap<DimensionUomDefaultsReadModel, DeviceDimensionUomSettingsDto>();
             CreateMap<RangeDefaultsReadModel, DeviceRangeSettingsDto>();
 
@@ -168,8 +160,6 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Common.
                         c.Mapper.Map<int?, WeighingRangeId>(s.RangeId)));
 
             CreateMap<RangeDataModel, RangeCandidate>();
-
-            CreateMap<CertificateTestIdDataModel, CertificateTestIdReadModel>();
 
             CreateMap<NumericDataModel, Numeric>()
                 .ConstructUsing(c => new Numeric(c.OriginalValue, c.RoundedValue, c.Precision, c.Format,
