@@ -35,14 +35,7 @@ public sealed class ConditionsProfile : Profile
             .ForAllOtherMembers(o => o.Ignore());
 
         //DataModel -> Домен
-        CreateMap<CertificateDataModel, ReadOnlyCollection<ConditionsDataModel>>();
-
-        // This redeclares the collection-to-certificate map above with a reverse direction added,
-        // and only Conditions is filled from the collection.
-        CreateMap<ReadOnlyCollection<ConditionEssence>, CertificateDataModel>()
-            .ForMember(dest => dest.Conditions,
-                opt => opt.MapFrom(src => src))
-            .ReverseMap();
+        CreateMap<CertificateDataModel, ReadOnlyCollection<ConditionEssence>>();
 
         // The collection is built by wrapping the certificate's Conditions list, so it holds the
         // same items rather than copies.
