@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Dynamic
             return await GetPropertyValueAsync(dataModel => dataModel?
                 .Where(x => x.Id.Stage.Name == certStageName)
                 .Max(x => x.CompletedTimestamp), cancellationToken)
-                .Match(r => r, (Func<IValidationState, DateTimeOffset?>)null).ConfigureAwait(false);
+                .Match(r => r, (Func<IValidationState, DateTimeOffset?>)(_ => null)).ConfigureAwait(false);
         }
 
     }
