@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Dynamic
             // Only tests whose stage name equals certStageName count. Max over an empty set of
             // nullable timestamps gives null, and a failed lookup is matched to null too, so
             // callers cannot tell "no test yet" from a read failure.
-            return await GetPropertyValueAsync(c => c?.Where(x => x.Id.Stage.Name == certStageName).Max(x => x.CompletedTimestamp), cancellationToken).Match(r => r, null).ConfigureAwait(false);
+            return await GetPropertyValueAsync(c => c?.Where(x => x.Id.Stage.Name == certStageName).Max(x => x.CompletedTimestamp), cancellationToken).Match(r => r, _ => (DateTimeOffset?)null).ConfigureAwait(false);
         }
     }
 }
