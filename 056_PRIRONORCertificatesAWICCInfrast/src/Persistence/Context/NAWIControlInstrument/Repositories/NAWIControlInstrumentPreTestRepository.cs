@@ -42,7 +42,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.NAWICon
                 .Check(_ => ValidationStateBuilder.AsUnit(
                     DataRepository.TryGetFromFile<CertificateDataModel>(cancellationToken)
                         .TapIf(cert => cert != null && cert.NAWIControlInstrument != null, cert => cert.NAWIControlInstrument.PreTest = null)
-                        .Tap(cert => DataRepository.UpdateCertificateDataModel(cert, cancellationToken)))).ConfigureAwait(false);
+                        .TapIf(cert => cert != null, cert => DataRepository.UpdateCertificateDataModel(cert, cancellationToken)))).ConfigureAwait(false);
         }
     }
 }
