@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Perform
         public async Task<DateTimeOffset?> GetTestDateAsync(CancellationToken cancellationToken)
         {
             return await this.GetPropertyValueAsync(c => c?.CompletedTimestamp, cancellationToken)
-                .Match(r => r, null)
+                .Match(r => r, _ => (DateTimeOffset?)null)
                 .ConfigureAwait(false);
         }
     }
