@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Prevent
             // throwing. If the result fails, Match returns null, so callers get null both when no
             // test has been completed and when the read fails.
             return await this.GetPropertyValueAsync(c => c?.CompletedTimestamp, cancellationToken)
-                .Match(r => r, null)
+                .Match(r => r, _ => null)
                 .ConfigureAwait(false);
         }
     }
