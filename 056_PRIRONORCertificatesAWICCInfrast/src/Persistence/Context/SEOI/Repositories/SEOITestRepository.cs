@@ -35,7 +35,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.SEOI.Re
             // stage with no tests yields null. A failed result also maps to null through Match.
             return await GetPropertyValueAsync<DateTimeOffset?>(c =>
                 c?.Where(x => x.Id.Stage.Name == certStageName)?.Max(x => x.CompletedTimestamp), cancellationToken)
-                .Match(r => r, null).ConfigureAwait(false);
+                .Match(r => r, _ => (DateTimeOffset?)null).ConfigureAwait(false);
         }
     }
 }
