@@ -85,7 +85,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.StaticE
         {
             return await GetPropertyValueAsync(c =>
                 c?.Where(x => x.Id.Stage.Name == certStageName)?.Max(x => x.CompletedTimestamp), cancellationToken)
-                .Match(r => r, null)
+                .Match(r => r, _ => (DateTimeOffset?)null)
                 .ConfigureAwait(false);
         }
     }
