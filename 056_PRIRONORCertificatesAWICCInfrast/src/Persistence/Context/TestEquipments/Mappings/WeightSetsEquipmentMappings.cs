@@ -87,9 +87,14 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestEqu
                         Tolerance = d.Tolerance,
                         Uncertainty = d.Uncertainty,
                         ToleranceUnitOfMeasure = d.ToleranceUnitOfMeasure,
-                        UncertaintyUnitOfMeasure = d.UncertaintyUnitOfMeasure
+                        UncertaintyUnitOfMeasure = d.UncertaintyUnitOfMeasure,
+                        NominalInGrams = d.NominalInGrams,
+                        ConventionalInGrams = d.ConventionalInGrams,
+                        UncertaintyInGrams = d.UncertaintyInGrams,
+                        ToleranceInGrams = d.ToleranceInGrams
                     }).ToList().AsReadOnly()
-                });
+                })
+                .ForMember(d => d.Items, o => o.Ignore());
 
             // WeightSet.Create checks the whole candidate, items included, and returns a Result in
             // place of throwing.
