@@ -59,9 +59,9 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.Impl
         }
       }
 
-      // The flag depends only on the chosen behavior, so Open on a file that does not exist is not
+      // Open on an existing file keeps its schema; any file that does not exist yet is
       // flagged for initialization.
-      DatabaseFileInfo = new SqliteFileInfo(path, onFileExistsBehavior != OnFileExistsBehavior.Open);
+      DatabaseFileInfo = new SqliteFileInfo(path, onFileExistsBehavior != OnFileExistsBehavior.Open || !File.Exists(path));
       
       return Task.CompletedTask;
     }
