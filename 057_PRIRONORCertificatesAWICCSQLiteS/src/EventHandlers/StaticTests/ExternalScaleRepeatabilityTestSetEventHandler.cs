@@ -113,14 +113,14 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
                 var actualInd = indications.FirstOrDefault(eInd => eInd.Id == key);
                 if (actualInd == null)
                 {
-                    // New indications point at testId from the event, not at the Id of a row found
+                    // New indications point at the Id of the stored test row, including a row found
                     // by the fallback search.
                     actualInd = new RepeatabilityIndication
                     {
                         Id = key,
                         OrderNo = (short)indValue.ReadingId.ReadingNo,
                         IndicationNumRefId = nvs.CreateNumericValue(indValue.Indication),
-                        RepeatabilityTestId = testId
+                        RepeatabilityTestId = repTest.Id
                     };
                     ctx.RepeatabilityIndicationSet.Add(actualInd);
                     continue;
