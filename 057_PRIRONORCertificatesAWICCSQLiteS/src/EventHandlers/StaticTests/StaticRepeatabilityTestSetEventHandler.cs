@@ -128,7 +128,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
                 string key = GuidKeyHelper.ToKey(readingDto.ReadingId.PointId.TestId.Id);
                 RepeatabilityIndication indication =
                     indicationsCopy.FirstOrDefault(eInd => eInd.Id == key);
-                // New indications are linked to the test through the key computed from dto.Id, not
+                // New indications are linked to the test through the stored row's Id, not
                 // through the navigation collection.
                 if (indication == null)
                 {
@@ -139,7 +139,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.EventHandlers.StaticTests
                                      OrderNo = (short)readingDto.ReadingId.ReadingNo
                                  };
 
-                    indication.RepeatabilityTestId = testId;
+                    indication.RepeatabilityTestId = entity.Id;
                     ctx.RepeatabilityIndicationSet.Add(indication);
                 }
                 else
