@@ -49,7 +49,8 @@ namespace PRIRONOR.Certificates.BTR.Domain.Repositories.Impl
         {
             var certificate = await _certificateRepository.GetCertificate(cancellationToken).ConfigureAwait(false);
 
-            certificate.Map(async cert => await SaveCertificateSpecData(cert, deviceId, cancellationToken).ConfigureAwait(false));
+            if (certificate.IsSuccess)
+                await SaveCertificateSpecData(certificate.Value, deviceId, cancellationToken).ConfigureAwait(false);
         }
 
         private async Task SaveCertificateSpecData(
