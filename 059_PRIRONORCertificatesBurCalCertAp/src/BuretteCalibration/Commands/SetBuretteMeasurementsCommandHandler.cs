@@ -66,7 +66,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Comman
                 GetCertifiedVolumes(referenceBurette),
                 larsDto.WeightAt,
                 larsDto.Type,
-                larsDto.Measurements.Select(Map).ToReadOnlyCollection());
+                larsDto.Measurements?.Select(Map).ToReadOnlyCollection());
 
         /// <summary>
         /// Volumes are passed in the fixed order 10, 50, 100; swapping them would misalign each
