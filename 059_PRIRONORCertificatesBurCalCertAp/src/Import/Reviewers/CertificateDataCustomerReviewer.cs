@@ -28,9 +28,9 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.Import.Reviewers
                     var customer = await _customerRepository.GetAsync()
                            .ConfigureAwait(false);
 
-                    // customer.Value is read without a success check, so a failed lookup throws
-                    // here instead of producing an opinion.
-                    return customer.Value.Id.Value != context.Customer.LocationNumber
+                    // A failed lookup cannot match the certificate's customer, so it yields
+                    // the mismatch opinion.
+                    return !customer.IsSuccess || customer.Value.Id.Value != context.Customer.LocationNumber
                            ? new CertificateCustomerDoesNotMatchOpinion()
                            : null;
              }
