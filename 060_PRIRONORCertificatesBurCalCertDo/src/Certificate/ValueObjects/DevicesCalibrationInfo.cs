@@ -43,8 +43,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Certificate.ValueObjects
             IMachineTimeProvider     machineTimeProvider
         ) =>
             Validate(candidate)
-                .Bind(_ => BuretteCalibrationInfo.Create(candidate.ReferenceBurette))
-                .Combine(BuretteCalibrationInfo.Create(candidate.SeriesBurette), ValidationStateBuilder.Flatten)
+                .Bind(_ => BuretteCalibrationInfo.Create(candidate.ReferenceBurette)
+                    .Combine(BuretteCalibrationInfo.Create(candidate.SeriesBurette), ValidationStateBuilder.Flatten))
                 .Bind((refBur, seriesBur) => CalculateNextCertificationDate(machineTimeProvider)
                     .Map(nextCertDate => new DevicesCalibrationInfo
                     {
