@@ -63,6 +63,6 @@ public sealed class DsmDevice
     private static Result<Maybe<DeviceLocationInfo>, IValidationState> CreateOptionalLocation(
             DeviceLocationCandidate? candidate, ISpecificationFactory specificationFactory)
         => candidate is not null
-            ? DeviceLocationInfo.Create(candidate, specificationFactory).AsMaybe()
+            ? DeviceLocationInfo.Create(candidate, specificationFactory).Map(location => Maybe<DeviceLocationInfo>.From(location))
             : Maybe<DeviceLocationInfo>.None;
 }
