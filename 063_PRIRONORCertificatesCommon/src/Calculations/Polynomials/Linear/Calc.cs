@@ -145,7 +145,9 @@ namespace PRIRONOR.Certificates.Common.Calculations.Polynomials.Linear
                && point.y <= segment.end.y;
       }
 
-      return segment.start.y >= point.y
+      return segment.start.x >= point.x
+             && point.x >= segment.end.x
+             && segment.start.y >= point.y
              && point.y >= segment.end.y;
     }
 
