@@ -526,15 +526,14 @@ namespace PRIRONOR.Certificates.Common.Models
                 return ordered.Last().Readability;
             }
 
-            // This compares the readability, not the capacity, with the load, unlike
-            // GetBoundaryRange. list.Last() is also the largest range that holds the load, not the
-            // smallest.
-            if (list.Last().Readability.AlmostEqual(checkLoad))
+            // This compares the capacity with the load, like GetBoundaryRange. list.First() is the
+            // smallest range that holds the load.
+            if (list.First().MaxCapacity.AlmostEqual(checkLoad))
             {
-                return list.Last().Next?.Readability ?? list.Last().Readability;
+                return list.First().Next?.Readability ?? list.First().Readability;
             }
 
-            return list.Last().Readability;
+            return list.First().Readability;
         }
 
         public virtual double GetReadability(double load, double tare)
@@ -606,11 +605,11 @@ namespace PRIRONOR.Certificates.Common.Models
                 return ordered.Last().Verification ?? 0;
             }
 
-            // The same readability-to-load comparison used in GetBoundaryReadability decides
+            // The same capacity-to-load comparison used in GetBoundaryReadability decides
             // whether to move to the next range.
-            var returnValue = list.Last().Readability.AlmostEqual(checkLoad)
-                ? (list.Last().Next != null ? (list.Last().Next.Verification ?? 0) : (list.Last().Verification ?? 0))
-                : (list.Last().Verification ?? 0);
+            var returnValue = list.First().MaxCapacity.AlmostEqual(checkLoad)
+                ? (list.First().Next != null ? (list.First().Next.Verification ?? 0) : (list.First().Verification ?? 0))
+                : (list.First().Verification ?? 0);
 
             return (double)returnValue;
         }
