@@ -77,6 +77,7 @@ namespace PRIRONOR.Certificates.Common.Models
             if (specification != null)
             {
                 result = InitializeSpecificationData<T>(specification);
+                specification = result.Specification;
             }
             else
             {
