@@ -386,7 +386,7 @@ namespace PRIRONOR.Certificates.Common.Utils
             }
             else
             {
-                var decCount = roundTo.GetFirstDecimalCount();
+                var decCount = roundTo.GetFullDecimalCount();
                 return Math.Round(Math.Ceiling(val / roundTo) * roundTo, decCount).DecTruncate(17);
             }
         }
@@ -539,9 +539,10 @@ namespace PRIRONOR.Certificates.Common.Utils
 
         public static decimal RoundToSignificantDigits(this decimal d, int digits)
         {
+            if (d == decimal.Zero) return d;
             decimal scale = (decimal)Math.Pow(10, Math.Floor(Math.Log10((double)Math.Abs(d))) + 1);
-            // Math.Round on decimal rounds half to even here, unlike RoundTo; zero input gives an
-            // infinite logarithm and the cast throws.
+            // Math.Round on decimal rounds half to even here, unlike RoundTo; zero input is
+            // returned as it is.
             return (scale * Math.Round(d / scale, digits)).DecTruncate(17);
         }
 
