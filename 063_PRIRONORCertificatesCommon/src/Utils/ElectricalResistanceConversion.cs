@@ -25,10 +25,20 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
         public decimal Convert(decimal value, ElectricResistanceUnit fromUnit, ElectricResistanceUnit toUnit)
         {
-            // The value is multiplied before it is divided, and Math.Abs makes the result never
-            // negative, so a negative input loses its sign. Example: with member values 1000
-            // (from) and 1 (to), 2.5 becomes 2500.
-            return Math.Abs( value * (decimal)fromUnit / (decimal)toUnit );
+            // The value is scaled to ohms before it is scaled to the target unit (a negative member
+            // value divides), and Math.Abs makes the result never negative, so a negative input
+            // loses its sign. Example: with member values 1000 (from) and 1 (to), 2.5 becomes 2500.
+            return Math.Abs( Scale(Scale(value, (decimal)fromUnit), -(decimal)toUnit) );
+        }
+
+        private static decimal Scale(decimal value, decimal factor)
+        {
+            return factor < 0 ? value / -factor : value * factor;
+        }
+
+        private static double Scale(double value, int factor)
+        {
+            return factor < 0 ? value / -factor : value * factor;
         }
         
         public override double Convert(double value, string fromUnit, string toUnit)
@@ -47,7 +57,7 @@ namespace PRIRONOR.Certificates.Common.Utils
         {
             // The enum values go through int here but through decimal in the decimal path. The
             // double operand keeps the arithmetic floating-point.
-            return Math.Abs(value * (int)fromUnit / (int)toUnit);
+            return Math.Abs(Scale(Scale(value, (int)fromUnit), -(int)toUnit));
         }
 
         /// <summary>
