@@ -78,9 +78,8 @@ namespace PRIRONOR.Certificates.Common.Utils
 
                 Object boxedFraction = Pointer.Box(&fraction, typeof(Double*));
                 Double wholePart = SplitFractionDouble != null ? (Double)SplitFractionDouble.Invoke(null, new Object[] { boxedFraction }) : fraction - System.Math.Truncate(fraction);
-                // Cast to int truncates toward zero and throws when the scaled value is outside
-                // int range.
-                d = ((Decimal)((int)d));
+                // Truncate drops the fractional part toward zero.
+                d = decimal.Truncate(d);
                 // Adding the sign of the fraction pushes a truncated value one step away from
                 // zero.
                 if ((mode == RoundingMode.ZeroOrRoundUp) && System.Math.Abs(wholePart) > 0.0)
