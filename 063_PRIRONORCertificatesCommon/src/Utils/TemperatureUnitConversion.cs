@@ -4,8 +4,8 @@ using System;
 namespace PRIRONOR.Certificates.Common.Utils
 {
     /// <summary>
-    /// Each unit has a scale and an offset relative to Celsius, and a conversion applies the scale
-    /// first, then the offset.
+    /// Each unit has a scale and an offset relative to Celsius, and a conversion removes the source
+    /// offset, applies the scale, then adds the target offset.
     /// </summary>
     [Serializable]
     public class TemperatureUnitConversion : UnitConversion, ITemperatureUnitConversion
@@ -70,18 +70,18 @@ namespace PRIRONOR.Certificates.Common.Utils
         }
 
         /// <summary>
-        /// The value is rescaled before the offsets are applied, so the steps must stay in this
-        /// order. Example: 100 °C to °F is 100 * 1.8 / 1 + 32 - 0 = 212, and 298.15 K to °C is
-        /// 298.15 * 1 / 1 + 0 - 273.15 = 25.
+        /// The source offset is removed before the value is rescaled and the target offset is added
+        /// last, so the steps must stay in this order. Example: 100 °C to °F is
+        /// (100 - 0) * 1.8 / 1 + 32 = 212, and 298.15 K to °C is (298.15 - 273.15) * 1 / 1 + 0 = 25.
         /// </summary>
         public override decimal Convert(decimal value, string fromUnit, string toUnit)
         {
-            return value * GetDecimalFactor(toUnit) / GetDecimalFactor(fromUnit) + GetDecimalZero(toUnit) - GetDecimalZero(fromUnit);
+            return (value - GetDecimalZero(fromUnit)) * GetDecimalFactor(toUnit) / GetDecimalFactor(fromUnit) + GetDecimalZero(toUnit);
         }
 
         public override double Convert(double value, string fromUnit, string toUnit)
         {
-            return value * GetFactor(toUnit) / GetFactor(fromUnit) + GetZero(toUnit) - GetZero(fromUnit);
+            return (value - GetZero(fromUnit)) * GetFactor(toUnit) / GetFactor(fromUnit) + GetZero(toUnit);
         }
 
         /// <summary>
