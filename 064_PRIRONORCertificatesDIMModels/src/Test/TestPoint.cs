@@ -66,9 +66,9 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
         public TestPoint(TestPoint<T> other)
         {
             TestPointOrderNumber = other.TestPointOrderNumber;
-            // Throws when the source has no name; the readings are null-safe because the option
-            // initializers clear one of them.
-            TestPointName = other.TestPointName.Clone() as GenericTranslatableItem<T>;
+            // The name and readings are null-safe because the default constructor leaves the name
+            // unset and the option initializers clear one of the readings.
+            TestPointName = other.TestPointName?.Clone() as GenericTranslatableItem<T>;
             UnitOfMeasure = other.UnitOfMeasure;
             AsFoundReading = other.AsFoundReading?.Clone() as BaseTestReading;
             AsLeftReading = other.AsLeftReading?.Clone() as BaseTestReading;
@@ -319,13 +319,19 @@ namespace PRIRONOR.Certificates.DIM.Models.Test
                 return;
 
             // Picks the as-found or as-left side on both points; if this point's side was set to
-            // null by an option initializer, the Update below throws.
+            // null by an option initializer, it takes a copy of the other point's reading.
             var myData = asFound ? this.AsFoundReading : this.AsLeftReading;
             var otherData = asFound ? testPoint.AsFoundReading : testPoint.AsLeftReading;
 
             // The performed flag is copied in both modes, not only for the side being updated.
             this.TestPointPerformed = testPoint.TestPointPerformed;
-            myData.Update(otherData);
+            if (myData == null)
+            {
+                myData = otherData?.Clone() as BaseTestReading;
+                if (asFound) this.AsFoundReading = myData; else this.AsLeftReading = myData;
+            }
+            else
+                myData.Update(otherData);
 
             if (!asFound)
             {
