@@ -35,10 +35,10 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Queries.Handlers
                 // still filled in when the contact is missing.
                 return new CustomerContactResponse
                 {
-                    Name = new Lockable<string>( null, !certificateModel.Customer.CanEdit),
-                    Email = new Lockable<string>( null, !certificateModel.Customer.CanEdit),
-                    Phone = new Lockable<string>( null, !certificateModel.Customer.CanEdit),
-                    OrderNo = new Lockable<string>( certificateModel.OrderNumber, !certificateModel.Customer.CanEdit)
+                    Name = new Lockable<string>( null, certificateModel.Customer?.CanEdit != true),
+                    Email = new Lockable<string>( null, certificateModel.Customer?.CanEdit != true),
+                    Phone = new Lockable<string>( null, certificateModel.Customer?.CanEdit != true),
+                    OrderNo = new Lockable<string>( certificateModel.OrderNumber, certificateModel.Customer?.CanEdit != true)
                 };
             }
 
