@@ -32,9 +32,9 @@ namespace PRIRONOR.Certificates.EP.Application.DeviceLocation.Queries.Handlers
             // All three fields share a single lock state taken from the device's CanEdit.
             return new DeviceLocationResponse
             {
-                Building = new Lockable<string>( location?.Building, !deviceModel.CanEdit),
-                Floor = new Lockable<string>( location?.Floor, !deviceModel.CanEdit),
-                Room = new Lockable<string>( location?.Room, !deviceModel.CanEdit)
+                Building = new Lockable<string>( location?.Building, deviceModel?.CanEdit != true),
+                Floor = new Lockable<string>( location?.Floor, deviceModel?.CanEdit != true),
+                Room = new Lockable<string>( location?.Room, deviceModel?.CanEdit != true)
             };
         }
     }
