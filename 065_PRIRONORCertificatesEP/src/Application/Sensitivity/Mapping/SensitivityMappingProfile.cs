@@ -15,9 +15,6 @@ namespace PRIRONOR.Certificates.EP.Application.Sensitivity.Mapping
         {
             CreateMap<SensitivityTestModel, SensitivityTestSetEvent>()
                 .ForMember(d => d.Test, o => o.MapFrom(s => s));
-            CreateMap<SensitivityTestModel, SensitivityTestLookupDto>()
-                .ForMember(d => d.IsFinished, o => o.MapFrom(s => s.IsFinished))
-                .ForMember(d => d.TestId, o => o.MapFrom(s => s.TestId));
             CreateMap<SensitivityTestModel, SensitivityTestDto>()
                 .ForMember(d => d.TestId, o => o.MapFrom(s => s.TestId))
                 .ForMember(d => d.IsFinished, o => o.MapFrom(s => s.IsFinished))
