@@ -160,7 +160,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
             // selected when linearity is selected.
             var result = new TestSetupsResponse
             {
-                Initialized = _testDetailsModel[_stage] != null,
+                Initialized = _testDetailsModel?[_stage] != null,
                 Repeatability = new TestSetupDetails<RepeatabilityTestSetupDto>
                 {
                     ExecuteTest = new Lockable<bool>(_testDetailsModel?.SelectedTests.HasFlag(TestTypes.Repeatability) ?? false, true)
