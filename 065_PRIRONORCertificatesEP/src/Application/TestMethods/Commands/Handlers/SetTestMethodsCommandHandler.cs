@@ -308,7 +308,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestMethods.Commands.Handlers
                 case TestSource.Import:
                     {
                         var result = await _testLoadFactory
-                            .CreateTestLoadFromWeightSets(sensitivityTest.Point.TestLoad.TestLoad, sensitivityTest.Point.TestLoad.UsedWeights, default, true, cancellationToken)
+                            .CreateTestLoadFromWeightSets(sensitivityTest.Point.TestLoad.TestLoad, sensitivityTest.Point.TestLoad.UsedWeights, sensitivityTest.Point.Tare, true, cancellationToken)
                             .ConfigureAwait(true);
 
                         var testSetupPointInfo = new LinearityImportedTestSetupPointInfo(result.Value, sensitivityTest.Point.Tare, new TestSetupReadingInfo { Value = sensitivityTest.Point.Reading.Value });
