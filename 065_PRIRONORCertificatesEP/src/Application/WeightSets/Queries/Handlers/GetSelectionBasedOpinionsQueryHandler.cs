@@ -36,8 +36,12 @@ namespace PRIRONOR.Certificates.EP.Application.WeightSets.Queries.Handlers
             }
 
             var availableWeightSets = await _mediator.Send(new GetAvailableWeightSetsQuery(), cancellationToken).ConfigureAwait(false);
-            // Value is read without checking for success, so a failed lookup surfaces here as an
-            // exception instead of a validation state.
+            // A failed lookup is passed on as its validation state.
+            if (availableWeightSets.IsFailure)
+            {
+                return Result.Failure<IReadOnlyCollection<WeightSetDto>, IValidationState>(availableWeightSets.Error);
+            }
+
             var origionalWeightSets = availableWeightSets.Value;
 
             // The available DTOs are changed in place by adding opinions to their lists. The same
