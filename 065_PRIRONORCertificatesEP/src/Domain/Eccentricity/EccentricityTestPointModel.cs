@@ -514,6 +514,9 @@ namespace PRIRONOR.Certificates.EP.Domain.Eccentricity
             evaluatingService.EvaluateUnlockableSetup(this).ThrowWhenFailed();
 
             CanEditSetup = true;
+            _testLoad = new Lockable<ITestLoad>(TestLoad, false);
+            _useTare = new Lockable<bool>(UseTare, false);
+            _shape = new Lockable<PlatformShape>(Shape, false);
 
             _dispatcher.Dispatch(new EccentricityPointTestSetupUnlockedEvent(PointId));
         }

@@ -826,12 +826,13 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
                 throw new ArgumentNullException(nameof(evaluatingService));
             }
 
-            // Throws when the evaluating service refuses. Only the setup flag is reopened. Tare
-            // and test load keep their locked wrappers, so UpdateTare and UpdateLoad still throw
-            // until new wrappers are created.
+            // Throws when the evaluating service refuses. Tare and test load get unlocked
+            // wrappers again, so UpdateTare and UpdateLoad work.
             evaluatingService.EvaluateUnlockableSetup(this).ThrowWhenFailed();
 
             CanEditSetup = true;
+            _tare = new Lockable<RangedNumeric?>(Tare);
+            _testLoad = new Lockable<ITestLoad?>(TestLoad);
 
             _dispatcher.Dispatch(new RepeatabilityPointTestSetupUnlockedEvent(PointId));
         }
