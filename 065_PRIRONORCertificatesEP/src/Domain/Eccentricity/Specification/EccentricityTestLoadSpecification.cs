@@ -78,12 +78,17 @@ public class EccentricityTestLoadSpecification: ISpecification<AuditableEccentri
                                     return true;
                                 }
 
-                                // Looks up the used weights synchronously inside the rule; Value
-                                // is read without checking whether the query succeeded.
-                                var weights = _courier.Send(new GetWeightsQuery { WeightIds = l.UsedWeights })
+                                // Looks up the used weights synchronously inside the rule; a failed
+                                // lookup fails the rule.
+                                var weightsResult = _courier.Send(new GetWeightsQuery { WeightIds = l.UsedWeights })
                                     .GetAwaiter()
-                                    .GetResult()
-                                    .Value;
+                                    .GetResult();
+                                if (weightsResult.IsFailure)
+                                {
+                                    return false;
+                                }
+
+                                var weights = weightsResult.Value;
 
                                 // Requires equality after converting the gram total into the device
                                 // unit and rounding it as the test load factory does. For example,
