@@ -75,10 +75,15 @@ public class RepeatabilityTestLoadSpecification: ISpecification<AuditableRepeata
                                 }
 
                                 // Synchronous lookup of the weights used for this load.
-                                var weights = _courier.Send(new GetWeightsQuery { WeightIds = l.UsedWeights })
+                                var weightsResult = _courier.Send(new GetWeightsQuery { WeightIds = l.UsedWeights })
                                     .GetAwaiter()
-                                    .GetResult()
-                                    .Value;
+                                    .GetResult();
+                                if (weightsResult.IsFailure)
+                                {
+                                    return false;
+                                }
+
+                                var weights = weightsResult.Value;
 
                                 // The load must equal the converted nominal sum, rounded as the
                                 // test load factory rounds it (a 5 lb weight held in grams).
