@@ -252,13 +252,16 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
 
             // Loads below 5% of max capacity are dropped before ordering, so fewer points than
             // setup supplied may be created. For example, with a capacity of 200 the threshold is
-            // 10, and a 5 load is skipped. The last-point flag compares against the unfiltered
-            // count, so when any load is dropped no point is flagged as last.
+            // 10, and a 5 load is skipped. The last-point flag compares against the filtered
+            // count, so the highest kept load is flagged as last.
+            var keptCount = setupInfo.Points
+                .Where(p => p.Load.OriginalValue >= MinLoadThresholdFactor * (decimal)_maxCapacity)
+                .Count();
             foreach (var pt in setupInfo.Points
                 .Where(p => p.Load.OriginalValue >= MinLoadThresholdFactor * (decimal)_maxCapacity)
                 .OrderBy(p => p.Load)
                 .Select((p, i) => new LinearityTestPointModel(TestId,
-                        position, setupInfo.Source, p, i == setupInfo.Points.Count - 1,
+                        position, setupInfo.Source, p, i == keptCount - 1,
                         _dispatcher, _mapper, _modelValidator, _timeProvider,
                         _calculationService, _roundingService, loadFactory)))
             {
@@ -341,6 +344,9 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
                 cancellationToken).ConfigureAwait(false);
 
             var loads = linearityTestLoads.ToList();
+            var keptLoadCount = loads
+                .Where(l => l.TestLoadValue.OriginalValue >= MinLoadThresholdFactor * (decimal)_maxCapacity)
+                .Count();
             // This query is lazy. Points are added to _points and subscribed to
             // OnPointResultChanged only when ToList forces it, so removing the ToList would leave
             // the dictionary empty.
@@ -354,7 +360,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
                         TestSource.Manual,
                         l,
                         default(Numeric?),
-                        i == loads.Count - 1,
+                        i == keptLoadCount - 1,
                         _dispatcher, _mapper, _modelValidator, _timeProvider,
                         _calculationService, _roundingService, _loadFactory);
 
