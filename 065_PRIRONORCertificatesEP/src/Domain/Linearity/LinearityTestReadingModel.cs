@@ -79,9 +79,11 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
             // begins with no pending difference.
             OriginalValue = Value;
 
-            // A restored reading is always read-only; it is confirmed only if its stored timestamp
-            // is the default, and it takes that default stamp.
-            Lock(readingDto.TimeStamp);
+            // A restored reading is always read-only; it keeps its stored timestamp and is
+            // confirmed only if that timestamp is set.
+            CanEdit = false;
+            TimeStamp = readingDto.TimeStamp;
+            IsConfirmed = TimeStamp != default;
         }
 
         internal LinearityTestReadingModel(

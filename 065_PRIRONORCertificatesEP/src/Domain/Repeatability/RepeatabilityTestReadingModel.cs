@@ -111,9 +111,11 @@ public class RepeatabilityTestReadingModel : IEditable, ILockable
         this.Value = readingDto.Indication!.Value;
         this.OriginalValue = this.Value;
 
-        // Locks using the stored timestamp, so a reading that was already stamped keeps its time
-        // and is not confirmed again.
-        this.Lock(readingDto.TimeStamp);
+        // A restored reading is read-only; it keeps its stored timestamp and is confirmed only if
+        // that timestamp is set, and no confirmation is dispatched on load.
+        this.CanEdit = false;
+        this.TimeStamp = readingDto.TimeStamp;
+        this.IsConfirmed = this.TimeStamp != default;
     }
 
     /// <summary>
