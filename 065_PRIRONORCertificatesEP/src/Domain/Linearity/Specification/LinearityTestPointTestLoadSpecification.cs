@@ -92,15 +92,17 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity.Specification
                                                                    .Must(
                                                                        l =>
                                                                            l == null
-                                                                           || (decimal)l.TestLoad
+                                                                           || _courier.Send(
+                                                                                       new GetWeightsQuery
+                                                                                       {
+                                                                                           WeightIds = l.UsedWeights
+                                                                                       })
+                                                                                   .GetAwaiter()
+                                                                                   .GetResult() is var weights
+                                                                           && weights.IsSuccess
+                                                                           && (decimal)l.TestLoad
                                                                                == _weightUnitConversion.Convert(
-                                                                                   _courier.Send(
-                                                                                               new GetWeightsQuery
-                                                                                               {
-                                                                                                   WeightIds = l.UsedWeights
-                                                                                               })
-                                                                                           .GetAwaiter()
-                                                                                           .GetResult()
+                                                                                   weights
                                                                                            .Value
                                                                                            .Sum(
                                                                                                w => w
