@@ -138,8 +138,9 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Repeatability.Impl
             // device weighing in grams this becomes 1000, and a 500 g setup load is refused.
             var minCapacity = _weightUnitOfMeasureConversion.Convert(1, MassUnitOfMeasure.Kg, massUnit);
             var testLoad = testSetup.Point.Load;
-            // Both bounds are inclusive. A load equal to either one is accepted.
-            if ((minCapacity > testLoad) || (maxCapacity < testLoad))
+            // Both bounds are inclusive. A load equal to either one is accepted. The lower bound
+            // applies only when it does not exceed the maximum capacity.
+            if ((minCapacity > testLoad && minCapacity <= maxCapacity) || (maxCapacity < testLoad))
             {
                 throw new PRIRONOR.Certificates.DDD.Core.Domain.Exceptions.DomainValidationException(
                     $"Test load from test setup {testLoad} is not within valid range of {minCapacity} - {maxCapacity}");
