@@ -25,10 +25,9 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Rounding.Rules
             if (ctxParam == null)
                 throw new ArgumentNullException(nameof(ctxParam));
 
-            // With a net receptor a null tare makes the sum null, and the weight then becomes 0,
-            // which selects the range holding zero.
+            // With a net receptor a null tare counts as 0, so the weight is the reading itself.
             var inStationWeight = _deviceInfoProvider.GetInstrumentType() == InstrumentType.NetReceptor
-                ? (value + ctxParam.Tare) ?? 0m
+                ? value + (ctxParam.Tare ?? 0m)
                 : value;
 
             var maximumCapacity = _deviceInfoProvider.GetMaxCapacity();
