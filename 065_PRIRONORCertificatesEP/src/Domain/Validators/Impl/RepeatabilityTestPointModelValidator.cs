@@ -62,9 +62,9 @@ namespace PRIRONOR.Certificates.EP.Domain.Validators.Impl
                             return true;
                         }
 
-                        // Outside that case the check also fails while the setup is still
-                        // editable, even when the weight is in range.
-                        return !entity.CanEditSetup && x >= finestRangeRead && x <= maxCapacity;
+                        // Outside that case the weight must lie within the allowed
+                        // range.
+                        return x >= finestRangeRead && x <= maxCapacity;
                     },
                     $"Repeatability point {entity.PointId} smallest net weight must be greater or equal to {finestRangeRead.OriginalValue} and less or equal to the maximum device capacity");
 
