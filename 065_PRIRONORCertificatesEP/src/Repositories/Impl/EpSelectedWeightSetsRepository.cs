@@ -53,9 +53,18 @@ namespace PRIRONOR.Certificates.EP.Repositories.Impl
 
             var wsModel = await GetWeightSets(cancellationToken).ConfigureAwait(true);
 
-            // Output order and count match weightIds, with duplicates repeated. Accessing Value on
-            // a failed FindWeight throws rather than producing a failed Result.
-            var result = weightIds.Select((id) => wsModel.FindWeight(id).Value).ToArray();
+            // Output order and count match weightIds, with duplicates repeated. The first failed
+            // FindWeight is returned as a failed Result.
+            var lookups = weightIds.Select((id) => wsModel.FindWeight(id)).ToArray();
+            foreach (var lookup in lookups)
+            {
+                if (lookup.IsFailure)
+                {
+                    return Result.Failure<System.Collections.Generic.IEnumerable<WeightSetItemObject>, IValidationState>(lookup.Error);
+                }
+            }
+
+            var result = lookups.Select((r) => r.Value).ToArray();
 
             return result;
         }
