@@ -68,9 +68,13 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl
                 return cachedTestSetups;
             }
 
-            // GetTests can return null when the data file is missing, in which case reading
-            // Changeover throws.
+            // GetTests can return null when the data file is missing, in which case the load
+            // fails with an InvalidOperationException.
             var accTestStruct = importCache.GetTests();
+            if (accTestStruct == null)
+            {
+                throw new InvalidOperationException($"No test data was found for certificate '{accCertificateId}'.");
+            }
             // A changeover certificate yields an empty set of setups, and that empty set is not
             // cached.
             if (accTestStruct.Changeover)
