@@ -25,8 +25,8 @@ namespace PRIRONOR.Certificates.Graphs.Example
         public Bitmap GenerateGraph(ExampleGraphData data, Size size)
         {
            
-            // Scaling is cumulative on the shared template, so repeated calls on one generator
-            // compound the circle's size.
+            // The circle's size is set anew on each call, so repeated calls on one generator do
+            // not compound it.
             _template.SetSomeNumber(data.Intensity);
             string text = $"{data.Intensity}{data.Unit}";
             _template.SetSomeText(text);

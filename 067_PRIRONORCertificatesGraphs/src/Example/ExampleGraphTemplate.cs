@@ -18,14 +18,18 @@ namespace PRIRONOR.Certificates.Graphs.Example
 
         private ExampleSvgElements Elements => _template.Elements;
 
+        private Transform? _circleTransform;
+
         /// <summary>
         /// Scales the center circle around its center by the given number.
         /// </summary>
         public void SetSomeNumber(double number)
         {
             var circle = _template.Elements.CenterCircle;
-            // Multiplies onto the current scale, so this is relative to any previous call rather
-            // than an absolute size.
+            // Scaling multiplies onto the current scale, so each call starts again from the
+            // circle's transform before the first call, giving an absolute size.
+            _circleTransform = _circleTransform ?? circle.Transform;
+            circle.Transform = _circleTransform.Value;
             circle.ScaleAt(circle.Center(), number);
         }
 
