@@ -61,8 +61,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.Eccentricity
             if (option.Value == Options.AsFound)
             {
                 // FirstOrDefault takes the first matching row, so any later duplicate is ignored.
-                var massLoad = SubstitutionPointsAnalysis.AsFound.FirstOrDefault(z => z.SubstitutionLoadType.Value == SubstitutionLoadTypes.MassMax);
-                var subLoad = SubstitutionPointsAnalysis.AsFound.FirstOrDefault(z => z.SubstitutionLoadType.Value == SubstitutionLoadTypes.SUB);
+                var massLoad = SubstitutionPointsAnalysis.AsFound.FirstOrDefault(z => z.SubstitutionLoadType == SubstitutionLoadTypes.MassMax);
+                var subLoad = SubstitutionPointsAnalysis.AsFound.FirstOrDefault(z => z.SubstitutionLoadType == SubstitutionLoadTypes.SUB);
 
                 SubstitutionPointsAnalysis.MassLoad.AssignAsFoundValues(massLoad);
                 SubstitutionPointsAnalysis.SubLoad.AssignAsFoundValues(subLoad);
@@ -70,8 +70,8 @@ namespace PRIRONOR.Certificates.ALROLIA.Models.Eccentricity
             else
             {
                 // Any option other than AsFound, Other included, reads the as left rows.
-                var massLoad = SubstitutionPointsAnalysis.AsLeft.FirstOrDefault(z => z.SubstitutionLoadType.Value == SubstitutionLoadTypes.MassMax);
-                var subLoad = SubstitutionPointsAnalysis.AsLeft.FirstOrDefault(z => z.SubstitutionLoadType.Value == SubstitutionLoadTypes.SUB);
+                var massLoad = SubstitutionPointsAnalysis.AsLeft.FirstOrDefault(z => z.SubstitutionLoadType == SubstitutionLoadTypes.MassMax);
+                var subLoad = SubstitutionPointsAnalysis.AsLeft.FirstOrDefault(z => z.SubstitutionLoadType == SubstitutionLoadTypes.SUB);
 
                 SubstitutionPointsAnalysis.MassLoad.AssignAsLeftValues(massLoad);
                 SubstitutionPointsAnalysis.SubLoad.AssignAsLeftValues(subLoad);
