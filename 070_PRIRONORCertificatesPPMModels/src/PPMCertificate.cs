@@ -154,7 +154,10 @@ namespace PRIRONOR.Certificates.PPM.Models
 
     public void StoreSpecificationData()
     {
-      // Assumes LoadSpecification has already set Specification; otherwise this throws.
+      // Nothing is stored before LoadSpecification has set Specification.
+      if ( this.Specification == null )
+        return;
+
       if ( this.Specification.CustomerData == null )
         this.Specification.CustomerData = this.SpecificationDataFactory.CreateCustomerData();
 

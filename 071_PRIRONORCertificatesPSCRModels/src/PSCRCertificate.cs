@@ -189,6 +189,11 @@ namespace PRIRONOR.Certificates.PSCR.Models
         /// </summary>
         public void StoreSpecificationData()
         {
+            if (Specification == null)
+            {
+                return;
+            }
+
             // Customer.
             if (Specification.CustomerData == null)
             {
@@ -321,6 +326,7 @@ namespace PRIRONOR.Certificates.PSCR.Models
             using var writer = XmlWriter.Create(builder);
 
             serializer.Serialize(writer, this);
+            writer.Flush();
 
             var xml = new XmlDocument();
             xml.LoadXml(builder.ToString());

@@ -94,6 +94,11 @@ namespace PRIRONOR.Certificates.SSTR.Models
 
         public void StoreSpecificationData()
         {
+            if (Specification == null)
+            {
+                return;
+            }
+
             if (Specification.CustomerData == null)
             {
                 Specification.CustomerData = SpecificationDataFactory.CreateCustomerData();

@@ -79,6 +79,8 @@ namespace PRIRONOR.Certificates.PCC.Models
 
         public void StoreSpecificationData()
         {
+            if (Specification == null)
+                return;
             if (Specification.CustomerData == null)
                 Specification.CustomerData = SpecificationDataFactory.CreateCustomerData();
             if (Customer != null)

@@ -118,6 +118,11 @@ namespace PRIRONOR.Certificates.GALRITIA.Models
         /// </summary>
         public void StoreSpecificationData()
         {
+            if (Specification == null)
+            {
+                return;
+            }
+
             if (Specification.CustomerData == null)
             {
                 Specification.CustomerData = SpecificationDataFactory.CreateCustomerData();
