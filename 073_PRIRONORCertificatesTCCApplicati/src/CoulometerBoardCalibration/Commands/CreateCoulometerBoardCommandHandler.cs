@@ -50,8 +50,7 @@ namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Comma
             // update, so the temporary copy reflects what was persisted.
             return Task.FromResult(CoulometerBoardCalibrationAggregate.Create(request.Id, calculationService,
                 specificationFactory, _roundingService))
-                .Tap((CoulometerBoardCalibrationAggregate a) => repository.AddOrUpdateAsync(a, cancellationToken)
-                .ConfigureAwait(false)) // Store the board calibration to DB
+                .Tap((CoulometerBoardCalibrationAggregate a) => repository.AddOrUpdateAsync(a, cancellationToken)) // Store the board calibration to DB
                 .Tap((buretteDriveAgg) => _temporaryStorage.UpdateStorage(buretteDriveAgg, cancellationToken))       //Save the calibration in the storage so that they read persisted data always
                 .AsUnit();
         }
