@@ -24,7 +24,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Customer.Queries.Handlers
         /// command handlers.
         /// </summary>
         public async Task<Result<CustomerDataResponse, IValidationState>> Handle(GetCustomerDataQuery request, CancellationToken cancellationToken) =>
-            (await _certificateRepository.GetAsync(cancellationToken).ConfigureAwait(false)).Map(cert => new CustomerDataResponse
+            (await _certificateRepository.GetAsync(cancellationToken).ConfigureAwait(false)).Map(cert => cert.Customer == null ? new CustomerDataResponse() : new CustomerDataResponse
             {
                 Addresses = cert.Customer.Addresses,
                 Names = cert.Customer.Names,
