@@ -130,13 +130,14 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
                 throw new ArgumentNullException(nameof(entity));
             }
 
-            // The micrometer transfer object gets no Resolution from the entity, although
-            // ToCandidate reads one.
+            // The micrometer transfer object takes its Resolution from the entity, which mirrors
+            // ToCandidate.
             return CreateBaseEquipmentDto<MicrometerEquipmentDto>(entity) with
                    {
                        ModelType = entity.ModelType,
                        Tolerance = entity.SpanOfError,
                        Repeatability = entity.Repeatability,
+                       Resolution = entity.Resolution,
                        AdapterSerialNumber = entity.AdapterSerialNumber,
                        AdapterSupplier = entity.AdapterSupplier
                    };
@@ -155,7 +156,8 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
             return CreateBaseEquipmentDto<ResistorBoxEquipmentDto>(entity) with
                    {
                        CertifiedValue = entity.CertifiedValue,
-                       Uncertainty = entity.Uncertainty
+                       Uncertainty = entity.Uncertainty,
+                       TemperatureCoefficient = entity.TemperatureCoefficient
                    };
         }
 
