@@ -36,6 +36,7 @@ namespace PRIRONOR.Certificates.TCC.Application.TestProgress.Commands
                 .Map(async agg =>
                 {
                     await _temporaryStorageService.UpdateStorage(agg, cancellationToken).ConfigureAwait(false);
+                    return Unit.Value;
                 })
                 .AsUnit()
                 .ConfigureAwait(false);
