@@ -77,7 +77,10 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
   {
     // Incomplete data is not a failure here. The call succeeds, and no calculation is attempted.
     if (ValidateBeforeCalculations(measurements).IsFailure)
+    {
+      Calculations = null;
       return ValidationStateBuilder.Pure();
+    }
     
    return BuretteDriveCalculations.Create(measurements, testSetup, RoundingService)
       .Tap(calculations => Calculations = calculations)
