@@ -67,6 +67,7 @@ public sealed class DSensCalibrationAggregate : TccAggregateRoot<DeviceTestId>
         _specificationFactory
             .IsSatisfiedBy(candidate)
             .Check(_ => SetPolarizations(candidate.Measurements.Polarizations))
+            .Tap(_ => { TestResults = null; })
             .CheckIf(
                 _ => !IsPartial,
                 _ => DSensTestResults.Create(
