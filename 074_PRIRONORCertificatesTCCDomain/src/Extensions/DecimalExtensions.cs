@@ -21,8 +21,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.Extensions
             // the decimal point.
             precision = BitConverter.GetBytes(decimal.GetBits(siginificantDigits)[3])[2];
 
-            // The second pass always uses two figures, whatever significantFigures was.
-            return GetSingificantDigits(number.RoundToPrecision(precision), 2);
+            // The second pass uses the same number of figures as the first.
+            return GetSingificantDigits(number.RoundToPrecision(precision), significantFigures);
         }
 
         private static decimal GetSingificantDigits(decimal number, int significantFigures = 2)
