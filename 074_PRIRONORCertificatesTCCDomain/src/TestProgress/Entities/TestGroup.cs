@@ -86,7 +86,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.TestProgress.Entities
             // yields just the null error instead of failing while enumerating.
             return ValidationStateBuilder.Pure()
                 .AppendErrors(candidate.TestCandidates.AutoRequireArgument().NotNull().Errors)
-                .AppendErrorsIf(candidate.TestCandidates != null,
+                .AppendErrorsIf(candidate.TestCandidates != null, _ =>
                     candidate.TestCandidates
                         .AutoRequireArgument()
                         .Must(ContainAtLeastOneTest, TestProgressErrors.AtLeastOneTestIsRequiredToCreateGroup())
