@@ -27,13 +27,15 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Audit.Handlers
 
         private readonly IStorageRegistry _storageRegistry;
 
+        private static readonly SemaphoreSlim _screenLogLock = new SemaphoreSlim(1, 1);
+
         public ScreenTimeMonitorHandler(IStorageRegistry storageRegistry)
         {
             _storageRegistry = storageRegistry.
                 ThrowIfNull(nameof(storageRegistry));
         }
 
-        public Task Handle(ScreenLogDataNotification<DeviceTestIdDto> notification, CancellationToken cancellationToken)
+        public async Task Handle(ScreenLogDataNotification<DeviceTestIdDto> notification, CancellationToken cancellationToken)
         {
             if (notification is null)
             {
@@ -43,13 +45,15 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Audit.Handlers
             // Notifications with no screen name are ignored and nothing is written.
             if (string.IsNullOrWhiteSpace(notification.ScreenName))
             {
-                return Task.CompletedTask;
+                return;
             }
 
-            // The async lambdas are not awaited. Handle returns before the stores are written, and
-            // exceptions from Get or Set are not seen by the caller.
-            _storageRegistry.GetRegisteredResolvers<AuditLog>()
-                .ForEach(async storage =>
+            // Each store is read, updated and written in turn, and one notification is applied at a
+            // time so that updates do not overwrite each other. Exceptions reach the caller.
+            await _screenLogLock.WaitAsync(cancellationToken).ConfigureAwait(false);
+            try
+            {
+                foreach (var storage in _storageRegistry.GetRegisteredResolvers<AuditLog>())
                 {
                     var audit = await storage.Get(cancellationToken).
                     ConfigureAwait(false);
@@ -62,9 +66,12 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Audit.Handlers
 
                     await storage.Set(audit, cancellationToken).
                         ConfigureAwait(false);
-                });
-
-            return Task.CompletedTask;
+                }
+            }
+            finally
+            {
+                _screenLogLock.Release();
+            }
         }
 
 
