@@ -44,7 +44,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.TemporaryStorage
 
                 // A second registered resolver is refused before mapping starts, so an already
                 // crowded registry fails without any mapping or resolver work being done.
-                if (this.StorageRegistry.GetRegisteredResolvers<CertificateDataModel>().Count > 1)
+                if (this.StorageRegistry.GetRegisteredResolvers<CertificateDataModel>().Count >= 1)
                 {
                     throw new InvalidOperationException("Cannot be more than one registered resolver");
                 }

@@ -35,10 +35,9 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.TemporaryS
                     throw new ArgumentNullException(nameof(certificateAggregate));
                 }
 
-                // Rejects registration when more than one resolver is already present. A single
-                // existing resolver still passes, so this call can bring the count to two, which
-                // the state path provider would then reject.
-                if (StorageRegistry.GetRegisteredResolvers<CertificateDataModel>().Count > 1)
+                // Rejects registration when a resolver is already present, so the registry never
+                // holds two, which the state path provider would reject.
+                if (StorageRegistry.GetRegisteredResolvers<CertificateDataModel>().Count >= 1)
                 {
                     throw new InvalidOperationException("Cannot be more than one registered resolver");
                 }
