@@ -179,6 +179,7 @@ namespace PRIRONOR.Certificates.VSC.Models
         /// One planned point: its number, the nominal load and the allowed tolerance, in the
         /// scale's units.
         /// </summary>
+        [Serializable]
         public class TestLoadSpecificationData
         {
             public int TestPoint { get; set; }
