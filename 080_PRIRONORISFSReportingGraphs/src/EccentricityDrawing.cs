@@ -206,11 +206,12 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
             // segment; at most indexes 1 to 4 give positions 2 to 5.
             for (int i = 1; i < Math.Min(data.Count(), 5); i++)
             {
-                var bitmap = this.DrawImage(data[i].GetEccentricityGraphScaleMaxValue(), (i + 1), data[i], centerCircleRadius, ignoreTolerance);
-
-                // Index 1 and 2 go in the left column, 2 and 3 in the top row, so positions 2, 3,
-                // 4, 5 fill bottom-left, top-left, top-right and bottom-right.
-                g.DrawImage(bitmap, this.DrawingConfiguration.LoadReceptorOffset + (i == 1 || i == 2 ? 0 : this.DrawingConfiguration.DrawingWidth / 2.0f), this.DrawingConfiguration.LoadReceptorOffset + (i == 2 || i == 3 ? 0 : this.DrawingConfiguration.DrawingHeight / 2.0f), this.DrawingConfiguration.DrawingWidth / 2.0f - 1, this.DrawingConfiguration.DrawingHeight / 2.0f - 1);
+                using (var bitmap = this.DrawImage(data[i].GetEccentricityGraphScaleMaxValue(), (i + 1), data[i], centerCircleRadius, ignoreTolerance))
+                {
+                    // Index 1 and 2 go in the left column, 2 and 3 in the top row, so positions 2, 3,
+                    // 4, 5 fill bottom-left, top-left, top-right and bottom-right.
+                    g.DrawImage(bitmap, this.DrawingConfiguration.LoadReceptorOffset + (i == 1 || i == 2 ? 0 : this.DrawingConfiguration.DrawingWidth / 2.0f), this.DrawingConfiguration.LoadReceptorOffset + (i == 2 || i == 3 ? 0 : this.DrawingConfiguration.DrawingHeight / 2.0f), this.DrawingConfiguration.DrawingWidth / 2.0f - 1, this.DrawingConfiguration.DrawingHeight / 2.0f - 1);
+                }
             }
 
             // Outline and quarter borders are drawn after the segments so they stay visible on
