@@ -182,11 +182,11 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
 
                 foreach (var eoisPerVersion in groupedEoisPerVersiones)
                 {
-                    // Only the first group draws tolerance bands, whatever DrawTolerance says.
+                    // Only the first group draws tolerance bands, and only when DrawTolerance is set.
                     // Tolerance series names carry no group key, so a second group adding bands
                     // would repeat a series name, which the chart collection rejects. The group
                     // key goes into every other series name so runs stay apart.
-                    DrawGraphChart(eoisPerVersion.ToList(), eoisPerVersion == firstVersion, eoisPerVersion.Key.ToString(), ref chart, scaleBreak, errorOfIndication, graphParams, translation);
+                    DrawGraphChart(eoisPerVersion.ToList(), graphParams.DrawTolerance && eoisPerVersion == firstVersion, eoisPerVersion.Key.ToString(), ref chart, scaleBreak, errorOfIndication, graphParams, translation);
                 }
 
             }
@@ -256,7 +256,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
             };
 
             // Code related to populate AxisTestPoints
-            var axisOffset = maxX*bolderFont.Height;
+            var axisOffset = maxX*bolderFont.Height/this.DrawingConfiguration.Width;
             
             for (var i = 0; i < testPoints.Length; i++)
             {
