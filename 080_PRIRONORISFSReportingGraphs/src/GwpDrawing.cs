@@ -303,7 +303,8 @@ namespace PRIRONOR.ISFS.Reporting.Graphs {
             // then the graph type's description, then ".png". If no such resource exists, the
             // stream is null and the Bitmap constructor throws.
             using(var resource = Assembly.GetExecutingAssembly().GetManifestResourceStream($"{GetType().Namespace}.GWPDrawings.{graphType.GetDescription()}.png"))
-                return new Bitmap(resource);
+            using(var loaded = new Bitmap(resource))
+                return new Bitmap(loaded);
         }
 
         private void DrawOptionalParts(Graphics g, ref DrawGraphParams d) {
