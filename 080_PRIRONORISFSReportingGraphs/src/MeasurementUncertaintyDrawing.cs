@@ -98,13 +98,12 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
                 IEnumerable<MeasurementUncertainity> asFoundRelativeUncertainities =
                    uncertainties.MeasurementUncertainities.Where(x => x.Option == this.AsFoundOption && x.RelativeUncertanity.HasValue).OrderBy(x => x.NetIndicationValue).ToList();
 
-                // The as-left lists keep input order, while the as-found lists are sorted by
-                // indication.
+                // The as-left lists, like the as-found lists, are sorted by indication.
                 IList<MeasurementUncertainity> asLeftAbsoluteUncertainties =
-                    uncertainties.MeasurementUncertainities.Where(x => x.Option == this.AsLeftOption && x.AbsoluteUncertainty.HasValue).ToList() as IList<MeasurementUncertainity>;
+                    uncertainties.MeasurementUncertainities.Where(x => x.Option == this.AsLeftOption && x.AbsoluteUncertainty.HasValue).OrderBy(x => x.NetIndicationValue).ToList() as IList<MeasurementUncertainity>;
 
                 IList<MeasurementUncertainity> asLeftRelativeUncertainities =
-                    uncertainties.MeasurementUncertainities.Where(x => x.Option == this.AsLeftOption && x.RelativeUncertanity.HasValue).ToList() as IList<MeasurementUncertainity>;
+                    uncertainties.MeasurementUncertainities.Where(x => x.Option == this.AsLeftOption && x.RelativeUncertanity.HasValue).OrderBy(x => x.NetIndicationValue).ToList() as IList<MeasurementUncertainity>;
 
                 // The absolute title gets no unit because that axis is in percent. The relative
                 // title's {0} receives the indication unit.
@@ -231,10 +230,10 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
                 // any minimum of 1 or more gives none.
                 string formatNumber = new string('#', axisXMin < 1 ? Math.Abs(CalculateNumberOfDigits(axisXMin, false)) : 0);
 
-                // The relative X axis is logarithmic, with both ends rounded up to powers of ten:
-                // a minimum of 0.05 becomes 0.1 and a maximum of 3000 becomes 10000. The absolute
-                // X axis minimum starts as NaN here and is set to 0 below. The area fills the full
-                // width and 98% of the height, 2% from the top.
+                // The relative X axis is logarithmic, with the minimum rounded down and the maximum
+                // rounded up to powers of ten: a minimum of 0.05 becomes 0.01 and a maximum of 3000
+                // becomes 10000. The absolute X axis minimum starts as NaN here and is set to 0
+                // below. The area fills the full width and 98% of the height, 2% from the top.
                 ChartArea chartArea = new ChartArea
                 {
                     Area3DStyle = InitializeArea3DStyle(),
@@ -255,7 +254,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
                     {
                         IsLogarithmic = this.GraphUncertaintyType == UncertaintyType.Relative,
                         Minimum = this.GraphUncertaintyType == UncertaintyType.Relative
-                            ? Math.Pow(10, Math.Ceiling(Math.Log10(axisXMin)))
+                            ? Math.Pow(10, Math.Floor(Math.Log10(axisXMin)))
                             : Double.NaN,
                         Maximum = this.GraphUncertaintyType == UncertaintyType.Relative
                             ? Math.Pow(10, Math.Ceiling(Math.Log10(maxLoad)))
@@ -302,7 +301,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
                 chartArea.AxisX.Minimum = 0.0;
                 // Each label spans its mark plus or minus this width, so its text is centred on
                 // the mark.
-                double labelHalfWidth = maxLoad * useFont.Height;
+                double labelHalfWidth = maxLoad * useFont.Height / this.DrawingConfiguration.Width;
 
                 // The absolute X axis is labelled in percent of the largest load. With maxLoad
                 // 200, the marks at 50, 100, 150 and 200 read "25", "50", "75" and "100".
