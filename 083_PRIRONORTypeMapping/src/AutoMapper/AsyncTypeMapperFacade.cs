@@ -34,7 +34,7 @@ namespace PRIRONOR.TypeMapping.AutoMapper
             // Only the async mapper gets the cancellation token; the fallbacks ignore it.
             if (asyncMapper != null)
             {
-                return asyncMapper.MapAsync(source, cancellationToken);
+                return MapAndReleaseAsync(asyncMapper, m => m.MapAsync(source, cancellationToken));
             }
 
             ITypeMapper<TSource, TResult> mapper = null;
@@ -48,9 +48,17 @@ namespace PRIRONOR.TypeMapping.AutoMapper
 
             // Sync fallbacks run on the calling thread and return an already-completed task; an
             // exception here is thrown directly, not placed in the task.
-            return Task.FromResult(mapper == null ?
-                _autoMapperFactory.CreateMapper().Map<TSource, TResult>(source) :
-                mapper.Map(source));
+            if (mapper == null)
+                return Task.FromResult(_autoMapperFactory.CreateMapper().Map<TSource, TResult>(source));
+
+            try
+            {
+                return Task.FromResult(mapper.Map(source));
+            }
+            finally
+            {
+                _autoMapperResolver.ReleaseMapper(mapper);
+            }
         }
 
         public Task<TResult> MapAsync<TSource, TResult>(TSource source, TResult initial, CancellationToken cancellationToken)
@@ -67,7 +75,7 @@ namespace PRIRONOR.TypeMapping.AutoMapper
             {
                 // Passing initial lets the mapper fill the existing object instead of creating
                 // one.
-                return asyncMapper.MapAsync(source,initial, cancellationToken);
+                return MapAndReleaseAsync(asyncMapper, m => m.MapAsync(source,initial, cancellationToken));
             }
 
             ITypeMapper<TSource, TResult> mapper = null;
@@ -78,9 +86,32 @@ namespace PRIRONOR.TypeMapping.AutoMapper
             }
             catch { }
 
-            return Task.FromResult(mapper == null ?
-                _autoMapperFactory.CreateMapper().Map<TSource, TResult>(source,initial) :
-                mapper.Map(source,initial));
+            if (mapper == null)
+                return Task.FromResult(_autoMapperFactory.CreateMapper().Map<TSource, TResult>(source,initial));
+
+            try
+            {
+                return Task.FromResult(mapper.Map(source,initial));
+            }
+            finally
+            {
+                _autoMapperResolver.ReleaseMapper(mapper);
+            }
+        }
+
+        // The async mapper is handed back to the factory once its task has finished.
+        private async Task<TResult> MapAndReleaseAsync<TSource, TResult>(
+            IAsyncTypeMapper<TSource, TResult> asyncMapper,
+            System.Func<IAsyncTypeMapper<TSource, TResult>, Task<TResult>> map)
+        {
+            try
+            {
+                return await map(asyncMapper).ConfigureAwait(false);
+            }
+            finally
+            {
+                _autoMapperResolver.ReleaseMapper(asyncMapper);
+            }
         }
     }
 }

@@ -28,9 +28,17 @@ namespace PRIRONOR.TypeMapping.AutoMapper
 
 
             // A null mapper from the resolver also means falling back to the shared mapper.
-            return mapper == null ?
-                _autoMapperFactory.CreateMapper().Map<TSource, TResult>(source) :
-                mapper.Map(source);
+            if (mapper == null)
+                return _autoMapperFactory.CreateMapper().Map<TSource, TResult>(source);
+
+            try
+            {
+                return mapper.Map(source);
+            }
+            finally
+            {
+                _autoMapperResolver.ReleaseMapper(mapper);
+            }
         }
 
         public TResult Map<TSource, TResult>(TSource source, TResult initial)
@@ -45,9 +53,17 @@ namespace PRIRONOR.TypeMapping.AutoMapper
          
 
             // Same fallback rule as the single-argument overload, mapping onto initial.
-            return mapper == null ?
-                _autoMapperFactory.CreateMapper().Map<TSource, TResult>(source, initial) :
-                mapper.Map(source, initial);
+            if (mapper == null)
+                return _autoMapperFactory.CreateMapper().Map<TSource, TResult>(source, initial);
+
+            try
+            {
+                return mapper.Map(source, initial);
+            }
+            finally
+            {
+                _autoMapperResolver.ReleaseMapper(mapper);
+            }
         }
     }
 }
