@@ -28,7 +28,7 @@ namespace PRIRONOR.WPF.MVVM
                 // Task.WhenAll enumerates the handlers at once, so each handler runs up to its
                 // first await while the lock is held. The returned task completes when all of them
                 // have finished.
-                return Task.WhenAll(_handlers.Select(async h => await h.InvokeAsync(sender, e)));
+                return Task.WhenAll(_handlers.ToList().Select(async h => await h.InvokeAsync(sender, e)));
             }
         }
 
