@@ -23,9 +23,13 @@ namespace PRIRONOR.WPF.MVVM
         {
             lock (_handlers)
             {
-                // Invoking and pruning happen in one pass. Invoke returns false for a collected
-                // target, and that entry is removed. Handlers run while the lock is held.
-                _handlers.RemoveAll(h => !h.Invoke(sender, e));
+                // Handlers are invoked from a snapshot. Invoke returns false for a collected
+                // target, and that entry is removed afterwards. Handlers run while the lock is held.
+                var dead = _handlers.ToArray().Where(h => !h.Invoke(sender, e)).ToList();
+                if (dead.Count > 0)
+                {
+                    _handlers.RemoveAll(dead.Contains);
+                }
             }
         }
 

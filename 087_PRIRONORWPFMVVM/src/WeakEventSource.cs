@@ -24,8 +24,13 @@ namespace PRIRONOR.WPF.MVVM
         {
             lock (_handlers)
             {
-                // Invoke returns false for a collected target, and that entry is removed.
-                _handlers.RemoveAll(h => !h.Invoke(sender, e));
+                // Handlers are invoked from a snapshot. Invoke returns false for a collected
+                // target, and that entry is removed afterwards.
+                var dead = _handlers.ToArray().Where(h => !h.Invoke(sender, e)).ToList();
+                if (dead.Count > 0)
+                {
+                    _handlers.RemoveAll(dead.Contains);
+                }
             }
         }
 
