@@ -123,7 +123,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 		{
 			T element = _internalList [index];
 			RemoveEvent (element);
-			_internalList.Remove (element);
+			_internalList.RemoveAt (index);
 		}
 
 		public T this[int index]
