@@ -23,7 +23,7 @@ namespace NorreRo.Engine.ViewModels
     {
         private readonly NotificationHub _notificationHub = new NotificationHub();
         private readonly List<IValidable> _validables = new List<IValidable>();
-        private readonly Dictionary<int, IChangeable> _afterChangeValidationObjects = new Dictionary<int, IChangeable>();
+        private readonly Dictionary<IChangeable, IChangeable> _afterChangeValidationObjects = new Dictionary<IChangeable, IChangeable>(ReferenceEqualityComparer.Instance);
         private readonly List<Notification> _resultNotifications = new List<Notification>();
         private readonly Translation _translation;
         private bool _isDisposed;
@@ -177,18 +177,18 @@ namespace NorreRo.Engine.ViewModels
 
         public void AddValidationTriggerSource(IChangeable changeable)
         {
-            if (changeable == null || _afterChangeValidationObjects.ContainsKey(changeable.GetHashCode()))
+            if (changeable == null || _afterChangeValidationObjects.ContainsKey(changeable))
             {
                 return;
             }
 
             changeable.AfterChange += ValidationTrigger_AfterChange;
-            _afterChangeValidationObjects.Add(changeable.GetHashCode(), changeable);
+            _afterChangeValidationObjects.Add(changeable, changeable);
         }
 
         public void RemoveValidationTriggerSource(IChangeable changeable)
         {
-            if (changeable == null || !_afterChangeValidationObjects.Remove(changeable.GetHashCode()))
+            if (changeable == null || !_afterChangeValidationObjects.Remove(changeable))
             {
                 return;
             }
@@ -217,7 +217,7 @@ namespace NorreRo.Engine.ViewModels
         }
 
         public bool HasValidationTriggerSource(IChangeable changeable)
-            => changeable != null && _afterChangeValidationObjects.ContainsKey(changeable.GetHashCode());
+            => changeable != null && _afterChangeValidationObjects.ContainsKey(changeable);
 
         private void ValidationTrigger_AfterChange(object sender, AfterChangeEventArgs e)
         {

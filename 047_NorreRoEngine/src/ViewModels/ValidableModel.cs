@@ -36,16 +36,15 @@ namespace NorreRo.Engine.ViewModels
             {
                 return;
             }
-            // Sources are keyed by hash code, so two distinct objects with equal hash codes count
-            // as one and the second is silently not watched.
-            var hashCode = changeable.GetHashCode();
-            if (_afterChangeValidationObjects.ContainsKey(hashCode))
+            // Sources are keyed by reference, so distinct objects are watched separately even when
+            // they compare equal or share a hash code.
+            if (_afterChangeValidationObjects.ContainsKey(changeable))
             {
                 return;
             }
             changeable.AfterChange += Changeable_ValidationAfterChange;
             changeable.ElementChanged += Changeable_ElementChanged;
-            _afterChangeValidationObjects.Add(hashCode, changeable);
+            _afterChangeValidationObjects.Add(changeable, changeable);
         }
 
         private void Changeable_ElementChanged(object sender, ElementChangedEventArgs e) 
@@ -69,14 +68,13 @@ namespace NorreRo.Engine.ViewModels
             {
                 return;
             }
-            var hashCode = changeable.GetHashCode();
-            if (!_afterChangeValidationObjects.ContainsKey(hashCode))
+            if (!_afterChangeValidationObjects.ContainsKey(changeable))
             {
                 return;
             }
             changeable.AfterChange -= Changeable_ValidationAfterChange;
             changeable.ElementChanged -= Changeable_ElementChanged;
-            _afterChangeValidationObjects.Remove(hashCode);
+            _afterChangeValidationObjects.Remove(changeable);
         }
 
         public IValidable ValidateAfterChangeOf(params IChangeable[] changeables)
@@ -99,17 +97,14 @@ namespace NorreRo.Engine.ViewModels
 
         public bool HasValidationTriggerSource(IChangeable changeable)
         {
-            var hashCode = changeable?.GetHashCode() ?? 0;
-            // A source whose hash code is zero is always reported as absent, even if Add stored it
-            // under key zero.
-            return hashCode != 0 && _afterChangeValidationObjects.ContainsKey(hashCode);
+            return changeable != null && _afterChangeValidationObjects.ContainsKey(changeable);
         }
 
         protected abstract IEnumerable<IChangeableString> ValidateAndReturnErrors();
 
         public IEnumerable<IChangeableString> Errors => _errors;
 
-        private readonly Dictionary<int, IChangeable> _afterChangeValidationObjects = new Dictionary<int, IChangeable>();
+        private readonly Dictionary<IChangeable, IChangeable> _afterChangeValidationObjects = new Dictionary<IChangeable, IChangeable>(ReferenceEqualityComparer.Instance);
         private bool _isDisposed;
         private IChangeableString[] _errors;
 

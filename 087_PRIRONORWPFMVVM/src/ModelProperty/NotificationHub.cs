@@ -13,7 +13,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         #region Private Fields
 
         private bool _disposedValue;
-        private readonly Dictionary<int, IChangeable> _afterChangeObjects = new Dictionary<int, IChangeable>();
+        private readonly Dictionary<IChangeable, IChangeable> _afterChangeObjects = new Dictionary<IChangeable, IChangeable>(ReferenceEqualityComparer.Instance);
         private readonly List<INotifiable> _notifiables = new List<INotifiable>();
         private List<Notification> _manualNotifications = new List<Notification>();
 
@@ -275,16 +275,13 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             if (changeable == null)
                 throw new ArgumentNullException(nameof(changeable));
 
-            // Entries are keyed by hash code, not by reference. An object whose hash code equals a
-            // registered one counts as already subscribed. Removal looks up the hash code again,
-            // so it must not change while the object is registered.
-            int hashCode = changeable.GetHashCode();
-
-            if (_afterChangeObjects.ContainsKey(hashCode))
+            // Entries are keyed by reference, so distinct objects are tracked separately even when
+            // they compare equal or share a hash code.
+            if (_afterChangeObjects.ContainsKey(changeable))
                 return;   // The object has already been subscribed.
 
             changeable.AfterChange += Changeable_AfterChange;
-            _afterChangeObjects.Add(hashCode, changeable);
+            _afterChangeObjects.Add(changeable, changeable);
         }
 
         /// <summary>
@@ -317,13 +314,11 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             if (changeable == null)
                 throw new ArgumentNullException(nameof(changeable));
 
-            int hashCode = changeable.GetHashCode();
-
-            if (!_afterChangeObjects.ContainsKey(hashCode))
+            if (!_afterChangeObjects.ContainsKey(changeable))
                 return;   // The object is not subscribed.
 
             changeable.AfterChange -= Changeable_AfterChange;
-            _afterChangeObjects.Remove(hashCode);
+            _afterChangeObjects.Remove(changeable);
         }
 
         public INotifiable RemoveNotifyAfterChangeOf(params IChangeable[] changeables)
@@ -342,8 +337,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         {
             if (changeable == null)
                 return false;
-            var hashCode = changeable.GetHashCode();
-            return _afterChangeObjects.ContainsKey(hashCode);
+            return _afterChangeObjects.ContainsKey(changeable);
         }
 
         #endregion

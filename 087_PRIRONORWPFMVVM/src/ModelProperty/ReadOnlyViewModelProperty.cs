@@ -15,9 +15,9 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         private readonly Func<T> _valueFunc;
 
         /// <summary>
-        /// Refresh trigger sources, keyed by hash code like the validation trigger sources.
+        /// Refresh trigger sources, keyed by reference like the validation trigger sources.
         /// </summary>
-        private readonly Dictionary<int, IChangeable> _afterChangeRefreshObjects = new Dictionary<int, IChangeable>();
+        private readonly Dictionary<IChangeable, IChangeable> _afterChangeRefreshObjects = new Dictionary<IChangeable, IChangeable>(ReferenceEqualityComparer.Instance);
 
         private bool _disposed;
 
@@ -54,16 +54,14 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 throw new ArgumentNullException(nameof(changeable));
             }
 
-            var hc = changeable.GetHashCode();
-
-            if (_afterChangeRefreshObjects.ContainsKey(hc))
+            if (_afterChangeRefreshObjects.ContainsKey(changeable))
             {
                 return;
             }
 
             changeable.AfterChange += Changeable_RefreshAfterChange;
 
-            _afterChangeRefreshObjects.Add(hc, changeable);
+            _afterChangeRefreshObjects.Add(changeable, changeable);
         }
 
         public void RemoveRefreshTriggerSource(IChangeable changeable)
@@ -73,16 +71,14 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 throw new ArgumentNullException(nameof(changeable));
             }
 
-            var hc = changeable.GetHashCode();
-
-            if (!_afterChangeRefreshObjects.ContainsKey(hc))
+            if (!_afterChangeRefreshObjects.ContainsKey(changeable))
             {
                 return;
             }
 
             changeable.AfterChange -= Changeable_RefreshAfterChange;
 
-            _afterChangeRefreshObjects.Remove(hc);
+            _afterChangeRefreshObjects.Remove(changeable);
         }
 
         public IRefreshable RefreshAfterChangeOf(params IChangeable[] changeables)
@@ -114,7 +110,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 
         public bool HasRefreshTriggerSource(IChangeable changeable)
         {
-            return changeable != null && _afterChangeRefreshObjects.ContainsKey(changeable.GetHashCode());
+            return changeable != null && _afterChangeRefreshObjects.ContainsKey(changeable);
         }
 
         private void Changeable_RefreshAfterChange(object sender, AfterChangeEventArgs e)

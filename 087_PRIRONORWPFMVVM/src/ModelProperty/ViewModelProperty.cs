@@ -93,9 +93,9 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         private readonly ChangeableCollection<IChangeableString> _errors = new ChangeableCollection<IChangeableString>();
 
         /// <summary>
-        ///  Precomputed IChangeable hashcodes that trigger validation after values change
+        ///  IChangeables (keyed by reference) that trigger validation after values change
         /// </summary>
-        private readonly Dictionary<int, IChangeable> _afterChangeValidationObjects = new Dictionary<int, IChangeable>();
+        private readonly Dictionary<IChangeable, IChangeable> _afterChangeValidationObjects = new Dictionary<IChangeable, IChangeable>(ReferenceEqualityComparer.Instance);
 
         /// <summary>
         /// All active notifiers
@@ -108,9 +108,9 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         private readonly List<Notification> _notifications = new List<Notification>();
 
         /// <summary>
-        /// Precomputed IChangeable hashcodes that trigger notifications after values change
+        /// IChangeables (keyed by reference) that trigger notifications after values change
         /// </summary>
-        private readonly Dictionary<int, IChangeable> _afterChangeNotificationObjects = new Dictionary<int, IChangeable>();
+        private readonly Dictionary<IChangeable, IChangeable> _afterChangeNotificationObjects = new Dictionary<IChangeable, IChangeable>(ReferenceEqualityComparer.Instance);
 
         /// <summary>
         /// Event raised when notifications have changed
@@ -220,18 +220,16 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 throw new ArgumentNullException(nameof(changeable));
             }
 
-            // Trigger sources are keyed by GetHashCode. A second object with an equal hash code
-            // counts as already registered and is ignored.
-            var hc = changeable.GetHashCode();
-
-            if (_afterChangeValidationObjects.ContainsKey(hc))
+            // Trigger sources are keyed by reference, so distinct objects are tracked separately
+            // even when they compare equal or share a hash code.
+            if (_afterChangeValidationObjects.ContainsKey(changeable))
             {
                 return;
             }
 
             changeable.AfterChange += Changeable_ValidationAfterChange;
 
-            _afterChangeValidationObjects.Add(hc, changeable);
+            _afterChangeValidationObjects.Add(changeable, changeable);
         }
 
         public IValidable ValidateAfterChangeOf(params IChangeable[] changeables)
@@ -255,18 +253,14 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 throw new ArgumentNullException(nameof(changeable));
             }
 
-            var hc = changeable.GetHashCode();
-
-            if (!_afterChangeValidationObjects.ContainsKey(hc))
+            if (!_afterChangeValidationObjects.ContainsKey(changeable))
             {
                 return;
             }
 
-            // The handler is removed from the object passed in, not from the one stored under that
-            // hash code.
             changeable.AfterChange -= Changeable_ValidationAfterChange;
 
-            _afterChangeValidationObjects.Remove(hc);
+            _afterChangeValidationObjects.Remove(changeable);
         }
 
         private void Changeable_ValidationAfterChange(object sender, AfterChangeEventArgs e)
@@ -295,9 +289,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 return false;
             }
 
-            var hc = changeable.GetHashCode();
-
-            return _afterChangeValidationObjects.ContainsKey(hc);
+            return _afterChangeValidationObjects.ContainsKey(changeable);
         }
 
         /// <summary>
@@ -711,14 +703,13 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 throw new ArgumentNullException(nameof(changeable));
             }
 
-            var hc = changeable.GetHashCode();
-            if (_afterChangeNotificationObjects.ContainsKey(hc))
+            if (_afterChangeNotificationObjects.ContainsKey(changeable))
             {
                 return;
             }
 
             changeable.AfterChange += Changeable_NotificationAfterChange;
-            _afterChangeNotificationObjects.Add(hc, changeable);
+            _afterChangeNotificationObjects.Add(changeable, changeable);
         }
 
         private void Changeable_NotificationAfterChange(object sender, AfterChangeEventArgs e)
@@ -746,14 +737,13 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 throw new ArgumentNullException(nameof(changeable));
             }
 
-            var hc = changeable.GetHashCode();
-            if (!_afterChangeNotificationObjects.ContainsKey(hc))
+            if (!_afterChangeNotificationObjects.ContainsKey(changeable))
             {
                 return;
             }
 
             changeable.AfterChange -= Changeable_NotificationAfterChange;
-            _afterChangeNotificationObjects.Remove(hc);
+            _afterChangeNotificationObjects.Remove(changeable);
         }
         public INotifiable RemoveNotifyAfterChangeOf(params IChangeable[] changeables)
         {
@@ -774,9 +764,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
                 return false;
             }
 
-            var hc = changeable.GetHashCode();
-
-            return _afterChangeNotificationObjects.ContainsKey(hc);
+            return _afterChangeNotificationObjects.ContainsKey(changeable);
         }
 
         public IEnumerable<IChangeable> NotificationTriggerSources => _afterChangeNotificationObjects.Values;
