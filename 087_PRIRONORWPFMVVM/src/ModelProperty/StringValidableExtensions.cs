@@ -577,7 +577,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
             NotifyShorterThan<TNotifiable>(notifiable, maxLength, ChangeableString.Create(message), notificationSeverity);
 
         /// <summary>Add a lengthrange validator for NotifierBuilder&lt;TValue&gt;</summary>
-        public static INotifiable<string> ShorterThan<TNotifiable>(
+        public static INotifiable<string> ShorterThan(
           this ValidableExtensions.NotifierBuilder<string> notifiable,
           int maxLength,
           string message,
