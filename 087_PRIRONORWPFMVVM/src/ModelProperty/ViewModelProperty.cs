@@ -931,10 +931,9 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 
         public bool IsDirty
         {
-            // Comparer<T>.Default needs T to implement IComparable or IComparable<T>, otherwise
-            // comparing non-null values throws. Two nulls compare equal. Without TrackChanges this
-            // is always false.
-            get { return _options.HasFlag(ViewModelPropertyOptions.TrackChanges) && Comparer<T>.Default.Compare(Value, _initialValue) != 0; }
+            // EqualityComparer<T>.Default is used, so any T can be compared, including plain
+            // classes. Two nulls compare equal. Without TrackChanges this is always false.
+            get { return _options.HasFlag(ViewModelPropertyOptions.TrackChanges) && !EqualityComparer<T>.Default.Equals(Value, _initialValue); }
         }
 
         #endregion
