@@ -25,9 +25,13 @@ namespace PRIRONOR.WPF.MVVM
         {
             lock (_handlers)
             {
-                // Invoke returns false for a collected target, so calling and pruning happen in
-                // one pass under the lock.
-                _handlers.RemoveAll(h => !h.Invoke(sender, e));
+                // Handlers are invoked from a snapshot under the lock. Invoke returns false for a
+                // collected target, and that entry is removed afterwards.
+                var dead = _handlers.ToArray().Where(h => !h.Invoke(sender, e)).ToList();
+                if (dead.Count > 0)
+                {
+                    _handlers.RemoveAll(dead.Contains);
+                }
             }
         }
 
