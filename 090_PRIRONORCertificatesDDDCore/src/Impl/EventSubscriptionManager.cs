@@ -13,9 +13,11 @@ public class EventSubscriptionManager<TEventBase> : IEventSubscriptionManager<TE
 {
     /// <summary>
     /// Keyed by the exact event type subscribed to; a notification only reaches subscriptions
-    /// registered under its own type.
+    /// registered under its own type. Access is synchronized through <see cref="_sync"/>.
     /// </summary>
     private readonly Dictionary<Type, List<SubscriptionInfo>> _subscriptions = new();
+
+    private readonly object _sync = new();
 
     /// <inheritdoc />
     public void Subscribe<T>(
@@ -37,15 +39,18 @@ public class EventSubscriptionManager<TEventBase> : IEventSubscriptionManager<TE
 
     private void AddSubscription(Type eventType, SubscriptionInfo subscription)
     {
-        if (!_subscriptions.TryGetValue(eventType, out var eventSubscriptions))
+        lock (_sync)
         {
-            eventSubscriptions = [];
-            _subscriptions.Add(eventType, eventSubscriptions);
-        }
+            if (!_subscriptions.TryGetValue(eventType, out var eventSubscriptions))
+            {
+                eventSubscriptions = [];
+                _subscriptions.Add(eventType, eventSubscriptions);
+            }
 
-        // No duplicate check: subscribing the same subscriber twice adds a second handler that
-        // runs as well.
-        eventSubscriptions.Add(subscription);
+            // No duplicate check: subscribing the same subscriber twice adds a second handler that
+            // runs as well.
+            eventSubscriptions.Add(subscription);
+        }
     }
 
     /// <inheritdoc />
@@ -59,33 +64,39 @@ public class EventSubscriptionManager<TEventBase> : IEventSubscriptionManager<TE
 
     private bool Remove(Type eventType, object subscriber)
     {
-        CleanGarbageCollectedReferences();
-        if (_subscriptions.TryGetValue(eventType, out var eventSubscriptions))
+        lock (_sync)
         {
             CleanGarbageCollectedReferences();
-            var toBeRemovedSubscriptions = eventSubscriptions
-                .Where(x => x.Subscriber.Target is not null && x.Subscriber.Target.Equals(subscriber))
-                .ToList();
-            // Nothing matched the subscriber, so the list is left unchanged.
-            if (toBeRemovedSubscriptions.Count == 0)
-                return false;
-            foreach (var toBeRemovedSubscription in toBeRemovedSubscriptions)
-                eventSubscriptions.Remove(toBeRemovedSubscription);
-        }
+            if (_subscriptions.TryGetValue(eventType, out var eventSubscriptions))
+            {
+                CleanGarbageCollectedReferences();
+                var toBeRemovedSubscriptions = eventSubscriptions
+                    .Where(x => x.Subscriber.Target is not null && x.Subscriber.Target.Equals(subscriber))
+                    .ToList();
+                // Nothing matched the subscriber, so the list is left unchanged.
+                if (toBeRemovedSubscriptions.Count == 0)
+                    return false;
+                foreach (var toBeRemovedSubscription in toBeRemovedSubscriptions)
+                    eventSubscriptions.Remove(toBeRemovedSubscription);
+            }
 
-        // Also returns true when the event type has no list at all.
-        return true;
+            // Also returns true when the event type has no list at all.
+            return true;
+        }
     }
 
     private void CleanGarbageCollectedReferences()
     {
-        foreach (var subscriptionGrouping in _subscriptions.Values)
+        lock (_sync)
         {
-            // Subscriptions hold subscribers weakly, so entries whose subscriber was collected are
-            // removed without an explicit unsubscribe.
-            var garbageCollected = subscriptionGrouping.Where(x => x.Subscriber.IsAlive is false).ToList();
-            foreach (var item in garbageCollected)
-                subscriptionGrouping.Remove(item);
+            foreach (var subscriptionGrouping in _subscriptions.Values)
+            {
+                // Subscriptions hold subscribers weakly, so entries whose subscriber was collected are
+                // removed without an explicit unsubscribe.
+                var garbageCollected = subscriptionGrouping.Where(x => x.Subscriber.IsAlive is false).ToList();
+                foreach (var item in garbageCollected)
+                    subscriptionGrouping.Remove(item);
+            }
         }
     }
 
@@ -99,8 +110,11 @@ public class EventSubscriptionManager<TEventBase> : IEventSubscriptionManager<TE
         var unsubscribed = false;
         // Results are combined with OR, so the method reports true if any single event type's
         // removal returned true.
-        foreach (var eventType in _subscriptions.Keys)
-            unsubscribed |= Remove(eventType, subscriber);
+        lock (_sync)
+        {
+            foreach (var eventType in _subscriptions.Keys)
+                unsubscribed |= Remove(eventType, subscriber);
+        }
 
         return unsubscribed;
     }
@@ -114,11 +128,17 @@ public class EventSubscriptionManager<TEventBase> : IEventSubscriptionManager<TE
         if (notification == null)
             throw new ArgumentNullException(nameof(notification));
 
-        // The handlers are copied to an array first, so handlers that subscribe or unsubscribe
-        // during dispatch do not disturb this enumeration.
-        if (_subscriptions.TryGetValue(notificationType, out var subscriptionInfos))
-            return Task.WhenAll(subscriptionInfos
-                .ToArray()
+        // The handlers are copied to an array under the lock, so handlers that subscribe or
+        // unsubscribe during dispatch do not disturb this enumeration.
+        SubscriptionInfo[] snapshot = null;
+        lock (_sync)
+        {
+            if (_subscriptions.TryGetValue(notificationType, out var subscriptionInfos))
+                snapshot = subscriptionInfos.ToArray();
+        }
+
+        if (snapshot != null)
+            return Task.WhenAll(snapshot
                 .Select(subscriptionInfo =>
                     subscriptionInfo.Handle(
                         notification,
@@ -132,17 +152,20 @@ public class EventSubscriptionManager<TEventBase> : IEventSubscriptionManager<TE
         CancellationToken cancellationToken = default)
         where T : TEventBase
     {
-        // Capacity 1: only the first matching event is captured; a second release before the wait
-        // ends throws SemaphoreFullException.
+        // Capacity 1: only the first matching event is captured and releases the signal.
         using var signal = new SemaphoreSlim(0, 1);
         var capturedEvent = default(T);
+        var signalled = 0;
         // A fresh key object identifies this wait so the finally block can remove exactly its own
         // subscription.
         var subscriberKey = new object();
         AddSubscription(typeof(T), new SubscriptionInfo<T>(subscriberKey, (ev, _) =>
         {
-            capturedEvent = ev;
-            signal.Release();
+            if (Interlocked.Exchange(ref signalled, 1) == 0)
+            {
+                capturedEvent = ev;
+                signal.Release();
+            }
             return Task.CompletedTask;
         }, predicate: predicate));
 

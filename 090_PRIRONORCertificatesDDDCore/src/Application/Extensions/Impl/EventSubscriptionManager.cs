@@ -14,9 +14,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
     {
         /// <summary>
         /// Keyed by the exact event type; notifications are delivered only to subscriptions
-        /// registered under that same type. Not synchronized, so concurrent calls are not guarded.
+        /// registered under that same type. Access is synchronized through <see cref="_sync"/>.
         /// </summary>
         private readonly Dictionary<Type, List<SubscriptionInfo>> _subscriptions = new Dictionary<Type, List<SubscriptionInfo>>();
+
+        private readonly object _sync = new object();
 
         /// <summary>
         /// Subscribes a handler to a notification (using weak references).
@@ -62,16 +64,19 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
 
         private void AddSubscription(Type eventType, SubscriptionInfo subscription)
         {
-            // Add subscription to event type
-            if (!_subscriptions.TryGetValue(eventType, out List<SubscriptionInfo> subscriptions))
+            lock (_sync)
             {
-                subscriptions = new List<SubscriptionInfo>();
-                _subscriptions.Add(eventType, subscriptions);
-            }
+                // Add subscription to event type
+                if (!_subscriptions.TryGetValue(eventType, out List<SubscriptionInfo> subscriptions))
+                {
+                    subscriptions = new List<SubscriptionInfo>();
+                    _subscriptions.Add(eventType, subscriptions);
+                }
 
-            // Duplicates are allowed; subscribing twice delivers each notification twice until the
-            // subscriber is removed.
-            subscriptions.Add(subscription);
+                // Duplicates are allowed; subscribing twice delivers each notification twice until the
+                // subscriber is removed.
+                subscriptions.Add(subscription);
+            }
         }
 
         /// <summary>
@@ -89,30 +94,33 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
 
         private bool Remove(Type eventType, object subscriber)
         {
-            // In any case, clean subscribers which are not alive anymore
-            CleanGarbageCollectedReferences();
-
-            if (_subscriptions.TryGetValue(eventType, out List<SubscriptionInfo> subscriptions))
+            lock (_sync)
             {
+                // In any case, clean subscribers which are not alive anymore
                 CleanGarbageCollectedReferences();
 
-                // Get all occurences of the subscribers for this subscriber
-                var occurences = subscriptions.Where(x => x.Subscriber.Target != null && x.Subscriber.Target.Equals(subscriber)).ToList();
-                // Returns false only when the type has subscriptions but none belong to this
-                // subscriber; an unknown event type falls through and returns true.
-                if (occurences.Count == 0)
+                if (_subscriptions.TryGetValue(eventType, out List<SubscriptionInfo> subscriptions))
                 {
-                    return false;
+                    CleanGarbageCollectedReferences();
+
+                    // Get all occurences of the subscribers for this subscriber
+                    var occurences = subscriptions.Where(x => x.Subscriber.Target != null && x.Subscriber.Target.Equals(subscriber)).ToList();
+                    // Returns false only when the type has subscriptions but none belong to this
+                    // subscriber; an unknown event type falls through and returns true.
+                    if (occurences.Count == 0)
+                    {
+                        return false;
+                    }
+
+                    // For each occurences, remove them from the subscribed observers.
+                    foreach (var subscription in occurences)
+                    {
+                        subscriptions.Remove(subscription);
+                    }
                 }
 
-                // For each occurences, remove them from the subscribed observers.
-                foreach (var subscription in occurences)
-                {
-                    subscriptions.Remove(subscription);
-                }
+                return true;
             }
-
-            return true;
         }
 
         /// <summary>
@@ -120,16 +128,19 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
         /// </summary>
         private void CleanGarbageCollectedReferences()
         {
-            // Go through all type observers
-            foreach (var subscriptions in _subscriptions.Values)
+            lock (_sync)
             {
-                // Get all subscriptions whose subscriber is not alive anymore
-                var occurences = subscriptions.Where(x => !x.Subscriber.IsAlive).ToList();
-
-                // For each occurences, remove them from the subscribed observers.
-                foreach (var subscription in occurences)
+                // Go through all type observers
+                foreach (var subscriptions in _subscriptions.Values)
                 {
-                    subscriptions.Remove(subscription);
+                    // Get all subscriptions whose subscriber is not alive anymore
+                    var occurences = subscriptions.Where(x => !x.Subscriber.IsAlive).ToList();
+
+                    // For each occurences, remove them from the subscribed observers.
+                    foreach (var subscription in occurences)
+                    {
+                        subscriptions.Remove(subscription);
+                    }
                 }
             }
         }
@@ -151,9 +162,12 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
 
             // Remove never adds or removes keys, so iterating Keys while calling it does not
             // invalidate the enumeration.
-            foreach (var eventType in _subscriptions.Keys)
+            lock (_sync)
             {
-                removed |= Remove(eventType, subscriber);
+                foreach (var eventType in _subscriptions.Keys)
+                {
+                    removed |= Remove(eventType, subscriber);
+                }
             }
 
             return removed;
@@ -163,11 +177,20 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
         {
             if (notification == null) throw new ArgumentNullException(nameof(notification));
 
-            // Get subscriptions for this type
-            if (_subscriptions.TryGetValue(notificationType, out List<SubscriptionInfo> subscriptions))
+            SubscriptionInfo[] snapshot = null;
+            lock (_sync)
+            {
+                // Get subscriptions for this type
+                if (_subscriptions.TryGetValue(notificationType, out List<SubscriptionInfo> subscriptions))
+                {
+                    snapshot = subscriptions.ToArray();
+                }
+            }
+
+            if (snapshot != null)
             {
                 // Notify all subscribers
-                var tasks = subscriptions.ToArray().Select(subscriptionInfo => subscriptionInfo.Handle(notification, cancellationToken));
+                var tasks = snapshot.Select(subscriptionInfo => subscriptionInfo.Handle(notification, cancellationToken));
                 return Task.WhenAll(tasks);
             }
 
@@ -179,11 +202,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
         /// </summary>
         public async Task<TEvent> WaitEvent<TEvent>(Func<TEvent, CancellationToken, bool> predicate = null, CancellationToken cancellationToken = default) where TEvent : INotification
         {
-            // The maximum count of 1 means a second matching event arriving before removal would
-            // make Release throw.
+            // The maximum count is 1; only the first matching event releases the signal.
             using (var signal = new SemaphoreSlim(0, 1))
             {
                 TEvent capturedEvent = default;
+                var signalled = 0;
                 // A fresh object that nothing else references, so only the local closure keeps it
                 // alive while waiting.
                 var subscriberKey = new object();
@@ -193,8 +216,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Extensions.Impl
                         subscriberKey,
                         (ev, _) =>
                         {
-                            capturedEvent = ev;
-                            signal.Release();
+                            if (Interlocked.Exchange(ref signalled, 1) == 0)
+                            {
+                                capturedEvent = ev;
+                                signal.Release();
+                            }
                             return Task.CompletedTask;
                         },
                         predicate));
