@@ -120,11 +120,12 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain
             var spec = factory.CreateSpecification<T>();
             try
             {
-                // Unlike IsSatisfiedBy, there is no null check on spec here; the lambda calls it
-                // directly.
+                // As in IsSatisfiedBy, a null spec counts as satisfied.
                 return ValidationStateBuilder
                     .Pure(candidate)
-                    .AppendErrors(c => spec.IsSatisfiedBy(c));
+                    .AppendErrors(c => spec != null
+                        ? spec.IsSatisfiedBy(c)
+                        : ValidationStateBuilder.Pure());
             }
             finally
             {
@@ -204,7 +205,9 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain
                 // Success keeps the candidate as its value; spec errors are added to the state.
                 return ValidationStateBuilder
                     .Pure(candidate)
-                    .AppendErrors(c => spec.IsSatisfiedBy(target, c));
+                    .AppendErrors(c => spec != null
+                        ? spec.IsSatisfiedBy(target, c)
+                        : ValidationStateBuilder.Pure());
             }
             finally
             {
@@ -245,7 +248,9 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain
                 // the closure.
                 return ValidationStateBuilder
                     .Pure(target)
-                    .AppendErrors(t => spec.IsSatisfiedBy(t, candidate));
+                    .AppendErrors(t => spec != null
+                        ? spec.IsSatisfiedBy(t, candidate)
+                        : ValidationStateBuilder.Pure());
             }
             finally
             {
@@ -322,10 +327,12 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain
             var spec = factory.CreateSpecification<T>(name);
             try
             {
-                // No null guard on spec, as in the unnamed overload.
+                // As in the unnamed overload, a null spec counts as satisfied.
                 return ValidationStateBuilder
                     .Pure(candidate)
-                    .AppendErrors(c => spec.IsSatisfiedBy(c));
+                    .AppendErrors(c => spec != null
+                        ? spec.IsSatisfiedBy(c)
+                        : ValidationStateBuilder.Pure());
             }
             finally
             {
@@ -410,7 +417,9 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain
                 // The candidate is the carried value; the target is captured.
                 return ValidationStateBuilder
                     .Pure(candidate)
-                    .AppendErrors(c => spec.IsSatisfiedBy(target, c));
+                    .AppendErrors(c => spec != null
+                        ? spec.IsSatisfiedBy(target, c)
+                        : ValidationStateBuilder.Pure());
             }
             finally
             {
@@ -453,7 +462,9 @@ namespace PRIRONOR.Certificates.DDD.Core.Domain
                 // The target is the carried value; the candidate is captured.
                 return ValidationStateBuilder
                     .Pure(target)
-                    .AppendErrors(t => spec.IsSatisfiedBy(t, candidate));
+                    .AppendErrors(t => spec != null
+                        ? spec.IsSatisfiedBy(t, candidate)
+                        : ValidationStateBuilder.Pure());
             }
             finally
             {
