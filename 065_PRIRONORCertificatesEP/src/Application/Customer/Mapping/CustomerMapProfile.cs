@@ -11,9 +11,13 @@ namespace PRIRONOR.Certificates.EP.Application.Customer.Mapping {
         public CustomerMapProfile() {
 
             // Same field-by-field fallback as ArmDeviceToCustomerTypeMapper; a change to one
-            // should be made in the other too. Unlike that mapper, a null Customer is not checked
-            // here and would throw.
+            // should be made in the other too. Where that mapper gives null for a device without
+            // a customer, this map gives an empty model.
             CreateMap<PRIRONOR.Certificates.Common.ArmService.Device, CustomerModel>().ConstructUsing((src, ctx) => {
+                if(src.Customer == null) {
+                    return new CustomerModel(src.CustomerId.ToString(), new ReadOnlyCollection<string>(new string[0]), new ReadOnlyCollection<string>(new string[0]), null, null, null, null);
+                }
+
                 var customerNames = new ReadOnlyCollection<string>(new[] {
                     src.Customer.ProposedChange?.Name ?? src.Customer.Name,
                     src.Customer.ProposedChange?.Name2 ?? src.Customer.Name2,

@@ -15,8 +15,19 @@ namespace PRIRONOR.Certificates.Shared.Application.Customer.Mapping {
 		public CustomerMapProfile() {
 			CreateMap<Device, CustomerModel>()
 				.ConstructUsing((src, ctx) => {
-					// Unlike the type mapper, there is no null check on the customer here.
+					// Where the type mapper gives null, a device without a customer yields an empty model.
 					var customer = src.Customer;
+					if(customer == null) {
+						return new CustomerModel(
+							src.CustomerId.ToString(),
+							new ReadOnlyCollection<string>(new string[0]),
+							new ReadOnlyCollection<string>(new string[0]),
+							null,
+							null,
+							null,
+							null
+						);
+					}
 					var names = new ReadOnlyCollection<string>(new[] {
 						customer.ProposedChange?.Name ?? customer.Name,
 						customer.ProposedChange?.Name2 ?? customer.Name2,
