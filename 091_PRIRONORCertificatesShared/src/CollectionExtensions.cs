@@ -108,8 +108,11 @@ namespace PRIRONOR.Certificates.Shared
 						yield break;
 					}
 
-					combinationsQueue.Enqueue(combination);
-					parentTerminal = true;
+					if (combination.Length <= maximumItems)
+					{
+						combinationsQueue.Enqueue(combination);
+						parentTerminal = true;
+					}
 				}
 
 				// A parent that could not be extended by any item is a leaf and is yielded as a

@@ -57,8 +57,11 @@ namespace PRIRONOR.Certificates.Shared.Extensions
                             yield break;
                         }
 
-                        queue.Enqueue(item);
-                        added = true;
+                        if (item.Length <= maximumItems)
+                        {
+                            queue.Enqueue(item);
+                            added = true;
+                        }
                     }
                 }
 
