@@ -27,9 +27,9 @@ namespace PRIRONOR.Certificates.Shared
 				return false;
 			}
 
-			// This checks only that every id of load occurs in other, so the order and any extra
-			// ids in other are not compared.
-			if (load.UsedWeightIds != null && other.UsedWeightIds != null && !load.UsedWeightIds.All(x => other.UsedWeightIds.Any(y => x.Equals(y))))
+			// This checks that every id of each list occurs in the other, so the order is
+			// not compared.
+			if (load.UsedWeightIds != null && other.UsedWeightIds != null && (!load.UsedWeightIds.All(x => other.UsedWeightIds.Any(y => x.Equals(y))) || !other.UsedWeightIds.All(y => load.UsedWeightIds.Any(x => x.Equals(y)))))
 			{
 				return false;
 			}
@@ -49,9 +49,8 @@ namespace PRIRONOR.Certificates.Shared
 				throw new ArgumentNullException(nameof(load));
 			}
 
-			// The sequence hash depends on order while the equality above does not, so equal loads
-			// with reordered ids can hash differently.
-			return HashCodeHelper.GetHashCode(load.Cmv, load.Filled, load.TestLoadValue, GetSequenceHashCode(load.UsedWeightIds));
+			// The ids are hashed as a set, ignoring order and repeats, as the equality above does.
+			return HashCodeHelper.GetHashCode(load.Cmv, load.Filled, load.TestLoadValue, load.UsedWeightIds == null ? 0 : load.UsedWeightIds.Select(x => Equals(x, null) ? 0 : x.GetHashCode()).Distinct().OrderBy(h => h).GetSequenceHashCode());
 		}
 
 		public static int GetSequenceHashCode<TItem>(this IEnumerable<TItem> list)
