@@ -26,13 +26,25 @@ namespace PRIRONOR.Certificates.Shared.Domain
         }
 
         /// <summary>
-        /// The hash is not based on the elements, so two equal sequences can hash differently.
+        /// Sequences hash by their elements, so two equal sequences hash the same.
         /// </summary>
         public int GetHashCode(object obj)
         {
             if (obj == null)
             {
                 return 0;
+            }
+            if (!(obj is string) && obj is IEnumerable<object> sequence)
+            {
+                unchecked
+                {
+                    int hash = 17;
+                    foreach (var item in sequence)
+                    {
+                        hash = hash * 31 + (item == null ? 0 : item.GetHashCode());
+                    }
+                    return hash;
+                }
             }
             return obj.GetHashCode();
         }
