@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.Shared.Domain
             // is not mixed in.
             return GetEqualityComponents()
                 .Aggregate(1, (current, obj) =>
-                    unchecked(current * 23 + (obj?.GetHashCode() ?? 0)));
+                    unchecked(current * 23 + (obj is null ? 0 : CollectionEqualityComparer.Instance.GetHashCode(obj))));
         }
 
         /// <summary>
@@ -100,7 +100,11 @@ namespace PRIRONOR.Certificates.Shared.Domain
             if (object1 is IComparable comp1 && object2 is IComparable comp2)
                 return comp1.CompareTo(comp2);
 
-            return object1.Equals(object2) ? 0 : -1;
+            if (CollectionEqualityComparer.Instance.Equals(object1, object2)) return 0;
+            int textResult = string.Compare(object1.ToString(), object2.ToString(), StringComparison.Ordinal);
+            return textResult != 0
+                ? textResult
+                : CollectionEqualityComparer.Instance.GetHashCode(object1).CompareTo(CollectionEqualityComparer.Instance.GetHashCode(object2));
         }
 
         public virtual int CompareTo(ComparableEntity<T>? other) => CompareTo((object?)other);
