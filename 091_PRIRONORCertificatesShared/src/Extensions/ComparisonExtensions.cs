@@ -41,9 +41,14 @@ namespace PRIRONOR.Certificates.Shared.Extensions
                 return false;
             }
             
-            // Only checks that each id in load is found in other; the comparison does not go the
-            // other way and ignores counts.
+            // Checks that each id in load is found in other and each id in other is found in load;
+            // counts are ignored.
             if (load.UsedWeightIds != null && other.UsedWeightIds != null && !load.UsedWeightIds.All(x => other.UsedWeightIds.Any(y => x.Equals(y))))
+            {
+                return false;
+            }
+
+            if (load.UsedWeightIds != null && other.UsedWeightIds != null && !other.UsedWeightIds.All(x => load.UsedWeightIds.Any(y => x.Equals(y))))
             {
                 return false;
             }
@@ -75,7 +80,7 @@ namespace PRIRONOR.Certificates.Shared.Extensions
                 load.Cmv,
                 load.Filled,
                 load.TestLoadValue,
-                load.UsedWeightIds.GetSequenceHashCode());
+                load.UsedWeightIds == null ? 0 : load.UsedWeightIds.Select(x => Equals(x, null) ? 0 : x.GetHashCode()).Distinct().OrderBy(h => h).GetSequenceHashCode());
         }
 
         /// <summary>
