@@ -56,13 +56,13 @@ namespace PRIRONOR.Certificates.Shared
 			}
 
 			var ret = 0m;
-			var valuesList = values.ToList();
+			var valuesList = values.Where(value => value.HasValue).ToList();
 			if (valuesList.Count <= 1)
 			{
 				return decimal.Zero;
 			}
 
-			// Sum skips nulls but Count includes them, so null entries pull the mean toward zero.
+			// Null entries are left out of both the sum and the count.
 			var mean = valuesList.Sum() / valuesList.Count;
 			var sum = valuesList.Where(value => value != null)
 				.Select(value => (value - mean) * (value - mean))

@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.Shared.Extensions
             if (values == null)
                 return decimal.Zero;
 
-            var array = values.ToList();
+            var array = values.Where(value => value.HasValue).ToList();
             if (array.Count <= 1)
                 return decimal.Zero;
 
