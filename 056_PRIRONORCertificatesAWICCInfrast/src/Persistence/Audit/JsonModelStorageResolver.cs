@@ -22,6 +22,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit
         public async Task<T> TryGet(CancellationToken cancellationToken)
         {
             // A missing or unset file yields default rather than an exception.
+            _certificateContext.CertificateFileInfo?.Refresh();
             if (!(_certificateContext.CertificateFileInfo?.Exists ?? false)) return default(T);
 
             try
@@ -66,6 +67,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Audit
 
         public Task Delete(CancellationToken cancellationToken)
         {
+            _certificateContext.CertificateFileInfo.Refresh();
             if (_certificateContext.CertificateFileInfo.Exists)
             {
                 _certificateContext.CertificateFileInfo.Delete();

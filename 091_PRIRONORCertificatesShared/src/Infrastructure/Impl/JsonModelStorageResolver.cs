@@ -27,6 +27,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
         public async Task<T> TryGet(CancellationToken cancellationToken)
         {
             // When no context is set, the null FileInfo counts as a missing file.
+            _certificateContext.CertificateFileInfo?.Refresh();
             if (!(_certificateContext.CertificateFileInfo?.Exists ?? false))
             {
                 return default;
@@ -79,6 +80,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
 
         public Task Delete(CancellationToken cancellationToken)
         {
+            _certificateContext.CertificateFileInfo.Refresh();
             if (_certificateContext.CertificateFileInfo.Exists)
             {
                 _certificateContext.CertificateFileInfo.Delete();

@@ -27,6 +27,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
         /// </summary>
         public async Task<T> TryGet(CancellationToken cancellationToken)
         {
+            _certificateContext.CertificateFileInfo?.Refresh();
             if (!(_certificateContext.CertificateFileInfo?.Exists ?? false))
             {
                 return default(T);
@@ -84,6 +85,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
 
         public Task Delete(CancellationToken cancellationToken)
         {
+            _certificateContext.CertificateFileInfo.Refresh();
             if (_certificateContext.CertificateFileInfo.Exists)
             {
                 _certificateContext.CertificateFileInfo.Delete();
