@@ -8,10 +8,10 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
 {
     /// <summary>
     /// Adds the domain and data mappings on top of the storage for TMainDataModel. The base class
-    /// is closed over TDomainModel, but these methods look up resolvers for TMainDataModel.
+    /// is closed over TMainDataModel, and these methods look up resolvers for TMainDataModel.
     /// </summary>
     public abstract class TemporaryStorageService<TMainDataModel, TDomainModel, TDataModel> :
-        TemporaryStorageService<TDomainModel>, ITemporaryStorageService<TMainDataModel, TDomainModel, TDataModel>
+        TemporaryStorageService<TMainDataModel>, ITemporaryStorageService<TMainDataModel, TDomainModel, TDataModel>
         where TMainDataModel : class
         where TDomainModel : class
         where TDataModel : class
