@@ -26,9 +26,9 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl
                 var weightDto = weightBaskets.FirstOrDefault(x => x.TotalNominalInGrams == valueInGrams);
                 if (weightDto != null) return (new[] { weightDto }, weightDto.TotalNominalInGrams);
 
-                // Combinations of two or more baskets are tried; the number of combinations grows
+                // Combinations of one or more baskets are tried; the number of combinations grows
                 // exponentially with the basket count.
-                foreach (var weightSet in weightBaskets.ItemCombinations(2, int.MaxValue))
+                foreach (var weightSet in weightBaskets.ItemCombinations(1, int.MaxValue))
                 {
                     var weightSetDtos = weightSet as WeightSetDto[] ?? weightSet.ToArray();
                     var sum = weightSetDtos.Sum(w => w.TotalNominalInGrams);

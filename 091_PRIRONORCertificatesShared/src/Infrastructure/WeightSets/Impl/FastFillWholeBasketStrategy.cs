@@ -25,15 +25,15 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl
             {
                 if (valueInGrams != decimal.Zero)
                 {
-                    // A single exact match is checked first, so the combination search below only
-                    // ever starts at two baskets.
+                    // A single exact match is checked first; the combination search below also
+                    // weighs single baskets that fall short of the target.
                     var singleWsFound = weightBaskets.FirstOrDefault(x => x.TotalNominalInGrams == valueInGrams);
                     if (singleWsFound != default)
                     {
                         return (new[]{singleWsFound}, singleWsFound.TotalNominalInGrams);
                     }
 
-                    foreach (var combination in weightBaskets.WeightSetCombinationsNotHeavierThan(valueInGrams, 2, int.MaxValue))
+                    foreach (var combination in weightBaskets.WeightSetCombinationsNotHeavierThan(valueInGrams, 1, int.MaxValue))
                     {
                         if (combination.TotalNominalInGrams > bestCombinationLoad)
                         {
