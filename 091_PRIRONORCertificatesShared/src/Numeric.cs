@@ -297,11 +297,15 @@ namespace PRIRONOR.Certificates.Shared
         /// </summary>
         public int CompareTo(Numeric other)
         {
-            // An argument equal to default(Numeric) always ranks lower, so this returns 1 even
-            // when this instance is also default.
+            // default(Numeric) ranks lower than any other instance and equal to itself.
             if (other == default(Numeric))
             {
-                return 1;
+                return this == default(Numeric) ? 0 : 1;
+            }
+
+            if (this == default(Numeric))
+            {
+                return -1;
             }
 
             if (this.Equals(other))
@@ -338,11 +342,16 @@ namespace PRIRONOR.Certificates.Shared
         /// </summary>
         public int CompareTo(RangedNumeric other)
         {
-            // An argument equal to default(RangedNumeric) always ranks lower, just as in the
-            // Numeric overload.
+            // An argument equal to default(RangedNumeric) ranks lower than any other instance,
+            // just as in the Numeric overload.
             if (other == default(RangedNumeric))
             {
-                return 1;
+                return this == default(Numeric) ? 0 : 1;
+            }
+
+            if (this == default(Numeric))
+            {
+                return -1;
             }
 
             if (this.Equals((object)other))
@@ -376,7 +385,7 @@ namespace PRIRONOR.Certificates.Shared
         public static bool operator < (Numeric left, Numeric right)
         {
             // All ordering operators go through CompareTo, so a right operand equal to
-            // default(Numeric) always leaves the left operand greater.
+            // default(Numeric) leaves any other left operand greater.
             return left.CompareTo(right) < 0;
         }
 
