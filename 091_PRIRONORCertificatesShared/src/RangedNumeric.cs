@@ -416,16 +416,17 @@ namespace PRIRONOR.Certificates.Shared
         /// </summary>
         /// <returns>
         /// A signed number indicating the relative values of this instance and the <paramref name="other" /> parameter.
-        /// Return 1 if <paramref name="other"/> was the default value.
+        /// Return 1 if only <paramref name="other"/> was the default value.
         /// Return 0 if this equals to <paramref name="other"/>.
         /// Otherwise the comparison of <see cref="OriginalValue"/> if they differ, else of <see cref="RoundedValue"/>.
         /// </returns>
         public int CompareTo(RangedNumeric other)
         {
-            // Comparing against the all-default struct returns 1 before any value is looked at, so
-            // a default operand sorts first. A value made by Create(0m, ...) is not default,
+            // The all-default struct is handled before any value is looked at, so a default
+            // operand sorts first. A value made by Create(0m, ...) is not default,
             // because its Format is "F0" and not null.
-            if (other == default(RangedNumeric)) return 1;
+            if (other == default(RangedNumeric)) return this == default(RangedNumeric) ? 0 : 1;
+            if (this == default(RangedNumeric)) return -1;
             // Equal OriginalValue and RoundedValue give 0 even when Precision, Format or range
             // differ. A result of 0 therefore does not imply Equals.
             if (Equals(other) || OriginalValue == other.OriginalValue && RoundedValue == other.RoundedValue) return 0;
@@ -441,15 +442,16 @@ namespace PRIRONOR.Certificates.Shared
         /// </summary>
         /// <returns>
         /// A signed number indicating the relative values of this instance and the <paramref name="other" /> parameter.
-        /// Return 1 if <paramref name="other"/> was the default value.
+        /// Return 1 if only <paramref name="other"/> was the default value.
         /// Return 0 if this equals to <paramref name="other"/>.
         /// Otherwise the comparison of <see cref="OriginalValue"/> if they differ, else of <see cref="RoundedValue"/>.
         /// </returns>
         public int CompareTo(Numeric other)
         {
-            // Comparing against a Numeric equal to its default returns 1 before any value is
-            // looked at.
-            if (other == default(Numeric)) return 1;
+            // A Numeric equal to its default is handled before any value is looked at, so a
+            // default operand sorts first.
+            if (other == default(Numeric)) return this == default(RangedNumeric) ? 0 : 1;
+            if (this == default(RangedNumeric)) return -1;
             // Range members and IsEmpty are ignored, because Equals(Numeric) and the value checks
             // use only the numeric part.
             if (Equals(other) || OriginalValue == other.OriginalValue && RoundedValue == other.RoundedValue) return 0;

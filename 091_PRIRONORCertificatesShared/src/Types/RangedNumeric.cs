@@ -237,9 +237,10 @@ namespace PRIRONOR.Certificates.Shared.Types
 
     public int CompareTo(RangedNumeric other)
     {
-      // A default other always ranks below this instance. The default check uses full equality, so
+      // A default other ranks below any non-default instance. The default check uses full equality, so
       // IsEmpty and RangeId must also match.
-      if (other == default(RangedNumeric)) return 1;
+      if (other == default(RangedNumeric)) return this == default(RangedNumeric) ? 0 : 1;
+      if (this == default(RangedNumeric)) return -1;
       // Ordering looks only at OriginalValue and then RoundedValue. Two values that differ only in
       // limits, steps or RangeId give 0 here while Equals returns false.
       if (Equals(other) || OriginalValue == other.OriginalValue && RoundedValue == other.RoundedValue) return 0;
@@ -252,7 +253,8 @@ namespace PRIRONOR.Certificates.Shared.Types
     {
       // Ranks as Numeric.CompareTo does, by OriginalValue and then RoundedValue. The extras of
       // this instance are ignored.
-      if (other == default(Numeric)) return 1;
+      if (other == default(Numeric)) return this == default(RangedNumeric) ? 0 : 1;
+      if (this == default(RangedNumeric)) return -1;
       if (Equals(other) || OriginalValue == other.OriginalValue && RoundedValue == other.RoundedValue) return 0;
       if (OriginalValue != other.OriginalValue) return OriginalValue.CompareTo(other.OriginalValue);
 
