@@ -8,8 +8,8 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
 
     /// <summary>
     /// Base for certificate repositories: gets its inner repository from a factory once and
-    /// forwards calls to it, adding the subclass's AdjustDomainModel hook only when loading through
-    /// GetAsync.
+    /// forwards calls to it, adding the subclass's AdjustDomainModel hook whenever it loads the
+    /// object.
     /// </summary>
     public abstract class DataRepositoryBase<TMainDataModel, TDomainModel, TDataModel> : IDataRepositoryBase<TDomainModel>
         where TMainDataModel : class
@@ -59,7 +59,9 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
         /// </summary>
         public virtual async Task<Result<bool, IValidationState>> ExistsAsync(System.Threading.CancellationToken cancellationToken)
         {
-            return await DataRepository.ExistsAsync(cancellationToken).ConfigureAwait(false);
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions)
+                            .Map(domainObj => domainObj != null)
+                            .ConfigureAwait(false);
         }
 
         /// <summary>
@@ -67,9 +69,8 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
         /// </summary>
         public virtual async Task<Result<TDomainModel, IValidationState>> GetAsync(System.Threading.CancellationToken cancellationToken)
         {
-            // Only this load path applies DefaultCustomizationActions; the other getters below
-            // load without customization, so an object first cached through them is stored
-            // unadjusted and later GetAsync calls return it from the cache without adjusting.
+            // Every load path here applies DefaultCustomizationActions, so an object is cached
+            // adjusted whichever getter loads it first.
             return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions).ConfigureAwait(false);
         }
 
@@ -80,7 +81,7 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
         {
             // Maybe.From turns a null domain object into an empty Maybe, so "not found" becomes
             // None rather than a failure.
-            return await DataRepository.TryGetDomainObject(cancellationToken)
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions)
                             .Map(obj => Maybe.From(obj))
                             .ConfigureAwait(false);
         }
@@ -95,7 +96,7 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
         {
             // A null object loaded from empty storage is passed to func, so func has to handle
             // null.
-            return await DataRepository.TryGetDomainObject(cancellationToken)
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions)
                                 .Map(model => func(model))
                                 .ConfigureAwait(false);
         }
@@ -112,13 +113,13 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
 
         public virtual async Task<Result<TReadModel, IValidationState>> GetReadModelAsync<TReadModel>(System.Threading.CancellationToken cancellationToken) where TReadModel : class
         {
-            return await DataRepository.GetAsReadModelAsync<TReadModel>(cancellationToken).ConfigureAwait(false);
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions).Bind(DataRepository.MapToReadModel<TDomainModel, TReadModel>).ConfigureAwait(false);
         }
 
         public virtual async Task<Result<Maybe<TReadModel>, IValidationState>> GetReadModelAsMaybeAsync<TReadModel>(System.Threading.CancellationToken cancellationToken) where TReadModel : class
         {
             // A null read model becomes an empty Maybe.
-            return await DataRepository.GetAsReadModelAsync<TReadModel>(cancellationToken)
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions).Bind(DataRepository.MapToReadModel<TDomainModel, TReadModel>)
                                         .Map(obj => Maybe.From(obj))
                                         .ConfigureAwait(false);
         }
@@ -127,7 +128,7 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
         {
             // func picks a part of the domain object, which is then mapped on its own to
             // TReadModel; a failed load skips both steps.
-            return await DataRepository.TryGetDomainObject(cancellationToken)
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions)
                                     .Map(model => func(model))
                                     .Bind(DataRepository.MapToReadModel<TDomainObject, TReadModel>)
                                     .ConfigureAwait(false);
@@ -149,9 +150,7 @@ namespace PRIRONOR.Certificates.Shared.Repositories.Impl
         /// <returns>Result&lt;TResult, IValidationState&gt;</returns>
         public virtual async Task<Result<TResult, IValidationState>> GetReadModelPropertyValueAsync<TReadModel, TResult>(Func<TReadModel, TResult> func, System.Threading.CancellationToken cancellationToken) where TReadModel : class
         {
-            // The read model is built through the uncustomized load, so values set by
-            // AdjustDomainModel only appear if the object was already cached through GetAsync.
-            return await DataRepository.GetAsReadModelAsync<TReadModel>(cancellationToken)
+            return await DataRepository.TryGetDomainObject(cancellationToken, DefaultCustomizationActions).Bind(DataRepository.MapToReadModel<TDomainModel, TReadModel>)
                                     .Map(readModel => func(readModel))
                                     .ConfigureAwait(false);
         }
