@@ -32,10 +32,9 @@ namespace PRIRONOR.Certificates.Shared.Services.CertificateImport
 
         public bool Equals(CertImportSummaryOpinion other) => !(other is null) && other.OpinionCode == this.OpinionCode;
         /// <summary>
-        /// A null left operand always yields false, even when right is also null, so null == null
-        /// is false and null != null is true.
+        /// Two null operands compare equal; a null and a non-null operand compare unequal.
         /// </summary>
-        public static bool operator ==(CertImportSummaryOpinion left, CertImportSummaryOpinion right) => !(left is null) && left.Equals(right);
+        public static bool operator ==(CertImportSummaryOpinion left, CertImportSummaryOpinion right) => left is null ? right is null : left.Equals(right);
         public static bool operator !=(CertImportSummaryOpinion left, CertImportSummaryOpinion right) => !(left == right);
     }
 }
