@@ -1,4 +1,4 @@
-namespace PRIRONOR.Certificates.Shared.System.Runtime.CompilerServices
+namespace System.Runtime.CompilerServices
 {
 	/// <summary>
 	/// Empty marker type that init-only property setters look for on older frameworks.
