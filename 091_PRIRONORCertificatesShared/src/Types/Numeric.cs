@@ -111,8 +111,9 @@ namespace PRIRONOR.Certificates.Shared.Types
 
     public int CompareTo(Numeric other)
     {
-      // A default other always ranks below this instance.
-      if (other == default(Numeric)) return 1;
+      // A default other ranks below any non-default instance.
+      if (other == default(Numeric)) return this == default(Numeric) ? 0 : 1;
+      if (this == default(Numeric)) return -1;
       if (Equals(other) ||
           OriginalValue == other.OriginalValue &&
           RoundedValue == other.RoundedValue) return 0;
@@ -125,7 +126,8 @@ namespace PRIRONOR.Certificates.Shared.Types
 
     public int CompareTo(RangedNumeric other)
     {
-      if (other == default(RangedNumeric)) return 1;
+      if (other == default(RangedNumeric)) return this == default(Numeric) ? 0 : 1;
+      if (this == default(Numeric)) return -1;
       // The limits, steps, IsEmpty and RangeId of other are ignored here. A matching OriginalValue
       // and RoundedValue give 0.
       if (Equals(other)
