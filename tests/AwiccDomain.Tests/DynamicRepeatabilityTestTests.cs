@@ -40,6 +40,19 @@ namespace AwiccDomain.Tests
 
         private static readonly Conveyor Device = new();
 
+        /// <summary> A multi-interval conveyor: 0.1 up to 500, 1 above. </summary>
+        private sealed class TwoIntervalConveyor : IAWIIndicationService
+        {
+            public bool CanUseNextRange(int c, decimal w, int? r) => false;
+            public bool CanUsePreviousRange(int c, decimal w, int? r) => false;
+            public RangeDefaultsReadModel GetNextRange(int c, int? r) => null;
+            public RangeDefaultsReadModel GetPreviousRange(int c, int? r) => null;
+            public RangeDefaultsReadModel GetCurrentRange(int c, decimal w) => new() { Number = w < 500m ? 1 : 2, Capacity = w < 500m ? 500m : 1000m };
+            public decimal GetCurrentResolution(int c, decimal w, AwiccTestType t) => w < 500m ? 0.1m : 1m;
+            public decimal GetResolutionForRange(int c, int r, AwiccTestType t) => r == 1 ? 0.1m : 1m;
+            public decimal GetMaxCapacity(int c) => 1000m;
+        }
+
         private static DynamicRepeatabilityTestSetupCandidate Setup() => new()
         {
             MPESystematicError = 0.5m, MPEStandardDeviation = 0.3m, NumberOfRepeatingWeighings = 3,
@@ -112,6 +125,20 @@ namespace AwiccDomain.Tests
             Assert.True(test.ConfirmValue(readings[2].Id.Id, 99.5m, 1, Device, null).IsSuccess);
             test.RecalculateResults(calculations, AutomaticWeighingType.Checkweigher, null);
             Assert.Equal(((-0.5m, 0.3m), TestResult.Warning), (test.Results.ObservedError.Value, test.Results.ObservedError.Result));
+        }
+    
+
+        [Fact]
+        public void Reverting_a_reading_confirmed_in_a_coarser_interval_keeps_the_confirmed_value()
+        {
+            var (test, calculations) = Create();
+            var reading = test.Execution.Indications.First();
+            var conveyor = new TwoIntervalConveyor();
+
+            Assert.True(test.ConfirmValue(reading.Id.Id, 600m, 1, conveyor, null).IsSuccess);
+            Assert.True(test.RevertValue(reading.Id.Id, conveyor, 1, calculations, AutomaticWeighingType.Checkweigher, null).IsSuccess);
+
+            Assert.Equal(600m, reading.Value.RoundedValue);
         }
     }
 }

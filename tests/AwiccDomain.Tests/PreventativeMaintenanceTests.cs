@@ -33,5 +33,15 @@ namespace AwiccDomain.Tests
             Assert.True(pm.IsCompleted);
             Assert.Equal(PreventativeMaintenanceAnswer.Adjusted, pm.Safety.EmergencyStop);
         }
+
+        [Fact]
+        public void A_refused_update_leaves_every_section_as_it_was()
+        {
+            var pm = PreventativeMaintenance.Create(Answers("Pass", "Basic care")).Value;
+
+            Assert.True(pm.UpdateAnswers(Answers("Maybe", "Standard care")).IsFailure);
+            Assert.Equal(RecommendationsAnswer.BasicCare, pm.Recommendations.CareContract);
+            Assert.False(pm.IsCompleted);
+        }
     }
 }
