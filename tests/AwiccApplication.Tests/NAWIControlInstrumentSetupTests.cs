@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Castle.DynamicProxy;
 using Castle.Facilities.TypedFactory;
@@ -8,8 +9,16 @@ using CSharpFunctionalExtensions;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Queries.GetNAWIControlInstrumentSetupDefaults;
 using PRIRONOR.Certificates.AWICC.Application.Installer;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefaults;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Specifications;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestEquipments.Contracts;
+using PRIRONOR.Certificates.Common.Utils;
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
 using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Windsor.Installers;
@@ -42,6 +51,46 @@ namespace AwiccApplication.Tests
             Assert.Equal(new[] { "SingleRange", "MultipleRange", "MultiInterval" }, types);
             Assert.Equal((2, 3), (first, count));
             Assert.Equal(new[] { "Ounce", "Pound" }, units);
+        }
+    
+
+        private static NAWIControlInstrumentSetupCandidate Scale(decimal capacity) => new()
+        {
+            Device = new NAWIControlInstrumentSetupDeviceCandidate { SerialNumber = "S-1", Manufacturer = "M", Model = "X", TerminalManufacturer = "M", TerminalModel = "T" },
+            WeighingConfiguration = new NAWIControlInstrumentSetupWeighingConfigurationCandidate
+            {
+                InstrumentType = "SingleRange", UnitOfMeasure = "Pound", RangeCount = 1,
+                Ranges = new[] { new RangeCandidate { Number = 1, Capacity = capacity, D = 0.01m, E = 0.01m } }
+            },
+            DisplayMode = new NAWIControlInstrumentSetupDisplayModeCandidate { DisplayMode = "Normal" }
+        };
+
+        [Fact]
+        public void An_update_below_the_heaviest_article_is_refused_and_keeps_the_stored_capacity()
+        {
+            var device = new DeviceSettingsReadModel { MassUnitOfMeasure = "Pound" };
+            var setup = NAWIControlInstrumentSetup.Create(Scale(10m), new[] { new ArticleReadModel { NominalGrossWeight = 5m } }, device).Value;
+
+            Assert.True(setup.Update(Scale(2m), 5m, device).IsFailure);
+            Assert.Equal(10m, setup.WeighingConfiguration.Ranges.Single().Capacity);
+        }
+    
+
+        /// <summary> No control instrument setup is stored yet. </summary>
+        private sealed class NoSetupStored : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = Task.FromResult(ValidationStateBuilder
+                .Zero<NAWIControlInstrumentSetup>().AppendError(ValidationError.Create("NAWIControlInstrumentSetup", "No setup", "NotFound")));
+        }
+
+        [Fact]
+        public void A_test_load_checked_before_any_setup_is_stored_is_refused()
+        {
+            var proxies = new ProxyGenerator();
+            var specification = new NAWITestLoadSpecification(proxies.CreateInterfaceProxyWithoutTarget<INAWIControlInstrumentSetupRepository>(new NoSetupStored()),
+                proxies.CreateInterfaceProxyWithoutTarget<ITestEquipmentRepository>(), proxies.CreateInterfaceProxyWithoutTarget<IWeightUnitConversion>());
+
+            Assert.True(specification.IsSatisfiedBy(new NAWITestLoadCandidate()).IsFailure);
         }
     }
 }
