@@ -62,9 +62,30 @@ namespace AwiccApplication.Tests
             };
         }
 
-        private IMediator Mediator()
+        /// <summary> As Stored, with packages A-0 (380 g), A-1 (420 g) and A-2 (460 g); A-1 has no As Found repeatability test. </summary>
+        private sealed class WithUntestedPackage : IInterceptor
         {
-            var stored = new Stored(_factor);
+            private readonly Stored _stored;
+            public WithUntestedPackage(CorrectionFactor factor) => _stored = new Stored(factor);
+
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.Name == nameof(IDynamicTestLoadReadModelRepository.GetDynamicTestLoadDefinitionReadModelAsync))
+                    invocation.ReturnValue = Task.FromResult(new DynamicTestLoadDefinitionReadModel
+                    {
+                        Articles = new[] { 380m, 420m, 460m }.Select((w, i) => new ArticleReadModel { TestLoadId = $"A-{i}", Name = $"A-{i}", NominalNetWeight = w, NominalGrossWeight = w + 25m }).ToArray()
+                    });
+                else if (invocation.Method.Name == nameof(IDynamicRepeatabilityTestReadModelRepository.GetReadModel) && (string)invocation.Arguments[2] == "A-1")
+                    invocation.ReturnValue = Task.FromResult(ValidationStateBuilder.Zero<DynamicRepeatabilityReadModel>());
+                else
+                    _stored.Intercept(invocation);
+            }
+        }
+
+        private IMediator Mediator() => Mediator(new Stored(_factor));
+
+        private static IMediator Mediator(IInterceptor stored)
+        {
             return ApplicationHost.Container(new[]
             {
                 ApplicationHost.Answered<ICorrectionFactorRepository>(stored),
@@ -104,6 +125,19 @@ namespace AwiccApplication.Tests
             Assert.True(added.IsFailure);
             Assert.Contains(added.Error.ToErrors(), e => e.PropertyName == "Weight");
             Assert.Empty(_factor.CorrectionFactorIndications);
+        }
+    
+
+        [Fact]
+        public async Task A_reading_at_an_untested_packages_weight_is_recommended_from_the_tested_readings_around_it()
+        {
+            var mediator = Mediator(new WithUntestedPackage(_factor));
+            Assert.True((await AddReading(mediator, 380m)).IsSuccess);
+            Assert.True((await AddReading(mediator, 460m)).IsSuccess);
+
+            Assert.True((await AddReading(mediator, 420m)).IsSuccess);
+            Assert.Equal(_factor.CorrectionFactorIndications.First().RecommendedCorrectionFactor.Value.RoundedValue,
+                _factor.CorrectionFactorIndications.Single(i => i.Weight.Value.RoundedValue == 420m).RecommendedCorrectionFactor.Value.RoundedValue);
         }
     }
 }
