@@ -53,5 +53,14 @@ namespace Awicc.Tests
 
             Assert.Equal((5m, 5m, 9m), (suggested, minimum, maximum));
         }
+
+        [Fact]
+        public async Task A_nearer_series_load_within_a_limit_in_kilograms_is_suggested()
+        {
+            var (suggested, _, _) = await _container.Resolve<ITestLoadSeriesService>()
+                .GetSuggestedTestLoadRange(8m, 20m, TestLoadSeriesTypes.F, MassUnitOfMeasure.Kilogram);
+
+            Assert.Equal(10m, suggested);
+        }
     }
 }
