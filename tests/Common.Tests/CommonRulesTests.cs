@@ -115,6 +115,15 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void Resistance_conversion_divides_by_sub_ohm_units()
+        {
+            var conversion = new ElectricalResistanceConversion();
+
+            Assert.Equal(0.0025m, conversion.Convert(2.5m, ElectricResistanceUnit.MiliOhm, ElectricResistanceUnit.Ohm));
+            Assert.Equal(2500.0, conversion.Convert(2.5, ElectricResistanceUnit.Ohm, ElectricResistanceUnit.MiliOhm), 10);
+        }
+
+        [Fact]
         public void Segments_cross_only_where_the_crossing_lies_on_both()
         {
             Point P(double x, double y) => new Point(Rational.Approximate(x), Rational.Approximate(y));
@@ -161,6 +170,20 @@ namespace Common.Tests
                 var changed = WeighingSpecificationData.Load<TestSpecification>(new TestWeighingDevice(changedDevice), "ACC");
                 Assert.False(changed.ShouldUse);
                 Assert.Null(changed.DeviceClass);
+            }
+        }
+
+        [Fact]
+        public void Stored_specification_that_cannot_be_read_is_not_used()
+        {
+            var answers = new ArmServiceAnswers
+            {
+                Specification = new Specification { Id = 7, DeviceId = 1, Certificate = "ACC", Data = "not xml" }
+            };
+            using (Registry.Install(answers))
+            {
+                var loaded = WeighingSpecificationData.Load<TestSpecification>(new TestWeighingDevice(NewDevice(2)), "ACC");
+                Assert.False(loaded.ShouldUse);
             }
         }
 
