@@ -179,6 +179,30 @@ namespace Ep.Tests
             Assert.All(finished.TestExecution.Indications, row => Assert.True(row.Indication.IsReadonly));
         }
 
+        /// <summary> A reading locks the setup; the technician restarts the test and its tare is open again. </summary>
+        [Fact]
+        public async Task A_restarted_eccentricity_test_takes_a_new_tare()
+        {
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var run = EpResumeWalkTests.Run(data, "TECH-054-121326-PHARMA");
+            var mediator = run._fixture.Container.Resolve<IMediator>();
+            await Started(mediator, "TECH-054-121326-PHARMA");
+            var test = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Eccentricity.Id;
+            await mediator.Send(new SetEccentricityPointTareCommand { TestId = test, UseTare = false });
+            Assert.True((await mediator.Send(new SetEccentricityTestReadingCommand<AuditableEccentricityTestReadingCandidate>
+            {
+                Reading = new AuditableEccentricityTestReadingCandidate { ReadingId = TestReadingId.Create(TestPointId.Create(test, 1).Value, 1).Value, Value = RangedNumeric.Create(2000m, null, null, null), Source = ValueSource.ManualInput, Reason = ValueChangeReason.Operation }
+            })).IsSuccess);
+            Assert.True((await mediator.Send(new RestartEccentricityTestCommand<AuditableRestartEccentricityTestCandidate>
+            {
+                Test = new AuditableRestartEccentricityTestCandidate { TestId = test, Reason = ValueChangeReason.CancelInterrupted }
+            })).IsSuccess);
+
+            await mediator.Send(new SetEccentricityPointTareCommand { TestId = test, UseTare = true });
+
+            Assert.True((await mediator.Send(new GetEccentricityTestSetupQuery { Id = test })).UseTare.Value);
+        }
+
         /// <summary>
         /// The device's next certificate takes the eccentricity setup the first stored (position Back): None typed in
         /// the position field is refused on the field, with the program going on (the refusal reached the dispatcher,

@@ -2,12 +2,14 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MediatR;
+using NorreRo.Engine.Application.Commands;
 using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
 using PRIRONOR.Certificates.EP.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
 using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
 using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
 using PRIRONOR.Certificates.Shared.Application.Common.Dto;
+using PRIRONOR.Certificates.Shared.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Clients.StandIns;
@@ -52,6 +54,37 @@ namespace Ep.Tests
             var clone = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Repeatability.RepeatabilityTests.Single(t => t.Id != first).Id;
 
             Assert.Equal(TestState.Started, await mediator.Send(new GetRepeatabilityTestStateQuery { TestId = clone }));
+        }
+
+        /// <summary> A 220 g balance (under the 1 kg lower bound): its specification's 100 g repeatability test is set up. </summary>
+        [Fact]
+        public async Task A_balance_under_one_kilogram_sets_up_its_repeatability_test()
+        {
+            using var fixture = new EpFixture();
+            var mediator = fixture.Container.Resolve<IMediator>();
+            var balance = CertificateJobTests.Balance();
+            balance.DeviceConfigurationWeighingData.Capacity1 = 220m;
+            Assert.True((await mediator.Send(new CreateCertificateCommand
+            {
+                CreateCertificateData = new CreateCertificateCandidate { CertificateId = "TECH-008-121326-EP", CertificateCode = "EP", ServiceProvider = "SP", ServiceOrder = "SO-8", ArmDevice = balance }
+            })).IsSuccess);
+            var testId = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
+            await mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
+                RepeatabilityTests = new[]
+                {
+                    new RepeatabilityTestSetupDto
+                    {
+                        Id = testId.Id, Source = TestSource.Spec, Title = "R1",
+                        Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(10m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(100m, null, null, null) } }
+                    }
+                }
+            });
+
+            await mediator.Send(new SetupRepeatabilityTestCommand { TestId = testId });
+
+            Assert.Equal(10, (await mediator.Send(new GetRepeatabilityTestIndicationsQuery { TestId = testId })).Value.Readings.Count());
         }
     }
 }
