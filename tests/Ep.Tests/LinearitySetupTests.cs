@@ -100,6 +100,38 @@ namespace Ep.Tests
             Assert.Equal(2500m, (await mediator.Send(new GetLinearityTestLoadQuery(points[0].PointId))).Value.TestLoad.TestLoad.OriginalValue);
         }
 
+        /// <summary> A specification's linearity setup with a load under 5% of capacity (100 g of 6000 g): that load is
+        /// left out, and the highest load kept is the sensitivity point. </summary>
+        [Fact]
+        public async Task A_linearity_setup_with_a_load_under_five_percent_keeps_its_sensitivity_point()
+        {
+            using var fixture = new EpFixture();
+            var mediator = await NewCertificate(fixture);
+            await mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
+                RepeatabilityTests = new[]
+                {
+                    new RepeatabilityTestSetupDto
+                    {
+                        Id = RepeatabilityId.Id, Source = TestSource.Spec, Title = "R1",
+                        Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
+                    }
+                },
+                LinearityTest = new LinearityTestSetupDto
+                {
+                    Id = System.Guid.NewGuid(), Source = TestSource.Spec,
+                    Points = new System.Collections.ObjectModel.Collection<LinearityTestSetupPointDto>(new[] { 100m, 3000m, 6000m }
+                        .Select(l => new LinearityTestSetupPointDto { TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(l, null, null, null) } }).ToList())
+                }
+            });
+            await FinishRepeatability(mediator, RepeatabilityId);
+            await mediator.Send(new SetupLinearityTestCommand { Stage = CertificateStage.AsFound });
+
+            var points = await mediator.Send(new GetLinearityTestPointsQuery { Id = await LinearityId(mediator, CertificateStage.AsFound) });
+            Assert.Equal(6000m, Assert.Single(points, p => p.IsSensitivityPoint).TestLoad.TestLoad.OriginalValue);
+        }
+
         /// <summary> As Left, the method selection offers a repeatability test added As Found (a new balance's only way to
         /// one). </summary>
         [Fact]
