@@ -29,5 +29,22 @@ namespace Tcc.Tests
             Assert.Equal("MM-1", Assert.Single(shown.Value.EquipmentSet).EquipmentNumber);
             Assert.True(shown.Value.StoreForNextCertificate);
         }
+
+        /// <summary>
+        /// The burette drive measured with a micrometer of resolution 0.001 mm: the equipment screen's query shows the
+        /// micrometer with that resolution, which the screen sends back when it is left (it showed 0).
+        /// </summary>
+        [Fact]
+        public void The_equipment_screen_shows_the_micrometer_with_its_resolution()
+        {
+            using var run = new TccFixture();
+            CertificateJobTests.PlanBuretteDriveTests(run);
+            CertificateJobTests.MeasureTheBuretteDriveTest(run);
+
+            var shown = run.Container.Resolve<MediatR.IMediator>().Send(new GetTestEquipmentQuery()).GetAwaiter().GetResult();
+
+            var micrometer = Assert.IsType<PRIRONOR.Certificates.Shared.Application.Equipment.Dtos.MicrometerEquipmentDto>(Assert.Single(shown.Value.EquipmentSet));
+            Assert.Equal(0.001m, micrometer.Resolution);
+        }
     }
 }
