@@ -525,6 +525,23 @@ namespace Tcc.Tests
             Assert.Equal(TestResult.NA, calibration.TestResult);
         }
 
+        /// <summary>
+        /// A calibration given all fifty readings, then the readings again with the last one missing (a measurement
+        /// taken over): it is open again without a result (it kept the first result, passed and completed).
+        /// </summary>
+        [Fact]
+        public void Readings_set_again_with_one_missing_leave_the_calibration_open_without_its_old_result()
+        {
+            var calibration = NewCalibration();
+            calibration.SetCalibrationData(Readings(_ => 0m));
+
+            var set = calibration.SetCalibrationData(Readings(_ => 0m, count: 49));
+
+            Assert.True(set.IsSuccess);
+            Assert.False(calibration.IsCalibrationCompleted);
+            Assert.Equal(TestResult.NA, calibration.TestResult);
+        }
+
         [Fact]
         public void A_coulometric_device_gives_a_coulometric_certificate()
         {
