@@ -55,5 +55,29 @@ namespace Mvvm.Tests
             Assert.Equal((0, 1), (before, after));
             Assert.False(property.Value);
         }
+
+        private class Plain { }
+
+        [Fact]
+        public void ChangedValueOfAPlainClass_IsDirty()
+        {
+            var property = new ViewModelProperty<Plain>(new Plain(), ViewModelPropertyOptions.TrackChanges);
+            property.Value = new Plain();
+
+            Assert.True(property.IsDirty);
+        }
+
+        [Fact]
+        public void RemoveAt_RemovesTheItemAtThatIndex()
+        {
+            var first = ChangeableString.Create("kg");
+            var second = ChangeableString.Create("g");
+            var collection = new ChangeableCollection<IChangeableString> { first, second, ChangeableString.Create("kg") };
+
+            collection.RemoveAt(2);
+
+            Assert.Same(first, collection[0]);
+            Assert.Same(second, collection[1]);
+        }
     }
 }
