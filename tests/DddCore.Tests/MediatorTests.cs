@@ -9,6 +9,7 @@ using Castle.Windsor;
 using Castle.Windsor.Installer;
 using CSharpFunctionalExtensions;
 using MediatR;
+using PRIRONOR.Certificates.DDD.Core;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
 using PRIRONOR.Certificates.DDD.Core.Application.Exceptions;
 using PRIRONOR.Certificates.DDD.Core.Application.Validation;
@@ -102,6 +103,34 @@ namespace DddCore.Tests
 
             Assert.Equal(new[] { "A", "B" }, err.Errors.Select(e => e.PropertyName).OrderBy(x => x));
             Assert.Equal(0, SaveHandler.Calls);
+        }
+
+        /// <summary> Holds posted continuations until RunPosted. </summary>
+        private sealed class HeldContext : SynchronizationContext
+        {
+            private readonly System.Collections.Generic.Queue<(SendOrPostCallback, object)> _posted = new();
+            public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue((d, state));
+            public void RunPosted() { while (_posted.Count > 0) { var (d, s) = _posted.Dequeue(); d(s); } }
+        }
+
+        [Fact]
+        public async Task Waiting_for_an_event_survives_a_second_matching_event()
+        {
+            using var container = NewContainer();
+            var mediator = container.Resolve<IMediator>();
+            var held = new HeldContext();
+            var previous = SynchronizationContext.Current;
+            // The wait's own continuation (which unsubscribes) is held until both events are out.
+            SynchronizationContext.SetSynchronizationContext(held);
+            var waiting = container.Resolve<IAnyEventSubscriptionManager>().WaitEvent<Note>();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            var first = new Note();
+
+            await mediator.Publish(first);
+            await mediator.Publish(new Note());
+            held.RunPosted();
+
+            Assert.Same(first, await waiting);
         }
     }
 }
