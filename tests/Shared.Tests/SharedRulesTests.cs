@@ -1,13 +1,21 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Castle.Facilities.TypedFactory;
 using Castle.Windsor;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
+using PRIRONOR.Certificates.Shared.Infrastructure;
+using PRIRONOR.Certificates.Shared.Infrastructure.Impl;
 using PRIRONOR.Certificates.Shared.Infrastructure.WeightSets;
+using PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Installers;
+using PRIRONOR.TypeMapping;
 using Xunit;
 
 namespace Shared.Tests
@@ -62,12 +70,109 @@ namespace Shared.Tests
             Assert.NotNull(container.Resolve<PRIRONOR.Certificates.Shared.Repositories.ICertificateIdStorage>());
         }
 
+        [Fact]
+        public async Task A_stored_model_is_read_back_after_an_empty_read()
+        {
+            var file = new FileInfo(Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid().ToString("N") + ".json"));
+            var resolver = new JsonModelStorageResolver<Box>(new FileContext(file));
+            try
+            {
+                Assert.Null(await resolver.TryGet(CancellationToken.None));
+                await resolver.Set(new Box { Text = "A" }, CancellationToken.None);
+                Assert.Equal("A", (await resolver.TryGet(CancellationToken.None))?.Text);
+            }
+            finally
+            {
+                File.Delete(file.FullName);
+            }
+        }
+
+        [Fact]
+        public async Task A_domain_update_reaches_the_registered_certificate_storage()
+        {
+            var storage = new BoxStorage(new MemoryResolverFactory(), new StorageRegistry(), new BoxMapper());
+            await storage.RegisterStorage("C-1", "CODE", CancellationToken.None);
+
+            await storage.UpdateStorage(new Note { Text = "x" }, CancellationToken.None);
+
+            Assert.Equal("x", await storage.GetFromStorage(CancellationToken.None));
+        }
+
+        [Fact]
+        public void A_single_basket_under_the_load_is_taken_whole()
+        {
+            var baskets = new[] { 500m, 600m, 700m }.Select(g => new WeightSetDto { WeightSetNumber = "B" + g, TotalNominalInGrams = g }).ToArray();
+
+            var (chosen, total) = new CombinativeWholeBasketStrategy().FillWholeBaskets(baskets, 650m);
+
+            Assert.Equal(600m, total);
+            Assert.Equal("B600", Assert.Single(chosen).WeightSetNumber);
+        }
+
         private static WindsorContainer CreateContainer()
         {
             var container = new WindsorContainer();
             container.AddFacility<TypedFactoryFacility>();
             container.Install(new SharedInstaller(), new WeightSetsInstaller(), new EquipmentInstaller());
             return container;
+        }
+
+        public sealed class Box
+        {
+            public string Text { get; set; }
+        }
+
+        public sealed class Note
+        {
+            public string Text { get; set; }
+        }
+
+        private sealed class FileContext : IFileCertificateContext
+        {
+            public FileContext(FileInfo file) => CertificateFileInfo = file;
+            public FileInfo CertificateFileInfo { get; }
+            public string ContextName => "box";
+            public string CertificateCode => "CODE";
+            public Task SetContext(string contextName, string certificateCode, CancellationToken cancellationToken, OnFileExistsBehavior onFileExistsBehavior = default) => Task.CompletedTask;
+            public Task SetContext(string contextName, string certificateCode, string path, CancellationToken cancellationToken, OnFileExistsBehavior onFileExistsBehavior = default) => Task.CompletedTask;
+        }
+
+        private sealed class BoxStorage : TemporaryStorageService<Box, Note, string>
+        {
+            public BoxStorage(IModelStorageResolverFactory factory, IStorageRegistry registry, ITypeMapper mapper) : base(factory, registry, mapper)
+            {
+            }
+        }
+
+        private sealed class MemoryResolverFactory : IModelStorageResolverFactory
+        {
+            public Task<IModelStorageResolver<T>> CreateResolver<T>(string storageName, string certificateCode, T model, CancellationToken cancellationToken) =>
+                Task.FromResult<IModelStorageResolver<T>>(new MemoryResolver<T> { Model = model, Code = certificateCode });
+
+            public Task<IModelStorageResolver<T>> CreateResolver<T>(string storageName, string certificateCode, string path, CancellationToken cancellationToken) => throw new NotSupportedException();
+        }
+
+        private sealed class MemoryResolver<T> : IModelStorageResolver<T>
+        {
+            public T Model { get; set; }
+            public string Code { get; set; }
+            public Task<T> TryGet(CancellationToken cancellationToken) => Task.FromResult(Model);
+            public Task<T> Get(CancellationToken cancellationToken) => Task.FromResult(Model);
+            public Task Set(T model, CancellationToken cancellationToken) { Model = model; return Task.CompletedTask; }
+            public Task Delete(CancellationToken cancellationToken) { Model = default; return Task.CompletedTask; }
+            public Task<string> GetLocation(CancellationToken cancellationToken) => Task.FromResult("memory");
+            public Task<string> GetCertificateCode(CancellationToken cancellationToken) => Task.FromResult(Code);
+        }
+
+        private sealed class BoxMapper : ITypeMapper
+        {
+            public TResult Map<TSource, TResult>(TSource source) => (TResult)(object)((source as Box)?.Text);
+
+            public TResult Map<TSource, TResult>(TSource source, TResult initial)
+            {
+                ((Box)(object)initial).Text = ((Note)(object)source).Text;
+                return initial;
+            }
         }
     }
 }
