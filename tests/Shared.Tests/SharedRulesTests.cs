@@ -5,7 +5,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Castle.Facilities.TypedFactory;
 using Castle.Windsor;
+using CSharpFunctionalExtensions;
+using MediatR;
 using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.DDD.Core.Infrastructure;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
@@ -13,6 +16,7 @@ using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Infrastructure.Impl;
 using PRIRONOR.Certificates.Shared.Infrastructure.WeightSets;
 using PRIRONOR.Certificates.Shared.Infrastructure.WeightSets.Impl;
+using PRIRONOR.Certificates.Shared.Repositories.Impl;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Installers;
 using PRIRONOR.TypeMapping;
@@ -99,6 +103,19 @@ namespace Shared.Tests
         }
 
         [Fact]
+        public async Task A_model_first_loaded_by_an_exists_check_is_still_adjusted()
+        {
+            var storage = new BoxStorage(new MemoryResolverFactory(), new StorageRegistry(), new BoxMapper());
+            await storage.RegisterStorage("C-1", "CODE", CancellationToken.None);
+            await storage.UpdateStorage(new Note { Text = "x" }, CancellationToken.None);
+            var repository = new NoteRepository(new DataRepository<Box, Note, string>(new MemoryCache(), new BoxMapper(), storage));
+
+            Assert.True((await repository.ExistsAsync(CancellationToken.None)).Value);
+
+            Assert.True((await repository.GetAsync(CancellationToken.None)).Value.Adjusted);
+        }
+
+        [Fact]
         public void A_single_basket_under_the_load_is_taken_whole()
         {
             var baskets = new[] { 500m, 600m, 700m }.Select(g => new WeightSetDto { WeightSetNumber = "B" + g, TotalNominalInGrams = g }).ToArray();
@@ -125,6 +142,36 @@ namespace Shared.Tests
         public sealed class Note
         {
             public string Text { get; set; }
+            public bool Adjusted { get; set; }
+        }
+
+        private sealed class NoteRepository : DataRepositoryBase<Box, Note, string>
+        {
+            public NoteRepository(IDataRepository<Box, Note, string> repository) : base(new Factory(repository))
+            {
+            }
+
+            protected override Task<Result<Unit, IValidationState>> AdjustDomainModel(Note domainModel, CancellationToken cancellationToken)
+            {
+                domainModel.Adjusted = true;
+                return Task.FromResult(ValidationStateBuilder.Pure());
+            }
+
+            private sealed class Factory : IRepositoryFactory<Box, Note, string>
+            {
+                private readonly IDataRepository<Box, Note, string> _repository;
+                public Factory(IDataRepository<Box, Note, string> repository) => _repository = repository;
+                public IDataRepository<Box, Note, string> CreateRepository() => _repository;
+            }
+        }
+
+        private sealed class MemoryCache : IDataRepositoryCache<Note>
+        {
+            private Note _note;
+            public Task AddOrUpdateAsync(Note domainModel, CancellationToken cancellationToken) { _note = domainModel; return Task.CompletedTask; }
+            public Task<bool> RemoveAsync(CancellationToken cancellationToken) { _note = null; return Task.FromResult(true); }
+            public Task<Result<Unit, IValidationState>> TryAddAsync(Note domainObj, CancellationToken cancellationToken) { _note ??= domainObj; return Task.FromResult(ValidationStateBuilder.Pure()); }
+            public Task<Result<Note, IValidationState>> TryGetAsync(CancellationToken cancellationToken) => Task.FromResult(Result.Success<Note, IValidationState>(_note));
         }
 
         private sealed class FileContext : IFileCertificateContext
@@ -166,7 +213,8 @@ namespace Shared.Tests
 
         private sealed class BoxMapper : ITypeMapper
         {
-            public TResult Map<TSource, TResult>(TSource source) => (TResult)(object)((source as Box)?.Text);
+            public TResult Map<TSource, TResult>(TSource source) =>
+                source is string text ? (TResult)(object)new Note { Text = text } : (TResult)(object)((source as Box)?.Text);
 
             public TResult Map<TSource, TResult>(TSource source, TResult initial)
             {
