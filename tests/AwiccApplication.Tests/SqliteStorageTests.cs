@@ -49,6 +49,25 @@ namespace AwiccApplication.Tests
         }
 
         [Fact]
+        public async Task ACertificateFileOpenedBeforeItExistsIsFlaggedForInitialization()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "awicc-sqlite-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var context = (ISqliteCertificateContext)CreateContainer(folder).Resolve<ICertificateContext>();
+
+                await context.SetContext("C-8AW", "AWICC", CancellationToken.None, OnFileExistsBehavior.Open);
+
+                Assert.True(context.DatabaseFileInfo.NeedsInitialization);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public async Task AnExistingCertificateFileIsOpenedOrReplacedOnlyWhenAsked()
         {
             var folder = Path.Combine(Path.GetTempPath(), "awicc-sqlite-" + Guid.NewGuid().ToString("N"));
