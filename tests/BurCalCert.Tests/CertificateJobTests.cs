@@ -465,5 +465,30 @@ namespace BurCalCert.Tests
 
             Assert.True(calibration.Value.MeasurementGroups.First().IsSucceeded);
         }
+
+        /// <summary>
+        /// A group sent without its weighings is refused as invalid, and the group keeps waiting for them.
+        /// </summary>
+        [Fact]
+        public async Task A_group_sent_without_weighings_is_refused_and_keeps_waiting_for_them()
+        {
+            using var fixture = new BurCalCertFixture();
+            var mediator = fixture.Container.Resolve<IMediator>();
+            await Succeeds(mediator, NewCertificate());
+            await Succeeds(mediator, new AcceptTestEquipmentCommand(new EquipmentDto[]
+            {
+                new BalanceEquipmentDto { Id = 1, EquipmentNumber = "B-1", ModelType = "XPR" },
+                new ReferenceBuretteEquipmentDto { Id = 2, EquipmentNumber = "RB-1", Volume = 10m, Uncertainty = 0.01, CertifiedVolumeAt10 = 1m, CertifiedVolumeAt50 = 5m, CertifiedVolumeAt100 = 10m }
+            }));
+            await Succeeds(mediator, new CreateBuretteCalibrationContextCommand());
+            await Succeeds(mediator, new MoveToNextLarsActionStateCommand());
+
+            var result = await mediator.Send(new SetBuretteMeasurementsCommand(new BuretteCalibrationMeasurementsGroupDto(
+                LarsActionsState.ReadyForGetResults, BuretteCalibrationCategory.WeightAt10, BuretteCalibrationType.RefBurette, false)));
+
+            Assert.True(result.IsFailure);
+            var calibration = await fixture.Container.Resolve<IBuretteCalibrationRepository>().GetAsync(CancellationToken.None);
+            Assert.Equal(LarsActionsState.ReadyForGetResults, calibration.Value.MeasurementGroups.First().State);
+        }
     }
 }
