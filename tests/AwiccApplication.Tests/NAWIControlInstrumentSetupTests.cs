@@ -92,5 +92,22 @@ namespace AwiccApplication.Tests
 
             Assert.True(specification.IsSatisfiedBy(new NAWITestLoadCandidate()).IsFailure);
         }
+
+        /// <summary> An empty store: the repository's read succeeds and holds no setup. </summary>
+        private sealed class EmptyStore : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = Task.FromResult(ValidationStateBuilder
+                .Pure<NAWIControlInstrumentSetup>(null));
+        }
+
+        [Fact]
+        public void A_test_load_checked_against_an_empty_store_is_refused()
+        {
+            var proxies = new ProxyGenerator();
+            var specification = new NAWITestLoadSpecification(proxies.CreateInterfaceProxyWithoutTarget<INAWIControlInstrumentSetupRepository>(new EmptyStore()),
+                proxies.CreateInterfaceProxyWithoutTarget<ITestEquipmentRepository>(), proxies.CreateInterfaceProxyWithoutTarget<IWeightUnitConversion>());
+
+            Assert.True(specification.IsSatisfiedBy(new NAWITestLoadCandidate()).IsFailure);
+        }
     }
 }
