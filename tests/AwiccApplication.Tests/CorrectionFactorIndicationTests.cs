@@ -126,7 +126,6 @@ namespace AwiccApplication.Tests
             Assert.Contains(added.Error.ToErrors(), e => e.PropertyName == "Weight");
             Assert.Empty(_factor.CorrectionFactorIndications);
         }
-    
 
         [Fact]
         public async Task A_reading_at_an_untested_packages_weight_is_recommended_from_the_tested_readings_around_it()

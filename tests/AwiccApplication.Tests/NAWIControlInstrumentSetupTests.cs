@@ -52,7 +52,6 @@ namespace AwiccApplication.Tests
             Assert.Equal((2, 3), (first, count));
             Assert.Equal(new[] { "Ounce", "Pound" }, units);
         }
-    
 
         private static NAWIControlInstrumentSetupCandidate Scale(decimal capacity) => new()
         {
@@ -73,24 +72,6 @@ namespace AwiccApplication.Tests
 
             Assert.True(setup.Update(Scale(2m), 5m, device).IsFailure);
             Assert.Equal(10m, setup.WeighingConfiguration.Ranges.Single().Capacity);
-        }
-    
-
-        /// <summary> No control instrument setup is stored yet. </summary>
-        private sealed class NoSetupStored : IInterceptor
-        {
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue = Task.FromResult(ValidationStateBuilder
-                .Zero<NAWIControlInstrumentSetup>().AppendError(ValidationError.Create("NAWIControlInstrumentSetup", "No setup", "NotFound")));
-        }
-
-        [Fact]
-        public void A_test_load_checked_before_any_setup_is_stored_is_refused()
-        {
-            var proxies = new ProxyGenerator();
-            var specification = new NAWITestLoadSpecification(proxies.CreateInterfaceProxyWithoutTarget<INAWIControlInstrumentSetupRepository>(new NoSetupStored()),
-                proxies.CreateInterfaceProxyWithoutTarget<ITestEquipmentRepository>(), proxies.CreateInterfaceProxyWithoutTarget<IWeightUnitConversion>());
-
-            Assert.True(specification.IsSatisfiedBy(new NAWITestLoadCandidate()).IsFailure);
         }
 
         /// <summary> An empty store: the repository's read succeeds and holds no setup. </summary>

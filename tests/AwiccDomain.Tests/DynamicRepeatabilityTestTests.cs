@@ -126,7 +126,6 @@ namespace AwiccDomain.Tests
             test.RecalculateResults(calculations, AutomaticWeighingType.Checkweigher, null);
             Assert.Equal(((-0.5m, 0.3m), TestResult.Warning), (test.Results.ObservedError.Value, test.Results.ObservedError.Result));
         }
-    
 
         [Fact]
         public void Reverting_a_reading_confirmed_in_a_coarser_interval_keeps_the_confirmed_value()

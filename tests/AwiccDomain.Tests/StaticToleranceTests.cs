@@ -57,7 +57,6 @@ namespace AwiccDomain.Tests
             Assert.Null(tolerances.GetTolerance("XI_0_1", "NistAcceptance", 1000m, 0.1m, true, true));
             Assert.Null(tolerances.GetTolerance("XI_0_1", "OimlInitial", 1000m, null, true, true));
         }
-    
 
         /// <summary> A class III catchweigher whose one conveyor has ranges of 1000 (e = 1) and 5000 (e = 2). </summary>
         private sealed class TwoRangeCatchweigher : IInterceptor
