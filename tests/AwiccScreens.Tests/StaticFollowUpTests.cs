@@ -48,7 +48,7 @@ using AutomaticWeighing = PRIRONOR.TD.Contracts.Devices.AutomaticWeighing;
 namespace AwiccScreens.Tests
 {
     /// <summary>
-    /// Follow-ups of the static screens' walks (issue #47): a reading above the maximum capacity, loads not made of the
+    /// Follow-ups of the static screens' walks: a reading above the maximum capacity, loads not made of the
     /// weights and refused loads on the static eccentricity screen, and the dynamic repeatability test that was not created.
     /// </summary>
     public sealed class StaticFollowUpTests : IDisposable

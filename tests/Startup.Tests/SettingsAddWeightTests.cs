@@ -11,7 +11,7 @@ using Xunit;
 namespace Startup.Tests
 {
     /// <summary>
-    /// A technician adds a weight to an F1 set in the settings that holds a 20 g and a 2 kg weight (issue 71, item 1).
+    /// A technician adds a weight to an F1 set in the settings that holds a 20 g and a 2 kg weight.
     /// The popup listed the nominals 1000x off ("20,000 g", "2,000 kg"), named each entry by its type, and suggested and
     /// filed 5,000,000 kg: it lists them in their marking units, suggests the first one the set does not hold, and the
     /// pick files (AddWeight takes its NominalBaseValue) in grams, the unit the set's weights are kept in. WPF does not run
