@@ -40,11 +40,11 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
                 var results = await Task.WhenAll(_commandValidators.Select(v => v.ValidateAsync(request, cancellationToken))).ConfigureAwait(false);
                 // Folding merges all results into one state, so every validator's errors are
                 // reported together.
-                var comparision = results.Fold((x, y) => Unit.Value, ValidationStateBuilder.Pure());
-                if (comparision.IsFailure)
+                var combined = results.Fold((x, y) => Unit.Value, ValidationStateBuilder.Pure());
+                if (combined.IsFailure)
                 {
                     // Throwing stops the pipeline; the handler never runs for an invalid command.
-                    throw new CommandValidationException(comparision.Error.ToErrors());
+                    throw new CommandValidationException(combined.Error.ToErrors());
                 }
             }
 

@@ -31,12 +31,12 @@ namespace PRIRONOR.Certificates.DDD.Core.Application.Validation
                 // All validators start together, and a null or empty set skips validation
                 // entirely.
                 var results = await Task.WhenAll(_requestValidators.Select(v => v.ValidateAsync(request, cancellationToken))).ConfigureAwait(false);
-                var comparision = results.Fold((x, y) => Unit.Value, ValidationStateBuilder.Pure());
-                if (comparision.IsFailure)
+                var combined = results.Fold((x, y) => Unit.Value, ValidationStateBuilder.Pure());
+                if (combined.IsFailure)
                 {
                     // Errors from every validator are collected before the throw, not just the
                     // first failure.
-                    throw new CommandValidationException(comparision.Error.ToErrors());
+                    throw new CommandValidationException(combined.Error.ToErrors());
                 }
             }
         }
