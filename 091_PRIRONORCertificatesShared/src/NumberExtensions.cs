@@ -210,9 +210,9 @@ namespace PRIRONOR.Certificates.Shared
 		public static int GetLastSignificantNonZeroFractionalDigitPosition(this decimal value)
 		{
 			var valueFractionalPart = GetFractionPart(value);
-			var s = valueFractionalPart.GetLastSignificantFractionalDigitPosition();
+			var numberOfFractionalDigits = valueFractionalPart.GetLastSignificantFractionalDigitPosition();
 			var result = 0;
-			for (var i = 0; i < s; ++i)
+			for (var i = 0; i < numberOfFractionalDigits; ++i)
 			{
 				valueFractionalPart *= 10;
 				if (decimal.Truncate(valueFractionalPart) != 0)

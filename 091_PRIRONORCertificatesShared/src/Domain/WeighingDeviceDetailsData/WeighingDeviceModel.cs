@@ -225,17 +225,17 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeighingDeviceDetailsData
             // IndexOf compares by reference, since the class does not override Equals. A range
             // from another device gives -1, and so does not match; the first range also returns
             // null.
-            var t = Ranges.ToList().IndexOf(range);
-            return t > 0 ? Ranges.ElementAt(t-1) : null;
+            var index = Ranges.ToList().IndexOf(range);
+            return index > 0 ? Ranges.ElementAt(index-1) : null;
         }
 
         public WeighingDeviceRangeModel TryFindNextRange(WeighingDeviceRangeModel range)
         {
             if (range == null) return null;
 
-            var t = Ranges.ToList().IndexOf(range);
+            var index = Ranges.ToList().IndexOf(range);
             // Returns null for the last range or for a range not held by this device.
-            return t >= 0 && t < Ranges.Count - 1 ? Ranges.ElementAt(t + 1) : null;
+            return index >= 0 && index < Ranges.Count - 1 ? Ranges.ElementAt(index + 1) : null;
         }
 
         /// <summary>
