@@ -10,7 +10,7 @@ namespace PRIRONOR.Certificates.Shared
 	    public static decimal CreateNumber(int precision, int significantDigitValue = 1)
 		{
 			// E.g. precision 3, digit 5 gives 0.005.
-			return ((decimal)significantDigitValue) / (decimal) Math.Pow(10, precision);
+			return significantDigitValue / (decimal) Math.Pow(10, precision);
 		}
 	}
 }
