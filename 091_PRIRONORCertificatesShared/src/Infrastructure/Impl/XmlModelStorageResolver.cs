@@ -35,9 +35,7 @@ namespace PRIRONOR.Certificates.Shared.Infrastructure.Impl
 
             try
             {
-                var result = await Get(cancellationToken).ConfigureAwait(true);
-
-                return result;
+                return await Get(cancellationToken).ConfigureAwait(true);
             }
             catch (Exception ex)
             {

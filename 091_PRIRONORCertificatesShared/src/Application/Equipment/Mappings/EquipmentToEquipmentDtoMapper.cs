@@ -81,8 +81,7 @@ public class EquipmentToEquipmentDtoMapper : ITypeMapper<Common.ArmService.Equip
         if (source == null) throw new ArgumentNullException(nameof(source));
 
         // Balances read nothing from Details, so a record with empty Details still maps.
-        var result = CreateBase<BalanceEquipmentDto>(source) with { ModelType = source.ModelType };
-        return result;
+        return CreateBase<BalanceEquipmentDto>(source) with { ModelType = source.ModelType };
     }
 
     protected static ReferenceBuretteEquipmentDto MapReferenceBurette(Common.ArmService.Equipment source)
