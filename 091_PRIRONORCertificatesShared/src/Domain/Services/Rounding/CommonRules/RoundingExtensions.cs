@@ -97,7 +97,7 @@ namespace PRIRONOR.Certificates.Shared.Domain.Services.Rounding.CommonRules
         /// <param name="value">Value to round</param>
         /// <param name="precision">Places after decimal place to attempt to resolve</param>
         /// <returns>Rounded value</returns>
-        public static decimal RoundToMaxPrecision(this decimal value, int precision = 12)
+        public static decimal RoundToMaxPrecision(this decimal value, int precision = NumberExtensions.MaxNumberOfFractionalPlaces)
         {
             // Rounding to 12 places by default absorbs the trailing digits left by repeated
             // decimal division.
