@@ -30,9 +30,9 @@ namespace PRIRONOR.Certificates.Shared.Domain.WeightSetData
 
         public override bool Equals(object obj)
         {
-            if (obj is WeightSetUsage other1)
+            if (obj is WeightSetUsage other)
             {
-                return this.Equals(other1);
+                return this.Equals(other);
             }
             return false;
         }
