@@ -2302,11 +2302,11 @@ namespace PRIRONOR.Certificates.ACC.Models
 
 			var measurementUncertainities = new List<MeasurementUncertainity>();
 			var absoluteUncertainities = GetMeasurementUncertainitiesForGraph(new[] { (double)0, maxCapacity }, true, true);
-			var relativeUncertainities = GetLoadsForRelativeUncertaintyGraph();
-			var relativeUnccertainties2 = GetMeasurementUncertainitiesForGraph(relativeUncertainities, false, false).ToList();
+			var relativeGraphLoads = GetLoadsForRelativeUncertaintyGraph();
+			var relativeUncertainities = GetMeasurementUncertainitiesForGraph(relativeGraphLoads, false, false).ToList();
 
 			measurementUncertainities.AddRange(absoluteUncertainities);
-			measurementUncertainities.AddRange(relativeUnccertainties2);
+			measurementUncertainities.AddRange(relativeUncertainities);
 
 			measurementUncertainities.ForEach(x => x.TestId = MeasurementUncertaintyGraph.TestId);
 

@@ -246,8 +246,8 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                     // a rounded U that equals the CMC also counts as CMC applied. A flag that was
                     // already set is never cleared.
                     var calculatedCmc = point.CmcApplied.GetValueOrDefault(false); // may have already been set on point.ExpandedUncertainty above
-                    bool cmcApplied2 = GetExpandedUncertaintyOrCmc(certificate.UseSubstitutionMethod, expandedUValue, (double)reading.ReadingTestLoadValue(option), certificate.SelectedWeights, true).Item2;
-                    point.CmcApplied = calculatedCmc || cmcApplied2;
+                    bool roundedCmcApplied = GetExpandedUncertaintyOrCmc(certificate.UseSubstitutionMethod, expandedUValue, (double)reading.ReadingTestLoadValue(option), certificate.SelectedWeights, true).Item2;
+                    point.CmcApplied = calculatedCmc || roundedCmcApplied;
                 }
 
                 // Only test points that are also in the in-use set feed the returned list. Each
@@ -255,11 +255,11 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
                 if (errorOfIndicationReadingsForUncertaintyInUse.Count(x => x.TestPoint == reading.TestPoint) > 0)
                 {
                     var pointForDisplay = option == Options.AsFound ? reading.AsFound : reading.AsLeft;
-                    var displayValue2 = certificate.SelectedDisplayMode == DisplayMode.Changeover ? pointForDisplay.ValueOfLoad.ActualValue : pointForDisplay.Value.ActualValue;
+                    var displayValue = certificate.SelectedDisplayMode == DisplayMode.Changeover ? pointForDisplay.ValueOfLoad.ActualValue : pointForDisplay.Value.ActualValue;
 
                     // The reference value is the combined load for the substitution method and the
                     // conventional mass value otherwise.
-                    result.Add(new Tuple<double, double, double>(certificate.UseSubstitutionMethod ? (option == Options.AsFound ? reading.AsFound : reading.AsLeft).CombinedLoad.ActualValue : reading.Cmv.ActualValue, displayValue2, u));
+                    result.Add(new Tuple<double, double, double>(certificate.UseSubstitutionMethod ? (option == Options.AsFound ? reading.AsFound : reading.AsLeft).CombinedLoad.ActualValue : reading.Cmv.ActualValue, displayValue, u));
                 }
             }
             return result;
@@ -625,15 +625,15 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             // The factor scales the maximum capacity of the range at index 0. The range that takes
             // the resulting load decides which alpha and beta apply.
             var maxCapacity = certificate.Device.GetMaxCapacity(0) * certificatesMaxCapacity;
-            var range1 = certificate.Device.GetRangeByLoad(maxCapacity);
-            var uncertaintyForRange = rangesUncertainty.FirstOrDefault(x => x.RangeNumber == range1.Number);
+            var rangeAtLoad = certificate.Device.GetRangeByLoad(maxCapacity);
+            var uncertaintyForRange = rangesUncertainty.FirstOrDefault(x => x.RangeNumber == rangeAtLoad.Number);
             if (uncertaintyForRange != null)
             {
                 var uncertaintyValues = uncertaintyForRange.AsFound;
                 // Wide-range instruments above the first range use the coarse form, with the load
                 // measured from zero. Otherwise the load is measured from the range's minimum
                 // load.
-                if (range1.Number > 1 && certificate.Device.InstrumentType == RangeType.WideRange)
+                if (rangeAtLoad.Number > 1 && certificate.Device.InstrumentType == RangeType.WideRange)
                 {
                     return GetMeasurementUncertaintyCoarse(uncertaintyValues.Alpha.ActualValue, uncertaintyValues.Beta.ActualValue, maxCapacity);
                 }

@@ -417,9 +417,9 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
 
             if (useOimlLeastAccurateWeight)
             {
-                var x = certificate.SelectedWeights.Select(w => w.Class).Any(c => !_u6AllowedClasses.Contains(c));
+                var anyClassNotAllowed = certificate.SelectedWeights.Select(w => w.Class).Any(c => !_u6AllowedClasses.Contains(c));
 
-                if (x)
+                if (anyClassNotAllowed)
                 {
                     return 0;
                 }
@@ -528,9 +528,9 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             {
                 // Convection is limited to the E1, E2 and F1 classes when least-accurate weights
                 // are used; any other selected class makes the contribution zero.
-                var x = certificate.SelectedWeights.Select(w => w.Class).Any(weightClass => !_u8LeastAccurateClasses.Contains(weightClass));
+                var anyClassNotLeastAccurate = certificate.SelectedWeights.Select(w => w.Class).Any(weightClass => !_u8LeastAccurateClasses.Contains(weightClass));
 
-                if (x)
+                if (anyClassNotLeastAccurate)
                 {
                     return 0;
                 }
@@ -687,9 +687,9 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
 
             var maxCapacity = certificate.Device.GetMaxCapacity(false);
 
-            var val = (option == Options.AsFound ? eoi.AsFound : eoi.AsLeft);
+            var point = (option == Options.AsFound ? eoi.AsFound : eoi.AsLeft);
 
-            var reading = certificate.SelectedDisplayMode == DisplayMode.Changeover ? val.ValueOfLoad : val.Value;
+            var reading = certificate.SelectedDisplayMode == DisplayMode.Changeover ? point.ValueOfLoad : point.Value;
 
             // The zero-return indication is expressed relative to maximum capacity and treated as
             // rectangular.
