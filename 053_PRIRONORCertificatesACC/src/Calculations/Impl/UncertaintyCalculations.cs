@@ -621,10 +621,9 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             }
 
             //8.4
-            var certificatesMaxCapacity = factor;
             // The factor scales the maximum capacity of the range at index 0. The range that takes
             // the resulting load decides which alpha and beta apply.
-            var maxCapacity = certificate.Device.GetMaxCapacity(0) * certificatesMaxCapacity;
+            var maxCapacity = certificate.Device.GetMaxCapacity(0) * factor;
             var rangeAtLoad = certificate.Device.GetRangeByLoad(maxCapacity);
             var uncertaintyForRange = rangesUncertainty.FirstOrDefault(x => x.RangeNumber == rangeAtLoad.Number);
             if (uncertaintyForRange != null)
