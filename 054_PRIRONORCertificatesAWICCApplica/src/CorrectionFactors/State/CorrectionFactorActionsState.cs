@@ -60,13 +60,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Stat
         {
             if (other != null)
             {
-                var t = other;
                 // Stage is not compared. Two states with equal dto and flags are equal even if
                 // their stages differ.
-                if (EqualityComparer<CorrectionFactorDto>.Default.Equals(CurrentValue, t.CurrentValue) &&
-                    AddEnabled == t.AddEnabled)
+                if (EqualityComparer<CorrectionFactorDto>.Default.Equals(CurrentValue, other.CurrentValue) &&
+                    AddEnabled == other.AddEnabled)
                 {
-                    return RemoveEnabled == t.RemoveEnabled;
+                    return RemoveEnabled == other.RemoveEnabled;
                 }
             }
             return false;

@@ -65,13 +65,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CorrectionFactors.Stat
         {
             if (other != null)
             {
-                var t = other;
                 // The settings service is not part of equality. Only the dto and the two flags are
                 // compared.
-                if (EqualityComparer<CorrectionFactorDto>.Default.Equals(CurrentValue, t.CurrentValue) &&
-                    LaneEnabled == t.LaneEnabled)
+                if (EqualityComparer<CorrectionFactorDto>.Default.Equals(CurrentValue, other.CurrentValue) &&
+                    LaneEnabled == other.LaneEnabled)
                 {
-                    return ConveyorEnabled == t.ConveyorEnabled;
+                    return ConveyorEnabled == other.ConveyorEnabled;
                 }
             }
             return false;

@@ -44,7 +44,7 @@ public record GetDynamicRepeatabilityTestOrderQueryHandler
 
     // The setup data is read for the DREP test only, and it is awaited before the certificate is
     // read.
-    var setupResult = await _dynamicTestInitialSetupDataReadModelRepository.GetInitialSetupData(
+    var setupData = await _dynamicTestInitialSetupDataReadModelRepository.GetInitialSetupData(
         request.Stage,
         request.ArticleId,
         request.ConveyorNumber,
@@ -52,8 +52,6 @@ public record GetDynamicRepeatabilityTestOrderQueryHandler
         AwiccTestName.DREP.Name,
         cancellationToken)
         .ConfigureAwait(continueOnCapturedContext: false);
-
-    var setupData = setupResult;
 
     // Map builds the order only when the certificate read succeeds; a failure is returned
     // unchanged.
