@@ -15,7 +15,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.ElectricalComponents.S
 
         public ElectricalComponentsState(ElectricalComponentDto electricalComponent) : base(electricalComponent)
         {
-            if ((object)electricalComponent == null)
+            if (electricalComponent == null)
                 throw new ArgumentNullException(nameof(electricalComponent));
 
             // LMDC is locked unless a subclass unlocks it; only IpcRtcState does.

@@ -99,7 +99,7 @@ public record GetDynamicRepeatabilityTestOrderQueryHandler
       TestExecutionOrder = 1,
       ConveyorNo = request.ConveyorNumber,
 
-      ConveyorSpeed = (setupDataReadModel.ConfiguredBeltSpeed ?? (decimal)0).ToString(CultureInfo.CurrentCulture) + " " + cert.Device.UnitsOfMeasures.SpeedUnitOfMeasure,
+      ConveyorSpeed = (setupDataReadModel.ConfiguredBeltSpeed ?? 0m).ToString(CultureInfo.CurrentCulture) + " " + cert.Device.UnitsOfMeasures.SpeedUnitOfMeasure,
 
       LaneNo = request.LaneNumber,
 
