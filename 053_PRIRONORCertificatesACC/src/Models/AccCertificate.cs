@@ -2044,11 +2044,10 @@ namespace PRIRONOR.Certificates.ACC.Models
 				// missing.
 				var meanAsFound = test.Readings.Where(x => x.AsFound != null).Sum(x => (double)x.AsFound.Value) / test.Readings.Count;
 				var meanAsLeft = test.Readings.Where(x => x.AsLeft != null).Sum(x => (double)x.AsLeft.Value) / test.Readings.Count;
-				var tol = test;
 				double readability = Device.GetReadability(test.TestLoad);
 				// The cast throws if the test is not a ToleranceRepeatabilityTest, because the
 				// null from the as-cast cannot be converted to double.
-				var toleranceInReadabilityUnit = (double)(tol as ToleranceRepeatabilityTest)?.Tolerance / readability;
+				var toleranceInReadabilityUnit = (double)(test as ToleranceRepeatabilityTest)?.Tolerance / readability;
 				var lastDecimalOfReadabilityInUom =
 						   UnitConversionInstance.WeightConverter.Convert(readability, Device.UnitOfMeasure, WeightUnit.KilloGram);
 				foreach (var reading in test.Readings)

@@ -274,7 +274,6 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
         public double GetWelchSatterthwaiteFormulaValue(IAccCertificate certificate, Options? option, double nonExpandedUncertainty, double errorDueToRepeatability)
         {
             var result = Double.PositiveInfinity;
-            var relativeSd = errorDueToRepeatability;
 
             int numberOfReadings;
             if (certificate.Repeatability.Tests.Count > 0) { numberOfReadings = certificate.Repeatability.Tests[0].Readings.Count; }
@@ -283,12 +282,12 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             // A finite effective degree of freedom is computed only with fewer than 10
             // repeatability readings and a non-zero repeatability term. Otherwise the result stays
             // at positive infinity. With no repeatability tests, the reading count is 0.
-            if (numberOfReadings < 10 && !relativeSd.AlmostEqual(0))
+            if (numberOfReadings < 10 && !errorDueToRepeatability.AlmostEqual(0))
             {
                 int df = numberOfReadings - 1;
                 // veff = u^4 · (n − 1) / s^4, floored. For example, u = 0.02, s = 0.01 and n = 5
                 // give 16 · 4 = 64.
-                result = Math.Pow(nonExpandedUncertainty, 4) * df / Math.Pow(relativeSd, 4);
+                result = Math.Pow(nonExpandedUncertainty, 4) * df / Math.Pow(errorDueToRepeatability, 4);
                 result = Math.Floor(result);
             }
 
@@ -462,14 +461,13 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
 
         public bool GetValidationOfTheApproximation(double approximation, List<Tuple<double, double, double>> readingValues)
         {
-            var approximatedErrorOfIndication = approximation;
             double chiSquaredSum = 0.0;
 
             foreach (var value in readingValues)
             {
                 var applicableIndication = value.Item2; //readingValueOfApproximation
                 var standardUncertainty = value.Item3; //uSubN
-                chiSquaredSum += Components.GetChiSquaredPart(applicableIndication, value.Item1, standardUncertainty, approximatedErrorOfIndication);
+                chiSquaredSum += Components.GetChiSquaredPart(applicableIndication, value.Item1, standardUncertainty, approximation);
             }
 
             // The chi-squared check uses n − 1 degrees of freedom. The approximation is accepted
@@ -854,9 +852,7 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
             // loads in the comparison below.
             var previousLoad = previousReading.TestLoad.ActualValue.RoundToProperNearest(certificate.Device.GetReadability(previousReading.TestLoad.ActualValue));
 
-            var previousLoadWithTolerance = previousLoad;
-
-            var um_c_m = CalculateUncertaintyOfMass(certificate, option, previousLoadWithTolerance, previousReading.WeightsSelectedForTest);
+            var um_c_m = CalculateUncertaintyOfMass(certificate, option, previousLoad, previousReading.WeightsSelectedForTest);
             var um_d_m = CalculateUncertaintyOfMass(certificate, option, reading.TestLoad.ActualValue, reading.WeightsSelectedForTest);
 
             var previousLoads = priorReadings.Select(x => CalculateUncertaintyOfIndication(certificate, option, x, (double)(option == Options.AsFound ? x.AsFound : x.AsLeft).CombinedLoad, zeroPointReadability)).ToList();

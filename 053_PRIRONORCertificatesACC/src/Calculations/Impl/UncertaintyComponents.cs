@@ -732,17 +732,15 @@ namespace PRIRONOR.Certificates.ACC.Calculations.Impl
         /// <returns></returns>
         public double GetChiSquaredPart(double reading, double testLoad, double standardUncertainty, double approximationOfTheError)
         {         
-            var averageApproximationOfTheError = approximationOfTheError;
             var uSqr = Math.Pow(standardUncertainty, 2);
 
             var c27 = 1 / uSqr;
             var indication = reading;
-            var loadReading = testLoad;
-            var diff = indication - loadReading;
+            var diff = indication - testLoad;
 
             // The residual is the fitted error, slope times indication, minus the observed error,
             // squared and weighted by 1 / u².
-            var result = c27 * Math.Pow(averageApproximationOfTheError * indication - (diff), 2);
+            var result = c27 * Math.Pow(approximationOfTheError * indication - (diff), 2);
             return result;
         }
     }
