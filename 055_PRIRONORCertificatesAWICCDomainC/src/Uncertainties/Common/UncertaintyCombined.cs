@@ -181,14 +181,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
 
             // Example: 0.003 and 0.004 with all other terms 0 give √(9e-6 + 16e-6) = 0.005.
             var combined = Math.Sqrt(
-                amx(roundingErrorOfIndicationAtLoad.Value) +
-                amx(roundingErrorOfNoLoadIndication.Value) +
-                amx(errorDueToOffCenterPosition.Value) +
-                amx(errorDueToRepeatability.Value) +
-                amx(uncertaintyDueToReferenceMass.Value) +
-                amx(correctionForAirBuoyancy.Value) +
-                amx(correctionForDriftOfWeights.Value) +
-                amx(correctionForConvection.Value));
+                Square(roundingErrorOfIndicationAtLoad.Value) +
+                Square(roundingErrorOfNoLoadIndication.Value) +
+                Square(errorDueToOffCenterPosition.Value) +
+                Square(errorDueToRepeatability.Value) +
+                Square(uncertaintyDueToReferenceMass.Value) +
+                Square(correctionForAirBuoyancy.Value) +
+                Square(correctionForDriftOfWeights.Value) +
+                Square(correctionForConvection.Value));
 
             // Keeps 16 digits so the value is not rounded before expansion.
             return new UncertaintyCombined((decimal) combined, 16);
@@ -197,7 +197,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
         /// <summary>
         /// Squares through double, so decimal precision beyond about 15–17 digits is lost.
         /// </summary>
-        internal static double amx(decimal value)
+        internal static double Square(decimal value)
         {
             return Math.Pow((double) value, 2);
         }
