@@ -38,11 +38,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates
             bool mid,
             DeviceDescriptor deviceDescriptor)
             : base(
-                new Lockable<CalibrationServicesEssence>((CalibrationServicesEssence)calibrationServices.Value, calibrationServices.Locked),
-                new Lockable<LegalServicesEssence>((LegalServicesEssence)legalServices.Value, legalServices.Locked),
+                new Lockable<CalibrationServicesEssence>(calibrationServices.Value, calibrationServices.Locked),
+                new Lockable<LegalServicesEssence>(legalServices.Value, legalServices.Locked),
                 additionalServices,
-                new Lockable<TolerancesToApplyEssence>((TolerancesToApplyEssence)tolerancesToApply.Value, tolerancesToApply.Locked),
-                (TestMethodsEssence)testMethods,
+                new Lockable<TolerancesToApplyEssence>(tolerancesToApply.Value, tolerancesToApply.Locked),
+                testMethods,
                 new Lockable<TestPlanMatrix>(testPlanMatrix.Value, testPlanMatrix.Locked),
                 mid,
                 deviceDescriptor)
