@@ -178,7 +178,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
 
             // Uses the rounded combined value, not the unrounded one, so rounding of the combined
             // uncertainty feeds straight into the degrees of freedom.
-            var numerator = (double)Math.Pow((double)uncertaintyCombined.Value.RoundedValue, 4);
+            var numerator = Math.Pow((double)uncertaintyCombined.Value.RoundedValue, 4);
             // The standard deviation here is u4's value, so this is u4 to the fourth power over
             // its degrees of freedom.
             var denominator = Math.Pow((double)standardDeviation, 4) / newFreedomDegrees;
