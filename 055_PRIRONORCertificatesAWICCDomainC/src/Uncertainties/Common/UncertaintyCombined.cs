@@ -191,7 +191,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
                 Square(correctionForConvection.Value));
 
             // Keeps 16 digits so the value is not rounded before expansion.
-            return new UncertaintyCombined((decimal) combined, 16);
+            return new UncertaintyCombined((decimal) combined, UncertaintyAtCalibration.CalculationPrecision);
         }
 
         /// <summary>

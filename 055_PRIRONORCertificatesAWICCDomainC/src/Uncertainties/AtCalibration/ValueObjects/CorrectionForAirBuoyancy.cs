@@ -17,7 +17,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.AtCalibration
     {
         public Numeric Value { get; }
 
-        private CorrectionForAirBuoyancy(decimal value) => Value = new Numeric(value, 16);
+        private CorrectionForAirBuoyancy(decimal value) => Value = new Numeric(value, UncertaintyAtCalibration.CalculationPrecision);
 
         internal static CorrectionForAirBuoyancy CalculateU6(
             TestLoad testLoad,
