@@ -121,15 +121,13 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Service
 
         private static (decimal min, decimal max) GetMinMax(IEnumerable<decimal> errors)
         {
-            var eccentricityErrors = errors;
-
             // No errors gives (0, 0), which then passes against any tolerance of zero or more.
-            if (!eccentricityErrors.Any())
+            if (!errors.Any())
             {
                 return (0, 0);
             }
 
-            return (eccentricityErrors.Min(), eccentricityErrors.Max());
+            return (errors.Min(), errors.Max());
         }
 
         /// <summary>

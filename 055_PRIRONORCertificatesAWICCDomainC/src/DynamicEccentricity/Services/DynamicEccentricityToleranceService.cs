@@ -27,9 +27,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Service
             if (!isOimlClosest3Test)
                 return ValidationStateBuilder.Pure<decimal?>(null);
 
-            var tolerance = _awiccToleranceService.GetTolerance(automaticWeighingClass, awiccStandardTolerance, automaticWeighingType, nominalNetWeight, nominalGrossWeight, eValue);
-
-            return tolerance;
+            return _awiccToleranceService.GetTolerance(automaticWeighingClass, awiccStandardTolerance, automaticWeighingType, nominalNetWeight, nominalGrossWeight, eValue);
         }
 
         /// <summary>
@@ -41,11 +39,9 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicEccentricity.Service
             if (!isOimlClosest3Test)
                 return null;
 
-            var tolerance = await _awiccToleranceService
+            return await _awiccToleranceService
                 .GetStandardDeviationTolerance(nominalNetWeight, awiccstandardTolerance, cancellationToken)
                 .ConfigureAwait(false);
-
-            return tolerance;
         }
     }
 }

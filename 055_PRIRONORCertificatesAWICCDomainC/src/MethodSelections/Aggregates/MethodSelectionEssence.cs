@@ -83,8 +83,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates
 
         public static MethodSelectionEssence Create(DeviceDescriptor deviceDescriptor)
         {
-            var essence = new MethodSelectionEssence(deviceDescriptor);
-            return essence;
+            return new MethodSelectionEssence(deviceDescriptor);
         }
 
         /// <summary>

@@ -107,7 +107,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Value
                         // The article weight arrives in the device's main unit and is converted to
                         // this instrument's unit before it is compared with the largest capacity.
                         var baseResult = result.Combine(ValidateNAWIRangeCapacityForArticleWeight(ranges, maxArticleGrossWeight, mainUom, uom), ValidationStateBuilder.Ignore);
-                        var rangeCandidates = ranges;
                         // Each range's errors carry its Number, so the caller can tell which range
                         // failed.
                         Func<RangeCandidate, Result<Unit, IValidationState>> validateRange = r => Range.Validate(r, highResolutionByRange)
@@ -116,12 +115,11 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Value
                                                 .Combine(Range.ValidateRangeMinimumResolution(r), ValidationStateBuilder.Ignore)
                                                 .WithRangeAttribute(r
                                                     .Number);
-                        var combinedResult = baseResult
-                            .Combine(rangeCandidates.Select(validateRange)
+                        return baseResult
+                            .Combine(ranges.Select(validateRange)
                                     .Aggregate()
                                     .AsUnit()
                                 , ValidationStateBuilder.Ignore);
-                        return combinedResult;
                     })
                 )
                 .AsUnit();

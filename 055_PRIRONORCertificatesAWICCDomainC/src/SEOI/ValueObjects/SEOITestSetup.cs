@@ -48,8 +48,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
             ITestLoadSeriesService testLoadSeriesService,
             IDeviceSettingsService deviceSettingsService)
         {
-            Result<SEOITestSetup, CandidateValidationResult> result =
-                await CreateTestPoints(
+            return await CreateTestPoints(
                         numberOfTestPoints,
                         conveyorNumber,
                         isMID,
@@ -57,8 +56,6 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
                         deviceSettingsService)
                     .Map(c => new SEOITestSetup(c, numberOfTestPoints))
                     .ConfigureAwait(false);
-
-            return result;
         }
 
         public SEOITestSetup(IReadOnlyCollection<SEOITestLoad> testLoadList, int numberOfTestPoints)

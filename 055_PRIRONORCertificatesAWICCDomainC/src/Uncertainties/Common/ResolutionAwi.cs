@@ -62,8 +62,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Uncertainties.Common
             if (ranges == null) throw new ArgumentNullException(nameof(ranges));
             
             // Find Range where nominal falls
-            var range = ranges.GetValueRange(nominal.Value);
-            return range;
+            return ranges.GetValueRange(nominal.Value);
         }
 
         private static ResolutionAwi ToResolutionAwi(decimal resolutionValue)
