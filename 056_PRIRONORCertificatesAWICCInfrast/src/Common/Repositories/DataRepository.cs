@@ -171,15 +171,13 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
         /// </summary>
         internal async Task<Result<TDataModel, IValidationState>> TryGetFromFile(CancellationToken cancellationToken)
         {
-            TDataModel domainModel = await _temporaryStorageService.GetFromStorage(cancellationToken).ConfigureAwait(false);
-            return domainModel;
+            return await _temporaryStorageService.GetFromStorage(cancellationToken).ConfigureAwait(false);
         }
 
         internal async Task<Result<TDataModelObject, IValidationState>> TryGetFromFile<TDataModelObject>(CancellationToken cancellationToken)
             where TDataModelObject : class
         {
-            TDataModelObject domainModel = await _temporaryStorageService.GetFromStorage<TDataModelObject>(cancellationToken).ConfigureAwait(false);
-            return domainModel;
+            return await _temporaryStorageService.GetFromStorage<TDataModelObject>(cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<Result<bool, IValidationState>> ExistsAsync(CancellationToken cancellationToken)
@@ -194,8 +192,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Common.Repositories
             where TReadModel : class
         {
             var model = _typeMapper.Map<TDomainObject, TReadModel>(domainObject);
-            Result<TReadModel, IValidationState> ret = ValidationStateBuilder.Pure(model);
-            return ret;                    
+            return ValidationStateBuilder.Pure(model);
         }
      
         internal Result<Maybe<TReadModel>, IValidationState> MapToReadModelAsMaybe<TDomainObject, TReadModel>(Maybe<TDomainObject> maybeDomainObject)

@@ -57,8 +57,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Storage
             if (resolver != null)
             {
                 var certFileData = await resolver.Get(cancellationToken).ConfigureAwait(false);
-                var modelPresentationDataModel = TypeMapper.Map<CertificateDataModel, TDataModel>(certFileData);
-                return modelPresentationDataModel;
+                return TypeMapper.Map<CertificateDataModel, TDataModel>(certFileData);
             }
             else
                 return default(TDataModel);
@@ -73,8 +72,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Storage
             if (resolver != null)
             {
                 var certFileData = await resolver.Get(cancellationToken).ConfigureAwait(false);
-                var modelPresentationDataModel = TypeMapper.Map<CertificateDataModel, TDataModelObject>(certFileData);
-                return modelPresentationDataModel;
+                return TypeMapper.Map<CertificateDataModel, TDataModelObject>(certFileData);
             }
             else
                 return default(TDataModelObject);
