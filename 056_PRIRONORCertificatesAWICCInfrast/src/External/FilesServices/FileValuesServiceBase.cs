@@ -37,10 +37,10 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.External.FilesServices
                         {
                             // Cancellation stops only the wait; the line read itself keeps going
                             // in the background.
-                            string rv = await strReader.ReadLineAsync().WithCancellation(cancellationToken).ConfigureAwait(true);
-                            if (!string.IsNullOrEmpty(rv))
+                            string line = await strReader.ReadLineAsync().WithCancellation(cancellationToken).ConfigureAwait(true);
+                            if (!string.IsNullOrEmpty(line))
                             {
-                                result.Add(rv);
+                                result.Add(line);
                             }
                         }
 

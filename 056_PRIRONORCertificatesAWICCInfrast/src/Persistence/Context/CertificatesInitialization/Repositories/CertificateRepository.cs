@@ -232,7 +232,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             {
                 // FirstOrDefault returns null when no conveyor has this number, so the loop over
                 // its ranges below depends on the number matching an existing conveyor.
-                var te = dev.Conveyors.FirstOrDefault(x => x.Number == conveyotNumber);
+                var conveyor = dev.Conveyors.FirstOrDefault(x => x.Number == conveyotNumber);
 
                 // The range list is filled first and copied into an array afterwards, so the read
                 // model holds a fixed-size snapshot.
@@ -250,7 +250,7 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
                 // or high resolution is configured per range; either source enables it.
                 c.UseHighResolution = dev.HighResolution.HasValue || dev.HighResolutionByRange;
 
-                foreach (var item in te.Ranges)
+                foreach (var item in conveyor.Ranges)
                 {
                     list.Add(
                     new ConveyorHeaderRangeInfoReadModel()
