@@ -67,10 +67,10 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Api.Impl
       // Builds CREATE statements with SQLite.CodeFirst, because the EF6 SQLite provider has no
       // migrations.
       var sqlGenerator = new SqliteSqlGenerator();
-      var yourClassSql = sqlGenerator.Generate(generatedModel.StoreModel);
+      var createTablesSql = sqlGenerator.Generate(generatedModel.StoreModel);
 
       var command = dbContext.Database.Connection.CreateCommand();
-      command.CommandText = yourClassSql;
+      command.CommandText = createTablesSql;
       dbContext.Database.Connection.Open();
       try
       {

@@ -75,9 +75,9 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Converters.Impl
       var result = new Dictionary<string, Numeric>();
 
       // Ids with no stored row are absent from the result; they do not map to a default value.
-      foreach (var sam in query)
-        result.Add(sam.NumRefId,
-          new Numeric(sam.Original, sam.Rounded, sam.DecimalPlaces, sam.Format, sam.Formatted));
+      foreach (var numericValue in query)
+        result.Add(numericValue.NumRefId,
+          new Numeric(numericValue.Original, numericValue.Rounded, numericValue.DecimalPlaces, numericValue.Format, numericValue.Formatted));
 
       return result;
     }
