@@ -14,26 +14,26 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.ModelConfigurators
         {
             // Id is the article's key. ArticleId is a separate 25-character field.
             modelBuilder.Entity<Article>().HasKey(x => x.Id);
-            modelBuilder.Entity<Article>().Property(x => x.Id).HasMaxLength(32);
+            modelBuilder.Entity<Article>().Property(x => x.Id).HasMaxLength(ConfigurationConstants.GuidStringLength);
             modelBuilder.Entity<Article>().Property(x => x.ArticleId).HasMaxLength(25);
             modelBuilder.Entity<Article>().Property(x => x.Name).HasMaxLength(25);
-            modelBuilder.Entity<Article>().Property(x => x.MeasuredBSNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<Article>().Property(x => x.SelectedBSNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<Article>().Property(x => x.SpecifiedBSNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<Article>().Property(x => x.ThroughputNumRefId).HasMaxLength(32);
+            modelBuilder.Entity<Article>().Property(x => x.MeasuredBSNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<Article>().Property(x => x.SelectedBSNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<Article>().Property(x => x.SpecifiedBSNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<Article>().Property(x => x.ThroughputNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
 
 
             // The calibration borrows the article's key, so an article has at most one calibration
             // and it cannot exist without that article.
             modelBuilder.Entity<ArticleCalibration>().HasKey(x => x.ArticleId);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.ArticleId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.ActValueNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.CorrFactorNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.DynReading1NumRefId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.DynReading2NumRefId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.StaticReading1NumRefId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.StaticReading2NumRefId).HasMaxLength(32);
-            modelBuilder.Entity<ArticleCalibration>().Property(x => x.PreWeightNumRefId).HasMaxLength(32);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.ArticleId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.ActValueNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.CorrFactorNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.DynReading1NumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.DynReading2NumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.StaticReading1NumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.StaticReading2NumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<ArticleCalibration>().Property(x => x.PreWeightNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
 
             // One-to-optional link on the shared key. Deleting an article also deletes its
             // calibration, so callers need not remove it first.

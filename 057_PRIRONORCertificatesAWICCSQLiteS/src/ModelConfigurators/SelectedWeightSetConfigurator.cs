@@ -13,7 +13,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.ModelConfigurators
       public void Configure( DbModelBuilder modelBuilder )
       {
          modelBuilder.Entity<SelectedWeightSet>().HasKey(x=>x.WSNumber);
-         modelBuilder.Entity<SelectedWeightSet>().Property(x => x.WSNumber).HasMaxLength(60);
+         modelBuilder.Entity<SelectedWeightSet>().Property(x => x.WSNumber).HasMaxLength(ConfigurationConstants.WsNumberLength);
          modelBuilder.Entity<SelectedWeightSet>().Property(x => x.CertNumber).HasMaxLength(25);
          modelBuilder.Entity<SelectedWeightSet>().Property(x => x.CalibrationLab).HasMaxLength(25);
          modelBuilder.Entity<SelectedWeightSet>().Property(x => x.Description1).HasMaxLength(25);
@@ -29,7 +29,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.ModelConfigurators
          modelBuilder.Entity<WeightSetItem>().Property( x => x.Description ).HasMaxLength( 50 );
          // Kept at the same 60 as SelectedWeightSet.WSNumber so the foreign key columns match in
          // size.
-         modelBuilder.Entity<WeightSetItem>().Property( x => x.WSNumber ).HasMaxLength( 60 );
+         modelBuilder.Entity<WeightSetItem>().Property( x => x.WSNumber ).HasMaxLength( ConfigurationConstants.WsNumberLength );
 
          // Every weight must belong to an existing set. Deleting a set also deletes its weights.
          modelBuilder.Entity<WeightSetItem>().HasRequired( w => w.WeightSet )

@@ -20,15 +20,15 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.ModelConfigurators
 
             // Repeatability tests are the parent rows for their indications below.
             modelBuilder.Entity<RepeatabilityTest>().HasKey(x => x.Id);
-            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.Id).HasMaxLength(32);
-            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.TestLoadRefId).HasMaxLength(32);
-            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.StdDevNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.RangeNumRefId).HasMaxLength(32);
+            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.Id).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.TestLoadRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.StdDevNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<RepeatabilityTest>().Property(x => x.RangeNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
 
             modelBuilder.Entity<RepeatabilityIndication>().HasKey(x => x.Id);
-            modelBuilder.Entity<RepeatabilityIndication>().Property(x => x.Id).HasMaxLength(32);
-            modelBuilder.Entity<RepeatabilityIndication>().Property(x => x.IndicationNumRefId).HasMaxLength(32);
-            modelBuilder.Entity<RepeatabilityIndication>().Property(x => x.RepeatabilityTestId).HasMaxLength(32);
+            modelBuilder.Entity<RepeatabilityIndication>().Property(x => x.Id).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<RepeatabilityIndication>().Property(x => x.IndicationNumRefId).HasMaxLength(ConfigurationConstants.GuidStringLength);
+            modelBuilder.Entity<RepeatabilityIndication>().Property(x => x.RepeatabilityTestId).HasMaxLength(ConfigurationConstants.GuidStringLength);
 
             // Every indication must belong to a test through RepeatabilityTestId; deleting a test
             // deletes all its indications with it.
