@@ -1,4 +1,4 @@
-using though_rep = PRIRONOR.Certificates.BTR.Domain.Repositories;
+using PRIRONOR.Certificates.BTR.Domain.Repositories;
 
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Opinions.WeightSets;
 using PRIRONOR.Certificates.Shared.Enums;
@@ -13,7 +13,7 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
         : DeviceAccuracyReviewer
     {
         public MostAccurateDevicesReviewer(
-            though_rep::IWeighingDevicesRepository deviceRepository, Services.IDeviceIdProvider idProvider
+            IWeighingDevicesRepository deviceRepository, Services.IDeviceIdProvider idProvider
         ) : base(deviceRepository, idProvider, 6, WeightSetClass.M3, WeightSetClass.F1, new MostAccurateDevicesOpinion())
         {
         }
