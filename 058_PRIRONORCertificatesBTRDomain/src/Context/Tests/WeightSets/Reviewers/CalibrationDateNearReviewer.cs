@@ -28,12 +28,12 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
 
             var currentDate = _machineTimeProvider.GetTodayDate();
             // Whole days only, e.g. due 10 days after today gives 10.
-            var dys = (context.CalibrationDueDate - currentDate).Days;
+            var days = (context.CalibrationDueDate - currentDate).Days;
 
             // Silent for 0 or fewer days and for 30 or more, so the warning covers 1 to 29 days.
-            if (dys <= 0 || dys >= MaxDueDays) return null;
+            if (days <= 0 || days >= MaxDueDays) return null;
 
-            return new CalibrationDateNearOpinion(MaxDueDays, dys);
+            return new CalibrationDateNearOpinion(MaxDueDays, days);
         }
     }
 }

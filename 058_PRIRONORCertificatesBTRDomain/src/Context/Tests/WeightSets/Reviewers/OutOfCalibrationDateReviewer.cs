@@ -25,13 +25,13 @@ namespace PRIRONOR.Certificates.BTR.Domain.Context.Tests.WeightSets.Reviewers
             if (context == default) throw new ArgumentNullException(nameof(context));
 
             var currentDate = _machineTimeProvider.GetTodayDate();
-            var dys = (context.CalibrationDueDate - currentDate).Days;
+            var days = (context.CalibrationDueDate - currentDate).Days;
 
             // A due date of today gives 0 days and is flagged.
-            if (dys > 0) return null;
+            if (days > 0) return null;
 
             // The days overdue are passed as a positive count, e.g. due 3 days ago gives 3.
-            return new OutOfCalibrationDateOpinion(-dys, OpinionSeverity.Warning);
+            return new OutOfCalibrationDateOpinion(-days, OpinionSeverity.Warning);
         }
     }
 }
