@@ -49,7 +49,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping
             var yList = MapElements(source.Weights);
             // Reading Value on the Create result turns a failed result into an exception, so
             // invalid stored data stops the mapping instead of producing a partial entity.
-            var ws = WeightSetEntity.Create(
+            return WeightSetEntity.Create(
                  _weightSetTypeConverter.ConvertToEnum(source.Type),
                  _weightSetClassConverter.ConvertToEnum(source.Class),
                  WeightSystemConverter.Instance.ConvertToEnum(source.System),
@@ -65,14 +65,13 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping
                  false,
                  yList
             ).Value;
-            return ws;
         }
 
         private IEnumerable<WeightSetItemObject> MapElements(ICollection<WeightSetItem> weights)
         {
             return weights.Select(weight =>
             {
-                var r = WeightSetItemObject.Create(
+                return WeightSetItemObject.Create(
                     _unitConversion,
                     _weightDetails,
                     _massUnitOfMeasureConverter,
@@ -86,8 +85,6 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping
                     weight.IsWeightBasket,
                     weight.Description
                 ).Value;
-
-                return r;
             });
         }
     }
