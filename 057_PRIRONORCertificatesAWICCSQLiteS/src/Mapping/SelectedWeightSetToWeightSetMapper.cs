@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping
         {
             // The item sequence is lazy; WeightSetEntity.Create decides when and how many times
             // each WeightSetItemObject.Create call runs.
-            var yList = MapElements(source.Weights);
+            var weightItems = MapElements(source.Weights);
             // Reading Value on the Create result turns a failed result into an exception, so
             // invalid stored data stops the mapping instead of producing a partial entity.
             return WeightSetEntity.Create(
@@ -63,7 +63,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping
                  source.Order,
                  source.IsPrimary,
                  false,
-                 yList
+                 weightItems
             ).Value;
         }
 
