@@ -296,9 +296,9 @@ namespace PRIRONOR.Certificates.Common.Utils
             // makes the logarithm undefined.
             if (Math.Ceiling(Math.Log10((double)val)) > significantFigures)
             {
-                int num = (int)Math.Floor(Math.Log10((double)val)) - (significantFigures - 1);
-                decimal num2 = (decimal)Math.Pow(10.0, (double)num);
-                return (val / num2).RoundToStrict(decimals, significantFigures) * num2;
+                int scaleExponent = (int)Math.Floor(Math.Log10((double)val)) - (significantFigures - 1);
+                decimal scale = (decimal)Math.Pow(10.0, (double)scaleExponent);
+                return (val / scale).RoundToStrict(decimals, significantFigures) * scale;
             }
             else
             {
