@@ -297,7 +297,7 @@ namespace PRIRONOR.Certificates.Common.Utils
             if (Math.Ceiling(Math.Log10((double)val)) > significantFigures)
             {
                 int scaleExponent = (int)Math.Floor(Math.Log10((double)val)) - (significantFigures - 1);
-                decimal scale = (decimal)Math.Pow(10.0, (double)scaleExponent);
+                decimal scale = (decimal)Math.Pow(10.0, scaleExponent);
                 return (val / scale).RoundToStrict(decimals, significantFigures) * scale;
             }
             else
@@ -353,7 +353,7 @@ namespace PRIRONOR.Certificates.Common.Utils
             val *= scaleFactor;
             roundTo *= scaleFactor;
 
-            return (Math.Round((decimal)(val / roundTo), 0, MidpointRounding.AwayFromZero) * roundTo / scaleFactor).DecTruncate(17);
+            return (Math.Round(val / roundTo, 0, MidpointRounding.AwayFromZero) * roundTo / scaleFactor).DecTruncate(17);
         }
 
         public static decimal RoundToNearestPrecision(this decimal value, decimal roundTo)
