@@ -72,21 +72,21 @@ namespace PRIRONOR.Certificates.Common.Utils
             {
                 // Negative digits scale down, e.g. -2 multiplies by 0.01 so rounding happens at
                 // the hundreds.
-                decimal num = (digits < 0) ? roundMinusPower10Double[(System.Math.Abs(digits) - 1)] : roundPower10Double[digits];
-                d *= num;
-                Double fraction = (Double)d;
+                decimal power10 = (digits < 0) ? roundMinusPower10Double[(System.Math.Abs(digits) - 1)] : roundPower10Double[digits];
+                d *= power10;
+                Double scaledValue = (Double)d;
 
-                Object boxedFraction = Pointer.Box(&fraction, typeof(Double*));
-                Double wholePart = SplitFractionDouble != null ? (Double)SplitFractionDouble.Invoke(null, new Object[] { boxedFraction }) : fraction - System.Math.Truncate(fraction);
+                Object boxedScaledValue = Pointer.Box(&scaledValue, typeof(Double*));
+                Double fraction = SplitFractionDouble != null ? (Double)SplitFractionDouble.Invoke(null, new Object[] { boxedScaledValue }) : scaledValue - System.Math.Truncate(scaledValue);
                 // Truncate drops the fractional part toward zero.
                 d = decimal.Truncate(d);
                 // Adding the sign of the fraction pushes a truncated value one step away from
                 // zero.
-                if ((mode == RoundingMode.ZeroOrRoundUp) && System.Math.Abs(wholePart) > 0.0)
+                if ((mode == RoundingMode.ZeroOrRoundUp) && System.Math.Abs(fraction) > 0.0)
                 {
-                    d += System.Math.Sign(wholePart);
+                    d += System.Math.Sign(fraction);
                 }
-                d /= num;
+                d /= power10;
             }
             return (double)d;
         }
