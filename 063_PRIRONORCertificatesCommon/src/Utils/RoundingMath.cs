@@ -22,10 +22,10 @@ namespace PRIRONOR.Certificates.Common.Utils
             // Indexes 0..15 give 10^digits, so digits above 15 throw IndexOutOfRangeException.
             roundPower10Double = new decimal[] { decimal.One, new decimal(10), new decimal(100), new decimal(1000), new decimal(10000), new decimal(100000), new decimal(1000000), new decimal(10000000), new decimal(100000000), new decimal(1000000000), new decimal(10000000000), new decimal(100000000000), new decimal(1000000000000), new decimal(10000000000000), new decimal(100000000000000), new decimal(1000000000000000) };
             // Entry i holds 10^-(i+1), used for negative digits from -1 to -15.
-            roundMinusPower10Double = new decimal[] { new decimal(1, 0, 0, false, (byte)1), new decimal(1, 0, 0, false, (byte)2), new decimal(1, 0, 0, false, (byte)3), new decimal(1, 0, 0, false, (byte)4), new decimal(1, 0, 0, false, (byte)5), new decimal(1, 0, 0, false, (byte)6), new decimal(1, 0, 0, false, (byte)7), new decimal(1, 0, 0, false, (byte)8), new decimal(1, 0, 0, false, (byte)9), new decimal(1, 0, 0, false, (byte)10), new decimal(1, 0, 0, false, (byte)11), new decimal(1, 0, 0, false, (byte)12), new decimal(1, 0, 0, false, (byte)13), new decimal(1, 0, 0, false, (byte)14), new decimal(1, 0, 0, false, (byte)15) };
+            roundMinusPower10Double = new decimal[] { new decimal(1, 0, 0, false, 1), new decimal(1, 0, 0, false, 2), new decimal(1, 0, 0, false, 3), new decimal(1, 0, 0, false, 4), new decimal(1, 0, 0, false, 5), new decimal(1, 0, 0, false, 6), new decimal(1, 0, 0, false, 7), new decimal(1, 0, 0, false, 8), new decimal(1, 0, 0, false, 9), new decimal(1, 0, 0, false, 10), new decimal(1, 0, 0, false, 11), new decimal(1, 0, 0, false, 12), new decimal(1, 0, 0, false, 13), new decimal(1, 0, 0, false, 14), new decimal(1, 0, 0, false, 15) };
             // Binds a non-public framework method by name; it returns null on runtimes without it,
             // and Round then takes the fraction itself.
-            SplitFractionDouble = typeof(System.Math).GetMethod("SplitFractionDouble", BindingFlags.Static | BindingFlags.NonPublic, Type.DefaultBinder, new Type[] { typeof(double*) }, (ParameterModifier[])null);
+            SplitFractionDouble = typeof(System.Math).GetMethod("SplitFractionDouble", BindingFlags.Static | BindingFlags.NonPublic, Type.DefaultBinder, new Type[] { typeof(double*) }, null);
         }
 
         public enum RoundingMode
