@@ -71,7 +71,7 @@ public class BuretteImportFileProvider : CalibrationImportFileProvider<BuretteCa
                     CreateEnum("test", "EAquariusStatus", 0),
                     CreateBoolean("reset_to_zero"),
                     CreateLong("number_of_replicates", config.NumberOfReplicates),
-                    CreateDecFloat("rel_target_volume", (decimal)config.TargetVolume),
+                    CreateDecFloat("rel_target_volume", config.TargetVolume),
                     CreateEnum("rel_target_volume_unit", "ECommonUnit", 9),
                     CreateEmptySequence("test_point")
                 )

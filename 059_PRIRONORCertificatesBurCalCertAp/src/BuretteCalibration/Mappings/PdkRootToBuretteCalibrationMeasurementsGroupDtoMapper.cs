@@ -67,7 +67,7 @@ public class
                     ParametersContainer values = e.Record.Parameters;
                     // A missing index or weight entry gives null from SingleOrDefault, and the
                     // conversion helper then decides how that is handled.
-                    int index = (int)values.Collection.SingleOrDefault(x => x.Name.Equals("index", StringComparison.OrdinalIgnoreCase)).ToLong();
+                    int index = values.Collection.SingleOrDefault(x => x.Name.Equals("index", StringComparison.OrdinalIgnoreCase)).ToLong();
                     decimal value = values.Collection.SingleOrDefault(x => x.Name.Equals("weight", StringComparison.OrdinalIgnoreCase)).ToDecimal();
                     return new BuretteCalibrationMeasurementDto(
                     index + 1,

@@ -97,9 +97,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Application.BuretteCalibration.Querie
                 // the caller passed.
                 e.ThrowIfNull(nameof(burette));
 
-                // Device volume is cast to decimal here, while the reference burette volume below
-                // is passed on as it is.
-                return new BuretteLarsConfig(e.SerialNumber.Value, false, (decimal)e.Volume.Value);
+                return new BuretteLarsConfig(e.SerialNumber.Value, false, e.Volume.Value);
             }
 
             BuretteLarsConfig GetReferenceBuretteConfig(ReferenceBuretteEquipment i)

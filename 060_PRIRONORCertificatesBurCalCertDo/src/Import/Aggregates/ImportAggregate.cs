@@ -38,7 +38,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Domain.Import.Aggregates
         /// The cast forces the reference comparison, so a user-defined equality on the id cannot
         /// affect this check.
         /// </summary>
-        public bool HasCertificateToImport => (ValueObject) ImportCertificateId != null;
+        public bool HasCertificateToImport => ImportCertificateId != null;
 
         public bool IsBalanceConnected { get; private set; }
 

@@ -74,7 +74,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Certificate
                         completed.HasValue && !completed.GetValueOrDefault(),
                         certificate.CertificateCode,
                         ServiceTools.LAB,
-                        (long)certificate.Device.Id.Value,
+                        certificate.Device.Id.Value,
                         null,
                         null,
                         certificate.ServiceProvider)

@@ -48,7 +48,7 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.D
          // null when they are absent, so Building, Floor and Room stay null instead of throwing.
          return new DeviceDataModel
          {
-            DeviceId = (long?)device.DsmId.Value,
+            DeviceId = device.DsmId.Value,
             SerialNumber = device.SerialNumber.Value,
             ComponentType = device.ComponentType.ToDataModel(),
             AssetNumber = device.Details.AssetNumber,

@@ -39,9 +39,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.Persistence.Contexts.C
             get
             {
                 var certificateResult = GetAsync(CancellationToken.None).GetAwaiter().GetResult();
-                // Casts the device id to long before it is returned as a nullable long, so this
-                // getter never yields null.
-                return (long)certificateResult.Value.Device.Id.Value;
+                // The device id is returned as a nullable long, so this getter never yields null.
+                return certificateResult.Value.Device.Id.Value;
             }
         }
 
