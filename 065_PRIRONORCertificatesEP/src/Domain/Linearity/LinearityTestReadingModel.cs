@@ -110,7 +110,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Linearity
             {
                 // Rounds in two passes: first to the 105% device-capacity range, then as a tared
                 // linearity indication.
-                var rounded = (RangedNumeric)_roundingService.RoundValue(defaultValue.Value, "GENERAL-105%DeviceMaxCapacity");
+                var rounded = _roundingService.RoundValue(defaultValue.Value, "GENERAL-105%DeviceMaxCapacity");
                 Value = _roundingService.RoundValue(rounded, new TaredIndicationParams(tare, null), "LINEARITY-Indications");
                 OriginalValue = Value;
             }

@@ -25,7 +25,7 @@ public class RepeatabilityTestReadingSpecification : ISpecification<AuditableRep
 
         // A null indication gives only IndicationInvalid; a value outside either bound that is set
         // gives IndicationValueOutOfRange, and a missing bound is not checked.
-        return ValidationStateBuilder.Pure().AppendErrors(((ReadingCandidate)candidate).Value
+        return ValidationStateBuilder.Pure().AppendErrors(candidate.Value
             .RequireArgument("Indication", false)
             .NotNull("IndicationInvalid")
             .Must(i => !i.Maximum.HasValue || i <= i.Maximum, null, "IndicationValueOutOfRange")

@@ -57,7 +57,7 @@ namespace PRIRONOR.Certificates.EP.Application.Linearity.Queries.Handlers
             var point = test.Linearity?.TestId == request.PointId.TestId
                 ? test.Linearity.Points[request.PointId]
                 : test.Sensitivity?.TestId == request.PointId.TestId
-                    ? test.Sensitivity.Point as Domain.Linearity.LinearityTestPointModel
+                    ? test.Sensitivity.Point
                     : null;
 
             var testLoad = new TestLoadDto();

@@ -35,7 +35,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup.Impl
 			// The device model is fetched synchronously, because a constructor cannot await.
 			var deviceModel = deviceRepository.GetDeviceModel().GetAwaiter().GetResult();
 			// A zero load is allowed here, while non-imported setup requires a load above zero.
-			if (point.Load < (decimal)0)
+			if (point.Load < 0)
 				throw new DomainValidationException($"Sensitivity point of {point.Load} value is below allowable values");
 
 			// A missing tare counts as zero. For example, load 4.5 with tare 0.6 against a

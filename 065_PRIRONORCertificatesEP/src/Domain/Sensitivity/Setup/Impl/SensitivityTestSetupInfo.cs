@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Sensitivity.Setup.Impl
 			var deviceModel = deviceRepository.GetDeviceModel().GetAwaiter().GetResult();
 			// The load must be above zero, and the sum of load and tare, with a missing tare
 			// counted as zero, may not exceed device capacity.
-			if (point.Load <= (decimal)0)
+			if (point.Load <= 0)
 				throw new DomainValidationException($"Sensitivity point of {point.Load} value is below allowable values");
 
 			if (point.Load + point.Tare.GetValueOrDefault() > deviceModel.GetDeviceMaxCapacity())

@@ -59,7 +59,7 @@ namespace PRIRONOR.Certificates.EP.Domain.Services.Eccentricity.Impl
             // With tare on, the indication is 0 and the load value travels as the tare. Without
             // tare, the indication is the load value itself.
             var value = _roundingService.RoundValue<TaredIndicationParams>(useTare ? 0m : (decimal)loadValue, 
-                new TaredIndicationParams(useTare ? (decimal?) (decimal)loadValue : null), "ECCENTRICITY-Indications");
+                new TaredIndicationParams(useTare ? (decimal)loadValue : null), "ECCENTRICITY-Indications");
 
             // Placements are numbered from 1 up to the shape's count. The sequence is lazy, so a
             // new set of readings is built on each enumeration.
