@@ -50,10 +50,10 @@ public class
             var parameters = record.Parameters.Collection;
             Item item = parameters.Single(e => e.Name.Equals("sequence_main_result", StringComparison.OrdinalIgnoreCase))
                 .Items.Single(i => i.Record.Type == "LarsBuretteCalibrationParameters");
-            var parameters1 = item.Record.Parameters.Collection;
+            var resultParameters = item.Record.Parameters.Collection;
             // The relative target volume is cast straight to the enum, so the number must match a
             // defined category value.
-            BuretteCalibrationCategory weightAt = (BuretteCalibrationCategory)parameters1.Single(e =>
+            BuretteCalibrationCategory weightAt = (BuretteCalibrationCategory)resultParameters.Single(e =>
                     e.Name.Equals("rel_target_volume", StringComparison.OrdinalIgnoreCase))
                 .ToDecimal();
             // The reference flag is read from the outer record's burette parameter, not from the
@@ -61,7 +61,7 @@ public class
             bool isReference = Convert.ToBoolean(parameters.Single(e => e.Name.Equals("burette", StringComparison.OrdinalIgnoreCase))
                 .Record.Parameters.Collection.Single(item => item.Name.Equals("reference_burette", StringComparison.OrdinalIgnoreCase))
                 .Value, CultureInfo.InvariantCulture);
-            var measurements = parameters1
+            var measurements = resultParameters
                 .Single(e => e.Name.Equals("test_point", StringComparison.OrdinalIgnoreCase))
                 .Items.Select(e => {
                     ParametersContainer values = e.Record.Parameters;
