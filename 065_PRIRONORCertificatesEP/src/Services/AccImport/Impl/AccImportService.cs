@@ -87,12 +87,12 @@ namespace PRIRONOR.Certificates.EP.Services.AccImport.Impl
                 : (await _certificateWeightSetsRepository.GetCertificateWeightSets(cancellationToken)
                     .ConfigureAwait(true)).Value;
 
-            var linearityTests0 = await _testsMapper
+            var mappedLinearityTests = await _testsMapper
                 .MapTests<LinearityTestSetupDto>(accTestStruct, certificateStage, wsProvider, cancellationToken)
                 .ConfigureAwait(true);
 
             // An empty validator list keeps every test, because All on an empty sequence is true.
-            var linearityTests = linearityTests0
+            var linearityTests = mappedLinearityTests
                 // Process only valid tests
                 .Where(test => _linearityTestSetupValidator.All(v => v.TestIsValid(test)));
 
