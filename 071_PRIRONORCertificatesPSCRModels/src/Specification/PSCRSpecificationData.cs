@@ -78,7 +78,7 @@ namespace PRIRONOR.Certificates.PSCR.Models.Specification
             var specification = _specification ?? new Common.ArmService.Specification();
             
             // The whole object, apart from XmlIgnore members, becomes the stored Data string.
-            specification.Data = ((object)this).XmlSerialize<IPSCRCertificate>().ToString();
+            specification.Data = this.XmlSerialize<IPSCRCertificate>().ToString();
             
             ArmService.SaveSpecification(specification);
             _specification = specification;

@@ -20,7 +20,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
         public static SystemDeviceInfo ToSystemDeviceInfo(this DeviceDto device)
             => device != null
                 ? device.ModelName != null && TccSecondaryDevices.DSens.Contains(device.ModelName)
-                    ? (SystemDeviceInfo)new SensorDeviceInfo(
+                    ? new SensorDeviceInfo(
                         device.SerialNumber.AsLockable(), 
                         device.ModelName.AsLockable(), 
                         device.AssetNumber.AsLockable(), 

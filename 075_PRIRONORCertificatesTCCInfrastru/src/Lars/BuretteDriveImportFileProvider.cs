@@ -68,7 +68,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Lars
                             "relative_stroke_unit",
                             "ECommonUnit",
                             (int)LarsCommonUnit.aPercent),
-                        CreateDecFloat("stroke_length", (decimal)config.StrokeLength, "F1"),
+                        CreateDecFloat("stroke_length", config.StrokeLength, "F1"),
                         CreateEnum(
                             "stroke_length_unit",
                             "ECommonUnit",

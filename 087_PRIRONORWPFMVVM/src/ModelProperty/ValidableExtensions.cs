@@ -263,9 +263,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             Predicate<TValue> predicate, string errorMessage,
             OnErrorBehavior onErrorBehavior = OnErrorBehavior.ContinueValidation)
         {
-            // a ViewModelProperty<T> is immutable, so it is safe to cast it to an IValidable<T>
-            //https://stackoverflow.com/questions/24638268/what-is-the-rationale-behind-c-sharp-language-design-decision-wonT-cast-an-objec/24675068
-            return (ViewModelProperty<TValue>)validable.Must(predicate, ChangeableString.Create(errorMessage),
+            return validable.Must(predicate, ChangeableString.Create(errorMessage),
                 onErrorBehavior);
         }
 
@@ -276,9 +274,7 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
         public static ViewModelProperty<TValue> NotifyMust<TValue>(this ViewModelProperty<TValue> notifiable,
             Predicate<TValue> predicate, string message, NotificationSeverity notificationSeverity = NotificationSeverity.Info)
         {
-            // a ViewModelProperty<T> is immutable, so it is safe to cast it to an IValidable<T>
-            //https://stackoverflow.com/questions/24638268/what-is-the-rationale-behind-c-sharp-language-design-decision-wonT-cast-an-objec/24675068
-            return (ViewModelProperty<TValue>)notifiable.NotifyMust(predicate, ChangeableString.Create(message), notificationSeverity);
+            return notifiable.NotifyMust(predicate, ChangeableString.Create(message), notificationSeverity);
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ public class PdkRootToCoulometerBoardCalibrationLarsDtoMapper :
 
                     return new CoulometerBoardCalibrationMeasurementValueDto(
                         index,
-                        isValid ? (decimal?)value : null,
+                        isValid ? value : null,
                         finishDateTime);
                 }).ToArray();
 

@@ -52,7 +52,7 @@ public sealed class BuretteDriveStrokeCalculations : ValueObject
 			// Every intermediate value must have a Value, otherwise this throws. An empty set
 			// makes Sum divided by Length throw a division by zero, and Min and Max throw as well.
 			decimal[] values = intermediateValues.Items.Select((BuretteDriveIntermediateValue m) => m.Value.Value).ToArray();
-			decimal mean = values.Sum() / (decimal)values.Length;
+			decimal mean = values.Sum() / values.Length;
 			decimal min = values.Min((decimal x) => x);
 			decimal max = values.Max((decimal x) => x);
 			decimal span = max - min;

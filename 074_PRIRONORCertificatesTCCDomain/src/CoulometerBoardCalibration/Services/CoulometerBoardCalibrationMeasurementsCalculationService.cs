@@ -62,7 +62,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoardCalibration.Services
             // The enum is cast to int to get the nominal current, so each member's underlying
             // value must equal its current. The mean passed in is already rounded, so the error
             // inherits that precision before the named rule rounds it.
-            return ((decimal)mean - (decimal)(int)electricCurrent).ToNumeric(value => roundingService.RoundValue(value,
+            return ((decimal)mean - (int)electricCurrent).ToNumeric(value => roundingService.RoundValue(value,
                 "CoulometerBoardCalibration-SystematicErrorValue"));
         }
 

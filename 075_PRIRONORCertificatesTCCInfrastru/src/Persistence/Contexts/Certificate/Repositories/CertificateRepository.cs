@@ -36,7 +36,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certific
         /// Blocks synchronously on the async load each time it is read, and throws when the
         /// certificate or its device is missing even though the type is nullable.
         /// </summary>
-        public long? DeviceId => (long?) _repository.GetFromRepository(CancellationToken.None).GetAwaiter().GetResult().Device.DeviceId.Value;
+        public long? DeviceId => _repository.GetFromRepository(CancellationToken.None).GetAwaiter().GetResult().Device.DeviceId.Value;
 
         /// <summary>
         /// Loads the certificate again, synchronously, on every read.
