@@ -674,22 +674,22 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
                 Specification.EccentricitySubstitutionPoints.AsFoundPoints.Clear();
                 Specification.EccentricitySubstitutionPoints.AsLeftPoints.Clear();
 
-                var rr = Eccentricity.Test;
+                var eccentricityTest = Eccentricity.Test;
 
                 // Only one eccentricity entry is stored. Its load is the as-found load on the
                 // first pass and the as-left load on the second.
                 Specification.EccentricityTestPoints.Add(new TestLoadSpecificationData
                 {
-                    TestLoad = CurrentOption == Options.AsFound ? rr.TestLoadAsFound : rr.TestLoadAsLeft,
-                    TestPoint = rr.Position,
-                    Tolerance = rr.Tolerance,
+                    TestLoad = CurrentOption == Options.AsFound ? eccentricityTest.TestLoadAsFound : eccentricityTest.TestLoadAsLeft,
+                    TestPoint = eccentricityTest.Position,
+                    Tolerance = eccentricityTest.Tolerance,
                 });
 
                 if (Eccentricity.UseSubstitutionMethod)
                 {
                     // The substitution load type is stored as text, and each point keeps its
                     // reading and DeltaL as well as its load.
-                    foreach(var substitutionPoint in rr.SubstitutionPointsAnalysis.AsFound)
+                    foreach(var substitutionPoint in eccentricityTest.SubstitutionPointsAnalysis.AsFound)
                     {
                         Specification.EccentricitySubstitutionPoints.AsFoundPoints.Add(new SubstitutionTestLoad
                         {
@@ -703,7 +703,7 @@ namespace PRIRONOR.Certificates.ALROLIA.Models
                         });
                     }
 
-                    foreach (var substitutionPoint in rr.SubstitutionPointsAnalysis.AsLeft)
+                    foreach (var substitutionPoint in eccentricityTest.SubstitutionPointsAnalysis.AsLeft)
                     {
                         Specification.EccentricitySubstitutionPoints.AsLeftPoints.Add(new SubstitutionTestLoad
                         {

@@ -446,7 +446,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
 
             // Distinct stops a second label at the same load, for example when maxX equals the
             // last test load.
-            var ft = testPoints.Distinct().ToArray();
+            var distinctTestPoints = testPoints.Distinct().ToArray();
 
 
             // Label points only feed axis labels and are never plotted. Points whose option is
@@ -461,7 +461,7 @@ namespace PRIRONOR.ISFS.Reporting.Graphs
             // Each group is drawn into the one shared area, named "axisChart".
             DrawChart(ref chart,
                 "axisChart", errorOfIndication, loadUom,
-                deviationUom, maxX, maxY, ft, scaleBreak, eoisAsFound, eoisAsLeft,
+                deviationUom, maxX, maxY, distinctTestPoints, scaleBreak, eoisAsFound, eoisAsLeft,
                 showTolerance
                     ? errorOfIndication.RangeToleranceDataPoints
                     : Enumerable.Empty<RangeToleranceTestData>(), graphParams, translation: translation, dataPartName: chartName);

@@ -43,8 +43,8 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
         {
             // Only the first generator interface tester is kept, as with the other equipment
             // kinds.
-            var gitDigitalMultimeterEntity = equipment.OfType<GeneratorInterfaceTesterEntity>().FirstOrDefault();
-            return gitDigitalMultimeterEntity == null ? null : gitDigitalMultimeterEntity.ToDataModel();
+            var generatorInterfaceTesterEntity = equipment.OfType<GeneratorInterfaceTesterEntity>().FirstOrDefault();
+            return generatorInterfaceTesterEntity == null ? null : generatorInterfaceTesterEntity.ToDataModel();
         }
 
         private static DigitalMultimeterDataModel ToDataModel(this DigitalMultimeterEntity entity)

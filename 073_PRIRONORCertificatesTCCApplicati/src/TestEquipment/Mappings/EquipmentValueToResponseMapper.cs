@@ -41,12 +41,12 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Mappings
                     // The value must be the entity matching the descriptor's type; a mismatch is
                     // treated as a broken invariant and throws instead of returning a partial
                     // response.
-                    if (source.Value is not Domain.Equipment.Entities.MicrometerEntity mime)
+                    if (source.Value is not Domain.Equipment.Entities.MicrometerEntity entity)
                     {
                         throw new InvalidOperationException();
                     }
 
-                    mappedEq = mime.ToDto();
+                    mappedEq = entity.ToDto();
                 }
 
                 return new EquipmentResponse(source.Descriptor, mappedEq);
@@ -57,12 +57,12 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Mappings
                 DigitalMultimeterEquipmentDto mappedEq = null;
                 if (source.Value != null)
                 {
-                    if (source.Value is not Domain.Equipment.Entities.DigitalMultimeterEntity mime)
+                    if (source.Value is not Domain.Equipment.Entities.DigitalMultimeterEntity entity)
                     {
                         throw new InvalidOperationException();
                     }
 
-                    mappedEq = mime.ToDto();
+                    mappedEq = entity.ToDto();
                 }
 
                 return new EquipmentResponse(source.Descriptor, mappedEq);
@@ -73,12 +73,12 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Mappings
                 ResistorBoxEquipmentDto mappedEq = null;
                 if (source.Value != null)
                 {
-                    if (source.Value is not Domain.Equipment.Entities.ResistorBoxEntity mime)
+                    if (source.Value is not Domain.Equipment.Entities.ResistorBoxEntity entity)
                     {
                         throw new InvalidOperationException();
                     }
 
-                    mappedEq = mime.ToDto();
+                    mappedEq = entity.ToDto();
                 }
 
                 return new EquipmentResponse(source.Descriptor, mappedEq);
@@ -89,12 +89,12 @@ namespace PRIRONOR.Certificates.TCC.Application.TestEquipment.Mappings
                 GeneratorInterfaceTesterEquipmentDto mappedEq = null;
                 if (source.Value != null)
                 {
-                    if (source.Value is not Domain.Equipment.Entities.GeneratorInterfaceTesterEntity mime)
+                    if (source.Value is not Domain.Equipment.Entities.GeneratorInterfaceTesterEntity entity)
                     {
                         throw new InvalidOperationException();
                     }
 
-                    mappedEq = mime.ToDto();
+                    mappedEq = entity.ToDto();
                 }
 
                 return new EquipmentResponse(source.Descriptor, mappedEq);

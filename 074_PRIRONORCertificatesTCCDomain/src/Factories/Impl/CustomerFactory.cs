@@ -118,7 +118,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Factories.Impl
                 );
             // City, postal code and the other single fields follow the same rule: the proposed
             // change, or the record value when it is null.
-            var aop = certificateAggregate.SetCustomer(new CustomerCandidate
+            var customerResult = certificateAggregate.SetCustomer(new CustomerCandidate
             {
                 Addresses = addresses,
                 City = armDevice.Customer.ProposedChange?.City ?? armDevice.Customer.City,
@@ -133,7 +133,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Factories.Impl
             // A failure from SetCustomer or SetCustomerContact is passed on as a failure, unlike
             // in TryRegisterCustomerContact.
             return Task.FromResult(
-                    aop
+                    customerResult
                         .CheckIf(!string.IsNullOrEmpty(armDevice.Customer.ProposedChange?.Contact ?? armDevice.Customer.Contact),
                             _ => certificateAggregate.SetCustomerContact(new CustomerContactCandidate
                             {
