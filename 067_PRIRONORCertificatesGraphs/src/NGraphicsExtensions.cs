@@ -286,9 +286,7 @@ namespace PRIRONOR.Certificates.Graphs
 
             // Text uses a GDI+ measurement of its string and font; every other element uses its
             // sampleable box, which may not reflect its transform.
-            Size size = elem is Text text ? text.MeasureSize() : elem.SampleableBox.Size;
-
-            return size;
+            return elem is Text text ? text.MeasureSize() : elem.SampleableBox.Size;
         }
 
         /// <summary>

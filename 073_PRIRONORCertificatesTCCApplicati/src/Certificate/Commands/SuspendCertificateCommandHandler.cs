@@ -29,9 +29,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Commands
             this.certificateStateService.ThrowIfNull(nameof(this.certificateStateService));
 
             // The service result is returned unchanged, including any validation failure.
-            var result = await this.certificateStateService.SuspendCertificate(cancellationToken).ConfigureAwait(false);
-
-            return result;
+            return await this.certificateStateService.SuspendCertificate(cancellationToken).ConfigureAwait(false);
         }
     }
 }

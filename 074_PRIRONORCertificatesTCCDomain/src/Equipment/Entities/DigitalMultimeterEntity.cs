@@ -47,7 +47,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 				.Bind(_ => EquipmentId.Create(candidate.Id))
 				.Map(eqId =>
 				{
-					var obj = new DigitalMultimeterEntity
+					return new DigitalMultimeterEntity
 					{
 						Id = eqId,
 						EquipmentNumber = candidate.EquipmentNumber,
@@ -67,8 +67,6 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 						RangeCurrentPercentAt1A = candidate.RangeCurrentPercentAt1A!.Value,
 						RangeCurrentPercentAt100mA = candidate.RangeCurrentPercentAt100mA!.Value,
 					};
-
-					return obj;
 				});
 		}
 

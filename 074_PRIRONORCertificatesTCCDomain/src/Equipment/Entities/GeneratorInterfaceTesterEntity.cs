@@ -22,14 +22,12 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 			return EquipmentId.Create(candidate.Id)
 				.Map(eqId =>
 				{
-					var obj = new GeneratorInterfaceTesterEntity
+					return new GeneratorInterfaceTesterEntity
 					{
 						Id = eqId,
 						EquipmentNumber = candidate.EquipmentNumber, 
 						Supplier = candidate.Supplier,
 					};
-
-					return obj;
 				});
 		}
 	}

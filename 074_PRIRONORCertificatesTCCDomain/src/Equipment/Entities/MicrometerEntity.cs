@@ -30,7 +30,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 			return EquipmentId.Create(candidate.Id)
 				.Map(eqId =>
 				{
-					var obj = new MicrometerEntity
+					return new MicrometerEntity
 					{
 						Id = eqId,
 						EquipmentNumber = candidate.EquipmentNumber,
@@ -44,8 +44,6 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 						AdapterSerialNumber = candidate.AdapterSerialNumber,
 						AdapterSupplier = candidate.AdapterSupplier,
 					};
-
-					return obj;
 				});
 		}
 	}

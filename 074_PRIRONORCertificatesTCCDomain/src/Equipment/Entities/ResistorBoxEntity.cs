@@ -31,7 +31,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 			return EquipmentId.Create(candidate.Id)
 				.Map(eqId =>
 				{
-					var obj = new ResistorBoxEntity
+					return new ResistorBoxEntity
 					{
 						Id = eqId,
 						EquipmentNumber = candidate.EquipmentNumber,
@@ -42,8 +42,6 @@ namespace PRIRONOR.Certificates.TCC.Domain.Equipment.Entities
 						Uncertainty = candidate.Uncertainty,
 						TemperatureCoefficient = candidate.TemperatureCoefficient,
 					};
-
-					return obj;
 				});
 		}
 	}

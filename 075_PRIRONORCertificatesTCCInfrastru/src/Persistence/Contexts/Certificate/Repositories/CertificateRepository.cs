@@ -50,9 +50,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Certific
         public async Task<string> GetCertificateId(CancellationToken cancellationToken)
         {
             var certificate = await _repository.GetFromRepository(cancellationToken).ConfigureAwait(false);
-            var certificateId = certificate.Id.Value;
-
-            return certificateId;
+            return certificate.Id.Value;
         }
     }
 }

@@ -40,8 +40,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.Equipmen
         /// </summary>
         public async Task<Result<TestEquipmentReadModel, IValidationState>> GetTestEquipment(CancellationToken cancellationToken)
         {
-            var storedReadModel = await _temporaryStorage.GetFromStorage<TestEquipmentReadModel>(cancellationToken).ConfigureAwait(false);
-            return storedReadModel;
+            return await _temporaryStorage.GetFromStorage<TestEquipmentReadModel>(cancellationToken).ConfigureAwait(false);
         }
     }
 }

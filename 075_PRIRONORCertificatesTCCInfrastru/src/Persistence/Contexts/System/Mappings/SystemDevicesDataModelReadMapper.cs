@@ -100,9 +100,7 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.Persistence.Contexts.System.M
         private Result<SystemDevice, IValidationState> TrySelectDevices(DeviceDataModel device)
         {
             var candidate = Map(device);
-            var result = SystemDevice.Create(candidate, _specFactory);
-
-            return result;
+            return SystemDevice.Create(candidate, _specFactory);
         }
     }
 }
