@@ -72,9 +72,9 @@ namespace PRIRONOR.Certificates.TCC.Application.Extensions
             switch (runOptions)
             {
                 case TestRunOptions.StrokeLength40:
-                    return 40;
+                    return Domain.BuretteDriveCalibration.BuretteDriveCalibrationConsts.StrokeLength40;
                 case TestRunOptions.StrokeLength65:
-                    return 65;
+                    return Domain.BuretteDriveCalibration.BuretteDriveCalibrationConsts.StrokeLength65;
 
                 // Any other run option throws, so adding a titrator size needs a case here.
                 default:

@@ -2,6 +2,7 @@ using PRIRONOR.Certificates.TCC.Domain.Certificate;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Candidates;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.ReadModels;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Repositories;
+using PRIRONOR.Certificates.TCC.Domain.Certificate.Specifications;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.Services;
 using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 using PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Repositories;
@@ -75,7 +76,7 @@ namespace PRIRONOR.Certificates.TCC.Application.Certificate.Queries
                             summary,
                             new RemarksDto(
                                 new Lockable<string>(calibrationInfo.Remarks),
-                                500)))
+                                CalibrationInfoCandidateSpecification.RemarksMaxLength)))
                         ).ConfigureAwait(false);
         }
 

@@ -117,7 +117,7 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
     // NominalValue.
     return ValidationStateBuilder.Pure()
       .AppendErrors(measurements.Items.SelectMany(m => m.AutoRequireArgument().NotNull().Errors))
-      .AppendErrorIf(measurements.Items.Count != 50 || measurements.Items.Any(m => !m.Value.HasValue || !m.NominalValue.HasValue), BuretteDriveCalibrationErrors.NotEnoughDataToCalculate());
+      .AppendErrorIf(measurements.Items.Count != BuretteDriveCalibrationConsts.MeasurementsCount || measurements.Items.Any(m => !m.Value.HasValue || !m.NominalValue.HasValue), BuretteDriveCalibrationErrors.NotEnoughDataToCalculate());
   }
 
   /// <summary>
@@ -127,7 +127,7 @@ public class BuretteDriveCalibrationAggregate : TccAggregateRoot<DeviceTestId>
   private static Result<BuretteDriveMeasurements, IValidationState> CreateDefaultMeasurements(IBuretteDriveRoundingService roundingService) =>
     BuretteDriveMeasurements.Create(
       candidate: new BuretteDriveMeasurementsCandidate(Items: Enumerable
-        .Range(1, 50)
+        .Range(1, BuretteDriveCalibrationConsts.MeasurementsCount)
         .Select(index => new BuretteDriveMeasurementCandidate(index, null, null, DateTimeOffset.Now))
         .ToReadOnlyCollection()), buretteDriveRoundingService: roundingService);
 
