@@ -71,8 +71,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
             if(notifiable == null) throw new ArgumentNullException(nameof(notifiable));
 
             // The builder's WhenClause limits this notice to the times its condition holds.
-            var validator = new StringNullNotifier(notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new StringNullNotifier(notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             // The wrapped notifiable is returned, not the builder, so checks chained after this
             // call carry no condition.
@@ -184,8 +184,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
 
             // This is the range [0, maxLength] with both ends closed, applied under the builder's
             // WhenClause.
-            var validator = new StringLengthNotifier(new Range<int>(0, BoundaryType.Closed, maxLength, BoundaryType.Closed), notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new StringLengthNotifier(new Range<int>(0, BoundaryType.Closed, maxLength, BoundaryType.Closed), notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             return notifiable.Notifiable;
         }
@@ -298,8 +298,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
 
             // This is the range (minLength, Int32.MaxValue] with an open lower end, used under the
             // builder's WhenClause.
-            var validator = new StringLengthNotifier(new Range<int>(minLength, BoundaryType.Open, Int32.MaxValue, BoundaryType.Closed), notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new StringLengthNotifier(new Range<int>(minLength, BoundaryType.Open, Int32.MaxValue, BoundaryType.Closed), notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             return notifiable.Notifiable;
         }
@@ -410,8 +410,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
             if(minLength <= 0) throw new ArgumentOutOfRangeException(nameof(minLength));
 
             // This is the closed range [minLength, Int32.MaxValue] under the builder's WhenClause.
-            var validator = new StringLengthNotifier(new Range<int>(minLength, BoundaryType.Closed, Int32.MaxValue, BoundaryType.Closed), notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new StringLengthNotifier(new Range<int>(minLength, BoundaryType.Closed, Int32.MaxValue, BoundaryType.Closed), notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             return notifiable.Notifiable;
         }
@@ -521,8 +521,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
             if(maxLength <= 0) throw new ArgumentOutOfRangeException(nameof(maxLength));
 
             // This is the range [0, maxLength) under the builder's WhenClause.
-            var validator = new StringLengthNotifier(new Range<int>(0, BoundaryType.Closed, maxLength, BoundaryType.Open), notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new StringLengthNotifier(new Range<int>(0, BoundaryType.Closed, maxLength, BoundaryType.Open), notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             return notifiable.Notifiable;
         }
@@ -645,8 +645,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
             if(notifiable == null) throw new ArgumentNullException(nameof(notifiable));
 
             // This is the pattern notice restricted to the builder's WhenClause.
-            var validator = new StringPatternNotifier(pattern, notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new StringPatternNotifier(pattern, notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             return notifiable.Notifiable;
         }
@@ -742,8 +742,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty {
             if(notifiable == null) throw new ArgumentNullException(nameof(notifiable));
 
             // This is the e-mail notice restricted to the builder's WhenClause.
-            var validator = new EmailAddressNotifier(notifiable.WhenClause, message, notificationSeverity);
-            notifiable.Notifiable.AddNotifier(validator);
+            var notifier = new EmailAddressNotifier(notifiable.WhenClause, message, notificationSeverity);
+            notifiable.Notifiable.AddNotifier(notifier);
 
             return notifiable.Notifiable;
         }

@@ -139,8 +139,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 
             // Notifiers take a severity instead of an OnErrorBehavior; the default severity is
             // Info.
-            var validator = new PredicateNotifier<TValue>(predicate, message, notificationSeverity);
-            notifiable.AddNotifier(validator);
+            var notifier = new PredicateNotifier<TValue>(predicate, message, notificationSeverity);
+            notifiable.AddNotifier(notifier);
             return notifiable;
         }
 
@@ -155,8 +155,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 
             // The clause set through When is captured now. Changing the builder's clause later
             // does not affect notifiers that were already added.
-            var validator = new PredicateNotifier<TValue>(predicate, builder.WhenClause, message, notificationSeverity);
-            builder.Notifiable.AddNotifier(validator);
+            var notifier = new PredicateNotifier<TValue>(predicate, builder.WhenClause, message, notificationSeverity);
+            builder.Notifiable.AddNotifier(notifier);
             // Returns the notifiable rather than the builder, so a new Notify call is needed to
             // add another conditional notifier.
             return builder.Notifiable;
@@ -325,8 +325,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
 
             // The notifier is added to the instance that was passed in, and that same instance is
             // returned so calls can be chained.
-            var validator = new NotNullNotifier<TValue>(message, notificationSeverity);
-            notifiable.AddNotifier(validator);
+            var notifier = new NotNullNotifier<TValue>(message, notificationSeverity);
+            notifiable.AddNotifier(notifier);
             return notifiable;
         }
 
@@ -342,8 +342,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             if (builder == null) throw new ArgumentNullException(nameof(builder));
 
             // The builder's clause may be null when When was never called on it.
-            var validator = new NotNullNotifier<TValue>(builder.WhenClause, message, notificationSeverity);
-            builder.Notifiable.AddNotifier(validator);
+            var notifier = new NotNullNotifier<TValue>(builder.WhenClause, message, notificationSeverity);
+            builder.Notifiable.AddNotifier(notifier);
             return builder.Notifiable;
         }
 
@@ -441,8 +441,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             if (builder == null) throw new ArgumentNullException(nameof(builder));
 
             // The builder's clause may be null when When was never called on it.
-            var validator = new NullableNotNullNotifier<TValue>(builder.WhenClause, message, notificationSeverity);
-            builder.Notifiable.AddNotifier(validator);
+            var notifier = new NullableNotNullNotifier<TValue>(builder.WhenClause, message, notificationSeverity);
+            builder.Notifiable.AddNotifier(notifier);
             return builder.Notifiable;
         }
 
@@ -458,8 +458,8 @@ namespace PRIRONOR.WPF.MVVM.ModelProperty
             if (notifiable == null) throw new ArgumentNullException(nameof(notifiable));
 
             // This overload has no clause, so the notifier is checked for every value.
-            var validator = new NullableNotNullNotifier<TValue>(message, notificationSeverity);
-            notifiable.AddNotifier(validator);
+            var notifier = new NullableNotNullNotifier<TValue>(message, notificationSeverity);
+            notifiable.AddNotifier(notifier);
             return notifiable;
         }
 
