@@ -85,7 +85,7 @@ namespace PRIRONOR.Certificates.TCC.Application.TestInformation.Queries.GetDevic
                                                     .ToList());
         }
 
-        private static DeviceInfoResponse BuildResponse(SystemDevice bd, IReadOnlyCollection<DeviceResponse> devices)
+        private static DeviceInfoResponse BuildResponse(SystemDevice systemDevice, IReadOnlyCollection<DeviceResponse> devices)
         {
             if (devices == null)
             {
@@ -94,7 +94,7 @@ namespace PRIRONOR.Certificates.TCC.Application.TestInformation.Queries.GetDevic
 
             // Matches the device on its id value; a device with no match in the list still gets a
             // response, with an empty serial/model text instead of an error.
-            var device = devices.FirstOrDefault(d => d.Id == bd.DeviceId.Value);
+            var device = devices.FirstOrDefault(d => d.Id == systemDevice.DeviceId.Value);
 
             // Stays empty when no match is found, so callers must accept an empty value rather
             // than null.
@@ -107,12 +107,12 @@ namespace PRIRONOR.Certificates.TCC.Application.TestInformation.Queries.GetDevic
                 value = $"{device.SerialNumber}, {device.Model}";
             }
 
-            return new DeviceInfoResponse(bd.DeviceId,
+            return new DeviceInfoResponse(systemDevice.DeviceId,
                                           value,
-                                          bd.TestSelection.SkipAsFound,
-                                          bd.TestSelection.UseStrokeLength40,
-                                          bd.TestSelection.UseStrokeLength65,
-                                          bd.TestSelection.DigitalPolarizedSensorCalibration);
+                                          systemDevice.TestSelection.SkipAsFound,
+                                          systemDevice.TestSelection.UseStrokeLength40,
+                                          systemDevice.TestSelection.UseStrokeLength65,
+                                          systemDevice.TestSelection.DigitalPolarizedSensorCalibration);
         }
     }
 }
