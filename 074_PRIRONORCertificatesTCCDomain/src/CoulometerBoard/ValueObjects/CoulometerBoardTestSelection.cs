@@ -30,13 +30,11 @@ namespace PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.ValueObjects
         {
             candidate.ThrowIfNull(nameof(candidate));
 
-            var aggregate = new CoulometerBoardTestSelection
+            return new CoulometerBoardTestSelection
             {
                 GeneratorInterfaceCalibration = candidate.GeneratorInterfaceCalibration,
                 SkipAsFound = candidate.SkipAsFound,
             };
-
-            return aggregate;
         }
 
         /// <summary>
