@@ -172,10 +172,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate
         private Result<Unit, IValidationState> ValidateInvalidStateCertificateModification(
             CertificateState state = CertificateState.Unapproved)
         {
-            var lState = ValidationStateBuilder.Pure()
+            return ValidationStateBuilder.Pure()
                 .AppendErrors(State.AutoRequireArgument(nameof(State)).In(state).Errors);
-
-            return lState;
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.ValueObjects
 		{
 			// Validation runs first, so RelativeStroke is already known to be non-zero when it
 			// divides StrokeLength; a zero would otherwise throw DivideByZeroException.
-			var res = Validate(candidate)
+			return Validate(candidate)
 				.Bind(_ => MicrometerSettings.Create(candidate.MicrometerSettings))
 				.Map(micrometerSettings => new BuretteDriveTestSetup()
 				{
@@ -39,7 +39,6 @@ namespace PRIRONOR.Certificates.TCC.Domain.BuretteDriveCalibration.ValueObjects
 					MaxRandomError = candidate.MaxRandomError,
 					MaxSystematicError = candidate.MaxSystematicError,
 				});
-			return res;
 		}
 
 		/// <summary>
