@@ -1,10 +1,16 @@
+using PRIRONOR.Certificates.Shared.Types;
+
 namespace NorreRo.Engine.Workflow
 {
     /// <summary>
-    /// Certificate state that also carries a test id.
+    ///  Interface for Workflow states that need/have to track
+    ///  information related to a test that is being recorded.
     /// </summary>
-    public interface ITestWorkflowState<TTestId> : ICertificateWorkflowState
+    public interface ITestWorkflowState : ICertificateWorkflowState
     {
-        TTestId TestId { get; }
+        /// <summary>
+        ///  The ID of the test that the workflow is set to process.
+        /// </summary>
+        TestId TestId { get; }
     }
 }
