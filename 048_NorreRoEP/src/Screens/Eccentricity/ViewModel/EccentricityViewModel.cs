@@ -205,7 +205,7 @@ namespace NorreRo.EP.Screens.Eccentricity.ViewModel
 			// Control tare setup UX
 			TestExecution.Indications[0].Indication.IsReadonly = isReadonly || TestSetup.UseTare.Value;
 			TestExecution.Indications[0].DirectConnectionEnabled.Populate(!isReadonly && !TestSetup.UseTare.Value,
-			 ValueChangeEvents.None);    // See #5317
+			 ValueChangeEvents.None);
 
 			// The indication is confirmed by default when tare mode is selected 
 			TestExecution.Indications[0].IsConfirmed.Populate(TestSetup.UseTare.Value,
