@@ -84,16 +84,16 @@ namespace NorreRo.Controls
     {
       try
       {
-        var scrolvwer = _adornedElement.FindParent<ScrollViewer>();
+        var scrollViewer = _adornedElement.FindParent<ScrollViewer>();
         var renderSize = _adornedElement.RenderSize;
         var renderRect = new Rect(renderSize);
 
-        if (scrolvwer != null)
+        if (scrollViewer != null)
         {
           var animalBounds =
-            _adornedElement.TransformToAncestor(scrolvwer)
+            _adornedElement.TransformToAncestor(scrollViewer)
               .TransformBounds(new Rect(new Point(0, 0), renderSize));
-          var parentBounds = new Rect(new Point(0, 0), scrolvwer.RenderSize);
+          var parentBounds = new Rect(new Point(0, 0), scrollViewer.RenderSize);
 
           var intersectBounds = Rect.Intersect(parentBounds, animalBounds);
           // Hide the box when the field is partly scrolled out of view, that is, when the visible

@@ -250,18 +250,18 @@ namespace NorreRo.Core.Common
 
         private void SetupAssociatedChangingCollection(object oldValue, object newValue)
         {
-            var inpc = oldValue as INotifyCollectionChanged;
+            var oldCollection = oldValue as INotifyCollectionChanged;
 
-            if (inpc != null)
+            if (oldCollection != null)
             {
-                inpc.CollectionChanged -= CollectionChangedHandler;
+                oldCollection.CollectionChanged -= CollectionChangedHandler;
             }
             
-            var enewValue = newValue as INotifyCollectionChanged;
+            var newCollection = newValue as INotifyCollectionChanged;
 
-            if (enewValue != null)
+            if (newCollection != null)
             {
-                enewValue.CollectionChanged += CollectionChangedHandler;
+                newCollection.CollectionChanged += CollectionChangedHandler;
             }
 
             //If there's an old value, lets make sure that we haven't got a new collection we're observing

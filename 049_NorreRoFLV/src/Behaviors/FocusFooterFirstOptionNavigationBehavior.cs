@@ -43,7 +43,7 @@ namespace NorreRo.FLV.Behaviors
             base.OnAttached();
 
             // Non-FrameworkElement hosts get no behavior.
-            if (this.AssociatedObject is not FrameworkElement associatedObjectttt)
+            if (this.AssociatedObject is not FrameworkElement associatedElement)
             {
                 return;
             }
@@ -51,12 +51,12 @@ namespace NorreRo.FLV.Behaviors
             var items = AssociatedCollection?.OfType<object>();
             // Only the element bound to the last item listens; with no collection bound, every
             // element does.
-            if (items != null && items.LastOrDefault() != associatedObjectttt.DataContext)
+            if (items != null && items.LastOrDefault() != associatedElement.DataContext)
             {
                 return;
             }
 
-            associatedObjectttt.LostKeyboardFocus += this.FocusFooterFirstOptionNavigation;
+            associatedElement.LostKeyboardFocus += this.FocusFooterFirstOptionNavigation;
         }
 
         private void FocusFooterFirstOptionNavigation(object sender, KeyboardFocusChangedEventArgs e)
