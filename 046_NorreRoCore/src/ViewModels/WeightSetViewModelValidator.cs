@@ -28,15 +28,15 @@ namespace NorreRo.Core.ViewModels
                                              .NotEmpty()
                                              .When(vm => !vm.IsCustom)
                                              .WithMessage("WeightSetCertificateNumberRequired")
-                                             .Length(1, 70)
-                                             .WithMessage("{0}", x => string.Format(x.ParentViewModel.Translations["WeightSetCertificateNumberLength"], 1, 70));
+                                             .Length(WeightSetViewModel.MinCertNumberLength, WeightSetViewModel.MaxCertNumberLength)
+                                             .WithMessage("{0}", x => string.Format(x.ParentViewModel.Translations["WeightSetCertificateNumberLength"], WeightSetViewModel.MinCertNumberLength, WeightSetViewModel.MaxCertNumberLength));
 
             RuleFor(x => x.EquipmentNumber).NotNull()
                                            .WithMessage("WeightSetEquipmentNumberRequired")
                                            .NotEmpty()
                                            .WithMessage("WeightSetEquipmentNumberRequired")
-                                           .Length(1, 50)
-                                           .WithMessage("{0}", x => string.Format(x.ParentViewModel.Translations["WeightSetEquipmentNumberLength"], 1, 50));
+                                           .Length(WeightSetViewModel.MinEqNumberLength, WeightSetViewModel.MaxEqNumberLength)
+                                           .WithMessage("{0}", x => string.Format(x.ParentViewModel.Translations["WeightSetEquipmentNumberLength"], WeightSetViewModel.MinEqNumberLength, WeightSetViewModel.MaxEqNumberLength));
 
             RuleFor(x => x.CalibrationLab).Length(0, 25)
                                           .WithMessage("WeightSetCalibrationLabLength");
