@@ -39,15 +39,15 @@ namespace NorreRo.Core.Converters
             switch (SourceUnit)
             {
                 case Unit.Pixel:
-                    return dblValue * (1D);
+                    return dblValue * PixelUnitFactor.Px;
                 case Unit.Inch:
-                    return dblValue * (96D);
+                    return dblValue * PixelUnitFactor.Inch;
                 case Unit.Centimeter:
                     // 96 / 2.54 pixels per centimetre, so 1 cm gives about 37.8 pixels.
-                    return dblValue * (37.79527559055118D);
+                    return dblValue * PixelUnitFactor.Cm;
                 case Unit.Point:
                     // 96 / 72 pixels per point, so 12 pt gives 16 pixels.
-                    return dblValue * (1.3333333333333333D);
+                    return dblValue * PixelUnitFactor.Pt;
                 // Any unit not listed leaves the target unchanged.
                 default:
                     return Binding.DoNothing;
@@ -79,14 +79,14 @@ namespace NorreRo.Core.Converters
             switch (SourceUnit)
             {
                 case Unit.Pixel:
-                    return dblValue / (1D);
+                    return dblValue / PixelUnitFactor.Px;
                 case Unit.Inch:
-                    return dblValue / (96D);
+                    return dblValue / PixelUnitFactor.Inch;
                 case Unit.Centimeter:
                     // Example: 378 pixels back to centimetres gives about 10.
-                    return dblValue / (37.79527559055118D);
+                    return dblValue / PixelUnitFactor.Cm;
                 case Unit.Point:
-                    return dblValue / (1.3333333333333333D);
+                    return dblValue / PixelUnitFactor.Pt;
                 default:
                     return Binding.DoNothing;
             }
