@@ -34,7 +34,7 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel.AllWeightSets
 				return false;
 			}
 
-			return obj is WeightSetClassInfo obj2 && Equals(obj2);
+			return obj is WeightSetClassInfo other && Equals(other);
 		}
 
 		public override int GetHashCode()
