@@ -488,7 +488,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
                     // A CMV is stored only when the weight sets say CMV is in use. It is converted
                     // back from grams into the screen unit and rounded to the same precision as
                     // the selection input.
-                    var temp = !UseCmv || !cmv.HasValue
+                    var convertedCmv = !UseCmv || !cmv.HasValue
                         ? default(Numeric)
                         : Numeric.Create(_weightUnitConversion.Convert(cmv.Value, MassUnitOfMeasure.Gram, (MassUnitOfMeasure)UnitOfMeasure).RoundToMaxPrecision(_precisionProvider.WeightMaxPrecision));
 
@@ -497,7 +497,7 @@ namespace NorreRo.CommonUi.ScreenElements.TestLoad.ViewModel
                     // passes true.
                     TestLoad.TestLoad = RangedNumeric.Create(load.Value, TestLoad.TestLoad.Minimum, TestLoad.TestLoad.Maximum,
                         TestLoad.TestLoad.IncrementDeltaStep, TestLoad.TestLoad.DecrementDeltaStep, false, null);
-                    TestLoad.Cmv = temp;
+                    TestLoad.Cmv = convertedCmv;
                     // The ids stored here are exactly the ones whose CMV was summed, so the load,
                     // the CMV and the used weights stay consistent.
                     TestLoad.UsedWeights = wIds;
