@@ -277,12 +277,12 @@ namespace NorreRo.CommonUi.Screens.SelectWeightSets.ViewModel
         {
             // The models are materialised before Clear, because the incoming sequence may be built
             // from the current Elements and would otherwise be read while it is being emptied.
-            var models2 = models.ToArray();
+            var materialisedModels = models.ToArray();
             // Handlers are detached before Clear, because Clear raises Reset without listing the
             // removed items and they would stay subscribed.
             Elements.ForEach(x => { x.DeleteRequired -= ModelDelete; });
             Elements.Clear();
-            Elements.AddRange(models2);
+            Elements.AddRange(materialisedModels);
             Elements.ForEach(x => { x.DeleteRequired += ModelDelete; x.IsEnabled = !locked; });
             _isEditable = !locked;
             await EvaluateCmv(Elements.Select(x => x.Dto).ToList(), cancellationToken).ConfigureAwait(false);
