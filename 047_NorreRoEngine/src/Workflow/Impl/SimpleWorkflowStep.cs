@@ -140,8 +140,7 @@ namespace NorreRo.Engine.Workflow.Impl
         /// </summary>
         public IWizardViewModel CreateScreenModel()
         {
-            var res = _wizardViewModelFactory.CreateModel<IWizardViewModel>(ModelName);
-            return res;
+            return _wizardViewModelFactory.CreateModel<IWizardViewModel>(ModelName);
         }
 
         public void ReleaseScreenModel(IWizardViewModel model)

@@ -220,8 +220,7 @@ namespace NorreRo.CommonUi.ScreenElements.Magnifier.Magnifiers
 			var parent = obj.GetParentOfAnyOfTypes(MagnifiableControlTypes.Types);
 			if (parent == null) return null;
 
-			var sourceObj = parent.GetChild<TextBox>();
-			return sourceObj;
+			return parent.GetChild<TextBox>();
 		}
 
 		private TextBox _lastFocus = null;

@@ -152,8 +152,7 @@ namespace NorreRo.CommonUi.ScreenElements.TemperatureInfo.ViewModel
             // Awaited after registering the domain result, so the base check sees each property's
             // updated state.
             bool valid = await base.ValidateDataAsync(cancellationToken).ConfigureAwait(true);
-            bool both = resultValidation.IsSuccess && valid;
-            return both;
+            return resultValidation.IsSuccess && valid;
         }
 
         /// <summary>
