@@ -213,8 +213,8 @@ namespace NorreRo.CommonUi.ScreenElements.Magnifier.Magnifiers
 			// control is looked for.
 			switch (obj)
 			{
-				case TextBox sender:
-					return sender;
+				case TextBox textBox:
+					return textBox;
 			}
 
 			var parent = obj.GetParentOfAnyOfTypes(MagnifiableControlTypes.Types);
