@@ -58,9 +58,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
       get => this._toc1;
       set
       {
-        decimal? toc1 = this._toc1;
-        decimal? nullable = value;
-        if (toc1.GetValueOrDefault() == nullable.GetValueOrDefault() && toc1.HasValue == nullable.HasValue)
+        if (this._toc1 == value)
           return;
         this._toc1 = value;
         this.RaisePropertyChanged(() => this.TOC1);
@@ -78,9 +76,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
       get => this._toc2;
       set
       {
-        decimal? toc2 = this._toc2;
-        decimal? nullable = value;
-        if (toc2.GetValueOrDefault() == nullable.GetValueOrDefault() && toc2.HasValue == nullable.HasValue)
+        if (this._toc2 == value)
           return;
         this._toc2 = value;
         this.RaisePropertyChanged(() => this.TOC2);
@@ -97,15 +93,11 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
     {
       get
       {
-        decimal? nullable1 = this.TOC1;
-        if (nullable1.HasValue)
+        if (this.TOC1.HasValue)
         {
-          nullable1 = this.TOC2;
-          if (nullable1.HasValue)
+          if (this.TOC2.HasValue)
           {
-            nullable1 = this.TOC2;
-            decimal? nullable2 = this.TOC1;
-            return !(nullable1.HasValue & nullable2.HasValue) ? new decimal?() : new decimal?(nullable1.GetValueOrDefault() - nullable2.GetValueOrDefault());
+            return this.TOC2 - this.TOC1;
           }
         }
         return new decimal?();
@@ -125,10 +117,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
       decimal? tocdiff = this.TOCdiff;
       if (!tocdiff.HasValue)
         return IndicationResult.NotSet;
-      tocdiff = this.TOCdiff;
-      decimal num = Math.Abs(tocdiff.Value);
-      decimal limit = this.Limit;
-      return num <= limit ? IndicationResult.Pass : IndicationResult.Fail;
+      return Math.Abs(tocdiff.Value) <= this.Limit ? IndicationResult.Pass : IndicationResult.Fail;
     }
 
     /// <summary>
