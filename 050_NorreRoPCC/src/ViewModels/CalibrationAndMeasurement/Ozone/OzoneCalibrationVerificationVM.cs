@@ -36,8 +36,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone
             get => _colorimeterReading1;
             set
             {
-                var tmp = _colorimeterReading1;
-                if (value == tmp)
+                if (value == _colorimeterReading1)
                     return;
 
                 _colorimeterReading1 = value;
@@ -52,8 +51,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone
             get => _colorimeterReading2;
             set
             {
-                var tmp = _colorimeterReading2;
-                if (value == tmp)
+                if (value == _colorimeterReading2)
                     return;
 
                 _colorimeterReading2 = value;
@@ -68,8 +66,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone
             get => _colorimeterReading3;
             set
             {
-                var tmp = _colorimeterReading3;
-                if (value == tmp)
+                if (value == _colorimeterReading3)
                     return;
 
                 _colorimeterReading3 = value;
@@ -84,8 +81,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Ozone
             get => _transmitterReading;
             set
             {
-                var tmp = _transmitterReading;
-                if (value == tmp)
+                if (value == _transmitterReading)
                     return;
 
                 _transmitterReading = value;

@@ -41,8 +41,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel.Readin
             get => _reading;
             set
             {
-                var tmp = _reading;
-                if (value == tmp)
+                if (value == _reading)
                     return;
 
                 _reading = value;
