@@ -214,7 +214,7 @@ namespace NorreRo.Core
             snow.SnowCoverage = 30;
             snow.Start();
 
-            var fadeIn = (int)(1000);
+            var fadeIn = 1000;
             // The canvas starts fully transparent. After a 1000 ms delay it fades to opacity 1
             // over 8 seconds, so it is fully visible about 9 seconds after start.
             canvas.Opacity = 0;

@@ -18,7 +18,7 @@ namespace NorreRo.Core.Common
         {
             var result = base.Validate(context);
 
-			((BaseValidatingViewModel) context.InstanceToValidate).ClearValidationMessages();
+			context.InstanceToValidate.ClearValidationMessages();
 
             // A single failure can land in more than one list if more than one severity filter
             // accepts it.
@@ -26,22 +26,22 @@ namespace NorreRo.Core.Common
             {
                 foreach (var error in result.Errors.Where(ISFS.WPF.Core.ViewModels.BaseViewModel.GetValidationResultErrors))
                 {
-					((BaseValidatingViewModel) context.InstanceToValidate).AddValidationError(error.ErrorMessage);
+					context.InstanceToValidate.AddValidationError(error.ErrorMessage);
                 }
 
                 foreach (var warning in result.Errors.Where(ISFS.WPF.Core.ViewModels.BaseViewModel.GetValidationResultWarnings))
                 {
-					((BaseValidatingViewModel) context.InstanceToValidate).AddValidationWarning(warning.ErrorMessage);
+					context.InstanceToValidate.AddValidationWarning(warning.ErrorMessage);
                 }
 
                 foreach (var info in result.Errors.Where(ISFS.WPF.Core.ViewModels.BaseViewModel.GetValidationResultInfos))
                 {
-					((BaseValidatingViewModel) context.InstanceToValidate).AddValidationInfo(info.ErrorMessage);
+					context.InstanceToValidate.AddValidationInfo(info.ErrorMessage);
                 }
             }
 
-			((BaseValidatingViewModel)context.InstanceToValidate).UpdateParentErrors();
-			((BaseValidatingViewModel)context.InstanceToValidate).UpdateParentMessages();
+			context.InstanceToValidate.UpdateParentErrors();
+			context.InstanceToValidate.UpdateParentMessages();
 
             return result;
         }

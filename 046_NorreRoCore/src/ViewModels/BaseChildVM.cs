@@ -65,7 +65,7 @@ namespace NorreRo.Core.ViewModels
                 }
                 else
                 {
-                    ((MiraCalBaseViewModel) ParentVM).StoredOption = value;
+                    ParentVM.StoredOption = value;
                 }
             }
         }

@@ -264,7 +264,7 @@ namespace NorreRo.Core.ViewModels
             // rows unless Ranges is replaced first, as it is above.
             foreach (var range in TypedViewModel.CurrentCertificate.Device.Ranges.GetNotFilteredItems())
             {
-                Ranges.Add(new Range(range, (MiraCalBaseViewModel<T>)TypedViewModel));
+                Ranges.Add(new Range(range, TypedViewModel));
             }
         }
 

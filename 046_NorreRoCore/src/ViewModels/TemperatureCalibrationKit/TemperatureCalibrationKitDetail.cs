@@ -160,7 +160,7 @@ namespace NorreRo.Core.ViewModels.TemperatureCalibrationKit
 
         public void AttachToParent()
         {
-            AddIsValidListener((BaseViewModel)ParentViewModel);
+            AddIsValidListener(ParentViewModel);
         }
 
         /// <summary>
