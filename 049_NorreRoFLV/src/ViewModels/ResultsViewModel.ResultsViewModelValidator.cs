@@ -72,7 +72,7 @@ namespace NorreRo.FLV.ViewModels
                         var foundA = StickerSerialNumberValidationUtils.CalculateA(vm.StickerSerialNumber);
                         if (expectedA != null)
                         {
-                            if ((int?)expectedA != (int?)foundA)
+                            if (expectedA != foundA)
                             {
                                 return new ValidationFailure("StickerSerialNumber", string.Format(vm.Translations["StickerSerialNumberAValueInvalid"], expectedA));
                             }
@@ -87,7 +87,7 @@ namespace NorreRo.FLV.ViewModels
                             return formatException;
                         }
 
-                        if ((int?)expectedB != foundB)
+                        if (expectedB != foundB)
                         {
                             // The position is shown 1-based, so a zero-based B index of 3 is
                             // reported as position 4.

@@ -461,7 +461,7 @@ namespace NorreRo.FLV.ViewModels.Tests
                 IsDecreasing = isDecreasing;
                 _weightApplied = weightApplied;
                 _method = testViewModel.Method?.Value;
-                _calculations = new ErrorOfIndicationReadingCalculations(this, new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)this));
+                _calculations = new ErrorOfIndicationReadingCalculations(this, new EccentricityNonTruckViewModelCalculations(this));
                 AddIsValidListener(testViewModel);
             }
 

@@ -95,9 +95,9 @@ namespace NorreRo.FLV.ViewModels.Tests
         public NumberDisplay RangeVerification => CurrentRange?.Verification;
 
         /// <summary>The maximum permissible error at the load, by the class's load bands (see the eccentricity calculations).</summary>
-        public double MPE => new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)this).MPE;
+        public double MPE => new EccentricityNonTruckViewModelCalculations(this).MPE;
 
-        public string MpeFormat => new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)this).MpeFormat;
+        public string MpeFormat => new EccentricityNonTruckViewModelCalculations(this).MpeFormat;
 
         /// <summary>
         /// The spread of the readings' results (largest less smallest): the indications, with the four-load method each

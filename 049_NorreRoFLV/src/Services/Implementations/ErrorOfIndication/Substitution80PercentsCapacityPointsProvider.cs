@@ -37,16 +37,16 @@ namespace NorreRo.FLV.Services.Implementations.ErrorOfIndication
         public Boolean IsRuleApplicable(IIncreasingDecreasingPointsArgs args)
         {
             var certificate = args.Certificate;
-            var isVehicleScale = ((CertificateWeighingDevice)certificate.Device).InstrumentType == RangeType.VehicleScale;
+            var isVehicleScale = certificate.Device.InstrumentType == RangeType.VehicleScale;
             var rangeIndex = args.RangePosition;
-            var currentRange = ((CertificateWeighingDevice)certificate.Device).Ranges[rangeIndex];
+            var currentRange = certificate.Device.Ranges[rangeIndex];
             // Vehicle scales use the capacity of the selected range; other instruments use the
             // largest maximum capacity across all ranges.
-            var maxCapacity = isVehicleScale ? currentRange.MaxCapacity.ActualValue : ((CertificateWeighingDevice)certificate.Device).GetBiggestFromMaxCapacity();
+            var maxCapacity = isVehicleScale ? currentRange.MaxCapacity.ActualValue : certificate.Device.GetBiggestFromMaxCapacity();
 
             // Any inspection type except ThresholdTest counts here.
             var isMtf = certificate.InspectionData.InspectionType != TypeOfInspection.ThresholdTest;
-            var isWeightOverTon = UnitConversionInstance.WeightConverter.Convert(maxCapacity, ((CertificateWeighingDevice)certificate.Device).UnitOfMeasure, WeightUnit.Ton) > Over1TonCapacityBreakpoint;
+            var isWeightOverTon = UnitConversionInstance.WeightConverter.Convert(maxCapacity, certificate.Device.UnitOfMeasure, WeightUnit.Ton) > Over1TonCapacityBreakpoint;
 
             var areSubstitutionRequired = args.IsSubstitutionEnabled;
 
@@ -56,10 +56,10 @@ namespace NorreRo.FLV.Services.Implementations.ErrorOfIndication
         private IEnumerable<PointDtoPair> GeneratePointsInternal(IIncreasingDecreasingPointsArgs args, Boolean nullPair = false)
         {
             var certificate = args.Certificate;
-            var isVehicleScale = ((CertificateWeighingDevice)certificate.Device).InstrumentType == RangeType.VehicleScale;
+            var isVehicleScale = certificate.Device.InstrumentType == RangeType.VehicleScale;
             var rangeIndex = args.RangePosition;
-            var currentRange = ((CertificateWeighingDevice)certificate.Device).Ranges[rangeIndex];
-            var maxCapacity = isVehicleScale ? currentRange.MaxCapacity.ActualValue : ((CertificateWeighingDevice)certificate.Device).GetBiggestFromMaxCapacity();
+            var currentRange = certificate.Device.Ranges[rangeIndex];
+            var maxCapacity = isVehicleScale ? currentRange.MaxCapacity.ActualValue : certificate.Device.GetBiggestFromMaxCapacity();
             
             // Example: a 60 t maximum capacity gives a 48 t point, in the device's unit of
             // measure.

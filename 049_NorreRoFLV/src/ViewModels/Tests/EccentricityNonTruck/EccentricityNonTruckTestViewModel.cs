@@ -20,7 +20,7 @@ namespace NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck
         {
             ScaleTypes = EnumListItems(Enum.GetValues(typeof(ScaleType)).Cast<ScaleType>()
                 .Where(t => EccentricityDefaultPlatterPointsProvider.ScaleTypeDefinedPoints(t) > 0)).ToList();
-            Calculations = new EccentricityNonTruckViewModelCalculations((IEccentricityNonTruckTestViewModelData)this);
+            Calculations = new EccentricityNonTruckViewModelCalculations(this);
         }
 
         /// <summary>The scale types that have eccentricity points.</summary>
