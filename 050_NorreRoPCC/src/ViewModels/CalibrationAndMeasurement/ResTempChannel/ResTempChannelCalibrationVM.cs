@@ -39,7 +39,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel
     /// <summary>
     /// The screen is valid only when its own rules and every entry in both channels pass.
     /// </summary>
-    public override bool IsValid => base.IsValid && this.ChannelA.All<ResTempChannelEntryVM>((Func<ResTempChannelEntryVM, bool>) (x => x.IsValid)) && this.ChannelB.All<ResTempChannelEntryVM>((Func<ResTempChannelEntryVM, bool>) (x => x.IsValid));
+    public override bool IsValid => base.IsValid && this.ChannelA.All<ResTempChannelEntryVM>(x => x.IsValid) && this.ChannelB.All<ResTempChannelEntryVM>(x => x.IsValid);
 
     /// <summary>
     /// Restores the rows by position. Extra saved entries are ignored, and rows with no saved entry
@@ -71,7 +71,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel
     /// </summary>
     public override IEnumerable<Message> GetChildMessages()
     {
-      return ChannelA != null && ChannelB != null ? this.ChannelA.SelectMany<ResTempChannelEntryVM, Message>((Func<ResTempChannelEntryVM, IEnumerable<Message>>) (x => x.Messages)).Concat<Message>(this.ChannelB.SelectMany<ResTempChannelEntryVM, Message>((Func<ResTempChannelEntryVM, IEnumerable<Message>>) (x => x.Messages))) : Enumerable.Empty<Message>();
+      return ChannelA != null && ChannelB != null ? this.ChannelA.SelectMany<ResTempChannelEntryVM, Message>(x => x.Messages).Concat<Message>(this.ChannelB.SelectMany<ResTempChannelEntryVM, Message>(x => x.Messages)) : Enumerable.Empty<Message>();
     }
 
     /// <summary>
@@ -79,10 +79,10 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel
     /// </summary>
     public PCCCalibration GetCalibration()
     {
-      return (PCCCalibration) new PCCCalibration_ResTempChannels()
+      return new PCCCalibration_ResTempChannels()
       {
-        ChannelA = this.ChannelA.Select<ResTempChannelEntryVM, PCCResTempChannelEntry>((Func<ResTempChannelEntryVM, PCCResTempChannelEntry>) (x => x.CreateChannelEntry())).ToArray<PCCResTempChannelEntry>(),
-        ChannelB = this.ChannelB.Select<ResTempChannelEntryVM, PCCResTempChannelEntry>((Func<ResTempChannelEntryVM, PCCResTempChannelEntry>) (x => x.CreateChannelEntry())).ToArray<PCCResTempChannelEntry>()
+        ChannelA = this.ChannelA.Select<ResTempChannelEntryVM, PCCResTempChannelEntry>(x => x.CreateChannelEntry()).ToArray<PCCResTempChannelEntry>(),
+        ChannelB = this.ChannelB.Select<ResTempChannelEntryVM, PCCResTempChannelEntry>(x => x.CreateChannelEntry()).ToArray<PCCResTempChannelEntry>()
       };
     }
 

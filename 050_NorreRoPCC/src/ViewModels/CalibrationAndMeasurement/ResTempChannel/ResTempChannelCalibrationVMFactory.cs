@@ -70,7 +70,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.ResTempChannel
           this._configProfileFactory.CreateConfigProfile<ConfigProfiles.Model2000Profile, ResTempChannelCalibrationVM>().ApplyProfile(vm);
           break;
         default:
-          throw new NotSupportedException(string.Format("Not supported model '{0}'", (object) model));
+          throw new NotSupportedException(string.Format("Not supported model '{0}'", model));
       }
     }
   }

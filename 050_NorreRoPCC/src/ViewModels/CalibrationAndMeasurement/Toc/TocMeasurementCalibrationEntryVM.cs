@@ -28,7 +28,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
       TocCalibrationVM parentVm,
       string nominal,
       decimal limit)
-      : base(((MiraCalBaseViewModel<IPCCCertificate>) parentVm).CurrentCertificate, proxy, navigation, language, screenName, dateTimeFormatProvider, parentVm)
+      : base(parentVm.CurrentCertificate, proxy, navigation, language, screenName, dateTimeFormatProvider, parentVm)
     {
       this.Nominal = nominal;
       this.Limit = limit;
@@ -42,7 +42,7 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
       TocCalibrationVM parentVm,
       string nominal,
       decimal limit)
-      : this(proxy, navigation, language, (string) null, dateTimeFormatProvider, parentVm, nominal, limit)
+      : this(proxy, navigation, language, null, dateTimeFormatProvider, parentVm, nominal, limit)
     {
     }
 

@@ -15,10 +15,10 @@ namespace NorreRo.PCC.ViewModels.CalibrationAndMeasurement.Toc
     public TocMeasurementCalibrationEntryVMValidation()
     {
       // The text passed here is a translation key, not display text.
-      this.RuleFor<decimal?>((System.Linq.Expressions.Expression<System.Func<TocMeasurementCalibrationEntryVM, decimal?>>) (x => x.TOC1)).Must((System.Func<TocMeasurementCalibrationEntryVM, decimal?, bool>) ((vm, p) => p.HasValue)).WithMessage("RuleReq_TOCref");
-      this.RuleFor<decimal?>((System.Linq.Expressions.Expression<System.Func<TocMeasurementCalibrationEntryVM, decimal?>>) (x => x.TOC2)).Must((System.Func<TocMeasurementCalibrationEntryVM, decimal?, bool>) ((vm, p) => p.HasValue)).WithMessage("{0}", new System.Func<TocMeasurementCalibrationEntryVM, object>[]
+      this.RuleFor<decimal?>(x => x.TOC1).Must((vm, p) => p.HasValue).WithMessage("RuleReq_TOCref");
+      this.RuleFor<decimal?>(x => x.TOC2).Must((vm, p) => p.HasValue).WithMessage("{0}", new System.Func<TocMeasurementCalibrationEntryVM, object>[]
       {
-        (System.Func<TocMeasurementCalibrationEntryVM, object>) (vm => ((MiraCalBaseViewModel) vm.ParentVM).StoredOption.GetValueOrDefault() != Options.AsFound ? "RuleReq_TOCafter" : "RuleReq_TOCbefore")
+        vm => vm.ParentVM.StoredOption.GetValueOrDefault() != Options.AsFound ? "RuleReq_TOCafter" : "RuleReq_TOCbefore"
       });
     }
   }
