@@ -24,7 +24,7 @@ namespace NorreRo.Titrator.ViewModels.Final
             // Blank or whitespace remarks pass whatever their length; other remarks pass up to 500
             // characters.
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.Remarks)
-                                                           .Must((vm, p) => string.IsNullOrWhiteSpace(p) || p.Length <= 500),
+                                                           .Must((vm, p) => string.IsNullOrWhiteSpace(p) || p.Length <= FinalViewModel.RemarksFieldLenght),
                                                            "NextCertificationDateValidation");
         }
     }
