@@ -268,7 +268,7 @@ namespace NorreRo.Acc.ViewModels
         /// </summary>
         public static WeightEquipment ConvertToWeightEquipment(WeightSetViewModel model, IEnumerable<Detail> details)
         {
-            WeightEquipment model1 = new WeightEquipment
+            WeightEquipment weightEquipment = new WeightEquipment
             {
                 EquipmentNumber = model.EquipmentNumber,
                 CertificateNumber = model.CertificateNumber,
@@ -288,7 +288,7 @@ namespace NorreRo.Acc.ViewModels
                 Details = new List<WeightEquipment.Detail>()
             };
 
-            model1.Details.AddRange(details.Select(d => new WeightEquipment.Detail
+            weightEquipment.Details.AddRange(details.Select(d => new WeightEquipment.Detail
             {
                 Conventional = d.Conventional,
                 Nominal = d.Nominal,
@@ -300,7 +300,7 @@ namespace NorreRo.Acc.ViewModels
                 IsWeightBasket = d.IsWeightBasket
             }));
 
-            return model1;
+            return weightEquipment;
         }
 
         private WeightSetViewModel(bool isEmpty)
