@@ -23,9 +23,9 @@ namespace NorreRo.Dimensioning.View
                     continue;
 
                 window = temp;
-                foreach (var temp1 in currentWindow.InputBindings)
+                foreach (var inputBinding in currentWindow.InputBindings)
                 {
-                    var binding = temp1 as KeyBinding;
+                    var binding = inputBinding as KeyBinding;
 
                     if (binding?.Key != Key.Return)
                         continue;
