@@ -28,8 +28,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using LaynetModel = PRIRONOR.Certificates.DDD.Core.Application.Validation.ErrorSeverity;
-using LytModel = NorreRo.Engine.ViewModels.ViewModelPropertyEx<PRIRONOR.Certificates.Shared.Enums.TestResult>;
+using ErrorSeverity = PRIRONOR.Certificates.DDD.Core.Application.Validation.ErrorSeverity;
+using TestResultModelProperty = NorreRo.Engine.ViewModels.ViewModelPropertyEx<PRIRONOR.Certificates.Shared.Enums.TestResult>;
 using ModelProperty = PRIRONOR.WPF.MVVM.ModelProperty.ViewModelProperty<bool>;
 using ModelPropertyNullableDecimal = PRIRONOR.WPF.MVVM.ModelProperty.ViewModelProperty<decimal?>;
 using NumericModelProperty = NorreRo.Engine.ViewModels.NumericViewModelPropertyEx<decimal>;
@@ -59,7 +59,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
         public ModelProperty IsEnabled { get; }
         public ModelPropertyNullableDecimal MPE { get; }
         public NumericModelProperty Error { get; }
-        public LytModel Result { get; }
+        public TestResultModelProperty Result { get; }
 
         public override AwiccTestType AwiccTestType => AwiccTestType.Static;
 
@@ -102,7 +102,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
 
             _courier = mediator ?? throw new ArgumentNullException(nameof(mediator));
 
-            Result = new LytModel(nameof(Result), translations, ViewModelPropertyOptions.Initialize) { Value = dto.Result };
+            Result = new TestResultModelProperty(nameof(Result), translations, ViewModelPropertyOptions.Initialize) { Value = dto.Result };
 
             Error = new NumericModelProperty(nameof(Error), translations, ViewModelPropertyOptions.Initialize) { Value = dto.Error };
 
@@ -148,7 +148,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
         /// </summary>
         private Result<Unit, IValidationState> RegisterValidateResult(Result<Unit, IValidationState> result, decimal value)
         {
-            var notLowErrors = result.IsSuccess ? null : result.Error.ToErrors().Where(x => x.Severity <= LaynetModel.Error);
+            var notLowErrors = result.IsSuccess ? null : result.Error.ToErrors().Where(x => x.Severity <= ErrorSeverity.Error);
 
             Indication.RegisterNotifiedResult(
                 ValidationStateBuilder.AppendErrors(
@@ -158,7 +158,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
 
             var lowErrors = result.IsSuccess
                 ? null
-                : result.Error.ToErrors().Where(x => x.Severity == LaynetModel.Validation);
+                : result.Error.ToErrors().Where(x => x.Severity == ErrorSeverity.Validation);
 
             var r = ValidationStateBuilder.AppendErrors(
                 ValidationStateBuilder.Pure(),
