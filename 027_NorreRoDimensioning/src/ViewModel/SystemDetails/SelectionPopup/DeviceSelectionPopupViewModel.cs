@@ -289,8 +289,8 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
 
         private bool FilterEquipment(object item)
         {
-            var teeqvm = item as DeviceViewModel;
-            return teeqvm != null ? teeqvm.MatchesFilter(this.Filter) : false;
+            var deviceViewModel = item as DeviceViewModel;
+            return deviceViewModel != null ? deviceViewModel.MatchesFilter(this.Filter) : false;
         }
 
         private void InitializeCollectionViewFiltering()
