@@ -611,9 +611,7 @@ namespace NorreRo.AWICC.Workflow {
                 .ConfigureAwait(true);
 
             // A failed services query counts as not selected.
-            var ret = servicesResult.IsSuccess && servicesResult.Value.Value;
-
-            return ret;
+            return servicesResult.IsSuccess && servicesResult.Value.Value;
         }
 
         private async Task<bool> PreventativeMaintenanceSelected(CancellationToken cancellationToken) {
@@ -625,9 +623,7 @@ namespace NorreRo.AWICC.Workflow {
                 .ConfigureAwait(true);
 
             // A failed services query counts as not selected.
-            var ret = servicesResult.IsSuccess && servicesResult.Value.Value;
-
-            return ret;
+            return servicesResult.IsSuccess && servicesResult.Value.Value;
         }
 
         private async Task<bool> IsSkipAsFound(CancellationToken cancellationToken) {
@@ -659,9 +655,7 @@ namespace NorreRo.AWICC.Workflow {
                 .Send(new PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetTestMethods.GetTestMethodsQuery(), cancellationToken)
                 .ConfigureAwait(true);
 
-            var ret = result.IsSuccess && result.Value.UseNonAWIControlInstrument.Value;
-
-            return ret;
+            return result.IsSuccess && result.Value.UseNonAWIControlInstrument.Value;
         }
 
         private async Task<bool> UseMID(CertificateWorkflowState state, CancellationToken cancellationToken) {
@@ -673,19 +667,15 @@ namespace NorreRo.AWICC.Workflow {
                 .ConfigureAwait(true);
 
             // A failed services query counts as MID not used.
-            var ret = result.IsSuccess && result.Value.MID;
-
-            return ret;
+            return result.IsSuccess && result.Value.MID;
         }
 
         private async Task<string> GetCertificateStage(CancellationToken cancellationToken) {
 
             // If the query fails, the result is null, which never equals the as-found stage name.
-            var ret = await _mediator.Send(new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage.GetCertificateStageQuery(), cancellationToken)
+            return await _mediator.Send(new PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Queries.GetCertificateStage.GetCertificateStageQuery(), cancellationToken)
                 .Match(stage => stage, _ => default)
                 .ConfigureAwait(false);
-
-            return ret;
         }
              
         protected override async Task OnFinish(CancellationToken cancellationToken) {
