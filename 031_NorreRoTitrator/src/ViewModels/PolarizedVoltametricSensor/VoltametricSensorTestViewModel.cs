@@ -109,9 +109,7 @@ namespace NorreRo.Titrator.ViewModels.PolarizedVoltametricSensor
                   {
                       throw new InvalidDataException("Invalid type of reading - expecting SourceInputTestPointReading");
                   }
-                  var retVal = GetSourceInputReading(x, sourceReading);
-
-                  return retVal;
+                  return GetSourceInputReading(x, sourceReading);
               }
                 ));
         }
