@@ -22,7 +22,7 @@ namespace NorreRo.Core.Service.Processes.Implementations
                 "mm\\:ss",
                 null,
                 out var timeSpan)
-            ? (TimeSpan?) timeSpan
+            ? timeSpan
             : null;
 
         public string ArmServiceUri => ConfigurationManager.AppSettings["ArmServiceUri"];
