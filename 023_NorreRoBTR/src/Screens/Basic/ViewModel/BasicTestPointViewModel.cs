@@ -55,7 +55,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
             TestLoad.ClipValueToMinMax = TestLoad.ClipValueToMax = TestLoad.ClipValueToMin = false;
 
             AddValidables(TestLoad);
-            AddNotifiables(TestLoad as INotifiable);
+            AddNotifiables(TestLoad);
         }
 
         public override async Task Initialize(System.Threading.CancellationToken cancellationToken)
@@ -120,7 +120,7 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                     _subscriptionManager.UnsubscribeAllSubscriptions(this);
 
                     RemoveValidables(TestLoad);
-                    RemoveNotifiables(TestLoad as INotifiable);
+                    RemoveNotifiables(TestLoad);
                     TestLoad.Dispose();
                 }
 
