@@ -36,7 +36,7 @@ public class SpecDataAsyncWeightSetsTypeMapper : IAsyncTypeMapper<BtrSpecData, D
             throw new ArgumentNullException(nameof(source));
         }
          // The device id is cast to int and unwrapped without checking whether creation succeeded.
-         var deviceId = DeviceId.Create((int)source.DeviceId).Value;
+         var deviceId = DeviceId.Create(source.DeviceId).Value;
         var allWs = await _weightSetsService.GetAllWeightSets(cancellationToken).ConfigureAwait(false);
 
         // Selected sets with no matching weight set number are dropped silently, so the candidate

@@ -58,7 +58,7 @@ namespace PRIRONOR.Certificates.BTR.Application.WeightSets.Queries.Handlers
                 // device or weight changes cannot alter a completed calibration.
                 if (deviceData.Item2.IsFinished)
                 {
-                    return new CmvConfigurationResponse {UseCmv = Lockable.Create(((WeightSetsModelBaseEntity) deviceData.Item2.WeightSets).UseCmv)};
+                    return new CmvConfigurationResponse {UseCmv = Lockable.Create(deviceData.Item2.WeightSets.UseCmv)};
                 }
 
                 var finestRangeOfDevice = deviceData.Item1.Ranges.GetFinestRangeByReadability();

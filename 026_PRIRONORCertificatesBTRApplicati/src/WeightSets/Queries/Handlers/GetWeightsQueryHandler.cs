@@ -48,7 +48,7 @@ public class GetWeightsQueryHandler : IRequestHandler<GetWeightsQuery, Result<We
                  // instead of throwing. Only after folding are the weights mapped to transfer
                  // data, so the array keeps the order of WeightIds.
                  return ValidationStateBuilder.Fold<WeightSetItemObject, LinkedList<WeightSetItemObject>>(
-                         request.WeightIds.Select(x => ((IWeightSetsProvider)weightSets).FindWeight(x)),
+                         request.WeightIds.Select(x => weightSets.FindWeight(x)),
                          LinkedList.Append<WeightSetItemObject>,
                          ValidationStateBuilder.Pure<LinkedList<WeightSetItemObject>>())
                      .Bind(coll => ValidationStateBuilder.Pure(coll.Select(x => _weightsMapper.Map(x)).ToArray()));
