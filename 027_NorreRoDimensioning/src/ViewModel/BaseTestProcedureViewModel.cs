@@ -161,7 +161,7 @@ namespace NorreRo.Dimensioning.ViewModel
                     // Raising the change again at context-idle priority makes the bound selector
                     // re-read SelectedBox, so it reverts if the change was declined.
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle,
-                        (Action)(() => RaisePropertyChanged("SelectedBox")));
+                        () => RaisePropertyChanged("SelectedBox"));
                 }
                 else
                 {

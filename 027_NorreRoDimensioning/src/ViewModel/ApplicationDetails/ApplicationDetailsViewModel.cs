@@ -263,7 +263,7 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
             CurrentCertificate.Device.ConveyorSpeed = CurrentCertificate.Device.Configuration.IsStaticDimensioner
                 ? null
                 : ConveyorSpeed == null
-                    ? (double?)null
+                    ? null
                     : ConveyorSpeed.Value.RoundTo(ConveyorSpeed.Value.GetFullDecimalCount());
 
             CurrentCertificate.Device.SealedEventCounter = SealedEventCounter;
@@ -289,7 +289,7 @@ namespace NorreRo.Dimensioning.ViewModel.ApplicationDetails
 
             // Same rounding rule as the conveyor speed. An empty temperature stays null.
             CurrentCertificate.Device.ApproximateTemperature = ApproximateTemperature == null
-                                                                   ? (double?)null
+                                                                   ? null
                                                                    : ApproximateTemperature?.RoundTo(ApproximateTemperature?.GetFullDecimalCount() ?? 0);
             // The certificate never receives a null unit. No selection is stored as an empty
             // string.

@@ -37,7 +37,7 @@ namespace NorreRo.Dimensioning.ViewModel.ClippingZone
             // else as fail.
             var screenVM = new ClippingZoneReadingViewModel(parentListener, isAsLeft, testPoint.TestPointOrderNumber, testPoint.TestPointName.Value, 
                 reading.StatusOfCollectedReadings == IndicationResult.Na ?
-                    (includeNa ? PassFailNaOption.Na : (PassFailNaOption?)null) : reading.StatusOfCollectedReadings == IndicationResult.Pass ? PassFailNaOption.Pass : PassFailNaOption.Fail, includeNa);
+                    (includeNa ? PassFailNaOption.Na : null) : reading.StatusOfCollectedReadings == IndicationResult.Pass ? PassFailNaOption.Pass : PassFailNaOption.Fail, includeNa);
             screenVM.AddIsValidListener(parentListener);
             return screenVM;
         }

@@ -188,7 +188,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                     // The field is written only inside the confirmation callback, so a declined
                     // change leaves the previous value in place. The null check lets the first
                     // assignment, made during construction, go through without a prompt.
-                    ScreenEventManager.RaiseVerifyChange(((BaseTestRunViewModel<DimensioningCertificate>)BaseViewModel).Translations["VerifyBoxChange"],
+                    ScreenEventManager.RaiseVerifyChange(BaseViewModel.Translations["VerifyBoxChange"],
                         () =>
                     {
                         _useCustomBoxForMaxAssessmentSelectedOption = value;
@@ -200,7 +200,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                     // back to the old value if the change was declined.
                     Application.Current.Dispatcher.BeginInvoke(
                         DispatcherPriority.ContextIdle,
-                        (Action) (() => RaisePropertyChanged(nameof(UseCustomBoxForMaxAssessmentSelectedOption))));
+                        () => RaisePropertyChanged(nameof(UseCustomBoxForMaxAssessmentSelectedOption)));
                 }
                 else
                 {
@@ -219,7 +219,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                 // one. The first assignment and clearing to null apply immediately.
                 if (MaxAssessmentSelectedBox != null && !MaxAssessmentSelectedBox.Equals(value) && value != null)
                 {
-                    ScreenEventManager.RaiseVerifyChange(((BaseTestRunViewModel<DimensioningCertificate>)BaseViewModel).Translations["VerifyBoxChange"],
+                    ScreenEventManager.RaiseVerifyChange(BaseViewModel.Translations["VerifyBoxChange"],
                         () =>
                         {
                             // On confirmation the max test value is reloaded with the new box's
@@ -230,10 +230,10 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
 
                     // The deferred notification lets the combo box snap back to the kept box when
                     // the change is declined.
-                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    Application.Current.Dispatcher.BeginInvoke(() =>
                     {
                         RaisePropertyChanged("MaxAssessmentSelectedBox");
-                    }), DispatcherPriority.ContextIdle);
+                    }, DispatcherPriority.ContextIdle);
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                 {
                     // The field changes only if the technician confirms. The first assignment,
                     // when the field is still null, skips the prompt.
-                    ScreenEventManager.RaiseVerifyChange(((BaseTestRunViewModel<DimensioningCertificate>)BaseViewModel).Translations["VerifyBoxChange"],
+                    ScreenEventManager.RaiseVerifyChange(BaseViewModel.Translations["VerifyBoxChange"],
                         () =>
                         {
                             _useCustomBoxForMinAssessmentSelectedOption = value;
@@ -274,7 +274,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance
                     // remains after confirmation.
                     Application.Current.Dispatcher.BeginInvoke(
                         DispatcherPriority.ContextIdle,
-                        (Action) (() => RaisePropertyChanged(nameof(UseCustomBoxForMinAssessmentSelectedOption))));
+                        () => RaisePropertyChanged(nameof(UseCustomBoxForMinAssessmentSelectedOption)));
                 }
                 else
                 {

@@ -243,7 +243,7 @@ namespace NorreRo.Dimensioning.ViewModel.EquipmentSelection
 			// Only type 20 equipment that is not deleted is listed. The counter numbers the boxes
 			// 1, 2, 3 in the order they are listed, and only because ToList forces that order
 			// once.
-			return ((IEnumerable<Equipment>)ServiceLocator.Current.GetInstance<IArmService>().GetAllEquipment())
+			return ServiceLocator.Current.GetInstance<IArmService>().GetAllEquipment()
 				.Where(x => x.EquipmentType.Id == 20L)
 				.Select(x => new
 				{

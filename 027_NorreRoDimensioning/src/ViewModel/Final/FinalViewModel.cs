@@ -48,7 +48,7 @@ namespace NorreRo.Dimensioning.ViewModel.Final
          // chosen yet.
          SelectedSystemSealedOnDepartureOption = 
              CurrentCertificate.Device.SystemSealedOnDeparture != null ? 
-           CurrentCertificate.Device.SystemSealedOnDeparture.Value : (YesNoNaOption?)null;
+           CurrentCertificate.Device.SystemSealedOnDeparture.Value : null;
 
          // default initialization of this screen
          AsFoundCalibrationDate = CurrentCertificate.DefaultAsFoundCalibrationDate.Value;

@@ -427,7 +427,7 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails
             // selection is cleared and adding is disabled.
             SelectedAdditionalDeviceType = AdditionalDeviceTypes.Any()
                 ? AdditionalDeviceTypes.FirstOrDefault().Key
-                : (AdditionalDeviceType?)null;
+                : null;
 
             RaisePropertyChanged("AdditionalDeviceTypes");
             RaisePropertyChanged("AddAdditionalDeviceEnabled");

@@ -89,7 +89,7 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalPerformance.Dynamic
             LocationOption testPointNameTranslationKey)
             : base(parentListener, isAsLeft, testPointOrder, unitOfMeasure, isReadingForMinAssessment)
         {
-            ((MiraCalBaseViewModel)parentListener.BaseViewModel).TranslationsUpdatedHandler += TranslationsUpdated;
+            parentListener.BaseViewModel.TranslationsUpdatedHandler += TranslationsUpdated;
             LocationOption = testPointNameTranslationKey;
 
             // Translations are read through the parent on every call, so the label follows the
