@@ -46,7 +46,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
           this._mapper.Map<SystemDefinition4000TOCe, SystemDefinition4000TOCeVM>(systemDefinition4000TonC, this);
           // The specification's comments are dropped so they are not carried into a new
           // certificate.
-          this.Comments = (string) null;
+          this.Comments = null;
         }
       }
       // Runs for new certificates only, with or without a specification, and replaces any mapped
@@ -61,7 +61,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
       // A new object is built on every save, so the certificate's earlier system definition is
       // replaced, not updated.
       SystemDefinition4000TOCe systemDefinition4000TonC = this._certificateDataFactory.CreateSystemDefinitionFor4000TOCe();
-      this.CurrentCertificate.SystemDefinitionData = (SystemDefinitionBase) this._mapper.Map<SystemDefinition4000TOCeVM, SystemDefinition4000TOCe>(this, systemDefinition4000TonC);
+      this.CurrentCertificate.SystemDefinitionData = this._mapper.Map<SystemDefinition4000TOCeVM, SystemDefinition4000TOCe>(this, systemDefinition4000TonC);
     }
 
     public DateTime? DateOfTest
@@ -79,7 +79,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (dateOfTest.HasValue == nullable.HasValue && (!dateOfTest.HasValue || dateOfTest.GetValueOrDefault() == nullable.GetValueOrDefault()))
           return;
         this._dateOfTest = value;
-        this.RaisePropertyChanged<DateTime?>((System.Linq.Expressions.Expression<Func<DateTime?>>) (() => this.DateOfTest));
+        this.RaisePropertyChanged<DateTime?>(() => this.DateOfTest);
       }
     }
 
@@ -94,7 +94,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._tocSensorPartNo == value)
           return;
         this._tocSensorPartNo = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.TOCSensorPartNo));
+        this.RaisePropertyChanged<string>(() => this.TOCSensorPartNo);
       }
     }
 
@@ -109,7 +109,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._tocSensorSerialNo == value)
           return;
         this._tocSensorSerialNo = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.TOCSensorSerialNo));
+        this.RaisePropertyChanged<string>(() => this.TOCSensorSerialNo);
       }
     }
 
@@ -125,7 +125,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
           return;
         this._comments = value;
         // The notice names CommentsLength so the bound character counter refreshes.
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.CommentsLength));
+        this.RaisePropertyChanged<string>(() => this.CommentsLength);
       }
     }
 
@@ -134,7 +134,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
       get
       {
         // Null or empty comments show "0/500"; "abc" shows "3/500".
-        return string.Format("{0}/{1}", (object) (this.Comments.IsNotNullOrEmpty<char>() ? this.Comments.Length : 0), (object) 500);
+        return string.Format("{0}/{1}", (this.Comments.IsNotNullOrEmpty<char>() ? this.Comments.Length : 0), 500);
       }
     }
 
@@ -149,7 +149,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._m300TOCModelNo == value)
           return;
         this._m300TOCModelNo = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.M300TOCModelNo));
+        this.RaisePropertyChanged<string>(() => this.M300TOCModelNo);
       }
     }
 
@@ -164,7 +164,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._m300TOCSerialNo == value)
           return;
         this._m300TOCSerialNo = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.M300TOCSerialNo));
+        this.RaisePropertyChanged<string>(() => this.M300TOCSerialNo);
       }
     }
 
@@ -179,7 +179,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._firmwareVersion == value)
           return;
         this._firmwareVersion = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.FirmwareVersion));
+        this.RaisePropertyChanged<string>(() => this.FirmwareVersion);
       }
     }
 
@@ -194,7 +194,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._softwareVersion == value)
           return;
         this._softwareVersion = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.SoftwareVersion));
+        this.RaisePropertyChanged<string>(() => this.SoftwareVersion);
       }
     }
 
@@ -209,7 +209,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._tocSensorId == value)
           return;
         this._tocSensorId = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.TOCSensorId));
+        this.RaisePropertyChanged<string>(() => this.TOCSensorId);
       }
     }
 
@@ -224,7 +224,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._localReference == value)
           return;
         this._localReference = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.LocalReference));
+        this.RaisePropertyChanged<string>(() => this.LocalReference);
       }
     }
 
@@ -239,7 +239,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._m300TOCMasterVersion == value)
           return;
         this._m300TOCMasterVersion = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.M300TOCMasterVersion));
+        this.RaisePropertyChanged<string>(() => this.M300TOCMasterVersion);
       }
     }
 
@@ -254,7 +254,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._m300TOCCommVersion == value)
           return;
         this._m300TOCCommVersion = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.M300TOCCommVersion));
+        this.RaisePropertyChanged<string>(() => this.M300TOCCommVersion);
       }
     }
 
@@ -269,7 +269,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
         if (this._m300TOCId == value)
           return;
         this._m300TOCId = value;
-        this.RaisePropertyChanged<string>((System.Linq.Expressions.Expression<Func<string>>) (() => this.M300TOCId));
+        this.RaisePropertyChanged<string>(() => this.M300TOCId);
       }
     }
 

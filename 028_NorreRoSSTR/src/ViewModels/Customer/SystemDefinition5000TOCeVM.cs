@@ -74,7 +74,7 @@ namespace NorreRo.SSTR.ViewModels.Customer
             // replaced rather than edited in place.
             SystemDefinition5000TOCe systemDefin = _certificateDataFactory.CreateSystemDefinitionFor5000TOCe();
             // The cast is needed because SystemDefinitionData is typed as the base class.
-            CurrentCertificate.SystemDefinitionData = (SystemDefinitionBase)_mapper.Map<SystemDefinition5000TOCeVM, SystemDefinition5000TOCe>(this, systemDefin);
+            CurrentCertificate.SystemDefinitionData = _mapper.Map<SystemDefinition5000TOCeVM, SystemDefinition5000TOCe>(this, systemDefin);
         }
 
 
