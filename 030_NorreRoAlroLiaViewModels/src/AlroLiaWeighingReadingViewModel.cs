@@ -260,13 +260,13 @@ namespace NorreRo.AlroLia.ViewModels
         private void ShowToleranceDeviationPopup()
         {
             // Queued so that the popup opens after the change that triggered it has finished.
-            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() =>
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, () =>
             {
                 var popup = new MPEErrorPopupViewModel();
                 TestViewModel.BaseViewModel.ShowPopup(popup);
                 ManualResult = popup.Result;
                 TestViewModel.MPEStatementDisplayed = true;
-            }));
+            });
         }
 
         /// <summary>A value as stored, in the reading's display format.</summary>

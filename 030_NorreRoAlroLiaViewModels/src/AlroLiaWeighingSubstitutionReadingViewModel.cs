@@ -78,7 +78,7 @@ namespace NorreRo.AlroLia.ViewModels
                 RaisePropertyChanged(() => SubstitutionLoad);
                 SubstitutionLoadRounded = value.HasValue
                     ? value.Value.RoundToNearest(CurrentCertificate.Device.GetReadability(value.Value))
-                    : (double?)null;
+                    : null;
             }
         }
 

@@ -410,18 +410,18 @@ namespace NorreRo.AlroLia.ViewModels
             base.Save();
 
             CurrentCertificate.Device.PlatformSize = PlatformSize;
-            CurrentCertificate.Device.PlatformUnitOfMeasure = PlatformUnitOfMeasure == null ? null : (PlatformUnitOfMeasures?)PlatformUnitOfMeasure.Value;
-            CurrentCertificate.Device.DeckMaterial = DeckMaterial == null ? null : (DeckMaterials?)DeckMaterial.Value;
+            CurrentCertificate.Device.PlatformUnitOfMeasure = PlatformUnitOfMeasure == null ? null : PlatformUnitOfMeasure.Value;
+            CurrentCertificate.Device.DeckMaterial = DeckMaterial == null ? null : DeckMaterial.Value;
             CurrentCertificate.Device.CustomDeckMaterial = CustomDeckMaterial;
-            CurrentCertificate.Device.ApproachMaterial = ApproachMaterial == null ? null : (ApproachMaterials?)ApproachMaterial.Value;
+            CurrentCertificate.Device.ApproachMaterial = ApproachMaterial == null ? null : ApproachMaterial.Value;
             CurrentCertificate.Device.CustomApproachMaterial = CustomApproachMaterial;
-            CurrentCertificate.Device.FoundationType = FoundationType == null ? null : (FoundationTypes?)FoundationType.Value;
+            CurrentCertificate.Device.FoundationType = FoundationType == null ? null : FoundationType.Value;
             CurrentCertificate.Device.Location = Location;
             CurrentCertificate.Device.ScaleBlanksAt = ScaleBlanksAt;
             CurrentCertificate.Device.MinimumWeight = MinimumWeight;
-            CurrentCertificate.Device.SealedOnArrival = Sealed == null ? null : (YesNoOptions?)Sealed.Value;
-            CurrentCertificate.Device.TrucksPerDay = TrucksPerDay == null ? null : (TrucksPerDayOptions?)TrucksPerDay.Value;
-            CurrentCertificate.Device.RfiEmiTests = RfiEmiTests == null ? null : (YesNoOptions?)RfiEmiTests.Value;
+            CurrentCertificate.Device.SealedOnArrival = Sealed == null ? null : Sealed.Value;
+            CurrentCertificate.Device.TrucksPerDay = TrucksPerDay == null ? null : TrucksPerDay.Value;
+            CurrentCertificate.Device.RfiEmiTests = RfiEmiTests == null ? null : RfiEmiTests.Value;
             CurrentCertificate.Device.Calm = Calm;
             CurrentCertificate.Device.Wind = Wind;
             CurrentCertificate.Device.Rain = Rain;
@@ -429,8 +429,8 @@ namespace NorreRo.AlroLia.ViewModels
             CurrentCertificate.Device.Ice = Ice;
             CurrentCertificate.Device.Sunny = Sunny;
             CurrentCertificate.Device.ApproximateTemperature = ApproximateTemperature;
-            CurrentCertificate.Device.ApproximateTemperatureUnitOfMeasure = ApproximateTemperatureUnitOfMeasure == null ? null : (TemperatureUnitOfMeasures?)ApproximateTemperatureUnitOfMeasure.Value;
-            CurrentCertificate.Device.AgeOfScale = AgeOfScale == null ? null : (AgeOfScaleOptions?)AgeOfScale.Value;
+            CurrentCertificate.Device.ApproximateTemperatureUnitOfMeasure = ApproximateTemperatureUnitOfMeasure == null ? null : ApproximateTemperatureUnitOfMeasure.Value;
+            CurrentCertificate.Device.AgeOfScale = AgeOfScale == null ? null : AgeOfScale.Value;
             CurrentCertificate.Device.AvailableStandardMasses = AvailableStandardMasses;
             CurrentCertificate.Device.No6B0 = No6B0;
             CurrentCertificate.Device.MinimumWeightOIML = MinimumWeightOIML;

@@ -672,7 +672,7 @@ namespace NorreRo.AlroLia.ViewModels
             CurrentCertificate.Device.PlatformApprovalNumber = PlatformApprovalNumber;
             // A missing selection is saved as a null enum value, not as Unspecified, so "never
             // chosen" and "chosen Unspecified" stay different.
-            CurrentCertificate.Device.LoadCellType = LoadCellType == null ? (LoadCellTypes?)null : LoadCellType.Value;
+            CurrentCertificate.Device.LoadCellType = LoadCellType == null ? null : LoadCellType.Value;
             CurrentCertificate.Device.CustomLoadCellType = CustomLoadCellType;
             CurrentCertificate.Device.LoadCellManufacturer = LoadCellManufacturer;
             CurrentCertificate.Device.LoadCellModel = LoadCellModel;
@@ -686,13 +686,13 @@ namespace NorreRo.AlroLia.ViewModels
 
             CurrentCertificate.Device.Peripheral1SerialNumber = Peripheral1SerialNumber;
             // Peripheral types follow the same rule: no selection is stored as null.
-            CurrentCertificate.Device.Peripheral1Type = Peripheral1Type == null ? (PeripheralTypes?)null : Peripheral1Type.Value;
+            CurrentCertificate.Device.Peripheral1Type = Peripheral1Type == null ? null : Peripheral1Type.Value;
             CurrentCertificate.Device.CustomPeripheral1Type = CustomPeripheral1Type;
             CurrentCertificate.Device.Peripheral1Manufacturer = Peripheral1Manufacturer;
             CurrentCertificate.Device.Peripheral1Model = Peripheral1Model;
 
             CurrentCertificate.Device.Peripheral2SerialNumber = Peripheral2SerialNumber;
-            CurrentCertificate.Device.Peripheral2Type = Peripheral2Type == null ? (PeripheralTypes?)null : Peripheral2Type.Value;
+            CurrentCertificate.Device.Peripheral2Type = Peripheral2Type == null ? null : Peripheral2Type.Value;
             CurrentCertificate.Device.CustomPeripheral2Type = CustomPeripheral2Type;
             CurrentCertificate.Device.Peripheral2Manufacturer = Peripheral2Manufacturer;
             CurrentCertificate.Device.Peripheral2Model = Peripheral2Model;

@@ -99,7 +99,7 @@ namespace NorreRo.AlroLia.ViewModels
                 CurrentCertificate.VehicleScaleCertificateType = CertificateType.Value;
             }
             // The tolerance type may be null, so it is stored as a nullable.
-            CurrentCertificate.VehicleScaleApplicableOimlToleranceType = (ApplicableToleranceType != null) ? ApplicableToleranceType.Value : (VehicleScaleApplicableOIMLToleranceTypes?) null;
+            CurrentCertificate.VehicleScaleApplicableOimlToleranceType = (ApplicableToleranceType != null) ? ApplicableToleranceType.Value : null;
             
             // Snapshot used later by HaveChangesBeenMade to detect edits.
             PreviousCopy = this.Clone();

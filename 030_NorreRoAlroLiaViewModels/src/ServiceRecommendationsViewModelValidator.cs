@@ -89,7 +89,7 @@ namespace NorreRo.AlroLia.ViewModels
             // is skipped and line 81 reports the error instead.
             RuleFor(x => x.PreventativeMaintenanceFrequency)
                 .NotNull()
-                .When(x => (object)x.IncreasePreventativeMaintenanceVisits != null && x.IncreasePreventativeMaintenanceVisits.Value == YesNoOptions.Yes)
+                .When(x => x.IncreasePreventativeMaintenanceVisits != null && x.IncreasePreventativeMaintenanceVisits.Value == YesNoOptions.Yes)
                 .WithMessage("PreventativeMaintenanceFrequencyRequired");
 
             // This is checked regardless of the maintenance-visits answer, unlike the frequency.

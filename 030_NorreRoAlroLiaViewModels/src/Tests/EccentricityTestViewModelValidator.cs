@@ -32,7 +32,7 @@ namespace NorreRo.AlroLia.ViewModels.Tests
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.UseIndividualLoadCells).Must(x => x).When(vm => !vm.UseMidSpans && !vm.UseSections),
               "NoOptionsEnabledForSectionsMidspansAndLoadCells");
 
-            DefaultValidatorOptions.WithMessage(RuleFor(x => x.SubstitutionMethod).Must((vm, m) => (object)vm.SubstitutionMethod != null)
+            DefaultValidatorOptions.WithMessage(RuleFor(x => x.SubstitutionMethod).Must((vm, m) => vm.SubstitutionMethod != null)
                 .When(vm => vm.UseSubstitutionMethod), "SubstitutionRequiredEccentricity");
 
             // Inclusive on both ends, and applied only under substitution, so the bounds are

@@ -934,14 +934,14 @@ namespace NorreRo.AlroLia.ViewModels.Tests
                         // The popup is queued at background priority, so it opens after the
                         // current property change has finished instead of inside the setter that
                         // triggered it.
-                        Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() =>
+                        Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, () =>
                         {
                             var toleranceDeviation = new MPEErrorPopupViewModel();
                             TestViewModel.BaseViewModel.ShowPopup(toleranceDeviation);
                             ManualResult = toleranceDeviation.Result;
                             TestViewModel.MPEStatementDisplayed = true;
                             RaisePropertyChanged(() => Result);
-                        }));
+                        });
                     }
                 }
 
