@@ -128,7 +128,7 @@ namespace NorreRo.Titrator.ViewModels.CarrierGasFlow
 		{
 			// Difference is display minus flow, e.g. 50.3 - 50.0 = 0.3; null when either value is
 			// missing.
-			Difference = DisplayValue.HasValue && FlowValue.HasValue ? DisplayValue.GetValueOrDefault() - FlowValue.GetValueOrDefault() : (Double?) null;
+			Difference = DisplayValue.HasValue && FlowValue.HasValue ? DisplayValue.GetValueOrDefault() - FlowValue.GetValueOrDefault() : null;
 			// Pass when |difference| <= limit, e.g. 0.3 with limit 0.5 passes. With no limit the
 			// comparison is false, giving Fail.
 			Model.Result = Difference.HasValue ? (Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail) : IndicationResult.Na;

@@ -66,7 +66,7 @@ namespace NorreRo.Titrator.ViewModels.GeneratorCurrent
 				var reading = (GeneratorCurrentTestPointReading)(isAsLeftTest ? x.AsLeftReading : x.AsFoundReading);
 				var row = new GeneratorCurrentReading(this, x.TestPointOrder, x.TestPointValue, x.TestPointValue.Format, reading.ReadingValue,
 					reading.VoltageReading, reading.ReadingValue.Format, x.UnitOfMeasure, reading.Tolerance, reading.Tolerance?.Format, x.IsOptional,
-					x.CertifiedResistorValue, x.IsOptional ? () => PerformOptionalTests : (Func<bool>)null);
+					x.CertifiedResistorValue, x.IsOptional ? () => PerformOptionalTests : null);
 				OptionalTestRequiredChanged += row.FieldRequiredChanged;
 				return row;
 			}));

@@ -127,7 +127,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
         {
             // Difference is display minus reference and stays null until both are entered; for
             // example 105.0 shown and 104.6 measured gives 0.4.
-            Difference = (DisplayValue != null && ActualValue != null) ? (double?)(DisplayValue - ActualValue) : null;
+            Difference = (DisplayValue != null && ActualValue != null) ? (DisplayValue - ActualValue) : null;
             // A null LimitOfError makes the lifted comparison false, so a point with both values
             // but no limit is judged Fail rather than NotAssigned.
             Model.Result = Difference == null ? IndicationResult.Na : Math.Abs(Difference.Value) <= LimitOfError ? IndicationResult.Pass : IndicationResult.Fail;  

@@ -131,7 +131,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredOvenTemperature
         {
             // If either reading is missing, the difference becomes null instead of using a
             // default.
-            Difference = DisplayValue.HasValue && DisplayValueAfterTime.HasValue ? DisplayValue - DisplayValueAfterTime : (double?)null;
+            Difference = DisplayValue.HasValue && DisplayValueAfterTime.HasValue ? DisplayValue - DisplayValueAfterTime : null;
 
             // With a null LimitOfError the comparison is false, so a point that has a difference
             // fails. With no difference the result is NotApplicable.

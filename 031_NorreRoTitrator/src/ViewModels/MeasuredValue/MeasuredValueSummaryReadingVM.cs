@@ -281,20 +281,20 @@ namespace NorreRo.Titrator.ViewModels.MeasuredValue {
 
             // Each statistic appears only when every reading of its kind is filled in, so a partly
             // entered series shows nothing rather than a misleading value.
-            ReferenceAverage = hasAllReferenceReadings ? readings.Average(r => r.ReferenceValue) : (double?)null;
+            ReferenceAverage = hasAllReferenceReadings ? readings.Average(r => r.ReferenceValue) : null;
             // The result is multiplied by 1000 to show the standard deviation in the smaller unit;
             // for example, 0.002 becomes 2.
-            ReferenceStandardDeviation = hasAllReferenceReadings ? (calc.GetStandardDeviation(readings.Select(r => r.ReferenceValue.Value).ToList()) * 1000) : (double?)null;
+            ReferenceStandardDeviation = hasAllReferenceReadings ? (calc.GetStandardDeviation(readings.Select(r => r.ReferenceValue.Value).ToList()) * 1000) : null;
 
-            SeriesAverage = hasAllSeriesReadings ? readings.Average(r => r.SeriesValue) : (double?)null;
-            SeriesStandardDeviation = hasAllSeriesReadings ? (calc.GetStandardDeviation(readings.Select(r => r.SeriesValue.Value).ToList()) * 1000) : (double?)null;
+            SeriesAverage = hasAllSeriesReadings ? readings.Average(r => r.SeriesValue) : null;
+            SeriesStandardDeviation = hasAllSeriesReadings ? (calc.GetStandardDeviation(readings.Select(r => r.SeriesValue.Value).ToList()) * 1000) : null;
             
             // The certified volume is scaled by the ratio of series to reference; for example, a
             // certified 10.000 with averages 9.98 and 10.00 gives 9.98. A reference average of
             // zero or less gives 0 rather than a division.
             AbsoluteVolume = hasAllReferenceReadings && hasAllSeriesReadings
                 ? (ReferenceAverage > 0 ? EquipmentDetail?.CertifiedVolume * (SeriesAverage / ReferenceAverage) : 0)
-                : (double?)null;
+                : null;
             // Lifted arithmetic keeps this null whenever either operand is null; for example, 9.98
             // against 10.00 tested gives -20 after scaling by 1000.
             AbsoluteDeviation = (AbsoluteVolume - VolumeTested) * 1000;

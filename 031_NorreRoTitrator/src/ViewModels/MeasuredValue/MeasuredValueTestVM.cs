@@ -84,7 +84,7 @@ namespace NorreRo.Titrator.ViewModels.MeasuredValue {
 
             Uncertainty = calcUncertainty;
             
-            ((NorreRo.Core.ViewModels.BaseValidatingViewModel)base.BaseViewModel).RefreshMessages();
+            base.BaseViewModel.RefreshMessages();
         }
 
         /// <summary>

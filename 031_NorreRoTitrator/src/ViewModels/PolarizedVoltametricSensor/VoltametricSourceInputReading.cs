@@ -110,7 +110,7 @@ namespace NorreRo.Titrator.ViewModels.PolarizedVoltametricSensor
 
         public virtual SourceInputTestPoint ToModel()
         {
-            return new SourceInputTestPoint(OrderNbr, TestValue, ReadingFormatString, UnitOfMeasure, CertifiedResistorValueInOhms, CertifiedResistorFormatString, ResistorUiValue, new SourceInputTestPointReading(Reading.GetValueOrDefault(), NegativeVoltageReading.GetValueOrDefault(), ReadingFormatString, MeasuredValue, ReadingFormatString, Tolerance, ReadingFormatString, Result, (double?)null, null, MeasuredValue, ReadingFormatString));
+            return new SourceInputTestPoint(OrderNbr, TestValue, ReadingFormatString, UnitOfMeasure, CertifiedResistorValueInOhms, CertifiedResistorFormatString, ResistorUiValue, new SourceInputTestPointReading(Reading.GetValueOrDefault(), NegativeVoltageReading.GetValueOrDefault(), ReadingFormatString, MeasuredValue, ReadingFormatString, Tolerance, ReadingFormatString, Result, null, null, MeasuredValue, ReadingFormatString));
         }
 
         private void OnInputChanged(EventArgs e)
