@@ -99,7 +99,7 @@ namespace PRIRONOR.Certificates.EP.Storage.Models.Common
                     DictionaryValueType type;
 
                     // Convert
-                    value = DeserializeValue(!Enum.TryParse<DictionaryValueType>(strType, true, out type) ? (DictionaryValueType?)null : type, reader.ReadContentAsString());
+                    value = DeserializeValue(!Enum.TryParse<DictionaryValueType>(strType, true, out type) ? null : type, reader.ReadContentAsString());
                     // Leaves the reader at the next sibling item, or at the container end tag that
                     // ends the loop.
                     reader.ReadEndElement();
