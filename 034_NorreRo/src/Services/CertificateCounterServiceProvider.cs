@@ -22,7 +22,7 @@ namespace NorreRo.Services
     public ICertificateCounterService GetCertificateCounterService(bool sample)
     {
       return sample
-        ? (ICertificateCounterService) new SampleCertificateCounterService(_counterAccess)
+        ? new SampleCertificateCounterService(_counterAccess)
         : new RegularCertificateCounterService(_counterAccess);
     }
   }

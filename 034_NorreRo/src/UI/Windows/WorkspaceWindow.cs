@@ -281,7 +281,7 @@ namespace NorreRo.UI.Windows
         // only replaced below.
         if (WorkspaceModel.Title != null)
         {
-          ((IChangeable) WorkspaceModel.Title).AfterChange -= TitleOnAfterChange;
+          WorkspaceModel.Title.AfterChange -= TitleOnAfterChange;
         }
       }
 
@@ -297,7 +297,7 @@ namespace NorreRo.UI.Windows
       if (WorkspaceModel.Title != null)
       {
         Title = workspaceModel.Title.Value;
-        ((IChangeable) WorkspaceModel.Title).AfterChange += TitleOnAfterChange;
+        WorkspaceModel.Title.AfterChange += TitleOnAfterChange;
       }
 
       // Before the window loads, the Loaded handler initializes; after that, the new model is
