@@ -142,7 +142,7 @@ namespace NorreRo.Acc.Installers
                 {
                     for (int index = 0; index < accBaseViewModel.CurrentCertificate.Device.Ranges.Count; index++)
                     {
-                        PRIRONOR.Certificates.Common.Models.Range rangeCurrent = accBaseViewModel.CurrentCertificate.Device.Ranges[index] as PRIRONOR.Certificates.Common.Models.Range;
+                        PRIRONOR.Certificates.Common.Models.Range rangeCurrent = accBaseViewModel.CurrentCertificate.Device.Ranges[index];
                         // Ranges are paired by Number rather than by position. First throws if the
                         // specification has no range with that Number, and a range entry that is
                         // not a Range makes rangeCurrent null.

@@ -81,7 +81,7 @@ namespace NorreRo.Acc.ViewModels
         }
 
         /// <summary> The indication entered. </summary>
-        public double? Indication => HasReading ? Reading : (double?)null;
+        public double? Indication => HasReading ? Reading : null;
 
         protected override void ReadingUpdated(double load, double tare = 0)
         {

@@ -91,7 +91,7 @@ namespace NorreRo.Acc.ViewModels.Tests
         public void UpdateMaximumDeviation()
         {
             var deviations = _readings.Skip(1).Where(x => x.Deviation.HasValue).Select(x => Math.Abs(x.Deviation.Value)).ToList();
-            MaximumDeviation = deviations.Count > 0 ? deviations.Max() : (double?)null;
+            MaximumDeviation = deviations.Count > 0 ? deviations.Max() : null;
             ToleranceComponent.UpdateTolerance();
             RaisePropertyChanged(() => Result);
         }

@@ -43,7 +43,7 @@ namespace NorreRo.Acc.ViewModels.Tests
                 Max = load.Max;
                 IsLocked = load.IsLocked;
                 WeightsSelectedForTest = new List<WeightEquipment>();
-                ToleranceComponent = Proxy.Current.Get<IToleranceProvider>().GetToleranceComponent(CurrentCertificate, null, null, () => Deviation.HasValue ? Math.Abs(Deviation.Value) : (double?)null, null,
+                ToleranceComponent = Proxy.Current.Get<IToleranceProvider>().GetToleranceComponent(CurrentCertificate, null, null, () => Deviation.HasValue ? Math.Abs(Deviation.Value) : null, null,
                     load, TestType.ErrorOfIndication, CurrentCertificate.SelectedToleranceAnnex.HasFlag(ToleranceType.Customer), false, TestPoint);
                 if (ToleranceComponent is CustomTolerance custom)
                     custom.ToleranceValue = CurrentCertificate.CustomerTolerances?.ErrorOfIndicationPoints.FirstOrDefault(x => x.TestPoint == TestPoint)?.Tolerance?.Actual;
@@ -114,7 +114,7 @@ namespace NorreRo.Acc.ViewModels.Tests
             public ToleranceBase ToleranceComponent { get; }
 
             /// <summary> The indication less the load (the calibrated mass value when one is used). </summary>
-            public double? Deviation => Indication.HasValue ? Indication.Value - (CurrentCertificate.UseCmv && Cmv.HasValue ? Cmv.Value : TestLoad) : (double?)null;
+            public double? Deviation => Indication.HasValue ? Indication.Value - (CurrentCertificate.UseCmv && Cmv.HasValue ? Cmv.Value : TestLoad) : null;
 
             public IndicationResult Result => NotPerformed || !Indication.HasValue ? IndicationResult.Na : ToleranceComponent.ToleranceDeviationResult;
 

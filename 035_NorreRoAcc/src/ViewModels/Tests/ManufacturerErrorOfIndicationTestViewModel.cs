@@ -43,7 +43,7 @@ namespace NorreRo.Acc.ViewModels.Tests
             get
             {
                 var deviations = Readings.Where(x => !x.NotPerformed && x.Deviation.HasValue).Select(x => x.Deviation.Value).ToList();
-                return deviations.Count > 0 ? deviations.Average() : (double?)null;
+                return deviations.Count > 0 ? deviations.Average() : null;
             }
         }
 

@@ -105,7 +105,7 @@ namespace NorreRo.Acc.Models.Tolerance.Repeatability
         public void UpdateDeviations()
         {
             var deviations = EnteredDeviations();
-            MaximumDeviation = deviations.Count > 1 ? (deviations.Max() - deviations.Min()).RoundToNearest(Readability) : (double?)null;
+            MaximumDeviation = deviations.Count > 1 ? (deviations.Max() - deviations.Min()).RoundToNearest(Readability) : null;
             UpdateStandardDeviation();
             ToleranceComponent?.UpdateTolerance();
             RaisePropertyChanged(() => Result);
