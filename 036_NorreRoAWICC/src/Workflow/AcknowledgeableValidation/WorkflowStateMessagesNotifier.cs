@@ -136,7 +136,7 @@ internal sealed class WorkflowStateMessagesNotifier : IWorkflowMessagesNotifier
         return messages.Select(x => x switch
         {
             { ErrorCode: "ResumeScreensInvalid" } =>
-                new ResumeScreenInvalidAckError(x, state) as AckValidationError,
+                new ResumeScreenInvalidAckError(x, state),
             _ => new AckValidationError(x, state)
         });
     }

@@ -64,11 +64,11 @@ public class DeviceCapacityViewModel : HubValidableModel
         Verification = new FormattedViewModelProperty<decimal?>(ViewModelPropertyOptions.Bindable);
         // When E is null, both the format and the value stay empty.
         Verification.FormatString = range.E is not null ? range.E.Value.CreateFullFormatString() : string.Empty;
-        ((ViewModelProperty<decimal?>)Verification).Init(range.E is not null ? new Numeric(range.E.Value, range.E.Value.GetLastSignificantNonZeroFractionalDigitPosition()).RoundedValue : null);
+        Verification.Init(range.E is not null ? new Numeric(range.E.Value, range.E.Value.GetLastSignificantNonZeroFractionalDigitPosition()).RoundedValue : null);
         // Validation errors are shown on this property only when they match both the conveyor
         // number and the range number.
         HighResolutionValue = new NumericViewModelPropertyEx<decimal>(ByPropertyAndRangeConveyorNumbers(nameof(HighResolutionValue)), translation, ViewModelPropertyOptions.Bindable);
-        ((ViewModelProperty<decimal?>)HighResolutionValue).Value = range.HighResolutionValue;
+        HighResolutionValue.Value = range.HighResolutionValue;
         Number = range.Number;
         ConveyorNumber = conveyorNumber;
 

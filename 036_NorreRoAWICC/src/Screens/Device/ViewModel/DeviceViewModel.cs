@@ -476,7 +476,7 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
                     TemperatureUnitOfMeasure = TemperatureUnitsOfMeasureConverter.Instance.ConvertToString(this.TemperatureUnitOfMeasure.Value),
                     TemperatureCoefficient = this.TemperatureCoefficient.Value,
                     TemperatureRangeOnSite = this.TemperatureRangeOnSite.Value == null
-                    ? (RangedNumeric?)null
+                    ? null
                     : RangedNumeric.Create(Numeric.Create(this.TemperatureRangeOnSite.Value.Value))
                 },
                 DeviceLocation = new DeviceLocationDto
@@ -657,7 +657,7 @@ namespace NorreRo.AWICC.Screens.Device.ViewModel
                 TemperatureUnitOfMeasure = TemperatureUnitsOfMeasureConverter.Instance.ConvertToString(this.TemperatureUnitOfMeasure.Value),
                 TemperatureCoefficient = this.TemperatureCoefficient.Value,
                 TemperatureRangeOnSite = this.TemperatureRangeOnSite.Value == null
-                    ? (RangedNumeric?)null
+                    ? null
                     : RangedNumeric.Create(Numeric.Create(this.TemperatureRangeOnSite.Value.Value))
             };
 

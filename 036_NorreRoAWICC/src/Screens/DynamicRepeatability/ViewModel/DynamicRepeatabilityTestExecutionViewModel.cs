@@ -222,9 +222,9 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
 
             // An empty ranged value becomes null. Otherwise the rounded value is used. For
             // example, a speed of 1.234 with two-decimal rounding gives 1.23.
-            MeasuredBeltSpeed.SetValue(measuredBeltSpeed.IsEmpty ? null : (decimal?)measuredBeltSpeed.RoundedValue, ValueChangeEvents.NoEvents);
-            InfeedMeasuredBeltSpeed.SetValue(infeedBeltSpeed.IsEmpty ? null : (decimal?)infeedBeltSpeed.RoundedValue, ValueChangeEvents.NoEvents);
-            OutfeedMeasuredBeltSpeed.SetValue(outfeedBeltSpeed.IsEmpty ? null : (decimal?)outfeedBeltSpeed.RoundedValue, ValueChangeEvents.NoEvents);
+            MeasuredBeltSpeed.SetValue(measuredBeltSpeed.IsEmpty ? null : measuredBeltSpeed.RoundedValue, ValueChangeEvents.NoEvents);
+            InfeedMeasuredBeltSpeed.SetValue(infeedBeltSpeed.IsEmpty ? null : infeedBeltSpeed.RoundedValue, ValueChangeEvents.NoEvents);
+            OutfeedMeasuredBeltSpeed.SetValue(outfeedBeltSpeed.IsEmpty ? null : outfeedBeltSpeed.RoundedValue, ValueChangeEvents.NoEvents);
 
             foreach (var indication in statefullIndications)
             {

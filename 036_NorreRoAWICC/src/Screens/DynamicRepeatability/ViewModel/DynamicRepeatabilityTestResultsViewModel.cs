@@ -138,8 +138,8 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
             StandardDeviation.Value = dto.Results.StandardDeviation.Value;
             // An empty MPE is shown as a blank field (null) rather than as zero. The same holds
             // for the systematic error MPE below.
-            MPEStandardDeviation.Value = dto.Setup.MPEStandardDeviation.IsEmpty ? (decimal?)null : dto.Setup.MPEStandardDeviation;
-            MPESystematicError.Value = dto.Setup.MPESystematicError.IsEmpty ? (decimal?)null : dto.Setup.MPESystematicError;
+            MPEStandardDeviation.Value = dto.Setup.MPEStandardDeviation.IsEmpty ? null : dto.Setup.MPEStandardDeviation;
+            MPESystematicError.Value = dto.Setup.MPESystematicError.IsEmpty ? null : dto.Setup.MPESystematicError;
             MIDMPE.Value = dto.Setup.MIDMPE;
             SystematicError.Value = dto.Results.SystematicError;
             Result.Value = dto.Results.Result;

@@ -29,7 +29,7 @@ namespace NorreRo.AWICC.Screens.MethodSelection.ViewModel
 
         public MethodSelectionCertificateRemarksViewModel(ILogger logger,
             MethodSelectionCertificateRemarksTranslations translation,
-            IScreenElementFactory screenElementFactory) : base(logger, translation, (Func<ValidationError, bool>)null)
+            IScreenElementFactory screenElementFactory) : base(logger, translation, null)
         {
             // The factory is kept for Dispose, which hands the element back to it.
             if (screenElementFactory == null)

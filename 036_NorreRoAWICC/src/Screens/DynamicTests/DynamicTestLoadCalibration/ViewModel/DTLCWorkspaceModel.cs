@@ -66,7 +66,7 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewMode
         private bool CanSave() => IsValid && ArticleCalibrations.Any(x => !x.IsReadOnly);
 
         /// <inheritdoc />
-        public bool IsValid => ArticleCalibrations.All(x => ((IValidable) x).IsValid);
+        public bool IsValid => ArticleCalibrations.All(x => x.IsValid);
 
         /// <inheritdoc />
         public ICommand ChangeTargetCommand =>

@@ -316,7 +316,7 @@ namespace NorreRo.AWICC.Screens.NAWIControlInstrument.Setup.ViewModel
 
             if (shouldDiscard)
                 return await _requestCourier.Send(new ConfirmNAWISetupChangeCommand(true), cancellationToken)
-                    .Match(_ => IsValid, (Func<IValidationState, bool>)(_ => false)).ConfigureAwait(false);
+                    .Match(_ => IsValid, _ => false).ConfigureAwait(false);
 
             return false;
         }

@@ -128,7 +128,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
         {
             // An empty RangedNumeric becomes null rather than zero, so the MPE field shows blank
             // instead of 0.
-            MPE.Value = mpe.IsEmpty ? (decimal?)null : mpe;
+            MPE.Value = mpe.IsEmpty ? null : mpe;
         }
 
         public override async Task Initialize(CancellationToken cancellationToken)

@@ -121,7 +121,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Eccentricity.ViewModel
 			Mpe.RegisterValidatedResult(
 				result,
 				x => x is null || x.Value.IsEmpty
-					? (decimal?)null
+					? null
 					: x.Value.RoundedValue);
 
 			// Then we set the increment/decrement steps with tap

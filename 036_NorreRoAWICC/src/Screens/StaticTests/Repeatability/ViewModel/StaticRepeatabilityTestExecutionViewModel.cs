@@ -203,7 +203,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
 			// unit change is seen by every indication. The indication's position, formatted in the
 			// current culture, becomes its label.
 			var indication = _indicationViewModelFactory.CreateForStaticRepeatability(indicationDto, _rangeNo,
-				MassUnitOfMeasure, ChangeableString.Create(((IndicationSummaryDto)indicationDto).Value.Position.ToString(CultureInfo.CurrentCulture)),
+				MassUnitOfMeasure, ChangeableString.Create(indicationDto.Value.Position.ToString(CultureInfo.CurrentCulture)),
 				_translations);
 
 			indication.AttachObserver(indicationObserver);
@@ -243,7 +243,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.Repeatability.ViewModel
 			{
 				// Each state is matched to an indication by Id. A state whose Id matches no
 				// indication throws a NullReferenceException here.
-				Indications.Value.FirstOrDefault(c => c.IndicationId == ((IndicationSummaryDto)indication).Value.Id).SetData(indication);
+				Indications.Value.FirstOrDefault(c => c.IndicationId == indication.Value.Id).SetData(indication);
 			}
 
 			return ValidationStateBuilder.Pure();

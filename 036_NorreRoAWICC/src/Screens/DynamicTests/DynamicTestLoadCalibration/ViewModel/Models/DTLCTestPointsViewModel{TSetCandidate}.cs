@@ -107,22 +107,22 @@ namespace NorreRo.AWICC.Screens.DynamicTests.DynamicTestLoadCalibration.ViewMode
 
 			ActualValue = calibration?.ActualValue?.RoundedValue;
 			if (calibration?.StaticReading1 != null)
-				StaticReading1.Populate((decimal)calibration.StaticReading1.Value.RoundedValue);
+				StaticReading1.Populate(calibration.StaticReading1.Value.RoundedValue);
 			else
 				StaticReading1.SetValue(null, ValueChangeEvents.None);
 
 			if (calibration?.StaticReading2 != null)
-				StaticReading2.Populate((decimal)calibration.StaticReading2.Value.RoundedValue);
+				StaticReading2.Populate(calibration.StaticReading2.Value.RoundedValue);
 			else
 				StaticReading2.SetValue(null, ValueChangeEvents.None);
 
 			if (calibration?.DynamicReading1 != null)
-				DynamicReading1.Populate((decimal)calibration.DynamicReading1.Value.RoundedValue);
+				DynamicReading1.Populate(calibration.DynamicReading1.Value.RoundedValue);
 			else
 				DynamicReading1.SetValue(null, ValueChangeEvents.None);
 
 			if (calibration?.DynamicReading2 != null)
-				DynamicReading2.Populate((decimal)calibration.DynamicReading2.Value.RoundedValue);
+				DynamicReading2.Populate(calibration.DynamicReading2.Value.RoundedValue);
 			else
 				DynamicReading2.SetValue(null, ValueChangeEvents.None);
 		}
