@@ -47,7 +47,7 @@ namespace NorreRo.Common.Application
 
             // Pushing the same state twice in a row is skipped; the object's Equals override
             // decides whether two states count as the same.
-            if (!this._stateHistory.Any() || !((object)state).Equals(this._stateHistory.Peek()))
+            if (!this._stateHistory.Any() || !state.Equals(this._stateHistory.Peek()))
             {
                 this._stateHistory.Push(state);
             }

@@ -66,7 +66,7 @@ namespace NorreRo.Common.Application
 
             // The state is recorded after validation and application, and it is skipped when it
             // equals the state currently on top of the history.
-            if (!this._stateHistory.Any() || !((object)state).Equals(this._stateHistory.Peek()))
+            if (!this._stateHistory.Any() || !state.Equals(this._stateHistory.Peek()))
             {
                 this._stateHistory.Push(state);
             }
