@@ -40,10 +40,10 @@ namespace NorreRo.SSTR.ViewModels.Customer
       {
         // The cast yields null when the specification holds another system-definition type;
         // nothing is mapped then, and the fields keep their defaults.
-        SystemDefinition4000TOCe systemDefinition4000TonC = this.CurrentCertificate.Specification.SystemDefinition as SystemDefinition4000TOCe;
-        if (systemDefinition4000TonC != null)
+        SystemDefinition4000TOCe systemDefinition4000TOCe = this.CurrentCertificate.Specification.SystemDefinition as SystemDefinition4000TOCe;
+        if (systemDefinition4000TOCe != null)
         {
-          this._mapper.Map<SystemDefinition4000TOCe, SystemDefinition4000TOCeVM>(systemDefinition4000TonC, this);
+          this._mapper.Map<SystemDefinition4000TOCe, SystemDefinition4000TOCeVM>(systemDefinition4000TOCe, this);
           // The specification's comments are dropped so they are not carried into a new
           // certificate.
           this.Comments = null;
@@ -60,8 +60,8 @@ namespace NorreRo.SSTR.ViewModels.Customer
       base.ParentSaved(sender, args);
       // A new object is built on every save, so the certificate's earlier system definition is
       // replaced, not updated.
-      SystemDefinition4000TOCe systemDefinition4000TonC = this._certificateDataFactory.CreateSystemDefinitionFor4000TOCe();
-      this.CurrentCertificate.SystemDefinitionData = this._mapper.Map<SystemDefinition4000TOCeVM, SystemDefinition4000TOCe>(this, systemDefinition4000TonC);
+      SystemDefinition4000TOCe systemDefinition4000TOCe = this._certificateDataFactory.CreateSystemDefinitionFor4000TOCe();
+      this.CurrentCertificate.SystemDefinitionData = this._mapper.Map<SystemDefinition4000TOCeVM, SystemDefinition4000TOCe>(this, systemDefinition4000TOCe);
     }
 
     public DateTime? DateOfTest
