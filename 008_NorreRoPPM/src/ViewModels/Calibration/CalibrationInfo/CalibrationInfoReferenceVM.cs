@@ -161,8 +161,7 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                         return null;
 
                     // Example: value 30, reference 60 gives 30 / 60 * 60 = 30.
-                    var result = CalibrationValue.GetValueOrDefault() / ReferencedValue.GetValueOrDefault() * 60;
-                    return result;
+                    return CalibrationValue.GetValueOrDefault() / ReferencedValue.GetValueOrDefault() * 60;
 
                 case "(REF-VAL)/VAL*100": // nur für TOC
                     // A measured value of zero returns 0 here, so the division further down never
@@ -178,8 +177,7 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                     var somePartA = ReferencedValue.GetValueOrDefault() - CalibrationValue.GetValueOrDefault();
 
                     var somePartB = somePartA / CalibrationValue;
-                    var result3 = somePartB * multiplier;
-                    return result3;
+                    return somePartB * multiplier;
             }
 
             return base.CalculateResult();
