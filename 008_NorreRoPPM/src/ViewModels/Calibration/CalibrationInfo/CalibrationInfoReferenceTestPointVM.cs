@@ -92,13 +92,13 @@ namespace NorreRo.PPM.ViewModels.Calibration.CalibrationInfo
                     // The result is then null through lifted arithmetic.
                     if (CalibrationValue != 0m)
                     {
-                        var val = ReferencedValue != null && CalibrationValue != null
+                        var difference = ReferencedValue != null && CalibrationValue != null
                             ? ReferencedValue.Value - CalibrationValue.Value
                             : (decimal?)null;
-                        var val2 = val / CalibrationValue;
+                        var ratio = difference / CalibrationValue;
 
                         // For example (102 - 100) / 100 * 100 gives 2.
-                        return val2 * testPoint;
+                        return ratio * testPoint;
                     }
 
                     // A zero measured value gives 0 rather than dividing by zero.
