@@ -23,8 +23,8 @@ namespace NorreRo.CwPv.ViewModels.Tests
             // A missing Min or Max leaves that side open, and both bounds use tolerant comparison,
             // so a value a hair past a bound still passes.
             RuleFor(x => x.NominalWeight).Must((x, l) => (!x.Min.HasValue || l.GreaterThanOrAlmostEqual(x.Min)) && (!x.Max.HasValue || l.LessThanOrAlmostEqual(x.Max))).WithMessage("NominalValueOutsideRange");
-            RuleFor(x => x.Speed).LessThan((double)10000).WithMessage("SpeedOutsideRange");
-            RuleFor(x => x.Speed).GreaterThan((double)0).WithMessage("SpeedNegative");
+            RuleFor(x => x.Speed).LessThan(10000).WithMessage("SpeedOutsideRange");
+            RuleFor(x => x.Speed).GreaterThan(0).WithMessage("SpeedNegative");
             RuleFor(x => x.NumberOfWeighings).GreaterThan(0).WithMessage("NumberOfWeighingsNegative");
             RuleFor(x => x.Product).Length(1, 20).WithMessage("ProductOutsideRange");
             RuleFor(x => x.ProductNumber).Length(1, 20).WithMessage("ProductNumberOutsideRange");
