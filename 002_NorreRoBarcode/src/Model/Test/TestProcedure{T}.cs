@@ -75,7 +75,7 @@ namespace NorreRo.Barcode.Model.Test
                     return PassAdjustedFailNaOption.Na;
                 }
 
-                return (PassAdjustedFailNaOption)(int)TestPoints.Max(x => x.TestPointStatus);
+                return TestPoints.Max(x => x.TestPointStatus);
             }
             set { }
         }

@@ -305,7 +305,7 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
             // The as-cast also accepts derived types, so a subclass instance can compare equal to
             // this one.
             BarcodeReaderViewModel o = obj as BarcodeReaderViewModel;
-            if ((object)o == null)
+            if (o == null)
             {
                 return false;
             }
@@ -314,7 +314,7 @@ namespace NorreRo.Barcode.ViewModel.BarcodeReaderDetails
 
         public bool Equals(BarcodeReaderViewModel p)
         {
-            if ((object)p == null)
+            if (p == null)
             {
                 return false;
             }

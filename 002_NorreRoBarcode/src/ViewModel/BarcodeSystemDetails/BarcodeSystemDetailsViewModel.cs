@@ -201,7 +201,7 @@ namespace NorreRo.Barcode.ViewModel.BarcodeSystemDetails
                 return false;
             }
             BarcodeSystemDetailsViewModel bsdVM = obj as BarcodeSystemDetailsViewModel;
-            if ((object)bsdVM == null)
+            if (bsdVM == null)
             {
                 return false;
             }
@@ -211,7 +211,7 @@ namespace NorreRo.Barcode.ViewModel.BarcodeSystemDetails
 
         public bool Equals(BarcodeSystemDetailsViewModel p)
         {
-            if ((object)p == null)
+            if (p == null)
             {
                 return false;
             }
