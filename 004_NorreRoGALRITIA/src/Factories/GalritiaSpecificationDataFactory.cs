@@ -33,7 +33,7 @@ namespace NorreRo.GALRITIA.Factories
 
             // The stored device id and certificate name select which specification record is
             // loaded.
-            Specification specification = _service.GetSpecification(((PRIRONOR.Certificates.Common.Models.ICertificateDevice)device).StoredDevice.Id, name, (string)null);
+            Specification specification = _service.GetSpecification(device.StoredDevice.Id, name, null);
 
             if (specification != null)
                 galritiaSpecification = CreateSpecificationData(specification);
