@@ -46,7 +46,7 @@ namespace PRIRONOR.Certificates.PCC.Specification
         public void Save()
         {
             var specification = _specification ?? new Common.ArmService.Specification();
-            specification.Data = ((object)this).XmlSerialize<IPCCCertificate>().ToString();
+            specification.Data = this.XmlSerialize<IPCCCertificate>().ToString();
             ArmService.SaveSpecification(specification);
             _specification = specification;
         }
