@@ -31,7 +31,7 @@ namespace NorreRo.CLV.ViewModels
 			base.ClearTests();
 			// Test numbered 1 with 6 increasing points, decreasing enabled with 4 points, and 6
 			// strain load points, matching the constants above.
-			base.AddTest(new ErrorOfIndicationStrainTestViewModel(this, 1, 6, true, 4, 6));
+			base.AddTest(new ErrorOfIndicationStrainTestViewModel(this, 1, IncreasingPointsCount, true, DecreasingPointsCount, StrainLoadTestPoints));
 		}
 		public override bool ShouldDisplay()
 		{
