@@ -55,7 +55,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 			set
 			{
 				_increasingTestPoints = value;
-				RaisePropertyChanged<int>((Expression<Func<int>>)(() => IncreasingTestPoints));
+				RaisePropertyChanged(() => IncreasingTestPoints);
 				UpdateReadings();
 			}
 		}
@@ -81,7 +81,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 			set
 			{
 				_decreasingTestPoints = value;
-				RaisePropertyChanged<int>((Expression<Func<int>>)(() => DecreasingTestPoints));
+				RaisePropertyChanged(() => DecreasingTestPoints);
 				UpdateReadings();
 			}
 		}
@@ -95,11 +95,11 @@ namespace NorreRo.CLV.ViewModels.Tests
 			{
 				List<BaseValidatingViewModel> list = new List<BaseValidatingViewModel>();
 				list.AddRange(from x in IncreasingReadings
-				select (BaseValidatingViewModel)(object)x);
+				select (BaseValidatingViewModel)x);
 				if (PerformDecreasingTest)
 				{
 					list.AddRange(from x in DecreasingReadings
-					select (BaseValidatingViewModel)(object)x);
+					select (BaseValidatingViewModel)x);
 				}
 				return list;
 			}
@@ -132,8 +132,8 @@ namespace NorreRo.CLV.ViewModels.Tests
 
 		private void RaisePropertiesChanged()
 		{
-			RaisePropertyChanged<bool>((Expression<Func<bool>>)(() => EoiFailed));
-			RaisePropertyChanged<EnumListItem<PassFail>>((Expression<Func<EnumListItem<PassFail>>>)(() => SensivityAtZero));
+			RaisePropertyChanged(() => EoiFailed);
+			RaisePropertyChanged(() => SensivityAtZero);
 		}
 
 		/// <summary>
@@ -204,7 +204,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 			// sensitivity at zero, and it uses the as-found values.
 			if (base.BaseViewModel.StoredOption != Options.AsLeft && base.BaseViewModel.CurrentCertificate.Specification.ShouldUse)
 			{
-				((IEnumerable<ReadingItem>)IncreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+				IncreasingReadings.ForEach(delegate(ReadingItem x)
 				{
 					CLVSpecificationData.TestLoadSpecificationData testLoadSpecificationData = base.BaseViewModel.CurrentCertificate.Specification.ErrorOfIndicationPoints.FirstOrDefault((CLVSpecificationData.TestLoadSpecificationData y) => y.TestPoint == x.TestPoint);
 					if (testLoadSpecificationData != null)
@@ -212,7 +212,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 						x.TestLoad = testLoadSpecificationData.TestLoad;
 					}
 				});
-				((IEnumerable<ReadingItem>)DecreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+				DecreasingReadings.ForEach(delegate(ReadingItem x)
 				{
 					CLVSpecificationData.TestLoadSpecificationData testLoadSpecificationData = base.BaseViewModel.CurrentCertificate.Specification.ErrorOfIndicationPoints.FirstOrDefault((CLVSpecificationData.TestLoadSpecificationData y) => y.TestPoint == x.TestPoint);
 					if (testLoadSpecificationData != null)
@@ -223,7 +223,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 			}
 			else if (base.BaseViewModel.StoredOption != Options.AsLeft && base.BaseViewModel.CurrentCertificate.InspectionData.UseInspectionData && base.BaseViewModel.CurrentCertificate.InspectionData.ErrorOfIndicationPoints.Count > 0)
 			{
-				((IEnumerable<ReadingItem>)IncreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+				IncreasingReadings.ForEach(delegate(ReadingItem x)
 				{
 					CLVSpecificationData.TestLoadSpecificationData testLoadSpecificationData = base.BaseViewModel.CurrentCertificate.InspectionData.ErrorOfIndicationPoints.FirstOrDefault((CLVSpecificationData.ErrorOfIndicationSpecificationData y) => y.TestPoint == x.TestPoint);
 					if (testLoadSpecificationData != null)
@@ -231,7 +231,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 						x.TestLoad = testLoadSpecificationData.TestLoad;
 					}
 				});
-				((IEnumerable<ReadingItem>)DecreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+				DecreasingReadings.ForEach(delegate(ReadingItem x)
 				{
 					CLVSpecificationData.TestLoadSpecificationData testLoadSpecificationData = base.BaseViewModel.CurrentCertificate.InspectionData.ErrorOfIndicationPoints.FirstOrDefault((CLVSpecificationData.ErrorOfIndicationSpecificationData y) => y.TestPoint == x.TestPoint);
 					if (testLoadSpecificationData != null)
@@ -242,27 +242,27 @@ namespace NorreRo.CLV.ViewModels.Tests
 			}
 			else
 			{
-				((IEnumerable<ReadingItem>)IncreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+				IncreasingReadings.ForEach(delegate(ReadingItem x)
 				{
 					ErrorOfIndicationTestPoint errorOfIndicationTestPoint = base.BaseViewModel.CurrentCertificate.ErrorOfIndication.Test.TestPoints.FirstOrDefault((ErrorOfIndicationTestPoint y) => y.TestPoint == x.TestPoint);
 					if (errorOfIndicationTestPoint != null)
 					{
-						x.TestLoad = (double)errorOfIndicationTestPoint.TestLoad;
+						x.TestLoad = errorOfIndicationTestPoint.TestLoad;
 						if (errorOfIndicationTestPoint.AsFound != null)
 						{
-							x.Tolerance = (double)errorOfIndicationTestPoint.AsFound.Tolerance;
+							x.Tolerance = errorOfIndicationTestPoint.AsFound.Tolerance;
 						}
 					}
 				});
-				((IEnumerable<ReadingItem>)DecreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+				DecreasingReadings.ForEach(delegate(ReadingItem x)
 				{
 					ErrorOfIndicationTestPoint errorOfIndicationTestPoint = base.BaseViewModel.CurrentCertificate.ErrorOfIndication.Test.TestPoints.FirstOrDefault((ErrorOfIndicationTestPoint y) => y.TestPoint == x.TestPoint);
 					if (errorOfIndicationTestPoint != null)
 					{
-						x.TestLoad = (double)errorOfIndicationTestPoint.TestLoad;
+						x.TestLoad = errorOfIndicationTestPoint.TestLoad;
 						if (errorOfIndicationTestPoint.AsFound != null)
 						{
-							x.Tolerance = (double)errorOfIndicationTestPoint.AsFound.Tolerance;
+							x.Tolerance = errorOfIndicationTestPoint.AsFound.Tolerance;
 						}
 					}
 				});
@@ -274,12 +274,12 @@ namespace NorreRo.CLV.ViewModels.Tests
 
 		public override void UpdateParentErrors()
 		{
-			RaisePropertyChanged<ObservableCollection<Message>>((Expression<Func<ObservableCollection<Message>>>)(() => Messages));
+			RaisePropertyChanged(() => Messages);
 		}
 
 		public override void UpdateParentMessages()
 		{
-			RaisePropertyChanged<ObservableCollection<Message>>((Expression<Func<ObservableCollection<Message>>>)(() => Messages));
+			RaisePropertyChanged(() => Messages);
 		}
 
 		public override IEnumerable<Message> GetChildMessages()
@@ -395,11 +395,11 @@ namespace NorreRo.CLV.ViewModels.Tests
 			base.CurrentCertificate.ErrorOfIndication.IncreasingTestPoints = IncreasingTestPoints;
 			base.CurrentCertificate.ErrorOfIndication.PerformDecreasing = PerformDecreasingTest;
 			base.CurrentCertificate.ErrorOfIndication.DecreasingTestPoints = DecreasingTestPoints;
-			((IEnumerable<ReadingItem>)IncreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+			IncreasingReadings.ForEach(delegate(ReadingItem x)
 			{
 				x.Save(base.CurrentCertificate.ErrorOfIndication.Test);
 			});
-			((IEnumerable<ReadingItem>)DecreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+			DecreasingReadings.ForEach(delegate(ReadingItem x)
 			{
 				x.Save(base.CurrentCertificate.ErrorOfIndication.Test);
 			});
@@ -443,31 +443,31 @@ namespace NorreRo.CLV.ViewModels.Tests
 		{
 			base.Restore();
 			bool asFound = base.BaseViewModel.StoredOption != Options.AsLeft;
-			((IEnumerable<ReadingItem>)IncreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+			IncreasingReadings.ForEach(delegate(ReadingItem x)
 			{
 				ErrorOfIndicationTestPoint errorOfIndicationTestPoint = base.CurrentCertificate.ErrorOfIndication.Test.TestPoints.FirstOrDefault((ErrorOfIndicationTestPoint y) => y.TestPoint == x.TestPoint);
 				if (errorOfIndicationTestPoint != null)
 				{
-					x.TestLoad = (double)errorOfIndicationTestPoint.TestLoad;
+					x.TestLoad = errorOfIndicationTestPoint.TestLoad;
 					ErrorOfIndicationReading reading = asFound ? errorOfIndicationTestPoint.AsFound : errorOfIndicationTestPoint.AsLeft;
 					if (reading != null)
 					{
-						x.Reading = (double)reading.Reading;
-						x.Tolerance = (double)reading.Tolerance;
+						x.Reading = reading.Reading;
+						x.Tolerance = reading.Tolerance;
 					}
 				}
 			});
-			((IEnumerable<ReadingItem>)DecreasingReadings).ForEach((Action<ReadingItem>)delegate(ReadingItem x)
+			DecreasingReadings.ForEach(delegate(ReadingItem x)
 			{
 				ErrorOfIndicationTestPoint errorOfIndicationTestPoint = base.CurrentCertificate.ErrorOfIndication.Test.TestPoints.FirstOrDefault((ErrorOfIndicationTestPoint y) => y.TestPoint == x.TestPoint);
 				if (errorOfIndicationTestPoint != null)
 				{
-					x.TestLoad = (double)errorOfIndicationTestPoint.TestLoad;
+					x.TestLoad = errorOfIndicationTestPoint.TestLoad;
 					ErrorOfIndicationReading reading = asFound ? errorOfIndicationTestPoint.AsFound : errorOfIndicationTestPoint.AsLeft;
 					if (reading != null)
 					{
-						x.Reading = (double)reading.Reading;
-						x.Tolerance = (double)reading.Tolerance;
+						x.Reading = reading.Reading;
+						x.Tolerance = reading.Tolerance;
 					}
 				}
 			});
@@ -482,11 +482,11 @@ namespace NorreRo.CLV.ViewModels.Tests
 				{
 					// The reading must lie between 0 and twice the secondary-range maximum
 					// capacity. It is only checked while the reading is editable.
-					base.RuleFor((Expression<Func<ReadingItem, double>>)((ReadingItem x) => x.Reading)).Must((ReadingItem vm, double f) => f >= 0.0 && f <= vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2.0).When((Func<ReadingItem, bool>)((ReadingItem x) => x.IsEditingEnabled)).WithMessage<ReadingItem, double>("Indication0To2Max");
+					base.RuleFor((ReadingItem x) => x.Reading).Must((ReadingItem vm, double f) => f >= 0.0 && f <= vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2.0).When((ReadingItem x) => x.IsEditingEnabled).WithMessage<ReadingItem, double>("Indication0To2Max");
 					// The test load is always checked, using almost-equal comparisons so rounding
 					// at the bounds does not fail it. For a secondary capacity of 30 the load may
 					// be 0 to 60.
-					base.RuleFor((Expression<Func<ReadingItem, double>>)((ReadingItem x) => x.TestLoad)).Must((ReadingItem vm, double x) => ((double)vm.TestLoad).GreaterThanOrAlmostEqual(0.0) && ((double)vm.TestLoad).LessThanOrAlmostEqual(vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2.0)).WithMessage<ReadingItem, double>("WeightAppliedBetweenZeroAndCapacity");
+					base.RuleFor((ReadingItem x) => x.TestLoad).Must((ReadingItem vm, double x) => vm.TestLoad.GreaterThanOrAlmostEqual(0.0) && vm.TestLoad.LessThanOrAlmostEqual(vm.TestViewModel.CurrentCertificate.Device.GetMaxCapacity(RangeOption.CoarsestRange) * 2.0)).WithMessage<ReadingItem, double>("WeightAppliedBetweenZeroAndCapacity");
 				}
 			}
 
@@ -522,10 +522,10 @@ namespace NorreRo.CLV.ViewModels.Tests
 			internal NumberDisplay GetReadingPoint(double value, bool customFormatString = false)
 			{
 				string text = base.VerificationFormatString;
-				int fullDecimalCount = ((double)base.TestLoad).GetFullDecimalCount();
-				if (customFormatString && ((double)value).GetFullDecimalCount() > fullDecimalCount)
+				int fullDecimalCount = base.TestLoad.GetFullDecimalCount();
+				if (customFormatString && value.GetFullDecimalCount() > fullDecimalCount)
 				{
-					text = ((double)value).GetFullFormatString();
+					text = value.GetFullFormatString();
 				}
 				return new NumberDisplay
 				{
@@ -536,8 +536,8 @@ namespace NorreRo.CLV.ViewModels.Tests
 
 			internal void ReadingsUpdated()
 			{
-				RaisePropertyChanged<bool>((Expression<Func<bool>>)(() => IsMaxReading));
-				RaisePropertyChanged<bool>((Expression<Func<bool>>)(() => IsFirstOrLastReading));
+				RaisePropertyChanged(() => IsMaxReading);
+				RaisePropertyChanged(() => IsFirstOrLastReading);
 			}
 
 			/// <summary>
@@ -557,7 +557,7 @@ namespace NorreRo.CLV.ViewModels.Tests
 					};
 					test.TestPoints.Add(errorOfIndicationTestPoint);
 				}
-				errorOfIndicationTestPoint.TestLoad = (NumberDisplay)base.TestLoad;
+				errorOfIndicationTestPoint.TestLoad = base.TestLoad;
 				ErrorOfIndicationReading errorOfIndicationReading = new ErrorOfIndicationReading
 				{
 					Reading = GetReadingPoint(base.Reading),
