@@ -165,16 +165,14 @@ namespace NorreRo.CLV.ViewModels.Tests
 				{
 					isValid &= IncreasingReadings.All(delegate(ReadingItem x)
 					{
-						ReadingItem readingItem = x;
-						return readingItem.IsValid;
+						return x.IsValid;
 					});
 				}
 				if (DecreasingReadings != null && DecreasingReadings.Count > 0)
 				{
 					isValid &= DecreasingReadings.All(delegate(ReadingItem x)
 					{
-						ReadingItem readingItem = x;
-						return readingItem.IsValid;
+						return x.IsValid;
 					});
 				}
 				return isValid;
