@@ -370,10 +370,10 @@ namespace NorreRo.CLV.ViewModels.Tests
 					// items gets TestPoint 3 + 5 = 8.
 					while (DecreasingTestPoints > DecreasingReadings.Count)
 					{
-						int num = DecreasingReadings.Count + 1;
+						int decreasingNumber = DecreasingReadings.Count + 1;
 						DecreasingReadings.Add(new ReadingItem(this)
 						{
-							TestPoint = num + IncreasingTestPoints,
+							TestPoint = decreasingNumber + IncreasingTestPoints,
 							IsDecreasing = true
 						});
 					}
@@ -519,15 +519,15 @@ namespace NorreRo.CLV.ViewModels.Tests
 			/// </summary>
 			internal NumberDisplay GetReadingPoint(double value, bool customFormatString = false)
 			{
-				string text = base.VerificationFormatString;
+				string formatString = base.VerificationFormatString;
 				int fullDecimalCount = base.TestLoad.GetFullDecimalCount();
 				if (customFormatString && value.GetFullDecimalCount() > fullDecimalCount)
 				{
-					text = value.GetFullFormatString();
+					formatString = value.GetFullFormatString();
 				}
 				return new NumberDisplay
 				{
-					Format = text,
+					Format = formatString,
 					ActualValue = value
 				};
 			}
