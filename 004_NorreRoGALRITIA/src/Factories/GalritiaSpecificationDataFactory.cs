@@ -47,7 +47,7 @@ namespace NorreRo.GALRITIA.Factories
 
             // The record gets the device id and certificate name before it is stored, so it can be
             // saved against this device later.
-            specification.DeviceId = ((PRIRONOR.Certificates.Common.Models.ICertificateDevice)device).StoredDevice.Id;
+            specification.DeviceId = device.StoredDevice.Id;
             specification.Certificate = name;
 
             if (galritiaSpecification == null)
