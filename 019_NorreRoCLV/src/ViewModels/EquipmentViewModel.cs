@@ -258,7 +258,7 @@ namespace NorreRo.CLV.ViewModels
 			foreach (var jWeight in availableWeights.Where(x => x.EquipmentType.Id == 1 && !x.IsCustom))
 			{
 				var jNewWeightModel = new WeightSetViewModel(jWeight, this);
-				if (jNewWeightModel.WeightSetType != ((WeightSetType)WeightSetType.Band).GetStringValue())
+				if (jNewWeightModel.WeightSetType != WeightSetType.Band.GetStringValue())
 					AvailableWeights.Add(jNewWeightModel);
 			}
 
