@@ -106,7 +106,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Validations
             var range = device.FindRange(child.TestId);
             if (child.TestId.RangeId.RangeNo == 1)
             {
-                if(child.TestLoad.TestLoadValue < (decimal)range.DValue || child.TestLoad.TestLoadValue > (decimal)range.Capacity)
+                if(child.TestLoad.TestLoadValue < range.DValue || child.TestLoad.TestLoadValue > range.Capacity)
                 {
                     throw new DomainValidationException($"Test load must be between {range.DValue} and {range.Capacity}");
                 }
@@ -114,8 +114,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Validations
             else
             {
                 var prevRange = device.FindRange(new AWICC.SharedTypes.RangeId(child.TestId.RangeId, child.TestId.RangeId.RangeNo - 1));
-                if (child.TestLoad.TestLoadValue < (decimal)(prevRange.Capacity + range.DValue) ||
-                    child.TestLoad.TestLoadValue > (decimal)range.Capacity)
+                if (child.TestLoad.TestLoadValue < prevRange.Capacity + range.DValue ||
+                    child.TestLoad.TestLoadValue > range.Capacity)
                 {
                     throw new DomainValidationException(
                         $"Test load must be between {prevRange.Capacity + range.DValue} and {range.Capacity}");

@@ -47,8 +47,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.WeightSets.Queries.Handlers
             }
             var dto = new SelectedWeightSetsResponse
             {
-                UseCmv = new Lockable<bool>(((IWeightSetsProvider)weightSets.Value).UseCmv),
-                WeightSets = new Lockable<IReadOnlyCollection<WeightSetDto>>(Array.AsReadOnly(((IWeightSetsProvider)weightSets.Value).WeightSets.Select(x =>
+                UseCmv = new Lockable<bool>(weightSets.Value.UseCmv),
+                WeightSets = new Lockable<IReadOnlyCollection<WeightSetDto>>(Array.AsReadOnly(weightSets.Value.WeightSets.Select(x =>
                     {
                         // InUse comes from the selection entry rather than from the weight set, so
                         // it is set after mapping.

@@ -41,7 +41,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.WeightSets.Queries.Handlers
             // folded into one result, starting from an empty list, and mapping runs only if that
             // result succeeds. No ids gives an empty array.
             return (await _selectedWeightSetsRepository.GetCertificateWeightSets(cancellationToken).ConfigureAwait(true))
-                .Bind(selectedWeightSets => request.WeightIds.Select(id => ((IWeightSetsProvider)selectedWeightSets).FindWeight(id))
+                .Bind(selectedWeightSets => request.WeightIds.Select(id => selectedWeightSets.FindWeight(id))
                     .Fold((coll, item) => PRIRONOR.Certificates.DDD.Core.Domain.Validation.LinkedList.Append(coll, item), ValidationStateBuilder.Pure<LinkedList<WeightSetItemObject>>())
                     .Bind(coll => ValidationStateBuilder.Pure(coll.Select(x => _weightsMapper.Map(x)).ToArray())));
         }

@@ -54,7 +54,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Validations
             // at the previous range's capacity plus this range's d.
             if(parent.TestId.RangeId.RangeNo == 1 )
             {
-                if(child.TestLoadValue < (decimal)range.DValue || child.TestLoadValue > (decimal)range.Capacity)
+                if(child.TestLoadValue < range.DValue || child.TestLoadValue > range.Capacity)
                 {
                     throw new DomainValidationException($"Test load must be between {range.DValue} and {range.Capacity}");
                 }
@@ -62,8 +62,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Static.Validations
             else
             {
                 var prevRange = device.FindRange(new AWICC.SharedTypes.RangeId(parent.TestId.RangeId                                                                                              , parent.TestId.RangeId.RangeNo - 1));
-                if (child.TestLoadValue < (decimal)(prevRange.Capacity + range.DValue) ||
-                    child.TestLoadValue > (decimal)range.Capacity)
+                if (child.TestLoadValue < prevRange.Capacity + range.DValue ||
+                    child.TestLoadValue > range.Capacity)
                 {
                     throw new DomainValidationException(
                         $"Test load must be between {prevRange.Capacity + range.DValue} and {range.Capacity}");
