@@ -327,7 +327,7 @@ namespace NorreRo.CwPv.Models
                     device.DeviceConfigurationWeighingData = new DeviceConfigurationWeighing
                     {
                         Class = newDevice.Class,
-                        InstrumentType = ((MapBasedEnumConverter<InstrumentType>)InstrumentTypeConverter.Instance).ConvertToString(conveyor.InstrumentType),
+                        InstrumentType = InstrumentTypeConverter.Instance.ConvertToString(conveyor.InstrumentType),
                         Ranges = conveyor.Ranges.Length,
                         UnitOfMeasure = MassUnitOfMeasureConverter.Instance.ConvertToString(newDevice.MassUnitOfMeasure),
                         // first range
@@ -357,7 +357,7 @@ namespace NorreRo.CwPv.Models
             }
             else if (Device != null)
             {
-                ((CertificateDevice)Device).Initialize(device);
+                Device.Initialize(device);
             }
         }
 
