@@ -106,7 +106,7 @@ namespace NorreRo.Dkd.Calculations.Impl
                     foreach (var reading in test.Readings)
                     {
                         // Readings without a tolerance leave the test load's tolerance null.
-                        var tolerance = (double?)(reading as IHasTolerance)?.Tolerance.ActualValue;
+                        var tolerance = (reading as IHasTolerance)?.Tolerance.ActualValue;
 
                         var item = new TestLoad();
                         // Manufacturer readings keep their linearity and sensitivity flags, so the

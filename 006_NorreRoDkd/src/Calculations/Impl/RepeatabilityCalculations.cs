@@ -67,7 +67,7 @@ namespace NorreRo.Dkd.Calculations.Impl
                     {
                         IsEuramet = point.IsEuramet,
                         IsAnnex = point.IsAnnex,
-                        AssociatedTolerance = point.IsAnnex ? (ToleranceType)certificate.SelectedToleranceAnnex : ToleranceType.Manufacturer,
+                        AssociatedTolerance = point.IsAnnex ? certificate.SelectedToleranceAnnex : ToleranceType.Manufacturer,
                         Load = point.TestLoad,
                         IsLocked = true,
                         Tolerance = tolerance

@@ -211,7 +211,7 @@ namespace NorreRo.Dkd.Calculations.Impl
             beta = _validationOfTheApproximationBeta;
 
             absoluteValue = Math.Abs(partSum - numberOfReadings);
-            rightSide = beta * Math.Sqrt((double)(2 * numberOfReadings));
+            rightSide = beta * Math.Sqrt(2 * numberOfReadings);
 
             // The fit is accepted when |chi^2 - v| <= beta * sqrt(2v). For example, v = 4 and beta
             // = 2 allow a deviation up to 2 * sqrt(8) ≈ 5.66.

@@ -23,8 +23,8 @@ namespace NorreRo.Dkd.ViewModels.Tests
             // floor of 10.
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.TestLoad).Must((x, l) =>
                 !x.IsEuramet || !x.CurrentCertificate.RemoveEurametRangeCheck || (
-                l.GreaterThanOrAlmostEqual(((ICertificate<DkdCustomer, DkdDevice, DkdSpecificationData>)x.CurrentCertificate).Device.GetReadability(RangeOption.FinestRange) * 100d)
-                && l.LessThanOrAlmostEqual(((ICertificate<DkdCustomer, DkdDevice, DkdSpecificationData>)x.CurrentCertificate).Device.GetMaxCapacity(RangeOption.FinestRange)))), "TestLoadOutside100dRange");
+                l.GreaterThanOrAlmostEqual(x.CurrentCertificate.Device.GetReadability(RangeOption.FinestRange) * 100d)
+                && l.LessThanOrAlmostEqual(x.CurrentCertificate.Device.GetMaxCapacity(RangeOption.FinestRange)))), "TestLoadOutside100dRange");
 
             // The load value itself is not inspected; the outcome depends only on CmvIsValid.
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.TestLoad).Must((x, load) => x.CmvIsValid), "TestLoadCannotBeMade");
