@@ -155,7 +155,7 @@ namespace NorreRo.PPM.ViewModels.Calibration
             // assigned back before the test is attached so the certificate always holds the object
             // being filled.
             var calibration = CurrentCertificate.Calibration as CalibrationData_TOC_Full ?? _certificateDataFactory.CreateCalibrationDataFor_TocFull();
-            CurrentCertificate.Calibration = (CalibrationDataBase)calibration;
+            CurrentCertificate.Calibration = calibration;
 
             // Maps into a fresh 5000TOC test from the factory, then replaces whatever test the
             // calibration held.

@@ -95,7 +95,7 @@ namespace NorreRo.PPM.ViewModels.Calibration
 
             // This is null when the certificate has no calibration data or it is not TOC_Full
             // data, and then ct is null too.
-            var calibration = ((PRIRONOR.Certificates.PPM.Models.CalibrationData.CalibrationData_TOC_Full)(CurrentCertificate.Calibration as PRIRONOR.Certificates.PPM.Models.CalibrationData.CalibrationData_TOC_Full));
+            var calibration = CurrentCertificate.Calibration as PRIRONOR.Certificates.PPM.Models.CalibrationData.CalibrationData_TOC_Full;
             var ct = calibration?.FlowMeterTemperatureTest as CFMTT5000TOCi;
 
             // Resumed path: a resumed certificate that already holds a 5000TOCi test is restored

@@ -53,7 +53,7 @@ namespace NorreRo.PPM.ViewModels.SystemDefinition
             _certificateDataFactory = certificateDataFactory;
             // Changes on this screen are checked against the specification each time the user
             // moves forward.
-            OnMovingNext += () => { CurrentCertificate.Specification.VerifyChanges((INotifyPropertyChanged) this); };
+            OnMovingNext += () => { CurrentCertificate.Specification.VerifyChanges(this); };
 
             Header = new HeaderVM(this, ScreenName);
             Footer = new FooterVM(this);
