@@ -95,7 +95,7 @@ namespace NorreRo.PSCR.ViewModels.CalibrationData
             CalibrationData_2800SI calibrationData = _certificateDataFactory.CreateCalibrationDataFor_2800SI();
             // A fresh model object is built on every save and replaces whatever calibration data
             // the certificate held, including data of another model.
-            CurrentCertificate.CalibrationData = (CalibrationDataBase)_mapper.Map<CalibrationData_2800SI_VM, CalibrationData_2800SI>(this, calibrationData);
+            CurrentCertificate.CalibrationData = _mapper.Map<CalibrationData_2800SI_VM, CalibrationData_2800SI>(this, calibrationData);
 
             // Formats are set after mapping, so a format mapped over from the view model is always
             // overwritten with four decimal places.

@@ -89,7 +89,7 @@ namespace NorreRo.PSCR.ViewModels.CalibrationData
             CalibrationData_3000CS calibrationData = _certificateDataFactory.CreateCalibrationDataFor_3000CS();
             // Saving always replaces the certificate's calibration data with a newly created
             // 3000CS object.
-            CurrentCertificate.CalibrationData = (CalibrationDataBase)_mapper.Map<CalibrationData_3000CS_VM, CalibrationData_3000CS>(this, calibrationData);
+            CurrentCertificate.CalibrationData = _mapper.Map<CalibrationData_3000CS_VM, CalibrationData_3000CS>(this, calibrationData);
 
             // All six readings are stored with four decimal places, set after mapping so the
             // mapped formats never survive.

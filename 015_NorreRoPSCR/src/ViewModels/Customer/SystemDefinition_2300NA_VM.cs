@@ -105,7 +105,7 @@ namespace NorreRo.PSCR.ViewModels.Customer
 
             // The fresh 2300NA object is filled from this view model, so the saved definition
             // always has the 2300NA type, even if a different type was loaded.
-            this.CurrentCertificate.SystemDefinitionData = (SystemDefinitionDataBase)
+            this.CurrentCertificate.SystemDefinitionData =
                 this._mapper.Map(this, so2300Na);
 
             // Parts are cleared after mapping, so the stored definition keeps only this screen's

@@ -98,7 +98,7 @@ namespace NorreRo.PSCR.ViewModels.Customer
             var sysDefData = _certificateDataFactory.CreateSystemDefinitionFor_3000CS();
             // A fresh 3000CS data object is filled from this screen and replaces whatever data the
             // certificate held.
-            CurrentCertificate.SystemDefinitionData = (SystemDefinitionDataBase)_mapper.Map(this, sysDefData);
+            CurrentCertificate.SystemDefinitionData = _mapper.Map(this, sysDefData);
             // The part list of the stored data is emptied before the base save runs.
             CurrentCertificate.SystemDefinitionData.SystemParts.Clear();
             base.ParentSaved(sender, args);

@@ -110,7 +110,7 @@ namespace NorreRo.PSCR.ViewModels.SiteQualification
             // A fresh 3000CS data object replaces whatever type was stored before, so saving
             // always records this model's shape.
             var data = _certificateDataFactory.CreateInstallationSiteCriteriaDataFor_3000CS();
-            CurrentCertificate.SiteQualificationData.InstallationSiteCriteriaData = (InstallationSiteCriteriaDataBase)_mapper.Map(this, data);
+            CurrentCertificate.SiteQualificationData.InstallationSiteCriteriaData = _mapper.Map(this, data);
             // The criteria list is cleared before it is refilled, so a save leaves only the
             // current screen rows and no duplicates.
             CurrentCertificate.SiteQualificationData.InstallationSiteCriteriaData.SiteCriteria.Clear();

@@ -104,7 +104,7 @@ namespace NorreRo.PSCR.ViewModels.SiteQualification
         {
             // A fresh GPRO500CUSTOM data object replaces whatever type was stored before.
             var data = _certificateDataFactory.CreateInstallationSiteCriteriaDataFor_GPRO500CUSTOM();
-            CurrentCertificate.SiteQualificationData.InstallationSiteCriteriaData = (InstallationSiteCriteriaDataBase)_mapper.Map(this, data);
+            CurrentCertificate.SiteQualificationData.InstallationSiteCriteriaData = _mapper.Map(this, data);
             // Cleared before refilling so the saved criteria match the screen exactly, without
             // duplicates.
             CurrentCertificate.SiteQualificationData.InstallationSiteCriteriaData.SiteCriteria.Clear();
