@@ -23,6 +23,44 @@ namespace ClassicScreens.Tests
             Resume();
         }
 
+        [Fact]
+        public void Fewer_rising_points_saved_again_store_each_point_once_with_its_series()
+        {
+            _ = XrScResumeTests.Wpf.Value;
+            LowerRisingCount();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void LowerRisingCount()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var module = ModuleHost.Certificate<IVsCertificate>(new CertificateInstaller());
+            module.Code = module.StartCode = "VSC";
+            var device = ModuleHost.Device(60000, 20);
+            module.LoadDsmDevice(device, true);
+            module.VehicleScaleCertificateType = VehicleScaleCertificateTypes.Maintenance;
+            module.VehicleScaleApplicableToleranceType = VehicleScaleApplicableToleranceTypes.InService;
+            var certificate = ModuleHost.Reloaded<VsCertificate>(module);
+            certificate.LoadDsmDevice(device, false);
+            // As the test selection stores them: 5 rising and 3 falling points.
+            certificate.PerformErrorOfIndication = true;
+            certificate.ErrorOfIndication.IncreasingTestPoints = 5;
+            certificate.ErrorOfIndication.PerformDecreasing = true;
+            certificate.ErrorOfIndication.DecreasingTestPoints = 3;
+            var screen = XrScResumeTests.Screen<ErrorOfIndicationViewModel, IVsCertificate>(certificate);
+            screen.InitializeViewModel();
+            var test = (ErrorOfIndicationTestViewModel)screen.GetTests().Single();
+            foreach (var row in test.IncreasingReadings.Concat(test.DecreasingReadings))
+                row.Reading = row.TestLoad = 10000 * row.TestPoint;
+            XrScResumeTests.Save(screen);
+
+            test.IncreasingTestPoints = 3;
+            XrScResumeTests.Save(screen);
+
+            Assert.Equal(new[] { (1, false), (2, false), (3, false), (4, true), (5, true), (6, true) },
+                certificate.ErrorOfIndication.Test.TestPoints.OrderBy(x => x.TestPoint).Select(x => (x.TestPoint, x.IsDecreasing)));
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Resume()
         {

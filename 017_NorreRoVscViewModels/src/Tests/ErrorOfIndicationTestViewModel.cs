@@ -287,6 +287,8 @@ namespace NorreRo.Vsc.ViewModels.Tests
             this.CurrentCertificate.ErrorOfIndication.PerformDecreasing = this.PerformDecreasingTest;
             this.CurrentCertificate.ErrorOfIndication.DecreasingTestPoints = this.DecreasingTestPoints;
 
+            // Stored points that no reading holds any more (after a count was lowered) are dropped.
+            this.CurrentCertificate.ErrorOfIndication.Test.TestPoints.RemoveAll(p => !this.IncreasingReadings.Concat(this.DecreasingReadings).Any(x => x.TestPoint == p.TestPoint));
             this.IncreasingReadings.ToList().ForEach(x => x.Save(this.CurrentCertificate.ErrorOfIndication.Test));
             // Falling readings are saved whether or not the falling test is on.
             this.DecreasingReadings.ToList().ForEach(x => x.Save(this.CurrentCertificate.ErrorOfIndication.Test));
@@ -418,18 +420,19 @@ namespace NorreRo.Vsc.ViewModels.Tests
             {
                 var point = test.TestPoints.FirstOrDefault(x => x.TestPoint == TestPoint);
 
-                // A new point gets its falling flag only when it is created; an existing point
-                // keeps the flag it already has.
                 if (point == null)
                 {
                     point = new ErrorOfIndicationTestPoint()
                     {
-                        TestPoint = TestPoint,
-                        IsDecreasing = IsDecreasing
+                        TestPoint = TestPoint
                     };
 
                     test.TestPoints.Add(point);
                 }
+
+                // A renumbered point may land on a number the other series stored, so the falling
+                // flag is written on every save.
+                point.IsDecreasing = IsDecreasing;
 
                 // The load is stored on the point itself, so it is shared between the as-found and
                 // as-left results.
