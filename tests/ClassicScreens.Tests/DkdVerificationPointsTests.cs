@@ -41,5 +41,33 @@ namespace ClassicScreens.Tests
             // Up: zero, the smallest load (100 d, raised to 1 g), class I's band tops 50 000 e and 200 000 e, the capacity; then down.
             Assert.Equal(new[] { 0d, 1, 50, 200, 220, 200, 50, 1, 0 }, loads.Select(x => System.Math.Round(x, 6)));
         }
+
+        /// <summary>
+        /// A class II balance (6200 g, d = e = 0.05 g) verified: its smallest load is 20 e (1 g), as EN 45501 gives for
+        /// e up to 0.05 g; 50 e is for e of 0.1 g and more.
+        /// </summary>
+        [Fact]
+        public void A_class_II_balance_under_0_1_g_takes_its_smallest_verification_load_at_20_e()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(ClvCertificateTests).TypeHandle);
+            var certificate = ModuleHost.Certificate<IDkdCertificate>(new CertificateInstaller());
+            certificate.ResetTests();
+            certificate.IsWorksheet = certificate.StartedAsWorksheet = false;
+            certificate.Code = certificate.StartCode = "DK";
+            var device = ModuleHost.Device(6200, 0.05m);
+            device.DeviceConfigurationWeighingData.Class = "II";
+            device.DeviceConfigurationWeighingData.UnitOfMeasure = "g";
+            certificate.LoadDsmDevice(device, true);
+            certificate.SelectedWeights = new List<WeightEquipment>();
+            certificate.SelectedToleranceAnnex = ToleranceType.Verification;
+            certificate.CurrentOption = Options.AsFound;
+            certificate.NumberOfErrorOfIndicationPoints = 5;
+            certificate.AdditionalPoints.Clear();
+
+            var loads = NorreRo.Core.Proxy.Current.Get<NorreRo.Dkd.Calculations.IErrorOfIndicationCalculations>().GetDefaultTestLoads(certificate)
+                .Where(x => x.AssociatedTolerance == ToleranceType.Verification).Select(x => System.Math.Round(x.Load.Value, 6)).ToList();
+
+            Assert.Equal(new[] { 0d, 1 }, loads.Take(2));
+        }
     }
 }

@@ -46,8 +46,8 @@ namespace NorreRo.Dkd.Calculations.Impl
                     break;
                 case "II":
                     // For class II the multiplier depends on whether the readability is at least
-                    // 0.1 mg.
-                    if (_conversion.Convert(readability, certificate.Device.UnitOfMeasure, WeightUnit.mg) >= 0.1)
+                    // 0.1 g.
+                    if (_conversion.Convert(readability, certificate.Device.UnitOfMeasure, WeightUnit.g) >= 0.1)
                     {
                         point = 50.0 * readability;
                     }
