@@ -385,9 +385,10 @@ namespace NorreRo.Dkd.ViewModels.Tests
                 TestPoint = 50;
                 if (temp != null)
                 {
-                    TestPoint = temp.Temperature;
+                    // The tolerances come first, so the test point's reset readings pick their side.
                     ToleranceAbove = temp.ToleranceAbove;
                     ToleranceBelow = temp.ToleranceBelow;
+                    TestPoint = temp.Temperature;
                 }
             }
 
