@@ -208,5 +208,31 @@ namespace ClassicScreens.Tests
 
             Assert.Equal(new DateTime(2027, 1, 31), Current<FinalViewModel>(navigation).NextCalibrationDate?.Date);
         }
+
+        [Fact]
+        public void The_ending_screen_asks_the_technician_to_accept_its_warnings_and_names_their_count()
+        {
+            var (_, navigation) = AtDecision();
+            Decide(navigation, DecisionOption.Complete);
+            Next(navigation);
+            var ending = Current<EndingTestProceduresContainerViewModel>(navigation);
+            foreach (var test in ending.GetTests().Cast<DimensioningBaseTestViewModel>())
+                Rate(test);
+            ending.Translations = new PRIRONOR.Certificates.Common.Utils.TranslationDictionary { ["WarningsAcceptance"] = "Accept {0} warning(s)?" };
+            ending.AddWarning("BoxDimensionValidation");
+            string asked = null;
+            NorreRo.Core.Common.ScreenEventManager.VerifyChangeDelegate decline = (message, yes, no, dispatcher) => { asked = message; no(); };
+            NorreRo.Core.Common.ScreenEventManager.VerifyChange += decline;
+            try
+            {
+                Assert.True(ending.IsEditingEnabled);
+                Assert.False(ending.GetUserAcceptance());
+                Assert.Equal("Accept 1 warning(s)?", asked);
+            }
+            finally
+            {
+                NorreRo.Core.Common.ScreenEventManager.VerifyChange -= decline;
+            }
+        }
     }
 }

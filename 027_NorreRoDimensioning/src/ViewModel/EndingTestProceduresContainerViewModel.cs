@@ -42,20 +42,20 @@ namespace NorreRo.Dimensioning.ViewModel
         }      
 
         /// <summary>
-        /// Returns true when editing is off or no errors exist; with errors it asks the user and
+        /// Returns true when editing is off or no warnings exist; with warnings it asks the user and
         /// returns false only if they decline.
         /// </summary>
         public override bool GetUserAcceptance()
         {
             if (!IsEditingEnabled) return true;
-            var numFailures = Messages.Count(x => x.Type == MessageType.Error);
+            var numWarnings = Messages.Count(x => x.Type == MessageType.Warning);
             var warningsAccepted = true;
-            var warningMessage = string.Format(Translations["WarningsAcceptance"], numFailures);
+            var warningMessage = string.Format(Translations["WarningsAcceptance"], numWarnings);
 
 
             // The dialog is treated as blocking here: warningsAccepted is read right after the
             // call, so the decline callback must have run by then.
-            if (numFailures > 0)
+            if (numWarnings > 0)
                 ScreenEventManager.RaiseVerifyChange(warningMessage,
                         () =>
                         {
