@@ -4,6 +4,7 @@ using NorreRo.Core.ViewModels;
 using NorreRo.Dimensioning.Installers;
 using NorreRo.Dimensioning.Process.Implementation;
 using NorreRo.Dimensioning.ViewModel.SystemDetails;
+using NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.DIM.Models;
@@ -52,6 +53,23 @@ namespace ClassicScreens.Tests
             screen.Restore(resumed.Screens.First().Option);
             XrScResumeTests.Save(screen);
             Assert.Equal(("A-77", 77L), (resumed.Device.AdditionalDevices.Single().AssetNumber, resumed.Device.AdditionalDevices.Single().DeviceId));
+        }
+
+        /// <summary>
+        /// A dimensioner listed on the device popup (the popup's WPF sizing left out) shows the configuration the
+        /// registry holds for it, and the type filter finds it.
+        /// </summary>
+        [Fact]
+        public void A_dimensioner_listed_on_the_device_popup_shows_its_configuration_and_matches_its_type()
+        {
+            var popup = (DeviceSelectionPopupViewModel)RuntimeHelpers.GetUninitializedObject(typeof(DeviceSelectionPopupViewModel));
+            popup.Translations = new PRIRONOR.Certificates.Common.Utils.TranslationDictionary();
+            var device = DimensioningCertificateTests.Dimensioner();
+            var listed = DeviceViewModel.CreateDimensionerDeviceViewModel(popup, device,
+                DimensioningConfiguration.CreateConfiguration(device.DimensioningConfiguration));
+
+            Assert.Equal(("Static", "cm"), (listed.InstrumentType, listed.UnitOfMeasure));
+            Assert.True(listed.MatchesFilter(new DeviceFilterViewModel { InstrumentType = "Stat" }));
         }
     }
 }

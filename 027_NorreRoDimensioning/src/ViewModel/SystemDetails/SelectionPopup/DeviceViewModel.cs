@@ -497,10 +497,9 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
             Specification specification = null, bool isMockup = false)
         {
             this.device = device;
-            // DeviceDimensioningConfiguration is always null after construction and has only a
-            // private setter, so every config-dependent property shows "NA" and the validator's
-            // IsEmpty checks dereference null unless it is set elsewhere in this class.
-            DeviceDimensioningConfiguration = null;
+            // A device without a configuration (or no device, as for the mockup) gets an empty one,
+            // so the config-dependent properties show "NA" and the validator's IsEmpty checks hold.
+            DeviceDimensioningConfiguration = DimensioningConfiguration.CreateConfiguration(device?.DimensioningConfiguration);
             DeviceType = type;
             IsMockUp = isMockup;
             if (isMockup)
