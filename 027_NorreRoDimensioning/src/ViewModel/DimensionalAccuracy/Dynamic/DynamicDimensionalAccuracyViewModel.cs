@@ -20,8 +20,8 @@ namespace NorreRo.Dimensioning.ViewModel.DimensionalAccuracy.Dynamic
             BaseTestRunViewModel<DimensioningCertificate> baseViewModel, bool isAsLeft,
             TestProcedure<LocationOption> testProcedure)
         {
-            // The screen name passes the Static test name, although TestType returns Dynamic.
-            return new DynamicDimensionalAccuracyViewModel(baseViewModel, nameof(StaticDynamicOption.Static), isAsLeft,
+            // The screen name is the Dynamic test name, as TestType returns.
+            return new DynamicDimensionalAccuracyViewModel(baseViewModel, nameof(StaticDynamicOption.Dynamic), isAsLeft,
                 testProcedure, TestPoint<LocationOption>.InitializeTestPointForOptionalReadings, OptionalReading.InitializeOptionalReading);
         }
 
