@@ -527,10 +527,9 @@ namespace NorreRo.Dimensioning.ViewModel.SystemDetails.SelectionPopup
             // no device.
             if (parentViewModel != null)
             {
-                // Only entries whose key contains "InstrumentType" are kept, and type names are
-                // looked up with spaces removed.
-                typeTranslations = new TranslationDictionary(parentViewModel.Translations.Where(
-                    tr => tr.Key.Contains("InstrumentType")).ToDictionary(tr => tr.Key, tr => tr.Value));
+                // The popup's type translations (dimensioner or model types), loaded before its
+                // devices; type names are looked up with spaces removed.
+                typeTranslations = parentViewModel.TypeTranslations;
             }
             // Configuration validation is keyed only on a reference configuration being passed, so
             // dimensioner and specification view models validate while additional devices and the
