@@ -18,6 +18,7 @@ using PRIRONOR.Certificates.Shared.Infrastructure;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Translations;
 using Xunit;
+using PRIRONOR.Certificates.Common.ArmService;
 using ArmDevice = PRIRONOR.Certificates.Common.ArmService.Device;
 
 namespace Btr.Tests
@@ -240,6 +241,54 @@ namespace Btr.Tests
                 p.AsFound.Value, p.AsFound.PercentError.Display.Single().Value, p.AsLeft.Value, p.AsLeft.PercentError.Display.Single().Value)).ToArray();
             Assert.Equal(new[] { (50m, 3, 49.98m, -0.04m, 50.01m, 0.02m), (150m, 2, 150.03m, 0.02m, 149.99m, -0.01m) }, read);
             Assert.Null(stored.CalibNotes.NextCalibDate);
+        }
+
+
+        /// <summary> The queue calls that reach the device registry, by the service tool they name. </summary>
+        private sealed class QueuedTools : Castle.DynamicProxy.IInterceptor
+        {
+            public readonly System.Collections.Generic.List<object> Tools = new System.Collections.Generic.List<object>();
+
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation)
+            {
+                if (invocation.Method.Name == nameof(IArmService.SaveServiceDocumentQueueWithDevicesAndAlternateIdAsync))
+                    Tools.Add(invocation.Arguments[5]);
+                invocation.Proceed();
+            }
+        }
+
+        /// <summary>
+        /// A finished certificate is queued for upload as a BTR document, as a cancelled one is (it was queued as the
+        /// Micrologger's).
+        /// </summary>
+        [Fact]
+        public async Task A_finished_certificate_is_queued_as_a_btr_document()
+        {
+            var queued = new QueuedTools();
+            _fixture.Container.Register(Component.For<IArmService>()
+                .Instance(new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithTarget(Resolve<IArmService>(), queued)).IsDefault());
+            var device = DeviceId.Create(4711).Value;
+            Assert.True((await Mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
+            {
+                CreateCertificateData = new NorreRo.Engine.Application.Commands.CreateCertificateCandidate
+                {
+                    CertificateId = Id, CertificateCode = "BTRM", ServiceProvider = "SP",
+                    ArmDevice = new ArmDevice
+                    {
+                        Id = device.Value, CustomerId = 7, ModelType = "Balance",
+                        Customer = new PRIRONOR.Certificates.Common.ArmService.Customer { Id = 7, Name = "Customer" },
+                        DeviceConfigurationWeighingData = new PRIRONOR.Certificates.Common.ArmService.DeviceConfigurationWeighing
+                        {
+                            Ranges = 1, Capacity1 = 200m, D1 = 0.01m, E1 = 0.1m, UnitOfMeasure = "kg", InstrumentType = "SR"
+                        }
+                    }
+                }
+            })).IsSuccess);
+            Resolve<IWorkflowStateHook>().SetState(new BtrWorkflowState(Id, device));
+
+            await Mediator.Publish(new PRIRONOR.Certificates.Shared.Domain.Certificate.Events.CertificateFinishedEvent());
+
+            Assert.Equal(ServiceTools.Btr, Assert.Single(queued.Tools));
         }
 
 

@@ -148,7 +148,7 @@ namespace PRIRONOR.Certificates.BTR.Persistence.Certificate.Events.Handlers
 					                          true,
 					                          false,
 					                          certificate.Code,
-					                          Micrologger,
+					                          Btr,
 					                          certificate.Devices.Single(d => d.IsPrimary).DeviceId,
 					                          certificate.Devices?.Where(d => !d.IsPrimary)
 					                                     .Select(d => (long)d.DeviceId)
