@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
 using Castle.DynamicProxy;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
@@ -19,6 +22,7 @@ using PRIRONOR.Certificates.BTR.Application.BasicTest.Queries;
 using PRIRONOR.Certificates.BTR.Domain.Context.Tests.Candidates;
 using PRIRONOR.Certificates.DDD.Core.Application;
 using PRIRONOR.Certificates.DDD.Core.Application.Base;
+using PRIRONOR.Certificates.DDD.Core.Domain.Validation;
 using PRIRONOR.Certificates.Shared.Domain.WeightSets.Dto;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
@@ -41,6 +45,38 @@ namespace Btr.Tests
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue =
                 invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
+        }
+
+        /// <summary>
+        /// Answers that come later than asked, as a service's do: while held, each waits until released; released, they
+        /// and what follows them run to the end before Release returns (outside the test's synchronization context, which
+        /// would queue them).
+        /// </summary>
+        private abstract class Late
+        {
+            private TaskCompletionSource _answer = Given();
+            private static TaskCompletionSource Given() { var given = new TaskCompletionSource(); given.SetResult(); return given; }
+            public void Hold() => _answer = new TaskCompletionSource();
+            public void Release()
+            {
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
+                _answer.SetResult();
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            protected async Task<T> After<T>(Func<Task<T>> ask) { await _answer.Task.ConfigureAwait(false); return await ask().ConfigureAwait(false); }
+        }
+
+        private sealed class LateCourier : Late, IRequestCourier
+        {
+            private readonly IRequestCourier _courier;
+            public LateCourier(IRequestCourier courier) => _courier = courier;
+            public Task Publish<TNotification>(TNotification notification, CancellationToken cancellationToken = default) where TNotification : INotification =>
+                _courier.Publish(notification, cancellationToken);
+            public Task<Result<TResponse, IValidationState>> Send<TResponse>(IRequest<TResponse> request, CancellationToken cancellationToken = default) =>
+                After(() => _courier.Send(request, cancellationToken));
+            public Task<Result<TResponse, IValidationState>> Send<TResponse>(IRequest<Result<TResponse, IValidationState>> request, CancellationToken cancellationToken = default) =>
+                After(() => _courier.Send(request, cancellationToken));
         }
 
         public BtrBasicTestJobTests()
@@ -109,6 +145,28 @@ namespace Btr.Tests
             var load = Send(new GetDeviceTestLoadQuery(row.PointId) { DeviceId = Device }).Value.TestLoad;
             Assert.Equal(150m, load.TestLoad.OriginalValue);
             Assert.Equal(new[] { pieces[0], pieces[1] }, load.UsedWeights);
+        }
+
+        /// <summary>
+        /// A number of points the device refuses (6, above the 5 of a test without percent error) is not taken by the setup
+        /// when the device answers later than asked (the setup kept 6 with one row); a number it takes (3) is, with its rows.
+        /// </summary>
+        [Fact]
+        public void A_number_of_points_the_device_refuses_later_is_not_taken()
+        {
+            var courier = new LateCourier(_fixture.Container.Resolve<IRequestCourier>());
+            var setup = (BasicTestSetupViewModel)_fixture.Container.Resolve<IScreenElement>("BASIC-TEST-SETUP", new Castle.MicroKernel.Arguments().AddNamed("courier", courier));
+            setup.Initialize(default).GetAwaiter().GetResult();
+
+            courier.Hold();
+            setup.NumberOfPoints.Value = 6;
+            courier.Release();
+            Assert.Equal((1, 1), (setup.NumberOfPoints.Value, setup.TestPoints.Count));
+
+            courier.Hold();
+            setup.NumberOfPoints.Value = 3;
+            courier.Release();
+            Assert.Equal((3, 3), (setup.NumberOfPoints.Value, setup.TestPoints.Count));
         }
 
         /// <summary> A reading row's stage as the module makes it, whose read-only state tells no WPF command (CommandManager needs WPF). </summary>

@@ -196,18 +196,19 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
         }
 
         /// <summary>
-        /// The command is sent before the value changes; if the result is not registered as
-        /// successful, CancelChange vetoes the new count so the editors never show a count the
-        /// device rejected. Being async void, CancelChange is set only after the await, so this
-        /// relies on the property reading it after the handler completes.
+        /// The command is sent before the value changes. The property reads CancelChange as soon as
+        /// this async void handler returns at its await, so the new count is vetoed up front and set
+        /// (without this event) only once the result is registered as successful; the editors never
+        /// show a count the device rejected.
         /// </summary>
         private async void NumberOfPointsOnBeforeChange(object sender, BeforeChangeEventArgs<int> e)
         {
+            e.CancelChange = true;
             Result<Unit, IValidationState> result =
                 await _courier.Send(new SetNumberOfPointsCommand(_deviceId, e.NewValue))
                     .ConfigureAwait(false);
 
-            e.CancelChange = !NumberOfPoints.RegisterNotifiedResult(result);
+            if (NumberOfPoints.RegisterNotifiedResult(result)) NumberOfPoints.SetValue(e.NewValue, ValueChangeEvents.TargetPropertyChanged);
         }
 
         /// <summary>
