@@ -79,6 +79,16 @@ namespace Btr.Tests
                 After(() => _courier.Send(request, cancellationToken));
         }
 
+        private sealed class LateValidator : Late, NorreRo.Common.Application.IDataValidator
+        {
+            private readonly NorreRo.Common.Application.IDataValidator _validator;
+            public LateValidator(NorreRo.Common.Application.IDataValidator validator) => _validator = validator;
+            public Task<Result<Unit, IValidationState>> ValidateAsync<TDto>(TDto dto, CancellationToken cancellationToken) where TDto : class, new() =>
+                After(() => _validator.ValidateAsync(dto, cancellationToken));
+            public Task<Result<Unit, IValidationState>> ValidateAsync<TDto, TCandidate>(TDto dto, CancellationToken cancellationToken) where TDto : class, new() where TCandidate : class, new() =>
+                After(() => _validator.ValidateAsync<TDto, TCandidate>(dto, cancellationToken));
+        }
+
         public BtrBasicTestJobTests()
         {
             var container = _fixture.Container;
@@ -167,6 +177,31 @@ namespace Btr.Tests
             setup.NumberOfPoints.Value = 3;
             courier.Release();
             Assert.Equal((3, 3), (setup.NumberOfPoints.Value, setup.TestPoints.Count));
+        }
+
+        /// <summary>
+        /// On conditions open for editing with as found skipped, a malfunctioning device, which the check refuses, is not
+        /// taken when the check answers later than asked (it was taken, unsaved); adjustments made, which it passes, are
+        /// taken and saved.
+        /// </summary>
+        [Fact]
+        public void A_test_condition_the_check_refuses_later_is_not_taken()
+        {
+            Assert.True(Send(new SetDeviceTestConditionsCommand(new BasicTestConditionsCandidate { SkipAsFound = true })).IsSuccess);
+            var validator = new LateValidator(_fixture.Container.Resolve<NorreRo.Common.Application.IDataValidator>());
+            var conditions = (BasicTestConditionsViewModel)_fixture.Container.Resolve<IScreenElement>("BASIC-TEST-RESULTS", new Castle.MicroKernel.Arguments().AddNamed("dataValidator", validator));
+            conditions.Initialize(default).GetAwaiter().GetResult();
+            conditions.SetReadOnly(false);
+
+            validator.Hold();
+            conditions.MalfunctioningDevice.Value = true;
+            validator.Release();
+            validator.Hold();
+            conditions.AdjustmentsMade.Value = true;
+            validator.Release();
+
+            Assert.Equal((false, true), (conditions.MalfunctioningDevice.Value, conditions.AdjustmentsMade.Value));
+            Assert.True(Send(new GetDeviceTestConditionsQuery(Device)).Value.AdjustmentsMade.Value);
         }
 
         /// <summary> A reading row's stage as the module makes it, whose read-only state tells no WPF command (CommandManager needs WPF). </summary>

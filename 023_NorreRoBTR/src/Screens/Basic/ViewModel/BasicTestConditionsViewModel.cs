@@ -212,7 +212,10 @@ namespace NorreRo.BTR.Screens.Basic.ViewModel
                 };
 
                 // The stored conditions are updated only when the whole candidate passes
-                // validation. Otherwise the pending change is cancelled.
+                // validation. The property reads CancelChange as soon as this async void handler
+                // returns at its first await, so the pending change is cancelled up front; a saved
+                // change reaches the panel through the reload below.
+                e.CancelChange = true;
                 if ((await ValidateDataAsync(candidate, default(CancellationToken)).ConfigureAwait(false)))
                 {
                     await SendCommand(candidate, default(CancellationToken)).ConfigureAwait(false);
