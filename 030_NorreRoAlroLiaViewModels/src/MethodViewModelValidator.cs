@@ -30,10 +30,11 @@ namespace NorreRo.AlroLia.ViewModels
             // Setting Reverification clears this value, so a tolerance type has to be chosen again
             // before the screen validates.
             RuleFor(x => x.ApplicableToleranceType).NotNull().WithMessage("ApplicableToleranceTypeRequired");
-            // Applies to every certificate type: a multi-interval multi-division instrument always
-            // fails.
+            // Like the class rule, checks Reverification (the OIML type) only and passes when no
+            // type is chosen: a multi-interval multi-division instrument fails there.
             RuleFor(x => x.CertificateType).Must(
                 (vm, type) =>
+                    type == null || type.Value != VehicleScaleCertificateTypes.Reverification ||
                     vm.CurrentCertificate.Device.InstrumentType != RangeType.MultiInterval
                 ).WithMessage("OIMLMultiIntervalNotAllowed");
         }
