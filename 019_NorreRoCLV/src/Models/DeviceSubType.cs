@@ -87,21 +87,21 @@ namespace NorreRo.CLV.Models {
         NonAutoMultiDeck_20,
 
         /// <summary>
-        /// Vehicle-scale subtypes use fuel-meter style names here.
+        /// Fuel dispenser subtypes.
         /// </summary>
-        [Class(DeviceType.VehicleScales_9)]
+        [Class(DeviceType.Dispensers_50)]
         [LocalizedDescription("DeviceSubType_Retail_10", typeof(LanguageResources))]
         Retail_10,
 
-        [Class(DeviceType.VehicleScales_9)]
+        [Class(DeviceType.Dispensers_50)]
         [LocalizedDescription("DeviceSubType_RetailTempComp_11", typeof(LanguageResources))]
         RetailTempComp_11,
 
-        [Class(DeviceType.VehicleScales_9)]
+        [Class(DeviceType.Dispensers_50)]
         [LocalizedDescription("DeviceSubType_Blending_20", typeof(LanguageResources))]
         Blending_20,
 
-        [Class(DeviceType.VehicleScales_9)]
+        [Class(DeviceType.Dispensers_50)]
         [LocalizedDescription("DeviceSubType_BlendingTempComp_21", typeof(LanguageResources))]
         BlendingTempComp_21,
 
