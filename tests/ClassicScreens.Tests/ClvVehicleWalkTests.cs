@@ -164,5 +164,44 @@ namespace ClassicScreens.Tests
                 Assert.Equal(!passed, certificate.SkipAsFoundTests);
             }
         }
+
+        [Fact]
+        public void A_repeatability_saved_again_with_fewer_points_is_judged_and_restored_with_them()
+        {
+            var (_, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.Subsequent_A3, "TECH-035-CLV");
+            certificate.PerformRepeatability = true;
+            var run = XrScResumeTests.Screen<RepeatabilityViewModel, ICLVCertificate>(certificate);
+            (run.StoredOption, run.Translations) = (Options.AsFound, new TranslationDictionary());
+            // Five readings at 20 t, the last two beyond the 40 kg limit; saved, then saved again with the first three only.
+            var repeatability = new RepeatabilityTestViewModel(run, 1, 5) { TestLoad = 20000 };
+            repeatability.Readings.ToList().ForEach(x => x.Reading = x.TestPoint > 3 ? 20060 : 20020);
+            repeatability.Save();
+            repeatability.TestPoints = 3;
+            repeatability.Save();
+            Assert.True(certificate.Repeatability.Test.AsFoundPassed);
+            var restored = new RepeatabilityTestViewModel(run, 1, certificate.Repeatability.TestPoints);
+            restored.Restore();
+            Assert.Equal(3, restored.TestPoints);
+        }
+
+        [Fact]
+        public void A_strain_load_saved_again_with_fewer_points_is_judged_and_restored_with_them()
+        {
+            var (_, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.InitialField_A2, "TECH-036-CLV");
+            certificate.PerformStrainLoad = true;
+            // 20 t and 30 t of weights, the second read beyond its tolerance; saved, then saved again with the first only.
+            var strain = new StrainLoadTestViewModel(ClvAsLeftResumeTests.Run<StrainLoadViewModel>(certificate, Options.AsFound), 1, 2);
+            (strain.Readings[0].WeightsApplied, strain.Readings[0].ReferenceTestLoad, strain.Readings[1].WeightsApplied) = (20000, 15000, 30000);
+            strain.SensitivityAtMax = strain.PassFailOptions.First(x => x.Value == PassFail.Pass);
+            strain.ScaleBlanksSTP18Text = "40000";
+            (strain.Readings[0].Reading, strain.Readings[1].Reading) = (19990, 30040);
+            strain.Save();
+            strain.TestPoints = 1;
+            strain.Save();
+            Assert.True(certificate.StrainLoad.Test.Passed);
+            var restored = new StrainLoadTestViewModel(ClvAsLeftResumeTests.Run<StrainLoadViewModel>(certificate, Options.AsFound), 1, certificate.StrainLoad.TestPoints);
+            restored.Restore();
+            Assert.Equal(1, restored.TestPoints);
+        }
     }
 }

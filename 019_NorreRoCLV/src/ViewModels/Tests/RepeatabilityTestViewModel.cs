@@ -389,6 +389,8 @@ namespace NorreRo.CLV.ViewModels.Tests
                 testModel.ToleranceAsLeft = Tolerance;
             }
 
+            // Stored positions past the count are dropped, so the verdict and a restore keep to it.
+            testModel.TestPoints.RemoveAll(x => x.TestPoint > TestPoints);
             //Save the readings
             Readings.ForEach(x => x.Save(testModel));
         }

@@ -353,6 +353,8 @@ namespace NorreRo.CLV.ViewModels.Tests
             // of saved points.
             CurrentCertificate.StrainLoad.TestPoints = TestPoints;
             var test = CurrentCertificate.StrainLoad.Test;
+            // Stored points past the count are dropped, so the verdict and a restore keep to it.
+            test.TestPoints.RemoveAll(x => x.TestPoint > TestPoints);
             Readings.ForEach(x => x.Save(test));
 
             var results = new StrainResults();
