@@ -203,5 +203,23 @@ namespace ClassicScreens.Tests
             restored.Restore();
             Assert.Equal(1, restored.TestPoints);
         }
+
+        [Fact]
+        public void An_error_of_indication_saved_again_with_fewer_rising_points_keeps_its_falling_points_and_verdict()
+        {
+            var (_, certificate) = Start(60000, 20, DeviceType.VehicleScales_9, TypeOfInspection.Subsequent_A3, "TECH-037-CLV");
+            (certificate.PerformErrorOfIndication, certificate.CurrentOption) = (true, Options.AsFound);
+            // Three rising points and two falling ones, the last falling one beyond its tolerance; saved, then
+            // saved again with that reading put right and two rising points only, the falling ones now 3 and 4.
+            var eoi = new ErrorOfIndicationTestViewModel(ClvAsLeftResumeTests.Run<ErrorOfIndicationViewModel>(certificate, Options.AsFound), 1, 3, true, 2);
+            eoi.SensivityAtZero = eoi.PassFailOptions.First(x => x.Value == PassFail.Pass);
+            eoi.IncreasingReadings.Concat(eoi.DecreasingReadings).Zip(new double[] { 10000, 20000, 30000, 20000, 10000 }).ToList().ForEach(x => (x.First.TestLoad, x.First.Reading) = (x.Second, x.Second));
+            eoi.DecreasingReadings[1].Reading = 10060;
+            eoi.Save();
+            (eoi.DecreasingReadings[1].Reading, eoi.IncreasingTestPoints) = (10000, 2);
+            eoi.Save();
+            Assert.True(certificate.ErrorOfIndication.Test.Passed);
+            Assert.Equal(new[] { false, false, true, true }, certificate.ErrorOfIndication.Test.TestPoints.OrderBy(x => x.TestPoint).Select(x => x.IsDecreasing));
+        }
     }
 }

@@ -393,6 +393,8 @@ namespace NorreRo.CLV.ViewModels.Tests
 			base.CurrentCertificate.ErrorOfIndication.IncreasingTestPoints = IncreasingTestPoints;
 			base.CurrentCertificate.ErrorOfIndication.PerformDecreasing = PerformDecreasingTest;
 			base.CurrentCertificate.ErrorOfIndication.DecreasingTestPoints = DecreasingTestPoints;
+			// Stored points that no reading holds any more (after a count was lowered) are dropped.
+			base.CurrentCertificate.ErrorOfIndication.Test.TestPoints.RemoveAll((ErrorOfIndicationTestPoint p) => !IncreasingReadings.Concat(DecreasingReadings).Any((ReadingItem x) => x.TestPoint == p.TestPoint));
 			IncreasingReadings.ForEach(delegate(ReadingItem x)
 			{
 				x.Save(base.CurrentCertificate.ErrorOfIndication.Test);
@@ -540,8 +542,8 @@ namespace NorreRo.CLV.ViewModels.Tests
 
 			/// <summary>
 			/// A test point is looked up by TestPoint number and created when missing. IsDecreasing
-			/// is set only when the point is created. Each call replaces the whole as-found or
-			/// as-left reading of that point.
+			/// is written on every save, as a renumbered point may land on a number the other series
+			/// stored. Each call replaces the whole as-found or as-left reading of that point.
 			/// </summary>
 			public void Save(ErrorOfIndicationTest test)
 			{
@@ -550,11 +552,11 @@ namespace NorreRo.CLV.ViewModels.Tests
 				{
 					errorOfIndicationTestPoint = new ErrorOfIndicationTestPoint
 					{
-						TestPoint = base.TestPoint,
-						IsDecreasing = IsDecreasing
+						TestPoint = base.TestPoint
 					};
 					test.TestPoints.Add(errorOfIndicationTestPoint);
 				}
+				errorOfIndicationTestPoint.IsDecreasing = IsDecreasing;
 				errorOfIndicationTestPoint.TestLoad = base.TestLoad;
 				ErrorOfIndicationReading errorOfIndicationReading = new ErrorOfIndicationReading
 				{
