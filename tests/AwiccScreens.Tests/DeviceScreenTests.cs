@@ -122,8 +122,8 @@ namespace AwiccScreens.Tests
             AwiccHost.Ok(await _host.Mediator.Send(new SetDisplayModeCommand("HighResolution")));
 
             AwiccHost.Ok(await _host.Mediator.Send(new SetHighResolutionValueByRangeCommand(true)));
-            AwiccHost.Ok(await _host.Mediator.Send(new SetHighResolutionValueByRangeValueCommand(0.05m, 1)));
-            AwiccHost.Ok(await _host.Mediator.Send(new SetHighResolutionValueByRangeValueCommand(0.1m, 2)));
+            AwiccHost.Ok(await _host.Mediator.Send(new SetHighResolutionValueByRangeValueCommand(0.05m, 1, 1)));
+            AwiccHost.Ok(await _host.Mediator.Send(new SetHighResolutionValueByRangeValueCommand(0.1m, 2, 1)));
             AwiccHost.Ok(await _host.Mediator.Send(new SuspendCertificateCommand()));
             var queued = Assert.Single(_host.Container.Resolve<IArmService>().GetServiceDocumentsByType("AWICC", null, "SN-42", DateTime.Today));
 
@@ -132,6 +132,54 @@ namespace AwiccScreens.Tests
             var stored = await Stored();
             Assert.True(stored.HighResolutionByRange);
             Assert.Equal(new decimal?[] { 0.05m, 0.1m }, stored.Conveyors.Single().Ranges.Select(r => r.HighResolutionValue));
+        }
+
+        /// <summary>
+        /// A device of two conveyors that both have a range 1 (d 0.1 g and d 0.5 g), high resolution per range: the value
+        /// entered on the second conveyor's range is stored on that range only, not on the first conveyor's range 1.
+        /// </summary>
+        [Fact]
+        public async Task A_range_high_resolution_entered_on_one_conveyor_is_stored_on_that_conveyor_only()
+        {
+            _first.RegistryDevice();
+            using (var file = File.Create(Path.Combine(_first.Root, "automaticWeighing", "42.xml")))
+                new XmlSerializer(typeof(AutomaticWeighing.Device)).Serialize(file, new AutomaticWeighing.Device
+                {
+                    AutomaticWeighingType = AutomaticWeighingType.Check, Class = "XIII_1",
+                    MassUnitOfMeasure = MassUnitOfMeasure.Gram, SpeedUnitOfMeasure = SpeedUnitOfMeasure.MetersPerMinute, LengthUnitOfMeasure = LengthUnitOfMeasure.Millimeter,
+                    Conveyors = new[]
+                    {
+                        new AutomaticWeighing.Conveyor { Number = 1, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 600m, DValue = 0.1m } } },
+                        new AutomaticWeighing.Conveyor { Number = 2, Ranges = new[] { new AutomaticWeighing.Range { Number = 1, Capacity = 3000m, DValue = 0.5m } } }
+                    },
+                    Lanes = new[] { new AutomaticWeighing.Lane { Number = 1 } }
+                });
+            await _host.CreateCertificate();
+            AwiccHost.Ok(await _host.Mediator.Send(new InitializeMethodSelectionCommand()));
+            AwiccHost.Ok(await _host.Mediator.Send(new SetDisplayModeCommand("HighResolution")));
+            AwiccHost.Ok(await _host.Mediator.Send(new SetHighResolutionValueByRangeCommand(true)));
+            Directory.CreateDirectory(Path.Combine(_first.Root, "LookupFiles"));
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "LookupFiles", "TemperatureCoefficient.xml"), Path.Combine(_first.Root, "LookupFiles", "TemperatureCoefficient.xml"));
+            _host.Container.Register(
+                Component.For<IWizardViewModel, DeviceViewModel>().ImplementedBy<DeviceViewModel>().Named("WEIGHING-INSTRUMENT").LifestyleTransient(),
+                Component.For<ConveyorViewModel>().LifestyleTransient(),
+                Component.For<IScreenElement>().ImplementedBy<ConveyorSelectionViewModel>().Named("DEVICE-CONVEYOR-SELECTION").LifestyleTransient(),
+                Component.For<DeviceCapacityViewModel>().LifestyleTransient(),
+                Component.For<IDeviceInfoViewModelFactory>().AsFactory(),
+                Component.For<DeviceTranslations>(), Component.For<CommonValidationTranslations>(), Component.For<TemperatureValidationTranslations>(),
+                Component.For<IDialogService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDialogService>(new Unused())));
+            var screen = (DeviceViewModel)_host.Container.Resolve<IWizardViewModel>("WEIGHING-INSTRUMENT");
+            await screen.Initialize(CancellationToken.None);
+
+            screen.ConveyorSelectionViewModel.Conveyors.Single(c => c.Number == 2).AvailableDeviceCapacities.Single().HighResolutionValue.Value = 0.2m;
+
+            var stored = await Stored();
+            for (var i = 0; i < 100 && stored.Conveyors.All(c => c.Ranges.Single().HighResolutionValue == null); i++)
+            {
+                await Task.Delay(20);
+                stored = await Stored();
+            }
+            Assert.Equal(new decimal?[] { null, 0.2m }, stored.Conveyors.OrderBy(c => c.Number).Select(c => c.Ranges.Single().HighResolutionValue));
         }
     }
 }

@@ -177,8 +177,8 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         public Result<Unit, IValidationState> SetHighResolutionByRange(bool highResolutionByRange) =>
             Device.SetHighResolutionByRange(highResolutionByRange);
 
-        public Result<Unit, IValidationState> SetHighResolutionByRangeValue(decimal? value, int rangeNumber) =>
-            Device.SetHighResolutionByRangeValue(value, rangeNumber);
+        public Result<Unit, IValidationState> SetHighResolutionByRangeValue(decimal? value, int rangeNumber, int conveyorNumber) =>
+            Device.SetHighResolutionByRangeValue(value, rangeNumber, conveyorNumber);
 
         public Result<Unit, IValidationState> SetHighResolutionForStaticTests(bool value) =>
             Pure(() => Device.SetHighResolutionForStaticTests(value));

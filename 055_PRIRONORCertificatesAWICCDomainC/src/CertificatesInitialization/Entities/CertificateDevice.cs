@@ -180,7 +180,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
         /// again under the new rule.
         /// </summary>
         internal Result<Unit, IValidationState> SetHighResolutionByRange(bool value) =>
-            ConveyorsList.Create(ConveyorCandidates(null, null), value)
+            ConveyorsList.Create(ConveyorCandidates(null, null, null), value)
                 .Tap(conveyors =>
                 {
                     Conveyors = conveyors;
@@ -189,14 +189,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
                 .AsUnit();
 
         /// <summary>
-        /// The high resolution of the range with this number, on every conveyor.
+        /// The high resolution of the range with this number, on the conveyor with this number.
         /// </summary>
-        internal Result<Unit, IValidationState> SetHighResolutionByRangeValue(decimal? value, int rangeNumber) =>
-            ConveyorsList.Create(ConveyorCandidates(rangeNumber, value), HighResolutionByRange)
+        internal Result<Unit, IValidationState> SetHighResolutionByRangeValue(decimal? value, int rangeNumber, int conveyorNumber) =>
+            ConveyorsList.Create(ConveyorCandidates(rangeNumber, value, conveyorNumber), HighResolutionByRange)
                 .Tap(conveyors => Conveyors = conveyors)
                 .AsUnit();
 
-        private IEnumerable<ConveyorCandidate> ConveyorCandidates(int? rangeNumber, decimal? highResolution) =>
+        private IEnumerable<ConveyorCandidate> ConveyorCandidates(int? rangeNumber, decimal? highResolution, int? conveyorNumber) =>
             (Conveyors ?? Enumerable.Empty<Conveyor>()).Select(c => new ConveyorCandidate
             {
                 Number = c.Number,
@@ -209,7 +209,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.
                     Capacity = r.Capacity,
                     D = r.D,
                     E = r.E,
-                    HighResolutionValue = r.Id.Value == rangeNumber ? highResolution : r.HighResolutionValue
+                    HighResolutionValue = c.Number == conveyorNumber && r.Id.Value == rangeNumber ? highResolution : r.HighResolutionValue
                 }).ToList()
             }).ToList();
     

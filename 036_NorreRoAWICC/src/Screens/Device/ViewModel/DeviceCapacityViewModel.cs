@@ -104,8 +104,8 @@ public class DeviceCapacityViewModel : HubValidableModel
     /// </summary>
     private async void HighResolutionValue_AfterValueChange(object? sender, PRIRONOR.WPF.MVVM.AfterValueChangeEventArgs<decimal?> e)
     {
-        // The command carries only the range Number, not the ConveyorNumber.
-        var result = await _requestCourier.Send(new SetHighResolutionValueByRangeValueCommand(e.Value, Number));
+        // The command carries the range Number and the ConveyorNumber, so only this conveyor's range changes.
+        var result = await _requestCourier.Send(new SetHighResolutionValueByRangeValueCommand(e.Value, Number, ConveyorNumber));
 
         AfterHighResolutionChanged?.Invoke(this, new PRIRONOR.WPF.MVVM.AfterValueChangeEventArgs<decimal?>(e.Value, result));
     }

@@ -10,7 +10,7 @@ using MediatR;
 namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitialization.Commands.SetHighResolutionByRangeValue
 {
     /// <summary>
-    /// Sets the high resolution value of one range, picked by range number, and saves the
+    /// Sets the high resolution value of one range, picked by conveyor and range number, and saves the
     /// certificate when accepted.
     /// </summary>
     public class SetHighResolutionValueByRangeValueCommandHandler :
@@ -40,7 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.CertificatesInitializa
             // Save runs only after the certificate accepts the value, so a failed call never
             // persists a partial change.
             return _certificateRepository.GetAsync(cancellationToken)
-                .Check(cert => cert.SetHighResolutionByRangeValue(request.Value, request.RangeNumber))
+                .Check(cert => cert.SetHighResolutionByRangeValue(request.Value, request.RangeNumber, request.ConveyorNumber))
                 .Check(cert => _certificateRepository.AddOrUpdateAsync(cert, cancellationToken))
                 .AsUnit<InitialCertificate>();
         }
