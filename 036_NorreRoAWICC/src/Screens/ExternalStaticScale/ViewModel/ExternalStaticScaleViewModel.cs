@@ -16,9 +16,11 @@ namespace NorreRo.AWICC.Screens.ExternalStaticScale.ViewModel
     {
         private bool _isDisposed;
 
-        public ExternalStaticScaleViewModel(ILogger logger)
+        public ExternalStaticScaleViewModel(ILogger logger, ExternalScaleInfoViewModel scaleInfo, WeightsThumbnailViewModel weightsThumbnail)
             : base(logger, null, null)
         {
+            ScaleInfo = scaleInfo;
+            WeightsThumbnail = weightsThumbnail;
         }
 
         public ExternalScaleInfoViewModel ScaleInfo { get; }
