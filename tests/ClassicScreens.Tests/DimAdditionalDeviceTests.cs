@@ -55,41 +55,23 @@ namespace ClassicScreens.Tests
             Assert.Equal(("A-77", 77L), (resumed.Device.AdditionalDevices.Single().AssetNumber, resumed.Device.AdditionalDevices.Single().DeviceId));
         }
 
-        /// <summary> The device popup as its constructor leaves it (its WPF sizing left out): its own texts, which hold its type column's header, and the type translations the registry gave it. </summary>
-        private static DeviceSelectionPopupViewModel Popup(PRIRONOR.Certificates.Common.Utils.TranslationDictionary types)
+        /// <summary>
+        /// A dimensioner listed on the device popup (the popup's WPF sizing left out; its own texts hold its type column's
+        /// header) shows the configuration the registry holds for it and its type as the popup's type translations give it,
+        /// and the type filter finds it.
+        /// </summary>
+        [Fact]
+        public void A_dimensioner_listed_on_the_device_popup_shows_its_configuration_and_translated_type()
         {
             var popup = (DeviceSelectionPopupViewModel)RuntimeHelpers.GetUninitializedObject(typeof(DeviceSelectionPopupViewModel));
             popup.Translations = new PRIRONOR.Certificates.Common.Utils.TranslationDictionary { ["InstrumentType"] = "Type" };
-            typeof(DeviceSelectionPopupViewModel).GetProperty(nameof(popup.TypeTranslations)).SetValue(popup, types);
-            return popup;
-        }
-
-        /// <summary>
-        /// A dimensioner listed on the device popup (the popup's WPF sizing left out) shows the configuration the
-        /// registry holds for it, and the type filter finds it (no type translations given).
-        /// </summary>
-        [Fact]
-        public void A_dimensioner_listed_on_the_device_popup_shows_its_configuration_and_matches_its_type()
-        {
-            var popup = Popup(new PRIRONOR.Certificates.Common.Utils.TranslationDictionary());
+            typeof(DeviceSelectionPopupViewModel).GetProperty(nameof(popup.TypeTranslations))
+                .SetValue(popup, new PRIRONOR.Certificates.Common.Utils.TranslationDictionary { ["Static"] = "Statisch" });
             var device = DimensioningCertificateTests.Dimensioner();
             var listed = DeviceViewModel.CreateDimensionerDeviceViewModel(popup, device,
                 DimensioningConfiguration.CreateConfiguration(device.DimensioningConfiguration));
 
-            Assert.Equal(("Static", "cm"), (listed.InstrumentType, listed.UnitOfMeasure));
-            Assert.True(listed.MatchesFilter(new DeviceFilterViewModel { InstrumentType = "Stat" }));
-        }
-
-        /// <summary> A dimensioner listed on the device popup shows its type as the popup's type translations give it. </summary>
-        [Fact]
-        public void A_dimensioner_listed_on_the_device_popup_shows_its_translated_type()
-        {
-            var popup = Popup(new PRIRONOR.Certificates.Common.Utils.TranslationDictionary { ["Static"] = "Statisch" });
-            var device = DimensioningCertificateTests.Dimensioner();
-            var listed = DeviceViewModel.CreateDimensionerDeviceViewModel(popup, device,
-                DimensioningConfiguration.CreateConfiguration(device.DimensioningConfiguration));
-
-            Assert.Equal("Statisch", listed.InstrumentTypeTranslation);
+            Assert.Equal(("Static", "cm", "Statisch"), (listed.InstrumentType, listed.UnitOfMeasure, listed.InstrumentTypeTranslation));
             Assert.True(listed.MatchesFilter(new DeviceFilterViewModel { InstrumentType = "Stat" }));
         }
     }
