@@ -47,6 +47,8 @@ public record ConfirmNAWIIndicationHandler : IRequestHandler<ConfirmNAWIIndicati
             ValidationStateBuilder.Pure(
                 request ?? throw new System.ArgumentNullException(nameof(request)))
             .Bind(_ => _nAWIControlInstrumentPreTestRepository.GetAsync(cancellationToken))
+            .Ensure(c => c != null, _ => ValidationStateBuilder.Zero()
+                .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(NAWIControlInstrumentPreTest), string.Empty)).Error)
             .Check(c => c.ConfirmValue(request.IndicationId, request.Value, _nAWIIndicationService, request.Reason))
             .Check(c => _nAWIControlInstrumentPreTestRepository.AddOrUpdateAsync(c, cancellationToken))
             .Tap(c => c.DomainEvents.ForEach(a => _domainEventDispatcher.Dispatch(a)))

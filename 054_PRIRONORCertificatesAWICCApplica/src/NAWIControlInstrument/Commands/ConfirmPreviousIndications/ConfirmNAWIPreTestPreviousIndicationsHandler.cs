@@ -25,6 +25,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
             // A null request throws instead of becoming a validation failure.
             return await ValidationStateBuilder.Pure(request ?? throw new System.ArgumentNullException(nameof(request)))
             .Bind(_ => _nAWIControlInstrumentPreTestRepository.GetAsync(cancellationToken))
+            .Ensure(c => c != null, _ => ValidationStateBuilder.Zero()
+                .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(NAWIControlInstrumentPreTest), string.Empty)).Error)
             .Check(c => c.ConfirmPreviousIndications(request.IndicationId))
             .Check(async c => await _nAWIControlInstrumentPreTestRepository.AddOrUpdateAsync(c, cancellationToken))
             .AsUnit<NAWIControlInstrumentPreTest>().ConfigureAwait(false);

@@ -45,6 +45,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
             // dispatched and cleared, so the pre-test is saved with no pending events; the save
             // runs only after both steps.
             return await ValidationStateBuilder.AsUnit(_repository.GetAsync(cancellationToken)
+                .Ensure(nawi => nawi != null, _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(NAWIControlInstrumentPreTest), string.Empty)).Error)
                 .Check(nawi =>
                     nawi.Restart(request.Reason, _nAWIIndicationService).Tap(_ =>
                         nawi.DomainEvents.ForEach(c => _domainEventDispatcher.Dispatch(c)))

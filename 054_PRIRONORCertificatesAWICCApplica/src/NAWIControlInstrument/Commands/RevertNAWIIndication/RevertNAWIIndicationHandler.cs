@@ -36,6 +36,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
             await ValidationStateBuilder.AsUnit(
                 ValidationStateBuilder.Pure(request ?? throw new ArgumentNullException(nameof(request)))
                 .Bind(_ => _preTestRepository.GetAsync(cancellationToken))
+                .Ensure(nawi => nawi != null, _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(NAWIControlInstrumentPreTest), string.Empty)).Error)
                 .Check(nawi => nawi.RevertValue(request.IndicationId, _nAWIIndicationService))
                 .Check(nawi => _preTestRepository.AddOrUpdateAsync(nawi, cancellationToken)))
                 .ConfigureAwait(false);

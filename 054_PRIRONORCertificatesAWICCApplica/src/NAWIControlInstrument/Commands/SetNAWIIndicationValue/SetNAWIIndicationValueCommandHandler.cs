@@ -39,6 +39,8 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.
             // repository loads the pre-test without a key.
             return await ValidationStateBuilder.Pure(request ?? throw new ArgumentNullException(nameof(request)))
                 .Bind(certId => _nAWIPreTestRepository.GetAsync(cancellationToken))
+                .Ensure(c => c != null, _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(Domain.Context.NAWIControlInstrument.Aggregates.NAWIControlInstrumentPreTest), string.Empty)).Error)
                 .Check(c => c.SetValue(request.IndicationId, request.Value, _indicationService))
                 .Check(c => _nAWIPreTestRepository.AddOrUpdateAsync(c, cancellationToken, true, false))
                 .AsUnit()

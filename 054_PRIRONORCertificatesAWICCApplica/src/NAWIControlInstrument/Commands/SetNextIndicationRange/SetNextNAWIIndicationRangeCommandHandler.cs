@@ -42,7 +42,10 @@ public class SetNextNAWIIndicationRangeCommandHandler
             .Pure(request ?? throw new ArgumentNullException(nameof(request)))
             .Bind(testId => ValidationStateBuilder.AsUnit<NAWIControlInstrumentPreTest>
                 (
-                        _nAWIPreTestRepository.GetAsync(cancellationToken).Check(test => test.SetNextIndicationRange(request.IndicationId, _indicationService))
+                        _nAWIPreTestRepository.GetAsync(cancellationToken)
+                        .Ensure(test => test != null, _ => ValidationStateBuilder.Zero()
+                            .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(NAWIControlInstrumentPreTest), string.Empty)).Error)
+                        .Check(test => test.SetNextIndicationRange(request.IndicationId, _indicationService))
                     .Check(test => _nAWIPreTestRepository.AddOrUpdateAsync(test, cancellationToken, true, false)))
             );
     }

@@ -36,6 +36,8 @@ public sealed record SetNAWIPreviousIndicationRangeHandler : IRequestHandler<Set
     public async Task<Result<Unit, IValidationState>> Handle(SetNAWIPreviousIndicationRangeCommand request, CancellationToken cancellationToken) =>
     await Pure(request ?? throw new ArgumentNullException(nameof(request)))
         .Bind(certId => _nAWIPreTestRepository.GetAsync(cancellationToken))
+            .Ensure(c => c != null, _ => Zero()
+                .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(Domain.Context.NAWIControlInstrument.Aggregates.NAWIControlInstrumentPreTest), string.Empty)).Error)
             .Check(c => c.SetPreviousIndicationRange(request.IndicationId, _indicationService))
                 .Check(c => _nAWIPreTestRepository.AddOrUpdateAsync(c, cancellationToken, true, false))
                     .AsUnit().ConfigureAwait(false);
