@@ -38,6 +38,9 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queri
             // lane; a failed load passes through Map unchanged.
             return _methodSelectionRepository
                 .GetAsync(cancellationToken)
+                .Ensure(method => method.TestPlanMatrix.Value.LaneConfigurationList.Any(d => d.LaneNumber == request.LaneNumber && d.ConveyorConfigurationList.Any(c => c.ConveyorNumber == request.ConveyorNumber)),
+                    _ => ValidationStateBuilder.Zero()
+                    .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(TestPlanConveyorConfiguration), string.Empty)).Error)
                 .Map(method =>
                     _mapper.Map<TestPlanConveyorConfiguration, TestPlanConveyorDataDto>(method.TestPlanMatrix.Value.LaneConfigurationList.Single(d => d.LaneNumber == request.LaneNumber).ConveyorConfigurationList.Single(d => d.ConveyorNumber == request.ConveyorNumber))
                 );
