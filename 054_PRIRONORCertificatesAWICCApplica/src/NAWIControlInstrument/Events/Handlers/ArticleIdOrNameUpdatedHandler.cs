@@ -33,14 +33,15 @@ public record ArticleIdOrNameUpdatedHandler
     {
           // A null notification throws before the repository is touched. UpdateArticle runs only
           // when the loaded pre-test is non-null, and receives the original id so the old article
-          // can be matched.
+          // can be matched; the updated pre-test is then stored.
           _ = await Pure(notification ?? throw new ArgumentNullException(nameof(notification))) 
             // update NAWI if it exists
             .Map(n => _controlInstrumentPreTestRepository.GetAsync(cancellationToken)
                 .CheckIf(nawi => nawi != null, nawi => nawi.UpdateArticle(
                     notification.OrginalArticleId,
                     notification.NewArticleID,
-                    notification.NewArticleName)))
+                    notification.NewArticleName))
+                .CheckIf(nawi => nawi != null, nawi => _controlInstrumentPreTestRepository.AddOrUpdateAsync(nawi, cancellationToken)))
             .ConfigureAwait(false);
 
     }

@@ -23,10 +23,12 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.Uncertainties.Events.H
         public async Task Handle(ArticleIdOrNameUpdatedEvent notification, CancellationToken cancellationToken)
         {
             // A null notification throws before the repository is queried. The update runs only
-            // when a stored record is returned; with none, the event changes nothing.
+            // when a stored record is returned, and the record is then stored; with none, the
+            // event changes nothing.
             await ValidationStateBuilder.Pure(notification ?? throw new System.ArgumentNullException(nameof(notification)))
                 .Map(_ => _uncertaintyRepository.GetAsync(cancellationToken)
-                    .CheckIf(unc => unc != null, unc => unc.UpdateArticleId(notification.OrginalArticleId, notification.NewArticleID!)))
+                    .CheckIf(unc => unc != null, unc => unc.UpdateArticleId(notification.OrginalArticleId, notification.NewArticleID!))
+                    .CheckIf(unc => unc != null, unc => _uncertaintyRepository.AddOrUpdateAsync(unc, cancellationToken)))
                 .ConfigureAwait(false);
         }
     }
