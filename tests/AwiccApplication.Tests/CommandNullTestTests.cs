@@ -74,5 +74,15 @@ namespace AwiccApplication.Tests
             Assert.Equal(("A-2", "Big box"), (setup.ArticleId, setup.ArticleName));
             Assert.Same(uncertainties.Held, uncertainties.Saved);
         }
+
+        [Fact]
+        public async Task Setting_a_static_eccentricity_indication_value_of_a_test_not_stored_is_refused()
+        {
+            var handler = new SetStaticEccentricityIndicationValueCommandHandler(Proxy<IStaticEccentricityRepository>(new Store()), Proxy<IAWIIndicationService>());
+
+            var result = await handler.Handle(new SetStaticEccentricityIndicationValueCommand(Lane, Guid.NewGuid(), 10m), CancellationToken.None);
+
+            Assert.True(result.IsFailure);
+        }
     }
 }

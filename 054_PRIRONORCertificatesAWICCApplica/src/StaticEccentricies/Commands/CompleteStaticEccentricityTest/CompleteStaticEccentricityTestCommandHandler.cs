@@ -80,6 +80,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
             // a failed Complete stops the chain, and nothing is saved or dispatched.
             return await ValidationStateBuilder.AsUnit(StaticTestId.Create(request.State.Stage, request.State.LaneNumber, request.State.ConveyorNumber)
                                                        .Bind(id => _staticEccentricityTestRepository.GetAsync(id, cancellationToken)
+                                                           .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                                                            .Check(ecc => ecc.Complete(candidate, conveyorMaxCapacity.GetValueOrDefault(), methodSelection.Services.MID, methodSelection.Tolerances.ToAwiccToleranceName(),
                                                                     _highResolutionService, _specifications, _indicationService))
                                                            .Check(ecc => _staticEccentricityTestRepository.AddOrUpdateAndDispatchAsync(ecc, cancellationToken)

@@ -58,6 +58,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
                 .Bind(testId => _methodSelectionRepository.GetAsync(cancellationToken)
                     .Bind(methodSelection =>
                         _seccRepository.GetAsync(testId, cancellationToken)
+                        .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                         .Check(test => test.ConfirmIndicationValue(request.IndicationId, request.Value, request.State.ConveyorNumber, _indicationService, request.Reason))
                         .Tap(test =>test.CalculateResults(_calculationService, methodSelection.TolerancesToApply.Value.ToAwiccTolerance()))
                         .Check(test => _seccRepository.AddOrUpdateElementAsync(test, cancellationToken, true)))

@@ -41,6 +41,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
             return CertificateStage.Create(request.State.Stage)
                 .Bind(stage => StaticTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber))
                 .Bind(testId => _testRepository.GetAsync(testId, cancellationToken))
+                .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                 .Check(test => test.ConfirmPreviousIndications(request.IndicationId))
                 .Check(c => _testRepository.AddOrUpdateElementAsync(c, cancellationToken, false))
                 .AsUnit();

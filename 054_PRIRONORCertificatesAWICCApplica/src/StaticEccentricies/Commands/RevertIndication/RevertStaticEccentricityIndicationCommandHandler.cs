@@ -62,6 +62,7 @@ IStaticEccentricityCalculationService staticEccentricityCalculationService)
                         StaticTestId
                         .Create(stage, request.State.LaneNumber, request.State.ConveyorNumber)
                         .Bind((testId) => _seccRepository.GetAsync(testId, cancellationToken)
+                                            .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                                             .Check((test) => test.RevertValue(request.IndicationId, _indicationService, request.State.ConveyorNumber,_staticEccentricityCalculationService,methodSelection.TolerancesToApply.Value.ToAwiccTolerance()))
                                             .Check((test) => _seccRepository.AddOrUpdateElementAsync(test,cancellationToken, true))
                                )

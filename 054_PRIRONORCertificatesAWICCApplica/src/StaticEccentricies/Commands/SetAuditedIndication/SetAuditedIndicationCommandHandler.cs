@@ -53,7 +53,7 @@ public sealed class SetAuditedIndicationCommandHandler(
                         })
                         .Finally(result => _repository.TryAddStaticEccentricityOrDispatchEventsAsync(result, ecc, cancellationToken))
                         ,
-                        () => null
+                        () => Task.FromResult(ValidationStateBuilder.Zero())
                 ));
         }
 }

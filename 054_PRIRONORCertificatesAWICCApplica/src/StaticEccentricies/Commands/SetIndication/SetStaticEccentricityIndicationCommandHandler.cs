@@ -53,7 +53,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
                 {
                     // The aggregate applies and recalculates the value with the services in the
                     // context; Finally runs on success and failure alike, and the save-or-dispatch
-                    // result becomes the reply.
+                    // result becomes the reply. A missing test returns the empty validation failure.
                     return result.Match(
                         ecc => ecc
                         .SetIndicationValue(new RoundingValueChangeContext(request.Id,
@@ -63,7 +63,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
                             _staticEccentricityCalculationsService,
                             true))
                         .Finally(result => _repository.TryAddStaticEccentricityOrDispatchEventsAsync(result, ecc, cancellationToken)),
-                        () => null);
+                        () => Task.FromResult(PRIRONOR.Certificates.DDD.Core.Domain.Validation.ValidationStateBuilder.Zero()));
                 });
         }
     }

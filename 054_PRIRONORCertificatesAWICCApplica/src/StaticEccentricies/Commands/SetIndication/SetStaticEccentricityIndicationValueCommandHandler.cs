@@ -47,6 +47,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Com
                 .Bind(stage => StaticTestId
                     .Create(stage, request.State.LaneNumber, request.State.ConveyorNumber)
                     .Bind(testId => _testRepository.GetAsync(testId, cancellationToken)
+                        .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                         .Check(test => test.SetIndicationValue(request.IndicationId, request.Value, request.State.ConveyorNumber, _indicationService))
                         .Check(c => _testRepository.AddOrUpdateElementAsync(c, cancellationToken, false))))
                 .AsUnit();
