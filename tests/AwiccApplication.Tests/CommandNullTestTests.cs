@@ -84,5 +84,16 @@ namespace AwiccApplication.Tests
 
             Assert.True(result.IsFailure);
         }
+
+        [Fact]
+        public async Task Setting_a_static_repeatability_indication_value_of_a_test_not_stored_is_refused()
+        {
+            var handler = new SetStaticRepeatabilityTestIndicationValueCommandHandler(Proxy<IStaticRepeatabilityRepository>(new Store()),
+                Proxy<IAWIIndicationService>(), Proxy<IStaticRepeatabilityCalculationsService>());
+
+            var result = await handler.Handle(new SetStaticRepeatabilityTestIndicationValueCommand(Lane, 1, Guid.NewGuid(), 10m), CancellationToken.None);
+
+            Assert.True(result.IsFailure);
+        }
     }
 }

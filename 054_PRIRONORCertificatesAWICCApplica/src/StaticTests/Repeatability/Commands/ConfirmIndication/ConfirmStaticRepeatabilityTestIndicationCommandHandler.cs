@@ -52,6 +52,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
                 CertificateStage.Create(request.State.Stage)
                 .Bind(stage => StaticRepeatabilityTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber, request.RangeNo))
                 .Bind(testId => _testRepository.GetAsync(testId, cancellationToken)
+                    .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                     .Check(test => test.ConfirmIndicationValue(request.IndicationId, request.Value, request.State.ConveyorNumber, _indicationService, request.Reason, _calculationsService))
                     .Check(test => _testRepository.AddOrUpdateElementAsync(test, cancellationToken, true))
                     .Tap(test => CreateAudit(test)))

@@ -40,6 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
             return CertificateStage.Create(request.State.Stage)
                 .Bind(stage => StaticRepeatabilityTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber, request.RangeNo))
                 .Bind(testId => _repository.GetAsync(testId, cancellationToken))
+                .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                 .Check(test => test.ConfirmPreviousIndications(request.IndicationId))
                 .Check(c => _repository.AddOrUpdateElementAsync(c, cancellationToken, false))
                 .AsUnit();

@@ -64,10 +64,11 @@ public class RevertStaticRepeatabilityIndicationCommandHandler : IRequestHandler
                                     .Bind(
                                         (testId) =>
                                         {
-                                            // Unlike the send handler, there is no explicit null
-                                            // check on the loaded test before it is reverted.
+                                            // As in the send handler, a missing test ends the
+                                            // chain before it is reverted.
                                             return _seccRepository
                                                 .GetAsync(testId, cancellationToken)
+                                                .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                                                 .Check(
                                                     test =>
                                                     {

@@ -60,6 +60,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
                     request.State.ConveyorNumber,
                     request.RangeId)).Bind(testId =>
                     _testRepository.GetAsync(testId, cancellationToken)
+                        .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                         .Check(test => test.SetIndicationValue(request.IndicationId, request.Value,
                             null, _indicationService, _calculations)
                         ).Check(c => _testRepository.AddOrUpdateElementAsync(c, cancellationToken, false)
