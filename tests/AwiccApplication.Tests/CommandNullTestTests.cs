@@ -95,5 +95,15 @@ namespace AwiccApplication.Tests
 
             Assert.True(result.IsFailure);
         }
+
+        [Fact]
+        public async Task Moving_a_static_repeatability_indication_to_the_next_range_of_a_test_not_stored_is_refused()
+        {
+            var handler = new SetNextStaticRepeatabilityIndicationRangeCommandHandler(Proxy<IStaticRepeatabilityRepository>(new Store()), Proxy<IAWIIndicationService>());
+
+            var result = await handler.Handle(new SetNextStaticRepeatabilityIndicationRangeCommand(Lane, 1, Guid.NewGuid()), CancellationToken.None);
+
+            Assert.True(result.IsFailure);
+        }
     }
 }

@@ -62,6 +62,7 @@ public class SetNextStaticEccentricityIndicationRangeCommandHandler(
 		return NorreRo.Common.Domain.Common.ValueObjects.CertificateStage.Create(request.State.Stage)
 			.Bind(stage => StaticTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber))
 			.Bind(testId => ValidationStateBuilder.AsUnit(_seccRepository.GetAsync(testId, cancellationToken)
+				.EnsureNotNull(ValidationStateBuilder.Zero().Error)
 				.Check(test => test.SetNextIndicationRange(
 					indicationId: request.IndicationId,
 					indicationService: _indicationsService)

@@ -40,6 +40,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatabil
 				CertificateStage.Create(request.State.Stage)
 				.Bind(stage => StaticRepeatabilityTestId.Create(stage, request.State.LaneNumber, request.State.ConveyorNumber, request.RangeNo))
 				.Bind(testId => _testRepository.GetAsync(testId, cancellationToken)
+					.EnsureNotNull(ValidationStateBuilder.Zero().Error)
 					.Check(test => test.SetNextIndicationRange(request.IndicationId, _indicationsService))
 					.Check(test => _testRepository.AddOrUpdateElementAsync(test, cancellationToken, updateStorage: true))
 					.AsUnit()
