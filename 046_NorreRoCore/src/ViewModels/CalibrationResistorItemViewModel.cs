@@ -199,9 +199,8 @@ namespace NorreRo.Core.ViewModels
         /// <returns>CalibrationResistorEquipmentDetail.</returns>
         public CalibrationResistorEquipmentDetail GetSaveableEntity()
         {
-            // NominalValue.Value throws when the nominal value is empty, which the validator
-            // allows for optional rows; check HasValue before saving such rows.
-            return new CalibrationResistorEquipmentDetail(Order, NominalValue.Value, CertifiedValue ?? null, NominalUnitOfMeasure, CertifiedUnitOfMeasure, IsOptional);
+            // An empty nominal value, which the validator allows for optional rows, is saved as 0.
+            return new CalibrationResistorEquipmentDetail(Order, NominalValue ?? 0, CertifiedValue ?? null, NominalUnitOfMeasure, CertifiedUnitOfMeasure, IsOptional);
         }
     }
 }
