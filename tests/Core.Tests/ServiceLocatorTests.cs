@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Core.Tests
 {
+    [Collection("Service locator")]
     public class ServiceLocatorTests
     {
         public interface IPart { }

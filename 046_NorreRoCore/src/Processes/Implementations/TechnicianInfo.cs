@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using PRIRONOR.Certificates.Common.Processes;
 using PRIRONOR.Certificates.Common.Models;
 using NorreRo.Core.Models;
@@ -34,14 +35,14 @@ namespace NorreRo.Core.Processes.Implementations
       var utilities = ServiceLocator.Current.GetInstance<IUtilitiesService>();
       var userName = utilities.GetDsmUserName();
 
-      // Parsed with the current culture, unlike SettingsCollector's invariant parse of doubles.
+      // Parsed with the invariant culture, as SettingsCollector parses doubles.
       // Keeps 1 when the value is empty or not a number.
       string temp = SettingsCollector.Instance.GetStringNorreRoSetting("DKD Settings", "Setting4");
       KdFactor = 1;
       if (!string.IsNullOrEmpty(temp))
       {
         double tempValue;
-        if (double.TryParse(temp, out tempValue))
+        if (double.TryParse(temp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tempValue))
         {
           KdFactor = tempValue;
         }
@@ -53,7 +54,7 @@ namespace NorreRo.Core.Processes.Implementations
       if (!string.IsNullOrEmpty(temp))
       {
         double tempValue;
-        if (double.TryParse(temp, out tempValue))
+        if (double.TryParse(temp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tempValue))
         {
           ValidationOfTheApproximationBetaFactor = tempValue;
         }
