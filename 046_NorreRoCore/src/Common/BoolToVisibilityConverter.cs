@@ -43,14 +43,14 @@ namespace NorreRo.Core.Common
                 if (value == null || !(value is Visibility))
                     return true;
 
-                return (Visibility)value == TrueVisibility;
+                return (Visibility)value != TrueVisibility;
             }
             else
             {
                 if (value == null || !(value is Visibility))
                     return false;
 
-                return (Visibility)value != TrueVisibility;
+                return (Visibility)value == TrueVisibility;
             }
         }
     }
