@@ -22,7 +22,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
 
         private readonly IRequestCourier _courier;
 
-        private readonly int _rangeNo;
+        private readonly WeighingRangeId _rangeId;
 
         #endregion Private Fields
 
@@ -42,7 +42,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
 
             _courier = courier ?? throw new ArgumentNullException(nameof(courier));
 
-            _rangeNo = rangeNo;
+            _rangeId = range.RangeId;
             // rangeNo is zero-based, while the header shows it one-based, so index 0 appears as
             // range 1 in the translated RangeFormat.
             Header = ChangeableString.Create(translation, x => string.Format(CultureInfo.CurrentCulture, x.RangeFormat, rangeNo + 1));
@@ -106,7 +106,7 @@ namespace NorreRo.CommonUi.ScreenElements.WeighingDeviceDetails.ViewModel
                     {
                         RangeVerification = new WeighingRangeVerificationCandidate
                         {
-                            RangeId = WeighingRangeId.Create(_rangeNo).Value,
+                            RangeId = _rangeId,
                             Verification = Verification
                         }
                     },
