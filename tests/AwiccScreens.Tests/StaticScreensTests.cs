@@ -34,6 +34,7 @@ using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Commands.SetLegalServices;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.ServicesToPerform;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Dtos.TolerancesToApply;
+using PRIRONOR.Certificates.AWICC.Application.Context.StaticEOI.Queries.GetSEOITest;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.PrepareWeightSetsEquipment;
 using PRIRONOR.Certificates.AWICC.Application.Context.TestEquipments.Commands.WeightSets.SetSelectedWeightSets;
 using PRIRONOR.Certificates.Common.ArmService;
@@ -261,6 +262,25 @@ namespace AwiccScreens.Tests
             Assert.Equal(new[] { TestResult.Passed, TestResult.Passed, TestResult.Failed, TestResult.Passed, TestResult.Passed }, rows.Select(r => r.Result.Value));
             Assert.True(await back.Save(CancellationToken.None));
             Assert.Equal(TestResult.Failed, back.TestResults.Result.Value);
+        }
+
+        /// <summary>
+        /// 600 g: the error of indication loads built again from a test whose loads carry no weight list (which the setup takes
+        /// as a load with no weights, and fills) are made of the weights as when the screen opened (copying the missing list
+        /// threw).
+        /// </summary>
+        [Fact]
+        public async Task Error_of_indication_loads_without_a_weight_list_are_built_again_with_their_weights_filled()
+        {
+            await NewCertificate(Set, Range600);
+            var screen = await Open<StaticErrorOfIndicationViewModel>("STATIC-ERROR-OF-INDICATIONS");
+            var test = await _host.Mediator.Send(new GetSEOITestQuery(new PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto.StaticTestProgressStateDto("AsFound", 1, 1)));
+            foreach (var load in test.Value.Setup.TestLoadList)
+                load.WeightIds = null;
+
+            await screen.TestSetup.RestartTestPoints(test.Value, CancellationToken.None);
+            Assert.Equal(new[] { "0:", "150:100 50", "300:200 100", "450:200 200 50", "600:500 100" },
+                screen.TestSetup.TestLoadList.Value.Select(l => $"{l.Load.Value:0.###}:{Weights(l.TestLoad)}"));
         }
 
         /// <summary> 3000 g, two ranges, no e (as the registry leaves it): the screen opens on its five loads, none with an MPE (it divided by an e of 0). </summary>

@@ -125,7 +125,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
                 // Weights are pushed with ValueChangeEvents.None so loading existing data raises
                 // no host events. fillWeights is true only when the load has no weight ids, e.g. an empty
                 // or null list gives true, while two ids give false.
-                testLoadVM.SetTestLoad(new TestLoadDto { UsedWeights = testLoad.WeightIds.ToArray(), TestLoad = testLoad.Value }, events: ValueChangeEvents.None, fillWeights: !(testLoad.WeightIds?.Any() ?? false));
+                testLoadVM.SetTestLoad(new TestLoadDto { UsedWeights = testLoad.WeightIds?.ToArray() ?? Array.Empty<WeightId>(), TestLoad = testLoad.Value }, events: ValueChangeEvents.None, fillWeights: !(testLoad.WeightIds?.Any() ?? false));
 
                 this.TestLoadList.Value.Add(testLoadVM);
 
@@ -151,7 +151,7 @@ namespace NorreRo.AWICC.Screens.StaticTests.ErrorOfIndication.ViewModel
                 // applied. Afterwards it is set back to read-only when the state is disabled.
                 testLoadVM.IsReadonly = false;
 
-                testLoadVM.SetTestLoad(new TestLoadDto {UsedWeights = testLoadState.CurrentValue.WeightIds.ToArray(), TestLoad = testLoadState.CurrentValue.Value});
+                testLoadVM.SetTestLoad(new TestLoadDto {UsedWeights = testLoadState.CurrentValue.WeightIds?.ToArray() ?? Array.Empty<WeightId>(), TestLoad = testLoadState.CurrentValue.Value});
 
                 testLoadVM.Load.IsEnabled = testLoadState.Enabled;
 
