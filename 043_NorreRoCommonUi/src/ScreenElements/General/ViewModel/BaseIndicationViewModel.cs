@@ -287,11 +287,19 @@ namespace NorreRo.CommonUi.ScreenElements.General.ViewModel
 
         /// <summary>
         /// Async void event handler. An exception thrown after the first await is not seen by the
-        /// code that raised the event.
+        /// code that raised the event. The property reads CancelChange as soon as this handler
+        /// returns at its first await, so the change is cancelled up front and what the handler
+        /// decides (cancel, or the value to take) is applied to the field once it has run.
         /// </summary>
         private async void IndicationOnBeforeChange(object sender, BeforeChangeEventArgs<decimal?> e)
         {
-            var isUpdated = await OnIndicationBeforeChange(e).ConfigureAwait(true);
+            var change = new BeforeChangeEventArgs<decimal?>(e.NewValue, e.ChangeContext);
+            e.CancelChange = true;
+            var isUpdated = await OnIndicationBeforeChange(change).ConfigureAwait(true);
+            if (!change.CancelChange)
+            {
+                Indication.SetValue(change.NewValue, e.ChangeContext, ValueChangeEvents.TargetPropertyChanged);
+            }
             if (isUpdated)
             {
                 EvaluateAvailableEditMode(e.ChangeContext);
