@@ -56,6 +56,67 @@ namespace Ep.Tests
                 invocation.Method.ReturnType.IsValueType ? Activator.CreateInstance(invocation.Method.ReturnType) : null;
         }
 
+        /// <summary> The program's mediator, whose answers can be held back (as a slow store's are) and given later. </summary>
+        internal sealed class LateMediator : IMediator
+        {
+            private readonly IMediator _mediator;
+            private TaskCompletionSource _answer = new TaskCompletionSource();
+            public LateMediator(IMediator mediator) { _mediator = mediator; _answer.SetResult(); }
+            public void Hold() => _answer = new TaskCompletionSource();
+            public void Release()
+            {
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
+                _answer.SetResult();
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            public async Task<TResponse> Send<TResponse>(IRequest<TResponse> request, CancellationToken cancellationToken = default)
+            {
+                await _answer.Task.ConfigureAwait(false);
+                return await _mediator.Send(request, cancellationToken).ConfigureAwait(false);
+            }
+            public async Task Send(IRequest request, CancellationToken cancellationToken = default)
+            {
+                await _answer.Task.ConfigureAwait(false);
+                await _mediator.Send(request, cancellationToken).ConfigureAwait(false);
+            }
+            public Task Publish<TNotification>(TNotification notification, CancellationToken cancellationToken = default) where TNotification : INotification =>
+                _mediator.Publish(notification, cancellationToken);
+        }
+
+        /// <summary>
+        /// A new 6 kg balance's linearity row with a 150 g tare stored: a tare of 150.04 g, whose answer comes later
+        /// than asked, is not put on the row before it is stored; the row then shows the tare the store gives back,
+        /// 150 g at the balance's 0.1 g division.
+        /// </summary>
+        [Fact]
+        public async Task A_tare_answered_later_shows_the_stored_tare_on_its_row()
+        {
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var first = EpResumeWalkTests.Run(data, "TECH-033-121326-PHARMA");
+            var container = first._fixture.Container;
+            var mediator = container.Resolve<IMediator>();
+            await EpSensitivityTareTests.Started(mediator, "TECH-033-121326-PHARMA", linearity: true);
+            var linearity = (await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Accuracy.Linearity.Id;
+            EpScreenWalkTests.Register(container, data, "InstallLinearity", Component.For<LinearityTranslations>());
+            var point = (await mediator.Send(new GetLinearityTestPointsQuery { Id = linearity })).OrderBy(p => p.TestLoad.TestLoad.OriginalValue).First().PointId;
+            await mediator.Send(new SetLinearityPointTareCommand { PointId = point, Tare = 150m });
+            var late = new LateMediator(mediator);
+            var row = container.Resolve<LinearityTestPointViewModel>(new Castle.MicroKernel.Arguments().AddNamed("pointId", point).AddNamed("mediator", late));
+            await row.Initialize(CancellationToken.None);
+
+            decimal? shown = null;
+            EpScreenWalkTests.Type(() =>
+            {
+                late.Hold();
+                row.Tare.Value = 150.04m;
+                shown = row.Tare.Value;
+                late.Release();
+            });
+
+            Assert.Equal((150m, 150m), (shown, row.Tare.Value));
+        }
+
         /// <summary>
         /// A new 6 kg balance's linearity setup screen: a 200 g tare on the 6000 g point is refused on its row with the
         /// row's capacity message and not stored, the program going on; a 150 g tare on the 2000 g point is taken. The

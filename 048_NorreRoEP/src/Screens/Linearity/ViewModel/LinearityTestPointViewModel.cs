@@ -156,12 +156,15 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
 
         /// <summary>
         /// Handler for a tare edit. The new tare is sent as a command first, and a missing value is
-        /// sent as zero. If the tare then passes validation, the local change is cancelled, and the
-        /// value comes back through OnTareChanged instead. A tare the command refuses (load and tare
-        /// past the capacity) is not taken; the change stays on the row, whose capacity rule shows it.
+        /// sent as zero. The property reads CancelChange as soon as this async void handler returns
+        /// at its await, so the local change is cancelled up front, and the value comes back through
+        /// OnTareChanged instead. If the row then does not pass validation, or the command refuses the
+        /// tare (load and tare past the capacity; it is not taken), the change is set on the row
+        /// (without this event), whose capacity rule shows it.
         /// </summary>
         private async void TareOnBeforeChange(object sender, BeforeChangeEventArgs<decimal?> e)
         {
+            e.CancelChange = true;
             try
             {
                 await _mediator.Send(new SetLinearityPointTareCommand
@@ -172,11 +175,12 @@ namespace NorreRo.EP.Screens.Linearity.ViewModel
             }
             catch (DomainValidationException)
             {
+                Tare.SetValue(e.NewValue, ValueChangeEvents.TargetPropertyChanged);
                 return;
             }
 
-            if (Tare.IsValid)
-                e.CancelChange = true;
+            if (!Tare.IsValid)
+                Tare.SetValue(e.NewValue, ValueChangeEvents.TargetPropertyChanged);
         }
 
         private Task OnTareChanged(LinearityPointTareChangedEvent data, CancellationToken cancellationToken)
