@@ -152,6 +152,40 @@ namespace Ep.Tests
             Assert.True(setup.SmallestNetWeight.IsValid);
         }
 
+        /// <summary>
+        /// On a new balance's added repeatability test, a smallest net weight of 500 g typed on its setup, whose answer
+        /// comes later than asked, is not put in the field before it is stored; the field then shows the 500 g stored.
+        /// </summary>
+        [Fact]
+        public async Task A_smallest_net_weight_answered_later_is_shown_only_as_stored()
+        {
+            const string id = "TECH-054-121326-PHARMA";
+            var data = new DataFolder(System.IO.Directory.CreateTempSubdirectory("ep-data").FullName);
+            using var run = EpResumeWalkTests.Run(data, id);
+            var container = run._fixture.Container;
+            var mediator = container.Resolve<IMediator>();
+            await EpResumeWalkTests.NewCertificate(mediator, id);
+            await mediator.Send(new SetTestMethodsCommand { Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true, RepeatabilityTests = new List<RepeatabilityTestSetupDto>() });
+            await mediator.Send(new AddRepeatabilityTestCommand { Stage = CertificateStage.AsFound });
+            var test = Assert.Single((await mediator.Send(new GetCertificateTestOverviewQuery { Stage = CertificateStage.AsFound })).Repeatability.RepeatabilityTests).Id;
+            Register(container, data, "InstallRepeatability", Component.For<RepeatabilityTranslations>(), Component.For<RepeatabilityExecutionTranslations>());
+            container.Resolve<IWorkflowStateHook>().SetState(new TestWorkflowState<TestId>(id, test));
+            var late = new EpTareRefusedTests.LateMediator(mediator);
+            var setup = (RepeatabilityTestSetupViewModel)container.Resolve<IScreenElement>("REPEATABILITY-TEST-SETUP", new Castle.MicroKernel.Arguments().AddNamed("mediator", late));
+            await setup.Initialize(CancellationToken.None);
+
+            decimal? shown = null;
+            Type(() =>
+            {
+                late.Hold();
+                setup.SmallestNetWeight.Value = 500m;
+                shown = setup.SmallestNetWeight.Value;
+                late.Release();
+            });
+
+            Assert.Equal(((decimal?)null, 500m), (shown, setup.SmallestNetWeight.Value));
+        }
+
         /// <summary> The method selection's repeatability test of a new balance, its setup opened under the window's dispatcher. </summary>
         private static async Task<(TestId, RepeatabilityTestSetupViewModel)> RepeatabilitySetup(EpWalkTests run, DataFolder data, string id)
         {

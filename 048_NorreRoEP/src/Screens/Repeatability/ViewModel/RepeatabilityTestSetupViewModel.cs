@@ -330,12 +330,17 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
         }
 
         /// <summary>
-        /// Async void because it is an event handler. The cancel flag is set only after the awaited
-        /// send, so it has effect only if the property reads CancelChange after the handler returns
-        /// control.
+        /// Async void because it is an event handler. The property reads CancelChange as soon as
+        /// the handler returns at its await, so the cancel flag is set before the send.
         /// </summary>
         private async void SmallestNetWeightOnBeforeChange(object sender, BeforeChangeEventArgs<decimal?> e)
         {
+            // The entered value is never applied locally; the change is cancelled before the
+            // command is sent, and the field only updates when
+            // RepeatabilityPointSmallestNetWeightChangedEvent comes back through
+            // OnSmallestNetWeightChanged. If the command is rejected, the field keeps its old
+            // value.
+            e.CancelChange = true;
             await this._mediator.Send(
                     new SetRepeatabilityTestSmallestNetWeightCommand {
                         SmallestNetWeight = new RepeatabilityTestSmallestNetWeightCandidate
@@ -345,12 +350,6 @@ namespace NorreRo.EP.Screens.Repeatability.ViewModel
                         }
                     })
                 .ConfigureAwait(true);
-            // The entered value is never applied locally; the change is cancelled after the
-            // command is sent, and the field only updates when
-            // RepeatabilityPointSmallestNetWeightChangedEvent comes back through
-            // OnSmallestNetWeightChanged. If the command is rejected, the field keeps its old
-            // value.
-            e.CancelChange = true;
         }
 
         private async void TestTitleAfterChange(object sender, AfterChangeEventArgs e)
