@@ -5,6 +5,7 @@ using NorreRo.FLV.ViewModels.Tests;
 using NorreRo.FLV.ViewModels;
 using NorreRo.FLV.ViewModels.Tests.EccentricityNonTruck;
 using NorreRo.FLV.ViewModels.Tests.ErrorOfIndication;
+using NorreRo.FLV.ViewModels.Tests.ReadingItems;
 using NorreRo.FLV.ViewModels.Tests.Repeatability;
 using PRIRONOR.Certificates.Common.Models;
 using PRIRONOR.Certificates.FLV.Models;
@@ -251,6 +252,19 @@ namespace ClassicScreens.Tests
 
             Assert.Null(Reading(test, 10.02).WeighError);
             Assert.Equal(0.018, Reading(test, 10.02, 0.007).WeighError.Value, 6);
+        }
+
+        [Fact]
+        public void An_off_centre_zero_reading_passes_within_a_quarter_interval_and_fails_beyond_it()
+        {
+            var reading = new EccentricityAOZReadingItem(0.01, 0.001);
+            reading.SetMethod(FlvTestMethod.TwoLoad);
+            reading.SetWeightApplied(0);
+
+            reading.Indication = 0.002;
+            Assert.Equal(IndicationResult.Pass, reading.Result);
+            reading.Indication = 0.003;
+            Assert.Equal(IndicationResult.Fail, reading.Result);
         }
 
         [Fact]

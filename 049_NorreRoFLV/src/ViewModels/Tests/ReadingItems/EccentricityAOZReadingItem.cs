@@ -19,6 +19,7 @@ namespace NorreRo.FLV.ViewModels.Tests.ReadingItems
         {
             Verification = verification;
             Readability = readability;
+            MpeAoz = verification * 0.25;
         }
 
         /// <summary>
