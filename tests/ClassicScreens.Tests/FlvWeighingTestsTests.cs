@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using NorreRo.FLV.Installers;
 using NorreRo.FLV.ViewModels.Tests;
 using NorreRo.FLV.ViewModels;
@@ -97,6 +99,24 @@ namespace ClassicScreens.Tests
         private static ErrorOfIndicationReadingCalculations Eoi(Load load, FlvTestMethod method, double indication, double? delta = null, double? errorAtZero = null) =>
             new ErrorOfIndicationReadingCalculations(new EoiReading { Load = load, Method = method, Indication = indication, Delta = delta, ErrorAoZ = errorAtZero },
                 new EccentricityNonTruckViewModelCalculations((IEccentricityMpeCalculationData)load));
+
+        /// <summary> The tare simulator's readings (no tare entered), each with the error and MPE the screen's own calculations give it. </summary>
+        private class TareReadings : ITareSimulatorData
+        {
+            public double? TareValue => null;
+            public IEnumerable<ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel> IncreasingReadings { get; set; }
+            public IEnumerable<ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel> DecreasingReadings { get; set; }
+        }
+
+        private static ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel Row(IFLVCertificate certificate, double load, double indication)
+        {
+            var type = typeof(ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel);
+            var row = (ErrorOfIndicationTestViewModel.ErrorOfIndicationReadingViewModel)RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("_weightApplied", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(row, load);
+            type.GetField("_calculations", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(row, Eoi(new Load(certificate, load), FlvTestMethod.Scheet, indication));
+            return row;
+        }
 
         /// <summary> The zero check entered before the points: its error and verdict. </summary>
         private class Zero : IAccuracyOfZero
@@ -252,6 +272,21 @@ namespace ClassicScreens.Tests
 
             Assert.Null(Reading(test, 10.02).WeighError);
             Assert.Equal(0.018, Reading(test, 10.02, 0.007).WeighError.Value, 6);
+        }
+
+        [Fact]
+        public void A_decreasing_curve_that_meets_the_tare_band_only_at_its_step_corner_fails_the_tare_simulator()
+        {
+            var certificate = NewCertificate();
+            var readings = new TareReadings
+            {
+                // No error going up: the band's upper edge is the MPE, 0.01 up to 5 kg and 0.02 above.
+                IncreasingReadings = new[] { Row(certificate, 0, 0), Row(certificate, 5, 5), Row(certificate, 10, 10) },
+                // Going down, 0.02 at zero (above the edge) falling to none at 10 kg: it meets the edge at the corner (5, 0.01).
+                DecreasingReadings = new[] { Row(certificate, 0, 0.02), Row(certificate, 10, 10) },
+            };
+
+            Assert.False(new TareSimulatorTest(readings).Perform());
         }
 
         [Fact]

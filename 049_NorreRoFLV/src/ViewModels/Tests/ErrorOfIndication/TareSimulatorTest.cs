@@ -87,13 +87,8 @@ namespace NorreRo.FLV.ViewModels.Tests.ErrorOfIndication
                     if (!cross.HasValue)
                         continue;
                     // A crossing that lands exactly on the joint of two band segments is skipped
-                    // here, because the neighbouring segment reports the same point.
-                    if (j > 0)
-                    {
-                        var prevTunnelSegment = new LineSegment(tunnel[j - 1], tunnel[j]);
-                        if (IsCommonPointForTwoTunnelSegments(prevTunnelSegment, tunnelSegment, cross.Value))
-                            continue;
-                    }
+                    // at the end of the first, because the next segment starts at that point and
+                    // reports it.
                     if (j + 2 < tunnel.Count)
                     {
                         var nextTunnelSegment = new LineSegment(tunnel[j + 1], tunnel[j + 2]);
