@@ -5,6 +5,7 @@ using Castle.MicroKernel.Registration;
 using MediatR;
 using PRIRONOR.Certificates.AWICC.Application.Context.MethodSelections.Queries.GetTestPlanMatrixConveyorConfiguration;
 using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.ConfirmNAWIIndication;
+using PRIRONOR.Certificates.AWICC.Application.Context.NAWIControlInstrument.Commands.SetNAWITestLoad;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
@@ -38,6 +39,23 @@ namespace AwiccApplication.Tests
                 ApplicationHost.Answered<INAWIIndicationService>(), ApplicationHost.Answered<IDomainEventDispatcher>() });
 
             var result = container.Resolve<IMediator>().Send(new ConfirmNAWIIndicationCommand(Guid.NewGuid(), 1m)).GetAwaiter().GetResult();
+
+            Assert.True(result.IsFailure);
+        }
+
+        private sealed class MaxCapacity : IInterceptor
+        {
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = Task.FromResult(1000m);
+        }
+
+        [Fact]
+        public void Setting_a_test_load_without_a_stored_pre_test_is_refused()
+        {
+            var container = ApplicationHost.Container(new IRegistration[] { ApplicationHost.Answered<INAWIControlInstrumentPreTestRepository>(new NoPreTest()),
+                ApplicationHost.Answered<INAWIControlInstrumentSetupRepository>(new MaxCapacity()), ApplicationHost.Answered<INAWIIndicationService>(),
+                ApplicationHost.Answered<IDomainEventDispatcher>() });
+
+            var result = container.Resolve<IMediator>().Send(new SetNAWITestLoadCommand()).GetAwaiter().GetResult();
 
             Assert.True(result.IsFailure);
         }

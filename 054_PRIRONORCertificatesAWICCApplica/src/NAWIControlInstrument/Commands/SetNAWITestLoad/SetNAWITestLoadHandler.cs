@@ -54,7 +54,9 @@ public record SetNAWITestLoadHandler : IRequestHandler<SetNAWITestLoadCommand, R
         var maxCapacity = await _setupRepository.GetMaxCapacity(cancellationToken).ConfigureAwait(false);
 
         // The pre-test is loaded first, and every later step works on that one loaded instance.
-        return await ValidationStateBuilder.Pure(_repository.GetAsync(cancellationToken))
+        return await ValidationStateBuilder.Pure(_repository.GetAsync(cancellationToken)
+           .Ensure(nawi => nawi != null, _ => ValidationStateBuilder.Zero()
+               .AppendError(Domain.Context.Common.ValidationMessages.GeneralErrors.ElementNotFound(nameof(Domain.Context.NAWIControlInstrument.Aggregates.NAWIControlInstrumentPreTest), string.Empty)).Error))
            .Bind(result => result.Match(nawi =>
            {
                return
@@ -94,8 +96,8 @@ public record SetNAWITestLoadHandler : IRequestHandler<SetNAWITestLoadCommand, R
                                      .AsUnit();
            }, state =>
            {
-               // If the pre-test cannot be loaded, its state is dropped and Zero is returned
-               // instead.
+               // If the pre-test cannot be loaded, or none is stored, its state is dropped and
+               // Zero is returned instead.
                return Task.FromResult(ValidationStateBuilder.Zero());
            }))
            .ConfigureAwait(false);
