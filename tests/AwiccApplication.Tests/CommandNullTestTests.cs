@@ -76,34 +76,17 @@ namespace AwiccApplication.Tests
         }
 
         [Fact]
-        public async Task Setting_a_static_eccentricity_indication_value_of_a_test_not_stored_is_refused()
+        public async Task Setting_an_indication_value_or_moving_to_the_next_range_of_a_static_test_not_stored_is_refused()
         {
-            var handler = new SetStaticEccentricityIndicationValueCommandHandler(Proxy<IStaticEccentricityRepository>(new Store()), Proxy<IAWIIndicationService>());
+            var eccentricity = await new SetStaticEccentricityIndicationValueCommandHandler(Proxy<IStaticEccentricityRepository>(new Store()), Proxy<IAWIIndicationService>())
+                .Handle(new SetStaticEccentricityIndicationValueCommand(Lane, Guid.NewGuid(), 10m), CancellationToken.None);
+            var repeatability = await new SetStaticRepeatabilityTestIndicationValueCommandHandler(Proxy<IStaticRepeatabilityRepository>(new Store()),
+                Proxy<IAWIIndicationService>(), Proxy<IStaticRepeatabilityCalculationsService>())
+                .Handle(new SetStaticRepeatabilityTestIndicationValueCommand(Lane, 1, Guid.NewGuid(), 10m), CancellationToken.None);
+            var nextRange = await new SetNextStaticRepeatabilityIndicationRangeCommandHandler(Proxy<IStaticRepeatabilityRepository>(new Store()), Proxy<IAWIIndicationService>())
+                .Handle(new SetNextStaticRepeatabilityIndicationRangeCommand(Lane, 1, Guid.NewGuid()), CancellationToken.None);
 
-            var result = await handler.Handle(new SetStaticEccentricityIndicationValueCommand(Lane, Guid.NewGuid(), 10m), CancellationToken.None);
-
-            Assert.True(result.IsFailure);
-        }
-
-        [Fact]
-        public async Task Setting_a_static_repeatability_indication_value_of_a_test_not_stored_is_refused()
-        {
-            var handler = new SetStaticRepeatabilityTestIndicationValueCommandHandler(Proxy<IStaticRepeatabilityRepository>(new Store()),
-                Proxy<IAWIIndicationService>(), Proxy<IStaticRepeatabilityCalculationsService>());
-
-            var result = await handler.Handle(new SetStaticRepeatabilityTestIndicationValueCommand(Lane, 1, Guid.NewGuid(), 10m), CancellationToken.None);
-
-            Assert.True(result.IsFailure);
-        }
-
-        [Fact]
-        public async Task Moving_a_static_repeatability_indication_to_the_next_range_of_a_test_not_stored_is_refused()
-        {
-            var handler = new SetNextStaticRepeatabilityIndicationRangeCommandHandler(Proxy<IStaticRepeatabilityRepository>(new Store()), Proxy<IAWIIndicationService>());
-
-            var result = await handler.Handle(new SetNextStaticRepeatabilityIndicationRangeCommand(Lane, 1, Guid.NewGuid()), CancellationToken.None);
-
-            Assert.True(result.IsFailure);
+            Assert.Equal((true, true, true), (eccentricity.IsFailure, repeatability.IsFailure, nextRange.IsFailure));
         }
     }
 }

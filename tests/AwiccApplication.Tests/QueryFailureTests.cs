@@ -32,32 +32,23 @@ namespace AwiccApplication.Tests
                 .Pure<NAWIControlInstrumentPreTest>(null));
         }
 
-        [Fact]
-        public void Confirming_an_indication_without_a_stored_pre_test_is_refused()
-        {
-            var container = ApplicationHost.Container(new IRegistration[] { ApplicationHost.Answered<INAWIControlInstrumentPreTestRepository>(new NoPreTest()),
-                ApplicationHost.Answered<INAWIIndicationService>(), ApplicationHost.Answered<IDomainEventDispatcher>() });
-
-            var result = container.Resolve<IMediator>().Send(new ConfirmNAWIIndicationCommand(Guid.NewGuid(), 1m)).GetAwaiter().GetResult();
-
-            Assert.True(result.IsFailure);
-        }
-
         private sealed class MaxCapacity : IInterceptor
         {
             public void Intercept(IInvocation invocation) => invocation.ReturnValue = Task.FromResult(1000m);
         }
 
         [Fact]
-        public void Setting_a_test_load_without_a_stored_pre_test_is_refused()
+        public void Confirming_an_indication_or_setting_a_test_load_without_a_stored_pre_test_is_refused()
         {
             var container = ApplicationHost.Container(new IRegistration[] { ApplicationHost.Answered<INAWIControlInstrumentPreTestRepository>(new NoPreTest()),
                 ApplicationHost.Answered<INAWIControlInstrumentSetupRepository>(new MaxCapacity()), ApplicationHost.Answered<INAWIIndicationService>(),
                 ApplicationHost.Answered<IDomainEventDispatcher>() });
+            var mediator = container.Resolve<IMediator>();
 
-            var result = container.Resolve<IMediator>().Send(new SetNAWITestLoadCommand()).GetAwaiter().GetResult();
+            var confirmed = mediator.Send(new ConfirmNAWIIndicationCommand(Guid.NewGuid(), 1m)).GetAwaiter().GetResult();
+            var loaded = mediator.Send(new SetNAWITestLoadCommand()).GetAwaiter().GetResult();
 
-            Assert.True(result.IsFailure);
+            Assert.Equal((true, true), (confirmed.IsFailure, loaded.IsFailure));
         }
 
         /// <summary> The method selection of a device of one lane with one conveyor. </summary>

@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using System.IO;
 using Castle.DynamicProxy;
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
@@ -6,6 +8,7 @@ using NorreRo.Core;
 using NorreRo.Core.Processes.Implementations;
 using IArmService = PRIRONOR.Certificates.Common.ArmService.IArmService;
 using PRIRONOR.Certificates.Common.UtilitiesService;
+using PRIRONOR.TD.Contracts.Clients.StandIns;
 using Xunit;
 
 namespace Core.Tests
@@ -13,26 +16,15 @@ namespace Core.Tests
     [Collection("Service locator")]
     public class TechnicianInfoTests
     {
-        private sealed class Utilities : IUtilitiesService
-        {
-            public string GetDsmUserName() => "tech";
-            public string GetUserAttributeFromDrm(string technicianNumber, string attributeName) => null;
-            public string GetViewAttributeFromDrm(string userName, ServiceTools serviceTool, string viewName, string attributeName) =>
-                viewName == "DKD Settings" && attributeName == "Setting4" ? "1.5" : null;
-            public string GetLocalUserAppDataPath() => null;
-            public string GetLocalUserAppDataConfigPath() => null;
-            public string GetLocalUserAppDataSetupPath() => null;
-            public string GetLocalDataRootPath() => null;
-            public string GenerateTokenFor(string serviceTool) => null;
-        }
-
         [Fact]
         public void A_kd_factor_stored_with_a_decimal_point_is_read_the_same_on_a_machine_with_a_decimal_comma()
         {
             var culture = CultureInfo.CurrentCulture;
+            var data = new DataFolder(Directory.CreateTempSubdirectory("technician").FullName);
+            File.WriteAllText(data.File("drm.txt"), Environment.UserName + "|MiraCal|DKD Settings|Setting4|1.5");
             using (var container = new WindsorContainer())
             {
-                container.Register(Component.For<IUtilitiesService>().Instance(new Utilities()),
+                container.Register(Component.For<IUtilitiesService>().Instance(new UtilitiesServiceStandIn(data)),
                                    Component.For<IArmService>().Instance(new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IArmService>()));
                 WindsorServiceLocator.Setup(container);
                 try
