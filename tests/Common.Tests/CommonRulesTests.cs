@@ -152,6 +152,20 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void Ranges_equal_up_to_rounding_count_once_in_a_set()
+        {
+            using (Registry.Install(new ArmServiceAnswers()))
+            {
+                var device = new TestWeighingDevice(NewDevice(ranges: 2));
+                var summed = new PRIRONOR.Certificates.Common.Models.Range(device) { Number = 1, MaxCapacity = 0.1 + 0.2, Readability = 0.1, Verification = 0.1 };
+                var typed = new PRIRONOR.Certificates.Common.Models.Range(device) { Number = 1, MaxCapacity = 0.3, Readability = 0.1, Verification = 0.1 };
+
+                Assert.Equal(summed, typed);
+                Assert.Single(new HashSet<PRIRONOR.Certificates.Common.Models.Range> { summed, typed });
+            }
+        }
+
+        [Fact]
         public void Saved_specification_is_used_only_while_the_device_configuration_is_unchanged()
         {
             var saved = new TestSpecification { DeviceClass = "III", DeviceConfigurationWeighing = NewDevice(2).DeviceConfigurationWeighingData };

@@ -142,7 +142,8 @@ namespace PRIRONOR.Certificates.Common.Models
 
         /// <summary>
         /// Every property in the hash is mutable. Changing one while the range sits in a hash set
-        /// or dictionary key makes it unreachable there.
+        /// or dictionary key makes it unreachable there. The numeric values are left out, as Equals
+        /// compares them with a tolerance.
         /// </summary>
         public override int GetHashCode()
         {
@@ -151,9 +152,6 @@ namespace PRIRONOR.Certificates.Common.Models
                 // ReSharper disable NonReadonlyFieldInGetHashCode
                 var hashCode = Device.GetHashCode();
                 hashCode = (hashCode * 397) ^ Number.GetHashCode();
-                hashCode = (hashCode * 397) ^ (MaxCapacity == null ? 0 : MaxCapacity.GetHashCode());
-                hashCode = (hashCode * 397) ^ (Readability == null ? 0 : Readability.GetHashCode());
-                hashCode = (hashCode * 397) ^ (Verification == null ? 0 : Verification.GetHashCode());
                 return hashCode;
                 // ReSharper restore NonReadonlyFieldInGetHashCode
             }
