@@ -249,6 +249,25 @@ namespace BurCalCert.Tests
         }
 
         /// <summary>
+        /// Suspending a certificate whose code no registered storage reports (its storage unregistered) is refused with
+        /// a validation error, and nothing is filed.
+        /// </summary>
+        [Fact]
+        public async Task A_certificate_without_its_storage_is_refused_when_suspended()
+        {
+            using var run = new BurCalCertFixture();
+            var mediator = run.Container.Resolve<IMediator>();
+            await Succeeds(mediator, NewCertificate());
+            var storages = run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>();
+            storages.UnregisterStorage(storages.GetRegisteredResolvers<PRIRONOR.Certificates.BurCalCert.Persistence.Storage.CertificateDataModel>().Single());
+
+            var result = await mediator.Send(new PRIRONOR.Certificates.BurCalCert.Application.Certificate.Commands.SuspendCertificateCommand());
+
+            Assert.True(result.IsFailure);
+            Assert.Empty(run.Filed);
+        }
+
+        /// <summary>
         /// The job of a resumed certificate: the weighings and the final screen's remarks stored by one run of the
         /// program are read back by the next (a new container) from the certificate's file, with the same results
         /// (the error below 1e-4 among them); the final screen opened again shows the remarks and accepting it keeps them.

@@ -59,6 +59,12 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Certificate
 
         private async Task<Result<Unit, IValidationState>> SaveCertificateDocument(bool? completed, BurCalCertCertificateAggregate certificate, IModelStorageResolver<CertificateDataModel> resolver, CancellationToken cancellationToken)
         {
+            // No registered storage matches the certificate's code, so there is no file to file.
+            if (resolver == null)
+            {
+                return ValidationStateBuilder.Zero().AppendError(ValidationError.Error(null, CertificateErrors.GetIncorrectCertificateCode(certificate.Id.Value)));
+            }
+
             // The storage location is fetched inside the action, so each attempt reads it again.
             // Up to three retries are made on error, spaced by the default interval.
             await Retry.DoAsync(
@@ -100,8 +106,8 @@ namespace PRIRONOR.Certificates.BurCalCert.Infrastructure.External.Certificate
                 }
             }
 
-            // Null when no registered resolver reports the certificate's code. The caller passes
-            // it on to the save step unchecked.
+            // Null when no registered resolver reports the certificate's code. The save step then
+            // fails with a validation error.
             return default;
         }
 
