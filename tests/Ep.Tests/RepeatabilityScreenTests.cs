@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MediatR;
 using NorreRo.Engine.Application.Commands;
+using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
 using PRIRONOR.Certificates.EP.Application.Repeatability.Commands;
 using PRIRONOR.Certificates.EP.Application.Repeatability.Queries;
 using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
@@ -85,6 +86,36 @@ namespace Ep.Tests
             await mediator.Send(new SetupRepeatabilityTestCommand { TestId = testId });
 
             Assert.Equal(10, (await mediator.Send(new GetRepeatabilityTestIndicationsQuery { TestId = testId })).Value.Readings.Count());
+        }
+
+        /// <summary>
+        /// A specification's repeatability test with a blank title: the test is built from it and then refused as a
+        /// validation error, since a test set up from a specification carries that specification's title.
+        /// </summary>
+        [Fact]
+        public async Task A_repeatability_setup_with_a_blank_title_is_refused_as_invalid()
+        {
+            using var fixture = new EpFixture();
+            var mediator = fixture.Container.Resolve<IMediator>();
+            Assert.True((await mediator.Send(new CreateCertificateCommand
+            {
+                CreateCertificateData = new CreateCertificateCandidate { CertificateId = "TECH-009-121326-EP", CertificateCode = "EP", ServiceProvider = "SP", ServiceOrder = "SO-9", ArmDevice = CertificateJobTests.Balance() }
+            })).IsSuccess);
+            var testId = TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value;
+            await mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true,
+                RepeatabilityTests = new[]
+                {
+                    new RepeatabilityTestSetupDto
+                    {
+                        Id = testId.Id, Source = TestSource.Spec, Title = "",
+                        Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
+                    }
+                }
+            });
+
+            await Assert.ThrowsAsync<DomainValidationException>(() => mediator.Send(new SetupRepeatabilityTestCommand { TestId = testId }));
         }
     }
 }

@@ -248,9 +248,10 @@ namespace PRIRONOR.Certificates.EP.Domain.Repeatability
             }
             if (string.IsNullOrWhiteSpace(title))
             {
-                // Without a smallest net weight no title can be generated, so the call returns
-                // quietly and leaves the current title as it is.
-                if (!Point.SmallestNetWeight.HasValue)
+                // Without a point (the setup constructor sets the title before it builds one) or a
+                // smallest net weight no title can be generated, so the call returns quietly and
+                // leaves the current title as it is.
+                if (Point?.SmallestNetWeight.HasValue != true)
                 {
                     return;
                 }
