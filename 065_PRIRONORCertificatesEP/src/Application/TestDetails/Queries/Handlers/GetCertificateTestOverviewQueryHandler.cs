@@ -107,7 +107,7 @@ namespace PRIRONOR.Certificates.EP.Application.TestDetails.Queries.Handlers
                          ?? (tests.LinearityTestSetup?.Id is Guid id
                              ? TestId.Create(tests.LinearityTestSetup.Id, stage).Value
                                 : (TestId) null),
-                    Source = tests.Linearity?.Points?.Values?.First().Source ?? tests.LinearityTestSetup?.Source ?? TestSource.Spec,
+                    Source = tests.Linearity?.Points?.Values?.FirstOrDefault()?.Source ?? tests.LinearityTestSetup?.Source ?? TestSource.Spec,
                     State = status.Value
                 };
             }
