@@ -32,8 +32,8 @@ namespace PRIRONOR.Certificates.EP.Application.WeighingDevice.Commands.Handlers
 
             var certificateModel = await _certificateRepository.GetCertificateModel( cancellationToken ).ConfigureAwait( false );
 
-            // Skipping as-found testing clears all stages; otherwise stages 1 to 3 are set, so
-            // every call overwrites the stage choice.
+            // Skipping as-found testing leaves only the As Left stage; otherwise both stages are
+            // set, so every call overwrites the stage choice.
             certificateModel.ChangeStages( request.TestConditions.SkipAsFoundTesting ? CertificateStages.AsLeft : CertificateStages.Both );
 
             // The adjustment is recorded only when requested; when the flag is false, any earlier
