@@ -1,5 +1,12 @@
 using System;
+using System.Threading.Tasks;
+using MediatR;
 using NorreRo.EP.Screens.MethodSelection;
+using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
+using PRIRONOR.Certificates.EP.Application.TestDetails.Queries;
+using PRIRONOR.Certificates.EP.Application.TestMethods.Commands;
+using PRIRONOR.Certificates.EP.Storage.Application.TestDetails.Dto;
+using PRIRONOR.Certificates.Shared.Application.Common.Dto;
 using NorreRo.EP.Screens.MethodSelection.ViewModel;
 using PRIRONOR.Certificates.Shared.Enums;
 using PRIRONOR.Certificates.Shared.Types;
@@ -32,6 +39,32 @@ namespace Ep.Tests
             Assert.Equal("Eccentricity", eccentricity.TestTypeName.Value);
             Assert.Equal("Accuracy Tests", eccentricity.GroupName.Value);
             Assert.False(eccentricity.Selected.IsReadonly);
+        }
+
+        /// <summary>
+        /// With the As Found repeatability test finished, the method selection is sent again with sensitivity in
+        /// place of linearity: it is refused, and the certificate keeps linearity (the refused types were kept).
+        /// </summary>
+        [Fact]
+        public async Task A_refused_method_selection_after_a_finished_test_keeps_the_selected_tests()
+        {
+            using var fixture = new EpFixture();
+            var mediator = fixture.Container.Resolve<IMediator>();
+            await EpResumeWalkTests.NewCertificate(mediator, "TECH-068-121326-PHARMA");
+            var repeatability = new RepeatabilityTestSetupDto
+            {
+                Id = Guid.NewGuid(), Source = TestSource.Spec, Title = "R1",
+                Point = new RepeatabilityTestSetupPointDto { SmallestNetWeight = RangedNumeric.Create(500m, null, null, null), TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(2000m, null, null, null) } }
+            };
+            await mediator.Send(new SetTestMethodsCommand { Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteLinearity = true, RepeatabilityTests = new[] { repeatability } });
+            await LinearitySetupTests.FinishRepeatability(mediator, TestId.Create(repeatability.Id, CertificateStage.AsFound).Value);
+
+            await Assert.ThrowsAsync<DomainModelException>(() => mediator.Send(new SetTestMethodsCommand
+            {
+                Stage = CertificateStage.AsFound, ExecuteRepeatability = true, ExecuteSensitivity = true, RepeatabilityTests = new[] { repeatability }
+            }));
+            var lineup = await mediator.Send(new GetTestsLineupQuery());
+            Assert.Equal((true, false), (lineup.Linearity, lineup.Sensitivity));
         }
     }
 }

@@ -150,10 +150,6 @@ namespace PRIRONOR.Certificates.EP.Domain
                     throw new DomainValidationException($"Tests can only be imported from {ImportedCertificateId}");
             }
 
-            // SelectedTests is assigned before the stage checks below, so a later throw still
-            // leaves the new selection in place without a TestTypesChangedEvent.
-            SelectedTests = testTypes;
-
             if (!_certModel.CertificateStages.HasFlag(CertificateStages.AsFound))
             {
                 if (AsFound != null)
@@ -162,6 +158,9 @@ namespace PRIRONOR.Certificates.EP.Domain
                 if (AsLeft != null && AsLeft.AnyTestDone)
                     throw new DomainModelException("As Left tests were already initiated");
 
+                // SelectedTests is assigned only after the stage checks, so a refused setup keeps
+                // the selection of the running stage.
+                SelectedTests = testTypes;
                 _modelResolver.ReleaseModel(AsLeft?.RepeatabilityTests);
                 _modelResolver.ReleaseModel(AsLeft);
 
@@ -173,6 +172,7 @@ namespace PRIRONOR.Certificates.EP.Domain
                 if (AsFound != null && AsFound.AnyTestDone)
                     throw new DomainModelException("As Found tests were already initiated");
 
+                SelectedTests = testTypes;
                 _modelResolver.ReleaseModel(AsFound?.RepeatabilityTests);
                 _modelResolver.ReleaseModel(AsFound);
 
