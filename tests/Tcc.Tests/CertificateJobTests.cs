@@ -631,6 +631,23 @@ namespace Tcc.Tests
             Assert.Equal(measured.Data.Measurements.SelectMany(m => m.Values).Select(v => v.Value), resumed.Value.Data.Measurements.SelectMany(m => m.Values).Select(v => v.Value));
         }
 
+        /// <summary> The coulometer board screen opened again on its test's calibration, created but not measured yet: not completed. </summary>
+        [Fact]
+        public void A_stored_coulometer_board_calibration_not_yet_measured_opens_as_not_completed()
+        {
+            using var run = new TccFixture();
+            var mediator = run.Container.Resolve<MediatR.IMediator>();
+            Succeeds(Send(mediator, Id, "EVA C1"));
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoard.Commands.CreateCoulometerBoardCommand()).GetAwaiter().GetResult());
+            var board = new DeviceTestId(run.Container.Resolve<PRIRONOR.Certificates.TCC.Domain.CoulometerBoard.Repositories.ICoulometerBoardRepository>()
+                .GetAsync(default).GetAwaiter().GetResult().Value.Id, TestStage.AsFound, TestRunOptions.None);
+            Succeeds(mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Commands.CreateCoulometerBoardCalibrationCommand(board)).GetAwaiter().GetResult());
+
+            var opened = mediator.Send(new PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queries.GetCoulometerBoardCalibrationInitDataQuery(board)).GetAwaiter().GetResult();
+
+            Assert.False(opened.Value.IsCalibrationCompleted);
+        }
+
         [Fact]
         public void A_certificate_id_of_another_code_or_a_device_of_another_model_is_rejected()
         {

@@ -39,14 +39,13 @@ namespace PRIRONOR.Certificates.TCC.Application.CoulometerBoardCalibration.Queri
         }
 
         /// <summary>
-        /// A calibration found for the test is shown read-only and completed whatever its own
-        /// completion state.
+        /// A calibration found for the test is shown read-only, with its own completion state.
         /// </summary>
         private static CoulometerBoardCalibrationDto BuildResponse(CoulometerBoardCalibrationAggregate calibration)
             => new CoulometerBoardCalibrationDto(
                     calibration.ToDto(),
                     IsReadOnly: true,
-                    IsCalibrationCompleted: true
+                    IsCalibrationCompleted: calibration.IsCalibrationCompleted
                 );
 
         /// <summary>
