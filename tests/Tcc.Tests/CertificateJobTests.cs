@@ -455,6 +455,24 @@ namespace Tcc.Tests
             Assert.Equal((Id, "Completed"), (completed.DocumentId, completed.Status));
         }
 
+        /// <summary>
+        /// Suspending a certificate whose code no registered storage reports (its storage unregistered) is refused with
+        /// a validation error, and nothing is filed.
+        /// </summary>
+        [Fact]
+        public void A_certificate_without_its_storage_is_refused_when_suspended()
+        {
+            using var run = new TccFixture();
+            PlanBuretteDriveTests(run);
+            var storages = run.Container.Resolve<PRIRONOR.Certificates.Shared.Infrastructure.IStorageRegistry>();
+            storages.UnregisterStorage(storages.GetRegisteredResolvers<PRIRONOR.Certificates.TCC.Persistence.Models.Certificate.CertificateDataModel>().Single());
+
+            var result = run.Container.Resolve<MediatR.IMediator>().Send(new PRIRONOR.Certificates.TCC.Application.Certificate.Commands.SuspendCertificateCommand()).GetAwaiter().GetResult();
+
+            Assert.True(result.IsFailure);
+            Assert.Null(new PRIRONOR.TD.Contracts.Clients.StandIns.ArmServiceStandIn(new PRIRONOR.TD.Contracts.Clients.StandIns.DataFolder(run.DataFolder)).GetServiceDocumentQueue(1));
+        }
+
         internal static Result<MediatR.Unit, IValidationState> Send(MediatR.IMediator mediator, string certificateId, string modelName = "EVA V1") =>
             mediator.Send(new NorreRo.Engine.Application.Commands.CreateCertificateCommand
             {

@@ -88,6 +88,12 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.External.Services
             // device list is passed as null.
             var secondaryDevices = system?.Devices.Select(deviceId => (long)deviceId.Value).ToArray();
 
+            // No registered storage matches the certificate's code, so there is no file to file.
+            if (resolver == null)
+            {
+                return ValidationStateBuilder.Zero().AppendError(ValidationError.Error(null, "Incorrect certificate code value for certificate Id: " + certificate.Id.Value));
+            }
+
             // Calls the record service through Retry.DoAsync with the default interval and 3 as
             // its count. The location is read inside the lambda, so every attempt asks the
             // resolver again. The flags map as follows: completed true sends (true, false), false
@@ -118,7 +124,8 @@ namespace PRIRONOR.Certificates.TCC.Infrastructure.External.Services
             CancellationToken cancellationToken)
         {
             // The first resolver whose certificate code matches certCode is returned. If none
-            // match, or nothing is registered, the result is null.
+            // match, or nothing is registered, the result is null and the save step fails with a
+            // validation error.
             var resolvers = _storageRegistry.GetRegisteredResolvers<CertificateDataModel>();
             foreach (var resolver in resolvers)
             {
