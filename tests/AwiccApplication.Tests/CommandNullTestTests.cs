@@ -9,6 +9,20 @@ using PRIRONOR.Certificates.AWICC.Application.Context.Common.Dto;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticEccentricies.Commands.SetIndication;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.SetIndicationValue;
 using PRIRONOR.Certificates.AWICC.Application.Context.StaticTests.Repeatability.Commands.SetNextIndicationRange;
+using PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.Commands.RestartTest;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Candidates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.CertificatesInitialization.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Repositories;
+using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.ReadModels;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Aggregates;
+using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Contracts;
+using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
+using PRIRONOR.Certificates.Common.Models;
+using PRIRONOR.Certificates.DDD.Core.Domain;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.DynamicTestLoad.Events;
 using PRIRONOR.Certificates.AWICC.Domain.Context.NAWIControlInstrument.Aggregates;
@@ -27,8 +41,9 @@ using UncertaintyArticleHandler = PRIRONOR.Certificates.AWICC.Application.Contex
 namespace AwiccApplication.Tests
 {
     /// <summary>
-    /// The static test commands when the store holds no test for the lane, conveyor and range asked, and the
-    /// article rename when the store holds a pre-test and uncertainties.
+    /// The static test commands when the store holds no test for the lane, conveyor and range asked, the package
+    /// calibration restart when it holds no calibration for the article, and the article rename when the store
+    /// holds a pre-test and uncertainties.
     /// </summary>
     public class CommandNullTestTests
     {
@@ -87,6 +102,30 @@ namespace AwiccApplication.Tests
                 .Handle(new SetNextStaticRepeatabilityIndicationRangeCommand(Lane, 1, Guid.NewGuid()), CancellationToken.None);
 
             Assert.Equal((true, true, true), (eccentricity.IsFailure, repeatability.IsFailure, nextRange.IsFailure));
+        }
+
+        [Fact]
+        public async Task Restarting_the_package_calibration_of_an_article_without_a_stored_calibration_is_refused()
+        {
+            var device = DeviceDescriptor.Create(AutomaticWeighingType.Checkweigher, 1, ConveyorsList.Create(new[]
+            {
+                new ConveyorCandidate { Number = 1, Length = 1m, InstrumentType = "SingleRange",
+                    Ranges = new[] { new RangeCandidate { Number = 1, Capacity = 1000m, D = 0.1m, E = 0.1m } } }
+            }).Value);
+            var certificate = InitialCertificate.Create(new CertificateCandidate { CertificateId = "C-1", CertificateCode = "AWICC",
+                DeviceCandidate = new DeviceCandidate { Id = 7, AutomaticWeighingType = "Checkweigher", MassUnitOfMeasure = "Gram",
+                    SpeedUnitOfMeasure = "MetersPerMinute", LengthUnitOfMeasure = "Millimeter", DisplayMode = "Normal" } },
+                null, Proxy<IAwiccProjectSettings>()).Value;
+
+            var restarted = await new RestartTestLoadCalibrationTestCommandHandler(Proxy<ITestLoadCalibrationRepository>(new Store()),
+                    Proxy<IDynamicTestLoadReadModelRepository>(new Store { Held = new ArticleReadModel { NominalGrossWeight = 200m } }),
+                    Proxy<IMethodSelectionRepository>(new Store { Held = MethodSelectionEssence.Create(device) }), Proxy<IAwiccHighResolutionService>(),
+                    Proxy<ICertificateRepository>(new Store { Held = certificate }), Proxy<INAWIControlInstrumentSetupRepository>(),
+                    Proxy<PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefinition.Services.IAwiccIndicationService>(),
+                    Proxy<IDomainEventDispatcher>(), Proxy<INAWIIndicationService>())
+                .Handle(new RestartTestLoadCalibrationTestCommand("A-1", "DeviceNotSettled", 1), CancellationToken.None);
+
+            Assert.True(restarted.IsFailure);
         }
     }
 }

@@ -85,6 +85,7 @@ namespace PRIRONOR.Certificates.AWICC.Application.Context.TestLoadCalibrations.C
                 .Bind(methodSelection => GetMassUnitOfMeasure(methodSelection.TestMethods.UseNonAWIControlInstrument.Value, cancellationToken)
                 .Bind(uom => _testLoadRepository.GetArticleInUomAsync(request.ArticleId, uom.DisplayName, cancellationToken)
                 .Bind(article => _testLoadCalibrationRepository.GetAsync(request.ArticleId, cancellationToken)
+                .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                 .Bind(calibration => AuditReason.Create(request.AuditReason)
                 .Bind(reason => calibration.RestartTest(reason, methodSelection.TestMethods.IndicationCollectMethod.Value, article.NominalGrossWeight,
                     _highResolutionService, _indicationService, _nawiService, methodSelection.TestMethods.UseNonAWIControlInstrument.Value,

@@ -86,6 +86,7 @@ public sealed class SetPackageCalibrationCommandHandler : IRequestHandler<SetPac
         // Each Check stops the chain on failure, so nothing is saved unless every earlier step
         // succeeded.
         return await _repository.GetAsync(request.State.ArticleId, cancellationToken)
+                                .EnsureNotNull(ValidationStateBuilder.Zero().Error)
                                 .BindIf(_ => request.TestLoad is not null,
                                         calibration => calibration.SetNominalWeight(request.TestLoad,
                                                                                     conveyorMaxCapacity                 ?? 0m,
