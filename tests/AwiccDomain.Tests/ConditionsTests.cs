@@ -8,7 +8,7 @@ using Xunit;
 namespace AwiccDomain.Tests
 {
     /// <summary>
-    /// The belt conditions and photo eyes the technician sets for a stage.
+    /// The belt conditions, photo eyes and sensitivity adjustment the technician sets for a stage.
     /// </summary>
     public class ConditionsTests
     {
@@ -43,6 +43,21 @@ namespace AwiccDomain.Tests
             Assert.Single(eyes.PhotoEyeList);
             Assert.True(eyes.UpdatePhotoEyes(Lanes(true, noEye)).IsSuccess);
             Assert.Equal(new[] { 1, 2 }, eyes.PhotoEyeList.Select(x => x.Id).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void A_sensitivity_adjustment_made_internally_is_registered_without_its_weight_note()
+        {
+            var adjusting = SensitivityAdjusting.Create().InStages(new[] { CertificateStage.AsFound });
+
+            var registered = adjusting.RegisterAdjustment(new SensitivityAdjustingCandidate
+            {
+                Stage = "AsFound", AdjustmentMade = true, Adjustment = new SensitivityAdjustmentCandidate { External = false, WeightNote = "W-1" }
+            });
+
+            Assert.True(registered.IsSuccess);
+            var adjustment = adjusting.Adjustments[CertificateStage.AsFound].Value.Value;
+            Assert.Equal((false, string.Empty), (adjustment.External, adjustment.WeightNote));
         }
     }
 }

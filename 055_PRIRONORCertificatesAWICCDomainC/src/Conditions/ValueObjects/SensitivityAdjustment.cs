@@ -55,9 +55,10 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ValueObjects
 
         /// <summary>
         /// A null candidate throws rather than returning a failed result. The External check always
-        /// runs, and Must(x =&gt; x.External) rejects a candidate whose External is false. The
-        /// 30-character note limit is added only when External is true, so a 31-character note
-        /// fails only for external adjustments.
+        /// runs and only asks for the candidate: External is a plain flag, so either value is an
+        /// answer and an internal (non-external) adjustment is accepted. The 30-character note
+        /// limit is added only when External is true, so a 31-character note fails only for
+        /// external adjustments.
         /// </summary>
         private static Result<SensitivityAdjustmentCandidate, IValidationState> Validate(
             SensitivityAdjustmentCandidate candidate)
@@ -66,7 +67,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.Conditions.ValueObjects
                     ValidationStateBuilder.AppendErrors(
                             Pure(a),
                             a.RequireArgument(nameof(a.External))
-                                .Must(x => x.External, string.Empty, SensitivityAdjustingErrors.ExternalRequiredErrorCode)
+                                .Must(x => x != null, string.Empty, SensitivityAdjustingErrors.ExternalRequiredErrorCode)
                                 .Errors),
                     a.External,
                     a.WeightNote.RequireArgument(nameof(a.WeightNote))
