@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Castle.Facilities.TypedFactory;
@@ -12,6 +14,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ReadModels.DeviceDefault
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Context.Common.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.MethodSelections.ValueObjects;
+using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinition.ValueObjects;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggregates;
 using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Candidates;
@@ -20,6 +23,7 @@ using PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.ValueObject
 using PRIRONOR.Certificates.AWICC.Domain.Installer;
 using PRIRONOR.Certificates.AWICC.Domain.Services;
 using PRIRONOR.Certificates.AWICC.Domain.Services.Devices;
+using PRIRONOR.Certificates.AWICC.Domain.Services.StaticEccentricities;
 using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.Certificates.Shared.Windsor.Installers;
 using Xunit;
@@ -31,7 +35,7 @@ namespace AwiccDomain.Tests
     /// <summary>
     /// A static repeatability test built as the perform command builds it, with the domain
     /// installer's tolerance and calculation services; the device's readings come from a fixed
-    /// one-range conveyor (capacity 1000, step 0.01).
+    /// one-range conveyor (capacity 1000, step 0.01); a static eccentricity test on the same conveyor beside it.
     /// </summary>
     public class StaticRepeatabilityTestTests
     {
@@ -122,6 +126,29 @@ namespace AwiccDomain.Tests
             Assert.True(withoutReason.IsFailure);
             Assert.Equal(100.01m, reading.Value.RoundedValue);
             Assert.Single(test.DomainEvents.OfType<IndicationValueAuditRequested>());
+        }
+
+        [Fact]
+        public async Task An_empty_entry_of_an_LMDC_file_leaves_the_reading_of_its_position()
+        {
+            // Each position read, then an entry the device left empty (no timestamp, no reading).
+            LMDCIndicationCandidate[] File(IEnumerable<int> positions, decimal reading) => positions.SelectMany(p => new[]
+                { new LMDCIndicationCandidate { Number = p, Indication = reading, IndicationTS = new DateTime(2026, 5, 4) }, new LMDCIndicationCandidate { Number = p } }).ToArray();
+            var repeatability = await Perform(0.05m);
+            var container = new WindsorContainer();
+            container.AddFacility<TypedFactoryFacility>();
+            container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+            container.Install(new SharedInstaller(), new DomainInstaller());
+            var calculations = container.Resolve<IStaticEccentricityCalculationService>();
+            var range = Range.Create(WeighingRangeId.Create(1).Value, new RangeCandidate { Number = 1, Capacity = 1000m, D = 0.01m, E = 0.1m }, false).Value;
+            var eccentricity = StaticEccentricityTest.Create(StaticTestId.Create(CertificateStage.AsFound, 1, 1).Value, 0.5m, 400m, null, AwiccTolerance.CustomTolerance,
+                false, false, DeviceDescriptor.Create(RangeList.Create(new[] { range }), AutomaticWeighingClass.XIII_1, MassUnitOfMeasure.Gram), false,
+                null, Device, Device, Device, null, container.Resolve<IAwiccStaticToleranceService>(), calculations).Value;
+
+            Assert.True(eccentricity.SetLMDCIndications(File(eccentricity.Execution.Indications.Select(i => i.Position), 400.1m), AwiccTolerance.CustomTolerance, calculations).IsSuccess);
+            Assert.True(repeatability.SetLMDCIndications(File(repeatability.Execution.Indications.Select(i => i.Position), 100.01m), _calculations).IsSuccess);
+            Assert.All(eccentricity.Execution.Indications, i => Assert.Equal(400.1m, i.Value.RoundedValue));
+            Assert.All(repeatability.Execution.Indications, i => Assert.Equal(100.01m, i.Value.RoundedValue));
         }
     }
 }

@@ -335,7 +335,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.DynamicRepeatability.Aggreg
                 .Tap(_ =>
                 {
                     foreach (var indication in Execution.Indications)
-                        foreach (var row in rows.Where(r => r.Number == indication.Position))
+                        foreach (var row in rows.Where(r => r.Number == indication.Position && r.IndicationTS != DateTime.MinValue))
                         {
                             indication.SetLMDCValue(row.Indication);
                             if (row.IsAuditRecord)

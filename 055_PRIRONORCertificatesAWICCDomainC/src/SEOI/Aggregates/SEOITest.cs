@@ -225,7 +225,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.Aggregates
 
             foreach (var indication in Execution.Indications)
             {
-                foreach (var row in rows.Where(r => r.Number == indication.Position))
+                foreach (var row in filled.Where(r => r.Number == indication.Position))
                 {
                     indication.SetLMDCValue(row.Indication);
                     if (row.IsAuditRecord)

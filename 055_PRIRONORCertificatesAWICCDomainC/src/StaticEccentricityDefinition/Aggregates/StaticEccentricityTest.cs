@@ -255,7 +255,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticEccentricityDefinitio
             {
                 foreach (StaticEccentricityIndication indication in Execution.Indications)
                 {
-                    var indications = lMDCIndications.Where(d => d.Number == indication.Position);
+                    var indications = lMDCIndications.Where(d => d.Number == indication.Position && d.IndicationTS != DateTime.MinValue);
 
                     foreach (var lmdcIndication in indications)
                     {

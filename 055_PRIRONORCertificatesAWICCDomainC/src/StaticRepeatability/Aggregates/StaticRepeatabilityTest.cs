@@ -301,7 +301,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.StaticRepeatability.Aggrega
                 .Tap(_ =>
                 {
                     foreach (var indication in Execution.Indications)
-                        foreach (var row in rows.Where(r => r.Number == indication.Position))
+                        foreach (var row in rows.Where(r => r.Number == indication.Position && r.IndicationTS != DateTime.MinValue))
                         {
                             indication.SetLMDCValue(row.Indication);
                             if (row.IsAuditRecord)

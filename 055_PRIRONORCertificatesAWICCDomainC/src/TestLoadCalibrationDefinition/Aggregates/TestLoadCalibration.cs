@@ -238,7 +238,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.TestLoadCalibrationDefiniti
                     .AppendError(GeneralErrors.LMDCFileCorruptedError(nameof(Indications)));
 
             foreach (var indication in _indications)
-                foreach (var row in rows.Where(r => r.Number == indication.Position))
+                foreach (var row in filled.Where(r => r.Number == indication.Position))
                 {
                     indication.SetLMDCIndication(row.Indication);
                     if (row.IsAuditRecord)
