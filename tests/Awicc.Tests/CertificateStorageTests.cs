@@ -227,6 +227,8 @@ namespace Awicc.Tests
             var read = await next.Resolve<IMediator>().Send(new GetCustomerContactQuery());
             Assert.True(read.IsSuccess, Errors(read));
             Assert.Equal(("Jo Hart", "jo@dairy.example"), (read.Value.Name.Value, read.Value.Email.Value));
+            var settings = (await next.Resolve<ICertificateReadModelRepository>().GetDeviceSettingsReadModel(CancellationToken.None)).Value;
+            Assert.Equal(("Millimeter", "mm"), (settings.DimensionUnitOfMeasure.Name, settings.DimensionUnitOfMeasure.DisplayName));
         }
 
         [Fact]

@@ -134,11 +134,13 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.Certifi
             // when saving. The text is read back as the contact creates it: none gives none.
             CreateMap<string, Email>()
                 .ConvertUsing(v => string.IsNullOrEmpty(v) ? null : Email.Create(v).Value);
+            // The length unit is stored by display name and read back as the unit of that name.
             CreateMap<DimensionUnitOfMeasure, DimensionUnitOfMeasureDataModel>()
                 .ForMember(dest => dest.IncrementValue, opt => opt.MapFrom(src => src.IncrementDecrementValue))
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.DisplayName))
                 .ForMember(dest => dest.DecimalPlaces, opt => opt.MapFrom(src => src.DecimalPlaces))
-                .ReverseMap();
+                .ReverseMap()
+                .ConvertUsing(src => src == null ? null : DimensionUnitOfMeasure.Create(src.Name).Value);
 
             // Aggregate Root Mappers -------------------------------------------
             CreateMap<CertificateDevice, DeviceDataModel>()
