@@ -141,7 +141,7 @@ namespace Awicc.Tests
             {
                 await Create(container);
                 var mediator = container.Resolve<IMediator>();
-                await mediator.Send(new SetSelectedWeightSetsCommand { WeightSets = new SelectWeightSetsCandidate { WeightSets = new[] { new WeightSetDto { WeightSetNumber = "WS-1", Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML, WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric, Items = new[] { new WeightSetItemDto { WeightId = weight, NominalInGrams = 200m, NominalUnitOfMeasure = MassUnitOfMeasure.Gram } } } } } });
+                await mediator.Send(new SetSelectedWeightSetsCommand { WeightSets = new SelectWeightSetsCandidate { WeightSets = new[] { new WeightSetDto { WeightSetNumber = "WS-1", IsPrimary = true, Class = WeightSetClass.F1, Type = PRIRONOR.Certificates.Common.Models.WeightSetType.OIML, WeightSystem = PRIRONOR.Certificates.Common.Models.WeightSystem.Metric, Items = new[] { new WeightSetItemDto { WeightId = weight, NominalInGrams = 200m, NominalUnitOfMeasure = MassUnitOfMeasure.Gram } } } } } });
                 await mediator.Send(new AddDynamicTestArticleCommand { Id = article, ArticleId = "A-1", ArticleName = "Box", NominalMass = 200m });
                 await mediator.Send(new CreateArticleCalibrationCommand { ArticleId = article, TargetConveyorId = new ConveyorId(1, 1) });
                 await mediator.Send(new ModifyArticleCalibrationCommand { ArticleId = article, CorrectionFactor = 1m, PreWeight = 200m, TestLoad = new TestLoadDto { TestLoad = RangedNumeric.Create(200m, null, null, null), UsedWeights = new[] { weight } }, StaticReading1 = 200m, StaticReading2 = 200m, DynamicReading1 = 201m, DynamicReading2 = 201m });
@@ -170,6 +170,8 @@ namespace Awicc.Tests
             Assert.Equal(99m, temperature.Value.TemperatureRangeOnSite.Value.Maximum);
             var calibration = Assert.Single((await reopened.Resolve<IMediator>().Send(new GetDynamicTestArticlesQuery())).Articles).Calibration;
             Assert.Equal((200m, weight), (calibration.TestLoad.TestLoad.RoundedValue, Assert.Single(calibration.TestLoad.UsedWeights)));
+            var weightSets = await reopened.Resolve<IMediator>().Send(new PRIRONOR.Certificates.Shared.Application.WeightSets.Queries.GetSelectedWeightSetsQuery());
+            Assert.True(Assert.Single(weightSets.Value.WeightSets.Value).IsPrimary);
         }
 
         [Fact]

@@ -58,6 +58,7 @@ namespace PRIRONOR.Certificates.AWICC.SQLiteStorage.Mapping
                 Description2 = source.Description2,
                 Issued = source.IssueDate,
                 Order = source.Order,
+                IsPrimary = source.IsPrimary,
                 System = WeightSystemConverter.Instance.ConvertToString(source.WeightSystem),
                 WSNumber = source.WeightSetNumber
             };
