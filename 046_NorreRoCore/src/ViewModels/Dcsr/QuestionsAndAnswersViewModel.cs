@@ -77,7 +77,7 @@ namespace NorreRo.Core.ViewModels.Dcsr
         {
             QuestionType = questionType;
             ShowMessageManagementPanel = true;
-            // This subscribes to a static event shared by every page instance.
+            // This subscribes to a static event shared by every page instance; Dispose unsubscribes.
             DcsrReportPopUpViewModel<TCertificate>.DeviceTypeChanged += DeviceTypeChanged;
         }
 
@@ -87,6 +87,13 @@ namespace NorreRo.Core.ViewModels.Dcsr
             // device type change does nothing.
             if(CurrentArea != null)
                 CurrentArea = GetCurrentArea();            
+        }
+
+        protected override void Dispose(bool isDisposing)
+        {
+            if (isDisposing)
+                DcsrReportPopUpViewModel<TCertificate>.DeviceTypeChanged -= DeviceTypeChanged;
+            base.Dispose(isDisposing);
         }
 
         protected override void Save()
