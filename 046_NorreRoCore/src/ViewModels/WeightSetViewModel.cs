@@ -398,6 +398,7 @@ namespace NorreRo.Core.ViewModels {
                 if (weight.IsPropertyChangedEventAssigned)
                     weight.PropertyChanged -= Detail_PropertyChanged;
                 Details.Remove(weight);
+                RecalculateOrdersInGroups();
                 Validate();
             }, null, false);
         }
