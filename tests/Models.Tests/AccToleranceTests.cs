@@ -71,6 +71,18 @@ namespace Models.Tests
             Assert.Equal(IndicationResult.Pass, tolerance.ToleranceDeviationResult);
         }
 
+        /// <summary> A copy of a manufacturer tolerance keeps the device's limit, not the class table's. </summary>
+        [Fact]
+        public void A_cloned_manufacturer_tolerance_keeps_the_device_limit()
+        {
+            var device = Device();
+            device.EccentricitySettings = new EccentricitySettings { Tolerance = 0.5 };
+            var clone = (ToleranceBase)new ManufacturerTolerance(null, ToleranceType.Manufacturer, Options.AsFound, null, null, () => 0.3, 1000,
+                false, device, null, null, DisplayMode.Normal, TestType.Eccentricity, 1, new ClassTwoTable()).Clone();
+
+            Assert.Equal((ToleranceType.Manufacturer, (double?)0.5), (clone.Type, clone.ToleranceValue));
+        }
+
         private static OimlTolerance Oiml(bool inService, System.Func<double?> deviation) =>
             new OimlTolerance(null, ToleranceType.Oiml, Options.AsFound, null, null, deviation, 1000, inService, Device(), null, null,
                 DisplayMode.Normal, false, TestType.ErrorOfIndication, 1, new ClassTwoTable());

@@ -55,6 +55,12 @@ namespace NorreRo.Acc.Models.Tolerance
             this.ToleranceValue = this.GetTolerance(this.TestLoad, testPoint);
         }
 
+        public override object Clone()
+        {
+            return new ManufacturerTolerance(this._certificate, this.certificateToleranceAnnex, this.certificateOption, this._updateMaximumDeviation, this.updateDeviation,
+                this.deviation, this.TestLoad, this.InServiceTolerance, this._device, this._weightTolerance, this._safteyFactor, this.DisplayMode, this.CurrentTest.Value, this.TestPoint, this.tolerances);
+        }
+
         #region Properties
 
         /// <summary>
