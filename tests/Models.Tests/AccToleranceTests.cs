@@ -71,7 +71,7 @@ namespace Models.Tests
             Assert.Equal(IndicationResult.Pass, tolerance.ToleranceDeviationResult);
         }
 
-        /// <summary> A copy of a manufacturer tolerance keeps the device's limit, not the class table's. </summary>
+        /// <summary> A copy of a manufacturer tolerance keeps the device's limit, not the class table's; a copy of an HB 44 tolerance stays one. </summary>
         [Fact]
         public void A_cloned_manufacturer_tolerance_keeps_the_device_limit()
         {
@@ -81,6 +81,7 @@ namespace Models.Tests
                 false, device, null, null, DisplayMode.Normal, TestType.Eccentricity, 1, new ClassTwoTable()).Clone();
 
             Assert.Equal((ToleranceType.Manufacturer, (double?)0.5), (clone.Type, clone.ToleranceValue));
+            Assert.IsType<Hb44Tolerance>(Hb44(true, () => 0.3).Clone());
         }
 
         private static OimlTolerance Oiml(bool inService, System.Func<double?> deviation) =>

@@ -78,6 +78,13 @@ namespace NorreRo.Acc.Models.Tolerance
             this.MaintenanceTolerance = this.GetTolerance(this.TestLoad, ToleranceDivision.InService);
         }
 
+        public override object Clone()
+        {
+            return new Hb44Tolerance(this._certificate, this.certificateToleranceAnnex, this.certificateOption, this._updateMaximumDeviation, this.updateDeviation,
+                this.deviation, null, this.TestLoad, this.InServiceTolerance, this._device, this._weightTolerance, this._safteyFactor, this.DisplayMode,
+                this.assessOnlyForMaintenanceTolerance, this.CurrentTest, this.TestPoint, this.tolerances);
+        }
+
         #endregion
 
         #region Properties
