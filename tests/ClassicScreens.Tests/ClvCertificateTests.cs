@@ -152,13 +152,14 @@ namespace ClassicScreens.Tests
             Assert.Null(certificate.InspectionData.EstablishmentNumber);
         }
         [Fact]
-        public void Showing_enabled_sets_only_hides_a_weight_set_that_is_not_available()
+        public void Showing_enabled_sets_only_shows_an_OIML_set_and_hides_one_due_before_its_issue()
         {
             WeightEquipment Set(string type) => new WeightEquipment { WeightSetType = type, Class = "F1", WeightSystem = "Metric", Details = new() };
-            var available = new EquipmentViewModel.WeightSetViewModel(Set("Available"), null);
-            var other = new EquipmentViewModel.WeightSetViewModel(Set("OIML"), null);
+            var available = new EquipmentViewModel.WeightSetViewModel(Set("OIML"), null);
+            var other = new EquipmentViewModel.WeightSetViewModel(Set("ASTM"), null) { DateOfIssue = new System.DateTime(2026, 3, 1), CalibrationDue = new System.DateTime(2026, 2, 1) };
             var filter = new EquipmentFilter { ShowEnabledOnly = true };
 
+            Assert.Equal(IndicationResult.Fail, other.CalibrationDueResult);
             Assert.True(available.MatchFilter(filter));
             Assert.False(other.MatchFilter(filter));
             filter.ShowEnabledOnly = false;

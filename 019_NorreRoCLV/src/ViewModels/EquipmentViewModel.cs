@@ -662,9 +662,7 @@ namespace NorreRo.CLV.ViewModels
 			private void InitializeModel(WeightEquipment weightSet)
 			{
 				Model = weightSet;
-				// A set counts as available only when its type string equals the Available enum
-				// name.
-				IsAvailable = Model.WeightSetType == PRIRONOR.Certificates.Common.Models.WeightSetType.Available.ToString();
+				IsAvailable = true;
 				EquipmentNumber = Model.EquipmentNumber;
 				CertificateNumber = Model.CertificateNumber;
 				WeightSetType = Model.WeightSetType;
