@@ -236,14 +236,15 @@ namespace NorreRo.AWICC.Screens.DynamicRepeatability.ViewModel
 
         private async void NumberOfRepeatingWeighingsAfterValueChange(object sender, AfterValueChangeEventArgs<int?> e)
         {
-            (await RequestCourier.Send(new ResetDynamicRepeatabilityTestCommand(TestId, e.Value.GetValueOrDefault(), AuditReason: null)).ConfigureAwait(false))
+            await (await RequestCourier.Send(new ResetDynamicRepeatabilityTestCommand(TestId, e.Value.GetValueOrDefault(), AuditReason: null)).ConfigureAwait(false))
                 .Finally(resp =>
                 {
                     TestSetup.NumberOfRepeatingWeighings.RegisterValidatedResult(resp);
                     return resp;
                 })
-                .Tap(() => RecreateIndications(CancellationToken.None, ValueChangeEvents.BeforeValueChange | ValueChangeEvents.AfterValueChange).ConfigureAwait(true))
-                .Tap(() => Refresh(0, CancellationToken.None).ConfigureAwait(true));
+                .Tap(async () => await RecreateIndications(CancellationToken.None, ValueChangeEvents.BeforeValueChange | ValueChangeEvents.AfterValueChange).ConfigureAwait(true))
+                .Tap(async () => await Refresh(0, CancellationToken.None).ConfigureAwait(true))
+                .ConfigureAwait(true);
         }
         private async Task RecreateIndications(CancellationToken cancellationToken, ValueChangeEvents raisedEvents = ValueChangeEvents.All)
         {
