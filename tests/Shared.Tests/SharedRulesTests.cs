@@ -126,6 +126,12 @@ namespace Shared.Tests
             Assert.Equal("B600", Assert.Single(chosen).WeightSetNumber);
         }
 
+        [Fact]
+        public void The_short_ton_is_weighed_in_the_avoirdupois_system()
+        {
+            Assert.Equal(WeightSystem.Avoirdupois, PRIRONOR.TD.Contracts.Devices.Enums.MassUnitOfMeasure.Ton_Short.System());
+        }
+
         private static WindsorContainer CreateContainer()
         {
             var container = new WindsorContainer();

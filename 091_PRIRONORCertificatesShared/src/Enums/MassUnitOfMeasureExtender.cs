@@ -18,13 +18,12 @@ namespace PRIRONOR.Certificates.Shared.Enums
                 case MassUnitOfMeasure.Milligram:
                 case MassUnitOfMeasure.Gram:
                 case MassUnitOfMeasure.Kilogram:
-                // The short ton falls in the metric group here, while the long ton is imperial.
                 case MassUnitOfMeasure.Ton_Metric:
-                case MassUnitOfMeasure.Ton_Short:
                     return WeightSystem.Metric;
 
                 case MassUnitOfMeasure.Ounce:
                 case MassUnitOfMeasure.Pound:
+                case MassUnitOfMeasure.Ton_Short:
                 case MassUnitOfMeasure.Ton_Long:
                     return WeightSystem.Avoirdupois;
                 default:
