@@ -36,9 +36,8 @@ namespace PRIRONOR.Certificates.Titrator.Models
             get
             {
                 var paramResult = base.ProcedureOvarallAsFoundResult;
-                // Enumerable.Max throws on an empty list, so at least one source point must be
-                // stored before reading this.
-                var sensorResult = SourceTestPoints.Max(x => x.GetResultForOption(Options.PerformedAsFound));
+                // Na while no source point is stored.
+                var sensorResult = SourceTestPoints.Any() ? SourceTestPoints.Max(x => x.GetResultForOption(Options.PerformedAsFound)) : IndicationResult.Na;
                 return (IndicationResult)Math.Max((int)paramResult, (int)sensorResult);
             }
             // Empty setter lets XmlSerializer write the computed value while ignoring it on read.
@@ -50,7 +49,7 @@ namespace PRIRONOR.Certificates.Titrator.Models
             get
             {
                 var paramResult = base.ProcedureOvarallAsLeftResult;
-                var sensorResult = SourceTestPoints.Max(x => x.GetResultForOption(Options.AsLeft));
+                var sensorResult = SourceTestPoints.Any() ? SourceTestPoints.Max(x => x.GetResultForOption(Options.AsLeft)) : IndicationResult.Na;
                 return (IndicationResult)Math.Max((int)paramResult, (int)sensorResult);
             }
             set { }

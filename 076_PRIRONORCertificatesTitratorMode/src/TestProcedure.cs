@@ -47,15 +47,15 @@ namespace PRIRONOR.Certificates.Titrator.Models
 
         public virtual IndicationResult ProcedureOvarallAsFoundResult
         {
-            // Worst result of all points; Max throws when TestPoints is empty.
-            get { return TestPoints.Max(x => x.GetResultForOption(Options.PerformedAsFound)); }
+            // Worst result of all points; Na while no point is stored.
+            get { return TestPoints.Any() ? TestPoints.Max(x => x.GetResultForOption(Options.PerformedAsFound)) : IndicationResult.Na; }
             // Empty setter lets XmlSerializer write the computed value while ignoring it on read.
             set { }
         }
 
         public virtual IndicationResult ProcedureOvarallAsLeftResult
         {
-            get { return TestPoints.Max(x => x.GetResultForOption(Options.AsLeft)); }
+            get { return TestPoints.Any() ? TestPoints.Max(x => x.GetResultForOption(Options.AsLeft)) : IndicationResult.Na; }
             set { }
         }
 

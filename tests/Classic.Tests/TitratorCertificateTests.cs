@@ -40,6 +40,12 @@ namespace Classic.Tests
         }
 
         [Fact]
+        public void A_procedure_with_no_stored_points_has_no_result_yet()
+        {
+            Assert.Equal(IndicationResult.Na, new SensorInputTestProcedure(1).ProcedureOverallResult);
+        }
+
+        [Fact]
         public void Storing_no_test_points_is_refused_and_leaves_the_procedure_not_performed()
         {
             var procedure = new TestProcedure<TestPoint>(1);
