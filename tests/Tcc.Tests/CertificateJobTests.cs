@@ -147,6 +147,29 @@ namespace Tcc.Tests
             Assert.Equal((fullStrokeError, result), (calibration.Calculations.Stroke100.SystematicError.OriginalValue, calibration.Calculations.Stroke100.SystematicErrorResult));
         }
 
+        /// <summary> Two calibration infos with the same dates and remarks differ when a device's as-left date differs. </summary>
+        [Fact]
+        public void Calibration_infos_differing_only_in_a_device_date_are_not_equal()
+        {
+            var component = Guid.NewGuid();
+            CalibrationInfoObject Info(int day)
+            {
+                var certificate = NewCertificate("EVA V1");
+                Succeeds(certificate.SetCalibrationInfo(new CalibrationInfoCandidate
+                {
+                    Remarks = "Checked",
+                    DeviceCalibrationInfo = new[] { new DeviceCalibrationInfoCandidate
+                    {
+                        ComponentId = component, AsFoundCertificationDate = null,
+                        AsLeftCertificationDate = new DateTimeOffset(2027, 1, day, 0, 0, 0, TimeSpan.Zero)
+                    } }
+                }));
+                return certificate.CalibrationInfo;
+            }
+
+            Assert.NotEqual(Info(1), Info(2));
+        }
+
         /// <summary>
         /// The job of a new certificate: the create request goes through the mediator to the module's handler, which
         /// stores the certificate; the module's certificate query then reads it back.

@@ -70,15 +70,15 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects
                         deviceCalibrationInfos.ToReadOnlyCollection())));
         }
 
-        /// <summary>
-        /// Device calibration entries are not part of equality, so two objects that differ only in
-        /// device dates compare equal.
-        /// </summary>
         protected override IEnumerable<object> GetEqualityComponents()
         {
             yield return NextCertificationDate;
             yield return IssuedDate;
             yield return Remarks;
+            foreach (var deviceCalibrationInfo in DeviceCalibrationInfo)
+            {
+                yield return deviceCalibrationInfo;
+            }
         }
     }
 }
