@@ -177,7 +177,7 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
             ITestLoadSeriesService testLoadSeriesService)
         {
             return await ValidationStateBuilder.Pure()
-                .Tap(async unit =>
+                .Bind(async unit =>
                 {
                     decimal? conveyorMaxCapacity =
                         await deviceSettingsService
@@ -187,27 +187,33 @@ namespace PRIRONOR.Certificates.AWICC.Domain.Context.SEOI.ValueObjects
                         .ConfigureAwait(false)).MassUnitOfMeasure;
                     var testLoads = new List<SEOITestLoad>();
 
-                    await MassUnitOfMeasure
+                    return await MassUnitOfMeasure
                         .Create(massUnitOfMeasure)
-                        .Tap(async uom =>
+                        .Bind(async uom =>
                         {
-                            // The count is taken from the candidate before its loads are built.
-                            // The list is replaced only after every candidate load has been
-                            // processed.
-                            NumberOfTestPoints = candidate.NumberOfTestPoints;
+                            // Each load's result is combined, so every load's errors are reported
+                            // together. The count and the list are replaced only when every
+                            // candidate load was created; on failure both keep their previous values.
+                            Result<Unit, CandidateValidationResult> result = ValidationStateBuilder.Pure();
                             foreach (SEOITestLoadCandidate testLoad in candidate.TestLoadList)
                             {
-                                // Only loads that were created successfully are added to the new
-                                // list.
-                                await CreateTestLoad(testLoad.Position, testLoad.TestLoad.TestLoad.RoundedValue,
+                                Result<SEOITestLoad, CandidateValidationResult> testLoadResult =
+                                    await CreateTestLoad(testLoad.Position, testLoad.TestLoad.TestLoad.RoundedValue,
                                         conveyorMaxCapacity.GetValueOrDefault(),
                                         conveyorNumber, testLoad.TestLoad.UsedWeights, uom, deviceSettingsService,
                                         testLoadSeriesService)
-                                    .Tap(tl => testLoads.Add(tl))
                                     .ConfigureAwait(false);
+
+                                testLoadResult.Tap(tl => testLoads.Add(tl));
+                                result = ValidationStateBuilder.Combine(result, testLoadResult,
+                                    ValidationStateBuilder.Fst);
                             }
 
-                            TestLoadList = testLoads;
+                            return result.Tap(() =>
+                            {
+                                NumberOfTestPoints = candidate.NumberOfTestPoints;
+                                TestLoadList = testLoads;
+                            });
                         })
                         .ConfigureAwait(false);
                 })
