@@ -56,16 +56,16 @@ namespace PRIRONOR.Certificates.AWICC.Infrastructure.Persistence.Context.TestLoa
 
         /// <summary>
         /// Persists the calibration when the preceding processing step succeeded; the incoming
-        /// state is passed through unchanged for the caller.
+        /// state is passed through for the caller unless the save fails, which returns the save's
+        /// errors instead.
         /// </summary>
         public Task<Result<T, IValidationState>> TryAddOrUpdateElementOrDispatchEventsAsync<T>(Result<T, IValidationState> state, TestLoadCalibration calibration, CancellationToken cancellationToken)
         {
             // Domain events are dispatched on both paths: after a successful save by
             // AddOrUpdateElementAsync, and on failure without saving, so a failed step still
-            // records its events. The result of the Tap callback is not awaited for failure, so a
-            // save error does not change the returned state.
+            // records its events.
             return state
-                .Tap(() => AddOrUpdateElementAsync(calibration, cancellationToken))
+                .Check(_ => AddOrUpdateElementAsync(calibration, cancellationToken))
                 .TapError(() => calibration.DispatchDomainEvents(_domainEventDispatcher)); // Error means that something was wrong in processing and we want to save event in data
         }
 
