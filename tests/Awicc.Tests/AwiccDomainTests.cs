@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using PRIRONOR.Certificates.AWICC.Domain.DeviceData;
 using PRIRONOR.Certificates.AWICC.Domain.Factories;
 using PRIRONOR.Certificates.AWICC.Domain.TestsData.Dynamic.Article;
@@ -6,6 +8,8 @@ using PRIRONOR.Certificates.AWICC.Domain.TestsData.Dynamic.Impl.Services;
 using PRIRONOR.Certificates.AWICC.SharedTypes;
 using PRIRONOR.Certificates.Common.ArmService;
 using PRIRONOR.Certificates.DDD.Core.Domain.Exceptions;
+using PRIRONOR.Certificates.Shared.Domain.TestLoadData;
+using PRIRONOR.Certificates.Shared.Types;
 using PRIRONOR.TD.Contracts.Devices.Enums;
 using Xunit;
 
@@ -51,6 +55,40 @@ namespace Awicc.Tests
             calibration.SetCorrectionFactor(0.9875m);
 
             Assert.Equal(4, calibration.CorrectionFactor.Value.Precision);
+        }
+
+        /// <summary> Values kept as entered, to two decimals. </summary>
+        private sealed class TwoDecimals : ITestArticleCalibrationRoundingService
+        {
+            public Task<Numeric> RoundTestValue(decimal value, TestArticleCalibrationTarget target, ConveyorId conveyorId) => Task.FromResult(new Numeric(value, value, 2));
+            public Task<Numeric> RoundPreWeight(decimal value) => Task.FromResult(new Numeric(value, value, 2));
+        }
+
+        private sealed class Load : ITestLoad
+        {
+            public Load(decimal value) => TestLoadValue = RangedNumeric.Create(value, null, null, null);
+            public RangedNumeric TestLoadValue { get; }
+            public Numeric? Cmv => null;
+            public bool Filled => true;
+            public IReadOnlyCollection<WeightId> UsedWeightIds => Array.Empty<WeightId>();
+        }
+
+        [Fact]
+        public async Task A_new_pre_weight_and_test_load_clear_the_calibrated_value_with_the_readings()
+        {
+            var calibration = new TestArticleCalibration(Guid.NewGuid(), AutomaticWeighingType.Check, 200m, 0m, TestArticleCalibrationTarget.Device,
+                new ConveyorId(1, 1), new TwoDecimals());
+            await calibration.SetPreWeightAndTestLoad(200m, new Load(200m));
+            await calibration.SetStaticReading1(200m);
+            await calibration.SetStaticReading2(200m);
+            await calibration.SetDynamicReading1(201m);
+            await calibration.SetDynamicReading2(201m);
+            Assert.Equal(201m, calibration.ActualValue.Value.OriginalValue);
+
+            await calibration.SetPreWeightAndTestLoad(210m, new Load(210m));
+
+            Assert.Null(calibration.DynamicReading1);
+            Assert.False(calibration.Calibrated);
         }
     }
 }

@@ -125,13 +125,14 @@ namespace PRIRONOR.Certificates.AWICC.Domain.TestsData.Dynamic.Article
 
 			PreWeight = roundedPreWeight;
 
-			// reset static & dynamik readings if necessary
+			// reset static & dynamik readings and the actual value derived from them if necessary
 			if (initialPreWeight != preWeight || initialTestLoad != testLoad)
 			{
 				StaticReading1 = null;
 				StaticReading2 = null;
 				DynamicReading1 = null;
 				DynamicReading2 = null;
+				ActualValue = null;
 			}
 
 			await CalculateActualValue().ConfigureAwait(true);
