@@ -158,5 +158,46 @@ namespace Ep.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public async Task ARemovalForAReplacedEccentricityTestLeavesTheReadingsOfTheNewTest()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ep-ecc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var container = new WindsorContainer();
+                container.AddFacility<TypedFactoryFacility>();
+                container.Kernel.Resolver.AddSubResolver(new CollectionResolver(container.Kernel, true));
+                container.Install(new MediatRInstaller(), new ApplicationInstaller(), new PRIRONOR.Certificates.EP.Storage.Installers.RootInstaller());
+                container.Register(
+                    Component.For<IMachineTimeProvider>().ImplementedBy<MachineTimeProvider>(),
+                    Component.For<IValueChangeReasonDescription>().Instance(new ReasonNames()),
+                    Component.For<ICertificateContextFactory>().Instance(new FileContextFactory(folder)));
+                var newTest = new EccentricityTest { TestId = Guid.NewGuid(), Point = new EccentricityTestPoint() };
+                newTest.Point.Readings.Add(new EccentricityReading { Position = 1, PlatterLoc = 1 });
+                newTest.Point.Readings.Add(new EccentricityReading { Position = 2, PlatterLoc = 2 });
+                var storage = await container.Resolve<IModelStorageResolverFactory>().CreateResolver("C-4EP", "EP",
+                    new EpCertificate { CertificateId = "C-4EP", Code = "EP", Tests = new TestsDetails { AsFound = new TestExecution { Eccentricity = newTest } } },
+                    CancellationToken.None);
+                container.Resolve<IStorageRegistry>().RegisterStorage(storage);
+
+                // The removal was raised by the test this one replaced.
+                var oldPoint = TestPointId.Create(TestId.Create(Guid.NewGuid(), CertificateStage.AsFound).Value, 1).Value;
+                await container.Resolve<IMediator>().Publish(new EccentricityTestReadingRemovedEvent
+                {
+                    PointId = oldPoint,
+                    Readings = new[] { new EccentricityTestReadingRemovedDto { ReadingId = TestReadingId.Create(oldPoint, 1).Value } },
+                    CurrentReadings = Array.Empty<EccentricityTestReadingDto>()
+                });
+
+                var stored = (await storage.Get(CancellationToken.None)).Tests.AsFound.Eccentricity;
+                Assert.Equal(new[] { 1, 2 }, stored.Point.Readings.Select(r => r.Position));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

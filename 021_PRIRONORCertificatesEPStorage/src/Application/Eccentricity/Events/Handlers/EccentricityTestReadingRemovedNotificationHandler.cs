@@ -30,11 +30,12 @@ namespace PRIRONOR.Certificates.EP.Storage.Application.Eccentricity.Events.Handl
                 throw new ArgumentNullException(nameof(storageResolver));
 
             var cert = await storageResolver.Get(cancellationToken).ConfigureAwait(false);
-            // Unlike the other handlers, the test id is not compared here; a missing
-            // Eccentricity under an existing stage is skipped.
-            var point = notification.PointId.TestId.Stage == CertificateStage.AsFound
-                ? cert.Tests?.AsFound?.Eccentricity?.Point
-                : cert.Tests?.AsLeft?.Eccentricity?.Point;
+            var test = notification.PointId.TestId.Stage == CertificateStage.AsFound
+                ? cert.Tests?.AsFound?.Eccentricity
+                : cert.Tests?.AsLeft?.Eccentricity;
+            // As for confirmation, a missing Eccentricity or one replaced by a test with another
+            // id is skipped.
+            var point = test?.TestId == notification.PointId.TestId.Id ? test.Point : null;
 
             if (point != null)
             {
