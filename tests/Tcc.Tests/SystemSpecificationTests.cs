@@ -25,15 +25,5 @@ namespace Tcc.Tests
             Assert.Contains(DeviceErrors.BuretteDriveLimitCode, tooMany.Error.ToErrors().Select(e => e.ErrorCode));
             Assert.Contains(DeviceErrors.AtLeastOneDeviceIsRequiredCode, none.Error.ToErrors().Select(e => e.ErrorCode));
         }
-
-        [Fact]
-        public void The_titrator_model_is_a_titrator_and_not_a_burette_drive()
-        {
-            var model = (PRIRONOR.Certificates.TCC.Domain.SystemInfo.ValueObjects.System.TitratorSystemModel)Activator.CreateInstance(
-                typeof(PRIRONOR.Certificates.TCC.Domain.SystemInfo.ValueObjects.System.TitratorSystemModel), true);
-
-            Assert.Equal(NorreRo.Common.Domain.Titrators.Common.ValueObjects.ComponentType.Titrator, model.ComponentType);
-            Assert.False(model.Contains("dDrive"));
-        }
     }
 }

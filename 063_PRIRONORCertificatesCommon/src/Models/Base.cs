@@ -640,8 +640,6 @@ public enum IndicationResult
 		[StringValue("Leader")] Leader = 5,
 		/// <summary>A band set, which CLV's weight set list leaves out.</summary>
 		[StringValue("Band")] Band = 6,
-		/// <summary>The type a set that is available for use reports.</summary>
-		[StringValue("Available")] Available = 7,
 		/// <summary>FLV's weight sets: the permanent and secondary sets that may be used while calibrated, and the mass reference sets its list leaves out.</summary>
 		[StringValue("Permanent")] Permanent = 8,
 		[StringValue("Secondary")] Secondary = 9,

@@ -26,8 +26,8 @@ namespace PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects
         /// Model names are compared with ordinal, case-sensitive Contains, so "eva v1" or extra
         /// spaces are rejected by ValidateSelf and classify as neither type.
         /// </summary>
-        private static readonly string[] VolumetricModelNames = { "EVA V1", "EVA V3", "EVA V1 Base", "EVA V3 Base" };
-        private static readonly string[] CoulometricModelNames = { "EVA C1", "EVA C3", "EVA C1 Base", "EVA C3 Base" };
+        internal static readonly string[] VolumetricModelNames = { "EVA V1", "EVA V3", "EVA V1 Base", "EVA V3 Base" };
+        internal static readonly string[] CoulometricModelNames = { "EVA C1", "EVA C3", "EVA C1 Base", "EVA C3 Base" };
 
         private EvaDevice()
         {

@@ -1,5 +1,7 @@
+using System.Linq;
 using NorreRo.Common.Domain.Titrators.Common.ValueObjects;
 using NorreRo.Common.Domain.Titrators.Devices.ValueObjects;
+using PRIRONOR.Certificates.TCC.Domain.Certificate.ValueObjects;
 
 namespace PRIRONOR.Certificates.TCC.Domain.SystemInfo.ValueObjects.System;
 
@@ -13,7 +15,7 @@ public sealed class TitratorSystemModel : SystemDeviceBase
 
     internal TitratorSystemModel() : base(
         ComponentType.Titrator,
-        "EVA V1", "EVA V3", "EVA V1 Base", "EVA V3 Base", "EVA C1", "EVA C3", "EVA C1 Base", "EVA C3 Base"
+        EvaDevice.VolumetricModelNames.Concat(EvaDevice.CoulometricModelNames).ToArray()
     )
     {
     }
